@@ -1,0 +1,754 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+
+namespace CommonLibraries.DatabaseManager
+{
+	/// <summary>
+	/// This class holds one connection and its commands and adapter. Every operation branches on
+	/// providerType, which must be "OLEDB" or "SQLServer". Any other value leaves the commands and
+	/// adapter null and makes the fills and updates do nothing.
+	/// </summary>
+	internal class DatabaseProvider
+	{
+		/// <summary>
+		/// Provider selects the SQL dialect for TranslateSQL. This field selects the ADO.NET
+		/// classes.
+		/// </summary>
+		protected string providerType;
+		protected IDbConnection conn;
+		protected IDbCommand selectCommand;
+		protected IDbCommand updateCommand;
+		protected IDbCommand insertCommand;
+		protected IDbCommand deleteCommand;
+		protected IDbCommand nonqueryCommand;
+		protected IDbCommand storedProcedureCommand;
+		protected IDbDataAdapter dataAdapter;
+		protected IDbTransaction transaction;
+		protected bool isOsLogOn;
+		private string databaseStatus = string.Empty;
+
+		protected string Provider
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// Status of the last connection attempt: "OK" or the error message.
+		/// </summary>
+		//
+		internal string DatabaseStatus
+		{
+			get{return databaseStatus;}
+		}
+
+		/// <summary>
+		/// Translate SQL for different databases
+		/// </summary>
+		/// <param name="sql">SQL string</param>
+		//
+		public string TranslateSQL(string sql)
+		{
+			string localSql = sql;
+
+			// SQL for every other provider is returned unchanged.
+			if (Provider == "MSAccess" || Provider == "SQLServer")
+			{
+				// CONCATENATION
+				if (localSql.IndexOf("||") > -1)
+				{
+					localSql = localSql.Replace("||", "+");
+				}
+
+				// FUNCTIONS
+
+				// NVL -> ISNULL
+				if (localSql.ToUpper().IndexOf("NVL(") > -1)
+				{
+					// The upper-case test finds any casing, but only these three spellings are
+					// replaced. For example, "nVl(" passes the test and stays as it is.
+					localSql = localSql.Replace("NVL(", "ISNULL(");
+					localSql = localSql.Replace("nvl(", "ISNULL(");
+					localSql = localSql.Replace("Nvl(", "ISNULL(");
+				}
+				// SUBSTR -> SUBSTRING
+				if (localSql.IndexOf("substr(") > -1)
+				{
+					localSql = localSql.Replace("substr(", "substring(");
+				}
+				// LENGTH -> LEN
+				if (localSql.IndexOf(" length(") > -1)
+				{
+					localSql = localSql.Replace(" length(", " len(");
+				}
+				// SYSDATE -> GETDATE()
+				if (localSql.IndexOf("sysdate") > -1)
+				{
+					localSql = localSql.Replace("sysdate", "getdate()");
+				}
+
+
+				// PACKAGES
+
+				// isy_util.styring_navn to dbo.isy_util_styring_navn
+				if (localSql.IndexOf("isy_util.styring_navn") > -1)
+				{
+					localSql = localSql.Replace("isy_util.styring_navn", "dbo.isy_util_styring_navn");
+				}
+
+				// isy_util.getFtaConseqText to dbo.isy_util_getFtaConseqText
+				if (localSql.IndexOf("isy_util.getftaconseqtext") > -1)
+				{
+					localSql = localSql.Replace("isy_util.getftaconseqtext", "dbo.isy_util_getftaconseqtext");
+				}
+
+				// isy_fakt.checkvalidleasedata to dbo.isy_fakt_checkvalidleasedata
+				if (localSql.IndexOf("isy_fakt.CheckValidLeaseData") > -1)
+				{
+					localSql = localSql.Replace("isy_fakt.CheckValidLeaseData", "dbo.isy_fakt_CheckValidLeaseData");
+				}
+
+				// isy_fakt.checkvalidinvoicebase to dbo.isy_fakt_checkvalidinvoicebase
+				if (localSql.IndexOf("isy_fakt.CheckValidInvoiceBase") > -1)
+				{
+					localSql = localSql.Replace("isy_fakt.CheckValidInvoiceBase", "dbo.isy_fakt_CheckValidInvoiceBase");
+				}
+
+				// isy_fakt.invoicestandardgen to dbo.isy_fakt_invoicestandardgen
+				if (localSql.IndexOf("isy_fakt.InvoiceStandardGen") > -1)
+				{
+					localSql = localSql.Replace("isy_fakt.InvoiceStandardGen", "dbo.isy_fakt_InvoiceStandardGen");
+				}
+
+				// isy_fakt.invoicestandardinv to dbo.isy_fakt_invoicestandardinv
+				if (localSql.IndexOf("isy_fakt.InvoiceStandardInv") > -1)
+				{
+					localSql = localSql.Replace("isy_fakt.InvoiceStandardInv", "dbo.isy_fakt_InvoiceStandardInv");
+				}
+
+				// isy_fakt.generateinvoice to dbo.isy_fakt_generateinvoice
+				if (localSql.IndexOf("isy_fakt.GenerateInvoice") > -1)
+				{
+					localSql = localSql.Replace("isy_fakt.GenerateInvoice", "dbo.isy_fakt_GenerateInvoice");
+				}
+
+				// isy_fakt.invoice to dbo.isy_fakt_invoice
+				if (localSql.IndexOf("isy_fakt.Invoice") > -1)
+				{
+					// This runs after the longer "isy_fakt.Invoice..." names have already been
+					// prefixed with "dbo.isy_fakt_", so their rewritten text no longer contains
+					// "isy_fakt.Invoice" and is not hit again. Placing this step earlier would
+					// turn "isy_fakt.InvoiceStandardGen" into "dbo.isy_fakt_InvoiceStandardGen"
+					// and then skip the specific rule.
+					localSql = localSql.Replace("isy_fakt.Invoice", "dbo.isy_fakt_Invoice");
+				}
+
+				// isy_fakt.checkvalidinvoice to dbo.isy_fakt_checkvalidinvoice
+				if (localSql.IndexOf("isy_fakt.CheckValidInvoice") > -1)
+				{
+					localSql = localSql.Replace("isy_fakt.CheckValidInvoice", "dbo.isy_fakt_CheckValidInvoice");
+				}
+
+				// dbms_lob.getLength to dbo.dbms_lob_getLength
+				if (localSql.IndexOf("dbms_lob.getlength") > -1)
+				{
+					localSql = localSql.Replace("dbms_lob.getlength", "dbo.dbms_lob_getlength");
+				}
+
+				// dbms_lob.substr to dbo.dbms_lob_substr
+				if (localSql.IndexOf("dbms_lob.substr") > -1)
+				{
+					localSql = localSql.Replace("dbms_lob.substr", "dbo.dbms_lob_substr");
+				}
+
+				// jobt_dbpk.is_number to dbo.jobt_dbpk_is_number
+				if (localSql.IndexOf("jobt_dbpk.is_number") > -1)
+				{
+					localSql = localSql.Replace("jobt_dbpk.is_number", "dbo.jobt_dbpk_is_number");
+				}
+				// jobt_dbpk.finnokoperiode to dbo.jobt_dbpk_finnokoperiode
+				if (localSql.IndexOf("jobt_dbpk.finnokoperiode") > -1)
+				{
+					localSql = localSql.Replace("jobt_dbpk.finnokoperiode", "dbo.jobt_dbpk_finnokoperiode");
+				}
+				// jobt_dbpk.finnomradeobject to dbo.jobt_dbpk_finnomradeobject
+				if (localSql.IndexOf("jobt_dbpk.finnomradeobject") > -1)
+				{
+					localSql = localSql.Replace("jobt_dbpk.finnomradeobject", "dbo.jobt_dbpk_finnomradeobject");
+				}
+				// jobt_dbpk.finnutstyrkode to dbo.jobt_dbpk_finnutstyrkode
+				if (localSql.IndexOf("jobt_dbpk.finnutstyrkode") > -1)
+				{
+					localSql = localSql.Replace("jobt_dbpk.finnutstyrkode", "dbo.jobt_dbpk_finnutstyrkode");
+				}
+				// jobt_dbpk.checkcondlimit to dbo.jobt_dbpk_checkcondlimit
+				if (localSql.IndexOf("jobt_dbpk.checkcondlimit") > -1)
+				{
+					localSql = localSql.Replace("jobt_dbpk.checkcondlimit", "dbo.jobt_dbpk_checkcondlimit");
+				}
+
+
+				// COLUMN/TABLE NAMES
+
+				// TIMESTAMP uppercase
+				if (localSql.IndexOf("TIMESTAMP,") > -1)
+				{
+					// The column is renamed to TIMESTAMP_FIELD on the target databases. Only a
+					// name followed by a comma, a space or "=" is matched, so a name at the very
+					// end of the text or before ")" is left as it is.
+					localSql = localSql.Replace("TIMESTAMP,", "TIMESTAMP_FIELD,");
+				}
+				if (localSql.IndexOf("TIMESTAMP ") > -1)
+				{
+					localSql = localSql.Replace("TIMESTAMP ", "TIMESTAMP_FIELD ");
+				}
+				if (localSql.IndexOf("TIMESTAMP=") > -1)
+				{
+					localSql = localSql.Replace("TIMESTAMP=", "TIMESTAMP_FIELD=");
+				}
+
+				// TimeStamp lowercase
+				if (localSql.IndexOf("timestamp,") > -1)
+				{
+					localSql = localSql.Replace("timestamp,", "timestamp_field,");
+				}
+				if (localSql.IndexOf("timestamp ") > -1)
+				{
+					localSql = localSql.Replace("timestamp ", "timestamp_field ");
+				}
+				if (localSql.IndexOf("timestamp=") > -1)
+				{
+					localSql = localSql.Replace("timestamp=", "timestamp_field=");
+				}
+
+
+				// INSERT (COLUMN NAMES) SELECT
+				if (localSql.IndexOf("INSERT INTO") > -1)
+				{
+					// (SELECT --> SELECT (and the last ) )
+					if (localSql.IndexOf(")(SELECT") > -1)
+					{
+						// This turns "INSERT INTO t (a,b)(SELECT ... )" into "...(a,b)SELECT ...".
+						// Dropping the last character assumes the statement ends with the closing
+						// ")" of the subquery, with no trailing space or semicolon.
+						localSql = localSql.Replace(")(SELECT", ")SELECT");
+						localSql = localSql.Substring(0, localSql.Length - 1);
+					}
+					// ) (SELECT --> SELECT (and the last ) )
+					if (localSql.IndexOf(") (SELECT") > -1)
+					{
+						// This handles the same pattern with a space before "(SELECT". If both
+						// forms appear, two trailing characters are removed.
+						localSql = localSql.Replace(") (SELECT", ")SELECT");
+						localSql = localSql.Substring(0, localSql.Length - 1);
+					}
+				}
+			}
+
+			return localSql;
+		}
+
+		/// <summary>
+		/// Send the changes of the given rows to the data source through the data adapter's update commands.
+		/// </summary>
+		/// <param name="dataRows">The data rows to update in the data source</param>
+//
+		protected void UpdateDataAdapter(DataRow[] dataRows)
+		{
+			// data source
+			if (providerType == "OLEDB")
+			{
+				((OleDbDataAdapter) dataAdapter).Update(dataRows);
+			}
+			else if (providerType == "SQLServer")
+			{
+				((SqlDataAdapter) dataAdapter).Update(dataRows);
+			}
+		}
+
+		/// <summary>
+		/// Fill the data set through the data adapter.
+		/// </summary>
+		/// <param name="dataSet">Data set</param>
+		/// <param name="tableName">The name of the table to fill in the data set</param>
+		//
+		protected void FillDataAdapter(DataSet dataSet, string tableName)
+		{
+			// data source
+			if (providerType == "OLEDB")
+			{
+				// open connection before fill - this is controlled by the DataAdapter
+				string status = selectCommand.Connection.State.ToString();
+
+				((OleDbDataAdapter) dataAdapter).Fill(dataSet, tableName);
+			}
+			else if (providerType == "SQLServer")
+			{
+				((SqlDataAdapter) dataAdapter).Fill(dataSet, tableName);
+			}
+		}
+
+		/// <summary>
+		/// Fill the data set through the data adapter.
+		/// </summary>
+		/// <param name="dataSet">Data set</param>
+		//
+		protected void FillDataAdapter(DataSet dataSet)
+		{
+			// data source
+			if (providerType == "OLEDB")
+			{
+				((OleDbDataAdapter) dataAdapter).Fill(dataSet);
+			}
+			else if (providerType == "SQLServer")
+			{
+				((SqlDataAdapter) dataAdapter).Fill(dataSet);
+			}
+		}
+
+		/// <summary>
+		/// Fill the data table through the data adapter.
+		/// </summary>
+		/// <param name="dataTable">The DataTable to fill the data to</param>
+		//
+		protected void FillDataAdapter(DataTable dataTable)
+		{
+			// data source
+			if (providerType == "OLEDB")
+			{
+				((OleDbDataAdapter) dataAdapter).Fill(dataTable);
+			}
+			else if (providerType == "SQLServer")
+			{
+				((SqlDataAdapter) dataAdapter).Fill(dataTable);
+			}
+		}
+
+		/// <summary>
+		/// Create a string for the connection string, set a connection or create a new connection to the datasource. Finally, open the connection to the datasource.
+		/// </summary>
+		/// <param name="database">The name of the datasource for the connection string</param>
+		/// <param name="provider">The provider for the connection string- MSAccess for ADO and a valid provider for OLE DB</param>
+		//
+		protected void CreateConnectionStringAndOpenConnection(string database, string provider)
+		{
+			// Failures are never thrown from here. The exception message is stored in
+			// DatabaseStatus, and callers must check it for "OK".
+			string status = "OK";
+
+			try
+			{
+				// set up new OLEDB connection string
+				if (providerType == "OLEDB")
+				{
+					CreateOLEDBConnectionString(database, provider);
+				}// end OLEDB connection
+
+					// set up new SQLServer connection string
+				else if (providerType == "SQLServer")
+				{
+					CreateSQLServerConnectionString(database);
+				}// end SQLServer
+
+				// set connect
+				if (ActiveDatabase.ConnectionString == null || ActiveDatabase.ConnectionString.Length == 0)
+				{
+					// Only the first connection string built is recorded in ActiveDatabase, and
+					// later connections leave it as it is.
+					ActiveDatabase.ConnectionString = conn.ConnectionString;
+				}
+
+				// open connection
+				conn.Open();
+			}
+			catch (Exception e)
+			{// error was caught successfully
+				status = e.Message;
+			}
+			databaseStatus = status;
+		}
+
+		/// <summary>
+		/// Create a new connection string for MS SQL Server.
+		/// </summary>
+		/// <param name="database">The name of the database to connect, OR an empty string if server authentication is to be used.</param>
+		//
+		private void CreateSQLServerConnectionString(string database)
+		{
+			conn = new SqlConnection();
+
+			// database provided - connect to the single database
+			if (database != "")
+			{
+				// The database argument is expected to be a full key=value fragment such as
+				// "catalog=PRODUCTIVE", not a bare name, because it is appended unchanged.
+				conn.ConnectionString = "Persist Security Info=False;Integrated Security=true;" + database; // i.e. database = catalog=PRODUCTIVE
+			}
+				// no database provided - connect to server level
+			else
+			{
+				// An empty database gives "OSAuthent=1" as the whole connection string, with no
+				// server and no provider.
+				conn.ConnectionString = "OSAuthent=1";
+			}
+		}
+
+		/// <summary>
+		/// Create a new OLE DB connection string.
+		/// </summary>
+		/// <param name="database">The name of the database to connect...</param>
+		/// <param name="provider">The provider for the connection string- MSAccess for ADO and a valid provider for OLE DB</param>
+		//
+		private void CreateOLEDBConnectionString(string database, string provider)
+		{
+			conn = new OleDbConnection();
+
+			if (provider == "MSAccess")
+			{
+				conn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + database;
+			}
+			else if (provider == "MSExcel")
+			{
+				// Engine Type=5 and Excel 8.0 are fixed, so the workbook path in database is
+				// opened with the Jet 4.0 provider.
+				conn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + database + "; Jet OLEDB:Engine Type=5;Extended Properties=Excel 8.0;";
+			}
+			else if (provider == "SQLServer")
+			{
+				// For SQLOLEDB, database is a key=value fragment that is inserted unchanged, just
+				// like the SqlClient form.
+				conn.ConnectionString = "Provider=SQLOLEDB;" + database + ";Integrated Security=SSPI;";
+			}
+			else
+			{
+				if (database != "")
+				{
+					// Any other provider name is passed straight through as the OLE DB Provider
+					// value.
+					conn.ConnectionString = "Provider=" + provider + ";Data Source=" + database + ";OSAuthent=1";
+				}
+				else
+				{
+					conn.ConnectionString = "Provider=" + provider + ";OSAuthent=1";
+				}
+			}
+		}
+
+		/// <summary>
+		/// Create a string for the connection string, set a connection or create a new connection to the datasource. Finally, open the connection to the datasource.
+		/// </summary>
+		/// <param name="user">The user name for the connection string</param>
+		/// <param name="database">The name of the datasource for the connection string</param>
+		/// <param name="password">The password for the connection string</param>
+		/// <param name="provider">The provider for the connection string- MSAccess for ADO and a valid provider for OLE DB</param>
+		//
+		protected void CreateConnectionStringAndOpenConnection(string user, string database, string password, string provider)
+		{
+			// This has the same status contract as the integrated-security overload: no exception
+			// escapes, and the result is in DatabaseStatus.
+			string status = "OK";
+
+			try
+			{
+				// set up new OLEDB connection string
+				if (providerType == "OLEDB")
+				{
+					CreateOLEDBConnectionString(user, database, password, provider);
+				}// end OLEDB connection
+
+					// set up new SQLServer connection string
+				else if (providerType == "SQLServer")
+				{
+					CreateSQLServerConnectionString(user, database, password);
+				}// end SQLServer
+
+				// set connect
+				if (ActiveDatabase.ConnectionString == null || ActiveDatabase.ConnectionString.Length == 0)
+				{
+					ActiveDatabase.ConnectionString = conn.ConnectionString;
+				}
+
+				// open connection
+				conn.Open();
+			}
+			catch (Exception e)
+			{// error was caught successfully
+				status = e.Message;
+			}
+			databaseStatus = status;
+		}
+
+		/// <summary>
+		/// Create a new connection string for MS SQL Server.
+		/// </summary>
+		/// <param name="user">The user login for the connection string</param>
+		/// <param name="database">The name of the database to connect, OR an empty string if server authentication is to be used.</param>
+		/// <param name="password">The user password for the connection string</param>
+		//
+		private void CreateSQLServerConnectionString(string user, string database, string password)
+		{
+			conn = new SqlConnection();
+
+			// database provided - connect to the single database
+			if (database != "")
+			{
+				// The user, password and database values are joined in unescaped, so a ";" inside
+				// any of them adds further connection-string keys.
+				conn.ConnectionString = "Persist Security Info=False;User ID=" + user + ";Password=" + password + ";" + database; // i.e. database = catalog=PRODUCTIVE
+			}
+				// no database provided - connect to server level
+			else
+			{
+				// An empty database drops the user and password entirely.
+				conn.ConnectionString = "OSAuthent=1";
+			}
+		}
+
+		/// <summary>
+		/// Create a new OLE DB connection string.
+		/// </summary>
+		/// <param name="user">The user name for the OLE DB connection string</param>
+		/// <param name="database">The name of the database to connect</param>
+		/// <param name="password">The user password for the OLE DB connection string</param>
+		/// <param name="provider">The provider for the connection string- MSAccess for ADO and a valid provider for OLE DB</param>
+		//
+		private void CreateOLEDBConnectionString(string user, string database, string password, string provider)
+		{
+			conn = new OleDbConnection();
+
+			if (provider == "MSAccess")
+			{
+				conn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + database;
+			}
+			else if (provider == "SQLServer")
+			{
+				conn.ConnectionString = "Provider=SQLOLEDB;" + database + ";User id=" + user + ";Password=" + password + ";";
+			}
+			else
+			{
+				// The data source is included even when database is empty, unlike the
+				// integrated-security overload.
+				conn.ConnectionString = "Provider=" + provider + ";User ID=" + user + ";Data Source=" + database + ";Password=" + password;
+			}
+		}
+
+		/// <summary>
+		/// Update existing connection to close connection on the connection string.
+		/// </summary>
+//
+		public string CloseConnection()
+		{
+			// This returns "OK" or the exception message instead of throwing. When providerType
+			// matches neither value, nothing is closed and "OK" is still returned.
+			string status = "OK";
+
+			// close connection
+			try
+			{
+				if (providerType == "OLEDB")
+				{
+					((OleDbConnection) conn).Close();
+				}
+				else if (providerType == "SQLServer")
+				{
+					((SqlConnection) conn).Close();
+				}
+			}
+			catch (Exception e)
+			{// error was caught successfully
+				status = e.Message;
+			}
+			return status;
+		}
+
+		/// <summary>
+		/// Create a new command. Update command for the command type.
+		/// </summary>
+		//
+		protected IDbCommand CreateNewCommand()
+		{
+			// The result is null when providerType matches neither value.
+			IDbCommand command = null;
+
+			if (providerType == "OLEDB")
+			{
+				command =  new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				command = new SqlCommand();
+			}
+			return command;
+		}
+
+		/// <summary>
+		/// Create a new select command.
+		/// </summary>
+		//
+		protected void CreateSelectCommand()
+		{
+			if (providerType == "OLEDB")
+			{
+				selectCommand = new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				selectCommand = new SqlCommand();
+			}
+		}
+
+		/// <summary>
+		/// Create a new update command.
+		/// </summary>
+		//
+		protected void CreateUpdateCommand()
+		{
+			if (providerType == "OLEDB")
+			{
+				updateCommand = new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				updateCommand = new SqlCommand();
+			}
+		}
+
+		/// <summary>
+		/// Create a new insert command.
+		/// </summary>
+		//
+		protected void CreateInsertCommand()
+		{
+			if (providerType == "OLEDB")
+			{
+				insertCommand = new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				insertCommand = new SqlCommand();
+			}
+		}
+
+		/// <summary>
+		/// Create a new storedprocedure command.
+		/// </summary>
+		//
+		protected void CreateStoredProcedureCommand()
+		{
+			if (providerType == "OLEDB")
+			{
+				storedProcedureCommand = new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				storedProcedureCommand = new SqlCommand();
+			}
+		}
+
+		/// <summary>
+		/// Create a new nonquery command.
+		/// </summary>
+		//
+		protected void CreateNonQueryCommand()
+		{
+			if (providerType == "OLEDB")
+			{
+				nonqueryCommand = new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				nonqueryCommand = new SqlCommand();
+			}
+		}
+
+		/// <summary>
+		/// Create a new delete command.
+		/// </summary>
+		//
+		protected void CreateDeleteCommand()
+		{
+			if (providerType == "OLEDB")
+			{
+				deleteCommand = new OleDbCommand();
+			}
+			else if (providerType == "SQLServer")
+			{
+				deleteCommand = new SqlCommand();
+			}
+		}
+
+		/// <summary>
+		/// Create a new DataAdapter.
+		/// </summary>
+		//
+		protected void CreateDataAdapter()
+		{
+			if (providerType == "OLEDB")
+			{
+				dataAdapter = new OleDbDataAdapter();
+			}
+			else if (providerType == "SQLServer")
+			{
+				dataAdapter = new SqlDataAdapter();
+			}
+		}
+
+		/// <summary>
+		/// Get correct OLE DB datatype.
+		/// </summary>
+		//
+		protected OleDbType GetOleDbType(string fieldType)
+		{
+			// The type names follow Oracle-style declarations. Any unrecognised name, including a
+			// differently cased one, maps to VarChar.
+			OleDbType type;
+			
+			if (fieldType == "varchar2")
+				type = OleDbType.VarChar;
+			else if (fieldType == "int")
+				type = OleDbType.Integer;
+			else if (fieldType == "double")
+				type = OleDbType.Double;
+			else if (fieldType == "date")
+				type = OleDbType.Date;
+			else if (fieldType == "bigint")
+				type = OleDbType.BigInt;
+			else if (fieldType == "blob")
+				type = OleDbType.Binary;
+			else
+				type = OleDbType.VarChar;
+			
+			return type;
+		}
+
+		/// <summary>
+		/// Create a new Parameter for the Command and add it to the command's parameter collection (OLE DB only).
+		/// </summary>
+		/// <param name="command">The command object for the parameter</param>
+		/// <param name="name">The name of the parameter</param>
+		/// <param name="type">The datatype for the parameter e.g. varchar2, int, double, date, bigint, blob</param>
+		/// <param name="size">The size of the parameter's length of its value</param>
+		/// <param name="column">The datatable's corresponding column</param>
+		/// <returns>The new parameter.</returns>
+		//
+		protected IDbDataParameter CreateNewParameter(ref IDbCommand command, string name, string type, int size, string column)
+		{
+			// The result is null for SQLServer, so only OLE DB commands get parameters here.
+			// column becomes the SourceColumn that binds the parameter to a DataTable column
+			// during adapter updates.
+			IDbDataParameter parameter = null;
+
+			// OLE DB connection
+			if (providerType == "OLEDB")
+			{
+				parameter = ((OleDbCommand) command).Parameters.Add(name, GetOleDbType(type), size, column);
+			}
+
+			return parameter;
+		}
+
+	}
+
+}//end namespace

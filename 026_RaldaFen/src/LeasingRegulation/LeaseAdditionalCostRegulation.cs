@@ -1,0 +1,8 @@
+namespace RaldaFen.LeasingRegulation
+{
+    public class LeaseAdditionalCostRegulation : LeaseRegulationItem
+    {
+        public int LeaseAddID { get; set; }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace RaldaFen.LeasingRegulation
+{
+    public class LeasePropertyRegulation : LeaseRegulationItem
+    {
+        public int LeaseProID { get; set; }
+
+    }
+}

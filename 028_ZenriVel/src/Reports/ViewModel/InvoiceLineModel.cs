@@ -1,0 +1,10 @@
+namespace ZenriVel.Reports.ViewModel
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class InvoiceLineModel
+    {
+        
+    }
+}

@@ -1,0 +1,14 @@
+namespace NordeNia
+{
+    /// <summary>
+    /// Holds no state or behaviour yet.
+    /// </summary>
+    public class cJTLayout
+    {
+        #region constructors
+        public cJTLayout()
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.Data;
+using RentalModule.View;
+
+using FDVSQL;
+using FDVLib;
+using FDVUserMessage;
+using CommonLibraries.DatabaseManager;
+
+namespace QuadaNix
+{
+    public partial class InvoiceListHomePanel : cJTHomeItem
+    {
+        public event EventHandler homeitemclick;
+        private RentalModule.View.InvoiceList InvoiceListGrid;
+        private string whereClause;
+        private bool showInvoicesInLog;
+
+        public InvoiceListHomePanel(DatabaseHandler conn, cUserQuery qry, string s_type, string typeofList, string typeOfInvoice)
+        {
+            activeconn = conn;
+            s_paneltype = s_type;
+            usr_qry = qry;
+            CreateInvoiceListPanel(typeofList, typeOfInvoice);
+        }
+
+        private void InvoiceListGrid_EventToMainWindow(object sender, EventArgs e)
+        {
+            // The cast expects ISYEventArgs; any other EventArgs type throws here.
+            ISYEventArgs isyEvent = (ISYEventArgs)e;
+            if (isyEvent.EventType == "Get")
+            {
+                // Only "Get" is handled: EventParameter holds the object category and
+                // EventParameter2 the node code to open.
+                cNodeType nodeToShow = new cNodeType();
+                nodeToShow.ObjectCategory = isyEvent.EventParameter;
+                nodeToShow.NodeCode = isyEvent.EventParameter2;
+                cJTEvent evt = new cJTEvent();
+                evt.PerformEvent("Get", nodeToShow);
+            }
+        }
+
+        /// <summary>
+        /// "Save" is passed to the grid; every event returns "OK", whatever the grid does.
+        /// </summary>
+        public override string PerformEvent(string s_event)
+        {
+            if (s_event == "Save" && InvoiceListGrid != null)
+            {
+                InvoiceListGrid.Save();
+            }
+            return "OK";
+        }
+
+        public override void UpdatePanel(string s_event, string s_param, DatabaseHandler conn)
+        {
+            // Reloads with the stored filter and log setting; InvoiceListGrid must already exist
+            // or this throws.
+            InvoiceListGrid.SetDataSource(null, whereClause, showInvoicesInLog);
+        }
+    }
+}

@@ -1,0 +1,270 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraBars;
+using CommonLibraries.DatabaseManager;
+using FDVSQL;
+using FDVLib;
+using FDVUserMessage;
+
+namespace QuadaNix
+{
+	public partial class cJTTaskPanelControl : cJTHomeItem
+	{
+		/// <summary>
+		/// Holds the panel location query whose tablename sets the panel type.
+		/// </summary>
+		private cObject.PanQuery qry_loc;
+        private cJTListGrid task_grid;
+
+		public event System.EventHandler homeitemclick;
+        private void task_grid_Click(object sender, EventArgs e)
+        {
+            if (this.homeitemclick != null)
+            {
+                // Forwards a grid click to the home page with this panel's name so it knows which
+                // panel was clicked.
+                this.homeitemclick(sender, new cJTEventArgs("TaskPanelClicked", this.Name));
+            }
+        }
+		
+        /// <summary>
+        /// Keeps every group open after the user regroups the grid.
+        /// </summary>
+        private void cJTTaskPanelControl_EndGrouping(object sender, EventArgs e) {
+            ((cJTGridView)sender).ExpandAllGroups();
+        }
+
+		/*ÐÐÐ  methods ÐÐÐÐÐÐÐÐ*/
+        public void GetMyTasks(string s_usrqry_id) {
+            string result = "OK";
+            try {
+                // Saves the old grid's layout before removing it, so user changes to the columns
+                // survive a reload.
+                if (homeitempanel.Controls.Count > 0) {
+                    if (task_grid != null)
+                        task_grid.SaveLayout(null);
+                    homeitempanel.Controls.Clear();
+                }
+                // A null or empty query id leaves the panel empty.
+                if (s_usrqry_id != null && s_usrqry_id.Length > 0) {
+                    this.task_grid = new cJTListGrid(activeconn);
+                    this.task_grid.jtlistgridperformevent += new System.EventHandler(task_grid_jtlistgridperformevent);
+                    // Ids above 1000000000 are treated as user-defined queries and get their own
+                    // parent form type.
+                    if (FDVLib.cFunctions.ObjectIdToInt(s_usrqry_id) > 1000000000)
+                        this.task_grid.ParentFormType = "HomeUserDefined";
+                    else
+                        this.task_grid.ParentFormType = "Home";
+                    this.task_grid.Name = "mytasks";
+                    this.task_grid.Click += new EventHandler(this.task_grid_Click);
+                    DataSet ds = new DataSet();
+                    string sqltext = "select brukerid, indeks, kategori, navn, navn_no, navn_en, navn_se, navn_de, navn_es, navn_fr, xml_id," +
+                           " parent_objectid, objvariant, sql_tekst, objtabell" + 
+                           " from brukersporringer where indeks = " + FDVLib.cFunctions.ObjectIdToInt(s_usrqry_id).ToString();
+                    result = this.activeconn.GetDataSet(ds, "brukersporringer", sqltext);
+                    if (result != "OK") throw new DatabaseException(result);
+                    if (ds != null && ds.Tables.Count > 0 && ds.Tables["brukersporringer"] != null) {
+                        foreach (DataRow dr in ds.Tables[0].Rows) {
+                            cNodeType node = new cNodeType(this.activeconn, dr, "brukersporringer");
+                            // Rows the current user may not see are skipped; the header takes the
+                            // name of the last row shown.
+                            if (node.AllowShow) {
+                                this.task_grid.UpdateFromNode(node);
+                                this.homeitemheader.Text = " " + node.NodeName;
+                            }
+                            node = null;
+                        }
+                    }
+                    // The updated handler is attached after loading, so the first fill does not
+                    // raise events.
+                    this.task_grid.jtlistgridupdated += new EventHandler(this.mytasks_SelectedIndexChanged);
+                    this.task_grid.Dock = DockStyle.Fill;
+                    this.homeitempanel.Controls.Add(this.task_grid);
+                }
+            }
+            catch (DatabaseException dbe) {
+                cUserMessage.ShowMessage(dbe.DatabaseMessage);
+            }
+            catch (Exception ex) {
+                cUserMessage.ShowMessage(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Unlike GetMyTasks, this adds the new grid without clearing the panel or the old grid.
+        /// </summary>
+        private void GetMyWorkOrders(string s_mytasktype) {
+            if (this.task_grid != null)
+                this.task_grid.SaveLayout(null);
+            this.task_grid = new cJTListGrid(activeconn);
+            this.task_grid.jtlistgridperformevent += new System.EventHandler(task_grid_jtlistgridperformevent);
+            this.task_grid.ParentFormType = "Home";
+            this.task_grid.Name = "mytasks";
+            this.task_grid.Click += new EventHandler(this.task_grid_Click);
+            this.task_grid.GetWorkOrders(s_mytasktype);
+            this.task_grid.jtlistgridupdated += new System.EventHandler(this.mytasks_SelectedIndexChanged);
+            this.task_grid.Dock = DockStyle.Fill;
+            this.homeitempanel.Controls.Add(this.task_grid);
+        }
+
+		private void CreateMyTasksPanel(cObject.PanQuery qry_loc) {
+			homeitemheader = new cJTLabel();
+			homeitemheader.AutoSizeMode = DevExpress.XtraEditors.LabelAutoSizeMode.None;
+			homeitemheader.Height = 40;
+			homeitemheader.Font = cJTFonts.JTBoldFont(cJTFonts.JTFontSize + 6);
+			homeitemheader.Text = " " + this.usr_qry.QueryName;
+
+			homeitempanel = new cJTPanelControl();		
+            homeitempanel.Tag = usr_qry.QryList;
+			homeitempanel.Padding = new Padding(10);
+			homeitempanel.AutoScroll = true;
+			// Panel type comes from the location query's tablename; other types leave the panel
+			// empty.
+			if (this.s_paneltype == "calendar") 
+				GetCalendarTasks();
+			else if (this.s_paneltype == "tasks" || 
+				this.s_paneltype == "hometasks")
+				GetMyTasks();
+		}
+		private void mytasks_SelectedIndexChanged(object sender, EventArgs e) {
+			if (this.homeitemclick != null) {
+				// Only selection and status events go on to the home page; anything else from the
+				// grid is dropped.
+				cJTEventArgs ev = (cJTEventArgs)e;
+				if (ev.EventType == "ListSelectionChanged" || 
+					ev.EventType == "ListSelectedUpdateStatusBar" || 
+					ev.EventType == "GetFromListGrid") {
+					this.homeitemclick(sender, e);
+				}
+			}
+		}
+		#region performevents
+		public override string PerformEvent(string s_event) {
+			// Save writes the grid only when SaveChanges answers "Save".
+			if (s_event=="Save" && task_grid != null) {
+				if (task_grid.SaveChanges() == "Save")
+					task_grid.Save();
+			}
+            else if (this.task_grid != null && this.task_grid.SelectedRowsCount > 0)
+                this.task_grid.ViewJTItem(s_event);
+			else {
+				cJTEvent Event = new cJTEvent(activeconn, this);
+				Event.PerformEvent(s_event);
+			}
+			return "OK";
+		}
+
+		public override void UpdatePanel(string s_event, string s_param, DatabaseHandler conn) {
+			if (this.s_paneltype == "calendar") 
+				GetCalendarTasks();
+			else if (this.s_paneltype == "tasks" || 
+				this.s_paneltype == "hometasks")
+				GetMyTasks();
+		}
+		#endregion
+
+		#region properties
+		public override string Name {
+			get {
+				// Compared with "Calendar" here but "calendar" elsewhere, so case matters for
+				// which name is returned.
+				if (this.s_paneltype == "Calendar")
+					return "Calendar";
+				else
+                    return "Tasks" + usr_qry.ObjectID.ToString();
+			}
+		}
+		#endregion
+
+		/// <summary>
+		/// qry_loc must be set before the panel type is read from it, and both before the panel is
+		/// built.
+		/// </summary>
+		public cJTTaskPanelControl(DatabaseHandler conn, FDVSQL.cUserQuery qry, cObject.PanQuery qry_loc_in) {
+			qry_loc = qry_loc_in;
+			this.activeconn = conn;
+			this.s_paneltype = this.qry_loc.tablename;
+			this.usr_qry = qry;
+			CreateMyTasksPanel(qry_loc);
+		}
+
+        /// <summary>
+        /// Small dialog for picking a user query and a width in one step.
+        /// </summary>
+        private class ChooseDataList : XtraForm
+        {
+            private cJTLookUpEdit com_list;
+            private cJTTextEdit txb_w;
+
+            public string ChosenValue
+            {
+                get
+                {
+                    if (this.com_list != null && this.com_list.EditValue != null)
+                        return this.com_list.EditValue.ToString();
+                    // Gives an empty string when nothing is chosen.
+                    return "";
+                }
+            }
+
+            public int ChosenWidth
+            {
+                get
+                {
+                    if (this.txb_w != null && this.txb_w.EditValue != null)
+                        return cFunctions.ObjectIdToInt(this.txb_w.EditValue.ToString());
+                    // Gives 0 when no width was typed.
+                    return 0;
+                }
+            }
+            public ChooseDataList()
+            {
+                this.StartPosition = FormStartPosition.CenterParent;
+                this.Size = new Size(530, 180);
+                string sqltext = "select " + isyDBC.isyNumberToString("indeks") + ", navn_" + 
+                        cStartData.LangSuffix + " from brukersporringer where (indeks > 800 and indeks < 1000) or indeks > 2000000 order by 2";
+                this.com_list = new cJTLookUpEdit(ActiveDatabase.DatabaseHandler, sqltext);
+                this.com_list.Location = new Point(100, 30);
+                this.com_list.Width = 400;
+                this.Controls.Add(this.com_list);
+                cJTLabel l1 = new cJTLabel();
+                l1.Location = new Point(10, 30);
+                l1.Width = 85;
+                l1.Text = cJTApplicationText.GetUserMessage("MList");
+                this.Controls.Add(l1);
+                cJTLabel l2 = new cJTLabel();
+                l2.Location = new Point(10, 60);
+                l2.Width = 85;
+                l2.Text = cJTApplicationText.GetUserMessage("WIDTHDLIST");
+                this.Controls.Add(l2);
+                this.txb_w = new cJTTextEdit();
+                this.txb_w.Location = new Point(100, 60);
+                this.txb_w.Width = 100;
+                this.Controls.Add(this.txb_w);
+                cJTButton btn_ok = new cJTButton();
+                btn_ok.Text = cJTApplicationText.GetUserMessage("OK");
+                btn_ok.Size = new Size(100, 25);
+                btn_ok.Location = new Point(100, 90);
+                btn_ok.Click += new EventHandler(btn_ok_Click);
+                cJTButton btn_cancel = new cJTButton();
+                btn_cancel.Text = cJTApplicationText.GetUserMessage("CANCEL");
+                btn_cancel.Size = new Size(100, 25);
+                btn_cancel.Location = new Point(300, 90);
+                btn_cancel.Click += new EventHandler(btn_cancel_Click);
+                this.Controls.Add(btn_cancel);
+                this.Controls.Add(btn_ok);
+            }
+            private void btn_cancel_Click(object sender, EventArgs e)
+            {
+                this.DialogResult = DialogResult.Cancel;
+            }
+            private void btn_ok_Click(object sender, EventArgs e)
+            {
+                this.DialogResult = DialogResult.OK;
+            }
+        }
+	}
+}
