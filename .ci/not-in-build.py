@@ -11,15 +11,20 @@ import glob, os, re, subprocess, sys
 
 top = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 HEAD = "<Project>\n  <!-- Files of this part left out of the program's build; see the README. -->\n  <ItemGroup>\n"
-TAIL = "  </ItemGroup>\n</Project>\n"
 ENTRY = re.compile(r'\s*<Compile Remove="\$\(MSBuildThisFileDirectory\)([^"]+)" />')
+
+def rest(part):
+    """What the part's file holds after its list (other items, such as resource names), kept as it is."""
+    path = os.path.join(top, part, "not-in-build.props")
+    text = open(path, encoding="utf-8").read() if os.path.exists(path) else ""
+    return text.split("  </ItemGroup>\n", 1)[1][:-len("</Project>\n")] if "  </ItemGroup>\n" in text else ""
 
 def read(part):
     """[(reason or None, relative path)] of a part's list."""
     path = os.path.join(top, part, "not-in-build.props")
     out, reason = [], None
     if os.path.exists(path):
-        for line in open(path, encoding="utf-8"):
+        for line in open(path, encoding="utf-8").read().split("  </ItemGroup>\n", 1)[0].splitlines():
             m = ENTRY.match(line)
             if m:
                 out.append((reason, m.group(1))); reason = None
@@ -28,8 +33,8 @@ def read(part):
     return out
 
 def write(part, entries):
-    path = os.path.join(top, part, "not-in-build.props")
-    if not entries:
+    path, more = os.path.join(top, part, "not-in-build.props"), rest(part)
+    if not entries and not more:
         if os.path.exists(path): os.remove(path)
         return
     with open(path, "w", encoding="utf-8", newline="\n") as f:
@@ -37,7 +42,7 @@ def write(part, entries):
         for reason, rel in sorted(entries, key=lambda e: e[1].lower()):
             if reason: f.write("    " + reason + "\n")
             f.write(f'    <Compile Remove="$(MSBuildThisFileDirectory){rel}" />\n')
-        f.write(TAIL)
+        f.write("  </ItemGroup>\n" + more + "</Project>\n")
 
 parts = sorted(os.path.basename(p) for p in glob.glob(os.path.join(top, "0[0-9][0-9]_*")))
 for prefix in sys.argv[1:]:

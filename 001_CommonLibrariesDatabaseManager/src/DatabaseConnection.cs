@@ -120,8 +120,10 @@ namespace CommonLibraries.DatabaseManager
                 // If connection is already open and participating in a transaction - do nothing!
                 if (command != null)
                 {
-                    command.Transaction = transaction;
+                    // Connection first: ODBC commands drop their transaction when they are given
+                    // another connection.
                     command.Connection = conn;
+                    command.Transaction = transaction;
                 }
             }
             else

@@ -2,12 +2,13 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
+using System.Data.Odbc;
 
 namespace CommonLibraries.DatabaseManager
 {
 	/// <summary>
 	/// This class holds one connection and its commands and adapter. Every operation branches on
-	/// providerType, which must be "OLEDB" or "SQLServer". Any other value leaves the commands and
+	/// providerType, which must be "OLEDB", "SQLServer" or "ODBC". Any other value leaves the commands and
 	/// adapter null and makes the fills and updates do nothing.
 	/// </summary>
 	internal class DatabaseProvider
@@ -266,6 +267,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				((SqlDataAdapter) dataAdapter).Update(dataRows);
 			}
+			else if (providerType == "ODBC")
+			{
+				((OdbcDataAdapter) dataAdapter).Update(dataRows);
+			}
 		}
 
 		/// <summary>
@@ -288,6 +293,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				((SqlDataAdapter) dataAdapter).Fill(dataSet, tableName);
 			}
+			else if (providerType == "ODBC")
+			{
+				((OdbcDataAdapter) dataAdapter).Fill(dataSet, tableName);
+			}
 		}
 
 		/// <summary>
@@ -306,6 +315,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				((SqlDataAdapter) dataAdapter).Fill(dataSet);
 			}
+			else if (providerType == "ODBC")
+			{
+				((OdbcDataAdapter) dataAdapter).Fill(dataSet);
+			}
 		}
 
 		/// <summary>
@@ -323,6 +336,10 @@ namespace CommonLibraries.DatabaseManager
 			else if (providerType == "SQLServer")
 			{
 				((SqlDataAdapter) dataAdapter).Fill(dataTable);
+			}
+			else if (providerType == "ODBC")
+			{
+				((OdbcDataAdapter) dataAdapter).Fill(dataTable);
 			}
 		}
 
@@ -351,6 +368,12 @@ namespace CommonLibraries.DatabaseManager
 				{
 					CreateSQLServerConnectionString(database);
 				}// end SQLServer
+
+					// set up new ODBC connection string
+				else if (providerType == "ODBC")
+				{
+					CreateODBCConnectionString(database, provider);
+				}// end ODBC
 
 				// set connect
 				if (ActiveDatabase.ConnectionString == null || ActiveDatabase.ConnectionString.Length == 0)
@@ -437,6 +460,42 @@ namespace CommonLibraries.DatabaseManager
 		}
 
 		/// <summary>
+		/// Create a new ODBC connection string for the database server on this machine.
+		/// </summary>
+		/// <param name="database">The name of the database to connect</param>
+		/// <param name="provider">The name of the ODBC driver, e.g. MariaDB Unicode</param>
+		//
+		private void CreateODBCConnectionString(string database, string provider)
+		{
+			conn = new OdbcConnection();
+
+			// No user is given, so the server is reached through its local socket and the
+			// operating-system account logs on (as OSAuthent=1 does for OLE DB). The session
+			// takes the Oracle dialect that the SQL is written in.
+			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";InitStmt=SET SESSION sql_mode='ORACLE'";
+		}
+
+		/// <summary>
+		/// Create a new ODBC connection string for the database server on this machine.
+		/// </summary>
+		/// <param name="user">The user name for the ODBC connection string</param>
+		/// <param name="database">The name of the database to connect</param>
+		/// <param name="password">The user password for the ODBC connection string</param>
+		/// <param name="provider">The name of the ODBC driver, e.g. MariaDB Unicode</param>
+		//
+		private void CreateODBCConnectionString(string user, string database, string password, string provider)
+		{
+			conn = new OdbcConnection();
+
+			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";User=" + user + ";Password=" + password + ";InitStmt=SET SESSION sql_mode='ORACLE'";
+		}
+
+		/// <summary>
+		/// The local socket of the database server (the Debian default).
+		/// </summary>
+		private const string OdbcSocket = "/run/mysqld/mysqld.sock";
+
+		/// <summary>
 		/// Create a string for the connection string, set a connection or create a new connection to the datasource. Finally, open the connection to the datasource.
 		/// </summary>
 		/// <param name="user">The user name for the connection string</param>
@@ -463,6 +522,12 @@ namespace CommonLibraries.DatabaseManager
 				{
 					CreateSQLServerConnectionString(user, database, password);
 				}// end SQLServer
+
+					// set up new ODBC connection string
+				else if (providerType == "ODBC")
+				{
+					CreateODBCConnectionString(user, database, password, provider);
+				}// end ODBC
 
 				// set connect
 				if (ActiveDatabase.ConnectionString == null || ActiveDatabase.ConnectionString.Length == 0)
@@ -555,6 +620,10 @@ namespace CommonLibraries.DatabaseManager
 				{
 					((SqlConnection) conn).Close();
 				}
+				else if (providerType == "ODBC")
+				{
+					((OdbcConnection) conn).Close();
+				}
 			}
 			catch (Exception e)
 			{// error was caught successfully
@@ -580,6 +649,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				command = new SqlCommand();
 			}
+			else if (providerType == "ODBC")
+			{
+				command = new OdbcCommand();
+			}
 			return command;
 		}
 
@@ -597,6 +670,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				selectCommand = new SqlCommand();
 			}
+			else if (providerType == "ODBC")
+			{
+				selectCommand = new OdbcCommand();
+			}
 		}
 
 		/// <summary>
@@ -612,6 +689,10 @@ namespace CommonLibraries.DatabaseManager
 			else if (providerType == "SQLServer")
 			{
 				updateCommand = new SqlCommand();
+			}
+			else if (providerType == "ODBC")
+			{
+				updateCommand = new OdbcCommand();
 			}
 		}
 
@@ -629,6 +710,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				insertCommand = new SqlCommand();
 			}
+			else if (providerType == "ODBC")
+			{
+				insertCommand = new OdbcCommand();
+			}
 		}
 
 		/// <summary>
@@ -644,6 +729,10 @@ namespace CommonLibraries.DatabaseManager
 			else if (providerType == "SQLServer")
 			{
 				storedProcedureCommand = new SqlCommand();
+			}
+			else if (providerType == "ODBC")
+			{
+				storedProcedureCommand = new OdbcCommand();
 			}
 		}
 
@@ -661,6 +750,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				nonqueryCommand = new SqlCommand();
 			}
+			else if (providerType == "ODBC")
+			{
+				nonqueryCommand = new OdbcCommand();
+			}
 		}
 
 		/// <summary>
@@ -677,6 +770,10 @@ namespace CommonLibraries.DatabaseManager
 			{
 				deleteCommand = new SqlCommand();
 			}
+			else if (providerType == "ODBC")
+			{
+				deleteCommand = new OdbcCommand();
+			}
 		}
 
 		/// <summary>
@@ -692,6 +789,10 @@ namespace CommonLibraries.DatabaseManager
 			else if (providerType == "SQLServer")
 			{
 				dataAdapter = new SqlDataAdapter();
+			}
+			else if (providerType == "ODBC")
+			{
+				dataAdapter = new OdbcDataAdapter();
 			}
 		}
 
@@ -724,7 +825,34 @@ namespace CommonLibraries.DatabaseManager
 		}
 
 		/// <summary>
-		/// Create a new Parameter for the Command and add it to the command's parameter collection (OLE DB only).
+		/// Get correct ODBC datatype.
+		/// </summary>
+		//
+		protected OdbcType GetOdbcType(string fieldType)
+		{
+			// The same type names as GetOleDbType.
+			OdbcType type;
+
+			if (fieldType == "varchar2")
+				type = OdbcType.VarChar;
+			else if (fieldType == "int")
+				type = OdbcType.Int;
+			else if (fieldType == "double")
+				type = OdbcType.Double;
+			else if (fieldType == "date")
+				type = OdbcType.DateTime;
+			else if (fieldType == "bigint")
+				type = OdbcType.BigInt;
+			else if (fieldType == "blob")
+				type = OdbcType.VarBinary;
+			else
+				type = OdbcType.VarChar;
+
+			return type;
+		}
+
+		/// <summary>
+		/// Create a new Parameter for the Command and add it to the command's parameter collection (OLE DB and ODBC only).
 		/// </summary>
 		/// <param name="command">The command object for the parameter</param>
 		/// <param name="name">The name of the parameter</param>
@@ -744,6 +872,11 @@ namespace CommonLibraries.DatabaseManager
 			if (providerType == "OLEDB")
 			{
 				parameter = ((OleDbCommand) command).Parameters.Add(name, GetOleDbType(type), size, column);
+			}
+			// ODBC connection: positional ? markers, as OLE DB
+			else if (providerType == "ODBC")
+			{
+				parameter = ((OdbcCommand) command).Parameters.Add(name, GetOdbcType(type), size, column);
 			}
 
 			return parameter;

@@ -1,4 +1,4 @@
-namespace PelmeVex
+namespace JTDBConn
 {
 	/// <summary>
 	/// Summary description for RemoteInfo.

@@ -3,9 +3,10 @@ using System.Data;
 using System.Data.OleDb;
 using System.Data.OracleClient;
 using System.Data.SqlClient;
+using System.Data.Odbc;
 using Microsoft.Win32;
 
-namespace PelmeVex
+namespace JTDBConn
 {
 	public class cDBProviderSpecific
 	{
@@ -21,6 +22,9 @@ namespace PelmeVex
 		protected IDbCommand           storedprocedurecommand;
 		protected IDbDataAdapter       da;
 		protected IDbTransaction       jttransaction;
+
+		// The local socket of the database server behind "ODBC" (the Debian default).
+		protected const string         s_odbcsocket = "/run/mysqld/mysqld.sock";
 		
 		/// <summary>
 		/// Rewrites Oracle-style SQL for MSAccess and SQLServer by plain substring replacement,
@@ -235,6 +239,10 @@ namespace PelmeVex
 			{
 				((SqlDataAdapter)da).Update(datarows);
 			}
+			else if (s_providertype == "ODBC")
+			{
+				((OdbcDataAdapter)da).Update(datarows);
+			}
 		}
 
 		public void FillDataAdapter(DataSet ds, string s_tablename)
@@ -254,6 +262,10 @@ namespace PelmeVex
 			{
 				((SqlDataAdapter)da).Fill(ds, s_tablename);
 			}
+			else if (s_providertype == "ODBC")
+			{
+				((OdbcDataAdapter)da).Fill(ds, s_tablename);
+			}
 		}
 		
 		public void FillDataAdapter(DataSet ds)
@@ -270,6 +282,10 @@ namespace PelmeVex
 			{
 				((SqlDataAdapter)da).Fill(ds);
 			}
+			else if (s_providertype == "ODBC")
+			{
+				((OdbcDataAdapter)da).Fill(ds);
+			}
 		}	
 
 		public void FillDataAdapter(DataTable dt)
@@ -285,6 +301,10 @@ namespace PelmeVex
 			else if (s_providertype == "SQLServer")
 			{
 				((SqlDataAdapter)da).Fill(dt);
+			}
+			else if (s_providertype == "ODBC")
+			{
+				((OdbcDataAdapter)da).Fill(dt);
 			}
 		}
 
@@ -349,6 +369,15 @@ namespace PelmeVex
 					{
 						conn.ConnectionString = "OSAuthent=1";
 					}
+				}
+				else if(s_providertype == "ODBC")
+				{
+					// dbprovider names the ODBC driver of the database server on this machine. No
+					// user is given, so the operating-system account logs on through the local
+					// socket (as OSAuthent=1); the session takes the Oracle dialect of the SQL.
+					conn = new OdbcConnection();
+					conn.ConnectionString = "Driver={" + dbprovider + "};Server=localhost;Socket=" + s_odbcsocket +
+						";Database=" + jtdb + ";InitStmt=SET SESSION sql_mode='ORACLE'";
 				}
 
 				// The first connection string built is stored in cActiveConn and kept; later calls
@@ -420,6 +449,13 @@ namespace PelmeVex
 						conn.ConnectionString = "OSAuthent=1";
 					}
 				}
+				else if(s_providertype == "ODBC")
+				{
+					conn = new OdbcConnection();
+					conn.ConnectionString = "Driver={" + dbprovider + "};Server=localhost;Socket=" + s_odbcsocket +
+						";Database=" + jtdb + ";User=" + jtuser + ";Password=" + jtpassword +
+						";InitStmt=SET SESSION sql_mode='ORACLE'";
+				}
 
 				if ((cActiveConn.ConnectionString == null) ||
 					(cActiveConn.ConnectionString.Length == 0))
@@ -459,6 +495,10 @@ namespace PelmeVex
 				{
 					((SqlConnection)conn).Close();
 				}
+				else if(s_providertype == "ODBC")
+				{
+					((OdbcConnection)conn).Close();
+				}
 			}
 			catch(Exception ex)
 			{
@@ -469,7 +509,7 @@ namespace PelmeVex
 		}
 
 		/// <summary>
-		/// Returns null when s_providertype matches none of the three known values.
+		/// Returns null when s_providertype matches none of the known values.
 		/// </summary>
 		public IDbCommand CreateNewCommand()
 		{
@@ -486,6 +526,10 @@ namespace PelmeVex
 			else if(s_providertype == "SQLServer")
 			{
 				dbc = new SqlCommand();
+			}
+			else if(s_providertype == "ODBC")
+			{
+				dbc = new OdbcCommand();
 			}
 			
 			return dbc;
@@ -505,6 +549,10 @@ namespace PelmeVex
 			{
 				selectcommand = new SqlCommand();
 			}
+			else if(s_providertype == "ODBC")
+			{
+				selectcommand = new OdbcCommand();
+			}
 		}
 
 		public void CreateJTUpdateCommand()
@@ -520,6 +568,10 @@ namespace PelmeVex
 			else if(s_providertype == "SQLServer")
 			{
 				updatecommand = new SqlCommand();
+			}
+			else if(s_providertype == "ODBC")
+			{
+				updatecommand = new OdbcCommand();
 			}
 		}
 
@@ -537,6 +589,10 @@ namespace PelmeVex
 			{
 				insertcommand = new SqlCommand();
 			}
+			else if(s_providertype == "ODBC")
+			{
+				insertcommand = new OdbcCommand();
+			}
 		}
 
 		public void CreateStoredProcedureCommand()
@@ -552,6 +608,10 @@ namespace PelmeVex
 			else if(s_providertype == "SQLServer")
 			{
 				storedprocedurecommand = new SqlCommand();
+			}
+			else if(s_providertype == "ODBC")
+			{
+				storedprocedurecommand = new OdbcCommand();
 			}
 		}
 
@@ -569,6 +629,10 @@ namespace PelmeVex
 			{
 				nonquerycommand = new SqlCommand();
 			}
+			else if(s_providertype == "ODBC")
+			{
+				nonquerycommand = new OdbcCommand();
+			}
 		}
 
 		public void CreateJTDeleteCommand()
@@ -585,6 +649,10 @@ namespace PelmeVex
 			{
 				deletecommand = new SqlCommand();
 			}
+			else if(s_providertype == "ODBC")
+			{
+				deletecommand = new OdbcCommand();
+			}
 		}
 
 		public void CreateJTDataAdapter()
@@ -600,6 +668,10 @@ namespace PelmeVex
 			else if(s_providertype == "SQLServer")
 			{
 				da = new SqlDataAdapter();
+			}
+			else if(s_providertype == "ODBC")
+			{
+				da = new OdbcDataAdapter();
 			}
 		}
 
@@ -736,6 +808,45 @@ namespace PelmeVex
 		/// binds the parameter to that source column for adapter updates. Returns null for an
 		/// unknown provider type.
 		/// </summary>
+		/// <summary>
+		/// The same type names as GetOLEDBParType.
+		/// </summary>
+		public OdbcType GetODBCParType(string s_type)
+		{
+			OdbcType ptype;
+
+			if (s_type == "varchar2")
+			{
+				ptype = OdbcType.VarChar;
+			}
+			else if (s_type == "int")
+			{
+				ptype = OdbcType.Int;
+			}
+			else if (s_type == "double")
+			{
+				ptype = OdbcType.Double;
+			}
+			else if (s_type == "date")
+			{
+				ptype = OdbcType.DateTime;
+			}
+			else if (s_type == "bigint")
+			{
+				ptype = OdbcType.BigInt;
+			}
+			else if (s_type == "blob")
+			{
+				ptype = OdbcType.VarBinary;
+			}
+			else
+			{
+				ptype = OdbcType.VarChar;
+			}
+
+			return ptype;
+		}
+
 		public IDbDataParameter CreateNewParameter(ref IDbCommand dbc, string s_name,
 			string s_type, Int32 i_size, string s_col)
 		{
@@ -752,6 +863,11 @@ namespace PelmeVex
 			else if (s_providertype == "SQLServer")
 			{
 				par = ((SqlCommand)(dbc)).Parameters.Add(s_name, GetOracleSqlParType(s_type), i_size, s_col);
+			}
+			else if (s_providertype == "ODBC")
+			{
+				// Positional ? markers, as OLE DB.
+				par = ((OdbcCommand)(dbc)).Parameters.Add(s_name, GetODBCParType(s_type), i_size, s_col);
 			}
 			
 			return par;

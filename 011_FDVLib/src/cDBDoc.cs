@@ -10,7 +10,7 @@ using System.IO;
 namespace FDVLib
 {
     /// <summary>
-    /// Static wrappers over JTDBLob.cLobEvents. Results are status strings, and callers treat "OK"
+    /// Static wrappers over LanviVan.cLobEvents. Results are status strings, and callers treat "OK"
     /// as success.
     /// </summary>
     public class cDBDoc
@@ -24,7 +24,7 @@ namespace FDVLib
             // UserQuery. i_objectid is passed by reference so the callee can set it.
             MemoryStream ms = new MemoryStream();
             ds.WriteXml(ms);
-            return FDVDBLobs.JTDBLob.cLobEvents.saveLob(conn, true, true, false, ref i_objectid, "BRUKER_XML", ms, "UserQuery", "XML");
+            return LanviVan.cLobEvents.saveLob(conn, true, true, false, ref i_objectid, "BRUKER_XML", ms, "UserQuery", "XML");
         }
 
         /// <summary>

@@ -1,11 +1,7 @@
 using System;
 using System.Resources;
 
-using JTDatabaseProcedures;
-using JTDatabaseProcedures.SqlClauses;
-using JTDatabaseProcedures.DBProcedures;
 using CommonLibraries.DatabaseManager;
-using JTFormBase;
 using CommonLibraries.ApplicationResources;
 
 namespace FDVLib

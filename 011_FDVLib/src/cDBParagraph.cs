@@ -1,9 +1,6 @@
 using System;
 using System.Text;
 
-using JTDatabaseProcedures;
-using JTDatabaseProcedures.SqlClauses;
-using JTDatabaseProcedures.DBProcedures;
 using System.Data;
 using CommonLibraries.DatabaseManager;
 using LanviVan;

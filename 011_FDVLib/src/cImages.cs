@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using CommonLibraries.DatabaseManager;
-using UserMessage;
 
 namespace FDVLib
 {

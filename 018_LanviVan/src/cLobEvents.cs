@@ -13,9 +13,10 @@ using FDVUserMessage;
 namespace LanviVan
 {
     /// <summary>
-    /// Summary description for cLobEvents.
+    /// Summary description for cLobEvents. This piece works over CommonLibraries' DatabaseHandler;
+    /// the piece over JTDBConn's cDBConn is in 033_LanviVan and uses the static state below.
     /// </summary>
-    public class cLobEvents
+    public partial class cLobEvents
     {
         /// <summary>
         /// These static fields carry state from one step to the next within a save: the bytes,

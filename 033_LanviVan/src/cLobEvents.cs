@@ -9,47 +9,13 @@ using JTUserMessage;
 namespace LanviVan
 {
     /// <summary>
-    /// Static helper for saving and reading large objects. The static fields below carry the
-    /// current item's bytes, name, format and image between the save steps, so calls must not
-    /// overlap.
+    /// Static helper for saving and reading large objects over the JTDBConn layer; the piece over
+    /// CommonLibraries' DatabaseHandler is in 018_LanviVan. Both pieces share the static fields
+    /// declared in that piece, which carry the current item's bytes, name, format and image between
+    /// the save steps, so calls must not overlap.
     /// </summary>
-    public class cLobEvents
+    public partial class cLobEvents
     {
-        /// <summary>
-        /// These paths are joined straight to an id and an extension with no separator added. With
-        /// id 42 and ".jpg" the result is this text followed directly by "42.jpg".
-        /// </summary>
-        private static string s_imagedbpath = @"D:\DravoRia\Bilder";
-        private static string s_docdbpath = @"D:\DravoRia\Dokumenter";
-
-        private static string s_format = "";
-        private static string s_filename = "";
-        /// <summary>
-        /// Filled by saveLob, copyLob, UpdateBlob and the thumbnail helpers, then read by the
-        /// insert builders. insertThumbnail replaces it with the thumbnail bytes.
-        /// </summary>
-        private static byte[] b_file;
-        /// <summary>
-        /// Set by createInsertCmdIMG and updateThumbnail. The thumbnail steps that follow read it,
-        /// so it must be loaded before they run.
-        /// </summary>
-        private static Image img;
-        private static string s_imagefieldname = "";
-        private static string s_sql = "";
-
-        public static string ImageDBPath
-        {
-            get { return s_imagedbpath; }
-            set { s_imagedbpath = value; }
-        }
-
-        public static string DocumentDBPath
-        {
-            get { return s_docdbpath; }
-            set { s_docdbpath = value; }
-        }
-
-
         /// <summary>
         /// The column name is chosen on the first call and cached for the rest of the process. A
         /// later connection with a different provider still gets the first name.
@@ -588,42 +554,6 @@ namespace LanviVan
                 conn.NewParameterValue("Insert", "xml", "blob", b_file.Length, b_file);
 
                 s_res = conn.ExecuteInsertSQL(ref res);
-            }
-            catch (cDBException ex)
-            {
-                s_res = ex.JTMessage;
-            }
-            catch (Exception ex)
-            {
-                s_res = ex.Message;
-            }
-
-            return s_res;
-        }
-
-        /// <summary>
-        /// Writes a JPEG thumbnail next to the image. "Thumbnails" is joined straight to the file
-        /// name, so "C:\a\b.png" gives "C:\a\Thumbnailsb_THB.jpg".
-        /// </summary>
-        private static string saveThumbnailToFile(string s_fullpath)
-        {
-            string s_res = "OK";
-
-            try
-            {
-                Image imgorg = Image.FromFile(s_fullpath);
-                // The thumbnail is made from the static img, not from imgorg.
-                Image imgthb = cTHBEvents.createTHB(img);
-
-                if (imgthb != null)
-                {
-                    s_filename = System.IO.Path.GetDirectoryName(s_fullpath) + "\\Thumbnails" + System.IO.Path.GetFileNameWithoutExtension(s_fullpath) + "_THB.jpg";
-                    imgthb.Save(s_filename);
-                }
-                else
-                {
-                    throw new cDBException("LOBERROR5");
-                }
             }
             catch (cDBException ex)
             {

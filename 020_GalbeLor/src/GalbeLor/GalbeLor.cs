@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections;
-using MIMEZALib;
+using FDVLib;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -411,7 +411,7 @@ namespace GalbeLor
             var selection = outlook.ActiveExplorer().Selection;
             var sb = new List<ISYFileList>();
 
-            string tempfolder = MIMEZALib.cStartData.JTTempPath;
+            string tempfolder = FDVLib.cStartData.JTTempPath;
             int j = 1;
             foreach (var o in selection)
             {

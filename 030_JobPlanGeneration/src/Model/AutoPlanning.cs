@@ -65,7 +65,7 @@ namespace JobPlanGeneration.Model
 										where 
 											(status_k = 'B' or status_k = 'F') and 
 											js_objectid = " + objectId + @" and 
-											" + DatabaseHelp.isyDateToInt("forfdato") + " = " + DatabaseHelp.isyDateToInt(forfDato);
+											" + DatabaseHelp.gardetoDateToInt("forfdato") + " = " + DatabaseHelp.gardetoDateToInt(forfDato);
 								ret = DatabaseHelp.RunDeleteCommand(conn, sql);
 								if (ret != "OK")
 								{
@@ -95,7 +95,7 @@ namespace JobPlanGeneration.Model
 				objectId = SqlNumber(objectId);
 				// Order numbers run per specification: one above the highest so far, with no
 				// history rows counting as 0, so the first order is 1.
-				int nextJobbOrdre = DatabaseHelp.GetDBInt(conn, @"select " + DatabaseHelp.isyNvl("max(jobbordre)", "0") + @" from t24jobb_historikk where js_objectid = " + objectId) + 1;
+				int nextJobbOrdre = DatabaseHelp.GetDBInt(conn, @"select " + DatabaseHelp.gardetoNvl("max(jobbordre)", "0") + @" from t24jobb_historikk where js_objectid = " + objectId) + 1;
 				int fristFerdig = DatabaseHelp.GetDBInt(conn, @"select frist_ferdig from t29jobb_spesifikasjon where objectid = " + objectId);
 
 				int nextObjectId = DatabaseHelp.NextSequenceId(conn, "OBJID_SEQ");
@@ -163,7 +163,7 @@ namespace JobPlanGeneration.Model
 				{
 					// verdinr is the current highest for this condition, not one above it. A
 					// condition with no values yet gets 0.
-					int verdinr = DatabaseHelp.GetDBInt(conn, "select " + DatabaseHelp.isyNvl("max(verdinr)", "0") + " from t161tilstander_verdi where tilst_objectid = " + R["tilst_objectid"].ToString());
+					int verdinr = DatabaseHelp.GetDBInt(conn, "select " + DatabaseHelp.gardetoNvl("max(verdinr)", "0") + " from t161tilstander_verdi where tilst_objectid = " + R["tilst_objectid"].ToString());
 					sql = @"insert into t161tilstander_verdi 
 									(tilst_objectid, verdinr, job_objectid, aksjon_tekst, aksjon_tekst_format, sortering, vis_arbordr) (select tilst_objectid, " + verdinr.ToString() + ", " + nextObjectId + @", 
  									aksjon_tekst, aksjon_tekst_format, sortering, vis_arbordr from t246js_tilstander where js_objectid = " + objectId + " and tilst_objectid = " + R["tilst_objectid"].ToString() + ")";
@@ -223,8 +223,8 @@ namespace JobPlanGeneration.Model
 
 			string sqlo = @"select stedfortreder from t146person where 
 				person_t = '" + SqlText(personname) + @"'  and  ((fravar_fra is not null or fravar_til is not null)) and
-				((fravar_fra is not null and " + DatabaseHelp.isyDateToInt("fravar_fra") + " <= " + DatabaseHelp.isyDateToInt(planneddate) + @") and (fravar_til is not null and " +
-				 DatabaseHelp.isyDateToInt("fravar_til") + " >= " + DatabaseHelp.isyDateToInt(planneddate) + " ))";
+				((fravar_fra is not null and " + DatabaseHelp.gardetoDateToInt("fravar_fra") + " <= " + DatabaseHelp.gardetoDateToInt(planneddate) + @") and (fravar_til is not null and " +
+				 DatabaseHelp.gardetoDateToInt("fravar_til") + " >= " + DatabaseHelp.gardetoDateToInt(planneddate) + " ))";
 			string personkstedfortreder_person_k = DatabaseHelp.GetDBText(conn, sqlo).ToString();
 
 			// The deputy's display name is used only for an INTERN person. If there is no deputy

@@ -1,4 +1,5 @@
 using System;
+using JTLib;
 
 namespace NordeNia
 {

@@ -4,8 +4,8 @@ using System.Data.SqlClient;
 using System.Text;
 using System.IO;
 using JTDBConn;
-using JTDBLobs;
 using JTUserMessage;
+using JTLib;
 
 
 namespace NordeNia

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using JTDBConn;
+using JTLib;
 
 namespace NordeNia
 {

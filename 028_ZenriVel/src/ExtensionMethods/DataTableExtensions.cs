@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Data;
+
+namespace ZenriVel.ExtensionMethods
+{
+    /// <summary>
+    /// Objects built from table rows by reflection over the public properties of T; the same rules
+    /// as QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions, which does the work.
+    /// </summary>
+    public static class DataTableExtensions
+    {
+        public static IList<T> ToList<T>(this DataTable table) where T : new()
+        {
+            return QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(table);
+        }
+
+        public static IList<T> ToList<T>(this DataTable table, Dictionary<string, string> mappings) where T : new()
+        {
+            return QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(table, mappings);
+        }
+
+        public static IList<T> ToList<T>(this DataRow[] tablerows, Dictionary<string, string> mappings) where T : new()
+        {
+            return QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(tablerows, mappings);
+        }
+    }
+}

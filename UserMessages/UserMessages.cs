@@ -1,0 +1,5 @@
+// Named in the using-lines of ZenriVel's ReportController (028), which uses no type of it, so it
+// holds no type.
+namespace UserMessages
+{
+}

@@ -1,0 +1,371 @@
+// Stand-in for the DevExpress bar items (DevExpress.XtraBars): buttons, sub menus, check, static
+// and editor items that bars, ribbons and popup menus show as tool strip items and that raise
+// ItemClick when clicked.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraBars
+{
+    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
+    public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
+    public enum BarItemLinkAlignment { Default, Left, Right }
+    public enum BarButtonStyle { Default, Check, DropDown }
+    [Flags]
+    public enum BarLinkUserDefines { None = 0, Caption = 1, Glyph = 2, PaintStyle = 4, Width = 8 }
+
+    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
+
+    public class ItemClickEventArgs : EventArgs
+    {
+        public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
+        public BarItem Item { get; private set; }
+        public BarItemLink Link { get; private set; }
+    }
+
+    /// <summary>An item of a bar, ribbon or menu; its links show it.</summary>
+    public class BarItem : Component
+    {
+        string caption = "", hint;
+        bool enabled = true;
+        BarItemVisibility visibility = BarItemVisibility.Always;
+        int imageIndex = -1;
+        Image glyph;
+        internal readonly List<BarItemLink> links = new List<BarItemLink>();
+
+        public event ItemClickEventHandler ItemClick;
+
+        public string Name { get; set; }
+        public int Id { get; set; }
+        public object Tag { get; set; }
+        public int Width { get; set; }
+        public int LargeImageIndex { get; set; } = -1;
+        public Image LargeGlyph { get; set; }
+        public BarItemPaintStyle PaintStyle { get; set; }
+        public DevExpress.XtraBars.Ribbon.RibbonItemStyles RibbonStyle { get; set; }
+        public BarItemLinkAlignment Alignment { get; set; }
+        public BarManager Manager { get; set; }
+        public DevExpress.Utils.SuperToolTip SuperTip { get; set; }
+        public string Caption { get { return caption; } set { caption = value ?? ""; Changed(); } }
+        public string Hint { get { return hint; } set { hint = value; Changed(); } }
+        public bool Enabled { get { return enabled; } set { enabled = value; Changed(); } }
+        public BarItemVisibility Visibility { get { return visibility; } set { visibility = value; Changed(); } }
+        public int ImageIndex { get { return imageIndex; } set { imageIndex = value; Changed(); } }
+        public Image Glyph { get { return glyph; } set { glyph = value; Changed(); } }
+        public IList<BarItemLink> Links { get { return links.AsReadOnly(); } }
+        public BarItemImageOptions ImageOptions { get { return imageOptions ?? (imageOptions = new BarItemImageOptions(this)); } }
+        BarItemImageOptions imageOptions;
+
+        internal bool Shown { get { return visibility == BarItemVisibility.Always || visibility == BarItemVisibility.OnlyInRuntime; } }
+
+        /// <summary>Raises ItemClick on the item and then on the manager or ribbon that holds it.</summary>
+        public void PerformClick() { OnClick(links.Count > 0 ? links[0] : null); }
+
+        internal virtual void OnClick(BarItemLink link)
+        {
+            var e = new ItemClickEventArgs(this, link);
+            ItemClick?.Invoke(this, e);
+            if (Manager != null) Manager.RaiseItemClick(e);
+        }
+
+        internal void Changed() { foreach (var l in links.ToArray()) l.Update(); }
+
+        internal virtual ToolStripItem CreateStripItem(BarItemLink link)
+        {
+            var b = new ToolStripButton();
+            b.Click += (s, e) => OnClick(link);
+            return b;
+        }
+
+        internal virtual void UpdateStripItem(ToolStripItem t)
+        {
+            t.Text = caption;
+            t.ToolTipText = hint;
+            t.Enabled = enabled;
+            t.Image = glyph ?? ImageFromList();
+            t.DisplayStyle = t.Image == null || PaintStyle == BarItemPaintStyle.Caption ? ToolStripItemDisplayStyle.Text
+                : PaintStyle == BarItemPaintStyle.CaptionGlyph || string.IsNullOrEmpty(caption) ? ToolStripItemDisplayStyle.ImageAndText
+                : ToolStripItemDisplayStyle.Image;
+            if (Alignment == BarItemLinkAlignment.Right) t.Alignment = ToolStripItemAlignment.Right;
+        }
+
+        Image ImageFromList()
+        {
+            if (Manager == null || imageIndex < 0) return null;
+            try { return DevExpress.Utils.ImageCollection.GetImageListImage(Manager.Images, imageIndex); }
+            catch (ArgumentException) { return null; }
+        }
+    }
+
+    /// <summary>The images of an item (the same as its Glyph and LargeGlyph).</summary>
+    public class BarItemImageOptions
+    {
+        readonly BarItem item;
+        internal BarItemImageOptions(BarItem item) { this.item = item; }
+        public Image Image { get { return item.Glyph; } set { item.Glyph = value; } }
+        public Image LargeImage { get { return item.LargeGlyph; } set { item.LargeGlyph = value; } }
+        public int ImageIndex { get { return item.ImageIndex; } set { item.ImageIndex = value; } }
+        public int LargeImageIndex { get { return item.LargeImageIndex; } set { item.LargeImageIndex = value; } }
+    }
+
+    public class BarButtonItem : BarItem
+    {
+        public BarButtonItem() { }
+        public BarButtonItem(BarManager manager, string caption) { Manager = manager; Caption = caption; manager?.Items.Add(this); }
+        public BarButtonStyle ButtonStyle { get; set; }
+        public PopupMenu DropDownControl { get; set; }
+        public bool Down { get; set; }
+
+        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        {
+            if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null) return base.CreateStripItem(link);
+            var b = new ToolStripSplitButton();
+            b.ButtonClick += (s, e) => OnClick(link);
+            b.DropDownOpening += (s, e) => DropDownControl.Fill(b.DropDownItems);
+            return b;
+        }
+    }
+
+    public class BarLargeButtonItem : BarButtonItem { }
+
+    public class BarCheckItem : BarItem
+    {
+        bool check;
+        public event ItemClickEventHandler CheckedChanged;
+        public bool Checked
+        {
+            get { return check; }
+            set { if (check == value) return; check = value; Changed(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); }
+        }
+        internal override void OnClick(BarItemLink link) { Checked = !Checked; base.OnClick(link); }
+        internal override void UpdateStripItem(ToolStripItem t)
+        {
+            base.UpdateStripItem(t);
+            if (t is ToolStripButton) ((ToolStripButton)t).Checked = check;
+            if (t is ToolStripMenuItem) ((ToolStripMenuItem)t).Checked = check;
+        }
+    }
+
+    public class BarStaticItem : BarItem
+    {
+        public StringAlignment TextAlignment { get; set; }
+        public bool AutoSize { get; set; }
+        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        {
+            var l = new ToolStripLabel();
+            l.Click += (s, e) => OnClick(link);
+            return l;
+        }
+    }
+
+    /// <summary>An item that opens a menu of its own links.</summary>
+    public class BarSubItem : BarItem
+    {
+        public BarSubItem() { ItemLinks = new BarItemLinkCollection(Changed); }
+        public BarSubItem(BarManager manager, string caption) : this() { Manager = manager; Caption = caption; manager?.Items.Add(this); }
+        public BarItemLinkCollection ItemLinks { get; private set; }
+        public LinkPersistInfoCollection LinksPersistInfo { get { return ItemLinks.PersistInfo; } }
+        public BarItemLink AddItem(BarItem item) { return ItemLinks.Add(item); }
+        public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
+
+        public event EventHandler Popup;
+        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        {
+            var d = new ToolStripDropDownButton();
+            d.DropDownOpening += (s, e) => Popup?.Invoke(this, EventArgs.Empty);
+            return d;
+        }
+        internal override void UpdateStripItem(ToolStripItem t)
+        {
+            base.UpdateStripItem(t);
+            var d = t as ToolStripDropDownItem;
+            if (d != null) ItemLinks.Fill(d.DropDownItems);
+        }
+    }
+
+    /// <summary>An item that shows an editor (value kept in EditValue).</summary>
+    public class BarEditItem : BarItem
+    {
+        object value;
+        public event EventHandler EditValueChanged;
+        public DevExpress.XtraEditors.Repository.RepositoryItem Edit { get; set; }
+        public DevExpress.Utils.HorzAlignment CaptionAlignment { get; set; }
+        public object EditValue
+        {
+            get { return value; }
+            set { if (Equals(this.value, value)) return; this.value = value; Changed(); EditValueChanged?.Invoke(this, EventArgs.Empty); }
+        }
+        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        {
+            var box = new ToolStripTextBox();
+            box.Leave += (s, e) => EditValue = box.Text;
+            return box;
+        }
+        internal override void UpdateStripItem(ToolStripItem t)
+        {
+            var box = t as ToolStripTextBox;
+            if (box == null || !box.Focused) t.Text = Convert.ToString(value);
+            t.ToolTipText = Hint;
+            t.Enabled = Enabled;
+            if (Width > 0) t.Width = Width;
+        }
+    }
+
+    /// <summary>Lists the manager's bars with a check each (shows or hides them).</summary>
+    public class BarToolbarsListItem : BarSubItem
+    {
+        internal override void UpdateStripItem(ToolStripItem t)
+        {
+            t.Text = Caption;
+            var d = t as ToolStripDropDownItem;
+            if (d == null || Manager == null) return;
+            d.DropDownItems.Clear();
+            foreach (Bar bar in Manager.Bars)
+            {
+                var b = bar;
+                var mi = new ToolStripMenuItem(b.Text ?? b.BarName) { Checked = b.Visible };
+                mi.Click += (s, e) => b.Visible = !b.Visible;
+                d.DropDownItems.Add(mi);
+            }
+        }
+    }
+
+    /// <summary>One appearance of an item in a bar, menu or ribbon group.</summary>
+    public class BarItemLink
+    {
+        bool visible = true;
+        internal readonly List<ToolStripItem> strip = new List<ToolStripItem>();
+        internal Action owner;
+
+        public BarItemLink(BarItem item) { Item = item; }
+        public BarItem Item { get; private set; }
+        public bool BeginGroup { get; set; }
+        public BarItemPaintStyle PaintStyle { get; set; }
+        public bool Visible { get { return visible; } set { visible = value; owner?.Invoke(); } }
+        public string Caption { get { return Item.Caption; } }
+        public object Data { get; set; }
+        public bool ActAsButtonGroup { get; set; }
+
+        internal ToolStripItem Create()
+        {
+            var t = Item.CreateStripItem(this);
+            strip.Add(t);
+            Item.UpdateStripItem(t);
+            t.Visible = visible && Item.Shown;
+            return t;
+        }
+
+        internal void Update()
+        {
+            foreach (var t in strip)
+            {
+                Item.UpdateStripItem(t);
+                t.Visible = visible && Item.Shown;
+            }
+        }
+    }
+
+    public class BarEditItemLink : BarItemLink
+    {
+        public BarEditItemLink(BarEditItem item) : base(item) { }
+        public BarEditItem EditItem { get { return (BarEditItem)Item; } }
+        public object EditValue { get { return EditItem.EditValue; } set { EditItem.EditValue = value; } }
+        public DevExpress.XtraEditors.Repository.RepositoryItem Edit { get { return EditItem.Edit; } }
+    }
+
+    /// <summary>Links of a bar, sub menu, popup menu or ribbon group; tells its owner when it changes.</summary>
+    public class BarItemLinkCollection : Collection<BarItemLink>
+    {
+        readonly Action changed;
+        public BarItemLinkCollection(Action changed) { this.changed = changed; PersistInfo = new LinkPersistInfoCollection(this); }
+        internal LinkPersistInfoCollection PersistInfo { get; private set; }
+
+        public BarItemLink Add(BarItem item) { return Add(item, false); }
+        public BarItemLink Add(BarItem item, bool beginGroup)
+        {
+            var link = item is BarEditItem ? new BarEditItemLink((BarEditItem)item) : new BarItemLink(item);
+            link.BeginGroup = beginGroup;
+            Add(link);
+            return link;
+        }
+        public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
+        public void Remove(BarItem item)
+        {
+            foreach (var l in this) if (l.Item == item) { Remove(l); return; }
+        }
+
+        protected override void InsertItem(int index, BarItemLink item)
+        {
+            base.InsertItem(index, item);
+            item.owner = changed;
+            item.Item.links.Add(item);
+            changed?.Invoke();
+        }
+        protected override void RemoveItem(int index)
+        {
+            var l = this[index];
+            l.Item.links.Remove(l);
+            base.RemoveItem(index);
+            changed?.Invoke();
+        }
+        protected override void ClearItems()
+        {
+            foreach (var l in this) l.Item.links.Remove(l);
+            base.ClearItems();
+            changed?.Invoke();
+        }
+
+        /// <summary>Fills a tool strip item list with one item per link (separators at group starts).</summary>
+        internal void Fill(ToolStripItemCollection items) { Fill(items, true); }
+
+        /// <summary>Adds one tool strip item per link (separators at group starts), after clearing the list if asked.</summary>
+        internal void Fill(ToolStripItemCollection items, bool clear)
+        {
+            if (clear) items.Clear();
+            foreach (var l in this)
+            {
+                l.strip.Clear();
+                if (l.BeginGroup && items.Count > 0) items.Add(new ToolStripSeparator());
+                var t = l.Create();
+                if (t.DisplayStyle == ToolStripItemDisplayStyle.ImageAndText && l.Item.RibbonStyle.HasFlag(DevExpress.XtraBars.Ribbon.RibbonItemStyles.Large))
+                    t.TextImageRelation = TextImageRelation.ImageAboveText;
+                items.Add(t);
+            }
+        }
+    }
+
+    /// <summary>What the designer stores of a link: its item and the settings that differ.</summary>
+    public class LinkPersistInfo
+    {
+        public LinkPersistInfo(BarItem item) : this(item, false) { }
+        public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, BarItemPaintStyle paintStyle)
+            : this(userDefine, item, false, paintStyle) { }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, bool beginGroup, BarItemPaintStyle paintStyle)
+            : this(item, beginGroup) { UserDefine = userDefine; UserPaintStyle = paintStyle; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool editWidth, int width, Image glyph, BarItemPaintStyle paintStyle)
+            : this(userDefine, item, beginGroup, paintStyle) { UserWidth = width; }
+        public BarItem Item { get; set; }
+        public bool BeginGroup { get; set; }
+        public BarLinkUserDefines UserDefine { get; set; }
+        public BarItemPaintStyle UserPaintStyle { get; set; }
+        public int UserWidth { get; set; }
+    }
+
+    /// <summary>Adding persist infos adds the links they describe.</summary>
+    public class LinkPersistInfoCollection : Collection<LinkPersistInfo>
+    {
+        readonly BarItemLinkCollection links;
+        internal LinkPersistInfoCollection(BarItemLinkCollection links) { this.links = links; }
+        public void AddRange(LinkPersistInfo[] infos) { foreach (var i in infos) Add(i); }
+        protected override void InsertItem(int index, LinkPersistInfo info)
+        {
+            base.InsertItem(index, info);
+            var link = links.Add(info.Item, info.BeginGroup);
+            link.PaintStyle = info.UserPaintStyle;
+        }
+    }
+}

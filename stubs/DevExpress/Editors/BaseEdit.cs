@@ -1,0 +1,694 @@
+// Stand-in for DevExpress XtraEditors base editors: BaseControl, BaseEdit (holds EditValue, raises its events),
+// TextEdit, MemoEdit, ButtonEdit, HyperLinkEdit and the popup editor base.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
+    public enum ImageAlignToText { None, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
+    public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter, BottomLeft, BottomRight }
+    public enum SplitFixedPanel { None, Panel1, Panel2 }
+    public enum SplitPanelVisibility { Both, Panel1, Panel2 }
+    public enum VistaCalendarViewStyle { Default, MonthView, YearView, YearsGroupView, CenturyView, All }
+    public enum VistaCalendarInitialViewStyle { MonthView, YearView, YearsGroupView, CenturyView }
+    public enum Locations { Default, Top, Bottom, Left, Right }
+
+    /// <summary>The base of the stand-in's controls: look and feel and tool tips.</summary>
+    public class BaseControl : Control, ISupportLookAndFeel
+    {
+        string toolTip; SuperToolTip superTip; ToolTipController toolTipController;
+
+        public BaseControl()
+        {
+            LookAndFeel = new UserLookAndFeel(this);
+        }
+
+        public UserLookAndFeel LookAndFeel { get; }
+        public bool IgnoreChildren { get { return false; } }
+        public string ToolTipTitle { get; set; }
+        public ToolTipIconType ToolTipIconType { get; set; }
+        public string ToolTip { get { return toolTip; } set { toolTip = value; ApplyToolTip(); } }
+        public SuperToolTip SuperTip { get { return superTip; } set { superTip = value; ApplyToolTip(); } }
+        public ToolTipController ToolTipController { get { return toolTipController; } set { toolTipController = value; ApplyToolTip(); } }
+
+        protected void ApplyToolTip()
+        {
+            string text = !string.IsNullOrEmpty(toolTip) ? toolTip : superTip?.ToString();
+            var c = toolTipController ?? ToolTipController.DefaultController;
+            c.SetToolTip(this, text);
+            foreach (Control child in Controls) c.SetToolTip(child, text);
+        }
+
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (!string.IsNullOrEmpty(toolTip) || superTip != null) ApplyToolTip();
+        }
+
+        /// <summary>Raises this control's input events for a control it holds.</summary>
+        protected void ForwardEvents(Control inner)
+        {
+            inner.KeyDown += (s, e) => OnKeyDown(e);
+            inner.KeyUp += (s, e) => OnKeyUp(e);
+            inner.KeyPress += (s, e) => OnKeyPress(e);
+            inner.Click += (s, e) => OnClick(e);
+            inner.DoubleClick += (s, e) => OnDoubleClick(e);
+            inner.MouseDown += (s, e) => OnMouseDown(Shift(inner, e));
+            inner.MouseUp += (s, e) => OnMouseUp(Shift(inner, e));
+            inner.MouseMove += (s, e) => OnMouseMove(Shift(inner, e));
+            inner.MouseClick += (s, e) => OnMouseClick(Shift(inner, e));
+            inner.MouseDoubleClick += (s, e) => OnMouseDoubleClick(Shift(inner, e));
+            inner.MouseWheel += (s, e) => OnMouseWheel(Shift(inner, e));
+            inner.MouseEnter += (s, e) => OnMouseEnter(e);
+            inner.MouseLeave += (s, e) => OnMouseLeave(e);
+        }
+
+        static MouseEventArgs Shift(Control inner, MouseEventArgs e)
+        {
+            return new DXMouseEventArgs(e.Button, e.Clicks, e.X + inner.Left, e.Y + inner.Top, e.Delta);
+        }
+    }
+
+    /// <summary>An editor: holds EditValue, shows it through its Properties, raises EditValueChanging/EditValueChanged.</summary>
+    [DefaultEvent("EditValueChanged"), DefaultBindingProperty("EditValue")]
+    public class BaseEdit : BaseControl, ISupportInitialize
+    {
+        RepositoryItem properties;
+        object editValue;
+        string errorText;
+        ErrorProvider errorProvider;
+        int initCount;
+
+        public BaseEdit()
+        {
+            SetStyle(ControlStyles.Selectable | ControlStyles.ResizeRedraw, true);
+            AttachProperties(CreateRepositoryItem());
+        }
+
+        public event EventHandler EditValueChanged;
+        public event ChangingEventHandler EditValueChanging;
+        public event EventHandler Modified;
+        public event ConvertEditValueEventHandler FormatEditValue;
+        public event ConvertEditValueEventHandler ParseEditValue;
+        public event InvalidValueExceptionEventHandler InvalidValue;
+        public event CustomDisplayTextEventHandler CustomDisplayText;
+
+        protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItem(); }
+
+        /// <summary>Makes the editor use these settings (shared with a grid column or bar item).</summary>
+        internal void AttachProperties(RepositoryItem item)
+        {
+            if (item == null || item == properties) return;
+            if (properties != null) properties.PropertiesChanged -= PropertiesChangedHandler;
+            properties = item;
+            item.OwnerEdit = this;
+            item.PropertiesChanged += PropertiesChangedHandler;
+            item.FormatEditValue += (s, e) => { if (s == this) FormatEditValue?.Invoke(this, e); };
+            item.ParseEditValue += (s, e) => { if (s == this) ParseEditValue?.Invoke(this, e); };
+            item.CustomDisplayText += (s, e) => { if (s == this) CustomDisplayText?.Invoke(this, e); };
+            OnPropertiesChanged();
+        }
+
+        void PropertiesChangedHandler(object sender, EventArgs e) { OnPropertiesChanged(); }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public RepositoryItem Properties { get { return properties; } }
+        public virtual string EditorTypeName { get { return properties.EditorTypeName; } }
+        public bool InplaceType { get; set; }
+        public object MenuManager { get; set; }
+        public bool IsModified { get; set; }
+        public bool IsLoading { get { return initCount > 0; } }
+        public object OldEditValue { get; private set; }
+        public bool ReadOnly { get { return properties.ReadOnly; } set { properties.ReadOnly = value; } }
+        public BorderStyles BorderStyle { get { return properties.BorderStyle; } set { properties.BorderStyle = value; OnPropertiesChanged(); } }
+        public bool EnterMoveNextControl { get; set; }
+        public bool IsEditorActive { get { return ContainsFocus; } }
+
+        /// <summary>The value the editor holds.</summary>
+        [Bindable(true), Localizable(true)]
+        public virtual object EditValue
+        {
+            get { return editValue; }
+            set { SetEditValueCore(value, false); }
+        }
+
+        /// <summary>Stores a value; raises EditValueChanging (which may cancel it) and EditValueChanged.</summary>
+        protected bool SetEditValueCore(object value, bool byUser)
+        {
+            if (IsNullValue(editValue) && IsNullValue(value) || Equals(editValue, value))
+            {
+                editValue = value;
+                return false;
+            }
+            var ch = new ChangingEventArgs(editValue, value);
+            RaiseEditValueChanging(ch);
+            if (ch.Cancel) { UpdateDisplay(); return false; }
+            OldEditValue = editValue;
+            editValue = ch.NewValue;
+            if (byUser) { IsModified = true; Modified?.Invoke(this, EventArgs.Empty); properties.RaiseModified(this, EventArgs.Empty); }
+            OnEditValueChangedCore();
+            UpdateDisplay();
+            RaiseEditValueChanged();
+            return true;
+        }
+
+        /// <summary>Lets subclasses keep their own state in step before the event is raised.</summary>
+        protected virtual void OnEditValueChangedCore() { }
+
+        protected virtual void RaiseEditValueChanging(ChangingEventArgs e)
+        {
+            if (IsLoading) return;
+            EditValueChanging?.Invoke(this, e);
+            properties.RaiseEditValueChanging(this, e);
+        }
+
+        protected virtual void RaiseEditValueChanged()
+        {
+            if (IsLoading) return;
+            OnEditValueChanged();
+        }
+
+        protected virtual void OnEditValueChanged()
+        {
+            EditValueChanged?.Invoke(this, EventArgs.Empty);
+            properties.RaiseEditValueChanged(this, EventArgs.Empty);
+        }
+
+        protected static bool IsNullValue(object v) { return v == null || v is DBNull; }
+
+        /// <summary>The text shown for the current value.</summary>
+        public virtual string DisplayText { get { return properties.GetDisplayText(editValue); } }
+
+        public override string Text
+        {
+            get { return DisplayText; }
+            set { EditValue = value; }
+        }
+
+        public string ErrorText
+        {
+            get { return errorText; }
+            set
+            {
+                errorText = value;
+                if (string.IsNullOrEmpty(value) && errorProvider == null) return;
+                if (errorProvider == null) errorProvider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
+                errorProvider.SetError(this, value ?? "");
+            }
+        }
+
+        public DevExpress.XtraEditors.DXErrorProvider.ErrorType ErrorIcon { get; set; }
+
+        /// <summary>Shows the value again after the settings changed.</summary>
+        protected virtual void OnPropertiesChanged()
+        {
+            UpdateDisplay();
+        }
+
+        /// <summary>Shows the current value.</summary>
+        protected virtual void UpdateDisplay() { Invalidate(); }
+
+        public virtual void Reset() { EditValue = null; }
+        public virtual void SelectAll() { }
+        public virtual void DeselectAll() { }
+
+        /// <summary>Validates the editor as leaving it would (Validating handlers run).</summary>
+        public virtual bool DoValidate()
+        {
+            var e = new CancelEventArgs();
+            OnValidating(e);
+            if (e.Cancel) return false;
+            OnValidated(EventArgs.Empty);
+            return true;
+        }
+
+        public bool DoValidate(PopupCloseMode mode) { return DoValidate(); }
+
+        /// <summary>Reports a value the editor could not take (InvalidValue may change the message).</summary>
+        protected void RaiseInvalidValue(string text, Exception ex, object value)
+        {
+            var e = new InvalidValueExceptionEventArgs(text, ex, value);
+            InvalidValue?.Invoke(this, e);
+            if (e.ExceptionMode == ExceptionMode.DisplayError) ErrorText = e.ErrorText;
+            else if (e.ExceptionMode == ExceptionMode.ThrowException && ex != null) throw ex;
+        }
+
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            base.OnValidating(e);
+            properties.RaiseValidating(this, e);
+        }
+
+        protected override void OnClick(EventArgs e) { base.OnClick(e); properties.RaiseClick(this, e); }
+        protected override void OnDoubleClick(EventArgs e) { base.OnDoubleClick(e); properties.RaiseDoubleClick(this, e); }
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            properties.RaiseKeyDown(this, e);
+            if (!e.Handled && EnterMoveNextControl && e.KeyCode == Keys.Enter && Parent != null)
+            {
+                Parent.SelectNextControl(this, true, true, true, true);
+                e.Handled = true;
+            }
+        }
+        protected override void OnKeyUp(KeyEventArgs e) { base.OnKeyUp(e); properties.RaiseKeyUp(this, e); }
+        protected override void OnKeyPress(KeyPressEventArgs e) { base.OnKeyPress(e); properties.RaiseKeyPress(this, e); }
+        protected override void OnMouseDown(MouseEventArgs e) { base.OnMouseDown(e); properties.RaiseMouseDown(this, e); }
+        protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); properties.RaiseMouseUp(this, e); }
+        protected override void OnEnter(EventArgs e) { base.OnEnter(e); properties.RaiseEnter(this, e); }
+        protected override void OnLeave(EventArgs e) { base.OnLeave(e); properties.RaiseLeave(this, e); }
+
+        /// <summary>The control inside that takes the focus and the keys (none by default).</summary>
+        protected virtual Control InnerControl { get { return null; } }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            var inner = InnerControl;
+            if (inner != null && inner.CanFocus) inner.Focus();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (InnerControl != null) return;
+            var a = properties.Appearance;
+            using (var b = new SolidBrush(ForeColor))
+            using (var sf = a.GetStringFormat())
+                e.Graphics.DrawString(DisplayText, Font, b, ClientRectangle, sf);
+        }
+
+        /// <summary>Applies the settings' colours and font to the editor and a control it holds.</summary>
+        protected void ApplyAppearance(Control inner)
+        {
+            var a = properties.ReadOnly && properties.AppearanceReadOnly.Options.UseBackColor ? properties.AppearanceReadOnly : properties.Appearance;
+            if (a.Options.UseBackColor && !a.BackColor.IsEmpty) { BackColor = a.BackColor; if (inner != null) inner.BackColor = a.BackColor; }
+            if (a.Options.UseForeColor && !a.ForeColor.IsEmpty) { ForeColor = a.ForeColor; if (inner != null) inner.ForeColor = a.ForeColor; }
+            if (properties.Appearance.Options.UseFont) { Font = properties.Appearance.Font; if (inner != null) inner.Font = properties.Appearance.Font; }
+        }
+
+        public void BeginInit() { initCount++; }
+        public void EndInit() { if (initCount > 0) initCount--; if (initCount == 0) UpdateDisplay(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) errorProvider?.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>A one-line text editor over a TextBox; typed text becomes the edit value (a number or date for such masks).</summary>
+    public class TextEdit : BaseEdit
+    {
+        readonly TextBox box;
+        bool updating;
+
+        public TextEdit()
+        {
+            box = CreateTextBox();
+            box.Dock = DockStyle.Fill;
+            box.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            Controls.Add(box);
+            ForwardEvents(box);
+            box.TextChanged += Box_TextChanged;
+            box.Enter += (s, e) => ShowText(true);
+            box.Leave += (s, e) => ShowText(false);
+            Size = new Size(100, 20);
+            OnPropertiesChanged();
+        }
+
+        protected virtual TextBox CreateTextBox() { return new TextBox(); }
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemTextEdit(); }
+        public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
+        /// <summary>The TextBox that takes the typing.</summary>
+        public TextBox MaskBox { get { return box; } }
+        protected override Control InnerControl { get { return box; } }
+
+        public override string Text { get { return box == null ? "" : box.Text; } set { base.Text = value; if (box != null && box.Text != (value ?? "")) ShowText(box.Focused); } }
+        public int SelectionStart { get { return box.SelectionStart; } set { box.SelectionStart = value; } }
+        public int SelectionLength { get { return box.SelectionLength; } set { box.SelectionLength = value; } }
+        public string SelectedText { get { return box.SelectedText; } set { box.SelectedText = value; } }
+        public bool CanUndo { get { return box.CanUndo; } }
+        public override void SelectAll() { box.SelectAll(); }
+        public override void DeselectAll() { box.DeselectAll(); }
+        public void Select(int start, int length) { box.Select(start, length); }
+        public void Copy() { box.Copy(); }
+        public void Cut() { box.Cut(); }
+        public void Paste() { box.Paste(); }
+        public void Undo() { box.Undo(); }
+        public void ScrollToCaret() { box.ScrollToCaret(); }
+        public new bool Focused { get { return box.Focused || base.Focused; } }
+
+        void Box_TextChanged(object sender, EventArgs e)
+        {
+            if (updating) return;
+            OnTextTyped(box.Text);
+            OnTextChanged(EventArgs.Empty);
+        }
+
+        /// <summary>The user typed: the text becomes the edit value.</summary>
+        protected virtual void OnTextTyped(string text)
+        {
+            updating = true;
+            try { SetEditValueCore(Properties.ParseText(text), true); }
+            finally { updating = false; }
+        }
+
+        /// <summary>Shows the value: its edit text while the box has the focus, its display text otherwise.</summary>
+        protected void ShowText(bool editing)
+        {
+            if (box == null) return;
+            string t = editing ? EditText : DisplayText;
+            if (box.Text == t) return;
+            bool was = updating;
+            updating = true;
+            try { box.Text = t; }
+            finally { updating = was; }
+        }
+
+        /// <summary>The text shown while editing.</summary>
+        protected virtual string EditText
+        {
+            get
+            {
+                var p = base.Properties;
+                if (IsNullValue(EditValue)) return "";
+                if (!p.EditFormat.IsEmpty) return p.GetDisplayText(p.EditFormat, EditValue);
+                if (EditValue is string) return (string)EditValue;
+                return p.GetDisplayText(EditValue);
+            }
+        }
+
+        protected override void UpdateDisplay()
+        {
+            if (box == null || updating) return;
+            ShowText(box.Focused);
+        }
+
+        protected override void OnPropertiesChanged()
+        {
+            if (box == null) return;
+            var p = base.Properties as RepositoryItemTextEdit;
+            box.ReadOnly = base.Properties.ReadOnly || IsTextLocked;
+            box.Visible = !(base.Properties is RepositoryItemButtonEdit be && be.TextEditStyle == TextEditStyles.HideTextEditor);
+            if (p != null)
+            {
+                box.MaxLength = p.MaxLength > 0 ? p.MaxLength : 32767;
+                box.PasswordChar = p.PasswordChar;
+                box.UseSystemPasswordChar = p.UseSystemPasswordChar;
+                box.CharacterCasing = p.CharacterCasing;
+            }
+            box.BorderStyle = base.Properties.BorderStyle == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+            var h = base.Properties.Appearance.TextOptions.HAlignment;
+            box.TextAlign = h == HorzAlignment.Far ? HorizontalAlignment.Right : h == HorzAlignment.Center ? HorizontalAlignment.Center : HorizontalAlignment.Left;
+            ApplyAppearance(box);
+            base.OnPropertiesChanged();
+        }
+
+        /// <summary>True when the text may not be typed (a popup editor without a text editor).</summary>
+        protected virtual bool IsTextLocked { get { return false; } }
+    }
+
+    /// <summary>A multi-line text editor.</summary>
+    public class MemoEdit : TextEdit
+    {
+        public MemoEdit()
+        {
+            MaskBox.Multiline = true;
+            MaskBox.AcceptsReturn = true;
+            Size = new Size(100, 96);
+            OnPropertiesChanged();
+        }
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemMemoEdit(); }
+        public new RepositoryItemMemoEdit Properties { get { return (RepositoryItemMemoEdit)base.Properties; } }
+        public string[] Lines { get { return MaskBox.Lines; } set { MaskBox.Lines = value; } }
+
+        protected override void OnPropertiesChanged()
+        {
+            base.OnPropertiesChanged();
+            if (MaskBox == null) return;
+            MaskBox.Multiline = true;
+            MaskBox.WordWrap = Properties.WordWrap;
+            MaskBox.ScrollBars = Properties.ScrollBars;
+            MaskBox.AcceptsReturn = Properties.AcceptsReturn;
+            MaskBox.AcceptsTab = Properties.AcceptsTab;
+        }
+    }
+
+    /// <summary>A text editor with buttons at its side; a click raises ButtonClick/ButtonPressed.</summary>
+    public class ButtonEdit : TextEdit
+    {
+        readonly FlowLayoutPanel buttonPanel = new FlowLayoutPanel();
+
+        public ButtonEdit()
+        {
+            buttonPanel.Dock = DockStyle.Right;
+            buttonPanel.AutoSize = true;
+            buttonPanel.WrapContents = false;
+            buttonPanel.Margin = Padding.Empty;
+            buttonPanel.Padding = Padding.Empty;
+            Controls.Add(buttonPanel);
+            buttonPanel.SendToBack();
+            OnPropertiesChanged();
+        }
+
+        public event ButtonPressedEventHandler ButtonClick;
+        public event ButtonPressedEventHandler ButtonPressed;
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemButtonEdit(); }
+        public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
+        protected override bool IsTextLocked { get { return Properties.TextEditStyle != TextEditStyles.Standard; } }
+
+        /// <summary>The buttons shown: the settings' buttons, or the default one.</summary>
+        protected virtual IList<EditorButton> ShownButtons
+        {
+            get
+            {
+                var list = new List<EditorButton>();
+                foreach (EditorButton b in Properties.Buttons) if (b.Visible) list.Add(b);
+                if (Properties.Buttons.Count == 0) list.Add(DefaultButton);
+                return list;
+            }
+        }
+
+        EditorButton defaultButton;
+        protected EditorButton DefaultButton { get { return defaultButton ?? (defaultButton = new EditorButton(Properties.DefaultButtonKind)); } }
+
+        protected override void OnPropertiesChanged()
+        {
+            base.OnPropertiesChanged();
+            if (buttonPanel == null) return;
+            buttonPanel.SuspendLayout();
+            foreach (Control c in buttonPanel.Controls) c.Dispose();
+            buttonPanel.Controls.Clear();
+            foreach (var eb in ShownButtons)
+            {
+                var b = new Button
+                {
+                    Width = eb.Width > 0 ? eb.Width : 18, Height = Math.Max(16, Height), Margin = Padding.Empty, TabStop = false,
+                    Text = eb.Image == null ? eb.DisplayText : "", Image = eb.Image, Enabled = eb.Enabled, Tag = eb,
+                    FlatStyle = FlatStyle.Flat, Font = new Font(Control.DefaultFont.FontFamily, 7f)
+                };
+                b.FlatAppearance.BorderSize = 1;
+                var button = eb;
+                b.Click += (s, e) => PerformClick(button);
+                buttonPanel.Controls.Add(b);
+            }
+            buttonPanel.ResumeLayout();
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (buttonPanel != null) foreach (Control c in buttonPanel.Controls) c.Height = Math.Max(16, Height);
+        }
+
+        /// <summary>Acts as if the user clicked the button.</summary>
+        public virtual void PerformClick(EditorButton button)
+        {
+            if (button == null) return;
+            var e = new ButtonPressedEventArgs(button);
+            ButtonPressed?.Invoke(this, e);
+            Properties.RaiseButtonPressed(this, e);
+            OnClickButton(button);
+            ButtonClick?.Invoke(this, e);
+            Properties.RaiseButtonClick(this, e);
+        }
+
+        protected virtual void OnClickButton(EditorButton button) { }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled) return;
+            foreach (EditorButton b in Properties.Buttons)
+                if (b.Shortcut != Keys.None && b.Shortcut == e.KeyData) { PerformClick(b); e.Handled = true; return; }
+        }
+    }
+
+    /// <summary>A text editor showing a link; clicking it raises OpenLink and, unless handled, opens the link.</summary>
+    public class HyperLinkEdit : ButtonEdit
+    {
+        public HyperLinkEdit()
+        {
+            MaskBox.ForeColor = Color.Blue;
+            MaskBox.Font = new Font(MaskBox.Font, FontStyle.Underline);
+            MaskBox.Cursor = Cursors.Hand;
+            MaskBox.Click += (s, e) => { if (Properties.SingleClick || Properties.ReadOnly) ShowLink(); };
+            MaskBox.DoubleClick += (s, e) => { if (!Properties.SingleClick && !Properties.ReadOnly) ShowLink(); };
+        }
+
+        public event OpenLinkEventHandler OpenLink;
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemHyperLinkEdit(); }
+        public new RepositoryItemHyperLinkEdit Properties { get { return (RepositoryItemHyperLinkEdit)base.Properties; } }
+        protected override IList<EditorButton> ShownButtons
+        {
+            get { var l = new List<EditorButton>(); foreach (EditorButton b in Properties.Buttons) if (b.Visible) l.Add(b); return l; }
+        }
+
+        public override string DisplayText
+        {
+            get { return string.IsNullOrEmpty(Properties.Caption) ? base.DisplayText : Properties.Caption; }
+        }
+
+        /// <summary>Opens the link the editor holds.</summary>
+        public void ShowLink()
+        {
+            var e = new OpenLinkEventArgs(EditValue);
+            OpenLink?.Invoke(this, e);
+            Properties.RaiseOpenLink(this, e);
+            if (e.Handled || IsNullValue(e.EditValue) || e.EditValue.ToString().Trim() == "") return;
+            try { System.Diagnostics.Process.Start(e.EditValue.ToString()); }
+            catch (Exception ex) { RaiseInvalidValue(ex.Message, ex, e.EditValue); }
+        }
+    }
+
+    /// <summary>A button editor that drops a popup down; the popup's choice becomes the edit value.</summary>
+    public class PopupBaseEdit : ButtonEdit
+    {
+        ToolStripDropDown dropDown;
+        Control popupContent;
+
+        public PopupBaseEdit()
+        {
+            MaskBox.Click += (s, e) => { if (IsTextLocked && !IsPopupOpen) ShowPopup(); };
+        }
+
+        public event EventHandler Popup;
+        public event CancelEventHandler QueryPopUp;
+        public event CancelEventHandler QueryCloseUp;
+        public event CloseUpEventHandler CloseUp;
+        public event ClosedEventHandler Closed;
+
+        protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
+        public new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
+        public bool IsPopupOpen { get { return dropDown != null && dropDown.Visible; } }
+        public Control PopupForm { get { return popupContent; } }
+
+        protected override void OnClickButton(EditorButton button)
+        {
+            base.OnClickButton(button);
+            if (IsPopupButton(button)) { if (IsPopupOpen) ClosePopup(); else ShowPopup(); }
+        }
+
+        protected virtual bool IsPopupButton(EditorButton b)
+        {
+            return b.Kind == ButtonPredefines.Combo || b.Kind == ButtonPredefines.DropDown || b.Kind == ButtonPredefines.Down || b == DefaultButton;
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled) return;
+            if ((e.KeyCode == Keys.Down && e.Alt) || e.KeyCode == Keys.F4) { ShowPopup(); e.Handled = true; }
+        }
+
+        /// <summary>True when the popup control belongs to the settings and outlives the popup.</summary>
+        protected virtual bool KeepPopupControl { get { return false; } }
+
+        /// <summary>The control shown in the popup (null: no popup).</summary>
+        protected virtual Control CreatePopupControl() { return null; }
+
+        /// <summary>Takes the popup's choice as the edit value.</summary>
+        protected virtual object GetPopupValue(Control content) { return EditValue; }
+
+        public virtual void ShowPopup()
+        {
+            if (Properties.ReadOnly || !Enabled) return;
+            var q = new CancelEventArgs();
+            QueryPopUp?.Invoke(this, q);
+            Properties.RaiseQueryPopUp(this, q);
+            if (q.Cancel) return;
+            popupContent = CreatePopupControl();
+            if (popupContent == null) { Popup?.Invoke(this, EventArgs.Empty); Properties.RaisePopup(this, EventArgs.Empty); return; }
+            int w = Properties.PopupWidth > 0 ? Properties.PopupWidth : Math.Max(Width, Properties.PopupFormMinSize.Width);
+            if (popupContent.Width < w) popupContent.Width = w;
+            if (Properties.PopupFormSize.Height > 0) popupContent.Height = Properties.PopupFormSize.Height;
+            var host = new ToolStripControlHost(popupContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = popupContent.Size };
+            dropDown = new ToolStripDropDown { Padding = Padding.Empty, AutoClose = true };
+            dropDown.Items.Add(host);
+            dropDown.Closed += DropDown_Closed;
+            Popup?.Invoke(this, EventArgs.Empty);
+            Properties.RaisePopup(this, EventArgs.Empty);
+            dropDown.Show(this, new Point(0, Height));
+            popupContent.Focus();
+        }
+
+        bool accepting;
+
+        void DropDown_Closed(object sender, ToolStripDropDownClosedEventArgs e)
+        {
+            var content = popupContent;
+            bool accept = accepting;
+            accepting = false;
+            var dd = dropDown;
+            dropDown = null;
+            var cu = new CloseUpEventArgs(accept, accept ? GetPopupValue(content) : EditValue);
+            CloseUp?.Invoke(this, cu);
+            Properties.RaiseCloseUp(this, cu);
+            if (cu.AcceptValue) SetEditValueCore(cu.Value, true);
+            var ce = new ClosedEventArgs(accept ? PopupCloseMode.Normal : PopupCloseMode.Cancel);
+            Closed?.Invoke(this, ce);
+            Properties.RaiseClosed(this, ce);
+            if (dd != null && KeepPopupControl) { dd.Items.Clear(); if (content != null) content.Parent = null; }
+            if (dd != null) BeginInvokeSafe(() => dd.Dispose());
+            MaskBox.Focus();
+        }
+
+        void BeginInvokeSafe(Action a)
+        {
+            if (IsHandleCreated) BeginInvoke(a); else a();
+        }
+
+        /// <summary>Closes the popup taking its value.</summary>
+        public virtual void ClosePopup()
+        {
+            if (!IsPopupOpen) return;
+            var q = new CancelEventArgs();
+            QueryCloseUp?.Invoke(this, q);
+            Properties.RaiseQueryCloseUp(this, q);
+            if (q.Cancel) return;
+            accepting = true;
+            dropDown.Close(ToolStripDropDownCloseReason.ItemClicked);
+        }
+
+        /// <summary>Closes the popup keeping the old value.</summary>
+        public virtual void CancelPopup()
+        {
+            if (!IsPopupOpen) return;
+            accepting = false;
+            dropDown.Close(ToolStripDropDownCloseReason.Keyboard);
+        }
+
+        public void RefreshEditValue() { UpdateDisplay(); }
+    }
+}

@@ -1,0 +1,534 @@
+// Stand-in for DevExpress XtraEditors controls and containers: XtraForm, XtraUserControl, LabelControl, SimpleButton,
+// CheckButton, DropDownButton, GroupControl, PanelControl, SplitContainerControl, XtraScrollableControl, list boxes and XtraMessageBox.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>A form with look-and-feel settings.</summary>
+    public class XtraForm : Form, ISupportLookAndFeel
+    {
+        public XtraForm() { LookAndFeel = new UserLookAndFeel(this); }
+        public UserLookAndFeel LookAndFeel { get; }
+        public bool IgnoreChildren { get { return false; } }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public bool AllowFormSkin { get; set; } = true;
+        public DefaultBoolean FormBorderEffect { get; set; }
+        public string HtmlText { get { return Text; } set { Text = value; } }
+    }
+
+    /// <summary>A user control with look-and-feel settings.</summary>
+    public class XtraUserControl : UserControl, ISupportLookAndFeel
+    {
+        public XtraUserControl() { LookAndFeel = new UserLookAndFeel(this); }
+        public UserLookAndFeel LookAndFeel { get; }
+        public bool IgnoreChildren { get { return false; } }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    /// <summary>A label whose Appearance sets its font, colours and alignment.</summary>
+    public class LabelControl : Label
+    {
+        LabelAutoSizeMode autoSizeMode;
+        BorderStyles borderStyle;
+
+        public LabelControl()
+        {
+            LookAndFeel = new UserLookAndFeel(this);
+            Appearance.Changed += (s, e) => ApplyAppearance();
+            AutoSize = true;
+        }
+
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public UserLookAndFeel LookAndFeel { get; }
+        public ImageAlignToText ImageAlignToText { get; set; }
+        public bool AllowHtmlString { get; set; }
+        public string ToolTip { get { return DefaultToolTip.GetToolTip(this); } set { ToolTipController.DefaultController.SetToolTip(this, value); } }
+        public SuperToolTip SuperTip { get; set; }
+        public bool ShowLineShadow { get; set; }
+        public LineOrientation LineOrientation { get; set; }
+        public bool LineVisible { get; set; }
+
+        static readonly ToolTip DefaultToolTip = new ToolTip();
+
+        public LabelAutoSizeMode AutoSizeMode
+        {
+            get { return autoSizeMode; }
+            set
+            {
+                autoSizeMode = value;
+                AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal;
+                if (value == LabelAutoSizeMode.Vertical) FitHeight();
+            }
+        }
+
+        public new BorderStyles BorderStyle
+        {
+            get { return borderStyle; }
+            set
+            {
+                borderStyle = value;
+                base.BorderStyle = value == BorderStyles.NoBorder || value == BorderStyles.Default ? System.Windows.Forms.BorderStyle.None
+                    : value == BorderStyles.Style3D ? System.Windows.Forms.BorderStyle.Fixed3D : System.Windows.Forms.BorderStyle.FixedSingle;
+            }
+        }
+
+        void ApplyAppearance()
+        {
+            var a = Appearance;
+            if (a.Options.UseFont) Font = a.Font;
+            if (a.Options.UseForeColor) ForeColor = a.ForeColor;
+            if (a.Options.UseBackColor) BackColor = a.BackColor;
+            if (a.Options.UseImage || a.Image != null) Image = a.Image;
+            var h = a.TextOptions.HAlignment; var v = a.TextOptions.VAlignment;
+            int col = h == HorzAlignment.Far ? 2 : h == HorzAlignment.Center ? 1 : 0;
+            int row = v == VertAlignment.Bottom ? 2 : v == VertAlignment.Center ? 1 : 0;
+            TextAlign = (ContentAlignment)(1 << (row * 4 + col));
+            if (autoSizeMode == LabelAutoSizeMode.Vertical) FitHeight();
+        }
+
+        void FitHeight()
+        {
+            var size = TextRenderer.MeasureText(Text ?? "", Font, new Size(Math.Max(1, Width), int.MaxValue), TextFormatFlags.WordBreak);
+            Height = size.Height + Padding.Vertical + 2;
+        }
+
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); if (autoSizeMode == LabelAutoSizeMode.Vertical) FitHeight(); }
+        protected override void OnResize(EventArgs e) { base.OnResize(e); if (autoSizeMode == LabelAutoSizeMode.Vertical) FitHeight(); }
+    }
+
+    public enum LineOrientation { Default, Horizontal, Vertical }
+
+    /// <summary>A label that shows its text as a link and raises HyperlinkClick when clicked.</summary>
+    public class HyperlinkLabelControl : LabelControl
+    {
+        public HyperlinkLabelControl()
+        {
+            ForeColor = Color.Blue;
+            Cursor = Cursors.Hand;
+        }
+        public event HyperlinkClickEventHandler HyperlinkClick;
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            HyperlinkClick?.Invoke(this, new HyperlinkClickEventArgs { Text = Text, Link = Text });
+        }
+    }
+
+    public class HyperlinkClickEventArgs : EventArgs
+    {
+        public string Text { get; set; }
+        public string Link { get; set; }
+        public MouseEventArgs MouseArgs { get; set; }
+    }
+    public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
+
+    /// <summary>A push button whose Appearance sets its colours and font.</summary>
+    public class SimpleButton : Button
+    {
+        BorderStyles borderStyle;
+        ImageLocation imageLocation;
+
+        public SimpleButton()
+        {
+            LookAndFeel = new UserLookAndFeel(this);
+            Appearance.Changed += (s, e) => ApplyAppearance();
+            UseVisualStyleBackColor = true;
+        }
+
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public UserLookAndFeel LookAndFeel { get; }
+        public bool AllowFocus { get { return GetStyle(ControlStyles.Selectable); } set { SetStyle(ControlStyles.Selectable, value); TabStop = value; } }
+        public bool AllowHtmlDraw { get; set; }
+        public SuperToolTip SuperTip { get; set; }
+        public ToolTipController ToolTipController { get; set; }
+        public string ToolTip { get { return toolTip; } set { toolTip = value; (ToolTipController ?? ToolTipController.DefaultController).SetToolTip(this, value); } }
+        string toolTip;
+        public bool ShowFocusRectangle { get; set; } = true;
+
+        public new BorderStyles BorderStyle
+        {
+            get { return borderStyle; }
+            set { borderStyle = value; FlatStyle = value == BorderStyles.NoBorder || value == BorderStyles.Flat || value == BorderStyles.HotFlat || value == BorderStyles.UltraFlat ? FlatStyle.Flat : FlatStyle.Standard; if (value == BorderStyles.NoBorder) FlatAppearance.BorderSize = 0; }
+        }
+
+        public ImageLocation ImageLocation
+        {
+            get { return imageLocation; }
+            set
+            {
+                imageLocation = value;
+                switch (value)
+                {
+                    case ImageLocation.MiddleLeft: ImageAlign = ContentAlignment.MiddleLeft; TextImageRelation = TextImageRelation.ImageBeforeText; break;
+                    case ImageLocation.MiddleRight: ImageAlign = ContentAlignment.MiddleRight; TextImageRelation = TextImageRelation.TextBeforeImage; break;
+                    case ImageLocation.TopCenter: ImageAlign = ContentAlignment.TopCenter; TextImageRelation = TextImageRelation.ImageAboveText; break;
+                    case ImageLocation.BottomCenter: ImageAlign = ContentAlignment.BottomCenter; TextImageRelation = TextImageRelation.TextAboveImage; break;
+                    case ImageLocation.MiddleCenter: ImageAlign = ContentAlignment.MiddleCenter; TextImageRelation = TextImageRelation.Overlay; break;
+                    default: ImageAlign = ContentAlignment.MiddleLeft; TextImageRelation = TextImageRelation.ImageBeforeText; break;
+                }
+            }
+        }
+
+        void ApplyAppearance()
+        {
+            var a = Appearance;
+            if (a.Options.UseFont) Font = a.Font;
+            if (a.Options.UseForeColor) ForeColor = a.ForeColor;
+            if (a.Options.UseBackColor && !a.BackColor.IsEmpty) { BackColor = a.BackColor; UseVisualStyleBackColor = false; }
+            if (a.Options.UseBorderColor && !a.BorderColor.IsEmpty) FlatAppearance.BorderColor = a.BorderColor;
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (Image != null && imageLocation == ImageLocation.Default) TextImageRelation = TextImageRelation.ImageBeforeText;
+        }
+    }
+
+    /// <summary>A button that stays pressed: a click toggles Checked and raises CheckedChanged.</summary>
+    public class CheckButton : SimpleButton
+    {
+        bool isChecked;
+        public CheckButton() { }
+        public CheckButton(bool check) { isChecked = check; }
+        public event EventHandler CheckedChanged;
+        public int GroupIndex { get; set; } = -1;
+        public bool AllowAllUnchecked { get; set; }
+
+        public bool Checked
+        {
+            get { return isChecked; }
+            set
+            {
+                if (isChecked == value) return;
+                isChecked = value;
+                FlatStyle = value ? FlatStyle.Flat : FlatStyle.Standard;
+                if (value) { FlatAppearance.BorderSize = 2; FlatAppearance.BorderColor = SystemColors.Highlight; }
+                if (value && GroupIndex >= 0 && Parent != null)
+                    foreach (Control c in Parent.Controls) if (c != this && c is CheckButton b && b.GroupIndex == GroupIndex) b.Checked = false;
+                CheckedChanged?.Invoke(this, EventArgs.Empty);
+                Invalidate();
+            }
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (!(isChecked && GroupIndex >= 0 && !AllowAllUnchecked)) Checked = !Checked;
+            base.OnClick(e);
+        }
+    }
+
+    /// <summary>A button that drops down a menu or control.</summary>
+    public class DropDownButton : SimpleButton
+    {
+        public event EventHandler ArrowButtonClick;
+        public object DropDownControl { get; set; }
+        public bool ActAsDropDown { get; set; }
+        public object MenuManager { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            if (ActAsDropDown) ShowDropDown();
+        }
+
+        public void ShowDropDown()
+        {
+            ArrowButtonClick?.Invoke(this, EventArgs.Empty);
+            if (DropDownControl is ContextMenuStrip cms) cms.Show(this, new Point(0, Height));
+            else if (DropDownControl is DevExpress.Utils.Menu.IDXDropDownControl dd) dd.Show(this, new Point(0, Height));
+        }
+    }
+
+    /// <summary>A panel with a caption (a GroupBox).</summary>
+    public class GroupControl : GroupBox, ISupportInitialize
+    {
+        string caption = "";
+        bool showCaption = true;
+
+        public GroupControl() { LookAndFeel = new UserLookAndFeel(this); }
+
+        public UserLookAndFeel LookAndFeel { get; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
+        public Locations CaptionLocation { get; set; }
+        public ImageLocation CaptionImageLocation { get; set; }
+        public Image CaptionImage { get; set; }
+        public BorderStyles BorderStyle { get; set; }
+        public EditorButtonCollection CustomHeaderButtons { get; } = new EditorButtonCollection();
+
+        public override string Text { get { return caption; } set { caption = value ?? ""; base.Text = showCaption ? caption : ""; } }
+
+        public bool ShowCaption
+        {
+            get { return showCaption; }
+            set { showCaption = value; base.Text = value ? caption : ""; }
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    /// <summary>A panel with DevExpress border styles and appearance.</summary>
+    public class PanelControl : Panel, ISupportInitialize
+    {
+        BorderStyles borderStyle;
+
+        public PanelControl() { LookAndFeel = new UserLookAndFeel(this); Appearance.Changed += (s, e) => { if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; }; }
+
+        public UserLookAndFeel LookAndFeel { get; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public Image ContentImage { get; set; }
+        public ContentAlignment ContentImageAlignment { get; set; }
+
+        public new BorderStyles BorderStyle
+        {
+            get { return borderStyle; }
+            set
+            {
+                borderStyle = value;
+                base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None
+                    : value == BorderStyles.Style3D ? System.Windows.Forms.BorderStyle.Fixed3D : System.Windows.Forms.BorderStyle.FixedSingle;
+            }
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    /// <summary>A scrolling container.</summary>
+    public class XtraScrollableControl : ScrollableControl
+    {
+        public XtraScrollableControl() { AutoScroll = true; LookAndFeel = new UserLookAndFeel(this); }
+        public UserLookAndFeel LookAndFeel { get; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public bool FireScrollEventOnMouseWheel { get; set; }
+        public bool AlwaysScrollActiveControlIntoView { get; set; } = true;
+    }
+
+    /// <summary>A panel of a split container.</summary>
+    public class SplitGroupPanel : Panel
+    {
+        public SplitGroupPanel() { Dock = DockStyle.Fill; }
+        public bool ShowCaption { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public override string Text { get; set; }
+    }
+
+    /// <summary>Two panels and a splitter (a SplitContainer); Horizontal puts the panels side by side.</summary>
+    public class SplitContainerControl : SplitContainer
+    {
+        readonly SplitGroupPanel panel1 = new SplitGroupPanel(), panel2 = new SplitGroupPanel();
+        int splitterPosition = -1;
+        SplitFixedPanel fixedPanel = SplitFixedPanel.Panel1;
+        SplitPanelVisibility visibility;
+
+        public SplitContainerControl()
+        {
+            base.Panel1.Controls.Add(panel1);
+            base.Panel2.Controls.Add(panel2);
+            SplitterMoved += OnSplitterMovedCore;
+            Orientation = Orientation.Vertical;
+            LookAndFeel = new UserLookAndFeel(this);
+            base.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
+        }
+
+        public event EventHandler SplitterPositionChanged;
+        public new SplitGroupPanel Panel1 { get { return panel1; } }
+        public new SplitGroupPanel Panel2 { get { return panel2; } }
+        public UserLookAndFeel LookAndFeel { get; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public bool ShowCaption { get; set; }
+        public bool AlwaysScrollActiveControlIntoView { get; set; }
+
+        public bool Horizontal
+        {
+            get { return Orientation == Orientation.Vertical; }
+            set { Orientation = value ? Orientation.Vertical : Orientation.Horizontal; ApplyPosition(); }
+        }
+
+        public new SplitFixedPanel FixedPanel
+        {
+            get { return fixedPanel; }
+            set
+            {
+                fixedPanel = value;
+                base.FixedPanel = value == SplitFixedPanel.Panel2 ? System.Windows.Forms.FixedPanel.Panel2 : value == SplitFixedPanel.Panel1 ? System.Windows.Forms.FixedPanel.Panel1 : System.Windows.Forms.FixedPanel.None;
+                ApplyPosition();
+            }
+        }
+
+        /// <summary>The size of the fixed panel.</summary>
+        public int SplitterPosition
+        {
+            get
+            {
+                if (splitterPosition >= 0 && !IsHandleCreated) return splitterPosition;
+                int total = Horizontal ? Width : Height;
+                return fixedPanel == SplitFixedPanel.Panel2 ? total - SplitterDistance - SplitterWidth : SplitterDistance;
+            }
+            set { splitterPosition = value; ApplyPosition(); }
+        }
+
+        public SplitPanelVisibility PanelVisibility
+        {
+            get { return visibility; }
+            set { visibility = value; Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; }
+        }
+
+        public bool Collapsed
+        {
+            get { return fixedPanel == SplitFixedPanel.Panel2 ? Panel2Collapsed : Panel1Collapsed; }
+            set { if (fixedPanel == SplitFixedPanel.Panel2) Panel2Collapsed = value; else Panel1Collapsed = value; }
+        }
+
+        public SplitGroupPanel GetPanelByFixedPanel() { return fixedPanel == SplitFixedPanel.Panel2 ? panel2 : panel1; }
+
+        void ApplyPosition()
+        {
+            if (splitterPosition < 0) return;
+            int total = Horizontal ? Width : Height;
+            int d = fixedPanel == SplitFixedPanel.Panel2 ? total - splitterPosition - SplitterWidth : splitterPosition;
+            if (d < Panel1MinSize || d > total - Panel2MinSize - SplitterWidth) return;
+            try { if (SplitterDistance != d) SplitterDistance = d; }
+            catch (ArgumentException) { }
+            catch (InvalidOperationException) { }
+        }
+
+        protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); ApplyPosition(); }
+
+        void OnSplitterMovedCore(object sender, SplitterEventArgs e)
+        {
+            int total = Horizontal ? Width : Height;
+            splitterPosition = fixedPanel == SplitFixedPanel.Panel2 ? total - SplitterDistance - SplitterWidth : SplitterDistance;
+            SplitterPositionChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Shows a message box and returns the user's answer.</summary>
+    public static class XtraMessageBox
+    {
+        public static bool AllowHtmlText { get; set; }
+        public static bool AllowCustomLookAndFeel { get; set; }
+        public static DialogResult Show(string text) { return MessageBox.Show(text); }
+        public static DialogResult Show(string text, string caption) { return MessageBox.Show(text, caption); }
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(text, caption, buttons); }
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(text, caption, buttons, icon); }
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) { return MessageBox.Show(text, caption, buttons, icon, defaultButton); }
+        public static DialogResult Show(IWin32Window owner, string text) { return MessageBox.Show(owner, text); }
+        public static DialogResult Show(IWin32Window owner, string text, string caption) { return MessageBox.Show(owner, text, caption); }
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(owner, text, caption, buttons); }
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(owner, text, caption, buttons, icon); }
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) { return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton); }
+        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text) { return MessageBox.Show(text); }
+        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text, string caption) { return MessageBox.Show(text, caption); }
+        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(text, caption, buttons); }
+        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(text, caption, buttons, icon); }
+        public static DialogResult Show(UserLookAndFeel lookAndFeel, IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(owner, text, caption, buttons, icon); }
+    }
+
+    /// <summary>A list box whose items come from Items or DataSource (DisplayMember shown, ValueMember held).</summary>
+    public class BaseListBoxControl : ListBox
+    {
+        public BaseListBoxControl() { LookAndFeel = new UserLookAndFeel(this); IntegralHeight = false; }
+        public UserLookAndFeel LookAndFeel { get; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public bool HotTrackItems { get; set; }
+        public SortOrder SortOrder { get { return Sorted ? SortOrder.Ascending : SortOrder.None; } set { Sorted = value != SortOrder.None; } }
+
+        /// <summary>The value (ValueMember) of the item at index.</summary>
+        public object GetItemValue(int index)
+        {
+            if (index < 0 || index >= Items.Count) return null;
+            var item = Items[index];
+            if (!string.IsNullOrEmpty(ValueMember)) return FilterItemOnProperty(item, ValueMember);
+            return item is ListBoxItem li ? li.Value : item;
+        }
+
+        public string GetItemText(int index) { return index < 0 || index >= Items.Count ? "" : GetItemText(Items[index]); }
+        public int ItemCount { get { return Items.Count; } }
+        public void UnSelectAll() { ClearSelected(); }
+        public void SelectAll() { for (int i = 0; i < Items.Count; i++) SetSelected(i, true); }
+    }
+
+    public class ListBoxControl : BaseListBoxControl { }
+
+    public class ImageListBoxControl : BaseListBoxControl
+    {
+        public object ImageList { get; set; }
+    }
+
+    /// <summary>A list of check boxes whose Items are CheckedListBoxItems; ItemCheck follows a change.</summary>
+    public class BaseCheckedListBoxControl : CheckedListBox, ISupportInitialize
+    {
+        readonly CheckedListBoxItemCollection items = new CheckedListBoxItemCollection();
+        bool syncing;
+
+        public BaseCheckedListBoxControl()
+        {
+            LookAndFeel = new UserLookAndFeel(this);
+            IntegralHeight = false;
+            items.CollectionChanged += (s, e) => SyncItems();
+            items.ItemStateChanged += (s, e) => RefreshCheckStates();
+        }
+
+        public new event DevExpress.XtraEditors.Controls.ItemCheckEventHandler ItemCheck;
+        public event ItemCheckingEventHandler ItemChecking;
+        public UserLookAndFeel LookAndFeel { get; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public new CheckedListBoxItemCollection Items { get { return items; } }
+        public object GetItemValue(int index) { return index >= 0 && index < items.Count ? items[index].Value : null; }
+
+        void SyncItems()
+        {
+            syncing = true;
+            try
+            {
+                base.Items.Clear();
+                for (int i = 0; i < items.Count; i++) { base.Items.Add(items[i]); SetItemCheckState(i, items[i].CheckState); }
+            }
+            finally { syncing = false; }
+        }
+
+        /// <summary>Shows again the check states set on the items.</summary>
+        public void RefreshCheckStates()
+        {
+            syncing = true;
+            try { for (int i = 0; i < items.Count && i < base.Items.Count; i++) if (GetItemCheckState(i) != items[i].CheckState) SetItemCheckState(i, items[i].CheckState); }
+            finally { syncing = false; }
+        }
+
+        public void CheckAll() { for (int i = 0; i < items.Count; i++) SetItemChecked(i, true); }
+        public void UnCheckAll() { for (int i = 0; i < items.Count; i++) SetItemChecked(i, false); }
+
+        protected override void OnItemCheck(System.Windows.Forms.ItemCheckEventArgs ice)
+        {
+            if (!syncing && ItemChecking != null)
+            {
+                var c = new ItemCheckingEventArgs(ice.Index, ice.NewValue, ice.CurrentValue);
+                ItemChecking(this, c);
+                if (c.Cancel) { ice.NewValue = ice.CurrentValue; return; }
+                ice.NewValue = c.NewValue;
+            }
+            base.OnItemCheck(ice);
+            if (ice.Index < items.Count) items[ice.Index].CheckState = ice.NewValue;
+            if (syncing || ItemCheck == null) return;
+            var e = new DevExpress.XtraEditors.Controls.ItemCheckEventArgs(ice.Index, ice.NewValue);
+            if (IsHandleCreated) BeginInvoke((Action)(() => ItemCheck?.Invoke(this, e)));
+            else ItemCheck(this, e);
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    public class CheckedListBoxControl : BaseCheckedListBoxControl { }
+}

@@ -1,0 +1,418 @@
+// Stand-in for DevExpress XtraEditors.Controls: editor buttons, list items, look-up columns, style enums and event arguments.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils;
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, Combo, Plus, Minus, Delete, OK, Undo, Redo, SpinUp, SpinDown, SpinLeft, SpinRight, Clear, Search, Separator, DropDown }
+    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003, Skin }
+    public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
+    public enum CheckStyles { Default, Standard, Radio, UserDefined, Style1, Style2, Style3, Style4, Style5, Style6, Style7, Style8, Style9, Style10, Style11, Style12, Style13, Style14, Style15, Style16 }
+    public enum StyleIndeterminate { Unchecked, Inactive, Grayed }
+    public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
+    public enum ExceptionMode { DisplayError, ThrowException, NoAction, Ignore }
+    public enum BestFitMode { None, BestFit, BestFitResizePopup }
+    public enum ShowDropDown { SingleClick, DoubleClick, Never }
+    public enum PopupFilterMode { Default, StartsWith, Contains }
+    public enum SearchMode { OnlyInPopup, AutoComplete, AutoFilter, AutoSearch }
+    public enum ResizeMode { Default, FrameResize, LiveResize }
+    public enum CheckBoxOptionsStyle { Default, CheckBox, Radio, Custom }
+    public enum ExportMode { Default, DisplayText, Value }
+
+    /// <summary>A button at the side of a button edit.</summary>
+    public class EditorButton
+    {
+        public EditorButton() : this(ButtonPredefines.Ellipsis) { }
+        public EditorButton(ButtonPredefines kind) { Kind = kind; }
+        public EditorButton(ButtonPredefines kind, Image image) : this(kind) { Image = image; }
+        public EditorButton(ButtonPredefines kind, string caption) : this(kind) { Caption = caption; }
+
+        public ButtonPredefines Kind { get; set; }
+        public string Caption { get; set; } = "";
+        public Image Image { get; set; }
+        public string ToolTip { get; set; }
+        public SuperToolTip SuperTip { get; set; }
+        public bool Visible { get; set; } = true;
+        public bool Enabled { get; set; } = true;
+        public bool IsLeft { get; set; }
+        public bool IsDefaultButton { get; set; }
+        public int Width { get; set; } = -1;
+        public object Tag { get; set; }
+        public Keys Shortcut { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public int Index { get { return Collection == null ? -1 : Collection.IndexOf(this); } }
+        internal EditorButtonCollection Collection { get; set; }
+
+        /// <summary>The text the button shows when it has no image.</summary>
+        public string DisplayText
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(Caption)) return Caption;
+                switch (Kind)
+                {
+                    case ButtonPredefines.Combo: case ButtonPredefines.Down: case ButtonPredefines.DropDown: return "\u25BE";
+                    case ButtonPredefines.Up: return "\u25B4";
+                    case ButtonPredefines.Left: return "<";
+                    case ButtonPredefines.Right: return ">";
+                    case ButtonPredefines.Plus: return "+";
+                    case ButtonPredefines.Minus: return "-";
+                    case ButtonPredefines.Delete: case ButtonPredefines.Close: case ButtonPredefines.Clear: return "x";
+                    case ButtonPredefines.OK: return "OK";
+                    case ButtonPredefines.Search: return "?";
+                    case ButtonPredefines.SpinUp: return "\u25B4";
+                    case ButtonPredefines.SpinDown: return "\u25BE";
+                    case ButtonPredefines.Glyph: return "";
+                    default: return "...";
+                }
+            }
+        }
+    }
+
+    public class EditorButtonCollection : CollectionBase
+    {
+        public event CollectionChangeEventHandler CollectionChanged;
+        public EditorButton this[int index] { get { return (EditorButton)List[index]; } }
+        public int Add(EditorButton button) { return List.Add(button); }
+        public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
+        public void Insert(int index, EditorButton button) { List.Insert(index, button); }
+        public void Remove(EditorButton button) { List.Remove(button); }
+        public int IndexOf(EditorButton button) { return List.IndexOf(button); }
+        public bool Contains(EditorButton button) { return List.Contains(button); }
+        public int VisibleCount { get { int n = 0; foreach (EditorButton b in List) if (b.Visible) n++; return n; } }
+        public void Assign(EditorButtonCollection source) { Clear(); foreach (EditorButton b in source) Add(b); }
+        protected override void OnInsertComplete(int index, object value) { ((EditorButton)value).Collection = this; Changed(); }
+        protected override void OnRemoveComplete(int index, object value) { ((EditorButton)value).Collection = null; Changed(); }
+        protected override void OnClearComplete() { Changed(); }
+        void Changed() { CollectionChanged?.Invoke(this, new CollectionChangeEventArgs(CollectionChangeAction.Refresh, null)); }
+    }
+
+    /// <summary>A column of a look-up's drop-down list.</summary>
+    public class LookUpColumnInfo
+    {
+        public LookUpColumnInfo() { }
+        public LookUpColumnInfo(string fieldName) { FieldName = fieldName; Caption = fieldName; }
+        public LookUpColumnInfo(string fieldName, int width) : this(fieldName) { Width = width; }
+        public LookUpColumnInfo(string fieldName, string caption) : this(fieldName) { Caption = caption; }
+        public LookUpColumnInfo(string fieldName, int width, string caption) : this(fieldName, caption) { Width = width; }
+        public LookUpColumnInfo(string fieldName, string caption, int width) : this(fieldName, caption) { Width = width; }
+        public LookUpColumnInfo(string fieldName, string caption, int width, FormatType formatType, string formatString, bool visible, HorzAlignment alignment)
+            : this(fieldName, caption, width)
+        {
+            FormatType = formatType; FormatString = formatString; Visible = visible; Alignment = alignment;
+        }
+
+        public string FieldName { get; set; } = "";
+        public string Caption { get; set; } = "";
+        public int Width { get; set; } = 20;
+        public FormatType FormatType { get; set; }
+        public string FormatString { get; set; } = "";
+        public bool Visible { get; set; } = true;
+        public HorzAlignment Alignment { get; set; }
+        public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
+        public object Tag { get; set; }
+
+        public string GetDisplayText(object value)
+        {
+            return new FormatInfo { FormatType = FormatType, FormatString = FormatString }.GetDisplayText(value);
+        }
+    }
+
+    public class LookUpColumnInfoCollection : CollectionBase
+    {
+        public LookUpColumnInfo this[int index] { get { return (LookUpColumnInfo)List[index]; } }
+        public LookUpColumnInfo this[string fieldName]
+        {
+            get { foreach (LookUpColumnInfo c in List) if (string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase)) return c; return null; }
+        }
+        public int Add(LookUpColumnInfo column) { return List.Add(column); }
+        public void AddRange(LookUpColumnInfo[] columns) { foreach (var c in columns) Add(c); }
+        public void Insert(int index, LookUpColumnInfo column) { List.Insert(index, column); }
+        public void Remove(LookUpColumnInfo column) { List.Remove(column); }
+        public int IndexOf(LookUpColumnInfo column) { return List.IndexOf(column); }
+        public int VisibleCount { get { int n = 0; foreach (LookUpColumnInfo c in List) if (c.Visible) n++; return n; } }
+        public void Assign(LookUpColumnInfoCollection source) { Clear(); foreach (LookUpColumnInfo c in source) Add(c); }
+    }
+
+    /// <summary>An option of a radio group: the value it stands for and its text.</summary>
+    public class RadioGroupItem
+    {
+        public RadioGroupItem() { }
+        public RadioGroupItem(object value, string description) { Value = value; Description = description; }
+        public RadioGroupItem(object value, string description, bool enabled) : this(value, description) { Enabled = enabled; }
+        public RadioGroupItem(object value, string description, bool enabled, object tag) : this(value, description, enabled) { Tag = tag; }
+        public object Value { get; set; }
+        public string Description { get; set; } = "";
+        public bool Enabled { get; set; } = true;
+        public bool Visible { get; set; } = true;
+        public object Tag { get; set; }
+        public override string ToString() { return Description; }
+    }
+
+    public class RadioGroupItemCollection : CollectionBase
+    {
+        public event CollectionChangeEventHandler CollectionChanged;
+        public RadioGroupItem this[int index] { get { return (RadioGroupItem)List[index]; } set { List[index] = value; } }
+        public int Add(RadioGroupItem item) { return List.Add(item); }
+        public void AddRange(RadioGroupItem[] items) { foreach (var i in items) Add(i); }
+        public void Insert(int index, RadioGroupItem item) { List.Insert(index, item); }
+        public void Remove(RadioGroupItem item) { List.Remove(item); }
+        public int IndexOf(RadioGroupItem item) { return List.IndexOf(item); }
+        public int GetItemIndexByValue(object value)
+        {
+            for (int i = 0; i < Count; i++) if (Equals(this[i].Value, value) || (value != null && this[i].Value != null && this[i].Value.ToString() == value.ToString())) return i;
+            return -1;
+        }
+        public void Assign(RadioGroupItemCollection source) { Clear(); foreach (RadioGroupItem i in source) Add(i); }
+        protected override void OnInsertComplete(int index, object value) { Changed(); }
+        protected override void OnRemoveComplete(int index, object value) { Changed(); }
+        protected override void OnSetComplete(int index, object oldValue, object newValue) { Changed(); }
+        protected override void OnClearComplete() { Changed(); }
+        void Changed() { CollectionChanged?.Invoke(this, new CollectionChangeEventArgs(CollectionChangeAction.Refresh, null)); }
+    }
+
+    /// <summary>An item of a list box: a value, shown by its description (or the value's text).</summary>
+    public class ListBoxItem
+    {
+        public ListBoxItem() { }
+        public ListBoxItem(object value) { Value = value; }
+        public ListBoxItem(object value, object tag) { Value = value; Tag = tag; }
+        public object Value { get; set; }
+        public object Tag { get; set; }
+        public override string ToString() { return Value == null ? "" : Value.ToString(); }
+    }
+
+    public class ImageListBoxItem : ListBoxItem
+    {
+        public ImageListBoxItem() { }
+        public ImageListBoxItem(object value) : base(value) { }
+        public ImageListBoxItem(object value, int imageIndex) : base(value) { ImageIndex = imageIndex; }
+        public ImageListBoxItem(object value, string description, int imageIndex) : base(value) { Description = description; ImageIndex = imageIndex; }
+        public int ImageIndex { get; set; } = -1;
+        public string Description { get; set; }
+        public override string ToString() { return Description ?? base.ToString(); }
+    }
+
+    public class CheckedListBoxItem : ListBoxItem
+    {
+        public CheckedListBoxItem() { }
+        public CheckedListBoxItem(object value) : base(value) { }
+        public CheckedListBoxItem(object value, bool isChecked) : base(value) { CheckState = isChecked ? CheckState.Checked : CheckState.Unchecked; }
+        public CheckedListBoxItem(object value, CheckState state) : base(value) { CheckState = state; }
+        public CheckedListBoxItem(object value, string description) : base(value) { Description = description; }
+        public CheckedListBoxItem(object value, string description, CheckState state) : this(value, description) { CheckState = state; }
+        public CheckedListBoxItem(object value, string description, CheckState state, bool enabled) : this(value, description, state) { Enabled = enabled; }
+        CheckState checkState;
+        public string Description { get; set; }
+        public CheckState CheckState { get { return checkState; } set { if (checkState == value) return; checkState = value; StateChanged?.Invoke(this, EventArgs.Empty); } }
+        public bool Enabled { get; set; } = true;
+        internal event EventHandler StateChanged;
+        public override string ToString() { return Description ?? base.ToString(); }
+    }
+
+    public class ComboBoxItem
+    {
+        public ComboBoxItem() { }
+        public ComboBoxItem(object value) { Value = value; }
+        public object Value { get; set; }
+        public override string ToString() { return Value == null ? "" : Value.ToString(); }
+    }
+
+    /// <summary>An item of an image combo box: text, value and image index.</summary>
+    public class ImageComboBoxItem : ComboBoxItem
+    {
+        public ImageComboBoxItem() { }
+        public ImageComboBoxItem(object value) : base(value) { Description = value?.ToString(); }
+        public ImageComboBoxItem(string description, int imageIndex) : base(description) { Description = description; ImageIndex = imageIndex; }
+        public ImageComboBoxItem(string description, object value) : base(value) { Description = description; }
+        public ImageComboBoxItem(string description, object value, int imageIndex) : this(description, value) { ImageIndex = imageIndex; }
+        public string Description { get; set; }
+        public int ImageIndex { get; set; } = -1;
+        public override string ToString() { return Description ?? base.ToString(); }
+    }
+
+    public class ComboBoxItemCollection : CollectionBase
+    {
+        public event CollectionChangeEventHandler CollectionChanged;
+        public object this[int index] { get { return List[index]; } set { List[index] = value; } }
+        public int Add(object item) { return List.Add(item); }
+        public void AddRange(object[] items) { foreach (var i in items) Add(i); }
+        public void AddRange(ICollection items) { foreach (var i in items) Add(i); }
+        public void Insert(int index, object item) { List.Insert(index, item); }
+        public void Remove(object item) { List.Remove(item); }
+        public int IndexOf(object item) { return List.IndexOf(item); }
+        public bool Contains(object item) { return List.Contains(item); }
+        public void BeginUpdate() { }
+        public void EndUpdate() { }
+        protected override void OnInsertComplete(int index, object value) { Changed(); }
+        protected override void OnRemoveComplete(int index, object value) { Changed(); }
+        protected override void OnClearComplete() { Changed(); }
+        void Changed() { CollectionChanged?.Invoke(this, new CollectionChangeEventArgs(CollectionChangeAction.Refresh, null)); }
+    }
+
+    public class ImageComboBoxItemCollection : ComboBoxItemCollection
+    {
+        public new ImageComboBoxItem this[int index] { get { return (ImageComboBoxItem)List[index]; } }
+        public int Add(ImageComboBoxItem item) { return base.Add(item); }
+        public void AddRange(ImageComboBoxItem[] items) { foreach (var i in items) Add(i); }
+        public ImageComboBoxItem GetItem(object value)
+        {
+            foreach (ImageComboBoxItem i in List) if (Equals(i.Value, value) || (value != null && i.Value != null && i.Value.ToString() == value.ToString())) return i;
+            return null;
+        }
+    }
+
+    // ---- Event arguments ----
+
+    public class ButtonPressedEventArgs : EventArgs
+    {
+        public ButtonPressedEventArgs(EditorButton button) { Button = button; }
+        public EditorButton Button { get; }
+    }
+    public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
+
+    public class ChangingEventArgs : CancelEventArgs
+    {
+        public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
+        public ChangingEventArgs(object oldValue, object newValue, bool cancel) : this(oldValue, newValue) { Cancel = cancel; }
+        public object OldValue { get; }
+        public object NewValue { get; set; }
+    }
+    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
+
+    public class ConvertEditValueEventArgs : EventArgs
+    {
+        public ConvertEditValueEventArgs(object value) { Value = value; }
+        public object Value { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void ConvertEditValueEventHandler(object sender, ConvertEditValueEventArgs e);
+
+    public class BaseContainerValidateEditorEventArgs : EventArgs
+    {
+        public BaseContainerValidateEditorEventArgs(object value) { Value = value; }
+        public object Value { get; set; }
+        public bool Valid { get; set; } = true;
+        public string ErrorText { get; set; }
+    }
+    public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
+
+    public class InvalidValueExceptionEventArgs : EventArgs
+    {
+        public InvalidValueExceptionEventArgs(string errorText, Exception exception, object value) { ErrorText = errorText; Exception = exception; Value = value; }
+        public string ErrorText { get; set; }
+        public Exception Exception { get; }
+        public object Value { get; }
+        public ExceptionMode ExceptionMode { get; set; } = ExceptionMode.DisplayError;
+        public string WindowCaption { get; set; }
+    }
+    public delegate void InvalidValueExceptionEventHandler(object sender, InvalidValueExceptionEventArgs e);
+
+    public class OpenLinkEventArgs : EventArgs
+    {
+        public OpenLinkEventArgs(object editValue) { EditValue = editValue; }
+        public object EditValue { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void OpenLinkEventHandler(object sender, OpenLinkEventArgs e);
+
+    public class QueryDisplayTextEventArgs : EventArgs
+    {
+        public QueryDisplayTextEventArgs(object editValue, string displayText) { EditValue = editValue; DisplayText = displayText; }
+        public object EditValue { get; }
+        public string DisplayText { get; set; }
+    }
+    public delegate void QueryDisplayTextEventHandler(object sender, QueryDisplayTextEventArgs e);
+
+    public class QueryCheckStateByValueEventArgs : EventArgs
+    {
+        public QueryCheckStateByValueEventArgs(object value) { Value = value; }
+        public object Value { get; }
+        public CheckState CheckState { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void QueryCheckStateByValueEventHandler(object sender, QueryCheckStateByValueEventArgs e);
+
+    public class QueryValueByCheckStateEventArgs : EventArgs
+    {
+        public QueryValueByCheckStateEventArgs(CheckState state, object value) { CheckState = state; Value = value; }
+        public CheckState CheckState { get; }
+        public object Value { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void QueryValueByCheckStateEventHandler(object sender, QueryValueByCheckStateEventArgs e);
+
+    public class ItemCheckEventArgs : EventArgs
+    {
+        public ItemCheckEventArgs(int index, CheckState state) { Index = index; State = state; }
+        public int Index { get; }
+        public CheckState State { get; }
+    }
+    public delegate void ItemCheckEventHandler(object sender, ItemCheckEventArgs e);
+
+    public class ItemCheckingEventArgs : CancelEventArgs
+    {
+        public ItemCheckingEventArgs(int index, CheckState newValue, CheckState oldValue) { Index = index; NewValue = newValue; OldValue = oldValue; }
+        public int Index { get; }
+        public CheckState NewValue { get; set; }
+        public CheckState OldValue { get; }
+    }
+    public delegate void ItemCheckingEventHandler(object sender, ItemCheckingEventArgs e);
+
+    public class ProcessNewValueEventArgs : EventArgs
+    {
+        public ProcessNewValueEventArgs(object displayValue) { DisplayValue = displayValue; }
+        public object DisplayValue { get; set; }
+        public bool Handled { get; set; }
+    }
+    public delegate void ProcessNewValueEventHandler(object sender, ProcessNewValueEventArgs e);
+
+    public class CloseUpEventArgs : EventArgs
+    {
+        public CloseUpEventArgs(bool acceptValue) { AcceptValue = acceptValue; }
+        public CloseUpEventArgs(bool acceptValue, object value) { AcceptValue = acceptValue; Value = value; }
+        public bool AcceptValue { get; set; }
+        public object Value { get; set; }
+    }
+    public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
+
+    public class ClosedEventArgs : EventArgs
+    {
+        public ClosedEventArgs(PopupCloseMode mode) { CloseMode = mode; }
+        public PopupCloseMode CloseMode { get; }
+    }
+    public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
+    public enum PopupCloseMode { Normal, Cancel, Immediate, CloseUpKey, ButtonClick }
+
+    public class QueryPopUpEventArgs : CancelEventArgs { }
+
+    public class SpinEventArgs : EventArgs
+    {
+        public SpinEventArgs(bool isSpinUp) { IsSpinUp = isSpinUp; }
+        public bool IsSpinUp { get; }
+        public bool Handled { get; set; }
+    }
+    public delegate void SpinEventHandler(object sender, SpinEventArgs e);
+
+    public class ListBoxDrawItemEventArgs : EventArgs
+    {
+        public ListBoxDrawItemEventArgs(Graphics graphics, Rectangle bounds, int index, object item, DrawItemState state, AppearanceObject appearance)
+        { Graphics = graphics; Bounds = bounds; Index = index; Item = item; State = state; Appearance = appearance; }
+        public Graphics Graphics { get; }
+        public GraphicsCache Cache { get { return new GraphicsCache(Graphics); } }
+        public Rectangle Bounds { get; }
+        public int Index { get; }
+        public object Item { get; }
+        public DrawItemState State { get; }
+        public AppearanceObject Appearance { get; }
+        public bool Handled { get; set; }
+    }
+    public delegate void ListBoxDrawItemEventHandler(object sender, ListBoxDrawItemEventArgs e);
+
+    public class GetCheckedComboBoxItemEventArgs : EventArgs { }
+}

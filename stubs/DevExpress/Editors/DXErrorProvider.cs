@@ -1,0 +1,125 @@
+// Stand-in for DevExpress XtraEditors.DXErrorProvider: error icons beside controls and validation rules run on demand.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraEditors.DXErrorProvider
+{
+    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
+    public enum ValidationMode { Default, Auto, Manual }
+
+    /// <summary>Shows an error text beside a control (a Windows Forms ErrorProvider underneath).</summary>
+    public class DXErrorProvider : Component
+    {
+        readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
+        readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
+
+        public DXErrorProvider() { }
+        public DXErrorProvider(IContainer container) : this() { container?.Add(this); }
+        public DXErrorProvider(ContainerControl parent) : this() { ContainerControl = parent; }
+
+        public ContainerControl ContainerControl { get { return provider.ContainerControl; } set { provider.ContainerControl = value; } }
+        public object DataSource { get { return provider.DataSource; } set { provider.DataSource = value; } }
+        public string DataMember { get { return provider.DataMember; } set { provider.DataMember = value; } }
+        public bool HasErrors { get { foreach (var e in errors.Values) if (!string.IsNullOrEmpty(e)) return true; return false; } }
+
+        public void SetError(Control control, string errorText) { SetError(control, errorText, ErrorType.Default); }
+
+        public void SetError(Control control, string errorText, ErrorType errorType)
+        {
+            if (control == null) return;
+            errors[control] = errorText;
+            if (control is BaseEdit edit) edit.ErrorIcon = errorType;
+            provider.SetError(control, errorType == ErrorType.None ? "" : errorText ?? "");
+        }
+
+        public string GetError(Control control) { string e; return control != null && errors.TryGetValue(control, out e) ? e ?? "" : ""; }
+        public void ClearErrors() { foreach (var c in new List<Control>(errors.Keys)) provider.SetError(c, ""); errors.Clear(); }
+        public void UpdateBinding() { provider.UpdateBinding(); }
+
+        protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
+    }
+
+    /// <summary>A rule a control's value must meet; its error text and type are shown when it fails.</summary>
+    public abstract class ValidationRuleBase
+    {
+        public string ErrorText { get; set; } = "";
+        public ErrorType ErrorType { get; set; } = ErrorType.Default;
+        public abstract bool Validate(Control control, object value);
+    }
+
+    public class ValidationRule : ValidationRuleBase
+    {
+        public override bool Validate(Control control, object value) { return true; }
+    }
+
+    /// <summary>Runs the rules set on controls and shows the errors of those that fail.</summary>
+    public class DXValidationProvider : DXErrorProvider
+    {
+        readonly Dictionary<Control, ValidationRuleBase> rules = new Dictionary<Control, ValidationRuleBase>();
+
+        public DXValidationProvider() { }
+        public DXValidationProvider(IContainer container) : base(container) { }
+
+        public ValidationMode ValidationMode { get; set; }
+        public event ValidationFailedEventHandler ValidationFailed;
+        public event ValidationSucceededEventHandler ValidationSucceeded;
+
+        public void SetValidationRule(Control control, ValidationRuleBase rule)
+        {
+            if (control == null) return;
+            if (rule == null) { rules.Remove(control); return; }
+            bool added = !rules.ContainsKey(control);
+            rules[control] = rule;
+            if (added && ValidationMode == ValidationMode.Auto) control.Validating += (s, e) => Validate(control);
+        }
+
+        public ValidationRuleBase GetValidationRule(Control control) { ValidationRuleBase r; return rules.TryGetValue(control, out r) ? r : null; }
+
+        static object ValueOf(Control c) { return c is BaseEdit e ? e.EditValue : c.Text; }
+
+        /// <summary>Checks every rule; true when all pass.</summary>
+        public bool Validate()
+        {
+            bool ok = true;
+            foreach (var c in new List<Control>(rules.Keys)) ok &= Validate(c);
+            return ok;
+        }
+
+        public bool Validate(Control control)
+        {
+            ValidationRuleBase rule;
+            if (!rules.TryGetValue(control, out rule)) return true;
+            bool ok = rule.Validate(control, ValueOf(control));
+            SetError(control, ok ? "" : rule.ErrorText, ok ? ErrorType.None : rule.ErrorType);
+            if (ok) ValidationSucceeded?.Invoke(this, new ValidationSucceededEventArgs(control));
+            else ValidationFailed?.Invoke(this, new ValidationFailedEventArgs(control, rule.ErrorText));
+            return ok;
+        }
+
+        public IList<Control> GetInvalidControls()
+        {
+            var list = new List<Control>();
+            foreach (var c in rules.Keys) if (GetError(c) != "") list.Add(c);
+            return list;
+        }
+
+        public void RemoveControlError(Control control) { SetError(control, "", ErrorType.None); }
+    }
+
+    public class ValidationFailedEventArgs : EventArgs
+    {
+        public ValidationFailedEventArgs(Control control, string errorText) { InvalidControl = control; ErrorText = errorText; }
+        public Control InvalidControl { get; }
+        public string ErrorText { get; set; }
+    }
+    public delegate void ValidationFailedEventHandler(object sender, ValidationFailedEventArgs e);
+
+    public class ValidationSucceededEventArgs : EventArgs
+    {
+        public ValidationSucceededEventArgs(Control control) { ValidControl = control; }
+        public Control ValidControl { get; }
+    }
+    public delegate void ValidationSucceededEventHandler(object sender, ValidationSucceededEventArgs e);
+}

@@ -1,0 +1,17 @@
+// Stand-in for DevExpress Data and Data.Filtering: sort orders, summary and unbound column kinds shared by the grids.
+namespace DevExpress.Data
+{
+    public enum ColumnSortOrder { None, Ascending, Descending }
+    public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
+    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+}
+
+namespace DevExpress.Data.Filtering
+{
+    internal class FilteringPlaceholder { }
+}
+
+namespace DevExpress.Data.Filtering.Exceptions
+{
+    internal class FilteringExceptionsPlaceholder { }
+}

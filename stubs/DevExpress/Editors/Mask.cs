@@ -1,0 +1,34 @@
+// Stand-in for DevExpress XtraEditors.Mask: the input mask settings of text editors.
+using System;
+using System.ComponentModel;
+
+namespace DevExpress.XtraEditors.Mask
+{
+    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, Custom }
+    public enum AutoCompleteType { Default, None, Strong, Optimistic }
+
+    /// <summary>The mask of a text editor; numeric and date masks make the edit value a number or date.</summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class MaskProperties
+    {
+        MaskType maskType; string editMask = "";
+        public event EventHandler Changed;
+        public MaskType MaskType { get { return maskType; } set { maskType = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public string EditMask { get { return editMask; } set { editMask = value ?? ""; Changed?.Invoke(this, EventArgs.Empty); } }
+        public bool UseMaskAsDisplayFormat { get; set; }
+        public bool SaveLiteral { get; set; } = true;
+        public bool ShowPlaceHolders { get; set; } = true;
+        public char PlaceHolder { get; set; } = '_';
+        public bool IgnoreMaskBlank { get; set; } = true;
+        public bool BeepOnError { get; set; }
+        public AutoCompleteType AutoComplete { get; set; }
+        public System.Globalization.CultureInfo Culture { get; set; }
+
+        public void Assign(MaskProperties m)
+        {
+            maskType = m.maskType; editMask = m.editMask; UseMaskAsDisplayFormat = m.UseMaskAsDisplayFormat; SaveLiteral = m.SaveLiteral;
+            ShowPlaceHolders = m.ShowPlaceHolders; PlaceHolder = m.PlaceHolder; IgnoreMaskBlank = m.IgnoreMaskBlank;
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,567 @@
+// Stand-in for DevExpress Utils: appearance settings, formats, tool tips, image collections and mouse arguments.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace DevExpress.Utils
+{
+    public enum DefaultBoolean { True, False, Default }
+    public enum HorzAlignment { Default, Near, Center, Far }
+    public enum VertAlignment { Default, Top, Center, Bottom }
+    public enum WordWrap { Default, Wrap, NoWrap }
+    public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+    public enum HKeyPrefix { Default, None, Show, Hide }
+    public enum FormatType { None, Numeric, DateTime, Custom }
+    public enum Locations { Default, Top, Bottom, Left, Right }
+    public enum ToolTipType { Default, Standard, SuperTip, Flyout }
+    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindowsLogo }
+    public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom }
+
+    // PointFloat stands in Reports/PointFloat.cs.
+
+    /// <summary>How a value becomes display text.</summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class FormatInfo
+    {
+        public FormatType FormatType { get; set; }
+        public string FormatString { get; set; } = "";
+        public IFormatProvider Format { get; set; }
+        public bool IsEmpty { get { return FormatType == FormatType.None && string.IsNullOrEmpty(FormatString); } }
+
+        public virtual string GetDisplayText(object value)
+        {
+            if (value == null || value is DBNull) return "";
+            if (FormatType == FormatType.None || string.IsNullOrEmpty(FormatString)) return Convert.ToString(value, CultureInfo.CurrentCulture);
+            string fmt = FormatString.Contains("{") ? FormatString : "{0:" + FormatString + "}";
+            try { return string.Format(Format ?? CultureInfo.CurrentCulture, fmt, value); }
+            catch (FormatException) { return Convert.ToString(value, CultureInfo.CurrentCulture); }
+        }
+
+        public void Assign(FormatInfo info)
+        {
+            if (info == null) return;
+            FormatType = info.FormatType; FormatString = info.FormatString; Format = info.Format;
+        }
+    }
+
+    public class TextOptions
+    {
+        public HorzAlignment HAlignment { get; set; }
+        public VertAlignment VAlignment { get; set; }
+        public WordWrap WordWrap { get; set; }
+        public Trimming Trimming { get; set; }
+        public HKeyPrefix HotkeyPrefix { get; set; }
+
+        public StringFormat GetStringFormat()
+        {
+            var sf = new StringFormat();
+            sf.Alignment = HAlignment == HorzAlignment.Far ? StringAlignment.Far : HAlignment == HorzAlignment.Center ? StringAlignment.Center : StringAlignment.Near;
+            sf.LineAlignment = VAlignment == VertAlignment.Bottom ? StringAlignment.Far : VAlignment == VertAlignment.Top ? StringAlignment.Near : StringAlignment.Center;
+            if (WordWrap == WordWrap.NoWrap) sf.FormatFlags |= StringFormatFlags.NoWrap;
+            return sf;
+        }
+
+        public void Assign(TextOptions o)
+        {
+            HAlignment = o.HAlignment; VAlignment = o.VAlignment; WordWrap = o.WordWrap; Trimming = o.Trimming; HotkeyPrefix = o.HotkeyPrefix;
+        }
+    }
+
+    public class AppearanceOptions
+    {
+        public bool UseFont { get; set; }
+        public bool UseBackColor { get; set; }
+        public bool UseForeColor { get; set; }
+        public bool UseBorderColor { get; set; }
+        public bool UseTextOptions { get; set; }
+        public bool UseImage { get; set; }
+        public bool HighPriority { get; set; }
+
+        public void Assign(AppearanceOptions o)
+        {
+            UseFont = o.UseFont; UseBackColor = o.UseBackColor; UseForeColor = o.UseForeColor; UseBorderColor = o.UseBorderColor;
+            UseTextOptions = o.UseTextOptions; UseImage = o.UseImage; HighPriority = o.HighPriority;
+        }
+    }
+
+    /// <summary>Colours, font and text layout of an element. Setting a value switches its Use flag on.</summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
+    public class AppearanceObject
+    {
+        Font font; Color backColor, backColor2, foreColor, borderColor; Image image;
+
+        public AppearanceObject() { }
+        public AppearanceObject(string name) { Name = name; }
+
+        public event EventHandler Changed;
+        public string Name { get; set; }
+        public AppearanceOptions Options { get; } = new AppearanceOptions();
+        public TextOptions TextOptions { get; } = new TextOptions();
+        public Font Font { get { return font ?? Control.DefaultFont; } set { font = value; Options.UseFont = value != null; OnChanged(); } }
+        public Color BackColor { get { return backColor; } set { backColor = value; Options.UseBackColor = !value.IsEmpty; OnChanged(); } }
+        public Color BackColor2 { get { return backColor2; } set { backColor2 = value; OnChanged(); } }
+        public Color ForeColor { get { return foreColor; } set { foreColor = value; Options.UseForeColor = !value.IsEmpty; OnChanged(); } }
+        public Color BorderColor { get { return borderColor; } set { borderColor = value; Options.UseBorderColor = !value.IsEmpty; OnChanged(); } }
+        public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
+        public Image Image { get { return image; } set { image = value; Options.UseImage = value != null; OnChanged(); } }
+        public object ImageList { get; set; }
+        public int ImageIndex { get; set; } = -1;
+
+        public AppearanceObject Clone() { var a = new AppearanceObject(Name); a.Assign(this); return a; }
+
+        public virtual void Assign(AppearanceObject source)
+        {
+            if (source == null) return;
+            font = source.font; backColor = source.backColor; backColor2 = source.backColor2; foreColor = source.foreColor;
+            borderColor = source.borderColor; image = source.image; GradientMode = source.GradientMode;
+            ImageList = source.ImageList; ImageIndex = source.ImageIndex;
+            Options.Assign(source.Options); TextOptions.Assign(source.TextOptions);
+            OnChanged();
+        }
+
+        public virtual void Reset()
+        {
+            font = null; backColor = backColor2 = foreColor = borderColor = Color.Empty; image = null;
+            Options.Assign(new AppearanceOptions());
+            TextOptions.Assign(new TextOptions());
+            OnChanged();
+        }
+
+        public StringFormat GetStringFormat() { return TextOptions.GetStringFormat(); }
+
+        public void DrawString(GraphicsCache cache, string text, Rectangle bounds)
+        {
+            DrawString(cache, text, bounds, Font, ForeColor.IsEmpty ? SystemColors.ControlText : ForeColor);
+        }
+
+        public void DrawString(GraphicsCache cache, string text, Rectangle bounds, Font font, Color color)
+        {
+            using (var b = new SolidBrush(color))
+            using (var sf = GetStringFormat())
+                cache.Graphics.DrawString(text, font ?? Font, b, bounds, sf);
+        }
+
+        public void FillRectangle(GraphicsCache cache, Rectangle bounds)
+        {
+            using (var b = new SolidBrush(BackColor.IsEmpty ? SystemColors.Window : BackColor))
+                cache.Graphics.FillRectangle(b, bounds);
+        }
+
+        /// <summary>Copies the values this appearance uses onto a control.</summary>
+        public void ApplyTo(Control c)
+        {
+            if (c == null) return;
+            if (Options.UseFont && font != null) c.Font = font;
+            if (Options.UseBackColor && !backColor.IsEmpty) c.BackColor = backColor;
+            if (Options.UseForeColor && !foreColor.IsEmpty) c.ForeColor = foreColor;
+        }
+
+        protected void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
+    }
+
+    public class AppearanceDefault
+    {
+        public AppearanceDefault() { }
+        public AppearanceDefault(Color foreColor, Color backColor) { ForeColor = foreColor; BackColor = backColor; }
+        public Color ForeColor { get; set; }
+        public Color BackColor { get; set; }
+        public Font Font { get; set; }
+    }
+
+    /// <summary>Graphics with cached pens and brushes, handed to custom painting.</summary>
+    public class GraphicsCache : IDisposable
+    {
+        public GraphicsCache(Graphics g) { Graphics = g; }
+        public GraphicsCache(PaintEventArgs e) { Graphics = e.Graphics; PaintArgs = e; }
+        public Graphics Graphics { get; }
+        public PaintEventArgs PaintArgs { get; }
+        public Brush GetSolidBrush(Color color) { return new SolidBrush(color); }
+        public Pen GetPen(Color color) { return new Pen(color); }
+        public void FillRectangle(Brush brush, Rectangle r) { Graphics.FillRectangle(brush, r); }
+        public void FillRectangle(Color color, Rectangle r) { using (var b = new SolidBrush(color)) Graphics.FillRectangle(b, r); }
+        public void DrawRectangle(Pen pen, Rectangle r) { Graphics.DrawRectangle(pen, r); }
+        public void DrawString(string s, Font font, Brush brush, Rectangle r, StringFormat sf) { Graphics.DrawString(s, font, brush, r, sf); }
+        public void Dispose() { }
+    }
+
+    /// <summary>Mouse arguments that a handler can mark as handled.</summary>
+    public class DXMouseEventArgs : MouseEventArgs
+    {
+        public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta) : base(buttons, clicks, x, y, delta) { }
+        public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta, bool handled) : base(buttons, clicks, x, y, delta) { Handled = handled; }
+        public bool Handled { get; set; }
+        public bool IsHMouseWheel { get; set; }
+
+        public static DXMouseEventArgs GetMouseArgs(MouseEventArgs e)
+        {
+            return e as DXMouseEventArgs ?? new DXMouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
+        }
+    }
+
+    // ---- Tool tips ----
+
+    public abstract class BaseToolTipItem
+    {
+        public object Tag { get; set; }
+    }
+
+    public class ToolTipItem : BaseToolTipItem
+    {
+        public string Text { get; set; }
+        public Image Image { get; set; }
+        public Image Icon { get; set; }
+        public bool AllowHtmlText { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public int LeftIndent { get; set; }
+    }
+
+    public class ToolTipTitleItem : ToolTipItem { }
+
+    public class ToolTipSeparatorItem : BaseToolTipItem { }
+
+    public class ToolTipItemCollection : List<BaseToolTipItem>
+    {
+        public ToolTipItem Add(string text) { var i = new ToolTipItem { Text = text }; Add(i); return i; }
+        public ToolTipSeparatorItem AddSeparator() { var s = new ToolTipSeparatorItem(); Add(s); return s; }
+        public ToolTipTitleItem AddTitle(string text) { var t = new ToolTipTitleItem { Text = text }; Add(t); return t; }
+    }
+
+    /// <summary>A tool tip of several items; its text is the items' text, line by line.</summary>
+    public class SuperToolTip
+    {
+        public ToolTipItemCollection Items { get; } = new ToolTipItemCollection();
+        public int MaxWidth { get; set; }
+        public bool AllowHtmlText { get; set; }
+        public bool FixedTooltipWidth { get; set; }
+
+        public override string ToString()
+        {
+            var parts = new List<string>();
+            foreach (var i in Items) if (i is ToolTipItem t && !string.IsNullOrEmpty(t.Text)) parts.Add(t.Text);
+            return string.Join(Environment.NewLine, parts);
+        }
+
+        public void Setup(SuperToolTipSetupArgs args)
+        {
+            Items.Clear();
+            if (!string.IsNullOrEmpty(args.Title.Text)) Items.Add(new ToolTipTitleItem { Text = args.Title.Text });
+            if (!string.IsNullOrEmpty(args.Contents.Text)) Items.Add(new ToolTipItem { Text = args.Contents.Text, Image = args.Contents.Image });
+            if (!string.IsNullOrEmpty(args.Footer.Text)) Items.Add(new ToolTipTitleItem { Text = args.Footer.Text });
+        }
+    }
+
+    public class SuperToolTipSetupArgs
+    {
+        public ToolTipItem Title { get; } = new ToolTipTitleItem();
+        public ToolTipItem Contents { get; } = new ToolTipItem();
+        public ToolTipItem Footer { get; } = new ToolTipTitleItem();
+    }
+
+    public class ToolTipControlInfo
+    {
+        public ToolTipControlInfo() { }
+        public ToolTipControlInfo(object obj, string text) { Object = obj; Text = text; }
+        public ToolTipControlInfo(object obj, string text, string title) { Object = obj; Text = text; Title = title; }
+        public object Object { get; set; }
+        public string Text { get; set; }
+        public string Title { get; set; }
+        public SuperToolTip SuperTip { get; set; }
+        public ToolTipIconType IconType { get; set; }
+        public ToolTipType ToolTipType { get; set; }
+    }
+
+    public class ToolTipControllerShowEventArgs : EventArgs
+    {
+        public ToolTipControllerShowEventArgs() { }
+        public ToolTipControllerShowEventArgs(Control control, object obj, string toolTip) { SelectedControl = control; SelectedObject = obj; ToolTip = toolTip; }
+        public bool Show { get; set; } = true;
+        public string ToolTip { get; set; }
+        public string Title { get; set; }
+        public ToolTipIconType IconType { get; set; }
+        public ToolTipType ToolTipType { get; set; }
+        public SuperToolTip SuperTip { get; set; }
+        public Control SelectedControl { get; set; }
+        public object SelectedObject { get; set; }
+        public ToolTipLocation ToolTipLocation { get; set; }
+        public bool ShowBeak { get; set; }
+        public bool AllowHtmlText { get; set; }
+        public bool AutoHide { get; set; } = true;
+    }
+
+    public delegate void ToolTipControllerBeforeShowEventHandler(object sender, ToolTipControllerShowEventArgs e);
+
+    public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
+    {
+        public ToolTipControllerGetActiveObjectInfoEventArgs(Control control, object obj, Point point) { SelectedControl = control; SelectedObject = obj; ControlMousePosition = point; }
+        public Control SelectedControl { get; }
+        public object SelectedObject { get; set; }
+        public Point ControlMousePosition { get; }
+        public ToolTipControlInfo Info { get; set; }
+    }
+
+    public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
+
+    /// <summary>Shows tool tips over controls through a Windows Forms ToolTip; BeforeShow may change or cancel them.</summary>
+    public class ToolTipController : Component
+    {
+        static ToolTipController defaultController;
+        readonly ToolTip tip = new ToolTip();
+
+        public ToolTipController() { }
+        public ToolTipController(IContainer container) : this() { container?.Add(this); }
+
+        public static ToolTipController DefaultController { get { return defaultController ?? (defaultController = new ToolTipController()); } }
+
+        public event ToolTipControllerBeforeShowEventHandler BeforeShow;
+        public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
+
+        public object ActiveObject { get; private set; }
+        public bool AllowHtmlText { get; set; }
+        public bool Active { get { return tip.Active; } set { tip.Active = value; } }
+        public int InitialDelay { get { return tip.InitialDelay; } set { tip.InitialDelay = value; } }
+        public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value; } }
+        public int ReshowDelay { get { return tip.ReshowDelay; } set { tip.ReshowDelay = value; } }
+        public bool Rounded { get; set; }
+        public bool ShowBeak { get; set; }
+        public ToolTipType ToolTipType { get; set; }
+        public ToolTipIconType IconType { get; set; }
+        public ToolTipLocation ToolTipLocation { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+        /// <summary>Sets the tip a control shows (BeforeShow is asked first).</summary>
+        public void SetToolTip(Control control, string text)
+        {
+            if (control == null) return;
+            var e = new ToolTipControllerShowEventArgs(control, control, text);
+            BeforeShow?.Invoke(this, e);
+            tip.SetToolTip(control, e.Show ? e.ToolTip : null);
+        }
+
+        public void SetTitle(Control control, string title) { tip.ToolTipTitle = title; }
+        public void SetSuperTip(Control control, SuperToolTip tip) { SetToolTip(control, tip?.ToString()); }
+
+        public void ShowHint(ToolTipControllerShowEventArgs e)
+        {
+            BeforeShow?.Invoke(this, e);
+            if (!e.Show || e.SelectedControl == null) return;
+            ActiveObject = e.SelectedObject;
+            tip.ToolTipTitle = e.Title ?? "";
+            tip.Show(e.ToolTip ?? e.SuperTip?.ToString() ?? "", e.SelectedControl, e.SelectedControl.PointToClient(Cursor.Position + new Size(12, 16)));
+        }
+
+        public void ShowHint(string text, Point screenPoint)
+        {
+            var c = Form.ActiveForm;
+            var e = new ToolTipControllerShowEventArgs(c, null, text);
+            BeforeShow?.Invoke(this, e);
+            if (e.Show && c != null) tip.Show(e.ToolTip ?? "", c, c.PointToClient(screenPoint));
+        }
+
+        public void ShowHint(ToolTipControlInfo info)
+        {
+            ShowHint(new ToolTipControllerShowEventArgs(Form.ActiveForm, info.Object, info.Text) { Title = info.Title, SuperTip = info.SuperTip, IconType = info.IconType });
+        }
+
+        /// <summary>Asks GetActiveObjectInfo what lies at the point and shows its tip.</summary>
+        public void ProcessPoint(Control control, Point point)
+        {
+            var a = new ToolTipControllerGetActiveObjectInfoEventArgs(control, null, point);
+            GetActiveObjectInfo?.Invoke(this, a);
+            if (a.Info == null) { HideHint(); return; }
+            ActiveObject = a.Info.Object;
+            ShowHint(new ToolTipControllerShowEventArgs(control, a.Info.Object, a.Info.Text) { Title = a.Info.Title, SuperTip = a.Info.SuperTip });
+        }
+
+        public void HideHint()
+        {
+            ActiveObject = null;
+            foreach (Form f in Application.OpenForms) tip.Hide(f);
+        }
+
+        protected override void Dispose(bool disposing) { if (disposing) tip.Dispose(); base.Dispose(disposing); }
+    }
+
+    // ---- Images ----
+
+    /// <summary>The serialized images of an image collection (designer resources).</summary>
+    [Serializable]
+    public class ImageCollectionStreamer
+    {
+        public ImageCollectionStreamer() { }
+        public ImageCollectionStreamer(ImageCollection collection) { Collection = collection; }
+        [NonSerialized] ImageCollection collection;
+        public ImageCollection Collection { get { return collection; } set { collection = value; } }
+        public List<Image> Images { get; } = new List<Image>();
+    }
+
+    public class ImageCollectionImages : IEnumerable
+    {
+        readonly List<Image> list = new List<Image>();
+        readonly List<string> keys = new List<string>();
+        public int Count { get { return list.Count; } }
+        public Image this[int index] { get { return index >= 0 && index < list.Count ? list[index] : null; } }
+        public Image this[string key] { get { int i = keys.IndexOf(key); return i < 0 ? null : list[i]; } }
+        public int Add(Image image) { return Add(image, ""); }
+        public int Add(Image image, string key) { list.Add(image); keys.Add(key ?? ""); return list.Count - 1; }
+        public void Insert(int index, Image image, string key) { index = Math.Max(0, Math.Min(index, list.Count)); list.Insert(index, image); keys.Insert(index, key ?? ""); }
+        public void SetKeyName(int index, string key) { if (index >= 0 && index < keys.Count) keys[index] = key; }
+        public void AddRange(Image[] images) { foreach (var i in images) Add(i); }
+        public void Clear() { list.Clear(); keys.Clear(); }
+        public void RemoveAt(int index) { list.RemoveAt(index); keys.RemoveAt(index); }
+        public int IndexOf(Image image) { return list.IndexOf(image); }
+        public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+        public List<string> Keys { get { return keys; } }
+    }
+
+    /// <summary>A list of images, handed to editors, menus and grids by index.</summary>
+    public class ImageCollection : Component
+    {
+        public ImageCollection() { }
+        public ImageCollection(IContainer container) : this() { container?.Add(this); }
+
+        public ImageCollectionImages Images { get; } = new ImageCollectionImages();
+        public Size ImageSize { get; set; } = new Size(16, 16);
+        public Color TransparentColor { get; set; }
+
+        public ImageCollectionStreamer ImageStream
+        {
+            get { var s = new ImageCollectionStreamer(this); foreach (Image i in Images) s.Images.Add(i); return s; }
+            set { if (value == null) return; foreach (var i in value.Images) Images.Add(i); }
+        }
+
+        public void AddImage(Image image) { Images.Add(image); }
+        public void AddImage(Image image, string key) { Images.Add(image, key); }
+        public void InsertGalleryImage(string key, string galleryPath, Image image, int index) { Images.Insert(index, image, key); }
+        public void BeginInit() { }
+        public void EndInit() { }
+
+        /// <summary>The image at index in an ImageList or ImageCollection (null when there is none).</summary>
+        public static Image GetImageListImage(object images, int index)
+        {
+            if (images is ImageCollection c) return c.Images[index];
+            if (images is ImageList l && index >= 0 && index < l.Images.Count) return l.Images[index];
+            return null;
+        }
+    }
+
+    /// <summary>How much of a control's layout is saved/restored.</summary>
+    public class OptionsLayoutBase
+    {
+        public static OptionsLayoutBase FullLayout { get { return new OptionsLayoutBase(); } }
+        public bool StoreAllOptions { get; set; }
+        public bool StoreAppearance { get; set; }
+        public string LayoutVersion { get; set; }
+    }
+
+    public class OptionsLayoutGrid : OptionsLayoutBase
+    {
+        public OptionsLayoutBase Columns { get; } = new OptionsLayoutBase();
+        public bool StoreDataSettings { get; set; } = true;
+        public bool StoreVisualOptions { get; set; } = true;
+    }
+
+    public class BaseOptions
+    {
+        public virtual void Assign(BaseOptions options) { }
+        public void BeginUpdate() { }
+        public void EndUpdate() { }
+    }
+
+    /// <summary>The path of a "Common" folder etc. handed to helpers.</summary>
+    public class ResourceImageHelper
+    {
+        public static Image CreateImageFromResources(string name, System.Reflection.Assembly asm)
+        {
+            using (var s = asm.GetManifestResourceStream(name)) return s == null ? null : Image.FromStream(s);
+        }
+    }
+}
+
+namespace DevExpress.Utils.Drawing
+{
+    using DevExpress.Utils;
+
+    public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
+
+    /// <summary>What a painter draws: bounds, state and the cache to draw with.</summary>
+    public class ObjectInfoArgs
+    {
+        public ObjectInfoArgs() { }
+        public ObjectInfoArgs(GraphicsCache cache) { Cache = cache; }
+        public ObjectInfoArgs(GraphicsCache cache, Rectangle bounds, ObjectState state) { Cache = cache; Bounds = bounds; State = state; }
+        public GraphicsCache Cache { get; set; }
+        public Graphics Graphics { get { return Cache?.Graphics; } }
+        public Rectangle Bounds { get; set; }
+        public ObjectState State { get; set; }
+    }
+
+    public class StyleObjectInfoArgs : ObjectInfoArgs
+    {
+        public AppearanceObject Appearance { get; set; } = new AppearanceObject();
+    }
+
+    /// <summary>Draws an element: its background and border by default.</summary>
+    public class ObjectPainter
+    {
+        public virtual void DrawObject(ObjectInfoArgs e)
+        {
+            if (e?.Cache == null || e.Bounds.IsEmpty) return;
+            if (e is StyleObjectInfoArgs s && !s.Appearance.BackColor.IsEmpty) s.Appearance.FillRectangle(e.Cache, e.Bounds);
+        }
+
+        public static void DrawObject(GraphicsCache cache, ObjectPainter painter, ObjectInfoArgs e)
+        {
+            if (painter == null || e == null) return;
+            if (cache != null) e.Cache = cache;
+            painter.DrawObject(e);
+        }
+    }
+
+    /// <summary>An inner element of a drawn object (an image or glyph) with its painter.</summary>
+    public class DrawElementInfo
+    {
+        public DrawElementInfo() { }
+        public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info) { ElementPainter = painter; ElementInfo = info; }
+        public bool Visible { get; set; } = true;
+        public ObjectPainter ElementPainter { get; set; }
+        public ObjectInfoArgs ElementInfo { get; set; }
+    }
+
+    public class DrawElementInfoCollection : List<DrawElementInfo> { }
+}
+
+namespace DevExpress.Utils.Paint
+{
+    /// <summary>Painting switches (only remembered in the stand-in).</summary>
+    public static class XPaint
+    {
+        public static bool GDIPlusForced { get; private set; }
+        public static void ForceGDIPlusPaint() { GDIPlusForced = true; }
+    }
+}
+
+namespace DevExpress.Utils.Behaviors
+{
+    /// <summary>Keeps the behaviors attached to controls (none do anything in the stand-in).</summary>
+    public class BehaviorManager : System.ComponentModel.Component
+    {
+        public BehaviorManager() { }
+        public BehaviorManager(System.ComponentModel.IContainer container) : this() { container?.Add(this); }
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+}
+
+namespace DevExpress.Images
+{
+    /// <summary>The gallery of built-in images; the stand-in has blank ones.</summary>
+    public class ImageResourceCache
+    {
+        public static ImageResourceCache Default { get; } = new ImageResourceCache();
+        public Image GetImage(string path) { return new Bitmap(16, 16); }
+    }
+}

@@ -1,0 +1,158 @@
+// Stand-in for the grid's summaries, sort infos and conditional formats: what the callers hand to a view.
+using System;
+using System.Collections.ObjectModel;
+using DevExpress.Data;
+using DevExpress.Utils;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+
+namespace DevExpress.XtraGrid
+{
+    public enum ColumnGroupInterval { Default, Value, Date, DateMonth, DateYear, DateRange, Alphabetical, DisplayText }
+    public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+
+    public class GridSummaryItem
+    {
+        public GridSummaryItem() { }
+        public GridSummaryItem(SummaryItemType summaryType, string fieldName, string displayFormat)
+        {
+            SummaryType = summaryType;
+            FieldName = fieldName;
+            DisplayFormat = displayFormat;
+        }
+        public SummaryItemType SummaryType { get; set; } = SummaryItemType.None;
+        public string FieldName { get; set; }
+        public string DisplayFormat { get; set; }
+        public object Tag { get; set; }
+    }
+
+    public class GridGroupSummaryItem : GridSummaryItem
+    {
+        public GridGroupSummaryItem() { }
+        public GridGroupSummaryItem(SummaryItemType summaryType, string fieldName, GridColumn showInColumn, string displayFormat)
+            : base(summaryType, fieldName, displayFormat) { ShowInGroupColumnFooter = showInColumn; }
+        public GridColumn ShowInGroupColumnFooter { get; set; }
+    }
+
+    public class GridColumnSummaryItem : GridSummaryItem { }
+
+    public class GridGroupSummaryItemCollection : Collection<GridSummaryItem>
+    {
+        public GridGroupSummaryItem Add(SummaryItemType summaryType, string fieldName, GridColumn showInColumn, string displayFormat)
+        {
+            GridGroupSummaryItem i = new GridGroupSummaryItem(summaryType, fieldName, showInColumn, displayFormat);
+            Add(i);
+            return i;
+        }
+        public void AddRange(GridSummaryItem[] items) { foreach (GridSummaryItem i in items) Add(i); }
+    }
+
+    public class StyleFormatCondition
+    {
+        public StyleFormatCondition() { }
+        public StyleFormatCondition(FormatConditionEnum condition, GridColumn column, object tag, object value1)
+        {
+            Condition = condition;
+            Column = column;
+            Tag = tag;
+            Value1 = value1;
+        }
+        public FormatConditionEnum Condition { get; set; }
+        public GridColumn Column { get; set; }
+        public object Value1 { get; set; }
+        public object Value2 { get; set; }
+        public string Expression { get; set; }
+        public bool ApplyToRow { get; set; }
+        public bool Enabled { get; set; } = true;
+        public object Tag { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+        /// <summary>Whether a cell value meets the condition (Expression conditions are not evaluated).</summary>
+        internal bool Matches(object value)
+        {
+            if (!Enabled) return false;
+            int c1 = Compare(value, Value1);
+            switch (Condition)
+            {
+                case FormatConditionEnum.Equal: return Equals(value, Value1) || c1 == 0;
+                case FormatConditionEnum.NotEqual: return c1 != 0;
+                case FormatConditionEnum.Less: return c1 < 0 && c1 != int.MinValue;
+                case FormatConditionEnum.LessOrEqual: return c1 <= 0 && c1 != int.MinValue;
+                case FormatConditionEnum.Greater: return c1 > 0 && c1 != int.MaxValue;
+                case FormatConditionEnum.GreaterOrEqual: return c1 >= 0 && c1 != int.MaxValue;
+                case FormatConditionEnum.Between: return c1 >= 0 && c1 != int.MaxValue && Compare(value, Value2) <= 0;
+                case FormatConditionEnum.NotBetween: return c1 < 0 || Compare(value, Value2) > 0;
+                default: return false;
+            }
+        }
+
+        /// <summary>Compares as numbers when both sides are numbers, else as text; MaxValue/MinValue when a side is empty.</summary>
+        private static int Compare(object a, object b)
+        {
+            if (a == null || a == DBNull.Value) return int.MinValue;
+            if (b == null || b == DBNull.Value) return int.MaxValue;
+            double x, y;
+            if (double.TryParse(Convert.ToString(a), out x) && double.TryParse(Convert.ToString(b), out y)) return x.CompareTo(y);
+            if (a is DateTime && b is DateTime) return ((DateTime)a).CompareTo((DateTime)b);
+            return string.Compare(Convert.ToString(a), Convert.ToString(b), StringComparison.CurrentCulture);
+        }
+    }
+
+    public class StyleFormatConditionCollection : Collection<StyleFormatCondition>
+    {
+        public void AddRange(StyleFormatCondition[] conditions) { foreach (StyleFormatCondition c in conditions) Add(c); }
+    }
+
+    public class GridFormatRule
+    {
+        public string Name { get; set; }
+        public GridColumn Column { get; set; }
+        public GridColumn ColumnApplyTo { get; set; }
+        public bool ApplyToRow { get; set; }
+        public bool Enabled { get; set; } = true;
+        public object Rule { get; set; }
+        public object Tag { get; set; }
+    }
+
+    public class GridFormatRuleCollection : Collection<GridFormatRule>
+    {
+        public void AddRange(GridFormatRule[] rules) { foreach (GridFormatRule r in rules) Add(r); }
+    }
+}
+
+namespace DevExpress.XtraGrid.Columns
+{
+    public class GridColumnSortInfo
+    {
+        public GridColumnSortInfo() { }
+        public GridColumnSortInfo(GridColumn column, ColumnSortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
+        public GridColumn Column { get; set; }
+        public ColumnSortOrder SortOrder { get; set; }
+    }
+
+    public class GridColumnSortInfoCollection : Collection<GridColumnSortInfo>
+    {
+        private readonly BaseView view;
+        public GridColumnSortInfoCollection(BaseView view) { this.view = view; }
+        public void AddRange(GridColumnSortInfo[] sortInfos) { foreach (GridColumnSortInfo s in sortInfos) Add(s); }
+        public GridColumnSortInfo Add(GridColumn column, ColumnSortOrder sortOrder)
+        {
+            GridColumnSortInfo s = new GridColumnSortInfo(column, sortOrder);
+            Add(s);
+            return s;
+        }
+        public void ClearAndAddRange(GridColumnSortInfo[] sortInfos) { Clear(); AddRange(sortInfos); }
+
+        protected override void InsertItem(int index, GridColumnSortInfo item)
+        {
+            base.InsertItem(index, item);
+            if (item.Column != null) { item.Column.SortIndex = index; item.Column.SortOrder = item.SortOrder; }
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (GridColumnSortInfo s in this) if (s.Column != null) s.Column.SortOrder = ColumnSortOrder.None;
+            base.ClearItems();
+        }
+    }
+}

@@ -1,0 +1,210 @@
+// Stand-in for the grid control: a user control that shows the rows of its DataSource through its MainView
+// (an inner DataGridView draws them).
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Views.Base;
+
+namespace DevExpress.XtraGrid
+{
+    public class GridControl : UserControl, ISupportInitialize
+    {
+        public const int InvalidRowHandle = int.MinValue;
+        public const int NewItemRowHandle = int.MinValue + 1;
+        public const int AutoFilterRowHandle = int.MinValue + 2;
+
+        internal readonly DataGridView Table;
+        private object dataSource;
+        private string dataMember = "";
+        private BaseView mainView;
+        private readonly ViewRepositoryCollection views;
+        private readonly GridLevelNode levelTree;
+
+        public GridControl()
+        {
+            Table = new DataGridView();
+            Table.Dock = DockStyle.Fill;
+            Table.VirtualMode = true;
+            Table.AllowUserToAddRows = false;
+            Table.AllowUserToDeleteRows = false;
+            Table.AutoGenerateColumns = false;
+            Table.RowHeadersWidth = 24;
+            Table.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            Table.MultiSelect = false;
+            Table.DoubleClick += (s, e) => OnDoubleClick(e);
+            Table.Click += (s, e) => OnClick(e);
+            Table.MouseDown += (s, e) => OnMouseDown(e);
+            Table.MouseUp += (s, e) => OnMouseUp(e);
+            Table.KeyDown += (s, e) => OnKeyDown(e);
+            Controls.Add(Table);
+            views = new ViewRepositoryCollection(this);
+            levelTree = new GridLevelNode(this);
+        }
+
+        [DefaultValue(null)]
+        public object DataSource
+        {
+            get { return dataSource; }
+            set { if (dataSource == value) return; dataSource = value; OnDataSourceChanged(); }
+        }
+
+        public string DataMember
+        {
+            get { return dataMember; }
+            set { dataMember = value ?? ""; OnDataSourceChanged(); }
+        }
+
+        public BaseView MainView
+        {
+            get { return mainView; }
+            set
+            {
+                if (mainView == value) return;
+                if (mainView != null) mainView.Detach();
+                mainView = value;
+                if (value != null)
+                {
+                    if (!views.Contains(value)) views.Add(value);
+                    value.SetGridControl(this);
+                    value.Attach();
+                }
+            }
+        }
+
+        public BaseView DefaultView { get { return mainView; } }
+        public BaseView FocusedView { get { return mainView; } set { } }
+        public ViewRepositoryCollection ViewCollection { get { return views; } }
+        public ViewRepositoryCollection Views { get { return views; } }
+        public GridLevelNode LevelTree { get { return levelTree; } }
+        public bool UseEmbeddedNavigator { get; set; }
+        public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
+        public DevExpress.XtraEditors.Repository.PersistentRepository ExternalRepository { get; set; }
+        public event ViewFocusEventHandler FocusedViewChanged;
+        public bool ShowOnlyPredefinedDetails { get; set; }
+
+        public event ViewOperationEventHandler ViewRegistered;
+        public event ViewOperationEventHandler ViewRemoved;
+
+        protected virtual void OnDataSourceChanged()
+        {
+            if (mainView != null) mainView.DataSourceChanged();
+        }
+
+        internal void RaiseViewRegistered(BaseView view)
+        {
+            if (ViewRegistered != null) ViewRegistered(this, new ViewOperationEventArgs(view));
+        }
+
+        internal void RaiseViewRemoved(BaseView view)
+        {
+            if (ViewRemoved != null) ViewRemoved(this, new ViewOperationEventArgs(view));
+        }
+
+        public void BeginInit() { }
+        public void EndInit() { if (mainView != null) mainView.DataSourceChanged(); }
+        public void BeginUpdate() { Table.SuspendLayout(); }
+        public void EndUpdate() { Table.ResumeLayout(); RefreshDataSource(); }
+        public void RefreshDataSource() { if (mainView != null) mainView.RefreshData(); }
+        public void ForceInitialize() { if (mainView != null) mainView.DataSourceChanged(); }
+
+        public void ExportToXls(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToXlsx(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToCsv(string filePath) { ExportTo(filePath, ";"); }
+        public void ExportToText(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToHtml(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToPdf(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }
+        public void ShowPrintPreview() { }
+        public void ShowRibbonPrintPreview() { }
+        public void Print() { }
+
+        /// <summary>Writes the visible columns and rows of the main view as separated text.</summary>
+        private void ExportTo(string filePath, string separator)
+        {
+            ColumnView view = mainView as ColumnView;
+            List<string> lines = new List<string>();
+            if (view != null)
+            {
+                List<string> cells = new List<string>();
+                foreach (Columns.GridColumn c in view.VisibleColumns) cells.Add(c.GetCaption());
+                lines.Add(string.Join(separator, cells));
+                for (int i = 0; i < view.RowCount; i++)
+                {
+                    cells.Clear();
+                    foreach (Columns.GridColumn c in view.VisibleColumns) cells.Add(view.GetRowCellDisplayText(i, c));
+                    lines.Add(string.Join(separator, cells));
+                }
+            }
+            System.IO.File.WriteAllLines(filePath, lines);
+        }
+    }
+
+    public class ViewRepositoryCollection : System.Collections.ObjectModel.Collection<BaseView>
+    {
+        private readonly GridControl owner;
+        internal ViewRepositoryCollection(GridControl owner) { this.owner = owner; }
+
+        public void AddRange(BaseView[] views) { foreach (BaseView v in views) Add(v); }
+
+        protected override void InsertItem(int index, BaseView item)
+        {
+            base.InsertItem(index, item);
+            item.SetGridControl(owner);
+            owner.RaiseViewRegistered(item);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            BaseView v = this[index];
+            base.RemoveItem(index);
+            owner.RaiseViewRemoved(v);
+        }
+    }
+
+    /// <summary>A level of the grid: a relation name and the view that shows its rows.</summary>
+    public class GridLevelNode
+    {
+        private readonly GridControl grid;
+        private readonly GridLevelNodeCollection nodes;
+        public GridLevelNode() : this(null) { }
+        internal GridLevelNode(GridControl grid) { this.grid = grid; nodes = new GridLevelNodeCollection(); }
+        public string RelationName { get; set; }
+        public BaseView LevelTemplate { get; set; }
+        public GridLevelNodeCollection Nodes { get { return nodes; } }
+        public GridLevelNode Parent { get; internal set; }
+        public bool IsRootLevel { get { return grid != null; } }
+    }
+
+    public class GridLevelNodeCollection : System.Collections.ObjectModel.Collection<GridLevelNode>
+    {
+        public void AddRange(GridLevelNode[] nodes) { foreach (GridLevelNode n in nodes) Add(n); }
+        public GridLevelNode Add(string relationName, BaseView template)
+        {
+            GridLevelNode n = new GridLevelNode { RelationName = relationName, LevelTemplate = template };
+            Add(n);
+            return n;
+        }
+        public GridLevelNode this[string relationName]
+        {
+            get { foreach (GridLevelNode n in this) if (n.RelationName == relationName) return n; return null; }
+        }
+    }
+
+    public delegate void ViewFocusEventHandler(object sender, ViewFocusEventArgs e);
+
+    public class ViewFocusEventArgs : EventArgs
+    {
+        public ViewFocusEventArgs(BaseView view, BaseView previousView) { View = view; PreviousView = previousView; }
+        public BaseView View { get; private set; }
+        public BaseView PreviousView { get; private set; }
+    }
+
+    public delegate void ViewOperationEventHandler(object sender, ViewOperationEventArgs e);
+
+    public class ViewOperationEventArgs : EventArgs
+    {
+        public ViewOperationEventArgs(BaseView view) { View = view; }
+        public BaseView View { get; private set; }
+    }
+}

@@ -1,0 +1,162 @@
+// Stand-in for the grid's base view: a component bound to a grid control that answers for the rows of its data.
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public abstract partial class BaseView : Component, ISupportInitialize
+    {
+        private GridControl gridControl;
+        private int updateCount;
+
+        public GridControl GridControl
+        {
+            get { return gridControl; }
+            set
+            {
+                if (gridControl == value) return;
+                gridControl = value;
+                if (value != null && !value.ViewCollection.Contains(this)) value.ViewCollection.Add(this);
+            }
+        }
+
+        internal void SetGridControl(GridControl grid) { gridControl = grid; }
+        internal bool IsMainView { get { return gridControl != null && gridControl.MainView == this; } }
+        internal DataGridView Table { get { return IsMainView ? gridControl.Table : null; } }
+
+        public string Name { get; set; }
+        public string LevelName { get; set; }
+        public string ViewCaption { get; set; }
+        public object Tag { get; set; }
+        public bool IsDetailView { get { return false; } }
+        public BaseView ParentView { get { return null; } }
+        public BaseView SourceView { get { return this; } }
+        public bool IsLoading { get { return false; } }
+        public bool IsFocusedView { get { return IsMainView; } }
+
+        public event EventHandler Click;
+        public event EventHandler DoubleClick;
+        public event EventHandler GotFocus;
+        public event EventHandler LostFocus;
+        public event EventHandler Layout;
+        public event KeyEventHandler KeyDown;
+        public event KeyEventHandler KeyUp;
+        public event KeyPressEventHandler KeyPress;
+        public event MouseEventHandler MouseDown;
+        public event MouseEventHandler MouseUp;
+        public event MouseEventHandler MouseMove;
+        public event EventHandler MouseEnter;
+        public event EventHandler MouseLeave;
+
+        private void AttachEvents()
+        {
+            DataGridView t = Table;
+            t.Click += RaiseClick;
+            t.DoubleClick += RaiseDoubleClick;
+            t.GotFocus += RaiseGotFocus;
+            t.LostFocus += RaiseLostFocus;
+            t.KeyDown += RaiseKeyDown;
+            t.KeyUp += RaiseKeyUp;
+            t.KeyPress += RaiseKeyPress;
+            t.MouseDown += RaiseMouseDown;
+            t.MouseUp += RaiseMouseUp;
+            t.MouseMove += RaiseMouseMove;
+            t.MouseEnter += RaiseMouseEnter;
+            t.MouseLeave += RaiseMouseLeave;
+        }
+
+        private void DetachEvents()
+        {
+            DataGridView t = Table;
+            if (t == null) return;
+            t.Click -= RaiseClick;
+            t.DoubleClick -= RaiseDoubleClick;
+            t.GotFocus -= RaiseGotFocus;
+            t.LostFocus -= RaiseLostFocus;
+            t.KeyDown -= RaiseKeyDown;
+            t.KeyUp -= RaiseKeyUp;
+            t.KeyPress -= RaiseKeyPress;
+            t.MouseDown -= RaiseMouseDown;
+            t.MouseUp -= RaiseMouseUp;
+            t.MouseMove -= RaiseMouseMove;
+            t.MouseEnter -= RaiseMouseEnter;
+            t.MouseLeave -= RaiseMouseLeave;
+        }
+
+        private void RaiseClick(object s, EventArgs e) { if (Click != null) Click(this, e); }
+        private void RaiseDoubleClick(object s, EventArgs e) { if (DoubleClick != null) DoubleClick(this, e); }
+        private void RaiseGotFocus(object s, EventArgs e) { if (GotFocus != null) GotFocus(this, e); }
+        private void RaiseLostFocus(object s, EventArgs e) { if (LostFocus != null) LostFocus(this, e); }
+        private void RaiseKeyDown(object s, KeyEventArgs e) { if (KeyDown != null) KeyDown(this, e); }
+        private void RaiseKeyUp(object s, KeyEventArgs e) { if (KeyUp != null) KeyUp(this, e); }
+        private void RaiseKeyPress(object s, KeyPressEventArgs e) { if (KeyPress != null) KeyPress(this, e); }
+        private void RaiseMouseDown(object s, MouseEventArgs e) { if (MouseDown != null) MouseDown(this, e); }
+        private void RaiseMouseUp(object s, MouseEventArgs e) { if (MouseUp != null) MouseUp(this, e); }
+        private void RaiseMouseMove(object s, MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
+        private void RaiseMouseEnter(object s, EventArgs e) { if (MouseEnter != null) MouseEnter(this, e); }
+        private void RaiseMouseLeave(object s, EventArgs e) { if (MouseLeave != null) MouseLeave(this, e); }
+
+        protected void OnLayout() { if (Layout != null) Layout(this, EventArgs.Empty); }
+
+        public virtual void LayoutChanged() { if (updateCount == 0) DataSourceChanged(); }
+        public void BeginUpdate() { updateCount++; }
+        public void EndUpdate() { if (--updateCount <= 0) { updateCount = 0; DataSourceChanged(); } }
+        public void BeginDataUpdate() { BeginUpdate(); }
+        public void EndDataUpdate() { EndUpdate(); }
+        public void CancelUpdate() { if (updateCount > 0) updateCount--; }
+        protected bool IsUpdateLocked { get { return updateCount > 0; } }
+        public void BeginInit() { }
+        public void EndInit() { }
+        public void Focus() { if (Table != null) Table.Focus(); }
+        public void Invalidate() { if (Table != null) Table.Invalidate(); }
+        public virtual void Assign(BaseView v, bool copyEvents) { }
+
+        public void SaveLayoutToStream(Stream stream) { SaveLayout(stream); }
+        public void SaveLayoutToStream(Stream stream, object options) { SaveLayout(stream); }
+        public void RestoreLayoutFromStream(Stream stream) { RestoreLayout(stream); }
+        public void RestoreLayoutFromStream(Stream stream, object options) { RestoreLayout(stream); }
+        public void SaveLayoutToXml(string xmlFile) { using (FileStream f = File.Create(xmlFile)) SaveLayout(f); }
+        public void SaveLayoutToXml(string xmlFile, object options) { SaveLayoutToXml(xmlFile); }
+        public void RestoreLayoutFromXml(string xmlFile) { if (File.Exists(xmlFile)) using (FileStream f = File.OpenRead(xmlFile)) RestoreLayout(f); }
+        public void RestoreLayoutFromXml(string xmlFile, object options) { RestoreLayoutFromXml(xmlFile); }
+        public void SaveLayoutToRegistry(string path) { }
+        public void RestoreLayoutFromRegistry(string path) { }
+
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    using System.Drawing;
+    using DevExpress.XtraGrid.Views.Grid;
+
+    public abstract partial class BaseView
+    {
+        public GridOptionsView OptionsView { get; } = new GridOptionsView();
+        public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
+        public GridOptionsFind OptionsFind { get; } = new GridOptionsFind();
+        public GridGroupSummaryItemCollection GroupSummary { get; } = new GridGroupSummaryItemCollection();
+        public StyleFormatConditionCollection FormatConditions { get; } = new StyleFormatConditionCollection();
+        public bool Editable { get { return IsEditable; } }
+
+        public void BestFitColumns() { if (Table != null) foreach (Columns.GridColumn c in Columns) c.BestFit(); }
+
+        public BaseHitInfo CalcHitInfo(Point pt) { return CalcHitInfoCore(pt); }
+
+        protected virtual BaseHitInfo CalcHitInfoCore(Point pt)
+        {
+            BaseHitInfo h = new BaseHitInfo();
+            h.HitPoint = pt;
+            return h;
+        }
+    }
+
+    public class BaseHitInfo
+    {
+        public BaseHitInfo() { RowHandle = GridControl.InvalidRowHandle; }
+        public int RowHandle { get; internal set; }
+        public System.Drawing.Point HitPoint { get; internal set; }
+    }
+}

@@ -1,0 +1,689 @@
+// Stand-in for the grid's base view, its data part: rows come from the grid control's DataSource (tables, views, binding
+// sources, lists); a row handle is the row's position in that list. The main view fills the grid's inner table.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Columns;
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public abstract partial class BaseView
+    {
+        private readonly GridColumnCollection columns;
+        private IList list;
+        private PropertyDescriptorCollection props;
+        private int focusedRowHandle = GridControl.InvalidRowHandle;
+        private GridColumn focusedColumn;
+        private bool syncing;
+        private readonly List<int> selection = new List<int>();
+
+        protected BaseView()
+        {
+            columns = CreateColumnCollection();
+        }
+
+        public GridColumnCollection Columns { get { return columns; } }
+
+        public GridColumnReadOnlyCollection VisibleColumns
+        {
+            get
+            {
+                List<GridColumn> v = new List<GridColumn>();
+                foreach (GridColumn c in columns) if (c.Visible) v.Add(c);
+                v.Sort((a, b) => a.VisibleIndex.CompareTo(b.VisibleIndex));
+                return new GridColumnReadOnlyCollection(v);
+            }
+        }
+
+        public event FocusedRowChangedEventHandler FocusedRowChanged;
+        public event FocusedColumnChangedEventHandler FocusedColumnChanged;
+        public event CellValueChangedEventHandler CellValueChanged;
+        public event CellValueChangedEventHandler CellValueChanging;
+        public event CustomColumnDataEventHandler CustomUnboundColumnData;
+        public event RowCellCustomDrawEventHandler CustomDrawCell;
+        public event InitNewRowEventHandler InitNewRow;
+        public event RowObjectEventHandler RowUpdated;
+        public event ValidateRowEventHandler ValidateRow;
+        public event CancelEventHandler ShowingEditor;
+        public event EventHandler ShownEditor;
+        public event EventHandler HiddenEditor;
+
+        // ---- data ----
+
+        internal IList List { get { if (list == null) Bind(); return list; } }
+
+        private void Bind()
+        {
+            if (list is IBindingList) ((IBindingList)list).ListChanged -= OnListChanged;
+            list = null;
+            props = null;
+            GridControl grid = GridControl;
+            if (grid == null || grid.DataSource == null) return;
+            object l = ListBindingHelper.GetList(grid.DataSource, grid.DataMember);
+            list = l as IList;
+            if (list == null && l is IEnumerable)
+            {
+                ArrayList a = new ArrayList();
+                foreach (object o in (IEnumerable)l) a.Add(o);
+                list = a;
+            }
+            if (list != null) props = ListBindingHelper.GetListItemProperties(list);
+            if (list is IBindingList) ((IBindingList)list).ListChanged += OnListChanged;
+        }
+
+        private void OnListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
+                || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+                props = ListBindingHelper.GetListItemProperties(list);
+            if (e.ListChangedType != ListChangedType.ItemChanged) ShowRows();
+            else if (Table != null) Table.Invalidate();
+        }
+
+        /// <summary>Called when the grid's data source or the view's columns change.</summary>
+        internal virtual void DataSourceChanged()
+        {
+            Bind();
+            if (list != null && columns.Count == 0 && AutoPopulateColumns) PopulateColumns();
+            ApplySort();
+            if (!string.IsNullOrEmpty(filterString) || activeFilter != null) ApplyFilter();
+            ShowColumns();
+            ShowRows();
+            if (focusedRowHandle >= RowCount || (focusedRowHandle < 0 && RowCount > 0))
+                SetFocusedRow(RowCount > 0 ? 0 : GridControl.InvalidRowHandle);
+        }
+
+        protected virtual bool AutoPopulateColumns { get { return true; } }
+        internal virtual GridColumn CreateColumn() { return new GridColumn(); }
+        internal virtual GridColumnCollection CreateColumnCollection() { return new GridColumnCollection(this); }
+
+        public void PopulateColumns()
+        {
+            if (List == null || props == null) return;
+            columns.BeginUpdate();
+            foreach (PropertyDescriptor p in props)
+            {
+                if (typeof(IList).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(byte[])) continue;
+                if (columns.ColumnByFieldName(p.Name) != null) continue;
+                GridColumn c = columns.AddField(p.Name);
+                c.Caption = p.DisplayName;
+                c.Visible = p.IsBrowsable;
+            }
+            columns.EndUpdate();
+        }
+
+        public void PopulateColumns(object dataSource) { PopulateColumns(); }
+
+        internal PropertyDescriptor Property(string fieldName)
+        {
+            if (List == null || props == null || string.IsNullOrEmpty(fieldName)) return null;
+            return props.Find(fieldName, true);
+        }
+
+        internal Type FieldType(GridColumn column)
+        {
+            PropertyDescriptor p = Property(column.FieldName);
+            return p != null ? p.PropertyType : typeof(object);
+        }
+
+        public virtual int RowCount { get { return List != null ? list.Count : 0; } }
+        public int DataRowCount { get { return RowCount; } }
+
+        public bool IsValidRowHandle(int rowHandle) { return rowHandle >= 0 && rowHandle < RowCount; }
+        public bool IsDataRow(int rowHandle) { return IsValidRowHandle(rowHandle); }
+        public bool IsNewItemRow(int rowHandle) { return rowHandle == GridControl.NewItemRowHandle; }
+        public bool IsFilterRow(int rowHandle) { return rowHandle == GridControl.AutoFilterRowHandle; }
+
+        public virtual object GetRow(int rowHandle) { return IsValidRowHandle(rowHandle) ? list[rowHandle] : null; }
+        public object GetFocusedRow() { return GetRow(focusedRowHandle); }
+
+        public DataRow GetDataRow(int rowHandle)
+        {
+            DataRowView v = GetRow(rowHandle) as DataRowView;
+            return v != null ? v.Row : GetRow(rowHandle) as DataRow;
+        }
+
+        public DataRow GetFocusedDataRow() { return GetDataRow(focusedRowHandle); }
+
+        public int GetDataSourceRowIndex(int rowHandle)
+        {
+            DataRowView v = GetRow(rowHandle) as DataRowView;
+            if (v != null) return v.Row.Table.Rows.IndexOf(v.Row);
+            return IsValidRowHandle(rowHandle) ? rowHandle : -1;
+        }
+
+        public int GetFocusedDataSourceRowIndex() { return GetDataSourceRowIndex(focusedRowHandle); }
+
+        public int GetRowHandle(int dataSourceIndex)
+        {
+            DataView dv = List as DataView;
+            if (dv != null)
+            {
+                if (dataSourceIndex < 0 || dataSourceIndex >= dv.Table.Rows.Count) return GridControl.InvalidRowHandle;
+                DataRow r = dv.Table.Rows[dataSourceIndex];
+                for (int i = 0; i < dv.Count; i++) if (dv[i].Row == r) return i;
+                return GridControl.InvalidRowHandle;
+            }
+            return IsValidRowHandle(dataSourceIndex) ? dataSourceIndex : GridControl.InvalidRowHandle;
+        }
+
+        public int GetVisibleIndex(int rowHandle) { return IsValidRowHandle(rowHandle) ? rowHandle : -1; }
+        public int GetVisibleRowHandle(int rowVisibleIndex) { return IsValidRowHandle(rowVisibleIndex) ? rowVisibleIndex : GridControl.InvalidRowHandle; }
+
+        public object GetRowCellValue(int rowHandle, string fieldName)
+        {
+            GridColumn c = columns.ColumnByFieldName(fieldName);
+            if (c != null) return GetRowCellValue(rowHandle, c);
+            return GetFieldValue(rowHandle, fieldName);
+        }
+
+        public object GetRowCellValue(int rowHandle, GridColumn column)
+        {
+            if (column == null) return null;
+            PropertyDescriptor p = Property(column.FieldName);
+            object row = GetRow(rowHandle);
+            if (row == null) return null;
+            if (p != null) return p.GetValue(row);
+            if (CustomUnboundColumnData == null) return null;
+            CustomColumnDataEventArgs e = new CustomColumnDataEventArgs(column, GetDataSourceRowIndex(rowHandle), null, true, row);
+            CustomUnboundColumnData(this, e);
+            return e.Value;
+        }
+
+        private object GetFieldValue(int rowHandle, string fieldName)
+        {
+            PropertyDescriptor p = Property(fieldName);
+            object row = GetRow(rowHandle);
+            return p != null && row != null ? p.GetValue(row) : null;
+        }
+
+        public object GetFocusedRowCellValue(string fieldName) { return GetRowCellValue(focusedRowHandle, fieldName); }
+        public object GetFocusedRowCellValue(GridColumn column) { return GetRowCellValue(focusedRowHandle, column); }
+        public object GetFocusedValue() { return GetRowCellValue(focusedRowHandle, focusedColumn); }
+        public object FocusedValue { get { return GetFocusedValue(); } }
+
+        public virtual string GetRowCellDisplayText(int rowHandle, GridColumn column)
+        {
+            object v = GetRowCellValue(rowHandle, column);
+            if ((v == null || v == DBNull.Value) && column.ColumnEdit == null) return "";
+            if (column.DisplayFormat.IsEmpty && column.ColumnEdit != null) return column.ColumnEdit.GetDisplayText(v);
+            return column.DisplayFormat.GetDisplayText(v);
+        }
+
+        public string GetRowCellDisplayText(int rowHandle, string fieldName)
+        {
+            GridColumn c = columns.ColumnByFieldName(fieldName);
+            return c != null ? GetRowCellDisplayText(rowHandle, c) : System.Convert.ToString(GetFieldValue(rowHandle, fieldName));
+        }
+
+        public string GetFocusedDisplayText() { return focusedColumn != null ? GetRowCellDisplayText(focusedRowHandle, focusedColumn) : ""; }
+
+        public void SetRowCellValue(int rowHandle, string fieldName, object value)
+        {
+            GridColumn c = columns.ColumnByFieldName(fieldName);
+            if (c != null) SetRowCellValue(rowHandle, c, value);
+            else
+            {
+                PropertyDescriptor p = Property(fieldName);
+                object row = GetRow(rowHandle);
+                if (p != null && row != null) p.SetValue(row, ChangeType(value, p.PropertyType));
+            }
+        }
+
+        public void SetRowCellValue(int rowHandle, GridColumn column, object value)
+        {
+            if (column == null) return;
+            object row = GetRow(rowHandle);
+            if (row == null) return;
+            if (CellValueChanging != null) CellValueChanging(this, new CellValueChangedEventArgs(rowHandle, column, value));
+            PropertyDescriptor p = Property(column.FieldName);
+            if (p != null && !p.IsReadOnly)
+            {
+                p.SetValue(row, ChangeType(value, p.PropertyType));
+                if (row is DataRowView) ((DataRowView)row).EndEdit();
+            }
+            else if (p == null && CustomUnboundColumnData != null)
+                CustomUnboundColumnData(this, new CustomColumnDataEventArgs(column, GetDataSourceRowIndex(rowHandle), value, false, row));
+            if (Table != null) Table.InvalidateRow(rowHandle);
+            RaiseCellValueChanged(rowHandle, column, value);
+        }
+
+        public void SetFocusedRowCellValue(string fieldName, object value) { SetRowCellValue(focusedRowHandle, fieldName, value); }
+        public void SetFocusedRowCellValue(GridColumn column, object value) { SetRowCellValue(focusedRowHandle, column, value); }
+        public void SetFocusedValue(object value) { SetRowCellValue(focusedRowHandle, focusedColumn, value); }
+
+        private static object ChangeType(object value, Type type)
+        {
+            if (value == null || value == DBNull.Value)
+                return type.IsValueType && Nullable.GetUnderlyingType(type) == null ? (type == typeof(object) ? value : Activator.CreateInstance(type)) : value;
+            Type t = Nullable.GetUnderlyingType(type) ?? type;
+            if (t.IsInstanceOfType(value) || t == typeof(object)) return value;
+            try { return System.Convert.ChangeType(value, t); } catch (Exception) { return value; }
+        }
+
+        protected void RaiseCellValueChanged(int rowHandle, GridColumn column, object value)
+        {
+            if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(rowHandle, column, value));
+        }
+
+        public void AddNewRow()
+        {
+            IBindingList b = List as IBindingList;
+            object row = null;
+            if (b != null && b.AllowNew) row = b.AddNew();
+            else if (list != null && !list.IsFixedSize)
+            {
+                Type t = ListBindingHelper.GetListItemType(list);
+                row = Activator.CreateInstance(t);
+                list.Add(row);
+            }
+            ShowRows();
+            int handle = row != null ? list.IndexOf(row) : -1;
+            if (handle >= 0)
+            {
+                if (InitNewRow != null) InitNewRow(this, new InitNewRowEventArgs(handle));
+                if (row is DataRowView) ((DataRowView)row).EndEdit();
+                FocusedRowHandle = handle;
+            }
+        }
+
+        public void DeleteRow(int rowHandle)
+        {
+            object row = GetRow(rowHandle);
+            if (row == null) return;
+            if (row is DataRowView) ((DataRowView)row).Delete();
+            else list.RemoveAt(rowHandle);
+            ShowRows();
+        }
+
+        public void DeleteSelectedRows()
+        {
+            int[] rows = GetSelectedRows();
+            Array.Sort(rows);
+            for (int i = rows.Length - 1; i >= 0; i--) DeleteRow(rows[i]);
+        }
+
+        public bool UpdateCurrentRow()
+        {
+            CloseEditor();
+            DataRowView v = GetFocusedRow() as DataRowView;
+            if (v != null)
+            {
+                ValidateRowEventArgs e = new ValidateRowEventArgs(focusedRowHandle, v);
+                if (ValidateRow != null) ValidateRow(this, e);
+                if (!e.Valid) return false;
+                v.EndEdit();
+                if (RowUpdated != null) RowUpdated(this, new RowObjectEventArgs(focusedRowHandle, v));
+            }
+            return true;
+        }
+
+        public void CloseEditor() { PostInplaceEditor(); if (Table != null && Table.IsCurrentCellInEditMode) Table.EndEdit(); }
+        public bool PostEditor() { if (!PostInplaceEditor()) return false; if (Table != null && Table.IsCurrentCellInEditMode) Table.EndEdit(); return true; }
+        public void HideEditor() { CancelInplaceEditor(); if (Table != null) Table.CancelEdit(); }
+        public void CancelUpdateCurrentRow() { DataRowView v = GetFocusedRow() as DataRowView; if (v != null) v.CancelEdit(); }
+
+        public void ShowEditor()
+        {
+            CancelEventArgs e = new CancelEventArgs();
+            if (ShowingEditor != null) ShowingEditor(this, e);
+            if (e.Cancel || Table == null) return;
+            if (focusedColumn != null && BeginCellEdit(focusedRowHandle, focusedColumn)) return;
+            Table.BeginEdit(true);
+            RaiseShownEditor();
+        }
+
+        public bool IsEditing { get { return ActiveEditor != null || (Table != null && Table.IsCurrentCellInEditMode); } }
+        internal void RaiseShownEditor() { if (ShownEditor != null) ShownEditor(this, EventArgs.Empty); }
+        internal void RaiseHiddenEditor() { if (HiddenEditor != null) HiddenEditor(this, EventArgs.Empty); }
+
+        public virtual void RefreshData() { ShowRows(); }
+        public void RefreshRow(int rowHandle) { if (Table != null && IsValidRowHandle(rowHandle)) Table.InvalidateRow(rowHandle); }
+        public void RefreshRowCell(int rowHandle, GridColumn column) { RefreshRow(rowHandle); }
+        public void InvalidateRow(int rowHandle) { RefreshRow(rowHandle); }
+        public void InvalidateRowCell(int rowHandle, GridColumn column) { RefreshRow(rowHandle); }
+
+        private string filterString;
+        private ViewFilter activeFilter;
+
+        public ViewFilter ActiveFilter { get { return activeFilter ?? (activeFilter = new ViewFilter(this)); } }
+        public string ActiveFilterString { get { return filterString; } set { filterString = value; ApplyFilter(); } }
+        public bool ActiveFilterEnabled { get; set; } = true;
+        public void ClearColumnsFilter() { ActiveFilterString = null; }
+
+        /// <summary>Filters a table's view by the view's filter strings (other lists show all rows).</summary>
+        internal void ApplyFilter()
+        {
+            DataView dv = List as DataView;
+            if (dv == null) return;
+            List<string> parts = new List<string>();
+            if (!string.IsNullOrEmpty(filterString)) parts.Add("(" + filterString + ")");
+            if (activeFilter != null && !string.IsNullOrEmpty(activeFilter.NonColumnFilter)) parts.Add("(" + activeFilter.NonColumnFilter + ")");
+            try { dv.RowFilter = string.Join(" AND ", parts); }
+            catch (Exception) { dv.RowFilter = ""; }
+            ShowRows();
+        }
+
+        /// <summary>Sorts a table's view by the columns' sort orders (other lists keep their order).</summary>
+        internal void ApplySort()
+        {
+            DataView dv = List as DataView;
+            if (dv == null) return;
+            List<GridColumn> sorted = new List<GridColumn>();
+            foreach (GridColumn c in columns) if (c.SortOrder != DevExpress.Data.ColumnSortOrder.None && dv.Table.Columns.Contains(c.FieldName)) sorted.Add(c);
+            sorted.Sort((a, b) => a.SortIndex.CompareTo(b.SortIndex));
+            List<string> parts = new List<string>();
+            foreach (GridColumn c in sorted) parts.Add("[" + c.FieldName + "]" + (c.SortOrder == DevExpress.Data.ColumnSortOrder.Descending ? " DESC" : " ASC"));
+            dv.Sort = string.Join(", ", parts);
+        }
+
+        // ---- focus and selection ----
+
+        public virtual int FocusedRowHandle
+        {
+            get { return focusedRowHandle; }
+            set { SetFocusedRow(value); }
+        }
+
+        private void SetFocusedRow(int value)
+        {
+            if (value == focusedRowHandle) return;
+            int prev = focusedRowHandle;
+            focusedRowHandle = value;
+            DataGridView t = Table;
+            if (t != null && !syncing && IsValidRowHandle(value) && value < t.RowCount && t.ColumnCount > 0)
+            {
+                syncing = true;
+                try
+                {
+                    int col = t.CurrentCell != null ? t.CurrentCell.ColumnIndex : FirstDisplayedColumn(t);
+                    if (col >= 0) t.CurrentCell = t.Rows[value].Cells[col];
+                }
+                catch (InvalidOperationException) { }
+                finally { syncing = false; }
+            }
+            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(prev, value));
+        }
+
+        private static int FirstDisplayedColumn(DataGridView t)
+        {
+            DataGridViewColumn c = t.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+            return c != null ? c.Index : -1;
+        }
+
+        public GridColumn FocusedColumn
+        {
+            get { return focusedColumn; }
+            set
+            {
+                if (focusedColumn == value) return;
+                GridColumn prev = focusedColumn;
+                focusedColumn = value;
+                DataGridView t = Table;
+                if (t != null && !syncing && value != null && value.Cell != null && value.Cell.DataGridView == t && IsValidRowHandle(focusedRowHandle) && focusedRowHandle < t.RowCount)
+                {
+                    syncing = true;
+                    try { t.CurrentCell = t.Rows[focusedRowHandle].Cells[value.Cell.Index]; }
+                    catch (InvalidOperationException) { }
+                    finally { syncing = false; }
+                }
+                if (FocusedColumnChanged != null) FocusedColumnChanged(this, new FocusedColumnChangedEventArgs(prev, value));
+            }
+        }
+
+        public int[] GetSelectedRows()
+        {
+            List<int> rows = new List<int>();
+            DataGridView t = Table;
+            if (t != null)
+            {
+                foreach (DataGridViewRow r in t.SelectedRows) rows.Add(r.Index);
+                foreach (DataGridViewCell c in t.SelectedCells) if (!rows.Contains(c.RowIndex)) rows.Add(c.RowIndex);
+            }
+            else rows.AddRange(selection);
+            if (rows.Count == 0 && IsValidRowHandle(focusedRowHandle)) rows.Add(focusedRowHandle);
+            rows.Sort();
+            return rows.ToArray();
+        }
+
+        public int SelectedRowsCount { get { return GetSelectedRows().Length; } }
+        public bool IsRowSelected(int rowHandle) { return Array.IndexOf(GetSelectedRows(), rowHandle) >= 0; }
+
+        public void SelectRow(int rowHandle)
+        {
+            if (!IsValidRowHandle(rowHandle)) return;
+            if (!selection.Contains(rowHandle)) selection.Add(rowHandle);
+            if (Table != null && rowHandle < Table.RowCount) Table.Rows[rowHandle].Selected = true;
+        }
+
+        public void UnselectRow(int rowHandle)
+        {
+            selection.Remove(rowHandle);
+            if (Table != null && IsValidRowHandle(rowHandle) && rowHandle < Table.RowCount) Table.Rows[rowHandle].Selected = false;
+        }
+
+        public void SelectRange(int startRowHandle, int endRowHandle)
+        {
+            for (int i = Math.Min(startRowHandle, endRowHandle); i <= Math.Max(startRowHandle, endRowHandle); i++) SelectRow(i);
+        }
+
+        public void ClearSelection() { selection.Clear(); if (Table != null) Table.ClearSelection(); }
+        public void SelectAll() { for (int i = 0; i < RowCount; i++) SelectRow(i); }
+        public void MoveFirst() { FocusedRowHandle = RowCount > 0 ? 0 : GridControl.InvalidRowHandle; }
+        public void MoveLast() { FocusedRowHandle = RowCount > 0 ? RowCount - 1 : GridControl.InvalidRowHandle; }
+        public void MoveNext() { if (focusedRowHandle + 1 < RowCount) FocusedRowHandle = focusedRowHandle + 1; }
+        public void MovePrev() { if (focusedRowHandle > 0) FocusedRowHandle = focusedRowHandle - 1; }
+        public void MoveBy(int delta) { int h = Math.Max(0, Math.Min(RowCount - 1, focusedRowHandle + delta)); if (IsValidRowHandle(h)) FocusedRowHandle = h; }
+
+        public int LocateByValue(string fieldName, object value)
+        {
+            for (int i = 0; i < RowCount; i++) if (Equals(GetRowCellValue(i, fieldName), value)) return i;
+            return GridControl.InvalidRowHandle;
+        }
+
+        public int LocateByValue(int startRowHandle, GridColumn column, object value)
+        {
+            for (int i = Math.Max(0, startRowHandle); i < RowCount; i++) if (Equals(GetRowCellValue(i, column), value)) return i;
+            return GridControl.InvalidRowHandle;
+        }
+
+        // ---- showing ----
+
+        internal virtual void Attach()
+        {
+            DataGridView t = Table;
+            t.CellValueNeeded += OnCellValueNeeded;
+            t.CellValuePushed += OnCellValuePushed;
+            t.CurrentCellChanged += OnCurrentCellChanged;
+            t.CellPainting += OnCellPainting;
+            t.CellBeginEdit += OnCellBeginEdit;
+            t.CellEndEdit += OnCellEndEdit;
+            t.DataError += OnDataError;
+            AttachEvents();
+            DataSourceChanged();
+        }
+
+        internal virtual void Detach()
+        {
+            DataGridView t = Table;
+            if (t != null)
+            {
+                t.CellValueNeeded -= OnCellValueNeeded;
+                t.CellValuePushed -= OnCellValuePushed;
+                t.CurrentCellChanged -= OnCurrentCellChanged;
+                t.CellPainting -= OnCellPainting;
+                t.CellBeginEdit -= OnCellBeginEdit;
+                t.CellEndEdit -= OnCellEndEdit;
+                t.DataError -= OnDataError;
+                t.RowCount = 0;
+                t.Columns.Clear();
+            }
+            DetachEvents();
+        }
+
+        internal void ColumnsChanged()
+        {
+            if (IsUpdateLocked) return;
+            ShowColumns();
+            ShowRows();
+        }
+
+        /// <summary>Makes the inner table's columns from the visible columns.</summary>
+        internal void ShowColumns()
+        {
+            DataGridView t = Table;
+            if (t == null) return;
+            syncing = true;
+            try
+            {
+                t.RowCount = 0;
+                t.Columns.Clear();
+                foreach (GridColumn c in VisibleColumns)
+                {
+                    DataGridViewColumn dc = FieldType(c) == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                    dc.Name = c.Name ?? c.FieldName;
+                    dc.HeaderText = c.GetCaption();
+                    dc.Tag = c;
+                    if (c.Width > 0) dc.Width = c.Width;
+                    dc.ReadOnly = !IsEditable || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly;
+                    dc.SortMode = DataGridViewColumnSortMode.NotSortable;
+                    if (c.AppearanceCell.Options.UseBackColor) dc.DefaultCellStyle.BackColor = c.AppearanceCell.BackColor;
+                    if (c.AppearanceCell.Options.UseForeColor) dc.DefaultCellStyle.ForeColor = c.AppearanceCell.ForeColor;
+                    if (c.AppearanceCell.Options.UseFont) dc.DefaultCellStyle.Font = c.AppearanceCell.Font;
+                    dc.Frozen = c.Fixed == FixedStyle.Left;
+                    c.Cell = dc;
+                    t.Columns.Add(dc);
+                }
+                foreach (GridColumn c in columns) if (!c.Visible) c.Cell = null;
+                t.MultiSelect = MultiSelect;
+                t.ReadOnly = !IsEditable;
+                ApplyTableOptions(t);
+            }
+            finally { syncing = false; }
+        }
+
+        protected virtual bool IsEditable { get { return true; } }
+        protected virtual bool MultiSelect { get { return false; } }
+        internal virtual void ApplyTableOptions(DataGridView t) { }
+
+        /// <summary>Gives the inner table as many rows as the data has.</summary>
+        internal void ShowRows()
+        {
+            DataGridView t = Table;
+            if (t == null) return;
+            syncing = true;
+            try
+            {
+                int n = t.ColumnCount > 0 ? RowCount : 0;
+                if (t.RowCount != n) t.RowCount = n;
+                t.Invalidate();
+            }
+            finally { syncing = false; }
+            if (focusedRowHandle >= RowCount) SetFocusedRow(RowCount > 0 ? RowCount - 1 : GridControl.InvalidRowHandle);
+            OnLayout();
+        }
+
+        private static GridColumn ColumnOf(DataGridView t, int columnIndex)
+        {
+            return columnIndex >= 0 && columnIndex < t.ColumnCount ? t.Columns[columnIndex].Tag as GridColumn : null;
+        }
+
+        private void OnCellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
+        {
+            GridColumn c = ColumnOf((DataGridView)sender, e.ColumnIndex);
+            if (c == null) return;
+            object v = GetRowCellValue(e.RowIndex, c);
+            e.Value = v is bool || v == null || v == DBNull.Value ? v : (object)GetRowCellDisplayText(e.RowIndex, c);
+        }
+
+        private void OnCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
+        {
+            GridColumn c = ColumnOf((DataGridView)sender, e.ColumnIndex);
+            if (c != null) SetRowCellValue(e.RowIndex, c, e.Value);
+        }
+
+        private void OnCurrentCellChanged(object sender, EventArgs e)
+        {
+            if (syncing) return;
+            DataGridView t = (DataGridView)sender;
+            if (t.CurrentCell == null) return;
+            syncing = true;
+            try
+            {
+                SetFocusedRow(t.CurrentCell.RowIndex);
+                GridColumn c = ColumnOf(t, t.CurrentCell.ColumnIndex);
+                if (c != null) FocusedColumn = c;
+            }
+            finally { syncing = false; }
+        }
+
+        private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            CancelEventArgs c = new CancelEventArgs();
+            if (ShowingEditor != null) ShowingEditor(this, c);
+            e.Cancel = c.Cancel;
+            if (c.Cancel) return;
+            GridColumn col = ColumnOf((DataGridView)sender, e.ColumnIndex);
+            if (col != null && BeginCellEdit(e.RowIndex, col)) { e.Cancel = true; return; }
+            RaiseShownEditor();
+        }
+
+        private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            if (HiddenEditor != null) HiddenEditor(this, EventArgs.Empty);
+        }
+
+        private void OnDataError(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; }
+
+        private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
+        {
+            if (CustomDrawCell == null || e.RowIndex < 0) return;
+            GridColumn c = ColumnOf((DataGridView)sender, e.ColumnIndex);
+            if (c == null) return;
+            string text = System.Convert.ToString(e.FormattedValue);
+            RowCellCustomDrawEventArgs a = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, e.RowIndex, c, GetRowCellValue(e.RowIndex, c), text);
+            CustomDrawCell(this, a);
+            if (a.Handled) { e.Handled = true; return; }
+            if (a.Appearance.Options.UseBackColor) e.CellStyle.BackColor = a.Appearance.BackColor;
+            if (a.Appearance.Options.UseForeColor) e.CellStyle.ForeColor = a.Appearance.ForeColor;
+            if (a.Appearance.Options.UseFont) e.CellStyle.Font = a.Appearance.Font;
+            if (a.DisplayText != text)
+            {
+                e.PaintBackground(e.ClipBounds, (e.State & DataGridViewElementStates.Selected) != 0);
+                TextRenderer.DrawText(e.Graphics, a.DisplayText, e.CellStyle.Font, e.CellBounds, e.CellStyle.ForeColor,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
+                e.Handled = true;
+            }
+        }
+
+        // ---- layout ----
+
+        protected virtual void SaveLayout(Stream stream)
+        {
+            StreamWriter w = new StreamWriter(stream);
+            foreach (GridColumn c in columns) w.WriteLine(c.FieldName + "\t" + c.VisibleIndex + "\t" + c.Width);
+            w.Flush();
+        }
+
+        protected virtual void RestoreLayout(Stream stream)
+        {
+            StreamReader r = new StreamReader(stream);
+            string line;
+            BeginUpdate();
+            while ((line = r.ReadLine()) != null)
+            {
+                string[] f = line.Split('\t');
+                int vi, wi;
+                GridColumn c = f.Length == 3 ? columns.ColumnByFieldName(f[0]) : null;
+                if (c == null || !int.TryParse(f[1], out vi) || !int.TryParse(f[2], out wi)) continue;
+                c.VisibleIndex = vi;
+                c.Width = wi;
+            }
+            EndUpdate();
+        }
+    }
+}

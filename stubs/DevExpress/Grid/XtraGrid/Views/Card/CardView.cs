@@ -1,0 +1,42 @@
+// Stand-in for the grid's card view: a column view whose rows are cards (the stand-in shows them as table rows).
+using System;
+using DevExpress.Utils;
+using DevExpress.XtraGrid.Views.Base;
+
+namespace DevExpress.XtraGrid.Views.Card
+{
+    public class CardView : ColumnView
+    {
+        public CardView() { }
+        public CardView(GridControl ownerGrid) { GridControl = ownerGrid; }
+
+        public new CardOptionsView OptionsView { get; } = new CardOptionsView();
+        public CardAppearances Appearance { get; } = new CardAppearances();
+        public string CardCaptionFormat { get; set; }
+        public int CardWidth { get; set; } = 200;
+        public int MaximumCardColumns { get; set; } = -1;
+        public int MaximumCardRows { get; set; } = -1;
+        public int CardInterval { get; set; } = 10;
+    }
+
+    public class CardOptionsView
+    {
+        public bool ShowCardCaption { get; set; } = true;
+        public bool ShowEmptyFields { get; set; } = true;
+        public bool ShowLines { get; set; } = true;
+        public bool ShowQuickCustomizeButton { get; set; } = true;
+        public bool ShowFieldCaptions { get; set; } = true;
+        public bool ShowHorzScrollBar { get; set; } = true;
+        public bool ShowCardExpandButton { get; set; } = true;
+    }
+
+    public class CardAppearances
+    {
+        public AppearanceObject Card { get; } = new AppearanceObject("Card");
+        public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
+        public AppearanceObject FieldValue { get; } = new AppearanceObject("FieldValue");
+        public AppearanceObject FocusedCardCaption { get; } = new AppearanceObject("FocusedCardCaption");
+        public AppearanceObject CardCaption { get; } = new AppearanceObject("CardCaption");
+        public AppearanceObject EmptySpace { get; } = new AppearanceObject("EmptySpace");
+    }
+}

@@ -1,0 +1,186 @@
+// Stand-in for the grid view's option sets and appearances: plain properties that the view reads when it shows.
+using System;
+using DevExpress.Utils;
+using DevExpress.XtraGrid.Views.Base;
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public class GridOptionsView
+    {
+        public bool ColumnAutoWidth { get; set; } = true;
+        public bool ShowGroupPanel { get; set; } = true;
+        public bool ShowFooter { get; set; }
+        public GroupFooterShowMode GroupFooterShowMode { get; set; } = GroupFooterShowMode.VisibleIfExpanded;
+        public bool EnableAppearanceOddRow { get; set; }
+        public bool EnableAppearanceEvenRow { get; set; }
+        public bool RowAutoHeight { get; set; }
+        public bool ShowDetailButtons { get; set; } = true;
+        public bool ShowAutoFilterRow { get; set; }
+        public bool ShowIndicator { get; set; } = true;
+        public bool ShowColumnHeaders { get; set; } = true;
+        public bool ShowGroupedColumns { get; set; }
+        public DefaultBoolean ShowHorizontalLines { get; set; }
+        public DefaultBoolean ShowVerticalLines { get; set; }
+        public bool ShowPreview { get; set; }
+        public bool ShowViewCaption { get; set; }
+        public bool ShowNewItemRow { get; set; }
+        public NewItemRowPosition NewItemRowPosition { get; set; }
+        public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
+        public bool AllowCellMerge { get; set; }
+    }
+
+    public class GridOptionsBehavior
+    {
+        public bool Editable { get; set; } = true;
+        public bool ReadOnly { get; set; }
+        public bool AutoPopulateColumns { get; set; } = true;
+        public bool AllowIncrementalSearch { get; set; }
+        public bool AutoExpandAllGroups { get; set; }
+        public bool AllowAddRows { get; set; } = true;
+        public bool AllowDeleteRows { get; set; } = true;
+        public bool FocusLeaveOnTab { get; set; }
+        public bool ImmediateUpdateRowPosition { get; set; } = true;
+        public bool KeepFocusedRowOnUpdate { get; set; } = true;
+        public bool CopyToClipboardWithColumnHeaders { get; set; } = true;
+        public bool AutoSelectAllInEditor { get; set; } = true;
+        public bool SmartVertScrollBar { get; set; } = true;
+        public bool AllowFixedGroups { get; set; }
+        public bool AutoUpdateTotalSummary { get; set; } = true;
+        public bool FieldAutoHeight { get; set; }
+    }
+
+    public class GridOptionsSelection
+    {
+        public bool MultiSelect { get; set; }
+        public bool EnableAppearanceFocusedCell { get; set; } = true;
+        public bool EnableAppearanceFocusedRow { get; set; } = true;
+        public bool EnableAppearanceHideSelection { get; set; } = true;
+        public bool InvertSelection { get; set; }
+        public GridMultiSelectMode MultiSelectMode { get; set; }
+        public bool UseIndicatorForSelection { get; set; } = true;
+    }
+
+    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
+
+    public class GridOptionsCustomization
+    {
+        public bool AllowFilter { get; set; } = true;
+        public bool AllowSort { get; set; } = true;
+        public bool AllowGroup { get; set; } = true;
+        public bool AllowColumnMoving { get; set; } = true;
+        public bool AllowColumnResizing { get; set; } = true;
+        public bool AllowQuickHideColumns { get; set; } = true;
+        public bool AllowRowSizing { get; set; }
+    }
+
+    public class GridOptionsMenu
+    {
+        public bool ShowGroupSummaryEditorItem { get; set; }
+        public bool ShowConditionalFormattingItem { get; set; }
+        public bool ShowGroupSortSummaryItems { get; set; } = true;
+        public bool EnableGroupPanelMenu { get; set; } = true;
+        public bool EnableFooterMenu { get; set; } = true;
+        public bool EnableColumnMenu { get; set; } = true;
+        public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
+        public bool ShowAutoFilterRowItem { get; set; } = true;
+    }
+
+    public class GridOptionsPrint
+    {
+        public bool PrintSelectedRowsOnly { get; set; }
+        public bool AutoWidth { get; set; } = true;
+        public bool PrintDetails { get; set; }
+        public bool ExpandAllDetails { get; set; }
+        public bool UsePrintStyles { get; set; } = true;
+        public bool PrintFilterInfo { get; set; }
+        public bool PrintHeader { get; set; } = true;
+        public bool PrintFooter { get; set; } = true;
+        public bool PrintGroupFooter { get; set; } = true;
+        public bool PrintHorzLines { get; set; } = true;
+        public bool PrintVertLines { get; set; } = true;
+        public bool EnableAppearanceOddRow { get; set; }
+        public bool EnableAppearanceEvenRow { get; set; }
+    }
+
+    public class GridOptionsDetail
+    {
+        public bool EnableMasterViewMode { get; set; } = true;
+        public bool AllowExpandEmptyDetails { get; set; }
+        public bool ShowDetailTabs { get; set; } = true;
+        public bool SmartDetailExpand { get; set; } = true;
+        public bool AllowZoomDetail { get; set; } = true;
+        public bool AutoZoomDetail { get; set; }
+        public bool EnableDetailToolTip { get; set; }
+    }
+
+    public class GridOptionsFind
+    {
+        public bool AlwaysVisible { get; set; }
+        public bool AllowFindPanel { get; set; } = true;
+        public bool ShowCloseButton { get; set; } = true;
+        public bool ShowFindButton { get; set; } = true;
+        public bool ShowClearButton { get; set; } = true;
+        public bool HighlightFindResults { get; set; } = true;
+        public string FindNullPrompt { get; set; }
+        public int FindDelay { get; set; } = 1000;
+    }
+
+    public class GridOptionsFilter
+    {
+        public bool AllowFilterEditor { get; set; } = true;
+        public bool AllowMRUFilterList { get; set; } = true;
+        public bool UseNewCustomFilterDialog { get; set; }
+    }
+
+    public class GridOptionsNavigation
+    {
+        public bool AutoFocusNewRow { get; set; }
+        public bool EnterMoveNextColumn { get; set; }
+        public bool AutoMoveRowFocus { get; set; } = true;
+        public bool UseTabKey { get; set; } = true;
+    }
+
+    public class GridOptionsHint
+    {
+        public bool ShowCellHints { get; set; } = true;
+        public bool ShowColumnHeaderHints { get; set; } = true;
+        public bool ShowFooterHints { get; set; } = true;
+    }
+
+    public class GridOptionsLayout : OptionsLayoutGrid
+    {
+        public bool StoreFormatRules { get; set; }
+    }
+
+    public class GridOptionsClipboard
+    {
+        public DefaultBoolean CopyColumnHeaders { get; set; }
+        public DefaultBoolean AllowCopy { get; set; }
+    }
+
+    public class GridViewAppearances
+    {
+        public AppearanceObject Row { get; } = new AppearanceObject("Row");
+        public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
+        public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
+        public AppearanceObject FocusedCell { get; } = new AppearanceObject("FocusedCell");
+        public AppearanceObject SelectedRow { get; } = new AppearanceObject("SelectedRow");
+        public AppearanceObject HideSelectionRow { get; } = new AppearanceObject("HideSelectionRow");
+        public AppearanceObject OddRow { get; } = new AppearanceObject("OddRow");
+        public AppearanceObject EvenRow { get; } = new AppearanceObject("EvenRow");
+        public AppearanceObject FooterPanel { get; } = new AppearanceObject("FooterPanel");
+        public AppearanceObject GroupFooter { get; } = new AppearanceObject("GroupFooter");
+        public AppearanceObject GroupRow { get; } = new AppearanceObject("GroupRow");
+        public AppearanceObject GroupPanel { get; } = new AppearanceObject("GroupPanel");
+        public AppearanceObject RowSeparator { get; } = new AppearanceObject("RowSeparator");
+        public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
+        public AppearanceObject Preview { get; } = new AppearanceObject("Preview");
+        public AppearanceObject ViewCaption { get; } = new AppearanceObject("ViewCaption");
+        public AppearanceObject HorzLine { get; } = new AppearanceObject("HorzLine");
+        public AppearanceObject VertLine { get; } = new AppearanceObject("VertLine");
+        public AppearanceObject TopNewRow { get; } = new AppearanceObject("TopNewRow");
+        public AppearanceObject FilterPanel { get; } = new AppearanceObject("FilterPanel");
+        public AppearanceObject DetailTip { get; } = new AppearanceObject("DetailTip");
+        public AppearanceObject EvenRowPrint { get; } = new AppearanceObject("EvenRowPrint");
+    }
+}

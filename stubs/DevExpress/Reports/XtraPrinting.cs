@@ -1,0 +1,307 @@
+// Stand-in for DevExpress.XtraPrinting and DevExpress.XtraPrintingLinks (the printing engine):
+// printing systems and links keep what they are handed; preview shows a plain window, printing does
+// nothing more and an export writes a plain file (with the text it holds) so that callers can open it.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraPrinting
+{
+    [Flags]
+    public enum BorderSide { None = 0, Left = 1, Top = 2, Right = 4, Bottom = 8, All = 15 }
+
+    public enum TextAlignment
+    { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomRight }
+
+    public enum ImageSizeMode { Normal, StretchImage, ZoomImage, AutoSize, CenterImage, Tile }
+
+    public enum PageInfo { None, Number, NumberOfTotal, DateTime, UserName }
+
+    public enum TextExportMode { Value, Text }
+
+    public enum BrickAlignment { None, Near, Center, Far }
+
+    public enum PdfJpegImageQuality { Low, Medium, High, Highest }
+
+    /// <summary>Inner spacing of a printed element, in units of Dpi.</summary>
+    public struct PaddingInfo
+    {
+        public PaddingInfo(int left, int right, int top, int bottom) : this(left, right, top, bottom, 100f) { }
+
+        public PaddingInfo(int left, int right, int top, int bottom, float dpi) : this()
+        {
+            Left = left; Right = right; Top = top; Bottom = bottom; Dpi = dpi;
+        }
+
+        public int Left { get; set; }
+        public int Right { get; set; }
+        public int Top { get; set; }
+        public int Bottom { get; set; }
+        public float Dpi { get; set; }
+
+        public int All
+        {
+            get { return Left == Right && Left == Top && Left == Bottom ? Left : -1; }
+            set { Left = Right = Top = Bottom = value; }
+        }
+    }
+
+    /// <summary>One page of a made document.</summary>
+    public class Page
+    {
+        public Page(string text) { Text = text; }
+        public string Text { get; private set; }
+    }
+
+    public class PageList : List<Page> { }
+
+    /// <summary>A component that a link can print.</summary>
+    public interface IPrintable : IComponent { }
+
+    public class BrickStringFormat
+    {
+        public BrickStringFormat(StringAlignment alignment) { Alignment = alignment; }
+        public StringAlignment Alignment { get; set; }
+    }
+
+    public class Brick
+    {
+        public string Text { get; set; }
+    }
+
+    public class PageInfoBrick : Brick
+    {
+        public PageInfo PageInfo { get; set; }
+        public bool AutoWidth { get; set; }
+        public BrickAlignment Alignment { get; set; }
+    }
+
+    public class ImageBrick : Brick
+    {
+        public Image Image { get; set; }
+    }
+
+    /// <summary>The drawing surface of a page area: keeps the bricks drawn on it.</summary>
+    public class BrickGraphics
+    {
+        private readonly List<Brick> bricks = new List<Brick>();
+
+        public Font Font { get; set; } = Control.DefaultFont;
+        public Color BackColor { get; set; }
+        public BrickStringFormat StringFormat { get; set; } = new BrickStringFormat(StringAlignment.Near);
+        public SizeF ClientPageSize { get; set; } = new SizeF(650f, 1000f);
+        public IList<Brick> Bricks { get { return bricks; } }
+
+        public Brick DrawString(string text, Color foreColor, RectangleF rect, BorderSide sides)
+        {
+            Brick b = new Brick { Text = text };
+            bricks.Add(b);
+            return b;
+        }
+
+        public ImageBrick DrawImage(Image image, RectangleF rect, BorderSide sides, Color backColor)
+        {
+            ImageBrick b = new ImageBrick { Image = image };
+            bricks.Add(b);
+            return b;
+        }
+
+        public PageInfoBrick DrawPageInfo(PageInfo pageInfo, string format, Color foreColor, RectangleF rect, BorderSide sides)
+        {
+            PageInfoBrick b = new PageInfoBrick { PageInfo = pageInfo, Text = format };
+            bricks.Add(b);
+            return b;
+        }
+    }
+
+    public class CreateAreaEventArgs : EventArgs
+    {
+        public CreateAreaEventArgs(BrickGraphics graph) { Graph = graph; }
+        public BrickGraphics Graph { get; private set; }
+    }
+
+    public delegate void CreateAreaEventHandler(object sender, CreateAreaEventArgs e);
+
+    public class ExportOptionsBase { }
+
+    public class XlsExportOptions : ExportOptionsBase
+    {
+        public bool ShowGridLines { get; set; }
+        public TextExportMode TextExportMode { get; set; }
+    }
+
+    public class XlsxExportOptions : XlsExportOptions { }
+
+    public class XlsExportOptionsEx : XlsExportOptions
+    {
+        public DevExpress.Export.ExportType ExportType { get; set; }
+    }
+
+    public class XlsxExportOptionsEx : XlsxExportOptions
+    {
+        public DevExpress.Export.ExportType ExportType { get; set; }
+    }
+
+    public class PdfExportOptions : ExportOptionsBase
+    {
+        public bool Compressed { get; set; }
+        public PdfJpegImageQuality ImageQuality { get; set; }
+    }
+
+    /// <summary>Writes the plain files that the exports of the stand-in produce.</summary>
+    public static class PlainExport
+    {
+        public static void Write(string path, string text)
+        {
+            File.WriteAllText(path, text ?? string.Empty, Encoding.UTF8);
+        }
+
+        public static void Write(Stream stream, string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>Shows the text of a document in a plain window.</summary>
+        public static Form Preview(string title, string text)
+        {
+            Form f = new Form { Text = title ?? string.Empty, Width = 800, Height = 600, StartPosition = FormStartPosition.CenterScreen };
+            TextBox box = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = text ?? string.Empty };
+            f.Controls.Add(box);
+            return f;
+        }
+    }
+
+    /// <summary>The document of the printing engine: remembers what its links made.</summary>
+    public class PrintingSystem : Component
+    {
+        private Form previewFormEx;
+
+        public bool ContinuousPageNumbering { get; set; }
+
+        /// <summary>Text of the document last made by a link.</summary>
+        public string DocumentText { get; set; }
+
+        public Form PreviewFormEx
+        {
+            get
+            {
+                if (previewFormEx == null || previewFormEx.IsDisposed)
+                    previewFormEx = PlainExport.Preview("Preview", DocumentText);
+                return previewFormEx;
+            }
+        }
+
+        public void ExportToPdf(string path) { PlainExport.Write(path, DocumentText); }
+        public void ExportToXls(string path) { PlainExport.Write(path, DocumentText); }
+        public void ExportToXlsx(string path) { PlainExport.Write(path, DocumentText); }
+    }
+
+    /// <summary>A printable piece of a document with its page areas.</summary>
+    public class LinkBase : Component
+    {
+        public LinkBase() : this(null) { }
+
+        public LinkBase(PrintingSystem ps) { PrintingSystem = ps ?? new PrintingSystem(); }
+
+        public PrintingSystem PrintingSystem { get; set; }
+        public bool Landscape { get; set; }
+        public System.Drawing.Printing.PaperKind PaperKind { get; set; } = System.Drawing.Printing.PaperKind.Letter;
+
+        public event CreateAreaEventHandler CreateReportHeaderArea;
+        public event CreateAreaEventHandler CreateMarginalHeaderArea;
+        public event CreateAreaEventHandler CreateMarginalFooterArea;
+
+        /// <summary>Lets the areas draw and keeps their text as the document.</summary>
+        public virtual void CreateDocument()
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (CreateAreaEventHandler h in new[] { CreateMarginalHeaderArea, CreateReportHeaderArea })
+                AddArea(h, text);
+            text.Append(DocumentBody());
+            AddArea(CreateMarginalFooterArea, text);
+            PrintingSystem.DocumentText = text.ToString();
+        }
+
+        private void AddArea(CreateAreaEventHandler h, StringBuilder text)
+        {
+            if (h == null) return;
+            BrickGraphics g = new BrickGraphics();
+            h(this, new CreateAreaEventArgs(g));
+            foreach (Brick b in g.Bricks)
+                if (!string.IsNullOrEmpty(b.Text)) text.AppendLine(b.Text);
+        }
+
+        protected virtual string DocumentBody() { return string.Empty; }
+
+        public void ShowPreview()
+        {
+            if (PrintingSystem.DocumentText == null) CreateDocument();
+            PlainExport.Preview("Preview", PrintingSystem.DocumentText).Show();
+        }
+
+        public void ShowPreviewDialog()
+        {
+            if (PrintingSystem.DocumentText == null) CreateDocument();
+            using (Form f = PlainExport.Preview("Preview", PrintingSystem.DocumentText)) f.ShowDialog();
+        }
+
+        public void Print() { }
+    }
+
+    /// <summary>Prints one component (a grid, a chart ...).</summary>
+    public class PrintableComponentLink : LinkBase
+    {
+        public PrintableComponentLink() { }
+        public PrintableComponentLink(PrintingSystem ps) : base(ps) { }
+
+        public IComponent Component { get; set; }
+
+        protected override string DocumentBody()
+        {
+            Control c = Component as Control;
+            return c != null ? c.Text + Environment.NewLine : string.Empty;
+        }
+    }
+}
+
+namespace DevExpress.Export
+{
+    public enum ExportType { Default, DataAware, WYSIWYG }
+}
+
+namespace DevExpress.XtraPrinting.Drawing
+{
+    public enum DirectionMode { Horizontal, ForwardDiagonal, Vertical, BackwardDiagonal }
+}
+
+namespace DevExpress.XtraPrintingLinks
+{
+    using DevExpress.XtraPrinting;
+
+    /// <summary>A document made of several links, one after the other.</summary>
+    public class CompositeLink : LinkBase
+    {
+        private readonly List<LinkBase> links = new List<LinkBase>();
+
+        public CompositeLink() { }
+        public CompositeLink(PrintingSystem ps) : base(ps) { }
+
+        public List<LinkBase> Links { get { return links; } }
+
+        protected override string DocumentBody()
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (LinkBase l in links)
+            {
+                l.CreateDocument();
+                text.Append(l.PrintingSystem.DocumentText);
+            }
+            return text.ToString();
+        }
+    }
+}

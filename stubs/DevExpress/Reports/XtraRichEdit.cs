@@ -1,0 +1,67 @@
+// Stand-in for DevExpress.XtraRichEdit (the rich-text editor): RichEditControl is a RichTextBox
+// that holds its text/document and loads and saves it as RTF or plain text.
+using System;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+
+namespace DevExpress.XtraRichEdit
+{
+    public enum DocumentFormat { Undefined, PlainText, Rtf, OpenXml }
+
+    public enum RichEditViewType { Simple }
+
+    /// <summary>A rich-text editor holding its document.</summary>
+    public class RichEditControl : RichTextBox
+    {
+        public RichEditControl()
+        {
+            TextChanged += (s, e) => ContentChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public RichEditViewType ActiveViewType { get; set; }
+
+        /// <summary>Raised whenever the text of the document changes.</summary>
+        public event EventHandler ContentChanged;
+
+        public string RtfText { get { return Rtf; } set { Rtf = value; } }
+
+        /// <summary>Loads a file; the format follows its extension.</summary>
+        public void LoadDocument(string fileName)
+        {
+            string ext = Path.GetExtension(fileName).ToLowerInvariant();
+            using (FileStream fs = File.OpenRead(fileName))
+                LoadDocument(fs, ext == ".rtf" ? DocumentFormat.Rtf : DocumentFormat.PlainText);
+        }
+
+        public void LoadDocument(string fileName, DocumentFormat format)
+        {
+            using (FileStream fs = File.OpenRead(fileName)) LoadDocument(fs, format);
+        }
+
+        public void LoadDocument(Stream stream, DocumentFormat format)
+        {
+            string content = new StreamReader(stream, Encoding.Default).ReadToEnd();
+            if (format == DocumentFormat.Rtf || content.StartsWith(@"{\rtf", StringComparison.Ordinal))
+            {
+                try { Rtf = content; }
+                catch (ArgumentException) { Text = content; }
+            }
+            else
+                Text = content;
+            Modified = false;
+        }
+
+        public void SaveDocument(Stream stream, DocumentFormat format)
+        {
+            byte[] bytes = Encoding.Default.GetBytes(format == DocumentFormat.Rtf ? Rtf : Text);
+            stream.Write(bytes, 0, bytes.Length);
+            Modified = false;
+        }
+
+        public void SaveDocument(string fileName, DocumentFormat format)
+        {
+            using (FileStream fs = File.Create(fileName)) SaveDocument(fs, format);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for HyperDoc.Framework.DocSystem, an outside library: cCodes.7 (041) name its namespace in a using and use
+// nothing in it, so the stand-in holds only the namespace.
+namespace HyperDoc.Framework.DocSystem
+{
+    internal static class NamespaceMarker { }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Excel COM interop (Microsoft.Office.Interop.Excel): only the application object
+// that the pivot grid reports keep and quit. No Excel runs here.
+namespace Microsoft.Office.Interop.Excel
+{
+    public class Application
+    {
+        public bool HasQuit { get; private set; }
+        public void Quit() { HasQuit = true; }
+    }
+}

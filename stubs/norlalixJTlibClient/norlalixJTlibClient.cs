@@ -1,0 +1,6 @@
+// Stand-in for norlalixJTlibClient, an outside library: cRelTables.10 (037) name its namespace in a using and use
+// nothing in it, so the stand-in holds only the namespace.
+namespace norlalixJTlibClient
+{
+    internal static class NamespaceMarker { }
+}
