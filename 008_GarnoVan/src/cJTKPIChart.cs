@@ -1,7 +1,7 @@
 using System.Data;
 using DevExpress.XtraCharts;
 using FDVSQL;
-using MIMEZALib;
+using FDVLib;
 using MIMEZAUserMessage;
 
 namespace GarnoVan

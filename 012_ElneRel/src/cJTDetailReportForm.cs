@@ -9,7 +9,7 @@ using System.IO;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
-using MIMEZALib;
+using FDVLib;
 using FDVSQL;
 
 using CommonLibraries.DatabaseManager;
@@ -743,7 +743,7 @@ namespace ElneRel
                         {
                             for (int il = 0; il < al_reldocsforprint.Count; il++)
                             {
-                                MIMEZALib.cShowDocument.PrintDocObject(conn, al_reldocsforprint[il].ToString(), il + 1);
+                                FDVLib.cShowDocument.PrintDocObject(conn, al_reldocsforprint[il].ToString(), il + 1);
                             }
                         }
                     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 // plugins
-using MIMEZALib;
+using FDVLib;
 using DevExpress.XtraReports.UI;
 using MIMEZAUserMessage;
 using CommonLibraries.DatabaseManager;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Data;
-using MIMEZALib;
+using FDVLib;
 using System.ComponentModel;
 
 namespace Invoicing
@@ -34,7 +34,7 @@ namespace Invoicing
                             + (probldflat_code != null ? "and leasepro.probldflat_code = '" + EscapeSql(probldflat_code) + "'" : "and leasepro.probldrom_code = '" + EscapeSql(probldrom_code) + "'");
             DateTime firstcontractdate = DateTime.MinValue;
             DateTime lastcontractdate = DateTime.MaxValue;
-            DataTable dt = MIMEZALib.HelpClasses.GetDataTable(sql);
+            DataTable dt = FDVLib.HelpClasses.GetDataTable(sql);
             string strRomStatus = "";
             foreach (DataRow dr in dt.Rows)
             {

@@ -3,8 +3,6 @@ using System.Data;
 
 using JTDBConn;
 using JTLib.JTdate;
-using JTM00;
-using JTM03;
 
 namespace WELDEBEX
 {

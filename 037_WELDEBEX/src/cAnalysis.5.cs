@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections;
 using JTDBConn;
 using JTLib;
-using JTClient;
 using JTUserMessage;
 
 namespace WELDEBEX

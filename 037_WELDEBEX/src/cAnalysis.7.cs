@@ -9,7 +9,7 @@ using JTUserMessage;
 
 namespace WELDEBEX
 {
-	public class cAnalysis : cObject
+	public partial class cAnalysis : cObject
 	{
         public static string defaultRCMType = null;
         /// <summary>

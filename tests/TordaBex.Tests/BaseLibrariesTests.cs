@@ -201,6 +201,62 @@ namespace TordaBex.Tests
             Assert.Equal("x", FDVLib.Extensions.NullOrEmptyDefaultString("", "x"));
         }
 
+        [Fact]
+        public void EquipmentWithoutANumericIdHasNoIfcObjects()
+        {
+            // The id goes into SQL text, so anything but a whole number is turned away before the
+            // database is asked.
+            string path = "uendret.ifc";
+            Assert.Empty(FDVLib.GuidFinder.FindGuidForEquipmentObject("12 or 1=1", ref path));
+            Assert.Equal("uendret.ifc", path);
+        }
+
+        // ---- FDVLib: the decision chart's connector lines ----
+
+        static FDVLib.cDecisionElement Box(string id, string type, string yesExit, string noExit, int x, int y, int width, int height)
+        {
+            var t = new DataTable();
+            foreach (string c in new[] { "id", "tekst_" + FDVLib.cStartData.LangSuffix, "obj_type", "obj_verdikode", "ja_id", "nei_id", "ja_utgang", "nei_utgang", "oversikt", "startboks", "hoyde", "bredde", "koord_x", "koord_y" })
+            {
+                t.Columns.Add(c, typeof(object));
+            }
+            t.Rows.Add(id, "Boks " + id, type, "", "", "", yesExit, noExit, "", "", height, width, x, y);
+            return new FDVLib.cDecisionElement(t.Rows[0]);
+        }
+
+        [Fact]
+        public void DecisionLinesRunFromTheExitSideToTheNextBox()
+        {
+            var question = Box("1", "SPM", "V", "H", 100, 50, 80, 40);
+            question.YesElement = Box("2", "SPM", "V", "V", 90, 150, 100, 30);
+            question.NoElement = Box("3", "SPM", "V", "V", 300, 45, 60, 50);
+
+            // Yes goes down from the bottom centre to the top centre of the box below.
+            Assert.Equal(140, question.YesStartXCoordinate);
+            Assert.Equal(90, question.YesStartYCoordinate);
+            Assert.Equal(140, question.YesStopXCoordinate);
+            Assert.Equal(150, question.YesStopYCoordinate);
+            // No goes out from the right side's middle to the left side's middle of the next box.
+            Assert.Equal(180, question.NoStartXCoordinate);
+            Assert.Equal(70, question.NoStartYCoordinate);
+            Assert.Equal(300, question.NoStopXCoordinate);
+            Assert.Equal(70, question.NoStopYCoordinate);
+            Assert.Equal(140, question.MidpointWidth);
+            Assert.Equal(70, question.MidpointHeight);
+        }
+
+        [Fact]
+        public void DecisionLinesMeetAJoinAtItsSideAndAreMissingWithoutATarget()
+        {
+            var box = Box("1", "SPM", "V", "x", 0, 0, 50, 20);
+            Assert.Equal(-1, box.YesStopXCoordinate);
+            Assert.Equal(-1, box.NoStartXCoordinate);
+
+            box.YesElement = Box("9", "KONK", "", "", 10, 100, 20, 20);
+            Assert.Equal(10, box.YesStopXCoordinate);
+            Assert.Equal(110, box.YesStopYCoordinate);
+        }
+
         // ---- SQL of both dialects (FDVLib, JobPlanGeneration) ----
 
         [Fact]
@@ -208,8 +264,10 @@ namespace TordaBex.Tests
         {
             string saved = FDVLib.isyDBC.databasetype;
             string savedDebug = FDVLib.cDBFunctions.debugdbtype;
+            string savedProvider = FDVLib.cStartData.DBProvider;
             try
             {
+                FDVLib.cStartData.DBProvider = "OraOLEDB.Oracle";
                 FDVLib.isyDBC.databasetype = "Oracle";
                 FDVLib.cDBFunctions.debugdbtype = "";
                 Assert.Equal("nvl(a,0)", FDVLib.isyDBC.isyNvl("a", "0"));
@@ -228,6 +286,7 @@ namespace TordaBex.Tests
             {
                 FDVLib.isyDBC.databasetype = saved;
                 FDVLib.cDBFunctions.debugdbtype = savedDebug;
+                FDVLib.cStartData.DBProvider = savedProvider;
             }
         }
 

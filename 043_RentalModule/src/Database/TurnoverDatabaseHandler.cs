@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using MIMEZALib;
+using FDVLib;
 using CommonLibraries.DatabaseManager;
 using RentalModule.Model.Turnover;
 using RentalModule.Database;

@@ -6,7 +6,7 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using DocumentFormat.OpenXml.Drawing.Charts;
 using DocumentFormat.OpenXml.Office2010.Drawing.Charts;
 
-using MIMEZALib;
+using FDVLib;
 
 namespace RentalModule.ExcelFunctions
 {

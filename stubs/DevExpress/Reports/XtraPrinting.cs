@@ -12,20 +12,19 @@ using System.Windows.Forms;
 namespace DevExpress.XtraPrinting
 {
     [Flags]
-    public enum BorderSide { None = 0, Left = 1, Top = 2, Right = 4, Bottom = 8, All = 15 }
+    public enum BorderSide { None = 0, Top = 2, Bottom = 8 }
 
-    public enum TextAlignment
-    { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomRight }
+    public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomRight }
 
-    public enum ImageSizeMode { Normal, StretchImage, ZoomImage, AutoSize, CenterImage, Tile }
+    public enum ImageSizeMode { Normal, StretchImage, ZoomImage, AutoSize }
 
-    public enum PageInfo { None, Number, NumberOfTotal, DateTime, UserName }
+    public enum PageInfo { None, NumberOfTotal, DateTime }
 
-    public enum TextExportMode { Value, Text }
+    public enum TextExportMode { Value }
 
     public enum BrickAlignment { None, Near, Center, Far }
 
-    public enum PdfJpegImageQuality { Low, Medium, High, Highest }
+    public enum PdfJpegImageQuality { Low }
 
     /// <summary>Inner spacing of a printed element, in units of Dpi.</summary>
     public struct PaddingInfo
@@ -271,12 +270,12 @@ namespace DevExpress.XtraPrinting
 
 namespace DevExpress.Export
 {
-    public enum ExportType { Default, DataAware, WYSIWYG }
+    public enum ExportType { Default, WYSIWYG }
 }
 
 namespace DevExpress.XtraPrinting.Drawing
 {
-    public enum DirectionMode { Horizontal, ForwardDiagonal, Vertical, BackwardDiagonal }
+    public enum DirectionMode { Horizontal, ForwardDiagonal }
 }
 
 namespace DevExpress.XtraPrintingLinks

@@ -622,17 +622,6 @@ namespace DevExpress.XtraReports.UI
         }
     }
 
-    public class CalculatedField : Component
-    {
-        public string Name { get; set; }
-        public string Expression { get; set; }
-        public string DataMember { get; set; }
-        public object DataSource { get; set; }
-        public DevExpress.XtraReports.UI.FieldType FieldType { get; set; }
-    }
-
-    public enum FieldType { None }
-
     public class Watermark
     {
         public string Text { get; set; }

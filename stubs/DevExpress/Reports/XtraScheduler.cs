@@ -13,13 +13,13 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraScheduler
 {
-    public enum SchedulerViewType { Day, Week, Month, Timeline, WorkWeek, Gantt, Year }
+    public enum SchedulerViewType { Day, Week, Month, Timeline, WorkWeek, Gantt }
     public enum SchedulerGroupType { None, Date, Resource }
     public enum AppointmentType { Normal, Pattern }
-    public enum UsedAppointmentType { None, Recurring, NonRecurring, All, Custom }
-    public enum NavigationButtonVisibility { Auto, Always, Never }
-    public enum AppointmentTimeVisibility { Auto, Always, Never }
-    public enum ToolTipVisibility { Standard, Always, Never }
+    public enum UsedAppointmentType { None, All }
+    public enum NavigationButtonVisibility { Auto, Never }
+    public enum AppointmentTimeVisibility { Auto, Never }
+    public enum ToolTipVisibility { Standard, Always }
 
     /// <summary>A stretch of time from Start to End.</summary>
     public class TimeInterval

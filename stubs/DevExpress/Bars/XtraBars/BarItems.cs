@@ -73,9 +73,9 @@ namespace DevExpress.XtraBars
 
         internal void Changed() { foreach (var l in links.ToArray()) l.Update(); }
 
-        internal virtual ToolStripItem CreateStripItem(BarItemLink link)
+        internal virtual ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
-            var b = new ToolStripButton();
+            ToolStripItem b = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
             b.Click += (s, e) => OnClick(link);
             return b;
         }
@@ -119,9 +119,16 @@ namespace DevExpress.XtraBars
         public PopupMenu DropDownControl { get; set; }
         public bool Down { get; set; }
 
-        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
-            if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null) return base.CreateStripItem(link);
+            if (ButtonStyle != BarButtonStyle.DropDown || DropDownControl == null) return base.CreateStripItem(link, inMenu);
+            if (inMenu)
+            {
+                var m = new ToolStripMenuItem();
+                m.DropDownItems.Add(new ToolStripSeparator());
+                m.DropDownOpening += (s, e) => DropDownControl.Fill(m.DropDownItems);
+                return m;
+            }
             var b = new ToolStripSplitButton();
             b.ButtonClick += (s, e) => OnClick(link);
             b.DropDownOpening += (s, e) => DropDownControl.Fill(b.DropDownItems);
@@ -153,7 +160,7 @@ namespace DevExpress.XtraBars
     {
         public StringAlignment TextAlignment { get; set; }
         public bool AutoSize { get; set; }
-        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
             var l = new ToolStripLabel();
             l.Click += (s, e) => OnClick(link);
@@ -172,9 +179,9 @@ namespace DevExpress.XtraBars
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
 
         public event EventHandler Popup;
-        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
-            var d = new ToolStripDropDownButton();
+            ToolStripDropDownItem d = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
             d.DropDownOpening += (s, e) => Popup?.Invoke(this, EventArgs.Empty);
             return d;
         }
@@ -182,7 +189,7 @@ namespace DevExpress.XtraBars
         {
             base.UpdateStripItem(t);
             var d = t as ToolStripDropDownItem;
-            if (d != null) ItemLinks.Fill(d.DropDownItems);
+            if (d != null) ItemLinks.Fill(d.DropDownItems, true, true);
         }
     }
 
@@ -198,16 +205,27 @@ namespace DevExpress.XtraBars
             get { return value; }
             set { if (Equals(this.value, value)) return; this.value = value; Changed(); EditValueChanged?.Invoke(this, EventArgs.Empty); }
         }
-        internal override ToolStripItem CreateStripItem(BarItemLink link)
+        /// <summary>Shows the editor that Edit makes (a text box without one); its value is EditValue.</summary>
+        internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
-            var box = new ToolStripTextBox();
-            box.Leave += (s, e) => EditValue = box.Text;
-            return box;
+            if (Edit == null)
+            {
+                var box = new ToolStripTextBox();
+                box.Leave += (s, e) => EditValue = box.Text;
+                return box;
+            }
+            var edit = Edit.CreateEditor();
+            edit.Width = Width > 0 ? Width : 100;
+            edit.EditValue = value;
+            edit.EditValueChanged += (s, e) => EditValue = edit.EditValue;
+            return new ToolStripControlHost(edit);
         }
         internal override void UpdateStripItem(ToolStripItem t)
         {
-            var box = t as ToolStripTextBox;
-            if (box == null || !box.Focused) t.Text = Convert.ToString(value);
+            var host = t as ToolStripControlHost;
+            var edit = host?.Control as DevExpress.XtraEditors.BaseEdit;
+            if (edit != null) { if (!Equals(edit.EditValue, value)) edit.EditValue = value; }
+            else if (!(host?.Control?.Focused ?? false)) t.Text = Convert.ToString(value);
             t.ToolTipText = Hint;
             t.Enabled = Enabled;
             if (Width > 0) t.Width = Width;
@@ -249,9 +267,9 @@ namespace DevExpress.XtraBars
         public object Data { get; set; }
         public bool ActAsButtonGroup { get; set; }
 
-        internal ToolStripItem Create()
+        internal ToolStripItem Create(bool inMenu)
         {
-            var t = Item.CreateStripItem(this);
+            var t = Item.CreateStripItem(this, inMenu);
             strip.Add(t);
             Item.UpdateStripItem(t);
             t.Visible = visible && Item.Shown;
@@ -319,17 +337,18 @@ namespace DevExpress.XtraBars
         }
 
         /// <summary>Fills a tool strip item list with one item per link (separators at group starts).</summary>
-        internal void Fill(ToolStripItemCollection items) { Fill(items, true); }
+        internal void Fill(ToolStripItemCollection items) { Fill(items, true, false); }
+        internal void Fill(ToolStripItemCollection items, bool clear) { Fill(items, clear, false); }
 
         /// <summary>Adds one tool strip item per link (separators at group starts), after clearing the list if asked.</summary>
-        internal void Fill(ToolStripItemCollection items, bool clear)
+        internal void Fill(ToolStripItemCollection items, bool clear, bool inMenu)
         {
             if (clear) items.Clear();
             foreach (var l in this)
             {
                 l.strip.Clear();
                 if (l.BeginGroup && items.Count > 0) items.Add(new ToolStripSeparator());
-                var t = l.Create();
+                var t = l.Create(inMenu);
                 if (t.DisplayStyle == ToolStripItemDisplayStyle.ImageAndText && l.Item.RibbonStyle.HasFlag(DevExpress.XtraBars.Ribbon.RibbonItemStyles.Large))
                     t.TextImageRelation = TextImageRelation.ImageAboveText;
                 items.Add(t);

@@ -201,7 +201,7 @@ namespace DevExpress.XtraBars
         public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
         public void ClearLinks() { ItemLinks.Clear(); }
 
-        internal void Fill(ToolStripItemCollection items) { ItemLinks.Fill(items); }
+        internal void Fill(ToolStripItemCollection items) { ItemLinks.Fill(items, true, true); }
 
         public void ShowPopup(Point screenPoint)
         {
@@ -210,7 +210,7 @@ namespace DevExpress.XtraBars
                 menu = new ContextMenuStrip();
                 menu.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
             }
-            ItemLinks.Fill(menu.Items);
+            ItemLinks.Fill(menu.Items, true, true);
             Popup?.Invoke(this, EventArgs.Empty);
             menu.Show(screenPoint);
         }

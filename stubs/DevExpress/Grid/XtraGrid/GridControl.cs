@@ -36,7 +36,7 @@ namespace DevExpress.XtraGrid
             Table.Click += (s, e) => OnClick(e);
             Table.MouseDown += (s, e) => OnMouseDown(e);
             Table.MouseUp += (s, e) => OnMouseUp(e);
-            Table.KeyDown += (s, e) => OnKeyDown(e);
+            Table.KeyDown += (s, e) => { if (ProcessGridKey != null) ProcessGridKey(this, e); if (!e.Handled) OnKeyDown(e); };
             Controls.Add(Table);
             views = new ViewRepositoryCollection(this);
             levelTree = new GridLevelNode(this);
@@ -83,6 +83,7 @@ namespace DevExpress.XtraGrid
         public event ViewFocusEventHandler FocusedViewChanged;
         public bool ShowOnlyPredefinedDetails { get; set; }
 
+        public event KeyEventHandler ProcessGridKey;
         public event ViewOperationEventHandler ViewRegistered;
         public event ViewOperationEventHandler ViewRemoved;
 

@@ -38,7 +38,18 @@ namespace DevExpress.XtraTreeList.Nodes
         public bool HasChildren { get { return nodes.Count > 0 || hasChildren; } set { hasChildren = value; Refresh(); } }
         private bool hasChildren;
         public bool Visible { get; set; } = true;
-        public bool Selected { get { return TreeList != null && TreeList.Selection.Contains(this); } }
+        public bool Selected
+        {
+            get { return TreeList != null && TreeList.Selection.Contains(this); }
+            set
+            {
+                TreeList t = TreeList;
+                if (t == null) return;
+                if (!value) t.UnselectNode(this);
+                else if (t.OptionsSelection.MultiSelect) t.SelectNode(this);
+                else t.FocusedNode = this;
+            }
+        }
         public bool Focused { get { return TreeList != null && TreeList.FocusedNode == this; } }
         public int Index { get { return Owner != null ? Owner.IndexOf(this) : -1; } }
         public TreeListNode FirstNode { get { return nodes.Count > 0 ? nodes[0] : null; } }

@@ -16,6 +16,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public delegate void MasterRowCanExpandEventHandler(object sender, MasterRowCanExpandEventArgs e);
     public delegate void MasterRowGetRelationNameEventHandler(object sender, MasterRowGetRelationNameEventArgs e);
     public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
+    public delegate void RowHeightEventHandler(object sender, RowHeightEventArgs e);
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
     public delegate void GridMenuEventHandler(object sender, GridMenuEventArgs e);
     public delegate void ColumnHeaderCustomDrawEventHandler(object sender, ColumnHeaderCustomDrawEventArgs e);
@@ -67,6 +68,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridColumn Column { get; private set; }
         public object CellValue { get; internal set; }
         public DevExpress.XtraEditors.Repository.RepositoryItem RepositoryItem { get; set; }
+    }
+
+    public class RowHeightEventArgs : EventArgs
+    {
+        public RowHeightEventArgs(int rowHandle, int rowHeight) { RowHandle = rowHandle; RowHeight = rowHeight; }
+        public int RowHandle { get; private set; }
+        public int RowHeight { get; set; }
     }
 
     public class PopupMenuShowingEventArgs : EventArgs

@@ -75,6 +75,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event MasterRowGetRelationNameEventHandler MasterRowGetRelationName;
         public event ColumnHeaderCustomDrawEventHandler CustomDrawColumnHeader;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
+        public event RowHeightEventHandler CalcRowHeight;
         public event GridMenuEventHandler ShowGridMenu;
         public GroupFooterShowMode GroupFooterShowMode { get { return OptionsView.GroupFooterShowMode; } set { OptionsView.GroupFooterShowMode = value; } }
         public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
@@ -117,8 +118,18 @@ namespace DevExpress.XtraGrid.Views.Grid
             t.SelectionChanged += OnTableSelectionChanged;
             t.MouseUp -= OnTableMouseUp;
             t.MouseUp += OnTableMouseUp;
+            t.RowHeightInfoNeeded -= OnTableRowHeightInfoNeeded;
+            t.RowHeightInfoNeeded += OnTableRowHeightInfoNeeded;
             t.CellPainting -= OnTableHeaderPainting;
             t.CellPainting += OnTableHeaderPainting;
+        }
+
+        private void OnTableRowHeightInfoNeeded(object sender, DataGridViewRowHeightInfoNeededEventArgs e)
+        {
+            if (CalcRowHeight == null) return;
+            RowHeightEventArgs a = new RowHeightEventArgs(e.RowIndex, RowHeight > 0 ? RowHeight : e.Height);
+            CalcRowHeight(this, a);
+            if (a.RowHeight > 0) e.Height = a.RowHeight;
         }
 
         /// <summary>A right click builds the column or row menu, lets the handlers fill it and shows it.</summary>
@@ -155,6 +166,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 t.CellFormatting -= OnTableCellFormatting;
                 t.SelectionChanged -= OnTableSelectionChanged;
                 t.MouseUp -= OnTableMouseUp;
+                t.RowHeightInfoNeeded -= OnTableRowHeightInfoNeeded;
                 t.CellPainting -= OnTableHeaderPainting;
             }
             base.Detach();
