@@ -684,7 +684,7 @@ namespace FDVStartup
 
 						// The checks in this method treat "NOTVALID" from GetText as no matching
 						// row.
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out ls_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_objid == "NOTVALID")
@@ -734,11 +734,11 @@ namespace FDVStartup
 					if ( ls_objid != null && ls_objid.Trim() != string.Empty )
 					{
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level +" from utstyr where objid = " + SqlInteger(ls_objid),out ls_k3name);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level +" from utstyr where objid = " + SqlInteger(ls_objid),ref ls_k3name);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level+1).ToString() + "='.'" ,out ls_returnobjid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level+1).ToString() + "='.'" ,ref ls_returnobjid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 
@@ -748,19 +748,19 @@ namespace FDVStartup
 					}
 					else if ( ls_altk != null && ls_altk.Trim() != string.Empty )
 					{
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out ls_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_objid == "NOTVALID")
 							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level + " from utstyr where objid = " + SqlInteger(ls_objid) , out ls_k3name);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level + " from utstyr where objid = " + SqlInteger(ls_objid) , ref ls_k3name);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_k3name == "NOTVALID")
 							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level+1).ToString() + "='.'"  ,out ls_returnobjid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level+1).ToString() + "='.'"  ,ref ls_returnobjid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_returnobjid == "NOTVALID")
@@ -811,19 +811,19 @@ namespace FDVStartup
 					if ( ls_objid != null && ls_objid.Trim() != string.Empty )
 					{
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level +" from utstyr where objid = " + SqlInteger(ls_objid),out ls_k3name);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level +" from utstyr where objid = " + SqlInteger(ls_objid),ref ls_k3name);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_k3name == "NOTVALID")
 							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + (li_k3level + 1) +" from utstyr where objid = " + SqlInteger(ls_objid),out ls_k2name);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + (li_k3level + 1) +" from utstyr where objid = " + SqlInteger(ls_objid),ref ls_k2name);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_k2name == "NOTVALID")
 							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level + 1) + "='" + SqlText(ls_k2name) + "' and k" + (li_k3level + 2) + "='.'",out ls_returnobjid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level + 1) + "='" + SqlText(ls_k2name) + "' and k" + (li_k3level + 2) + "='.'",ref ls_returnobjid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 
@@ -833,7 +833,7 @@ namespace FDVStartup
 					}
 					else if ( ls_altk != null && ls_altk.Trim() != string.Empty )
 					{
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'",out ls_objid );
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'",ref ls_objid );
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_objid == "NOTVALID")
@@ -841,19 +841,19 @@ namespace FDVStartup
 
 
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level + " from utstyr where objid = " + SqlInteger(ls_objid) ,out ls_k3name);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + li_k3level + " from utstyr where objid = " + SqlInteger(ls_objid) ,ref ls_k3name);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_k3name == "NOTVALID")
 							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + (li_k3level + 1) + " from utstyr where objid = " + SqlInteger(ls_objid),out ls_k2name);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select k" + (li_k3level + 1) + " from utstyr where objid = " + SqlInteger(ls_objid),ref ls_k2name);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_k2name == "NOTVALID")
 							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level + 1) + "='" + SqlText(ls_k2name) + "' and k" + (li_k3level + 2) + "='.'",out ls_returnobjid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level + 1) + "='" + SqlText(ls_k2name) + "' and k" + (li_k3level + 2) + "='.'",ref ls_returnobjid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						if ( ls_returnobjid == "NOTVALID")
@@ -900,7 +900,7 @@ namespace FDVStartup
 					else if ( ls_altk != null && ls_altk.Trim() != string.Empty )
 					{
 						string ls_result;
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out ls_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						cNodeType nodelista = new cNodeType();
@@ -948,7 +948,7 @@ namespace FDVStartup
 					else if ( ls_altk != null && ls_altk.Trim() != string.Empty )
 					{
 						string ls_result;
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out ls_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						cNodeType nodelista = new cNodeType();
@@ -994,7 +994,7 @@ namespace FDVStartup
 					else if ( ls_altk != null && ls_altk.Trim() != string.Empty )
 					{
 						string ls_result;
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out ls_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						cNodeType nodelista = new cNodeType();
@@ -1040,7 +1040,7 @@ namespace FDVStartup
 					else if ( ls_altk != null && ls_altk.Trim() != string.Empty )
 					{
 						string ls_result;
-						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out ls_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 						cNodeType nodelista = new cNodeType();
@@ -1308,9 +1308,9 @@ namespace FDVStartup
 					// SQL Server reports the login through system_user. Other providers are
 					// queried through the dual table.
 					if (cStartData.DBProvider == "SQLServer")
-						s_status = ActiveDatabase.DatabaseHandler.GetText("select system_user", out s_dbuser);
+						s_status = ActiveDatabase.DatabaseHandler.GetText("select system_user", ref s_dbuser);
 					else
-						s_status = ActiveDatabase.DatabaseHandler.GetText("select user from dual",out s_dbuser);
+						s_status = ActiveDatabase.DatabaseHandler.GetText("select user from dual",ref s_dbuser);
 
 					if (s_status == "OK")
 					{
@@ -1319,7 +1319,7 @@ namespace FDVStartup
 
 						// If OS_AUTHENT_PREFIX is set, it is removed from the database user name
 						// to get the application user. "NOTVALID" is treated as no value here.
-						s_status = ActiveDatabase.DatabaseHandler.GetText("select parametervalue from jtparameters where parametername = 'OS_AUTHENT_PREFIX'",out s_osauthentprefix);
+						s_status = ActiveDatabase.DatabaseHandler.GetText("select parametervalue from jtparameters where parametername = 'OS_AUTHENT_PREFIX'",ref s_osauthentprefix);
 
 						if (s_status == "OK")
 						{
@@ -1393,7 +1393,7 @@ namespace FDVStartup
 				{
 					string s_dbuser="";
 
-					if (ActiveDatabase.DatabaseHandler.GetText("select user from dual",out s_dbuser) == "OK")
+					if (ActiveDatabase.DatabaseHandler.GetText("select user from dual",ref s_dbuser) == "OK")
 					{
 						s_username = s_dbuser;
 						cStartData.JTUser = s_username;

@@ -76,11 +76,11 @@ namespace TordaBex
             }
             else
             {
-                newargs = JTStart.SetJTArgs(args);
+                newargs = FDVStart.SetJTArgs(args);
             }
 
             // newargs stays null in the URL branch.
-            Form startform = JTStart.StartDravoRia(newargs, exepath, datapath, true);
+            Form startform = FDVStart.StartDravoRia(newargs, exepath, datapath, true);
 
             // Start CAD service
             if (cStartData.UseCad)

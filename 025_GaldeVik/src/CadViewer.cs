@@ -834,7 +834,7 @@ namespace GaldeVik
                 s_module = "FLOOR";
                 // Later assignments refine the default "FLOOR". The RENHOLD module test takes
                 // priority over the category checks below it.
-                if (jtnode.ObjectCategory == "CPROCADPLAN" || jtnode.GARDETOModule.ToUpper() == "RENHOLD") s_module = "CPRO";
+                if (jtnode.ObjectCategory == "CPROCADPLAN" || jtnode.ISYModule.ToUpper() == "RENHOLD") s_module = "CPRO";
                 else if (jtnode.ObjectCategory == "CADPLAN_PRK") s_module = "PRK";
                 else if (jtnode.ObjectCategory == "CADPLAN_PRO" || jtnode.ObjectCategory == "PRO") s_module = "PRO";
                 else if (jtnode.ObjectCategory == "FIREDRAWING") s_module = "FIREDRAWING";

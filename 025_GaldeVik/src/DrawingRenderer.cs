@@ -16,7 +16,7 @@ using Teigha.Examples;
 using Teigha.Root;
 using System.Windows.Forms.Design;
 using Colors = Teigha.Colors;
-using View = Teigha.GraphicsSystem.View;
+using GsView = Teigha.GraphicsSystem.View;
 using Teigha;
 using DevExpress.XtraPrinting;
 using CommonLibraries.DatabaseManager;
@@ -228,7 +228,7 @@ namespace GaldeVik
             {
                 // Disposing the View wrapper here releases only the managed handle. The device
                 // keeps the active view.
-                using (View view = _helperDevice.ActiveView)
+                using (GsView view = _helperDevice.ActiveView)
                 {
                     Dolly(view, deltaX, deltaY);
                     RebuildHilites();
@@ -242,7 +242,7 @@ namespace GaldeVik
         {
             if (_helperDevice != null)
             {
-                using (View view = _helperDevice.ActiveView)
+                using (GsView view = _helperDevice.ActiveView)
                 {
                     view.Zoom(zoomFactor);
                     RebuildHilites();
@@ -275,7 +275,7 @@ namespace GaldeVik
                 using (DBObject activeViewport = _model.GetActiveViewPortId().GetObject(OpenMode.ForWrite))
                 {
                     AbstractViewportData data = new AbstractViewportData(activeViewport);
-                    View activeView = data.GsView;
+                    GsView activeView = data.GsView;
                     using (AbstractViewPE ve = new AbstractViewPE(activeView))
                     {
                         ve.ZoomExtents(extents);
@@ -295,7 +295,7 @@ namespace GaldeVik
             using (DBObject activeViewport = _model.GetActiveViewPortId().GetObject(OpenMode.ForWrite))
             {
                 AbstractViewportData data = new AbstractViewportData(activeViewport);
-                View activeView = data.GsView;
+                GsView activeView = data.GsView;
                 using (AbstractViewPE ve = new AbstractViewPE(activeView))
                 {
                     BoundBlock3d bounds = new BoundBlock3d();
@@ -1609,7 +1609,7 @@ namespace GaldeVik
         /// into a camera-space vector. Dragging right therefore moves the drawing right under the
         /// cursor.
         /// </summary>
-        private void Dolly(View pView, Int32 x, Int32 y)
+        private void Dolly(GsView pView, Int32 x, Int32 y)
         {
             Vector3d vec = new Vector3d(-x, -y, 0.0);
             vec = vec.TransformBy((pView.ScreenMatrix * pView.ProjectionMatrix).Inverse());
@@ -1624,7 +1624,7 @@ namespace GaldeVik
         {
             if (_helperDevice != null)
             {
-                using (View aView = _helperDevice.ActiveView)
+                using (GsView aView = _helperDevice.ActiveView)
                 {
                     Point3d position = aView.Position;
                     position = position.TransformBy(aView.WorldToDeviceMatrix);

@@ -4,9 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
-using CadLibrary.MIMEZARes;
 using DevExpress.XtraGrid.Columns;
-using CadLibrary.GARDETORender;
 
 
 namespace GaldeVik
@@ -42,7 +40,7 @@ namespace GaldeVik
 
 		private  void EditStyle()
 		{
-			var fmstyleeditor = new GARDETOStyleEditor();
+			var fmstyleeditor = new ISYStyleEditor();
 			// With no style yet, the editor starts from the default style.
 			fmstyleeditor.LoadStyle((PreviewStyle == null ? FSMarkStyle.DefaultStyle : PreviewStyle));
 			if (fmstyleeditor.ShowDialog() == DialogResult.OK) {

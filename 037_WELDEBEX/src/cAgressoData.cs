@@ -11,6 +11,7 @@ using System.IO;
 
 using JTDBConn;
 using JTLib;
+using NordeNia;
 
 using System.Windows.Forms;
 

@@ -222,7 +222,7 @@ namespace WELDEBEX
                             // of 4000. This overwrites any price that was entered.
                             if (row["kosttype"].ToString() == "P")
                             {
-                                row["pris"] = cCommonSQL.GetPricePerHour(activeconn, row["kode"].ToString()) * this.FindHours("P", System.Convert.ToDouble(row["antall"]), row["antall_enh"].ToString());
+                                row["pris"] = cCommonSQL.GetPricePerHour(activeconn, row["kode"].ToString()) * FindHours("P", System.Convert.ToDouble(row["antall"]), row["antall_enh"].ToString());
                             }
                             // EndEdit commits any pending edit, so the adapter sees the final
                             // values.
@@ -275,7 +275,7 @@ namespace WELDEBEX
                         {
                             if (row["kosttype"].ToString() == "P")
                             {
-                                row["pris"] = cCommonSQL.GetPricePerHour(activeconn, row["kode"].ToString()) * this.FindHours("P", System.Convert.ToDouble(row["antall"]), row["antall_enh"].ToString());
+                                row["pris"] = cCommonSQL.GetPricePerHour(activeconn, row["kode"].ToString()) * FindHours("P", System.Convert.ToDouble(row["antall"]), row["antall_enh"].ToString());
                             }
                             row.EndEdit();
                         }
@@ -409,7 +409,7 @@ namespace WELDEBEX
                                     {
                                         d_time = System.Convert.ToDouble(r["antall"]);
                                     }
-                                    r["pris"] = this.FindDownTimeCosts(activeconn, r["vedltype"].ToString(), s_costperhem, d_time, r["antall_enh"].ToString(), s_objid);
+                                    r["pris"] = FindDownTimeCosts(activeconn, r["vedltype"].ToString(), s_costperhem, d_time, r["antall_enh"].ToString(), s_objid);
 
                                     r.EndEdit();
 
@@ -434,7 +434,7 @@ namespace WELDEBEX
                                 // unset.
                                 if (r["antall"].ToString().Length > 0)
                                 {
-                                    r["pris"] = this.FindDownTimeCosts(activeconn, "KV", s_costperhem, System.Convert.ToDouble(r["antall"]), r["antall_enh"].ToString(), s_objid);
+                                    r["pris"] = FindDownTimeCosts(activeconn, "KV", s_costperhem, System.Convert.ToDouble(r["antall"]), r["antall_enh"].ToString(), s_objid);
                                 }
                                 ds_object.Tables["t165rcm_kost_rader"].Rows.Add(r);
                             }

@@ -49,23 +49,6 @@ namespace WELDEBEX
             " 'STD' as kategori2, " +
             " (select risiko from highest_risk where r_analyse_id = r.analyse_id) as risiko ";
 
-        /// <summary>
-        /// Base select for RCM searches. It joins t119kategori at level 1 of the analysis category
-        /// to supply the k1_n and k3_n..k5_n display names. ReplaceRCMSQL rewrites this text by
-        /// plain string matching, so its "from t163rcm_analyse" wording must stay unchanged.
-        /// </summary>
-        public static string Select_t163rcm_analyse
-		{
-			get
-			{
-				return "select *, " +
-                    " case when parent_objectid = null then null else (select navn_lang from objekter where objectid = parent_objectid) end as analyseobjekt, " +
-                    " case when objid = null then null else (select navn_lang from objekter where objectid = objid) end as objektnavn, " +
-                    " '' as risiko, " + cJTGetDataLists.ReplaceCodeAndName("k1_n") + ", s1.replacetextnavn3 as k3_n, s1.replacetextnavn4 as k4_n, s1.replacetextnavn5 as k5_n " +
-                    " from t163rcm_analyse inner join t119kategori s1 on t163rcm_analyse.kategori = s1.kategori and s1.nivaa = 1";
-			}
-		}
-
  #region DefectmodeAnalysis
 		/// <summary>
 		/// Returns "code - description" for a failure mode, or "" when nothing matches or a lookup

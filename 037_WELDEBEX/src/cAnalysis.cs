@@ -578,24 +578,6 @@ namespace WELDEBEX
 			return s_ret;
 		}
 
-		public const string sel_t165rcm_kost_rader = "select analyse_id, vedltype, kosttype, kode," +
-			" ant_pers, antall, antall_enh, pris from t165rcm_kost_rader";
-
-		/// <summary>
-		/// risiko_nr is a numeric copy of risiko taken with to_number; a risiko value that is not
-		/// numeric makes the query fail.
-		/// </summary>
-		public const string sel_t166rcm_risiko = "select analyse_id, risikopar, konsekvens, sannsynlighet, " +
-			"risiko, to_number(risiko) as risiko_nr, kommentar from t166rcm_risiko";
-		
-		public const string sel_t167rcm_beslutn = "select analyse_id, nr, svar from t167rcm_beslutn";
-
-		public const string sel_t185rcm_resdeler = "select analyse_id, resdelkode, navn, enhet," +
-			" kategori, ansk_tid, lagersted from t185rcm_resdeler";
-
-		public const string sel_rcm_vedltilt = "select analyse_id, vedltilt_id, vedltype, interv, interv_enh, " +
-			"valgtype, nedetid, nedetid_enh, avd, omstendighet, kommentar from rcm_vedltilt";
-
         public const string sel_rcm_revisjoner = "select analyse_id, rev_analyse_id, revisjon, kommentar from rcm_revisjoner";
 
         public const string sel_t233analysekategori = "select kode, beskrivelse_no, beskrivelse_en, beskrivelse_se, beskrivelse_de, beskrivelse_es, beskrivelse_fr, " +

@@ -335,7 +335,7 @@ namespace WELDEBEX
                         // The query returns max + 1, or 1 when no key matches. If the digit count
                         // is 0 or less this step is skipped, i_nr stays 0 and the code becomes
                         // prefix + "0" + suffix.
-                        string s_er = activeconn.GetInteger(sqlfinnsistenr, out i_nr);
+                        string s_er = activeconn.GetInteger(sqlfinnsistenr, ref i_nr);
                         if (s_er != "OK")
                             throw new cDBException(s_er);
                     }
@@ -854,7 +854,7 @@ namespace WELDEBEX
                 string s_sql = "select sum(antall) from t135ressurser where restype = 'R' and status = 'U' and kode = '" + SqlText(s_resdel_k) + "' and lager = '" +
                     SqlText(s_reslager_k) + "'";
                 string s_result = "";
-                s_error = conn.GetText(s_sql, out s_result);
+                s_error = conn.GetText(s_sql, ref s_result);
                 if (s_error != "OK")
                     throw new cDBException(s_error);
                 // An empty sum, meaning no reserved rows, leaves the reserved quantity at zero.
@@ -1087,7 +1087,7 @@ namespace WELDEBEX
                     ")) = 1 and substr(resdel_k, 1, 1) = '" + SqlText(s_series) + "' and length(resdel_k) = 6";
                 DataSet ds = new DataSet();
                 int i_nr = 0;
-                s_error = activeconn.GetInteger(sqlfinnsistenr, out i_nr);
+                s_error = activeconn.GetInteger(sqlfinnsistenr, ref i_nr);
                 if (s_error != "OK")
                     throw new cDBException(s_error);
                 // Only results inside the ranges 100000–199999 (exclusive bounds) and

@@ -1440,23 +1440,6 @@ namespace WELDEBEX
         }
 
         /// <summary>
-        /// Turns a numeric argument into an invariant-culture literal so it can be concatenated
-        /// into SQL without quotes. Null or anything that is not a plain signed decimal (thousands
-        /// separators, exponents, letters) throws FormatException, which each caller's general
-        /// catch turns into an empty or default result. For example " -12.50 " becomes "-12.50",
-        /// while "1,000" and "12a" are rejected.
-        /// </summary>
-        private static string SqlNumber(string s_value)
-        {
-            decimal d_value;
-            if (s_value == null || !decimal.TryParse(s_value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out d_value))
-            {
-                throw new FormatException();
-            }
-            return d_value.ToString(CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>
         /// Doubles single quotes so the value can sit inside a quoted SQL string literal: O'Neil
         /// becomes O''Neil. Null is returned as null, and concatenating null into the query yields
         /// an empty literal ''.

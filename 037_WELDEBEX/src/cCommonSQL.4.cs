@@ -12,11 +12,6 @@ namespace WELDEBEX
 {
     public partial class cCommonSQL
     {
-        private static string SqlText(string s_value)
-        {
-            return s_value == null ? "" : s_value.Replace("'", "''");
-        }
-
         private static string SqlTextList(string s_value)
         {
             if (s_value == null)
@@ -25,14 +20,6 @@ namespace WELDEBEX
             for (int i = 0; i < parts.Length; i++)
                 parts[i] = SqlText(parts[i]);
             return string.Join("','", parts);
-        }
-
-        private static string SqlNumber(string s_value)
-        {
-            decimal d_value;
-            if (s_value != null && decimal.TryParse(s_value.Trim(), NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out d_value))
-                return s_value.Trim();
-            return "NULL";
         }
 
         public static void SetParentCodes(DataRow dr, ref DataRow newrow, ref ParentCodes ht_parentcodes)

@@ -664,7 +664,7 @@ namespace WELDEBEX
 		/// stored value "AB0041" gives "AB0042". Any failure returns an empty string, which the
 		/// caller then writes into the column.
 		/// </summary>
-		private string GetAutoNumber(string s_tablename, string s_fieldname, 
+		internal static string GetAutoNumber(cDBConn activeconn, string s_tablename, string s_fieldname, 
             string s_siffer, string s_prefix, string s_suffix)
 		{
 			string s_return = "";
@@ -1071,7 +1071,7 @@ namespace WELDEBEX
                                                     s_siffer = s_params;
                                                 }
                                             }
-											dr[s_deffelt] = GetAutoNumber(((ISYTableDef)this.ht_tables[s_table]).s_table_dbname, s_deffelt,
+											dr[s_deffelt] = GetAutoNumber(activeconn, ((ISYTableDef)this.ht_tables[s_table]).s_table_dbname, s_deffelt,
                                                 s_siffer, s_prefix, s_suffix);
 										}
                                         //Hent kodeverdi

@@ -6,6 +6,7 @@ using System.Globalization;
 using JTDBConn;
 using JTUserMessage;
 using JTLib;
+using NordeNia;
 
 namespace WELDEBEX {
 	/// <summary>

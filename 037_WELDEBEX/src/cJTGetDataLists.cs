@@ -2882,6 +2882,11 @@ namespace WELDEBEX
         /// <param name="s_cat">Object category.</param>
         /// <param name="jtnode">Node instance currently active.</param>
         /// <returns></returns>
+        public static string ReplaceSQLText(cDBConn conn, string s_sql_in)
+        {
+            return ReplaceSQLText(conn, s_sql_in, null, null, null, null);
+        }
+
         public static string ReplaceSQLText(cDBConn conn, string s_sql_in, string s_objin, string s_objowner, string s_cat, cNodeType jtnode)
         {
             return ReplaceSQLText(conn, s_sql_in, s_objin, s_objowner, s_cat, jtnode, false);

@@ -28,7 +28,7 @@ namespace WELDEBEX
           int rowsAffected = 0;
           conn.NewStoredProcedureCommand(s_kpiname);
           conn.NewParameterValueStoredProc("StoredProc", "sResult", "varchar2", 500, null, "Out");
-          s_retVal = conn.ExecuteStoredProcedureSQL(out rowsAffected);
+          s_retVal = conn.ExecuteStoredProcedureSQL(ref rowsAffected);
           if (s_retVal != "OK")
           { 
             throw new cDBException(s_retVal);
@@ -72,11 +72,11 @@ namespace WELDEBEX
           if (s_kpiname == "AntallFeilHittilIAar")
           {
             //Number of failures since start of this year
-            Int32 i_ant;
+            Int32 i_ant = 0;
 
             // Comparing the four-digit year text counts only type 'F' rows dated in the current
             // database-server year.
-            s_retVal = conn.GetInteger("select count(*) from t119feil where type = 'F' and to_char(dato, 'yyyy') = to_char(sysdate,'yyyy')", out i_ant);
+            s_retVal = conn.GetInteger("select count(*) from t119feil where type = 'F' and to_char(dato, 'yyyy') = to_char(sysdate,'yyyy')", ref i_ant);
             if (s_retVal != "OK")
             {
               throw new cDBException(s_retVal);

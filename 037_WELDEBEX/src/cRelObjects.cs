@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using JTDBConn;
 using NordeNia;
+using JTLib;
 
 namespace WELDEBEX
 {
@@ -137,7 +138,7 @@ namespace WELDEBEX
                         }
                         else
                         {
-                            if (!NordeNia.cStartData.CheckModule("REVISJON"))
+                            if (!JTLib.cStartData.CheckModule("REVISJON"))
                             {
                                 s_msg = conn.GetDataSet(ref ds, "t110dok_dokument", cDocument.DocSelectText
                                     + " and (dok_ref = '" + drow["dok_ref"].ToString().Replace("'", "''") + "'"
@@ -390,7 +391,7 @@ namespace WELDEBEX
                             objtype = "D";
                             if (s_table.Length > 15 && s_table.ToUpper().Substring(0, 16) == "OBJEKT_REL_TEKST")
                             {
-                                if (!NordeNia.cStartData.CheckModule("REVISJON"))
+                                if (!JTLib.cStartData.CheckModule("REVISJON"))
                                 {
                                     objid = drow["kode_2"].ToString();
                                     objtype = null;
@@ -401,7 +402,7 @@ namespace WELDEBEX
                                     objtype = null;
                                 }
 
-                                if (!NordeNia.cStartData.CheckModule("REVISJON"))
+                                if (!JTLib.cStartData.CheckModule("REVISJON"))
                                 {
                                     // With a dynamic link (dyn_knytning = "J"), the newest
                                     // revision with the same dok_ref is loaded, ordered by rev
@@ -430,7 +431,7 @@ namespace WELDEBEX
                                 {
                                     objid = drow["kode_2"].ToString();
                                 }
-                                if (!NordeNia.cStartData.CheckModule("REVISJON"))
+                                if (!JTLib.cStartData.CheckModule("REVISJON"))
                                 {
                                     if (drow.Table.Columns.Contains("dyn_knytning") && drow["dyn_knytning"].ToString() == "J")
                                     {
@@ -452,7 +453,7 @@ namespace WELDEBEX
                                 // matched too, unless the link is dynamic.
                                 if (s_parenttype.Length > 6 && s_parenttype.Substring(0, 6) == "DOCREL")
                                 {
-                                    if (!NordeNia.cStartData.CheckModule("REVISJON"))
+                                    if (!JTLib.cStartData.CheckModule("REVISJON"))
                                     {
                                         if (drow.Table.Columns.Contains("dyn_knytning") && drow["dyn_knytning"].ToString() == "J")
                                         {

@@ -9,7 +9,6 @@ using JTLib;
 namespace WELDEBEX{
 public partial class cRelTables: IDisposable
   {
-    private cDBConn activeconn;
 
 
 

@@ -176,7 +176,7 @@ namespace WELDEBEX
                                     // Ends the pending edit so that CreateFromRCM reads the values
                                     // just assigned above.
                                     myDataRow.EndEdit();
-                                    JTLib.cJobSpes myJobSpes = new JTLib.cJobSpes(activeconn, "JS", 1);
+                                    cJobSpes myJobSpes = new cJobSpes(activeconn, "JS", 1);
 
                                     myJobSpes.CreateFromRCM(myDataRow);
 
@@ -245,7 +245,7 @@ namespace WELDEBEX
                         {
                             if (b_fromanalysis)
                             {
-                                JTLib.cJobSpes myJobSpes = new JTLib.cJobSpes(activeconn, myDataRow["objectid"].ToString());
+                                cJobSpes myJobSpes = new cJobSpes(activeconn, myDataRow["objectid"].ToString());
 
                                 myJobSpes.UpdateFromRCM(myDataRow);
 

@@ -5,6 +5,7 @@ using JTDBConn;
 using JTUserMessage;
 using System.Windows.Forms;
 using JTLib;
+using NordeNia;
 
 namespace WELDEBEX
 {

@@ -138,11 +138,11 @@ namespace FDVSQL
                 // test.
                 if ((s_js_objectid != null) && (s_js_objectid.Trim() != String.Empty))
                 {
-                    s_readSQL = "select jobspes_t from t24jobb_historikk where " + FDVLib.gardetoDBC.gardetoNvl("dbms_lob.getlength(jobspes_t)", "0") + " > 0 and objectid= " + s_id;
+                    s_readSQL = "select jobspes_t from t24jobb_historikk where " + FDVLib.isyDBC.isyNvl("dbms_lob.getlength(jobspes_t)", "0") + " > 0 and objectid= " + s_id;
                 }
                 else
                 {
-                    s_readSQL = "select tekst from t24jobb_historikk where " + FDVLib.gardetoDBC.gardetoNvl("dbms_lob.getlength(tekst)", "0") + " > 0 and objectid= " + s_id;
+                    s_readSQL = "select tekst from t24jobb_historikk where " + FDVLib.isyDBC.isyNvl("dbms_lob.getlength(tekst)", "0") + " > 0 and objectid= " + s_id;
                 }
                 s_text = activeconn.ReadBlob(s_readSQL, ref theBlob);
                 // "NotFound" is not an error here. The blob stream is then simply read as it is.
@@ -770,7 +770,7 @@ namespace FDVSQL
                     int i_indeks = 0;
                     // The new indeks is max + 1. NVL gives 0 on an empty table, so the first row
                     // gets 1.
-                    s_errortxt = conn.GetInteger("select " + FDVLib.gardetoDBC.gardetoNvl("max(indeks)", "0") + " from t23jobb_kategori", ref i_indeks);
+                    s_errortxt = conn.GetInteger("select " + FDVLib.isyDBC.isyNvl("max(indeks)", "0") + " from t23jobb_kategori", ref i_indeks);
                     if (s_errortxt != "OK")
                     {
                         throw new Exception(s_errortxt);
@@ -937,7 +937,7 @@ namespace FDVSQL
             string s_errortxt = "";
             try
             {
-                conn.NewUpdateCommand("update t146person set status = 'I' where " + FDVLib.gardetoDBC.gardetoNvl("flagged", "'N'") + " = 'N'");
+                conn.NewUpdateCommand("update t146person set status = 'I' where " + FDVLib.isyDBC.isyNvl("flagged", "'N'") + " = 'N'");
                 int i_rows = 0;
                 s_errortxt = conn.ExecuteUpdateSQL(ref i_rows);
                 if (s_errortxt != "OK")
@@ -971,7 +971,7 @@ namespace FDVSQL
             string s_errortxt = "";
             try
             {
-                conn.NewUpdateCommand("update t112dok_prosjekt set status = 'S' where " + FDVLib.gardetoDBC.gardetoNvl("flagged", "'N'") + " = 'N'");
+                conn.NewUpdateCommand("update t112dok_prosjekt set status = 'S' where " + FDVLib.isyDBC.isyNvl("flagged", "'N'") + " = 'N'");
                 int i_rows = 0;
                 s_errortxt = conn.ExecuteUpdateSQL(ref i_rows);
                 if (s_errortxt != "OK")
@@ -1004,7 +1004,7 @@ namespace FDVSQL
             string s_errortxt = "";
             try
             {
-                conn.NewUpdateCommand("update t23jobb_kategori set status = 'I' where " + FDVLib.gardetoDBC.gardetoNvl("flagged", "'N'") + " = 'N'");
+                conn.NewUpdateCommand("update t23jobb_kategori set status = 'I' where " + FDVLib.isyDBC.isyNvl("flagged", "'N'") + " = 'N'");
                 int i_rows = 0;
                 s_errortxt = conn.ExecuteUpdateSQL(ref i_rows);
                 if (s_errortxt != "OK")

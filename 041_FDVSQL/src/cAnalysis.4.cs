@@ -249,8 +249,8 @@ namespace FDVSQL
 			if (this.ObjectFound)
 			{
 				string s_risktype = ds_object.Tables["t163rcm_analyse"].Rows[0]["kategori"].ToString();
-				int i_acceptedrisk = cFunctions.ObjectIdToInt(this.AcceptedRisk(this.activeconn, s_risktype));
-				int i_unacceptrisk = cFunctions.ObjectIdToInt(this.UnAcceptedRisk(this.activeconn, s_risktype));
+				int i_acceptedrisk = cFunctions.ObjectIdToInt(AcceptedRisk(this.activeconn, s_risktype));
+				int i_unacceptrisk = cFunctions.ObjectIdToInt(UnAcceptedRisk(this.activeconn, s_risktype));
 				string s_text = "";
 				if (ds_object.Tables["t166rcm_risiko"].Rows.Count > 0)
 				{
@@ -443,7 +443,7 @@ namespace FDVSQL
 							{
 								// Interval and downtime are turned into whole hours through
 								// FindHours, using the unit column. An empty value gives 0.
-								this.i_rcminterval = System.Convert.ToInt32(this.FindHours("N", System.Convert.ToDouble(s_val),
+								this.i_rcminterval = System.Convert.ToInt32(FindHours("N", System.Convert.ToDouble(s_val),
 									ds_object.Tables["t163rcm_analyse"].Rows[0]["interv_enh"].ToString()));
 							}
 							else
@@ -453,7 +453,7 @@ namespace FDVSQL
 							s_val = ds_object.Tables["t163rcm_analyse"].Rows[0]["nedetid"].ToString();
 							if (s_val.Length > 0)
 							{
-								this.i_rcmnedetid = System.Convert.ToInt32(this.FindHours("N", System.Convert.ToDouble(s_val),
+								this.i_rcmnedetid = System.Convert.ToInt32(FindHours("N", System.Convert.ToDouble(s_val),
 									ds_object.Tables["t163rcm_analyse"].Rows[0]["nedetid_enh"].ToString()));
 							}
 							else

@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using FDVLib;
 using FDVUserMessage;
-using sysdm;
 #endregion using...
 namespace FDVSQL
 {

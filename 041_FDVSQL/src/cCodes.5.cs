@@ -606,7 +606,7 @@ namespace FDVSQL
         {
         // primary key columnen oppdateres automatisk av databasen
            if (ds.Tables["t146person"] == null)
-                this.t146person_DataSet(ref ds);
+                t146person_DataSet(ref ds);
 
 
            DataRow md_row = ds.Tables["t146person"].NewRow();

@@ -6,7 +6,6 @@ using FDVDBScripts;
 using FDVUserMessage;
 using HyperDoc.Framework.DocSystem;
 using CommonLibraries.DatabaseManager;
-using CommonLibraries.FileLib;
 
 namespace FDVSQL
 {
@@ -14,7 +13,7 @@ namespace FDVSQL
     /// Loads one lookup register into the shared data set ds_object, choosing the query by
     /// s_category, and reports database failures to the user instead of throwing them.
     /// </summary>
-    public class cCodes : cObject
+    public partial class cCodes : cObject
     {
         /// <summary>
         /// Selects the register to load. Values starting with "KODE_" that no case below names are

@@ -7,8 +7,6 @@ namespace FDVSQL
 {
   public partial class cCodes : cObject
   {
-    // privates
-    private string s_category;
 
     #region Selects
     // Selects i denne tabellen må være i likhet med metodene som viser verdiene, og må derfor ikke slettes eller overskrives.

@@ -1204,14 +1204,6 @@ namespace FDVSQL
 		}
 
 		/// <summary>
-		/// Doubling single quotes keeps values inside a quoted SQL literal; null stays null.
-		/// </summary>
-		private static string EscapeSqlLiteral(string s_value)
-		{
-			return s_value == null ? null : s_value.Replace("'", "''");
-		}
-
-		/// <summary>
 		/// Object ids are always sent as quoted strings, even when numeric.
 		/// </summary>
 		private static string ObjectIdLiteral(string s_objectid)

@@ -801,7 +801,7 @@ namespace FDVSQL
             {
                 if ((s_cat == "JS") || (s_cat == "M_A") || (s_cat == "PTASK"))
                 {
-                    string sqlStmtJS = "select " + gardetoDBC.gardetoNvl("max(resnr)", "0") + " + 1 from t186ant_js_ressurser where objectid = " + SqlLiteral(s_obj);
+                    string sqlStmtJS = "select " + isyDBC.isyNvl("max(resnr)", "0") + " + 1 from t186ant_js_ressurser where objectid = " + SqlLiteral(s_obj);
                     // If the query fails, isekv falls back to 1 and the error text is still
                     // returned.
                     errMessage = conn.GetInteger(sqlStmtJS, ref isekv);
@@ -810,7 +810,7 @@ namespace FDVSQL
                 }
                 else
                 {
-                    string sqlStmtJOBB = "select " + gardetoDBC.gardetoNvl("max(ressnr)", "0") + " + 1 from t135ressurser where objectid = " + SqlLiteral(s_obj);
+                    string sqlStmtJOBB = "select " + isyDBC.isyNvl("max(ressnr)", "0") + " + 1 from t135ressurser where objectid = " + SqlLiteral(s_obj);
                     errMessage = conn.GetInteger(sqlStmtJOBB, ref isekv);
                     if (errMessage != "OK")
                         isekv = 1;
@@ -828,7 +828,7 @@ namespace FDVSQL
             string errMessage = "OK";
             try
             {
-                string sqlStmtJOBB = "select " + gardetoDBC.gardetoNvl("max(seq)", "0") + " + 1 from t219person_timer where firma_k = " + SqlLiteral(s_firma) + " and person_k = " + SqlLiteral(s_person);
+                string sqlStmtJOBB = "select " + isyDBC.isyNvl("max(seq)", "0") + " + 1 from t219person_timer where firma_k = " + SqlLiteral(s_firma) + " and person_k = " + SqlLiteral(s_person);
                 errMessage = conn.GetInteger(sqlStmtJOBB, ref isekv);
                 if (errMessage != "OK")
                     isekv = 1;

@@ -806,20 +806,5 @@ namespace FDVSQL
         return s_value;
       return s_value.Replace("'", "''");
     }
-
-    /// <summary>
-    /// Makes sure a value spliced into SQL as a number is really numeric. Only whitespace, a sign
-    /// and a decimal point are allowed, in invariant culture. For example, " 12 " -&gt; "12", while
-    /// "1,5" and "" throw FormatException. Callers catch that and return their fallback.
-    /// </summary>
-    private static string SqlNumber(string s_value)
-    {
-      decimal d_value;
-      if(s_value == null || !decimal.TryParse(s_value,
-           NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint,
-           CultureInfo.InvariantCulture, out d_value))
-        throw new FormatException();
-      return s_value.Trim();
-    }
   }
 }

@@ -510,7 +510,7 @@ namespace FDVSQL
                 }
                 else if (format == "OBJ_NAVN_F")
                 {
-                    string class_id = FDVLib.cObject.GetObjectTable(activeconn, arg.ToString());
+                    string class_id = FDVSQL.cObject.GetObjectTable(activeconn, arg.ToString());
                     if ((class_id.IndexOf("utstyr") > -1))
                     {
                         return EquipmentName(activeconn, arg.ToString(), false);
@@ -560,10 +560,10 @@ namespace FDVSQL
                 else if (format == "EQUIPNAMEF")
                 {
                     string s_equip_code = "";
-                    if (arg.GetType() == typeof(FDVLib.cNodeType))
+                    if (arg.GetType() == typeof(FDVSQL.cNodeType))
                     {
-                        s_equip_code = ((FDVLib.cNodeType)arg).NodeCode;
-                        return ((FDVLib.cNodeType)arg).NodeName;
+                        s_equip_code = ((FDVSQL.cNodeType)arg).NodeCode;
+                        return ((FDVSQL.cNodeType)arg).NodeName;
                     }
                     else
                     {
@@ -616,7 +616,7 @@ namespace FDVSQL
                 }
                 else if (format == "KVSKJKAT")
                 {
-                    return FDVSQL.Objektklasser.cKvittSkjema.KvittSkjemaNavn(activeconn, arg.ToString());
+                    return FDVSQL.cKvittSkjema.KvittSkjemaNavn(activeconn, arg.ToString());
                 }
                 else if (format == "ANLLEVETID")
                 {
@@ -681,21 +681,21 @@ namespace FDVSQL
                 }
                 else if (format == "DOK_STATUS")
                 {
-                    return FDVLib.cDocument.DocumentStatus(arg.ToString());
+                    return FDVSQL.cDocument.DocumentStatus(arg.ToString());
 
                 }
                 else if (format == "RCM_VALG")
                 {
-                    return FDVLib.cAnalysis.MaintenanceChosenFrom(arg.ToString());
+                    return FDVSQL.cAnalysis.MaintenanceChosenFrom(arg.ToString());
                 }
                 else if (format == "RCM_EQUIP")
                 {
-                    return FDVLib.cAnalysis.EquipNameAnalysis(activeconn, arg.ToString());
+                    return FDVSQL.cAnalysis.EquipNameAnalysis(activeconn, arg.ToString());
                 }
 
                 else if (format == "RCM_OBJECT")
                 {
-                    return FDVLib.cAnalysis.AnalysisObjectName(activeconn, arg.ToString(), null);
+                    return FDVSQL.cAnalysis.AnalysisObjectName(activeconn, arg.ToString(), null);
                 }
                 else if (format == "GETWEEK")
                 {
@@ -712,23 +712,23 @@ namespace FDVSQL
                 }
                 else if (format == "RCM_FUNK")
                 {
-                    return FDVLib.cAnalysis.FunctionAnalysis(activeconn, arg.ToString(), null, null);
+                    return FDVSQL.cAnalysis.FunctionAnalysis(activeconn, arg.ToString(), null, null);
                 }
                 else if (format == "RCM_FUFE")
                 {
-                    return FDVLib.cAnalysis.FunctionDefectAnalysis(activeconn, arg.ToString(), null, null);
+                    return FDVSQL.cAnalysis.FunctionDefectAnalysis(activeconn, arg.ToString(), null, null);
                 }
                 else if (format == "RCM_FMOD")
                 {
-                    return FDVLib.cAnalysis.DefectmodeAnalysis(activeconn, arg.ToString(), null, null);
+                    return FDVSQL.cAnalysis.DefectmodeAnalysis(activeconn, arg.ToString(), null, null);
                 }
                 else if (format == "RCM_FAAR")
                 {
-                    return FDVLib.cAnalysis.DefectCauseAnalysis(activeconn, arg.ToString(), null, null);
+                    return FDVSQL.cAnalysis.DefectCauseAnalysis(activeconn, arg.ToString(), null, null);
                 }
                 else if (format == "MAINACT")
                 {
-                    return FDVLib.cAnalysis.Analysiscode(activeconn, null, null, "VEDLTILT", arg.ToString());
+                    return FDVSQL.cAnalysis.Analysiscode(activeconn, null, null, "VEDLTILT", arg.ToString());
                 }
                 else if (format == "BOSTATUS")
                 {
@@ -758,7 +758,7 @@ namespace FDVSQL
                 }
                 else if (format == "TILST_EQN")
                 {
-                    return FDVLib.cCondition.GetLocation(activeconn, arg.ToString());
+                    return FDVSQL.cCondition.GetLocation(activeconn, arg.ToString());
                 }
                 else if (format == "BEST_ART")
                 {
@@ -833,7 +833,7 @@ namespace FDVSQL
                 else if (format == "OBJ_NAVN" || format == "OBJ_NAVN_S")
                 {
                     
-                    string class_id = FDVLib.cObject.GetObjectTable(activeconn, arg.ToString());
+                    string class_id = FDVSQL.cObject.GetObjectTable(activeconn, arg.ToString());
                     string s_ret = "";
                     if ((class_id.IndexOf("utstyr") > -1))
                     {
@@ -884,7 +884,7 @@ namespace FDVSQL
 
                 else if (format == "PROSJNAME")
                 {
-                    return arg.ToString() + " - " + FDVLib.cProject.GetProjectName(activeconn, arg.ToString());
+                    return arg.ToString() + " - " + FDVSQL.cProject.GetProjectName(activeconn, arg.ToString());
                 }
                 else if (format == "PCATNAME")
                 {
@@ -905,7 +905,7 @@ namespace FDVSQL
                 {
                     if (custarg != null)
                     {
-                        return FDVLib.cCondition.GetValueText(activeconn, custarg.ToString(), arg.ToString(), null, "");
+                        return FDVSQL.cCondition.GetValueText(activeconn, custarg.ToString(), arg.ToString(), null, "");
                     }
                     else
                     {
@@ -917,7 +917,7 @@ namespace FDVSQL
                     //opplist for liste over tilstandsparam - overtillatte verdier
                     if (custarg != null)
                     {
-                        return FDVLib.cCondition.GetValueText(activeconn, custarg.ToString(), "", null, "O");
+                        return FDVSQL.cCondition.GetValueText(activeconn, custarg.ToString(), "", null, "O");
                     }
                     else
                     {
@@ -929,7 +929,7 @@ namespace FDVSQL
                     //opplist for liste over tilstandsparam - undre tillatte verdier
                     if (custarg != null)
                     {
-                        return FDVLib.cCondition.GetValueText(activeconn, custarg.ToString(), "", null, "N");
+                        return FDVSQL.cCondition.GetValueText(activeconn, custarg.ToString(), "", null, "N");
                     }
                     else
                     {
@@ -940,7 +940,7 @@ namespace FDVSQL
                 {
                     if (custarg != null)
                     {
-                        return FDVLib.cCondition.GetValueText(activeconn, custarg.ToString(), "", null, "S");
+                        return FDVSQL.cCondition.GetValueText(activeconn, custarg.ToString(), "", null, "S");
                     }
                     else
                     {
@@ -953,23 +953,23 @@ namespace FDVSQL
                 }
                 else if (format == "TILSTPAR")
                 {
-                    return FDVLib.cCondition.GetCondName(activeconn, arg.ToString(), false, null);
+                    return FDVSQL.cCondition.GetCondName(activeconn, arg.ToString(), false, null);
                 }
                 else if (format == "KONSPAR")
                 {
-                    return FDVLib.cCondition.GetCondParamName(activeconn, arg.ToString());
+                    return FDVSQL.cCondition.GetCondParamName(activeconn, arg.ToString());
                 }
                 else if (format == "SKJNAVN")
                 {
-                    return FDVSQL.Objektklasser.cKvittSkjema.KvittSkjemaNavn(activeconn, arg.ToString());
+                    return FDVSQL.cKvittSkjema.KvittSkjemaNavn(activeconn, arg.ToString());
                 }
                 else if (format == "TILSTENH")
                 {
-                    return FDVLib.cCondition.GetUnit(activeconn, arg.ToString());
+                    return FDVSQL.cCondition.GetUnit(activeconn, arg.ToString());
                 }
                 else if (format == "COUNTERNAME")
                 {
-                    return FDVLib.cCondition.GetCondName(activeconn, arg.ToString(), false, null);
+                    return FDVSQL.cCondition.GetCondName(activeconn, arg.ToString(), false, null);
                 }
                 else if (format == "JOBSTATUS")
                 {

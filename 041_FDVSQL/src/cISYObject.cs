@@ -1158,7 +1158,7 @@ namespace FDVSQL
                 // of its task procedure, plus an optional quality-class override.
                 if (ObjectCategory == "UTEANL" && drsaved.Table.TableName == "t29jobb_spesifikasjon")
                 {
-                    int i_det_rw = FDVLib.HelpClasses.RunInsertCommand("insert into t270jobb_det (objid, tek_nr, tekn_verdi) (select " + SqlLiteral(drsaved["objectid"].ToString(), true) +
+                    var i_det_rw = FDVLib.HelpClasses.RunInsertCommand("insert into t270jobb_det (objid, tek_nr, tekn_verdi) (select " + SqlLiteral(drsaved["objectid"].ToString(), true) +
                         ", isyindex, def_value from std_taskproc_det where taskproc_code = '" +
                         drsaved["taskproc_code"].ToString().Replace("'", "''") + "')");
 
@@ -1805,7 +1805,7 @@ namespace FDVSQL
                             if (callingnode != null && callingnode.CalledFromObject == "TOOL")
                             {
                                 s_parm = s_sqlquery;
-                                s_parm = cJTGetDataLists.ParseSelectStmt(null, s_nodecode, s_parm);
+                                s_parm = cJTGetDataLists.ParseSelectStmt((DataRow)null, s_nodecode, s_parm);
                             }
                             if (callingnode != null && callingnode.ObjectCatType.StartsWith("ISYKODE") && callingnode.ObjectCatType.EndsWith("STD"))
                             {

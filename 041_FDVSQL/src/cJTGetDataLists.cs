@@ -2553,6 +2553,11 @@ namespace FDVSQL
             return ParseSelectStmt(jtnode.NodeRow, jtnode.NodeCode, s_sql, s_caption);
         }
 
+        public static string ParseSelectStmt(DataRow dr, string s_nodecode, string s_sql)
+        {
+            return ParseSelectStmt(dr, s_nodecode, s_sql, null);
+        }
+
         public static string ParseSelectStmt(DataRow dr, string s_nodecode, string s_sql, string s_caption)
         {
             return ParseSelectStmt(dr, s_nodecode, s_sql, s_caption, false);
@@ -2648,6 +2653,11 @@ namespace FDVSQL
                 s_sqlmain = s_sqlmain + GetOrderBy(s_caption).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix);
             }
             return s_sqlmain;
+        }
+
+        public static string ReplaceSQLText(DatabaseHandler conn, string s_sql_in)
+        {
+            return ReplaceSQLText(conn, s_sql_in, "", "", "", null);
         }
 
         public static string ReplaceSQLText(DatabaseHandler conn, string s_sql_in, string s_objin, string s_objowner, string s_cat, cNodeType jtnode)

@@ -862,7 +862,7 @@ using FDVLib;
 							"select k.ledetekst_" + cStartData.LangSuffix + 
 							", kp.ledetekst_" + cStartData.LangSuffix + 
 							", kvittype from t262kvittskjema_verdi kv, t264kvittskjema ks, t263kvittpunkter kp, t265kvittskjemaer k where ks.skjemaid = kv.skjemaid and ks.kategori = k.kategori and kp.kategori = k.kategori and kv.indeks = kp.indeks and ks.skjemaid = " + SqlNumber(s_skjid) + " and kp.kvittype = '" + s_signtype + "' and kp.godkjenn_" + SqlName(s_checktype) + " = 'J'" +
-							"and " + FDVLib.gardetoDBC.gardetoNvl("kv.verdi", "'N'") + " <> 'J'";
+							"and " + FDVLib.isyDBC.isyNvl("kv.verdi", "'N'") + " <> 'J'";
 						s_ret = conn.GetDataSet(ds, "check", s_qry);
 						if (s_ret != "OK") {
 							throw new DatabaseException(s_ret);
@@ -893,7 +893,7 @@ using FDVLib;
 							s_qry = 
 								"select ks.ledetekst_" + cStartData.LangSuffix +
 								", ks.godkjenn_utf, ks.godkjenn_lukk from t265kvittskjemaer ks, t264kvittskjema k where k.kategori = ks.kategori and k.skjemaid = " + SqlNumber(s_skjid) + " and "
-								+ FDVLib.gardetoDBC.gardetoNvl("k.godkjent", "'N'") + " <> 'J'";
+								+ FDVLib.isyDBC.isyNvl("k.godkjent", "'N'") + " <> 'J'";
 							s_ret = conn.GetDataSet(ds, "t265kvittskjemaer", s_qry);
 							if (s_ret != "OK") {
 								throw new DatabaseException(s_ret);

@@ -995,13 +995,6 @@ namespace FDVSQL
 
         #endregion
 
-        private static string QuoteSqlText(string value)
-        {
-            // Doubles single quotes so that the value stays inside a quoted SQL literal. null
-            // passes through unchanged.
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// Emits only a parsed whole number, with surrounding spaces ignored. Anything else,
         /// including null, becomes the SQL keyword null. In an equality test that matches no rows,

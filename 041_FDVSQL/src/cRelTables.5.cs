@@ -3,13 +3,10 @@ using System.Data;
 using System.Windows.Forms;
 
 using CommonLibraries.DatabaseManager;
-using CommonLibraries.Common;
 
 using FDVLib;
 using WelriLix;
 using FDVDBscripts;
-using ClassInvoicing;
-using FDVgenJobPlan;
 using FDVUserMessage;
 
 namespace FDVSQL

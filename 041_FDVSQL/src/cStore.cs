@@ -215,8 +215,8 @@ namespace FDVSQL {
                                         if (ds_best.Tables["t10bestillings_linje"].Rows.Count > 0) {
                                             ds_best.Tables["t10bestillings_linje"].Rows[0]["uttatt_lager"] = "J";
                                             ds_best.Tables["t10bestillings_linje"].Rows[0]["uttatt_lager_dato"] = DateTime.Now;
-                                            cRelTables oRelTables = new cRelTables(conn);
-                                            s_Return = oRelTables.Save_t10bestillings_linje_update(ref ds_best, "t10bestillings_linje");
+                                            cRelTables oRelTablesBest = new cRelTables(conn);
+                                            s_Return = oRelTablesBest.Save_t10bestillings_linje_update(ref ds_best, "t10bestillings_linje");
                                             if (s_Return != "OK") {
                                                 throw new DatabaseException(s_Return);
                                             }

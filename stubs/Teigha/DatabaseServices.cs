@@ -13,7 +13,7 @@ namespace Teigha.DatabaseServices
     public enum FileOpenMode { OpenForReadAndReadShare }
     public enum FindFileHint { Default }
     public enum MeasurementValue { English, Metric }
-    public enum UnitsValue { Undefined }
+    public enum UnitsValue { Undefined, Inches, Feet, Miles, Millimeters, Centimeters, Meters, Kilometers }
     public enum StdScaleType { kScaleToFit, k1_128in_1ft, k1_64in_1ft, k1_32in_1ft, k1_16in_1ft, k3_32in_1ft, k1_8in_1ft, k3_16in_1ft, k1_4in_1ft, k3_8in_1ft, k1_2in_1ft, k3_4in_1ft, k1in_1ft, k3in_1ft, k6in_1ft, k1ft_1ft, k1_1, k1_2, k1_4, k1_8, k1_10, k1_16, k1_20, k1_30, k1_40, k1_50, k1_100, k2_1, k4_1, k8_1, k10_1, k100_1, k1000_1 }
     public enum PlotType { kDisplay, kExtents, kLimits, kView, kWindow, kLayout, Display = kDisplay, Extents = kExtents, Window = kWindow, Layout = kLayout }
     public enum PlotRotation { k0degrees, k90degrees, k270degrees, Degrees090 = k90degrees, Degrees270 = k270degrees }
@@ -93,7 +93,15 @@ namespace Teigha.DatabaseServices
         public ObjectId ObjectId { get { return new ObjectId(this); } }
         public Handle Handle { get; private set; }
         public ResultBuffer XData { get; set; }
-        public RXClass GetRXClass() { return new RXClass { Name = GetType().Name }; }
+        /// <summary>Callers tell objects apart by their class name: "AcDb" and the type's name (AcDbLine, AcDbPolyline ...), AcDbText for a text and AcDb2dPolyline/AcDb3dPolyline.</summary>
+        public RXClass GetRXClass()
+        {
+            string name = GetType().Name;
+            if (this is Polyline2d) { name = "2dPolyline"; }
+            else if (this is Polyline3d) { name = "3dPolyline"; }
+            else if (GetType() == typeof(DBText)) { name = "Text"; }
+            return new RXClass { Name = "AcDb" + name };
+        }
         public virtual void Dispose() { }
     }
 

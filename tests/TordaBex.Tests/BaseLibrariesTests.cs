@@ -93,6 +93,23 @@ namespace TordaBex.Tests
             }
         }
 
+        [Fact]
+        public void AnImageWithoutExifShowsEmptyMetadata()
+        {
+            var ms = new MemoryStream();
+            using (var img = new Bitmap(20, 10))
+            {
+                img.Save(ms, ImageFormat.Png);
+            }
+            ms.Position = 0;
+            var reader = new LanviVan.cMetadataReader(ms);
+            Assert.Equal("", reader.GetMake());
+            Assert.Equal("", reader.GetOrientation());
+            Assert.Equal("", reader.GetDateTimeOriginal());
+            Assert.Equal("", reader.GetExposureTime());
+            reader.Dispose();
+        }
+
         // ---- FDVLib: calculations of the measuring points ----
 
         [Fact]

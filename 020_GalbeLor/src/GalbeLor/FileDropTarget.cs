@@ -21,7 +21,6 @@ namespace GalbeLor
         private const int DROPEFFECT_COPY = 1;
         private const int TYMED_ISTREAM = 4;
         private const int TYMED_ISTORAGE = 8;
-        private const int TYMED_HGLOBAL = 1;
 
         private readonly IDropTargetControl control;
 
@@ -98,7 +97,7 @@ namespace GalbeLor
             format.dwAspect = ComTypes.DVASPECT.DVASPECT_CONTENT;
             format.lindex = index;
             format.ptd = IntPtr.Zero;
-            format.tymed = (ComTypes.TYMED)(TYMED_ISTREAM | TYMED_ISTORAGE | TYMED_HGLOBAL);
+            format.tymed = (ComTypes.TYMED)(TYMED_ISTREAM | TYMED_ISTORAGE);
 
             ComTypes.STGMEDIUM medium;
             dataObject.GetData(ref format, out medium);

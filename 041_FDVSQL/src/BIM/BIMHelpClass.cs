@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 namespace FDVSQL.BIM
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     #region BIMHelpClass
 
     /// <summary>

@@ -9,6 +9,7 @@ using System.Reflection;
 
 namespace FDVSQL.Facilitties
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     /// <summary>
     /// Singleton holding the data set of the last fetched flat, which SaveFacilities writes back,
     /// so a fetch has to come before a save.
@@ -47,7 +48,7 @@ namespace FDVSQL.Facilitties
 
             var facilityTableMapping = FacilityMapping.FacilityTableMapping();
 
-            List<FlatFacility> refreshedFacilityList = dtFacility.ToList<FlatFacility>(facilityTableMapping);
+            List<FlatFacility> refreshedFacilityList = dtFacility.ToList<FlatFacility>(facilityTableMapping) as List<FlatFacility>;
 
             return refreshedFacilityList;
         }
@@ -62,7 +63,7 @@ namespace FDVSQL.Facilitties
 
             var facilityTableMapping = FacilityMapping.FlatFacilityTableMapping();
 
-            List<FlatFacility> refreshedFacilityList = dtFacility.ToList<FlatFacility>(facilityTableMapping);
+            List<FlatFacility> refreshedFacilityList = dtFacility.ToList<FlatFacility>(facilityTableMapping) as List<FlatFacility>;
 
             return refreshedFacilityList;
         }

@@ -2,14 +2,12 @@ using System.Linq;
 
 using SD = System.Data;
 using FDVLib;
-using FDVDataset;
-using FDVDatasetTableAdapter;
-using Isy = FDVLib.isyDBC;
 
 using SERVICE = FDVLib.isyWebService.isyServices;
 
 namespace FDVSQL.Installasjon
 {
+    using Isy = FDVLib.isyDBC;
     public partial class isyConfigSQL
     {
         /// <summary>

@@ -2,10 +2,8 @@ using System.Data;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
-using FDVDBHandling;
 using WelriLix;
 using FDVLib;
-using FDVSQL.Controllers;
 
 namespace FDVSQL.Koder_og_Administrasjon
 {

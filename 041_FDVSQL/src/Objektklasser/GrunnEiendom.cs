@@ -6,13 +6,11 @@ using System.Collections;
 
 using FDVUserMessage;
 using FDVLib;
-using JTInterfaceTable;
-using Indexservice;
 using CommonLibraries.DatabaseManager;
-using DatabaseManager = CommonLibraries.DatabaseManager;
 
 namespace FDVSQL.Objektklasser
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     /// <summary>
     /// Edits one land parcel (table "proground") together with its related rows, all held in
     /// ds_object. The properties below read Rows[0] of "proground", so they assume GetData found a

@@ -352,7 +352,7 @@ namespace FDVSQL.Objektklasser
             results.Add(jtnode);
 
             // Only insert root node for other types if at least on type is registered.
-            if (HelpClasses.GetDBInt("select count(*) from ecoreptype where " + gardetoDBC.gardetoNvl("leie", "'N'") + " = 'N' and " + gardetoDBC.gardetoNvl("kontakt", "'N'") + " = 'N'") > 0)
+            if (HelpClasses.GetDBInt("select count(*) from ecoreptype where " + isyDBC.isyNvl("leie", "'N'") + " = 'N' and " + isyDBC.isyNvl("kontakt", "'N'") + " = 'N'") > 0)
             {
                 jtnode = null;
                 // Rot-node for Kunder for denne firma, som node-struktur
@@ -367,7 +367,7 @@ namespace FDVSQL.Objektklasser
                 jtnode.DspName = "Andre kunde- eller representanttyper";
                 jtnode.NodeIconName = "GroupSmall";
                 jtnode.UseSQLInTree = true;
-                jtnode.SQLText = "select * from ecoreptype where " + gardetoDBC.gardetoNvl("leie", "'N'") + " = 'N' and " + gardetoDBC.gardetoNvl("kontakt", "'N'") + " = 'N' order by description";
+                jtnode.SQLText = "select * from ecoreptype where " + isyDBC.isyNvl("leie", "'N'") + " = 'N' and " + isyDBC.isyNvl("kontakt", "'N'") + " = 'N' order by description";
                 jtnode.ObjTable = "ecoreptype";
                 jtnode.IsRoot = true;
                 jtnode.CanExpand = true;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using FDVLib;
-using FDVSQL.Settings;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
 using Invoicing;
@@ -13,6 +12,7 @@ using JobPlanGeneration;
 
 namespace FDVSQL.Objektklasser
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     /// <summary>
     ///Contract class.
     /// </summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
-using calvoTia.ValueClasses;
 using System.Windows.Forms;
-using calvoTia.XamlInspector;
 using FDVLib;
 using FDVDBScripts;
 using CommonLibraries.DatabaseManager;

@@ -159,7 +159,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;rep_ident"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "rep_ident";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";
@@ -170,7 +170,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;rep_name"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "rep_name";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";
@@ -181,7 +181,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;grd_munic_code"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "grd_munic_code";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";
@@ -192,7 +192,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;proaddress"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "proaddress";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";
@@ -203,7 +203,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;pronote"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "pronote";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";
@@ -214,7 +214,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;leasepro_name"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "leasepro_name";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";
@@ -225,7 +225,7 @@ namespace FDVSQL.Objektklasser
 
                         if (!added_fields.ContainsKey("lealease;leaseadd_description"))
                         {
-                            PanQuery qry;
+                            PanQuery qry = new PanQuery();
                             qry.fieldname = "leaseadd_description";
                             qry.tablename = "lealease";
                             qry.fieldtype = "TEKST";

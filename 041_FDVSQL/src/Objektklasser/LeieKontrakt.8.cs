@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
-using FDVDBHandling;
 using FDVLib;
 
 namespace FDVSQL.Objektklasser

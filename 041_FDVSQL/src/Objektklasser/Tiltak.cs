@@ -8,14 +8,13 @@ namespace FDVSQL.Objektklasser
   using CommonLibraries.DatabaseManager;
 
   using FDVLib;
-  using FDVSQL.WindowClass;
   using FDVUserMessage;
 
   /// <summary>
   /// Object class for maintenance measures (t274tiltak). Its static members build the
   /// equipment-based navigation tree and run searches that return one row per measure.
   /// </summary>
-  public class Tiltak : cGARDETOObject
+  public class Tiltak : cISYObject
   {
     public Tiltak(DatabaseHandler conn, string s_cat_in, cNodeType jtnode): base(conn, s_cat_in, jtnode)
 	  {

@@ -9,8 +9,6 @@ namespace FDVSQL.Objektklasser
 
   using FDVLib;
 
-  using FDVSQL.Classes;
-  using FDVSQL.WindowClass;
   using FDVUserMessage;
 
   using HyperDocIntegration;
@@ -21,7 +19,7 @@ namespace FDVSQL.Objektklasser
   /// Object class for outdoor areas (proland). It remembers the status it loaded so that a status
   /// change can trigger an e-mail on save.
   /// </summary>
-  public class UteAnlegg : cGARDETOObject
+  public class UteAnlegg : cISYObject
   {
     /// <summary>
     /// Starts out empty, so a Save before GetData sees any non-empty status as a change.
@@ -38,7 +36,7 @@ namespace FDVSQL.Objektklasser
       this.AddToDataSet();
 
       // Modifiser SQL for eiendomstabellen slik at eiendomsnavnet hentes samtidig
-      GARDETOTableDef eiendomstabell = (GARDETOTableDef)this.ht_tables["land_property_ground_property"];
+      ISYTableDef eiendomstabell = (ISYTableDef)this.ht_tables["land_property_ground_property"];
       // These names must match the columns added in AddToDataSet. Each one is a display field
       // filled from the ground property.
       eiendomstabell.l_dsp_felter.Add("ssid");
@@ -341,7 +339,7 @@ namespace FDVSQL.Objektklasser
             // searchtype and searchkategori identify where each result row came from.
             var strSQL = $"{prolandFields}, '{usrQry.ObjectCategory}' as searchtype, null as searchdato, '{usrQry.ObjectCategory}' as searchkategori from proland where {whereClause}";
             // Placeholders in the SQL text must be expanded before the query is run.
-            strSQL = JobPlanGeneration.cJTGetDataLists.ReplaceSQLText(ActiveDatabase.DatabaseHandler, strSQL);
+            strSQL = cJTGetDataLists.ReplaceSQLText(ActiveDatabase.DatabaseHandler, strSQL);
             result = connection.GetDataSet(dataSet, "proland", strSQL);
 
             if (result != "OK")
@@ -396,7 +394,7 @@ namespace FDVSQL.Objektklasser
           strSQL = $"{strSQL} and {whereClause}";
         }
 
-        strSQL = JobPlanGeneration.cJTGetDataLists.ReplaceSQLText(ActiveDatabase.DatabaseHandler, strSQL);
+        strSQL = cJTGetDataLists.ReplaceSQLText(ActiveDatabase.DatabaseHandler, strSQL);
         result = connection.GetDataSet(dataSet, "proland", strSQL);
 
         if (result != "OK")

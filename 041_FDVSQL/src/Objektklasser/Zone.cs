@@ -8,8 +8,6 @@ namespace FDVSQL.Objektklasser
 
   using FDVLib;
 
-  using FDVSQL.Classes;
-  using FDVSQL.WindowClass;
 
   using FDVUserMessage;
 
@@ -17,7 +15,7 @@ namespace FDVSQL.Objektklasser
   /// Object class for building zones. Its node code has the form
   /// "&lt;probld_code&gt;-&gt;&lt;probldzone_code&gt;".
   /// </summary>
-  internal class Zone : cGARDETOObject
+  internal class Zone : cISYObject
   {
     public Zone(DatabaseHandler databaseHandler, string objectCategory, cNodeType jtNode) : base(databaseHandler, objectCategory, jtNode)
     {
@@ -37,7 +35,7 @@ namespace FDVSQL.Objektklasser
 
       // Modifiser SQL for sonetabellen slik at arealene hentes samtidig
       var overrideSql = string.Format("select probldzone.*, bta - nta as ka, p_rom + s_rom as bra, get_acc_bta_for_zone(probld_code, probldzone_code) as acc_bta, get_acc_nta_for_zone(probld_code, probldzone_code) as acc_nta, get_acc_ka_for_zone(probld_code, probldzone_code) as acc_ka from probldzone where probld_code = '{0}' and probldzone_code = '{1}'", probldCode.Replace("'", "''"), probldzoneCode.Replace("'", "''"));
-      var zoneTable = (GARDETOTableDef ) this.ht_tables["probldzone"];
+      var zoneTable = (ISYTableDef ) this.ht_tables["probldzone"];
       // The "override" prefix marks s_sql so that it is used as written instead of generated SQL.
       zoneTable.s_sql = @"override" +  overrideSql;
       // These computed columns must match the columns added in AddToDataSet.
@@ -89,7 +87,7 @@ namespace FDVSQL.Objektklasser
           sql = $"{sql} and {whereClause}";
         }
 
-        sql = JobPlanGeneration.cJTGetDataLists.ReplaceSQLText(databaseHandler, sql);
+        sql = cJTGetDataLists.ReplaceSQLText(databaseHandler, sql);
 
         result = databaseHandler.GetDataSet(dataSet, "probldzone", sql);
         if (result != "OK")
@@ -138,7 +136,7 @@ namespace FDVSQL.Objektklasser
           sql = string.Format("{0} and {1}", sql, whereClause);
         }
 
-        sql = JobPlanGeneration.cJTGetDataLists.ReplaceSQLText(databaseHandler, sql);
+        sql = cJTGetDataLists.ReplaceSQLText(databaseHandler, sql);
 
         result = databaseHandler.GetDataSet(dataSet, "probldzone", sql);
         if (result != "OK")

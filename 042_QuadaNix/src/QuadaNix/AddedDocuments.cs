@@ -17,6 +17,7 @@ using ElneRel;
 using QuadaNix;
 using CommonLibraries.DatabaseManager;
 using FDVDBLobs.DTOs.DocAndImage;
+using SeldaNex;
 
 
 namespace QuadaNix

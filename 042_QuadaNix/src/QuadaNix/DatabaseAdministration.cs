@@ -17,6 +17,7 @@ using FDVLib;
 using FDVUserMessage;
 using System.Collections;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 
 namespace QuadaNix
@@ -31,13 +32,13 @@ namespace QuadaNix
        private QuadaNix.cJTDetailGridControl grid_jobs;
 
        //Textedits
-       private QuadaNix.cJTTextEdit txt_failures;
-       private QuadaNix.cJTTextEdit txt_next_sec;
-       private QuadaNix.cJTTextEdit txt_log_user;
-       private QuadaNix.cJTTextEdit txt_last_sec;
-       private QuadaNix.cJTTextEdit txt_interval;
-       private QuadaNix.cJTTextEdit txt_job;
-       private QuadaNix.cJTTextEdit txt_what;
+       private SeldaNex.cJTTextEdit txt_failures;
+       private SeldaNex.cJTTextEdit txt_next_sec;
+       private SeldaNex.cJTTextEdit txt_log_user;
+       private SeldaNex.cJTTextEdit txt_last_sec;
+       private SeldaNex.cJTTextEdit txt_interval;
+       private SeldaNex.cJTTextEdit txt_job;
+       private SeldaNex.cJTTextEdit txt_what;
        //Dateedits
        private QuadaNix.cJTDateEdit date_last_date;
        private QuadaNix.cJTDateEdit date_next_date;

@@ -26,6 +26,7 @@ using FDVLib;
 using WelriLix;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
+using SeldaNex;
 
 namespace QuadaNix
 {

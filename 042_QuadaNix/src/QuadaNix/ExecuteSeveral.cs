@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using FDVLib;
 using System.Drawing;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix {
 /*!

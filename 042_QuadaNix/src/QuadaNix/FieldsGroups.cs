@@ -10,6 +10,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using System.Collections;
 using System.Data;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -13,6 +13,7 @@ using FDVLib;
 using FDVSQL.Objektklasser;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -26,6 +26,7 @@ using DevExpress.XtraLayout.Utils;
 using DevExpress.Utils;
 using DevExpress.XtraPrinting;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

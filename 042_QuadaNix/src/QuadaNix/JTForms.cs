@@ -29,6 +29,7 @@ using DevExpress.Data;
 using WelriLix;
 
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

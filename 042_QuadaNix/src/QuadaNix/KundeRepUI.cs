@@ -7,6 +7,7 @@ using QuadaNix;
 using CommonLibraries.DatabaseManager;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix {
   public class KundeRepUI : cForm, IISYPropertyForm {

@@ -12,7 +12,6 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
-using QuadaNix.Navigator.HomeControls;
 
 namespace QuadaNix
 {

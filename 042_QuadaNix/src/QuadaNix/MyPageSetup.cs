@@ -7,6 +7,7 @@ using CommonLibraries.DatabaseManager;
 using System.Windows.Forms;
 using System.Drawing;
 using DevExpress.XtraEditors;
+using SeldaNex;
 
 namespace QuadaNix
 {

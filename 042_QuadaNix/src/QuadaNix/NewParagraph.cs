@@ -10,6 +10,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;
 using FDVLib;
 using FDVSQL;
+using SeldaNex;
 
 #endregion
 

@@ -1,5 +1,7 @@
+using SeldaNex;
 namespace QuadaNix
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     using CommonLibraries.DatabaseManager;
     using CommonUserControls;
     using DevExpress.XtraBars;

@@ -12,6 +12,7 @@ using System.Data;
 using DevExpress.XtraLayout;
 using System.ComponentModel;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -13,6 +13,7 @@ using FDVLib;
 using ElneRel;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -23,7 +24,7 @@ namespace QuadaNix
     {
         protected DatabaseHandler activeconn;
         private ArrayList al_nodes;
-        private QuadaNix.TekOkForms tekokfrm;
+        private SeldaNex.TekOkForms tekokfrm;
 
         public event EventHandler jtdialogok;
 

@@ -18,6 +18,7 @@ using DevExpress.Data;
 using DevExpress.XtraGrid.Views.Base;
 using WelriLix;
 using System.Windows.Forms;
+using SeldaNex;
 
 
 namespace QuadaNix

@@ -12,6 +12,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using FDVSQL;
 using FDVUserMessage;
 using DevExpress.XtraTreeList.Nodes;
+using SeldaNex;
 namespace QuadaNix
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using CommonLibraries.DatabaseManager;
-using FDVDocumentGeneration;
 using FDVLib;
 using DevExpress.XtraRichEdit.Model;
 using DevExpress.XtraRichEdit.Keyboard;
@@ -14,23 +13,18 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraRichEdit.Import.Html;
-using FDVSqlEditors;
 using FDVSQL;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.DXErrorProvider;
-using ElneRel.DevExpress;
-using FDVString;
 using GarnoVan;
 using DevExpress.XtraCharts;
-using KPIIntegration;
 using DevExpress.XtraGrid;
-using FDVGrid;
 using System.Drawing;
 using DevExpress.XtraBars;
-using FDVDataSourceWrapper;
 using DevExpress.XtraLayout;
 using FDVUserMessage;
+using SeldaNex;
 
 
 

@@ -5,14 +5,9 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 
 using CalvetixClientApp;
-using FDVUtilsApp;
-using FDVCollection;
-using FDVLayout;
 using ElneRel;
 using FDVSQL;
-using FDVToolStrip;
 using FDVLib;
-using FDVToolStrip.cToolstripEvents;
 
 namespace QuadaNix
 {

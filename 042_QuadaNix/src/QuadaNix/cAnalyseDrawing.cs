@@ -15,6 +15,7 @@ using FDVUserMessage;
 using GaldeVik;
 
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 
 namespace QuadaNix

@@ -19,6 +19,7 @@ using FDVSQL;
 using FDVUserMessage;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraNavBar;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -6,14 +6,9 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 
 using CalvetixClientApp;
-using FDVUtilsApp;
-using FDVCollection;
-using FDVLayout;
 using FDVLib;
 using ElneRel;
 using FDVSQL;
-using FDVToolStrip;
-using FDVToolStrip.cToolstripEvents;
 
 namespace QuadaNix
 {

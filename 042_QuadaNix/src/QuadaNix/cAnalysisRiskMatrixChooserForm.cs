@@ -1,3 +1,4 @@
+using SeldaNex;
 namespace QuadaNix {
     using System;
     using System.ComponentModel;

@@ -4,13 +4,12 @@ using System.Windows.Forms;
 using System.Data;
 using DevExpress.XtraBars;
 using DevExpress.XtraLayout;
-using FDVDBLIB;
 using FDVLib;
 using FDVSQL;
-using FormDataHandling;
 using FDVUserMessage;
 using CommonLibraries;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 
 

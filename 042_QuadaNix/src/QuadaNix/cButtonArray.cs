@@ -8,6 +8,7 @@ using System.Drawing;
 using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

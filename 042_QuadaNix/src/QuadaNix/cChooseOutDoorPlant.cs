@@ -7,6 +7,7 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
+using SeldaNex;
 
 namespace QuadaNix
 {

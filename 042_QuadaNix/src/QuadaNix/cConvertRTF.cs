@@ -16,6 +16,7 @@ using DevExpress.XtraRichEdit;
 using DevExpress.XtraLayout;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -11,6 +11,7 @@ using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
+using SeldaNex;
 
 namespace QuadaNix
 {

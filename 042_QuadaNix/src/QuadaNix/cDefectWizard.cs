@@ -9,6 +9,7 @@ using System.Data.OleDb;
 using LanmeVia.Controls;
 using CommonLibraries.DatabaseManager;
 using System.Globalization;
+using SeldaNex;
 
 namespace QuadaNix
 {

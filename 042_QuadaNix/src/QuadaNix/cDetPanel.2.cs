@@ -16,6 +16,7 @@ using DevExpress.XtraLayout.Utils;
 using GalbeLor;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

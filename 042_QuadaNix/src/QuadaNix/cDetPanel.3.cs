@@ -6,10 +6,9 @@ using System.Data;
 using CommonLibraries.DatabaseManager;
 using FDVSQL;
 using FDVLib;
-using FDVGraphicalObjects;
-using FDVCommonUserControls;
 using FDVUserMessage;
 using System.Text.RegularExpressions;
+using SeldaNex;
 
 namespace QuadaNix
 {

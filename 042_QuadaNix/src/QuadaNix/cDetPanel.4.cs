@@ -16,6 +16,7 @@ using CommonLibraries.DatabaseManager;
 using CommonLibraries.NorbeVo;
 using GarnoVan;
 using Invoicing;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -16,6 +16,7 @@ using GalbeLor;
 using CommonLibraries.DatabaseManager;
 using CommonLibraries.NorbeVo;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -13,6 +13,7 @@ using CommonLibraries.DatabaseManager;
 using DevExpress.XtraEditors.Repository;
 using FDVLib;
 using FDVSQL;
+using SeldaNex;
 using Map = FDVLib.cMapObjects;
 
 namespace QuadaNix

@@ -17,6 +17,7 @@ using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
 using QuadaNix;
+using SeldaNex;
 
 #endregion
 

@@ -8,6 +8,7 @@ using QuadaNix.Egenskapsbilder;
 using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 using DateType = System.Int32;
 

@@ -11,6 +11,7 @@ using DevExpress.XtraTab;
 using FDVUserMessage;
 using FDVSQL;
 using FDVLib;
+using SeldaNex;
 
 namespace QuadaNix
 {

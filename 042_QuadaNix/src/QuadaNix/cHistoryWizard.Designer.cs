@@ -1,3 +1,4 @@
+using SeldaNex;
 namespace QuadaNix
 {
     partial class cHistoryWizard
@@ -31,16 +32,16 @@ namespace QuadaNix
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(cHistoryWizard));
             this.historyWizard = new LanmeVia.Controls.Wizard();
             this.pageAddDesc = new LanmeVia.Controls.WizardPage();
-            this.tb_kvittertTekst = new QuadaNix.cJTMemoEdit();
+            this.tb_kvittertTekst = new SeldaNex.cJTMemoEdit();
             this.pageAddHeaderInfo = new LanmeVia.Controls.WizardPage();
-            this.button3 = new QuadaNix.cJTButton();
-            this.tb_Eq = new QuadaNix.cJTTextEdit();
-            this.label3 = new QuadaNix.cJTLabel();
+            this.button3 = new SeldaNex.cJTButton();
+            this.tb_Eq = new SeldaNex.cJTTextEdit();
+            this.label3 = new SeldaNex.cJTLabel();
             this.dtp_ExeDate = new QuadaNix.cJTDateEdit();
-            this.label1 = new QuadaNix.cJTLabel();
-            this.label5 = new QuadaNix.cJTLabel();
-            this.tb_WOname = new QuadaNix.cJTTextEdit();
-            this.label4 = new QuadaNix.cJTLabel();
+            this.label1 = new SeldaNex.cJTLabel();
+            this.label5 = new SeldaNex.cJTLabel();
+            this.tb_WOname = new SeldaNex.cJTTextEdit();
+            this.label4 = new SeldaNex.cJTLabel();
             this.pageComplete = new LanmeVia.Controls.WizardPage();
             this.cb_details = new DevExpress.XtraEditors.CheckEdit();
             this.chkcombo_utfort = new QuadaNix.cJTCheckedComboBoxEdit(conn,"select person_t, person_t from t146person where firma_k = 'INTERN' and status = 'A' and utfor = \'J\' order by 1");

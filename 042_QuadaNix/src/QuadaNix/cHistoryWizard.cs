@@ -9,6 +9,7 @@ using ElneRel;
 using FDVUserMessage;
 
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -15,6 +15,8 @@ using ElneRel;
 using FDVLib;
 using FDVUserMessage;
 using DevExpress.XtraGrid.Views.Base;
+using SeldaNex;
+using cJTDetailReportForm = ElneRel.cJTDetailReportForm;
 
 namespace QuadaNix
 {

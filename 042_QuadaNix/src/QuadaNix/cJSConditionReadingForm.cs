@@ -14,6 +14,7 @@ using DevExpress.XtraEditors.Repository;
 using GarnoVan;
 using DevExpress.XtraSpellChecker;
 using DevExpress.XtraGrid;
+using SeldaNex;
 
 namespace QuadaNix
 {

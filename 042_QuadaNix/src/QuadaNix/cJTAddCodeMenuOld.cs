@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using FDVSQL;
 using CommonLibraries.DatabaseManager;
 using FDVLib;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -27,6 +27,7 @@ using DevExpress.Utils.Menu;
 
 using DevExpress.XtraBars;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

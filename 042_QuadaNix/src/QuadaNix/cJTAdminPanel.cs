@@ -15,6 +15,7 @@ using FDVSQL;
 using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 using QuadaNix.PeriodicTask.View;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -14,6 +14,7 @@ using FDVSQL.Renhold;
 using FDVSQL.Objektklasser;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -50,6 +50,7 @@ using System.Security.AccessControl;
 using DevExpress.XtraCharts;
 using GalbeLor;
 using QuadaNix.ISYControls;
+using SeldaNex;
 
 
 

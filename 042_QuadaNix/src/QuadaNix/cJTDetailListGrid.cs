@@ -6,6 +6,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using DevExpress.XtraBars;
+using SeldaNex;
 
 
 namespace QuadaNix

@@ -10,6 +10,8 @@ using FDVSQL;
 using WelriLix;
 using DevExpress.XtraWizard;
 using QuadaNix;
+using SeldaNex;
+using cComboValues = FDVLib.cComboValues;
 
 namespace QuadaNix
 {

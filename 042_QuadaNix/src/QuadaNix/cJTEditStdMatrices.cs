@@ -5,6 +5,7 @@ using DevExpress.XtraEditors;
 using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

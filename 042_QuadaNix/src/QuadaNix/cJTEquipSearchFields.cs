@@ -10,6 +10,7 @@ using FDVSQL;
 using DevExpress.XtraEditors;
 using DevExpress.XtraLayout;
 using DevExpress.XtraBars;
+using SeldaNex;
 
 namespace QuadaNix
 {

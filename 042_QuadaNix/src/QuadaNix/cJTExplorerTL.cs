@@ -26,6 +26,7 @@ using CommonLibraries.NorbeVo.IFCModel;
 using System.Data.Common;
 using CommonLibraries.DatabaseManager;
 using System.ComponentModel;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -663,7 +664,7 @@ namespace QuadaNix
                 // node, and the form becomes empty when nothing is found.
                 if (b_showempty)
                 {
-                    if (ctl_detform.GetType().ToString() == "QuadaNix.cEmptyForm")
+                    if (ctl_detform.GetType().ToString() == "SeldaNex.cEmptyForm")
                     {
                         ctl_detform.DetailType = "EMPTY";
                     }
@@ -1854,7 +1855,7 @@ namespace QuadaNix
                                 ArrayList qrylist_jp = new ArrayList();
                                 qrylist_jp.Add(node_jpform);
 
-                                QuadaNix.cJTEvent ctl_fdvtjpev2 = new QuadaNix.cJTEvent();
+                                SeldaNex.cJTEvent ctl_fdvtjpev2 = new SeldaNex.cJTEvent();
                                 ctl_fdvtjpev2.PerformEvent(s_paraval, qrylist_jp);
                                 break;
                         }
@@ -3291,7 +3292,7 @@ namespace QuadaNix
                             newEvent = cFunctions.GetNewEventForModule(jtcontain.ActiveModule);
                             if (newEvent.Length > 0)
                             {
-                                QuadaNix.cJTEvent ctl_fdvtjpev = new QuadaNix.cJTEvent(ActiveDatabase.DatabaseHandler);
+                                SeldaNex.cJTEvent ctl_fdvtjpev = new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler);
                                 ctl_fdvtjpev.jteventfinished += new EventHandler(ExplorerEvent);
                                 ctl_fdvtjpev.PerformEvent(newEvent);
                             }
@@ -3523,7 +3524,7 @@ namespace QuadaNix
 
                                                 if (cje.EventType == "NewWizard" && cje.EventNode != null)
                                                 {
-                                                    QuadaNix.cJTEvent ctl_fdvtjpev = new QuadaNix.cJTEvent(ActiveDatabase.DatabaseHandler);
+                                                    SeldaNex.cJTEvent ctl_fdvtjpev = new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler);
                                                     ctl_fdvtjpev.jteventfinished += new EventHandler(ExplorerEvent);
                                                     ArrayList qrylist = new ArrayList();
                                                     qrylist.Add(cje.EventNode);
@@ -3597,14 +3598,14 @@ namespace QuadaNix
                                                     }
                                                     else
                                                     {
-                                                        QuadaNix.cJTEvent ctl_fdvtjpev = new QuadaNix.cJTEvent(ActiveDatabase.DatabaseHandler);
+                                                        SeldaNex.cJTEvent ctl_fdvtjpev = new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler);
                                                         ctl_fdvtjpev.jteventfinished += new EventHandler(ExplorerEvent);
                                                         ctl_fdvtjpev.PerformEvent(s_param2);
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    QuadaNix.cJTEvent ctl_fdvtjpev = new QuadaNix.cJTEvent(ActiveDatabase.DatabaseHandler);
+                                                    SeldaNex.cJTEvent ctl_fdvtjpev = new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler);
                                                     ctl_fdvtjpev.jteventfinished += new EventHandler(ExplorerEvent);
                                                     ctl_fdvtjpev.PerformEvent(s_param2);
                                                 }

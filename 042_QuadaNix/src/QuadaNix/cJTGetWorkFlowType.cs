@@ -28,6 +28,7 @@ using DevExpress.XtraBars;
 using System.Drawing.Imaging;
 using DevExpress.XtraSpellChecker;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -39,6 +39,7 @@ using FDVUserMessage;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraScheduler;
 using System.Collections.Generic;
+using SeldaNex;
 
 namespace QuadaNix
 {

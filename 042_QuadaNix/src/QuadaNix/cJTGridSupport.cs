@@ -14,6 +14,7 @@ using CommonLibraries.DatabaseManager;
 
 using FDVLib;
 using FDVSQL;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -60,7 +61,7 @@ namespace QuadaNix
 
                 if (ctrl != null && frmType == "JTFormObject")
                 {
-                    QuadaNix.cEquipForm frm = (QuadaNix.cEquipForm)ctrl;
+                    SeldaNex.cEquipForm frm = (SeldaNex.cEquipForm)ctrl;
                     b_persCost = frm.IncludePersCost;
                     b_ArtCost = frm.IncludeArtCost;
                     b_DivCost = frm.IncludeDivCost;
@@ -105,7 +106,7 @@ namespace QuadaNix
 
                 if (ctrl != null && frmType == "JTFormObject")
                 {
-                    QuadaNix.cEquipForm frm = (QuadaNix.cEquipForm)ctrl;
+                    SeldaNex.cEquipForm frm = (SeldaNex.cEquipForm)ctrl;
                     b_persCost = frm.IncludePersCost;
                     b_ArtCost = frm.IncludeArtCost;
                     b_DivCost = frm.IncludeDivCost;
@@ -144,7 +145,7 @@ namespace QuadaNix
 
                 if (ctrl != null && frmType == "JTFormObject")
                 {
-                    QuadaNix.cEquipForm frm = (QuadaNix.cEquipForm)ctrl;
+                    SeldaNex.cEquipForm frm = (SeldaNex.cEquipForm)ctrl;
                     b_persCost = frm.IncludePersCost;
                     b_ArtCost = frm.IncludeArtCost;
                     b_DivCost = frm.IncludeDivCost;

@@ -6,6 +6,7 @@ using FDVSQL;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using DevExpress.XtraNavBar;
 using FDVSQL;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

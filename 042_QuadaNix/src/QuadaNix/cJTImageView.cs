@@ -7,7 +7,6 @@ using CommonLibraries.DatabaseManager;
 
 using FDVLib;
 using GalbeLor;
-using GalbeLor.User_Messages;
 
 using FDVUserMessage;
 

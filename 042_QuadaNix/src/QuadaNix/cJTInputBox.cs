@@ -6,6 +6,7 @@ using FDVUserMessage;
 using FDVSQL;
 using FDVLib;
 using DevExpress.XtraEditors;
+using SeldaNex;
 
 
 

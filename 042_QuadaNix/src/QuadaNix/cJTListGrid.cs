@@ -28,6 +28,8 @@ using GalbeLor;
 using InitiativeModule.Views;
 using DatabaseManager;
 using WelriLix;
+using SeldaNex;
+using cJTDetailReportForm = ElneRel.cJTDetailReportForm;
 
 namespace QuadaNix
 {

@@ -11,7 +11,6 @@ using DevExpress.XtraSplashScreen;
 using FDVUserMessage;
 using JobPlanGeneration;
 using DevExpress.XtraGrid.Views.Layout;
-using FDVDbLobs;
 
 namespace QuadaNix
 {

@@ -9,7 +9,6 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Columns;
 using FDVLib.ImageFunctions;
 using DevExpress.XtraEditors;
-using FDVDbLobs;
 
 namespace QuadaNix
 {

@@ -6,6 +6,7 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
 using DevExpress.XtraLayout;
+using SeldaNex;
 
 namespace QuadaNix
 {

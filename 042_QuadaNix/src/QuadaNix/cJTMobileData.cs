@@ -9,6 +9,8 @@ using GarnoVan;
 using FDVUserMessage;
 using System.IO;
 using DocumentsAndImages;
+using SeldaNex;
+using cJTDetailReportForm = ElneRel.cJTDetailReportForm;
 
 namespace QuadaNix
 {

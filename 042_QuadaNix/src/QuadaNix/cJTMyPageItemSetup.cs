@@ -9,6 +9,7 @@ using FDVDBLobs;
 using FDVUserMessage;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix {
     public class cJTMyPageItemSetup : cJTPanelControl {

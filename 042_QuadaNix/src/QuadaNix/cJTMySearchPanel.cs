@@ -10,6 +10,7 @@ using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -8,6 +8,7 @@ using FDVLib;
 using FDVSQL;
 using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -9,6 +9,7 @@ using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -8,6 +8,7 @@ using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -8,6 +8,7 @@ using DevExpress.XtraNavBar;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
 using FDVSQL;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -14,6 +14,7 @@ using WelriLix;
 using InitiativeModule;
 using InitiativeModule.NavigatorItems;
 using DevExpress.XtraNavBar;
+using SeldaNex;
 
 namespace QuadaNix {
 	/// <summary>

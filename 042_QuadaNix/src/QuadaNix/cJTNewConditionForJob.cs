@@ -9,6 +9,7 @@ using FDVSQL;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Utils;
+using SeldaNex;
 namespace QuadaNix
 {
     /// <summary>

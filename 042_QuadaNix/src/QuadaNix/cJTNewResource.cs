@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

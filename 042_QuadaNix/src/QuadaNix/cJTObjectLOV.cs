@@ -14,6 +14,7 @@ using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
 using WelriLix;
+using SeldaNex;
 
 namespace QuadaNix
 {

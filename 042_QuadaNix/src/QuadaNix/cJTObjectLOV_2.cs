@@ -9,6 +9,7 @@ using FDVSQL;
 using FDVUserMessage;
 using System.Data;
 using DevExpress.XtraEditors.Repository;
+using SeldaNex;
 
 namespace QuadaNix
 {

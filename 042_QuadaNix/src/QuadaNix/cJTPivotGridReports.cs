@@ -19,6 +19,7 @@ using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
 using GaldeVik;
+using SeldaNex;
 
 namespace QuadaNix
 {

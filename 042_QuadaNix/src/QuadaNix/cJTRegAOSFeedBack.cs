@@ -10,6 +10,7 @@ using FDVLib;
 using FDVSQL;
 using GalbeLor;
 using FDVUserMessage;
+using SeldaNex;
 
 
 namespace QuadaNix

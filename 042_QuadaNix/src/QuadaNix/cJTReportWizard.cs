@@ -11,6 +11,7 @@ using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
 
 using DevExpress.XtraGrid.Columns;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -130,11 +131,11 @@ namespace QuadaNix
             this.grouporientation = new QuadaNix.cJTGroupControl();
             this.rg_output = new DevExpress.XtraEditors.RadioGroup();
             this.rg_orientation = new DevExpress.XtraEditors.RadioGroup();
-            this.cb_exptype = new QuadaNix.cJTComboBox();
-            this.lbl_exppath = new QuadaNix.cJTLabel();
-            this.txt_exppath = new QuadaNix.cJTTextEdit();
-            this.lbl_printdoc = new QuadaNix.cJTLabel();
-            this.chk_printdoc = new QuadaNix.cJTCheckEdit();
+            this.cb_exptype = new SeldaNex.cJTComboBox();
+            this.lbl_exppath = new SeldaNex.cJTLabel();
+            this.txt_exppath = new SeldaNex.cJTTextEdit();
+            this.lbl_printdoc = new SeldaNex.cJTLabel();
+            this.chk_printdoc = new SeldaNex.cJTCheckEdit();
 
             this.groupRadio.Location = new System.Drawing.Point(10, 10 + i_ystartpos);
             this.groupRadio.Name = "groupRadio";

@@ -9,6 +9,8 @@ using DevExpress.XtraEditors.Repository;
 using FDVLib;
 using FDVUserMessage;
 using System.ComponentModel.DataAnnotations;
+using SeldaNex;
+using cComboValues = FDVLib.cComboValues;
 
 namespace QuadaNix
 {

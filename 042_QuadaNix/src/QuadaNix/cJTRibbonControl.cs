@@ -17,6 +17,7 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 
 namespace QuadaNix

@@ -12,7 +12,6 @@ using FDVSQL;
 using GalbeLor;
 using ElneRel;
 using FDVDBLobs;
-using CommonLibraries.NorbeVo.ViewerWinForm;
 using IfcEnums = CommonLibraries.NorbeVo.ViewerWinForm.IfcEnums;
 using RentalModule;
 using DevExpress.XtraGrid.Views.Grid;
@@ -20,6 +19,7 @@ using ZenriVel.Model.Contracts;
 using CommonLibraries.DatabaseManager;
 using DevExpress.XtraPrinting;
 using System.IO;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -16,6 +16,7 @@ using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Card.ViewInfo;
 using DevExpress.XtraPivotGrid;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 	{

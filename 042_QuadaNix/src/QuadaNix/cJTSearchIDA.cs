@@ -9,6 +9,7 @@ using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 
 namespace QuadaNix

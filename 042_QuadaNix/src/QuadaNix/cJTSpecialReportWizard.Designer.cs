@@ -1,4 +1,5 @@
 using FDVLib;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -11,6 +11,7 @@ using FDVLib;
 using WelriLix;
 using FDVSQL;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -8,6 +8,7 @@ using CommonLibraries.DatabaseManager;
 using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

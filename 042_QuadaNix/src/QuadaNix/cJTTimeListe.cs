@@ -23,6 +23,7 @@ using DevExpress.XtraScheduler;
 using DevExpress.XtraReports.Parameters;
 using DevExpress.XtraPrinting;
 using QuadaNix;
+using SeldaNex;
 
 namespace QuadaNix
 {

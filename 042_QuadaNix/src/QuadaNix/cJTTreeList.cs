@@ -15,6 +15,7 @@ using DevExpress.XtraTreeList.Nodes;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -28,6 +28,7 @@ using FDVSQL;
 using FDVDBLobs;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 
 

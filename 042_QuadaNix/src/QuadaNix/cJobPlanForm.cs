@@ -9,6 +9,7 @@ using DevExpress.XtraEditors;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 
 namespace QuadaNix

@@ -8,6 +8,7 @@ using DevExpress.XtraBars;
 
 using FDVSQL;
 using FDVLib;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -89,16 +90,16 @@ namespace QuadaNix
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.txbUsername = new QuadaNix.cJTTextEdit();
-            this.labUsername = new QuadaNix.cJTLabel();
-            this.labPassword = new QuadaNix.cJTLabel();
-            this.txbPassword = new QuadaNix.cJTTextEdit();
-            this.labDatabase = new QuadaNix.cJTLabel();
-            this.txbDatabase = new QuadaNix.cJTTextEdit();
-            this.link_configure = new QuadaNix.cJTLinkLabel();
-            this.chb_save = new QuadaNix.cJTCheckEdit();
-            this.btnOK = new QuadaNix.cJTButton();
-            this.btnCancel = new QuadaNix.cJTButton();
+            this.txbUsername = new SeldaNex.cJTTextEdit();
+            this.labUsername = new SeldaNex.cJTLabel();
+            this.labPassword = new SeldaNex.cJTLabel();
+            this.txbPassword = new SeldaNex.cJTTextEdit();
+            this.labDatabase = new SeldaNex.cJTLabel();
+            this.txbDatabase = new SeldaNex.cJTTextEdit();
+            this.link_configure = new SeldaNex.cJTLinkLabel();
+            this.chb_save = new SeldaNex.cJTCheckEdit();
+            this.btnOK = new SeldaNex.cJTButton();
+            this.btnCancel = new SeldaNex.cJTButton();
             ((System.ComponentModel.ISupportInitialize)(this.txbUsername.Properties)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.txbPassword.Properties)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.txbDatabase.Properties)).BeginInit();

@@ -15,6 +15,7 @@ using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraCharts;
 using DevExpress.XtraPrinting;
 using FDVUserMessage;
+using SeldaNex;
 
 #endregion
 

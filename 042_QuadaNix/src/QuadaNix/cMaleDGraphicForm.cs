@@ -7,19 +7,11 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 
 using CalvetixClientApp;
-using FDVUtilsApp;
-using FDVCollection;
-using FDVLayout;
 using ElneRel;
 using FDVSQL;
-using FDVDocTree;
-using FDVToolStrip.cToolstripEvents;
-using FDVToolStrip;
 
 using QuadaNix;
-using FDVMaleFunctions.cDemand;
 using FDVLib;
-using FDVUserControls;
 using DevExpress.XtraReports.UI;
 
 namespace QuadaNix

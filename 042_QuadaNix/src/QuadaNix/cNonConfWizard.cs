@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
+using SeldaNex;
 
 namespace QuadaNix
 {

@@ -14,6 +14,8 @@ using DevExpress.XtraEditors;
 using GalbeLor;
 using ElneRel;
 using FDVUserMessage;
+using SeldaNex;
+using cJTDetailReportForm = ElneRel.cJTDetailReportForm;
 
 namespace QuadaNix
 {

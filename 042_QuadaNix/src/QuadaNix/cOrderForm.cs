@@ -19,10 +19,10 @@ using GalbeLor;
 using FDVSQL;
 using QuadaNix;
 using ElneRel;
-using FileSys;
-using jtSearch;
 using DevExpress.XtraEditors.Controls;
 using FDVUserMessage;
+using SeldaNex;
+using cJTDetailReportForm = ElneRel.cJTDetailReportForm;
 
 namespace QuadaNix
 {

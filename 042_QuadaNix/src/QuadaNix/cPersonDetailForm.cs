@@ -5,6 +5,7 @@ using FDVSQL;
 using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

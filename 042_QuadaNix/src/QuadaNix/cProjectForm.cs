@@ -14,6 +14,7 @@ using DevExpress.XtraEditors.Repository;
 using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

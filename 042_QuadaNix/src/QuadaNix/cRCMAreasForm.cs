@@ -4,7 +4,6 @@ using System.Collections;
 using System.Data;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
-using FDVDBLIB;
 using FDVLib;
 
 using DevExpress.XtraBars;

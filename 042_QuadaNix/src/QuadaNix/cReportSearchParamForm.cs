@@ -13,6 +13,7 @@ using FDVLib;
 using ElneRel;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {

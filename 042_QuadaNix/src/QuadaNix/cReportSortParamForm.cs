@@ -9,9 +9,9 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
 using FDVDBLobs;
-using GALBELOR;
 using FDVUserMessage;
 using ElneRel;
+using SeldaNex;
 
 
 

@@ -5,10 +5,9 @@ using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
-using FDVLease;
 using DevExpress.XtraGrid.Columns;
-using FDVDocuments;
 using DevExpress.XtraGrid.Views.Grid;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -18,10 +17,10 @@ namespace QuadaNix
     public class cResourceForm : cForm
     {
         private bool b_executed;
-        private FDVSQL.cJTLookUpEdit com_lager;
-        private FDVSQL.cJTTextEdit txb_antall;
-        private FDVSQL.cJTTextEdit txb_timer;
-        private FDVSQL.cJTTextEdit txb_pris;
+        private SeldaNex.cJTLookUpEdit com_lager;
+        private SeldaNex.cJTTextEdit txb_antall;
+        private SeldaNex.cJTTextEdit txb_timer;
+        private SeldaNex.cJTTextEdit txb_pris;
 
         /// <summary>
         /// Adds the detail panel to the window, then finds the named controls by case-insensitive

@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections;
 using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -24,9 +25,9 @@ namespace QuadaNix
 		private System.ComponentModel.Container components = null;
 		private ContextMenu mnu_doc;
 
-		private QuadaNix.cJTLookUpEdit txb_equiptype=null;
-		private QuadaNix.cJTLookUpEdit txb_objgrpcode=null;
-		private QuadaNix.cJTLookUpEdit txb_objgrptype=null;
+		private SeldaNex.cJTLookUpEdit txb_equiptype=null;
+		private SeldaNex.cJTLookUpEdit txb_objgrpcode=null;
+		private SeldaNex.cJTLookUpEdit txb_objgrptype=null;
 
 		private string s_oldtype = null;
 
@@ -325,7 +326,7 @@ namespace QuadaNix
 					for (int i_control = 0; i_control < this.pan_detpanel.TextControlsVal.Count; i_control++)
 					{
 						if ((((Control)this.pan_detpanel.TextControlsVal[i_control]).Name.ToUpper()=="UTSTYR_K") &&
-							(this.pan_detpanel.TextControlsVal[i_control].GetType().ToString() == "QuadaNix.cJTLookUpEdit"))
+							(this.pan_detpanel.TextControlsVal[i_control].GetType().ToString() == "SeldaNex.cJTLookUpEdit"))
 						{
 							this.txb_equiptype = (cJTLookUpEdit)this.pan_detpanel.TextControlsVal[i_control];
 							this.txb_equiptype.EditValueChanged += new System.EventHandler(this.txb_equiptype_Validating);
@@ -356,7 +357,7 @@ namespace QuadaNix
 						if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K1")
 						{
 							QuadaNix.cJTMRUEdit k1 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k1_label = (cJTLabel)GetControl("LABEL_K1");
+							SeldaNex.cJTLabel k1_label = (cJTLabel)GetControl("LABEL_K1");
 
 							// Level Kn keeps its label when MaxShownLevel is at least n; otherwise
 							// the edit and its label are hidden. Example: with MaxShownLevel 3, K1
@@ -379,7 +380,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K2")
 						{
 							QuadaNix.cJTMRUEdit k2 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k2_label = (cJTLabel)GetControl("LABEL_K2");
+							SeldaNex.cJTLabel k2_label = (cJTLabel)GetControl("LABEL_K2");
 
 							if (FDVLib.cStartData.MaxShownLevel > 1) 
 							{
@@ -398,7 +399,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K3")
 						{
 							QuadaNix.cJTMRUEdit k3 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k3_label = (cJTLabel)GetControl("LABEL_K3");
+							SeldaNex.cJTLabel k3_label = (cJTLabel)GetControl("LABEL_K3");
 
 							if (FDVLib.cStartData.MaxShownLevel > 2) 
 							{
@@ -417,7 +418,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K4")
 						{
 							QuadaNix.cJTMRUEdit k4 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k4_label = (cJTLabel)GetControl("LABEL_K4");
+							SeldaNex.cJTLabel k4_label = (cJTLabel)GetControl("LABEL_K4");
 
 							if (FDVLib.cStartData.MaxShownLevel > 3) 
 							{
@@ -436,7 +437,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K5")
 						{
 							QuadaNix.cJTMRUEdit k5 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k5_label = (cJTLabel)GetControl("LABEL_K5");
+							SeldaNex.cJTLabel k5_label = (cJTLabel)GetControl("LABEL_K5");
 
 							if (FDVLib.cStartData.MaxShownLevel > 4) 
 							{
@@ -455,7 +456,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K6")
 						{
 							QuadaNix.cJTMRUEdit k6 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k6_label = (cJTLabel)GetControl("LABEL_K6");
+							SeldaNex.cJTLabel k6_label = (cJTLabel)GetControl("LABEL_K6");
 
 							if (FDVLib.cStartData.MaxShownLevel > 5) 
 							{
@@ -474,7 +475,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K7")
 						{
 							QuadaNix.cJTMRUEdit k7 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k7_label = (cJTLabel)GetControl("LABEL_K7");
+							SeldaNex.cJTLabel k7_label = (cJTLabel)GetControl("LABEL_K7");
 
 							if (FDVLib.cStartData.MaxShownLevel > 6) 
 							{
@@ -493,7 +494,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K8")
 						{
 							QuadaNix.cJTMRUEdit k8 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k8_label = (cJTLabel)GetControl("LABEL_K8");
+							SeldaNex.cJTLabel k8_label = (cJTLabel)GetControl("LABEL_K8");
 
 							if (FDVLib.cStartData.MaxShownLevel > 7) 
 							{
@@ -512,7 +513,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K9")
 						{
 							QuadaNix.cJTMRUEdit k9 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k9_label = (cJTLabel)GetControl("LABEL_K9");
+							SeldaNex.cJTLabel k9_label = (cJTLabel)GetControl("LABEL_K9");
 
 							if (FDVLib.cStartData.MaxShownLevel > 8) 
 							{
@@ -531,7 +532,7 @@ namespace QuadaNix
 						else if (((Control)this.pan_detpanel.MRUEdits[i]).Name.ToUpper() == "K10")
 						{
 							QuadaNix.cJTMRUEdit k10 = (cJTMRUEdit) this.pan_detpanel.MRUEdits[i];
-							QuadaNix.cJTLabel k10_label = (cJTLabel)GetControl("LABEL_K10");
+							SeldaNex.cJTLabel k10_label = (cJTLabel)GetControl("LABEL_K10");
 
 							if (FDVLib.cStartData.MaxShownLevel > 9) 
 							{
@@ -560,7 +561,7 @@ namespace QuadaNix
 						// case the handler is attached once per list that contains it.
 						if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper()=="UTSTYR_K")
 						{
-							if (this.pan_detpanel.LookupEdits[i].GetType().ToString() == "QuadaNix.cJTLookUpEdit")
+							if (this.pan_detpanel.LookupEdits[i].GetType().ToString() == "SeldaNex.cJTLookUpEdit")
 							{
 								this.txb_equiptype = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
 								this.txb_equiptype.EditValueChanged += new System.EventHandler(this.txb_equiptype_Validating);

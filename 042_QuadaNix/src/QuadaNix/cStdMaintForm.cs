@@ -13,6 +13,7 @@ using DevExpress.Utils;
 using FDVSQL;
 using FDVLib;
 using FDVUserMessage;
+using SeldaNex;
 
 
 namespace QuadaNix

@@ -7,6 +7,7 @@ using CommonLibraries.DatabaseManager;
 using FDVSQL;
 using FDVUserMessage;
 using DevExpress.XtraEditors.Repository;
+using SeldaNex;
 
 
 namespace QuadaNix

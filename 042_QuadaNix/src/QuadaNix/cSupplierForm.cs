@@ -18,6 +18,7 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 using GalbeLor;
 using ElneRel;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -161,7 +162,7 @@ namespace QuadaNix
                     {
                         if (((Control)this.pan_detpanel.TextControlsVal[i]).Name == "LEV_K")
                         {
-                            this.txt_levk = (QuadaNix.cJTTextEdit)this.pan_detpanel.TextControlsVal[i];
+                            this.txt_levk = (SeldaNex.cJTTextEdit)this.pan_detpanel.TextControlsVal[i];
                         }
                     }
                 }

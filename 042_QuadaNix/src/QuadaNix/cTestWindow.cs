@@ -9,6 +9,7 @@ using System.Collections;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using SeldaNex;
 
 namespace QuadaNix
 {

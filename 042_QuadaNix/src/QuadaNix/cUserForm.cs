@@ -13,6 +13,7 @@ using DevExpress.XtraVerticalGrid.Rows;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 #endregion
 
@@ -638,15 +639,15 @@ namespace QuadaNix
             for (int i = 0; i < a_newuserctr.Count; i++)
             {
                 string s_unit = a_newuserctr[i].GetType().ToString();
-                if (s_unit == "QuadaNix.cJTTextEdit")
+                if (s_unit == "SeldaNex.cJTTextEdit")
                 {
                     (((cJTTextEdit)a_newuserctr[i]).Properties as DevExpress.XtraEditors.Repository.RepositoryItemTextEdit).ReadOnly = false;
                 }
-                else if (s_unit == "QuadaNix.cJTLookUpEdit")
+                else if (s_unit == "SeldaNex.cJTLookUpEdit")
                 {
                     ((cJTLookUpEdit)a_newuserctr[i]).Enabled = true;
                 }
-                else if (s_unit == "QuadaNix.cJTButton")
+                else if (s_unit == "SeldaNex.cJTButton")
                 {
                     ((cJTButton)a_newuserctr[i]).Enabled = true;
                 }

@@ -12,6 +12,7 @@ using GalbeLor;
 using WelriLix;
 using System.IO;
 using DevExpress.Utils;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -478,7 +479,7 @@ namespace QuadaNix
             this.workOrderWizard = new LanmeVia.Controls.Wizard();
             this.pageWOHeader = new LanmeVia.Controls.WizardPage();
             this.dtp_plannedDate = new QuadaNix.cJTDateEdit();
-            this.tb_WOname = new QuadaNix.cJTTextEdit();
+            this.tb_WOname = new SeldaNex.cJTTextEdit();
             string s_labelResponsible_text = String.Empty;
             string s_Resp_tooltip = String.Empty;
             string s_Resp_sqlstmt = String.Empty;
@@ -533,18 +534,18 @@ namespace QuadaNix
             this.cb_prosjekt = new cJTLookUpEdit(this.conn, "STDLOV_PROSJEKT_ACTIVE");
 
             
-            this.label5 = new QuadaNix.cJTLabel();
-            this.label4 = new QuadaNix.cJTLabel();
-            this.button3 = new QuadaNix.cJTButton();
-            this.tb_Eq = new QuadaNix.cJTTextEdit();
-            this.label3 = new QuadaNix.cJTLabel();
+            this.label5 = new SeldaNex.cJTLabel();
+            this.label4 = new SeldaNex.cJTLabel();
+            this.button3 = new SeldaNex.cJTButton();
+            this.tb_Eq = new SeldaNex.cJTTextEdit();
+            this.label3 = new SeldaNex.cJTLabel();
             this.pageChooseTemplet = new LanmeVia.Controls.WizardPage();
-            this.btn_LOVequipment = new QuadaNix.cJTButton();
-            this.btn_LOVtemplet = new QuadaNix.cJTButton();
-            this.tb_equipment = new QuadaNix.cJTTextEdit();
-            this.label2 = new QuadaNix.cJTLabel();
-            this.tb_templet = new QuadaNix.cJTTextEdit();
-            this.label1 = new QuadaNix.cJTLabel();
+            this.btn_LOVequipment = new SeldaNex.cJTButton();
+            this.btn_LOVtemplet = new SeldaNex.cJTButton();
+            this.tb_equipment = new SeldaNex.cJTTextEdit();
+            this.label2 = new SeldaNex.cJTLabel();
+            this.tb_templet = new SeldaNex.cJTTextEdit();
+            this.label1 = new SeldaNex.cJTLabel();
             this.pageOptions = new LanmeVia.Controls.WizardPage();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.cb_basicOrder = new System.Windows.Forms.RadioButton();
@@ -555,10 +556,10 @@ namespace QuadaNix
             this.pageWOText = new LanmeVia.Controls.WizardPage();
             this.rtb_WOtext = new System.Windows.Forms.RichTextBox();
             this.dateTimePicker1 = new QuadaNix.cJTDateEdit();
-            this.label6 = new QuadaNix.cJTLabel();
-            this.label7 = new QuadaNix.cJTLabel();
-            this.label8 = new QuadaNix.cJTLabel();
-            this.label9 = new QuadaNix.cJTLabel();
+            this.label6 = new SeldaNex.cJTLabel();
+            this.label7 = new SeldaNex.cJTLabel();
+            this.label8 = new SeldaNex.cJTLabel();
+            this.label9 = new SeldaNex.cJTLabel();
             this.workOrderWizard.SuspendLayout();
             this.pageWOHeader.SuspendLayout();
             this.pageChooseTemplet.SuspendLayout();

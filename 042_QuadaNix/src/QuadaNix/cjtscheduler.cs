@@ -17,6 +17,7 @@ using DevExpress.XtraScheduler.Outlook;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.LookAndFeel;
 using DevExpress.XtraScheduler.Exchange;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -2007,7 +2008,7 @@ namespace QuadaNix
       lab_search.Text = cJTApplicationText.GetUserMessage("LabelSearchJobs");
       this.pan_choose.Controls.Add(lab_search);
 
-      this.txb_search1 = new QuadaNix.cJTTextEdit();
+      this.txb_search1 = new SeldaNex.cJTTextEdit();
       this.txb_search1.Location = new System.Drawing.Point(10, 600);
       this.txb_search1.Size = new System.Drawing.Size(230, 23);
       this.txb_search1.TabIndex = 1;
@@ -2227,7 +2228,7 @@ namespace QuadaNix
       cJob job = new cJob(this.activeconn, s_jobid);
       if (job.ObjectFound)
       {
-        this.lab_res = new QuadaNix.cJTMemoEdit();
+        this.lab_res = new SeldaNex.cJTMemoEdit();
         this.lab_res.TabStop = false;
         this.lab_res.Properties.ReadOnly = true;
         this.lab_res.Location = new System.Drawing.Point(10, 210);

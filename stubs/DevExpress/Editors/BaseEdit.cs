@@ -19,10 +19,9 @@ namespace DevExpress.XtraEditors
     public enum SplitPanelVisibility { Both, Panel1, Panel2 }
     public enum VistaCalendarViewStyle { Default, MonthView, YearView, YearsGroupView, CenturyView, All }
     public enum VistaCalendarInitialViewStyle { MonthView, YearView, YearsGroupView, CenturyView }
-    public enum Locations { Default, Top, Bottom, Left, Right }
 
     /// <summary>The base of the stand-in's controls: look and feel and tool tips.</summary>
-    public class BaseControl : Control, ISupportLookAndFeel
+    public class BaseControl : Control
     {
         string toolTip; SuperToolTip superTip; ToolTipController toolTipController;
 
@@ -32,8 +31,6 @@ namespace DevExpress.XtraEditors
         }
 
         public UserLookAndFeel LookAndFeel { get; }
-        public bool IgnoreChildren { get { return false; } }
-        public string ToolTipTitle { get; set; }
         public ToolTipIconType ToolTipIconType { get; set; }
         public string ToolTip { get { return toolTip; } set { toolTip = value; ApplyToolTip(); } }
         public SuperToolTip SuperTip { get { return superTip; } set { superTip = value; ApplyToolTip(); } }
@@ -122,7 +119,6 @@ namespace DevExpress.XtraEditors
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public RepositoryItem Properties { get { return properties; } }
         public virtual string EditorTypeName { get { return properties.EditorTypeName; } }
-        public bool InplaceType { get; set; }
         public object MenuManager { get; set; }
         public bool IsModified { get; set; }
         public bool IsLoading { get { return initCount > 0; } }
@@ -130,7 +126,8 @@ namespace DevExpress.XtraEditors
         public bool ReadOnly { get { return properties.ReadOnly; } set { properties.ReadOnly = value; } }
         public BorderStyles BorderStyle { get { return properties.BorderStyle; } set { properties.BorderStyle = value; OnPropertiesChanged(); } }
         public bool EnterMoveNextControl { get; set; }
-        public bool IsEditorActive { get { return ContainsFocus; } }
+        /// <summary>True when the editor or the control inside it has the focus.</summary>
+        public new bool Focused { get { return ContainsFocus; } }
 
         /// <summary>The value the editor holds.</summary>
         [Bindable(true), Localizable(true)]
@@ -218,7 +215,6 @@ namespace DevExpress.XtraEditors
 
         public virtual void Reset() { EditValue = null; }
         public virtual void SelectAll() { }
-        public virtual void DeselectAll() { }
 
         /// <summary>Validates the editor as leaving it would (Validating handlers run).</summary>
         public virtual bool DoValidate()
@@ -269,6 +265,12 @@ namespace DevExpress.XtraEditors
         /// <summary>The control inside that takes the focus and the keys (none by default).</summary>
         protected virtual Control InnerControl { get { return null; } }
 
+        protected override void OnTabStopChanged(EventArgs e)
+        {
+            base.OnTabStopChanged(e);
+            if (InnerControl != null) InnerControl.TabStop = TabStop;
+        }
+
         protected override void OnGotFocus(EventArgs e)
         {
             base.OnGotFocus(e);
@@ -317,8 +319,10 @@ namespace DevExpress.XtraEditors
             box.Dock = DockStyle.Fill;
             box.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             Controls.Add(box);
+            SetStyle(ControlStyles.Selectable, false);
             ForwardEvents(box);
             box.TextChanged += Box_TextChanged;
+            box.KeyPress += Box_KeyPress;
             box.Enter += (s, e) => ShowText(true);
             box.Leave += (s, e) => ShowText(false);
             Size = new Size(100, 20);
@@ -333,19 +337,28 @@ namespace DevExpress.XtraEditors
         protected override Control InnerControl { get { return box; } }
 
         public override string Text { get { return box == null ? "" : box.Text; } set { base.Text = value; if (box != null && box.Text != (value ?? "")) ShowText(box.Focused); } }
-        public int SelectionStart { get { return box.SelectionStart; } set { box.SelectionStart = value; } }
-        public int SelectionLength { get { return box.SelectionLength; } set { box.SelectionLength = value; } }
         public string SelectedText { get { return box.SelectedText; } set { box.SelectedText = value; } }
-        public bool CanUndo { get { return box.CanUndo; } }
         public override void SelectAll() { box.SelectAll(); }
-        public override void DeselectAll() { box.DeselectAll(); }
         public void Select(int start, int length) { box.Select(start, length); }
         public void Copy() { box.Copy(); }
         public void Cut() { box.Cut(); }
         public void Paste() { box.Paste(); }
         public void Undo() { box.Undo(); }
-        public void ScrollToCaret() { box.ScrollToCaret(); }
-        public new bool Focused { get { return box.Focused || base.Focused; } }
+
+        /// <summary>Numeric and date masks take only the characters of numbers and dates.</summary>
+        void Box_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            var mask = (base.Properties as RepositoryItemTextEdit)?.Mask;
+            if (mask == null || char.IsControl(e.KeyChar) || char.IsDigit(e.KeyChar)) return;
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            string allowed;
+            if (mask.MaskType == DevExpress.XtraEditors.Mask.MaskType.Numeric)
+                allowed = culture.NumberFormat.NumberDecimalSeparator + culture.NumberFormat.NumberGroupSeparator + culture.NumberFormat.NegativeSign;
+            else if (mask.MaskType == DevExpress.XtraEditors.Mask.MaskType.DateTime || mask.MaskType == DevExpress.XtraEditors.Mask.MaskType.DateTimeAdvancingCaret)
+                allowed = culture.DateTimeFormat.DateSeparator + culture.DateTimeFormat.TimeSeparator + " .-/:";
+            else return;
+            if (allowed.IndexOf(e.KeyChar) < 0) e.Handled = true;
+        }
 
         void Box_TextChanged(object sender, EventArgs e)
         {
@@ -403,7 +416,6 @@ namespace DevExpress.XtraEditors
             {
                 box.MaxLength = p.MaxLength > 0 ? p.MaxLength : 32767;
                 box.PasswordChar = p.PasswordChar;
-                box.UseSystemPasswordChar = p.UseSystemPasswordChar;
                 box.CharacterCasing = p.CharacterCasing;
             }
             box.BorderStyle = base.Properties.BorderStyle == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
@@ -440,11 +452,10 @@ namespace DevExpress.XtraEditors
             MaskBox.WordWrap = Properties.WordWrap;
             MaskBox.ScrollBars = Properties.ScrollBars;
             MaskBox.AcceptsReturn = Properties.AcceptsReturn;
-            MaskBox.AcceptsTab = Properties.AcceptsTab;
         }
     }
 
-    /// <summary>A text editor with buttons at its side; a click raises ButtonClick/ButtonPressed.</summary>
+    /// <summary>A text editor with buttons at its side; a click raises ButtonClick.</summary>
     public class ButtonEdit : TextEdit
     {
         readonly FlowLayoutPanel buttonPanel = new FlowLayoutPanel();
@@ -462,7 +473,6 @@ namespace DevExpress.XtraEditors
         }
 
         public event ButtonPressedEventHandler ButtonClick;
-        public event ButtonPressedEventHandler ButtonPressed;
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemButtonEdit(); }
         public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
@@ -517,8 +527,6 @@ namespace DevExpress.XtraEditors
         {
             if (button == null) return;
             var e = new ButtonPressedEventArgs(button);
-            ButtonPressed?.Invoke(this, e);
-            Properties.RaiseButtonPressed(this, e);
             OnClickButton(button);
             ButtonClick?.Invoke(this, e);
             Properties.RaiseButtonClick(this, e);
@@ -592,7 +600,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupBase(); }
         public new RepositoryItemPopupBase Properties { get { return (RepositoryItemPopupBase)base.Properties; } }
         public bool IsPopupOpen { get { return dropDown != null && dropDown.Visible; } }
-        public Control PopupForm { get { return popupContent; } }
 
         protected override void OnClickButton(EditorButton button)
         {
@@ -689,6 +696,5 @@ namespace DevExpress.XtraEditors
             dropDown.Close(ToolStripDropDownCloseReason.Keyboard);
         }
 
-        public void RefreshEditValue() { UpdateDisplay(); }
     }
 }

@@ -241,7 +241,7 @@ namespace DevExpress.XtraEditors
             if (n == 0) return;
             if (e.KeyCode == Keys.Down && !e.Alt) { ItemIndex = Math.Min(n - 1, ItemIndex + 1); e.Handled = true; }
             else if (e.KeyCode == Keys.Up && !e.Alt) { ItemIndex = Math.Max(0, ItemIndex - 1); e.Handled = true; }
-            else if (e.KeyCode == Keys.Delete && e.Control && Properties.AllowNullInput) { EditValue = null; e.Handled = true; }
+            else if (e.KeyCode == Keys.Delete && e.Control && Properties.AllowNullInput != DevExpress.Utils.DefaultBoolean.False) { EditValue = null; e.Handled = true; }
         }
     }
 
@@ -272,7 +272,6 @@ namespace DevExpress.XtraEditors
             Properties.SetCheckedItems(EditValue);
         }
 
-        public void CheckAll() { foreach (CheckedListBoxItem i in Properties.Items) i.CheckState = CheckState.Checked; EditValue = Properties.GetCheckedItems(); }
         public void SetEditValue(object value) { EditValue = value; }
 
         protected override Control CreatePopupControl()
@@ -354,7 +353,6 @@ namespace DevExpress.XtraEditors
     public class BaseSpinEdit : ButtonEdit
     {
         EditorButton up, down;
-        public event SpinEventHandler Spin;
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemBaseSpinEdit(); }
         public new RepositoryItemBaseSpinEdit Properties { get { return (RepositoryItemBaseSpinEdit)base.Properties; } }
 
@@ -384,11 +382,7 @@ namespace DevExpress.XtraEditors
 
         void DoSpin(bool isUp)
         {
-            if (Properties.ReadOnly) return;
-            var e = new SpinEventArgs(isUp);
-            Spin?.Invoke(this, e);
-            Properties.RaiseSpin(this, e);
-            if (!e.Handled) OnSpin(isUp);
+            if (!Properties.ReadOnly) OnSpin(isUp);
         }
 
         protected virtual void OnSpin(bool isUp) { }

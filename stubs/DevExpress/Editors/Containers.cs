@@ -13,23 +13,18 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
     /// <summary>A form with look-and-feel settings.</summary>
-    public class XtraForm : Form, ISupportLookAndFeel
+    public class XtraForm : Form
     {
         public XtraForm() { LookAndFeel = new UserLookAndFeel(this); }
         public UserLookAndFeel LookAndFeel { get; }
-        public bool IgnoreChildren { get { return false; } }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool AllowFormSkin { get; set; } = true;
-        public DefaultBoolean FormBorderEffect { get; set; }
-        public string HtmlText { get { return Text; } set { Text = value; } }
     }
 
     /// <summary>A user control with look-and-feel settings.</summary>
-    public class XtraUserControl : UserControl, ISupportLookAndFeel
+    public class XtraUserControl : UserControl
     {
         public XtraUserControl() { LookAndFeel = new UserLookAndFeel(this); }
         public UserLookAndFeel LookAndFeel { get; }
-        public bool IgnoreChildren { get { return false; } }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
@@ -49,14 +44,11 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; }
         public ImageAlignToText ImageAlignToText { get; set; }
-        public bool AllowHtmlString { get; set; }
-        public string ToolTip { get { return DefaultToolTip.GetToolTip(this); } set { ToolTipController.DefaultController.SetToolTip(this, value); } }
+        public string ToolTip { get { return toolTip; } set { toolTip = value; (ToolTipController ?? ToolTipController.DefaultController).SetToolTip(this, value); } }
+        string toolTip;
+        public ToolTipController ToolTipController { get; set; }
         public SuperToolTip SuperTip { get; set; }
-        public bool ShowLineShadow { get; set; }
-        public LineOrientation LineOrientation { get; set; }
         public bool LineVisible { get; set; }
-
-        static readonly ToolTip DefaultToolTip = new ToolTip();
 
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -104,9 +96,7 @@ namespace DevExpress.XtraEditors
         protected override void OnResize(EventArgs e) { base.OnResize(e); if (autoSizeMode == LabelAutoSizeMode.Vertical) FitHeight(); }
     }
 
-    public enum LineOrientation { Default, Horizontal, Vertical }
-
-    /// <summary>A label that shows its text as a link and raises HyperlinkClick when clicked.</summary>
+    /// <summary>A label that shows its text as a link.</summary>
     public class HyperlinkLabelControl : LabelControl
     {
         public HyperlinkLabelControl()
@@ -114,21 +104,7 @@ namespace DevExpress.XtraEditors
             ForeColor = Color.Blue;
             Cursor = Cursors.Hand;
         }
-        public event HyperlinkClickEventHandler HyperlinkClick;
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            HyperlinkClick?.Invoke(this, new HyperlinkClickEventArgs { Text = Text, Link = Text });
-        }
     }
-
-    public class HyperlinkClickEventArgs : EventArgs
-    {
-        public string Text { get; set; }
-        public string Link { get; set; }
-        public MouseEventArgs MouseArgs { get; set; }
-    }
-    public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
 
     /// <summary>A push button whose Appearance sets its colours and font.</summary>
     public class SimpleButton : Button
@@ -146,12 +122,10 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; }
         public bool AllowFocus { get { return GetStyle(ControlStyles.Selectable); } set { SetStyle(ControlStyles.Selectable, value); TabStop = value; } }
-        public bool AllowHtmlDraw { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipController ToolTipController { get; set; }
         public string ToolTip { get { return toolTip; } set { toolTip = value; (ToolTipController ?? ToolTipController.DefaultController).SetToolTip(this, value); } }
         string toolTip;
-        public bool ShowFocusRectangle { get; set; } = true;
 
         public new BorderStyles BorderStyle
         {
@@ -201,7 +175,6 @@ namespace DevExpress.XtraEditors
         public CheckButton(bool check) { isChecked = check; }
         public event EventHandler CheckedChanged;
         public int GroupIndex { get; set; } = -1;
-        public bool AllowAllUnchecked { get; set; }
 
         public bool Checked
         {
@@ -221,7 +194,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnClick(EventArgs e)
         {
-            if (!(isChecked && GroupIndex >= 0 && !AllowAllUnchecked)) Checked = !Checked;
+            if (!(isChecked && GroupIndex >= 0)) Checked = !Checked;
             base.OnClick(e);
         }
     }
@@ -229,20 +202,17 @@ namespace DevExpress.XtraEditors
     /// <summary>A button that drops down a menu or control.</summary>
     public class DropDownButton : SimpleButton
     {
-        public event EventHandler ArrowButtonClick;
         public object DropDownControl { get; set; }
-        public bool ActAsDropDown { get; set; }
         public object MenuManager { get; set; }
 
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            if (ActAsDropDown) ShowDropDown();
+            if (DropDownControl != null) ShowDropDown();
         }
 
         public void ShowDropDown()
         {
-            ArrowButtonClick?.Invoke(this, EventArgs.Empty);
             if (DropDownControl is ContextMenuStrip cms) cms.Show(this, new Point(0, Height));
             else if (DropDownControl is DevExpress.Utils.Menu.IDXDropDownControl dd) dd.Show(this, new Point(0, Height));
         }
@@ -258,12 +228,8 @@ namespace DevExpress.XtraEditors
 
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public Locations CaptionLocation { get; set; }
-        public ImageLocation CaptionImageLocation { get; set; }
-        public Image CaptionImage { get; set; }
         public BorderStyles BorderStyle { get; set; }
-        public EditorButtonCollection CustomHeaderButtons { get; } = new EditorButtonCollection();
 
         public override string Text { get { return caption; } set { caption = value ?? ""; base.Text = showCaption ? caption : ""; } }
 
@@ -282,12 +248,10 @@ namespace DevExpress.XtraEditors
     {
         BorderStyles borderStyle;
 
-        public PanelControl() { LookAndFeel = new UserLookAndFeel(this); Appearance.Changed += (s, e) => { if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; }; }
+        public PanelControl() { base.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle; LookAndFeel = new UserLookAndFeel(this); Appearance.Changed += (s, e) => { if (Appearance.Options.UseBackColor) BackColor = Appearance.BackColor; }; }
 
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public Image ContentImage { get; set; }
-        public ContentAlignment ContentImageAlignment { get; set; }
 
         public new BorderStyles BorderStyle
         {
@@ -310,8 +274,6 @@ namespace DevExpress.XtraEditors
         public XtraScrollableControl() { AutoScroll = true; LookAndFeel = new UserLookAndFeel(this); }
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool FireScrollEventOnMouseWheel { get; set; }
-        public bool AlwaysScrollActiveControlIntoView { get; set; } = true;
     }
 
     /// <summary>A panel of a split container.</summary>
@@ -320,7 +282,6 @@ namespace DevExpress.XtraEditors
         public SplitGroupPanel() { Dock = DockStyle.Fill; }
         public bool ShowCaption { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public override string Text { get; set; }
     }
 
     /// <summary>Two panels and a splitter (a SplitContainer); Horizontal puts the panels side by side.</summary>
@@ -341,13 +302,11 @@ namespace DevExpress.XtraEditors
             base.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
         }
 
-        public event EventHandler SplitterPositionChanged;
         public new SplitGroupPanel Panel1 { get { return panel1; } }
         public new SplitGroupPanel Panel2 { get { return panel2; } }
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool ShowCaption { get; set; }
-        public bool AlwaysScrollActiveControlIntoView { get; set; }
 
         public bool Horizontal
         {
@@ -390,7 +349,6 @@ namespace DevExpress.XtraEditors
             set { if (fixedPanel == SplitFixedPanel.Panel2) Panel2Collapsed = value; else Panel1Collapsed = value; }
         }
 
-        public SplitGroupPanel GetPanelByFixedPanel() { return fixedPanel == SplitFixedPanel.Panel2 ? panel2 : panel1; }
 
         void ApplyPosition()
         {
@@ -409,15 +367,12 @@ namespace DevExpress.XtraEditors
         {
             int total = Horizontal ? Width : Height;
             splitterPosition = fixedPanel == SplitFixedPanel.Panel2 ? total - SplitterDistance - SplitterWidth : SplitterDistance;
-            SplitterPositionChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
     /// <summary>Shows a message box and returns the user's answer.</summary>
     public static class XtraMessageBox
     {
-        public static bool AllowHtmlText { get; set; }
-        public static bool AllowCustomLookAndFeel { get; set; }
         public static DialogResult Show(string text) { return MessageBox.Show(text); }
         public static DialogResult Show(string text, string caption) { return MessageBox.Show(text, caption); }
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(text, caption, buttons); }
@@ -428,20 +383,14 @@ namespace DevExpress.XtraEditors
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(owner, text, caption, buttons); }
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(owner, text, caption, buttons, icon); }
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) { return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton); }
-        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text) { return MessageBox.Show(text); }
-        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text, string caption) { return MessageBox.Show(text, caption); }
-        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(text, caption, buttons); }
-        public static DialogResult Show(UserLookAndFeel lookAndFeel, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(text, caption, buttons, icon); }
-        public static DialogResult Show(UserLookAndFeel lookAndFeel, IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(owner, text, caption, buttons, icon); }
     }
 
     /// <summary>A list box whose items come from Items or DataSource (DisplayMember shown, ValueMember held).</summary>
-    public class BaseListBoxControl : ListBox
+    public class BaseListBoxControl : ListBox, ISupportInitialize
     {
         public BaseListBoxControl() { LookAndFeel = new UserLookAndFeel(this); IntegralHeight = false; }
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool HotTrackItems { get; set; }
         public SortOrder SortOrder { get { return Sorted ? SortOrder.Ascending : SortOrder.None; } set { Sorted = value != SortOrder.None; } }
 
         /// <summary>The value (ValueMember) of the item at index.</summary>
@@ -453,10 +402,11 @@ namespace DevExpress.XtraEditors
             return item is ListBoxItem li ? li.Value : item;
         }
 
-        public string GetItemText(int index) { return index < 0 || index >= Items.Count ? "" : GetItemText(Items[index]); }
         public int ItemCount { get { return Items.Count; } }
         public void UnSelectAll() { ClearSelected(); }
         public void SelectAll() { for (int i = 0; i < Items.Count; i++) SetSelected(i, true); }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 
     public class ListBoxControl : BaseListBoxControl { }
@@ -481,7 +431,6 @@ namespace DevExpress.XtraEditors
         }
 
         public new event DevExpress.XtraEditors.Controls.ItemCheckEventHandler ItemCheck;
-        public event ItemCheckingEventHandler ItemChecking;
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new CheckedListBoxItemCollection Items { get { return items; } }
@@ -506,18 +455,9 @@ namespace DevExpress.XtraEditors
             finally { syncing = false; }
         }
 
-        public void CheckAll() { for (int i = 0; i < items.Count; i++) SetItemChecked(i, true); }
-        public void UnCheckAll() { for (int i = 0; i < items.Count; i++) SetItemChecked(i, false); }
 
         protected override void OnItemCheck(System.Windows.Forms.ItemCheckEventArgs ice)
         {
-            if (!syncing && ItemChecking != null)
-            {
-                var c = new ItemCheckingEventArgs(ice.Index, ice.NewValue, ice.CurrentValue);
-                ItemChecking(this, c);
-                if (c.Cancel) { ice.NewValue = ice.CurrentValue; return; }
-                ice.NewValue = c.NewValue;
-            }
             base.OnItemCheck(ice);
             if (ice.Index < items.Count) items[ice.Index].CheckState = ice.NewValue;
             if (syncing || ItemCheck == null) return;

@@ -17,31 +17,28 @@ namespace DevExpress.XtraEditors.Controls
     public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
     public enum ExceptionMode { DisplayError, ThrowException, NoAction, Ignore }
     public enum BestFitMode { None, BestFit, BestFitResizePopup }
-    public enum ShowDropDown { SingleClick, DoubleClick, Never }
-    public enum PopupFilterMode { Default, StartsWith, Contains }
-    public enum SearchMode { OnlyInPopup, AutoComplete, AutoFilter, AutoSearch }
     public enum ResizeMode { Default, FrameResize, LiveResize }
-    public enum CheckBoxOptionsStyle { Default, CheckBox, Radio, Custom }
-    public enum ExportMode { Default, DisplayText, Value }
 
     /// <summary>A button at the side of a button edit.</summary>
     public class EditorButton
     {
         public EditorButton() : this(ButtonPredefines.Ellipsis) { }
-        public EditorButton(ButtonPredefines kind) { Kind = kind; }
+        public EditorButton(ButtonPredefines kind) { this.kind = kind; }
         public EditorButton(ButtonPredefines kind, Image image) : this(kind) { Image = image; }
         public EditorButton(ButtonPredefines kind, string caption) : this(kind) { Caption = caption; }
 
-        public ButtonPredefines Kind { get; set; }
-        public string Caption { get; set; } = "";
-        public Image Image { get; set; }
+        ButtonPredefines kind; string caption = ""; Image image; bool visible = true, enabled = true; int width = -1;
+        public ButtonPredefines Kind { get { return kind; } set { kind = value; Changed(); } }
+        public string Caption { get { return caption; } set { caption = value ?? ""; Changed(); } }
+        public Image Image { get { return image; } set { image = value; Changed(); } }
+        public DevExpress.XtraEditors.ImageLocation ImageLocation { get; set; }
         public string ToolTip { get; set; }
         public SuperToolTip SuperTip { get; set; }
-        public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
+        public bool Visible { get { return visible; } set { visible = value; Changed(); } }
+        public bool Enabled { get { return enabled; } set { enabled = value; Changed(); } }
         public bool IsLeft { get; set; }
-        public bool IsDefaultButton { get; set; }
-        public int Width { get; set; } = -1;
+        public int Width { get { return width; } set { width = value; Changed(); } }
+        void Changed() { Collection?.RaiseChanged(); }
         public object Tag { get; set; }
         public Keys Shortcut { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
@@ -84,12 +81,12 @@ namespace DevExpress.XtraEditors.Controls
         public void Remove(EditorButton button) { List.Remove(button); }
         public int IndexOf(EditorButton button) { return List.IndexOf(button); }
         public bool Contains(EditorButton button) { return List.Contains(button); }
-        public int VisibleCount { get { int n = 0; foreach (EditorButton b in List) if (b.Visible) n++; return n; } }
         public void Assign(EditorButtonCollection source) { Clear(); foreach (EditorButton b in source) Add(b); }
         protected override void OnInsertComplete(int index, object value) { ((EditorButton)value).Collection = this; Changed(); }
         protected override void OnRemoveComplete(int index, object value) { ((EditorButton)value).Collection = null; Changed(); }
         protected override void OnClearComplete() { Changed(); }
         void Changed() { CollectionChanged?.Invoke(this, new CollectionChangeEventArgs(CollectionChangeAction.Refresh, null)); }
+        internal void RaiseChanged() { Changed(); }
     }
 
     /// <summary>A column of a look-up's drop-down list.</summary>
@@ -135,7 +132,6 @@ namespace DevExpress.XtraEditors.Controls
         public void Insert(int index, LookUpColumnInfo column) { List.Insert(index, column); }
         public void Remove(LookUpColumnInfo column) { List.Remove(column); }
         public int IndexOf(LookUpColumnInfo column) { return List.IndexOf(column); }
-        public int VisibleCount { get { int n = 0; foreach (LookUpColumnInfo c in List) if (c.Visible) n++; return n; } }
         public void Assign(LookUpColumnInfoCollection source) { Clear(); foreach (LookUpColumnInfo c in source) Add(c); }
     }
 
@@ -309,7 +305,6 @@ namespace DevExpress.XtraEditors.Controls
         public Exception Exception { get; }
         public object Value { get; }
         public ExceptionMode ExceptionMode { get; set; } = ExceptionMode.DisplayError;
-        public string WindowCaption { get; set; }
     }
     public delegate void InvalidValueExceptionEventHandler(object sender, InvalidValueExceptionEventArgs e);
 
@@ -355,23 +350,6 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void ItemCheckEventHandler(object sender, ItemCheckEventArgs e);
 
-    public class ItemCheckingEventArgs : CancelEventArgs
-    {
-        public ItemCheckingEventArgs(int index, CheckState newValue, CheckState oldValue) { Index = index; NewValue = newValue; OldValue = oldValue; }
-        public int Index { get; }
-        public CheckState NewValue { get; set; }
-        public CheckState OldValue { get; }
-    }
-    public delegate void ItemCheckingEventHandler(object sender, ItemCheckingEventArgs e);
-
-    public class ProcessNewValueEventArgs : EventArgs
-    {
-        public ProcessNewValueEventArgs(object displayValue) { DisplayValue = displayValue; }
-        public object DisplayValue { get; set; }
-        public bool Handled { get; set; }
-    }
-    public delegate void ProcessNewValueEventHandler(object sender, ProcessNewValueEventArgs e);
-
     public class CloseUpEventArgs : EventArgs
     {
         public CloseUpEventArgs(bool acceptValue) { AcceptValue = acceptValue; }
@@ -390,29 +368,6 @@ namespace DevExpress.XtraEditors.Controls
     public enum PopupCloseMode { Normal, Cancel, Immediate, CloseUpKey, ButtonClick }
 
     public class QueryPopUpEventArgs : CancelEventArgs { }
-
-    public class SpinEventArgs : EventArgs
-    {
-        public SpinEventArgs(bool isSpinUp) { IsSpinUp = isSpinUp; }
-        public bool IsSpinUp { get; }
-        public bool Handled { get; set; }
-    }
-    public delegate void SpinEventHandler(object sender, SpinEventArgs e);
-
-    public class ListBoxDrawItemEventArgs : EventArgs
-    {
-        public ListBoxDrawItemEventArgs(Graphics graphics, Rectangle bounds, int index, object item, DrawItemState state, AppearanceObject appearance)
-        { Graphics = graphics; Bounds = bounds; Index = index; Item = item; State = state; Appearance = appearance; }
-        public Graphics Graphics { get; }
-        public GraphicsCache Cache { get { return new GraphicsCache(Graphics); } }
-        public Rectangle Bounds { get; }
-        public int Index { get; }
-        public object Item { get; }
-        public DrawItemState State { get; }
-        public AppearanceObject Appearance { get; }
-        public bool Handled { get; set; }
-    }
-    public delegate void ListBoxDrawItemEventHandler(object sender, ListBoxDrawItemEventArgs e);
 
     public class GetCheckedComboBoxItemEventArgs : EventArgs { }
 }

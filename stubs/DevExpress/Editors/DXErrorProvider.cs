@@ -22,7 +22,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         public ContainerControl ContainerControl { get { return provider.ContainerControl; } set { provider.ContainerControl = value; } }
         public object DataSource { get { return provider.DataSource; } set { provider.DataSource = value; } }
         public string DataMember { get { return provider.DataMember; } set { provider.DataMember = value; } }
-        public bool HasErrors { get { foreach (var e in errors.Values) if (!string.IsNullOrEmpty(e)) return true; return false; } }
 
         public void SetError(Control control, string errorText) { SetError(control, errorText, ErrorType.Default); }
 
@@ -34,9 +33,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             provider.SetError(control, errorType == ErrorType.None ? "" : errorText ?? "");
         }
 
-        public string GetError(Control control) { string e; return control != null && errors.TryGetValue(control, out e) ? e ?? "" : ""; }
-        public void ClearErrors() { foreach (var c in new List<Control>(errors.Keys)) provider.SetError(c, ""); errors.Clear(); }
-        public void UpdateBinding() { provider.UpdateBinding(); }
 
         protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
     }
@@ -63,8 +59,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         public DXValidationProvider(IContainer container) : base(container) { }
 
         public ValidationMode ValidationMode { get; set; }
-        public event ValidationFailedEventHandler ValidationFailed;
-        public event ValidationSucceededEventHandler ValidationSucceeded;
 
         public void SetValidationRule(Control control, ValidationRuleBase rule)
         {
@@ -75,7 +69,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             if (added && ValidationMode == ValidationMode.Auto) control.Validating += (s, e) => Validate(control);
         }
 
-        public ValidationRuleBase GetValidationRule(Control control) { ValidationRuleBase r; return rules.TryGetValue(control, out r) ? r : null; }
 
         static object ValueOf(Control c) { return c is BaseEdit e ? e.EditValue : c.Text; }
 
@@ -93,33 +86,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
             if (!rules.TryGetValue(control, out rule)) return true;
             bool ok = rule.Validate(control, ValueOf(control));
             SetError(control, ok ? "" : rule.ErrorText, ok ? ErrorType.None : rule.ErrorType);
-            if (ok) ValidationSucceeded?.Invoke(this, new ValidationSucceededEventArgs(control));
-            else ValidationFailed?.Invoke(this, new ValidationFailedEventArgs(control, rule.ErrorText));
             return ok;
         }
-
-        public IList<Control> GetInvalidControls()
-        {
-            var list = new List<Control>();
-            foreach (var c in rules.Keys) if (GetError(c) != "") list.Add(c);
-            return list;
-        }
-
-        public void RemoveControlError(Control control) { SetError(control, "", ErrorType.None); }
     }
-
-    public class ValidationFailedEventArgs : EventArgs
-    {
-        public ValidationFailedEventArgs(Control control, string errorText) { InvalidControl = control; ErrorText = errorText; }
-        public Control InvalidControl { get; }
-        public string ErrorText { get; set; }
-    }
-    public delegate void ValidationFailedEventHandler(object sender, ValidationFailedEventArgs e);
-
-    public class ValidationSucceededEventArgs : EventArgs
-    {
-        public ValidationSucceededEventArgs(Control control) { ValidControl = control; }
-        public Control ValidControl { get; }
-    }
-    public delegate void ValidationSucceededEventHandler(object sender, ValidationSucceededEventArgs e);
 }

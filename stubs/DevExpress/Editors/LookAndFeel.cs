@@ -23,7 +23,6 @@ namespace DevExpress.LookAndFeel
 
         public static UserLookAndFeel Default { get { return defaultLookAndFeel ?? (defaultLookAndFeel = new UserLookAndFeel { UseDefaultLookAndFeel = false }); } }
 
-        public event EventHandler StyleChanged;
         public object Owner { get; }
         public UserLookAndFeel ParentLookAndFeel { get; set; }
         public bool UseDefaultLookAndFeel { get; set; } = true;
@@ -31,23 +30,17 @@ namespace DevExpress.LookAndFeel
 
         UserLookAndFeel Source { get { return UseDefaultLookAndFeel && this != Default ? (ParentLookAndFeel ?? Default) : null; } }
 
-        public string SkinName { get { return Source?.SkinName ?? skinName; } set { skinName = value; OnStyleChanged(); } }
-        public LookAndFeelStyle Style { get { return Source?.Style ?? style; } set { style = value; OnStyleChanged(); } }
-        public ActiveLookAndFeelStyle ActiveStyle { get { return (ActiveLookAndFeelStyle)Style; } }
-        public string ActiveSkinName { get { return SkinName; } }
+        public string SkinName { get { return Source?.SkinName ?? skinName; } set { skinName = value; } }
+        public LookAndFeelStyle Style { get { return Source?.Style ?? style; } set { style = value; } }
 
-        public void SetSkinStyle(string skin) { skinName = skin; style = LookAndFeelStyle.Skin; UseDefaultLookAndFeel = false; OnStyleChanged(); }
-        public void SetDefaultStyle() { UseDefaultLookAndFeel = true; OnStyleChanged(); }
-        public void SetStyle(LookAndFeelStyle s, bool useWindowsXPTheme, bool useDefault) { style = s; UseWindowsXPTheme = useWindowsXPTheme; UseDefaultLookAndFeel = useDefault; OnStyleChanged(); }
+        public void SetStyle(LookAndFeelStyle s, bool useWindowsXPTheme, bool useDefault) { style = s; UseWindowsXPTheme = useWindowsXPTheme; UseDefaultLookAndFeel = useDefault; }
 
         public void Assign(UserLookAndFeel source)
         {
             if (source == null) return;
             skinName = source.skinName; style = source.style; UseDefaultLookAndFeel = source.UseDefaultLookAndFeel; UseWindowsXPTheme = source.UseWindowsXPTheme;
-            OnStyleChanged();
         }
 
-        protected void OnStyleChanged() { StyleChanged?.Invoke(this, EventArgs.Empty); }
     }
 
     /// <summary>The component that holds the application's default look and feel.</summary>
@@ -56,12 +49,6 @@ namespace DevExpress.LookAndFeel
         public DefaultLookAndFeel() { }
         public DefaultLookAndFeel(IContainer container) : this() { container?.Add(this); }
         public UserLookAndFeel LookAndFeel { get { return UserLookAndFeel.Default; } }
-    }
-
-    public interface ISupportLookAndFeel
-    {
-        bool IgnoreChildren { get; }
-        UserLookAndFeel LookAndFeel { get; }
     }
 }
 
@@ -121,7 +108,6 @@ namespace DevExpress.Skins
         public static SkinManager Default { get; } = new SkinManager();
         public static bool AllowFormSkins { get; private set; }
         public static void EnableFormSkins() { AllowFormSkins = true; }
-        public static void DisableFormSkins() { AllowFormSkins = false; }
         public List<Assembly> Assemblies { get; } = new List<Assembly>();
         public void RegisterAssembly(Assembly asm) { if (asm != null && !Assemblies.Contains(asm)) Assemblies.Add(asm); }
     }

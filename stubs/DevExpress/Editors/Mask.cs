@@ -5,7 +5,6 @@ using System.ComponentModel;
 namespace DevExpress.XtraEditors.Mask
 {
     public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, Custom }
-    public enum AutoCompleteType { Default, None, Strong, Optimistic }
 
     /// <summary>The mask of a text editor; numeric and date masks make the edit value a number or date.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -18,16 +17,12 @@ namespace DevExpress.XtraEditors.Mask
         public bool UseMaskAsDisplayFormat { get; set; }
         public bool SaveLiteral { get; set; } = true;
         public bool ShowPlaceHolders { get; set; } = true;
-        public char PlaceHolder { get; set; } = '_';
-        public bool IgnoreMaskBlank { get; set; } = true;
-        public bool BeepOnError { get; set; }
-        public AutoCompleteType AutoComplete { get; set; }
         public System.Globalization.CultureInfo Culture { get; set; }
 
         public void Assign(MaskProperties m)
         {
             maskType = m.maskType; editMask = m.editMask; UseMaskAsDisplayFormat = m.UseMaskAsDisplayFormat; SaveLiteral = m.SaveLiteral;
-            ShowPlaceHolders = m.ShowPlaceHolders; PlaceHolder = m.PlaceHolder; IgnoreMaskBlank = m.IgnoreMaskBlank;
+            ShowPlaceHolders = m.ShowPlaceHolders;
             Changed?.Invoke(this, EventArgs.Empty);
         }
     }

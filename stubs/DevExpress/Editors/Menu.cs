@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils.Menu
 {
-    public enum MenuViewType { Menu, Toolbar, RibbonMiniToolbar }
     public enum DXMenuItemPriority { Normal, High, Low }
 
     /// <summary>A menu item: a caption that raises Click.</summary>
@@ -21,13 +20,11 @@ namespace DevExpress.Utils.Menu
         public event EventHandler Click;
         public string Caption { get; set; }
         public Image Image { get; set; }
-        public Image LargeImage { get; set; }
         public bool BeginGroup { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }
         public Shortcut Shortcut { get; set; }
-        public DXMenuItemPriority MenuItemPriority { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public DXSubMenuItem Collection { get; internal set; }
@@ -115,8 +112,6 @@ namespace DevExpress.Utils.Menu
         public DXPopupMenu() { }
         public DXPopupMenu(EventHandler beforePopup) : base("", beforePopup) { }
         public event EventHandler CloseUp;
-        public MenuViewType MenuViewType { get; set; }
-        public bool IsRightToLeft { get; set; }
 
         /// <summary>Builds the menu strip of the items.</summary>
         public ContextMenuStrip CreateContextMenuStrip()
@@ -147,14 +142,5 @@ namespace DevExpress.Utils.Menu
     public interface IDXMenuManager
     {
         void ShowPopupMenu(DXPopupMenu menu, Control control, Point pos);
-    }
-
-    public class MenuManagerHelper
-    {
-        public static void ShowMenu(DXPopupMenu menu, object lookAndFeel, object manager, Control control, Point pos)
-        {
-            var m = manager as IDXMenuManager;
-            if (m != null) m.ShowPopupMenu(menu, control, pos); else menu?.ShowPopup(control, pos);
-        }
     }
 }

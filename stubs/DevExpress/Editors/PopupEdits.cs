@@ -59,7 +59,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName { get { return "PopupContainerEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new PopupContainerEdit(); }
         public PopupContainerControl PopupControl { get; set; }
-        public bool CloseOnLostFocus { get; set; } = true;
 
         public override string GetDisplayText(DevExpress.Utils.FormatInfo format, object editValue)
         {
@@ -87,7 +86,6 @@ namespace DevExpress.XtraEditors.Repository
         GridView view;
         public GridView View { get { return view ?? (view = new GridView()); } set { view = value; } }
         public GridLookUpViewType ViewType { get; set; } = GridLookUpViewType.GridView;
-        public DevExpress.Utils.DefaultBoolean ShowAddNewButton { get; set; }
 
         internal List<LookUpColumnInfo> ViewColumns()
         {

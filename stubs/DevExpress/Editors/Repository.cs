@@ -57,15 +57,12 @@ namespace DevExpress.XtraEditors.Repository
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
         public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public string NullText { get; set; } = "";
-        public bool AllowNullInput { get; set; } = true;
-        public DefaultBoolean AllowHtmlDraw { get; set; }
-        public ExportMode ExportMode { get; set; }
+        public DefaultBoolean AllowNullInput { get; set; }
 
         public virtual void BeginInit() { initCount++; }
         public virtual void EndInit() { if (initCount > 0) initCount--; OnPropertiesChanged(); }
@@ -94,7 +91,7 @@ namespace DevExpress.XtraEditors.Repository
         {
             object parsed;
             if (RaiseParseEditValue(text, out parsed)) return parsed;
-            if (string.IsNullOrEmpty(text) && AllowNullInput) return null;
+            if (string.IsNullOrEmpty(text) && AllowNullInput != DefaultBoolean.False) return null;
             return text;
         }
 
@@ -193,9 +190,7 @@ namespace DevExpress.XtraEditors.Repository
         public int MaxLength { get { return maxLength; } set { maxLength = value; OnPropertiesChanged(); } }
         public char PasswordChar { get { return passwordChar; } set { passwordChar = value; OnPropertiesChanged(); } }
         public CharacterCasing CharacterCasing { get { return casing; } set { casing = value; OnPropertiesChanged(); } }
-        public bool UseSystemPasswordChar { get; set; }
         public bool HideSelection { get; set; } = true;
-        public bool ValidateOnEnterKey { get; set; }
         public HorzAlignment Alignment { get; set; }
 
         public override string GetDisplayText(FormatInfo format, object editValue)
@@ -211,7 +206,7 @@ namespace DevExpress.XtraEditors.Repository
         {
             object parsed;
             if (RaiseParseEditValue(text, out parsed)) return parsed;
-            if (string.IsNullOrEmpty(text)) return AllowNullInput && Mask.MaskType != MaskType.None ? null : (object)text;
+            if (string.IsNullOrEmpty(text)) return AllowNullInput != DefaultBoolean.False && Mask.MaskType != MaskType.None ? null : (object)text;
             if (Mask.MaskType == MaskType.Numeric)
             {
                 decimal d;
@@ -243,7 +238,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool WordWrap { get; set; } = true;
         public ScrollBars ScrollBars { get; set; } = ScrollBars.Vertical;
         public bool AcceptsReturn { get; set; } = true;
-        public bool AcceptsTab { get; set; }
         public int LinesCount { get; set; }
     }
 
@@ -255,16 +249,13 @@ namespace DevExpress.XtraEditors.Repository
             Buttons.CollectionChanged += (s, e) => OnPropertiesChanged();
         }
         public event ButtonPressedEventHandler ButtonClick;
-        public event ButtonPressedEventHandler ButtonPressed;
         public override string EditorTypeName { get { return "ButtonEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ButtonEdit(); }
         public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
         public TextEditStyles TextEditStyle { get { return textEditStyle; } set { textEditStyle = value; OnPropertiesChanged(); } }
-        public BorderStyles ButtonsStyle { get; set; }
         /// <summary>The kind of the button shown when none is set.</summary>
         protected internal virtual ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Ellipsis; } }
         protected internal virtual void RaiseButtonClick(object sender, ButtonPressedEventArgs e) { ButtonClick?.Invoke(sender, e); }
-        protected internal virtual void RaiseButtonPressed(object sender, ButtonPressedEventArgs e) { ButtonPressed?.Invoke(sender, e); }
         public override void Assign(RepositoryItem item)
         {
             base.Assign(item);
@@ -281,7 +272,6 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorInstance() { return new HyperLinkEdit(); }
         public string Caption { get; set; }
         public bool SingleClick { get; set; }
-        public Color LinkColor { get; set; } = Color.Blue;
         public Image Image { get; set; }
         public HorzAlignment ImageAlignment { get; set; }
         protected internal void RaiseOpenLink(object sender, OpenLinkEventArgs e) { OpenLink?.Invoke(sender, e); }
@@ -299,13 +289,6 @@ namespace DevExpress.XtraEditors.Repository
         public int PopupWidth { get; set; }
         public Size PopupFormSize { get; set; }
         public Size PopupFormMinSize { get; set; }
-        public bool ShowPopupCloseButton { get; set; } = true;
-        public ShowDropDown ShowDropDown { get; set; }
-        public bool CloseOnOuterMouseClick { get; set; } = true;
-        public ResizeMode PopupResizeMode { get; set; }
-        public BorderStyles PopupBorderStyle { get; set; }
-        public bool ImmediatePopup { get; set; }
-        public bool PopupSizeable { get; set; } = true;
         protected internal void RaisePopup(object sender, EventArgs e) { Popup?.Invoke(sender, e); }
         protected internal void RaiseQueryPopUp(object sender, CancelEventArgs e) { QueryPopUp?.Invoke(sender, e); }
         protected internal void RaiseQueryCloseUp(object sender, CancelEventArgs e) { QueryCloseUp?.Invoke(sender, e); }
@@ -331,10 +314,6 @@ namespace DevExpress.XtraEditors.Repository
         protected virtual ComboBoxItemCollection ItemsCore { get { return items; } }
         public bool Sorted { get { return sorted; } set { sorted = value; OnPropertiesChanged(); } }
         public int DropDownRows { get; set; } = 7;
-        public bool AutoComplete { get; set; } = true;
-        public bool CaseSensitiveSearch { get; set; }
-        public bool UseCtrlScroll { get; set; }
-        public HighlightStyle HighlightedItemStyle { get; set; }
         protected internal void RaiseSelectedIndexChanged(object sender, EventArgs e) { SelectedIndexChanged?.Invoke(sender, e); }
         protected internal void RaiseSelectedValueChanged(object sender, EventArgs e) { SelectedValueChanged?.Invoke(sender, e); }
         public override void Assign(RepositoryItem item)
@@ -347,7 +326,6 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public enum HighlightStyle { Default, Standard, Skinned }
 
     public class RepositoryItemMRUEdit : RepositoryItemComboBox
     {
@@ -398,8 +376,6 @@ namespace DevExpress.XtraEditors.Repository
         public object ValueGrayed { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
         public bool UseParentBackground { get; set; }
-        public Image PictureChecked { get; set; }
-        public Image PictureUnchecked { get; set; }
 
         /// <summary>The check state an edit value stands for.</summary>
         public virtual CheckState GetStateByValue(object value, object sender)
@@ -456,7 +432,6 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorInstance() { return new RadioGroup(); }
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
         public int Columns { get; set; }
-        public bool EnableFocusRect { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
@@ -482,13 +457,9 @@ namespace DevExpress.XtraEditors.Repository
         public RepositoryItemTimeEdit CalendarTimeProperties { get; } = new RepositoryItemTimeEdit();
         public RepositoryItemTimeEdit VistaTimeProperties { get { return CalendarTimeProperties; } }
         public DefaultBoolean VistaDisplayMode { get; set; }
-        public bool VistaEditTime { get; set; }
-        public DefaultBoolean CalendarTimeEditing { get; set; }
-        public bool ShowToday { get; set; } = true;
-        public bool ShowClear { get; set; } = true;
+        public DefaultBoolean VistaEditTime { get; set; }
         public VistaCalendarViewStyle VistaCalendarViewStyle { get; set; }
         public VistaCalendarInitialViewStyle VistaCalendarInitialViewStyle { get; set; }
-        public DateTime MinDate { get { return MinValue; } set { MinValue = value; } }
 
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
@@ -506,9 +477,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemBaseSpinEdit : RepositoryItemButtonEdit
     {
-        public event SpinEventHandler Spin;
         protected internal override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.SpinUp; } }
-        protected internal void RaiseSpin(object sender, SpinEventArgs e) { Spin?.Invoke(sender, e); }
     }
 
     public class RepositoryItemSpinEdit : RepositoryItemBaseSpinEdit
@@ -536,8 +505,6 @@ namespace DevExpress.XtraEditors.Repository
         }
         public override string EditorTypeName { get { return "TimeEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new TimeEdit(); }
-        public string EditMaskTime { get { return Mask.EditMask; } set { Mask.EditMask = value; } }
-        public TimeFormat TimeFormat { get; set; }
         public override object ParseText(string text)
         {
             DateTime d;
@@ -545,25 +512,17 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public enum TimeFormat { Hour, HourMin, HourMinSec }
 
     /// <summary>The settings of a look-up: rows from DataSource, shown by DisplayMember, held by ValueMember.</summary>
     public class RepositoryItemLookUpEditBase : RepositoryItemPopupBaseAutoSearchEdit
     {
         object dataSource; string displayMember = "", valueMember = "";
-        public event ProcessNewValueEventHandler ProcessNewValue;
         public object DataSource { get { return dataSource; } set { dataSource = value; OnPropertiesChanged(); } }
         public string DisplayMember { get { return displayMember; } set { displayMember = value ?? ""; OnPropertiesChanged(); } }
         public string ValueMember { get { return valueMember; } set { valueMember = value ?? ""; OnPropertiesChanged(); } }
         public int PopupFormWidth { get { return PopupWidth; } set { PopupWidth = value; } }
         public BestFitMode BestFitMode { get; set; }
-        public TextEditStyles TextEditStyleDefault { get { return TextEditStyle; } }
-        public SearchMode SearchMode { get; set; }
-        public bool CaseSensitiveSearch { get; set; }
         public int DropDownRows { get; set; } = 7;
-        public int AutoSearchColumnIndex { get; set; }
-        public PopupFilterMode PopupFilterMode { get; set; }
-        public bool ShowHeader { get; set; } = true;
         public bool ShowFooter { get; set; } = true;
         public bool ShowLines { get; set; } = true;
 
@@ -623,19 +582,12 @@ namespace DevExpress.XtraEditors.Repository
             return i < 0 ? null : rows[i];
         }
 
-        public object GetDisplayValueByKeyValue(object keyValue)
-        {
-            var row = GetDataSourceRowByKeyValue(keyValue);
-            return row == null ? null : GetFieldValue(row, DisplayMember);
-        }
-
         public object GetKeyValueByDisplayValue(object displayValue)
         {
             var row = GetDataSourceRowByDisplayValue(displayValue);
             return row == null ? null : GetFieldValue(row, ValueMember);
         }
 
-        public object GetKeyValueByDisplayText(string displayText) { return GetKeyValueByDisplayValue(displayText); }
 
         internal static bool SameValue(object a, object b)
         {
@@ -664,14 +616,7 @@ namespace DevExpress.XtraEditors.Repository
         public override object ParseText(string text)
         {
             if (string.IsNullOrEmpty(text)) return null;
-            var key = GetKeyValueByDisplayValue(text);
-            if (key == null && ProcessNewValue != null)
-            {
-                var e = new ProcessNewValueEventArgs(text);
-                ProcessNewValue(OwnerEdit ?? (object)this, e);
-                if (e.Handled) key = GetKeyValueByDisplayValue(e.DisplayValue);
-            }
-            return key;
+            return GetKeyValueByDisplayValue(text);
         }
 
         public override void Assign(RepositoryItem item)
@@ -688,9 +633,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName { get { return "LookUpEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new LookUpEdit(); }
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
-        public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDropDownHeader { get; } = new AppearanceObject();
-        public bool HeaderClickMode { get; set; }
 
         /// <summary>Makes a column for each field of the data source.</summary>
         public void PopulateColumns()
@@ -732,11 +674,6 @@ namespace DevExpress.XtraEditors.Repository
         public string DisplayMember { get { return displayMember; } set { displayMember = value ?? ""; FillFromDataSource(); } }
         public string ValueMember { get { return valueMember; } set { valueMember = value ?? ""; FillFromDataSource(); } }
         public char SeparatorChar { get; set; } = ',';
-        public bool SelectAllItemVisible { get; set; } = true;
-        public string SelectAllItemCaption { get; set; }
-        public bool ShowButtons { get; set; } = true;
-        public DefaultBoolean AllowMultiSelect { get; set; }
-        public bool SynchronizeEditValueWithCheckedItems { get; set; } = true;
 
         void FillFromDataSource()
         {
@@ -806,10 +743,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName { get { return "PictureEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new PictureEdit(); }
         public PictureSizeMode SizeMode { get { return sizeMode; } set { sizeMode = value; OnPropertiesChanged(); } }
-        public bool ShowMenu { get; set; } = true;
-        public DefaultBoolean ShowZoomSubMenu { get; set; }
-        public ContentAlignment PictureAlignment { get; set; } = ContentAlignment.MiddleCenter;
-        public int PictureStoreMode { get; set; }
         public override string GetDisplayText(FormatInfo format, object editValue) { return ""; }
     }
 
@@ -833,8 +766,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName { get { return "ColorEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ColorEdit(); }
         public bool StoreColorAsInteger { get; set; }
-        public bool ShowSystemColors { get; set; } = true;
-        public bool ShowWebColors { get; set; } = true;
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
             if (editValue is Color c) return c.IsNamedColor ? c.Name : c.R + "; " + c.G + "; " + c.B;
@@ -846,9 +777,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public override string EditorTypeName { get { return "ColorPickEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ColorPickEdit(); }
-        public bool ShowMoreColorsButton { get; set; } = true;
-        public bool ShowCustomColors { get; set; } = true;
-        public bool AutomaticColor { get; set; }
     }
 
     public class RepositoryItemTrackBar : RepositoryItem
@@ -857,12 +785,9 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorInstance() { return new TrackBarControl(); }
         public int Minimum { get; set; }
         public int Maximum { get; set; } = 10;
-        public int SmallChange { get; set; } = 1;
         public int LargeChange { get; set; } = 5;
         public int TickFrequency { get; set; } = 1;
-        public TickStyle TickStyle { get; set; } = TickStyle.BottomRight;
         public Orientation Orientation { get; set; }
-        public bool ShowValueToolTip { get; set; }
     }
 
     public class RepositoryItemProgressBar : RepositoryItem
@@ -872,40 +797,39 @@ namespace DevExpress.XtraEditors.Repository
         public int Minimum { get; set; }
         public int Maximum { get; set; } = 100;
         public int Step { get; set; } = 10;
-        public bool ShowTitle { get; set; }
-        public bool PercentView { get; set; } = true;
-        public Color StartColor { get; set; }
-        public Color EndColor { get; set; }
-        public ProgressViewStyle ProgressViewStyle { get; set; }
     }
 
-    public enum ProgressViewStyle { Broken, Solid }
 
     public class RepositoryItemMarqueeProgressBar : RepositoryItem
     {
         public override string EditorTypeName { get { return "MarqueeProgressBarControl"; } }
         protected override BaseEdit CreateEditorInstance() { return new MarqueeProgressBarControl(); }
         public int MarqueeAnimationSpeed { get; set; } = 100;
-        public bool ShowTitle { get; set; }
         public bool Stopped { get; set; }
-        public Color StartColor { get; set; }
-        public Color EndColor { get; set; }
-        public ProgressViewStyle ProgressViewStyle { get; set; }
     }
 
     public class RepositoryItemRichTextEdit : RepositoryItem
     {
         public override string EditorTypeName { get { return "RichTextEdit"; } }
-        public int DocumentFormat { get; set; }
-        public bool OptionsBehavior { get; set; }
+        public int MaxHeight { get; set; }
         public int CustomHeight { get; set; }
+
+        /// <summary>Rich text (RTF) is shown as its plain text.</summary>
+        public override string GetDisplayText(FormatInfo format, object editValue)
+        {
+            var text = editValue as string;
+            if (text != null && text.StartsWith(@"{\rtf", StringComparison.Ordinal))
+            {
+                try { using (var box = new RichTextBox { Rtf = text }) return box.Text; }
+                catch (ArgumentException) { }
+            }
+            return base.GetDisplayText(format, editValue);
+        }
     }
 
     public class RepositoryItemZoomTrackBar : RepositoryItemTrackBar { }
 
     public class RepositoryItemToggleSwitch : RepositoryItemCheckEdit
     {
-        public string OnText { get; set; } = "On";
-        public string OffText { get; set; } = "Off";
     }
 }

@@ -14,12 +14,10 @@ namespace DevExpress.Utils
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, Wrap, NoWrap }
     public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
-    public enum HKeyPrefix { Default, None, Show, Hide }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum Locations { Default, Top, Bottom, Left, Right }
     public enum ToolTipType { Default, Standard, SuperTip, Flyout }
     public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindowsLogo }
-    public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom }
 
     // PointFloat stands in Reports/PointFloat.cs.
 
@@ -50,11 +48,12 @@ namespace DevExpress.Utils
 
     public class TextOptions
     {
-        public HorzAlignment HAlignment { get; set; }
-        public VertAlignment VAlignment { get; set; }
-        public WordWrap WordWrap { get; set; }
-        public Trimming Trimming { get; set; }
-        public HKeyPrefix HotkeyPrefix { get; set; }
+        HorzAlignment hAlignment; VertAlignment vAlignment; WordWrap wordWrap; Trimming trimming;
+        internal event EventHandler Changed;
+        public HorzAlignment HAlignment { get { return hAlignment; } set { hAlignment = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public VertAlignment VAlignment { get { return vAlignment; } set { vAlignment = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public WordWrap WordWrap { get { return wordWrap; } set { wordWrap = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public Trimming Trimming { get { return trimming; } set { trimming = value; Changed?.Invoke(this, EventArgs.Empty); } }
 
         public StringFormat GetStringFormat()
         {
@@ -67,7 +66,8 @@ namespace DevExpress.Utils
 
         public void Assign(TextOptions o)
         {
-            HAlignment = o.HAlignment; VAlignment = o.VAlignment; WordWrap = o.WordWrap; Trimming = o.Trimming; HotkeyPrefix = o.HotkeyPrefix;
+            hAlignment = o.hAlignment; vAlignment = o.vAlignment; wordWrap = o.wordWrap; trimming = o.trimming;
+            Changed?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -94,8 +94,8 @@ namespace DevExpress.Utils
     {
         Font font; Color backColor, backColor2, foreColor, borderColor; Image image;
 
-        public AppearanceObject() { }
-        public AppearanceObject(string name) { Name = name; }
+        public AppearanceObject() { TextOptions.Changed += (s, e) => OnChanged(); }
+        public AppearanceObject(string name) : this() { Name = name; }
 
         public event EventHandler Changed;
         public string Name { get; set; }
@@ -106,7 +106,6 @@ namespace DevExpress.Utils
         public Color BackColor2 { get { return backColor2; } set { backColor2 = value; OnChanged(); } }
         public Color ForeColor { get { return foreColor; } set { foreColor = value; Options.UseForeColor = !value.IsEmpty; OnChanged(); } }
         public Color BorderColor { get { return borderColor; } set { borderColor = value; Options.UseBorderColor = !value.IsEmpty; OnChanged(); } }
-        public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
         public Image Image { get { return image; } set { image = value; Options.UseImage = value != null; OnChanged(); } }
         public object ImageList { get; set; }
         public int ImageIndex { get; set; } = -1;
@@ -117,7 +116,7 @@ namespace DevExpress.Utils
         {
             if (source == null) return;
             font = source.font; backColor = source.backColor; backColor2 = source.backColor2; foreColor = source.foreColor;
-            borderColor = source.borderColor; image = source.image; GradientMode = source.GradientMode;
+            borderColor = source.borderColor; image = source.image;
             ImageList = source.ImageList; ImageIndex = source.ImageIndex;
             Options.Assign(source.Options); TextOptions.Assign(source.TextOptions);
             OnChanged();
@@ -151,15 +150,6 @@ namespace DevExpress.Utils
                 cache.Graphics.FillRectangle(b, bounds);
         }
 
-        /// <summary>Copies the values this appearance uses onto a control.</summary>
-        public void ApplyTo(Control c)
-        {
-            if (c == null) return;
-            if (Options.UseFont && font != null) c.Font = font;
-            if (Options.UseBackColor && !backColor.IsEmpty) c.BackColor = backColor;
-            if (Options.UseForeColor && !foreColor.IsEmpty) c.ForeColor = foreColor;
-        }
-
         protected void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
     }
 
@@ -176,11 +166,8 @@ namespace DevExpress.Utils
     public class GraphicsCache : IDisposable
     {
         public GraphicsCache(Graphics g) { Graphics = g; }
-        public GraphicsCache(PaintEventArgs e) { Graphics = e.Graphics; PaintArgs = e; }
+        public GraphicsCache(PaintEventArgs e) { Graphics = e.Graphics; }
         public Graphics Graphics { get; }
-        public PaintEventArgs PaintArgs { get; }
-        public Brush GetSolidBrush(Color color) { return new SolidBrush(color); }
-        public Pen GetPen(Color color) { return new Pen(color); }
         public void FillRectangle(Brush brush, Rectangle r) { Graphics.FillRectangle(brush, r); }
         public void FillRectangle(Color color, Rectangle r) { using (var b = new SolidBrush(color)) Graphics.FillRectangle(b, r); }
         public void DrawRectangle(Pen pen, Rectangle r) { Graphics.DrawRectangle(pen, r); }
@@ -194,7 +181,6 @@ namespace DevExpress.Utils
         public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta) : base(buttons, clicks, x, y, delta) { }
         public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta, bool handled) : base(buttons, clicks, x, y, delta) { Handled = handled; }
         public bool Handled { get; set; }
-        public bool IsHMouseWheel { get; set; }
 
         public static DXMouseEventArgs GetMouseArgs(MouseEventArgs e)
         {
@@ -214,9 +200,7 @@ namespace DevExpress.Utils
         public string Text { get; set; }
         public Image Image { get; set; }
         public Image Icon { get; set; }
-        public bool AllowHtmlText { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public int LeftIndent { get; set; }
     }
 
     public class ToolTipTitleItem : ToolTipItem { }
@@ -226,17 +210,12 @@ namespace DevExpress.Utils
     public class ToolTipItemCollection : List<BaseToolTipItem>
     {
         public ToolTipItem Add(string text) { var i = new ToolTipItem { Text = text }; Add(i); return i; }
-        public ToolTipSeparatorItem AddSeparator() { var s = new ToolTipSeparatorItem(); Add(s); return s; }
-        public ToolTipTitleItem AddTitle(string text) { var t = new ToolTipTitleItem { Text = text }; Add(t); return t; }
     }
 
     /// <summary>A tool tip of several items; its text is the items' text, line by line.</summary>
     public class SuperToolTip
     {
         public ToolTipItemCollection Items { get; } = new ToolTipItemCollection();
-        public int MaxWidth { get; set; }
-        public bool AllowHtmlText { get; set; }
-        public bool FixedTooltipWidth { get; set; }
 
         public override string ToString()
         {
@@ -286,24 +265,9 @@ namespace DevExpress.Utils
         public SuperToolTip SuperTip { get; set; }
         public Control SelectedControl { get; set; }
         public object SelectedObject { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
-        public bool ShowBeak { get; set; }
-        public bool AllowHtmlText { get; set; }
-        public bool AutoHide { get; set; } = true;
     }
 
     public delegate void ToolTipControllerBeforeShowEventHandler(object sender, ToolTipControllerShowEventArgs e);
-
-    public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
-    {
-        public ToolTipControllerGetActiveObjectInfoEventArgs(Control control, object obj, Point point) { SelectedControl = control; SelectedObject = obj; ControlMousePosition = point; }
-        public Control SelectedControl { get; }
-        public object SelectedObject { get; set; }
-        public Point ControlMousePosition { get; }
-        public ToolTipControlInfo Info { get; set; }
-    }
-
-    public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
 
     /// <summary>Shows tool tips over controls through a Windows Forms ToolTip; BeforeShow may change or cancel them.</summary>
     public class ToolTipController : Component
@@ -311,38 +275,36 @@ namespace DevExpress.Utils
         static ToolTipController defaultController;
         readonly ToolTip tip = new ToolTip();
 
-        public ToolTipController() { }
+        public ToolTipController() { tip.Popup += Tip_Popup; }
         public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
         public static ToolTipController DefaultController { get { return defaultController ?? (defaultController = new ToolTipController()); } }
 
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
-        public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
 
         public object ActiveObject { get; private set; }
-        public bool AllowHtmlText { get; set; }
         public bool Active { get { return tip.Active; } set { tip.Active = value; } }
-        public int InitialDelay { get { return tip.InitialDelay; } set { tip.InitialDelay = value; } }
         public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value; } }
-        public int ReshowDelay { get { return tip.ReshowDelay; } set { tip.ReshowDelay = value; } }
         public bool Rounded { get; set; }
-        public bool ShowBeak { get; set; }
         public ToolTipType ToolTipType { get; set; }
         public ToolTipIconType IconType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Sets the tip a control shows (BeforeShow is asked first).</summary>
         public void SetToolTip(Control control, string text)
         {
-            if (control == null) return;
-            var e = new ToolTipControllerShowEventArgs(control, control, text);
-            BeforeShow?.Invoke(this, e);
-            tip.SetToolTip(control, e.Show ? e.ToolTip : null);
+            if (control != null) tip.SetToolTip(control, text);
         }
 
-        public void SetTitle(Control control, string title) { tip.ToolTipTitle = title; }
-        public void SetSuperTip(Control control, SuperToolTip tip) { SetToolTip(control, tip?.ToString()); }
+        /// <summary>BeforeShow decides, as a tip is about to show, whether it shows.</summary>
+        void Tip_Popup(object sender, PopupEventArgs p)
+        {
+            var e = new ToolTipControllerShowEventArgs(p.AssociatedControl, p.AssociatedControl, tip.GetToolTip(p.AssociatedControl));
+            ActiveObject = e.SelectedObject;
+            BeforeShow?.Invoke(this, e);
+            if (!e.Show || string.IsNullOrEmpty(e.ToolTip)) p.Cancel = true;
+        }
+
 
         public void ShowHint(ToolTipControllerShowEventArgs e)
         {
@@ -364,22 +326,6 @@ namespace DevExpress.Utils
         public void ShowHint(ToolTipControlInfo info)
         {
             ShowHint(new ToolTipControllerShowEventArgs(Form.ActiveForm, info.Object, info.Text) { Title = info.Title, SuperTip = info.SuperTip, IconType = info.IconType });
-        }
-
-        /// <summary>Asks GetActiveObjectInfo what lies at the point and shows its tip.</summary>
-        public void ProcessPoint(Control control, Point point)
-        {
-            var a = new ToolTipControllerGetActiveObjectInfoEventArgs(control, null, point);
-            GetActiveObjectInfo?.Invoke(this, a);
-            if (a.Info == null) { HideHint(); return; }
-            ActiveObject = a.Info.Object;
-            ShowHint(new ToolTipControllerShowEventArgs(control, a.Info.Object, a.Info.Text) { Title = a.Info.Title, SuperTip = a.Info.SuperTip });
-        }
-
-        public void HideHint()
-        {
-            ActiveObject = null;
-            foreach (Form f in Application.OpenForms) tip.Hide(f);
         }
 
         protected override void Dispose(bool disposing) { if (disposing) tip.Dispose(); base.Dispose(disposing); }
@@ -418,7 +364,7 @@ namespace DevExpress.Utils
     }
 
     /// <summary>A list of images, handed to editors, menus and grids by index.</summary>
-    public class ImageCollection : Component
+    public class ImageCollection : Component, ISupportInitialize
     {
         public ImageCollection() { }
         public ImageCollection(IContainer container) : this() { container?.Add(this); }
@@ -454,14 +400,11 @@ namespace DevExpress.Utils
         public static OptionsLayoutBase FullLayout { get { return new OptionsLayoutBase(); } }
         public bool StoreAllOptions { get; set; }
         public bool StoreAppearance { get; set; }
-        public string LayoutVersion { get; set; }
     }
 
     public class OptionsLayoutGrid : OptionsLayoutBase
     {
         public OptionsLayoutBase Columns { get; } = new OptionsLayoutBase();
-        public bool StoreDataSettings { get; set; } = true;
-        public bool StoreVisualOptions { get; set; } = true;
     }
 
     public class BaseOptions
@@ -469,15 +412,6 @@ namespace DevExpress.Utils
         public virtual void Assign(BaseOptions options) { }
         public void BeginUpdate() { }
         public void EndUpdate() { }
-    }
-
-    /// <summary>The path of a "Common" folder etc. handed to helpers.</summary>
-    public class ResourceImageHelper
-    {
-        public static Image CreateImageFromResources(string name, System.Reflection.Assembly asm)
-        {
-            using (var s = asm.GetManifestResourceStream(name)) return s == null ? null : Image.FromStream(s);
-        }
     }
 }
 
@@ -547,7 +481,7 @@ namespace DevExpress.Utils.Paint
 namespace DevExpress.Utils.Behaviors
 {
     /// <summary>Keeps the behaviors attached to controls (none do anything in the stand-in).</summary>
-    public class BehaviorManager : System.ComponentModel.Component
+    public class BehaviorManager : System.ComponentModel.Component, System.ComponentModel.ISupportInitialize
     {
         public BehaviorManager() { }
         public BehaviorManager(System.ComponentModel.IContainer container) : this() { container?.Add(this); }

@@ -25,6 +25,7 @@ namespace DevExpress.XtraEditors
             box.AutoSize = false;
             box.AutoCheck = false;
             Controls.Add(box);
+            SetStyle(ControlStyles.Selectable, false);
             ForwardEvents(box);
             box.Click += (s, e) => Toggle();
             base.EditValue = false;
@@ -217,7 +218,6 @@ namespace DevExpress.XtraEditors
             OnPropertiesChanged();
         }
 
-        public event EventHandler ImageChanged;
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPictureEdit(); }
         public new RepositoryItemPictureEdit Properties { get { return (RepositoryItemPictureEdit)base.Properties; } }
 
@@ -225,12 +225,6 @@ namespace DevExpress.XtraEditors
         {
             get { return picture.Image; }
             set { EditValue = value; }
-        }
-
-        protected override void OnEditValueChangedCore()
-        {
-            base.OnEditValueChangedCore();
-            if (!IsLoading) ImageChanged?.Invoke(this, EventArgs.Empty);
         }
 
         protected override void UpdateDisplay()
@@ -261,11 +255,6 @@ namespace DevExpress.XtraEditors
             base.OnPropertiesChanged();
         }
 
-        public void LoadImage()
-        {
-            using (var dlg = new OpenFileDialog { Filter = "Images|*.bmp;*.jpg;*.jpeg;*.png;*.gif;*.tif;*.tiff|All files|*.*" })
-                if (dlg.ShowDialog(FindForm()) == DialogResult.OK) EditValue = Image.FromFile(dlg.FileName);
-        }
     }
 
     /// <summary>A track bar: the value is an int between Properties.Minimum and Maximum.</summary>
@@ -278,6 +267,7 @@ namespace DevExpress.XtraEditors
         {
             bar.Dock = DockStyle.Fill;
             Controls.Add(bar);
+            SetStyle(ControlStyles.Selectable, false);
             ForwardEvents(bar);
             bar.ValueChanged += (s, e) => { if (!updating) SetEditValueCore(bar.Value, true); };
             base.EditValue = 0;
@@ -306,10 +296,8 @@ namespace DevExpress.XtraEditors
             if (bar == null) return;
             bar.Minimum = Properties.Minimum;
             bar.Maximum = Math.Max(Properties.Minimum, Properties.Maximum);
-            bar.SmallChange = Properties.SmallChange;
             bar.LargeChange = Properties.LargeChange;
             bar.TickFrequency = Properties.TickFrequency;
-            bar.TickStyle = Properties.TickStyle;
             bar.Orientation = Properties.Orientation;
             bar.Enabled = !Properties.ReadOnly;
             base.OnPropertiesChanged();
@@ -333,7 +321,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemProgressBar(); }
         public new RepositoryItemProgressBar Properties { get { return (RepositoryItemProgressBar)base.Properties; } }
         public int Position { get { return IsNullValue(EditValue) ? 0 : Convert.ToInt32(EditValue); } set { EditValue = value; } }
-        public void PerformStep() { Position = Math.Min(Properties.Maximum, Position + Properties.Step); }
         public void Increment(int value) { Position = Math.Max(Properties.Minimum, Math.Min(Properties.Maximum, Position + value)); }
 
         protected override void UpdateDisplay()

@@ -20,3 +20,4 @@ namespace DevExpress.XtraRichEdit.Import.OpenXml { internal class NamespacePlace
 namespace DevExpress.XtraSpellChecker.Parser { internal class NamespacePlaceholder { } }
 namespace DevExpress.XtraSpellChecker.Native { internal class NamespacePlaceholder { } }
 namespace DevExpress.XtraReports { internal class NamespacePlaceholder { } }
+namespace DevExpress.XtraReports.Parameters { internal class NamespacePlaceholder { } }

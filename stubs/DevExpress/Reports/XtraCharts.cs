@@ -637,7 +637,7 @@ namespace DevExpress.XtraCharts
                     s = new Series(name, ViewType.Bar) { Tag = new BoundSeries() };
                     s.View = (SeriesViewBase)Activator.CreateInstance(SeriesTemplate.View.GetType());
                     s.Label.Visible = SeriesTemplate.Label.Visible;
-                    s.PointOptions = SeriesTemplate.PointOptions;
+                    s.PointOptions.PointView = SeriesTemplate.PointOptions.PointView;
                     s.ArgumentScaleType = SeriesTemplate.ArgumentScaleType;
                     s.ValueScaleType = SeriesTemplate.ValueScaleType;
                     byName[name] = s;
@@ -672,7 +672,6 @@ namespace DevExpress.XtraCharts
         }
 
         public void ShowPrintPreview() { PrintPreview(); }
-        public void ShowPrintPreview(DevExpress.XtraCharts.Printing.PrintSizeMode sizeMode) { PrintPreview(); }
 
         private void PrintPreview()
         {
@@ -685,7 +684,6 @@ namespace DevExpress.XtraCharts
             }
         }
 
-        public void Print() { }
 
         public void ExportToImage(string path, ImageFormat format)
         {

@@ -79,11 +79,6 @@ namespace DevExpress.XtraPrinting
         public BrickAlignment Alignment { get; set; }
     }
 
-    public class ImageBrick : Brick
-    {
-        public Image Image { get; set; }
-    }
-
     /// <summary>The drawing surface of a page area: keeps the bricks drawn on it.</summary>
     public class BrickGraphics
     {
@@ -93,7 +88,7 @@ namespace DevExpress.XtraPrinting
         public Color BackColor { get; set; }
         public BrickStringFormat StringFormat { get; set; } = new BrickStringFormat(StringAlignment.Near);
         public SizeF ClientPageSize { get; set; } = new SizeF(650f, 1000f);
-        public IList<Brick> Bricks { get { return bricks; } }
+        internal IList<Brick> Bricks { get { return bricks; } }
 
         public Brick DrawString(string text, Color foreColor, RectangleF rect, BorderSide sides)
         {
@@ -102,9 +97,9 @@ namespace DevExpress.XtraPrinting
             return b;
         }
 
-        public ImageBrick DrawImage(Image image, RectangleF rect, BorderSide sides, Color backColor)
+        public Brick DrawImage(Image image, RectangleF rect, BorderSide sides, Color backColor)
         {
-            ImageBrick b = new ImageBrick { Image = image };
+            Brick b = new Brick();
             bricks.Add(b);
             return b;
         }
@@ -152,7 +147,7 @@ namespace DevExpress.XtraPrinting
     }
 
     /// <summary>Writes the plain files that the exports of the stand-in produce.</summary>
-    public static class PlainExport
+    internal static class PlainExport
     {
         public static void Write(string path, string text)
         {
@@ -183,7 +178,7 @@ namespace DevExpress.XtraPrinting
         public bool ContinuousPageNumbering { get; set; }
 
         /// <summary>Text of the document last made by a link.</summary>
-        public string DocumentText { get; set; }
+        internal string DocumentText { get; set; }
 
         public Form PreviewFormEx
         {
@@ -242,14 +237,6 @@ namespace DevExpress.XtraPrinting
             if (PrintingSystem.DocumentText == null) CreateDocument();
             PlainExport.Preview("Preview", PrintingSystem.DocumentText).Show();
         }
-
-        public void ShowPreviewDialog()
-        {
-            if (PrintingSystem.DocumentText == null) CreateDocument();
-            using (Form f = PlainExport.Preview("Preview", PrintingSystem.DocumentText)) f.ShowDialog();
-        }
-
-        public void Print() { }
     }
 
     /// <summary>Prints one component (a grid, a chart ...).</summary>

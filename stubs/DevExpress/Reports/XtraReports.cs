@@ -29,7 +29,6 @@ namespace DevExpress.XtraReports.UI
     public class MultiColumn
     {
         public int ColumnCount { get; set; } = 1;
-        public float ColumnWidth { get; set; }
         public ColumnDirection Direction { get; set; }
         public MultiColumnMode Mode { get; set; }
     }
@@ -235,7 +234,7 @@ namespace DevExpress.XtraReports.UI
             {
                 object v = (report.Current ?? report).GetCurrentColumnValue(b.DataMember);
                 if (b.PropertyName == "Text")
-                    Text = string.IsNullOrEmpty(b.FormatString) ? Convert.ToString(v) : string.Format(b.FormatString, v);
+                    Text = FormatValue(b.FormatString, v);
                 else if (b.PropertyName == "Tag")
                     Tag = v;
             }
@@ -247,6 +246,14 @@ namespace DevExpress.XtraReports.UI
         }
 
         internal virtual string PrintedText(XtraReport report) { return Text; }
+
+        /// <summary>A value in a format string of the designer ("{0:n2}"); a format that does not fit gives the plain value.</summary>
+        internal static string FormatValue(string format, params object[] values)
+        {
+            if (string.IsNullOrEmpty(format)) return values.Length > 0 ? Convert.ToString(values[0]) : string.Empty;
+            try { return string.Format(format, values); }
+            catch (FormatException) { return values.Length > 0 ? Convert.ToString(values[0]) : format; }
+        }
     }
 
     public class XRLabel : XRControl
@@ -287,10 +294,9 @@ namespace DevExpress.XtraReports.UI
 
         internal override string PrintedText(XtraReport report)
         {
-            if (PageInfo == PageInfo.DateTime)
-                return string.IsNullOrEmpty(Format) ? DateTime.Now.ToString() : string.Format(Format, DateTime.Now);
+            if (PageInfo == PageInfo.DateTime) return FormatValue(Format, DateTime.Now);
             if (PageInfo == PageInfo.None) return Text;
-            return string.IsNullOrEmpty(Format) ? "1" : string.Format(Format.Replace("{0 }", "{0}"), 1, 1);
+            return FormatValue(Format, 1, 1);
         }
     }
 
@@ -301,7 +307,7 @@ namespace DevExpress.XtraReports.UI
 
         public void LoadFile(Stream stream, XRRichTextStreamType type)
         {
-            using (StreamReader r = new StreamReader(stream)) SetContent(r.ReadToEnd(), type);
+            SetContent(new StreamReader(stream).ReadToEnd(), type);
         }
 
         public void LoadFile(string path, XRRichTextStreamType type) { SetContent(File.ReadAllText(path), type); }
@@ -392,9 +398,7 @@ namespace DevExpress.XtraReports.UI
         public DevExpress.XtraCharts.Diagram Diagram { get; set; }
         public DevExpress.XtraCharts.Legend Legend { get; } = new DevExpress.XtraCharts.Legend();
         public DevExpress.XtraCharts.SeriesBase SeriesTemplate { get; } = new DevExpress.XtraCharts.SeriesBase();
-        public DevExpress.XtraCharts.ChartTitleCollection Titles { get; } = new DevExpress.XtraCharts.ChartTitleCollection();
         public object DataSource { get; set; }
-        public string SeriesDataMember { get; set; }
     }
 
     /// <summary>A look shared by controls that name it in StyleName.</summary>
@@ -432,9 +436,6 @@ namespace DevExpress.XtraReports.UI
     {
         public string Name { get; set; }
         public string Condition { get; set; }
-        public object DataSource { get; set; }
-        public string DataMember { get; set; }
-        public XRControlStyle Formatting { get; } = new XRControlStyle();
     }
 
     // ---- bands ----
@@ -442,7 +443,6 @@ namespace DevExpress.XtraReports.UI
     public class Band : XRControl
     {
         public PageBreak PageBreak { get; set; }
-        public override int Height { get { return base.Height; } set { base.Height = value; } }
     }
 
     public class BandCollection : List<Band>
@@ -508,7 +508,6 @@ namespace DevExpress.XtraReports.UI
         }
         public object DataSource { get; set; }
         public string DataMember { get; set; }
-        public object DataAdapter { get; set; }
         public string FilterString { get; set; }
         public int Level { get; set; }
 
@@ -523,20 +522,36 @@ namespace DevExpress.XtraReports.UI
             return ValueOf(CurrentRow, columnName);
         }
 
-
         public object GetCurrentRow() { return CurrentRow; }
 
-        /// <summary>The rows of DataSource/DataMember as a list.</summary>
+        /// <summary>The rows of DataSource/DataMember as a list, less those FilterString leaves out.</summary>
         internal IList Rows()
         {
             object src = DataSource;
             if (src is DataSet ds)
                 src = !string.IsNullOrEmpty(DataMember) && ds.Tables.Contains(DataMember) ? ds.Tables[DataMember] : (ds.Tables.Count > 0 ? ds.Tables[0] : null);
-            if (src is DataTable dt) return dt.DefaultView;
-            if (src is IListSource ls) return ls.GetList();
-            if (src is IList l) return l;
-            if (src is IEnumerable e) { ArrayList a = new ArrayList(); foreach (object o in e) a.Add(o); return a; }
-            return null;
+            IList rows = null;
+            if (src is DataTable dt) rows = dt.DefaultView;
+            else if (src is IListSource ls) rows = ls.GetList();
+            else if (src is IList l) rows = l;
+            else if (src is IEnumerable e) { ArrayList a = new ArrayList(); foreach (object o in e) a.Add(o); rows = a; }
+            return rows == null || string.IsNullOrEmpty(FilterString) ? rows : Filter(rows, FilterString);
+        }
+
+        /// <summary>Keeps the rows that match every "[column] = 'value'" term of the filter; other terms are not applied.</summary>
+        private static IList Filter(IList rows, string filter)
+        {
+            var terms = System.Text.RegularExpressions.Regex.Matches(filter, @"\[([^\]]+)\]\s*=\s*'([^']*)'");
+            if (terms.Count == 0) return rows;
+            ArrayList kept = new ArrayList();
+            foreach (object row in rows)
+            {
+                bool match = true;
+                foreach (System.Text.RegularExpressions.Match t in terms)
+                    match &= Convert.ToString(ValueOf(row, t.Groups[1].Value)) == t.Groups[2].Value;
+                if (match) kept.Add(row);
+            }
+            return kept;
         }
 
         internal object CurrentRow
@@ -569,8 +584,8 @@ namespace DevExpress.XtraReports.UI
                 foreach (Band b in bands.ToArray())
                 {
                     bool print = b is DetailBand || b is DetailReportBand
-                        || (b is GroupHeaderBand gh && GroupChanges(gh.GroupFields, gh.Level, CurrentRowIndex - 1, CurrentRowIndex))
-                        || (b is GroupFooterBand gf && GroupChanges(GroupFieldsOf(gf.Level), gf.Level, CurrentRowIndex, CurrentRowIndex + 1));
+                        || (b is GroupHeaderBand gh && GroupChanges(gh.GroupFields, CurrentRowIndex - 1, CurrentRowIndex))
+                        || (b is GroupFooterBand gf && GroupChanges(GroupFieldsOf(gf.Level), CurrentRowIndex, CurrentRowIndex + 1));
                     if (!print) continue;
                     b.Render(report, text);
                     if (!(b is DetailReportBand)) text.AppendLine();
@@ -590,7 +605,7 @@ namespace DevExpress.XtraReports.UI
         }
 
         /// <summary>Whether the rows a and b fall in different groups (a row outside the data always does).</summary>
-        private bool GroupChanges(GroupFieldCollection fields, int level, int a, int b)
+        private bool GroupChanges(GroupFieldCollection fields, int a, int b)
         {
             if (CurrentRows == null || a < 0 || b >= CurrentRows.Count) return true;
             if (fields == null) return false;
@@ -630,7 +645,6 @@ namespace DevExpress.XtraReports.UI
         public int TextTransparency { get; set; }
         public Font Font { get; set; } = new Font("Verdana", 36f);
         public Color ForeColor { get; set; }
-        public Image Image { get; set; }
     }
 
     /// <summary>A report: bands over a data source, a document made from them, its preview and exports.</summary>
@@ -642,14 +656,12 @@ namespace DevExpress.XtraReports.UI
 
         public PrintingSystem PrintingSystem { get; private set; }
         public XRControlStyleSheet StyleSheet { get; } = new XRControlStyleSheet();
-        public DevExpress.XtraReports.Parameters.ParameterCollection Parameters { get; } = new DevExpress.XtraReports.Parameters.ParameterCollection();
         public List<FormattingRule> FormattingRuleSheet { get; } = new List<FormattingRule>();
         public Watermark Watermark { get; } = new Watermark();
         public PaperKind PaperKind { get; set; } = PaperKind.Letter;
         public bool Landscape { get; set; }
         public Margins Margins { get; set; } = new Margins(100, 100, 100, 100);
         public string Version { get; set; }
-        public string DisplayName { get; set; }
         public int PageWidth { get; set; } = 850;
         public int PageHeight { get; set; } = 1100;
 
@@ -673,8 +685,6 @@ namespace DevExpress.XtraReports.UI
             Pages.Add(new Page(document));
         }
 
-        public void CreateDocument(bool buildPagesInBackground) { CreateDocument(); }
-
         private string Document
         {
             get
@@ -684,65 +694,38 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
-        public void ShowPreview() { PlainExport.Preview(DisplayName ?? Name, Document).Show(); }
+        public void ShowPreview() { PlainExport.Preview(Name, Document).Show(); }
 
         public DialogResult ShowPreviewDialog()
         {
-            using (Form f = PlainExport.Preview(DisplayName ?? Name, Document)) return f.ShowDialog();
+            using (Form f = PlainExport.Preview(Name, Document)) return f.ShowDialog();
         }
 
         public void Print() { if (document == null) CreateDocument(); }
-        public void Print(string printerName) { Print(); }
-        public DialogResult PrintDialog() { Print(); return DialogResult.OK; }
 
         public void ExportToPdf(string path) { PlainExport.Write(path, Document); }
         public void ExportToPdf(Stream stream) { PlainExport.Write(stream, Document); }
         public void ExportToPdf(Stream stream, PdfExportOptions options) { PlainExport.Write(stream, Document); }
-        public void ExportToPdf(string path, PdfExportOptions options) { PlainExport.Write(path, Document); }
         public void ExportToXls(string path) { PlainExport.Write(path, Document); }
         public void ExportToXls(string path, XlsExportOptions options) { PlainExport.Write(path, Document); }
         public void ExportToXlsx(string path) { PlainExport.Write(path, Document); }
         public void ExportToXlsx(string path, XlsxExportOptions options) { PlainExport.Write(path, Document); }
         public void ExportToRtf(string path) { PlainExport.Write(path, Document); }
-        public void ExportToRtf(Stream stream) { PlainExport.Write(stream, Document); }
         public void ExportToHtml(string path) { PlainExport.Write(path, Document); }
-        public void ExportToHtml(Stream stream) { PlainExport.Write(stream, Document); }
-        public void ExportToMht(string path) { PlainExport.Write(path, Document); }
-        public void ExportToImage(string path) { PlainExport.Write(path, Document); }
-        public void ExportToImage(Stream stream) { PlainExport.Write(stream, Document); }
     }
 
     public static class XtraReportExtensions
     {
         public static void ShowPreview(this XtraReport report) { report.ShowPreview(); }
-        public static DialogResult ShowPreviewDialog(this XtraReport report) { return report.ShowPreviewDialog(); }
     }
 
-    /// <summary>Shows or prints one report.</summary>
-    public class ReportPrintTool : IDisposable
+    /// <summary>Shows one report.</summary>
+    public class ReportPrintTool
     {
-        public ReportPrintTool(XtraReport report) { Report = report; }
-        public XtraReport Report { get; private set; }
-        public void ShowPreview() { Report.ShowPreview(); }
-        public DialogResult ShowPreviewDialog() { return Report.ShowPreviewDialog(); }
-        public void Print() { Report.Print(); }
-        public void Dispose() { }
+        private readonly XtraReport report;
+
+        public ReportPrintTool(XtraReport report) { this.report = report; }
+        public DialogResult ShowPreviewDialog() { return report.ShowPreviewDialog(); }
     }
 }
 
-namespace DevExpress.XtraReports.Parameters
-{
-    public class Parameter : Component
-    {
-        public string Name { get; set; }
-        public string Description { get; set; }
-        public object Value { get; set; }
-        public Type Type { get; set; } = typeof(string);
-        public bool Visible { get; set; } = true;
-    }
-
-    public class ParameterCollection : List<Parameter>
-    {
-        public Parameter this[string name] { get { return Find(p => p.Name == name); } }
-    }
-}

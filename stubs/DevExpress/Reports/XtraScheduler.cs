@@ -579,7 +579,6 @@ namespace DevExpress.XtraScheduler
     {
         public string Caption { get; set; }
         public bool Visible { get; set; } = true;
-        public TimeZoneInfo TimeZone { get; set; }
     }
 
     public class TimeRulerCollection : List<TimeRuler> { }
@@ -877,7 +876,6 @@ namespace DevExpress.XtraScheduler
 
         public void ShowPrintPreview() { }
         public void ShowPrintOptionsForm() { }
-        public void Print() { }
     }
 }
 
@@ -916,9 +914,12 @@ namespace DevExpress.XtraScheduler.Drawing
 namespace DevExpress.XtraScheduler.UI
 {
     /// <summary>Lists the resources of a scheduler's storage with check boxes.</summary>
-    public class ResourcesCheckedListBoxControl : CheckedListBox
+    public class ResourcesCheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
         private DevExpress.XtraScheduler.SchedulerControl schedulerControl;
+
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public DevExpress.XtraScheduler.SchedulerControl SchedulerControl
         {

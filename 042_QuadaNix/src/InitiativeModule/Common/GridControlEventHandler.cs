@@ -1,7 +1,5 @@
 using InitiativeModule.Localization;
 using InitiativeModule.Models;
-using CommonLibraries.NorbeVo.Controllers;
-using CommonLibraries.NorbeVo.Views;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
@@ -10,9 +8,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Base.Drawing;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using FDVImageHandler;
 using System.Windows.Forms;
-using InitiativeModule.Reports.WinForm;
 using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;

@@ -4,6 +4,7 @@ using InitiativeModule.Localization;
 using InitiativeModule.Models.NavigatorModels;
 using System;
 using System.Windows.Forms;
+using SeldaNex;
 
 namespace InitiativeModule.NavigatorItems
 {

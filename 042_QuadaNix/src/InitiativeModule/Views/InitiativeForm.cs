@@ -6,10 +6,8 @@ using DevExpress.XtraGrid.Views.Grid;
 using CommonLibraries.DatabaseManager;
 using InitiativeModule.Common.Validation;
 using InitiativeModule.Controllers;
-using InitiativeModule.Exceptions;
 using InitiativeModule.Interface;
 using InitiativeModule.Models;
-using InitiativeModule.Views.Popups;
 
 using FDVLib;
 using FDVUserMessage;

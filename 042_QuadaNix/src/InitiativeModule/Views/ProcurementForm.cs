@@ -22,7 +22,6 @@ using InitiativeModule.Models;
 
 namespace InitiativeModule.Views
 {
-	using InitiativeModule.Common.Extensions;
 
 	public partial class ProcurementForm : PropertyWindow, IProcurementView
     {

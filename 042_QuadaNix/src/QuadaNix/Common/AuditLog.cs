@@ -11,6 +11,7 @@ using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
 using DevExpress.XtraVerticalGrid;
 using FDVUserMessage;
+using SeldaNex;
 #endregion
 
 namespace QuadaNix.Common

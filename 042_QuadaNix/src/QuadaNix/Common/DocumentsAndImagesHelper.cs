@@ -7,6 +7,7 @@ using CommonLibraries.CommonClasses;
 using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
+using SeldaNex;
 
 
 namespace QuadaNix.Common

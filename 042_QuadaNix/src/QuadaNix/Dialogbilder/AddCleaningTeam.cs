@@ -10,6 +10,7 @@ using FDVLib;
 using FDVSQL;
 using FDVSQL.Renhold;
 using ElneRel;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

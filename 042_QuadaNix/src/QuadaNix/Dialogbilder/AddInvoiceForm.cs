@@ -21,12 +21,12 @@ using DevExpress.XtraGrid.Views.Grid;
 using EphorteClient;
 using DevExpress.XtraGrid;
 using DevExpress.XtraBars;
-using ISYRentHandlerLib.DomainHandlerLib;
 using RentalModule;
 using JobPlanGeneration;
 using DevExpress.XtraLayout.Helpers;
 using InitiativeModule.DomainHandlerLib;
 using DevExpress.XtraEditors.Repository;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

@@ -23,7 +23,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using EphorteClient;
 using DevExpress.XtraGrid;
 using DevExpress.XtraBars;
-using ISYRentHandlerLib.DomainHandlerLib;
 using RentalModule;
 using JobPlanGeneration;
 using DevExpress.XtraLayout.Helpers;
@@ -35,6 +34,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraGrid.Views.BandedGrid;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

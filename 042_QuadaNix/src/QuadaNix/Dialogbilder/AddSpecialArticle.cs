@@ -6,10 +6,10 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
-using FDVControls;
 using FDVLib;
 using FDVSQL;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

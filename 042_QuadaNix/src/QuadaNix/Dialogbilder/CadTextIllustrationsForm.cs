@@ -15,9 +15,11 @@ using DevExpress.XtraEditors.Controls;
 using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 using GaldeVik;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     /// <summary>
     /// Window for setup of illustrations to be automatically drawn in text
     /// </summary>

@@ -9,9 +9,11 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 using QuadaNix.Dialogbilder;
 using FDVSQL;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     public class ChooseAccountingPeriod : DevExpress.XtraEditors.XtraForm
     {
         private System.ComponentModel.IContainer components = null;

@@ -9,6 +9,7 @@ using FDVLib;
 using Microsoft.Win32;
 
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

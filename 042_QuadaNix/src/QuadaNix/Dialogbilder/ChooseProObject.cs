@@ -9,10 +9,12 @@ using FDVLib;
 using FDVSQL;
 using CommonLibraries;
 using DevExpress.XtraEditors.Controls;
+using SeldaNex;
 
 
 namespace QuadaNix.Dialogbilder
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     public class ChooseProObject : DevExpress.XtraEditors.XtraForm
     {
         private DevExpress.XtraEditors.ComboBoxEdit objekttype;

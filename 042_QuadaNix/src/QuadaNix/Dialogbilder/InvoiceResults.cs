@@ -22,11 +22,10 @@ using CommonLibraries.CommonClasses;
 using CommonLibraries.DatabaseManager;
 
 using JobPlanGeneration;
-using FDVFormGenerators;
-using FDVAssetValuation;
 using ElneRel;
 
 using GarnoVan;
+using SeldaNex;
 
 #endregion
 namespace QuadaNix.Dialogbilder

@@ -9,6 +9,7 @@ using FDVSQL;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.Data;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

@@ -9,6 +9,7 @@ using FDVLib;
 using FDVUserMessage;
 
 namespace QuadaNix.Dialogbilder {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     /// <summary>
     /// Stock count for one warehouse: the user enters counted amounts in nyttantall, and saving
     /// books each difference as a stock movement.

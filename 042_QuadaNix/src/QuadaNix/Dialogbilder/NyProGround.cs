@@ -15,11 +15,8 @@ using CommonLibraries.DatabaseManager;
 
 using FDVUserMessage;
 using EphorteClient;
-using ISYRentHandlerLib.DomainHandlerLib;
 using JobPlanGeneration;
-using FDVImageResource;
 using Invoicing;
-using QuadaNix.JTDockControls;
 using CommonLibraries.NorbeVo;
 
 namespace QuadaNix.Dialogbilder

@@ -8,6 +8,7 @@ using CommonLibraries.DatabaseManager;
 using System.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {     

@@ -6,6 +6,7 @@ using DevExpress.XtraEditors;
 using FDVLib;
 using FDVSQL;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

@@ -15,7 +15,6 @@ using CommonLibraries.DatabaseManager;
 using CommonLibraries.NorbeVo;
 using CommonUserControls;
 using QuadaNix;
-using CommonLibraries.GaldeVik;
 using GalbeLor;
 using JobPlanGeneration;
 using DevExpress.XtraNavBar;

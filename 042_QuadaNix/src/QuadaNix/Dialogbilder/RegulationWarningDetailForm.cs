@@ -6,10 +6,8 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
-using FDVJobGeneration;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
-using QuadaNix.RentChanges.Generic;
 
 namespace QuadaNix.Dialogbilder
 {

@@ -9,6 +9,7 @@ using FDVSQL;
 using FDVUserMessage;
 using FDVLib;
 using EphorteClient;
+using SeldaNex;
 
 namespace QuadaNix.Dialogbilder
 {

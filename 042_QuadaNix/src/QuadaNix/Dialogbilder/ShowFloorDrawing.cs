@@ -16,16 +16,15 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 
-using CadProvider;
 using CommonLibraries.CommonClasses;
 using CommonLibraries.DatabaseManager;
-using FDVFormGenerators;
 using WelriLix;
 using FDVLib;
 using ElneRel;
 using FDVSQL;
 using FDVUserMessage;
 using GaldeVik;
+using SeldaNex;
 #endregion
 namespace QuadaNix.Dialogbilder
 {

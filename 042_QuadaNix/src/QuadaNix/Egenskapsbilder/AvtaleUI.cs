@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using FDVSQL;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

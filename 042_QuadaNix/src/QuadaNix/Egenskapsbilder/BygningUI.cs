@@ -8,7 +8,6 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using FDVLib;
 using FDVSQL;
-using FDVSQL.Common;
 using FDVSQL.Objektklasser;
 using FDVSQL.Renhold;
 using FDVUserMessage;
@@ -16,13 +15,12 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
-using ElneRel.VisningAvrapporter;
-using FDVSQL.Rapporter;
 using System.Windows.Forms.Integration;
 using System.Linq;
 using FDVLib.DetailWindow;
 using System.Data;
 using CommonUserControls.UserMessages;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {   

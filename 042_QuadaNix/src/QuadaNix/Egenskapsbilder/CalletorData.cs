@@ -5,6 +5,7 @@ using DevExpress.XtraEditors;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
 using System.Drawing;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

@@ -6,7 +6,6 @@ using FDVSQL;
 using FDVUserMessage;
 using QuadaNix.Dialogbilder;
 using QuadaNix.ISYControls;
-using ISYControls;
 using System;
 
 namespace QuadaNix.Egenskapsbilder

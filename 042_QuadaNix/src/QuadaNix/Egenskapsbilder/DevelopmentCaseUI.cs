@@ -12,6 +12,7 @@ using FDVSQL;
 using FDVSQL.Objektklasser;
 using FDVUserMessage;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder {
     /// <summary>

@@ -19,6 +19,7 @@ using FDVLib.Domains;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.Data;
 using System.Collections;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

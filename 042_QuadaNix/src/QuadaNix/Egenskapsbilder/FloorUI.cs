@@ -7,7 +7,6 @@ using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
 using QuadaNix.ISYControls;
-using ISYControls;
 using System;
 
 namespace QuadaNix.Egenskapsbilder

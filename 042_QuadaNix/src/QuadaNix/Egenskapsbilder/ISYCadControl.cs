@@ -12,6 +12,7 @@ using FDVLib;
 using FDVUserMessage;
 using QuadaNix.Dialogbilder;
 using QuadaNix.Skjermbildekomponenter;
+using SeldaNex;
 
 
 namespace QuadaNix.Egenskapsbilder

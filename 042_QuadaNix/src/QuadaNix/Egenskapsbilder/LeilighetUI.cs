@@ -11,6 +11,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using FDVUserMessage;
+using SeldaNex;
 
 
 namespace QuadaNix.Egenskapsbilder

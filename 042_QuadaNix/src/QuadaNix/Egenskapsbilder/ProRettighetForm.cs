@@ -20,6 +20,7 @@ using System.Drawing.Imaging;
 using WelriLix;
 using QuadaNix;
 using KpiIntegration;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

@@ -22,18 +22,11 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
 using FDVSQL.Objektklasser;
-using FDVSQL.HelpClasses;
-using FDVSQL.Querybuilder;
 using FDVUserMessage;
-using FDVPropertyWin;
 using GalbeLor;
-using FDVUserControls;
-using FDVSQL.BusinessObjects;
-using FDVMetyper;
 using ElneRel;
 using GarnoVan;
-using FDVMap;
-using QuadaNix.Kart;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

@@ -7,6 +7,7 @@ using FDVSQL;
 using FDVUserMessage;
 using FDVSQL.Renhold;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

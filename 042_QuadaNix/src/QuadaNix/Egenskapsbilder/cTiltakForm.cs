@@ -12,10 +12,10 @@ using QuadaNix.ISYControls;
 using FDVSQL.Objektklasser;
 using System.Collections;
 using DevExpress.XtraGrid.Views.Base;
-using ISYControls;
 using DevExpress.XtraLayout.Customization;
 using CommonLibraries.DatabaseManager;
 using QuadaNix.Egenskapsbilder;
+using SeldaNex;
 
 
 namespace QuadaNix.Egenskapsbilder

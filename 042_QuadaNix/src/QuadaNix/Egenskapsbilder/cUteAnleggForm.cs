@@ -9,6 +9,7 @@ using FDVSQL.Objektklasser;
 using FDVUserMessage;
 using QuadaNix.Dialogbilder;
 using System;
+using SeldaNex;
 
 namespace QuadaNix.Egenskapsbilder
 {

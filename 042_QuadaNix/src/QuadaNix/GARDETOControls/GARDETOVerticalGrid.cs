@@ -14,6 +14,7 @@ using FDVLib;
 using CommonLibraries.DatabaseManager;
 
 using ZenriVel;
+using SeldaNex;
 
 namespace QuadaNix.GARDETOControls
 {

@@ -10,6 +10,7 @@ using FDVSQL;
 
 namespace QuadaNix.Installasjon
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
 	public class LogAdmin : DevExpress.XtraEditors.XtraForm
 	{
 		private System.ComponentModel.IContainer components;

@@ -13,13 +13,13 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraVerticalGrid.Rows;
 
-using JTInterface;
 using FDVLib;
 using FDVSQL;
 using FDVSQL.Renhold;
 using FDVUserMessage;
 using QuadaNix.Dialogbilder;
 using CommonLibraries.DatabaseManager;
+using SeldaNex;
 
 namespace QuadaNix.Oversiktsbilder
 {

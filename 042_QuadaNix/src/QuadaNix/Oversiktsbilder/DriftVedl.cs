@@ -19,6 +19,7 @@ using FDVSQL;
 using FDVSQL.Renhold;
 using FDVUserMessage;
 using QuadaNix.Dialogbilder;
+using SeldaNex;
 
 namespace QuadaNix.Oversiktsbilder
 {

@@ -11,6 +11,7 @@ using WelriLix;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix.Skjermbildekomponenter
 {

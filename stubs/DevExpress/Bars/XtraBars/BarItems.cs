@@ -10,12 +10,12 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
+    public enum BarItemVisibility { Always, Never }
     public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
     public enum BarItemLinkAlignment { Default, Left, Right }
-    public enum BarButtonStyle { Default, Check, DropDown }
+    public enum BarButtonStyle { Default, DropDown }
     [Flags]
-    public enum BarLinkUserDefines { None = 0, Caption = 1, Glyph = 2, PaintStyle = 4, Width = 8 }
+    public enum BarLinkUserDefines { None = 0, PaintStyle = 4, Width = 8 }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
@@ -55,11 +55,10 @@ namespace DevExpress.XtraBars
         public BarItemVisibility Visibility { get { return visibility; } set { visibility = value; Changed(); } }
         public int ImageIndex { get { return imageIndex; } set { imageIndex = value; Changed(); } }
         public Image Glyph { get { return glyph; } set { glyph = value; Changed(); } }
-        public IList<BarItemLink> Links { get { return links.AsReadOnly(); } }
         public BarItemImageOptions ImageOptions { get { return imageOptions ?? (imageOptions = new BarItemImageOptions(this)); } }
         BarItemImageOptions imageOptions;
 
-        internal bool Shown { get { return visibility == BarItemVisibility.Always || visibility == BarItemVisibility.OnlyInRuntime; } }
+        internal bool Shown { get { return visibility == BarItemVisibility.Always; } }
 
         /// <summary>Raises ItemClick on the item and then on the manager or ribbon that holds it.</summary>
         public void PerformClick() { OnClick(links.Count > 0 ? links[0] : null); }
@@ -71,7 +70,11 @@ namespace DevExpress.XtraBars
             if (Manager != null) Manager.RaiseItemClick(e);
         }
 
+        public IList<BarItemLink> Links { get { return links.AsReadOnly(); } }
+
         internal void Changed() { foreach (var l in links.ToArray()) l.Update(); }
+        internal void Relink() { foreach (var l in links.ToArray()) l.owner?.Invoke(); }
+        internal void RemoveLinks() { foreach (var l in links.ToArray()) l.collection?.Remove(l); }
 
         internal virtual ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
@@ -85,17 +88,26 @@ namespace DevExpress.XtraBars
             t.Text = caption;
             t.ToolTipText = hint;
             t.Enabled = enabled;
-            t.Image = glyph ?? ImageFromList();
-            t.DisplayStyle = t.Image == null || PaintStyle == BarItemPaintStyle.Caption ? ToolStripItemDisplayStyle.Text
-                : PaintStyle == BarItemPaintStyle.CaptionGlyph || string.IsNullOrEmpty(caption) ? ToolStripItemDisplayStyle.ImageAndText
-                : ToolStripItemDisplayStyle.Image;
+            t.Image = RibbonStyle.HasFlag(DevExpress.XtraBars.Ribbon.RibbonItemStyles.Large)
+                ? LargeGlyph ?? ImageFromList(Manager?.LargeImages, LargeImageIndex) ?? glyph ?? ImageFromList(Manager?.Images, imageIndex)
+                : glyph ?? ImageFromList(Manager?.Images, imageIndex);
+            t.DisplayStyle = DisplayOf(PaintStyle, t);
             if (Alignment == BarItemLinkAlignment.Right) t.Alignment = ToolStripItemAlignment.Right;
         }
 
-        Image ImageFromList()
+        /// <summary>Text only without an image; image only for the standard style in a bar; else both.</summary>
+        internal ToolStripItemDisplayStyle DisplayOf(BarItemPaintStyle style, ToolStripItem t)
         {
-            if (Manager == null || imageIndex < 0) return null;
-            try { return DevExpress.Utils.ImageCollection.GetImageListImage(Manager.Images, imageIndex); }
+            if (t.Image == null || style == BarItemPaintStyle.Caption) return ToolStripItemDisplayStyle.Text;
+            if (style == BarItemPaintStyle.Standard && !(Manager is DevExpress.XtraBars.Ribbon.RibbonBarManager) && !(t is ToolStripMenuItem) && caption.Length > 0)
+                return ToolStripItemDisplayStyle.Image;
+            return ToolStripItemDisplayStyle.ImageAndText;
+        }
+
+        static Image ImageFromList(object images, int index)
+        {
+            if (images == null || index < 0) return null;
+            try { return DevExpress.Utils.ImageCollection.GetImageListImage(images, index); }
             catch (ArgumentException) { return null; }
         }
     }
@@ -106,18 +118,12 @@ namespace DevExpress.XtraBars
         readonly BarItem item;
         internal BarItemImageOptions(BarItem item) { this.item = item; }
         public Image Image { get { return item.Glyph; } set { item.Glyph = value; } }
-        public Image LargeImage { get { return item.LargeGlyph; } set { item.LargeGlyph = value; } }
-        public int ImageIndex { get { return item.ImageIndex; } set { item.ImageIndex = value; } }
-        public int LargeImageIndex { get { return item.LargeImageIndex; } set { item.LargeImageIndex = value; } }
     }
 
     public class BarButtonItem : BarItem
     {
-        public BarButtonItem() { }
-        public BarButtonItem(BarManager manager, string caption) { Manager = manager; Caption = caption; manager?.Items.Add(this); }
         public BarButtonStyle ButtonStyle { get; set; }
         public PopupMenu DropDownControl { get; set; }
-        public bool Down { get; set; }
 
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
@@ -136,16 +142,13 @@ namespace DevExpress.XtraBars
         }
     }
 
-    public class BarLargeButtonItem : BarButtonItem { }
-
     public class BarCheckItem : BarItem
     {
         bool check;
-        public event ItemClickEventHandler CheckedChanged;
         public bool Checked
         {
             get { return check; }
-            set { if (check == value) return; check = value; Changed(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); }
+            set { if (check == value) return; check = value; Changed(); }
         }
         internal override void OnClick(BarItemLink link) { Checked = !Checked; base.OnClick(link); }
         internal override void UpdateStripItem(ToolStripItem t)
@@ -159,7 +162,6 @@ namespace DevExpress.XtraBars
     public class BarStaticItem : BarItem
     {
         public StringAlignment TextAlignment { get; set; }
-        public bool AutoSize { get; set; }
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
         {
             var l = new ToolStripLabel();
@@ -172,11 +174,9 @@ namespace DevExpress.XtraBars
     public class BarSubItem : BarItem
     {
         public BarSubItem() { ItemLinks = new BarItemLinkCollection(Changed); }
-        public BarSubItem(BarManager manager, string caption) : this() { Manager = manager; Caption = caption; manager?.Items.Add(this); }
         public BarItemLinkCollection ItemLinks { get; private set; }
         public LinkPersistInfoCollection LinksPersistInfo { get { return ItemLinks.PersistInfo; } }
         public BarItemLink AddItem(BarItem item) { return ItemLinks.Add(item); }
-        public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
 
         public event EventHandler Popup;
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
@@ -198,7 +198,8 @@ namespace DevExpress.XtraBars
     {
         object value;
         public event EventHandler EditValueChanged;
-        public DevExpress.XtraEditors.Repository.RepositoryItem Edit { get; set; }
+        DevExpress.XtraEditors.Repository.RepositoryItem edit;
+        public DevExpress.XtraEditors.Repository.RepositoryItem Edit { get { return edit; } set { edit = value; Relink(); } }
         public DevExpress.Utils.HorzAlignment CaptionAlignment { get; set; }
         public object EditValue
         {
@@ -257,39 +258,39 @@ namespace DevExpress.XtraBars
         bool visible = true;
         internal readonly List<ToolStripItem> strip = new List<ToolStripItem>();
         internal Action owner;
+        internal BarItemLinkCollection collection;
 
-        public BarItemLink(BarItem item) { Item = item; }
+        internal BarItemLink(BarItem item) { Item = item; }
         public BarItem Item { get; private set; }
         public bool BeginGroup { get; set; }
         public BarItemPaintStyle PaintStyle { get; set; }
         public bool Visible { get { return visible; } set { visible = value; owner?.Invoke(); } }
-        public string Caption { get { return Item.Caption; } }
-        public object Data { get; set; }
         public bool ActAsButtonGroup { get; set; }
+        internal int Width { get; set; }
 
         internal ToolStripItem Create(bool inMenu)
         {
             var t = Item.CreateStripItem(this, inMenu);
             strip.Add(t);
-            Item.UpdateStripItem(t);
-            t.Visible = visible && Item.Shown;
+            Show(t);
             return t;
         }
 
-        internal void Update()
+        internal void Update() { foreach (var t in strip) Show(t); }
+
+        void Show(ToolStripItem t)
         {
-            foreach (var t in strip)
-            {
-                Item.UpdateStripItem(t);
-                t.Visible = visible && Item.Shown;
-            }
+            Item.UpdateStripItem(t);
+            if (PaintStyle != BarItemPaintStyle.Standard && !(t is ToolStripControlHost)) t.DisplayStyle = Item.DisplayOf(PaintStyle, t);
+            if (Width > 0) { t.AutoSize = false; t.Width = Width; }
+            t.Visible = visible && Item.Shown;
         }
     }
 
     public class BarEditItemLink : BarItemLink
     {
-        public BarEditItemLink(BarEditItem item) : base(item) { }
-        public BarEditItem EditItem { get { return (BarEditItem)Item; } }
+        internal BarEditItemLink(BarEditItem item) : base(item) { }
+        BarEditItem EditItem { get { return (BarEditItem)Item; } }
         public object EditValue { get { return EditItem.EditValue; } set { EditItem.EditValue = value; } }
         public DevExpress.XtraEditors.Repository.RepositoryItem Edit { get { return EditItem.Edit; } }
     }
@@ -298,7 +299,7 @@ namespace DevExpress.XtraBars
     public class BarItemLinkCollection : Collection<BarItemLink>
     {
         readonly Action changed;
-        public BarItemLinkCollection(Action changed) { this.changed = changed; PersistInfo = new LinkPersistInfoCollection(this); }
+        internal BarItemLinkCollection(Action changed) { this.changed = changed; PersistInfo = new LinkPersistInfoCollection(this); }
         internal LinkPersistInfoCollection PersistInfo { get; private set; }
 
         public BarItemLink Add(BarItem item) { return Add(item, false); }
@@ -319,6 +320,7 @@ namespace DevExpress.XtraBars
         {
             base.InsertItem(index, item);
             item.owner = changed;
+            item.collection = this;
             item.Item.links.Add(item);
             changed?.Invoke();
         }
@@ -359,19 +361,15 @@ namespace DevExpress.XtraBars
     /// <summary>What the designer stores of a link: its item and the settings that differ.</summary>
     public class LinkPersistInfo
     {
-        public LinkPersistInfo(BarItem item) : this(item, false) { }
-        public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
-        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, BarItemPaintStyle paintStyle)
-            : this(userDefine, item, false, paintStyle) { }
-        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, bool beginGroup, BarItemPaintStyle paintStyle)
-            : this(item, beginGroup) { UserDefine = userDefine; UserPaintStyle = paintStyle; }
-        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool editWidth, int width, Image glyph, BarItemPaintStyle paintStyle)
-            : this(userDefine, item, beginGroup, paintStyle) { UserWidth = width; }
-        public BarItem Item { get; set; }
-        public bool BeginGroup { get; set; }
-        public BarLinkUserDefines UserDefine { get; set; }
-        public BarItemPaintStyle UserPaintStyle { get; set; }
-        public int UserWidth { get; set; }
+        public LinkPersistInfo(BarItem item) { Item = item; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, BarItemPaintStyle paintStyle) : this(item) { UserPaintStyle = paintStyle; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool editWidth, int width) : this(item)
+        { BeginGroup = beginGroup; Visible = visible; UserWidth = editWidth ? width : 0; }
+        internal BarItem Item { get; private set; }
+        internal BarItemPaintStyle UserPaintStyle { get; private set; }
+        internal bool BeginGroup { get; private set; }
+        internal bool Visible { get; private set; } = true;
+        internal int UserWidth { get; private set; }
     }
 
     /// <summary>Adding persist infos adds the links they describe.</summary>
@@ -385,6 +383,8 @@ namespace DevExpress.XtraBars
             base.InsertItem(index, info);
             var link = links.Add(info.Item, info.BeginGroup);
             link.PaintStyle = info.UserPaintStyle;
+            link.Width = info.UserWidth;
+            if (!info.Visible) link.Visible = false;
         }
     }
 }

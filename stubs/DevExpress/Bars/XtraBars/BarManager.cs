@@ -10,37 +10,36 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars
 {
-    public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
+    public enum BarDockStyle { None, Top, Bottom }
     [Flags]
-    public enum BarCanDockStyle { Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
+    public enum BarCanDockStyle { Top = 4, Bottom = 16, All = 31 }
 
     /// <summary>Items of a manager or ribbon: adding one ties its clicks to the owner.</summary>
     public class BarItems : Collection<BarItem>
     {
         readonly BarManager manager;
-        public BarItems(BarManager manager) { this.manager = manager; }
+        internal BarItems(BarManager manager) { this.manager = manager; }
         public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
-        public BarItem this[string name]
-        {
-            get { foreach (var i in this) if (i.Name == name) return i; return null; }
-        }
         protected override void InsertItem(int index, BarItem item)
         {
             base.InsertItem(index, item);
             item.Manager = manager;
             item.Changed();
         }
+        /// <summary>Removing an item also removes its links.</summary>
+        protected override void RemoveItem(int index)
+        {
+            var item = this[index];
+            base.RemoveItem(index);
+            item.RemoveLinks();
+        }
     }
 
     public class Bars : Collection<Bar>
     {
         readonly BarManager manager;
-        public Bars(BarManager manager) { this.manager = manager; }
+        internal Bars(BarManager manager) { this.manager = manager; }
         public void AddRange(Bar[] bars) { foreach (var b in bars) Add(b); }
-        public Bar this[string name]
-        {
-            get { foreach (var b in this) if (b.BarName == name) return b; return null; }
-        }
         protected override void InsertItem(int index, Bar bar)
         {
             base.InsertItem(index, bar);
@@ -52,7 +51,7 @@ namespace DevExpress.XtraBars
     public class BarDockControls : Collection<BarDockControl>
     {
         readonly BarManager manager;
-        public BarDockControls(BarManager manager) { this.manager = manager; }
+        internal BarDockControls(BarManager manager) { this.manager = manager; }
         protected override void InsertItem(int index, BarDockControl item)
         {
             base.InsertItem(index, item);
@@ -87,9 +86,6 @@ namespace DevExpress.XtraBars
 
         public void BeginInit() { init++; }
         public void EndInit() { if (init > 0) init--; UpdateBars(); }
-        public void BeginUpdate() { init++; }
-        public void EndUpdate() { EndInit(); }
-
         internal void RaiseItemClick(ItemClickEventArgs e) { ItemClick?.Invoke(this, e); }
 
         /// <summary>Puts each bar's tool strip into the dock control of its side.</summary>
@@ -120,8 +116,8 @@ namespace DevExpress.XtraBars
                 switch (Dock)
                 {
                     case DockStyle.Bottom: return BarDockStyle.Bottom;
-                    case DockStyle.Left: return BarDockStyle.Left;
-                    case DockStyle.Right: return BarDockStyle.Right;
+                    case DockStyle.Left:
+                    case DockStyle.Right: return BarDockStyle.None;
                     default: return BarDockStyle.Top;
                 }
             }
@@ -135,8 +131,6 @@ namespace DevExpress.XtraBars
         public bool DrawDragBorder { get; set; } = true;
         public bool MultiLine { get; set; }
         public bool UseWholeRow { get; set; }
-        public bool DrawSizeGrip { get; set; }
-        public bool AllowDelete { get; set; }
     }
 
     /// <summary>A tool bar: its links are shown as a tool strip in the manager's dock control.</summary>
@@ -147,9 +141,8 @@ namespace DevExpress.XtraBars
         bool visible = true;
 
         public Bar() { ItemLinks = new BarItemLinkCollection(Rebuild); OptionsBar = new BarOptions(); strip.GripStyle = ToolStripGripStyle.Hidden; }
-        public Bar(BarManager manager, string name) : this() { BarName = name; Text = name; manager?.Bars.Add(this); }
 
-        public BarManager Manager { get; internal set; }
+        internal BarManager Manager { get; set; }
         public string BarName { get; set; }
         public string Text { get; set; }
         public int DockCol { get; set; }
@@ -159,7 +152,7 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get; private set; }
         public LinkPersistInfoCollection LinksPersistInfo { get { return ItemLinks.PersistInfo; } }
         public BarDockStyle DockStyle { get { return dockStyle; } set { dockStyle = value; Manager?.UpdateBars(); } }
-        public bool Visible { get { return visible; } set { visible = value; strip.Visible = value; } }
+        internal bool Visible { get { return visible; } set { visible = value; strip.Visible = value; } }
 
         public BarItemLink AddItem(BarItem item) { return ItemLinks.Add(item); }
 
@@ -180,42 +173,23 @@ namespace DevExpress.XtraBars
         }
     }
 
-    /// <summary>A context menu of item links.</summary>
+    /// <summary>A context menu of item links (the drop-down of a button or the application button).</summary>
     public class PopupMenu : Component
     {
         ContextMenuStrip menu;
         public PopupMenu() { ItemLinks = new BarItemLinkCollection(null); }
-        public PopupMenu(IContainer container) : this() { container?.Add(this); }
-        public PopupMenu(BarManager manager) : this() { Manager = manager; }
 
-        public event EventHandler Popup;
-        public event EventHandler CloseUp;
-
-        public BarManager Manager { get; set; }
-        public DevExpress.XtraBars.Ribbon.RibbonControl Ribbon { get; set; }
         public BarItemLinkCollection ItemLinks { get; private set; }
-        public LinkPersistInfoCollection LinksPersistInfo { get { return ItemLinks.PersistInfo; } }
-        public string Name { get; set; }
-
         public BarItemLink AddItem(BarItem item) { return ItemLinks.Add(item); }
-        public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
-        public void ClearLinks() { ItemLinks.Clear(); }
 
         internal void Fill(ToolStripItemCollection items) { ItemLinks.Fill(items, true, true); }
 
-        public void ShowPopup(Point screenPoint)
+        internal void ShowPopup(Point screenPoint)
         {
-            if (menu == null)
-            {
-                menu = new ContextMenuStrip();
-                menu.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
-            }
-            ItemLinks.Fill(menu.Items, true, true);
-            Popup?.Invoke(this, EventArgs.Empty);
+            if (menu == null) menu = new ContextMenuStrip();
+            Fill(menu.Items);
             menu.Show(screenPoint);
         }
-        public void ShowPopup(BarManager manager, Point screenPoint) { Manager = manager; ShowPopup(screenPoint); }
-        public void HidePopup() { menu?.Close(); }
 
         protected override void Dispose(bool disposing) { if (disposing) menu?.Dispose(); base.Dispose(disposing); }
     }

@@ -9,13 +9,12 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars.Docking
 {
-    public enum DockingStyle { Float, Top, Bottom, Left, Right, Fill }
+    public enum DockingStyle { Float, Top, Bottom, Left, Right }
 
     public class DockPanelOptions
     {
         public bool AllowDockFill { get; set; } = true;
         public bool ShowCloseButton { get; set; } = true;
-        public bool AllowFloating { get; set; } = true;
     }
 
     /// <summary>The area of a dock panel that holds its content.</summary>
@@ -54,7 +53,6 @@ namespace DevExpress.XtraBars.Docking
                     case DockingStyle.Bottom: base.Dock = System.Windows.Forms.DockStyle.Bottom; break;
                     case DockingStyle.Left: base.Dock = System.Windows.Forms.DockStyle.Left; break;
                     case DockingStyle.Right: base.Dock = System.Windows.Forms.DockStyle.Right; break;
-                    case DockingStyle.Fill: base.Dock = System.Windows.Forms.DockStyle.Fill; break;
                     default: base.Dock = System.Windows.Forms.DockStyle.None; break;
                 }
             }
@@ -67,25 +65,19 @@ namespace DevExpress.XtraBars.Docking
     }
 
     /// <summary>Makes and keeps the dock panels of a form.</summary>
-    public class DockManager : Component, ISupportInitialize
+    public class DockManager : Component
     {
-        public DockManager() { Panels = new DockPanelCollection(); RootPanels = new DockPanelCollection(); }
-        public DockManager(IContainer container) : this() { container?.Add(this); }
+        public DockManager() { RootPanels = new DockPanelCollection(); }
         public Control Form { get; set; }
-        public DockPanelCollection Panels { get; private set; }
         public DockPanelCollection RootPanels { get; private set; }
 
         public DockPanel AddPanel(DockingStyle dock)
         {
             var p = new DockPanel();
             p.Dock = dock;
-            Panels.Add(p);
             Form?.Controls.Add(p);
             return p;
         }
-
-        public void BeginInit() { }
-        public void EndInit() { }
     }
 }
 

@@ -12,15 +12,14 @@ using System.Windows.Forms;
 namespace DevExpress.XtraBars.Ribbon
 {
     [Flags]
-    public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
-    public enum RibbonQuickAccessToolbarLocation { Default, Above, Below, Hidden }
-    public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, MacOffice, TabletOffice }
+    public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithoutText = 4 }
+    public enum RibbonQuickAccessToolbarLocation { Default, Hidden }
+    public enum ShowPageHeadersMode { Default, Show }
 
     /// <summary>The bar manager behind a ribbon: holds its items and raises their clicks.</summary>
     public class RibbonBarManager : BarManager
     {
-        public RibbonBarManager(RibbonControl ribbon) { Ribbon = ribbon; }
-        public RibbonControl Ribbon { get; private set; }
+        internal RibbonBarManager() { }
     }
 
     /// <summary>A page (tab) of a ribbon.</summary>
@@ -31,17 +30,23 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonPage(string text) { Text = text; Groups = new RibbonPageGroupCollection(this); }
         public string Text { get; set; }
         public string Name { get; set; }
-        public object Tag { get; set; }
         public RibbonPageGroupCollection Groups { get; private set; }
         public RibbonControl Ribbon { get; internal set; }
         public bool Visible { get { return visible; } set { visible = value; Changed(); } }
         internal void Changed() { Ribbon?.MarkDirty(); }
+
+        /// <summary>A disposed page leaves its ribbon.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Ribbon?.Pages.Remove(this);
+            base.Dispose(disposing);
+        }
     }
 
     public class RibbonPageCollection : Collection<RibbonPage>
     {
         readonly RibbonControl ribbon;
-        public RibbonPageCollection(RibbonControl ribbon) { this.ribbon = ribbon; }
+        internal RibbonPageCollection(RibbonControl ribbon) { this.ribbon = ribbon; }
         public void AddRange(RibbonPage[] pages) { foreach (var p in pages) Add(p); }
         public RibbonPage GetPageByName(string name)
         {
@@ -78,6 +83,13 @@ namespace DevExpress.XtraBars.Ribbon
         public bool Visible { get { return visible; } set { visible = value; Changed(); } }
         void Changed() { Page?.Changed(); }
 
+        /// <summary>A disposed group leaves its page.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Page?.Groups.Remove(this);
+            base.Dispose(disposing);
+        }
+
         /// <summary>A new group with links to the same items.</summary>
         public virtual RibbonPageGroup Clone()
         {
@@ -91,7 +103,7 @@ namespace DevExpress.XtraBars.Ribbon
     public class RibbonPageGroupCollection : Collection<RibbonPageGroup>
     {
         readonly RibbonPage page;
-        public RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
+        internal RibbonPageGroupCollection(RibbonPage page) { this.page = page; }
         public void AddRange(RibbonPageGroup[] groups) { foreach (var g in groups) Add(g); }
         public RibbonPageGroup this[string name]
         {
@@ -150,12 +162,11 @@ namespace DevExpress.XtraBars.Ribbon
         readonly ToolStrip top = new ToolStrip();
         readonly ToolStripButton appButton = new ToolStripButton();
         RibbonPage selected;
-        bool dirty, pending;
-        object images;
+        bool dirty, pending, rebuilding;
 
         public RibbonControl()
         {
-            manager = new RibbonBarManager(this);
+            manager = new RibbonBarManager();
             manager.ItemClick += (s, e) => ItemClick?.Invoke(s, e);
             Pages = new RibbonPageCollection(this);
             Toolbar = new RibbonQuickAccessToolbar(MarkDirty);
@@ -168,9 +179,7 @@ namespace DevExpress.XtraBars.Ribbon
             tabs.SelectedIndexChanged += (s, e) =>
             {
                 var p = tabs.SelectedTab?.Tag as RibbonPage;
-                if (p == null || p == selected) return;
-                selected = p;
-                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
+                if (p != null && !rebuilding) selected = p;
             };
             Controls.Add(tabs);
             Controls.Add(top);
@@ -180,10 +189,8 @@ namespace DevExpress.XtraBars.Ribbon
 
         public event ItemClickEventHandler ItemClick;
         public event EventHandler ApplicationButtonClick;
-        public event EventHandler SelectedPageChanged;
 
         public BarItems Items { get { return manager.Items; } }
-        public RibbonBarManager Manager { get { return manager; } }
         public RibbonPageCollection Pages { get; private set; }
         public RibbonQuickAccessToolbar Toolbar { get; private set; }
         public BarButtonItem ExpandCollapseItem { get; private set; }
@@ -191,14 +198,12 @@ namespace DevExpress.XtraBars.Ribbon
         public PopupMenu ApplicationButtonDropDownControl { get; set; }
         public string ApplicationButtonText { get { return appButton.Text; } set { appButton.Text = value; } }
         public Image ApplicationIcon { get { return appButton.Image; } set { appButton.Image = value; } }
-        public object Images { get { return images; } set { images = value; manager.Images = value; MarkDirty(); } }
-        public object LargeImages { get; set; }
+        public object Images { get { return manager.Images; } set { manager.Images = value; MarkDirty(); } }
+        public object LargeImages { get { return manager.LargeImages; } set { manager.LargeImages = value; MarkDirty(); } }
         public int MaxItemId { get; set; }
         public bool ShowToolbarCustomizeItem { get; set; } = true;
-        public bool ShowPageHeadersMode { get; set; }
-        public bool Minimized { get; set; }
+        public ShowPageHeadersMode ShowPageHeadersMode { get; set; }
         public RibbonQuickAccessToolbarLocation ToolbarLocation { get; set; }
-        public RibbonControlStyle RibbonStyle { get; set; }
 
         public RibbonPage SelectedPage
         {
@@ -207,8 +212,7 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 if (selected == value) return;
                 selected = value;
-                Rebuild();
-                SelectedPageChanged?.Invoke(this, EventArgs.Empty);
+                MarkDirty();
             }
         }
 
@@ -240,10 +244,12 @@ namespace DevExpress.XtraBars.Ribbon
         {
             pending = false;
             dirty = false;
+            rebuilding = true;
+            var want = SelectedPage;
             SuspendLayout();
             top.Items.Clear();
             top.Items.Add(appButton);
-            Toolbar.ItemLinks.Fill(top.Items, false);
+            if (ToolbarLocation != RibbonQuickAccessToolbarLocation.Hidden) Toolbar.ItemLinks.Fill(top.Items, false);
             tabs.TabPages.Clear();
             foreach (var page in Pages)
             {
@@ -258,8 +264,9 @@ namespace DevExpress.XtraBars.Ribbon
                 }
                 tab.Controls.Add(strip);
                 tabs.TabPages.Add(tab);
-                if (page == selected) tabs.SelectedTab = tab;
+                if (page == want) tabs.SelectedTab = tab;
             }
+            rebuilding = false;
             ResumeLayout();
         }
     }
@@ -284,9 +291,7 @@ namespace DevExpress.XtraBars.Ribbon
     /// <summary>The menu behind the ribbon's application button.</summary>
     public class ApplicationMenu : PopupMenu
     {
-        public ApplicationMenu() { }
-        public ApplicationMenu(IContainer container) : base(container) { }
-        public bool ShowRightPane { get; set; }
+        public RibbonControl Ribbon { get; set; }
     }
 
     /// <summary>A form that holds a ribbon.</summary>

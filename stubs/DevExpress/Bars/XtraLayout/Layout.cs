@@ -13,7 +13,7 @@ using DevExpress.XtraLayout.Utils;
 
 namespace DevExpress.XtraLayout
 {
-    public enum SizeConstraintsType { Default, Custom, SupportHorzAlignment }
+    public enum SizeConstraintsType { Default, Custom }
     public enum TextLocation { Default, Left, Top, Right, Bottom }
 
     /// <summary>A part of a layout: an item holding a control, a group, a splitter or empty space.</summary>
@@ -32,11 +32,8 @@ namespace DevExpress.XtraLayout
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
         public LayoutGroup Parent { get; internal set; }
-        public string CustomizationFormText { get; set; }
         public Point Location { get { return location; } set { location = value; located = true; Changed(); } }
         public Size Size { get { return size; } set { size = value; Changed(); } }
-        public int Width { get { return size.Width; } set { Size = new Size(value, size.Height); } }
-        public int Height { get { return size.Height; } set { Size = new Size(size.Width, value); } }
         public string Text { get { return text; } set { text = value ?? ""; Changed(); } }
         public bool TextVisible { get { return textVisible; } set { textVisible = value; Changed(); } }
         public LayoutVisibility Visibility { get { return visibility; } set { visibility = value; Changed(); } }
@@ -68,9 +65,7 @@ namespace DevExpress.XtraLayout
     {
         Control control;
         Label label;
-        public LayoutControlItem() { }
-        public LayoutControlItem(LayoutControl layoutControl, Control control) { Control = control; layoutControl?.Root.AddItem(this); }
-        public Size TextSize { get; set; } = new Size(80, 13);
+        static readonly Size TextSize = new Size(80, 13);
         public TextLocation TextLocation { get; set; }
         public Control Control { get { return control; } set { control = value; Changed(); } }
 
@@ -135,10 +130,7 @@ namespace DevExpress.XtraLayout
     {
         readonly LayoutGroup group;
         internal LayoutGroupItemCollection(LayoutGroup group, IList<BaseLayoutItem> list) : base(list) { this.group = group; }
-        public void Add(BaseLayoutItem item) { group.AddItem(item); }
         public void AddRange(BaseLayoutItem[] items) { foreach (var i in items) group.AddItem(i); }
-        public void Remove(BaseLayoutItem item) { group.Remove(item); }
-        public BaseLayoutItem FindByName(string name) { foreach (var i in this) if (i.Name == name) return i; return null; }
     }
 
     /// <summary>A group: its items in rows, or at their own places when the designer placed them.</summary>
@@ -148,17 +140,14 @@ namespace DevExpress.XtraLayout
         readonly List<List<BaseLayoutItem>> rows = new List<List<BaseLayoutItem>>();
         Label caption;
         internal bool isTabPage;
-        internal TabbedGroup tabOwner;
+        internal TabbedControlGroup tabOwner;
         public override LayoutControl Owner { get { return base.Owner ?? tabOwner?.Owner; } }
 
         public LayoutGroup() { Items = new LayoutGroupItemCollection(this, list); ViewInfo = new DevExpress.XtraLayout.ViewInfo.LayoutGroupViewInfo(); }
         public LayoutGroupItemCollection Items { get; private set; }
         public bool GroupBordersVisible { get; set; } = true;
-        public bool EnableIndentsWithoutBorders { get; set; }
-        public DevExpress.XtraLayout.Utils.Padding Padding { get; set; }
         public DevExpress.XtraLayout.Utils.Padding Spacing { get; set; }
         public DevExpress.XtraLayout.ViewInfo.LayoutGroupViewInfo ViewInfo { get; private set; }
-        public LayoutControl LayoutControl { get { return Owner; } }
 
         public virtual BaseLayoutItem AddItem(BaseLayoutItem item)
         {
@@ -169,17 +158,7 @@ namespace DevExpress.XtraLayout
             Changed();
             return item;
         }
-        public LayoutControlItem AddItem(string text, Control control)
-        {
-            var item = new LayoutControlItem { Text = text, Control = control };
-            AddItem(item);
-            return item;
-        }
-        public LayoutControlItem AddItem() { return (LayoutControlItem)AddItem(new LayoutControlItem()); }
-        public LayoutControlGroup AddGroup() { return (LayoutControlGroup)AddItem(new LayoutControlGroup()); }
         public LayoutGroup AddGroup(LayoutGroup group) { AddItem(group); return group; }
-        public TabbedControlGroup AddTabbedGroup() { return (TabbedControlGroup)AddItem(new TabbedControlGroup()); }
-        public void Remove(BaseLayoutItem item) { Detach(item); item.Hide(); Changed(); }
 
         internal void Detach(BaseLayoutItem item)
         {
@@ -302,24 +281,18 @@ namespace DevExpress.XtraLayout
     }
 
     /// <summary>Groups shown as the pages of a tab control.</summary>
-    public class TabbedGroup : LayoutItemContainer
+    public class TabbedControlGroup : LayoutItemContainer
     {
         readonly List<LayoutGroup> pages = new List<LayoutGroup>();
         TabControl tabs;
         LayoutGroup selected;
 
-        public ReadOnlyCollection<LayoutGroup> TabPages { get { return pages.AsReadOnly(); } }
-        public event EventHandler SelectedPageChanged;
+        internal ReadOnlyCollection<LayoutGroup> TabPages { get { return pages.AsReadOnly(); } }
 
         public LayoutGroup SelectedTabPage
         {
             get { return selected ?? (pages.Count > 0 ? pages[0] : null); }
-            set { if (selected == value) return; selected = value; Changed(); SelectedPageChanged?.Invoke(this, EventArgs.Empty); }
-        }
-        public int SelectedTabPageIndex
-        {
-            get { return pages.IndexOf(SelectedTabPage); }
-            set { if (value >= 0 && value < pages.Count) SelectedTabPage = pages[value]; }
+            set { if (selected == value) return; selected = value; Changed(); }
         }
 
         public LayoutGroup AddTabPage(LayoutGroup page)
@@ -331,7 +304,6 @@ namespace DevExpress.XtraLayout
             Changed();
             return page;
         }
-        public LayoutGroup AddTabPage(string text) { return AddTabPage(new LayoutControlGroup { Text = text }); }
 
         internal override Size Preferred
         {
@@ -351,7 +323,7 @@ namespace DevExpress.XtraLayout
                 tabs.SelectedIndexChanged += (s, e) =>
                 {
                     var p = tabs.SelectedTab?.Tag as LayoutGroup;
-                    if (p != null && p != selected) { selected = p; SelectedPageChanged?.Invoke(this, EventArgs.Empty); }
+                    if (p != null) selected = p;
                 };
             }
             if (tabs.Parent != host) host.Controls.Add(tabs);
@@ -385,16 +357,9 @@ namespace DevExpress.XtraLayout
         }
     }
 
-    public class TabbedControlGroup : TabbedGroup
-    {
-        public TabbedControlGroup() { }
-    }
-
     public class OptionsView
     {
         public bool ShareLookAndFeelWithChildren { get; set; } = true;
-        public bool UseDefaultDragAndDropRendering { get; set; } = true;
-        public bool EnableIndentsInGroupsWithoutBorders { get; set; }
     }
 
     /// <summary>Lays its controls out through the groups and items under Root.</summary>
@@ -416,11 +381,6 @@ namespace DevExpress.XtraLayout
 
         public void BeginInit() { init++; }
         public void EndInit() { if (init > 0) init--; PerformLayout(); }
-        public void BeginUpdate() { BeginInit(); }
-        public void EndUpdate() { EndInit(); }
-
-        public LayoutControlItem AddItem(string text, Control control) { return Root.AddItem(text, control); }
-        public LayoutControlGroup AddGroup(string text) { var g = Root.AddGroup(); g.Text = text; return g; }
 
         bool arranging;
         protected override void OnLayout(LayoutEventArgs e)
@@ -461,8 +421,6 @@ namespace DevExpress.XtraLayout
             }
             PerformLayout();
         }
-        public void SaveLayoutToXml(string path) { using (var f = File.Create(path)) SaveLayoutToStream(f); }
-        public void RestoreLayoutFromXml(string path) { using (var f = File.OpenRead(path)) RestoreLayoutFromStream(f); }
 
         static IEnumerable<BaseLayoutItem> AllItems(LayoutGroup g)
         {
@@ -471,7 +429,7 @@ namespace DevExpress.XtraLayout
             {
                 yield return i;
                 if (i is LayoutGroup) foreach (var j in AllItems((LayoutGroup)i)) yield return j;
-                if (i is TabbedGroup) foreach (var p in ((TabbedGroup)i).TabPages) { yield return p; foreach (var j in AllItems(p)) yield return j; }
+                if (i is TabbedControlGroup) foreach (var p in ((TabbedControlGroup)i).TabPages) { yield return p; foreach (var j in AllItems(p)) yield return j; }
             }
         }
     }
@@ -480,13 +438,12 @@ namespace DevExpress.XtraLayout
 namespace DevExpress.XtraLayout.Utils
 {
     public enum InsertType { Left, Right, Top, Bottom }
-    public enum LayoutVisibility { Always, Never, OnlyInCustomization, OnlyInRuntime }
+    public enum LayoutVisibility { Always, Never }
 
     /// <summary>Indents of a layout group.</summary>
     public struct Padding
     {
         public Padding(int left, int right, int top, int bottom) { Left = left; Right = right; Top = top; Bottom = bottom; }
-        public Padding(int all) : this(all, all, all, all) { }
         public int Left { get; set; }
         public int Right { get; set; }
         public int Top { get; set; }

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 namespace DevExpress.XtraTab
 {
     public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
-    public delegate void TabPageChangingEventHandler(object sender, TabPageChangingEventArgs e);
     public delegate void TabPageCancelEventHandler(object sender, TabPageCancelEventArgs e);
 
     public class TabPageChangedEventArgs : EventArgs
@@ -19,29 +18,17 @@ namespace DevExpress.XtraTab
         public XtraTabPage Page { get; private set; }
     }
 
-    public class TabPageChangingEventArgs : TabPageChangedEventArgs
-    {
-        public TabPageChangingEventArgs(XtraTabPage prevPage, XtraTabPage page) : base(prevPage, page) { }
-        public bool Cancel { get; set; }
-    }
-
     public class TabPageCancelEventArgs : CancelEventArgs
     {
-        public TabPageCancelEventArgs(XtraTabPage page, int pageIndex, bool cancel, TabControlAction action) : base(cancel)
-        { Page = page; PageIndex = pageIndex; Action = action; }
+        public TabPageCancelEventArgs(XtraTabPage page, bool cancel) : base(cancel) { Page = page; }
         public XtraTabPage Page { get; private set; }
-        public int PageIndex { get; private set; }
-        public TabControlAction Action { get; private set; }
     }
 
     /// <summary>A page of an XtraTabControl.</summary>
     public class XtraTabPage : TabPage
     {
         bool pageVisible = true;
-        public XtraTabPage() { }
-        public XtraTabPage(string text) : base(text) { }
         public XtraTabControl TabControl { get; internal set; }
-        public bool PageEnabled { get; set; } = true;
         public bool PageVisible
         {
             get { return pageVisible; }
@@ -62,8 +49,7 @@ namespace DevExpress.XtraTab
         public int IndexOf(XtraTabPage page) { return list.IndexOf(page); }
         public bool Contains(XtraTabPage page) { return list.Contains(page); }
 
-        public XtraTabPage Add() { return Add(""); }
-        public XtraTabPage Add(string text) { var p = new XtraTabPage(text); Add(p); return p; }
+        public XtraTabPage Add(string text) { var p = new XtraTabPage { Text = text }; Add(p); return p; }
         public void Add(XtraTabPage page) { Insert(list.Count, page); }
         public void AddRange(XtraTabPage[] pages) { foreach (var p in pages) Add(p); }
         public void Insert(int index, XtraTabPage page)
@@ -80,41 +66,32 @@ namespace DevExpress.XtraTab
             page.TabControl = null;
             owner.SyncPages();
         }
-        public void RemoveAt(int index) { Remove(list[index]); }
-        public void Clear()
-        {
-            foreach (var p in list) p.TabControl = null;
-            list.Clear();
-            owner.SyncPages();
-        }
     }
 
-    /// <summary>A tab control whose pages can be hidden; raises SelectedPageChanging/Changed.</summary>
+    /// <summary>A tab control whose pages can be hidden; raises SelectedPageChanged and Deselecting.</summary>
     public class XtraTabControl : TabControl
     {
-        XtraTabPage current;
+        XtraTabPage current, wanted;
         bool syncing;
 
         public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }
 
         public event TabPageChangedEventHandler SelectedPageChanged;
-        public event TabPageChangingEventHandler SelectedPageChanging;
         public new event TabPageCancelEventHandler Deselecting;
 
         public new XtraTabPageCollection TabPages { get; private set; }
-        public object Images { get; set; }
         public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
+        /// <summary>The control's padding (not the tab-caption padding of TabControl).</summary>
+        public new Padding Padding { get { return ((Control)this).Padding; } set { ((Control)this).Padding = value; } }
 
         public XtraTabPage SelectedTabPage
         {
             get { return base.SelectedTab as XtraTabPage; }
-            set { if (value != null && value.PageVisible) base.SelectedTab = value; }
-        }
-
-        public int SelectedTabPageIndex
-        {
-            get { return TabPages.IndexOf(SelectedTabPage); }
-            set { if (value >= 0 && value < TabPages.Count) SelectedTabPage = TabPages[value]; }
+            set
+            {
+                wanted = value;
+                if (value != null && value.PageVisible && base.TabPages.Contains(value)) base.SelectedTab = value;
+            }
         }
 
         /// <summary>Shows the visible pages of TabPages in the underlying tab control.</summary>
@@ -123,7 +100,7 @@ namespace DevExpress.XtraTab
             syncing = true;
             try
             {
-                var sel = SelectedTabPage;
+                var sel = wanted != null && wanted.PageVisible ? wanted : SelectedTabPage;
                 var shown = new List<XtraTabPage>();
                 foreach (var p in TabPages.list) if (p.PageVisible) shown.Add(p);
                 bool same = shown.Count == base.TabPages.Count;
@@ -134,6 +111,7 @@ namespace DevExpress.XtraTab
                     base.TabPages.AddRange(shown.ToArray());
                     if (sel != null && shown.Contains(sel)) base.SelectedTab = sel;
                 }
+                if (wanted != null && shown.Contains(wanted)) { if (base.SelectedTab != wanted) base.SelectedTab = wanted; wanted = null; }
             }
             finally { syncing = false; }
             CheckChanged();
@@ -146,25 +124,11 @@ namespace DevExpress.XtraTab
             if (!syncing && p != null && !TabPages.Contains(p)) { TabPages.list.Add(p); p.TabControl = this; CheckChanged(); }
         }
 
-        protected override void OnSelecting(TabControlCancelEventArgs e)
-        {
-            base.OnSelecting(e);
-            if (syncing || e.Cancel) return;
-            var page = e.TabPage as XtraTabPage;
-            if (page != null && !page.PageEnabled) { e.Cancel = true; return; }
-            if (SelectedPageChanging != null && page != current)
-            {
-                var a = new TabPageChangingEventArgs(current, page);
-                SelectedPageChanging(this, a);
-                e.Cancel = a.Cancel;
-            }
-        }
-
         protected override void OnDeselecting(TabControlCancelEventArgs e)
         {
             base.OnDeselecting(e);
             if (syncing || Deselecting == null) return;
-            var a = new TabPageCancelEventArgs(e.TabPage as XtraTabPage, e.TabPageIndex, e.Cancel, e.Action);
+            var a = new TabPageCancelEventArgs(e.TabPage as XtraTabPage, e.Cancel);
             Deselecting(this, a);
             e.Cancel = a.Cancel;
         }
@@ -172,6 +136,7 @@ namespace DevExpress.XtraTab
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);
+            if (!syncing) wanted = null;
             CheckChanged();
         }
 

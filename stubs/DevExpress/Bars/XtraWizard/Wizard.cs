@@ -11,24 +11,17 @@ using System.Windows.Forms;
 namespace DevExpress.XtraWizard
 {
     public enum Direction { Forward, Backward }
-    public enum WizardStyle { Wizard97, WizardAero }
 
     public delegate void WizardPageChangingEventHandler(object sender, WizardPageChangingEventArgs e);
-    public delegate void WizardPageChangedEventHandler(object sender, WizardPageChangedEventArgs e);
     public delegate void WizardCommandButtonClickEventHandler(object sender, WizardCommandButtonClickEventArgs e);
 
-    public class WizardPageChangedEventArgs : EventArgs
+    public class WizardPageChangingEventArgs : EventArgs
     {
-        public WizardPageChangedEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction)
+        public WizardPageChangingEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction)
         { PrevPage = prevPage as WizardPage; Page = page as WizardPage; Direction = direction; }
         public WizardPage PrevPage { get; private set; }
         public WizardPage Page { get; set; }
         public Direction Direction { get; private set; }
-    }
-
-    public class WizardPageChangingEventArgs : WizardPageChangedEventArgs
-    {
-        public WizardPageChangingEventArgs(BaseWizardPage prevPage, BaseWizardPage page, Direction direction) : base(prevPage, page, direction) { }
         public bool Cancel { get; set; }
     }
 
@@ -42,15 +35,13 @@ namespace DevExpress.XtraWizard
     /// <summary>A page of a wizard: a panel with a title, a description and what the buttons may do.</summary>
     public class BaseWizardPage : Panel
     {
-        bool allowBack = true, allowNext = true, allowCancel = true, allowFinish = true;
+        bool allowBack = true, allowNext = true;
         string description = "";
 
         public BaseWizardPage() { Dock = DockStyle.Fill; }
-        public WizardControl Owner { get { return Parent as WizardControl; } }
+        WizardControl Owner { get { return Parent as WizardControl; } }
         public bool AllowBack { get { return allowBack; } set { allowBack = value; Owner?.UpdateButtons(); } }
         public bool AllowNext { get { return allowNext; } set { allowNext = value; Owner?.UpdateButtons(); } }
-        public bool AllowCancel { get { return allowCancel; } set { allowCancel = value; Owner?.UpdateButtons(); } }
-        public bool AllowFinish { get { return allowFinish; } set { allowFinish = value; Owner?.UpdateButtons(); } }
         public string DescriptionText { get { return description; } set { description = value ?? ""; Owner?.UpdateHeader(); } }
 
         [Browsable(true)]
@@ -59,17 +50,9 @@ namespace DevExpress.XtraWizard
 
     public class WizardPage : BaseWizardPage { }
 
-    public class WelcomeWizardPage : WizardPage
-    {
-        public string IntroductionText { get; set; }
-        public string ProceedText { get; set; }
-    }
+    public class WelcomeWizardPage : WizardPage { }
 
-    public class CompletionWizardPage : WizardPage
-    {
-        public string FinishText { get; set; }
-        public string ProceedText { get; set; }
-    }
+    public class CompletionWizardPage : WizardPage { }
 
     /// <summary>The pages of a wizard in their order.</summary>
     public class WizardPageCollection : IEnumerable
@@ -80,23 +63,15 @@ namespace DevExpress.XtraWizard
         public int Count { get { return list.Count; } }
         public BaseWizardPage this[int index] { get { return list[index]; } }
         public IEnumerator GetEnumerator() { return list.ToArray().GetEnumerator(); }
-        public int IndexOf(BaseWizardPage page) { return list.IndexOf(page); }
-        public bool Contains(BaseWizardPage page) { return list.Contains(page); }
-        public void Add(BaseWizardPage page) { Insert(list.Count, page); }
-        public void AddRange(BaseWizardPage[] pages) { foreach (var p in pages) Add(p); }
-        public void Insert(int index, BaseWizardPage page)
+        internal int IndexOf(BaseWizardPage page) { return list.IndexOf(page); }
+        public void Add(BaseWizardPage page)
         {
             list.Remove(page);
-            list.Insert(Math.Min(index, list.Count), page);
+            list.Add(page);
             if (page.Parent != owner) owner.Controls.Add(page);
             owner.ShowSelected();
         }
-        public void Remove(BaseWizardPage page)
-        {
-            if (!list.Remove(page)) return;
-            owner.Controls.Remove(page);
-            owner.ShowSelected();
-        }
+        public void AddRange(BaseWizardPage[] pages) { foreach (var p in pages) Add(p); }
     }
 
     /// <summary>Steps through its pages; shows the selected one between a header and the buttons.</summary>
@@ -131,21 +106,18 @@ namespace DevExpress.XtraWizard
             };
             back.Click += (s, e) => Back();
             next.Click += (s, e) => Next();
-            cancel.Click += (s, e) => { var c = new CancelEventArgs(); CancelClick?.Invoke(this, c); if (!c.Cancel) FindForm()?.Close(); };
+            cancel.Click += (s, e) => CloseForm(DialogResult.Cancel);
             Controls.Add(header);
             Controls.Add(buttons);
             Dock = DockStyle.Fill;
         }
 
         public event WizardPageChangingEventHandler SelectedPageChanging;
-        public event WizardPageChangedEventHandler SelectedPageChanged;
         public event WizardCommandButtonClickEventHandler NextClick;
         public event WizardCommandButtonClickEventHandler PrevClick;
         public event CancelEventHandler FinishClick;
-        public event CancelEventHandler CancelClick;
 
         public WizardPageCollection Pages { get; private set; }
-        public WizardStyle WizardStyle { get; set; }
         public Image HeaderImage { get { return image.Image; } set { image.Image = value; } }
         public string NextText { get { return nextText; } set { nextText = value; UpdateButtons(); } }
         public string FinishText { get { return finishText; } set { finishText = value; UpdateButtons(); } }
@@ -177,7 +149,6 @@ namespace DevExpress.XtraWizard
             if (e.Cancel || e.Page == null) return false;
             selected = e.Page;
             ShowSelected();
-            SelectedPageChanged?.Invoke(this, new WizardPageChangedEventArgs(prev, selected, dir));
             return true;
         }
 
@@ -189,12 +160,21 @@ namespace DevExpress.XtraWizard
             {
                 var f = new CancelEventArgs();
                 FinishClick?.Invoke(this, f);
-                if (!f.Cancel) FindForm()?.Close();
+                if (!f.Cancel) CloseForm(DialogResult.OK);
                 return;
             }
             var e = new WizardCommandButtonClickEventArgs(page);
             NextClick?.Invoke(this, e);
             if (!e.Handled) ChangeTo(Pages[SelectedPageIndex + 1]);
+        }
+
+        /// <summary>Ends the wizard: its form closes with the given result.</summary>
+        void CloseForm(DialogResult result)
+        {
+            var form = FindForm();
+            if (form == null) return;
+            form.DialogResult = result;
+            form.Close();
         }
 
         void Back()
@@ -211,7 +191,7 @@ namespace DevExpress.XtraWizard
             base.OnControlAdded(e);
             var page = e.Control as BaseWizardPage;
             if (page == null) return;
-            if (!Pages.Contains(page)) Pages.list.Add(page);
+            if (!Pages.list.Contains(page)) Pages.list.Add(page);
             page.BringToFront();
             ShowSelected();
         }
@@ -228,7 +208,7 @@ namespace DevExpress.XtraWizard
 
         internal void ShowSelected()
         {
-            if (selected != null && !Pages.Contains(selected)) selected = null;
+            if (selected != null && !Pages.list.Contains(selected)) selected = null;
             var sel = SelectedPage;
             foreach (var p in Pages.list) p.Visible = p == sel;
             UpdateHeader();
@@ -247,8 +227,7 @@ namespace DevExpress.XtraWizard
             var sel = SelectedPage;
             back.Enabled = sel != null && sel.AllowBack && SelectedPageIndex > 0;
             next.Text = IsLast ? finishText : nextText;
-            next.Enabled = sel != null && (IsLast ? sel.AllowFinish : sel.AllowNext);
-            cancel.Enabled = sel == null || sel.AllowCancel;
+            next.Enabled = sel != null && (IsLast || sel.AllowNext);
         }
     }
 }

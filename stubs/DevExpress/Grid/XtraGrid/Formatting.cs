@@ -107,7 +107,6 @@ namespace DevExpress.XtraGrid
     {
         public string Name { get; set; }
         public GridColumn Column { get; set; }
-        public GridColumn ColumnApplyTo { get; set; }
         public bool ApplyToRow { get; set; }
         public bool Enabled { get; set; } = true;
         public object Rule { get; set; }
@@ -141,7 +140,6 @@ namespace DevExpress.XtraGrid.Columns
             Add(s);
             return s;
         }
-        public void ClearAndAddRange(GridColumnSortInfo[] sortInfos) { Clear(); AddRange(sortInfos); }
 
         protected override void InsertItem(int index, GridColumnSortInfo item)
         {

@@ -15,9 +15,11 @@ namespace DevExpress.XtraGrid
         public const int AutoFilterRowHandle = int.MinValue + 2;
 
         internal readonly DataGridView Table;
+        internal readonly Label Footer;
         private object dataSource;
         private string dataMember = "";
         private BaseView mainView;
+        private BaseView defaultView;
         private readonly ViewRepositoryCollection views;
         private readonly GridLevelNode levelTree;
 
@@ -36,8 +38,18 @@ namespace DevExpress.XtraGrid
             Table.Click += (s, e) => OnClick(e);
             Table.MouseDown += (s, e) => OnMouseDown(e);
             Table.MouseUp += (s, e) => OnMouseUp(e);
+            Table.DragEnter += (s, e) => OnDragEnter(e);
+            Table.DragOver += (s, e) => OnDragOver(e);
+            Table.DragDrop += (s, e) => OnDragDrop(e);
+            Table.DragLeave += (s, e) => OnDragLeave(e);
+            Table.AllowDrop = true;
             Table.KeyDown += (s, e) => { if (ProcessGridKey != null) ProcessGridKey(this, e); if (!e.Handled) OnKeyDown(e); };
             Controls.Add(Table);
+            Footer = new Label();
+            Footer.Dock = DockStyle.Bottom;
+            Footer.AutoEllipsis = true;
+            Footer.Visible = false;
+            Controls.Add(Footer);
             views = new ViewRepositoryCollection(this);
             levelTree = new GridLevelNode(this);
         }
@@ -62,6 +74,8 @@ namespace DevExpress.XtraGrid
             {
                 if (mainView == value) return;
                 if (mainView != null) mainView.Detach();
+                if (mainView != null && mainView == defaultView) views.Remove(defaultView);
+                defaultView = null;
                 mainView = value;
                 if (value != null)
                 {
@@ -77,30 +91,39 @@ namespace DevExpress.XtraGrid
         public ViewRepositoryCollection ViewCollection { get { return views; } }
         public ViewRepositoryCollection Views { get { return views; } }
         public GridLevelNode LevelTree { get { return levelTree; } }
-        public bool UseEmbeddedNavigator { get; set; }
         public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
-        public DevExpress.XtraEditors.Repository.PersistentRepository ExternalRepository { get; set; }
         public event ViewFocusEventHandler FocusedViewChanged;
         public bool ShowOnlyPredefinedDetails { get; set; }
 
         public event KeyEventHandler ProcessGridKey;
         public event ViewOperationEventHandler ViewRegistered;
-        public event ViewOperationEventHandler ViewRemoved;
 
         protected virtual void OnDataSourceChanged()
         {
+            if (mainView == null && dataSource != null)
+            {
+                MainView = new DevExpress.XtraGrid.Views.Grid.GridView();
+                defaultView = mainView;
+                return;
+            }
             if (mainView != null) mainView.DataSourceChanged();
         }
 
-        internal void RaiseViewRegistered(BaseView view)
+        protected override void OnContextMenuStripChanged(EventArgs e)
         {
-            if (ViewRegistered != null) ViewRegistered(this, new ViewOperationEventArgs(view));
+            base.OnContextMenuStripChanged(e);
+            Table.ContextMenuStrip = ContextMenuStrip;
         }
 
-        internal void RaiseViewRemoved(BaseView view)
+        /// <summary>Shows the view again with the options set since it was attached.</summary>
+        protected override void OnVisibleChanged(EventArgs e)
         {
-            if (ViewRemoved != null) ViewRemoved(this, new ViewOperationEventArgs(view));
+            base.OnVisibleChanged(e);
+            if (Visible && mainView != null && !Table.IsCurrentCellInEditMode) mainView.ColumnsChanged();
         }
+
+        /// <summary>Views made for detail rows would be registered through this; the stand-in shows no detail views.</summary>
+        protected virtual void OnViewRegistered(BaseView view) { if (ViewRegistered != null) ViewRegistered(this, new ViewOperationEventArgs(view)); }
 
         public void BeginInit() { }
         public void EndInit() { if (mainView != null) mainView.DataSourceChanged(); }
@@ -111,13 +134,10 @@ namespace DevExpress.XtraGrid
 
         public void ExportToXls(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToXlsx(string filePath) { ExportTo(filePath, "\t"); }
-        public void ExportToCsv(string filePath) { ExportTo(filePath, ";"); }
-        public void ExportToText(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToHtml(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToPdf(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }
         public void ShowPrintPreview() { }
-        public void ShowRibbonPrintPreview() { }
         public void Print() { }
 
         /// <summary>Writes the visible columns and rows of the main view as separated text.</summary>
@@ -152,14 +172,11 @@ namespace DevExpress.XtraGrid
         {
             base.InsertItem(index, item);
             item.SetGridControl(owner);
-            owner.RaiseViewRegistered(item);
         }
 
         protected override void RemoveItem(int index)
         {
-            BaseView v = this[index];
             base.RemoveItem(index);
-            owner.RaiseViewRemoved(v);
         }
     }
 
@@ -174,7 +191,6 @@ namespace DevExpress.XtraGrid
         public BaseView LevelTemplate { get; set; }
         public GridLevelNodeCollection Nodes { get { return nodes; } }
         public GridLevelNode Parent { get; internal set; }
-        public bool IsRootLevel { get { return grid != null; } }
     }
 
     public class GridLevelNodeCollection : System.Collections.ObjectModel.Collection<GridLevelNode>

@@ -45,7 +45,6 @@ namespace DevExpress.XtraPivotGrid
         public string DataMember { get { return dataMember; } set { dataMember = value ?? ""; RefreshData(); } }
 
         public event PivotCellEventHandler CellDoubleClick;
-        public event PivotCellEventHandler CellClick;
 
         public void BeginInit() { }
         public void EndInit() { RefreshData(); }
@@ -134,7 +133,7 @@ namespace DevExpress.XtraPivotGrid
         internal PivotCellEventArgs FocusedCellInfo()
         {
             DataGridViewCell c = table.CurrentCell;
-            return c != null ? CellInfo(c.RowIndex, c.ColumnIndex) : CellInfo(-1, -1);
+            return c != null ? CellInfo(c.RowIndex, Math.Max(1, c.ColumnIndex)) : CellInfo(-1, -1);
         }
 
         private void OnTableCellDoubleClick(object sender, DataGridViewCellEventArgs e)
@@ -176,7 +175,6 @@ namespace DevExpress.XtraPivotGrid
         private readonly PivotGridControl owner;
         internal PivotGridCells(PivotGridControl owner) { this.owner = owner; }
         public PivotCellEventArgs GetFocusedCellInfo() { return owner.FocusedCellInfo(); }
-        public PivotCellEventArgs GetCellInfo(int columnIndex, int rowIndex) { return owner.CellInfo(rowIndex, columnIndex + 1); }
     }
 
     public class PivotGridOptionsChartDataSource

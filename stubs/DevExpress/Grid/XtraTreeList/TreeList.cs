@@ -20,8 +20,7 @@ namespace DevExpress.XtraTreeList
         private readonly TreeListColumnCollection columns;
         private readonly TreeListMultiSelection selection = new TreeListMultiSelection();
         private TreeListNode focusedNode;
-        private TreeListColumn focusedColumn;
-        private object dataSource;
+                private object dataSource;
         private int nextId;
         private int lockCount;
         private object stateImageList, selectImageList;
@@ -34,10 +33,9 @@ namespace DevExpress.XtraTreeList
             view.ShowNodeToolTips = true;
             view.AfterSelect += OnViewAfterSelect;
             view.BeforeExpand += OnViewBeforeExpand;
-            view.AfterExpand += (s, e) => { TreeListNode n = e.Node.Tag as TreeListNode; if (n != null) { n.SetExpandedState(true); RaiseAfterExpandCollapse(n, true); } };
-            view.AfterCollapse += (s, e) => { TreeListNode n = e.Node.Tag as TreeListNode; if (n != null) { n.SetExpandedState(false); RaiseAfterExpandCollapse(n, false); } };
+            view.AfterExpand += (s, e) => { TreeListNode n = e.Node.Tag as TreeListNode; if (n != null) n.SetExpandedState(true); };
+            view.AfterCollapse += (s, e) => { TreeListNode n = e.Node.Tag as TreeListNode; if (n != null) n.SetExpandedState(false); };
             view.AfterCheck += OnViewAfterCheck;
-            view.BeforeCheck += OnViewBeforeCheck;
             view.NodeMouseClick += (s, e) => { if (e.Button == MouseButtons.Right) view.SelectedNode = e.Node; };
             view.DoubleClick += (s, e) => OnDoubleClick(e);
             view.Click += (s, e) => OnClick(e);
@@ -47,10 +45,11 @@ namespace DevExpress.XtraTreeList
             view.KeyDown += (s, e) => OnKeyDown(e);
             view.KeyUp += (s, e) => OnKeyUp(e);
             view.KeyPress += (s, e) => OnKeyPress(e);
-            view.ItemDrag += (s, e) => OnItemDrag(e);
             view.DragEnter += (s, e) => OnDragEnter(e);
             view.DragOver += (s, e) => OnDragOver(e);
             view.DragDrop += (s, e) => OnDragDrop(e);
+            view.DragLeave += (s, e) => OnDragLeave(e);
+            view.AllowDrop = true;
             Controls.Add(view);
             nodes = new TreeListNodes(this);
             columns = new TreeListColumnCollection(this);
@@ -75,12 +74,9 @@ namespace DevExpress.XtraTreeList
         public int RowHeight { get { return view.ItemHeight; } set { if (value > 0) view.ItemHeight = value; } }
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
-        public string PreviewFieldName { get; set; }
         public object RootValue { get; set; } = 0;
         public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public string DataMember { get; set; }
-        public bool IsUnboundMode { get { return dataSource == null; } }
-        public int AllNodesCount { get { int n = 0; foreach (TreeListNode x in AllNodes()) n++; return n; } }
         public TreeListNode SelectedNode { get { return focusedNode; } }
 
         public object StateImageList { get { return stateImageList; } set { stateImageList = value; view.ImageList = ImagesOf(value); } }
@@ -97,26 +93,13 @@ namespace DevExpress.XtraTreeList
             return l;
         }
 
-        public event FocusedNodeChangedEventHandler FocusedNodeChanged;
         public event NodeEventHandler AfterFocusNode;
-        public event BeforeFocusNodeEventHandler BeforeFocusNode;
         public event BeforeExpandEventHandler BeforeExpand;
-        public event BeforeCollapseEventHandler BeforeCollapse;
-        public event NodeEventHandler AfterExpand;
-        public event NodeEventHandler AfterCollapse;
-        public event NodeEventHandler AfterCheckNode;
-        public event CheckNodeEventHandler BeforeCheckNode;
         public event CellValueChangedEventHandler CellValueChanged;
         public event CellValueChangedEventHandler CellValueChanging;
         public event NodeChangedEventHandler NodeChanged;
-        public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
-        public event GetStateImageEventHandler GetStateImage;
-        public event GetStateImageEventHandler GetSelectImage;
-        public event FocusedColumnChangedEventHandler FocusedColumnChanged;
         public event EventHandler SelectionChanged;
-        public event ItemDragEventHandler ItemDrag;
 
-        protected virtual void OnItemDrag(ItemDragEventArgs e) { if (ItemDrag != null) ItemDrag(this, e); }
 
         // ---- columns and values ----
 
@@ -169,12 +152,6 @@ namespace DevExpress.XtraTreeList
         internal string GetDisplayText(TreeListNode node, TreeListColumn column)
         {
             object v = GetNodeValue(node, column);
-            if (GetNodeDisplayValue != null)
-            {
-                GetNodeDisplayValueEventArgs e = new GetNodeDisplayValueEventArgs(node, column, v ?? "");
-                GetNodeDisplayValue(this, e);
-                v = e.Value;
-            }
             if (v == null || v == DBNull.Value) return "";
             return column.Format.IsEmpty ? Convert.ToString(v) : column.Format.GetDisplayText(v);
         }
@@ -204,7 +181,6 @@ namespace DevExpress.XtraTreeList
 
         private void RefreshNodes() { foreach (TreeListNode n in AllNodes()) n.Refresh(); }
 
-        public void SetNodeValue(TreeListNode node, object columnID, object value) { SetValue(node, ColumnOf(columnID), value); }
 
         private void SetValue(TreeListNode node, TreeListColumn column, object value)
         {
@@ -214,7 +190,6 @@ namespace DevExpress.XtraTreeList
             if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(node, column, value));
         }
 
-        public object GetDataRecordByNode(TreeListNode node) { return node != null ? node.DataRecord : null; }
 
         // ---- nodes ----
 
@@ -243,14 +218,6 @@ namespace DevExpress.XtraTreeList
             return n;
         }
 
-        public void DeleteNode(TreeListNode node)
-        {
-            if (node == null || node.Owner == null) return;
-            node.Owner.Remove(node);
-            if (NodeChanged != null) NodeChanged(this, new NodeChangedEventArgs(node, NodeChangeTypeEnum.Remove));
-        }
-
-        public void DeleteSelectedNodes() { foreach (TreeListNode n in selection.ToArray()) DeleteNode(n); }
 
         internal void NodeRemoved(TreeListNode node)
         {
@@ -277,16 +244,8 @@ namespace DevExpress.XtraTreeList
             return null;
         }
 
-        public TreeListNode FindNodeByFieldValue(string fieldName, object cellValue)
-        {
-            foreach (TreeListNode n in AllNodes()) if (Equals(n.GetValue(fieldName), cellValue) || (cellValue != null && Convert.ToString(n.GetValue(fieldName)) == cellValue.ToString())) return n;
-            return null;
-        }
-
-        public TreeListNode FindNodeByKeyID(object keyID) { return FindNodeByFieldValue(KeyFieldName, keyID); }
 
         public void ExpandAll() { view.BeginUpdate(); foreach (TreeListNode n in AllNodes()) n.Expanded = true; view.EndUpdate(); }
-        public void CollapseAll() { foreach (TreeListNode n in AllNodes()) n.Expanded = false; }
         public void BeginUpdate() { lockCount++; view.BeginUpdate(); }
         public void EndUpdate() { view.EndUpdate(); if (--lockCount <= 0) { lockCount = 0; RefreshNodes(); } }
         public void BeginUnboundLoad() { BeginUpdate(); }
@@ -301,8 +260,6 @@ namespace DevExpress.XtraTreeList
         public void CloseEditor() { }
         public void ShowEditor() { }
         public void HideEditor() { }
-        public void MakeNodeVisible(TreeListNode node) { if (node != null) node.View.EnsureVisible(); }
-        public void RefreshNode(TreeListNode node) { if (node != null) node.Refresh(); }
         public void ExportToXls(string filePath) { }
         public void ExportToXlsx(string filePath) { }
 
@@ -395,18 +352,10 @@ namespace DevExpress.XtraTreeList
             set
             {
                 if (focusedNode == value) return;
-                if (BeforeFocusNode != null)
-                {
-                    BeforeFocusNodeEventArgs b = new BeforeFocusNodeEventArgs(focusedNode, value);
-                    BeforeFocusNode(this, b);
-                    if (!b.CanFocus) return;
-                }
-                TreeListNode old = focusedNode;
                 focusedNode = value;
                 if (value != null && view.SelectedNode != value.View) view.SelectedNode = value.View;
                 selection.Clear();
                 if (value != null) selection.Add(value);
-                if (FocusedNodeChanged != null) FocusedNodeChanged(this, new FocusedNodeChangedEventArgs(old, value));
                 if (AfterFocusNode != null && value != null) AfterFocusNode(this, new NodeEventArgs(value));
                 if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
             }
@@ -414,51 +363,18 @@ namespace DevExpress.XtraTreeList
 
         public void SetFocusedNode(TreeListNode node) { FocusedNode = node; }
 
-        public TreeListColumn FocusedColumn
-        {
-            get { return focusedColumn; }
-            set
-            {
-                if (focusedColumn == value) return;
-                TreeListColumn old = focusedColumn;
-                focusedColumn = value;
-                if (FocusedColumnChanged != null) FocusedColumnChanged(this, new FocusedColumnChangedEventArgs(old, value));
-            }
-        }
+        public TreeListColumn FocusedColumn { get; set; }
 
-        public object FocusedValue { get { return focusedNode != null && focusedColumn != null ? focusedNode.GetValue(focusedColumn) : null; } }
+        public object FocusedValue { get { return focusedNode != null && FocusedColumn != null ? focusedNode.GetValue(FocusedColumn) : null; } }
         public void SelectNode(TreeListNode node) { if (node != null && !selection.Contains(node)) selection.Add(node); }
-        public void UnselectNode(TreeListNode node) { selection.Remove(node); }
+        internal void UnselectNode(TreeListNode node) { selection.Remove(node); }
         public void SelectAll() { selection.Clear(); foreach (TreeListNode n in AllNodes()) selection.Add(n); }
-        public void CheckAll() { foreach (TreeListNode n in AllNodes()) n.Checked = true; }
-        public void UncheckAll() { foreach (TreeListNode n in AllNodes()) n.Checked = false; }
-        public void SetNodeCheckState(TreeListNode node, CheckState state) { if (node != null) node.CheckState = state; }
-        public void SetNodeCheckState(TreeListNode node, CheckState state, bool recursive)
-        {
-            if (node == null) return;
-            node.CheckState = state;
-            if (recursive) foreach (TreeListNode c in node.Nodes) SetNodeCheckState(c, state, true);
-        }
-
-        public List<TreeListNode> GetAllCheckedNodes()
-        {
-            List<TreeListNode> l = new List<TreeListNode>();
-            foreach (TreeListNode n in AllNodes()) if (n.Checked) l.Add(n);
-            return l;
-        }
-
         internal bool RaiseBeforeExpand(TreeListNode node)
         {
             if (BeforeExpand == null) return true;
             BeforeExpandEventArgs e = new BeforeExpandEventArgs(node);
             BeforeExpand(this, e);
             return e.CanExpand;
-        }
-
-        internal void RaiseAfterExpandCollapse(TreeListNode node, bool expanded)
-        {
-            NodeEventHandler h = expanded ? AfterExpand : AfterCollapse;
-            if (h != null) h(this, new NodeEventArgs(node));
         }
 
         private void OnViewAfterSelect(object sender, TreeViewEventArgs e)
@@ -479,44 +395,23 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        private void OnViewBeforeCheck(object sender, TreeViewCancelEventArgs e)
-        {
-            TreeListNode n = e.Node.Tag as TreeListNode;
-            if (n == null || BeforeCheckNode == null || n.Checked == !e.Node.Checked) return;
-            CheckNodeEventArgs c = new CheckNodeEventArgs(n, n.CheckState, e.Node.Checked ? CheckState.Unchecked : CheckState.Checked);
-            BeforeCheckNode(this, c);
-            e.Cancel = !c.CanCheck;
-        }
-
         private void OnViewAfterCheck(object sender, TreeViewEventArgs e)
         {
             TreeListNode n = e.Node.Tag as TreeListNode;
             if (n == null || n.Checked == e.Node.Checked) return;
             n.Checked = e.Node.Checked;
-            if (AfterCheckNode != null) AfterCheckNode(this, new NodeEventArgs(n));
         }
 
-        public TreeListHitInfo CalcHitInfo(Point pt)
+        protected override void OnContextMenuStripChanged(EventArgs e)
         {
-            TreeListHitInfo h = new TreeListHitInfo();
-            TreeViewHitTestInfo i = view.HitTest(pt);
-            if (i.Node != null)
-            {
-                h.Node = i.Node.Tag as TreeListNode;
-                h.HitInfoType = i.Location == TreeViewHitTestLocations.PlusMinus ? HitInfoType.Button
-                    : i.Location == TreeViewHitTestLocations.StateImage ? HitInfoType.NodeCheckBox : HitInfoType.Cell;
-                List<TreeListColumn> v = VisibleColumns;
-                h.Column = v.Count > 0 ? v[0] : null;
-            }
-            return h;
+            base.OnContextMenuStripChanged(e);
+            view.ContextMenuStrip = ContextMenuStrip;
         }
 
         protected override void OnLayout(LayoutEventArgs e)
         {
             view.CheckBoxes = OptionsView.ShowCheckBoxes;
             view.ShowLines = OptionsView.ShowHorzLines || TreeLineStyle != LineStyle.None;
-            view.ShowRootLines = OptionsView.ShowRoot;
-            view.ShowPlusMinus = OptionsView.ShowButtons;
             base.OnLayout(e);
         }
 
@@ -535,17 +430,6 @@ namespace DevExpress.XtraTreeList
     }
 
     public enum LineStyle { None, Percent50, Dark, Solid, Light, Large, Wide }
-    public enum HitInfoType { None, Cell, Button, NodeCheckBox, Column, Empty, StateImage, SelectImage, RowIndicator }
-
-    public class TreeListHitInfo
-    {
-        public TreeListNode Node { get; internal set; }
-        public TreeListColumn Column { get; internal set; }
-        public HitInfoType HitInfoType { get; internal set; }
-        public bool InRow { get { return Node != null; } }
-        public bool InRowCell { get { return Node != null && HitInfoType == HitInfoType.Cell; } }
-    }
-
     public class TreeListOptionsView
     {
         public bool ShowCheckBoxes { get; set; }
@@ -553,10 +437,7 @@ namespace DevExpress.XtraTreeList
         public bool ShowColumns { get; set; } = true;
         public bool ShowHorzLines { get; set; } = true;
         public bool ShowVertLines { get; set; } = true;
-        public bool ShowRoot { get; set; } = true;
-        public bool ShowButtons { get; set; } = true;
         public bool ShowFocusedFrame { get; set; } = true;
-        public bool ShowSummaryFooter { get; set; }
         public bool AutoWidth { get; set; } = true;
         public bool EnableAppearanceEvenRow { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
@@ -570,11 +451,7 @@ namespace DevExpress.XtraTreeList
         public bool AutoChangeParent { get; set; } = true;
         public bool PopulateServiceColumns { get; set; }
         public bool AllowIncrementalSearch { get; set; }
-        public bool DragNodes { get; set; }
-        public bool EnableFiltering { get; set; }
-        public bool AllowRecursiveNodeChecking { get; set; }
         public bool ImmediateEditor { get; set; } = true;
-        public bool ExpandNodesOnIncrementalSearch { get; set; }
         public bool CloseEditorOnLostFocus { get; set; } = true;
         public bool ResizeNodes { get; set; } = true;
         public bool AutoNodeHeight { get; set; } = true;

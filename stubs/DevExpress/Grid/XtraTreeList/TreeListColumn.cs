@@ -22,7 +22,7 @@ namespace DevExpress.XtraTreeList.Columns
         public string ToolTip { get; set; }
         public int ImageIndex { get; set; } = -1;
         public int SortIndex { get; set; }
-        public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
+        public System.Windows.Forms.SortOrder SortOrder { get; set; }
         public DevExpress.Data.UnboundColumnType UnboundType { get; set; }
         public FormatInfo Format { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject("Cell");

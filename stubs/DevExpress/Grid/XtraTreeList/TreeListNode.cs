@@ -50,12 +50,7 @@ namespace DevExpress.XtraTreeList.Nodes
                 else t.FocusedNode = this;
             }
         }
-        public bool Focused { get { return TreeList != null && TreeList.FocusedNode == this; } }
         public int Index { get { return Owner != null ? Owner.IndexOf(this) : -1; } }
-        public TreeListNode FirstNode { get { return nodes.Count > 0 ? nodes[0] : null; } }
-        public TreeListNode LastNode { get { return nodes.Count > 0 ? nodes[nodes.Count - 1] : null; } }
-        public TreeListNode NextNode { get { int i = Index; return Owner != null && i + 1 < Owner.Count ? Owner[i + 1] : null; } }
-        public TreeListNode PrevNode { get { int i = Index; return Owner != null && i > 0 ? Owner[i - 1] : null; } }
 
         public bool Checked
         {
@@ -78,7 +73,6 @@ namespace DevExpress.XtraTreeList.Nodes
                 if (value && TreeList != null && !TreeList.RaiseBeforeExpand(this)) return;
                 expanded = value;
                 if (value) View.Expand(); else View.Collapse();
-                if (TreeList != null) TreeList.RaiseAfterExpandCollapse(this, value);
             }
         }
 
@@ -134,7 +128,7 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public void Collapse() { Expanded = false; }
         public void Expand() { Expanded = true; }
-        public bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
+        internal bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
 
         /// <summary>Shows the node's text, images and lazy-load marker in its tree view node.</summary>
         internal void Refresh()
@@ -164,8 +158,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNode ParentNode { get; private set; }
         public int Count { get { return list.Count; } }
         public TreeListNode this[int index] { get { return list[index]; } }
-        public TreeListNode FirstNode { get { return list.Count > 0 ? list[0] : null; } }
-        public TreeListNode LastNode { get { return list.Count > 0 ? list[list.Count - 1] : null; } }
         public int IndexOf(TreeListNode node) { return list.IndexOf(node); }
         public bool Contains(TreeListNode node) { return list.Contains(node); }
         public IEnumerator GetEnumerator() { return list.ToArray().GetEnumerator(); }

@@ -52,7 +52,6 @@ namespace DevExpress.XtraVerticalGrid
         public object DataSource { get { return dataSource; } set { dataSource = value; ShowRows(); } }
         public string DataMember { get { return dataMember; } set { dataMember = value ?? ""; ShowRows(); } }
         public int FocusedRecord { get { return focusedRecord; } set { focusedRecord = value; ShowRows(); } }
-        public int RecordCount { get { IList l = List; return l != null ? l.Count : 0; } }
 
         public event EventHandler FocusedRecordChanged;
         public event DevExpress.XtraVerticalGrid.Events.CellValueChangedEventHandler CellValueChanged;

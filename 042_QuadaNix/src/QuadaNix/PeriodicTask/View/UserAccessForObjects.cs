@@ -12,6 +12,7 @@ using QuadaNix.PeriodicTask.Database;
 using QuadaNix.PeriodicTask.Model.UserAccess;
 using QuadaNix.PeriodicTask.Model.LookupValues;
 using QuadaNix.PeriodicTask.Model.Areas;
+using SeldaNex;
 
 namespace QuadaNix.PeriodicTask.View
 {

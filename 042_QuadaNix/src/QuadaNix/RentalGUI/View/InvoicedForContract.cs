@@ -16,7 +16,6 @@ using RentalModule.Database;
 using RentalModule.Model;
 using RentalModule.Model.Invoices;
 using RentalModule.View;
-using QuadaNix.RentalGUI.Database;
 using DevExpress.XtraGrid.Views.Grid.Accessibility;
 using DevExpress.XtraGrid.Localization;
 using DevExpress.XtraGrid.ViewInfo;

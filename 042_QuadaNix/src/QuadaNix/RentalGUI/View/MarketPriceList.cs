@@ -14,10 +14,11 @@ using FDVUserMessage;
 using FDVSQL;
 
 using CommonLibraries.DatabaseManager;
-using CommonLibraries.DatabaseManager.DbParam;
+using SeldaNex;
 
 namespace QuadaNix.RentalGUI.View
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     public partial class MarketPriceList : XtraForm
     {
         #region Private fields

@@ -13,10 +13,10 @@ using FDVUserMessage;
 using FDVSQL;
 
 using CommonLibraries.DatabaseManager;
-using CommonLibraries.DatabaseManager.DbParam;
 
 namespace QuadaNix.RentalGUI.View
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
     public partial class MarketPriceListForContracts : XtraForm
     {
         #region Private fields

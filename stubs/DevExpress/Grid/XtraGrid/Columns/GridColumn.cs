@@ -24,24 +24,20 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; set; }
         public string FieldName { get { return fieldName; } set { fieldName = value ?? ""; Changed(); } }
         public string Caption { get { return caption; } set { caption = value ?? ""; if (Cell != null) Cell.HeaderText = GetCaption(); } }
-        public string CustomizationCaption { get; set; }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
         public int ImageIndex { get; set; }
         public OptionsColumn OptionsColumn { get { return optionsColumn; } }
         public bool ReadOnly { get { return optionsColumn.ReadOnly; } }
         public int MinWidth { get; set; }
-        public int MaxWidth { get; set; }
         public int GroupIndex { get; set; } = -1;
         public int SortIndex { get; set; }
-        public string UnboundExpression { get; set; }
         public ColumnView View { get { return Collection != null ? Collection.View as ColumnView : null; } }
         public int AbsoluteIndex { get { return Collection != null ? Collection.IndexOf(this) : -1; } }
         public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
         public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
         public Type ColumnType { get { ColumnView v = View; return v != null ? v.FieldType(this) : typeof(object); } }
         public void Group() { if (GroupIndex < 0 && View is DevExpress.XtraGrid.Views.Grid.GridView) { int n = 0; foreach (GridColumn c in Collection) if (c.GroupIndex >= 0) n++; GroupIndex = n; } }
-        public void UnGroup() { GroupIndex = -1; }
 
         /// <summary>The display name that the bound property declares, when it declares one.</summary>
         public AnnotationAttributes ColumnAnnotationAttributes
@@ -74,7 +70,6 @@ namespace DevExpress.XtraGrid.Columns
             set { width = value; if (Cell != null && value > 0) Cell.Width = value; }
         }
 
-        public int VisibleWidth { get { return Visible ? Width : 0; } }
 
         public bool Visible
         {
@@ -100,7 +95,6 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         public string GetCaption() { return string.IsNullOrEmpty(caption) ? fieldName : caption; }
-        public string GetTextCaption() { return GetCaption(); }
         public void BestFit() { if (Cell != null) Cell.Width = Cell.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true); }
 
         private void Changed() { if (Collection != null && Collection.View != null) Collection.View.ColumnsChanged(); }
@@ -147,7 +141,7 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumnCollection(BaseView view) { View = view; }
         internal BaseView View { get; private set; }
 
-        public GridColumn this[string fieldName] { get { return ColumnByFieldName(fieldName); } }
+        public GridColumn this[string fieldName] { get { return ColumnByFieldName(fieldName) ?? ColumnByName(fieldName); } }
 
         public GridColumn ColumnByFieldName(string fieldName)
         {

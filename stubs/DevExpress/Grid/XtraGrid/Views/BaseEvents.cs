@@ -14,7 +14,6 @@ namespace DevExpress.XtraGrid.Views.Base
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
     public delegate void InitNewRowEventHandler(object sender, InitNewRowEventArgs e);
     public delegate void RowObjectEventHandler(object sender, RowObjectEventArgs e);
-    public delegate void ValidateRowEventHandler(object sender, ValidateRowEventArgs e);
 
     public class FocusedRowChangedEventArgs : EventArgs
     {

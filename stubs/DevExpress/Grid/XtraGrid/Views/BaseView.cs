@@ -30,20 +30,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public string LevelName { get; set; }
         public string ViewCaption { get; set; }
         public object Tag { get; set; }
-        public bool IsDetailView { get { return false; } }
-        public BaseView ParentView { get { return null; } }
-        public BaseView SourceView { get { return this; } }
-        public bool IsLoading { get { return false; } }
-        public bool IsFocusedView { get { return IsMainView; } }
 
         public event EventHandler Click;
         public event EventHandler DoubleClick;
-        public event EventHandler GotFocus;
-        public event EventHandler LostFocus;
         public event EventHandler Layout;
         public event KeyEventHandler KeyDown;
         public event KeyEventHandler KeyUp;
-        public event KeyPressEventHandler KeyPress;
         public event MouseEventHandler MouseDown;
         public event MouseEventHandler MouseUp;
         public event MouseEventHandler MouseMove;
@@ -55,11 +47,8 @@ namespace DevExpress.XtraGrid.Views.Base
             DataGridView t = Table;
             t.Click += RaiseClick;
             t.DoubleClick += RaiseDoubleClick;
-            t.GotFocus += RaiseGotFocus;
-            t.LostFocus += RaiseLostFocus;
             t.KeyDown += RaiseKeyDown;
             t.KeyUp += RaiseKeyUp;
-            t.KeyPress += RaiseKeyPress;
             t.MouseDown += RaiseMouseDown;
             t.MouseUp += RaiseMouseUp;
             t.MouseMove += RaiseMouseMove;
@@ -73,11 +62,8 @@ namespace DevExpress.XtraGrid.Views.Base
             if (t == null) return;
             t.Click -= RaiseClick;
             t.DoubleClick -= RaiseDoubleClick;
-            t.GotFocus -= RaiseGotFocus;
-            t.LostFocus -= RaiseLostFocus;
             t.KeyDown -= RaiseKeyDown;
             t.KeyUp -= RaiseKeyUp;
-            t.KeyPress -= RaiseKeyPress;
             t.MouseDown -= RaiseMouseDown;
             t.MouseUp -= RaiseMouseUp;
             t.MouseMove -= RaiseMouseMove;
@@ -87,11 +73,8 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private void RaiseClick(object s, EventArgs e) { if (Click != null) Click(this, e); }
         private void RaiseDoubleClick(object s, EventArgs e) { if (DoubleClick != null) DoubleClick(this, e); }
-        private void RaiseGotFocus(object s, EventArgs e) { if (GotFocus != null) GotFocus(this, e); }
-        private void RaiseLostFocus(object s, EventArgs e) { if (LostFocus != null) LostFocus(this, e); }
         private void RaiseKeyDown(object s, KeyEventArgs e) { if (KeyDown != null) KeyDown(this, e); }
         private void RaiseKeyUp(object s, KeyEventArgs e) { if (KeyUp != null) KeyUp(this, e); }
-        private void RaiseKeyPress(object s, KeyPressEventArgs e) { if (KeyPress != null) KeyPress(this, e); }
         private void RaiseMouseDown(object s, MouseEventArgs e) { if (MouseDown != null) MouseDown(this, e); }
         private void RaiseMouseUp(object s, MouseEventArgs e) { if (MouseUp != null) MouseUp(this, e); }
         private void RaiseMouseMove(object s, MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
@@ -105,7 +88,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public void EndUpdate() { if (--updateCount <= 0) { updateCount = 0; DataSourceChanged(); } }
         public void BeginDataUpdate() { BeginUpdate(); }
         public void EndDataUpdate() { EndUpdate(); }
-        public void CancelUpdate() { if (updateCount > 0) updateCount--; }
         protected bool IsUpdateLocked { get { return updateCount > 0; } }
         public void BeginInit() { }
         public void EndInit() { }
@@ -121,8 +103,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public void SaveLayoutToXml(string xmlFile, object options) { SaveLayoutToXml(xmlFile); }
         public void RestoreLayoutFromXml(string xmlFile) { if (File.Exists(xmlFile)) using (FileStream f = File.OpenRead(xmlFile)) RestoreLayout(f); }
         public void RestoreLayoutFromXml(string xmlFile, object options) { RestoreLayoutFromXml(xmlFile); }
-        public void SaveLayoutToRegistry(string path) { }
-        public void RestoreLayoutFromRegistry(string path) { }
 
     }
 }

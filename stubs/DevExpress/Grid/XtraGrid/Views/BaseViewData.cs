@@ -47,10 +47,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public event RowCellCustomDrawEventHandler CustomDrawCell;
         public event InitNewRowEventHandler InitNewRow;
         public event RowObjectEventHandler RowUpdated;
-        public event ValidateRowEventHandler ValidateRow;
         public event CancelEventHandler ShowingEditor;
         public event EventHandler ShownEditor;
-        public event EventHandler HiddenEditor;
 
         // ---- data ----
 
@@ -134,9 +132,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public int DataRowCount { get { return RowCount; } }
 
         public bool IsValidRowHandle(int rowHandle) { return rowHandle >= 0 && rowHandle < RowCount; }
-        public bool IsDataRow(int rowHandle) { return IsValidRowHandle(rowHandle); }
-        public bool IsNewItemRow(int rowHandle) { return rowHandle == GridControl.NewItemRowHandle; }
-        public bool IsFilterRow(int rowHandle) { return rowHandle == GridControl.AutoFilterRowHandle; }
 
         public virtual object GetRow(int rowHandle) { return IsValidRowHandle(rowHandle) ? list[rowHandle] : null; }
         public object GetFocusedRow() { return GetRow(focusedRowHandle); }
@@ -220,7 +215,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return c != null ? GetRowCellDisplayText(rowHandle, c) : System.Convert.ToString(GetFieldValue(rowHandle, fieldName));
         }
 
-        public string GetFocusedDisplayText() { return focusedColumn != null ? GetRowCellDisplayText(focusedRowHandle, focusedColumn) : ""; }
 
         public void SetRowCellValue(int rowHandle, string fieldName, object value)
         {
@@ -230,7 +224,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 PropertyDescriptor p = Property(fieldName);
                 object row = GetRow(rowHandle);
-                if (p != null && row != null) p.SetValue(row, ChangeType(value, p.PropertyType));
+                if (p != null && row != null) try { p.SetValue(row, ChangeType(value, p.PropertyType)); } catch (Exception) { }
             }
         }
 
@@ -243,7 +237,8 @@ namespace DevExpress.XtraGrid.Views.Base
             PropertyDescriptor p = Property(column.FieldName);
             if (p != null && !p.IsReadOnly)
             {
-                p.SetValue(row, ChangeType(value, p.PropertyType));
+                try { p.SetValue(row, ChangeType(value, p.PropertyType)); }
+                catch (Exception) { return; }
                 if (row is DataRowView) ((DataRowView)row).EndEdit();
             }
             else if (p == null && CustomUnboundColumnData != null)
@@ -262,11 +257,13 @@ namespace DevExpress.XtraGrid.Views.Base
                 return type.IsValueType && Nullable.GetUnderlyingType(type) == null ? (type == typeof(object) ? value : Activator.CreateInstance(type)) : value;
             Type t = Nullable.GetUnderlyingType(type) ?? type;
             if (t.IsInstanceOfType(value) || t == typeof(object)) return value;
+            if (value is string && ((string)value).Length == 0) return null;
             try { return System.Convert.ChangeType(value, t); } catch (Exception) { return value; }
         }
 
         protected void RaiseCellValueChanged(int rowHandle, GridColumn column, object value)
         {
+            if (OptionsView.ShowFooter) ShowFooter();
             if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(rowHandle, column, value));
         }
 
@@ -313,9 +310,6 @@ namespace DevExpress.XtraGrid.Views.Base
             DataRowView v = GetFocusedRow() as DataRowView;
             if (v != null)
             {
-                ValidateRowEventArgs e = new ValidateRowEventArgs(focusedRowHandle, v);
-                if (ValidateRow != null) ValidateRow(this, e);
-                if (!e.Valid) return false;
                 v.EndEdit();
                 if (RowUpdated != null) RowUpdated(this, new RowObjectEventArgs(focusedRowHandle, v));
             }
@@ -325,10 +319,10 @@ namespace DevExpress.XtraGrid.Views.Base
         public void CloseEditor() { PostInplaceEditor(); if (Table != null && Table.IsCurrentCellInEditMode) Table.EndEdit(); }
         public bool PostEditor() { if (!PostInplaceEditor()) return false; if (Table != null && Table.IsCurrentCellInEditMode) Table.EndEdit(); return true; }
         public void HideEditor() { CancelInplaceEditor(); if (Table != null) Table.CancelEdit(); }
-        public void CancelUpdateCurrentRow() { DataRowView v = GetFocusedRow() as DataRowView; if (v != null) v.CancelEdit(); }
 
         public void ShowEditor()
         {
+            if (!IsEditable || (focusedColumn != null && (!focusedColumn.OptionsColumn.AllowEdit || focusedColumn.OptionsColumn.ReadOnly))) return;
             CancelEventArgs e = new CancelEventArgs();
             if (ShowingEditor != null) ShowingEditor(this, e);
             if (e.Cancel || Table == null) return;
@@ -337,15 +331,11 @@ namespace DevExpress.XtraGrid.Views.Base
             RaiseShownEditor();
         }
 
-        public bool IsEditing { get { return ActiveEditor != null || (Table != null && Table.IsCurrentCellInEditMode); } }
         internal void RaiseShownEditor() { if (ShownEditor != null) ShownEditor(this, EventArgs.Empty); }
-        internal void RaiseHiddenEditor() { if (HiddenEditor != null) HiddenEditor(this, EventArgs.Empty); }
 
         public virtual void RefreshData() { ShowRows(); }
         public void RefreshRow(int rowHandle) { if (Table != null && IsValidRowHandle(rowHandle)) Table.InvalidateRow(rowHandle); }
-        public void RefreshRowCell(int rowHandle, GridColumn column) { RefreshRow(rowHandle); }
         public void InvalidateRow(int rowHandle) { RefreshRow(rowHandle); }
-        public void InvalidateRowCell(int rowHandle, GridColumn column) { RefreshRow(rowHandle); }
 
         private string filterString;
         private ViewFilter activeFilter;
@@ -353,7 +343,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public ViewFilter ActiveFilter { get { return activeFilter ?? (activeFilter = new ViewFilter(this)); } }
         public string ActiveFilterString { get { return filterString; } set { filterString = value; ApplyFilter(); } }
         public bool ActiveFilterEnabled { get; set; } = true;
-        public void ClearColumnsFilter() { ActiveFilterString = null; }
 
         /// <summary>Filters a table's view by the view's filter strings (other lists show all rows).</summary>
         internal void ApplyFilter()
@@ -451,7 +440,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public int SelectedRowsCount { get { return GetSelectedRows().Length; } }
-        public bool IsRowSelected(int rowHandle) { return Array.IndexOf(GetSelectedRows(), rowHandle) >= 0; }
 
         public void SelectRow(int rowHandle)
         {
@@ -474,10 +462,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public void ClearSelection() { selection.Clear(); if (Table != null) Table.ClearSelection(); }
         public void SelectAll() { for (int i = 0; i < RowCount; i++) SelectRow(i); }
         public void MoveFirst() { FocusedRowHandle = RowCount > 0 ? 0 : GridControl.InvalidRowHandle; }
-        public void MoveLast() { FocusedRowHandle = RowCount > 0 ? RowCount - 1 : GridControl.InvalidRowHandle; }
         public void MoveNext() { if (focusedRowHandle + 1 < RowCount) FocusedRowHandle = focusedRowHandle + 1; }
         public void MovePrev() { if (focusedRowHandle > 0) FocusedRowHandle = focusedRowHandle - 1; }
-        public void MoveBy(int delta) { int h = Math.Max(0, Math.Min(RowCount - 1, focusedRowHandle + delta)); if (IsValidRowHandle(h)) FocusedRowHandle = h; }
 
         public int LocateByValue(string fieldName, object value)
         {
@@ -580,11 +566,55 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 int n = t.ColumnCount > 0 ? RowCount : 0;
                 if (t.RowCount != n) t.RowCount = n;
+                if (IsValidRowHandle(focusedRowHandle) && focusedRowHandle < n)
+                {
+                    int col = t.CurrentCell != null ? t.CurrentCell.ColumnIndex : FirstDisplayedColumn(t);
+                    if (col >= 0 && (t.CurrentCell == null || t.CurrentCell.RowIndex != focusedRowHandle))
+                        try { t.CurrentCell = t.Rows[focusedRowHandle].Cells[col]; } catch (Exception) { }
+                }
                 t.Invalidate();
             }
             finally { syncing = false; }
             if (focusedRowHandle >= RowCount) SetFocusedRow(RowCount > 0 ? RowCount - 1 : GridControl.InvalidRowHandle);
+            ShowFooter();
             OnLayout();
+        }
+
+        /// <summary>Shows the column summaries (sum, count, min, max, average of the rows) under the table when the footer is on.</summary>
+        internal void ShowFooter()
+        {
+            if (!IsMainView) return;
+            Label footer = GridControl.Footer;
+            List<string> parts = new List<string>();
+            if (OptionsView.ShowFooter)
+                foreach (GridColumn c in VisibleColumns)
+                {
+                    DevExpress.Data.SummaryItemType type = c.SummaryItem.SummaryType;
+                    if (type == DevExpress.Data.SummaryItemType.None || type == DevExpress.Data.SummaryItemType.Custom) continue;
+                    string field = string.IsNullOrEmpty(c.SummaryItem.FieldName) ? c.FieldName : c.SummaryItem.FieldName;
+                    decimal sum = 0, min = decimal.MaxValue, max = decimal.MinValue;
+                    int count = 0;
+                    for (int i = 0; i < RowCount; i++)
+                    {
+                        object v = GetRowCellValue(i, field);
+                        decimal d;
+                        if (v == null || v == DBNull.Value) continue;
+                        count++;
+                        if (!decimal.TryParse(System.Convert.ToString(v), out d)) continue;
+                        sum += d; min = Math.Min(min, d); max = Math.Max(max, d);
+                    }
+                    object result = type == DevExpress.Data.SummaryItemType.Count ? count
+                        : type == DevExpress.Data.SummaryItemType.Sum ? sum
+                        : count == 0 ? (object)null
+                        : type == DevExpress.Data.SummaryItemType.Min ? min
+                        : type == DevExpress.Data.SummaryItemType.Max ? max : (object)(sum / count);
+                    string format = string.IsNullOrEmpty(c.SummaryItem.DisplayFormat) ? "{0}" : c.SummaryItem.DisplayFormat;
+                    string text;
+                    try { text = string.Format(format, result); } catch (FormatException) { text = System.Convert.ToString(result); }
+                    parts.Add(c.GetCaption() + ": " + text);
+                }
+            footer.Text = string.Join("     ", parts);
+            footer.Visible = parts.Count > 0;
         }
 
         private static GridColumn ColumnOf(DataGridView t, int columnIndex)
@@ -623,18 +653,18 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
+            GridColumn col = ColumnOf((DataGridView)sender, e.ColumnIndex);
+            if (!IsEditable || (col != null && (!col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly))) { e.Cancel = true; return; }
             CancelEventArgs c = new CancelEventArgs();
             if (ShowingEditor != null) ShowingEditor(this, c);
             e.Cancel = c.Cancel;
             if (c.Cancel) return;
-            GridColumn col = ColumnOf((DataGridView)sender, e.ColumnIndex);
             if (col != null && BeginCellEdit(e.RowIndex, col)) { e.Cancel = true; return; }
             RaiseShownEditor();
         }
 
         private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            if (HiddenEditor != null) HiddenEditor(this, EventArgs.Empty);
         }
 
         private void OnDataError(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; }

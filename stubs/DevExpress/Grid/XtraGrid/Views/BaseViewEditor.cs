@@ -96,7 +96,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 editor.Leave -= OnEditorLeave;
                 if (editor.Parent != null) editor.Parent.Controls.Remove(editor);
                 editor.Dispose();
-                RaiseHiddenEditor();
                 return true;
             }
             finally { closingEditor = false; }

@@ -4,7 +4,6 @@ using QuadaNix.PeriodicTask.Model.LookupValues;
 using WelriLix;
 using FDVLib;
 using System.ComponentModel.DataAnnotations;
-using QuadaNix.PeriodicTask.Model.Scheduling;
 
 namespace QuadaNix.PeriodicTask.Model.Areas
 {

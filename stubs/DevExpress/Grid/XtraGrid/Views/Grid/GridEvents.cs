@@ -10,13 +10,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
     public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
-    public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
-    public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
     public delegate void CustomMasterRowEventHandler(object sender, CustomMasterRowEventArgs e);
     public delegate void MasterRowCanExpandEventHandler(object sender, MasterRowCanExpandEventArgs e);
     public delegate void MasterRowGetRelationNameEventHandler(object sender, MasterRowGetRelationNameEventArgs e);
     public delegate void CustomRowCellEditEventHandler(object sender, CustomRowCellEditEventArgs e);
-    public delegate void RowHeightEventHandler(object sender, RowHeightEventArgs e);
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
     public delegate void GridMenuEventHandler(object sender, GridMenuEventArgs e);
     public delegate void ColumnHeaderCustomDrawEventHandler(object sender, ColumnHeaderCustomDrawEventArgs e);
@@ -41,19 +38,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridColumn Column { get; private set; }
         public AppearanceObject Appearance { get; private set; }
         public object CellValue { get; internal set; }
-    }
-
-    public class RowClickEventArgs : MouseEventArgs
-    {
-        public RowClickEventArgs(MouseEventArgs me, int rowHandle) : base(me.Button, me.Clicks, me.X, me.Y, me.Delta) { RowHandle = rowHandle; }
-        public int RowHandle { get; private set; }
-        public bool Handled { get; set; }
-    }
-
-    public class RowCellClickEventArgs : RowClickEventArgs
-    {
-        public RowCellClickEventArgs(MouseEventArgs me, int rowHandle, GridColumn column) : base(me, rowHandle) { Column = column; }
-        public GridColumn Column { get; private set; }
     }
 
     public class CustomRowCellEditEventArgs : EventArgs
@@ -145,10 +129,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public bool InRow { get { return HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator || HitTest == GridHitTest.Row; } }
         public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
         public bool InColumn { get { return HitTest == GridHitTest.Column; } }
-        public bool InColumnPanel { get { return HitTest == GridHitTest.Column; } }
-        public bool InGroupPanel { get { return HitTest == GridHitTest.GroupPanel; } }
-        public bool InFooter { get { return HitTest == GridHitTest.Footer; } }
-        public bool IsValid { get { return HitTest != GridHitTest.None; } }
     }
 
     public class GridRowInfo

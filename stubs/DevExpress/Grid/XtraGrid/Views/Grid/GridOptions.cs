@@ -18,15 +18,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowAutoFilterRow { get; set; }
         public bool ShowIndicator { get; set; } = true;
         public bool ShowColumnHeaders { get; set; } = true;
-        public bool ShowGroupedColumns { get; set; }
         public DefaultBoolean ShowHorizontalLines { get; set; }
         public DefaultBoolean ShowVerticalLines { get; set; }
         public bool ShowPreview { get; set; }
-        public bool ShowViewCaption { get; set; }
-        public bool ShowNewItemRow { get; set; }
         public NewItemRowPosition NewItemRowPosition { get; set; }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
-        public bool AllowCellMerge { get; set; }
     }
 
     public class GridOptionsBehavior
@@ -35,16 +31,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ReadOnly { get; set; }
         public bool AutoPopulateColumns { get; set; } = true;
         public bool AllowIncrementalSearch { get; set; }
-        public bool AutoExpandAllGroups { get; set; }
         public bool AllowAddRows { get; set; } = true;
         public bool AllowDeleteRows { get; set; } = true;
-        public bool FocusLeaveOnTab { get; set; }
         public bool ImmediateUpdateRowPosition { get; set; } = true;
         public bool KeepFocusedRowOnUpdate { get; set; } = true;
         public bool CopyToClipboardWithColumnHeaders { get; set; } = true;
         public bool AutoSelectAllInEditor { get; set; } = true;
         public bool SmartVertScrollBar { get; set; } = true;
-        public bool AllowFixedGroups { get; set; }
         public bool AutoUpdateTotalSummary { get; set; } = true;
         public bool FieldAutoHeight { get; set; }
     }
@@ -56,11 +49,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableAppearanceFocusedRow { get; set; } = true;
         public bool EnableAppearanceHideSelection { get; set; } = true;
         public bool InvertSelection { get; set; }
-        public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool UseIndicatorForSelection { get; set; } = true;
     }
 
-    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
 
     public class GridOptionsCustomization
     {
@@ -70,7 +61,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool AllowColumnMoving { get; set; } = true;
         public bool AllowColumnResizing { get; set; } = true;
         public bool AllowQuickHideColumns { get; set; } = true;
-        public bool AllowRowSizing { get; set; }
     }
 
     public class GridOptionsMenu
@@ -109,8 +99,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowDetailTabs { get; set; } = true;
         public bool SmartDetailExpand { get; set; } = true;
         public bool AllowZoomDetail { get; set; } = true;
-        public bool AutoZoomDetail { get; set; }
-        public bool EnableDetailToolTip { get; set; }
     }
 
     public class GridOptionsFind
@@ -121,7 +109,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowFindButton { get; set; } = true;
         public bool ShowClearButton { get; set; } = true;
         public bool HighlightFindResults { get; set; } = true;
-        public string FindNullPrompt { get; set; }
         public int FindDelay { get; set; } = 1000;
     }
 
@@ -129,13 +116,10 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public bool AllowFilterEditor { get; set; } = true;
         public bool AllowMRUFilterList { get; set; } = true;
-        public bool UseNewCustomFilterDialog { get; set; }
     }
 
     public class GridOptionsNavigation
     {
-        public bool AutoFocusNewRow { get; set; }
-        public bool EnterMoveNextColumn { get; set; }
         public bool AutoMoveRowFocus { get; set; } = true;
         public bool UseTabKey { get; set; } = true;
     }
@@ -154,8 +138,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridOptionsClipboard
     {
-        public DefaultBoolean CopyColumnHeaders { get; set; }
-        public DefaultBoolean AllowCopy { get; set; }
     }
 
     public class GridViewAppearances

@@ -31,22 +31,17 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsClipboard OptionsClipboard { get; } = new GridOptionsClipboard();
         public GridViewAppearances Appearance { get { return appearance; } }
         public GridViewAppearances AppearancePrint { get; } = new GridViewAppearances();
-        public GridViewAppearances PaintAppearance { get { return appearance; } }
         public GridFormatRuleCollection FormatRules { get { return formatRules; } }
         public GridColumnSortInfoCollection SortInfo { get { return sortInfo; } }
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public string GroupPanelText { get; set; }
         public string GroupFormat { get; set; }
-        public string NewItemRowText { get; set; }
         public int RowHeight { get; set; } = -1;
         public int ColumnPanelRowHeight { get; set; } = -1;
         public int FooterPanelHeight { get; set; } = -1;
         public int IndicatorWidth { get; set; } = -1;
-        public int HorzScrollStep { get; set; }
         public ScrollVisibility HorzScrollVisibility { get; set; }
         public ScrollVisibility VertScrollVisibility { get; set; }
-        public string FindFilterText { get; private set; }
-        public int TopRowIndex { get; set; }
         public int GroupCount { get { return GroupedColumns.Count; } }
 
         public GridColumnReadOnlyCollection GroupedColumns
@@ -62,36 +57,19 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public event RowStyleEventHandler RowStyle;
         public event RowCellStyleEventHandler RowCellStyle;
-        public event RowClickEventHandler RowClick;
-        public event RowCellClickEventHandler RowCellClick;
         public event EventHandler EndGrouping;
-        public event EventHandler EndSorting;
-        public event EventHandler ColumnFilterChanged;
         public event EventHandler SelectionChanged;
         public event CustomMasterRowEventHandler MasterRowExpanded;
-        public event CustomMasterRowEventHandler MasterRowCollapsed;
         public event MasterRowCanExpandEventHandler MasterRowExpanding;
         public event MasterRowGetRelationNameEventHandler MasterRowGetRelationDisplayCaption;
-        public event MasterRowGetRelationNameEventHandler MasterRowGetRelationName;
         public event ColumnHeaderCustomDrawEventHandler CustomDrawColumnHeader;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
-        public event RowHeightEventHandler CalcRowHeight;
         public event GridMenuEventHandler ShowGridMenu;
         public GroupFooterShowMode GroupFooterShowMode { get { return OptionsView.GroupFooterShowMode; } set { OptionsView.GroupFooterShowMode = value; } }
-        public event CustomRowCellEditEventHandler CustomRowCellEditForEditing;
 
         public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public string PaintStyleName { get; set; }
 
-        internal override DevExpress.XtraEditors.Repository.RepositoryItem GetRowCellRepositoryItem(int rowHandle, GridColumn column)
-        {
-            DevExpress.XtraEditors.Repository.RepositoryItem item = base.GetRowCellRepositoryItem(rowHandle, column);
-            if (CustomRowCellEditForEditing == null) return item;
-            CustomRowCellEditEventArgs e = new CustomRowCellEditEventArgs(rowHandle, column, item);
-            e.CellValue = GetRowCellValue(rowHandle, column);
-            CustomRowCellEditForEditing(this, e);
-            return e.RepositoryItem;
-        }
         public int RowSeparatorHeight { get; set; }
 
 
@@ -110,26 +88,14 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (OptionsView.EnableAppearanceOddRow && appearance.OddRow.Options.UseBackColor)
                 t.AlternatingRowsDefaultCellStyle.BackColor = appearance.OddRow.BackColor;
             if (appearance.HeaderPanel.Options.UseFont) t.ColumnHeadersDefaultCellStyle.Font = appearance.HeaderPanel.Font;
-            t.CellClick -= OnTableCellClick;
-            t.CellClick += OnTableCellClick;
             t.CellFormatting -= OnTableCellFormatting;
             t.CellFormatting += OnTableCellFormatting;
             t.SelectionChanged -= OnTableSelectionChanged;
             t.SelectionChanged += OnTableSelectionChanged;
             t.MouseUp -= OnTableMouseUp;
             t.MouseUp += OnTableMouseUp;
-            t.RowHeightInfoNeeded -= OnTableRowHeightInfoNeeded;
-            t.RowHeightInfoNeeded += OnTableRowHeightInfoNeeded;
             t.CellPainting -= OnTableHeaderPainting;
             t.CellPainting += OnTableHeaderPainting;
-        }
-
-        private void OnTableRowHeightInfoNeeded(object sender, DataGridViewRowHeightInfoNeededEventArgs e)
-        {
-            if (CalcRowHeight == null) return;
-            RowHeightEventArgs a = new RowHeightEventArgs(e.RowIndex, RowHeight > 0 ? RowHeight : e.Height);
-            CalcRowHeight(this, a);
-            if (a.RowHeight > 0) e.Height = a.RowHeight;
         }
 
         /// <summary>A right click builds the column or row menu, lets the handlers fill it and shows it.</summary>
@@ -162,29 +128,15 @@ namespace DevExpress.XtraGrid.Views.Grid
             DataGridView t = Table;
             if (t != null)
             {
-                t.CellClick -= OnTableCellClick;
                 t.CellFormatting -= OnTableCellFormatting;
                 t.SelectionChanged -= OnTableSelectionChanged;
                 t.MouseUp -= OnTableMouseUp;
-                t.RowHeightInfoNeeded -= OnTableRowHeightInfoNeeded;
                 t.CellPainting -= OnTableHeaderPainting;
             }
             base.Detach();
         }
 
         private void OnTableSelectionChanged(object sender, EventArgs e) { if (SelectionChanged != null) SelectionChanged(this, e); }
-
-        private void OnTableCellClick(object sender, DataGridViewCellEventArgs e)
-        {
-            if (e.RowIndex < 0) return;
-            Point p = ((DataGridView)sender).PointToClient(Control.MousePosition);
-            if (RowClick != null) RowClick(this, new RowClickEventArgs(new MouseEventArgs(Control.MouseButtons, 1, p.X, p.Y, 0), e.RowIndex));
-            if (RowCellClick != null)
-            {
-                GridColumn c = e.ColumnIndex >= 0 ? ((DataGridView)sender).Columns[e.ColumnIndex].Tag as GridColumn : null;
-                RowCellClick(this, new RowCellClickEventArgs(new MouseEventArgs(Control.MouseButtons, 1, p.X, p.Y, 0), e.RowIndex, c));
-            }
-        }
 
         /// <summary>Lets the RowStyle and RowCellStyle handlers colour the cells the table is about to draw.</summary>
         private void OnTableCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
@@ -245,17 +197,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 
         public void ExpandAllGroups() { }
-        public void CollapseAllGroups() { }
         public void ClearGrouping() { foreach (GridColumn c in Columns) c.GroupIndex = -1; if (EndGrouping != null) EndGrouping(this, EventArgs.Empty); }
         public void ClearSorting() { sortInfo.Clear(); }
-        public void ApplyFindFilter(string filter) { FindFilterText = filter; }
         public bool IsGroupRow(int rowHandle) { return false; }
         public int GetRowLevel(int rowHandle) { return 0; }
         public int GetChildRowCount(int rowHandle) { return 0; }
         public int GetChildRowHandle(int rowHandle, int childIndex) { return GridControl.InvalidRowHandle; }
-        public int GetParentRowHandle(int rowHandle) { return GridControl.InvalidRowHandle; }
-        public bool GetRowExpanded(int rowHandle) { return false; }
-        public void SetRowExpanded(int rowHandle, bool expanded) { }
         public BaseView GetDetailView(int rowHandle, int relationIndex) { return null; }
         public void ExpandMasterRow(int rowHandle) { ExpandMasterRow(rowHandle, 0); }
         public void ExpandMasterRow(int rowHandle, int relationIndex)
@@ -264,17 +211,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (MasterRowExpanding != null) MasterRowExpanding(this, e);
             if (e.Allow && MasterRowExpanded != null) MasterRowExpanded(this, new CustomMasterRowEventArgs(rowHandle, relationIndex));
         }
-        public void CollapseMasterRow(int rowHandle) { if (MasterRowCollapsed != null) MasterRowCollapsed(this, new CustomMasterRowEventArgs(rowHandle, 0)); }
+        public void CollapseMasterRow(int rowHandle) { }
         public void CollapseAllDetails() { }
-        public bool GetMasterRowExpanded(int rowHandle) { return false; }
         public void SetMasterRowExpanded(int rowHandle, bool expand) { if (expand) ExpandMasterRow(rowHandle); else CollapseMasterRow(rowHandle); }
         public void SetMasterRowExpanded(int rowHandle, int relationIndex, bool expand) { if (expand) ExpandMasterRow(rowHandle, relationIndex); else CollapseMasterRow(rowHandle); }
         public void MakeRowVisible(int rowHandle) { if (Table != null && IsValidRowHandle(rowHandle)) Table.FirstDisplayedScrollingRowIndex = rowHandle; }
         public void MakeRowVisible(int rowHandle, bool invalidate) { MakeRowVisible(rowHandle); }
-        public void ShowCustomization() { }
-        public void HideCustomization() { }
-        public void ShowFindPanel() { }
-        public void HideFindPanel() { }
 
     }
 

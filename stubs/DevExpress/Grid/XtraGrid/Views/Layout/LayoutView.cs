@@ -29,8 +29,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public LayoutViewCard TemplateCard { get; set; }
         public Size CardMinSize { get; set; }
         public string CardCaptionFormat { get; set; }
-        public int CardHorzInterval { get; set; }
-        public int CardVertInterval { get; set; }
 
         public new event LayoutViewCustomRowCellEditEventHandler CustomRowCellEdit;
         public new LayoutViewColumnCollection Columns { get { return (LayoutViewColumnCollection)base.Columns; } }
@@ -92,7 +90,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public float BottomCardAlphaLevel { get; set; }
         public float BottomCardFading { get; set; }
         public float BottomCardScale { get; set; }
-        public int CardCount { get; set; }
     }
 
     public class LayoutViewOptionsHeaderPanel
@@ -108,7 +105,6 @@ namespace DevExpress.XtraGrid.Views.Layout
     {
         public bool AllowFilter { get; set; } = true;
         public bool AllowSort { get; set; } = true;
-        public bool UseAdvancedRuntimeCustomization { get; set; }
     }
 
     public class LayoutViewOptionsItemText
@@ -201,8 +197,6 @@ namespace DevExpress.XtraGrid.Views.Layout.ViewInfo
     public class LayoutViewHitInfo : DevExpress.XtraGrid.Views.Base.BaseHitInfo
     {
         public GridColumn Column { get; internal set; }
-        public bool InCard { get { return RowHandle >= 0; } }
-        public bool InField { get { return Column != null; } }
     }
 }
 

@@ -1,0 +1,514 @@
+using System;
+using System.Collections;
+using System.Data;
+using CommonLibraries.DatabaseManager;
+using FDVLib;
+using FDVUserMessage;
+
+namespace FDVSQL
+{
+	/// <summary>
+	/// A work order: one row of t24jobb_historikk (objectid the key, objid the equipment,
+	/// js_objectid the job specification it was made from, status_k the user status and
+	/// systemstatus P while active, L when logged to history). The statuses are those that
+	/// cCommonSQL shows: C, E, G, S, A, R and P are open (shown with the plan date), U, D, I, H and
+	/// T executed (shown with the start date). The row holds the table's columns as the database
+	/// gives them.
+	/// </summary>
+	public class cJob : cObject
+	{
+		public const string JobFields = "*";
+		private const string s_table = "t24jobb_historikk";
+		private bool b_fromdefectcorrected = false;
+
+		/// <summary>
+		/// The job history list of the lists (alias r): icon, category, key and name, the start
+		/// date fifth (the lists sort on it), then the equipment codes that ReplaceCodeAndName
+		/// fills in.
+		/// </summary>
+		public static readonly string sel_t24jobb_historikk = "select 'JobSmall' foldericon, 'J' isykategori, r.objectid isykode, r.navn isynavn, r.pabegynt_dato, " +
+			CodeColumns("r") + ", r.jobbspes_k, r.navn, r.jobbordre, r.status_k, r.arsak_k, r.jobbkat_k, r.utf_avd, r.ansv_utf, r.plan_dato, r.forf_dato, r.objid from t24jobb_historikk r";
+
+		public static string JobSelect
+		{
+			get { return "select " + JobFields + " from t24jobb_historikk"; }
+		}
+
+		/// <summary>
+		/// The ten equipment code columns k1..k10 of a list over a table with objid (alias
+		/// s_alias), with the placeholders replacetextnavn1..A that ReplaceCodeAndName replaces.
+		/// </summary>
+		internal static string CodeColumns(string s_alias)
+		{
+			string s_cols = "";
+			string s_keys = "";
+			for (int i = 1; i <= 10; i++)
+			{
+				s_keys += " and h.k" + i + " = uts.k" + i;
+				s_cols += (i > 1 ? ", " : "") + "case when " + s_alias + ".objid is null then null else (select min(replacetextnavn" + (i == 10 ? "A" : i.ToString()) +
+					") from utstyr h, utstyr uts where h.kategori = uts.kategori and h.nivaa = " + i + s_keys + " and uts.objid = " + s_alias + ".objid) end as k" + i;
+			}
+			return s_cols;
+		}
+
+		public cJob(DatabaseHandler conn) : base(conn)
+		{
+			CreateDataSet();
+		}
+
+		public cJob(DatabaseHandler conn, string s_obj) : base(conn, s_obj)
+		{
+		}
+
+		/// <summary>
+		/// Reads the job of the node; the node is kept as the calling node.
+		/// </summary>
+		public cJob(DatabaseHandler conn, cNodeType jtnode, string s_event) : base(conn, jtnode.NodeCode)
+		{
+			callingnode = jtnode;
+			sobjevent = s_event;
+		}
+
+		/// <summary>
+		/// Makes a new job from the job specification node on the equipment node, with the given
+		/// status, saved at once when b_save is set; ds_savedjob is the job's DataSet.
+		/// </summary>
+		public cJob(DatabaseHandler conn, cNodeType jsnode, cNodeType equipnode, out DataSet ds_savedjob, bool b_save, string s_status) : base(conn)
+		{
+			CreateDataSet();
+			DataSet ds_calendar = null;
+			string s_ret = CreateJob(jsnode, equipnode, ref ds_calendar, false, "New_WorkOrderFromJobSpes");
+			if (s_ret == "OK" && ObjectFound)
+			{
+				ds_object.Tables[s_table].Rows[0]["status_k"] = s_status;
+				if (b_save)
+				{
+					s_ret = Save();
+				}
+			}
+			if (s_ret != "OK")
+			{
+				cUserMessage.ShowMessage(s_ret);
+			}
+			ds_savedjob = ds_object;
+		}
+
+		public bool FromDefectCorrected
+		{
+			get { return b_fromdefectcorrected; }
+			set { b_fromdefectcorrected = value; }
+		}
+
+		public string JobStatus
+		{
+			get { return ObjectFound ? ds_object.Tables[s_table].Rows[0]["status_k"].ToString() : ""; }
+		}
+
+		public static bool IsExecutedStatus(string s_status)
+		{
+			return s_status == "U" || s_status == "D" || s_status == "I" || s_status == "H" || s_status == "T";
+		}
+
+		public bool IsExecuted()
+		{
+			return IsExecutedStatus(JobStatus);
+		}
+
+		/// <summary>
+		/// An open job with a plan date.
+		/// </summary>
+		public bool IsPlanned()
+		{
+			return ObjectFound && !IsExecuted() && ds_object.Tables[s_table].Rows[0]["plan_dato"] != DBNull.Value;
+		}
+
+		/// <summary>
+		/// The date the lists show for the job: the start date once executed, else the plan date,
+		/// else the due date, else today.
+		/// </summary>
+		public DateTime JobDate()
+		{
+			if (ObjectFound)
+			{
+				DataRow dr = ds_object.Tables[s_table].Rows[0];
+				if (IsExecuted() && dr["pabegynt_dato"] != DBNull.Value)
+					return Convert.ToDateTime(dr["pabegynt_dato"]);
+				if (dr["plan_dato"] != DBNull.Value)
+					return Convert.ToDateTime(dr["plan_dato"]);
+				if (dr["forf_dato"] != DBNull.Value)
+					return Convert.ToDateTime(dr["forf_dato"]);
+			}
+			return DateTime.Today;
+		}
+
+		/// <summary>
+		/// Whether the job is executed (or gone): a defect can then be closed.
+		/// </summary>
+		public static bool IsJobClosed(DatabaseHandler conn, string s_objectid)
+		{
+			string s_status = "";
+			string s_ret = conn.GetText("select status_k from t24jobb_historikk where objectid = " + cFunctions.ObjectIdToInt(s_objectid), ref s_status);
+			return s_ret != "OK" || s_status == "NOTVALID" || IsExecutedStatus(s_status);
+		}
+
+		protected override void CreateDataSet()
+		{
+			ds_object = new DataSet();
+			s_objecttablename = s_table;
+			s_objid_field = "objectid";
+			string s_ret = activeconn.GetDataSet(ds_object, s_table, JobSelect + " where 1 = 0");
+			if (s_ret != "OK")
+			{
+				cUserMessage.ShowMessage(s_ret);
+			}
+		}
+
+		public override void GetData(string s_nodecode)
+		{
+			try
+			{
+				sobjectid = cFunctions.ObjectIdToInt(s_nodecode).ToString();
+				ds_object.Tables[s_table].Clear();
+				string s_ret = activeconn.GetDataSet(ds_object, s_table, JobSelect + " where objectid = " + sobjectid);
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+				if (ObjectFound)
+				{
+					DataRow dr = ds_object.Tables[s_table].Rows[0];
+					sobjname = dr["navn"].ToString();
+					sobjsummary = dr["jobbspes_k"].ToString() + " - " + dr["navn"].ToString();
+					sobjcategory = "J";
+				}
+			}
+			catch (DatabaseException e)
+			{
+				cUserMessage.ShowMessage(e.DatabaseMessage);
+			}
+		}
+
+		/// <summary>
+		/// A new active job (systemstatus P) on the equipment sParent, registered by the user.
+		/// </summary>
+		public override void NewObject(string sParent, string scat, cNodeType call_node)
+		{
+			int i_id = 0;
+			string s_ret = activeconn.NextObjectId(ref i_id);
+			if (s_ret != "OK")
+			{
+				cUserMessage.ShowMessage(s_ret);
+				return;
+			}
+			DataRow dr = ds_object.Tables[s_table].NewRow();
+			dr["objectid"] = i_id;
+			if (cFunctions.ObjectIdToInt(sParent) > 0)
+				dr["objid"] = cFunctions.ObjectIdToInt(sParent);
+			dr["systemstatus"] = "P";
+			dr["systemstatusdato"] = DateTime.Now;
+			dr["brukerid"] = cStartData.JTUser;
+			ds_object.Tables[s_table].Rows.Add(dr);
+			sobjectid = i_id.ToString();
+			sobjcategory = scat;
+			callingnode = call_node;
+		}
+
+		/// <summary>
+		/// Makes a new job from the job specification of jsnode: the job takes the specification's
+		/// heading, code, equipment, category, cause and downtime, and js_objectid points back to
+		/// it. The equipment node, when given, places the job on that equipment instead.
+		/// </summary>
+		public string CreateJob(cNodeType jsnode, cNodeType equipnode, ref DataSet ds_calendar, bool b_save, string s_event)
+		{
+			string s_ret = "OK";
+			try
+			{
+				DataSet ds_js = new DataSet();
+				s_ret = activeconn.GetDataSet(ds_js, "t29jobb_spesifikasjon", cJobSpes.JobSpesSelect + " where objectid = " + cFunctions.ObjectIdToInt(jsnode.NodeCode));
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+				if (ds_js.Tables[0].Rows.Count == 0)
+					throw new DatabaseException("DBEOBJECTNOTFOUND");
+				DataRow js = ds_js.Tables[0].Rows[0];
+				string s_equip = equipnode != null ? equipnode.NodeCode : js["objid"].ToString();
+				NewObject(s_equip, "J", jsnode);
+				if (!ObjectFound)
+					throw new DatabaseException("DBEOBJECTNOTFOUND");
+				DataRow dr = ds_object.Tables[s_table].Rows[0];
+				dr["js_objectid"] = js["objectid"];
+				dr["navn"] = js["ovskrift"];
+				dr["jobbspes_k"] = js["jobbspes_k"];
+				dr["kategori"] = js["kategori"];
+				dr["jobbkat_k"] = js["jobbkat_k"];
+				dr["utf_avd"] = js["utf_avd"];
+				dr["ansv_utf"] = js["ansv_utf"];
+				dr["nedetid"] = js["nedetid"];
+				dr["ned_enh"] = js["ned_enh"];
+				dr["varighet"] = js["varighet"];
+				dr["forf_dato"] = js["forfdato"];
+				dr["plan_dato"] = js["forfdato"];
+				dr["status_k"] = "E";
+				sobjevent = s_event;
+				if (b_save)
+					s_ret = Save();
+			}
+			catch (DatabaseException e)
+			{
+				s_ret = e.DatabaseMessage;
+			}
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Marks the job executed, started now unless a start date is set.
+		/// </summary>
+		public void ExecuteJob()
+		{
+			if (!ObjectFound)
+				return;
+			DataRow dr = ds_object.Tables[s_table].Rows[0];
+			dr["status_k"] = "U";
+			if (dr["pabegynt_dato"] == DBNull.Value)
+				dr["pabegynt_dato"] = DateTime.Now;
+			if (dr["ferdig_dato"] == DBNull.Value)
+				dr["ferdig_dato"] = DateTime.Now;
+		}
+
+		/// <summary>
+		/// Notes a condition reading on the job: condition, value and date.
+		/// </summary>
+		public void AddCondParam(string s_cond, string s_value, object o_date)
+		{
+			if (!ObjectFound)
+				return;
+			DataRow dr = ds_object.Tables[s_table].Rows[0];
+			dr["tilst_param"] = s_cond;
+			dr["tilst_verdi"] = s_value;
+			dr["tilst_dato"] = o_date ?? DBNull.Value;
+		}
+
+		/// <summary>
+		/// Writes the text into the column s_field of the saved job.
+		/// </summary>
+		public string InsertJobText(string s_text, string s_field)
+		{
+			int i_rows = 0;
+			activeconn.NewUpdateCommand("update t24jobb_historikk set " + s_field + " = ? where objectid = ?");
+			activeconn.NewParameterValue("Update", s_field, "varchar2", 4000, s_text);
+			activeconn.NewParameterValue("Update", "objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			return activeconn.ExecuteUpdateSQL(ref i_rows);
+		}
+
+		/// <summary>
+		/// An executed job is kept unless ForceDelete is set.
+		/// </summary>
+		public bool DeleteAllowed(bool b_ask)
+		{
+			if (!ObjectFound)
+				return false;
+			if (IsExecuted() && !b_forcedelete)
+			{
+				if (b_ask)
+					cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("DELETECLOSEDDEF"));
+				return false;
+			}
+			return true;
+		}
+
+		public override string DeleteData()
+		{
+			if (!DeleteAllowed(true))
+				return "Null";
+			return DeleteRows();
+		}
+
+		/// <summary>
+		/// Deletes the job of a defect together with its defect links (t121feiljob).
+		/// </summary>
+		public string DeleteDataFromDefect(bool b_ask)
+		{
+			if (!DeleteAllowed(b_ask))
+				return "Null";
+			int i_rows = 0;
+			activeconn.NewDeleteCommand("delete from t121feiljob where j_objectid = ?");
+			activeconn.NewParameterValue("Delete", "j_objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			string s_ret = activeconn.ExecuteDeleteSQL(ref i_rows);
+			if (s_ret != "OK")
+				return s_ret;
+			return DeleteRows();
+		}
+
+		private string DeleteRows()
+		{
+			foreach (DataRow dr in ds_object.Tables[s_table].Rows)
+			{
+				if (dr.RowState != DataRowState.Deleted)
+					dr.Delete();
+			}
+			return "OK";
+		}
+
+		public override string Save()
+		{
+			return SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
+		}
+
+		/// <summary>
+		/// Writes the changed, added and deleted rows of the table with commands made from its
+		/// columns, keyed on s_key.
+		/// </summary>
+		internal static string SaveTable(DatabaseHandler conn, DataTable dt, string s_key)
+		{
+			string s_ret = "OK";
+			try
+			{
+				if (dt.GetChanges(DataRowState.Modified) != null)
+				{
+					string s_set = "";
+					foreach (DataColumn dc in dt.Columns)
+						s_set += (s_set.Length > 0 ? ", " : "") + dc.ColumnName + " = ?";
+					conn.NewUpdateCommand("update " + dt.TableName + " set " + s_set + " where " + s_key + " = ?");
+					foreach (DataColumn dc in dt.Columns)
+						conn.NewParameterNew("Update", dc.ColumnName, ParamType(dc), 4000);
+					conn.NewParameterOld("Update", s_key, ParamType(dt.Columns[s_key]), 4000);
+					s_ret = conn.UpdateTable(dt);
+					if (s_ret != "OK")
+						throw new DatabaseException(s_ret);
+				}
+				if (dt.GetChanges(DataRowState.Added) != null)
+				{
+					string s_cols = "", s_vals = "";
+					foreach (DataColumn dc in dt.Columns)
+					{
+						s_cols += (s_cols.Length > 0 ? ", " : "") + dc.ColumnName;
+						s_vals += (s_vals.Length > 0 ? ", " : "") + "?";
+					}
+					conn.NewInsertCommand("insert into " + dt.TableName + " (" + s_cols + ") values (" + s_vals + ")");
+					foreach (DataColumn dc in dt.Columns)
+						conn.NewParameter("Insert", dc.ColumnName, ParamType(dc), 4000);
+					s_ret = conn.InsertIntoTable(dt);
+					if (s_ret != "OK")
+						throw new DatabaseException(s_ret);
+				}
+				if (dt.GetChanges(DataRowState.Deleted) != null)
+				{
+					conn.NewDeleteCommand("delete from " + dt.TableName + " where " + s_key + " = ?");
+					conn.NewParameterOld("Delete", s_key, ParamType(dt.Columns[s_key]), 4000);
+					s_ret = conn.DeleteFromTable(dt);
+					if (s_ret != "OK")
+						throw new DatabaseException(s_ret);
+				}
+			}
+			catch (DatabaseException e)
+			{
+				s_ret = e.DatabaseMessage;
+			}
+			return s_ret;
+		}
+
+		private static string ParamType(DataColumn dc)
+		{
+			if (dc.DataType == typeof(DateTime))
+				return "date";
+			if (dc.DataType == typeof(double) || dc.DataType == typeof(decimal) || dc.DataType == typeof(float))
+				return "double";
+			if (dc.DataType == typeof(int) || dc.DataType == typeof(long) || dc.DataType == typeof(short))
+				return "int";
+			return "varchar2";
+		}
+
+		/// <summary>
+		/// Deletes the job of the node in one transaction.
+		/// </summary>
+		public static string DeleteJob(DatabaseHandler conn, ref cNodeType jtnode)
+		{
+			string s_ret = "OK";
+			try
+			{
+				cJob c_job = new cJob(conn, jtnode.NodeCode);
+				conn.BeginTransaction();
+				s_ret = c_job.DeleteData();
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret == "Null" ? "CANCEL" : s_ret);
+				s_ret = c_job.Save();
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+				conn.Commit();
+			}
+			catch (DatabaseException e)
+			{
+				conn.Rollback();
+				s_ret = e.DatabaseMessage;
+			}
+			return s_ret;
+		}
+
+		/// <summary>
+		/// The next job order number of a job specification code on the equipment.
+		/// </summary>
+		public static int GetNextJobOrder(DatabaseHandler conn, string s_objid, string s_parentcode, string s_jobbspes)
+		{
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand("select nvl(max(jobbordre), 0) + 1 from t24jobb_historikk where objid = ? and jobbspes_k = ?");
+			conn.NewParameterValue("Select", "objid", "int", 0, cFunctions.ObjectIdToInt(s_objid));
+			conn.NewParameterValue("Select", "jobbspes_k", "varchar2", 30, s_jobbspes ?? "");
+			if (conn.GetDataSetForSelectCommand(ds, "jobbordre") == "OK" && ds.Tables[0].Rows.Count > 0)
+				return Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+			return 1;
+		}
+
+		/// <summary>
+		/// Relates the article (spare part) to the equipment of the job (s_type J) or job
+		/// specification (JS), unless it is related already.
+		/// </summary>
+		public static string AddArticleRelationToEquip(DatabaseHandler conn, string s_article, string s_objectid, string s_type)
+		{
+			string s_tab = s_type == "JS" ? "t29jobb_spesifikasjon" : "t24jobb_historikk";
+			int i_objid = 0;
+			string s_ret = conn.GetInteger("select nvl(max(objid), 0) from " + s_tab + " where objectid = " + cFunctions.ObjectIdToInt(s_objectid), ref i_objid);
+			if (s_ret != "OK" || i_objid == 0)
+				return s_ret;
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand("select count(*) from t15erstatnings_del where objid = ? and resdel_k = ?");
+			conn.NewParameterValue("Select", "objid", "int", 0, i_objid);
+			conn.NewParameterValue("Select", "resdel_k", "varchar2", 30, s_article);
+			s_ret = conn.GetDataSetForSelectCommand(ds, "t15erstatnings_del");
+			if (s_ret != "OK" || Convert.ToInt32(ds.Tables[0].Rows[0][0]) > 0)
+				return s_ret;
+			int i_rows = 0;
+			conn.NewInsertCommand("insert into t15erstatnings_del (objid, resdel_k) values (?, ?)");
+			conn.NewParameterValue("Insert", "objid", "int", 0, i_objid);
+			conn.NewParameterValue("Insert", "resdel_k", "varchar2", 30, s_article);
+			return conn.ExecuteInsertSQL(ref i_rows);
+		}
+
+		public static string AdvancedSearch(DatabaseHandler conn, ref DataSet ds, ArrayList qry_list, string s_cat)
+		{
+			string s_ret = Search(conn, ref ds, BuildAdvancedSearchWhere(qry_list, s_cat, "J"), s_cat);
+			return s_ret;
+		}
+
+		public static string SimpleSearch(DatabaseHandler conn, ref DataSet ds, string s_value, cUserQuery usr_qry)
+		{
+			if (s_value == null || s_value.Length == 0)
+				return "OK";
+			string s_ret = Search(conn, ref ds, BuildSimpleSearchWhere(s_value, usr_qry, "J"), usr_qry.ObjectCategory);
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			return s_ret;
+		}
+
+		/// <summary>
+		/// JH searches the history (systemstatus L), JA the active jobs (P), J both.
+		/// </summary>
+		private static string Search(DatabaseHandler conn, ref DataSet ds, string s_where, string s_cat)
+		{
+			string s_sql = JobSelect.Replace("from t24jobb_historikk", ", 'J' as searchtype, plan_dato as searchdato, '" + (s_cat ?? "").Replace("'", "''") + "' as searchkategori from t24jobb_historikk") + " where 1 = 1";
+			if (s_cat == "JH")
+				s_sql += " and systemstatus = 'L'";
+			else if (s_cat == "JA")
+				s_sql += " and systemstatus = 'P'";
+			if (s_where != null && s_where.Length > 0)
+				s_sql += " and " + s_where;
+			return conn.GetDataSet(ds, s_table, s_sql);
+		}
+	}
+}

@@ -1,0 +1,263 @@
+using System;
+using System.Collections;
+using System.Data;
+using CommonLibraries.DatabaseManager;
+using FDVLib;
+using FDVUserMessage;
+
+namespace FDVSQL
+{
+	/// <summary>
+	/// A job specification: one row of t29jobb_spesifikasjon (objectid the key, objid the
+	/// equipment, ovskrift the heading, forfdato the next due date, tidant_forf and hvatid_forf
+	/// the interval of a periodic task). The jobs made from it (t24jobb_historikk) point back
+	/// through js_objectid. The row holds the table's columns as the database gives them.
+	/// </summary>
+	public class cJobSpes : cObject
+	{
+		public const string JobSpesFields = "*";
+		private const string s_table = "t29jobb_spesifikasjon";
+
+		/// <summary>
+		/// The job specification list of the lists (alias r): icon, category, key and heading, the
+		/// due date fifth (the lists sort on it), then the equipment codes that ReplaceCodeAndName
+		/// fills in.
+		/// </summary>
+		public static readonly string s_jobspesseach = "select 'JobSpecSmall' foldericon, 'JS' isykategori, r.objectid isykode, r.ovskrift isynavn, r.forfdato, " +
+			cJob.CodeColumns("r") + ", r.jobbspes_k, r.ovskrift, r.styringstype, r.tidant_forf, r.hvatid_forf, r.jobbkat_k, r.utf_avd, r.ansv_utf, r.objid from t29jobb_spesifikasjon r";
+
+		public static string JobSpesSelect
+		{
+			get { return "select " + JobSpesFields + " from t29jobb_spesifikasjon"; }
+		}
+
+		public cJobSpes(DatabaseHandler conn) : base(conn)
+		{
+			CreateDataSet();
+		}
+
+		public cJobSpes(DatabaseHandler conn, string s_obj) : base(conn, s_obj)
+		{
+		}
+
+		public cJobSpes(DatabaseHandler conn, string scat, int ilevel) : base(conn, scat, ilevel)
+		{
+		}
+
+		protected override void CreateDataSet()
+		{
+			ds_object = new DataSet();
+			s_objecttablename = s_table;
+			s_objid_field = "objectid";
+			string s_ret = activeconn.GetDataSet(ds_object, s_table, JobSpesSelect + " where 1 = 0");
+			if (s_ret != "OK")
+			{
+				cUserMessage.ShowMessage(s_ret);
+			}
+		}
+
+		public override void GetData(string s_nodecode)
+		{
+			try
+			{
+				sobjectid = cFunctions.ObjectIdToInt(s_nodecode).ToString();
+				ds_object.Tables[s_table].Clear();
+				string s_ret = activeconn.GetDataSet(ds_object, s_table, JobSpesSelect + " where objectid = " + sobjectid);
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+				if (ObjectFound)
+				{
+					DataRow dr = ds_object.Tables[s_table].Rows[0];
+					sobjname = dr["ovskrift"].ToString();
+					sobjsummary = dr["jobbspes_k"].ToString() + " - " + dr["ovskrift"].ToString();
+					sobjcategory = "JS";
+				}
+			}
+			catch (DatabaseException e)
+			{
+				cUserMessage.ShowMessage(e.DatabaseMessage);
+			}
+		}
+
+		/// <summary>
+		/// A new job specification on the equipment sParent.
+		/// </summary>
+		public override void NewObject(string sParent, string scat, cNodeType call_node)
+		{
+			int i_id = 0;
+			string s_ret = activeconn.NextObjectId(ref i_id);
+			if (s_ret != "OK")
+			{
+				cUserMessage.ShowMessage(s_ret);
+				return;
+			}
+			DataRow dr = ds_object.Tables[s_table].NewRow();
+			dr["objectid"] = i_id;
+			if (cFunctions.ObjectIdToInt(sParent) > 0)
+				dr["objid"] = cFunctions.ObjectIdToInt(sParent);
+			dr["kategori"] = scat;
+			ds_object.Tables[s_table].Rows.Add(dr);
+			sobjectid = i_id.ToString();
+			callingnode = call_node;
+		}
+
+		/// <summary>
+		/// A new job specification from a maintenance task of an RCM analysis: it takes the
+		/// row's values of the columns both have.
+		/// </summary>
+		public void CreateFromRCM(DataRow rcmrow)
+		{
+			NewObject(rcmrow["objid"].ToString(), "JS", null);
+			if (ObjectFound)
+				CopyColumns(rcmrow, ds_object.Tables[s_table].Rows[0]);
+		}
+
+		/// <summary>
+		/// Takes the values of the maintenance task into the job specification.
+		/// </summary>
+		public void UpdateFromRCM(DataRow rcmrow)
+		{
+			if (ObjectFound)
+				CopyColumns(rcmrow, ds_object.Tables[s_table].Rows[0]);
+		}
+
+		private static void CopyColumns(DataRow from, DataRow to)
+		{
+			foreach (DataColumn dc in from.Table.Columns)
+			{
+				if (dc.ColumnName != "objectid" && to.Table.Columns.Contains(dc.ColumnName) && from[dc] != DBNull.Value)
+					to[dc.ColumnName] = from[dc];
+			}
+		}
+
+		public override string DeleteData()
+		{
+			foreach (DataRow dr in ds_object.Tables[s_table].Rows)
+			{
+				if (dr.RowState != DataRowState.Deleted)
+					dr.Delete();
+			}
+			return "OK";
+		}
+
+		public override string Save()
+		{
+			return cJob.SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
+		}
+
+		/// <summary>
+		/// Copies the job specification to the equipment as a new one, without its due date when
+		/// b_resetdates is set; b_copycond also copies its relations (objekt_rel rows).
+		/// </summary>
+		public static string CopyJobSpesToEquipment(DatabaseHandler conn, string s_jobspes, string s_equipment, bool b_copycond, bool b_resetdates)
+		{
+			cJobSpes from = new cJobSpes(conn, s_jobspes);
+			if (!from.ObjectFound)
+				return "DBEOBJECTNOTFOUND";
+			cJobSpes copy = new cJobSpes(conn);
+			copy.NewObject(s_equipment, from.DSObject.Tables[s_table].Rows[0]["kategori"].ToString(), null);
+			if (!copy.ObjectFound)
+				return "DBEOBJECTNOTFOUND";
+			DataRow dr = copy.DSObject.Tables[s_table].Rows[0];
+			CopyColumns(from.DSObject.Tables[s_table].Rows[0], dr);
+			dr["objid"] = cFunctions.ObjectIdToInt(s_equipment);
+			if (b_resetdates)
+				dr["forfdato"] = DBNull.Value;
+			string s_ret = copy.Save();
+			if (s_ret == "OK" && b_copycond)
+			{
+				int i_rows = 0;
+				conn.NewInsertCommand("insert into objekt_rel (objectid1, objectid2, reltype) select ?, objectid2, reltype from objekt_rel where objectid1 = ?");
+				conn.NewParameterValue("Insert", "objectid", "int", 0, cFunctions.ObjectIdToInt(copy.ObjectID));
+				conn.NewParameterValue("Insert", "from_objectid", "int", 0, cFunctions.ObjectIdToInt(s_jobspes));
+				s_ret = conn.ExecuteInsertSQL(ref i_rows);
+			}
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Moves the job specification and its active jobs (systemstatus P) to the equipment.
+		/// </summary>
+		public static string MoveJobSpesFromToEquipment(DatabaseHandler conn, string s_jobspes, string s_equipment)
+		{
+			int i_rows = 0;
+			conn.NewUpdateCommand("update t29jobb_spesifikasjon set objid = ? where objectid = ?");
+			conn.NewParameterValue("Update", "objid", "int", 0, cFunctions.ObjectIdToInt(s_equipment));
+			conn.NewParameterValue("Update", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_jobspes));
+			string s_ret = conn.ExecuteUpdateSQL(ref i_rows);
+			if (s_ret != "OK")
+				return s_ret;
+			conn.NewUpdateCommand("update t24jobb_historikk set objid = ? where js_objectid = ? and systemstatus = 'P'");
+			conn.NewParameterValue("Update", "objid", "int", 0, cFunctions.ObjectIdToInt(s_equipment));
+			conn.NewParameterValue("Update", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(s_jobspes));
+			return conn.ExecuteUpdateSQL(ref i_rows);
+		}
+
+		/// <summary>
+		/// The latest start date of the executed jobs of the job specification; false if none.
+		/// </summary>
+		public static bool GetLastExecutedDateForJS(DatabaseHandler conn, string s_jobspes, ref DateTime d_date)
+		{
+			return GetDate(conn, "select max(pabegynt_dato) from t24jobb_historikk where status_k in ('U', 'D', 'I', 'H', 'T') and js_objectid = ?", s_jobspes, ref d_date);
+		}
+
+		/// <summary>
+		/// The next due date of the job specification; false if it has none.
+		/// </summary>
+		public static bool GetNextDueDateForJS(DatabaseHandler conn, string s_jobspes, ref DateTime d_date)
+		{
+			return GetDate(conn, "select forfdato from t29jobb_spesifikasjon where objectid = ?", s_jobspes, ref d_date);
+		}
+
+		private static bool GetDate(DatabaseHandler conn, string s_sql, string s_jobspes, ref DateTime d_date)
+		{
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand(s_sql);
+			conn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_jobspes));
+			if (conn.GetDataSetForSelectCommand(ds, "dato") != "OK" || ds.Tables[0].Rows.Count == 0 || ds.Tables[0].Rows[0][0] == DBNull.Value)
+				return false;
+			d_date = Convert.ToDateTime(ds.Tables[0].Rows[0][0]);
+			return true;
+		}
+
+		/// <summary>
+		/// The periodic tasks (job specifications with an interval) for the list: all of them, or
+		/// those of the interval unit (hvatid_forf) of an interval node.
+		/// </summary>
+		public static DataSet PeriodicTasks(cNodeType jtnode)
+		{
+			DataSet ds = new DataSet();
+			DatabaseHandler conn = ActiveDatabase.DatabaseHandler;
+			conn.NewSelectCommand(JobSpesSelect + " where nvl(tidant_forf, 0) > 0" + (jtnode != null ? " and hvatid_forf = ?" : "") + " order by forfdato");
+			if (jtnode != null)
+				conn.NewParameterValue("Select", "hvatid_forf", "varchar2", 30, jtnode.NodeCode);
+			string s_ret = conn.GetDataSetForSelectCommand(ds, s_table);
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			return ds;
+		}
+
+		public static string AdvancedSearch(DatabaseHandler conn, ref DataSet ds, ArrayList qry_list)
+		{
+			return Search(conn, ref ds, BuildAdvancedSearchWhere(qry_list, "JS", "JS"));
+		}
+
+		public static string SimpleSearch(DatabaseHandler conn, ref DataSet ds, string s_value, cUserQuery usr_qry)
+		{
+			if (s_value == null || s_value.Length == 0)
+				return "OK";
+			string s_ret = Search(conn, ref ds, BuildSimpleSearchWhere(s_value, usr_qry, "JS"));
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			return s_ret;
+		}
+
+		private static string Search(DatabaseHandler conn, ref DataSet ds, string s_where)
+		{
+			string s_sql = JobSpesSelect.Replace("from t29jobb_spesifikasjon", ", 'JS' as searchtype, forfdato as searchdato, 'JS' as searchkategori from t29jobb_spesifikasjon");
+			if (s_where != null && s_where.Length > 0)
+				s_sql += " where " + s_where;
+			return conn.GetDataSet(ds, s_table, s_sql);
+		}
+	}
+}
