@@ -28,6 +28,8 @@ def read(part):
             m = ENTRY.match(line)
             if m:
                 out.append((reason, m.group(1))); reason = None
+            elif reason and not reason.endswith("-->"):
+                reason += " " + line.strip()
             elif line.strip().startswith("<!--") and "see the README" not in line:
                 reason = line.strip()
     return out

@@ -9,7 +9,7 @@ namespace CommonLibraries.DatabaseManager
     /// name and provider. The class holds the credentials, so later commands use whatever
     /// ChangePassword last set.
     /// </summary>
-    public class DatabaseHandler
+    public class DatabaseHandler : IDisposable
     {
         private Settings appSettings;
         private DatabaseConnection connection;

@@ -294,7 +294,7 @@ namespace FDVLib {
     {
       return DeleteFromTable(ds, s_tablename, s_tablename, null, null);
     }
-    public static string DeleteFromTable(DataSet dataSet, string tableName, string dbTableName, List<string> isyePkFields, List<string> displayFields)
+    public static string DeleteFromTable(DataSet dataSet, string tableName, string dbTableName, List<string> isyePkFields = null, List<string> displayFields = null)
     { //delete a complete table when the primary key fields are good enough
       DataTable    dtTable      = dataSet.Tables[tableName];
       string       primaryKey   = "";
@@ -341,12 +341,12 @@ namespace FDVLib {
     {
       return InsertIntoTable(ds, s_tablename, s_tablename, null, null);
     }
-    public static string InsertIntoTable(DataSet ds, string s_tablename, string s_tabdbname, List<string> in_isyepkfields, List<string> dspfields)
+    public static string InsertIntoTable(DataSet ds, string s_tablename, string s_tabdbname, List<string> in_isyepkfields = null, List<string> dspfields = null)
     {
       return InsertIntoTable(ActiveDatabase.DatabaseHandler, ds, s_tablename, s_tabdbname, in_isyepkfields, dspfields);
     }
 
-    public static string InsertIntoTable(DatabaseHandler conn, DataSet dataSet, string tableName, string dbTableName, List<string> isyePkFields, List<string> displayFields)
+    public static string InsertIntoTable(DatabaseHandler conn, DataSet dataSet, string tableName, string dbTableName, List<string> isyePkFields = null, List<string> displayFields = null)
     {
       // The duplicate check runs only when the caller passes key fields, so the fallback lookup
       // inside the loop never runs from here.
@@ -418,12 +418,12 @@ namespace FDVLib {
     {
       return UpdateTable(ds, s_tablename, s_tablename, null, null);
     }
-    public static string UpdateTable(DataSet ds, string s_tablename, string s_tabdbname, List<string> in_isyepkfields, List<string> dspfields)
+    public static string UpdateTable(DataSet ds, string s_tablename, string s_tabdbname, List<string> in_isyepkfields = null, List<string> dspfields = null)
     {
       return UpdateTable(ActiveDatabase.DatabaseHandler, ds, s_tablename, s_tabdbname, in_isyepkfields, dspfields);
     }
 
-    public static string UpdateTable(DatabaseHandler conn, DataSet dataSet, string tableName, string dbTableName, List<string> isyePkFields, List<string> displayFields)
+    public static string UpdateTable(DatabaseHandler conn, DataSet dataSet, string tableName, string dbTableName, List<string> isyePkFields = null, List<string> displayFields = null)
     {
       DataTable dtTable = dataSet.Tables[tableName];
       string primaryKey = "";
@@ -663,7 +663,7 @@ namespace FDVLib {
     #endregion
     #region special FDV database methods
     //get (single) privilege (from database) depending on a supplied sql statement
-    public static string CheckValidPrivilegies(string s_modul, string s_table, DataRow dr_in, DataRow dr_probld) {
+    public static string CheckValidPrivilegies(string s_modul, string s_table, DataRow dr_in, DataRow dr_probld = null) {
       string s_ret      = "Ingen";
       string s_maxpriv  = "Slett";
       //don't check user securities when user name is the same as applications schema

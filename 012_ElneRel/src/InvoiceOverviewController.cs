@@ -82,8 +82,8 @@ namespace ElneRel
         /// </summary>
         private string CheckYearParameter(string whereClause, cReportParams reppar)
         {
-            string yearFilter = " ((inv_type = 'F' and  year >= " + reppar.AarFra + ") or ((inv_type = 'E' " + " or inv_type='K') " + "and " + FDVLib.gardetoDBC.gardetoYearToInt("date_due") + " >= " + reppar.AarFra + ")) " +
-                                "and ((inv_type = 'F' and  year <= " + reppar.AarTil + ") or ((inv_type = 'E' or inv_type='K') and " + FDVLib.gardetoDBC.gardetoYearToInt("date_due") + " <= " + reppar.AarTil + "))";
+            string yearFilter = " ((inv_type = 'F' and  year >= " + reppar.AarFra + ") or ((inv_type = 'E' " + " or inv_type='K') " + "and " + FDVLib.isyDBC.isyYearToInt("date_due") + " >= " + reppar.AarFra + ")) " +
+                                "and ((inv_type = 'F' and  year <= " + reppar.AarTil + ") or ((inv_type = 'E' or inv_type='K') and " + FDVLib.isyDBC.isyYearToInt("date_due") + " <= " + reppar.AarTil + "))";
 
             if (string.IsNullOrEmpty(whereClause))
             {
@@ -103,8 +103,8 @@ namespace ElneRel
         /// </summary>
         private string CheckPeriodParameter(string whereClause, cReportParams reppar)
         {
-                string periodFilter = " ((inv_type = 'F' and  period >= " + reppar.MndFra + ") or ((inv_type = 'E' or inv_type='K') and " + FDVLib.gardetoDBC.gardetoMonthToInt("date_due") + " >= " + reppar.MndFra + ")) " +
-                                      "and ((inv_type = 'F' and  period <= " + reppar.MndTil + ") or ((inv_type = 'E' or inv_type='K') and " + FDVLib.gardetoDBC.gardetoMonthToInt("date_due") + " <= " + reppar.MndTil + "))";
+                string periodFilter = " ((inv_type = 'F' and  period >= " + reppar.MndFra + ") or ((inv_type = 'E' or inv_type='K') and " + FDVLib.isyDBC.isyMonthToInt("date_due") + " >= " + reppar.MndFra + ")) " +
+                                      "and ((inv_type = 'F' and  period <= " + reppar.MndTil + ") or ((inv_type = 'E' or inv_type='K') and " + FDVLib.isyDBC.isyMonthToInt("date_due") + " <= " + reppar.MndTil + "))";
 
             if (string.IsNullOrEmpty(whereClause))
                 {

@@ -1423,8 +1423,8 @@ namespace GaldeVik
                             if (properties.Contains("WindowHDC"))
                             {
                                 // The HDC from GetHdc stays held for the control's lifetime and is
-                                // used by PaintHandler. _graphics is disposed in ResetGraphics
-                                // without a matching ReleaseHdc.
+                                // used by PaintHandler. ResetGraphics releases it before disposing
+                                // _graphics.
                                 _graphicsHdc = _graphics.GetHdc();
                                 properties.AtPut("WindowHDC", new RxVariant((Int32)_graphicsHdc));
                             }
@@ -1536,6 +1536,11 @@ namespace GaldeVik
         {
             if (_graphics != null)
             {
+                if (_graphicsHdc != IntPtr.Zero)
+                {
+                    _graphics.ReleaseHdc(_graphicsHdc);
+                    _graphicsHdc = IntPtr.Zero;
+                }
                 _graphics.Dispose();
                 _graphics = null;
             }

@@ -36,7 +36,7 @@ namespace RaldaFen
         private double GetIncludeAmount(string v_leaout_id, string v_article)
         {
             //det_amount_correction brukes for å håndtere feilberegninger i Adm.gr og Div.kost (vanligvis vil "det_amount" inneholde differansen man ønsker å belaste)
-            String s_sql = "select sum(" + gardetoDBC.gardetoNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") from lealogdet " +
+            String s_sql = "select sum(" + isyDBC.isyNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") from lealogdet " +
                         " where leaout_id = " + v_leaout_id +
                         "   and incl_article = '" + SqlText(v_article) + "'"; //beløp kun for split separant (med) artikkel
             return HelpClasses.GetDBDouble(s_sql);
@@ -65,9 +65,9 @@ namespace RaldaFen
         {
             String s_sql = "select lealease.lease_ident, " +
                             "case " +
-                            " when lealogdet.proland_code is not null then (select " + gardetoDBC.gardetoNvl("address_1", "description") + " from proland where proland_code=lealogdet.proland_code) " +
-                            " when lealogdet.probld_code  is not null then (select " + gardetoDBC.gardetoNvl("address_1", "name") + " from probld where probld_code=lealogdet.probld_code) " +
-                            " when lealogdet.pro_code  is not null then (select " + gardetoDBC.gardetoNvl("address_1", "name") + " from pro where pro_code=lealogdet.pro_code) " +
+                            " when lealogdet.proland_code is not null then (select " + isyDBC.isyNvl("address_1", "description") + " from proland where proland_code=lealogdet.proland_code) " +
+                            " when lealogdet.probld_code  is not null then (select " + isyDBC.isyNvl("address_1", "name") + " from probld where probld_code=lealogdet.probld_code) " +
+                            " when lealogdet.pro_code  is not null then (select " + isyDBC.isyNvl("address_1", "name") + " from pro where pro_code=lealogdet.pro_code) " +
                             "end description, " +
                             " lealog.inv_period_from, " +
                             " lealog.inv_period_to " +
@@ -122,7 +122,7 @@ namespace RaldaFen
                               ", repaddress.address_1 " +
                               ", repaddress.address_2 " +
                               ", repaddress.prozip_code " +
-                              ", sum(" + gardetoDBC.gardetoNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") " +
+                              ", sum(" + isyDBC.isyNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") " +
                            "from lealog " +
                              "inner join lealogdet on lealog.leaout_id = lealogdet.leaout_id " +
                              "inner join ecorep    on lealog.ecorep_id = ecorep.ecorep_id " +
@@ -263,11 +263,11 @@ namespace RaldaFen
                 String AR_EBA = "N";                            //AR_EBA
                 String AGR_T3_KZ = "NO";                        //Claim country code
             
-            String sql = "select " + gardetoDBC.gardetoNvl("ecorep.status_flag", "repaddress.status_flag") + " as status_flag " +
+            String sql = "select " + isyDBC.isyNvl("ecorep.status_flag", "repaddress.status_flag") + " as status_flag " +
                         ", ecorep.rep_ident " +
-                        ", " + gardetoDBC.gardetoNvl("ecorep.name", "ecorep.last_name||', '||ecorep.first_name") + " as name" +
+                        ", " + isyDBC.isyNvl("ecorep.name", "ecorep.last_name||', '||ecorep.first_name") + " as name" +
                         ", ecorep.ecocompany_code" +
-                        ", " + gardetoDBC.gardetoNvl(gardetoDBC.gardetoNvl("ecorep.pers_ident","ecorep.org_ident"), "' '") + " as org_ident" +
+                        ", " + isyDBC.isyNvl(isyDBC.isyNvl("ecorep.pers_ident","ecorep.org_ident"), "' '") + " as org_ident" +
                         ", repaddress.address_1 " +
                         ", repaddress.address_2 " +
                         ", repaddress.address_3 " +
@@ -362,7 +362,7 @@ namespace RaldaFen
             String sql1 = "select distinct(lealog.leaout_id) leaout_id " +
                                ", ecorep.rep_ident rep_ident" +
                                ", lealog.batch_ident batch_ident" +
-                               ", " + gardetoDBC.gardetoDateToString("lealog.date_run") + " date_run" +
+                               ", " + isyDBC.isyDateToString("lealog.date_run") + " date_run" +
                                ", lealogdet.credit_ecoorg_code credit_ecoorg_code" +
                                ", lealog.your_ref your_ref" +
                             " from lealog" +
@@ -373,7 +373,7 @@ namespace RaldaFen
                              " and lealog.batch_id  = v_batch_id" +
                             " order by lealog.leaout_id";
 
-            String sql3 = "select sum(" + gardetoDBC.gardetoNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") det_amount " +
+            String sql3 = "select sum(" + isyDBC.isyNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") det_amount " +
                                 ", substr(lealogdet.description,1,35)" +
                                 ", lealogdet.article" +
                                 ", lealog.batch_ident" +

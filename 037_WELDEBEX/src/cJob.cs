@@ -38,6 +38,43 @@ namespace WELDEBEX
 		}
 
 		/// <summary>
+		/// Reads the job; b_getdetails is kept as GetDetailData.
+		/// </summary>
+		public cJob(cDBConn conn, string s_obj, bool b_getdetails) : base(conn)
+		{
+			b_getdetaildata = b_getdetails;
+			CreateDataSet();
+			GetData(s_obj);
+		}
+
+		/// <summary>
+		/// Makes and saves a new job from the values of a filled job row (the wizards' row), with
+		/// the given status; a text, when given, is written as the job's text.
+		/// </summary>
+		public cJob(cDBConn conn, DataRow jobrow, out DataSet ds_savedjob, string s_status, string s_text) : base(conn)
+		{
+			CreateDataSet();
+			NewObject(jobrow.Table.Columns.Contains("objid") ? jobrow["objid"].ToString() : "", "J", null);
+			string s_ret = "DBEOBJECTNOTFOUND";
+			if (ObjectFound)
+			{
+				DataRow dr = ds_object.Tables[s_table].Rows[0];
+				foreach (DataColumn dc in jobrow.Table.Columns)
+				{
+					if (dc.ColumnName != "objectid" && dr.Table.Columns.Contains(dc.ColumnName) && jobrow[dc] != DBNull.Value)
+						dr[dc.ColumnName] = jobrow[dc];
+				}
+				dr["status_k"] = s_status;
+				s_ret = Save();
+				if (s_ret == "OK" && s_text != null && s_text.Length > 0)
+					s_ret = InsertJobText(s_text, "tekst");
+			}
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			ds_savedjob = ds_object;
+		}
+
+		/// <summary>
 		/// Reads the job of the node; the node is kept as the calling node.
 		/// </summary>
 		public cJob(cDBConn conn, cNodeType jtnode, string s_event) : base(conn, jtnode.NodeCode)
@@ -331,48 +368,35 @@ namespace WELDEBEX
 		internal static string SaveTable(cDBConn conn, DataTable dt, string s_key)
 		{
 			string s_ret = "OK";
-			try
+			if (dt.GetChanges(DataRowState.Modified) != null)
 			{
-				if (dt.GetChanges(DataRowState.Modified) != null)
-				{
-					string s_set = "";
-					foreach (DataColumn dc in dt.Columns)
-						s_set += (s_set.Length > 0 ? ", " : "") + dc.ColumnName + " = ?";
-					conn.NewUpdateCommand("update " + dt.TableName + " set " + s_set + " where " + s_key + " = ?");
-					foreach (DataColumn dc in dt.Columns)
-						conn.NewParameterNew("Update", dc.ColumnName, ParamType(dc), 4000);
-					conn.NewParameterOld("Update", s_key, ParamType(dt.Columns[s_key]), 4000);
-					s_ret = conn.UpdateTable(ref dt);
-					if (s_ret != "OK")
-						throw new cDBException(s_ret);
-				}
-				if (dt.GetChanges(DataRowState.Added) != null)
-				{
-					string s_cols = "", s_vals = "";
-					foreach (DataColumn dc in dt.Columns)
-					{
-						s_cols += (s_cols.Length > 0 ? ", " : "") + dc.ColumnName;
-						s_vals += (s_vals.Length > 0 ? ", " : "") + "?";
-					}
-					conn.NewInsertCommand("insert into " + dt.TableName + " (" + s_cols + ") values (" + s_vals + ")");
-					foreach (DataColumn dc in dt.Columns)
-						conn.NewParameter("Insert", dc.ColumnName, ParamType(dc), 4000);
-					s_ret = conn.InsertIntoTable(ref dt);
-					if (s_ret != "OK")
-						throw new cDBException(s_ret);
-				}
-				if (dt.GetChanges(DataRowState.Deleted) != null)
-				{
-					conn.NewDeleteCommand("delete from " + dt.TableName + " where " + s_key + " = ?");
-					conn.NewParameterOld("Delete", s_key, ParamType(dt.Columns[s_key]), 4000);
-					s_ret = conn.DeleteFromTable(ref dt);
-					if (s_ret != "OK")
-						throw new cDBException(s_ret);
-				}
+				string s_set = "";
+				foreach (DataColumn dc in dt.Columns)
+					s_set += (s_set.Length > 0 ? ", " : "") + dc.ColumnName + " = ?";
+				conn.NewUpdateCommand("update " + dt.TableName + " set " + s_set + " where " + s_key + " = ?");
+				foreach (DataColumn dc in dt.Columns)
+					conn.NewParameterNew("Update", dc.ColumnName, ParamType(dc), 4000);
+				conn.NewParameterOld("Update", s_key, ParamType(dt.Columns[s_key]), 4000);
+				s_ret = conn.UpdateTable(ref dt);
 			}
-			catch (cDBException e)
+			if (s_ret == "OK" && dt.GetChanges(DataRowState.Added) != null)
 			{
-				s_ret = e.JTMessage;
+				string s_cols = "", s_vals = "";
+				foreach (DataColumn dc in dt.Columns)
+				{
+					s_cols += (s_cols.Length > 0 ? ", " : "") + dc.ColumnName;
+					s_vals += (s_vals.Length > 0 ? ", " : "") + "?";
+				}
+				conn.NewInsertCommand("insert into " + dt.TableName + " (" + s_cols + ") values (" + s_vals + ")");
+				foreach (DataColumn dc in dt.Columns)
+					conn.NewParameter("Insert", dc.ColumnName, ParamType(dc), 4000);
+				s_ret = conn.InsertIntoTable(ref dt);
+			}
+			if (s_ret == "OK" && dt.GetChanges(DataRowState.Deleted) != null)
+			{
+				conn.NewDeleteCommand("delete from " + dt.TableName + " where " + s_key + " = ?");
+				conn.NewParameterOld("Delete", s_key, ParamType(dt.Columns[s_key]), 4000);
+				s_ret = conn.DeleteFromTable(ref dt);
 			}
 			return s_ret;
 		}
@@ -393,25 +417,39 @@ namespace WELDEBEX
 		/// </summary>
 		public static string DeleteJob(cDBConn conn, ref cNodeType jtnode)
 		{
-			string s_ret = "OK";
-			try
-			{
-				cJob c_job = new cJob(conn, jtnode.NodeCode);
-				conn.BeginTransaction();
-				s_ret = c_job.DeleteData();
-				if (s_ret != "OK")
-					throw new cDBException(s_ret);
+			cJob c_job = new cJob(conn, jtnode.NodeCode);
+			conn.BeginTransaction();
+			string s_ret = c_job.DeleteData();
+			if (s_ret == "OK")
 				s_ret = c_job.Save();
-				if (s_ret != "OK")
-					throw new cDBException(s_ret);
+			if (s_ret == "OK")
 				conn.Commit();
-			}
-			catch (cDBException e)
-			{
+			else
 				conn.Rollback();
-				s_ret = e.JTMessage;
-			}
 			return s_ret;
+		}
+
+		/// <summary>
+		/// The objectid of the last executed job made from the job specification (s_type JS),
+		/// or of the last executed job before the job s_obj of the same specification (JH); ""
+		/// when there is none.
+		/// </summary>
+		public static string GetPreviousJobOrder(cDBConn conn, string s_obj, string s_type)
+		{
+			DataSet ds = new DataSet();
+			if (s_type == "JS")
+			{
+				conn.NewSelectCommand("select objectid from t24jobb_historikk where js_objectid = ? and status_k in ('A', 'I') order by pabegynt_dato desc, objectid desc");
+				conn.NewParameterValue("Select", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(s_obj));
+			}
+			else
+			{
+				conn.NewSelectCommand("select p.objectid from t24jobb_historikk p, t24jobb_historikk j where j.objectid = ? and p.js_objectid = j.js_objectid and p.objectid <> j.objectid and p.status_k in ('A', 'I') order by p.pabegynt_dato desc, p.objectid desc");
+				conn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_obj));
+			}
+			if (conn.GetDataSetForSelectCommand(ref ds, s_table) != "OK" || ds.Tables[0].Rows.Count == 0)
+				return "";
+			return cFunctions.ObjectIdToString(ds.Tables[0].Rows[0][0]);
 		}
 
 		/// <summary>

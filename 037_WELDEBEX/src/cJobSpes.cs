@@ -183,6 +183,37 @@ namespace WELDEBEX
 		}
 
 		/// <summary>
+		/// Counts the active jobs (systemstatus P) made from the job specification of the node.
+		/// </summary>
+		public static string AnyPlannedJobsForJobspes(cDBConn conn, ref cNodeType jtnode, ref int i_planned)
+		{
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand("select count(*) from t24jobb_historikk where js_objectid = ? and systemstatus = 'P'");
+			conn.NewParameterValue("Select", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(jtnode.NodeCode));
+			string s_ret = conn.GetDataSetForSelectCommand(ref ds, "antall");
+			if (s_ret == "OK")
+				i_planned = Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Deletes the job specification of the node in one transaction; the caller has asked.
+		/// </summary>
+		public static string DeleteJobSpes(cDBConn conn, ref cNodeType jtnode)
+		{
+			cJobSpes js = new cJobSpes(conn, jtnode.NodeCode);
+			conn.BeginTransaction();
+			string s_ret = js.DeleteData(false);
+			if (s_ret == "OK")
+				s_ret = js.Save();
+			if (s_ret == "OK")
+				conn.Commit();
+			else
+				conn.Rollback();
+			return s_ret;
+		}
+
+		/// <summary>
 		/// Moves the job specification and its active jobs (systemstatus P) to the equipment.
 		/// </summary>
 		public static string MoveJobSpesFromToEquipment(cDBConn conn, string s_jobspes, string s_equipment)

@@ -10,6 +10,7 @@ using JTWin32;
 using JTDBConn;
 using WELDEBEX;
 using JTLib;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -10,6 +10,7 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

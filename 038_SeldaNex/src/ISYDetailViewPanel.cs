@@ -10,6 +10,7 @@ using JTDBConn;
 using System.Collections;
 using System.Security.AccessControl;
 using System.Security.Principal;
+using QuadaNix;
 
 namespace SeldaNex
 {

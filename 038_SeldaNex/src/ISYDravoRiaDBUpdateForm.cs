@@ -12,6 +12,7 @@ using JTLib;
 using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

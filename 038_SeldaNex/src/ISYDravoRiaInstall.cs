@@ -11,6 +11,7 @@ using System.IO;
 using DevExpress.XtraBars;
 using WELDEBEX;
 using JTLib;
+using QuadaNix;
 
 namespace SeldaNex
 {

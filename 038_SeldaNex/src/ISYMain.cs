@@ -10,6 +10,7 @@ using WELDEBEX;
 using JTDBConn;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -11,6 +11,7 @@ using JTLib;
 using WELDEBEX;
 using JTUserMessage;
 using JTWin32;
+using QuadaNix;
 
 namespace SeldaNex
 {

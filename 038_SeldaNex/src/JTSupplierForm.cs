@@ -22,6 +22,8 @@ using JTWin32;
 using DevExpress.XtraVerticalGrid;
 using DevExpress.XtraVerticalGrid.Rows;
 using DevExpress.XtraVerticalGrid.Events;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

@@ -4,9 +4,10 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using JTLib;
-using WeldeBex;
+using WELDEBEX;
 using System.Drawing.Printing;
 using DevExpress.XtraGrid.Views.Grid;
+using QuadaNix;
 
 namespace SeldaNex
 {

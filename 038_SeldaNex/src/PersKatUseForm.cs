@@ -24,6 +24,7 @@ using DevExpress.XtraReports.UI;
 
 using DevExpress.Data.Filtering;
 using DevExpress.XtraPrinting;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -12,6 +12,8 @@ using WELDEBEX;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.Columns;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 namespace SeldaNex
 {
     internal class cAddNewArea : cJTRibbonFormWindow

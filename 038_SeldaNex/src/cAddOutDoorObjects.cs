@@ -18,6 +18,8 @@ using WELDEBEX;
 using JTLib;
 using JTUserMessage;
 using LanviZo;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 #endregion
 

@@ -23,6 +23,7 @@ using JTDBConn;
 using WELDEBEX;
 
 using JTUserMessage;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -7,6 +7,7 @@ using System.Drawing;
 
 using DevExpress.XtraBars;
 using DevExpress.XtraCharts;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -13,6 +13,7 @@ using JTLib;
 using WELDEBEX;
 using JTDBConn;
 using JTUserMessage;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -12,6 +12,7 @@ using JTLib;
 using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 using JTCharts;
+using QuadaNix;
 
 #endregion
 

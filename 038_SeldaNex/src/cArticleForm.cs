@@ -28,6 +28,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using Isy.Nis.WinMapLink;
 using LanviZo;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -8,6 +8,7 @@ using WELDEBEX;
 using JTDBConn;
 using JTUserMessage;
 using JTLib;
+using QuadaNix;
 
 namespace SeldaNex
 {

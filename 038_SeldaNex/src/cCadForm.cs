@@ -8,6 +8,7 @@ using JTDBConn;
 using DevExpress.XtraLayout;
 using JTLib;
 using JTCharts;
+using QuadaNix;
 
 namespace SeldaNex
 {

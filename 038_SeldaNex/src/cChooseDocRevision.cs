@@ -8,6 +8,7 @@ using JTDBConn;
 using JTLib;
 using JTUserMessage;
 using WELDEBEX;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -21,6 +21,7 @@ using JTCharts;
 using System.Collections;
 using DevExpress.XtraGrid.Views;
 using DevExpress.XtraGrid.Views.Base;
+using QuadaNix;
 
 namespace SeldaNex
 {

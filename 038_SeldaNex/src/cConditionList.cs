@@ -11,6 +11,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTCharts;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -3,6 +3,7 @@ namespace SeldaNex
     using DevExpress.XtraEditors;
     using JTDBConn;
     using JTLib;
+    using QuadaNix;
     using JTUserMessage;
     using JTWin32;
     using System;

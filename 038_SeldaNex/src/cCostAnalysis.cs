@@ -3,6 +3,7 @@
 using System;
 using DevExpress.XtraEditors.Controls;
 using JTDBConn;
+using QuadaNix;
 
 #endregion
 

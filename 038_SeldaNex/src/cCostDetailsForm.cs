@@ -21,6 +21,8 @@ using LanviZo;
 using JTReports;
 using JTCharts;
 using JTReports.Documents;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

@@ -20,6 +20,7 @@ using JTLib;
 
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -9,6 +9,7 @@ using JTLib;
 using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 
 namespace SeldaNex

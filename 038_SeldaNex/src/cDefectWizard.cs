@@ -15,7 +15,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.LookAndFeel;
 using System.Collections.Generic;
-using TekOk;
+using QuadaNix;
 
 namespace SeldaNex
 {

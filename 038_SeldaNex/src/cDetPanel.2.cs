@@ -11,6 +11,7 @@ using DevExpress.XtraEditors;
 
 using JTLib;
 using JTCharts;
+using QuadaNix;
 
 namespace SeldaNex
 {

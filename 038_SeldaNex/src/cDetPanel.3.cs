@@ -11,6 +11,7 @@ namespace SeldaNex {
     using DevExpress.XtraGrid;
     using DevExpress.Utils;
     using JTLib;
+    using QuadaNix;
     using WELDEBEX;
     using JTUserMessage;
     using JTDBConn;

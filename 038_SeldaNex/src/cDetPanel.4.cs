@@ -11,6 +11,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using WELDEBEX;
 using JTLib;
 using JTDBConn;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -14,6 +14,8 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Mask;
 using JTUserMessage;
 using System.Collections.Generic;
+using QuadaNix;
+using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
 namespace SeldaNex
 {

@@ -5,6 +5,7 @@ namespace SeldaNex
     using DevExpress.XtraTab;
     using JTDBConn;
     using JTLib;
+    using QuadaNix;
     using WELDEBEX;
     using JTUserMessage;
     using System;

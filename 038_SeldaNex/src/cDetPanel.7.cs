@@ -16,6 +16,7 @@ using WELDEBEX;
 using JTUserMessage;
 using JTWin32;
 using ResourceAllocationTool;
+using QuadaNix;
 using cWinNavTree=JTLib.cWinNavTree;
 
 namespace SeldaNex

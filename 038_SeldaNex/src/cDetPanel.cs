@@ -30,6 +30,8 @@ using JTCharts;
 using DevExpress.XtraCharts;
 using DevExpress.XtraPivotGrid;
 using DevExpress.XtraBars;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 
 namespace SeldaNex

@@ -5,6 +5,8 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
+using cExplorerException = FDVLib.cExplorerException;
 
 namespace SeldaNex
 {

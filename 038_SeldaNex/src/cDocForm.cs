@@ -17,31 +17,32 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex {
     public class cDocForm : SeldaNex.cForm {
         private System.Windows.Forms.ContextMenuStrip mnu_doc;
         private System.Windows.Forms.ToolStripMenuItem mnu_savetofile;
-        private JTLib.cJTTextEdit txb_interessenter;
-        private JTLib.cJTTextEdit txb_kopitil;
-        private JTLib.cJTTextEdit txb_kopitil_mirr;
-        private JTLib.cJTTextEdit txb_eksternref;
-        private JTLib.cJTTextEdit txb_dokref;
-        private JTLib.cJTCodeTextEdit txb_dok_filnavn;
-        private JTLib.cJTGroupControl grp_distident;
-        private JTLib.cJTGroupControl grp_inn;
-        private JTLib.cJTGroupControl grp_utg;
-        private JTLib.cJTCheckEdit cb_checkout;
+        private SeldaNex.cJTTextEdit txb_interessenter;
+        private SeldaNex.cJTTextEdit txb_kopitil;
+        private SeldaNex.cJTTextEdit txb_kopitil_mirr;
+        private SeldaNex.cJTTextEdit txb_eksternref;
+        private SeldaNex.cJTTextEdit txb_dokref;
+        private SeldaNex.cJTCodeTextEdit txb_dok_filnavn;
+        private QuadaNix.cJTGroupControl grp_distident;
+        private QuadaNix.cJTGroupControl grp_inn;
+        private QuadaNix.cJTGroupControl grp_utg;
+        private SeldaNex.cJTCheckEdit cb_checkout;
         private string s_filename;
         private string s_metatype;
         private string s_cat;
         private string s_docevent;
-        private JTLib.cJTXtraTabPage tabpage_revision;
-        private JTLib.cJTXtraTabControl tab_control;
-        private JTLib.cJTDetailGridControl dgc_revisions;
-        private JTLib.cJTDetailGridControl dgc_imagevar;
-        private JTLib.cJTRepositoryItemLookUpEditor comboboxStatus;
-        private JTLib.cJTCheckEdit cb_edocs;
+        private SeldaNex.cJTXtraTabPage tabpage_revision;
+        private SeldaNex.cJTXtraTabControl tab_control;
+        private QuadaNix.cJTDetailGridControl dgc_revisions;
+        private QuadaNix.cJTDetailGridControl dgc_imagevar;
+        private SeldaNex.cJTRepositoryItemLookUpEditor comboboxStatus;
+        private SeldaNex.cJTCheckEdit cb_edocs;
         /// <summary>
         /// Hent bildets ID
         /// </summary>

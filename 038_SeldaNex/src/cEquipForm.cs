@@ -14,6 +14,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid;
 using JTReports;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -20,6 +20,7 @@ using JTCharts;
 using JTReports;
 using JTUserMessage;
 using LanviZo;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -7,6 +7,7 @@
   using JTDBConn;
   using SeldaNex;
   using JTLib;
+  using QuadaNix;
   using JTUserMessage;
 
   namespace SeldaNex

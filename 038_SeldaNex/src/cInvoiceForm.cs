@@ -27,6 +27,7 @@ using SeldaNex;
 using JTUserMessage;
 using JTReports;
 using System.Collections;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -13,6 +13,8 @@ using JTConnect;
 using JTLib;
 using JTUserMessage;
 using JTControls.NaviTools;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

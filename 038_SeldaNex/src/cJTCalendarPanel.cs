@@ -9,6 +9,8 @@ using JTLib;
 using SeldaNex;
 using JTDBConn;
 using JTWin32;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

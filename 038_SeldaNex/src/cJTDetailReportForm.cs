@@ -11,6 +11,7 @@ using JTLib;
 using JTUserMessage;
 using JTReports;
 using WELDEBEX;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -11,7 +11,6 @@ using DevExpress.XtraCharts;
 using JTLib;
 using WELDEBEX;
 using JTDBConn;
-using JTLib.DevEx;
 
 namespace SeldaNex
 {

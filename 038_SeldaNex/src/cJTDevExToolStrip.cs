@@ -150,7 +150,7 @@ namespace SeldaNex
             else if (s_dettype != null && s_dettype.StartsWith("ISYE"))
                 s_isyecat = s_dettype;
 
-            this.Font = JTLib.cJTFonts.JTFont;
+            this.Font = FDVLib.cJTFonts.JTFont;
             toolBarImgs = new ImageList();
             toolBarImgs.ColorDepth = ColorDepth.Depth32Bit;
 

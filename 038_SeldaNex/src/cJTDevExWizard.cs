@@ -17,6 +17,9 @@ using JTLib;
 using WELDEBEX;
 using JTUserMessage;
 using JTReports;
+using QuadaNix;
+using cValidateFormException = FDVLib.cValidateFormException;
+using cValidateFieldException = FDVLib.cValidateFieldException;
 
 namespace SeldaNex
 {
@@ -441,7 +444,7 @@ namespace SeldaNex
                 dt_cond.EditValue = DateTime.Now;
                 dt_cond.DataBindings[0].WriteValue();
 
-                throw new JTLib.cValidateFieldException(cJTApplicationText.GetUserMessage("MISSINGDATE"));
+                throw new FDVLib.cValidateFieldException(cJTApplicationText.GetUserMessage("MISSINGDATE"));
               }
 
             }

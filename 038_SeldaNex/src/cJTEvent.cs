@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -5,6 +5,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -165,7 +165,7 @@ namespace SeldaNex
             cJTLabel lblmessage = new cJTLabel();
             lblmessage.Location = new Point(10, 90);
             lblmessage.Width = 330;
-            lblmessage.Font = JTLib.cJTFonts.JTBoldFont(14);
+            lblmessage.Font = FDVLib.cJTFonts.JTBoldFont(14);
             lblmessage.Text = JTLib.cJTApplicationText.GetUserMessage("ChooseSkjema");
             pan_names.Controls.Add(lblmessage);
 

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using JTDBConn;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

@@ -55,6 +55,7 @@ using DevExpress.XtraScheduler.iCalendar;
 using DevExpress.XtraScheduler.UI;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraSpellChecker;
+using QuadaNix;
 
 
 

@@ -19,6 +19,7 @@ using JTDBConn;
 using JTLib;
 using LanviZo;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

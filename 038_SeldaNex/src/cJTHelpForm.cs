@@ -5,6 +5,7 @@ using JTDBConn;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
+using QuadaNix;
 
 namespace SeldaNex
 {

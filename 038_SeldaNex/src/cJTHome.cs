@@ -16,6 +16,7 @@ using JTUserMessage;
 using JTWin32;
 using SeldaNex;
 using JTReports;
+using QuadaNix;
 
 namespace SeldaNex
 {

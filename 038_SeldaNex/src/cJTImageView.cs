@@ -48,8 +48,8 @@ namespace SeldaNex
             {
                 // Aspect ratio taken before scaling. Example: a 300x200 image gives f = 0.6667.
                 float f = (float)img.Height / (float)img.Width;
-                int W = SeldaNex.cJTWinLayout.SplitPosTree -33;
-                int H = SeldaNex.cJTWinLayout.SplitPosTree -33;
+                int W = QuadaNix.cJTWinLayout.SplitPosTree -33;
+                int H = QuadaNix.cJTWinLayout.SplitPosTree -33;
                 // Scales to full height first; with SplitPosTree 233, H = W = 200, so a 300x200
                 // image becomes 200 wide and 133 high.
                 int imgH = (int)(H * f);

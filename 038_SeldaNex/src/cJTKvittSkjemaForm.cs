@@ -8,6 +8,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -28,6 +28,7 @@ using DevExpress.XtraScheduler;
 using JTCharts;
 using LanviZo;
 using JTUserMessage;
+using QuadaNix;
 
 
 namespace SeldaNex

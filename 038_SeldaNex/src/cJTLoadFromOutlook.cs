@@ -11,6 +11,7 @@ using WELDEBEX;
 using JTWin32;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

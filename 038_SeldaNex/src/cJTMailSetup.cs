@@ -12,6 +12,7 @@ using WELDEBEX;
 using JTLib;
 using JTDBConn;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

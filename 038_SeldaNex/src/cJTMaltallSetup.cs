@@ -9,6 +9,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 namespace SeldaNex
 {
 	/// <summary>

@@ -5,6 +5,8 @@ using WELDEBEX;
 using System.Windows.Forms;
 using System.Drawing;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

@@ -9,6 +9,8 @@ using WELDEBEX;
 using JTLib;
 using JTDBConn;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

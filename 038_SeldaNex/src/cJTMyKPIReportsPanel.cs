@@ -22,6 +22,7 @@ using JTUserMessage;
 using eDOCSQuickViewer;
 using LanviZo;
 using JTWinControl;
+using QuadaNix;
 
 
 namespace SeldaNex

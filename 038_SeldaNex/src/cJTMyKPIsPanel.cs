@@ -24,6 +24,8 @@ using JTUserMessage;
 using eDOCSQuickViewer;
 using LanviZo;
 using JTWinControl;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {
@@ -271,7 +273,7 @@ namespace SeldaNex
             this.homeitemheader = new cJTLabel();
             this.homeitemheader.AutoSizeMode = DevExpress.XtraEditors.LabelAutoSizeMode.None;
             this.homeitemheader.Height = 40;
-            this.homeitemheader.Font = JTLib.cJTFonts.JTBoldFont(JTLib.cJTFonts.JTFontSize + 6);
+            this.homeitemheader.Font = FDVLib.cJTFonts.JTBoldFont(FDVLib.cJTFonts.JTFontSize + 6);
             this.homeitemheader.Text = " " + this.usr_qry.QueryName;
             
             //legger til panelet for presentasjon av indikatorene 

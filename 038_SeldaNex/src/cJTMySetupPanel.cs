@@ -6,6 +6,8 @@ using SeldaNex;
 using JTLib;
 using WELDEBEX;
 using JTDBConn;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

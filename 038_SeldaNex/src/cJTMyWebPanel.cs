@@ -7,6 +7,8 @@ using WELDEBEX;
 using JTLib;
 using JTDBConn;
 using JTWin32;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

@@ -7,6 +7,8 @@ using JTLib;
 using JTDBConn;
 using JTWin32;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

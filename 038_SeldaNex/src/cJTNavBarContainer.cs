@@ -5,6 +5,8 @@ using System.Drawing;
 using JTLib;
 using JTDBConn;
 using WELDEBEX;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 
 namespace SeldaNex

@@ -13,6 +13,7 @@ using LanviZo;
 using JTCharts;
 using System.Collections;
 using System.Data.SqlClient;
+using QuadaNix;
 
 namespace SeldaNex
 {

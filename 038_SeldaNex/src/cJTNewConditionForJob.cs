@@ -17,6 +17,7 @@ using DevExpress.XtraGrid;
 using JTSearch;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
+using QuadaNix;
 
 /// <summary>
 /// Klassen styrer registrering av ny tilstand på jobb.

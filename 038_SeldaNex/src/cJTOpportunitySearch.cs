@@ -13,6 +13,7 @@ using JTUserMessage;
 using DevExpress.XtraGrid.Views.Layout;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraEditors.Repository;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -7,6 +7,7 @@ using WELDEBEX;
 using JTLib;
 
 using DevExpress.XtraScheduler.Outlook;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -14,6 +14,7 @@ using JTLib;
 using System.Data;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.CSharp.RuntimeBinder;
+using QuadaNix;
 namespace SeldaNex
 {
     public partial class cJTPivotGridReports

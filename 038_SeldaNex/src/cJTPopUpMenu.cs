@@ -9,6 +9,7 @@ using JTLib;
 using JTUserMessage;
 
 using WELDEBEX;
+using QuadaNix;
 
 namespace SeldaNex
 {

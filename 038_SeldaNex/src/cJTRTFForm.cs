@@ -17,6 +17,7 @@ using WELDEBEX;
 using JTDBConn;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -12,6 +12,7 @@ using JTLib;
 using JTUserMessage;
 using WELDEBEX;
 using JTDBConn;
+using QuadaNix;
 
 namespace SeldaNex
 {

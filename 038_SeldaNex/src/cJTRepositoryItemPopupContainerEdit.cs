@@ -9,6 +9,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
 using JTLib;
+using QuadaNix;
 
 namespace SeldaNex
 {

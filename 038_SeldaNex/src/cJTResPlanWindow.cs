@@ -9,6 +9,7 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {
@@ -53,7 +54,7 @@ namespace SeldaNex
                 
                 //Database
                 this.activeconn = conn;
-                pan_sch = new WELDEBEX.cJTPanelControl();
+                pan_sch = new SeldaNex.cJTPanelControl();
                 pan_filter = new cJTPanelControl();
                 pan_filter.Width = 200;
                 // y grows by 30 per shown filter label, so every control below is placed relative

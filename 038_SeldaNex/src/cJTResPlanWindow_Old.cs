@@ -4,6 +4,7 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -23,6 +23,8 @@ using JTDBConn;
 using WELDEBEX;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 using cr = JTLib.cStartData;
 using ci = SeldaNex.cJTIconLists;

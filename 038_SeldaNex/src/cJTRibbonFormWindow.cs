@@ -21,6 +21,7 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using LanviZo;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -6,6 +6,7 @@ using JTLib;
 using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -27,6 +27,8 @@ using JTUserMessage;
 using JTWin32;
 using JTLib;
 using LanviZo;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex 
 {

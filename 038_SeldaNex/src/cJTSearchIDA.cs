@@ -8,6 +8,7 @@ using JTLib;
 using JTWin32;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

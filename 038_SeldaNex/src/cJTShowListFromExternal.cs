@@ -10,6 +10,8 @@ using JTLib;
 using WELDEBEX;
 using JTDBConn;
 using JTWin32;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

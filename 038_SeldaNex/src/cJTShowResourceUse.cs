@@ -8,6 +8,8 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

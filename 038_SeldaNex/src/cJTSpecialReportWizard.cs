@@ -17,6 +17,8 @@ using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
 using LanviZo;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

@@ -13,6 +13,7 @@ using JTWin32;
 using JTDBConn;
 using System.Data;
 using JTLib;
+using QuadaNix;
 
 namespace SeldaNex
 {

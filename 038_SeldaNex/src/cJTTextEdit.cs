@@ -8,6 +8,7 @@ using WELDEBEX;
 using JTDBConn;
 
 using System.Windows.Forms;
+using QuadaNix;
 
 namespace SeldaNex
 {

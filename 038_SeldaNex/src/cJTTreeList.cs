@@ -12,6 +12,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
 using DevExpress.Utils;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -9,6 +9,9 @@ using JTUserMessage;
 using LanmeVia.Controls;
 using WELDEBEX;
 using JTDBConn;
+using QuadaNix;
+using cValidateFormException = FDVLib.cValidateFormException;
+using cValidateFieldException = FDVLib.cValidateFieldException;
 
 namespace SeldaNex
 {

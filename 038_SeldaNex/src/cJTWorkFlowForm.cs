@@ -7,6 +7,8 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using JTDBConn;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {
@@ -420,7 +422,7 @@ namespace SeldaNex
                 lbl_title.Dock = DockStyle.Fill;
                 lbl_title.Location = new Point(20, 10);
                 lbl_title.Width = 330;
-                lbl_title.Font = JTLib.cJTFonts.JTBoldFont(14);
+                lbl_title.Font = FDVLib.cJTFonts.JTBoldFont(14);
 
                 string s_skjtype = "";
                 if (s_workflow_kategori.Length > 0)

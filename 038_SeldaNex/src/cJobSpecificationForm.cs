@@ -31,6 +31,8 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraGrid.Views.Base;
+using QuadaNix;
+using cValidateFormException = FDVLib.cValidateFormException;
 
 
 #endregion
@@ -70,11 +72,11 @@ namespace SeldaNex
         private SeldaNex.cJTDateEdit dt_forfdato;
         private DevExpress.XtraEditors.ButtonEdit txb_forfdato;
 
-        private SeldaNex.cJTDetailGridControl grid_ress;
+        private QuadaNix.cJTDetailGridControl grid_ress;
 
         private bool b_equiptypepainted = false;
 
-        private SeldaNex.cJTRichEditControlRibbon rtf;
+        private QuadaNix.cJTRichEditControlRibbon rtf;
 
         private string s_tabletilst = "";
 
@@ -466,21 +468,21 @@ namespace SeldaNex
                     {
                         if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("GRID_SJA") > -1)
                         {
-                            ((SeldaNex.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked += new EventHandler(this.temp_jttoolbarclicked);
+                            ((QuadaNix.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked += new EventHandler(this.temp_jttoolbarclicked);
                         }
                         else if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("RESS_ALL") > -1)
                         {
-                            this.grid_ress = (SeldaNex.cJTDetailGridControl)this.pan_detpanel.ListGrids[i];
+                            this.grid_ress = (QuadaNix.cJTDetailGridControl)this.pan_detpanel.ListGrids[i];
                             this.grid_ress.jttoolbarclicked += new EventHandler(this.temp_jttoolbarclicked);
                             this.grid_ress.jthyperlinkclicked += new EventHandler(this.grid_ress_jthyperlinkclicked);
                         }
                         else if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("RCM_JS") > -1)
                         {
-                            ((SeldaNex.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked += new EventHandler(this.temp_jttoolbarclicked);
+                            ((QuadaNix.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked += new EventHandler(this.temp_jttoolbarclicked);
                         }
                         else if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("TILS_T_JS") > -1)
                         {
-                            SeldaNex.cJTDetailGridControl grid_tils = (SeldaNex.cJTDetailGridControl)this.pan_detpanel.ListGrids[i];
+                            QuadaNix.cJTDetailGridControl grid_tils = (QuadaNix.cJTDetailGridControl)this.pan_detpanel.ListGrids[i];
                             // Parameter "ShowCondInList" = "J" shows the condition grid as a list.
                             if (cStartData.GetJTParameter("ShowCondInList") == "J")
                             {
@@ -593,7 +595,7 @@ namespace SeldaNex
                         // until the control type is "1".
                         this.jt_recurinfo = new cJTRecurrenceInfo();
                         this.jt_recurinfo.Dock = DockStyle.Fill;
-                        ((SeldaNex.cJTGroupControl)this.pan_detpanel.Groups[i]).Controls.Add(jt_recurinfo);
+                        ((QuadaNix.cJTGroupControl)this.pan_detpanel.Groups[i]).Controls.Add(jt_recurinfo);
                         this.jt_recurinfo.RecurrenceTypeChanged += new EventHandler(jt_recurinfo_RecurrenceTypeChanged);
                         this.jt_recurinfo.Parent.Enabled = false;
                     }
@@ -941,11 +943,11 @@ namespace SeldaNex
                     {
                         if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("GRID_SJA") > -1)
                         {
-                            ((SeldaNex.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked -= new EventHandler(this.temp_jttoolbarclicked);
+                            ((QuadaNix.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked -= new EventHandler(this.temp_jttoolbarclicked);
                         }
                         else if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("RESS_ALL") > -1)
                         {
-                            ((SeldaNex.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked -= new EventHandler(this.temp_jttoolbarclicked);
+                            ((QuadaNix.cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).jttoolbarclicked -= new EventHandler(this.temp_jttoolbarclicked);
                         }
                     }
                 }
@@ -2056,9 +2058,9 @@ namespace SeldaNex
         {
 
             WELDEBEX.cJTEventArgs ea = (WELDEBEX.cJTEventArgs)e;
-            if (ea.EventObjectType == "SeldaNex.cJTDetailGridControl")
+            if (ea.EventObjectType == "QuadaNix.cJTDetailGridControl")
             {
-                cJTDetailGridControl jtgrid = (SeldaNex.cJTDetailGridControl)ea.EventObject;
+                cJTDetailGridControl jtgrid = (QuadaNix.cJTDetailGridControl)ea.EventObject;
             }
         }
 		#endregion

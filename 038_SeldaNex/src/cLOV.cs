@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using QuadaNix;
 
 namespace SeldaNex
 {
@@ -163,6 +164,9 @@ namespace SeldaNex
 		}
         
 		public cLOV(cDBConn conn, string sSQL, string sLOVType, string s_table, string s_topelement) : this(conn, sSQL, sLOVType, s_table, s_topelement, false, null, null)
+		{
+		}
+		public cLOV(cDBConn conn, string sSQL, string sLOVType, string s_table, string s_topelement, bool b_ms) : this(conn, sSQL, sLOVType, s_table, s_topelement, b_ms, null, null)
 		{
 		}
 		private bool b_multiselect = false;

@@ -9,6 +9,7 @@ using JTDBConn;
 using System.Windows.Forms;
 using WELDEBEX;
 using JTLib;
+using QuadaNix;
 
 #endregion
 

@@ -64,7 +64,7 @@ namespace SeldaNex
                 // The button array keeps its own reference to the connection that the coordinates
                 // are read through and saved to.
                 buttonArray = new cButtonArray(this, activeconn);
-                buttonArray.SelectedButton += new SeldaNex.SendSelectedButton(buttonArray_SelectedButton);
+                buttonArray.SelectedButton += new QuadaNix.SendSelectedButton(buttonArray_SelectedButton);
                 //Tegnemodus
                 if (jtnode.ObjectCatType2 == "MDGRAPHIC_DESIGN")
                 {

@@ -7,6 +7,7 @@ using WELDEBEX;
 using JTUserMessage;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Views.Base;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -11,6 +11,7 @@ using JTUserMessage;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraReports.UI;
+using QuadaNix;
 
 
 namespace SeldaNex

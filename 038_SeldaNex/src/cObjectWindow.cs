@@ -11,6 +11,8 @@ using JTDBConn;
 using SeldaNex;
 using LanviZo;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 namespace SeldaNex
 {

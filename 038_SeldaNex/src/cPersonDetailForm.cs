@@ -6,6 +6,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTLib;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

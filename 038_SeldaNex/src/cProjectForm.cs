@@ -12,6 +12,7 @@ using System.Data;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
+using QuadaNix;
 
 namespace SeldaNex
 {

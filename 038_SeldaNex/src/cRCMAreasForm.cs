@@ -17,6 +17,7 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList;
 using SeldaNex;
 using DevExpress.XtraReports.UI;
+using QuadaNix;
 
 
 namespace SeldaNex

@@ -16,6 +16,9 @@ using System.IO;
 using JTReports;
 using JTUserMessage;
 using LanviZo;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
+using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
 namespace SeldaNex
 {

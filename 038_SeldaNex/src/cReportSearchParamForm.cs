@@ -16,6 +16,7 @@ using DevExpress.XtraEditors;
 using LanviZo;
 using System.Drawing;
 using DevExpress.XtraEditors.Repository;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -24,6 +24,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid.Views.Grid;
 using System.Net.Mail;
+using QuadaNix;
 
 
 namespace SeldaNex

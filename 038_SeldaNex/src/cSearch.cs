@@ -19,6 +19,8 @@ using JTReports;
 using WELDEBEX;
 using JTUserMessage;
 using JTWin32;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 namespace SeldaNex
 {
     public class cSearch : cJTPanelControl

@@ -6,6 +6,8 @@ using JTLib;
 using WELDEBEX;
 
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
 
 
 namespace SeldaNex

@@ -15,6 +15,7 @@ namespace SeldaNex
 	using JTDBConn;
 	using WELDEBEX;
 	using JTLib;
+	using QuadaNix;
 	using JTUserMessage;
 	using System.Data.SqlClient;
 
@@ -123,7 +124,7 @@ namespace SeldaNex
 					string ss = ((Control)pan_detpanel.ListGrids[i]).Name.ToUpper();
 					if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "MOTTATTE_ART")
 					{
-						det_mott = (JTDBConn.cJTDetailGridControl)pan_detpanel.ListGrids[i];
+						det_mott = (QuadaNix.cJTDetailGridControl)pan_detpanel.ListGrids[i];
 						det_mott.jtgridpredelete += new EventHandler(det_mott_jtgridpredelete);
 						det_mott.jtcreaterowevent += new EventHandler(det_mott_jtcreaterowevent);
 					}
@@ -145,7 +146,7 @@ namespace SeldaNex
 					if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "RES_STORE")
 					{
 						((cJTDetailGridControl)pan_detpanel.ListGrids[i]).ShowGridGroupPanel = true;
-						det_manuttak = (JTDBConn.cJTDetailGridControl)pan_detpanel.ListGrids[i];
+						det_manuttak = (QuadaNix.cJTDetailGridControl)pan_detpanel.ListGrids[i];
 						// With AUT_REQ set to "true", every column whose name contains REKVISISJON
 						// becomes read-only, matching the hidden NYREQ field in AddManual.
 						det_manuttak.jtcreaterowevent += new EventHandler(det_req_jtcreaterowevent);

@@ -32,6 +32,7 @@ using WELDEBEX;
 using JTUserMessage;
 using JTWin32;
 using SeldaNex.ISYControls;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -8,6 +8,7 @@ using SeldaNex;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
 
 namespace SeldaNex
 {

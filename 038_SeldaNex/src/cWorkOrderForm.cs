@@ -11,6 +11,9 @@ using JTDBConn;
 using JTLib;
 using WELDEBEX;
 using JTUserMessage;
+using QuadaNix;
+using cJTFonts = FDVLib.cJTFonts;
+using cValidateFormException = FDVLib.cValidateFormException;
 
 namespace SeldaNex
 {
@@ -236,7 +239,7 @@ namespace SeldaNex
                 if (!this.SetDetPanel())
                 {
                     cJTLabel lbl_temp = new cJTLabel();
-                    lbl_temp.Font = JTLib.cJTFonts.HeaderFont();
+                    lbl_temp.Font = FDVLib.cJTFonts.HeaderFont();
                     lbl_temp.Left = 30;
                     lbl_temp.Top = 100;
                     lbl_temp.AutoSize = true;
@@ -1484,7 +1487,7 @@ namespace SeldaNex
         {
             WELDEBEX.cJTEventArgs jtargs = (WELDEBEX.cJTEventArgs)e;
 
-            if (jtargs.EventObjectType == "SeldaNex.cJTDetailGridControl")
+            if (jtargs.EventObjectType == "QuadaNix.cJTDetailGridControl")
             {
                 cJTDetailGridControl temp = (cJTDetailGridControl)jtargs.EventObject;
             }
@@ -2521,7 +2524,7 @@ namespace SeldaNex
                     }
                 }
             }
-            catch (JTLib.cValidateFormException ex)
+            catch (FDVLib.cValidateFormException ex)
             {
                 cUserMessage.ShowMessage(ex.JTMessage);
             }

@@ -13,6 +13,7 @@ using LanviZo;
 using JTUserMessage;
 
 using LanmeVia.Controls;
+using QuadaNix;
 
 namespace SeldaNex
 {

@@ -5,6 +5,7 @@ using DevExpress.XtraBars;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using JTLib;
+using QuadaNix;
 
 #endregion
 
@@ -266,14 +267,14 @@ namespace SeldaNex
         #region Functions
 
         /// <summary>
-        /// Passes the font name change on to ct listeners with the "fontname" key; with no listener
+        /// Passes the font name change on to ComboBoxEditSelectedItemChanged listeners with the "fontname" key; with no listener
         /// the change is dropped.
         /// </summary>
         private void fontname_SelectedValueChanged(object sender, System.EventArgs e)
         {
-            if(ct!=null)
+            if(ComboBoxEditSelectedItemChanged!=null)
             {
-                ct(sender, new WELDEBEX.cJTEventArgs("fontname"));
+                ComboBoxEditSelectedItemChanged(sender, new WELDEBEX.cJTEventArgs("fontname"));
             }
         }
 
@@ -282,21 +283,21 @@ namespace SeldaNex
         /// </summary>
         private void fontsize_SelectedValueChanged(object sender, System.EventArgs e)
         {
-            if(ct!=null)
+            if(ComboBoxEditSelectedItemChanged!=null)
             {
-                ct(sender, new WELDEBEX.cJTEventArgs("fontsize"));
+                ComboBoxEditSelectedItemChanged(sender, new WELDEBEX.cJTEventArgs("fontsize"));
             }
         }
 
         /// <summary>
-        /// Every bar item click goes to cs listeners with this control as sender; the item's Tag in
+        /// Every bar item click goes to ItemClicked listeners with this control as sender; the item's Tag in
         /// e tells them which button was clicked.
         /// </summary>
         private void barMan_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            if(cs!=null)
+            if(ItemClicked!=null)
             {
-                cs(this, e);
+                ItemClicked(this, e);
             }
         }
 

@@ -241,5 +241,41 @@ namespace TordaBex.Tests
                     Assert.Equal(0f, empty.Height);
             }
         }
+
+        [Fact]
+        public void RendererWithoutADrawingMapsAndMarksNothing()
+        {
+            using (var renderer = new DrawingRenderer(null))
+            {
+                double x, y;
+                Assert.False(renderer.ViewToWorld(100, 50, out x, out y));
+                Assert.Equal(0.0, x);
+                Assert.Throws<InvalidOperationException>(() => renderer.AddHilite("2A", new Pen(Color.Red), null));
+                Assert.Throws<InvalidOperationException>(() => renderer.AddHilite("2A", Brushes.Red.Clone() as Brush, "Rom 1", 0));
+                Assert.Equal(0, renderer.CadSelectionCount);
+            }
+        }
+
+        [Fact]
+        public void RendererShowsADrawingAndMapsPixelsToIt()
+        {
+            var renderer = new DrawingRenderer(null);
+            renderer.Size = new Size(200, 100);
+            using (DrawingModel model = OpenDrawing(Room(0, 0, 10, 10)))
+            {
+                renderer.Model = model;
+                double x, y;
+                // The middle of the view is the view's target, the drawing's origin here.
+                Assert.True(renderer.ViewToWorld(100, 50, out x, out y));
+                Assert.Equal(0.0, x, 6);
+                Assert.Equal(0.0, y, 6);
+                // Pixel rows grow downwards, drawing Y upwards.
+                renderer.ViewToWorld(200, 0, out x, out y);
+                Assert.True(x > 0 && y > 0);
+                // Closing the drawing and the renderer releases the device context they drew on.
+                renderer.Model = null;
+                renderer.Dispose();
+            }
+        }
     }
 }

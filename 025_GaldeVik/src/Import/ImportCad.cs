@@ -45,7 +45,7 @@ namespace GaldeVik.Import
             worker_events = e;
 
             // hent global CAD-regel for tegningen
-            DataTable dtRule = HelpClasses.GetDataTable("select cadrule.*, " + gardetoDBC.gardetoNvl("fsdraw.map_flag", "0") + " map_flag, " + gardetoDBC.gardetoNvl("fsdraw.floordrawing_flag", "0") + " floordrawing_flag, fsdraw.cad_drawing_unit from cadrule, fsdraw where cadrule.cadrule_id = fsdraw.cadrule_id and fsdraw.fsdraw_id = " + v_fsdraw_id);
+            DataTable dtRule = HelpClasses.GetDataTable("select cadrule.*, " + isyDBC.isyNvl("fsdraw.map_flag", "0") + " map_flag, " + isyDBC.isyNvl("fsdraw.floordrawing_flag", "0") + " floordrawing_flag, fsdraw.cad_drawing_unit from cadrule, fsdraw where cadrule.cadrule_id = fsdraw.cadrule_id and fsdraw.fsdraw_id = " + v_fsdraw_id);
             if (HelpClasses.ResultMessage != "OK")
             {
                 throw new DatabaseException(HelpClasses.ResultMessage);
@@ -853,7 +853,7 @@ namespace GaldeVik.Import
                 string sUpdate;
                 int inscom = 0;
                 // sjekk av nta underlaget med lease areal
-                sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || '" + msgtxt + "', 1, 255), action_flag = " + actionflag.ToString() + ", overlap_area = " + gardetoDBC.gardetoNvl("overlap_area", "0") + " + ? where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle = '" + v_a_handle + "'";
+                sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || '" + msgtxt + "', 1, 255), action_flag = " + actionflag.ToString() + ", overlap_area = " + isyDBC.isyNvl("overlap_area", "0") + " + ? where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle = '" + v_a_handle + "'";
                 ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
                 ActiveDatabase.DatabaseHandler.NewParameterValue("Update", "overlap_area", "double", 0, v_geom_overlap);
                 ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -870,7 +870,7 @@ namespace GaldeVik.Import
                     string sUpdate;
                     int inscom = 0;
                     // sjekk av nta underlaget med lease areal
-                    sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + "|| '" + msgtxt + "' || 'Sjekk knekkpunkter i nettoarealpolygonet for unøyaktig innsett (snap). ', 1, 255), action_flag = 0, status_code = status_code||'F1.11A ', overlap_area = " + gardetoDBC.gardetoNvl("overlap_area", "0") + " + ? where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle = '" + v_a_handle + "'";
+                    sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + "|| '" + msgtxt + "' || 'Sjekk knekkpunkter i nettoarealpolygonet for unøyaktig innsett (snap). ', 1, 255), action_flag = 0, status_code = status_code||'F1.11A ', overlap_area = " + isyDBC.isyNvl("overlap_area", "0") + " + ? where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle = '" + v_a_handle + "'";
                     ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
                     ActiveDatabase.DatabaseHandler.NewParameterValue("Update", "overlap_area", "double", 0, v_geom_overlap);
                     ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -906,7 +906,7 @@ namespace GaldeVik.Import
             string sSQL = "select distinct(cad_object_handle) from cadscan " +
             "where cad_entity_layer = '" + v_layer + "' " +
             "and cad_entity_type in ('POLYLINE_CLOSED', 'POLYLINE_OPEN') " +
-            "and " + gardetoDBC.gardetoNvl("cad_entity_area", "0") + " <> 0 " +
+            "and " + isyDBC.isyNvl("cad_entity_area", "0") + " <> 0 " +
             "and fsdraw_id = " + v_fsdraw_id;
             DataTable dt = new DataTable();
             string sMessage = ActiveDatabase.DatabaseHandler.GetDataTable(dt, sSQL);
@@ -953,7 +953,7 @@ namespace GaldeVik.Import
                "and a.cad_entity_type in ('POLYLINE_CLOSED', 'POLYLINE_OPEN') and a.cad_entity_layer = '" + v_layer + "' " +
                "and b.cad_entity_type in ('POLYLINE_CLOSED', 'POLYLINE_OPEN') and b.cad_entity_layer = '" + v_layer + "' " +
                "and a.cad_object_handle <> b.cad_object_handle " +
-               "and " + gardetoDBC.gardetoNvl("a.cad_entity_area", "0") + " <> 0 and " + gardetoDBC.gardetoNvl("b.cad_entity_area", "0") + " <> 0 " +
+               "and " + isyDBC.isyNvl("a.cad_entity_area", "0") + " <> 0 and " + isyDBC.isyNvl("b.cad_entity_area", "0") + " <> 0 " +
                "and SDO_RELATE(b.geometry, a.geometry, 'mask=ANYINTERACT')='TRUE' ";
                 string sSQL2 = "select a.cad_object_handle as a_handle, b.cad_object_handle as b_handle " +
                "from cadimport a, cadimport b " +
@@ -961,7 +961,7 @@ namespace GaldeVik.Import
                "and a.cad_entity_type in ('POLYLINE_CLOSED', 'POLYLINE_OPEN') and a.cad_entity_layer = '" + v_layer + "' " +
                "and b.cad_entity_type in ('POLYLINE_CLOSED', 'POLYLINE_OPEN') and b.cad_entity_layer = '" + v_layer + "' " +
                "and a.cad_object_handle <> b.cad_object_handle " +
-               "and " + gardetoDBC.gardetoNvl("a.cad_entity_area", "0") + " <> 0 and " + gardetoDBC.gardetoNvl("b.cad_entity_area", "0") + " <> 0 " +
+               "and " + isyDBC.isyNvl("a.cad_entity_area", "0") + " <> 0 and " + isyDBC.isyNvl("b.cad_entity_area", "0") + " <> 0 " +
                "and SDO_RELATE(b.geometry, a.geometry, 'mask=TOUCH')='TRUE'";
 
                 // hent data og bygg resultattabellen vår
@@ -1114,8 +1114,8 @@ namespace GaldeVik.Import
         // opprett feilmeldinger i cadimport =========================================================================================================
         private void UpdateMessagesForNotClosedPolyLines()
         {
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || 'Rommets nettoareal polygon er ikke lukket (POLYLINE_OPEN). ', 1, 255), action_flag = 0, status_code = status_code || 'F1.01 ' where cad_entity_layer = '" + rec_cadrule["room_nta_layer"].ToString() + "' and cad_entity_type = 'POLYLINE_OPEN' and fsdraw_id = " + v_fsdraw_id;
-            string sUpdate2 = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || 'Rommets leiearel (bruttoareal) polygon er ikke lukket (POLYLINE_OPEN). ', 1, 255), action_flag = 0, status_code = status_code || 'F1.01B ' where cad_entity_layer = '" + rec_cadrule["room_lease_layer"].ToString() + "' and cad_entity_type = 'POLYLINE_OPEN' and fsdraw_id = " + v_fsdraw_id;
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || 'Rommets nettoareal polygon er ikke lukket (POLYLINE_OPEN). ', 1, 255), action_flag = 0, status_code = status_code || 'F1.01 ' where cad_entity_layer = '" + rec_cadrule["room_nta_layer"].ToString() + "' and cad_entity_type = 'POLYLINE_OPEN' and fsdraw_id = " + v_fsdraw_id;
+            string sUpdate2 = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || 'Rommets leiearel (bruttoareal) polygon er ikke lukket (POLYLINE_OPEN). ', 1, 255), action_flag = 0, status_code = status_code || 'F1.01B ' where cad_entity_layer = '" + rec_cadrule["room_lease_layer"].ToString() + "' and cad_entity_type = 'POLYLINE_OPEN' and fsdraw_id = " + v_fsdraw_id;
             int inscom = 0;
             ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
             ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -1126,7 +1126,7 @@ namespace GaldeVik.Import
         private void UpdateMessagesForOrgPolyLines(string s_errmsg, string s_errcode)
         {
             // så sørger vi for at alle polygoner blir oppdatert med feilmelding.
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || '" + s_errmsg + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + " ' where cad_entity_type in ('POLYLINE_OPEN', 'POLYLINE_CLOSED') and cad_object_handle in (select ref_object_handle from cadimport where fsdraw_id = " + v_fsdraw_id + " and status_code like '%" + s_errcode + "%') and fsdraw_id = " + v_fsdraw_id;
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || '" + s_errmsg + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + " ' where cad_entity_type in ('POLYLINE_OPEN', 'POLYLINE_CLOSED') and cad_object_handle in (select ref_object_handle from cadimport where fsdraw_id = " + v_fsdraw_id + " and status_code like '%" + s_errcode + "%') and fsdraw_id = " + v_fsdraw_id;
             int inscom = 0;
             ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
             ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -1136,7 +1136,7 @@ namespace GaldeVik.Import
         private void UpdateMessagesForRoomsDup()
         {
             // så sørger vi for at alle polygoner blir oppdatert med feilmelding.
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || 'Duplikate egenskapsverdier til rommet. Fjern overflødige beskrivelsestekster, eller blocker. ', 1, 255), action_flag = 0, status_code = status_code || 'F1.10 ' where cad_entity_type in ('POLYLINE_OPEN', 'POLYLINE_CLOSED') and cad_object_handle in (select ref_object_handle from cadimport where fsdraw_id = " + v_fsdraw_id + " and status_code like '%F1.10%') and fsdraw_id = " + v_fsdraw_id;
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || 'Duplikate egenskapsverdier til rommet. Fjern overflødige beskrivelsestekster, eller blocker. ', 1, 255), action_flag = 0, status_code = status_code || 'F1.10 ' where cad_entity_type in ('POLYLINE_OPEN', 'POLYLINE_CLOSED') and cad_object_handle in (select ref_object_handle from cadimport where fsdraw_id = " + v_fsdraw_id + " and status_code like '%F1.10%') and fsdraw_id = " + v_fsdraw_id;
             int inscom = 0;
             ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
             ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -1144,7 +1144,7 @@ namespace GaldeVik.Import
         private void UpdateMessagesForRoomDuplicates(string s_errmsg, string s_errcode, string s_ref_object_handle)
         {
             // så sørger vi for at alle polygoner blir oppdatert med feilmelding.
-            string sUpdate2 = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || '" + s_errmsg + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + " ' where ref_object_handle = '" + s_ref_object_handle + "' and fsdraw_id = " + v_fsdraw_id;
+            string sUpdate2 = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || '" + s_errmsg + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + " ' where ref_object_handle = '" + s_ref_object_handle + "' and fsdraw_id = " + v_fsdraw_id;
             int inscom = 0;
             ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate2);
             ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -1156,7 +1156,7 @@ namespace GaldeVik.Import
             int inscom = 0;
 
             // romnummer
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + " || '" + s_errmsg1 + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + " ' where cad_entity_type = 'TEXT_SLINE' and cad_entity_layer = '" + rec_cadrule["room_code_layer"].ToString() + "' and cad_entity_text = '" + s_entity_text + "' and '" + room_ident_type + "' in ('T', 'TB') and fsdraw_id = " + v_fsdraw_id;
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + " || '" + s_errmsg1 + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + " ' where cad_entity_type = 'TEXT_SLINE' and cad_entity_layer = '" + rec_cadrule["room_code_layer"].ToString() + "' and cad_entity_text = '" + s_entity_text + "' and '" + room_ident_type + "' in ('T', 'TB') and fsdraw_id = " + v_fsdraw_id;
             ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
             sMessage = ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
             if (sMessage != "OK")
@@ -1166,7 +1166,7 @@ namespace GaldeVik.Import
 
             // romblock attributter
             int inscom2 = 0;
-            string sUpdate2 = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + "|| '" + s_errmsg2 + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + "B ' where cad_entity_type = 'BLOCK' and blockname = '" + rec_cadrule["room_block_name"].ToString() + "' and cad_object_handle in (select cad_object_handle from cadblock where " +
+            string sUpdate2 = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + "|| '" + s_errmsg2 + " ', 1, 255), action_flag = 0, status_code = status_code || '" + s_errcode + "B ' where cad_entity_type = 'BLOCK' and blockname = '" + rec_cadrule["room_block_name"].ToString() + "' and cad_object_handle in (select cad_object_handle from cadblock where " +
                 " fsdraw_id = " + v_fsdraw_id +
                 " and " +
                 " cad_entity_attrib = '" + rec_cadrule["room_code_blatt"].ToString() + "' and cad_entity_text = '" + s_entity_text + "') and '" +
@@ -1189,7 +1189,7 @@ namespace GaldeVik.Import
         {
 
             // så sørger vi for at alle polygoner blir oppdatert med feilmelding.
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + "|| '" + r_msgtxt + "' || 'Sjekk knekkpunkter i leiearealpolygonet for unøyaktig innsett (snap). ', 1, 255), action_flag = 0, status_code = status_code||'F1.11B ' where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle = '" + s_cad_entity_handle + "'";
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + "|| '" + r_msgtxt + "' || 'Sjekk knekkpunkter i leiearealpolygonet for unøyaktig innsett (snap). ', 1, 255), action_flag = 0, status_code = status_code||'F1.11B ' where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle = '" + s_cad_entity_handle + "'";
             int inscom = 0;
             ActiveDatabase.DatabaseHandler.NewUpdateCommand(sUpdate);
             ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref inscom);
@@ -1198,7 +1198,7 @@ namespace GaldeVik.Import
         // opprett feilmeldinger for identifikasjonselementer som ikke ligger innenfor et polygon
         private void UpdateEntitiesWithoutPolygon(string v_layer, string v_blockname, string r_msgtxt, string s_statuscode)
         {
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + "|| '" + r_msgtxt + "', 1, 255), action_flag = 0, status_code = status_code|| '" + s_statuscode + " ' where fsdraw_id = " + v_fsdraw_id + " and " +
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + "|| '" + r_msgtxt + "', 1, 255), action_flag = 0, status_code = status_code|| '" + s_statuscode + " ' where fsdraw_id = " + v_fsdraw_id + " and " +
                 " ((cad_entity_type = 'TEXT_SLINE' and cad_entity_layer = '" + v_layer + "') or (cad_entity_type = 'BLOCK' and blockname = '" + v_blockname + "'))" +
                 " and ref_object_handle is null";
             int inscom = 0;
@@ -1208,7 +1208,7 @@ namespace GaldeVik.Import
         // opprett feilmeldinger for arealobjekter som har polygon (i det hele tatt) men som ikke har romnummertegn
         private void UpdatePolygonsWithoutNumbers(string v_layer, string v_blockname, string r_msgtxt, string s_statuscode)
         {
-            string sUpdate = "update cadimport set message_txt = substr(" + gardetoDBC.gardetoNvl("message_txt", "''") + "|| '" + r_msgtxt + "', 1, 255), action_flag = 0, status_code = status_code|| '" + s_statuscode + " ' where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle in (" +
+            string sUpdate = "update cadimport set message_txt = substr(" + isyDBC.isyNvl("message_txt", "''") + "|| '" + r_msgtxt + "', 1, 255), action_flag = 0, status_code = status_code|| '" + s_statuscode + " ' where fsdraw_id = " + v_fsdraw_id + " and cad_object_handle in (" +
                 "select cad_object_handle from cadimport where fsdraw_id = " + v_fsdraw_id + " and cad_entity_layer = '" + rec_cadrule["room_nta_layer"].ToString() + "') " +
                 "and cad_object_handle not in ( " +
                 "select ref_object_handle from cadimport where fsdraw_id = " + v_fsdraw_id + " and ((cad_entity_type = 'TEXT_SLINE' and cad_entity_layer = '" + rec_cadrule["room_code_layer"].ToString() + "') or (cad_entity_type = 'BLOCK' and blockname = '" + rec_cadrule["room_block_name"].ToString() + "')))";
@@ -1249,7 +1249,7 @@ namespace GaldeVik.Import
         private void SetInternalIDS()
         {
             worker.ReportProgress(280);
-            DataTable dt = HelpClasses.GetDataTable("select cad_object_handle, ref_object_handle, cad_entity_layer, internal_id from cadimport where fsdraw_id = " + v_fsdraw_id + " and " + gardetoDBC.gardetoNvl("internal_id", "0") + " > 0");
+            DataTable dt = HelpClasses.GetDataTable("select cad_object_handle, ref_object_handle, cad_entity_layer, internal_id from cadimport where fsdraw_id = " + v_fsdraw_id + " and " + isyDBC.isyNvl("internal_id", "0") + " > 0");
             if (HelpClasses.ResultMessage != "OK")
             {
                 throw new DatabaseException(HelpClasses.ResultMessage);
@@ -1623,7 +1623,7 @@ namespace GaldeVik.Import
 
             // oppdater status for cadimport som fremdeles ligger med null etter alt som er utført over
             worker.ReportProgress(310);
-            HelpClasses.RunUpdateCommand("update cadimport set status_code = 'I' where status_code is null and " + gardetoDBC.gardetoNvl("action_flag", "0") + " <> 0 and fsdraw_id = " + v_fsdraw_id);
+            HelpClasses.RunUpdateCommand("update cadimport set status_code = 'I' where status_code is null and " + isyDBC.isyNvl("action_flag", "0") + " <> 0 and fsdraw_id = " + v_fsdraw_id);
         }
 
         private void AnalyzeDrawing()
@@ -1772,7 +1772,7 @@ namespace GaldeVik.Import
 
             // oppdater status for cadimport som fremdeles ligger med null etter alt som er utført over
             worker.ReportProgress(310);
-            HelpClasses.RunUpdateCommand("update cadimport set status_code = 'I' where status_code is null and " + gardetoDBC.gardetoNvl("action_flag", "0") + " <> 0 and fsdraw_id = " + v_fsdraw_id);
+            HelpClasses.RunUpdateCommand("update cadimport set status_code = 'I' where status_code is null and " + isyDBC.isyNvl("action_flag", "0") + " <> 0 and fsdraw_id = " + v_fsdraw_id);
         }
 
         // -----------------------------------------------------------------
@@ -2188,8 +2188,8 @@ namespace GaldeVik.Import
                 "b.fsdraw_id = cb.fsdraw_id and cb.ref_object_handle = ci.cad_object_handle and b.cad_entity_attrib = cr.room_desc_blatt";
 
             DataTable dt = HelpClasses.GetDataTable(
-                "select ci.fsdraw_id, " + gardetoDBC.gardetoNvl("ci.probld_code", "'" + v_probld_code + "'") + " as probld_code, " + gardetoDBC.gardetoNvl("ci.probldfloor_code", "'" + v_probldfloor_code + "'") + " as probldfloor_code, ci.status_code, " +
-                gardetoDBC.gardetoNvl("ci.probldrom_code", "ci.cad_entity_text") + " as probldrom_code, (" + sDescription + ") as description, (" + sDescriptionBlock + ") as description_b,  " +
+                "select ci.fsdraw_id, " + isyDBC.isyNvl("ci.probld_code", "'" + v_probld_code + "'") + " as probld_code, " + isyDBC.isyNvl("ci.probldfloor_code", "'" + v_probldfloor_code + "'") + " as probldfloor_code, ci.status_code, " +
+                isyDBC.isyNvl("ci.probldrom_code", "ci.cad_entity_text") + " as probldrom_code, (" + sDescription + ") as description, (" + sDescriptionBlock + ") as description_b,  " +
                 "(" + sDescription.Replace("room_desc_layer", "room_astcls_layer") + ") as astcls_code, (" + sDescriptionBlock.Replace("room_desc_blatt", "room_astcls_blatt") + ") as astcls_code_b, " +
                 "(" + sDescription.Replace("room_desc_layer", "room_astclstype_layer") + ") as astclstype_code, (" + sDescriptionBlock.Replace("room_desc_blatt", "room_astclstype_blatt") + ") as astclstype_code_b, " +
                 "(" + sDescription.Replace("room_desc_layer", "room_astrspec_cap_unit_layer") + ") as room_astrspec_cap_unit_layer, (" + sDescriptionBlock.Replace("room_desc_blatt", "room_astrname_blatt") + ") as astrname_code,  " +
@@ -2428,12 +2428,12 @@ namespace GaldeVik.Import
         {
             double floorBta = HelpClasses.GetDBDouble(
                 string.Format("select {0} from probldfloorgeom where probld_code = '{1}' and probldfloor_code = '{2}' and geom_type = 'BTA'",
-                    gardetoDBC.gardetoNvl("cad_entity_area", "0"), probldCode, probldfloorCode));
+                    isyDBC.isyNvl("cad_entity_area", "0"), probldCode, probldfloorCode));
             if (floorBta == 0) return;
 
             double roomNtaSum = HelpClasses.GetDBDouble(
                 string.Format("select sum({0}) from probldrom where probld_code = '{1}' and probldfloor_code = '{2}' and fm_fsdraw_id is not null and cad_object_handle is not null",
-                    gardetoDBC.gardetoNvl("nta", "0"), probldCode, probldfloorCode));
+                    isyDBC.isyNvl("nta", "0"), probldCode, probldfloorCode));
             if (roomNtaSum == 0) return;
 
             string sUpdate =

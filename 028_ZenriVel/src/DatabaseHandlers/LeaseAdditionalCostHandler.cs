@@ -68,7 +68,7 @@ namespace ZenriVel.DatabaseHandlers
             HelpClasses.GetDataForTable(
                 DatabaseManager.ActiveDatabase.DatabaseHandler,
                 ref dataTable,
-                string.Format("select * from leaseadd where " + (fetchForChangeLog ? "" : gardetoDBC.gardetoNvl("fakturert", "'N'") + " <> 'J' and ") + " lealease_id = {0}", lease_id));
+                string.Format("select * from leaseadd where " + (fetchForChangeLog ? "" : isyDBC.isyNvl("fakturert", "'N'") + " <> 'J' and ") + " lealease_id = {0}", lease_id));
 
             if (dataTable != null)
             {
@@ -95,7 +95,7 @@ namespace ZenriVel.DatabaseHandlers
                 cachedDataTableLeaseAdd.Clear();
             }
 
-            string query = "select * from leaseadd where " + gardetoDBC.gardetoNvl("fakturert", "'N'") + " <> 'J'";
+            string query = "select * from leaseadd where " + isyDBC.isyNvl("fakturert", "'N'") + " <> 'J'";
 
             if (fetchForChangeLog)
             {

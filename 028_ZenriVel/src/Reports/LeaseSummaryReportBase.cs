@@ -162,23 +162,23 @@ namespace ZenriVel.Reports
             {
                 if (this.FromYear > 0)
                 {
-                    str = str + " and (lealease.rent_start_date is null or " + gardetoDBC.gardetoYearToInt("lealease.rent_start_date") + " >= " + this.FromYear.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_from is null or " + gardetoDBC.gardetoYearToInt("tabellprefiks.date_from") + " >= " + this.FromYear.ToString() + ") ";
+                    str = str + " and (lealease.rent_start_date is null or " + isyDBC.isyYearToInt("lealease.rent_start_date") + " >= " + this.FromYear.ToString() + ") ";
+                    str2 = str2 + " and (tabellprefiks.date_from is null or " + isyDBC.isyYearToInt("tabellprefiks.date_from") + " >= " + this.FromYear.ToString() + ") ";
                 }
                 if (this.ToYear > 0)
                 {
-                    str = str + " and (lealease.rent_end_date is null or " + gardetoDBC.gardetoYearToInt("lealease.rent_end_date") + " <= " + this.ToYear.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_to is null or " + gardetoDBC.gardetoYearToInt("tabellprefiks.date_to") + " <= " + this.ToYear.ToString() + ") ";
+                    str = str + " and (lealease.rent_end_date is null or " + isyDBC.isyYearToInt("lealease.rent_end_date") + " <= " + this.ToYear.ToString() + ") ";
+                    str2 = str2 + " and (tabellprefiks.date_to is null or " + isyDBC.isyYearToInt("tabellprefiks.date_to") + " <= " + this.ToYear.ToString() + ") ";
                 }
                 if (this.FromMonth > 0)
                 {
-                    str = str + " and (lealease.rent_start_date is null or " + gardetoDBC.gardetoMonthToInt("lealease.rent_start_date") + " >= " + this.FromMonth.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_from is null or " + gardetoDBC.gardetoMonthToInt("tabellprefiks.date_from") + " >= " + this.FromMonth.ToString() + ") ";
+                    str = str + " and (lealease.rent_start_date is null or " + isyDBC.isyMonthToInt("lealease.rent_start_date") + " >= " + this.FromMonth.ToString() + ") ";
+                    str2 = str2 + " and (tabellprefiks.date_from is null or " + isyDBC.isyMonthToInt("tabellprefiks.date_from") + " >= " + this.FromMonth.ToString() + ") ";
                 }
                 if (this.ToMonth > 0)
                 {
-                    str = str + " and (lealease.rent_end_date is null or " + gardetoDBC.gardetoMonthToInt("lealease.rent_end_date") + " <= " + this.ToMonth.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_to is null or " + gardetoDBC.gardetoMonthToInt("tabellprefiks.date_to") + " <= " + this.ToMonth.ToString() + ") ";
+                    str = str + " and (lealease.rent_end_date is null or " + isyDBC.isyMonthToInt("lealease.rent_end_date") + " <= " + this.ToMonth.ToString() + ") ";
+                    str2 = str2 + " and (tabellprefiks.date_to is null or " + isyDBC.isyMonthToInt("tabellprefiks.date_to") + " <= " + this.ToMonth.ToString() + ") ";
                 }
             }
             if (!string.IsNullOrEmpty(this.BillingType))

@@ -7,6 +7,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using JTLib;
 using WELDEBEX;
+using QuadaNix;
 
 namespace SeldaNex.Dialogbilder
 {

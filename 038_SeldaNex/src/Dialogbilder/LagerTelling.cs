@@ -7,6 +7,7 @@ using JTLib;
 using WELDEBEX;
 using JTUserMessage;
 using JTDBConn;
+using QuadaNix;
 
 namespace SeldaNex.Dialogbilder
 {

@@ -10,6 +10,7 @@ using JTLib;
 using JTUserMessage;
 using DevExpress.XtraEditors.Controls;
 using JTDBConn;
+using QuadaNix;
 
 namespace SeldaNex.Dialogbilder
 {

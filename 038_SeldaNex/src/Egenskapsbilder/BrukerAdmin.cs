@@ -22,6 +22,7 @@ using JTDBConn;
 using SeldaNex.ISYControls;
 using JTUserMessage;
 using ISY.WPF.ResourceAllocationTool;
+using QuadaNix;
 
 #endregion
 

@@ -23,6 +23,7 @@ using System.Drawing.Design;
 
 namespace QuadaNix
 {
+    using DatabaseManager = CommonLibraries.DatabaseManager;
 	/// <summary>
 	/// Summary description for cConditionForm.
 	/// </summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using System.Collections;
-using __GalbeLor = GalbeLor.GalbeLor;
 using FDVLib;
 using CommonLibraries.DatabaseManager;
 using FDVSQL;

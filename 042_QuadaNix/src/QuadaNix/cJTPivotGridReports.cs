@@ -351,7 +351,7 @@ namespace QuadaNix
 
                 if (s_perspark.Length > 0)
                 {
-                    s_addpostparam = FDVLib.cFunctions.AddAnd(s_addpostparam, " " + gardetoDBC.gardetoNvl("js.parkert", "'N'") + " = '" + s_perspark.Replace("'", "''") + "'");
+                    s_addpostparam = FDVLib.cFunctions.AddAnd(s_addpostparam, " " + isyDBC.isyNvl("js.parkert", "'N'") + " = '" + s_perspark.Replace("'", "''") + "'");
                 }
 
                 if (s_ownedby.Length > 0)

@@ -12,7 +12,6 @@ using FDVSQL;
 using GalbeLor;
 using ElneRel;
 using FDVDBLobs;
-using IfcEnums = CommonLibraries.NorbeVo.ViewerWinForm.IfcEnums;
 using RentalModule;
 using DevExpress.XtraGrid.Views.Grid;
 using ZenriVel.Model.Contracts;

@@ -241,8 +241,8 @@ namespace QuadaNix
                         string sqltimer = "select 'HOUR' as fratype, resid, firma_k, person_k, startdate, enddate, remdate, allday, status, cost_type, objectid, 0 as teller, 0 as objid," +
                             "subject, description, private, reg_av, reg_dato, timer_est, timer, type, statusid, labelid, resourceid, resourceids, recurrenceinfo, reminderinfo, outlookentryid " +
                             " from t219person_timer where (" +
-                            gardetoDBC.gardetoDateCompare("startdate", fradato, ">=") + "  or " +
-                            gardetoDBC.gardetoDateCompare("enddate", fradato, ">=") + ") and " + gardetoDBC.gardetoDateCompare("startdate", tildato, "<") + "  and resourceid = " + cStartData.MyResourceID;
+                            isyDBC.isyDateCompare("startdate", fradato, ">=") + "  or " +
+                            isyDBC.isyDateCompare("enddate", fradato, ">=") + ") and " + isyDBC.isyDateCompare("startdate", tildato, "<") + "  and resourceid = " + cStartData.MyResourceID;
 
                         s_return = activeconn.GetDataSet(ds_hours, "t219person_timer", sqltimer);
                         if (s_return != "OK")

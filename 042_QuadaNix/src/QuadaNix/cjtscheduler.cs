@@ -753,9 +753,9 @@ namespace QuadaNix
         string s_wheredates = "";
         if (b_allintervall)
         {
-          s_wheredates = " (" + gardetoDBC.gardetoDateCompare("startdate", start, ">=") +
-          "  or " + gardetoDBC.gardetoDateCompare("enddate", start, ">=") + ") and " +
-            gardetoDBC.gardetoDateCompare("startdate", end, "<") + " ";
+          s_wheredates = " (" + isyDBC.isyDateCompare("startdate", start, ">=") +
+          "  or " + isyDBC.isyDateCompare("enddate", start, ">=") + ") and " +
+            isyDBC.isyDateCompare("startdate", end, "<") + " ";
 
           s_stat = GetResourceDataSet(conn, s_resselect, s_obj, s_wheredates, this.s_searchwhere);
           if (s_stat != "OK")
@@ -766,9 +766,9 @@ namespace QuadaNix
 
           if (start.Date < this.longestFetchedInterval.Start.Date)
           {
-            s_wheredates = " (" + gardetoDBC.gardetoDateCompare("startdate", start, ">=") +
-            "  or " + gardetoDBC.gardetoDateCompare("enddate", start, ">=") + ") and (" + gardetoDBC.gardetoDateCompare("startdate", this.longestFetchedInterval.Start, "<") + 
-                " and " + gardetoDBC.gardetoDateCompare("enddate", this.longestFetchedInterval.Start, "<") + ") ";
+            s_wheredates = " (" + isyDBC.isyDateCompare("startdate", start, ">=") +
+            "  or " + isyDBC.isyDateCompare("enddate", start, ">=") + ") and (" + isyDBC.isyDateCompare("startdate", this.longestFetchedInterval.Start, "<") + 
+                " and " + isyDBC.isyDateCompare("enddate", this.longestFetchedInterval.Start, "<") + ") ";
 
             s_stat = GetResourceDataSet(conn, s_resselect, s_obj, s_wheredates, this.s_searchwhere);
             if (s_stat != "OK")
@@ -783,9 +783,9 @@ namespace QuadaNix
 
           if (end.Date > this.longestFetchedInterval.End.Date)
           {
-            s_wheredates = " (" + gardetoDBC.gardetoDateCompare("startdate", this.longestFetchedInterval.End, ">=") +
-            "  or " + gardetoDBC.gardetoDateCompare("enddate", this.longestFetchedInterval.End, ">=") + ") and " +
-              gardetoDBC.gardetoDateCompare("startdate", end, "<") + " ";
+            s_wheredates = " (" + isyDBC.isyDateCompare("startdate", this.longestFetchedInterval.End, ">=") +
+            "  or " + isyDBC.isyDateCompare("enddate", this.longestFetchedInterval.End, ">=") + ") and " +
+              isyDBC.isyDateCompare("startdate", end, "<") + " ";
 
             s_stat = GetResourceDataSet(conn, s_resselect, s_obj, s_wheredates, this.s_searchwhere);
             if (s_stat != "OK")
@@ -2746,7 +2746,7 @@ namespace QuadaNix
                     DataRow r = ds_job.Tables[0].Rows[0];
                     this.schedulerControl1.SelectedAppointments[0].CustomFields["ObjectID"] = r["js_objectid"];
                     string s_tellersql = "select js_teller from t100jobbplan where js_objectid = " + r["js_objectid"].ToString() +
-                      " and " + gardetoDBC.gardetoDateCompare("forfdato", Convert.ToDateTime(r["forf_dato"]), "=");
+                      " and " + isyDBC.isyDateCompare("forfdato", Convert.ToDateTime(r["forf_dato"]), "=");
                     int i_teller = 0;
                     try
                     {
@@ -3137,8 +3137,8 @@ namespace QuadaNix
             s_pkat = ds_pres.Tables["t146person"].Rows[0]["pers_kat"].ToString();
             ds_pres.Clear();
 
-            string s_selres = "select sum(" + gardetoDBC.gardetoNvl("antall_est", "0") + "), sum(" +
-              gardetoDBC.gardetoNvl("timer_est", "0") + ") from t135ressurser where " +
+            string s_selres = "select sum(" + isyDBC.isyNvl("antall_est", "0") + "), sum(" +
+              isyDBC.isyNvl("timer_est", "0") + ") from t135ressurser where " +
               "objectid = " + s_fromobj + " and restype = 'P' and " + "kode = '" + SqlText(s_pkat) + "'";
             s_stat = this.activeconn.GetDataSet(ds_pres, "t135ressurser", s_selres);
             if (s_stat != "OK")

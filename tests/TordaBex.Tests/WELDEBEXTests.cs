@@ -1,0 +1,274 @@
+using System;
+using System.Data;
+using JTDBConn;
+using WELDEBEX;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// 037_WELDEBEX's classes on the database stand-in through JTDBConn's cDBConn: work orders
+    /// (cJob), job specifications (cJobSpes), the lookups of cCommonSQL, the code registers of
+    /// cCodes, and rules of cAnalysis and cJTGetDataLists.
+    /// </summary>
+    public class WELDEBEXTests
+    {
+        public WELDEBEXTests()
+        {
+            DatabaseStandIn.EnsureStarted();
+        }
+
+        private static cDBConn Logon()
+        {
+            var conn = new cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            Assert.Equal("OK", conn.DBStatus());
+            cActiveConn.ActiveConn = conn;
+            JTLib.cStartData.JTUser = "M037";
+            JTUserMessage.cUserMessage.SuppressMessages = true;
+            return conn;
+        }
+
+        private static int Count(cDBConn conn, string sql)
+        {
+            int n = -1;
+            Assert.Equal("OK", conn.GetInteger(sql, ref n));
+            return n;
+        }
+
+        private static cJob NewJob(cDBConn conn, int equipment, string name, string status)
+        {
+            var job = new cJob(conn);
+            job.NewObject(equipment.ToString(), "J", null);
+            Assert.True(job.ObjectFound);
+            DataRow row = job.DSObject.Tables["t24jobb_historikk"].Rows[0];
+            row["navn"] = name;
+            row["status_k"] = status;
+            row["plan_dato"] = new DateTime(2026, 3, 1);
+            Assert.Equal("OK", job.Save());
+            return job;
+        }
+
+        private static cJobSpes NewJobSpes(cDBConn conn, int equipment, string heading)
+        {
+            var js = new cJobSpes(conn);
+            js.NewObject(equipment.ToString(), "JS", null);
+            DataRow row = js.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0];
+            row["ovskrift"] = heading;
+            row["jobbspes_k"] = "SMOR";
+            row["forfdato"] = new DateTime(2026, 6, 15);
+            row["nedetid"] = 2;
+            Assert.Equal("OK", js.Save());
+            return js;
+        }
+
+        [Fact]
+        public void JobIsSavedReadAndExecuted()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            cJob job = NewJob(conn, equipment, "Skift filter", "C");
+
+            var read = new cJob(conn, job.ObjectID);
+            Assert.True(read.ObjectFound);
+            Assert.Equal("Skift filter", read.ObjectName);
+            Assert.Equal(equipment.ToString(), read.EquipmentObjid);
+            Assert.Equal("P", read.DSObject.Tables["t24jobb_historikk"].Rows[0]["systemstatus"]);
+            Assert.False(read.IsExecuted());
+            Assert.True(read.IsPlanned());
+            Assert.Equal(new DateTime(2026, 3, 1), read.JobDate());
+
+            read.ExecuteJob();
+            Assert.Equal("OK", read.Save());
+            var done = new cJob(conn, job.ObjectID);
+            Assert.Equal("A", done.JobStatus);
+            Assert.True(done.IsExecuted());
+            Assert.False(done.DeleteAllowed(false));
+            done.ForceDelete = true;
+            Assert.True(done.DeleteAllowed(false));
+        }
+
+        [Fact]
+        public void ExecutedStatusesAreCompletedAndNotDone()
+        {
+            Assert.True(cJob.IsExecutedStatus("A"));
+            Assert.True(cJob.IsExecutedStatus("I"));
+            Assert.False(cJob.IsExecutedStatus("C"));
+            Assert.False(cJob.IsExecutedStatus(null));
+        }
+
+        [Fact]
+        public void DeleteJobRemovesAnOpenJobButKeepsAnExecutedOne()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            cJob open = NewJob(conn, equipment, "Åpen", "C");
+            cJob executed = NewJob(conn, equipment, "Utført", "A");
+
+            cNodeType node = new cNodeType(conn) { NodeCode = open.ObjectID };
+            Assert.Equal("OK", cJob.DeleteJob(conn, ref node));
+            Assert.Equal(0, Count(conn, "select count(*) from t24jobb_historikk where objectid = " + open.ObjectID));
+
+            node = new cNodeType(conn) { NodeCode = executed.ObjectID };
+            Assert.Equal("Null", cJob.DeleteJob(conn, ref node));
+            Assert.Equal(1, Count(conn, "select count(*) from t24jobb_historikk where objectid = " + executed.ObjectID));
+        }
+
+        [Fact]
+        public void JobFromJobSpecificationTakesItsValues()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            cJobSpes js = NewJobSpes(conn, DatabaseStandIn.NewNumber(), "Smør lager");
+
+            DataSet saved;
+            var job = new cJob(conn, new cNodeType(conn) { NodeCode = js.ObjectID }, new cNodeType(conn) { NodeCode = equipment.ToString() }, out saved, true, "C");
+            Assert.True(job.ObjectFound);
+            var read = new cJob(conn, job.ObjectID);
+            DataRow row = read.DSObject.Tables["t24jobb_historikk"].Rows[0];
+            Assert.Equal("Smør lager", row["navn"]);
+            Assert.Equal("SMOR", row["jobbspes_k"]);
+            Assert.Equal(js.ObjectID, row["js_objectid"].ToString());
+            Assert.Equal(equipment.ToString(), row["objid"].ToString());
+            Assert.Equal("C", read.JobStatus);
+            Assert.Same(job.DSObject, saved);
+        }
+
+        [Fact]
+        public void JobFromAFilledRowIsSavedWithItsText()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            var row = new DataTable();
+            row.Columns.Add("objid", typeof(int));
+            row.Columns.Add("navn", typeof(string));
+            row.Rows.Add(equipment, "Historisk jobb");
+
+            DataSet saved;
+            var job = new cJob(conn, row.Rows[0], out saved, "H", "Utfort etter plan");
+            var read = new cJob(conn, job.ObjectID, false);
+            DataRow r = read.DSObject.Tables["t24jobb_historikk"].Rows[0];
+            Assert.Equal("Historisk jobb", r["navn"]);
+            Assert.Equal("H", r["status_k"]);
+            Assert.Equal(equipment.ToString(), r["objid"].ToString());
+            Assert.Equal("Utfort etter plan", r["tekst"]);
+        }
+
+        [Fact]
+        public void ArticleIsRelatedToTheJobsEquipmentOnce()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            cJob job = NewJob(conn, equipment, "Bytt pakning", "C");
+            string article = DatabaseStandIn.NewKey("A");
+
+            Assert.Equal("OK", cJob.AddArticleRelationToEquip(conn, article, job.ObjectID, "J"));
+            Assert.Equal("OK", cJob.AddArticleRelationToEquip(conn, article, job.ObjectID, "J"));
+            Assert.Equal(1, Count(conn, "select count(*) from t15erstatnings_del where objid = " + equipment + " and resdel_k = '" + article + "'"));
+        }
+
+        [Fact]
+        public void JobSpecificationIsCopiedAndMoved()
+        {
+            cDBConn conn = Logon();
+            int from = DatabaseStandIn.NewNumber(), copyTo = DatabaseStandIn.NewNumber(), moveTo = DatabaseStandIn.NewNumber();
+            cJobSpes js = NewJobSpes(conn, from, "Kontroller vifte");
+
+            Assert.Equal("OK", cJobSpes.CopyJobSpesToEquipment(conn, js.ObjectID, copyTo.ToString(), false, true));
+            Assert.Equal(1, Count(conn, "select count(*) from t29jobb_spesifikasjon where objid = " + copyTo + " and ovskrift = 'Kontroller vifte' and forfdato is null"));
+
+            DateTime due = DateTime.MinValue;
+            Assert.True(cJobSpes.GetNextDueDateForJS(conn, js.ObjectID, ref due));
+            Assert.Equal(new DateTime(2026, 6, 15), due);
+            Assert.False(cJobSpes.GetLastExecutedDateForJS(conn, js.ObjectID, ref due));
+
+            Assert.Equal("OK", cJobSpes.MoveJobSpesFromToEquipment(conn, js.ObjectID, moveTo.ToString()));
+            Assert.Equal(moveTo.ToString(), new cJobSpes(conn, js.ObjectID).EquipmentObjid);
+        }
+
+        [Fact]
+        public void PreviousJobOrderIsTheLastExecutedJobOfTheSpecification()
+        {
+            cDBConn conn = Logon();
+            cJobSpes js = NewJobSpes(conn, DatabaseStandIn.NewNumber(), "Inspiser tak");
+            var node = new cNodeType(conn) { NodeCode = js.ObjectID };
+            DataSet saved;
+            var first = new cJob(conn, node, null, out saved, false, "A");
+            first.DSObject.Tables["t24jobb_historikk"].Rows[0]["pabegynt_dato"] = new DateTime(2025, 1, 10);
+            Assert.Equal("OK", first.Save());
+            var second = new cJob(conn, node, null, out saved, false, "A");
+            second.DSObject.Tables["t24jobb_historikk"].Rows[0]["pabegynt_dato"] = new DateTime(2026, 1, 10);
+            Assert.Equal("OK", second.Save());
+            var open = new cJob(conn, node, null, out saved, true, "C");
+
+            Assert.Equal(second.ObjectID, cJob.GetPreviousJobOrder(conn, js.ObjectID, "JS"));
+            Assert.Equal(first.ObjectID, cJob.GetPreviousJobOrder(conn, second.ObjectID, "JH"));
+            Assert.Equal("", cJob.GetPreviousJobOrder(conn, "0", "JS"));
+
+            int planned = -1;
+            Assert.Equal("OK", cJobSpes.AnyPlannedJobsForJobspes(conn, ref node, ref planned));
+            Assert.Equal(3, planned);
+        }
+
+        [Fact]
+        public void DeleteJobSpesRemovesTheSpecification()
+        {
+            cDBConn conn = Logon();
+            cJobSpes js = NewJobSpes(conn, DatabaseStandIn.NewNumber(), "Rens sluk");
+            var node = new cNodeType(conn) { NodeCode = js.ObjectID };
+            Assert.Equal("OK", cJobSpes.DeleteJobSpes(conn, ref node));
+            Assert.Equal(0, Count(conn, "select count(*) from t29jobb_spesifikasjon where objectid = " + js.ObjectID));
+        }
+
+        [Fact]
+        public void MissingJobSpecificationIsNotCopied()
+        {
+            cDBConn conn = Logon();
+            Assert.Equal("DBEOBJECTNOTFOUND", cJobSpes.CopyJobSpesToEquipment(conn, "0", "1", false, false));
+        }
+
+        [Fact]
+        public void JobStatusNameOrTheCodeItself()
+        {
+            cDBConn conn = Logon();
+            JTLib.cStartData.UserLanguage = "Norsk";
+            string code = "Z" + (DatabaseStandIn.NewNumber() % 100000);
+            int rows = 0;
+            conn.NewInsertCommand("insert into jtjobbstatusnavn (kode, beskrivelse_no) values (?, ?)");
+            conn.NewParameterValue("Insert", "kode", "varchar2", 10, code);
+            conn.NewParameterValue("Insert", "beskrivelse_no", "varchar2", 255, "Pågår");
+            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+
+            Assert.Equal("Pågår", cCommonSQL.JobStatus(conn, code));
+            Assert.Equal("Q9", cCommonSQL.JobStatus(conn, "Q9"));
+        }
+
+        [Fact]
+        public void CauseCodeIsSavedThroughTheCodeRegister()
+        {
+            cDBConn conn = Logon();
+            string code = "C" + (DatabaseStandIn.NewNumber() % 100000);
+            var codes = new cCodes(conn, "KODE_ARSAK");
+            DataRow row = codes.DSObject.Tables["t124arsak"].NewRow();
+            row["arsak_k"] = code;
+            row["beskrivelse_no"] = "Slitasje";
+            row["status_k"] = "A";
+            codes.DSObject.Tables["t124arsak"].Rows.Add(row);
+
+            Assert.Equal("OK", codes.Save());
+            Assert.Equal(1, Count(conn, "select count(*) from t124arsak where arsak_k = '" + code + "' and beskrivelse_no = 'Slitasje'"));
+        }
+
+        [Theory]
+        [InlineData("P", 2, "T", 2)]
+        [InlineData("P", 2, "D", 15)]
+        [InlineData("N", 2, "D", 48)]
+        [InlineData("P", 1, "U", 52.5)]
+        [InlineData("N", 1, "A", 8760)]
+        [InlineData("X", 3, "D", 0)]
+        public void HoursOfAPeriodFollowPlannedOrCrewTime(string type, double amount, string unit, double hours)
+        {
+            Assert.Equal(hours, cAnalysis.FindHours(type, amount, unit));
+        }
+    }
+}
