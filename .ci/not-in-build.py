@@ -5,7 +5,8 @@
   python3 .ci/not-in-build.py 011 035    # first clear the lists of these parts, then the same
 
 It builds program/TordaBex.csproj over and over, each time leaving out the files that the errors
-name, until it builds. Entries with a reason (a comment on the line before) are never cleared.
+name, until it builds. Entries with a reason (a comment on the line before) are never cleared,
+unless the reason only says what the file waits on ("Waits on ...").
 """
 import glob, os, re, subprocess, sys
 
@@ -50,7 +51,7 @@ parts = sorted(os.path.basename(p) for p in glob.glob(os.path.join(top, "0[0-9][
 for prefix in sys.argv[1:]:
     for part in parts:
         if part.startswith(prefix):
-            write(part, [e for e in read(part) if e[0]])
+            write(part, [e for e in read(part) if e[0] and not re.match(r"<!--\s*Waits? on", e[0])])
 for round_ in range(60):
     out = subprocess.run(["dotnet", "build", os.path.join(top, "program", "TordaBex.csproj"), "-nologo", "-v", "q",
                           "-clp:NoSummary"], stdout=subprocess.PIPE, stderr=subprocess.STDOUT).stdout.decode("utf-8", "replace")
