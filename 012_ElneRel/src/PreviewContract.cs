@@ -10,6 +10,7 @@ using FDVSQL;
 using FDVSQL.Objektklasser;
 using FDVLib;
 using FDVUserMessage;
+using JTReports;
 
 namespace ElneRel
 {

@@ -19,6 +19,7 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 using FDVSQL;
 using FDVLib;
+using JTReports;
 
 
 

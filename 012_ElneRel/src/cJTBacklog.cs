@@ -9,6 +9,7 @@ using DevExpress.XtraReports.UI;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using JTReports;
 
 namespace ElneRel
 {

@@ -9,6 +9,7 @@ using FDVUserMessage;
 using Invoicing;
 using CommonLibraries.DatabaseManager;
 using System.Collections;
+using JTReports;
 
 namespace ElneRel
 {

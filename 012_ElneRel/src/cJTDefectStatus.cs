@@ -12,6 +12,7 @@ using FDVLib;
 using CommonLibraries.DatabaseManager;
 using FDVSQL;
 using FDVUserMessage;
+using JTReports;
 
 namespace ElneRel
 {

@@ -7,6 +7,7 @@ using System.Xml.XPath;
 using System.Xml.Xsl;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraPrinting;
+using JTReports;
 
 namespace ElneRel
 {

@@ -15,6 +15,7 @@ using FDVSQL;
 using CommonLibraries.DatabaseManager;
 
 using MIMEZAUserMessage;
+using JTReports;
 
 namespace ElneRel
 {

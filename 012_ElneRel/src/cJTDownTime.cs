@@ -9,6 +9,7 @@ using DevExpress.XtraPrinting;
 
 using FDVUserMessage;
 using FDVLib;
+using JTReports;
 
 namespace ElneRel
 {

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using JTReports;
 
 namespace ElneRel {
     public class cJTPlannedUnforeseen : cJTReportTemplet {

@@ -6,10 +6,11 @@ using FDVLib;
 using DevExpress.XtraReports.UI;
 using MIMEZAUserMessage;
 using CommonLibraries.DatabaseManager;
-using FDVSQL.cObject;
+using static FDVSQL.cObject;
 using System.Drawing;
 
 using DevExpress.Utils;
+using JTReports;
 
 namespace ElneRel
 {

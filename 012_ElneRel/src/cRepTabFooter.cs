@@ -1,4 +1,5 @@
 using DevExpress.XtraReports.UI;
+using JTReports;
 
 namespace ElneRel
 {

@@ -13,6 +13,7 @@ using FDVLib;
 using FDVUserMessage;
 using WelriLix;
 using TextAlignment = DevExpress.XtraPrinting.TextAlignment;
+using JTReports;
 
 namespace ElneRel
 {

@@ -18,6 +18,7 @@ namespace Invoicing
         public static string WorkFlowForInvoice = cStartData.GetJTParameter("WorkFlowForInvoice");
         public static bool UsePropertyAndBuildingForAddCosts = cStartData.GetJTParameterBool("UsePropertyAndBuildingForAddCosts");
         public static bool UniquePropertyForContract = cStartData.GetJTParameterBool("UniquePropertyForContract");
+        public static bool UseErrorCheckForInvoices = cStartData.GetJTParameterBool("UseErrorCheckForInvoices");
         private string errormessage = "";
         private string freqtype = "";
 

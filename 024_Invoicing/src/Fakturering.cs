@@ -79,7 +79,6 @@ namespace Invoicing
         }
     }
     private const string kStatusFlag = "status_flag";
-    private string freqtype = "";
 
     /// <summary>
     /// Method for making a credit of an invoice

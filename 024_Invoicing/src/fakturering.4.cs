@@ -9,7 +9,7 @@ using CommonLibraries.DatabaseManager;
 using FDVUserMessage;
 using FDVLib;
 
-using Rental.Module;
+using RentalModule;
 
 namespace Invoicing
 {

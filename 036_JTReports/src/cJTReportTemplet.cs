@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using DevExpress.XtraReports.UI;
 using WELDEBEX;
+using ElneRel;
 using System.Collections;
 
 namespace JTReports

@@ -191,7 +191,7 @@ namespace InitiativeModule.Database
                 var list = datatable.ToList<Project>(mappings);
                 // We dont want an empty row when we are returning an empty collection
                 list.Add(new Project());
-                return list;
+                return list.ToList();
             }
             return new List<Project>();
         }

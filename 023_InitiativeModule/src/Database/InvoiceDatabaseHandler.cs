@@ -163,7 +163,7 @@ namespace InitiativeModule.Database {
             var row = InvoiceDataTable.NewRow();
             if (invoice.InvoiceId == 0) {
                 //Get Sequenz
-                row.SetDataCell("invoice_id", DatabaseHandlerBase.GetNextSequenceId(SequenceName));
+                row.SetDataCell("invoice_id", GetNextSequenceId(SequenceName));
             }
             else {
                 row.SetDataCell("invoice_id", invoice.InvoiceId);

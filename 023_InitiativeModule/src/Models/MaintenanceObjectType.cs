@@ -15,6 +15,10 @@ namespace InitiativeModule.Models
     {
         Property,
         Building,
-        Other
+        Other,
+        Delomrade,
+        FuturePropertyComplex,
+        Group,
+        Element
     }
 }

@@ -13,7 +13,7 @@ namespace InitiativeModule.Models
         /// source leaves the target untouched. Values are assigned as they are, so reference-typed
         /// properties end up shared between both objects.
         /// </summary>
-        public static T CopyObjectProperties<T>(T source, T target)
+        public static T CopyObjectProperties<T>(this T source, T target)
         {
             if (source != null)
             {

@@ -1,4 +1,4 @@
-using FellesDataLib;
+using FDVLib;
 using System.Linq;
 
 namespace InitiativeModule.Models

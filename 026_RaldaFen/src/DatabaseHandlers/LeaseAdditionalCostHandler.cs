@@ -52,10 +52,10 @@ namespace RaldaFen.DatabaseHandlers
             }
             else
             {
-                DataTable dataTableLeaseAdd = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
+                DataTable dataTableLeaseAdd = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
                 // Unless fetchForChangeLog is set, rows whose fakturert is 'J' are left out, and a
                 // null fakturert counts as 'N' through isyNvl, so those rows are kept.
-                HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref dataTableLeaseAdd,
+                HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dataTableLeaseAdd,
                     string.Format("select * from leaseadd where " + (fetchForChangeLog ? "" : isyDBC.isyNvl("fakturert", "'N'") + " <> 'J' and ") + " lealease_id = {0}", lease_id));
 
                 if (dataTableLeaseAdd != null)
@@ -77,7 +77,7 @@ namespace RaldaFen.DatabaseHandlers
         {
             if (cachedDataTableLeaseAdd == null)
             {
-                cachedDataTableLeaseAdd = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
+                cachedDataTableLeaseAdd = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
             }
             else
                 cachedDataTableLeaseAdd.Clear();
@@ -96,7 +96,7 @@ namespace RaldaFen.DatabaseHandlers
                        " and lealease.lealease_id = leaseadd.lealease_id)";
             }
 
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseAdd, sql);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseAdd, sql);
         }
 
         public static void PopulateCacheTableExpiredLeaseAdd(string where)

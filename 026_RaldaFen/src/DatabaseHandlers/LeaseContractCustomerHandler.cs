@@ -33,10 +33,10 @@ namespace RaldaFen.DatabaseHandlers
             }
             else
             {
-                DataTable dataTableCustomers = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
+                DataTable dataTableCustomers = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
                 // The inner join drops leaserep rows that have no matching ecorep, and it adds the
                 // customer's name and rep_ident.
-                HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref dataTableCustomers, 
+                HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dataTableCustomers, 
                     string.Format("select leaserep.*, ecorep.name, ecorep.rep_ident from leaserep inner join ecorep on leaserep.ecorep_id = ecorep.ecorep_id where leaserep.lealease_id = {0}", lease_id));
 
                 if (dataTableCustomers != null)
@@ -68,8 +68,8 @@ namespace RaldaFen.DatabaseHandlers
             }
             else
             {
-                DataTable dataTableCustomers = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
-                HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref dataTableCustomers,
+                DataTable dataTableCustomers = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
+                HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dataTableCustomers,
                     string.Format("select leaserep.*, ecorep.name, ecorep.rep_ident from leaserep inner join ecorep on leaserep.ecorep_id = ecorep.ecorep_id where leaserep.lealease_id = {0} and leaserep.ecorep_id = {1}", lealeaseId, customerId));
 
                 if (dataTableCustomers != null)
@@ -91,7 +91,7 @@ namespace RaldaFen.DatabaseHandlers
         {
             if (cachedDataTableLeaseCust == null)
             {
-                cachedDataTableLeaseCust = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", 
+                cachedDataTableLeaseCust = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", 
                                                                                 "leaserep", true);
                 // "name" comes from ecorep and is not part of the leaserep schema, so it is added
                 // here before the fill. Without it the joined value would not land in this column.
@@ -110,7 +110,7 @@ namespace RaldaFen.DatabaseHandlers
                 // lealease, so each customer row appears once.
                 sql += " where exists (select 1 from lealease where " + where + " and lealease.lealease_id = leaserep.lealease_id)";
             }
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseCust, sql);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseCust, sql);
 
         }
     }

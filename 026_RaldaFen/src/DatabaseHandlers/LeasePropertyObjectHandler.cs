@@ -53,8 +53,8 @@ namespace RaldaFen.DatabaseHandlers
             }
             else
             {
-                DataTable leaseTable = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leasepro", "leasepro", true);
-                HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref leaseTable, string.Format("select * from leasepro where lealease_id = {0}", lease_id));
+                DataTable leaseTable = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leasepro", "leasepro", true);
+                HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref leaseTable, string.Format("select * from leasepro where lealease_id = {0}", lease_id));
 
                 if (leaseTable != null)
                 {
@@ -153,7 +153,7 @@ namespace RaldaFen.DatabaseHandlers
         {
             if (cachedDataTableLeasePro == null)
             {
-                cachedDataTableLeasePro = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leasepro", "leasepro", true);                
+                cachedDataTableLeasePro = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leasepro", "leasepro", true);                
             }
             else
             {
@@ -170,7 +170,7 @@ namespace RaldaFen.DatabaseHandlers
                                          and lealease.lealease_id = leasepro.lealease_id)";
             }
 
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeasePro, sql);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeasePro, sql);
         }
 
         public static void PopulateCacheTableLeaseProLog(string where)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using RaldaFen.LeasingContract;
 using RaldaFen.LeaseInvoicing;
-using RaldaFen.Integration;
 
 namespace RaldaFen.ExtensionMethods
 {

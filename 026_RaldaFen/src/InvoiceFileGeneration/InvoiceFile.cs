@@ -1,6 +1,5 @@
 using RaldaFen.LeaseInvoicing;
 using FDVLib;
-using RaldaFen.Integration;
 namespace RaldaFen.InvoiceFileGeneration
 {
     public class InvoiceFile

@@ -322,8 +322,8 @@ namespace RaldaFen.ReportDefinitions
             string logspecificvalues = ", null as batch_id, null as batch_ident, null as date_run ";
             string standardspecificvalues = ", (select name from ecorep where ecorep_id = " + table + ".ecorep_id) customername ";
             string sql = "select " + table + ".* " + (table == "lealog" ? "" : logspecificvalues) + standardspecificvalues + " from " + table + " " + where;
-            DataTable idt = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, table, table,true);
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref idt, sql);
+            DataTable idt = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, table, table,true);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref idt, sql);
             return idt;
         }
 
@@ -331,13 +331,13 @@ namespace RaldaFen.ReportDefinitions
         {
             InvoiceCostRow.CostItemMappingsForReport();
 
-            DataTable ddt = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, table, table,true);
+            DataTable ddt = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, table, table,true);
             ddt.Columns.Add(new DataColumn("cost_service", typeof(string)));
             ddt.Columns.Add(new DataColumn("cost_center", typeof(string)));
             ddt.Columns.Add(new DataColumn("gateadresse", typeof(string)));
 
             string sql = "select " + table + ".*, leaaddtype.ecoserv_code cost_service, leaaddtype.ecocost_code cost_center, case when " + table + ".proground_code is not null then "+isyDBC.isyNvl("(select min(address_1) from probld where probld.proground_code = "+table+".proground_code)","(select name from proground where proground.proground_code = "+table+".proground_code) ")+" else null end gateadresse from " + table + " inner join leaaddtype on " + table + ".leaadd_id = leaaddtype.leaadd_id where exists (select 1 from " + mastertable + " where " + mastertable + ".leaout_id = " + table + ".leaout_id and " + where.Substring(5) + ")";
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref ddt, sql);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ddt, sql);
 
             return ddt;
         }
@@ -374,13 +374,13 @@ namespace RaldaFen.ReportDefinitions
             Dictionary<string, string> leaoutdetMapping = InvoiceCostRow.CostItemMappingsForReport();
 
 
-            DataTable itemsdt = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, table, table,true);
+            DataTable itemsdt = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, table, table,true);
             itemsdt.Columns.Add(new DataColumn("cost_service", typeof(string)));
             itemsdt.Columns.Add(new DataColumn("cost_center", typeof(string)));
             itemsdt.Columns.Add(new DataColumn("gateadresse", typeof(string)));
 
             string sql = "select " + table + ".*, leaaddtype.ecoserv_code cost_service, leaaddtype.ecocost_code cost_center, case when " + table + ".proground_code is not null then " + isyDBC.isyNvl("(select min(address_1) from probld where probld.proground_code = " + table + ".proground_code)", "(select name from proground where proground.proground_code = " + table + ".proground_code) ") + " else null end gateadresse from " + table + " inner join leaaddtype on " + table + ".leaadd_id = leaaddtype.leaadd_id " + where;
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref itemsdt, sql);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref itemsdt, sql);
             
 
             if (itemsdt != null)

@@ -597,7 +597,6 @@ namespace RaldaFen.TestAndDebug
                 CostAccount = "Account",
                 CostCategoryDescription = "CostCategoryDescription",
                 CostCenter = "CostCenter",
-                CostItemDescription = "Description",
                 CostItemDetailDescription = "DetailDescription",
                 CostService = "CostService",
                 Note = "Merknad"
@@ -616,7 +615,6 @@ namespace RaldaFen.TestAndDebug
                 CostAccount = "Account",
                 CostCategoryDescription = "CostCategoryDescription",
                 CostCenter = "CostCenter",
-                CostItemDescription = "Description",
                 CostItemDetailDescription = "DetailDescription",
                 CostService = "CostService",
                 Note = "Merknad"

@@ -5,6 +5,7 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using ZenriVel.Model.Invoices;
 using ZenriVel.Mappings;
+using RaldaFen.Mappings;
 using ZenriVel.ExtensionMethods;
 using ZenriVel.Model.Contracts;
 using System.Data;
@@ -52,13 +53,13 @@ namespace ZenriVel.DatabaseHandlers
             {
                 if (cachedDataTableLeaseLog == null)
                 {
-                    cachedDataTableLeaseLog = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, table, table, true);
+                    cachedDataTableLeaseLog = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, table, table, true);
                 }
                 else
                 {
                     cachedDataTableLeaseLog.Clear();
                 }
-                HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseLog, "select * from " + table + " " + (!string.IsNullOrEmpty(where) ? where : ""));
+                HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseLog, "select * from " + table + " " + (!string.IsNullOrEmpty(where) ? where : ""));
                 if (where != null)
                     dataRows = cachedDataTableLeaseLog.Select();
                 else
@@ -131,7 +132,7 @@ namespace ZenriVel.DatabaseHandlers
             {
                 invoiceTypes = new Dictionary<string, string>();
                 string _sql = "Select tekst_no from programtekster where kode = 'ONE_TIME_INVOICE'";
-                string[] values = FDVLib.HelpClasses.GetDBText(DatabaseManager.ActiveDatabase.DatabaseHandler, _sql).ToString().Replace("VALUES=", "").Split(',');
+                string[] values = FDVLib.HelpClasses.GetDBText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, _sql).ToString().Replace("VALUES=", "").Split(',');
                 string[] inv_type = values[0].Split(';');
                 string[] caption = values[1].Split(';');
                 for (int i = 0; i < inv_type.Length; i++)
@@ -160,14 +161,14 @@ namespace ZenriVel.DatabaseHandlers
             {
                 if (cachedDataTableLeaseLogDet == null)
                 {
-                    cachedDataTableLeaseLogDet = FDVLib.HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, table, table, true);
+                    cachedDataTableLeaseLogDet = FDVLib.HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, table, table, true);
                 }
                 else
                 {
                     cachedDataTableLeaseLogDet.Clear();
                 }
 
-                HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseLogDet, "select * from " + table + " where leaout_id = " + CurrentInvoice.InvoiceID);
+                HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseLogDet, "select * from " + table + " where leaout_id = " + CurrentInvoice.InvoiceID);
 
             }
             CurrentInvoice.InvoicePropertyCostItems = FetchInvoicePropertyCostItems(CurrentInvoice.InvoiceID, table);

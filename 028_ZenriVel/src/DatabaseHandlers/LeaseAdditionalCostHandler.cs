@@ -8,6 +8,7 @@ namespace ZenriVel.DatabaseHandlers
     using Model.Contracts;
     using ExtensionMethods;
     using Mappings;
+    using RaldaFen.Mappings;
 
     /// <summary>
     /// Holds per-filter caches of lease extra costs and their log; while a cache table is set, the
@@ -61,12 +62,12 @@ namespace ZenriVel.DatabaseHandlers
                 return null;
             }
 
-            DataTable dataTable = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
+            DataTable dataTable = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
 
             // Unless fetching for the change log, rows whose fakturert is 'J' are skipped; a null
             // fakturert counts as 'N' and so is kept.
             HelpClasses.GetDataForTable(
-                DatabaseManager.ActiveDatabase.DatabaseHandler,
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler,
                 ref dataTable,
                 string.Format("select * from leaseadd where " + (fetchForChangeLog ? "" : isyDBC.isyNvl("fakturert", "'N'") + " <> 'J' and ") + " lealease_id = {0}", lease_id));
 
@@ -88,7 +89,7 @@ namespace ZenriVel.DatabaseHandlers
         {
             if (cachedDataTableLeaseAdd == null)
             {
-                cachedDataTableLeaseAdd = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
+                cachedDataTableLeaseAdd = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaseadd", "leaseadd", true);
             }
             else
             {
@@ -109,7 +110,7 @@ namespace ZenriVel.DatabaseHandlers
                 query = query + (fetchForChangeLog ? " where " : " and ") + " exists (select 1 from lealease where " + where + " and lealease.lealease_id = leaseadd.lealease_id)";
             }
 
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseAdd, query);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseAdd, query);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ namespace ZenriVel.DatabaseHandlers
     using Model.Contracts;
     using ExtensionMethods;
     using Mappings;
+    using RaldaFen.Mappings;
 
     /// <summary>
     /// Loads the customers linked to a lease from leaserep joined to ecorep, and can serve them
@@ -38,10 +39,10 @@ namespace ZenriVel.DatabaseHandlers
                 return null;
             }
 
-            DataTable dataTable = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
+            DataTable dataTable = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
 
             HelpClasses.GetDataForTable(
-                DatabaseManager.ActiveDatabase.DatabaseHandler,
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler,
                 ref dataTable,
                 string.Format("select leaserep.*, ecorep.name, ecorep.rep_ident from leaserep inner join ecorep on leaserep.ecorep_id = ecorep.ecorep_id where leaserep.lealease_id = {0}", lease_id));
 
@@ -78,10 +79,10 @@ namespace ZenriVel.DatabaseHandlers
                 return null;
             }
 
-            DataTable dataTable = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
+            DataTable dataTable = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
 
             HelpClasses.GetDataForTable(
-                DatabaseManager.ActiveDatabase.DatabaseHandler,
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler,
                 ref dataTable,
                 string.Format("select leaserep.*, ecorep.name, ecorep.rep_ident from leaserep inner join ecorep on leaserep.ecorep_id = ecorep.ecorep_id where leaserep.lealease_id = {0} and leaserep.ecorep_id = {1}", lealeaseId, customerId));
 
@@ -107,7 +108,7 @@ namespace ZenriVel.DatabaseHandlers
         {
             if (cachedDataTableLeaseCust == null)
             {
-                cachedDataTableLeaseCust = HelpClasses.CreateDataTable(DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
+                cachedDataTableLeaseCust = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", "leaserep", true);
                 // The leaserep schema has no name column, so one is added for ecorep.name to land
                 // in; this runs only when the table is first created.
                 cachedDataTableLeaseCust.Columns.Add(new DataColumn("name", typeof(string)));
@@ -125,7 +126,7 @@ namespace ZenriVel.DatabaseHandlers
                 query = query + " where exists (select 1 from lealease where " + where + " and lealease.lealease_id = leaserep.lealease_id)";
             }
 
-            HelpClasses.GetDataForTable(DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseCust, query);
+            HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseCust, query);
         }
     }
 }

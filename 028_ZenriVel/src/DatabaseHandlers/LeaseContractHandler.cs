@@ -2,6 +2,7 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using ZenriVel.ExtensionMethods;
 using ZenriVel.Mappings;
+using RaldaFen.Mappings;
 using ZenriVel.Model.Contracts;
 using System;
 using System.Collections.Generic;

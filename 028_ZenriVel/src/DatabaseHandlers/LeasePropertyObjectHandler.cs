@@ -9,6 +9,7 @@ using ZenriVel.ExtensionMethods;
 
 using ZenriVel.Model.Contracts;
 using ZenriVel.Mappings;
+using RaldaFen.Mappings;
 
 namespace ZenriVel.DatabaseHandlers
 {

@@ -9,19 +9,19 @@ namespace ZenriVel.ExtensionMethods
     /// </summary>
     public static class DataTableExtensions
     {
-        public static IList<T> ToList<T>(this DataTable table) where T : new()
+        public static List<T> ToList<T>(this DataTable table) where T : new()
         {
-            return QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(table);
+            return new List<T>(QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(table));
         }
 
-        public static IList<T> ToList<T>(this DataTable table, Dictionary<string, string> mappings) where T : new()
+        public static List<T> ToList<T>(this DataTable table, Dictionary<string, string> mappings) where T : new()
         {
-            return QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(table, mappings);
+            return new List<T>(QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(table, mappings));
         }
 
-        public static IList<T> ToList<T>(this DataRow[] tablerows, Dictionary<string, string> mappings) where T : new()
+        public static List<T> ToList<T>(this DataRow[] tablerows, Dictionary<string, string> mappings) where T : new()
         {
-            return QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(tablerows, mappings);
+            return new List<T>(QuadaNix.PeriodicTask.ExtensionMethods.DataTableExtensions.ToList<T>(tablerows, mappings));
         }
     }
 }

@@ -142,7 +142,7 @@ namespace ZenriVel.Reports
         /// </summary>
         private void AddSavedSummaries(DevExpress.XtraGrid.Views.Grid.GridView gw, Int32 id)
         {
-            String savedp = HelpClasses.GetDBText("select grpsum from bruker_xml where document = " + id.ToString());
+            String savedp = Convert.ToString(HelpClasses.GetDBText("select grpsum from bruker_xml where document = " + id.ToString()));
             if (savedp.ToString().Length > 0)
             {
                 bool exit_loop = false;

@@ -2,6 +2,7 @@ using ZenriVel.DatabaseHandlers;
 using ZenriVel.Model.Areas;
 using ZenriVel.Model.Contracts;
 using ZenriVel.Model.PriceLists;
+using LeaAddType = RaldaFen.LeasingContract.LeaAddType;
 using System;
 using System.Collections;
 using System.Collections.Generic;

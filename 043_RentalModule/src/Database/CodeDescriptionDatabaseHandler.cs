@@ -1,3 +1,4 @@
+using DatabaseManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

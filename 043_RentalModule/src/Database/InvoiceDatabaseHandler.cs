@@ -1,3 +1,4 @@
+using DatabaseManager;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +11,6 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using System.Windows.Forms;
 using System.Linq;
 using RentalModule.Mappings;
-using CommonLibraries.Helpers;
 using RentalModule.Model;
 using RentalModule.Model.Invoices;
 

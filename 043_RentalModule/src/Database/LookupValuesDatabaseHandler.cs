@@ -1,3 +1,4 @@
+using DatabaseManager;
 using RentalModule.ExtensionMethods;
 using RentalModule.Mappings;
 using RentalModule.Model.LookupValues;

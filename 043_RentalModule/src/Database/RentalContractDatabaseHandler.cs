@@ -1,3 +1,4 @@
+using DatabaseManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -619,7 +620,7 @@ namespace RentalModule.Database
             try
             {
 
-                DatabaseManager.ActiveDatabase.DatabaseHandler.BeginTransaction();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.BeginTransaction();
 
                 resultString = HelpClasses.DeleteFromTable(_contractDataSet, "leaserep");
                 if (resultString != "OK")
@@ -675,18 +676,18 @@ namespace RentalModule.Database
                     throw new DatabaseException(resultString);
                 }
 
-                DatabaseManager.ActiveDatabase.DatabaseHandler.Commit();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Commit();
                 _contractDataSet.Clear();
             }
             catch (DatabaseException dbex)
             {
                 resultString = dbex.DatabaseMessage;
-                DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
             }
             catch (Exception ex)
             {
                 resultString = ex.Message;
-                DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
             }
             return resultString;
         }
@@ -710,7 +711,7 @@ namespace RentalModule.Database
             String resultString = "OK";
             try
             {
-                DatabaseManager.ActiveDatabase.DatabaseHandler.BeginTransaction();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.BeginTransaction();
 
                 resultString = HelpClasses.RunDeleteCommand("delete from leaserep where lealease_id = " + contractId);
                 if (resultString != "OK")
@@ -742,17 +743,17 @@ namespace RentalModule.Database
                     throw new DatabaseException(resultString);
                 }
 
-                DatabaseManager.ActiveDatabase.DatabaseHandler.Commit();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Commit();
             }
             catch (DatabaseException dbex)
             {
                 resultString = dbex.DatabaseMessage;
-                DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
             }
             catch (Exception ex)
             {
                 resultString = ex.Message;
-                DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
             }
             return resultString;
 

@@ -1,3 +1,4 @@
+using DatabaseManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,7 +84,7 @@ namespace RentalModule.Database
                 var tableMapping = TurnoverMappings.TurnoverTableMapping();
                 DataTable dataTurnover = HelpClasses.GetDataTable(sqlComm);
                 if (dataTurnover != null && genlist)
-                    turnoverslist = dataTurnover.ToList<Turnover>(tableMapping);
+                    turnoverslist = dataTurnover.ToList<Turnover>(tableMapping) as List<Turnover>;
             }
             return turnoverslist;
         }

@@ -8,9 +8,9 @@ using System.IO;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
-using CommonLibraries.DatabaseManager.ActiveDatabase;
+using static CommonLibraries.DatabaseManager.ActiveDatabase;
 using RentalModule.Model.Contracts;
-using CommonLibraries.DatabaseManager;
+using DatabaseException = CommonLibraries.DatabaseManager.DatabaseException;
 
 namespace RentalModule.WordFunctions
 {

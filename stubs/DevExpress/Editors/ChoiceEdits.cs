@@ -189,6 +189,8 @@ namespace DevExpress.XtraEditors
             return RepositoryItemLookUpEditBase.GetFieldValue(GetSelectedDataRow(), fieldName);
         }
 
+        public object GetColumnValue(DevExpress.XtraEditors.Controls.LookUpColumnInfo column) { return GetColumnValue(column.FieldName); }
+
         public int ItemIndex
         {
             get { return IsNullValue(EditValue) ? -1 : Properties.GetDataSourceRowIndex(Properties.ValueMember, EditValue); }

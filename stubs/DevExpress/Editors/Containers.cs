@@ -17,6 +17,8 @@ namespace DevExpress.XtraEditors
     {
         public XtraForm() { LookAndFeel = new UserLookAndFeel(this); }
         public UserLookAndFeel LookAndFeel { get; }
+        /// <summary>Whether the caption bar shows the close box (the form's control box).</summary>
+        public bool CloseBox { get { return ControlBox; } set { ControlBox = value; } }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
@@ -279,7 +281,18 @@ namespace DevExpress.XtraEditors
     /// <summary>A panel of a split container.</summary>
     public class SplitGroupPanel : Panel
     {
+        BorderStyles borderStyle;
         public SplitGroupPanel() { Dock = DockStyle.Fill; }
+        public new BorderStyles BorderStyle
+        {
+            get { return borderStyle; }
+            set
+            {
+                borderStyle = value;
+                base.BorderStyle = value == BorderStyles.NoBorder || value == BorderStyles.Default ? System.Windows.Forms.BorderStyle.None
+                    : value == BorderStyles.Style3D ? System.Windows.Forms.BorderStyle.Fixed3D : System.Windows.Forms.BorderStyle.FixedSingle;
+            }
+        }
         public bool ShowCaption { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
@@ -296,7 +309,7 @@ namespace DevExpress.XtraEditors
         {
             base.Panel1.Controls.Add(panel1);
             base.Panel2.Controls.Add(panel2);
-            SplitterMoved += OnSplitterMovedCore;
+            base.SplitterMoved += OnSplitterMovedCore;
             Orientation = Orientation.Vertical;
             LookAndFeel = new UserLookAndFeel(this);
             base.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
@@ -307,6 +320,7 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool ShowCaption { get; set; }
+        public new event EventHandler SplitterMoved;
 
         public bool Horizontal
         {
@@ -367,6 +381,7 @@ namespace DevExpress.XtraEditors
         {
             int total = Horizontal ? Width : Height;
             splitterPosition = fixedPanel == SplitFixedPanel.Panel2 ? total - SplitterDistance - SplitterWidth : SplitterDistance;
+            if (SplitterMoved != null) SplitterMoved(this, EventArgs.Empty);
         }
     }
 

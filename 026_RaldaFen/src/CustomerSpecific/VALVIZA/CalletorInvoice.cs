@@ -246,7 +246,7 @@ namespace RaldaFen.CustomerSpecific.VALVIZA
             {
                 Dictionary<string, string> mappedFields = LeaseInvoiceMappings.LeaseInoviceSummaryMapping();
 
-                return dataTable.ToList<LeaseInvoiceSummary>(mappedFields);
+                return dataTable.ToList<LeaseInvoiceSummary>(mappedFields) as List<LeaseInvoiceSummary>;
             }
             else
                 return null;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZenriVel.Model.Invoices;
 using ZenriVel.DatabaseHandlers;
-using ZenriVel.Exceptions;
-using ZenriVel.Model.Shared;
-using ZenriVel.Model.RentalRegulation;
 
 namespace ZenriVel.Model.Contracts {
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenriVel.DatabaseHandlers;
 using FDVLib;
+using LeaAddType = RaldaFen.LeasingContract.LeaAddType;
 
 namespace ZenriVel.Model.Contracts
 {

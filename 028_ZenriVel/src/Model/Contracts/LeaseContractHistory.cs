@@ -1,6 +1,7 @@
 using ZenriVel.DatabaseHandlers;
 using ZenriVel.ExtensionMethods;
 using ZenriVel.Mappings;
+using RaldaFen.Mappings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -254,7 +254,7 @@ namespace ZenriVel.Reports.View
                     // the new document id is then used to fill in layouttype, grpsum and brukerid.
                     if (userdoc == 0)
                     {
-                        cDBDoc.InsertUserXML(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref userdoc, ms, "xml");
+                        cDBDoc.InsertUserXML(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref userdoc, ms, "xml", "");
                         if (userdoc != 0) // Updater felt i brukerxml tabellen
                         {
                             HelpClasses.RunUpdateCommand("update bruker_xml set layouttype = '" + SqlText(ReportName) + "', grpsum = '" + SqlText(grpsuminfo) + "', brukerid = '" + SqlText(cStartData.JTUser) + "' where document = " + userdoc.ToString());
@@ -262,7 +262,7 @@ namespace ZenriVel.Reports.View
                     }
                     else
                     {
-                        cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ms, userdoc, "BRUKER_XML");
+                        cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ms, userdoc, "BRUKER_XML", "DOCUMENT", null);
                         // An empty summary string leaves the stored grpsum untouched, so summaries
                         // saved earlier are not cleared.
                         if (grpsuminfo.Length > 0)

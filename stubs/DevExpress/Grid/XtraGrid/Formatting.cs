@@ -154,3 +154,13 @@ namespace DevExpress.XtraGrid.Columns
         }
     }
 }
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>A format rule whose condition is an expression over the row's fields (kept, not evaluated).</summary>
+    public class FormatConditionRuleExpression
+    {
+        public string Expression { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+}

@@ -134,6 +134,8 @@ namespace DevExpress.XtraGrid
 
         public void ExportToXls(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToXlsx(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToXls(string filePath, DevExpress.XtraPrinting.XlsExportOptions options) { ExportTo(filePath, "\t"); }
+        public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) { ExportTo(filePath, "\t"); }
         public void ExportToHtml(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToPdf(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }

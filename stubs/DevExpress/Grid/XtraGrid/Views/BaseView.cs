@@ -34,6 +34,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public event EventHandler Click;
         public event EventHandler DoubleClick;
         public event EventHandler Layout;
+        public event EventHandler EndGrouping;
         public event KeyEventHandler KeyDown;
         public event KeyEventHandler KeyUp;
         public event MouseEventHandler MouseDown;
@@ -82,6 +83,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private void RaiseMouseLeave(object s, EventArgs e) { if (MouseLeave != null) MouseLeave(this, e); }
 
         protected void OnLayout() { if (Layout != null) Layout(this, EventArgs.Empty); }
+        protected void OnEndGrouping() { if (EndGrouping != null) EndGrouping(this, EventArgs.Empty); }
 
         public virtual void LayoutChanged() { if (updateCount == 0) DataSourceChanged(); }
         public void BeginUpdate() { updateCount++; }

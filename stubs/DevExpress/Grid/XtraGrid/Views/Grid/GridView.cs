@@ -57,7 +57,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public event RowStyleEventHandler RowStyle;
         public event RowCellStyleEventHandler RowCellStyle;
-        public event EventHandler EndGrouping;
         public event EventHandler SelectionChanged;
         public event CustomMasterRowEventHandler MasterRowExpanded;
         public event MasterRowCanExpandEventHandler MasterRowExpanding;
@@ -197,7 +196,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 
         public void ExpandAllGroups() { }
-        public void ClearGrouping() { foreach (GridColumn c in Columns) c.GroupIndex = -1; if (EndGrouping != null) EndGrouping(this, EventArgs.Empty); }
+        public void ClearGrouping() { foreach (GridColumn c in Columns) c.GroupIndex = -1; OnEndGrouping(); }
         public void ClearSorting() { sortInfo.Clear(); }
         public bool IsGroupRow(int rowHandle) { return false; }
         public int GetRowLevel(int rowHandle) { return 0; }

@@ -213,13 +213,13 @@ namespace DevExpress.XtraGrid.Columns
 
     public class LayoutViewColumn : GridColumn
     {
-        private LayoutViewField field = new LayoutViewField();
-        public LayoutViewColumn() { field.Column = this; }
+        private LayoutViewField viewField = new LayoutViewField();
+        public LayoutViewColumn() { viewField.Column = this; }
 
         public LayoutViewField LayoutViewField
         {
-            get { if (field.Name == null && Name != null) field.Name = "layoutViewField_" + Name; return field; }
-            set { field = value ?? new LayoutViewField(); field.Column = this; }
+            get { if (viewField.Name == null && Name != null) viewField.Name = "layoutViewField_" + Name; return viewField; }
+            set { viewField = value ?? new LayoutViewField(); viewField.Column = this; }
         }
     }
 }
