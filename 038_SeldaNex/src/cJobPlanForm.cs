@@ -121,7 +121,7 @@ namespace SeldaNex
                     totheight = 150;
 
                     lv_usrqry = new ListView();
-                    lv_usrqry.BorderStyle = BorderStyle.None;
+                    lv_usrqry.BorderStyle = System.Windows.Forms.BorderStyle.None;
                     lv_usrqry.Dock = DockStyle.Fill;
 
                     lv_usrqry.SmallImageList = new ImageList();

@@ -95,7 +95,7 @@ namespace QuadaNix
                     // high.
                     i_y = 150;
                     lv_usrqry = new ListView();
-                    lv_usrqry.BorderStyle = BorderStyle.None;
+                    lv_usrqry.BorderStyle = System.Windows.Forms.BorderStyle.None;
                     lv_usrqry.Dock = DockStyle.Fill;
                     lv_usrqry.SmallImageList = new ImageList();
                     lv_usrqry.SmallImageList.Images.Add(WelriLix.cFDVImageRes.GetJTImage("Ordre"));
@@ -227,7 +227,7 @@ namespace QuadaNix
             try
             {
                 jp_panel = new cJTPanel();
-                jp_panel.BorderStyle = BorderStyle.FixedSingle;
+                jp_panel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
                 jp_panel.Dock = DockStyle.Top;
                 uc_pan.Controls.Add(jp_panel);
                 CreateUserQueries(false);

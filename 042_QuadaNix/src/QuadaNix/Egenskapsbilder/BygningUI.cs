@@ -14,6 +14,7 @@ using FDVUserMessage;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTab;
 using System.Windows.Forms.Integration;
 using System.Linq;

@@ -84,7 +84,7 @@ namespace QuadaNix.RentalGUI.View
             // same year below fires EditValueChanged and loads it again.
             settlementForProperties = PropertySettlementDatabaseHandler.Instance.SettlementsForProperties(DateTime.Now.Year - 1);
             UpdateDataSource();
-            InitiativeModule.Localization.FieldInfo.SetGridColumnsForFieldInfoList(gridControl1.MainView, FieldInfos);
+            InitiativeModule.Localization.FieldInfo.SetGridColumnsForFieldInfoList((DevExpress.XtraGrid.Views.Base.ColumnView)gridControl1.MainView, FieldInfos);
 
             accountPeriodMruEdit.EditValue = (DateTime.Now.Year - 1).ToString();
 
