@@ -239,6 +239,32 @@ namespace JTDBConn
         {
         }
 
+        // The program's newer classes hold a DatabaseHandler where the SeldaNex and WELDEBEX classes
+        // that they create take a cDBConn, and the other way round: each side gets a connection of
+        // the same login to the same database, one for each instance.
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<CommonLibraries.DatabaseManager.DatabaseHandler, cDBConn> handlerconns =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<CommonLibraries.DatabaseManager.DatabaseHandler, cDBConn>();
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<cDBConn, CommonLibraries.DatabaseManager.DatabaseHandler> connhandlers =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<cDBConn, CommonLibraries.DatabaseManager.DatabaseHandler>();
+
+        public static implicit operator cDBConn(CommonLibraries.DatabaseManager.DatabaseHandler handler)
+        {
+            if (handler == null)
+                return null;
+            return handlerconns.GetValue(handler, h => h.IsOSUser
+                ? new cDBConn(h.DatabaseName, h.ProviderType, h.Provider)
+                : new cDBConn(h.DatabaseUser, h.DatabaseName, h.Password, h.ProviderType, h.Provider));
+        }
+
+        public static implicit operator CommonLibraries.DatabaseManager.DatabaseHandler(cDBConn conn)
+        {
+            if (conn == null)
+                return null;
+            return connhandlers.GetValue(conn, c => c.IsOSUser
+                ? new CommonLibraries.DatabaseManager.DatabaseHandler(c.DBDB, c.DBProviderType, c.DBProvider)
+                : new CommonLibraries.DatabaseManager.DatabaseHandler(c.DBJTUser, c.DBDB, c.DBPass, c.DBProviderType, c.DBProvider));
+        }
+
         /// <summary>
         /// Each web-service call below reassigns the cookie container first. This keeps the
         /// parameters, commands and transactions built on the server tied to one session, so calls
