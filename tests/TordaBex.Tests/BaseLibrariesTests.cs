@@ -392,5 +392,18 @@ namespace TordaBex.Tests
             Assert.Equal(0, row["i"]);
             Assert.Equal("J", row["b"]);
         }
+
+        [Fact]
+        public void PicturesAreFoundByNameInTheirCollectionAndIconsComeBackAsBitmaps()
+        {
+            new WelriLix.cFDVImageRes();
+
+            // "Bold" stands in the toolbar collection, "RedF" under its index in the icon index.
+            Assert.IsType<Bitmap>(WelriLix.cFDVImageRes.GetJTImage("Bold"));
+            Assert.IsType<Icon>(WelriLix.cFDVImageRes.GetJTIcon("Bold"));
+            Assert.IsType<Icon>(WelriLix.cFDVImageRes.GetJTIcon("RedF"));
+            Assert.NotNull(WelriLix.cFDVImageRes.GetJTImage("RedF"));
+            Assert.Null(WelriLix.cFDVImageRes.GetJTImage("NoSuchPicture"));
+        }
     }
 }
