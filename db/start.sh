@@ -26,4 +26,4 @@ CREATE DATABASE IF NOT EXISTS $DB;
 CREATE USER IF NOT EXISTS '$DB'@'localhost' IDENTIFIED BY '$DB';
 GRANT ALL PRIVILEGES ON $DB.* TO '$DB'@'localhost';
 SQL
-mariadb "$DB" < schema.sql
+for f in schema.sql schema-*.sql; do mariadb "$DB" < "$f"; done

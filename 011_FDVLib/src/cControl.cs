@@ -54,6 +54,15 @@ namespace FDVLib
         {
         }
         /// <summary>
+        /// A control without an update rule (UpdateAllowedField null: the field may be changed),
+        /// display SQL or default value.
+        /// </summary>
+        public cControl(string s_table, string s_fieldname, bool b_binded, string sField,
+        string sLOVType, string sLOVText, string sVALType, string sVALText, string sMandatory)
+            : this(s_table, s_fieldname, b_binded, sField, sLOVType, sLOVText, sVALType, sVALText, sMandatory, null, null, null)
+        {
+        }
+        /// <summary>
         /// Only field name and type are set here; table, LOV and validation strings stay null and
         /// DataBinded stays false.
         /// </summary>

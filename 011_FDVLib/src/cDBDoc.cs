@@ -134,6 +134,22 @@ namespace FDVLib
         }
 
         /// <summary>
+        /// UPDATE'S the blob field of the row i_id in database (no file extension).
+        /// </summary>
+        public static string UpdateBlobText(DatabaseHandler conn, ref MemoryStream ms, int i_id, string s_table, string s_fieldname)
+        {
+            return UpdateBlobText(conn, ref ms, i_id, s_table, s_fieldname, null);
+        }
+
+        /// <summary>
+        /// UPDATE'S the blob of a table with a fixed blob field (BRUKER_XML, DOCUMENTS, IMAGE_ORG).
+        /// </summary>
+        public static string UpdateBlobText(DatabaseHandler conn, ref MemoryStream ms, int i_id, string s_table)
+        {
+            return UpdateBlobText(conn, ref ms, i_id, s_table, null, null);
+        }
+
+        /// <summary>
         /// UPDATE'S blobs in database.
         /// </summary>
         public static string UpdateBlobText(DatabaseHandler conn, ref MemoryStream ms, string[] s_params, string s_table, string s_fieldname, string s_ext)
@@ -166,6 +182,14 @@ namespace FDVLib
         public static string InsertUserXML(DatabaseHandler conn, ref int i_docid, MemoryStream ms, string s_format, string s_filename)
         {
             return LanviVan.cLobEvents.saveLob(conn, true, true, false, ref i_docid, "BRUKER_XML", ms, s_filename, s_format);
+        }
+
+        /// <summary>
+        /// Stores the user XML without a file name; s_format gives its format.
+        /// </summary>
+        public static string InsertUserXML(DatabaseHandler conn, ref int i_docid, MemoryStream ms, string s_format)
+        {
+            return InsertUserXML(conn, ref i_docid, ms, s_format, null);
         }
 
 

@@ -87,6 +87,22 @@ namespace FDVLib
     }
 
     /// <summary>
+    /// Fills the paragraph rows of the table that still lack their BLOB.
+    /// </summary>
+    public static string FillBLOBInParagraphTable(DatabaseHandler connection, ref DataTable dataTable)
+    {
+      return FillBLOBInParagraphTable(connection, ref dataTable, false);
+    }
+
+    /// <summary>
+    /// Fills the rows that still lack their BLOB, read from the paragraph table tableName.
+    /// </summary>
+    public static string FillBLOBInParagraphTable(DatabaseHandler connection, ref DataTable dataTable, string tableName)
+    {
+      return FillBLOBInParagraphTable(connection, ref dataTable, tableName, false);
+    }
+
+    /// <summary>
     /// Returns "OK" or the last error from any row. Earlier row errors are overwritten, and the
     /// loop continues past failures.
     /// </summary>

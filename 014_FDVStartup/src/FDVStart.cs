@@ -11,6 +11,12 @@ using FDVUserMessage;
 using WelriLix;
 using FDVSQL;
 using ElneRel;
+using ISYMain = SeldaNex.ISYMain;
+using cObjectWindow = SeldaNex.cObjectWindow;
+using cJTEvent = SeldaNex.cJTEvent;
+using cJTSaveDocObject = SeldaNex.cJTSaveDocObject;
+using ISYDravoRiaInstall = SeldaNex.ISYDravoRiaInstall;
+using cISYDravoRiaDBUpdateForm = SeldaNex.cISYDravoRiaDBUpdateForm;
 
 namespace FDVStartup
 {
@@ -288,7 +294,7 @@ namespace FDVStartup
 					if (s_objid != null)
 					{
 						DataRow dr_curnode = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler, s_objid, out dr_curnode, true, "");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler, s_objid, ref dr_curnode, true, "");
 						cNodeType nodecurnode = new cNodeType(ActiveDatabase.DatabaseHandler, dr_curnode, dr_curnode.Table.TableName);
 						ArrayList arrobj = new ArrayList();
 						arrobj.Add(nodecurnode);
@@ -453,7 +459,7 @@ namespace FDVStartup
 					{
 						DataRow dr_curnode=null;
 						cNodeType nodecurnode=null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler, s_objid, out dr_curnode, true, "");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler, s_objid, ref dr_curnode, true, "");
 						if (dr_curnode != null)
 						{
 							nodecurnode =new cNodeType(ActiveDatabase.DatabaseHandler,dr_curnode,dr_curnode.Table.TableName);
@@ -525,7 +531,7 @@ namespace FDVStartup
 
 						// GetInteger reports success as "OK", and any other text is thrown as the
 						// error. li_objid 0 is treated as no equipment with that alt_K.
-						ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out li_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref li_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 
@@ -534,11 +540,11 @@ namespace FDVStartup
 						if (cStartData.NORLALIXAgresso && li_objid == 0)
 						{
 							string ls_errortext=string.Empty;
-							ls_result = (new cAgressoData(ActiveDatabase.DatabaseHandler)).GetExternalData("NyKomp", ls_altk, out ls_errortext);
+							ls_result = (new cAgressoData(ActiveDatabase.DatabaseHandler)).GetExternalData("NyKomp", ls_altk, ref ls_errortext);
 							if ( ls_result != "OK" )
 								throw new Exception("GetExternalData: " + ls_result);
 
-							ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'", out li_objid);
+							ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'", ref li_objid);
 							if ( ls_result != "OK" )
 								throw new Exception("GetInteger: " + ls_result);
 
@@ -606,18 +612,18 @@ namespace FDVStartup
 						int li_objid=0;
 						string ls_result;
 
-						ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,out li_objid);
+						ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref li_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
 
 						if (cStartData.NORLALIXAgresso && li_objid == 0)
 						{
 							string ls_errortext=string.Empty;
-							ls_result = (new cAgressoData(ActiveDatabase.DatabaseHandler)).GetExternalData("NyKomp", ls_altk, out ls_errortext);
+							ls_result = (new cAgressoData(ActiveDatabase.DatabaseHandler)).GetExternalData("NyKomp", ls_altk, ref ls_errortext);
 							if ( ls_result != "OK" )
 								throw new Exception("GetExternalData: " + ls_result);
 
-							ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'", out li_objid);
+							ls_result = ActiveDatabase.DatabaseHandler.GetInteger("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'", ref li_objid);
 							if ( ls_result != "OK" )
 								throw new Exception("GetInteger: " + ls_result);
 
@@ -886,7 +892,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "JOBPLAN";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						// When the equipment row is not found, the list gets a generic title
 						// instead of the equipment name.
 						if (dr_utdata != null)
@@ -908,7 +914,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "JOBPLAN";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("WOFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -936,7 +942,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "HISTORY";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("HISTFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -956,7 +962,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "HISTORY";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("HISTFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -982,7 +988,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "DEFECTS";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("DEFECTFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -1002,7 +1008,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "DEFECTS";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("DEFECTFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -1028,7 +1034,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "JOBSPEC";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("JSFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -1048,7 +1054,7 @@ namespace FDVStartup
 						nodelista.ObjectCategory = "JOBSPEC";
 						nodelista.NodeType = "OBJFOLDERS";
 						DataRow dr_utdata = null;
-						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, out dr_utdata,true,"utstyr","U");
+						cObject.GetObjectData(ActiveDatabase.DatabaseHandler,ls_objid, ref dr_utdata,true,"utstyr","U");
 						if (dr_utdata != null)
 							nodelista.NodeName = cJTApplicationText.GetUserMessage("JSFOR") + " " + dr_utdata["navn"].ToString();
 						else
@@ -1132,7 +1138,7 @@ namespace FDVStartup
 								string s_result="OK";
 
 								cJTSaveDocObject objsaveimg = new cJTSaveDocObject(ActiveDatabase.DatabaseHandler);
-								s_result = objsaveimg.SaveNewDocObject(s_metatype,i_docid,out i_objid,"IMAGE","JTSaveImage");
+								s_result = objsaveimg.SaveNewDocObject(s_metatype,i_docid,ref i_objid,"IMAGE","JTSaveImage");
 
 								if (s_result == "OK")
 								{
@@ -1193,7 +1199,7 @@ namespace FDVStartup
 								string s_result="OK";
 
 								cJTSaveDocObject objsaveimg = new cJTSaveDocObject(ActiveDatabase.DatabaseHandler);
-								s_result = objsaveimg.SaveNewDocObject(s_doctype,i_docid,out i_objid,"DOCUMENT","JTSaveDocument");
+								s_result = objsaveimg.SaveNewDocObject(s_doctype,i_docid,ref i_objid,"DOCUMENT","JTSaveDocument");
 
 								if (s_result == "OK")
 								{

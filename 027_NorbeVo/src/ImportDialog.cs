@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DravaVo;
+using StepGenTagNode = CommonLibraries.NorbeVo.IFCModel.StepGenTagNode;
 
 namespace NorbeVo {
   public partial class ImportDialog : Form {
@@ -17,6 +18,30 @@ namespace NorbeVo {
     public bool DelProsjekt = true;
     public ImportDialog() {
       InitializeComponent();
+    }
+
+    /// <summary>
+    /// Shows the loaded model: its load tree, its geometry in the viewer and the buttons' state;
+    /// the model's progress output goes to the status bar until the form closes.
+    /// </summary>
+    private void ImportDialog_Load(object sender, EventArgs e) {
+      if (model != null) {
+        onModelOutText = new _IStepModelEvents_OnOutputTextEventHandler(model_OnOutputText);
+        model.OnOutputText += onModelOutText;
+        FillLoadTree();
+        displayList = new StepDisplayList();
+        if (root != null) {
+          int count = root.EnumVertexBuffers();
+          for (int i = 0; i < count; i++) {
+            displayList.Add(model, root.GetEnumVertexBuffer(i), null);
+          }
+          root.ClearEnumVertexBuffers();
+        }
+        axIsyIfc1.SetDisplayList(displayList);
+      }
+      PlotCheckButtons();
+      UpdateUI();
+      DoResize();
     }
 
     /// <summary>

@@ -214,6 +214,22 @@ namespace NorbeVo
 			return false;
 		}
 
+		/// <summary>
+		/// Shows the document anew: the display list is emptied (or made on first use), filled from
+		/// the document's posts and handed to the viewer.
+		/// </summary>
+		private void Reload()
+		{
+			if (DisplayList == null)
+				DisplayList = new StepDisplayList();
+			else
+				DisplayList.ClearList();
+
+			BuildDisplayList();
+			axIsyIfc1.SetDisplayList(DisplayList);
+			UpdateUI();
+		}
+
 		private void BuildDisplayList()
 		{
 			// The fill must be bracketed by PreFillList and PostFillList before drawing; the

@@ -578,6 +578,11 @@ namespace WELDEBEX
         /// <param name="s_obj"></param>
         /// <param name="s_parent"></param>
         /// <returns></returns>
+        public static string AnalysisObjectName(cDBConn conn, string s_obj)
+        {
+            return AnalysisObjectName(conn, s_obj, null);
+        }
+
         public static string AnalysisObjectName(cDBConn conn,
                                                 string s_obj,
                                                 string s_parent)

@@ -1874,6 +1874,11 @@ namespace WELDEBEX
         /// <param name="b_update">Update condition if true (must be in edit mode in list)</param>
         /// <param name="newvalue">Value to update - nullable</param>
         /// <returns>The condition name, empty if not found.</returns>
+        public static string GetCondName(cDBConn conn, string s_tilst, bool b_update)
+        {
+            return GetCondName(conn, s_tilst, b_update, null);
+        }
+
         public static string GetCondName(cDBConn conn, string s_tilst, bool b_update, object newvalue)
         {
             string s_return = "OK";

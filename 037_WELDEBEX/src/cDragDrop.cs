@@ -683,13 +683,13 @@ namespace WELDEBEX
 						}
 						else if(fromnode.NodeType == "JOBBSPES")
 						{
-							if(cStartData.BKKAgresso)
+							if(cStartData.NORLALIXAgresso)
 							{
 								if(pastenode.ObjectCategory == "U")
 								{
 									if(cStartData.CodePlanName == "EBL")
 									{
-										// With BKKAgresso and the EBL plan, job specifications go
+										// With NORLALIXAgresso and the EBL plan, job specifications go
 										// only below the equipment level (NoOfEquipLevels - 5).
 										int equip_level = cStartData.NoOfEquipLevels - 5;
 

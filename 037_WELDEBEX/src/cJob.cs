@@ -13,7 +13,7 @@ namespace WELDEBEX
 	/// systemstatus P while active, L when logged to history). The row holds the table's columns
 	/// as the database gives them.
 	/// </summary>
-	public class cJob : cObject
+	public partial class cJob : cObject
 	{
 		public const string JobFields = "*";
 		/// <summary>
@@ -116,6 +116,11 @@ namespace WELDEBEX
 		public string JobStatus
 		{
 			get { return ObjectFound ? ds_object.Tables[s_table].Rows[0]["status_k"].ToString() : ""; }
+			set
+			{
+				if (ObjectFound)
+					ds_object.Tables[s_table].Rows[0]["status_k"] = value;
+			}
 		}
 
 		/// <summary>
@@ -261,15 +266,16 @@ namespace WELDEBEX
 		/// <summary>
 		/// Marks the job completed now.
 		/// </summary>
-		public void ExecuteJob()
+		public string ExecuteJob()
 		{
 			if (!ObjectFound)
-				return;
+				return "DBEOBJECTNOTFOUND";
 			DataRow dr = ds_object.Tables[s_table].Rows[0];
 			dr["status_k"] = "A";
 			dr["statusdato"] = DateTime.Now;
 			if (dr["ferdig_dato"] == DBNull.Value)
 				dr["ferdig_dato"] = DateTime.Now;
+			return "OK";
 		}
 
 		/// <summary>
@@ -355,10 +361,35 @@ namespace WELDEBEX
 
 		public override string Save()
 		{
+			if (!b_savedata)
+				return "OK";
+			bool b_new = ObjectFound && ds_object.Tables[s_table].Rows[0].RowState == DataRowState.Added;
+			bool b_changed = ObjectFound && ds_object.Tables[s_table].Rows[0].RowState != DataRowState.Unchanged && ds_object.Tables[s_table].Rows[0].RowState != DataRowState.Deleted;
 			string s_ret = SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
 			if (s_ret == "OK" && ds_object.Tables["t161tilstander_verdi"] != null && ObjectFound)
 				s_ret = new cRelTables(activeconn).Save_t161tilstander_verdi_insert(ref ds_object, ObjectID, JobDate());
+			if (s_ret == "OK" && ObjectFound && (ds_object.Tables["t161tilstander_verdi_t"] != null || ds_object.Tables["t161tilstander_verdi_s"] != null))
+				s_ret = new cRelTables(activeconn).Save_t161tilstander_verdi_update(ref ds_object, JobDate());
+			if (s_ret == "OK" && b_changed && cStartData.NORLALIXAgresso)
+				s_ret = SendToAgresso(b_new ? "nyordre" : "endreordre");
 			return s_ret;
+		}
+
+		/// <summary>
+		/// Sends the saved job as a new (nyordre) or changed (endreordre) work order to the finance
+		/// system, with the work order text (WoText) when one is set.
+		/// </summary>
+		private string SendToAgresso(string s_method)
+		{
+			cAgressoData agresso = new cAgressoData(activeconn);
+			if (s_wotext != null)
+				agresso.WoText = s_wotext;
+			string s_xml = "";
+			string s_ret = agresso.GetWOXML(s_method, ds_object.Tables[s_table].Rows[0], ref s_xml);
+			if (s_ret != "OK")
+				return s_ret;
+			string s_output = "";
+			return agresso.GetExternalData(s_method, s_xml, ref s_output);
 		}
 
 		/// <summary>

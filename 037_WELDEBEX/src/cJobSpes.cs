@@ -13,7 +13,7 @@ namespace WELDEBEX
 	/// the equipment's). The jobs made from it (t24jobb_historikk) point back through
 	/// js_objectid. The row holds the table's columns as the database gives them.
 	/// </summary>
-	public class cJobSpes : cObject
+	public partial class cJobSpes : cObject
 	{
 		public const string JobSpesFields = "*";
 		/// <summary>
@@ -138,6 +138,15 @@ namespace WELDEBEX
 		{
 			if (b_ask && cUserMessage.AskMessageYesNo(cJTApplicationText.GetUserMessage("DELETEFOLDER"), cStartData.JTFormTitle) != "Yes")
 				return "Null";
+			if (b_deletercmrel && ObjectFound)
+			{
+				int i_rows = 0;
+				activeconn.NewDeleteCommand("delete from objekt_rel where objectid2 = ?");
+				activeconn.NewParameterValue("Delete", "objectid2", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+				string s_ret = activeconn.ExecuteDeleteSQL(ref i_rows);
+				if (s_ret != "OK")
+					return s_ret;
+			}
 			foreach (DataRow dr in ds_object.Tables[s_table].Rows)
 			{
 				if (dr.RowState != DataRowState.Deleted)

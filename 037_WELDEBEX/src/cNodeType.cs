@@ -79,6 +79,25 @@ namespace WELDEBEX
         {
         }
 
+        // The newer windows hold FDVSQL's version of this class: each side gets a new node of its
+        // own version with the same state and the same connection.
+        public static implicit operator cNodeType(FDVSQL.cNodeType node)
+        {
+            if (node == null) return null;
+            cNodeType n = new cNodeType((CommonLibraries.DatabaseManager.DatabaseHandler)typeof(FDVSQL.cNodeType)
+                .GetField("activeconn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(node));
+            cFunctions.CopyFields(node, n);
+            return n;
+        }
+
+        public static implicit operator FDVSQL.cNodeType(cNodeType node)
+        {
+            if (node == null) return null;
+            FDVSQL.cNodeType n = new FDVSQL.cNodeType(node.activeconn);
+            cFunctions.CopyFields(node, n);
+            return n;
+        }
+
         public cNodeType(cDBConn conn)
         {
             activeconn = conn;

@@ -491,6 +491,11 @@ namespace WELDEBEX
 		/// <param name="sParent">Parent id to new object</param>
 		/// <param name="scat">Category</param>
 		/// <param name="call_node">Parent to new object, if null no parent</param>
+        public void NewObject(string sParent, string scat)
+        {
+            NewObject(sParent, scat, null);
+        }
+
         public virtual void NewObject(string sParent, string scat, cNodeType call_node)
         {
             int nextobjid = 0;
@@ -2185,6 +2190,11 @@ namespace WELDEBEX
 			return GetObjectData(conn, s_objid, ref dr, false, null);
 		}
 		
+		public static string GetObjectData(cDBConn conn, string s_objid, ref DataRow dr, bool b_returndatarow)
+		{
+			return GetObjectData(conn, s_objid, ref dr, b_returndatarow, null);
+		}
+
 		public static string GetObjectData(cDBConn conn, string s_objid, ref DataRow dr, bool b_returndatarow, string s_intable)
 		{
 			return GetObjectData(conn, s_objid, ref dr, b_returndatarow, s_intable, null);

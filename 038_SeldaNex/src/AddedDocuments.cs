@@ -11,6 +11,7 @@ using JTDBConn;
 using WELDEBEX;
 using JTLib;
 using QuadaNix;
+using GalbeLor;
 
 namespace SeldaNex
 {

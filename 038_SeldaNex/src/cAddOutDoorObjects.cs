@@ -359,7 +359,7 @@ namespace SeldaNex
                 if (result != "OK")
                     throw new cDBException(result);
             
-               this.ctl_tree.PopuLateList(ds, "OBJECTTEMPLATES", false); 
+               this.ctl_tree.PopuLateList(ds, "OBJECTTEMPLATES", false, false); 
 
             }
             catch (cDBException ex)

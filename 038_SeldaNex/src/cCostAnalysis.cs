@@ -474,7 +474,7 @@ namespace SeldaNex {
       pan_temp.Controls.Add(lab_status);
 
       // Create form for displaying static information about analysis
-      System.Windows.Forms.Form infoform = new cAnalsyisInfoForm(formactiveconn, dbval_object, "t163rcm_analyse", s_analysetype, "COSTRCM");
+      System.Windows.Forms.Control infoform = new cAnalsyisInfoForm(formactiveconn, dbval_object, "t163rcm_analyse", s_analysetype, "COSTRCM");
       infoform.Width = 295;
       infoform.Dock = System.Windows.Forms.DockStyle.Fill;
       pan_left.Controls.Add(infoform);

@@ -486,7 +486,7 @@ namespace SeldaNex
         }
         else if (mstream != null && this.rtf_fotnote != null)
         {
-          this.rtf_fotnote.LoadFile(mstream, DocumentFormat.Rtf);
+          this.rtf_fotnote.LoadFile(mstream, DevExpress.XtraRichEdit.DocumentFormat.Rtf);
 
           this.rtf_fotnote.RTFStatus = "Loaded";
 

@@ -361,5 +361,204 @@ namespace SeldaNex
             CreateObjectProperties(stablename, s_eq_type, b_readonly);
         }
 
+        /// <summary>
+        /// Builds the property editors of an object type in pan_properties: one label and one
+        /// editor per definition row of stablename (for "STD", the fields of the standard task
+        /// procedure s_eq_type, optionally "procedure;object type"), ordered by gruppering,
+        /// sortering and tek_nr. Each editor's cControl names the value table (t137uts_tekn,
+        /// t234resdel_tekn for spare parts, t270jobb_det for job specifications) and the tek_nr,
+        /// which is what UpdateProperties and GetPropertyData read. COMBOBOX rows with a list
+        /// query (lov_sql) get a lookup on it; the other rows a text editor. Locked rows, a read-only panel and a read-only start are not editable.
+        /// </summary>
+        private void CreateObjectProperties(string stablename_in, string s_eq_type_in, bool b_readonly)
+        {
+            if (al_propertyindexes == null) al_propertyindexes = new ArrayList(); else al_propertyindexes.Clear();
+            if (ht_propertyfieldmapping == null) ht_propertyfieldmapping = new Hashtable(); else ht_propertyfieldmapping.Clear();
+            if (pan_properties == null || s_eq_type_in == null)
+            {
+                return;
+            }
+            string stablename = stablename_in;
+            string s_tekn_verdi_table = "t137uts_tekn";
+            string s_keyname = "objid";
+            if (s_pancategory == "RESDEL")
+            {
+                s_tekn_verdi_table = "t234resdel_tekn";
+                s_keyname = "resdel_k";
+            }
+            else if (s_pancategory == "JS")
+            {
+                s_tekn_verdi_table = "t270jobb_det";
+            }
+            string s_text = "ledetekst_" + cStartData.LangSuffix;
+            string s_qrdef;
+            string[] sa_params;
+            if (s_proptype == "STD")
+            {
+                stablename = "std_taskproc_det";
+                string s_where = "taskproc_code = ?";
+                sa_params = new string[] { s_eq_type_in };
+                int i_semi = s_eq_type_in.IndexOf(";");
+                if (i_semi > -1)
+                {
+                    s_where = "objgrp_code = ? and objgrp_type = ?";
+                    sa_params = new string[] { s_eq_type_in.Substring(0, i_semi), s_eq_type_in.Substring(i_semi + 1) };
+                }
+                s_qrdef = "select taskproc_code, description_" + cStartData.LangSuffix + " as " + s_text + ", isyindex as tek_nr, unit as enhet, null as laast, "
+                    + "1 as sortering, null as gruppering, null as lov_type, null as lov_sql, null as validatetype, null as validatesql, obligatorisk, "
+                    + "fieldtype as felttype, isyfieldmapping from std_taskproc_det where taskproc_code in (select taskproc_code from std_taskproc where "
+                    + s_where + ") order by gruppering, sortering, tek_nr";
+            }
+            else
+            {
+                string s_kategori = s_pancategory;
+                if ((s_pancategory == "U" && s_panvariant == "SEARCH") || s_pancategory == "RESDEL")
+                {
+                    s_kategori = "C";
+                }
+                s_qrdef = "select utstyr_k, " + s_text + ", tek_nr, enhet, laast, sortering, gruppering, lov_type, lov_sql, validatetype, validatesql, obligatorisk, felttype "
+                    + "from " + stablename + " where kategori = ? and utstyr_k = ? order by gruppering, sortering, tek_nr";
+                sa_params = new string[] { s_kategori, s_eq_type_in };
+            }
+            ClearProperties();
+            grp_properties.Tag = new string[] { stablename, s_eq_type_in, s_tekn_verdi_table, s_keyname };
+            DataSet erg = new DataSet();
+            activeconn.NewSelectCommand(s_qrdef);
+            for (int i = 0; i < sa_params.Length; i++)
+            {
+                activeconn.NewParameterValue("Select", "p" + i.ToString(), "varchar2", 255, sa_params[i]);
+            }
+            if (activeconn.GetDataSetForSelectCommand(ref erg, stablename) != "OK")
+            {
+                throw new JTDBConn.cDBException();
+            }
+            int t = 20;
+            foreach (DataRow dr in erg.Tables[stablename].Rows)
+            {
+                string s_teknr = dr["tek_nr"].ToString();
+                if (s_proptype == "STD" && dr["isyfieldmapping"].ToString().Length > 0)
+                {
+                    ht_propertyfieldmapping[s_teknr] = dr["isyfieldmapping"].ToString();
+                }
+                bool b_search = s_formmode == "Search" || s_panvariant.IndexOf("SEARCH") > -1;
+                bool b_locked = !b_search && (b_readonly || b_panelreadonly || cStartData.JTReadOnly || dr["laast"].ToString() == "J");
+                string s_lovsql = dr["lov_sql"].ToString();
+                cControl control = new cControl(s_tekn_verdi_table, s_teknr, false, dr["felttype"].ToString(), dr["lov_type"].ToString(), s_lovsql,
+                    dr["validatetype"].ToString(), dr["validatesql"].ToString(), b_search ? "N" : dr["obligatorisk"].ToString(), b_locked ? "N" : "J");
+                control.FieldCaption = dr[s_text].ToString();
+
+                cJTLabel lbl = new cJTLabel();
+                lbl.Left = 10;
+                lbl.Top = t;
+                lbl.Width = 125;
+                lbl.Height = 22;
+                lbl.Text = dr[s_text].ToString().Length > 0 ? dr[s_text].ToString() + ":" : "";
+                pan_properties.Controls.Add(lbl);
+
+                BaseEdit edit;
+                if (dr["felttype"].ToString() == "COMBOBOX" && s_lovsql.Length > 0)
+                {
+                    edit = new cJTLookUpEdit(activeconn, control, control.FieldCaption, (DataSet)null);
+                    a_lookupedits.Add(edit);
+                }
+                else
+                {
+                    edit = new cJTTextEdit();
+                    a_txb_tags.Add(edit);
+                }
+                edit.Tag = control;
+                edit.Name = s_teknr;
+                edit.Left = 140;
+                edit.Top = t;
+                edit.Width = Math.Max(100, pan_properties.Width - 200);
+                edit.Properties.ReadOnly = b_locked;
+                pan_properties.Controls.Add(edit);
+                if (dr["enhet"].ToString().Length > 0)
+                {
+                    cJTLabel lblunit = new cJTLabel();
+                    lblunit.Left = edit.Right + 5;
+                    lblunit.Top = t;
+                    lblunit.Width = 50;
+                    lblunit.Height = 22;
+                    lblunit.Text = dr["enhet"].ToString();
+                    pan_properties.Controls.Add(lblunit);
+                }
+                al_propertyindexes.Add(s_teknr);
+                t += 25;
+            }
+        }
+
+        /// <summary>The ISY field a standard property (by tek_nr) maps to, or "".</summary>
+        public string PropertyFieldMapping(string s_teknr)
+        {
+            if (this.ht_propertyfieldmapping != null && this.ht_propertyfieldmapping.ContainsKey(s_teknr))
+            {
+                return this.ht_propertyfieldmapping[s_teknr].ToString();
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Gives the panel, its direct controls, the main control and its controls, and the
+        /// property group the colour, so that none of them falls back to gray.
+        /// </summary>
+        public void SetBackColor(System.Drawing.Color value)
+        {
+            this.BackColor = value;
+            foreach (Control o in this.Controls)
+            {
+                o.BackColor = value;
+            }
+            if (this.ctl_main != null)
+            {
+                this.ctl_main.BackColor = value;
+                foreach (Control o in this.ctl_main.Controls)
+                {
+                    o.BackColor = value;
+                }
+            }
+            if (this.grp_properties != null)
+            {
+                this.grp_properties.BackColor = value;
+            }
+            if (this.pan_properties != null)
+            {
+                this.pan_properties.BackColor = value;
+            }
+        }
+
+        /// <summary>
+        /// Sets the panel's form mode. "ReadOnly" also makes the panel read-only: every editor on
+        /// it is locked (date pickers are disabled). Other modes only change the mode, which the
+        /// panel reads when it builds, validates and saves its fields.
+        /// </summary>
+        public void ChangeFormMode(string s_mode)
+        {
+            this.s_formmode = s_mode;
+            if (s_mode == "ReadOnly")
+            {
+                this.b_panelreadonly = true;
+                foreach (ArrayList a_edits in new ArrayList[] { a_txb_tags, a_buttonedits, a_memoedits, a_dateedits, a_checkedits, a_lookupedits,
+                    a_comboboxedits, a_checkedcomboboxes, a_mruedits, a_timeedits, a_specialcomboboxes })
+                {
+                    if (a_edits == null)
+                    {
+                        continue;
+                    }
+                    foreach (object o in a_edits)
+                    {
+                        if (o is BaseEdit)
+                        {
+                            ((BaseEdit)o).Properties.ReadOnly = true;
+                        }
+                        else if (o is DateTimePicker)
+                        {
+                            ((DateTimePicker)o).Enabled = false;
+                        }
+                    }
+                }
+            }
+        }
+
     }
 }

@@ -272,8 +272,8 @@ namespace SeldaNex {
                     }
                     // Listeners are told about every sub-form that reported changes, whether or
                     // not its save succeeded.
-                    if (ba != null) {
-                        ba(a_subforms[i], new cJTEventArgs("SubFormUpdated"));
+                    if (jtdetpaneldataupdated != null) {
+                        jtdetpaneldataupdated(a_subforms[i], new cJTEventArgs("SubFormUpdated"));
                     }
                 }
             }

@@ -12,6 +12,7 @@ namespace SeldaNex
     using System.ComponentModel;
     using System.Data;
     using System.Windows.Forms;
+    using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
     public partial class cDetPanel : cJTPanelControl
     {
@@ -282,9 +283,9 @@ namespace SeldaNex
                         }
                     }
                 }
-                if ((this.a_rtfeditribbonfields.Count > count) && (this.bd != null))
+                if ((this.a_rtfeditribbonfields.Count > count) && (this.jtrtfeditadded != null))
                 {
-                    this.bd(this, new cJTEventArgs("RTFAdded", count.ToString()));
+                    this.jtrtfeditadded(this, new cJTEventArgs("RTFAdded", count.ToString()));
                 }
             }
         }
@@ -805,19 +806,19 @@ namespace SeldaNex
         private void cDetPanel_jtshowrtfeditor(object sender, EventArgs e)
         {
             cJTEventArgs args = (cJTEventArgs) e;
-            if (this.bc != null)
+            if (this.jtrtfeditorchanged != null)
             {
-                this.bc(sender, args);
+                this.jtrtfeditorchanged(sender, args);
             }
             // The host is notified before the editor opens. After OK, the same event arguments are
             // sent again with EventType "Get", so the host can read back the edited text.
             cJTRTFEditor editor = new cJTRTFEditor(sender, this.activeconn, this.pan_dataobject, args.EventParameter, args.EventParameter2, null);
             if (editor.ShowDialog() == DialogResult.OK)
             {
-                if (this.bc != null)
+                if (this.jtrtfeditorchanged != null)
                 {
                     args.EventType = "Get";
-                    this.bc(sender, args);
+                    this.jtrtfeditorchanged(sender, args);
                 }
             }
             editor.Dispose();
@@ -848,13 +849,13 @@ namespace SeldaNex
             // reaches the host.
             if (!((BaseEdit) sender).Properties.ReadOnly && !cForm.UseLOV(this.activeconn, this.ds_object, (Control) sender, this.s_formmode))
             {
-                if (this.ba != null)
+                if (this.jtdetpaneldataupdated != null)
                 {
                     string eventType = ((cControl) ((Control) sender).Tag).EventType;
                     if ((eventType != null) && (eventType.Length > 0))
                     {
                         cJTEventArgs args = new cJTEventArgs(eventType);
-                        this.ba(sender, args);
+                        this.jtdetpaneldataupdated(sender, args);
                     }
                 }
             }
@@ -865,9 +866,9 @@ namespace SeldaNex
             // Buttons and links carry their event name in Tag. A missing Tag throws here.
             string eventType = ((cJTButton) sender).Tag.ToString();
             cJTEventArgs args = new cJTEventArgs(eventType);
-            if (this.ba != null)
+            if (this.jtdetpaneldataupdated != null)
             {
-                this.ba(sender, args);
+                this.jtdetpaneldataupdated(sender, args);
             }
         }
 
@@ -875,17 +876,17 @@ namespace SeldaNex
         {
             string eventType = ((cJTLinkLabel) sender).Tag.ToString();
             cJTEventArgs args = new cJTEventArgs(eventType);
-            if (this.ba != null)
+            if (this.jtdetpaneldataupdated != null)
             {
-                this.ba(sender, args);
+                this.jtdetpaneldataupdated(sender, args);
             }
         }
 
         private void dgr_detail_jtgridrowchanged(object sender, EventArgs e)
         {
-            if (this.bb != null)
+            if (this.jtpanelfocuseddetailchanged != null)
             {
-                this.bb(sender, e);
+                this.jtpanelfocuseddetailchanged(sender, e);
             }
         }
 

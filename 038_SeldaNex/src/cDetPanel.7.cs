@@ -15,7 +15,6 @@ using JTLib;
 using WELDEBEX;
 using JTUserMessage;
 using JTWin32;
-using ResourceAllocationTool;
 using QuadaNix;
 using cWinNavTree=JTLib.cWinNavTree;
 
@@ -113,7 +112,7 @@ namespace SeldaNex
 
 		private void lis_view_jtdetaillistviewupdated(object sender, EventArgs e)
 		{
-			if (this.ba != null) this.ba(sender,e);
+			if (this.jtdetpaneldataupdated != null) this.jtdetpaneldataupdated(sender,e);
 		}
 
 		private void tac_dettab_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
@@ -139,7 +138,7 @@ namespace SeldaNex
 
 		private void chb_detfield_CheckStateChanged(object sender, System.EventArgs e)
 		{
-			if (ba != null) ba(sender,new cJTEventArgs("CheckStateChanged",sender,sender.GetType().ToString(),((Control) sender).Name));
+			if (jtdetpaneldataupdated != null) jtdetpaneldataupdated(sender,new cJTEventArgs("CheckStateChanged",sender,sender.GetType().ToString(),((Control) sender).Name));
 		}
 
 		private void AddPopUpMenu(BaseEdit ctl)

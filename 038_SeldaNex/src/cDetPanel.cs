@@ -24,8 +24,6 @@ using JTWin32;
 using JTDBConn;
 using WELDEBEX;
 using JTUserMessage;
-using JTWinInterface;
-using isy.nis.winmaplink;
 using JTCharts;
 using DevExpress.XtraCharts;
 using DevExpress.XtraPivotGrid;
@@ -47,6 +45,16 @@ namespace SeldaNex
         public event System.EventHandler jtpanelfocuseddetailchanged;
         public event System.EventHandler jtrtfeditorchanged;
         public event System.EventHandler jtrtfeditadded;
+
+        /// <summary>The panel's lists of editors, whose items callers read as controls.</summary>
+        public class ControlList : ArrayList
+        {
+            public new Control this[int index]
+            {
+                get { return (Control)base[index]; }
+                set { base[index] = value; }
+            }
+        }
  
         private cJTXtraTabControl tac_dettab;
         private cJTPanelControl pan_dettab;
@@ -121,11 +129,11 @@ namespace SeldaNex
             }
         }
 
-        public System.Collections.ArrayList ListGrids
+        public ControlList ListGrids
         {
             get
             {
-                return this.a_detgrids;
+                return (ControlList)this.a_detgrids;
             }
         }
 
@@ -145,11 +153,11 @@ namespace SeldaNex
             }
         }
 
-        public System.Collections.ArrayList LookupEdits
+        public ControlList LookupEdits
         {
             get
             {
-                return a_lookupedits;
+                return (ControlList)a_lookupedits;
             }
         }
 
@@ -192,11 +200,11 @@ namespace SeldaNex
             }
         }
 
-        public System.Collections.ArrayList CheckedComboBoxes
+        public ControlList CheckedComboBoxes
         {
             get
             {
-                return this.a_checkedcomboboxes;
+                return (ControlList)this.a_checkedcomboboxes;
             }
         }
 
@@ -232,29 +240,29 @@ namespace SeldaNex
             }
         }
 
-        public System.Collections.ArrayList TextControlsVal
+        public ControlList TextControlsVal
         {
-            get { return this.a_txb_tags; }	
+            get { return (ControlList)this.a_txb_tags; }	
         }
 
-        public System.Collections.ArrayList ButtonEdits
+        public ControlList ButtonEdits
         {
-            get { return this.a_buttonedits; }
+            get { return (ControlList)this.a_buttonedits; }
         }
 
-        public System.Collections.ArrayList MemoEdits
+        public ControlList MemoEdits
         {
-            get { return this.a_memoedits; }
+            get { return (ControlList)this.a_memoedits; }
         }
 
-        public System.Collections.ArrayList CheckEdits
+        public ControlList CheckEdits
         {
-            get { return this.a_checkedits; }
+            get { return (ControlList)this.a_checkedits; }
         }
 
-        public System.Collections.ArrayList DateEdits
+        public ControlList DateEdits
         {
-            get { return this.a_dateedits; }	
+            get { return (ControlList)this.a_dateedits; }	
         }
 
         public System.Collections.ArrayList DetachedButtonEdits
@@ -262,9 +270,9 @@ namespace SeldaNex
             get { return this.a_detachedbuttonedits; }
         }
 
-        public System.Collections.ArrayList Buttons
+        public ControlList Buttons
         {
-            get { return this.a_buttons; }
+            get { return (ControlList)this.a_buttons; }
         }
 
         public System.Collections.ArrayList TimeEdits
@@ -272,9 +280,9 @@ namespace SeldaNex
             get { return this.a_timeedits; }	
         }
 
-        public System.Collections.ArrayList Groups
+        public ControlList Groups
         {
-            get { return this.a_groups; }
+            get { return (ControlList)this.a_groups; }
         }
 
         public System.Collections.ArrayList HyperLinks
@@ -393,15 +401,15 @@ namespace SeldaNex
         /// </summary>
         private void CreateArrayLists()
             {
-            this.a_buttonedits = new ArrayList();
-            this.a_memoedits = new ArrayList();
-            this.a_checkedits = new ArrayList();
-            this.a_lookupedits = new ArrayList();
-            this.a_checkedcomboboxes = new ArrayList();
+            this.a_buttonedits = new ControlList();
+            this.a_memoedits = new ControlList();
+            this.a_checkedits = new ControlList();
+            this.a_lookupedits = new ControlList();
+            this.a_checkedcomboboxes = new ControlList();
             this.a_listboxes = new ArrayList();
             this.a_labels = new ArrayList();
-            this.a_dateedits = new ArrayList();
-            this.a_detgrids = new ArrayList();
+            this.a_dateedits = new ControlList();
+            this.a_detgrids = new ControlList();
             this.a_listgrids = new ArrayList();
             this.a_listviews = new ArrayList();
             this.a_mruedits = new ArrayList();
@@ -409,10 +417,10 @@ namespace SeldaNex
             this.a_rtfeditribbonfields = new ArrayList();
             this.a_specialcomboboxes = new ArrayList();
             this.a_subforms = new ArrayList();
-            this.a_groups = new ArrayList();
-            this.a_txb_tags = new ArrayList();
+            this.a_groups = new ControlList();
+            this.a_txb_tags = new ControlList();
             this.a_detachedbuttonedits = new ArrayList();
-            this.a_buttons = new ArrayList();
+            this.a_buttons = new ControlList();
             this.a_timeedits = new ArrayList();
             this.a_hyperlinks = new ArrayList();
             this.a_imagecontrols = new ArrayList();

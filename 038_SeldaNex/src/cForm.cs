@@ -759,7 +759,7 @@ namespace SeldaNex
 		{
 			try
 			{
-				cDetPanel pan = ((cJTDetailGridControl) sender).GridControlDetPanel;
+				QuadaNix.cDetPanel pan = ((cJTDetailGridControl) sender).GridControlDetPanel;
 
 				if (pan != null)
 				{

@@ -731,7 +731,7 @@ namespace SeldaNex
                                 {
                                     for (int j = 0; j < kontel.GridControlDetPanel.TextControlsVal.Count; j++)
                                     {
-                                        if (kontel.GridControlDetPanel.TextControlsVal[j].Name.ToUpper() == "REST_BELOP")
+                                        if (((Control)kontel.GridControlDetPanel.TextControlsVal[j]).Name.ToUpper() == "REST_BELOP")
                                         {
                                             txb_restbelop = (cJTTextEdit)kontel.GridControlDetPanel.TextControlsVal[j];
                                             txb_restbelop.Properties.ReadOnly = true;

@@ -921,10 +921,10 @@ namespace SeldaNex
             {
                 for (int i = 0; i < reppan.ReportFields.Count; i++)
                 {
-                    cControl jcont = (cControl)(reppan.ReportFields[i]).Tag;
+                    cControl jcont = (cControl)((XRControl)reppan.ReportFields[i]).Tag;
                     if (jcont.ControlValidateType == "NO_PAGES")
                     {
-                        reppan.ReportFields[i].Text = repe.Pages.Count.ToString();
+                        ((XRControl)reppan.ReportFields[i]).Text = repe.Pages.Count.ToString();
                     }
 
                 }

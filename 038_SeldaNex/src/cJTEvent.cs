@@ -2576,6 +2576,67 @@ namespace SeldaNex
 		{
 		}
 
+		/// <summary>
+		/// Back on the window thread when the worker has built the report: closes the wait form
+		/// and hands the report on as its Output says. "Export" writes it to ExportPath in
+		/// ExportFormat (PDF, XLS, XLSX, RTF or HTML; PDF when none fits) and opens the file,
+		/// "SendEmail" mails it as PDF to the address in ExportPath, "Print" prints it, and
+		/// anything else shows the preview. A cancelled run, an error or no report shows nothing
+		/// more than the error.
+		/// </summary>
+		private void bgw_genreport_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (frm_wait != null)
+			{
+				frm_wait.Close();
+			}
+			if (e.Cancelled || bgw_genreport == null)
+			{
+				return;
+			}
+			bgw_genreport.Dispose();
+			bgw_genreport = null;
+			if (e.Error != null)
+			{
+				JTUserMessage.cUserMessage.ShowMessage(e.Error.Message);
+				return;
+			}
+			RepResult rep_result = (RepResult)e.Result;
+			DevExpress.XtraReports.UI.XtraReport report = rep_result.rep as DevExpress.XtraReports.UI.XtraReport;
+			if (report == null)
+			{
+				return;
+			}
+			JTReports.cJTReportTemplet templet = report as JTReports.cJTReportTemplet;
+			string s_output = templet != null && templet.Output != null ? templet.Output : "";
+			if (s_output == "Export")
+			{
+				string s_format = templet.ExportFormat != null ? templet.ExportFormat.ToUpper() : "";
+				string s_path = templet.ExportPath;
+				if (s_format == "XLS") report.ExportToXls(s_path);
+				else if (s_format == "XLSX") report.ExportToXlsx(s_path);
+				else if (s_format == "RTF") report.ExportToRtf(s_path);
+				else if (s_format == "HTML") report.ExportToHtml(s_path);
+				else report.ExportToPdf(s_path);
+				StartExportedReport(s_path);
+			}
+			else if (s_output == "SendEmail")
+			{
+				System.IO.MemoryStream ms_pdf = new System.IO.MemoryStream();
+				report.ExportToPdf(ms_pdf);
+				ms_pdf.Position = 0;
+				SendRepEmail(ms_pdf, templet.ExportPath, templet.ReportTextHeader);
+			}
+			else if (s_output == "Print")
+			{
+				report.Print();
+			}
+			else
+			{
+				report.ShowPreview();
+			}
+		}
+
 		private void SendRepEmail(System.IO.MemoryStream msRepPDF, string s_toaddress, string s_repname)
 		{
 			try
@@ -3042,7 +3103,7 @@ namespace SeldaNex
 				}
 				else if (s_action == "New")
 				{
-					if (SeldaNex.Egenskapsbilder.Egenskapsbilder.NewObject(s_event, jtnode))
+					if (QuadaNix.Egenskapsbilder.Egenskapsbilder.NewObject(s_event, jtnode))
 					{
 						s_return = "NodeUpdated";
 					}

@@ -42,7 +42,6 @@ using WELDEBEX;
 using JTReports;
 using LanviZo;
 using JTCharts;
-using ResourceAllocationToolWPF;
 using Isy.Nis.WinMapLink;
 using eDOCSQuickViewer;
 

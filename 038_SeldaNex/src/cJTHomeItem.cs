@@ -39,6 +39,9 @@ namespace SeldaNex
             }
         }
 
+        /// <summary>Data the item's owner hands it (the KPI panel reads its PanQuery list here).</summary>
+        public object Tag { get; set; }
+
         public virtual cJTPanelControl ContentPanel
         {
             get

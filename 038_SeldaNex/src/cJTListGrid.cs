@@ -477,7 +477,7 @@ namespace SeldaNex
                     // generated from the DataTable, unless this is a folder view.
                     if (al_columns.Count > 0)
                     {
-                        AddColumms((ColumnView)MainView, al_columns, layouted, b_usecheckbox, b_sortitems);                        
+                        AddColumms((ColumnView)MainView, al_columns, layouted, b_usecheckbox);                        
                     }
                     else if(!b_folderview)
                     {
@@ -768,7 +768,7 @@ namespace SeldaNex
 
                         ArrayList al_columns = GetColumnSetup(s_listmode, s_type_detail_tablename, b_columnsfixed, 
                             ref s_unitfield, ref s_eamobjfield, null, out b_sortitems);
-                        AddColumms(detgrdview, al_columns, false, false, b_sortitems);
+                        AddColumms(detgrdview, al_columns, false, false);
                         
                         // Detail views never show the folder icon column, even when the column
                         // setup includes it.

@@ -195,6 +195,10 @@ namespace SeldaNex
         {
             this.UpdateData(s_newobj, null, false);
         }
+        public void UpdateData(string s_newobj, string s_objcat)
+        {
+            this.UpdateData(s_newobj, s_objcat, false);
+        }
         public void UpdateData(string s_newobj, string s_objcat, bool b_update)
         {
             this.b_comboupdating = true;

@@ -89,6 +89,20 @@ namespace SeldaNex
 
         }
 
+        /// <summary>
+        /// As above, for a field: b_readonly shows the text without letting it be changed, and
+        /// i_maxlength (when above 0) limits its length as the field does.
+        /// </summary>
+        public cJTMemoEditEditor(object oldval, string s_prompt, bool b_readonly, int i_maxlength)
+            : this(oldval, s_prompt)
+        {
+            editor.Properties.ReadOnly = b_readonly;
+            if (i_maxlength > 0)
+            {
+                editor.Properties.MaxLength = i_maxlength;
+            }
+        }
+
         void cJTMemoEditEditor_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Closing always reports OK, so the caller always receives the editor's current value,

@@ -9,19 +9,15 @@ using DevExpress.XtraPivotGrid;
 using DevExpress.XtraPrintingLinks;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraPivotGrid.Services;
-using JTWin;
 using JTLib;
 using Isy.Nis.WinMapLink;
 using JTCharts;
 using WELDEBEX;
 using JTDBConn;
 using JTReports;
-using JTStruct;
-using JTLicenseHandler;
 using JTUserMessage;
 using eDOCSQuickViewer;
 using LanviZo;
-using JTWinControl;
 using QuadaNix;
 
 

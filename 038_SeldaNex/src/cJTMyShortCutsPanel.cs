@@ -8,7 +8,6 @@ using JTReports;
 using WELDEBEX;
 using JTUserMessage;
 using JTWin32;
-using SeldaNex.Eventhandling;
 using System;
 using System.Data;
 using System.Drawing;

@@ -14,7 +14,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraGrid.Columns;
 using System.Collections;
 using DevExpress.XtraGrid;
-using JTSearch;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using QuadaNix;

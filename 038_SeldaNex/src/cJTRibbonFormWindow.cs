@@ -483,7 +483,7 @@ namespace SeldaNex
                             // layout type and owner by a separate update. If the insert leaves the
                             // id at 0 the row is never tagged, so it will not be found by the
                             // lookups above.
-                            cDBDoc.InsertUserXML(JTDBConn.cActiveConn.ActiveConn, ref BrukerXMLID, date_str, "xml");
+                            cDBDoc.InsertUserXML(JTDBConn.cActiveConn.ActiveConn, ref BrukerXMLID, date_str, "xml", null);
                            if (BrukerXMLID != 0)
                            {
                                 // The first layout saved for a report becomes the shared standard
@@ -496,7 +496,7 @@ namespace SeldaNex
                         }
                         else //Oppdate
                         {
-                            cDBDoc.UpdateBlobText(JTDBConn.cActiveConn.ActiveConn, ref date_str, BrukerXMLID, "BRUKER_XML");
+                            cDBDoc.UpdateBlobText(JTDBConn.cActiveConn.ActiveConn, ref date_str, BrukerXMLID, "BRUKER_XML", null, null);
                         }
                     }
                 }

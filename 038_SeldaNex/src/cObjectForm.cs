@@ -1870,12 +1870,18 @@ namespace SeldaNex
 			return("Slett");
 		}
 
-		public void UpdateForm(WELDEBEX.cNodeType jtnode)
+		public void UpdateForm(FDVSQL.cNodeType jtnode)
 		{
 		}
 
-		public void SaveForm()
+		public bool SaveForm()
 		{
+			return true;
+		}
+
+		public string Category()
+		{
+			return FormCategory;
 		}
 
 		public bool Close()

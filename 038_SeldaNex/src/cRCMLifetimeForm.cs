@@ -18,7 +18,6 @@ using SeldaNex;
 using LanviZo;
 using JTReports;
 using JTCharts;
-using JTReports.Documents;
 using QuadaNix;
 using cJTFonts = FDVLib.cJTFonts;
 

@@ -17,6 +17,7 @@ using JTReports;
 using JTUserMessage;
 using LanviZo;
 using QuadaNix;
+using DetailReportInfo = ElneRel.DetailReportInfo;
 using cJTFonts = FDVLib.cJTFonts;
 using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
@@ -570,13 +571,13 @@ public class cReportDetPanel : DetailBand
                 }
                 else
                 {
-                    DetailReportInfo pghdrdetailreport;
+                    DetailReportInfo pghdrdetailreport = new DetailReportInfo();
                     pghdrdetailreport.bandtype = "PageHeader";
                     pghdrdetailreport.detailreport = rep_hdrpage;
                     a_detailreportbands.Add(pghdrdetailreport);
                     if (rep_ftr != null)
                     {
-                        DetailReportInfo anotherdetailreport;
+                        DetailReportInfo anotherdetailreport = new DetailReportInfo();
                         anotherdetailreport.bandtype = "Footer";
                         anotherdetailreport.detailreport = rep_ftr;
                         a_detailreportbands.Add(anotherdetailreport);
@@ -972,7 +973,7 @@ public class cReportDetPanel : DetailBand
 
                 if (b_dettable)
                 {
-                    DetailReportInfo thedetailreport;
+                    DetailReportInfo thedetailreport = new DetailReportInfo();
                     thedetailreport.bandtype = "Detail";
                     thedetailreport.detailreport = rep_det;
                     a_detailreportbands.Add(thedetailreport);
@@ -1093,7 +1094,7 @@ public class cReportDetPanel : DetailBand
         tbl_row.Height = 25;
         tbl_data.Rows.Add(tbl_row);
 
-        DetailReportInfo thedetailreport;
+        DetailReportInfo thedetailreport = new DetailReportInfo();
         thedetailreport.bandtype = "Detail";
         thedetailreport.detailreport = rep_det;
         a_detailreportbands.Add(thedetailreport);
@@ -1347,7 +1348,7 @@ public class cReportDetPanel : DetailBand
             tbl_row2.Height = 25;
             tbl_data2.Rows.Add(tbl_row2);
 
-            DetailReportInfo thedetailreport;
+            DetailReportInfo thedetailreport = new DetailReportInfo();
             thedetailreport.bandtype = "Detail";
             thedetailreport.detailreport = rep_det;
             a_detailreportbands.Add(thedetailreport);
@@ -1757,7 +1758,7 @@ public class cReportDetPanel : DetailBand
                     detpanel.KeepTogether = false;
                     rep_det.Bands.Add(detpanel);
 
-                    DetailReportInfo thedetailreport;
+                    DetailReportInfo thedetailreport = new DetailReportInfo();
                     thedetailreport.bandtype = "Detail";
                     thedetailreport.detailreport = rep_det;
                     a_detailreportbands.Add(thedetailreport);
@@ -1898,7 +1899,7 @@ public class cReportDetPanel : DetailBand
             }
             else if (fieldpos.FieldType.Length > 8 && fieldpos.FieldType.ToUpper().Substring(0, 9) == "DETREPORT")
             {
-                DetailReportInfo detailreport;
+                DetailReportInfo detailreport = new DetailReportInfo();
                 detailreport.bandtype = "Detail";
                 DetailReportBand rep_det = null;
 
@@ -4067,7 +4068,7 @@ public class cReportDetPanel : DetailBand
             activeband = rep_det_det;
             newbandneeded = false;
 
-            DetailReportInfo thedetailreport;
+            DetailReportInfo thedetailreport = new DetailReportInfo();
             thedetailreport.bandtype = "Detail";
             thedetailreport.detailreport = rep_det;
             a_detailreportbands.Add(thedetailreport);

@@ -10,7 +10,6 @@ using JTLib;
 using LanviZo;
 using JTCharts;
 using WELDEBEX;
-using JTRTF;
 using JTUserMessage;
 using System.Data.SqlClient;
 

@@ -87,7 +87,7 @@ namespace SeldaNex
 		private cJTDevExToolStrip det_tstr = null;
 		private cJTPanelControl pan_main = null;
 
-		ISYVerticalGrid vgrid = null;
+		QuadaNix.ISYControls.ISYVerticalGrid vgrid = null;
 
 		cJTDetailGridControl gridpriv = null;
 		cJTDetailGridControl gridomr = null;
@@ -225,7 +225,7 @@ namespace SeldaNex
 
 				// The vertical grid's "roller" row must contain an "r_profil" child row with a
 				// cJTRepositoryItemLookUpEditor, or the cast below fails.
-				vgrid = new ISYVerticalGrid("BRUKERADMIN");
+				vgrid = new QuadaNix.ISYControls.ISYVerticalGrid("BRUKERADMIN");
 				vgrid.Name = "vgrid";
 				vgrid.SetDataSource(_DataModel, "t11bruker");
 				vgrid.Location = new Point(10, 10);

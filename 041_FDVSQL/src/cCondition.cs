@@ -1616,6 +1616,11 @@ namespace FDVSQL
         /// <param name="b_update">bestemmer om meldingen som bruker har skrevet skal være den gitte tilstandsnavn(beskrivelse)</param>
         /// <param name="newvalue">som denne kan være av ulik type integer og string</param>
         /// <returns>Navnet til tilstanden som er med t/m funksjonskallet (kode - beskrivelse)</returns>
+        public static string GetCondName(DatabaseHandler conn, string s_tilst, bool b_update)
+        {
+            return GetCondName(conn, s_tilst, b_update, null);
+        }
+
         public static string GetCondName(DatabaseHandler conn, string s_tilst, bool b_update, object newvalue)
         {
             string sRetur = "OK";

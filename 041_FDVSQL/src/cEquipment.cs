@@ -19,6 +19,206 @@ namespace FDVSQL
         {
         }
 
+        public cEquipment(DatabaseHandler conn) : base(conn)
+        {
+            CreateDataSet();
+        }
+
+        /// <summary>
+        /// Sets the connection's insert command for rows of utstyr: every column of the field list,
+        /// each taken from the row's column of the same name.
+        /// </summary>
+        public void SetEquip_InsertCommand()
+        {
+            string[] a_cols = EquipmentColumns();
+            activeconn.NewInsertCommand("insert into utstyr (" + string.Join(", ", a_cols) + ") values (" + string.Join(", ", Array.ConvertAll(a_cols, c => "?")) + ")");
+            DataTable dt = EquipmentTable();
+            foreach (string s_col in a_cols)
+                activeconn.NewParameter("Insert", s_col, ParamType(dt.Columns[s_col]), 4000);
+        }
+
+        /// <summary>
+        /// Sets the connection's update command for rows of utstyr: every column of the field list,
+        /// for the row with the objid and timestamp it was read with (a row changed by someone else
+        /// in between is not updated).
+        /// </summary>
+        public void SetEquip_UpdateCommand()
+        {
+            string[] a_cols = EquipmentColumns();
+            activeconn.NewUpdateCommand("update utstyr set " + string.Join(", ", Array.ConvertAll(a_cols, c => c + " = ?")) + " where objid = ? and timestamp = ?");
+            DataTable dt = EquipmentTable();
+            foreach (string s_col in a_cols)
+                activeconn.NewParameterNew("Update", s_col, ParamType(dt.Columns[s_col]), 4000);
+            activeconn.NewParameterOld("Update", "objid", "int", 0);
+            activeconn.NewParameterOld("Update", "timestamp", ParamType(dt.Columns["timestamp"]), 4000);
+        }
+
+        private static string[] EquipmentColumns()
+        {
+            return Array.ConvertAll(s_equipmentfieldlist.Split(','), c => c.Trim());
+        }
+
+        private static string ParamType(DataColumn dc)
+        {
+            if (dc.DataType == typeof(DateTime))
+                return "date";
+            if (dc.DataType == typeof(double) || dc.DataType == typeof(decimal) || dc.DataType == typeof(float))
+                return "double";
+            if (dc.DataType == typeof(int) || dc.DataType == typeof(long) || dc.DataType == typeof(short))
+                return "int";
+            return "varchar2";
+        }
+
+        /// <summary>
+        /// Adds the new condition s_newcond to the equipment's condition tables: t160tilstander,
+        /// and by its parameter number the tables _l (-4), _d (-5), _v (-6), _n (-7) and _p (-8).
+        /// </summary>
+        public void GetNewCondParam(string s_newcond)
+        {
+            string[,] a_tables = { { "t160tilstander", null }, { "t160tilstander_l", "-4" }, { "t160tilstander_d", "-5" },
+                { "t160tilstander_v", "-6" }, { "t160tilstander_n", "-7" }, { "t160tilstander_p", "-8" } };
+            try
+            {
+                for (int i = 0; i < a_tables.GetLength(0); i++)
+                {
+                    activeconn.NewSelectCommand(cRelTables.Select_t160tilstander + " where objectid = ?" + (a_tables[i, 1] != null ? " and paramnr = " + a_tables[i, 1] : ""));
+                    activeconn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_newcond));
+                    string s_stat = activeconn.GetDataSetForSelectCommand(ds_object, a_tables[i, 0]);
+                    if (s_stat != "OK")
+                        throw new DatabaseException(s_stat);
+                }
+            }
+            catch (DatabaseException e)
+            {
+                cUserMessage.ShowMessage(e.DatabaseMessage);
+            }
+        }
+
+        /// <summary>
+        /// Adds the equipment's component to its DataSet for the detail report: the individual
+        /// whose function the equipment is (t243individ) and, when there is exactly one, its
+        /// technical data (t137uts_tekn), which the equipment row's ind_obj then points to
+        /// (relation rel_t137uts_tekn). Errors are shown, not thrown.
+        /// </summary>
+        public void AddComponentData()
+        {
+            try
+            {
+                activeconn.NewSelectCommand(cIndividual.IndividSelect + " where funksjon_objectid = ?");
+                activeconn.NewParameterValue("Select", "funksjon_objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+                string s_result = activeconn.GetDataSetForSelectCommand(ds_object, "t243individ");
+                if (s_result != "OK")
+                    throw new DatabaseException(s_result);
+                if (ds_object.Tables["t243individ"].Rows.Count != 1)
+                    return;
+                object o_individ = ds_object.Tables["t243individ"].Rows[0]["objectid"];
+                activeconn.NewSelectCommand(oRelTables.Select_t137uts_tekn + " where objid = ?");
+                activeconn.NewParameterValue("Select", "objid", "int", 0, cFunctions.ObjectIdToInt(o_individ));
+                s_result = activeconn.GetDataSetForSelectCommand(ds_object, "t137uts_tekn");
+                if (s_result != "OK")
+                    throw new DatabaseException(s_result);
+                DataTable dt_equip = ds_object.Tables["utstyr"];
+                if (dt_equip != null && dt_equip.Rows.Count > 0 && dt_equip.Columns.Contains("ind_obj"))
+                {
+                    dt_equip.Rows[0]["ind_obj"] = o_individ;
+                    if (ds_object.Relations["rel_t137uts_tekn"] == null && dt_equip.Columns["ind_obj"].DataType == ds_object.Tables["t137uts_tekn"].Columns["objid"].DataType)
+                        ds_object.Relations.Add(new DataRelation("rel_t137uts_tekn", dt_equip.Columns["ind_obj"], ds_object.Tables["t137uts_tekn"].Columns["objid"], false));
+                }
+            }
+            catch (DatabaseException e)
+            {
+                cUserMessage.ShowMessage(e.DatabaseMessage);
+            }
+        }
+
+        /// <summary>
+        /// Empties the budget and cost lists before they are read again.
+        /// </summary>
+        public void ClearBudgetCosts()
+        {
+            if (ds_object.Tables.Contains("t85budsjett"))
+                ds_object.Tables["t85budsjett"].Rows.Clear();
+            if (ds_object.Tables.Contains("kostnader"))
+                ds_object.Tables["kostnader"].Rows.Clear();
+        }
+
+        /// <summary>
+        /// Reads the equipment's budget and costs into its DataSet.
+        /// </summary>
+        public void GetBudgetCosts()
+        {
+            using (cBudgetCosts budgetcosts = new cBudgetCosts(activeconn))
+            {
+                budgetcosts.GetEquipCostData(ref ds_object, ObjectID);
+            }
+        }
+
+        public void DeleteOneRow_Objrelasjoner(string s_objid, string s_rel_objid)
+        {
+            oRelTables.DeleteOneRow_Objrelasjoner(s_objid, s_rel_objid);
+        }
+
+        public void DeleteOneRow_t282bruksrett_rel(string s_objid, string s_rel_objid)
+        {
+            oRelTables.DeleteOneRow_t282bruksrett_rel(s_objid, s_rel_objid);
+        }
+
+        /// <summary>
+        /// "1" when the equipment is linked to the map object already (gis_link), else "".
+        /// </summary>
+        public static string CheckMapLink(DatabaseHandler conn, double s_equipid, double s_mapid, string s_table, string s_db, string s_mapidfield)
+        {
+            DataSet ds = new DataSet();
+            conn.NewSelectCommand("select '1' from gis_link where jt_objid = ? and gis_id = ? and gis_table = ? and gis_db = ? and gisid_field = ?");
+            conn.NewParameterValue("Select", "jt_objid", "double", 0, s_equipid);
+            conn.NewParameterValue("Select", "gis_id", "double", 0, s_mapid);
+            conn.NewParameterValue("Select", "gis_table", "varchar2", 255, s_table ?? "");
+            conn.NewParameterValue("Select", "gis_db", "varchar2", 255, s_db ?? "");
+            conn.NewParameterValue("Select", "gisid_field", "varchar2", 255, s_mapidfield ?? "");
+            if (conn.GetDataSetForSelectCommand(ds, "gis_link") != "OK" || ds.Tables[0].Rows.Count == 0)
+                return "";
+            return ds.Tables[0].Rows[0][0].ToString();
+        }
+
+        /// <summary>
+        /// Links the equipment to the map object (gis_link, id from the GISCONNECT sequence).
+        /// </summary>
+        public static string SaveMapLink(DatabaseHandler conn, double s_equipid, double s_mapid, string s_table, string s_db, string s_mapidfield)
+        {
+            int i_id = 0;
+            string s_ret = conn.NextSequenceId(ref i_id, "GISCONNECT");
+            if (s_ret != "OK")
+                return s_ret;
+            int i_rows = 0;
+            conn.NewInsertCommand("insert into gis_link (id, jt_objid, gis_id, gis_table, gis_db, gisid_field) values (?, ?, ?, ?, ?, ?)");
+            conn.NewParameterValue("Insert", "id", "int", 0, i_id);
+            conn.NewParameterValue("Insert", "jt_objid", "double", 0, s_equipid);
+            conn.NewParameterValue("Insert", "gis_id", "double", 0, s_mapid);
+            conn.NewParameterValue("Insert", "gis_table", "varchar2", 255, s_table ?? "");
+            conn.NewParameterValue("Insert", "gis_db", "varchar2", 255, s_db ?? "");
+            conn.NewParameterValue("Insert", "gisid_field", "varchar2", 255, s_mapidfield ?? "");
+            return conn.ExecuteInsertSQL(ref i_rows);
+        }
+
+        /// <summary>
+        /// The equipment linked to the map id as a pipe-separated list of name|objid pairs, e.g.
+        /// "A|1|B|2" ("" when none), in s_warrent_list.
+        /// </summary>
+        public static string GetWarrents(DatabaseHandler conn, string s_mapid, ref string s_warrent_list)
+        {
+            DataSet ds = new DataSet();
+            double d_mapid;
+            conn.NewSelectCommand("select u.objid objid, u.navn navn from utstyr u, gis_link g where g.jt_objid = u.objid and g.gis_id = ?");
+            conn.NewParameterValue("Select", "gis_id", "double", 0, double.TryParse(s_mapid, NumberStyles.Any, CultureInfo.InvariantCulture, out d_mapid) ? (object)d_mapid : DBNull.Value);
+            string s_ret = conn.GetDataSetForSelectCommand(ds, "gis_link");
+            if (s_ret != "OK")
+                return s_ret;
+            s_warrent_list = "";
+            foreach (DataRow dr in ds.Tables[0].Rows)
+                s_warrent_list += (s_warrent_list.Length > 0 ? "|" : "") + dr["navn"].ToString() + "|" + cFunctions.ObjectIdToString(dr["objid"]);
+            return "OK";
+        }
+
         /// <summary>
         /// Column list shared by the select, the insert, the update and the in-memory table. All
         /// four follow this order, so adding, removing or moving a column here means making the

@@ -230,6 +230,14 @@ namespace FDVSQL
             return typeof(System.String);
         }
         /// <summary>
+        /// Adds one command parameter per mapped column, without key columns (an insert).
+        /// </summary>
+        public static void GenerateParameters(DatabaseHandler conn, DataSet ds, string s_tablename, string s_dmlevent)
+        {
+            GenerateParameters(conn, ds, s_tablename, s_dmlevent, null);
+        }
+
+        /// <summary>
         /// Adds one command parameter per mapped column, with the key columns last in pk_fields
         /// order; other events only collect the keys.
         /// </summary>

@@ -20,6 +20,7 @@ namespace FDVSQL
 		public const string JobFields = "*";
 		private const string s_table = "t24jobb_historikk";
 		private bool b_fromdefectcorrected = false;
+		private string s_wotext = null;
 
 		/// <summary>
 		/// The job history list of the lists (alias r): icon, category, key and name, the start
@@ -61,6 +62,43 @@ namespace FDVSQL
 		}
 
 		/// <summary>
+		/// Reads the job; b_getdetails is kept as GetDetailData.
+		/// </summary>
+		public cJob(DatabaseHandler conn, string s_obj, bool b_getdetails) : base(conn)
+		{
+			b_getdetaildata = b_getdetails;
+			CreateDataSet();
+			GetData(s_obj);
+		}
+
+		/// <summary>
+		/// Makes and saves a new job from the values of a filled job row (the wizards' row), with
+		/// the given status; a text, when given, is written as the job's text.
+		/// </summary>
+		public cJob(DatabaseHandler conn, DataRow jobrow, out DataSet ds_savedjob, string s_status, string s_text) : base(conn)
+		{
+			CreateDataSet();
+			NewObject(jobrow.Table.Columns.Contains("objid") ? jobrow["objid"].ToString() : "", "J", null);
+			string s_ret = "DBEOBJECTNOTFOUND";
+			if (ObjectFound)
+			{
+				DataRow dr = ds_object.Tables[s_table].Rows[0];
+				foreach (DataColumn dc in jobrow.Table.Columns)
+				{
+					if (dc.ColumnName != "objectid" && dr.Table.Columns.Contains(dc.ColumnName) && jobrow[dc] != DBNull.Value)
+						dr[dc.ColumnName] = jobrow[dc];
+				}
+				dr["status_k"] = s_status;
+				s_ret = Save();
+				if (s_ret == "OK" && s_text != null && s_text.Length > 0)
+					s_ret = InsertJobText(s_text, "tekst");
+			}
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			ds_savedjob = ds_object;
+		}
+
+		/// <summary>
 		/// Reads the job of the node; the node is kept as the calling node.
 		/// </summary>
 		public cJob(DatabaseHandler conn, cNodeType jtnode, string s_event) : base(conn, jtnode.NodeCode)
@@ -93,6 +131,25 @@ namespace FDVSQL
 			ds_savedjob = ds_object;
 		}
 
+		/// <summary>
+		/// The work order text (at most 600 characters) that goes to the finance system with the
+		/// order when the NORLALIXAgresso setting is on; left unset, an order change sends the
+		/// stored text.
+		/// </summary>
+		public string WoText
+		{
+			set { s_wotext = value; }
+		}
+
+		/// <summary>
+		/// The event under which the job is made or changed (New_History for a job registered as
+		/// done).
+		/// </summary>
+		public void JobEvent(string s_event)
+		{
+			sobjevent = s_event;
+		}
+
 		public bool FromDefectCorrected
 		{
 			get { return b_fromdefectcorrected; }
@@ -112,6 +169,14 @@ namespace FDVSQL
 		public bool IsExecuted()
 		{
 			return IsExecutedStatus(JobStatus);
+		}
+
+		/// <summary>
+		/// Whether the status s_status (the job's status as the caller read it) is an executed one.
+		/// </summary>
+		public bool IsExecuted(string s_status)
+		{
+			return IsExecutedStatus(s_status);
 		}
 
 		/// <summary>
@@ -139,6 +204,68 @@ namespace FDVSQL
 					return Convert.ToDateTime(dr["forf_dato"]);
 			}
 			return DateTime.Today;
+		}
+
+		/// <summary>
+		/// The job date moved i_days days (the scheduler asks with 0 for the first day shown).
+		/// </summary>
+		public DateTime JobDate(int i_days)
+		{
+			return JobDate().AddDays(i_days);
+		}
+
+		/// <summary>
+		/// The job's duration in days (varighet), 0 when none is given.
+		/// </summary>
+		public int JobDuration
+		{
+			get
+			{
+				if (!ObjectFound || ds_object.Tables[s_table].Rows[0]["varighet"] == DBNull.Value)
+					return 0;
+				return Convert.ToInt32(ds_object.Tables[s_table].Rows[0]["varighet"]);
+			}
+		}
+
+		/// <summary>
+		/// The last day of the job: its end date (ferdig_dato) when set, else the job date plus the
+		/// duration's days after the first.
+		/// </summary>
+		public DateTime JobEndDate()
+		{
+			if (ObjectFound && ds_object.Tables[s_table].Rows[0]["ferdig_dato"] != DBNull.Value)
+				return Convert.ToDateTime(ds_object.Tables[s_table].Rows[0]["ferdig_dato"]);
+			return JobDate().AddDays(Math.Max(JobDuration - 1, 0));
+		}
+
+		/// <summary>
+		/// Moves the job to start on dt_start: the start date of an executed job, else the plan date.
+		/// </summary>
+		public void SetStartDate(DateTime dt_start)
+		{
+			if (!ObjectFound)
+				return;
+			ds_object.Tables[s_table].Rows[0][IsExecuted() ? "pabegynt_dato" : "plan_dato"] = dt_start;
+		}
+
+		/// <summary>
+		/// Sets the job's last day; the duration becomes the days from the job date to it.
+		/// </summary>
+		public void SetEndDate(DateTime dt_end)
+		{
+			if (!ObjectFound)
+				return;
+			DataRow dr = ds_object.Tables[s_table].Rows[0];
+			dr["ferdig_dato"] = dt_end;
+			dr["varighet"] = Math.Max((dt_end.Date - JobDate().Date).Days + 1, 1);
+		}
+
+		/// <summary>
+		/// Only an open job that is not logged to history may be moved in the scheduler.
+		/// </summary>
+		public bool MoveAllowed
+		{
+			get { return ObjectFound && !IsExecuted() && ds_object.Tables[s_table].Rows[0]["systemstatus"].ToString() != "L"; }
 		}
 
 		/// <summary>
@@ -260,16 +387,26 @@ namespace FDVSQL
 		/// <summary>
 		/// Marks the job executed, started now unless a start date is set.
 		/// </summary>
-		public void ExecuteJob()
+		public string ExecuteJob()
+		{
+			return ExecuteJob(0, false);
+		}
+
+		/// <summary>
+		/// Marks the job executed (U), or not executed (I) when b_notexecuted is set (the mobile
+		/// event I), started i_days days from now unless a start date is set.
+		/// </summary>
+		public string ExecuteJob(int i_days, bool b_notexecuted)
 		{
 			if (!ObjectFound)
-				return;
+				return "DBEOBJECTNOTFOUND";
 			DataRow dr = ds_object.Tables[s_table].Rows[0];
-			dr["status_k"] = "U";
+			dr["status_k"] = b_notexecuted ? "I" : "U";
 			if (dr["pabegynt_dato"] == DBNull.Value)
-				dr["pabegynt_dato"] = DateTime.Now;
+				dr["pabegynt_dato"] = DateTime.Now.AddDays(i_days);
 			if (dr["ferdig_dato"] == DBNull.Value)
-				dr["ferdig_dato"] = DateTime.Now;
+				dr["ferdig_dato"] = DateTime.Now.AddDays(i_days);
+			return "OK";
 		}
 
 		/// <summary>
@@ -348,7 +485,38 @@ namespace FDVSQL
 
 		public override string Save()
 		{
-			return SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
+			bool b_new = ObjectFound && ds_object.Tables[s_table].Rows[0].RowState == DataRowState.Added;
+			bool b_changed = ObjectFound && ds_object.Tables[s_table].Rows[0].RowState != DataRowState.Unchanged && ds_object.Tables[s_table].Rows[0].RowState != DataRowState.Deleted;
+			string s_ret = SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
+			if (s_ret == "OK" && ObjectFound && (ds_object.Tables["t161tilstander_verdi_t"] != null || ds_object.Tables["t161tilstander_verdi_s"] != null))
+			{
+				using (cRelTables reltables = new cRelTables(activeconn))
+				{
+					s_ret = reltables.Save_t161tilstander_verdi_update(ref ds_object, JobDate());
+				}
+			}
+			if (s_ret == "OK" && b_changed && cStartData.NORLALIXAgresso)
+			{
+				s_ret = SendToAgresso(b_new ? "nyordre" : "endreordre");
+			}
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Sends the saved job as a new (nyordre) or changed (endreordre) work order to the finance
+		/// system, with the work order text when one is set.
+		/// </summary>
+		private string SendToAgresso(string s_method)
+		{
+			cAgressoData agresso = new cAgressoData(activeconn);
+			if (s_wotext != null)
+				agresso.WoText = s_wotext;
+			string s_xml = "";
+			string s_ret = agresso.GetWOXML(s_method, ds_object.Tables[s_table].Rows[0], ref s_xml);
+			if (s_ret != "OK")
+				return s_ret;
+			string s_output = "";
+			return agresso.GetExternalData(s_method, s_xml, ref s_output);
 		}
 
 		/// <summary>
@@ -478,6 +646,457 @@ namespace FDVSQL
 			conn.NewParameterValue("Insert", "objid", "int", 0, i_objid);
 			conn.NewParameterValue("Insert", "resdel_k", "varchar2", 30, s_article);
 			return conn.ExecuteInsertSQL(ref i_rows);
+		}
+
+		/// <summary>
+		/// The objectid of the last executed job made from the job specification (s_type JS),
+		/// or of the last executed other job of the specification of the job s_obj (JH); "" when
+		/// there is none.
+		/// </summary>
+		public static string GetPreviousJobOrder(DatabaseHandler conn, string s_obj, string s_type)
+		{
+			DataSet ds = new DataSet();
+			if (s_type == "JS")
+			{
+				conn.NewSelectCommand("select objectid from t24jobb_historikk where js_objectid = ? and status_k in ('U', 'D', 'I', 'H', 'T') order by pabegynt_dato desc, objectid desc");
+				conn.NewParameterValue("Select", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(s_obj));
+			}
+			else
+			{
+				conn.NewSelectCommand("select p.objectid from t24jobb_historikk p, t24jobb_historikk j where j.objectid = ? and p.js_objectid = j.js_objectid and p.objectid <> j.objectid and p.status_k in ('U', 'D', 'I', 'H', 'T') order by p.pabegynt_dato desc, p.objectid desc");
+				conn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_obj));
+			}
+			if (conn.GetDataSetForSelectCommand(ds, s_table) != "OK" || ds.Tables[0].Rows.Count == 0)
+				return "";
+			return cFunctions.ObjectIdToString(ds.Tables[0].Rows[0][0]);
+		}
+
+		/// <summary>
+		/// A column of the previous execution of this job's specification: "" when there is none.
+		/// </summary>
+		private string GetPreviousValue(string s_column)
+		{
+			string s_prev = GetPreviousJobOrder(activeconn, ObjectID, "JH");
+			if (s_prev.Length == 0)
+				return "";
+			DataSet ds = new DataSet();
+			activeconn.NewSelectCommand("select " + s_column + " from t24jobb_historikk where objectid = ?");
+			activeconn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_prev));
+			if (activeconn.GetDataSetForSelectCommand(ds, s_table) != "OK" || ds.Tables[0].Rows.Count == 0)
+				return "";
+			return ds.Tables[0].Rows[0][0].ToString();
+		}
+
+		/// <summary>
+		/// The acknowledgement text written when the previous job of the specification was executed.
+		/// </summary>
+		public string GetPreviousExecutionText()
+		{
+			return GetPreviousValue("kvittert_tekst");
+		}
+
+		/// <summary>
+		/// Who executed the previous job of the specification.
+		/// </summary>
+		public string GetPreviousLastExecutedBy()
+		{
+			return GetPreviousValue("utfor_id");
+		}
+
+		/// <summary>
+		/// When the previous job of the specification was executed ("" when never).
+		/// </summary>
+		public string GetPreviousLastExecutedDate()
+		{
+			return GetPreviousValue("pabegynt_dato");
+		}
+
+		/// <summary>
+		/// An empty job DataSet (the table t24jobb_historikk with its columns) for the reports to fill.
+		/// </summary>
+		public static DataSet JobDataSet()
+		{
+			DataSet ds = new DataSet();
+			string s_ret = ActiveDatabase.DatabaseHandler.GetDataSet(ds, s_table, JobSelect + " where 1 = 0");
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			return ds;
+		}
+
+		/// <summary>
+		/// Whether a job already holds the mobile id (a registration from the mobile client is
+		/// then taken once only).
+		/// </summary>
+		public static bool CheckMobileId(DatabaseHandler conn, string s_mobile_id)
+		{
+			if (s_mobile_id == null || s_mobile_id.Length == 0)
+				return false;
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand("select objectid from t24jobb_historikk where mobile_id = ?");
+			conn.NewParameterValue("Select", "mobile_id", "varchar2", 255, s_mobile_id);
+			return conn.GetDataSetForSelectCommand(ds, s_table) == "OK" && ds.Tables[0].Rows.Count > 0;
+		}
+
+		/// <summary>
+		/// Relates the image (document i_docid) to the saved job.
+		/// </summary>
+		public string AddImageRelation(int i_docid)
+		{
+			int i_rows = 0;
+			activeconn.NewInsertCommand("insert into objekt_rel (objectid1, objectid2, reltype) values (?, ?, ?)");
+			activeconn.NewParameterValue("Insert", "objectid1", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			activeconn.NewParameterValue("Insert", "objectid2", "int", 0, i_docid);
+			activeconn.NewParameterValue("Insert", "reltype", "varchar2", 30, "JOB_IMAGE");
+			return activeconn.ExecuteInsertSQL(ref i_rows);
+		}
+
+		/// <summary>
+		/// Whether a manual e-mail is set up for work orders (WO) with the status s_status and
+		/// approval s_systemstatus; a node without a job has none.
+		/// </summary>
+		public static bool ManualEmailIsDefined(string s_objectid, string s_status, string s_systemstatus)
+		{
+			if (cFunctions.ObjectIdToInt(s_objectid) <= 0)
+				return false;
+			DataSet ds = new DataSet();
+			DatabaseHandler conn = ActiveDatabase.DatabaseHandler;
+			conn.NewSelectCommand("select count(*) from emailnotifications where (auto is null or auto <> 'J') and category = 'WO' and status = ? and approval = ?");
+			conn.NewParameterValue("Select", "status", "varchar2", 10, s_status ?? "");
+			conn.NewParameterValue("Select", "approval", "varchar2", 10, s_systemstatus ?? "");
+			return conn.GetDataSetForSelectCommand(ds, "emailnotifications") == "OK" && ds.Tables[0].Rows.Count > 0 && Convert.ToInt32(ds.Tables[0].Rows[0][0]) > 0;
+		}
+
+		/// <summary>
+		/// Whether jobs are related to this job (t231jobb_rel).
+		/// </summary>
+		public bool RelJobsExists()
+		{
+			return RelJobs().Count > 0;
+		}
+
+		/// <summary>
+		/// The nodes of the jobs related to this job (t231jobb_rel), in the order of their plan date.
+		/// </summary>
+		public ArrayList RelJobs()
+		{
+			ArrayList al_jobs = new ArrayList();
+			DataSet ds = new DataSet();
+			activeconn.NewSelectCommand("select j.objectid, j.status_k, j.systemstatus from t231jobb_rel r, t24jobb_historikk j where r.a_objectid = ? and j.objectid = r.b_objectid order by j.plan_dato, j.objectid");
+			activeconn.NewParameterValue("Select", "a_objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			if (activeconn.GetDataSetForSelectCommand(ds, "t231jobb_rel") != "OK")
+				return al_jobs;
+			foreach (DataRow dr in ds.Tables[0].Rows)
+			{
+				cNodeType node = new cNodeType(activeconn);
+				node.NodeCode = cFunctions.ObjectIdToString(dr["objectid"]);
+				node.ObjectCategory = "J";
+				node.ObjectCatType2 = dr["status_k"].ToString();
+				node.SystemStatus = dr["systemstatus"].ToString();
+				al_jobs.Add(node);
+			}
+			return al_jobs;
+		}
+
+		/// <summary>
+		/// The job in short for the scheduler: code and heading, then its days.
+		/// </summary>
+		public string JobSummary
+		{
+			get
+			{
+				if (!ObjectFound)
+					return "";
+				return ObjectSummary + "\r\n" + JobDate().ToShortDateString() + " - " + JobEndDate().ToShortDateString();
+			}
+		}
+
+		/// <summary>
+		/// The personnel the job needs (resources of type P): one line per category with the
+		/// number of persons and the estimated hours.
+		/// </summary>
+		public string PersResourcesSummary
+		{
+			get
+			{
+				string s_res = "";
+				DataSet ds = new DataSet();
+				activeconn.NewSelectCommand("select kode, antall_est, timer_est from t135ressurser where objectid = ? and restype = 'P' order by kode");
+				activeconn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+				if (activeconn.GetDataSetForSelectCommand(ds, "t135ressurser") != "OK")
+					return s_res;
+				foreach (DataRow dr in ds.Tables[0].Rows)
+					s_res += (s_res.Length > 0 ? "\r\n" : "") + dr["kode"] + ": " + dr["antall_est"] + " / " + dr["timer_est"];
+				return s_res;
+			}
+		}
+
+		/// <summary>
+		/// (Re)reads the resources of the job s_objectid into its table t135ressurser (all types in
+		/// one list). s_objcat and s_status are the category and status its resources are saved
+		/// with (Save_t135ressurser_update); the reading takes all of them.
+		/// </summary>
+		public string GetResources(string s_objectid, string s_objcat, string s_status)
+		{
+			if (ds_object.Tables["t135ressurser"] != null)
+				ds_object.Tables["t135ressurser"].Clear();
+			using (cRelTables reltables = new cRelTables(activeconn))
+			{
+				return reltables.GetResources(ref ds_object, true, cFunctions.ObjectIdToInt(s_objectid).ToString(), "All");
+			}
+		}
+
+		/// <summary>
+		/// The name of the job's table of condition readings that the execution wizards show:
+		/// t161tilstander_verdi_t (conditions) or t161tilstander_verdi_s (checks), "" when the job
+		/// has none. The readings are read into the job on first ask.
+		/// </summary>
+		public string ConditionExists
+		{
+			get
+			{
+				if (!ObjectFound)
+					return "";
+				if (ds_object.Tables["t161tilstander_verdi_t"] == null)
+				{
+					ReadConditions("t161tilstander_verdi_t", "t.paramnr > -3");
+					ReadConditions("t161tilstander_verdi_s", "t.paramnr < -2");
+				}
+				if (ds_object.Tables["t161tilstander_verdi_t"] != null && ds_object.Tables["t161tilstander_verdi_t"].Rows.Count > 0)
+					return "t161tilstander_verdi_t";
+				if (ds_object.Tables["t161tilstander_verdi_s"] != null && ds_object.Tables["t161tilstander_verdi_s"].Rows.Count > 0)
+					return "t161tilstander_verdi_s";
+				return "";
+			}
+		}
+
+		private void ReadConditions(string s_tablename, string s_paramwhere)
+		{
+			activeconn.NewSelectCommand(cRelTables.sel_t161tilstander_verdi_equip + " where tv.job_objectid = ? and " + s_paramwhere + " order by tv.sortering");
+			activeconn.NewParameterValue("Select", "job_objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			string s_ret = activeconn.GetDataSetForSelectCommand(ds_object, s_tablename);
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+		}
+
+		/// <summary>
+		/// Signs the job's checks (DefaultForCheck) and conditions (DefaultForCond): every
+		/// reading without a value gets its condition's default value.
+		/// </summary>
+		public void SignCondParams(string s_type)
+		{
+			if (ConditionExists.Length == 0)
+				return;
+			if (s_type == "DefaultForCheck")
+				SignCondTable("t161tilstander_verdi_s");
+			else if (s_type == "DefaultForCond")
+				SignCondTable("t161tilstander_verdi_t");
+		}
+
+		/// <summary>
+		/// Signs both the checks and the conditions of the job.
+		/// </summary>
+		public void SignCondParams()
+		{
+			SignCondParams("DefaultForCheck");
+			SignCondParams("DefaultForCond");
+		}
+
+		private void SignCondTable(string s_tablename)
+		{
+			DataTable dt = ds_object.Tables[s_tablename];
+			if (dt == null)
+				return;
+			foreach (DataRow dr in dt.Rows)
+			{
+				if (dr.RowState == DataRowState.Deleted || dr["verdi"] != DBNull.Value || dr["verdi_tekst"].ToString().Length > 0)
+					continue;
+				double d_value = cCondition.GetDefaultValue(activeconn, cFunctions.ObjectIdToInt(dr["tilst_objectid"]).ToString());
+				dr["verdi"] = d_value;
+				dr["verdi_string"] = d_value.ToString();
+			}
+		}
+
+		/// <summary>
+		/// Deletes the job of the node in one transaction; b_ask false deletes without asking
+		/// (an executed job is still kept).
+		/// </summary>
+		public static string DeleteJob(DatabaseHandler conn, ref cNodeType jtnode, bool b_ask)
+		{
+			if (b_ask)
+				return DeleteJob(conn, ref jtnode);
+			string s_ret = "OK";
+			try
+			{
+				cJob c_job = new cJob(conn, jtnode.NodeCode);
+				conn.BeginTransaction();
+				if (!c_job.DeleteAllowed(false))
+					throw new DatabaseException("CANCEL");
+				s_ret = c_job.DeleteRows();
+				if (s_ret == "OK")
+					s_ret = c_job.Save();
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+				conn.Commit();
+			}
+			catch (DatabaseException e)
+			{
+				conn.Rollback();
+				s_ret = e.DatabaseMessage;
+			}
+			return s_ret;
+		}
+
+		public static string DecodeJobEvent(DatabaseHandler conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage)
+		{
+			return DecodeJobEvent(conn, ref jtnode, s_event, b_nomessage, b_frompackage, null);
+		}
+
+		public static string DecodeJobEvent(DatabaseHandler conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage, string s_provider)
+		{
+			return DecodeJobEvent(conn, ref jtnode, s_event, b_nomessage, b_frompackage, s_provider, true, true);
+		}
+
+		/// <summary>
+		/// Runs a job event (Plan, Execute, ExecutePartly, NotExecuted, SetInProgress, Finish,
+		/// ReadyForExec; "...AndEdit" the same and then the job's window) on the job node, inside
+		/// the caller's transaction. A node of a job specification or estimate (type B or F) is
+		/// first made a job. Returns "Cancel" when the event could not be done, "Get" when the job
+		/// is to be opened (AndEdit, or readings still missing when b_checkconditions is set),
+		/// "NodeUpdated_JobRelExists" / "NodeUpdated_JobRelNotAdded" when the job has related jobs
+		/// or its specification related specifications not yet made (not asked from the job
+		/// package itself, b_frompackage), else "NodeUpdated". s_provider, when given, is who
+		/// executed the job; b_setdates sets the start date from the node's date.
+		/// </summary>
+		public static string DecodeJobEvent(DatabaseHandler conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage, string s_provider, bool b_checkconditions, bool b_setdates)
+		{
+			string s_ret = "OK";
+			bool b_edit = s_event != null && s_event.EndsWith("AndEdit");
+			string s_action = b_edit ? s_event.Substring(0, s_event.Length - 7) : s_event;
+			try
+			{
+				cJob job;
+				if (jtnode.ObjectCatType2 == "B" || jtnode.ObjectCatType2 == "F")
+				{
+					DataSet ds_job;
+					cNodeType jsnode = new cNodeType(conn);
+					jsnode.NodeCode = cFunctions.ObjectIdToInt(jtnode.JSCode) > 0 ? jtnode.JSCode : jtnode.NodeCode;
+					job = new cJob(conn);
+					DataSet ds_calendar = null;
+					s_ret = job.CreateJob(jsnode, null, ref ds_calendar, false, "JobEvent_" + s_action);
+					if (s_ret != "OK")
+						throw new DatabaseException(s_ret);
+					if (jtnode.NodeDate > DateTime.MinValue)
+						job.ds_object.Tables[s_table].Rows[0]["plan_dato"] = jtnode.NodeDate;
+				}
+				else
+				{
+					job = new cJob(conn, jtnode.NodeCode);
+					if (!job.ObjectFound)
+						throw new DatabaseException("DBEOBJECTNOTFOUND");
+				}
+				DataRow dr = job.ds_object.Tables[s_table].Rows[0];
+				switch (s_action)
+				{
+					case "Plan":
+						SetChanged(dr, "status_k", "A");
+						SetChanged(dr, "systemstatus", "P");
+						break;
+					case "Execute":
+					case "ExecutePartly":
+					case "NotExecuted":
+						if (job.IsExecuted() || dr["systemstatus"].ToString() == "L")
+							throw new DatabaseException("CANCEL");
+						if (b_setdates && jtnode.NodeDate > DateTime.MinValue)
+							dr["pabegynt_dato"] = jtnode.NodeDate;
+						job.ExecuteJob(0, s_action == "NotExecuted");
+						if (s_action == "ExecutePartly")
+							dr["status_k"] = "D";
+						if (s_provider != null && s_provider.Length > 0)
+							dr["utfor_id"] = s_provider;
+						if (!cStartData.CheckModule("PARAM_JOBAPPROV"))
+							SetChanged(dr, "systemstatus", "L");
+						break;
+					case "SetInProgress":
+						SetChanged(dr, "status_k", "J");
+						break;
+					case "Finish":
+						if (!job.IsExecuted())
+							throw new DatabaseException("CANCEL");
+						SetChanged(dr, "systemstatus", "L");
+						break;
+					case "ReadyForExec":
+						SetChanged(dr, "systemstatus", "P");
+						break;
+					default:
+						throw new DatabaseException("INVALIDMETHOD");
+				}
+				if (dr.RowState == DataRowState.Added || (dr.RowState == DataRowState.Modified && dr["systemstatus", DataRowVersion.Original].ToString() != dr["systemstatus"].ToString()))
+					dr["systemstatusdato"] = DateTime.Now;
+				s_ret = job.Save();
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+				jtnode.NodeCode = job.ObjectID;
+				jtnode.ObjectCatType2 = dr["status_k"].ToString();
+				jtnode.SystemStatus = dr["systemstatus"].ToString();
+				jtnode.JSCode = cFunctions.ObjectIdToString(dr["js_objectid"]);
+				if (b_edit)
+					return "Get";
+				if (b_checkconditions && s_action.StartsWith("Execute") && job.UnsignedConditions())
+					return "Get";
+				if (!b_frompackage && (s_action == "Plan" || s_action.StartsWith("Execute")))
+				{
+					if (job.RelJobsExists())
+						return "NodeUpdated_JobRelExists";
+					if (RelJobSpesExists(conn, cFunctions.ObjectIdToInt(dr["js_objectid"])))
+						return "NodeUpdated_JobRelNotAdded";
+				}
+				return "NodeUpdated";
+			}
+			catch (DatabaseException e)
+			{
+				if (!b_nomessage && e.DatabaseMessage != "CANCEL")
+					cUserMessage.ShowMessage(e.DatabaseMessage);
+				return "Cancel";
+			}
+		}
+
+		private static void SetChanged(DataRow dr, string s_column, string s_value)
+		{
+			if (dr[s_column].ToString() != s_value)
+				dr[s_column] = s_value;
+		}
+
+		/// <summary>
+		/// Whether a reading of the job's conditions or checks still lacks a value.
+		/// </summary>
+		private bool UnsignedConditions()
+		{
+			if (ConditionExists.Length == 0)
+				return false;
+			foreach (string s_tab in new string[] { "t161tilstander_verdi_t", "t161tilstander_verdi_s" })
+			{
+				if (ds_object.Tables[s_tab] == null)
+					continue;
+				foreach (DataRow dr in ds_object.Tables[s_tab].Rows)
+				{
+					if (dr.RowState != DataRowState.Deleted && dr["verdi"] == DBNull.Value && dr["verdi_tekst"].ToString().Length == 0)
+						return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Whether the job specification has related specifications (t73rel_jobbspes).
+		/// </summary>
+		private static bool RelJobSpesExists(DatabaseHandler conn, int i_jsobjectid)
+		{
+			if (i_jsobjectid <= 0)
+				return false;
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand("select objectid_b from t73rel_jobbspes where objectid_a = ?");
+			conn.NewParameterValue("Select", "objectid_a", "int", 0, i_jsobjectid);
+			return conn.GetDataSetForSelectCommand(ds, "t73rel_jobbspes") == "OK" && ds.Tables[0].Rows.Count > 0;
 		}
 
 		public static string AdvancedSearch(DatabaseHandler conn, ref DataSet ds, ArrayList qry_list, string s_cat)

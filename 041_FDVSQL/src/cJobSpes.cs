@@ -176,6 +176,119 @@ namespace FDVSQL
 		}
 
 		/// <summary>
+		/// Copies the job specification to the equipment as a new one, keeping its due date.
+		/// </summary>
+		public static string CopyJobSpesToEquipment(DatabaseHandler conn, string s_jobspes, string s_equipment, bool b_copycond)
+		{
+			return CopyJobSpesToEquipment(conn, s_jobspes, s_equipment, b_copycond, false);
+		}
+
+		/// <summary>
+		/// Deletes the job specification of the node in one transaction; the caller has asked.
+		/// </summary>
+		public static string DeleteJobSpes(DatabaseHandler conn, ref cNodeType jtnode)
+		{
+			cJobSpes js = new cJobSpes(conn, jtnode.NodeCode);
+			conn.BeginTransaction();
+			string s_ret = js.DeleteData();
+			if (s_ret == "OK")
+				s_ret = js.Save();
+			if (s_ret == "OK")
+				conn.Commit();
+			else
+				conn.Rollback();
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Saves the rows of a job specification list (table t29jobb_spesifikasjon of ds, with the
+		/// list's extra columns) one by one through the job specification: new rows as job
+		/// specifications of category s_cat on their equipment, changed rows with the columns the
+		/// table has, deleted rows deleted. The caller accepts the list's changes after its commit.
+		/// </summary>
+		public static string SaveJobSpesList(DatabaseHandler conn, ref DataSet ds, string s_cat)
+		{
+			DataTable dt = ds.Tables[s_table].GetChanges();
+			if (dt == null)
+				return "OK";
+			string s_ret = "OK";
+			foreach (DataRow dr in dt.Rows)
+			{
+				cJobSpes js;
+				if (dr.RowState == DataRowState.Added)
+				{
+					js = new cJobSpes(conn);
+					js.NewObject(dr.Table.Columns.Contains("objid") ? dr["objid"].ToString() : "", s_cat);
+				}
+				else
+				{
+					js = new cJobSpes(conn, cFunctions.ObjectIdToString(dr["objectid", dr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current]));
+				}
+				if (!js.ObjectFound)
+					return "DBEOBJECTNOTFOUND";
+				if (dr.RowState == DataRowState.Deleted)
+					s_ret = js.DeleteData();
+				else
+				{
+					DataRow to = js.DSObject.Tables[s_table].Rows[0];
+					foreach (DataColumn dc in dr.Table.Columns)
+					{
+						if (dc.ColumnName != "objectid" && to.Table.Columns.Contains(dc.ColumnName) && !to[dc.ColumnName].Equals(dr[dc]))
+							to[dc.ColumnName] = dr[dc];
+					}
+				}
+				if (s_ret == "OK")
+					s_ret = js.Save();
+				if (s_ret != "OK")
+					return s_ret;
+			}
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Updates the job specifications made from the master job specification s_master (their
+		/// masterjs), or only s_jobspes when given, with the master's values; each keeps its own
+		/// key, equipment, master and due date. Throws DatabaseException when a save fails.
+		/// </summary>
+		public static void UpdateAOSFromMaster(string s_master, string s_jobspes)
+		{
+			DatabaseHandler conn = ActiveDatabase.DatabaseHandler;
+			cJobSpes master = new cJobSpes(conn, s_master);
+			if (!master.ObjectFound)
+				throw new DatabaseException("DBEOBJECTNOTFOUND");
+			DataSet ds = new DataSet();
+			if (s_jobspes != null && s_jobspes.Length > 0)
+			{
+				conn.NewSelectCommand("select objectid from t29jobb_spesifikasjon where objectid = ? and masterjs = ?");
+				conn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_jobspes));
+			}
+			else
+			{
+				conn.NewSelectCommand("select objectid from t29jobb_spesifikasjon where masterjs = ?");
+			}
+			conn.NewParameterValue("Select", "masterjs", "int", 0, cFunctions.ObjectIdToInt(s_master));
+			string s_ret = conn.GetDataSetForSelectCommand(ds, s_table);
+			if (s_ret != "OK")
+				throw new DatabaseException(s_ret);
+			DataRow from = master.DSObject.Tables[s_table].Rows[0];
+			foreach (DataRow dr_detail in ds.Tables[0].Rows)
+			{
+				cJobSpes detail = new cJobSpes(conn, cFunctions.ObjectIdToString(dr_detail["objectid"]));
+				if (!detail.ObjectFound)
+					continue;
+				DataRow to = detail.DSObject.Tables[s_table].Rows[0];
+				foreach (DataColumn dc in from.Table.Columns)
+				{
+					if (dc.ColumnName != "objectid" && dc.ColumnName != "objid" && dc.ColumnName != "masterjs" && dc.ColumnName != "forfdato" && to.Table.Columns.Contains(dc.ColumnName))
+						to[dc.ColumnName] = from[dc];
+				}
+				s_ret = detail.Save();
+				if (s_ret != "OK")
+					throw new DatabaseException(s_ret);
+			}
+		}
+
+		/// <summary>
 		/// Moves the job specification and its active jobs (systemstatus P) to the equipment.
 		/// </summary>
 		public static string MoveJobSpesFromToEquipment(DatabaseHandler conn, string s_jobspes, string s_equipment)

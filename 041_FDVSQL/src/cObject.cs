@@ -591,6 +591,14 @@ namespace FDVSQL
         }
 
         /// <summary>
+        /// A new object under sParent, without a calling node.
+        /// </summary>
+        public void NewObject(string sParent, string scat)
+        {
+            NewObject(sParent, scat, null);
+        }
+
+        /// <summary>
         /// Create a New object and add a new row in datatable (BE AWARE!! - IF CATEGORY IS 'KOMM' CHECK OVERLOADED FUNCTION IN cCodeDescription)
         /// </summary>
         /// <param name="sParent"></param>

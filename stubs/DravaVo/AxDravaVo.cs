@@ -14,7 +14,7 @@ namespace AxDravaVo
 
     public delegate void _DIsyIfcEvents_AABBTextChangedEventHandler(object sender, _DIsyIfcEvents_AABBTextChangedEvent e);
 
-    public class AxIsyIfc : UserControl
+    public class AxIsyIfc : UserControl, System.ComponentModel.ISupportInitialize
     {
         public event _DIsyIfcEvents_AABBTextChangedEventHandler AABBTextChanged;
 
@@ -35,5 +35,7 @@ namespace AxDravaVo
         public void Home() { }
         public void HideSelected() { }
         public void ShowAllHidden() { }
+        public void BeginInit() { }
+        public void EndInit() { }
     }
 }

@@ -100,5 +100,104 @@ namespace TordaBex.Tests
             Assert.True(cJTWinLayout.DetailWidth >= 450);
             Assert.Equal(Screen.PrimaryScreen.Bounds.Width + "x" + Screen.PrimaryScreen.Bounds.Height, cJTWinLayout.ScreenResolution);
         }
+        // ---- the menu shown after a drag and drop in the explorer ----
+
+        private static FDVSQL.cNodeType Node(string category, string type)
+        {
+            return new FDVSQL.cNodeType((CommonLibraries.DatabaseManager.DatabaseHandler)null) { ObjectCategory = category, NodeType = type };
+        }
+
+        [Fact]
+        public void JobTemplateDroppedOnEquipmentOffersANewWorkOrder()
+        {
+            using (cJTPopupMenu menu = new cJTPopupMenu(Node("U", "UTSTYR"), Node("M_A", "JOBBSPES"), "DragDrop"))
+            {
+                Assert.Equal(4, menu.Items.Count);
+                Assert.Equal("DragDropNewJob", menu.Items[0].Tag);
+                Assert.Equal("DragDropNewJobEdit", menu.Items[1].Tag);
+                Assert.Equal("-", menu.Items[2].Text);
+            }
+        }
+
+        [Fact]
+        public void FolderCanOnlyBeMovedAndOtherDropsOfferCopyMoveAndShortcut()
+        {
+            using (cJTPopupMenu folder = new cJTPopupMenu(Node("U", "UTSTYR"), Node("MD", "MAPPE"), "DragDrop"))
+            using (cJTPopupMenu other = new cJTPopupMenu(Node("U", "UTSTYR"), Node("M_A", "UTSTYR"), "DragDrop"))
+            {
+                // copy, move, shortcut, separator, cancel
+                Assert.Equal(5, folder.Items.Count);
+                Assert.False(folder.Items[0].Enabled);
+                Assert.True(folder.Items[1].Enabled);
+                Assert.False(folder.Items[2].Enabled);
+                Assert.IsType<ToolStripSeparator>(folder.Items[3]);
+
+                // a template that is not a job template is copied like any other node
+                Assert.Equal(5, other.Items.Count);
+                Assert.True(other.Items[0].Enabled && other.Items[1].Enabled && other.Items[2].Enabled);
+            }
+        }
+    }
+    /// <summary>
+    /// QuadaNix's price dialog of a person in a firm, against the database stand-in.
+    /// </summary>
+    public class QuadaNixPersonPriceTests
+    {
+        private readonly CommonLibraries.DatabaseManager.DatabaseHandler handler;
+
+        public QuadaNixPersonPriceTests()
+        {
+            DatabaseStandIn.EnsureStarted();
+            // the price periods of persons (not in db/schema.sql)
+            var info = new System.Diagnostics.ProcessStartInfo("mariadb", DatabaseStandIn.Database + " -e \"CREATE TABLE IF NOT EXISTS t218pers_pris_hist (person_k VARCHAR2(30), firma_k VARCHAR2(30), seq NUMBER, pris NUMBER, fra_dato DATE, til_dato DATE)\"") { UseShellExecute = false };
+            using (var process = System.Diagnostics.Process.Start(info))
+            {
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+            }
+            FDVUserMessage.cUserMessage.SuppressMessages = true;
+            handler = new CommonLibraries.DatabaseManager.DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            Assert.Equal("OK", handler.DatabaseStatus());
+        }
+
+        private static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) return (T)c;
+                T inner = Find<T>(c);
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void NewPriceClosesTheOpenPeriodTodayAndComesFirst()
+        {
+            string person = DatabaseStandIn.NewKey("P");
+            using (cPersonPriceForm form = new cPersonPriceForm(handler, person, "F1", "Ola Nordmann"))
+            {
+                form.Show();
+                var grid = Find<DevExpress.XtraGrid.GridControl>(form);
+                var price = Find<DevExpress.XtraEditors.SpinEdit>(form);
+                var save = Find<DevExpress.XtraEditors.SimpleButton>(form);
+                Assert.Equal("Ola Nordmann", form.Text);
+                Assert.Empty(((DataTable)grid.DataSource).Rows);
+
+                price.Value = 450;
+                save.PerformClick();
+                price.Value = 500;
+                save.PerformClick();
+
+                DataTable periods = (DataTable)grid.DataSource;
+                Assert.Equal(2, periods.Rows.Count);
+                Assert.Equal(500, Convert.ToInt32(periods.Rows[0]["pris"]));
+                Assert.Equal(DBNull.Value, periods.Rows[0]["til_dato"]);
+                Assert.Equal(450, Convert.ToInt32(periods.Rows[1]["pris"]));
+                Assert.Equal(DateTime.Today, (DateTime)periods.Rows[1]["til_dato"]);
+                Assert.Equal(DateTime.Today, (DateTime)periods.Rows[1]["fra_dato"]);
+            }
+        }
     }
 }

@@ -128,4 +128,82 @@ namespace TordaBex.Tests
             Assert.Equal("OSL - Oslo", v.ToString());
         }
     }
+
+    /// <summary>
+    /// The menu that 038's cJTPopupMenu offers after a drag and drop, chosen by the dragged node
+    /// and the node it is dropped on. Without a database the menu texts are empty.
+    /// </summary>
+    public class SeldaNexDragDropMenuTests
+    {
+        private static WELDEBEX.cNodeType Node(string category, string type)
+        {
+            return new WELDEBEX.cNodeType((JTDBConn.cDBConn)null) { ObjectCategory = category, NodeType = type };
+        }
+
+        [Fact]
+        public void JobSpecificationDroppedOnEquipmentOffersANewWorkOrder()
+        {
+            using (var menu = new cJTPopupMenu(Node("U", "OBJEKTER"), Node("M_A", "JOBBSPES"), "DragDrop"))
+            {
+                // new work order, new and edit, a separator line, cancel
+                Assert.Equal(new object[] { "DragDropNewJob", "DragDropNewJobEdit", null, null },
+                    menu.Items.Cast<ToolStripItem>().Select(i => i.Tag).ToArray());
+            }
+        }
+
+        [Fact]
+        public void FromADocumentFolderOnlyMoveCanBeChosen()
+        {
+            using (var menu = new cJTPopupMenu(Node("U", "OBJEKTER"), Node("MD", "OBJFOLDERS"), "DragDrop"))
+            {
+                // copy, move, shortcut, separator, cancel
+                Assert.Equal(5, menu.Items.Count);
+                Assert.Equal(new[] { false, true, false },
+                    menu.Items.Cast<ToolStripItem>().Take(3).Select(i => i.Enabled).ToArray());
+            }
+        }
+
+        [Fact]
+        public void AnyOtherDropOffersCopyMoveAndShortcut()
+        {
+            // A job specification dropped on something other than equipment, and equipment
+            // dropped on equipment.
+            foreach (var drop in new[] { new[] { Node("R", "OBJEKTER"), Node("M_A", "JOBBSPES") },
+                                         new[] { Node("U", "OBJEKTER"), Node("U", "OBJEKTER") } })
+            {
+                using (var menu = new cJTPopupMenu(drop[0], drop[1], "DragDrop"))
+                {
+                    Assert.Equal(5, menu.Items.Count);
+                    Assert.True(menu.Items.Cast<ToolStripItem>().Take(3).All(i => i.Enabled));
+                    Assert.IsType<ToolStripSeparator>(menu.Items[3]);
+                }
+            }
+        }
+    }
+
+    /// <summary>038's wait screen for long jobs (saving documents, a search in the background).</summary>
+    public class SeldaNexWaitScreenTests
+    {
+        [Fact]
+        public void CancelButtonAppearsOnRequestAndAsksTheJobToStop()
+        {
+            using (var wait = new cJTWaitScreen("Søker..."))
+            {
+                var cancel = wait.Controls.Find("btn_cancel", true).OfType<DevExpress.XtraEditors.SimpleButton>().Single();
+                Assert.False(cancel.Visible);
+                int asked = 0;
+                wait.jtcancel += (s, e) => asked++;
+
+                wait.Show();
+                wait.ShowCancelButton("Avbryt");
+                wait.RefreshText("Lagrer dokumenter");
+                Assert.True(cancel.Visible);
+                Assert.Equal("Avbryt", cancel.Text);
+                Assert.Equal("Lagrer dokumenter", wait.Controls.Find("lbl_text", true).Single().Text);
+
+                cancel.PerformClick();
+                Assert.Equal(1, asked);
+            }
+        }
+    }
 }

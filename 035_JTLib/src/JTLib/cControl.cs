@@ -41,6 +41,24 @@ string sValidate=null;
 	public cControl()
 	{
 	}
+
+	// The newer windows hold FDVLib's version of this class: each side gets a new control of its
+	// own version with the same values.
+	public static implicit operator cControl(FDVLib.cControl control)
+	{
+		if (control == null) return null;
+		cControl c = new cControl();
+		cFunctions.CopyFields(control, c);
+		return c;
+	}
+
+	public static implicit operator FDVLib.cControl(cControl control)
+	{
+		if (control == null) return null;
+		FDVLib.cControl c = new FDVLib.cControl();
+		cFunctions.CopyFields(control, c);
+		return c;
+	}
     /// <summary>
     /// Sets only the name and the type. All other fields keep their null, zero or false defaults.
     /// </summary>
@@ -54,6 +72,13 @@ string sValidate=null;
                             string sLOVType,string sLOVText, string sVALType,string sVALText, 
                             string sMandatory, string supdateallowed)
             : this(s_table, s_fieldname, b_binded, sField, sLOVType, sLOVText, sVALType, sVALText, sMandatory, supdateallowed, null, null)
+    {
+    }
+
+    public cControl(string s_table, string s_fieldname, bool b_binded, string sField,
+                            string sLOVType, string sLOVText, string sVALType, string sVALText,
+                            string sMandatory, string supdateallowed, string s_dspsql)
+            : this(s_table, s_fieldname, b_binded, sField, sLOVType, sLOVText, sVALType, sVALText, sMandatory, supdateallowed, s_dspsql, null)
     {
     }
 

@@ -36,6 +36,24 @@ namespace JTLib
         }
 
         /// <summary>
+        /// Copies into target every instance field that source's class holds under the same name
+        /// with a type the target field takes. Used between the two versions of one class (JTLib's
+        /// and FDVLib's cControl, WELDEBEX's and FDVSQL's cNodeType); other fields keep their values.
+        /// </summary>
+        public static void CopyFields(object source, object target)
+        {
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (FieldInfo tf in target.GetType().GetFields(flags))
+            {
+                FieldInfo sf = source.GetType().GetField(tf.Name, flags);
+                if (sf != null && tf.FieldType.IsAssignableFrom(sf.FieldType))
+                {
+                    tf.SetValue(target, sf.GetValue(source));
+                }
+            }
+        }
+
+        /// <summary>
         /// Doubles single quotes so that a value can be placed inside an SQL text literal.
         /// </summary>
         /// <param name="s_value">Value to be placed in SQL.</param>

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace NordeNia
+namespace JTLib
 {
     /// <summary>
     /// Writes lines to a text log file. Dispose must be called so the writer is closed and buffered

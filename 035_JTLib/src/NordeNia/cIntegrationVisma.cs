@@ -8,7 +8,7 @@ using JTUserMessage;
 using JTLib;
 
 
-namespace NordeNia
+namespace JTLib
 {
 	public class cIntegrationVisma
 	{

@@ -3,7 +3,7 @@ using System.Data;
 using JTDBConn;
 using JTLib;
 
-namespace NordeNia
+namespace JTLib
 {
     /// <summary>
     /// Layout, validation and list settings for one form field or group panel, built from one

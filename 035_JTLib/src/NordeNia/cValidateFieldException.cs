@@ -1,6 +1,6 @@
 using System;
 
-namespace NordeNia
+namespace JTLib
 {
     public class cValidateFieldException : System.Exception 
     {

@@ -1,7 +1,7 @@
 using System;
 using JTLib;
 
-namespace NordeNia
+namespace JTLib
 {
     public class cValidateFormException : System.Exception 
     {

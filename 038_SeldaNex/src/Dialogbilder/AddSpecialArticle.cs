@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using JTLib;
 using WELDEBEX;
+using JTDBConn;
 using QuadaNix;
 
 namespace SeldaNex.Dialogbilder

@@ -21,7 +21,6 @@ using WELDEBEX;
 using JTDBConn;
 using SeldaNex.ISYControls;
 using JTUserMessage;
-using ISY.WPF.ResourceAllocationTool;
 using QuadaNix;
 
 #endregion
@@ -42,7 +41,7 @@ namespace SeldaNex.Egenskapsbilder
         #endregion
 
         cJTPanelControl pan_main;
-        ISYControls.ISYVerticalGrid vgrid;
+        QuadaNix.ISYControls.ISYVerticalGrid vgrid;
         cUser bruker;
 
         LayoutControl lc;
@@ -342,7 +341,7 @@ namespace SeldaNex.Egenskapsbilder
             try
             {
 
-                vgrid = new ISYVerticalGrid("BRUKERADMIN");
+                vgrid = new QuadaNix.ISYControls.ISYVerticalGrid("BRUKERADMIN");
                 vgrid.Name = "vgrid";
                 vgrid.SetDataSource(_DataModel, "t11bruker");
                 vgrid.Location = new Point(10, 10);

@@ -2021,43 +2021,43 @@ namespace QuadaNix
 						// case. A grid whose name matches none of these stays null, and
 						// SetupGridControls then skips it. DOC_U becomes the document grid and
 						// IMAGE_U the image grid.
-						if(pan_detpanel.ListGrids[i].Name.ToUpper() == "PROBLD")
+						if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROBLD")
                         {
                             gridprobld = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "LEALEASEPRO")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "LEALEASEPRO")
                         {
                             gridlease = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "PROHENDELSER")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROHENDELSER")
                         {
                             gridhendelser = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "MVNDCONTSBLD")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "MVNDCONTSBLD")
                         {
                             gridavtaler = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "PRO_PROGROUND")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PRO_PROGROUND")
 						{
                             gridproground = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
 						}
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "REMARK")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "REMARK")
 						{
                             gridremark = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
 						}
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "DOC_U")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "DOC_U")
                         {
                             griddoc = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-						else if(pan_detpanel.ListGrids[i].Name.ToUpper() == "IMAGE_U")
+						else if(((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "IMAGE_U")
                         {
                             gridimg = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROORG")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROORG")
                         {
                             gridproorg = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROTRANS")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROTRANS")
                         {
                             gridprotrans = (cJTDetailGridControl)(pan_detpanel.ListGrids[i]);
                         }
@@ -2066,7 +2066,7 @@ namespace QuadaNix
 
 				for(int i = 0; i < pan_detpanel.Buttons.Count; i++)
 				{
-					if(pan_detpanel.Buttons[i].Name.ToUpper() == "MAP_LOOKUP")
+					if(((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "MAP_LOOKUP")
 					{
 						cJTButton mapBtn = (cJTButton)pan_detpanel.Buttons[i];
 						mapBtn.Image = cFDVImageRes.GetJTImage("WorldSmall");
@@ -2079,7 +2079,7 @@ namespace QuadaNix
 				// ProGroundGrid when the grounds row changes.
 				for(int i = 0; i < pan_detpanel.Groups.Count; i++)
 				{
-					if(pan_detpanel.Groups[i].Name == "MATRIKKEL")
+					if(((Control)pan_detpanel.Groups[i]).Name == "MATRIKKEL")
 					{
 						matrgroup = (cJTGroupControl)pan_detpanel.Groups[i];
 					}

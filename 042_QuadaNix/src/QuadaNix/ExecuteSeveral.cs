@@ -288,7 +288,7 @@ namespace QuadaNix {
                             }
                             // oObj.DSObject points at ds_tilst, so edits in the panel land in the
                             // same dataset that Save writes.
-                            pan_tilst = new cDetPanel(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, null, oObj, s_var);
+                            pan_tilst = new cDetPanel(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, null, oObj, s_var, "STD", null, null);
                             if (pan_tilst.ListGrids != null) {
                                 for (int i=0;i<pan_tilst.ListGrids.Count;i++) {
                                     // Grids are matched by a substring of the name; adding or

@@ -1206,28 +1206,28 @@ namespace QuadaNix
             // and SNR are text controls. A control under any other name is left as it is.
             for (int i = 0; i < pan_detpanel.LookupEdits.Count; i++)
             {
-                if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "KOMM")
+                if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "KOMM")
                 {
-                    pan_detpanel.LookupEdits[i].Properties.ReadOnly = b_ro;
+                    ((cJTLookUpEdit)pan_detpanel.LookupEdits[i]).Properties.ReadOnly = b_ro;
                 }
             }
             for (int i = 0; i < pan_detpanel.TextControlsVal.Count; i++)
             {
-                if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "GNR")
+                if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "GNR")
                 {
-                    pan_detpanel.TextControlsVal[i].Properties.ReadOnly = b_ro;
+                    ((TextEdit)pan_detpanel.TextControlsVal[i]).Properties.ReadOnly = b_ro;
                 }
-                else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "BNR")
+                else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "BNR")
                 {
-                    pan_detpanel.TextControlsVal[i].Properties.ReadOnly = b_ro;
+                    ((TextEdit)pan_detpanel.TextControlsVal[i]).Properties.ReadOnly = b_ro;
                 }
-                else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "FNR")
+                else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "FNR")
                 {
-                    pan_detpanel.TextControlsVal[i].Properties.ReadOnly = b_ro;
+                    ((TextEdit)pan_detpanel.TextControlsVal[i]).Properties.ReadOnly = b_ro;
                 }
-                else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "SNR")
+                else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "SNR")
                 {
-                    pan_detpanel.TextControlsVal[i].Properties.ReadOnly = b_ro;
+                    ((TextEdit)pan_detpanel.TextControlsVal[i]).Properties.ReadOnly = b_ro;
                 }
             }
         }
@@ -1453,51 +1453,51 @@ namespace QuadaNix
                     {
                         // Grids are picked up by upper-cased name. Any grid not found stays null,
                         // which is why SetupGridControls and SaveForm test each one.
-                        if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROBLD")
+                        if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROBLD")
                         {
                             gridprobld = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "LEALEASEPRO")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "LEALEASEPRO")
                         {
                             gridlease = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "DOC_U")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "DOC_U")
                         {
                             griddoc = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "IMAGE_U")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "IMAGE_U")
                         {
                             gridimg = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROORG")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROORG")
                         {
                             gridproorg = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROTRANS")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROTRANS")
                         {
                             gridprotrans = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROTRANSS")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROTRANSS")
                         {
                             gridprotranss = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "DEVCASE")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "DEVCASE")
                         {
                             griddevcase = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "REMARK")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "REMARK")
                         {
                             gridremark = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "BRUKSRETT")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "BRUKSRETT")
                         {
                             gridRightsSubmitted = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "RETTIGHETER")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "RETTIGHETER")
                         {
                             gridRightsReceived = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "AUDIT_LOG") 
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "AUDIT_LOG") 
                         {
                             gridAuditLog = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }
@@ -1506,7 +1506,7 @@ namespace QuadaNix
                 }
                 for (int i = 0; i < pan_detpanel.Groups.Count; i++)
                 {
-                    if (pan_detpanel.Groups[i].Name == "MATRIKKEL")
+                    if (((Control)pan_detpanel.Groups[i]).Name == "MATRIKKEL")
                     {
                         matrgroup = (cJTGroupControl)pan_detpanel.Groups[i];
                     }

@@ -417,7 +417,7 @@ namespace QuadaNix {
       this.pan_main.Name = "pan_main";
 
       if (!b_dialog) {
-        this.det_tstr = new FDVLib.cJTDevExToolStrip(ActiveDatabase.DatabaseHandler, "MANUAL", "Get", jtnode);
+        this.det_tstr = new cJTDevExToolStrip(ActiveDatabase.DatabaseHandler, "MANUAL", "Get", jtnode);
         this.det_tstr.Name = "det_tstr";
         det_tstr.AddToolbarItem("Save", cJTApplicationText.GetUserMessage("MSave"), "SaveSmall");
         this.det_tstr.ItemClicked += new EventHandler(det_tstr_ItemClicked);

@@ -114,7 +114,7 @@ namespace QuadaNix
                 // under the last field.
                 for (int i_panelcount = 0; i_panelcount < pan_detpanel.TextControlsVal.Count; i_panelcount++)
                 {
-                    i_temp = pan_detpanel.TextControlsVal[i_panelcount].Top + pan_detpanel.TextControlsVal[i_panelcount].Height;
+                    i_temp = ((Control)pan_detpanel.TextControlsVal[i_panelcount]).Top + ((Control)pan_detpanel.TextControlsVal[i_panelcount]).Height;
                     if (i_temp > i_height)
                     {
                         i_height = i_temp;
@@ -122,7 +122,7 @@ namespace QuadaNix
                 }
                 for (int i_panelcount = 0; i_panelcount < pan_detpanel.LookupEdits.Count; i_panelcount++)
                 {
-                    i_temp = pan_detpanel.LookupEdits[i_panelcount].Top + pan_detpanel.LookupEdits[i_panelcount].Height;
+                    i_temp = ((Control)pan_detpanel.LookupEdits[i_panelcount]).Top + ((Control)pan_detpanel.LookupEdits[i_panelcount]).Height;
                     if (i_temp > i_height)
                     {
                         i_height = i_temp;
@@ -131,7 +131,7 @@ namespace QuadaNix
 
                 for (int i_panelcount = 0; i_panelcount < pan_detpanel.MemoEdits.Count; i_panelcount++)
                 {
-                    i_temp = pan_detpanel.MemoEdits[i_panelcount].Top + pan_detpanel.MemoEdits[i_panelcount].Height;
+                    i_temp = ((Control)pan_detpanel.MemoEdits[i_panelcount]).Top + ((Control)pan_detpanel.MemoEdits[i_panelcount]).Height;
                     if (i_temp > i_height)
                     {
                         i_height = i_temp;
@@ -139,7 +139,7 @@ namespace QuadaNix
                 }
                 for (int i_panelcount = 0; i_panelcount < pan_detpanel.DateEdits.Count; i_panelcount++)
                 {
-                    i_temp = pan_detpanel.DateEdits[i_panelcount].Top + pan_detpanel.DateEdits[i_panelcount].Height;
+                    i_temp = ((Control)pan_detpanel.DateEdits[i_panelcount]).Top + ((Control)pan_detpanel.DateEdits[i_panelcount]).Height;
                     if (i_temp > i_height)
                     {
                         i_height = i_temp;
@@ -148,7 +148,7 @@ namespace QuadaNix
 
                 for (int i_panelcount = 0; i_panelcount < pan_detpanel.ButtonEdits.Count; i_panelcount++)
                 {
-                    i_temp = pan_detpanel.ButtonEdits[i_panelcount].Top + pan_detpanel.ButtonEdits[i_panelcount].Height;
+                    i_temp = ((Control)pan_detpanel.ButtonEdits[i_panelcount]).Top + ((Control)pan_detpanel.ButtonEdits[i_panelcount]).Height;
                     if (i_temp > i_height)
                     {
                         i_height = i_temp;

@@ -74,9 +74,9 @@ namespace QuadaNix
                 {
                     // GetControl may return null for any of these names. Each later use is
                     // therefore guarded on its own.
-                    cJTButton ok_btn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                    cJTButton close_btn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
-                    cJTTextEdit newcodedesc = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYTEKST");
+                    cJTButton ok_btn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                    cJTButton close_btn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                    cJTTextEdit newcodedesc = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYTEKST");
 
                     if (ok_btn != null)
                     {
@@ -285,7 +285,7 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.LookupEdits.Count; i++)
                 {
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "FUNKSJON")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "FUNKSJON")
                     {
                         com_funk = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
 
@@ -296,7 +296,7 @@ namespace QuadaNix
                         com_funk.ContextMenuStrip = new cJTAddCodeMenuOld(formactiveconn, "FUNKSJON");
                         ((cJTAddCodeMenuOld)com_funk.ContextMenuStrip).jtaddcodemenuclicked += new EventHandler(cAnalysisForm_jtaddcodemenuclicked);
                     }
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "FUNKFEIL")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "FUNKFEIL")
                     {
                         com_funkfeil = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
 
@@ -306,7 +306,7 @@ namespace QuadaNix
                         ((cJTAddCodeMenuOld)com_funkfeil.ContextMenuStrip).jtaddcodemenuclicked += new EventHandler(cAnalysisForm_jtaddcodemenuclicked);
 
                     }
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "FEILMODE")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "FEILMODE")
                     {
                         com_feilmode = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
 
@@ -316,7 +316,7 @@ namespace QuadaNix
                         com_feilmode.ContextMenuStrip = new cJTAddCodeMenuOld(formactiveconn, "FEILMODE");
                         ((cJTAddCodeMenuOld)com_feilmode.ContextMenuStrip).jtaddcodemenuclicked += new EventHandler(cAnalysisForm_jtaddcodemenuclicked);
                     }
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "FEILAARSAK")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "FEILAARSAK")
                     {
                         com_feilaarsak = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
 
@@ -326,7 +326,7 @@ namespace QuadaNix
                         ((cJTAddCodeMenuOld)com_feilaarsak.ContextMenuStrip).jtaddcodemenuclicked += new EventHandler(cAnalysisForm_jtaddcodemenuclicked);
 
                     }
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "OPERTILST")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "OPERTILST")
                     {
                         com_opertilst = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
 
@@ -335,17 +335,17 @@ namespace QuadaNix
 
                     }
 
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "LEDEORD")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "LEDEORD")
                     {
                         com_ledeord = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                     }
 
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "MDT_ENH")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "MDT_ENH")
                     {
                         com_mdt = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                     }
 
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "GJELDER_FOR")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "GJELDER_FOR")
                     {
                         com_gjelderfor = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                     }
@@ -353,7 +353,7 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.ButtonEdits.Count; i++)
                 {
-                    if (pan_detpanel.ButtonEdits[i].Name.ToUpper() == "DSP_OBJ")
+                    if (((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "DSP_OBJ")
                     {
                         txb_equip = (cJTCodeTextEdit)pan_detpanel.ButtonEdits[i];
 
@@ -366,7 +366,7 @@ namespace QuadaNix
                     // StartsWith is used here, so any button edit whose name begins with
                     // DSP_OTHEREQUIP is taken. If there are several, the last one in the list
                     // wins.
-                    if (pan_detpanel.ButtonEdits[i].Name.ToUpper().StartsWith("DSP_OTHEREQUIP"))
+                    if (((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper().StartsWith("DSP_OTHEREQUIP"))
                     {
                         txb_otherequip = (cJTCodeTextEdit)pan_detpanel.ButtonEdits[i];
                         txb_otherequip.RemoveButtonClickEventHandler();
@@ -382,7 +382,7 @@ namespace QuadaNix
 
                         // The label is found by the "LABEL_" prefix plus the edit's name.
                         // SetRelatedEquipmentField shows and hides it together with the field.
-                        lab_otherequip = (cJTLabel)GetControl("LABEL_" + pan_detpanel.ButtonEdits[i].Name.ToUpper());
+                        lab_otherequip = (cJTLabel)GetControl("LABEL_" + ((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper());
 
                     }
 
@@ -390,27 +390,27 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.TextControlsVal.Count; i++)
                 {
-                    if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "MDT")
+                    if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "MDT")
                     {
                         txb_mdt = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
-                    else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "DUMMYTEKST")
+                    else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST")
                     {
                         // DUMMYTEKST only marks a position. Its parent group becomes the host of
                         // the decision tree, so grp_besl must be set before AddDecisionTree runs.
-                        grp_besl = (cJTGroupControl) ( pan_detpanel.TextControlsVal[i]).Parent;
+                        grp_besl = (cJTGroupControl) ((Control)( pan_detpanel.TextControlsVal[i])).Parent;
 
                         AddDecisionTree();
                     }
-                    else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "DUMMYTEKST2")
+                    else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST2")
                     {
                         // DUMMYTEKST2 marks the same way for the risk matrix. grp_risiko must be
                         // assigned before AddRiskMatrix adds the control into it.
-                        grp_risiko = (cJTGroupControl)(pan_detpanel.TextControlsVal[i]).Parent;
+                        grp_risiko = ((Control)(cJTGroupControl)(pan_detpanel.TextControlsVal[i])).Parent;
 
                         AddRiskMatrix();
                     }
-                    else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "HIGH_RISK")
+                    else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "HIGH_RISK")
                     {
                         high_risk = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
 
@@ -419,25 +419,25 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.Buttons.Count; i++)
                 {
-                    if (pan_detpanel.Buttons[i].Name.ToUpper() == "KOSTANALYSE")
+                    if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "KOSTANALYSE")
                     {
                         btn_costs = (cJTButton)pan_detpanel.Buttons[i];
 
                         btn_costs.Click += new EventHandler(btn_costs_Click);
                     }
-                    else if (pan_detpanel.Buttons[i].Name.ToUpper() == "NYREVISJON")
+                    else if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "NYREVISJON")
                     {
                         btn_newrev = (cJTButton)pan_detpanel.Buttons[i];
 
                         btn_newrev.Click += new EventHandler(btn_newrev_Click);
                     }
-                    else if (pan_detpanel.Buttons[i].Name.ToUpper() == "LEVET_KURVE")
+                    else if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "LEVET_KURVE")
                     {
                         btn_lt = (cJTButton)pan_detpanel.Buttons[i];
 
                         btn_lt.Click += new EventHandler(btn_lt_Click);
                     }
-                    else if (pan_detpanel.Buttons[i].Name.ToUpper() == "BTN_EDITCOMM")
+                    else if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "BTN_EDITCOMM")
                     {
                         ((cJTButton)pan_detpanel.Buttons[i]).Click += new EventHandler(cAnalysisForm_Click);
                     }
@@ -445,7 +445,7 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.ListGrids.Count; i++)
                 {
-                    if (pan_detpanel.ListGrids[i].Name.ToUpper() == "RCMREV")
+                    if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "RCMREV")
                     {
                         det_rev = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
 
@@ -453,7 +453,7 @@ namespace QuadaNix
                         det_rev.jttoolbarclicked += new EventHandler(det_rev_jttoolbarclicked);
 
                     }
-                    if (pan_detpanel.ListGrids[i].Name.ToUpper() == "JS_RCM")
+                    if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "JS_RCM")
                     {
                         det_js = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
 
@@ -469,7 +469,7 @@ namespace QuadaNix
                        
 
                     }
-                    if (pan_detpanel.ListGrids[i].Name.ToUpper() == "RCM_VEDLTILT")
+                    if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "RCM_VEDLTILT")
                     {
                         det_vedl = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
 
@@ -483,11 +483,11 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.Groups.Count; i++)
                 {
-                    if (pan_detpanel.Groups[i].Name.ToUpper() == "GRP_INFO")
+                    if (((Control)pan_detpanel.Groups[i]).Name.ToUpper() == "GRP_INFO")
                     {
                         grp_info = (cJTGroupControl)pan_detpanel.Groups[i];
                     }
-                    else if (pan_detpanel.Groups[i].Name.ToUpper() == "GRP_MAIN")
+                    else if (((Control)pan_detpanel.Groups[i]).Name.ToUpper() == "GRP_MAIN")
                     {
                         grp_main = (cJTGroupControl)pan_detpanel.Groups[i];
                     }
@@ -495,19 +495,19 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.MemoEdits.Count; i++)
                 {
-                    if (pan_detpanel.MemoEdits[i].Name.ToUpper() == "DSP_RCM_ANB")
+                    if (((Control)pan_detpanel.MemoEdits[i]).Name.ToUpper() == "DSP_RCM_ANB")
                     {
                         memo_anb = (cJTMemoEdit)pan_detpanel.MemoEdits[i];
                     }
-                    else if (pan_detpanel.MemoEdits[i].Name.ToUpper() == "DSP_RCM_INNF")
+                    else if (((Control)pan_detpanel.MemoEdits[i]).Name.ToUpper() == "DSP_RCM_INNF")
                     {
                         memo_innf = (cJTMemoEdit)pan_detpanel.MemoEdits[i];
                     }
-                    else if (pan_detpanel.MemoEdits[i].Name.ToUpper() == "DSP_RCM_SPM")
+                    else if (((Control)pan_detpanel.MemoEdits[i]).Name.ToUpper() == "DSP_RCM_SPM")
                     {
                         memo_spm = (cJTMemoEdit)pan_detpanel.MemoEdits[i];
                     }
-                    else if (pan_detpanel.MemoEdits[i].Name.ToUpper() == "KOMMENTAR")
+                    else if (((Control)pan_detpanel.MemoEdits[i]).Name.ToUpper() == "KOMMENTAR")
                     {
                         memo_kommentar = (cJTMemoEdit)pan_detpanel.MemoEdits[i];
                     }
@@ -704,7 +704,7 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.Buttons.Count; i++)
                 {
-                    if (pan_detpanel.Buttons[i].Name.ToUpper() == "BTN_EDITCOMM")
+                    if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "BTN_EDITCOMM")
                     {
                         ((cJTButton)pan_detpanel.Buttons[i]).Click -= new EventHandler(cAnalysisForm_Click);
                     }

@@ -230,18 +230,18 @@ namespace QuadaNix
             obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYMOTART", "New");
             if (obj_form != null)
             {
-                cJTButton b1 = (cJTButton)((cStaticForm)(obj_form.ObjectForm)).GetControl("OKBTN");
-                cJTButton b2 = (cJTButton)((cStaticForm)(obj_form.ObjectForm)).GetControl("CANCELBTN");
-                cJTTextEdit bes = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYBEST");
-                cJTLookUpEdit lag = (cJTLookUpEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYLAGER");
-                cJTTextEdit ant = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYANT");
-                cJTTextEdit kom = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYBESK");
+                cJTButton b1 = (cJTButton)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("OKBTN");
+                cJTButton b2 = (cJTButton)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("CANCELBTN");
+                cJTTextEdit bes = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYBEST");
+                cJTLookUpEdit lag = (cJTLookUpEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYLAGER");
+                cJTTextEdit ant = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYANT");
+                cJTTextEdit kom = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYBESK");
 
                 // With automatic receipts turned on, the order number field is hidden, so it is
                 // left empty unless a value was already there.
                 if (cStartData.GetJTParameter("AUT_MOTTAK") == "true")
                 {
-                    cJTLabel nybestlabel = (cJTLabel)((cStaticForm)(obj_form.ObjectForm)).GetControl("LABEL_NYBEST");
+                    cJTLabel nybestlabel = (cJTLabel)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("LABEL_NYBEST");
 
                     bes.Visible = false;
                     nybestlabel.Visible = false;
@@ -255,7 +255,7 @@ namespace QuadaNix
 
 
                 }
-                cJTTextEdit pris = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYPRIS");
+                cJTTextEdit pris = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYPRIS");
                 if (pris != null)
                 {
                     pris.Properties.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
@@ -325,13 +325,13 @@ namespace QuadaNix
             obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYUTRES", "New");
             if (obj_form != null)
             {
-                cJTButton b1 = (cJTButton)((cStaticForm)(obj_form.ObjectForm)).GetControl("OKBTN");
-                cJTButton b2 = (cJTButton)((cStaticForm)(obj_form.ObjectForm)).GetControl("CANCELBTN");
-                cJTTextEdit req = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYREQ");
-                cJTLookUpEdit lag = (cJTLookUpEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYLAGER");
-                cJTTextEdit ant = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYANT");
-                cJTDateEdit dat = (cJTDateEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYDATO");
-                cJTTextEdit kom = (cJTTextEdit)((cStaticForm)(obj_form.ObjectForm)).GetControl("NYBESK");
+                cJTButton b1 = (cJTButton)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("OKBTN");
+                cJTButton b2 = (cJTButton)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("CANCELBTN");
+                cJTTextEdit req = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYREQ");
+                cJTLookUpEdit lag = (cJTLookUpEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYLAGER");
+                cJTTextEdit ant = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYANT");
+                SeldaNex.cJTDateEdit dat = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYDATO");
+                cJTTextEdit kom = (cJTTextEdit)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("NYBESK");
 
                 if (lag != null)
                 {
@@ -341,7 +341,7 @@ namespace QuadaNix
                 // With automatic requisitions turned on, the requisition field is hidden.
                 if (cStartData.GetJTParameter("AUT_REQ") == "true")
                 {
-                    cJTLabel nyreqlabel = (cJTLabel)((cStaticForm)(obj_form.ObjectForm)).GetControl("LABEL_NYREQ");
+                    cJTLabel nyreqlabel = (cJTLabel)((SeldaNex.cStaticForm)(obj_form.ObjectForm)).GetControl("LABEL_NYREQ");
 
                     req.Visible = false;
                     nyreqlabel.Visible = false;

@@ -58,12 +58,12 @@ namespace QuadaNix
 
                 for (int i = 0; i < pan_detpanel.CheckEdits.Count; i++)
                 {
-                    if (pan_detpanel.CheckEdits[i].Name.ToUpper() == "RETTET")
+                    if (((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "RETTET")
                     {
                         cb_def_corrected = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
                         cb_def_corrected.CheckedChanged += new EventHandler(cb_def_corrected_CheckedChanged);
                     }
-                    if (pan_detpanel.CheckEdits[i].Name.ToUpper() == "LUKKET")
+                    if (((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "LUKKET")
                     {
                         cb_def_closed = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
                         cb_def_closed.CheckedChanged += new EventHandler(cb_def_closed_CheckedChanged);
@@ -71,23 +71,23 @@ namespace QuadaNix
                 }
                 for (int i = 0; i < pan_detpanel.ButtonEdits.Count; i++)
                 {
-                    if (pan_detpanel.ButtonEdits[i].Name.ToUpper() == "OBJID")
+                    if (((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "OBJID")
                     {
                         txb_equip = (cJTCodeTextEdit)pan_detpanel.ButtonEdits[i];
                     }
-                    else if (pan_detpanel.ButtonEdits[i].Name.ToUpper() == "STATUS")
+                    else if (((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "STATUS")
                     {
                         txb_status = (cJTCodeTextEdit)pan_detpanel.ButtonEdits[i];
                     }
-                    else if (pan_detpanel.ButtonEdits[i].Name.ToUpper() == "REL_AVVIK_FEIL")
+                    else if (((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "REL_AVVIK_FEIL")
                     {
                         txb_reldef = (cJTCodeTextEdit)pan_detpanel.ButtonEdits[i];
                         txb_reldef.AddButton("ZoomIn", "Get_F");
                         txb_reldef.jtbuttoneditclick += new EventHandler(txb_reldef_jtbuttoneditclick);
                     }
-                    else if (pan_detpanel.ButtonEdits[i].Name.ToUpper() == "REL_UTS_AVVIK")
+                    else if (((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "REL_UTS_AVVIK")
                     {
-                        pan_detpanel.ButtonEdits[i].EditValueChanged += new EventHandler(cDefectForm_EditValueChanged);
+                        ((cJTButtonEdit)pan_detpanel.ButtonEdits[i]).EditValueChanged += new EventHandler(cDefectForm_EditValueChanged);
                         // Only checked when exactly one t119feil row is loaded. With zero or
                         // several rows the field stays editable.
                         if (dbval_object != null && dbval_object.DSObject != null && dbval_object.DSObject.Tables["t119feil"] != null &&
@@ -99,8 +99,8 @@ namespace QuadaNix
                             // its buttons.
                             if (s_unh_corrcase.Length > 0 && s_unh_corrcase != "0")
                             {
-                               pan_detpanel.ButtonEdits[i].Properties.ReadOnly = true;
-                               pan_detpanel.ButtonEdits[i].Properties.Buttons.Clear();
+                               ((cJTButtonEdit)pan_detpanel.ButtonEdits[i]).Properties.ReadOnly = true;
+                               ((cJTButtonEdit)pan_detpanel.ButtonEdits[i]).Properties.Buttons.Clear();
                             }
                         }
                     }

@@ -182,6 +182,63 @@ namespace QuadaNix
 			}
 		}
 		/// <summary>
+		/// Puts saved search criteria back into the editors they were taken from: every criterion is
+		/// tried against every editor, and CheckQueryField decides whether they match (b_rep lets
+		/// hidden editors match too). A check edit is ticked for "J" or "-1". A null list does nothing.
+		/// </summary>
+		public void SetQuery(ArrayList qry_list, bool b_rep)
+		{
+			if (qry_list == null)
+				return;
+			for (int i=0;i<qry_list.Count;i++)
+			{
+				cObject.PanQuery qry = (cObject.PanQuery)qry_list[i];
+				for (int ind=0;ind<a_txb_tags.Count;ind++)
+				{
+					if (CheckQueryField(qry, (Control)a_txb_tags[ind], b_rep))
+						((DevExpress.XtraEditors.BaseEdit)a_txb_tags[ind]).EditValue=qry.fieldvalue;
+				}
+				for (int ind=0;ind<a_checkedits.Count;ind++)
+				{
+					if (CheckQueryField(qry, (Control)a_checkedits[ind], b_rep) && (qry.fieldvalue == "J" || qry.fieldvalue == "-1"))
+						((DevExpress.XtraEditors.CheckEdit)a_checkedits[ind]).Checked=true;
+				}
+				for (int ind=0;ind<a_lookupedits.Count;ind++)
+				{
+					if (((Control)a_lookupedits[ind]).Tag != null && CheckQueryField(qry, (Control)a_lookupedits[ind], b_rep))
+						((DevExpress.XtraEditors.BaseEdit)a_lookupedits[ind]).EditValue=qry.fieldvalue;
+				}
+				for (int ind=0;ind<a_checkedcomboboxes.Count;ind++)
+				{
+					// Checked combo boxes must also match on table and field name themselves.
+					if (CheckQueryField(qry, (Control)a_checkedcomboboxes[ind], b_rep)
+						&& qry.tablename.ToLower() == ((cControl)((Control)a_checkedcomboboxes[ind]).Tag).FieldTable.ToLower()
+						&& qry.fieldname.ToLower() == ((cControl)((Control)a_checkedcomboboxes[ind]).Tag).FieldName.ToLower())
+						((DevExpress.XtraEditors.BaseEdit)a_checkedcomboboxes[ind]).EditValue=qry.fieldvalue;
+				}
+				for (int ind=0;ind<a_mruedits.Count;ind++)
+				{
+					if (CheckQueryField(qry, (Control)a_mruedits[ind], b_rep))
+						((DevExpress.XtraEditors.BaseEdit)a_mruedits[ind]).EditValue=qry.fieldvalue;
+				}
+				for (int ind=0;ind<a_specialcomboboxes.Count;ind++)
+				{
+					if (CheckQueryField(qry, (Control)a_specialcomboboxes[ind], b_rep))
+						((DevExpress.XtraEditors.BaseEdit)a_specialcomboboxes[ind]).EditValue=qry.fieldvalue;
+				}
+				for (int ind=0;ind<a_buttonedits.Count;ind++)
+				{
+					if (CheckQueryField(qry, (Control)a_buttonedits[ind], b_rep))
+						((DevExpress.XtraEditors.BaseEdit)a_buttonedits[ind]).EditValue=qry.fieldvalue;
+				}
+				for (int ind=0;ind<a_dateedits.Count;ind++)
+				{
+					if (CheckQueryField(qry, (Control)a_dateedits[ind], b_rep))
+						((DevExpress.XtraEditors.BaseEdit)a_dateedits[ind]).EditValue=qry.fieldvalue;
+				}
+			}
+		}
+		/// <summary>
 		/// Resets every editor to empty so the panel can be reused. Check edits go to Indeterminate
 		/// rather than unchecked, so they express "no value" instead of "false".
 		/// </summary>

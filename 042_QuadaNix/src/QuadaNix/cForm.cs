@@ -2684,16 +2684,16 @@ namespace QuadaNix
                     {
                         for (int i = 0; i < this.pan_detpanel.ListGrids.Count; i++)
                         {
-                            if (this.pan_detpanel.ListGrids[i].GridControlDetPanel != null && this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields != null &&
-                                this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields.Count > 0)
+                            if (((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel != null && ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields != null &&
+                                ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields.Count > 0)
                             {
-                                for (int j = 0; j < this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields.Count; j++)
+                                for (int j = 0; j < ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields.Count; j++)
                                 {
-                                    cJTRichEditControlRibbon rtf = (cJTRichEditControlRibbon)this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields[j];
+                                    cJTRichEditControlRibbon rtf = (cJTRichEditControlRibbon)((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields[j];
                                     // Only the focused row of each grid has its text in the
                                     // editor, so only that row's text is posted and saved. A value
                                     // of -1 means no row is focused and the grid is skipped.
-                                    int i_dsind = this.pan_detpanel.ListGrids[i].FocusedRowDSIndex;
+                                    int i_dsind = ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).FocusedRowDSIndex;
                                     if (i_dsind > -1)
                                     {
                                         this.PostRTFFormat(rtf, i_dsind);
@@ -2742,13 +2742,13 @@ namespace QuadaNix
                     {
                         for (int i = 0; i < this.pan_detpanel.ListGrids.Count; i++)
                         {
-                            if (this.pan_detpanel.ListGrids[i].GridControlDetPanel != null && this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields != null &&
-                                this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields.Count > 0)
+                            if (((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel != null && ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields != null &&
+                                ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields.Count > 0)
                             {
-                                for (int j = 0; j < this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields.Count; j++)
+                                for (int j = 0; j < ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields.Count; j++)
                                 {
-                                    cJTRichEditControlRibbon rtf = (cJTRichEditControlRibbon)this.pan_detpanel.ListGrids[i].GridControlDetPanel.RTFEditRibbonFields[j];
-                                    int i_dsind = this.pan_detpanel.ListGrids[i].FocusedRowDSIndex;
+                                    cJTRichEditControlRibbon rtf = (cJTRichEditControlRibbon)((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).GridControlDetPanel.RTFEditRibbonFields[j];
+                                    int i_dsind = ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]).FocusedRowDSIndex;
                                     if (i_dsind > -1)
                                     {
                                         returnmessage = this.SaveRTFText(rtf, i_dsind);
@@ -3259,9 +3259,9 @@ namespace QuadaNix
                     {
                         // Grids whose name contains KVITTSKJ get the create-row handler. Dispose
                         // detaches it by the same name test, so the two tests must stay alike.
-                        if (pan_detpanel.ListGrids[i].Name.ToUpper().IndexOf("KVITTSKJ") > -1)
+                        if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper().IndexOf("KVITTSKJ") > -1)
                         {
-                            pan_detpanel.ListGrids[i].jtcreaterowevent += new EventHandler(kvittskj_jtcreaterowevent);
+                            ((cJTDetailGridControl)pan_detpanel.ListGrids[i]).jtcreaterowevent += new EventHandler(kvittskj_jtcreaterowevent);
                         }
                     }
                 }

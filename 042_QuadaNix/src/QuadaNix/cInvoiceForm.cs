@@ -500,40 +500,40 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < this.pan_detpanel.LookupEdits.Count; i++)
                     {
-                        if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "STATUS")
+                        if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "STATUS")
                         {
                             this.com_status = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                             com_status.Paint += this.com_status_Paint;
                             com_status.jtcombochanged += this.com_status_jtcombochanged;
                             com_status.QueryPopUp += com_status_QueryPopUp;
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "PERSON_K_GA_TIL")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "PERSON_K_GA_TIL")
                         {
                             this.com_ga_til = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                             this.com_ga_til.jtcombochanged += this.com_ga_til_jtcombochanged;
                             com_ga_til.Paint += this.com_ga_til_Paint;
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "PERSON_K_SAKSBEH")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "PERSON_K_SAKSBEH")
                         {
                             this.com_saksbeh = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "AKTIVITETS_KODE")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "AKTIVITETS_KODE")
                         {
                             this.com_konto = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "OBJEKT_KODE")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "OBJEKT_KODE")
                         {
                             this.com_kostnadssted = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "LEV_K")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "LEV_K")
                         {
                             this.com_leverandor = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "AVTALE_OBJECTID")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "AVTALE_OBJECTID")
                         {
                             this.com_avtale = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                         }
-                        else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "PERSON_K")
+                        else if (((Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "PERSON_K")
                         {
                             this.com_kontoansvarlig = (cJTLookUpEdit)this.pan_detpanel.LookupEdits[i];
                         }
@@ -542,7 +542,7 @@ namespace QuadaNix
 
                 for (int i = 0; i < this.pan_detpanel.CheckedComboBoxes.Count; i++)
                 {
-                    if (this.pan_detpanel.CheckedComboBoxes[i].Name.ToUpper() == "KOPI_TIL")
+                    if (((Control)this.pan_detpanel.CheckedComboBoxes[i]).Name.ToUpper() == "KOPI_TIL")
                     {
                         this.chb_kopi_til = (cJTCheckedComboBoxEdit)this.pan_detpanel.CheckedComboBoxes[i];
                         chb_kopi_til.EditValueChanged += this.chb_kopi_til_EditValueChanged;
@@ -557,12 +557,12 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < this.pan_detpanel.TextControlsVal.Count; i++)
                     {
-                        if (this.pan_detpanel.TextControlsVal[i].Name.ToUpper() == "MERKNAD")
+                        if (((Control)this.pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "MERKNAD")
                         {
                             this.txb_merk = (cJTMemoEdit)this.pan_detpanel.TextControlsVal[i];
                         }
 
-                        else if (this.pan_detpanel.TextControlsVal[i].Name.ToUpper() == "KOPI_TIL")
+                        else if (((Control)this.pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "KOPI_TIL")
                         {
                             this.txb_kopi_til = (cJTTextEdit)this.pan_detpanel.TextControlsVal[i];
                             txb_kopi_til.Properties.ReadOnly = false;
@@ -570,17 +570,17 @@ namespace QuadaNix
                             this.txb_kopi_til.DoubleClick += this.txb_kopi_til_DoubleClick;
                         }
 
-                        else if (this.pan_detpanel.TextControlsVal[i].Name.ToUpper() == "NETTO_BELOP")
+                        else if (((Control)this.pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "NETTO_BELOP")
                         {
                             this.txb_belop = (cJTTextEdit)this.pan_detpanel.TextControlsVal[i];
                         }
 
-                        else if (this.pan_detpanel.TextControlsVal[i].Name.ToUpper() == "OKO_PERIODE")
+                        else if (((Control)this.pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "OKO_PERIODE")
                         {
                             this.txt_budsjettperiode = (cJTTextEdit)this.pan_detpanel.TextControlsVal[i];
                         }
 
-                        else if (this.pan_detpanel.TextControlsVal[i].Name.ToUpper() == "OKO_AAR")
+                        else if (((Control)this.pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "OKO_AAR")
                         {
                             this.txt_busdjettaar = (cJTTextEdit)this.pan_detpanel.TextControlsVal[i];
                         }
@@ -592,7 +592,7 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < this.pan_detpanel.MemoEdits.Count; i++)
                     {
-                        if (this.pan_detpanel.MemoEdits[i].Name.ToUpper() == "MERKNAD")
+                        if (((Control)this.pan_detpanel.MemoEdits[i]).Name.ToUpper() == "MERKNAD")
                         {
                             this.txb_merk = (cJTMemoEdit)this.pan_detpanel.MemoEdits[i];
                         }
@@ -603,7 +603,7 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < this.pan_detpanel.ButtonEdits.Count; i++)
                     {
-                        if (this.pan_detpanel.ButtonEdits[i].Name.ToUpper() == "JOBT_OBJECTID")
+                        if (((Control)this.pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "JOBT_OBJECTID")
                         {
                             this.codetxb_jobt_objectid = (cJTCodeTextEdit)this.pan_detpanel.ButtonEdits[i];
                             this.codetxb_jobt_objectid.EditValueChanged += this.codetxb_jobt_objectid_EditValueChanged;
@@ -616,19 +616,19 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < this.pan_detpanel.DateEdits.Count; i++)
                     {
-                        if (this.pan_detpanel.DateEdits[i].Name.ToUpper() == "BILAGSDATO")
+                        if (((Control)this.pan_detpanel.DateEdits[i]).Name.ToUpper() == "BILAGSDATO")
                         {
                             this.date_bilag = (cJTDateEdit)this.pan_detpanel.DateEdits[i];
                         }
-                        else if (this.pan_detpanel.DateEdits[i].Name.ToUpper() == "FORFALLSDATO")
+                        else if (((Control)this.pan_detpanel.DateEdits[i]).Name.ToUpper() == "FORFALLSDATO")
                         {
                             this.date_forfall = (cJTDateEdit)this.pan_detpanel.DateEdits[i];
                         }
-                        else if (this.pan_detpanel.DateEdits[i].Name.ToUpper() == "BETALT_DATO")
+                        else if (((Control)this.pan_detpanel.DateEdits[i]).Name.ToUpper() == "BETALT_DATO")
                         {
                             this.date_betalt = (cJTDateEdit)this.pan_detpanel.DateEdits[i];
                         }
-                        else if (this.pan_detpanel.DateEdits[i].Name.ToUpper() == "DATO_FOR_STATUS")
+                        else if (((Control)this.pan_detpanel.DateEdits[i]).Name.ToUpper() == "DATO_FOR_STATUS")
                         {
                             this.date_status = (cJTDateEdit)this.pan_detpanel.DateEdits[i];
                         }
@@ -639,7 +639,7 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < this.pan_detpanel.ListGrids.Count; i++)
                     {
-                        if (this.pan_detpanel.ListGrids[i].Name.ToUpper() == "KONTELEM")
+                        if (((Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper() == "KONTELEM")
                         {
                             this.kontel = (cJTDetailGridControl)this.pan_detpanel.ListGrids[i];
                             kontel.jttoolbarclicked += this.kontel_jttoolbarclicked;
@@ -662,7 +662,7 @@ namespace QuadaNix
                                 {
                                     for (int j = 0; j < this.kontel.GridControlDetPanel.TextControlsVal.Count; j++)
                                     {
-                                        if (this.kontel.GridControlDetPanel.TextControlsVal[j].Name.ToUpper() == "REST_BELOP")
+                                        if (((Control)this.kontel.GridControlDetPanel.TextControlsVal[j]).Name.ToUpper() == "REST_BELOP")
                                         {
                                             this.txb_restbelop = (cJTTextEdit)this.kontel.GridControlDetPanel.TextControlsVal[j];
                                             txb_restbelop.Properties.ReadOnly = true;
@@ -688,7 +688,7 @@ namespace QuadaNix
 
                 for (int i = 0; i < this.pan_detpanel.Groups.Count; i++)
                 {
-                    if (this.pan_detpanel.Groups[i].Name.ToUpper() == "GRP_HELP")
+                    if (((Control)this.pan_detpanel.Groups[i]).Name.ToUpper() == "GRP_HELP")
                     {
                         cJTGroupControl grp = (cJTGroupControl)this.pan_detpanel.Groups[i];
                         if (grp != null)

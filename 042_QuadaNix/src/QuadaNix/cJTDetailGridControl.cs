@@ -824,6 +824,12 @@ namespace QuadaNix
 			}
 		}
 
+		// Groups by the column with its default interval, ascending.
+		public void GroupByColumn(string s_colname)
+		{
+			GroupByColumn(s_colname, ColumnGroupInterval.Default, DevExpress.Data.ColumnSortOrder.Ascending);
+		}
+
 		public void GroupByColumn(string s_colname, ColumnGroupInterval groupInterval, DevExpress.Data.ColumnSortOrder sortOrder)
 		{
 			if (base.MainView != null)
@@ -1040,8 +1046,8 @@ namespace QuadaNix
 			else
 			{
 				//This is where we should look at the source of the dragging.
-				IntPtr hWnd = WinFunctions.getforegroundWindow();
-				string appTitle = WinFunctions.ActiveApplTitle(hWnd).ToLower().Trim().Replace("\0".ToString(), "");
+				IntPtr hWnd = SeldaNex.ISYControls.WinFunctions.getforegroundWindow();
+				string appTitle = SeldaNex.ISYControls.WinFunctions.ActiveApplTitle(hWnd).ToLower().Trim().Replace("\0".ToString(), "");
 				lapc1 = DragDropSimple.GetObjects(appTitle, hWnd);
 			}
 
@@ -4749,6 +4755,12 @@ namespace QuadaNix
 			string detailview, bool b_ro, bool b_showtb) :
 			this(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ds_object, null, null, null, sgridtype, b_ro, 0, false, ref parentcontrol,
 			null, null, b_showtb, detailview, null)
+		{
+		}
+
+		// A grid of the given type over the dataset, with its toolbar and no detail view.
+		public cJTDetailGridControl(ref DataSet ds_object, string sgridtype, ref DevExpress.XtraEditors.XtraUserControl parentcontrol) :
+			this(ref ds_object, sgridtype, ref parentcontrol, null, true)
 		{
 		}
 

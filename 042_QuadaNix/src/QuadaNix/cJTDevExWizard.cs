@@ -1868,7 +1868,7 @@ namespace QuadaNix
                         // code opens the detail report form.
                         if (s_lovkode == "SKJBESKR")
                         {
-                            ElneRel.cJTReportTemplet t = ElneRel.cElneRel.GenerateReport(s_lovkode, s_title, al_noderows, null);
+                            JTReports.cJTReportTemplet t = ElneRel.cElneRel.GenerateReport(s_lovkode, s_title, al_noderows, null);
                             t.ExportFormat = "";
                             t.ExportPath = "";
                             t.Output = "Preview";

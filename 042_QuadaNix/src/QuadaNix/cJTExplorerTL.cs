@@ -664,7 +664,7 @@ namespace QuadaNix
                 // node, and the form becomes empty when nothing is found.
                 if (b_showempty)
                 {
-                    if (ctl_detform.GetType().ToString() == "SeldaNex.cEmptyForm")
+                    if (ctl_detform.GetType().ToString() == "QuadaNix.cEmptyForm")
                     {
                         ctl_detform.DetailType = "EMPTY";
                     }

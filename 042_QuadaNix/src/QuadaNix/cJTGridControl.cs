@@ -735,7 +735,7 @@ namespace QuadaNix
                     DataRow dr = null;
                     // Read before the shallupdate test, so a database round trip happens even when
                     // no row will change.
-                    string s_obj = cObject.GetObjectData(activeconn, updatednode, out dr, true, s_tablename, tablename);
+                    string s_obj = cObject.GetObjectData(activeconn, updatednode, ref dr, true, s_tablename, tablename);
 
                     if (shallupdate)
                     {
@@ -779,13 +779,13 @@ namespace QuadaNix
                                 if (dt.Columns.Contains("status_k"))
                                 {
                                     string stat = "";
-                                    activeconn.GetText("select status_k from t24jobb_historikk where objectid = " + SqlNumber(updatednode.NodeCode), out stat);
+                                    activeconn.GetText("select status_k from t24jobb_historikk where objectid = " + SqlNumber(updatednode.NodeCode), ref stat);
                                     thisrow["status_k"] = stat;
                                 }
                                 if (dt.Columns.Contains("dsp_status"))
                                 {
                                     string bstat = "";
-                                    activeconn.GetText("select status_k from t24jobb_historikk where objectid = " + SqlNumber(updatednode.NodeCode), out bstat);
+                                    activeconn.GetText("select status_k from t24jobb_historikk where objectid = " + SqlNumber(updatednode.NodeCode), ref bstat);
                                     // LangSuffix chooses the description column in the user's
                                     // language, for example beskrivelse_no.
                                     thisrow["dsp_status"] = FDVLib.HelpClasses.GetDBText("select beskrivelse_" + cStartData.LangSuffix + " from jtjobbstatusnavn where kode = '" + SqlText(bstat) + "'").ToString();
@@ -793,7 +793,7 @@ namespace QuadaNix
                                 if (dt.Columns.Contains("dsp_systemstatus"))
                                 {
                                     string systat = "";
-                                    activeconn.GetText("select systemstatus from t24jobb_historikk where objectid = " + SqlNumber(updatednode.NodeCode), out systat);
+                                    activeconn.GetText("select systemstatus from t24jobb_historikk where objectid = " + SqlNumber(updatednode.NodeCode), ref systat);
                                     // The lookup code is the stored system status prefixed with
                                     // "SYS".
                                     thisrow["dsp_systemstatus"] = FDVLib.HelpClasses.GetDBText("select beskrivelse_" + cStartData.LangSuffix + " from jtjobbstatusnavn where kode = 'SYS' || '" + SqlText(systat) + "'").ToString();
@@ -999,7 +999,7 @@ namespace QuadaNix
                             {
                                 dr["jobt_objectid"] = s_newvalue;
                                 string utstyrkode = "";
-                                activeconn.GetText("select jobt_dbpk.finnutstyrkode(" + SqlNumber(s_newvalue) + ") from dual", out utstyrkode);
+                                activeconn.GetText("select jobt_dbpk.finnutstyrkode(" + SqlNumber(s_newvalue) + ") from dual", ref utstyrkode);
                                 dr["jobt_kode"] = utstyrkode + " {" + s_newvalue + "}";
                                 s_dispvalue = utstyrkode + " {" + s_newvalue + "}";
 
@@ -1105,7 +1105,7 @@ namespace QuadaNix
                                 string s_bestlindj = ((cNodeType)OLOV2.SelectedNodes[0]).NodeCode;
                                 string s_dberr = "OK";
                                 DataTable dt = new DataTable();
-                                s_dberr = cOrder.GetRelatedCostLineInfo(activeconn, bestilling, s_bestlindj, out dt);
+                                s_dberr = cOrder.GetRelatedCostLineInfo(activeconn, bestilling, s_bestlindj, ref dt);
                                 // Throws on a database error; the outer catch shows it and leaves
                                 // the row unchanged.
                                 if (s_dberr != "OK")
@@ -1680,7 +1680,7 @@ namespace QuadaNix
                     // Lists whose name starts with "ISYE" read their setup from ISYE
                     // configuration, passing the rest of the name.
                     if (s_listnavn.StartsWith("ISYE")) //denne er lagd for å unngå hardkodingen av utstyrsattr...
-                        s_dberr = cISYEReadConfig.GetListsISYE(activeconn, out ds, s_listnavn.Substring(4), "EBA");
+                        s_dberr = cISYEReadConfig.GetListsISYE(activeconn, ref ds, s_listnavn.Substring(4), "EBA");
                     else
                     {
                         string s_tables2get = "select listnavn, indeks, overskrift_no, overskrift_en, overskrift_se, overskrift_de, overskrift_es, overskrift_fr, tabellnavn, feltnavn, felttype, xpos, ypos, bredde, hoyde, xpos_l, ypos_l, bredde_l, hoyde_l, dspsql, listsql, defaultvalue, obligatorisk, validatetype, validatesql, lovtype, lovsql, maxlength, ikonnavn, calculate, tooltip_no, tooltip_en, tooltip_se, tooltip_de, tooltip_es, tooltip_fr, radindeks, sorteringsindeks, sorteringsretning, vis, modul, column_filter_mode from listledetekster";
@@ -3720,7 +3720,7 @@ namespace QuadaNix
 
                         cJTSaveDocObject savedocs = new cJTSaveDocObject(conn);
                         int i_savedobjectid = 0;
-                        s_dberr = savedocs.SaveNewDocObject("STD", 0, out i_savedobjectid, "DOCUMENT", s_event);
+                        s_dberr = savedocs.SaveNewDocObject("STD", 0, ref i_savedobjectid, "DOCUMENT", s_event);
                         if (s_dberr != "OK")
                             throw new DatabaseException(s_dberr);
                         nodesreturned = savedocs.SavedDocObjects;
@@ -3752,7 +3752,7 @@ namespace QuadaNix
                             {
                                 cJTWebBrowser.JTUrlInfo url = (cJTWebBrowser.JTUrlInfo)nodes[i];
                                 int i_savedobjectid = 0;
-                                savedocs.SaveOneDocumentLink("STD", 0, out i_savedobjectid, "DOCUMENT", url.link, url.name, "");
+                                savedocs.SaveOneDocumentLink("STD", 0, ref i_savedobjectid, "DOCUMENT", url.link, url.name, "");
                             }
                             nodesreturned = savedocs.SavedDocObjects;
                         }
@@ -3766,7 +3766,7 @@ namespace QuadaNix
                     {
                         cJTSaveDocObject savedocs = new cJTSaveDocObject(conn);
                         int i_savedobjectid = 0;
-                        s_dberr = savedocs.SaveNewDocObject(cStartData.DefaultMetatype, 0, out i_savedobjectid, "IMAGE", s_event);
+                        s_dberr = savedocs.SaveNewDocObject(cStartData.DefaultMetatype, 0, ref i_savedobjectid, "IMAGE", s_event);
                         if (s_dberr != "OK")
                             throw new DatabaseException(s_dberr);
                         nodesreturned = savedocs.SavedDocObjects;

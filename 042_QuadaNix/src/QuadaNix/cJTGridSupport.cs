@@ -57,7 +57,7 @@ namespace QuadaNix
 
                 // The cost categories default to all included. Only an object form can narrow
                 // them, through its Include flags.
-                Control ctrl = FDVLib.cFunctionKeys.GetForm(this.par_gridcontr, ref frmType);
+                Control ctrl = cFunctionKeys.GetForm(this.par_gridcontr, ref frmType);
 
                 if (ctrl != null && frmType == "JTFormObject")
                 {
@@ -102,7 +102,7 @@ namespace QuadaNix
                 bool b_persCostFinal = false;
                 bool b_ArtCostFinal = false;
 
-                Control ctrl = FDVLib.cFunctionKeys.GetForm(this.par_gridcontr, ref frmType);
+                Control ctrl = cFunctionKeys.GetForm(this.par_gridcontr, ref frmType);
 
                 if (ctrl != null && frmType == "JTFormObject")
                 {
@@ -141,7 +141,7 @@ namespace QuadaNix
                 bool b_persCostFinal = true;
                 bool b_ArtCostFinal = true;
 
-                Control ctrl = FDVLib.cFunctionKeys.GetForm(this.par_gridcontr, ref frmType);
+                Control ctrl = cFunctionKeys.GetForm(this.par_gridcontr, ref frmType);
 
                 if (ctrl != null && frmType == "JTFormObject")
                 {

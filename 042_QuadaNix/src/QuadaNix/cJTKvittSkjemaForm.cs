@@ -167,14 +167,14 @@ namespace QuadaNix
         {
             for(int i = 0; i < pan_detpanel.TextControlsVal.Count; i++)
             {
-                if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "DUMMYTEKST")
+                if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST")
                 {
                     // Placeholder text fields named DUMMYTEKST and DUMMYTEKST2 mark where the tree
                     // and the matrix go; their parent group becomes the host.
                     grp_besl = (cJTGroupControl)((cJTTextEdit)pan_detpanel.TextControlsVal[i]).Parent;
                     this.AddDecisionTree();
                 }
-                else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "DUMMYTEKST2")
+                else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST2")
                 {
                     grp_risiko = (cJTGroupControl)((cJTTextEdit)pan_detpanel.TextControlsVal[i]).Parent;
                     this.AddRiskMatrix();
@@ -184,12 +184,12 @@ namespace QuadaNix
             {
                 for(int i = 0; i < pan_detpanel.ButtonEdits.Count; i++)
                 {
-                    if(pan_detpanel.ButtonEdits[i].Name.ToUpper() == "OBJID")
+                    if(((Control)pan_detpanel.ButtonEdits[i]).Name.ToUpper() == "OBJID")
                     { 
                         // Once an object is linked, the object selector can no longer be changed.
                         if(dbval_object.DSObject.Tables["kvittskjema"].Rows[0]["objectid"].ToString().Length > 0)
                         {
-                            pan_detpanel.ButtonEdits[i].Properties.ReadOnly = true;
+                            ((cJTButtonEdit)pan_detpanel.ButtonEdits[i]).Properties.ReadOnly = true;
                         }
                     }
                 }
@@ -197,7 +197,7 @@ namespace QuadaNix
 
             for (int i = 0; i < pan_detpanel.CheckEdits.Count; i++)
             {
-                if (pan_detpanel.CheckEdits[i].Name.ToUpper() == "OPPRETT_FEIL" || pan_detpanel.CheckEdits[i].Name.ToUpper() == "FEIL_RETTET")
+                if (((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "OPPRETT_FEIL" || ((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "FEIL_RETTET")
                 {
                     /// Cannot change these values if record is stored and linked to object
                     if (!this.b_newform)
@@ -206,7 +206,7 @@ namespace QuadaNix
                         {
                             ((cJTCheckEdit)pan_detpanel.CheckEdits[i]).Visible = false;
                             cJTLabel label;
-                            label = (cJTLabel)GetControl("LABEL_" + pan_detpanel.CheckEdits[i].Name.ToUpper());
+                            label = (cJTLabel)GetControl("LABEL_" + ((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper());
                             if (label != null)
                                 label.Visible = false;
                         }

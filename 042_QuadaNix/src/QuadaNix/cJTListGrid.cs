@@ -1979,7 +1979,7 @@ namespace QuadaNix
 					if (this.listgridevent == null)
 					{
 						this.listgridevent = new cJTEvent();
-						cJTRibbonFormWindow window = cObjectWindow.GetParentWindow(this);
+						SeldaNex.cJTRibbonFormWindow window = cObjectWindow.GetParentWindow(this);
 						// The same form is reused unless the grid sits in a detail form. Inside a
 						// modal window a new form is always used.
 						if (!b_shownindetform)
@@ -2069,7 +2069,7 @@ namespace QuadaNix
 					{
 						if (this.listgridevent != null && cJTEvent.FormWindow != null && !cJTEvent.FormWindow.IsDisposed && b_navigateadded)
 						{
-							cJTEvent.FormWindow.jtnavigate -= new System.EventHandler(this.cJTListGrid_jtnavigate);
+							((cObjectWindow)cJTEvent.FormWindow).jtnavigate -= new System.EventHandler(this.cJTListGrid_jtnavigate);
 							b_navigateadded = false;
 						}
 					}
@@ -2132,7 +2132,7 @@ namespace QuadaNix
 						// that. "Exit" and RemoveNavigateHandler reset it.
 						if (cJTEvent.FormWindow != null && !b_navigateadded)
 						{
-							cJTEvent.FormWindow.jtnavigate += new EventHandler(this.cJTListGrid_jtnavigate);
+							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += new EventHandler(this.cJTListGrid_jtnavigate);
 							b_navigateadded = true;
 						}
 					}
@@ -2498,7 +2498,7 @@ namespace QuadaNix
 				// calling a disposed grid.
 				this.listgridevent.jteventfinished -= new System.EventHandler(this.newevent_jteventfinished);
 				if (cJTEvent.FormWindow != null)
-					cJTEvent.FormWindow.jtnavigate -= new System.EventHandler(this.cJTListGrid_jtnavigate);
+					((cObjectWindow)cJTEvent.FormWindow).jtnavigate -= new System.EventHandler(this.cJTListGrid_jtnavigate);
 			}
 			base.Dispose(disposing);
 		}

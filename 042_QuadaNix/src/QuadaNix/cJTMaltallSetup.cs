@@ -9,6 +9,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Columns;
 using FDVLib.ImageFunctions;
 using DevExpress.XtraEditors;
+using FDVUserMessage;
 
 namespace QuadaNix
 {

@@ -68,7 +68,7 @@ namespace QuadaNix
 				activeconn.GetDataSet(ds_local, "t247varsel", s_sql);
 				if (ret != "OK") 
 				{
-					throw new DatabaseManager.DatabaseException(ret);
+					throw new CommonLibraries.DatabaseManager.DatabaseException(ret);
 				}
 		
 				int i_ypos = 10;
@@ -156,7 +156,7 @@ namespace QuadaNix
 				}
 
 			}
-			catch (DatabaseManager.DatabaseException er_db) 
+			catch (CommonLibraries.DatabaseManager.DatabaseException er_db) 
 			{
 				cUserMessage.ShowMessage(er_db.DatabaseMessage);
 			}
@@ -204,7 +204,7 @@ namespace QuadaNix
 								ret = cRelTables.CloseAlert(this.activeconn, this.activenode.ParentNodeCode, this.activenode.NodeCode);
 								if (ret != "OK") 
 								{
-									throw new DatabaseManager.DatabaseException(ret);
+									throw new CommonLibraries.DatabaseManager.DatabaseException(ret);
 								}
 							}
 
@@ -222,7 +222,7 @@ namespace QuadaNix
 					throw new Exception(cJTApplicationText.GetUserMessage("WARNCHOOSE"));
 				}
 			}
-			catch (DatabaseManager.DatabaseException er_db) 
+			catch (CommonLibraries.DatabaseManager.DatabaseException er_db) 
 			{
 				cUserMessage.ShowMessage(er_db.DatabaseMessage);
 			}
@@ -250,7 +250,7 @@ namespace QuadaNix
 					panelEvent.PerformEvent("Get", al_param);
 				}
 			}
-			catch (DatabaseManager.DatabaseException er_db) 
+			catch (CommonLibraries.DatabaseManager.DatabaseException er_db) 
 			{
 				cUserMessage.ShowMessage(er_db.DatabaseMessage);
 			}

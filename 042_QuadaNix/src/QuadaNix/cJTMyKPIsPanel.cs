@@ -40,7 +40,7 @@ namespace QuadaNix
                     // GetDataSet's result is not assigned, so this check never throws.
                     if (ret != "OK")
                     {
-                        throw new DatabaseManager.DatabaseException(ret);
+                        throw new CommonLibraries.DatabaseManager.DatabaseException(ret);
                     }
 
                     // Only the first matching query is opened; nothing happens when there is no
@@ -58,7 +58,7 @@ namespace QuadaNix
                         }
                     }
                 }
-                catch (DatabaseManager.DatabaseException er_db)
+                catch (CommonLibraries.DatabaseManager.DatabaseException er_db)
                 {
                     cUserMessage.ShowMessage(er_db.DatabaseMessage);
                 }

@@ -62,7 +62,7 @@ namespace QuadaNix
                     "' and kategori = '" + (btn_def.tablename ?? "").Replace("'", "''") + "'", ref s_newtext);
 				if (ret != "OK") 
 				{
-					throw new DatabaseManager.DatabaseException(ret);
+					throw new CommonLibraries.DatabaseManager.DatabaseException(ret);
 				}
 			}
 			catch 

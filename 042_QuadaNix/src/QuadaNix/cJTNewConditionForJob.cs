@@ -213,24 +213,24 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", s_form, "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        newcheck = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYCHECK");
+                        newcheck = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYCHECK");
 
                         if (s_form == "NYCHECKJOB")
                         {
                             // chb_new and chb_otherequip are used without a null check, so the
                             // NYCHECKJOB form must contain both. The checkbox for existing items
                             // is optional.
-                            chb_new = (cJTCheckEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEWTASK");
+                            chb_new = (cJTCheckEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEWTASK");
                             chb_new.CheckedChanged += new EventHandler(chb_new_CheckedChanged);
-                            chb_useexist = (cJTCheckEdit)((cStaticForm)obj_form.ObjectForm).GetControl("EXISTTASK");
+                            chb_useexist = (cJTCheckEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("EXISTTASK");
                             if (chb_useexist != null)
                             {
                                 chb_useexist.CheckedChanged += new EventHandler(chb_useexist_CheckedChanged);
                             }
-                            chb_otherequip = (cJTCheckEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OTHEREQUIP");
+                            chb_otherequip = (cJTCheckEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OTHEREQUIP");
                             chb_otherequip.CheckedChanged += new EventHandler(chb_otherequip_CheckedChanged);
                             // For M_A and PTASK the other-equipment option is hidden. The
                             // checkpoint then always belongs to the equipment found in the
@@ -238,24 +238,24 @@ namespace QuadaNix
                             if (dataval_object.ObjectCategory == "M_A" || dataval_object.ObjectCategory == "PTASK")
                             {
                                 chb_otherequip.Visible = false;
-                                cJTLabel lblOtherEquip = (cJTLabel)((cStaticForm)obj_form.ObjectForm).GetControl("LABEL_OTHEREQUIP");
+                                cJTLabel lblOtherEquip = (cJTLabel)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LABEL_OTHEREQUIP");
                                 if (lblOtherEquip != null)
                                 {
                                     lblOtherEquip.Visible = false;
                                 }
                             }
 
-                            equip = (cJTCodeTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("EQUIP_COND");
+                            equip = (cJTCodeTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("EQUIP_COND");
                             equip.EditValueChanged += new EventHandler(equip_EditValueChanged);
-                            newcheckexists = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYCHECKEXISTS");
+                            newcheckexists = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYCHECKEXISTS");
                             // The lookup for existing checkpoints starts hidden.
                             // ToggleNewCheckPointFields shows it only when "use existing" is
                             // checked.
                             newcheckexists.Visible = false;
-                            newcheckexistslabel = (cJTLabel)((cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYCHECKEXISTS");
+                            newcheckexistslabel = (cJTLabel)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYCHECKEXISTS");
                             newcheckexistslabel.Visible = false;
-                            newchecklabel = (cJTLabel)((cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYCHECK");
-                            equiplabel = (cJTLabel)((cStaticForm)obj_form.ObjectForm).GetControl("LABEL_EQUIP_COND");
+                            newchecklabel = (cJTLabel)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYCHECK");
+                            equiplabel = (cJTLabel)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LABEL_EQUIP_COND");
 
                             // Checking "new" here fires chb_new_CheckedChanged, which sets the
                             // initial visibility of the fields. That is why the handlers are
@@ -430,11 +430,11 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYTELLER", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newcounter = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYTELLER");
-                        cJTTextEdit newcounterdesc = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYTELLER2");
+                        cJTTextEdit newcounter = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYTELLER");
+                        cJTTextEdit newcounterdesc = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYTELLER2");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -475,14 +475,14 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYMALER", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newmeter = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYMALER");
-                        cJTTextEdit newmeterdesc = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYMALER2");
-                        cJTTextEdit newmeterlow = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
-                        cJTTextEdit newmeterup = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
-                        cJTTextEdit newmetertype = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
+                        cJTTextEdit newmeter = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYMALER");
+                        cJTTextEdit newmeterdesc = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYMALER2");
+                        cJTTextEdit newmeterlow = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
+                        cJTTextEdit newmeterup = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
+                        cJTTextEdit newmetertype = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -534,13 +534,13 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYLEKKASJE", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newcond = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYLEKKASJE");
-                        cJTTextEdit newlow = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
-                        cJTTextEdit newup = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
-                        cJTTextEdit newunit = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
+                        cJTTextEdit newcond = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYLEKKASJE");
+                        cJTTextEdit newlow = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
+                        cJTTextEdit newup = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
+                        cJTTextEdit newunit = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -589,13 +589,13 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYVANNST", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newcond = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYVANNST");
-                        cJTTextEdit newlow = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
-                        cJTTextEdit newup = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
-                        cJTTextEdit newunit = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
+                        cJTTextEdit newcond = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYVANNST");
+                        cJTTextEdit newlow = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
+                        cJTTextEdit newup = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
+                        cJTTextEdit newunit = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -643,13 +643,13 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYPORETR", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newcond = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYPORETR");
-                        cJTTextEdit newlow = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
-                        cJTTextEdit newup = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
-                        cJTTextEdit newunit = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
+                        cJTTextEdit newcond = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYPORETR");
+                        cJTTextEdit newlow = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
+                        cJTTextEdit newup = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
+                        cJTTextEdit newunit = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -696,13 +696,13 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYRAINFALL", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newcond = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYRAINFALL");
-                        cJTTextEdit newlow = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
-                        cJTTextEdit newup = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
-                        cJTTextEdit newunit = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
+                        cJTTextEdit newcond = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYRAINFALL");
+                        cJTTextEdit newlow = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
+                        cJTTextEdit newup = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
+                        cJTTextEdit newunit = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -750,14 +750,14 @@ namespace QuadaNix
                     obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYBOLT", "New");
                     if (obj_form != null)
                     {
-                        cJTButton okbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                        cJTButton cancelbtn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                        cJTButton okbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                        cJTButton cancelbtn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                        cJTTextEdit newcond = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBOLT");
-                        cJTLookUpEdit newtype = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBOLTTYPE");
-                        cJTTextEdit newlow = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
-                        cJTTextEdit newup = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
-                        cJTTextEdit newunit = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
+                        cJTTextEdit newcond = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBOLT");
+                        cJTLookUpEdit newtype = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBOLTTYPE");
+                        cJTTextEdit newlow = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NEDRE");
+                        cJTTextEdit newup = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OVRE");
+                        cJTTextEdit newunit = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ENHET");
 
                         if (okbtn != null) okbtn.Click += new EventHandler(btn_Click);
                         if (cancelbtn != null) cancelbtn.Click += new EventHandler(btn2_Click);
@@ -1632,37 +1632,37 @@ namespace QuadaNix
         private void btn_Click(object sender, EventArgs e)
         {
             bool b_ok = true;
-            cJTTextEdit avvik = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYLEKKASJE");
+            cJTTextEdit avvik = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYLEKKASJE");
             if (avvik != null && avvik.EditValue == null)
             {
                 avvik.ErrorText = cJTApplicationText.GetUserMessage("MISSINGVALUE");
                 b_ok = false;
             }
-            cJTTextEdit avvik2 = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYVANNST");
+            cJTTextEdit avvik2 = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYVANNST");
             if (avvik2 != null && avvik2.EditValue == null)
             {
                 avvik2.ErrorText = cJTApplicationText.GetUserMessage("MISSINGVALUE");
                 b_ok = false;
             }
-            cJTTextEdit avvik3 = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYPORETR");
+            cJTTextEdit avvik3 = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYPORETR");
             if (avvik3 != null && avvik3.EditValue == null)
             {
                 avvik3.ErrorText = cJTApplicationText.GetUserMessage("MISSINGVALUE");
                 b_ok = false;
             }
-            cJTTextEdit avvik4 = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYRAINFALL");
+            cJTTextEdit avvik4 = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYRAINFALL");
             if (avvik4 != null && avvik4.EditValue == null)
             {
                 avvik4.ErrorText = cJTApplicationText.GetUserMessage("MISSINGVALUE");
                 b_ok = false;
             }
-            cJTTextEdit avvik5 = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBOLT");
+            cJTTextEdit avvik5 = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBOLT");
             if (avvik5 != null && avvik5.EditValue == null)
             {
                 avvik5.ErrorText = cJTApplicationText.GetUserMessage("MISSINGVALUE");
                 b_ok = false;
             }
-            cJTLookUpEdit avvik6 = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBOLTTYPE");
+            cJTLookUpEdit avvik6 = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBOLTTYPE");
             if (avvik6 != null && avvik6.EditValue == null)
             {
                 avvik6.ErrorText = cJTApplicationText.GetUserMessage("MISSINGVALUE");

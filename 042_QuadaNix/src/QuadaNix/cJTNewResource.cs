@@ -20,8 +20,8 @@ namespace QuadaNix
         private string chosenvalue;
         public string ChosenValue { get { return chosenvalue; } }
 
-        private cJTDateEdit fromdate;
-        private cJTDateEdit todate;
+        private SeldaNex.cJTDateEdit fromdate;
+        private SeldaNex.cJTDateEdit todate;
         private cJTLookUpEdit restype;
         private DateTime initdate;
 
@@ -83,19 +83,19 @@ namespace QuadaNix
                 obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "NYFRAVAR", "New");
                 if (obj_form != null)
                 {
-                    cJTButton okbutton = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                    cJTButton cancelbutton = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                    cJTButton okbutton = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                    cJTButton cancelbutton = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
 
-                    this.restype = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("FRAVARTYPE");
-                    this.fromdate = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("FRADATO");
+                    this.restype = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("FRAVARTYPE");
+                    this.fromdate = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("FRADATO");
                     fromdate.DateTime = this.initdate;
 
-                    this.todate = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("TILDATO");
+                    this.todate = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("TILDATO");
                     todate.DateTime = this.initdate;
 
-                    DevExpress.XtraEditors.MemoEdit description = (DevExpress.XtraEditors.MemoEdit)((cStaticForm)obj_form.ObjectForm).GetControl("DESC");
+                    DevExpress.XtraEditors.MemoEdit description = (DevExpress.XtraEditors.MemoEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("DESC");
 
-                    cJTLookUpEdit persLookup = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("PERSON");
+                    cJTLookUpEdit persLookup = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("PERSON");
                     if (persLookup != null)
                     {
                         persLookup.EditValue = cStartData.MyPersonCode;
@@ -274,10 +274,10 @@ namespace QuadaNix
                 obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "VELGRES", "New");
                 if (obj_form != null)
                 {
-                    cJTButton department = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("MINAVD");
-                    cJTButton allpers = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("ALLEPERS");
-                    cJTLookUpEdit depselect = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("VELGAVD");
-                    cJTLookUpEdit perscat = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("PERSKAT");
+                    cJTButton department = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("MINAVD");
+                    cJTButton allpers = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ALLEPERS");
+                    cJTLookUpEdit depselect = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("VELGAVD");
+                    cJTLookUpEdit perscat = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("PERSKAT");
                     if (department != null)
                     {
                         department.Click += new EventHandler(mydep_Click);

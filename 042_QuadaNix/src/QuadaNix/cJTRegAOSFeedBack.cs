@@ -65,10 +65,10 @@ namespace QuadaNix
 
                     // The controls are looked up by name on the form built for "AOSFEEDBACK"; any
                     // of them may be absent, so each is null-checked before use.
-                    cJTButton btn = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                    cJTButton btn2 = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
-                    MemoEdit memo = (MemoEdit)((cStaticForm)obj_form.ObjectForm).GetControl("MERKNAD");
-                    cJTMRUEdit hourid = (cJTMRUEdit)((cStaticForm)obj_form.ObjectForm).GetControl("ANSVARLIG");
+                    cJTButton btn = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                    cJTButton btn2 = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                    MemoEdit memo = (MemoEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("MERKNAD");
+                    SeldaNex.cJTMRUEdit hourid = (SeldaNex.cJTMRUEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("ANSVARLIG");
 
                     if (btn != null)
                     {

@@ -434,7 +434,7 @@ namespace QuadaNix
             {
                 // If the connection is not usable the cell shows an empty string rather than the
                 // id.
-                if (activeconn.DatabaseStatus() != "OK")
+                if (activeconn.DBStatus() != "OK")
                 {
                     throw new DatabaseException("Cancel");
                 }

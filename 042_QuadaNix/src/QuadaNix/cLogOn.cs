@@ -12,7 +12,7 @@ using SeldaNex;
 
 namespace QuadaNix
 {
-    public class cLogOn : QuadaNix.cJTRibbonFormWindow
+    public class cLogOnNew : QuadaNix.cJTRibbonFormWindow
     {
         #region controls
         private cJTTextEdit txbUsername;
@@ -47,9 +47,27 @@ namespace QuadaNix
             // Always empty; the dialog offers no provider choice.
             get { return ""; }
         }
+        public string DBDescription
+        {
+            // Empty: the dialog keeps no list of described databases, so the alias stands.
+            get { return ""; }
+        }
+        public bool UseOsAuthentication
+        {
+            // The dialog offers no choice of its own: the configured one (OsAuthent) stands.
+            get { return FDVLib.cStartData.UseOsAuthentication; }
+        }
         #endregion
 
-        public cLogOn()
+        /// <summary>
+        /// The description of a database alias; empty where none is held (cStartData.JTDBDescription then shows the alias).
+        /// </summary>
+        public static string GetDBDescription(string s_dbname)
+        {
+            return "";
+        }
+
+        public cLogOnNew()
         {
             InitializeRibbonForm("LOVSTD");
 

@@ -206,12 +206,12 @@ namespace QuadaNix {
                 // then dereference that null field.
                 for(int i = 0; i < pan_detpanel.Buttons.Count; ++i)
                 {
-                    if(pan_detpanel.Buttons[i].Name.ToUpper() == "ROTATE")
+                    if(((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "ROTATE")
                     {
                         btn_rotate = (cJTButton)pan_detpanel.Buttons[i];
                         btn_rotate.Click += new EventHandler(btn_rotate_Click);
                     }
-                    if(pan_detpanel.Buttons[i].Name.ToUpper() == "RESET")
+                    if(((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "RESET")
                     {
                         btn_reset = (cJTButton)pan_detpanel.Buttons[i];
                         btn_reset.Click += new EventHandler(btn_reset_Click);
@@ -224,27 +224,27 @@ namespace QuadaNix {
             {
                 for(int i = 0; i < pan_detpanel.TextControlsVal.Count; ++i)
                 {
-                    if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "VINKELFRAKARTX")
+                    if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "VINKELFRAKARTX")
                     {
                         txb_angle = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
-                    if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "FRAARPROFIL")
+                    if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "FRAARPROFIL")
                     {
                         txb_fraar = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
-                    if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "TILARPROFIL")
+                    if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "TILARPROFIL")
                     {
                         txb_tilar = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
-                    if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "INTPROFIL")
+                    if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "INTPROFIL")
                     {
                         txb_intprofil = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
-                    if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "OVRE_GRENSE")
+                    if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "OVRE_GRENSE")
                     {
                         txb_ovregrense = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
-                    if(pan_detpanel.TextControlsVal[i].Name.ToUpper() == "NEDRE_GRENSE")
+                    if(((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "NEDRE_GRENSE")
                     {
                         txb_nedregrense = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
@@ -254,19 +254,19 @@ namespace QuadaNix {
             {
                 for(int i = 0; i < pan_detpanel.CheckEdits.Count; ++i)
                 {
-                    if(pan_detpanel.CheckEdits[i].Name.ToUpper() == "VISDEFPROFIL")
+                    if(((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "VISDEFPROFIL")
                     {
                         cb_damprofil = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
                         cb_damprofil.EditValueChanged += 
                             new EventHandler(cb_damprofil_EditValueChanged);
                     }
-                    if(pan_detpanel.CheckEdits[i].Name.ToUpper() == "VISDEFPROFILMALING")
+                    if(((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "VISDEFPROFILMALING")
                     {
                         cb_damprofilmaling = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
                         cb_damprofilmaling.EditValueChanged += 
                             new EventHandler(cb_damprofilmaling_EditValueChanged);
                     }
-                    if(pan_detpanel.CheckEdits[i].Name.ToUpper() == "VISGRENSER")
+                    if(((Control)pan_detpanel.CheckEdits[i]).Name.ToUpper() == "VISGRENSER")
                     {
                         cb_showlimit = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
                         cb_showlimit.EditValueChanged += 
@@ -278,17 +278,17 @@ namespace QuadaNix {
             {
                 for(int i = 0; i < pan_detpanel.LookupEdits.Count; ++i)
                 {
-                    if(pan_detpanel.LookupEdits[i].Name.ToUpper() == "PROFILKURVETYPE")
+                    if(((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "PROFILKURVETYPE")
                     {
                         com_profilkurvetype = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                         com_profilkurvetype.EditValueChanged += 
                             new EventHandler(com_profilkurvetype_EditValueChanged);
                     }
-                    if(pan_detpanel.LookupEdits[i].Name.ToUpper() == "PROFILMALING")
+                    if(((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "PROFILMALING")
                     {
                         com_profilmaling = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                     }
-                    if(pan_detpanel.LookupEdits[i].Name.ToUpper() == "SENTERMALING")
+                    if(((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "SENTERMALING")
                     {
                         com_centerangle = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                         com_centerangle.EditValueChanged += 

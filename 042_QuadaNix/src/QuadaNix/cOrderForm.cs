@@ -552,7 +552,7 @@ namespace QuadaNix
         private bool CheckStatusValue(cControl ctr, ref string s_newvalue, string s_oldvalue, ref string s_message)
         {
             bool b_returnvalue = true;
-            bool b_validate = ctr.ControlValidate;
+            string b_validate = ctr.ControlValidate;
 
             DataRow multirow = ((DevExpress.XtraGrid.Views.Grid.GridView)det_supp.MainView).GetDataRow(((DevExpress.XtraGrid.Views.Grid.GridView)det_supp.MainView).FocusedRowHandle);
             string s_ordstatus = ""; 

@@ -99,7 +99,7 @@ namespace QuadaNix
                     for (int i = 0; i < pan_detpanel.TextControlsVal.Count; i++)
                     {
                         // This name match is case-sensitive, unlike the other lookups.
-                        if (pan_detpanel.TextControlsVal[i].Name == "PROSJ_REF")
+                        if (((Control)pan_detpanel.TextControlsVal[i]).Name == "PROSJ_REF")
                             txt_projectRef = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                     }
                 }
@@ -107,7 +107,7 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < pan_detpanel.ListGrids.Count; i++)
                     {
-                        if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROSJ_BUD")
+                        if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROSJ_BUD")
                         {
                             budget = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                         }

@@ -38,11 +38,11 @@ namespace QuadaNix
 
                 for(int i = 0; i < pan_detpanel.Buttons.Count; i++)
                 {	
-                    if (pan_detpanel.Buttons[i].Name.ToUpper() == "OKBTN")
+                    if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "OKBTN")
                     {
                         ((cJTButton)(pan_detpanel.Buttons[i])).Click += new EventHandler(btnok_Click);
                     }
-                    else if (pan_detpanel.Buttons[i].Name.ToUpper() == "CANCELBTN")
+                    else if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "CANCELBTN")
                     {
                         ((cJTButton)(pan_detpanel.Buttons[i])).Click += new EventHandler(btncancel_Click);
                     }
@@ -50,7 +50,7 @@ namespace QuadaNix
 
                 for(int i = 0; i < pan_detpanel.LookupEdits.Count; i++)
                 {
-                    if (pan_detpanel.LookupEdits[i].Name.ToUpper() == "LAGER")
+                    if (((Control)pan_detpanel.LookupEdits[i]).Name.ToUpper() == "LAGER")
                     {
                         com_lager = (cJTLookUpEdit)pan_detpanel.LookupEdits[i];
                         com_lager.Enter+=new EventHandler(com_lager_Enter);

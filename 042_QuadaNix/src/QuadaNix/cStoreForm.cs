@@ -163,12 +163,12 @@ namespace QuadaNix
 			if (obj_form!=null)
 			{
 				//felter
-				cJTButton btnok = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-				cJTButton btnnei = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
-				cJTTextEdit NyBestTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBEST");
-				cJTCodeTextEdit NyArtTxt = (cJTCodeTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYART");
-				cJTTextEdit NyAntTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYANT");
-				cJTTextEdit NyBeskTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBESK");
+				cJTButton btnok = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+				cJTButton btnnei = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+				cJTTextEdit NyBestTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBEST");
+				cJTCodeTextEdit NyArtTxt = (cJTCodeTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYART");
+				cJTTextEdit NyAntTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYANT");
+				cJTTextEdit NyBeskTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBESK");
 
 				// Checks the article as soon as the field loses focus, before the dialog can be
 				// confirmed.
@@ -178,7 +178,7 @@ namespace QuadaNix
 				// and label are hidden.
 				if (cStartData.GetJTParameter("AUT_MOTTAK")=="true")
 				{
-					cJTLabel lblNyBest = (cJTLabel)((cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYBEST");
+					cJTLabel lblNyBest = (cJTLabel)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYBEST");
 					NyBestTxt.Visible=false;
 					lblNyBest.Visible=false;
 				}
@@ -186,7 +186,7 @@ namespace QuadaNix
 				//Sett antall og pris til numerisk format
 				if (NyAntTxt!=null)
 					NyAntTxt.Properties.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
-				cJTTextEdit NyPrisTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYPRIS");
+				cJTTextEdit NyPrisTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYPRIS");
 				if (NyPrisTxt!=null)
 					NyPrisTxt.Properties.DisplayFormat.FormatType = DevExpress.Utils.FormatType.Numeric;
 
@@ -260,20 +260,20 @@ namespace QuadaNix
 			if (obj_form!=null)
 			{
 				//felter
-				cJTButton btnok = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-				cJTButton btnnei = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
-				cJTTextEdit NyReqTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYREQ");
-				cJTCodeTextEdit NyArtTxt = (cJTCodeTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYART");
-				cJTTextEdit NyAntTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYANT");
-				cJTDateEdit NyDatoTxt = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYDATO");
-				cJTTextEdit NyBeskTxt = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("NYBESK");
+				cJTButton btnok = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+				cJTButton btnnei = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+				cJTTextEdit NyReqTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYREQ");
+				cJTCodeTextEdit NyArtTxt = (cJTCodeTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYART");
+				cJTTextEdit NyAntTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYANT");
+				SeldaNex.cJTDateEdit NyDatoTxt = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYDATO");
+				cJTTextEdit NyBeskTxt = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("NYBESK");
 
 				NyArtTxt.Validating+=new System.ComponentModel.CancelEventHandler(art_Validating);
 				// With automatic requisitions the requisition number is not entered by hand, so
 				// its field and label are hidden.
 				if (cStartData.GetJTParameter("AUT_REQ")=="true")
 				{
-					cJTLabel lblNyreq = (cJTLabel)((cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYREQ");
+					cJTLabel lblNyreq = (cJTLabel)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LABEL_NYREQ");
 					NyReqTxt.Visible=false;
 					lblNyreq.Visible=false;
 				}

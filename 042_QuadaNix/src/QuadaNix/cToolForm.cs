@@ -126,12 +126,12 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < pan_detpanel.Buttons.Count; i++)
                     {
-                        if (pan_detpanel.Buttons[i].Name.ToUpper() == "UTBTN")
+                        if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "UTBTN")
                         {
                             btn_utlan = (cJTButton)pan_detpanel.Buttons[i];
                             btn_utlan.Click += new EventHandler(btn_utlan_Click);
                         }
-                        else if (pan_detpanel.Buttons[i].Name.ToUpper() == "INNBTN")
+                        else if (((Control)pan_detpanel.Buttons[i]).Name.ToUpper() == "INNBTN")
                         {
                             btn_innlevering = (cJTButton)pan_detpanel.Buttons[i];
                             btn_innlevering.Click += new EventHandler(btn_innlevering_Click);
@@ -142,22 +142,22 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < pan_detpanel.TextControlsVal.Count; i++)
                     {
-                        if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "LAGERSTATUS")
+                        if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "LAGERSTATUS")
                         {
                             txt_lagerstatus = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                             txt_lagerstatus.Properties.ReadOnly = true;
                         }
-                        else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "UTLANT_TIL")
+                        else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "UTLANT_TIL")
                         {
                             txt_utlanttil = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                             txt_utlanttil.Properties.ReadOnly = true;
                         }
-                        else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "FORR_BRUKER")
+                        else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "FORR_BRUKER")
                         {
                             txt_forr_bruker = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                             txt_forr_bruker.Properties.ReadOnly = true;
                         }
-                        else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "SVERK_K")
+                        else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "SVERK_K")
                         {
                             // The code field is editable and upper-cased on entry. SetFields makes
                             // it read-only once the form shows an existing record.
@@ -171,7 +171,7 @@ namespace QuadaNix
                 {
                     for (int i = 0; i < pan_detpanel.ListGridControls.Count; i++)
                     {
-                        if (pan_detpanel.ListGridControls[i].Name.ToUpper() == "RESERVATIONS")
+                        if (((Control)pan_detpanel.ListGridControls[i]).Name.ToUpper() == "RESERVATIONS")
                         {
                             ((cJTDetailListGrid)pan_detpanel.ListGridControls[i]).HideGroupPanel();
                         }
@@ -196,13 +196,13 @@ namespace QuadaNix
             cObjectWindow form = obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "UTLAN", "New");
             try
             {
-                cJTButton btn_cancel = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
-                cJTButton btn_ok = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                cJTDateEdit utldat = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("UTLDATO");
-                cJTDateEdit retdat = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("RETDATO");
-                cJTLookUpEdit utlpers = (cJTLookUpEdit)((cStaticForm)obj_form.ObjectForm).GetControl("UTL_PERS");
-                cJTCodeTextEdit lanid = (cJTCodeTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("LAN_OBJID");
-                cJTTextEdit exttext = (cJTTextEdit)((cStaticForm)obj_form.ObjectForm).GetControl("UTL_TIL");
+                cJTButton btn_cancel = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                cJTButton btn_ok = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                SeldaNex.cJTDateEdit utldat = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("UTLDATO");
+                SeldaNex.cJTDateEdit retdat = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("RETDATO");
+                cJTLookUpEdit utlpers = (cJTLookUpEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("UTL_PERS");
+                cJTCodeTextEdit lanid = (cJTCodeTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LAN_OBJID");
+                cJTTextEdit exttext = (cJTTextEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("UTL_TIL");
                 btn_cancel.Click += new EventHandler(btn_cancel_Click);
                 btn_ok.Click += new EventHandler(btn_ok_Click);
                 // The lending date cannot be later than today.
@@ -279,10 +279,10 @@ namespace QuadaNix
             cObjectWindow form = obj_form = new cObjectWindow(formactiveconn, "0", "STATIC", "INNLEV", "New");
             try
             {
-                cJTButton btn_cancel = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
-                cJTButton btn_ok = (cJTButton)((cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
-                cJTDateEdit retdat = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("RETDATO");
-                cJTDateEdit lan_dato = (cJTDateEdit)((cStaticForm)obj_form.ObjectForm).GetControl("LAN_DATO");
+                cJTButton btn_cancel = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("CANCELBTN");
+                cJTButton btn_ok = (cJTButton)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("OKBTN");
+                SeldaNex.cJTDateEdit retdat = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("RETDATO");
+                SeldaNex.cJTDateEdit lan_dato = (SeldaNex.cJTDateEdit)((SeldaNex.cStaticForm)obj_form.ObjectForm).GetControl("LAN_DATO");
                 btn_cancel.Click += new EventHandler(btn_cancel_Click);
                 btn_ok.Click += new EventHandler(btn_ok_Click);
                 // The direct (DateTime) cast throws if retdato is DBNull, so this assumes the tool

@@ -405,7 +405,7 @@ namespace QuadaNix
 					ParentCodes parentCodes = new ParentCodes();
 					cCommonSQL.SetParentCodes(dr, ref drJob, ref parentCodes);
 
-					GARDETOParentObject gardetoParent = new GARDETOParentObject(dr, false);
+					JobPlanGeneration.Model.GARDETOParentObject gardetoParent = new JobPlanGeneration.Model.GARDETOParentObject(conn, dr, false);
 					tb_Eq.Text = gardetoParent.FullPathName;
 				}
 			}

@@ -474,7 +474,7 @@ namespace DevExpress.XtraCharts
         public string Name { get; set; }
         public bool Visible { get; set; } = true;
         public AnnotationConnectorStyle ConnectorStyle { get; set; }
-        public object AnchorPoint { get; set; }
+        public AnnotationAnchorPoint AnchorPoint { get; set; } = new AnnotationAnchorPoint();
         public BorderOptions Border { get; } = new BorderOptions();
         public Color BackColor { get; set; }
         public int Width { get; set; }
@@ -482,6 +482,13 @@ namespace DevExpress.XtraCharts
         public bool AutoSize { get; set; } = true;
         public bool RuntimeMoving { get; set; }
         public RectangleIndents Padding { get; } = new RectangleIndents();
+    }
+
+    // Where an annotation is anchored on the chart.
+    public class AnnotationAnchorPoint
+    {
+        public int X { get; set; }
+        public int Y { get; set; }
     }
 
     public class ImageAnnotation : Annotation

@@ -27,7 +27,8 @@ namespace LanmeVia.Controls
 		{
 			public BeforeSwitchPagesEventArgs(int oldIndex, int newIndex) { OldIndex = oldIndex; NewIndex = newIndex; }
 			public int OldIndex { get; private set; }
-			public int NewIndex { get; private set; }
+			/// <summary>The page to switch to; a handler may set it to skip pages.</summary>
+			public int NewIndex { get; set; }
 		}
 
 		public event BeforeSwitchPagesEventHandler BeforeSwitchPages;
@@ -139,6 +140,8 @@ namespace LanmeVia.Controls
 			BeforeSwitchPagesEventArgs before = new BeforeSwitchPagesEventArgs(oldIndex, newIndex);
 			if (BeforeSwitchPages != null) { BeforeSwitchPages(this, before); }
 			if (before.Cancel) { return; }
+			newIndex = before.NewIndex;
+			if (newIndex < 0 || newIndex >= pages.Count) { return; }
 			SelectedIndex = newIndex;
 			if (AfterSwitchPages != null) { AfterSwitchPages(this, new AfterSwitchPagesEventArgs(oldIndex, newIndex)); }
 		}

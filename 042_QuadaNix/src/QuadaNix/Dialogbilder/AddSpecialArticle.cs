@@ -72,7 +72,7 @@ namespace QuadaNix.Dialogbilder
 
             for (int i = 0; i < detpanel.LookupEdits.Count; i++)
             {
-                if (detpanel.LookupEdits[i].Name.ToUpper() == "RESDEL_K")
+                if (((Control)detpanel.LookupEdits[i]).Name.ToUpper() == "RESDEL_K")
                 {
                     this.com_art = (cJTLookUpEdit)detpanel.LookupEdits[i];
                 }
@@ -80,7 +80,7 @@ namespace QuadaNix.Dialogbilder
 
             for (int i = 0; i < detpanel.CheckedComboBoxes.Count; i++)
             {
-                if (detpanel.CheckedComboBoxes[i].Name.ToUpper() == "PERSON")
+                if (((Control)detpanel.CheckedComboBoxes[i]).Name.ToUpper() == "PERSON")
                 {
                     this.chb_pers = (cJTCheckedComboBoxEdit)detpanel.CheckedComboBoxes[i];
                 }
@@ -88,7 +88,7 @@ namespace QuadaNix.Dialogbilder
 
             for (int i = 0; i < detpanel.TextControlsVal.Count; i++)
             {
-                if (detpanel.TextControlsVal[i].Name.ToUpper() == "ANTALL")
+                if (((Control)detpanel.TextControlsVal[i]).Name.ToUpper() == "ANTALL")
                 {
                     this.txb_ant = (cJTTextEdit)detpanel.TextControlsVal[i];
                 }

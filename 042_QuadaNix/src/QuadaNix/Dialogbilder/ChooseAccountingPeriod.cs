@@ -67,12 +67,12 @@ namespace QuadaNix.Dialogbilder
                 // Controls are matched by name without regard to case. If a configured field is
                 // missing, its member stays null and the properties below fall back to the current
                 // date.
-                if (objPanel.TextControlsVal[i].Name.ToUpper() == "ACCOUNTING_YEAR") 
+                if (((Control)objPanel.TextControlsVal[i]).Name.ToUpper() == "ACCOUNTING_YEAR") 
                 {
                     accounting_year = (cJTTextEdit)objPanel.TextControlsVal[i];
                     accounting_year.EditValue = System.DateTime.Now.Year;
                 } 
-                else if (objPanel.TextControlsVal[i].Name.ToUpper() == "ACCOUNTING_PERIOD")
+                else if (((Control)objPanel.TextControlsVal[i]).Name.ToUpper() == "ACCOUNTING_PERIOD")
                 {
                     ((cJTTextEdit)objPanel.TextControlsVal[i]).Visible = false;
                     

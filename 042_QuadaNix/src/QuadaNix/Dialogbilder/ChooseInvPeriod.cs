@@ -76,25 +76,25 @@ namespace QuadaNix.Dialogbilder
             {
                 for (int j = 0; j < oDetPanel.Labels.Count; j++)
                 {
-                    if (oDetPanel.Labels[j].Text == "Periode til:")
+                    if (((Control)oDetPanel.Labels[j]).Text == "Periode til:")
                     {
-                        oDetPanel.Labels[j].Text = "Periode";
+                        ((Control)oDetPanel.Labels[j]).Text = "Periode";
                     }
-                    if (oDetPanel.Labels[j].Text == "Periode fra:")
+                    if (((Control)oDetPanel.Labels[j]).Text == "Periode fra:")
                     {
-                        oDetPanel.Labels[j].Visible = false;
+                        ((Control)oDetPanel.Labels[j]).Visible = false;
                     }
                 }
             }
 
             for (int j = 0; j < oDetPanel.TextControlsVal.Count; j++)
             {
-                if (oDetPanel.TextControlsVal[j].Name.ToUpper() == "INV_YEAR")
+                if (((Control)oDetPanel.TextControlsVal[j]).Name.ToUpper() == "INV_YEAR")
                 {
                     txb_year = (cJTTextEdit)oDetPanel.TextControlsVal[j];
                     txb_year.EditValue = DateTime.Now.Year;
                 }
-                else if (oDetPanel.TextControlsVal[j].Name.ToUpper() == "INV_PERIOD_FROM")
+                else if (((Control)oDetPanel.TextControlsVal[j]).Name.ToUpper() == "INV_PERIOD_FROM")
                 {
                     ((cJTTextEdit)oDetPanel.TextControlsVal[j]).Visible = false;
                     // Falls back to the month table when the frequency type matches none of the
@@ -158,7 +158,7 @@ namespace QuadaNix.Dialogbilder
                         com_period_from.Visible = false;
                     }
                 }
-                else if (oDetPanel.TextControlsVal[j].Name.ToUpper() == "INV_PERIOD_TO")
+                else if (((Control)oDetPanel.TextControlsVal[j]).Name.ToUpper() == "INV_PERIOD_TO")
                 {
                     ((cJTTextEdit)oDetPanel.TextControlsVal[j]).Visible = false;
                     // Starts out empty, so for an unknown frequency type no "to" lookup is created

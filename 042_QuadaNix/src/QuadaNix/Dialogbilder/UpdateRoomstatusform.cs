@@ -102,7 +102,7 @@ namespace QuadaNix.Dialogbilder
 
         private void bgw_konv_DoWork(object sender, DoWorkEventArgs e)
         {
-            bool b_ok = RomStatus.UpdateAllFlatsAndRooms(bgw_konv);
+            bool b_ok = RomStatus.UpdateAllFlatsAndRooms(bgw_konv) == "OK";
             e.Result = b_ok;
         }
 

@@ -26,7 +26,7 @@ namespace QuadaNix.Egenskapsbilder
                 for (int li = 0; li < pan_detpanel.ListGrids.Count; li++) {
                     // The name is compared in upper case, so any casing matches. Renaming the grid
                     // afterwards means later matches rely on this field, not the name.
-                    if (pan_detpanel.ListGrids[li].Name.ToUpper() == "MVNDCONTSBLD") {
+                    if (((Control)pan_detpanel.ListGrids[li]).Name.ToUpper() == "MVNDCONTSBLD") {
                         gridpro = (cJTDetailGridControl)pan_detpanel.ListGrids[li];
                         gridpro.Name = "gridpro";
                         gridpro.HandleToolbarEvent = false;

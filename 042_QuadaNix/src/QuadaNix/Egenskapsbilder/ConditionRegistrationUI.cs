@@ -26,7 +26,7 @@ namespace QuadaNix.Egenskapsbilder
                 {
                     // Only the grid named "TILTAK" (case-insensitive) is kept; if none exists,
                     // initiativesGrid stays null.
-                    if (pan_detpanel.ListGrids[i].Name.ToUpper() != "TILTAK")
+                    if (((System.Windows.Forms.Control)pan_detpanel.ListGrids[i]).Name.ToUpper() != "TILTAK")
                     {
                         continue;
                     }

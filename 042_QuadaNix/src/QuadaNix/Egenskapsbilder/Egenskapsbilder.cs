@@ -301,12 +301,12 @@ namespace QuadaNix.Egenskapsbilder
                 string chosendates = "";
                 if (dates != null)
                 {
-                    foreach (datefields field in dates)
+                    foreach (datefields @field in dates)
                     {
-                        if (field.day.EditValue != null && field.day.EditValue.ToString().Length > 0 && field.mnd.EditValue != null && field.mnd.EditValue.ToString().Length > 0)
+                        if (@field.day.EditValue != null && @field.day.EditValue.ToString().Length > 0 && @field.mnd.EditValue != null && @field.mnd.EditValue.ToString().Length > 0)
                         {
-                            string tmpday = Convert.ToInt32(field.day.EditValue).ToString("00");
-                            string tmpmnd = Convert.ToInt32(field.mnd.EditValue).ToString("00");
+                            string tmpday = Convert.ToInt32(@field.day.EditValue).ToString("00");
+                            string tmpmnd = Convert.ToInt32(@field.mnd.EditValue).ToString("00");
                             if (chosendates.Length > 0)
                             {
                                 chosendates = chosendates + ";" + tmpday + "." + tmpmnd;

@@ -26,7 +26,7 @@ namespace QuadaNix.Egenskapsbilder
                 {
                     for (var i = 0; i < pan_detpanel.ListGrids.Count; i++)
                     {
-                        if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROBLDROM")
+                        if (((System.Windows.Forms.Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROBLDROM")
                         {
                             this.gridRooms = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                             this.gridRooms.Name = "gridrom";

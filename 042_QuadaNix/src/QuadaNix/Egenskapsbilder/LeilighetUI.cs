@@ -118,7 +118,7 @@ namespace QuadaNix.Egenskapsbilder
                 {
                     for (int i = 0; i < pan_detpanel.ListGrids.Count; i++)
                     {
-                        if (pan_detpanel.ListGrids[i].Name.ToUpper() == "LEALEASEPRO")
+                        if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "LEALEASEPRO")
                         {
                             // The lease and remark grids have their default toolbar handler
                             // swapped for local ones, so new and opened leases go through the
@@ -130,7 +130,7 @@ namespace QuadaNix.Egenskapsbilder
 
                             gridLease.jttoolbarclicked += gridLease_jttoolbarclicked;
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "PROBLDROM")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "PROBLDROM")
                         {
                             gridRooms = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                             gridRooms.Name = "gridrom";
@@ -141,7 +141,7 @@ namespace QuadaNix.Egenskapsbilder
                             // it, through RomUI.
                             gridRooms.MainView.CellValueChanged += gridRooms_CellValueChanged;
                         }
-                        else if (pan_detpanel.ListGrids[i].Name.ToUpper() == "REMARK")
+                        else if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "REMARK")
                         {
                             gridRemark = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                             gridRemark.Name = "gridRemark";

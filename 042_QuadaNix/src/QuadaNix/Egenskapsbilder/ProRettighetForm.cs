@@ -161,7 +161,7 @@ namespace QuadaNix.Egenskapsbilder
 					{
 						// Names are compared in upper case, so a layout name like "Doc_U" still
 						// matches "DOC_U".
-						string s_name = pan_detpanel.ListGrids[i_idx].Name.ToUpper();
+						string s_name = ((Control)pan_detpanel.ListGrids[i_idx]).Name.ToUpper();
 						if (s_name == "DOC_U")
 						{
 							griddoc = (cJTDetailGridControl)pan_detpanel.ListGrids[i_idx];

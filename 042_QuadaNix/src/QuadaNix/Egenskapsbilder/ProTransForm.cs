@@ -1262,47 +1262,47 @@ namespace QuadaNix.Egenskapsbilder
                         // use leaves the matching field null.
                         for (int gridno = 0; gridno < pan_detpanel.ListGrids.Count; gridno++)
                         {
-                            if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "DOC_U")
+                            if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "DOC_U")
                             {
                                 griddoc = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "IMAGE_U")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "IMAGE_U")
                             {
                                 gridimg = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREL")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREL")
                             {
                                 gridprotrans = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREP")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREP")
                             {
                                 gridprotransrep = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSLOG")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSLOG")
                             {
                                 gridprotranslog = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANS_CHECKLIST")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANS_CHECKLIST")
                             {
                                 gridprotranschecklist = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREL_PRO")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREL_PRO")
                             {
                                 gridprotrans_pro = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREL_BLD")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREL_BLD")
                             {
                                 gridprotrans_bld = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREL_LAND")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREL_LAND")
                             {
                                 gridprotrans_land = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREL_FLOOR")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREL_FLOOR")
                             {
                                 gridprotrans_floor = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }
-                            else if (pan_detpanel.ListGrids[gridno].Name.ToUpper() == "PROTRANSREL_FLAT")
+                            else if (((Control)pan_detpanel.ListGrids[gridno]).Name.ToUpper() == "PROTRANSREL_FLAT")
                             {
                                 gridprotrans_flat = (cJTDetailGridControl)pan_detpanel.ListGrids[gridno];
                             }

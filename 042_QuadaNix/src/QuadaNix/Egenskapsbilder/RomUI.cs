@@ -203,17 +203,17 @@ namespace QuadaNix.Egenskapsbilder
             {
                 for (int i = 0; i < this.pan_detpanel.LookupEdits.Count; i++)
                 {
-                    if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "ASTCLSTYPE_CODE")
+                    if (((System.Windows.Forms.Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "ASTCLSTYPE_CODE")
                     {
                         com_romfunksjonstype = ((cJTLookUpEdit)this.pan_detpanel.LookupEdits[i]);
                         com_romfunksjonstype.jtcombochanged += new EventHandler(com_romfunksjonstype_jtcombochanged);
                         com_romfunksjonstype.Paint += new System.Windows.Forms.PaintEventHandler(this.com_romfunksjonstype_Paint);
                     }
-                    else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "ASTCLS_CODE")
+                    else if (((System.Windows.Forms.Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "ASTCLS_CODE")
                     {
                         com_romfunksjon = ((cJTLookUpEdit)this.pan_detpanel.LookupEdits[i]);
                     }
-                    else if (this.pan_detpanel.LookupEdits[i].Name.ToUpper() == "ASTAREATYPE_CODE")
+                    else if (((System.Windows.Forms.Control)this.pan_detpanel.LookupEdits[i]).Name.ToUpper() == "ASTAREATYPE_CODE")
                     {
                         com_fordelingstype = ((cJTLookUpEdit)this.pan_detpanel.LookupEdits[i]);
                     }
@@ -222,12 +222,12 @@ namespace QuadaNix.Egenskapsbilder
                 {
                     for (int i = 0; i < this.pan_detpanel.ListGrids.Count; i++)
                     {
-                        if (this.pan_detpanel.ListGrids[i].Name.ToUpper() == "CCROMSERVICE")
+                        if (((System.Windows.Forms.Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper() == "CCROMSERVICE")
                         {
                             gridrenhold = ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]);
                             ((cJTGridView)this.gridrenhold.MainView).CustomRowCellEdit += new CustomRowCellEditEventHandler(RomUI_CustomRowCellEdit);
                         }
-                        else if (this.pan_detpanel.ListGrids[i].Name.ToUpper() == "LEALEASEPRO")
+                        else if (((System.Windows.Forms.Control)this.pan_detpanel.ListGrids[i]).Name.ToUpper() == "LEALEASEPRO")
                         {
                             gridLeaseRoom = ((cJTDetailGridControl)this.pan_detpanel.ListGrids[i]);
                             // Renaming the grid and turning off the toolbar handling stops the

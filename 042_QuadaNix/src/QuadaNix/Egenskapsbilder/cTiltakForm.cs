@@ -126,7 +126,7 @@ namespace QuadaNix.Egenskapsbilder
 
             for (int i = 0; i < pan_detpanel.ListGrids.Count; i++)
             {
-                if (pan_detpanel.ListGrids[i].Name.ToUpper() == "TILT_AO")
+                if (((Control)pan_detpanel.ListGrids[i]).Name.ToUpper() == "TILT_AO")
                 {
                     gridao = (cJTDetailGridControl)pan_detpanel.ListGrids[i];
                     gridao.ShowGridGroupPanel = true;
@@ -141,11 +141,11 @@ namespace QuadaNix.Egenskapsbilder
 
             for (int i = 0; i < pan_detpanel.TextControlsVal.Count; i++)
             {
-                if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "SUM_EST")
+                if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "SUM_EST")
                 {
                     sum_est = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                 }
-                else if (pan_detpanel.TextControlsVal[i].Name.ToUpper() == "SUM_FAKT")
+                else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "SUM_FAKT")
                 {
                     sum_fakt = (cJTTextEdit)pan_detpanel.TextControlsVal[i];
                 }

@@ -28,7 +28,7 @@ namespace QuadaNix.Egenskapsbilder
         {
             for (var i = 0; i < pan_detpanel.ListGrids.Count; i++)
             {
-                string gridName = pan_detpanel.ListGrids[i].Name.ToUpper();
+                string gridName = ((Control)pan_detpanel.ListGrids[i]).Name.ToUpper();
 
                 if (gridName == "TRE")
                 {

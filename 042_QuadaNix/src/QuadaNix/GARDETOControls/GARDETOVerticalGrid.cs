@@ -16,9 +16,9 @@ using CommonLibraries.DatabaseManager;
 using ZenriVel;
 using SeldaNex;
 
-namespace QuadaNix.GARDETOControls
+namespace QuadaNix.ISYControls
 {
-    public class GARDETOVerticalGrid : XtraUserControl
+    public class ISYVerticalGrid : XtraUserControl
     {
         private VGridControl vGridControl;
 
@@ -49,7 +49,7 @@ namespace QuadaNix.GARDETOControls
             }
         }
 
-        public GARDETOVerticalGrid(string gridName)
+        public ISYVerticalGrid(string gridName)
         {
             this.GridName = gridName;
 

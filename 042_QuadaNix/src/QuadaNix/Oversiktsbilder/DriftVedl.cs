@@ -14,6 +14,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraLayout;
 using PelmeVex;
+using JTDBConn;
 using FDVLib;
 using FDVSQL;
 using FDVSQL.Renhold;

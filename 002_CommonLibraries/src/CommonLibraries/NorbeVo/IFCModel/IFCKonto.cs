@@ -424,7 +424,15 @@ namespace CommonLibraries.NorbeVo.IFCModel
         }
     }
 
-
+    /// <summary>
+    /// The quantity items of one part that came from one import set.
+    /// </summary>
+    [Serializable]
+    public class IFCQuantitySet
+    {
+        public IFCImportSet ImportSet;
+        public List<IFCQuantityItem> Items = new List<IFCQuantityItem>();
+    }
 
     [Serializable]
     public class IFCQuantityPart

@@ -1,36 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using CommonLibraries.Database;
+using CommonLibraries.NorbeVo.Database;
 
 namespace CommonLibraries.NorbeVo.Import
 {
-    public class BuildingFromIfc
-    {
-        public string Guid { get; set; }
-        public string Name { get; set; }
-        public string Code { get; set; }
-
-        List<FloorFromIfc> _Floors;
-        public List<FloorFromIfc> Floors
-        {
-            get
-            {
-                // The list is created on first read, so Floors never returns null unless null is
-                // assigned through the setter.
-                if (_Floors == null)
-                    _Floors = new List<FloorFromIfc>();
-
-                return _Floors;
-            }
-            set
-            {
-                _Floors = value;
-            }
-        }
-        public bool ExistsInDatabase { get; set; }
-
-    }
     /// <summary>
     /// Common data for objects in the management hierarchy; ToString returns Name so the object
     /// shows by name in lists.

@@ -53,6 +53,21 @@ namespace CommonLibraries.NorbeVo.View
             AddViewer();
         }
 
+        /// <summary>Shows the model's geometry in the viewer, so the generated entries can be picked in it.</summary>
+        private void GeneratedModelForm_Load(object sender, EventArgs e)
+        {
+            displayList = new StepDisplayList();
+            if (model != null && root != null)
+            {
+                int count = root.EnumVertexBuffers();
+                for (int i = 0; i < count; i++)
+                    displayList.Add(model, root.GetEnumVertexBuffer(i), null);
+                root.ClearEnumVertexBuffers();
+            }
+            ifcViewer.SetDisplayList(displayList);
+            DoResize();
+        }
+
         private void model_OnOutputText(StepModelEventArgs eventArgs)
         {
             // Repaints the form on informational output so progress text appears while generation

@@ -10,6 +10,7 @@ namespace CommonLibraries.NorbeVo.View
         private IContainer components = null;
 
         private PanelControl panelControl2;
+        private AxDravaVo.AxIsyIfc axIsyIfc1;
 
         #region Buttons
         private CheckButton plotMeasureBtn;

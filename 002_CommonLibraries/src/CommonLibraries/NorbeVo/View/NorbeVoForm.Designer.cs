@@ -302,6 +302,7 @@ namespace CommonLibraries.NorbeVo.View
 
         #endregion
 
+        private AxDravaVo.AxIsyIfc axIsyIfc1;
         private ToolStrip toolStrip2;
         private ToolStripButton plotHome;
         private ToolStripSeparator toolStripSeparator1;

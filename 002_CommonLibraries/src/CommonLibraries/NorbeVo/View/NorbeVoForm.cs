@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using CommonLibraries.NorbeVo.IFCModel;
 using DevExpress.XtraEditors;
+using ImportDialog = NorbeVo.ImportDialog;
+using ModelArgsDlg = NorbeVo.ModelArgsDlg;
 
 namespace CommonLibraries.NorbeVo.View
 {
@@ -247,6 +249,22 @@ namespace CommonLibraries.NorbeVo.View
             }
             else
                 return false;
+        }
+
+        /// <summary>
+        /// Shows the document anew: the display list is emptied (or made on first use), filled from
+        /// the document's posts and handed to the viewer.
+        /// </summary>
+        private void Reload()
+        {
+            if (DisplayList == null)
+                DisplayList = new StepDisplayList();
+            else
+                DisplayList.ClearList();
+
+            BuildDisplayList();
+            axIsyIfc1.SetDisplayList(DisplayList);
+            UpdateUI();
         }
 
         private void BuildDisplayList()

@@ -5,7 +5,8 @@ using System.Windows.Forms;
 using System.IO;
 
 using DravaVo;
-using CommonLibraries.Database;
+using CommonLibraries.NorbeVo.Database;
+using ModelArgsDlg = NorbeVo.ModelArgsDlg;
 
 namespace CommonLibraries.NorbeVo.View
 {
@@ -497,7 +498,27 @@ namespace CommonLibraries.NorbeVo.View
         /// <summary>Repositions the window view after resizing events</summary>
         void DoResize()
         {
-            ifcViewer.DoResize();
+            // Resize also comes while InitializeComponent scales the window, before AddViewer.
+            if (ifcViewer != null)
+                ifcViewer.DoResize();
+        }
+        /// <summary>Shows the loaded model: its load tree, and its geometry in the viewer.</summary>
+        private void StepModelTree_Load(object sender, EventArgs e)
+        {
+            if (model == null)
+                return;
+
+            FillLoadTree();
+            displayList = new StepDisplayList();
+            if (root != null)
+            {
+                int count = root.EnumVertexBuffers();
+                for (int i = 0; i < count; i++)
+                    displayList.Add(model, root.GetEnumVertexBuffer(i), null);
+                root.ClearEnumVertexBuffers();
+            }
+            ifcViewer.SetDisplayList(displayList);
+            DoResize();
         }
         private void StepModelTree_Resize(object sender, EventArgs e)
         {

@@ -5,6 +5,7 @@ using QuadaNix.PeriodicTask.Model.LookupValues;
 using QuadaNix.PeriodicTask.ExtensionMethods;
 using QuadaNix.PeriodicTask.Model.Users;
 using FDVLib;
+using Region = RentalModule.Model.LookupValues.Region;
 
 namespace QuadaNix.PeriodicTask.Database
 {

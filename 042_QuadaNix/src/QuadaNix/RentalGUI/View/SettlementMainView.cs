@@ -218,7 +218,7 @@ namespace QuadaNix.RentalGUI.View
             // Only a four-digit integer is taken as a year, so typing partial input such as "202"
             // does not start a database load for each keystroke.
             if (accountPeriodMruEdit.EditValue != null
-                && accountPeriodMruEdit.EditValue.ToString().IsIntegerNumber()
+                && cFunctions.IsIntegerNumber(accountPeriodMruEdit.EditValue.ToString())
                 && (accountPeriodMruEdit.EditValue.ToString().Length == 4))
             {
                 settlementForProperties = PropertySettlementDatabaseHandler.Instance.SettlementsForProperties(Convert.ToInt32(accountPeriodMruEdit.EditValue));

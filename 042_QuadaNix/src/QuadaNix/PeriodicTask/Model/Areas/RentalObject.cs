@@ -50,7 +50,7 @@ namespace QuadaNix.PeriodicTask.Model.Areas
         [Display(Order = -1, Name = "Fylke")]
         public string RegionName { get { if (_RegionName == null && !string.IsNullOrEmpty(Region))
                 {
-                    _RegionName = QuadaNix.PeriodicTask.Model.LookupValues.Region.GetRegionForCode(Region).Description;
+                    _RegionName = RentalModule.Model.LookupValues.Region.GetRegionForCode(Region).Description;
                 }
                 return _RegionName;
             }

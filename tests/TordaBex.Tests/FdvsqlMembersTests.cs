@@ -1,0 +1,353 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using CommonLibraries.DatabaseManager;
+using FDVLib;
+using FDVSQL;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// The members of 041_FDVSQL's cJob, cJobSpes and cEquipment written from their callers in
+    /// 012, 014, 038 and 042 (work order events, previous executions, dates, related jobs, master
+    /// job specifications, job lists, condition readings, map links), on the database stand-in
+    /// with db/schema-hfdv.sql loaded besides db/schema.sql.
+    /// </summary>
+    public class FdvsqlMembersTests : IDisposable
+    {
+        private static readonly Lazy<bool> schemaLoaded = new Lazy<bool>(() => LoadSchema());
+        private static readonly FieldInfo StartData = typeof(cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly object oldStartData = StartData.GetValue(null);
+
+        /// <summary>
+        /// Start data without parameters: the module PARAM_JOBAPPROV (approval of executed jobs) is off.
+        /// </summary>
+        public FdvsqlMembersTests()
+        {
+            DatabaseStandIn.EnsureStarted();
+            Assert.True(schemaLoaded.Value, "db/schema-hfdv.sql failed");
+            FDVUserMessage.cUserMessage.SuppressMessages = true;
+            if (ActiveDatabase.DatabaseHandler == null)
+                ActiveDatabase.DatabaseHandler = Logon();
+            var ds = new DataSet();
+            DataTable parameters = ds.Tables.Add("jtparameters");
+            parameters.Columns.Add("parametername");
+            parameters.Columns.Add("parametervalue");
+            StartData.SetValue(null, ds);
+        }
+
+        public void Dispose()
+        {
+            StartData.SetValue(null, oldStartData);
+        }
+
+        private static bool LoadSchema([CallerFilePath] string thisFile = "")
+        {
+            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "db", "schema-hfdv.sql"));
+            var info = new ProcessStartInfo("bash", "-c \"mariadb " + DatabaseStandIn.Database + " < '" + script + "'\"") { UseShellExecute = false };
+            using (var process = Process.Start(info))
+            {
+                process.WaitForExit();
+                return process.ExitCode == 0;
+            }
+        }
+
+        private static DatabaseHandler Logon()
+        {
+            var handler = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            Assert.Equal("OK", handler.DatabaseStatus());
+            return handler;
+        }
+
+        private static void Execute(DatabaseHandler handler, string sql, params object[] values)
+        {
+            int rows = 0;
+            handler.NewInsertCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+            {
+                object v = values[i] ?? DBNull.Value;
+                string type = v is int ? "int" : v is DateTime ? "date" : v is double ? "double" : "varchar2";
+                handler.NewParameterValue("Insert", "p" + i, type, type == "varchar2" ? 255 : 0, v);
+            }
+            Assert.Equal("OK", handler.ExecuteInsertSQL(ref rows));
+        }
+
+        private static int NewJobSpes(DatabaseHandler handler, int equipment, string heading)
+        {
+            int id = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into t29jobb_spesifikasjon (objectid, objid, kategori, jobbspes_k, ovskrift, forfdato) values (?, ?, ?, ?, ?, ?)",
+                id, equipment, "JS", DatabaseStandIn.NewKey("JS"), heading, new DateTime(2026, 5, 4));
+            return id;
+        }
+
+        private static cJob NewJob(DatabaseHandler handler, int js, string status)
+        {
+            DataSet ds;
+            var node = new cNodeType(handler) { NodeCode = js.ToString() };
+            return new cJob(handler, node, null, out ds, true, status);
+        }
+
+        private static cNodeType JobNode(DatabaseHandler handler, string code)
+        {
+            return new cNodeType(handler) { NodeCode = code, ObjectCategory = "J" };
+        }
+
+        [Fact]
+        public void ExecuteEventExecutesTheJobOnceAndLogsItWithoutApproval()
+        {
+            DatabaseHandler handler = Logon();
+            cJob job = NewJob(handler, NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Service"), "A");
+            cNodeType node = JobNode(handler, job.ObjectID);
+
+            Assert.Equal("NodeUpdated", cJob.DecodeJobEvent(handler, ref node, "Execute", true, false, "OLA"));
+            var read = new cJob(handler, job.ObjectID);
+            DataRow row = read.DSObject.Tables["t24jobb_historikk"].Rows[0];
+            Assert.Equal("U", read.JobStatus);
+            Assert.Equal("L", row["systemstatus"]);
+            Assert.Equal("OLA", row["utfor_id"]);
+            Assert.Equal("U", node.ObjectCatType2);
+
+            Assert.Equal("Cancel", cJob.DecodeJobEvent(handler, ref node, "Execute", true, false, null));
+        }
+
+        [Fact]
+        public void NotExecutedAndPartlyAndEditEvents()
+        {
+            DatabaseHandler handler = Logon();
+            int js = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Kontroll");
+            cNodeType node = JobNode(handler, NewJob(handler, js, "A").ObjectID);
+            Assert.Equal("NodeUpdated", cJob.DecodeJobEvent(handler, ref node, "NotExecuted", true, false));
+            Assert.Equal("I", new cJob(handler, node.NodeCode).JobStatus);
+
+            node = JobNode(handler, NewJob(handler, js, "A").ObjectID);
+            Assert.Equal("Get", cJob.DecodeJobEvent(handler, ref node, "ExecutePartlyAndEdit", true, false));
+            Assert.Equal("D", new cJob(handler, node.NodeCode).JobStatus);
+
+            Assert.Equal("Cancel", cJob.DecodeJobEvent(handler, ref node, "Unknown", true, false));
+        }
+
+        [Fact]
+        public void PlanOfAJobSpecificationMakesAJobAndReportsRelatedSpecifications()
+        {
+            DatabaseHandler handler = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            int js = NewJobSpes(handler, equipment, "Smøring");
+            var node = new cNodeType(handler) { NodeCode = js.ToString(), ObjectCategory = "J", ObjectCatType2 = "B", NodeDate = new DateTime(2026, 6, 1) };
+
+            Assert.Equal("NodeUpdated", cJob.DecodeJobEvent(handler, ref node, "Plan", true, false));
+            Assert.NotEqual(js.ToString(), node.NodeCode);
+            var job = new cJob(handler, node.NodeCode);
+            Assert.Equal(js, Convert.ToInt32(job.DSObject.Tables["t24jobb_historikk"].Rows[0]["js_objectid"]));
+            Assert.Equal(equipment, Convert.ToInt32(job.DSObject.Tables["t24jobb_historikk"].Rows[0]["objid"]));
+            Assert.Equal("A", job.JobStatus);
+            Assert.Equal(new DateTime(2026, 6, 1), job.JobDate());
+
+            Execute(handler, "insert into t73rel_jobbspes (objectid_a, objectid_b) values (?, ?)", js, NewJobSpes(handler, equipment, "Filter"));
+            node = new cNodeType(handler) { NodeCode = js.ToString(), ObjectCategory = "J", ObjectCatType2 = "B" };
+            Assert.Equal("NodeUpdated_JobRelNotAdded", cJob.DecodeJobEvent(handler, ref node, "Plan", true, false));
+            Assert.Equal("NodeUpdated", cJob.DecodeJobEvent(handler, ref node, "Plan", true, true));
+        }
+
+        [Fact]
+        public void RelatedJobsAreReturnedAsNodesAndReportedAfterAnEvent()
+        {
+            DatabaseHandler handler = Logon();
+            int js = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Pakke");
+            cJob job = NewJob(handler, js, "A");
+            cJob related = NewJob(handler, js, "A");
+            Assert.False(job.RelJobsExists());
+
+            Execute(handler, "insert into t231jobb_rel (a_objectid, b_objectid) values (?, ?)", Convert.ToInt32(job.ObjectID), Convert.ToInt32(related.ObjectID));
+            ArrayList nodes = job.RelJobs();
+            Assert.Single(nodes);
+            Assert.Equal(related.ObjectID, ((cNodeType)nodes[0]).NodeCode);
+            Assert.Equal("J", ((cNodeType)nodes[0]).ObjectCategory);
+
+            cNodeType node = JobNode(handler, job.ObjectID);
+            Assert.Equal("NodeUpdated_JobRelExists", cJob.DecodeJobEvent(handler, ref node, "Execute", true, false));
+        }
+
+        [Fact]
+        public void PreviousExecutionOfTheSpecificationIsTheLatestOtherExecutedJob()
+        {
+            DatabaseHandler handler = Logon();
+            int js = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Runde");
+            cJob first = NewJob(handler, js, "A");
+            cJob open = NewJob(handler, js, "A");
+            Assert.Equal("", cJob.GetPreviousJobOrder(handler, js.ToString(), "JS"));
+            Assert.Equal("", open.GetPreviousExecutionText());
+
+            DataRow row = first.DSObject.Tables["t24jobb_historikk"].Rows[0];
+            first.ExecuteJob();
+            row["pabegynt_dato"] = new DateTime(2026, 2, 3);
+            row["kvittert_tekst"] = "Alt i orden";
+            row["utfor_id"] = "KARI";
+            Assert.Equal("OK", first.Save());
+
+            Assert.Equal(first.ObjectID, cJob.GetPreviousJobOrder(handler, js.ToString(), "JS"));
+            Assert.Equal(first.ObjectID, cJob.GetPreviousJobOrder(handler, open.ObjectID, "JH"));
+            Assert.Equal("", cJob.GetPreviousJobOrder(handler, first.ObjectID, "JH"));
+            Assert.Equal("Alt i orden", open.GetPreviousExecutionText());
+            Assert.Equal("KARI", open.GetPreviousLastExecutedBy());
+            Assert.Equal(new DateTime(2026, 2, 3), Convert.ToDateTime(open.GetPreviousLastExecutedDate()));
+        }
+
+        [Fact]
+        public void SchedulerDatesMoveTheJobAndSetItsDuration()
+        {
+            DatabaseHandler handler = Logon();
+            cJob job = NewJob(handler, NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Maling"), "A");
+            Assert.True(job.MoveAllowed);
+            Assert.Equal(0, job.JobDuration);
+            Assert.Equal(job.JobDate(), job.JobEndDate());
+
+            job.SetStartDate(new DateTime(2026, 7, 6));
+            job.SetEndDate(new DateTime(2026, 7, 8));
+            Assert.Equal("OK", job.Save());
+
+            var read = new cJob(handler, job.ObjectID);
+            Assert.Equal(new DateTime(2026, 7, 6), read.JobDate(0));
+            Assert.Equal(new DateTime(2026, 7, 7), read.JobDate(1));
+            Assert.Equal(3, read.JobDuration);
+            Assert.Equal(new DateTime(2026, 7, 8), read.JobEndDate());
+
+            read.ExecuteJob();
+            Assert.False(read.MoveAllowed);
+        }
+
+        [Fact]
+        public void DeleteWithoutAskingKeepsExecutedJobs()
+        {
+            DatabaseHandler handler = Logon();
+            int js = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Rydding");
+            cNodeType open = JobNode(handler, NewJob(handler, js, "A").ObjectID);
+            Assert.Equal("OK", cJob.DeleteJob(handler, ref open, false));
+            Assert.False(new cJob(handler, open.NodeCode).ObjectFound);
+
+            cJob done = NewJob(handler, js, "A");
+            done.ExecuteJob();
+            Assert.Equal("OK", done.Save());
+            cNodeType executed = JobNode(handler, done.ObjectID);
+            Assert.Equal("CANCEL", cJob.DeleteJob(handler, ref executed, false));
+            Assert.True(new cJob(handler, done.ObjectID).ObjectFound);
+        }
+
+        [Fact]
+        public void MobileIdAndManualEmailAreLookedUp()
+        {
+            DatabaseHandler handler = Logon();
+            cJob job = NewJob(handler, NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Mobil"), "A");
+            string mobile = DatabaseStandIn.NewKey("M");
+            Assert.False(cJob.CheckMobileId(handler, mobile));
+            job.DSObject.Tables["t24jobb_historikk"].Rows[0]["mobile_id"] = mobile;
+            Assert.Equal("OK", job.Save());
+            Assert.True(cJob.CheckMobileId(handler, mobile));
+            Assert.False(cJob.CheckMobileId(handler, ""));
+
+            string status = DatabaseStandIn.NewKey("S").Substring(0, 8);
+            Assert.False(cJob.ManualEmailIsDefined(job.ObjectID, status, "P"));
+            Execute(handler, "insert into emailnotifications (category, auto, status, approval) values (?, ?, ?, ?)", "WO", "J", status, "P");
+            Assert.False(cJob.ManualEmailIsDefined(job.ObjectID, status, "P"));
+            Execute(handler, "insert into emailnotifications (category, auto, status, approval) values (?, ?, ?, ?)", "WO", null, status, "P");
+            Assert.True(cJob.ManualEmailIsDefined(job.ObjectID, status, "P"));
+            Assert.False(cJob.ManualEmailIsDefined(job.ObjectID, status, "L"));
+            Assert.False(cJob.ManualEmailIsDefined("", status, "P"));
+        }
+
+        [Fact]
+        public void SigningGivesReadingsWithoutValueTheConditionsDefault()
+        {
+            // The job's readings are read here as the wizards have them (cJob reads them with the
+            // shipped list select, whose to_char of a number MariaDB refuses).
+            DatabaseHandler handler = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            cJob job = NewJob(handler, NewJobSpes(handler, equipment, "Måling"), "A");
+            int cond = DatabaseStandIn.NewNumber();
+            int check = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into t159tilstandsparam (paramnr, def_verdi) values (?, ?)", cond, "9");
+            Execute(handler, "insert into t160tilstander (objectid, uts_objectid, paramnr, beskrivelse, def_verdi) values (?, ?, ?, ?, ?)", cond, equipment, cond, "Trykk", "2.5");
+            Execute(handler, "insert into t160tilstander (objectid, uts_objectid, paramnr, beskrivelse) values (?, ?, ?, ?)", check, equipment, cond, "Sjekk");
+            string readings = "select tilst_objectid, verdi, '' as verdi_string, verdi_tekst from t161tilstander_verdi where 1 = 0";
+            Assert.Equal("OK", handler.GetDataSet(job.DSObject, "t161tilstander_verdi_t", readings));
+            Assert.Equal("OK", handler.GetDataSet(job.DSObject, "t161tilstander_verdi_s", readings));
+            DataTable conditions = job.DSObject.Tables["t161tilstander_verdi_t"];
+            DataTable checks = job.DSObject.Tables["t161tilstander_verdi_s"];
+            Assert.Equal("", job.ConditionExists);
+            conditions.Rows.Add(cond, DBNull.Value, "", DBNull.Value);
+            conditions.Rows.Add(cond, 4.0, "", DBNull.Value);
+            checks.Rows.Add(check, DBNull.Value, "", DBNull.Value);
+            checks.Rows.Add(check, DBNull.Value, "", "OK");
+            Assert.Equal("t161tilstander_verdi_t", job.ConditionExists);
+
+            job.SignCondParams("DefaultForCheck");
+            Assert.Equal(9.0, Convert.ToDouble(checks.Rows[0]["verdi"]));
+            Assert.Equal(DBNull.Value, checks.Rows[1]["verdi"]);
+            Assert.Equal(DBNull.Value, conditions.Rows[0]["verdi"]);
+            job.SignCondParams("DefaultForCond");
+            Assert.Equal(2.5, Convert.ToDouble(conditions.Rows[0]["verdi"]));
+            Assert.Equal(4.0, Convert.ToDouble(conditions.Rows[1]["verdi"]));
+        }
+
+        [Fact]
+        public void MasterJobSpecificationUpdatesItsDetailsButNotTheirDueDates()
+        {
+            DatabaseHandler handler = Logon();
+            int master = NewJobSpes(handler, 0, "Ny tekst");
+            int detail = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Gammel tekst");
+            int other = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Annen tekst");
+            Execute(handler, "update t29jobb_spesifikasjon set masterjs = ?, forfdato = ? where objectid = ?", master, new DateTime(2026, 9, 9), detail);
+
+            cJobSpes.UpdateAOSFromMaster(master.ToString(), null);
+
+            DataRow row = new cJobSpes(handler, detail.ToString()).DSObject.Tables["t29jobb_spesifikasjon"].Rows[0];
+            Assert.Equal("Ny tekst", row["ovskrift"]);
+            Assert.Equal(new DateTime(2026, 9, 9), Convert.ToDateTime(row["forfdato"]));
+            Assert.Equal(master, Convert.ToInt32(row["masterjs"]));
+            Assert.Equal("Annen tekst", new cJobSpes(handler, other.ToString()).DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["ovskrift"]);
+            Assert.Throws<DatabaseException>(() => cJobSpes.UpdateAOSFromMaster("0", null));
+        }
+
+        [Fact]
+        public void JobSpecificationListSavesTheTableColumnsOfChangedRows()
+        {
+            DatabaseHandler handler = Logon();
+            int js = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Før");
+            var ds = new DataSet();
+            Assert.Equal("OK", handler.GetDataSet(ds, "t29jobb_spesifikasjon", "select objectid, objid, ovskrift, 'x' as k1 from t29jobb_spesifikasjon where objectid = " + js));
+            ds.Tables[0].Rows[0]["ovskrift"] = "Etter";
+            ds.Tables[0].Rows[0]["k1"] = "y";
+
+            Assert.Equal("OK", cJobSpes.SaveJobSpesList(handler, ref ds, "JS"));
+            Assert.Equal("Etter", new cJobSpes(handler, js.ToString()).DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["ovskrift"]);
+            ds.AcceptChanges();
+
+            ds.Tables[0].Rows[0].Delete();
+            Assert.Equal("OK", cJobSpes.SaveJobSpesList(handler, ref ds, "JS"));
+            Assert.False(new cJobSpes(handler, js.ToString()).ObjectFound);
+        }
+
+        [Fact]
+        public void MapLinkIsSavedOnceAndListedForTheMapObject()
+        {
+            DatabaseHandler handler = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into utstyr (objid, navn) values (?, ?)", equipment, "Kum");
+            double mapid = DatabaseStandIn.NewNumber();
+            Assert.Equal("", cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
+
+            Assert.Equal("OK", cEquipment.SaveMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
+            Assert.Equal("1", cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
+            Assert.Equal("", cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "OTHER"));
+
+            string list = null;
+            Assert.Equal("OK", cEquipment.GetWarrents(handler, mapid.ToString(System.Globalization.CultureInfo.InvariantCulture), ref list));
+            Assert.Equal("Kum|" + equipment, list);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System.Collections;
+using JTReports;
+using WELDEBEX;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// 036_JTReports: the report functions of cJTReports and their twin in 012_ElneRel (cElneRel),
+    /// which build the order by text of a report from its sort, group and include entries.
+    /// </summary>
+    public class JTReportsTests
+    {
+        private static cObject.PanQuery Pan(string field, string type, string validate, string value)
+        {
+            var pan = new cObject.PanQuery();
+            pan.fieldname = field;
+            pan.fieldtype = type;
+            pan.validatetype = validate;
+            pan.fieldvalue = value;
+            return pan;
+        }
+
+        private static FDVSQL.cObject.PanQuery NewPan(string field, string type, string validate, string value)
+        {
+            var pan = new FDVSQL.cObject.PanQuery();
+            pan.fieldname = field;
+            pan.fieldtype = type;
+            pan.validatetype = validate;
+            pan.fieldvalue = value;
+            return pan;
+        }
+
+        [Fact]
+        public void SortOrderFollowsThePriorities()
+        {
+            var list = new ArrayList { Pan("navn", "COMBOBOX_NODB", "SORT", "2 desc"), Pan("k1", "COMBOBOX_NODB", "SORT", "1 asc"),
+                Pan("k2", "COMBOBOX_NODB", "GROUP", "ASC"), Pan("VIS_KOST", "CHB", "CHB", "J") };
+            var include = new ArrayList();
+            var group = new ArrayList();
+
+            Assert.Equal(" order by k1 asc, navn desc", cJTReports.BuildSortOrder(list, ref include, ref group));
+            Assert.Single(group);
+            Assert.Single(include);
+        }
+
+        [Fact]
+        public void NewerVersionSortsAlikeAndKeepsEqualPrioritiesInOrder()
+        {
+            var list = new ArrayList { NewPan("a", "COMBOBOX_NODB", "SORT", "1 asc"), NewPan("b", "COMBOBOX_NODB", "SORT", "1 desc") };
+            var include = new ArrayList();
+            var group = new ArrayList();
+
+            Assert.Equal(" order by a asc, b desc", ElneRel.cElneRel.BuildSortOrder(list, ref include, ref group));
+            Assert.Equal("", ElneRel.cElneRel.BuildSortOrder(new ArrayList(), ref include, ref group));
+        }
+
+        [Fact]
+        public void UnknownReportCodeGivesNoReport()
+        {
+            Assert.Null(cJTReports.GenerateReport("RAP_UKJENT", "x", null, null));
+            Assert.Null(ElneRel.cElneRel.GenerateReport("RAP_UKJENT", "x", null, null));
+        }
+    }
+}

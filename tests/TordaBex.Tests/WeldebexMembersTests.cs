@@ -1,0 +1,326 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using JTDBConn;
+using WELDEBEX;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// The members of 037_WELDEBEX and 035_JTLib that the older windows call (helper HJT): the
+    /// conversions between the two versions of cNodeType and cControl, and the work order, job
+    /// specification and document lookups, on the database stand-in with db/schema-hjt.sql.
+    /// </summary>
+    public class WeldebexMembersTests : IDisposable
+    {
+        static readonly FieldInfo StartData = typeof(JTLib.cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly Lazy<bool> schema = new Lazy<bool>(() => LoadSchema());
+        readonly object old = StartData.GetValue(null);
+        readonly string oldcodeandname = JTLib.cStartData.UseCodeAndName;
+
+        public WeldebexMembersTests()
+        {
+            var ds = new DataSet();
+            var par = ds.Tables.Add("jtparameters");
+            par.Columns.Add("parametername");
+            par.Columns.Add("parametervalue");
+            par.Rows.Add("DefaultForCheck", "OK");
+            par.Rows.Add("DefaultForCond", "3");
+            par.Rows.Add("JOBAPPROV", "J");
+            StartData.SetValue(null, ds);
+        }
+
+        public void Dispose()
+        {
+            StartData.SetValue(null, old);
+            JTLib.cStartData.UseCodeAndName = oldcodeandname;
+        }
+
+        private static bool LoadSchema([CallerFilePath] string thisFile = "")
+        {
+            DatabaseStandIn.EnsureStarted();
+            string sql = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "db", "schema-hjt.sql"));
+            var info = new ProcessStartInfo("bash", "-c \"mariadb " + DatabaseStandIn.Database + " < '" + sql + "'\"") { UseShellExecute = false };
+            using (var process = Process.Start(info))
+            {
+                process.WaitForExit();
+                return process.ExitCode == 0;
+            }
+        }
+
+        private static cDBConn Logon()
+        {
+            Assert.True(schema.Value);
+            var conn = new cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            Assert.Equal("OK", conn.DBStatus());
+            cActiveConn.ActiveConn = conn;
+            JTLib.cStartData.JTUser = "HJT";
+            JTUserMessage.cUserMessage.SuppressMessages = true;
+            return conn;
+        }
+
+        private static void Insert(cDBConn conn, string sql, params object[] values)
+        {
+            int rows = 0;
+            conn.NewInsertCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+                conn.NewParameterValue("Insert", "p" + i, values[i] is int ? "int" : "varchar2", 255, values[i]);
+            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+        }
+
+        private static cJob NewJob(cDBConn conn, int jobspes, string status, DateTime start)
+        {
+            var job = new cJob(conn);
+            job.NewObject(DatabaseStandIn.NewNumber().ToString(), "J");
+            DataRow row = job.DSObject.Tables["t24jobb_historikk"].Rows[0];
+            row["navn"] = "Smøring";
+            row["js_objectid"] = jobspes;
+            row["status_k"] = status;
+            row["plan_dato"] = start;
+            row["pabegynt_dato"] = start;
+            Assert.Equal("OK", job.Save());
+            return job;
+        }
+
+        [Fact]
+        public void ControlOfTheOtherVersionKeepsItsValues()
+        {
+            var newer = new FDVLib.cControl("utstyr", "navn", true, "TEXT", "L", "select 1", "V", "select 2", "J", "N", "select 3", "YEAR");
+            newer.FieldCaption = "Navn";
+            newer.WebRow = 4;
+
+            JTLib.cControl older = newer;
+            Assert.Equal("utstyr", older.FieldTable);
+            Assert.Equal("select 3", older.DSPSQL);
+            Assert.Equal("2008", older.DefaultValue);
+            Assert.Equal("Navn", older.FieldCaption);
+            Assert.Equal(4, older.WebRow);
+            Assert.True(older.DataBinded);
+
+            FDVLib.cControl back = older;
+            Assert.Equal("select 2", back.ControlValidate);
+            Assert.Null((FDVLib.cControl)(JTLib.cControl)null);
+        }
+
+        [Fact]
+        public void NodeOfTheOtherVersionKeepsItsStateAndHasAConnection()
+        {
+            cDBConn conn = Logon();
+            var older = new cNodeType(conn) { NodeCode = "42", NodeName = "Pumpe", ObjectCategory = "U", NodeLevel = 3 };
+
+            FDVSQL.cNodeType newer = older;
+            Assert.Equal("42", newer.NodeCode);
+            Assert.Equal("Pumpe", newer.NodeName);
+            Assert.Equal(3, newer.NodeLevel);
+
+            cNodeType back = newer;
+            Assert.Equal("U", back.ObjectCategory);
+            Assert.NotSame(older, back);
+            Assert.NotNull(typeof(cNodeType).GetField("activeconn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(back));
+        }
+
+        [Fact]
+        public void JobShownOnlyIsNotSaved()
+        {
+            cDBConn conn = Logon();
+            var job = new cJob(conn);
+            job.NewObject("1", "J");
+            job.SaveData = false;
+            Assert.Equal("OK", job.Save());
+            int n = -1;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from t24jobb_historikk where objectid = " + job.ObjectID, ref n));
+            Assert.Equal(0, n);
+        }
+
+        [Fact]
+        public void JobPeriodRunsFromThePlanDateOverItsDaysBothIncluded()
+        {
+            cDBConn conn = Logon();
+            cJob job = NewJob(conn, DatabaseStandIn.NewNumber(), "C", new DateTime(2026, 3, 1));
+            job.SetEndDate(new DateTime(2026, 3, 3));
+            Assert.Equal(3, job.JobDuration);
+            Assert.Equal(new DateTime(2026, 3, 3), job.JobEndDate());
+            job.SetEndDate(new DateTime(2026, 2, 1));
+            Assert.Equal(new DateTime(2026, 3, 1), job.JobEndDate());
+            Assert.True(job.MoveAllowed);
+            job.JobStatus = "A";
+            Assert.False(job.MoveAllowed);
+        }
+
+        [Fact]
+        public void ExecuteEventExecutesTheNodesJobOnceAndFinishLogsIt()
+        {
+            cDBConn conn = Logon();
+            cJob job = NewJob(conn, DatabaseStandIn.NewNumber(), "C", new DateTime(2026, 3, 1));
+            var node = new cNodeType(conn) { NodeCode = job.ObjectID };
+
+            Assert.Equal("NodeUpdated", cJob.DecodeJobEvent(conn, ref node, "Execute", true, true, "OLA"));
+            var read = new cJob(conn, job.ObjectID);
+            Assert.True(read.IsExecuted());
+            Assert.Equal("OLA", read.DSObject.Tables["t24jobb_historikk"].Rows[0]["utfor_id"]);
+            Assert.Equal("P", node.SystemStatus);
+            Assert.Equal("WORKORDER", node.NodeType);
+
+            Assert.Equal("Cancel", cJob.DecodeJobEvent(conn, ref node, "Execute", true, true, null));
+            Assert.Equal("Get", cJob.DecodeJobEvent(conn, ref node, "FinishAndEdit", true, true, null));
+            Assert.Equal("HISTORY", node.NodeType);
+            Assert.Equal("Edit", cJob.DecodeJobEvent(conn, ref node, "Edit", true, true, null));
+        }
+
+        [Fact]
+        public void SigningFillsOnlyTheUnreadReadingsOfItsKindWithTheDefault()
+        {
+            cDBConn conn = Logon();
+            int param = DatabaseStandIn.NewNumber(), cond = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into t159tilstandsparam (paramnr, def_verdi) values (?, ?)", param, "1");
+            Insert(conn, "insert into t160tilstander (objectid, paramnr, def_verdi) values (?, ?, ?)", cond, param, "3");
+            cJob job = NewJob(conn, DatabaseStandIn.NewNumber(), "C", DateTime.Today);
+            var rel = new cRelTables(conn);
+            DataSet ds = job.DSObject;
+            rel.t161tilstander_verdi_DataSet(ref ds, "t161tilstander_verdi_t");
+            rel.t161tilstander_verdi_DataSet(ref ds, "t161tilstander_verdi_s");
+            DataTable conds = ds.Tables["t161tilstander_verdi_t"];
+            DataTable checks = ds.Tables["t161tilstander_verdi_s"];
+            DataRow read = conds.NewRow();
+            read["tilst_objectid"] = cond;
+            read["verdi"] = 7;
+            conds.Rows.Add(read);
+            DataRow unread = conds.NewRow();
+            unread["tilst_objectid"] = cond;
+            conds.Rows.Add(unread);
+            DataRow check = checks.NewRow();
+            check["tilst_objectid"] = cond;
+            checks.Rows.Add(check);
+            Assert.Equal("t161tilstander_verdi_t", job.ConditionExists);
+
+            job.SignCondParams("DefaultForCond");
+            Assert.Equal(7.0, Convert.ToDouble(read["verdi"]));
+            Assert.Equal(3.0, Convert.ToDouble(unread["verdi"]));
+            Assert.False(job.UnReadConditionExists);
+            Assert.True(job.UnReadChecksExists);
+
+            job.SignCondParams();
+            Assert.False(job.UnReadChecksExists);
+        }
+
+        [Fact]
+        public void RelatedJobsAreTheJobsUnderItByPlanDate()
+        {
+            cDBConn conn = Logon();
+            cJob parent = NewJob(conn, DatabaseStandIn.NewNumber(), "C", DateTime.Today);
+            cJob late = NewJob(conn, DatabaseStandIn.NewNumber(), "C", new DateTime(2026, 5, 1));
+            cJob early = NewJob(conn, DatabaseStandIn.NewNumber(), "A", new DateTime(2026, 4, 1));
+            Assert.False(parent.RelJobsExists());
+            foreach (cJob sub in new[] { late, early })
+                Insert(conn, "insert into t231jobb_rel (a_objectid, b_objectid) values (?, ?)", Convert.ToInt32(parent.ObjectID), Convert.ToInt32(sub.ObjectID));
+
+            ArrayList jobs = parent.RelJobs();
+            Assert.Equal(2, jobs.Count);
+            Assert.Equal(early.ObjectID, ((cNodeType)jobs[0]).NodeCode);
+            Assert.Equal("A", ((cNodeType)jobs[0]).ObjectCatType2);
+            parent.UpdateJobRel();
+            Assert.Equal(2, parent.DSObject.Tables["t231jobb_rel"].Rows.Count);
+        }
+
+        [Fact]
+        public void PreviousExecutionIsTheLastExecutedJobOfTheSpecification()
+        {
+            cDBConn conn = Logon();
+            int js = DatabaseStandIn.NewNumber();
+            cJob first = NewJob(conn, js, "A", new DateTime(2026, 1, 5));
+            first.DSObject.Tables["t24jobb_historikk"].Rows[0]["kvittert_tekst"] = "Smurt";
+            first.DSObject.Tables["t24jobb_historikk"].Rows[0]["utfor_id"] = "OLA";
+            Assert.Equal("OK", first.Save());
+            cJob now = NewJob(conn, js, "C", new DateTime(2026, 2, 5));
+
+            Assert.Equal("Smurt", now.GetPreviousExecutionText());
+            Assert.Equal("OLA", now.GetPreviousLastExecutedBy());
+            Assert.Equal(new DateTime(2026, 1, 5), Convert.ToDateTime(now.GetPreviousLastExecutedDate()));
+            Assert.Equal("", first.GetPreviousExecutionText());
+        }
+
+        [Fact]
+        public void ManualEmailNeedsANotAutomaticRuleOfTheStatusAndApproval()
+        {
+            cDBConn conn = Logon();
+            string status = "S" + DatabaseStandIn.NewNumber() % 100000;
+            Insert(conn, "insert into emailnotifications (category, status, approval, auto) values (?, ?, ?, ?)", "WO", status, "P", "J");
+            Assert.False(cJob.ManualEmailIsDefined(status, "P"));
+            Insert(conn, "insert into emailnotifications (category, status, approval, auto) values (?, ?, ?, ?)", "WO", status, "P", "N");
+            Assert.True(cJob.ManualEmailIsDefined(status, "P"));
+            Assert.False(cJob.ManualEmailIsDefined(status, "L"));
+        }
+
+        [Fact]
+        public void StatisticsCountTheJobsOfTheSpecification()
+        {
+            cDBConn conn = Logon();
+            int js = DatabaseStandIn.NewNumber();
+            foreach (string status in new[] { "A", "I", "C" })
+            {
+                cJob job = NewJob(conn, js, status, new DateTime(2026, 4, status == "A" ? 2 : 1));
+                if (status != "C")
+                {
+                    job.DSObject.Tables["t24jobb_historikk"].Rows[0]["systemstatus"] = "L";
+                    Assert.Equal("OK", job.Save());
+                }
+            }
+            Insert(conn, "insert into t100jobbplan (js_objectid, forfdato) values (?, to_date(?, 'dd.mm.yyyy'))", js, "01.06.2026");
+
+            var spes = new cJobSpes(conn);
+            spes.GetStatistics(js.ToString());
+            Assert.Equal(1, spes.NoofExec);
+            Assert.Equal(1, spes.NoofNotExec);
+            Assert.Equal(1, spes.NoofPlan);
+            Assert.Equal(new DateTime(2026, 4, 2), spes.LastExecJob);
+            Assert.True(spes.NextDateExists);
+            Assert.Equal(new DateTime(2026, 6, 1), spes.NextDueJob);
+        }
+
+        [Fact]
+        public void DocumentTypeIsItsDescriptionOrTheFilesExtension()
+        {
+            cDBConn conn = Logon();
+            JTLib.cStartData.UserLanguage = "Norsk";
+            int typed = DatabaseStandIn.NewNumber(), file = DatabaseStandIn.NewNumber();
+            string type = "T" + typed % 100000;
+            Insert(conn, "insert into t113dok_type (kode, beskrivelse_no) values (?, ?)", type, "Tegning");
+            Insert(conn, "insert into t110dok_dokument (objectid, dok_tittel, dok_type) values (?, ?, ?)", typed, "Plan", type);
+            Insert(conn, "insert into t110dok_dokument (objectid, dok_tittel, dok_filnavn) values (?, ?, ?)", file, "Rapport", "rapport.pdf");
+            var rel = new DataTable();
+            rel.Columns.Add("objectid2");
+            rel.Columns.Add("dyn_knytning");
+
+            Assert.Equal("Tegning", cCommonSQL.GetDocumentType(conn, "DOK_TYPE_REL", rel.Rows.Add(typed, "J")));
+            Assert.StartsWith("pdf ", cCommonSQL.GetDocumentType(conn, "DOK_TYPE_REL", rel.Rows.Add(file, "J")));
+            Assert.Equal("Rapport", cCommonSQL.GetDocumentTitle(conn, "DOK_TITTEL_REL", rel.Rows.Add(file, "J")));
+            Assert.Equal("", cCommonSQL.GetDocumentTitle(conn, "DOK_TITTEL_REL", rel.Rows.Add(0, "J")));
+        }
+
+        [Fact]
+        public void LevelNameIsTheCodeAndNameOfTheEquipmentAtThatLevel()
+        {
+            cDBConn conn = Logon();
+            int top = DatabaseStandIn.NewNumber(), room = DatabaseStandIn.NewNumber();
+            string k1 = "H" + top % 100000;
+            Insert(conn, "insert into utstyr (objid, navn, kategori, nivaa, k1) values (?, ?, ?, ?, ?)", top, "Bygg", "U", 1, k1);
+            Insert(conn, "insert into utstyr (objid, navn, kategori, nivaa, k1, k2) values (?, ?, ?, ?, ?, ?)", room, "Rom", "U", 2, k1, "R1");
+            var plan = new DataTable("t100jobbplan");
+            plan.Columns.Add("objid");
+            DataRow row = plan.Rows.Add(room);
+
+            JTLib.cStartData.UseCodeAndName = "0";
+            Assert.Equal(k1 + "-Bygg", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "1"));
+            Assert.Equal("R1-Rom", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "2"));
+            JTLib.cStartData.UseCodeAndName = "2";
+            Assert.Equal("Rom", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "2"));
+            Assert.Equal("", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "3"));
+        }
+    }
+}

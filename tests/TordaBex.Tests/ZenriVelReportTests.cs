@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using DevExpress.XtraReports.UI;
+using ZenriVel.Model.Contracts;
+using ZenriVel.Model.Reports;
+using ZenriVel.Reports;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// 028_ZenriVel's code-built reports: the change log lists and the invoice summary that
+    /// InvoiceSummaryReport shows at its foot.
+    /// </summary>
+    public class ZenriVelReportTests
+    {
+        private static string Printed(XtraReport report)
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                report.ExportToPdf(path);
+                return File.ReadAllText(path);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        private static ChangedLeaseContractItemForReport Change(string contract, string oldValue, string newValue)
+        {
+            return new ChangedLeaseContractItemForReport
+            {
+                ContractId = contract,
+                CustomerName = "Hansen AS",
+                OldValue = oldValue,
+                NewValue = newValue,
+                ChangesPerformedBy = "KARI",
+                TimeOfChange = new DateTime(2026, 3, 4, 10, 15, 0),
+            };
+        }
+
+        [Fact]
+        public void ChangeLogListPrintsEveryChangeAndTheChosenParameters()
+        {
+            var changes = new List<ChangedLeaseContractItemForReport> { Change("K-100", "1000", "1200"), Change("K-200", "Ja", "Nei") };
+            var parameters = new List<ReportParameter> { new ReportParameter { Name = "Fra dato", Value = "01.01.2026" }, new ReportParameter { Name = "Kostnadstype", Value = "" } };
+
+            string text = Printed(new ChangeLogFormattedList(changes, parameters));
+
+            Assert.Contains("Fra dato: 01.01.2026", text);
+            Assert.DoesNotContain("Kostnadstype", text);
+            Assert.Contains("K-100", text);
+            Assert.Contains("1200", text);
+            Assert.Contains("K-200", text);
+            Assert.Contains("04.03.2026 10:15", text);
+        }
+
+        [Fact]
+        public void InvoiceSummaryPrintsOneLinePerOrganisationWithItsTotal()
+        {
+            var summary = new List<ReportInvoiceSummary>
+            {
+                new ReportInvoiceSummary { EcoOrgName = "Drift Nord", NoOfInvoices = 3, TotalInvoiceAmount = 1500, NoOfCredits = 1, TotalCreditAmount = -250.5 },
+            };
+            var report = new InvoiceSummarySubReport();
+            report.DataSource = summary;
+
+            string text = Printed(report);
+
+            Assert.Contains("Drift Nord", text);
+            Assert.Contains((1249.5).ToString("n2"), text);
+            Assert.Contains("\t4\t", text);
+        }
+    }
+}
