@@ -51,93 +51,65 @@ CREATE SEQUENCE IF NOT EXISTS maledskjema_seq;
 CREATE SEQUENCE IF NOT EXISTS maledkurver_seq;
 CREATE SEQUENCE IF NOT EXISTS gis_link_seq;
 
--- Field types of the configuration (cObjectConfig's jt_felttyper commands).
+-- Each table below is created with its key, and its other columns are added by ALTER TABLE ...
+-- ADD COLUMN IF NOT EXISTS: a database that an earlier version of this file loaded gets the
+-- columns added since.
+
+-- The configuration: field types (cObjectConfig's jt_felttyper commands) and the image
+-- thumbnails (cLobEvents writes them, the lists read data).
 CREATE TABLE IF NOT EXISTS jt_felttyper (
-  felttype VARCHAR2(30) NOT NULL PRIMARY KEY,
-  navn     VARCHAR2(30)
+  felttype VARCHAR2(30) NOT NULL PRIMARY KEY
 );
+ALTER TABLE jt_felttyper
+  ADD COLUMN IF NOT EXISTS navn VARCHAR2(30);
 
--- Thumbnails of the images (cLobEvents writes them, the lists read data).
 CREATE TABLE IF NOT EXISTS image_thb (
-  image    NUMBER(12) NOT NULL PRIMARY KEY,
-  format   VARCHAR2(255),
-  filename VARCHAR2(500),
-  data     BLOB
+  image NUMBER(12) NOT NULL PRIMARY KEY
 );
+ALTER TABLE image_thb
+  ADD COLUMN IF NOT EXISTS format   VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS filename VARCHAR2(500),
+  ADD COLUMN IF NOT EXISTS data     BLOB;
 
--- 041_FDVSQL: work orders (cJob), job specifications (cJobSpes), the articles related to
--- equipment (t15erstatnings_del) and the defect-job links (t121feiljob).
+-- The primary keys of the tables (table_name in capitals, column_name in small letters, in key
+-- order), which the HelpClasses' InsertIntoTable/UpdateTable/DeleteFromTable read when the
+-- DataTable has none.
+CREATE OR REPLACE VIEW isyfdvtabpkfields AS
+  SELECT UPPER(table_name) AS table_name, LOWER(column_name) AS column_name, ordinal_position AS position
+  FROM information_schema.key_column_usage
+  WHERE table_schema = DATABASE() AND constraint_name = 'PRIMARY';
+
+-- Work orders and job specifications, both versions (041_FDVSQL's and 037_WELDEBEX's cJob and
+-- cJobSpes, cCommonSQL): the jobs (t24), the specifications (t29), the job plan, related jobs
+-- and specifications, the articles of equipment (t15), defect-job links (t121), object
+-- relations, e-mail rules (category WO: status the job status, approval its system status),
+-- job status names (cCommonSQL.JobStatus) and the cause codes (cCodes, KODE_ARSAK).
 CREATE TABLE IF NOT EXISTS t29jobb_spesifikasjon (
-  objectid         NUMBER(12) NOT NULL PRIMARY KEY,
-  objid            NUMBER(12),
-  kategori         VARCHAR2(20),
-  jobbspes_k       VARCHAR2(30),
-  ovskrift         VARCHAR2(255),
-  styringstype     VARCHAR2(10),
-  forfdato         DATE,
-  tidant_forf      NUMBER(12),
-  hvatid_forf      VARCHAR2(30),
-  varighet         NUMBER(12,2),
-  nedetid          NUMBER(12,2),
-  ned_enh          VARCHAR2(10),
-  jobbkat_k        VARCHAR2(30),
-  utf_avd          VARCHAR2(30),
-  ansv_utf         VARCHAR2(30),
-  ansvarlig_person VARCHAR2(100),
-  arsak_k          VARCHAR2(30),
-  omstendig_k1     VARCHAR2(30),
-  status           VARCHAR2(10)
+  objectid NUMBER(12) NOT NULL PRIMARY KEY
 );
+ALTER TABLE t29jobb_spesifikasjon
+  ADD COLUMN IF NOT EXISTS objid            NUMBER(12),
+  ADD COLUMN IF NOT EXISTS kategori         VARCHAR2(20),
+  ADD COLUMN IF NOT EXISTS jobbspes_k       VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS ovskrift         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS masterjs         NUMBER(12),
+  ADD COLUMN IF NOT EXISTS styringstype     VARCHAR2(10),
+  ADD COLUMN IF NOT EXISTS forfdato         DATE,
+  ADD COLUMN IF NOT EXISTS s_forfdato       DATE,
+  ADD COLUMN IF NOT EXISTS tidant_forf      NUMBER(12),
+  ADD COLUMN IF NOT EXISTS hvatid_forf      VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS varighet         NUMBER(12,2),
+  ADD COLUMN IF NOT EXISTS nedetid          NUMBER(12,2),
+  ADD COLUMN IF NOT EXISTS ned_enh          VARCHAR2(10),
+  ADD COLUMN IF NOT EXISTS jobbkat_k        VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS utf_avd          VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS ansv_utf         VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS ansvarlig_person VARCHAR2(100),
+  ADD COLUMN IF NOT EXISTS arsak_k          VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS omstendig_k1     VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS status           VARCHAR2(10),
+  ADD COLUMN IF NOT EXISTS historikk        VARCHAR2(4000);
 
-CREATE TABLE IF NOT EXISTS t24jobb_historikk (
-  objectid         NUMBER(12) NOT NULL PRIMARY KEY,
-  objid            NUMBER(12),
-  js_objectid      NUMBER(12),
-  navn             VARCHAR2(255),
-  jobbspes_k       VARCHAR2(30),
-  jobbordre        NUMBER(12),
-  kategori         VARCHAR2(20),
-  jobbkat_k        VARCHAR2(30),
-  utf_avd          VARCHAR2(30),
-  ansv_utf         VARCHAR2(30),
-  ansvarlig        VARCHAR2(100),
-  arsak_k          VARCHAR2(30),
-  bestilling       VARCHAR2(10),
-  nedetid          NUMBER(12,2),
-  ned_enh          VARCHAR2(10),
-  varighet         NUMBER(12,2),
-  forf_dato        DATE,
-  plan_dato        DATE,
-  pabegynt_dato    DATE,
-  ferdig_dato      DATE,
-  status_k         VARCHAR2(10),
-  systemstatus     VARCHAR2(10),
-  systemstatusdato DATE,
-  tilstkontr       VARCHAR2(10),
-  tilst_param      VARCHAR2(30),
-  tilst_verdi      VARCHAR2(100),
-  tilst_dato       DATE,
-  kvittert_tekst   VARCHAR2(4000),
-  tekst            VARCHAR2(4000),
-  brukerid         VARCHAR2(30)
-);
-
-CREATE TABLE IF NOT EXISTS t15erstatnings_del (
-  objid    NUMBER(12) NOT NULL,
-  resdel_k VARCHAR2(30) NOT NULL,
-  antall   NUMBER(12,2),
-  PRIMARY KEY (objid, resdel_k)
-);
-
-CREATE TABLE IF NOT EXISTS t121feiljob (
-  f_objectid NUMBER(12) NOT NULL,
-  j_objectid NUMBER(12) NOT NULL,
-  PRIMARY KEY (f_objectid, j_objectid)
-);
-
--- 037_WELDEBEX: WELDEBEX's work orders (cJob) and job specifications (cJobSpes) on the tables
--- above, with the columns they write besides; job status names (cCommonSQL.JobStatus); the
--- cause codes register (cCodes, KODE_ARSAK).
 CREATE TABLE IF NOT EXISTS t24jobb_historikk (
   objectid NUMBER(12) NOT NULL PRIMARY KEY
 );
@@ -149,8 +121,14 @@ ALTER TABLE t24jobb_historikk
   ADD COLUMN IF NOT EXISTS jobbordre        NUMBER(12),
   ADD COLUMN IF NOT EXISTS kategori         VARCHAR2(20),
   ADD COLUMN IF NOT EXISTS jobbkat_k        VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS utf_avd          VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS ansv_utf         VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS ansvarlig        VARCHAR2(100),
+  ADD COLUMN IF NOT EXISTS utfor_id         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS mobile_id        VARCHAR2(255),
   ADD COLUMN IF NOT EXISTS arsak_k          VARCHAR2(30),
   ADD COLUMN IF NOT EXISTS omstendig_k      VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS bestilling       VARCHAR2(10),
   ADD COLUMN IF NOT EXISTS nedetid          NUMBER(12,2),
   ADD COLUMN IF NOT EXISTS ned_enh          VARCHAR2(10),
   ADD COLUMN IF NOT EXISTS varighet         NUMBER(12,2),
@@ -162,32 +140,44 @@ ALTER TABLE t24jobb_historikk
   ADD COLUMN IF NOT EXISTS statusdato       DATE,
   ADD COLUMN IF NOT EXISTS systemstatus     VARCHAR2(10),
   ADD COLUMN IF NOT EXISTS systemstatusdato DATE,
+  ADD COLUMN IF NOT EXISTS tilstkontr       VARCHAR2(10),
+  ADD COLUMN IF NOT EXISTS tilst_param      VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS tilst_verdi      VARCHAR2(100),
+  ADD COLUMN IF NOT EXISTS tilst_dato       DATE,
+  ADD COLUMN IF NOT EXISTS kvittert_tekst   VARCHAR2(4000),
+  ADD COLUMN IF NOT EXISTS tekst            VARCHAR2(4000),
+  ADD COLUMN IF NOT EXISTS historikk        VARCHAR2(4000),
+  ADD COLUMN IF NOT EXISTS brukerid         VARCHAR2(30),
   ADD COLUMN IF NOT EXISTS opprettet_av     VARCHAR2(30),
-  ADD COLUMN IF NOT EXISTS opprettet_dato   DATE,
-  ADD COLUMN IF NOT EXISTS tekst            VARCHAR2(4000);
+  ADD COLUMN IF NOT EXISTS opprettet_dato   DATE;
 
-CREATE TABLE IF NOT EXISTS t29jobb_spesifikasjon (
-  objectid NUMBER(12) NOT NULL PRIMARY KEY
+CREATE TABLE IF NOT EXISTS t100jobbplan (
+  js_objectid NUMBER(12),
+  forfdato    DATE
 );
-ALTER TABLE t29jobb_spesifikasjon
-  ADD COLUMN IF NOT EXISTS objid        NUMBER(12),
-  ADD COLUMN IF NOT EXISTS kategori     VARCHAR2(20),
-  ADD COLUMN IF NOT EXISTS jobbspes_k   VARCHAR2(30),
-  ADD COLUMN IF NOT EXISTS ovskrift     VARCHAR2(255),
-  ADD COLUMN IF NOT EXISTS forfdato     DATE,
-  ADD COLUMN IF NOT EXISTS varighet     NUMBER(12,2),
-  ADD COLUMN IF NOT EXISTS nedetid      NUMBER(12,2),
-  ADD COLUMN IF NOT EXISTS ned_enh      VARCHAR2(10),
-  ADD COLUMN IF NOT EXISTS jobbkat_k    VARCHAR2(30),
-  ADD COLUMN IF NOT EXISTS arsak_k      VARCHAR2(30),
-  ADD COLUMN IF NOT EXISTS omstendig_k1 VARCHAR2(30),
-  ADD COLUMN IF NOT EXISTS status       VARCHAR2(10);
+
+-- a_objectid the parent job.
+CREATE TABLE IF NOT EXISTS t231jobb_rel (
+  a_objectid NUMBER(12) NOT NULL,
+  b_objectid NUMBER(12) NOT NULL,
+  PRIMARY KEY (a_objectid, b_objectid)
+);
+ALTER TABLE t231jobb_rel
+  ADD COLUMN IF NOT EXISTS reltype VARCHAR2(30);
+
+CREATE TABLE IF NOT EXISTS t73rel_jobbspes (
+  objectid_a NUMBER(12) NOT NULL,
+  objectid_b NUMBER(12) NOT NULL,
+  PRIMARY KEY (objectid_a, objectid_b)
+);
 
 CREATE TABLE IF NOT EXISTS t15erstatnings_del (
   objid    NUMBER(12) NOT NULL,
   resdel_k VARCHAR2(30) NOT NULL,
   PRIMARY KEY (objid, resdel_k)
 );
+ALTER TABLE t15erstatnings_del
+  ADD COLUMN IF NOT EXISTS antall NUMBER(12,2);
 
 CREATE TABLE IF NOT EXISTS t121feiljob (
   f_objectid NUMBER(12) NOT NULL,
@@ -203,23 +193,225 @@ CREATE TABLE IF NOT EXISTS objekt_rel (
   dyn_knytning VARCHAR2(1)
 );
 
-CREATE TABLE IF NOT EXISTS jtjobbstatusnavn (
-  kode           VARCHAR2(10) NOT NULL PRIMARY KEY,
-  beskrivelse_no VARCHAR2(255),
-  beskrivelse_en VARCHAR2(255),
-  beskrivelse_se VARCHAR2(255),
-  beskrivelse_de VARCHAR2(255),
-  beskrivelse_es VARCHAR2(255),
-  beskrivelse_fr VARCHAR2(255)
+CREATE TABLE IF NOT EXISTS emailnotifications (
+  category VARCHAR2(10),
+  auto     VARCHAR2(1),
+  status   VARCHAR2(10),
+  approval VARCHAR2(10)
 );
 
-CREATE TABLE IF NOT EXISTS t124arsak (
-  arsak_k        VARCHAR2(10) NOT NULL PRIMARY KEY,
-  beskrivelse_no VARCHAR2(255),
-  beskrivelse_en VARCHAR2(255),
-  beskrivelse_se VARCHAR2(255),
-  beskrivelse_de VARCHAR2(255),
-  beskrivelse_es VARCHAR2(255),
-  beskrivelse_fr VARCHAR2(255),
-  status_k       VARCHAR2(1)
+CREATE TABLE IF NOT EXISTS jtjobbstatusnavn (
+  kode VARCHAR2(10) NOT NULL PRIMARY KEY
 );
+ALTER TABLE jtjobbstatusnavn
+  ADD COLUMN IF NOT EXISTS beskrivelse_no VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_en VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_se VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_de VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_es VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_fr VARCHAR2(255);
+
+CREATE TABLE IF NOT EXISTS t124arsak (
+  arsak_k VARCHAR2(10) NOT NULL PRIMARY KEY
+);
+ALTER TABLE t124arsak
+  ADD COLUMN IF NOT EXISTS beskrivelse_no VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_en VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_se VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_de VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_es VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_fr VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS status_k       VARCHAR2(1);
+
+-- Documents and document types (the document lookups of WELDEBEX's jobs).
+CREATE TABLE IF NOT EXISTS t110dok_dokument (
+  objectid NUMBER(12) NOT NULL PRIMARY KEY
+);
+ALTER TABLE t110dok_dokument
+  ADD COLUMN IF NOT EXISTS dok_tittel  VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS dok_ref     VARCHAR2(100),
+  ADD COLUMN IF NOT EXISTS rev         VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS dok_filnavn VARCHAR2(500),
+  ADD COLUMN IF NOT EXISTS dok_type    VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS image_id    NUMBER(12),
+  ADD COLUMN IF NOT EXISTS reg_som     VARCHAR2(30);
+
+CREATE TABLE IF NOT EXISTS t113dok_type (
+  kode VARCHAR2(30) NOT NULL PRIMARY KEY
+);
+ALTER TABLE t113dok_type
+  ADD COLUMN IF NOT EXISTS beskrivelse_no VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS beskrivelse_en VARCHAR2(255);
+
+-- Conditions, their parameters and the readings of a job (cJob.ConditionExists, SignCondParams:
+-- readings signed with the parameter's default value).
+CREATE TABLE IF NOT EXISTS t159tilstandsparam (
+  paramnr NUMBER(12) NOT NULL PRIMARY KEY
+);
+ALTER TABLE t159tilstandsparam
+  ADD COLUMN IF NOT EXISTS def_verdi VARCHAR2(100);
+
+CREATE TABLE IF NOT EXISTS t160tilstander (
+  objectid NUMBER(12) NOT NULL PRIMARY KEY
+);
+ALTER TABLE t160tilstander
+  ADD COLUMN IF NOT EXISTS uts_objectid NUMBER(12),
+  ADD COLUMN IF NOT EXISTS paramnr      NUMBER(12),
+  ADD COLUMN IF NOT EXISTS beskrivelse  VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS def_verdi    VARCHAR2(100);
+
+CREATE TABLE IF NOT EXISTS t161tilstander_verdi (
+  tilst_objectid NUMBER(12) NOT NULL,
+  verdinr        NUMBER(12) NOT NULL,
+  PRIMARY KEY (tilst_objectid, verdinr)
+);
+ALTER TABLE t161tilstander_verdi
+  ADD COLUMN IF NOT EXISTS job_objectid             NUMBER(12),
+  ADD COLUMN IF NOT EXISTS x_verdi                  NUMBER(15,4),
+  ADD COLUMN IF NOT EXISTS y_verdi                  NUMBER(15,4),
+  ADD COLUMN IF NOT EXISTS z_verdi                  NUMBER(15,4),
+  ADD COLUMN IF NOT EXISTS kort_beskrivelse         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS avlest_dato              DATE,
+  ADD COLUMN IF NOT EXISTS avlest_av                VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS verdi                    NUMBER(15,4),
+  ADD COLUMN IF NOT EXISTS verdi_tekst              VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS avvik_tekst              VARCHAR2(4000),
+  ADD COLUMN IF NOT EXISTS nyjobb_objectid          NUMBER(12),
+  ADD COLUMN IF NOT EXISTS nyfeil_objectid          NUMBER(12),
+  ADD COLUMN IF NOT EXISTS sortering                NUMBER(12),
+  ADD COLUMN IF NOT EXISTS aksjon_tekst_format      VARCHAR2(10),
+  ADD COLUMN IF NOT EXISTS begrunnelse_tekst_format VARCHAR2(10),
+  ADD COLUMN IF NOT EXISTS vis_arbordr              VARCHAR2(1),
+  ADD COLUMN IF NOT EXISTS mobile_id                VARCHAR2(255);
+
+-- Equipment: the hierarchy (codes k1..k10 and their names down to its level nivaa, under
+-- parent_objid), its map links (gis_link), and what the IFC model's FDV import writes
+-- (ImportMaintenanceObjects): the components of an equipment (t243individ), their technical
+-- values (t137uts_tekn) by the technical fields of a type (t136tekn_type), the types
+-- (t77utstyr_type) and the model's guids of an equipment (ifcguid).
+CREATE TABLE IF NOT EXISTS utstyr (
+  objid NUMBER(12) NOT NULL PRIMARY KEY
+);
+ALTER TABLE utstyr
+  ADD COLUMN IF NOT EXISTS parent_objid NUMBER(12),
+  ADD COLUMN IF NOT EXISTS nivaa        NUMBER(3),
+  ADD COLUMN IF NOT EXISTS kategori     VARCHAR2(20),
+  ADD COLUMN IF NOT EXISTS utstyr_k     VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS navn         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k1           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k2           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k3           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k4           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k5           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k6           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k7           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k8           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k9           VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k10          VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k1_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k2_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k3_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k4_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k5_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k6_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k7_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k8_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k9_n         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS k10_n        VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS guid         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS ifcfile_path VARCHAR2(500),
+  ADD COLUMN IF NOT EXISTS timestamp    NUMBER(12);
+
+CREATE TABLE IF NOT EXISTS gis_link (
+  id NUMBER(12) NOT NULL PRIMARY KEY
+);
+ALTER TABLE gis_link
+  ADD COLUMN IF NOT EXISTS jt_objid    NUMBER(15,2),
+  ADD COLUMN IF NOT EXISTS gis_id      NUMBER(15,2),
+  ADD COLUMN IF NOT EXISTS gis_table   VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS gis_db      VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS gisid_field VARCHAR2(255);
+
+CREATE TABLE IF NOT EXISTS t243individ (
+  objectid NUMBER(12) NOT NULL PRIMARY KEY
+);
+ALTER TABLE t243individ
+  ADD COLUMN IF NOT EXISTS funksjon_objectid NUMBER(12),
+  ADD COLUMN IF NOT EXISTS utstyr_k          VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS kategori          VARCHAR2(20),
+  ADD COLUMN IF NOT EXISTS timestamp         NUMBER(12);
+
+CREATE TABLE IF NOT EXISTS t137uts_tekn (
+  objid  NUMBER(12) NOT NULL,
+  tek_nr NUMBER(6) NOT NULL,
+  PRIMARY KEY (objid, tek_nr)
+);
+ALTER TABLE t137uts_tekn
+  ADD COLUMN IF NOT EXISTS tekn_verdi VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS sortering  NUMBER(6);
+
+CREATE TABLE IF NOT EXISTS t136tekn_type (
+  utstyr_k VARCHAR2(30) NOT NULL,
+  kategori VARCHAR2(20) NOT NULL,
+  tek_nr   NUMBER(6) NOT NULL,
+  PRIMARY KEY (utstyr_k, kategori, tek_nr)
+);
+ALTER TABLE t136tekn_type
+  ADD COLUMN IF NOT EXISTS sortering    NUMBER(6),
+  ADD COLUMN IF NOT EXISTS ledetekst_no VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS enhet        VARCHAR2(30);
+
+CREATE TABLE IF NOT EXISTS t77utstyr_type (
+  utstyr_k VARCHAR2(30) NOT NULL,
+  kategori VARCHAR2(20) NOT NULL,
+  PRIMARY KEY (utstyr_k, kategori)
+);
+ALTER TABLE t77utstyr_type
+  ADD COLUMN IF NOT EXISTS beskrivelse_no VARCHAR2(255);
+
+CREATE TABLE IF NOT EXISTS ifcguid (
+  objectid NUMBER(12) NOT NULL,
+  guid     VARCHAR2(255) NOT NULL,
+  PRIMARY KEY (objectid, guid)
+);
+ALTER TABLE ifcguid
+  ADD COLUMN IF NOT EXISTS ifcfile_path VARCHAR2(500);
+
+-- Buildings, their floors and rooms, as the IFC model's room import writes them (ImportSpaces,
+-- IFCDatabaseHandler): a room's areas (area gross, nta net, lease_area), height and perimeter.
+CREATE TABLE IF NOT EXISTS probld (
+  probld_code VARCHAR2(30) NOT NULL PRIMARY KEY
+);
+ALTER TABLE probld
+  ADD COLUMN IF NOT EXISTS objid        NUMBER(12),
+  ADD COLUMN IF NOT EXISTS name         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS guid         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS ifcfile_path VARCHAR2(500);
+
+CREATE TABLE IF NOT EXISTS probldfloor (
+  probld_code      VARCHAR2(30) NOT NULL,
+  probldfloor_code VARCHAR2(30) NOT NULL,
+  PRIMARY KEY (probld_code, probldfloor_code)
+);
+ALTER TABLE probldfloor
+  ADD COLUMN IF NOT EXISTS objid        NUMBER(12),
+  ADD COLUMN IF NOT EXISTS description  VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS guid         VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS ifcfile_path VARCHAR2(500);
+
+CREATE TABLE IF NOT EXISTS probldrom (
+  probld_code    VARCHAR2(30) NOT NULL,
+  probldrom_code VARCHAR2(30) NOT NULL,
+  PRIMARY KEY (probld_code, probldrom_code)
+);
+ALTER TABLE probldrom
+  ADD COLUMN IF NOT EXISTS probldfloor_code VARCHAR2(30),
+  ADD COLUMN IF NOT EXISTS objid            NUMBER(12),
+  ADD COLUMN IF NOT EXISTS description      VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS guid             VARCHAR2(255),
+  ADD COLUMN IF NOT EXISTS ifcfile_path     VARCHAR2(500),
+  ADD COLUMN IF NOT EXISTS area             NUMBER(15,2),
+  ADD COLUMN IF NOT EXISTS nta              NUMBER(15,2),
+  ADD COLUMN IF NOT EXISTS lease_area       NUMBER(15,2),
+  ADD COLUMN IF NOT EXISTS height           NUMBER(15,2),
+  ADD COLUMN IF NOT EXISTS perimeter        NUMBER(15,2);

@@ -8,7 +8,14 @@ set -euo pipefail
 cd "$(dirname "$0")"
 DB=dravoria
 
-if ! mariadb-admin ping --silent >/dev/null 2>&1; then
+# Oracle's unquoted names are the same in any case (the code writes OBJID_SEQ, T218PERS_PRIS_HIST
+# ...): the server keeps table and sequence names in small letters, from its next start on. A
+# server that runs without it and holds no database of the program yet (started by its install)
+# is restarted; one that holds it is left running.
+CNF=/etc/mysql/mariadb.conf.d/90-dravoria.cnf
+[ -f "$CNF" ] || printf '[mysqld]\nlower_case_table_names = 1\n' > "$CNF"
+
+start_server() {
   service mariadb start >/dev/null 2>&1 || {
     mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
     (mariadbd-safe >/dev/null 2>&1 &)
@@ -17,6 +24,11 @@ if ! mariadb-admin ping --silent >/dev/null 2>&1; then
     mariadb-admin ping --silent >/dev/null 2>&1 && break
     sleep 0.5
   done
+}
+mariadb-admin ping --silent >/dev/null 2>&1 || start_server
+if [ "$(mariadb -N -e 'SELECT @@lower_case_table_names')" != 1 ] && [ -z "$(mariadb -N -e "SHOW DATABASES LIKE '$DB'")" ]; then
+  mariadb-admin shutdown
+  start_server
 fi
 mariadb-admin ping --silent >/dev/null
 
@@ -26,4 +38,4 @@ CREATE DATABASE IF NOT EXISTS $DB;
 CREATE USER IF NOT EXISTS '$DB'@'localhost' IDENTIFIED BY '$DB';
 GRANT ALL PRIVILEGES ON $DB.* TO '$DB'@'localhost';
 SQL
-for f in schema.sql schema-*.sql; do mariadb "$DB" < "$f"; done
+mariadb "$DB" < schema.sql

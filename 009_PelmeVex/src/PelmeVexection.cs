@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Security;
 using System.IO;
 using System.Text.RegularExpressions;
+using JTDBConn;
 
 namespace PelmeVex
 {

@@ -967,7 +967,7 @@ namespace PelmeVex
 				// status-string contract as the other methods.
 				s = GetDataSet(ref ds, sTabname, sSql); 
 			}
-			catch (PelmeVex.cDBException e)
+			catch (JTDBConn.cDBException e)
 			{
 				s = e.JTMessage;
 			}

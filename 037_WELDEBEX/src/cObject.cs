@@ -3580,6 +3580,37 @@ namespace WELDEBEX
 
 		}
 
+		// The newer windows hold FDVSQL's version of this class: each side gets an instance of the
+		// same-named class of its own version, made without its constructor, with the same state
+		// and DataSet objects and the converted connection.
+		public static implicit operator FDVSQL.cObject(cObject obj)
+		{
+			if (obj == null) return null;
+			FDVSQL.cObject o = (FDVSQL.cObject)SameNamed(obj, typeof(FDVSQL.cObject));
+			cFunctions.CopyFields(obj, o);
+			ConnField.SetValue(o, (CommonLibraries.DatabaseManager.DatabaseHandler)obj.activeconn);
+			return o;
+		}
+
+		public static implicit operator cObject(FDVSQL.cObject obj)
+		{
+			if (obj == null) return null;
+			cObject o = (cObject)SameNamed(obj, typeof(cObject));
+			cFunctions.CopyFields(obj, o);
+			o.activeconn = (CommonLibraries.DatabaseManager.DatabaseHandler)ConnField.GetValue(obj);
+			return o;
+		}
+
+		static readonly System.Reflection.FieldInfo ConnField = typeof(FDVSQL.cObject).GetField("activeconn",
+			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+		static object SameNamed(object obj, Type basetype)
+		{
+			Type t = basetype.Assembly.GetType(basetype.Namespace + "." + obj.GetType().Name);
+			return System.Runtime.Serialization.FormatterServices.GetUninitializedObject(
+				t != null && basetype.IsAssignableFrom(t) ? t : basetype);
+		}
+
 		public cObject()
 		{
             b_parentchanged = false;

@@ -335,7 +335,7 @@ namespace SeldaNex
         {
             try
             {
-                cDetPanel pan = this.gridC_master.GridControlDetPanel;
+                QuadaNix.cDetPanel pan = this.gridC_master.GridControlDetPanel;
                 if(pan != null)
                 {
                     if(pan.RTFEditRibbonFields != null)

@@ -343,7 +343,7 @@ namespace SeldaNex
             try
             {
 
-                cDetPanel dp = this.gridC_master.GridControlDetPanel;
+                QuadaNix.cDetPanel dp = this.gridC_master.GridControlDetPanel;
                 if (dp != null)
                 {
                     if (dp.RTFEditRibbonFields != null)

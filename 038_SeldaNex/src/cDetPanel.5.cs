@@ -15,7 +15,6 @@ using DevExpress.XtraEditors.Mask;
 using JTUserMessage;
 using System.Collections.Generic;
 using QuadaNix;
-using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
 namespace SeldaNex
 {

@@ -12,7 +12,6 @@ namespace SeldaNex
     using System.ComponentModel;
     using System.Data;
     using System.Windows.Forms;
-    using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
     public partial class cDetPanel : cJTPanelControl
     {

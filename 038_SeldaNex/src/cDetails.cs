@@ -6,7 +6,6 @@ using JTLib;
 using WELDEBEX;
 using JTUserMessage;
 using QuadaNix;
-using cExplorerException = FDVLib.cExplorerException;
 
 namespace SeldaNex
 {

@@ -285,7 +285,7 @@
               {
                   cJTEventArgs jte = (cJTEventArgs)e;
                   if (jte.EventType == "RowDeleted") { b_gridviewisdirty = true; }
-                  cDetPanel dp = gridC_master.GridControlDetPanel;
+                  QuadaNix.cDetPanel dp = gridC_master.GridControlDetPanel;
                   if (dp != null)
                   {
                       if (dp.RTFEditRibbonFields != null)

@@ -845,7 +845,7 @@ namespace SeldaNex
                     {
                         this.b_gridviewisdirty = true;
                     }
-                    cDetPanel gridpnl = (cDetPanel)this.gridC_master.GridControlDetPanel;
+                    QuadaNix.cDetPanel gridpnl = this.gridC_master.GridControlDetPanel;
                     if (gridpnl != null)
                     {
                         if (gridpnl.RTFEditRibbonFields != null)

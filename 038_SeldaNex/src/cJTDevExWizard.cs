@@ -18,8 +18,6 @@ using WELDEBEX;
 using JTUserMessage;
 using JTReports;
 using QuadaNix;
-using cValidateFormException = FDVLib.cValidateFormException;
-using cValidateFieldException = FDVLib.cValidateFieldException;
 
 namespace SeldaNex
 {

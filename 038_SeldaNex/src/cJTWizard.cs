@@ -10,8 +10,6 @@ using LanmeVia.Controls;
 using WELDEBEX;
 using JTDBConn;
 using QuadaNix;
-using cValidateFormException = FDVLib.cValidateFormException;
-using cValidateFieldException = FDVLib.cValidateFieldException;
 
 namespace SeldaNex
 {

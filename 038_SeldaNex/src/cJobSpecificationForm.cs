@@ -32,7 +32,6 @@ using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraGrid.Views.Base;
 using QuadaNix;
-using cValidateFormException = FDVLib.cValidateFormException;
 
 
 #endregion

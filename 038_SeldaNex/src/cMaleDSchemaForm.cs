@@ -150,7 +150,7 @@ namespace SeldaNex
 
                             // "KNAPPER" is looked up in the nested panel of the "SKJEMA_BTN" grid,
                             // not in this form's own panel.
-                            cDetPanel detpanel_tmp = grid_skjema_btn.GridControlDetPanel;
+                            QuadaNix.cDetPanel detpanel_tmp = grid_skjema_btn.GridControlDetPanel;
 
                             if (detpanel_tmp != null)
                             {

@@ -110,7 +110,7 @@ namespace SeldaNex
                             ((GridView)this.grid_qual.MainView).OptionsView.ShowGroupPanel = true;
                             // The personnel grid is nested in the qualification grid's detail
                             // panel, so it is only found through that sub-panel.
-                            cDetPanel subPanel = this.grid_qual.GridControlDetPanel;
+                            QuadaNix.cDetPanel subPanel = this.grid_qual.GridControlDetPanel;
                             if (subPanel != null)
                             {
                                 if (subPanel.ListGrids != null)
@@ -118,7 +118,7 @@ namespace SeldaNex
                                     for (int subctrl = 0; subctrl < subPanel.ListGrids.Count; subctrl++)
                                     {
                                         
-                                        if (subPanel.ListGrids[subctrl].Name == "PERSONELL")
+                                        if (((Control)subPanel.ListGrids[subctrl]).Name == "PERSONELL")
                                         {
                                             this.grid_personnell = (cJTDetailGridControl)subPanel.ListGrids[subctrl];
                                         

@@ -19,7 +19,6 @@ using LanviZo;
 using QuadaNix;
 using DetailReportInfo = ElneRel.DetailReportInfo;
 using cJTFonts = FDVLib.cJTFonts;
-using cJTFormObjectProperties = FDVLib.cJTFormObjectProperties;
 
 namespace SeldaNex
 {

@@ -91,6 +91,15 @@ namespace SeldaNex
             get { return lab_header.Text; }
             set { lab_header.Text = value; }
         }
+
+        /// <summary>
+        /// Hides the header above the simple search fields, for a panel that shows its own title.
+        /// </summary>
+        public void TurnOffSearchHeader()
+        {
+            if (lab_header != null)
+                lab_header.Visible = false;
+        }
         #endregion
 
         #region Constructor

@@ -13,7 +13,6 @@ using WELDEBEX;
 using JTUserMessage;
 using QuadaNix;
 using cJTFonts = FDVLib.cJTFonts;
-using cValidateFormException = FDVLib.cValidateFormException;
 
 namespace SeldaNex
 {
@@ -2524,7 +2523,7 @@ namespace SeldaNex
                     }
                 }
             }
-            catch (FDVLib.cValidateFormException ex)
+            catch (cValidateFormException ex)
             {
                 cUserMessage.ShowMessage(ex.JTMessage);
             }

@@ -922,6 +922,170 @@ namespace FDVSQL
 		}
 
         /// <summary>
+        /// Saves every added, modified or deleted row of the list's "utstyr" table one by one, as
+        /// the older version's list save does: the columns the list edits are written to the
+        /// equipment (utstyr_k and lev_k excepted) or to its individual (t243individ), a new row of
+        /// category s_cat gets a new objid, and its level and parent follow from its codes (the
+        /// equipment one level up with the same codes; none gives EQUIPPARENTNEEDED); the
+        /// individual is saved too (under the EBL code plan only below the group level). The
+        /// columns the list shows as updated are copied back from the saved rows. Returns "OK" or
+        /// the error text, and rolls back the connection on the first failure.
+        /// </summary>
+        public static string SaveEquipmentList(DatabaseHandler activeconn, ref DataSet ds, string s_cat)
+        {
+            string retval = "OK";
+            try
+            {
+                DataTable dt = ds.Tables["utstyr"].GetChanges();
+                for (int i = 0; dt != null && i < dt.Rows.Count; i++)
+                {
+                    DataRow dr = dt.Rows[i];
+                    if (dr.RowState == DataRowState.Deleted)
+                    {
+                        int i_rows = 0;
+                        object o_objid = cFunctions.ObjectIdToInt(dr["objid", DataRowVersion.Original]);
+                        activeconn.NewDeleteCommand("delete from t243individ where funksjon_objectid = ?");
+                        activeconn.NewParameterValue("Delete", "funksjon_objectid", "int", 0, o_objid);
+                        retval = activeconn.ExecuteDeleteSQL(ref i_rows);
+                        if (retval == "OK")
+                        {
+                            activeconn.NewDeleteCommand("delete from utstyr where objid = ?");
+                            activeconn.NewParameterValue("Delete", "objid", "int", 0, o_objid);
+                            retval = activeconn.ExecuteDeleteSQL(ref i_rows);
+                        }
+                        if (retval != "OK")
+                            throw new DatabaseException(retval);
+                        continue;
+                    }
+
+                    DataTable equipmenttab = EquipmentTable();
+                    string s_eqobjid;
+                    if (dr.RowState == DataRowState.Added)
+                    {
+                        int i_level = 0;
+                        DataRow dr_new = equipmenttab.NewRow();
+                        SetNewEquipValues(activeconn, dr_new, "0", s_cat, null, ref i_level);
+                        equipmenttab.Rows.Add(dr_new);
+                        s_eqobjid = cFunctions.ObjectIdToString(dr_new["objid"]);
+                    }
+                    else
+                    {
+                        s_eqobjid = cFunctions.ObjectIdToString(dr["objid"]);
+                        retval = activeconn.GetDataTable(equipmenttab, EquipmentSelect + " where objid = " + SqlObjectId(s_eqobjid));
+                        if (retval != "OK")
+                            throw new DatabaseException(retval);
+                        if (equipmenttab.Rows.Count == 0)
+                            continue;
+                        equipmenttab.AcceptChanges();
+                    }
+
+                    cIndividual ind = new cIndividual(activeconn);
+                    if (dr.RowState == DataRowState.Modified)
+                        ind.GetData(s_eqobjid, true);
+                    else
+                        ind.NewObject("0", "C", null);
+                    DataTable indtab = ind.DSObject.Tables["t243individ"].Rows.Count > 0 ? ind.DSObject.Tables["t243individ"] : null;
+
+                    // Write user updated/added fields from the list before save
+                    CopyListColumns(dt, dr, equipmenttab.Rows[0], indtab, false);
+
+                    DataRow drow = equipmenttab.Rows[0];
+                    if (dr.RowState == DataRowState.Added && drow["kategori"].ToString() == "U")
+                    {
+                        int i_level = CodeLevel(drow);
+                        drow["nivaa"] = i_level;
+                        if (i_level > 1)
+                        {
+                            string s_parentwhere = "select objid from utstyr where kategori = 'U' and nivaa = ?";
+                            for (int k = 1; k < i_level; k++)
+                                s_parentwhere += " and k" + k.ToString() + " = ?";
+                            activeconn.NewSelectCommand(s_parentwhere);
+                            activeconn.NewParameterValue("Select", "nivaa", "int", 0, i_level - 1);
+                            for (int k = 1; k < i_level; k++)
+                                activeconn.NewParameterValue("Select", "k" + k.ToString(), "varchar2", 255, drow["k" + k.ToString()].ToString());
+                            DataSet ds_parent = new DataSet();
+                            retval = activeconn.GetDataSetForSelectCommand(ds_parent, "utstyr");
+                            if (retval != "OK")
+                                throw new DatabaseException(retval);
+                            if (ds_parent.Tables["utstyr"].Rows.Count == 0)
+                                throw new DatabaseException(cJTApplicationText.GetUserMessage("EQUIPPARENTNEEDED"));
+                            drow["parent_objid"] = ds_parent.Tables["utstyr"].Rows[0]["objid"];
+                        }
+                    }
+                    retval = cJob.SaveTable(activeconn, equipmenttab, "objid");
+                    if (retval != "OK")
+                        throw new DatabaseException(retval);
+
+                    //Last save individ, only valid for objects below the group level under EBL
+                    int i_objlevel = drow["nivaa"] == DBNull.Value ? 0 : Convert.ToInt32(drow["nivaa"]);
+                    if (indtab != null && (cStartData.CodePlanName != "EBL" || i_objlevel > cStartData.NoOfEquipLevels - 4))
+                    {
+                        if (dr.RowState == DataRowState.Added)
+                            indtab.Rows[0]["funksjon_objectid"] = drow["objid"];
+                        retval = ind.Save();
+                        if (retval != "OK")
+                            throw new DatabaseException(retval);
+                    }
+
+                    // Hit back updated/added fields from the saved rows
+                    CopyListColumns(dt, dr, drow, indtab, true);
+                }
+            }
+            catch (DatabaseException e)
+            {
+                activeconn.Rollback();
+                retval = e.DatabaseMessage;
+            }
+            catch (Exception e)
+            {
+                activeconn.Rollback();
+                retval = e.Message;
+            }
+            return retval;
+        }
+
+        /// <summary>
+        /// Copies the list's columns that are edit columns (b_back false: list row to equipment or
+        /// individual row) or update columns (b_back true: back to the list row). A column of both
+        /// goes to the equipment; utstyr_k and lev_k never go through the equipment.
+        /// </summary>
+        private static void CopyListColumns(DataTable dt, DataRow dr, DataRow dr_equip, DataTable indtab, bool b_back)
+        {
+            foreach (DataColumn dc in dt.Columns)
+            {
+                string sColName = dc.ColumnName;
+                if (!cFunctions.ListColumnEditUpdate("utstyr", sColName, b_back))
+                    continue;
+                DataRow dr_target = null;
+                if (dr_equip.Table.Columns.Contains(sColName) && sColName.ToLower() != "utstyr_k" && sColName.ToLower() != "lev_k")
+                    dr_target = dr_equip;
+                else if (indtab != null && indtab.Columns.Contains(sColName))
+                    dr_target = indtab.Rows[0];
+                if (dr_target == null)
+                    continue;
+                if (b_back)
+                    dr[sColName] = dr_target[sColName];
+                else
+                    dr_target[sColName] = dr[sColName];
+            }
+        }
+
+        /// <summary>
+        /// The level an equipment row's codes give: the deepest of k1..k10 that holds a code
+        /// ("." and empty are unused levels).
+        /// </summary>
+        public static int CodeLevel(DataRow drow)
+        {
+            for (int i = 10; i > 0; i--)
+            {
+                string s_code = drow["k" + i.ToString()].ToString();
+                if (s_code.Length > 0 && s_code != ".")
+                    return i;
+            }
+            return 0;
+        }
+
+        /// <summary>
         /// Moves the equipment s_oldobj under the equipment s_newobj, one level below it.
         /// </summary>
         public static string MoveEquipment(DatabaseHandler conn, string s_newobj, string s_oldobj)

@@ -38,15 +38,17 @@ namespace Isy.Nis.WinMapLink
 
         public void MarkObject(int tekOkId, bool mark, bool zoom) { }
 
-        /// <summary>Keeps a point object of the layer, tied to the TekOk object, with the given key.</summary>
-        public void CreatePoint(string layer, int tekOkId, int symbol, string keyField, int keyValue)
+        /// <summary>Keeps a point object of the layer, tied to the TekOk object, with the given key; gives the new point's id.</summary>
+        public int CreatePoint(string layer, int tekOkId, int symbol, string keyField, int keyValue)
         {
             points.Add(layer + "/" + keyField + "=" + keyValue);
+            return points.Count;
         }
 
-        public void DeleteObject(string layer, string keyField, int keyValue)
+        /// <summary>Removes the object of the layer with the given key; false when there is none.</summary>
+        public bool DeleteObject(string layer, string keyField, int keyValue)
         {
-            points.Remove(layer + "/" + keyField + "=" + keyValue);
+            return points.Remove(layer + "/" + keyField + "=" + keyValue);
         }
 
         public void UpdateMap() { }

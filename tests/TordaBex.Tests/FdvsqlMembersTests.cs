@@ -15,12 +15,10 @@ namespace TordaBex.Tests
     /// <summary>
     /// The members of 041_FDVSQL's cJob, cJobSpes and cEquipment written from their callers in
     /// 012, 014, 038 and 042 (work order events, previous executions, dates, related jobs, master
-    /// job specifications, job lists, condition readings, map links), on the database stand-in
-    /// with db/schema-hfdv.sql loaded besides db/schema.sql.
+    /// job specifications, job lists, condition readings, map links), on the database stand-in.
     /// </summary>
     public class FdvsqlMembersTests : IDisposable
     {
-        private static readonly Lazy<bool> schemaLoaded = new Lazy<bool>(() => LoadSchema());
         private static readonly FieldInfo StartData = typeof(cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
         private readonly object oldStartData = StartData.GetValue(null);
 
@@ -30,7 +28,6 @@ namespace TordaBex.Tests
         public FdvsqlMembersTests()
         {
             DatabaseStandIn.EnsureStarted();
-            Assert.True(schemaLoaded.Value, "db/schema-hfdv.sql failed");
             FDVUserMessage.cUserMessage.SuppressMessages = true;
             if (ActiveDatabase.DatabaseHandler == null)
                 ActiveDatabase.DatabaseHandler = Logon();
@@ -44,17 +41,6 @@ namespace TordaBex.Tests
         public void Dispose()
         {
             StartData.SetValue(null, oldStartData);
-        }
-
-        private static bool LoadSchema([CallerFilePath] string thisFile = "")
-        {
-            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "db", "schema-hfdv.sql"));
-            var info = new ProcessStartInfo("bash", "-c \"mariadb " + DatabaseStandIn.Database + " < '" + script + "'\"") { UseShellExecute = false };
-            using (var process = Process.Start(info))
-            {
-                process.WaitForExit();
-                return process.ExitCode == 0;
-            }
         }
 
         private static DatabaseHandler Logon()
@@ -348,6 +334,49 @@ namespace TordaBex.Tests
             string list = null;
             Assert.Equal("OK", cEquipment.GetWarrents(handler, mapid.ToString(System.Globalization.CultureInfo.InvariantCulture), ref list));
             Assert.Equal("Kum|" + equipment, list);
+        }
+
+        [Fact]
+        public void EquipmentLevelIsTheDeepestCodeAndAnUnchangedListSavesNothing()
+        {
+            DataTable dt = cEquipment.EquipmentTable();
+            DataRow row = dt.NewRow();
+            for (int i = 1; i <= 10; i++)
+                row["k" + i] = ".";
+            row["k1"] = "A";
+            row["k2"] = "01";
+            Assert.Equal(2, cEquipment.CodeLevel(row));
+            row["k2"] = "";
+            Assert.Equal(1, cEquipment.CodeLevel(row));
+
+            var ds = new DataSet();
+            ds.Tables.Add(dt);
+            dt.Rows.Add(row);
+            dt.AcceptChanges();
+            Assert.Equal("OK", cEquipment.SaveEquipmentList(null, ref ds, "U"));
+        }
+
+        [Fact]
+        public void ADeletedListRowDeletesTheEquipmentAndItsIndividual()
+        {
+            DatabaseHandler handler = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            int individ = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into utstyr (objid, kategori, navn) values (?, ?, ?)", equipment, "U", "Pumpe");
+            Execute(handler, "insert into t243individ (objectid, funksjon_objectid) values (?, ?)", individ, equipment);
+            var ds = new DataSet();
+            DataTable dt = ds.Tables.Add("utstyr");
+            dt.Columns.Add("objid", typeof(int));
+            dt.Rows.Add(equipment);
+            dt.AcceptChanges();
+            dt.Rows[0].Delete();
+
+            Assert.Equal("OK", cEquipment.SaveEquipmentList(handler, ref ds, "U"));
+            int count = -1;
+            Assert.Equal("OK", handler.GetInteger("select count(*) from utstyr where objid = " + equipment, ref count));
+            Assert.Equal(0, count);
+            Assert.Equal("OK", handler.GetInteger("select count(*) from t243individ where funksjon_objectid = " + equipment, ref count));
+            Assert.Equal(0, count);
         }
     }
 }

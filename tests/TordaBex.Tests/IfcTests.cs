@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
+using CommonLibraries.NorbeVo.Database;
 using CommonLibraries.NorbeVo.IFCModel;
 using CommonLibraries.NorbeVo.Import;
 using CommonLibraries.NorbeVo.View;
@@ -335,6 +337,101 @@ namespace TordaBex.Tests
             room.Quantities.Add(value);
             Assert.Equal(0.0, room.GrossFloorArea);
             Assert.Null(value.GetPropertyValue("VolumeValue"));
+        }
+
+        static DataTable Read(string sql)
+        {
+            var table = new DataTable();
+            Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataTable(table, sql));
+            return table;
+        }
+
+        [Fact]
+        public void ImportedRoomsAreWrittenUnderTheBuildingWithTheirFloorAndAreas()
+        {
+            LogOn();
+            string code = "R" + (DatabaseStandIn.NewNumber() % 10000000);
+            StepModel model = LoadModel();
+            StepLoadNode building = LoadNode(LoadNode(model.Root(), "IfcProject", "Prosjekt"), "IfcBuilding", "Bygg", "bld-guid");
+            AddTo(building, "_properties", Value("LongName", "Hovedbygg"));
+            StepLoadNode storey = LoadNode(building, "IfcBuildingStorey", "01", "floor-guid");
+            StepLoadNode quantities = LoadNode(LoadNode(storey, "IfcSpace", "101", "room-guid"), "IfcElementQuantity", "BaseQuantities");
+            Quantity(quantities, "IfcQuantityArea", "GrossFloorArea", "AreaValue", "12.5");
+            Quantity(quantities, "IfcQuantityArea", "NetFloorArea", "AreaValue", "11.25");
+            Quantity(quantities, "IfcQuantityLength", "Height", "LengthValue", "2.4");
+            LoadNode(storey, "IfcSpace", "102");
+            var visit = new TraverseModel(model, code);
+
+            using (var form = new ImportForm(false) { IfcFileName = "bygg.ifc", ProBldCode = code })
+            {
+                form.SetRoomDataSource(visit.AllRooms);
+                form.Import();
+                // the building, its floor and the two rooms
+                Assert.Equal(4, form.ObjectsImported);
+            }
+
+            Assert.True(visit.AllRooms.All(r => r.ExistsInDatabase));
+            DataRow bld = Read("select name, guid, ifcfile_path from probld where probld_code = '" + code + "'").Rows[0];
+            Assert.Equal(new object[] { "Hovedbygg", "bld-guid", "bygg.ifc" }, bld.ItemArray);
+            Assert.True(IFCDatabaseHandler.CheckExistingFloor(code, "01"));
+            DataTable rooms = Read("select probldrom_code, probldfloor_code, guid, area, nta, lease_area, height, perimeter from probldrom where probld_code = '" + code + "' order by probldrom_code");
+            Assert.Equal(2, rooms.Rows.Count);
+            Assert.Equal(new object[] { "101", "01", "room-guid" }, rooms.Rows[0].ItemArray.Take(3));
+            Assert.Equal(new double[] { 12.5, 11.25, 11.25, 2.4 }, rooms.Rows[0].ItemArray.Skip(3).Take(4).Select(Convert.ToDouble));
+            // no quantity, nothing written
+            Assert.Equal(DBNull.Value, rooms.Rows[0]["perimeter"]);
+            Assert.Equal(DBNull.Value, rooms.Rows[1]["area"]);
+
+            // Imported again, nothing is added.
+            var again = new TraverseModel(model, code);
+            Assert.True(again.AllRooms.All(r => r.ExistsInDatabase));
+            var importer = new ImportSpaces { ProBldCode = code };
+            again.AllRooms.ForEach(importer.InsertRoomToDatabase);
+            Assert.Equal(0, importer.ObjectsImported);
+        }
+
+        static FDVObjectItem Element(string guid, string name, double area)
+        {
+            var item = new FDVObjectItem { Code = guid, Guid = guid };
+            item.IFCProperties.Add(new IFCProperty { Name = "Navn", Value = name, ValueType = "string" });
+            item.IFCProperties.Add(new IFCProperty { Name = "m2 [Net]", ValueAsDouble = area, ValueType = "double", Unit = "m2" });
+            return item;
+        }
+
+        [Fact]
+        public void GeneratedFDVObjectsAreWrittenAsEquipmentUnderTheParent()
+        {
+            LogOn();
+            int parent = HelpClasses.NextSequenceId("OBJID_SEQ");
+            // The code names its sequences in capitals: the server has to take names in any case (db/start.sh).
+            Assert.True(parent > 0, "OBJID_SEQ not found: the database server was started without lower_case_table_names = 1");
+            Assert.Equal("OK", HelpClasses.RunInsertCommand(string.Format(
+                "insert into utstyr (objid, nivaa, kategori, k1, k1_n, navn) values ({0}, 1, 'U', 'P{0}', 'Bygg', 'Bygg')", parent)));
+            var wall = new FDVObject { Code = "Yttervegg", Name = "Yttervegg" };
+            wall.Items.Add(Element("wall-1", "Vegg 1", 12.5));
+            wall.Items.Add(Element("wall-2", "Vegg 2", 7.5));
+            var group = new FDVGroup { Code = "23", Name = "23 Yttervegger" };
+            group.FDVObjects.Add(wall);
+
+            using (var form = new ImportForm(true) { IfcFileName = "bygg.ifc", ParentObjectId = parent.ToString() })
+            {
+                form.SetFDVDataSource(new List<FDVGroup> { group });
+                form.Import();
+            }
+
+            // The group under the parent, the object under the group, both on the parent's codes.
+            DataRow g = Read("select objid, nivaa, k1, k2, k2_n, utstyr_k from utstyr where parent_objid = " + parent).Rows[0];
+            Assert.Equal(new object[] { 2, "P" + parent, "23", "23 Yttervegger", "GROUP" }, new[] { Convert.ToInt32(g["nivaa"]), g["k1"], g["k2"], g["k2_n"], g["utstyr_k"] });
+            DataRow o = Read("select objid, nivaa, k2, k3, navn, kategori, ifcfile_path from utstyr where parent_objid = " + g["objid"]).Rows[0];
+            Assert.Equal(new object[] { 3, "23", "Yttervegg", "Yttervegg", "U", "bygg.ifc" }, new[] { Convert.ToInt32(o["nivaa"]), o["k2"], o["k3"], o["navn"], o["kategori"], o["ifcfile_path"] });
+            Assert.Equal(new[] { "wall-1", "wall-2" }, Read("select guid from ifcguid where objectid = " + o["objid"] + " order by guid").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+
+            // Its component holds the values of the elements: a text from the first, quantities summed.
+            DataRow c = Read("select objectid, utstyr_k, kategori from t243individ where funksjon_objectid = " + o["objid"]).Rows[0];
+            Assert.Equal(new object[] { "IFCOBJECT", "C" }, new[] { c["utstyr_k"], c["kategori"] });
+            DataTable values = Read("select d.ledetekst_no, v.tekn_verdi from t137uts_tekn v, t136tekn_type d where d.utstyr_k = 'IFCOBJECT' and d.kategori = 'C' " +
+                "and d.tek_nr = v.tek_nr and d.ledetekst_no in ('Navn', 'm2 [Net]') and v.objid = " + c["objectid"] + " order by d.ledetekst_no");
+            Assert.Equal(new[] { "m2 [Net]=" + 20.0, "Navn=Vegg 1" }, values.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
         }
 
         [Fact]

@@ -56,6 +56,48 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void AnalysisReportReadsTheAnalysesOfTheChosenEquipment()
+        {
+            var where = new ArrayList { Pan("k1", "TEXT", "TEXT", "A'1") };
+            string sql = AnalysisReport.AnalysisSql(new cReportParams(where, new ArrayList()));
+
+            Assert.Contains("from t163rcm_analyse a, utstyr u where a.objid = u.objid and nvl(a.skjult, 'N') <> 'J'", sql);
+            Assert.Contains(" and u.k1 like 'A''1'", sql);
+            Assert.EndsWith(" order by u.kode, a.analyse_id, a.revisjon", sql);
+        }
+
+        [Fact]
+        public void QRCodeReportPrintsTheObjectsCodeUnderItsName()
+        {
+            JTUserMessage.cUserMessage.SuppressMessages = true;
+            new WelriLix.cFDVImageRes();
+            var field = typeof(JTLib.cStartData).GetField("startdata", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object old = field.GetValue(null);
+            var ds = new System.Data.DataSet();
+            System.Data.DataTable parameters = ds.Tables.Add("jtparameters");
+            parameters.Columns.Add("parametername");
+            parameters.Columns.Add("parametervalue");
+            field.SetValue(null, ds);
+            var node = new cNodeType { NodeCode = "10000123" };
+            try
+            {
+                using (var report = new QRCodeReport(node))
+                {
+                    DevExpress.XtraReports.UI.XRControl code = null;
+                    foreach (DevExpress.XtraReports.UI.Band band in report.Bands)
+                        foreach (DevExpress.XtraReports.UI.XRControl c in band.Controls)
+                            if (c.Name == "QRCode") code = c;
+                    Assert.NotNull(code);
+                    Assert.Equal("10000123", code.Text);
+                }
+            }
+            finally
+            {
+                field.SetValue(null, old);
+            }
+        }
+
+        [Fact]
         public void UnknownReportCodeGivesNoReport()
         {
             Assert.Null(cJTReports.GenerateReport("RAP_UKJENT", "x", null, null));

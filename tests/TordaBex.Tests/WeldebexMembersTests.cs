@@ -14,12 +14,11 @@ namespace TordaBex.Tests
     /// <summary>
     /// The members of 037_WELDEBEX and 035_JTLib that the older windows call (helper HJT): the
     /// conversions between the two versions of cNodeType and cControl, and the work order, job
-    /// specification and document lookups, on the database stand-in with db/schema-hjt.sql.
+    /// specification and document lookups, on the database stand-in.
     /// </summary>
     public class WeldebexMembersTests : IDisposable
     {
         static readonly FieldInfo StartData = typeof(JTLib.cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
-        static readonly Lazy<bool> schema = new Lazy<bool>(() => LoadSchema());
         readonly object old = StartData.GetValue(null);
         readonly string oldcodeandname = JTLib.cStartData.UseCodeAndName;
 
@@ -41,21 +40,9 @@ namespace TordaBex.Tests
             JTLib.cStartData.UseCodeAndName = oldcodeandname;
         }
 
-        private static bool LoadSchema([CallerFilePath] string thisFile = "")
-        {
-            DatabaseStandIn.EnsureStarted();
-            string sql = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "db", "schema-hjt.sql"));
-            var info = new ProcessStartInfo("bash", "-c \"mariadb " + DatabaseStandIn.Database + " < '" + sql + "'\"") { UseShellExecute = false };
-            using (var process = Process.Start(info))
-            {
-                process.WaitForExit();
-                return process.ExitCode == 0;
-            }
-        }
-
         private static cDBConn Logon()
         {
-            Assert.True(schema.Value);
+            DatabaseStandIn.EnsureStarted();
             var conn = new cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
                 DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
             Assert.Equal("OK", conn.DBStatus());
@@ -123,6 +110,25 @@ namespace TordaBex.Tests
             Assert.Equal("U", back.ObjectCategory);
             Assert.NotSame(older, back);
             Assert.NotNull(typeof(cNodeType).GetField("activeconn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(back));
+        }
+
+        [Fact]
+        public void ObjectOfTheOtherVersionIsItsSameNamedClassSharingTheDataSet()
+        {
+            cDBConn conn = Logon();
+            var older = new cEquipment(conn) { ObjectCategory = "U" };
+
+            FDVSQL.cObject newer = older;
+            Assert.IsType<FDVSQL.cEquipment>(newer);
+            Assert.Same(older.DSObject, newer.DSObject);
+            Assert.Equal("U", newer.ObjectCategory);
+            Assert.NotNull(typeof(FDVSQL.cObject).GetField("activeconn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(newer));
+
+            cObject back = newer;
+            Assert.IsType<cEquipment>(back);
+            Assert.Same(older.DSObject, back.DSObject);
+            Assert.IsType<FDVSQL.cObject>((FDVSQL.cObject)new cObject(conn));
+            Assert.Null((FDVSQL.cObject)(cObject)null);
         }
 
         [Fact]

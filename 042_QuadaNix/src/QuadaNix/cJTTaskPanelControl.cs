@@ -38,6 +38,232 @@ namespace QuadaNix
             ((cJTGridView)sender).ExpandAllGroups();
         }
 
+        /// <summary>
+        /// Rebuilds the panel as a grid of job plans grouped by due date. The panel Tag holds the
+        /// query list: its PERIODE entry sets the date range (NUMBER: that many days from today, -1
+        /// for all; INTERVAL: "from_to" in days from now) and the other entries are filters.
+        /// </summary>
+        private void GetCalendarTasks()
+        {
+            System.Collections.ArrayList ta = (System.Collections.ArrayList)this.homeitempanel.Tag;
+
+            if (this.homeitempanel.Controls.Count > 0)
+            {
+                if (task_grid != null) task_grid.SaveLayout(null);
+                this.homeitempanel.Controls.Clear();
+            }
+
+            System.Collections.ArrayList tempqry = new System.Collections.ArrayList();
+            cObject.PanQuery pan_qry = new cObject.PanQuery();
+            for (int ki = 0; ki < ta.Count; ki++)
+            {
+                if (((cObject.PanQuery)ta[ki]).fieldname.ToUpper() == "PERIODE")
+                    pan_qry = (cObject.PanQuery)ta[ki];
+                else
+                    tempqry.Add(ta[ki]);
+            }
+
+            string s_date = pan_qry.fieldvalue;
+            DateTime from = DateTime.Now;
+            DateTime to = DateTime.Now;
+            DevExpress.XtraGrid.ColumnGroupInterval gr_interval = DevExpress.XtraGrid.ColumnGroupInterval.Default;
+            DevExpress.Data.ColumnSortOrder gr_sort = DevExpress.Data.ColumnSortOrder.Ascending;
+
+            if (pan_qry.fieldtype == "NUMBER")
+            {
+                int i_days = Convert.ToInt32(s_date);
+                if (i_days == -1)
+                {
+                    // all: a hundred years back, newest group first
+                    from = DateTime.Now.AddYears(-100);
+                    gr_interval = DevExpress.XtraGrid.ColumnGroupInterval.DateRange;
+                    gr_sort = DevExpress.Data.ColumnSortOrder.Descending;
+                }
+                else
+                {
+                    to = DateTime.Now.AddDays(i_days - 1);
+                }
+            }
+            else if (pan_qry.fieldtype == "INTERVAL")
+            {
+                string s_from = s_date;
+                string s_to = "0";
+                int i_sep = s_date.IndexOf("_");
+                if (i_sep > 0)
+                {
+                    s_from = s_date.Substring(0, i_sep);
+                    s_to = s_date.Substring(i_sep + 1);
+                }
+                from = DateTime.Now.AddDays(Convert.ToInt32(s_from));
+                to = DateTime.Now.AddDays(Convert.ToInt32(s_to));
+            }
+
+            DataSet task_data = new DataSet();
+            cJobPlan qryjob = new cJobPlan(this.activeconn, ref task_data, tempqry, from, to);
+
+            if (task_data != null && task_data.Tables.Count > 0 && task_data.Tables["t100jobbplan"] != null)
+            {
+                task_grid = new cJTListGrid(this.activeconn);
+                task_grid.ParentFormType = "Home";
+                task_grid.Name = "calendar";
+                task_grid.Dock = DockStyle.Fill;
+                task_grid.Click += new System.EventHandler(this.task_grid_Click);
+                task_grid.jtlistgridupdated += new System.EventHandler(this.mytasks_SelectedIndexChanged);
+                task_grid.jtlistgridperformevent += new EventHandler(this.task_grid_jtlistgridperformevent);
+
+                this.homeitempanel.Controls.Add(task_grid);
+                task_grid.PopulateList("JOBPLAN", task_data);
+                task_grid.MainView.OptionsView.ColumnAutoWidth = false;
+                if (task_grid.MainView != null)
+                {
+                    task_grid.MainView.EndGrouping += new EventHandler(this.cJTTaskPanelControl_EndGrouping);
+                }
+                task_grid.GroupByColumn("forfdato", gr_interval, gr_sort);
+            }
+        }
+
+        /// <summary>
+        /// Fills the panel from its query list: a SHORTCUT entry shows the saved query with that id,
+        /// a MYTASKS entry the user's work orders of that kind.
+        /// </summary>
+        private void GetMyTasks()
+        {
+            System.Collections.ArrayList ta = (System.Collections.ArrayList)this.homeitempanel.Tag;
+            cObject.PanQuery sh_qry = new cObject.PanQuery();
+            for (int ki = 0; ki < ta.Count; ki++)
+            {
+                if (((cObject.PanQuery)ta[ki]).tablename.ToUpper() == "SHORTCUT" ||
+                    ((cObject.PanQuery)ta[ki]).tablename.ToUpper() == "MYTASKS")
+                    sh_qry = (cObject.PanQuery)ta[ki];
+            }
+
+            if (sh_qry.tablename.ToUpper() == "SHORTCUT")
+                GetMyTasks(sh_qry.fieldvalue);
+            else if (sh_qry.tablename.ToUpper() == "MYTASKS")
+                GetMyWorkOrders(sh_qry.fieldvalue);
+        }
+
+        /// <summary>
+        /// The grid's EditHome requests. EditHomeItem lets the user choose another saved query (and
+        /// width) for this panel: it is stored in the panel's user query (copied to the user first
+        /// when the panel is another user's) and the panel is filled again. EditHomeDataList opens a
+        /// user-defined query (id above 1000000000) in a query window.
+        /// </summary>
+        private void task_grid_jtlistgridperformevent(object sender, System.EventArgs e)
+        {
+            try
+            {
+                cJTEventArgs ce = (cJTEventArgs)e;
+                if (!ce.EventType.StartsWith("EditHome"))
+                    return;
+
+                System.Collections.ArrayList ta = (System.Collections.ArrayList)this.homeitempanel.Tag;
+                cObject.PanQuery sh_qry = new cObject.PanQuery();
+                int i_fnd = -1;
+                for (int i = 0; i < ta.Count; i++)
+                {
+                    if (((cObject.PanQuery)ta[i]).tablename.ToUpper() == "SHORTCUT" ||
+                        ((cObject.PanQuery)ta[i]).tablename.ToUpper() == "MYTASKS")
+                    {
+                        sh_qry = (cObject.PanQuery)ta[i];
+                        i_fnd = i;
+                        break;
+                    }
+                }
+
+                if (this.usr_qry == null || ((cObject)this.usr_qry).ActiveObjectRow == null)
+                    return;
+
+                if (ce.EventType == "EditHomeItem")
+                {
+                    ChooseDataList d_list = new ChooseDataList();
+                    d_list.ShowDialog();
+                    string s_newval = d_list.ChosenValue;
+                    if (s_newval.Length == 0)
+                        return;
+
+                    string s_pan_user = ((cObject)usr_qry).ActiveObjectRow["brukerid"].ToString();
+                    string s_sql = "";
+                    if (sh_qry.tablename != null)
+                    {
+                        string s_old = "[shortcut;NULL;NULL;" + sh_qry.fieldvalue + "]";
+                        s_sql = ((cObject)usr_qry).ActiveObjectRow["sql_tekst"].ToString().Replace(s_old, "[shortcut;NULL;NULL;" + s_newval + "]");
+                    }
+                    else if (task_grid.Name == "calendar")
+                        s_sql = "[tasks;PLASSERING;TEKST;" + qry_loc.fieldvalue + "],[shortcut;NULL;NULL;" + s_newval + "]";
+
+                    if (s_sql.Length == 0)
+                        return;
+
+                    if (d_list.ChosenWidth > 0 && qry_loc.fieldvalue.Contains("w") && qry_loc.fieldvalue.Contains(":") && qry_loc.fieldvalue.Contains("h"))
+                    {
+                        // "w400:h300" with width 600 becomes "w600:h300"
+                        string s_end = qry_loc.fieldvalue.Substring(qry_loc.fieldvalue.IndexOf(":") + 1);
+                        s_sql = s_sql.Replace(qry_loc.fieldvalue, "w" + d_list.ChosenWidth.ToString() + ":" + s_end);
+                    }
+
+                    // Another user's panel: the user gets his own copy of the home queries first.
+                    if (s_pan_user.ToLower() != cStartData.JTUser.ToLower())
+                    {
+                        string s_ins = "insert into brukersporringer (indeks, brukerid, kategori, navn_no, navn_en, navn_se, sql_tekst) " +
+                                       "(select indeks, '" + cStartData.JTUser.ToUpper().Replace("'", "''") + "', kategori, navn_no, navn_en, navn_se, sql_tekst " +
+                                       "from brukersporringer where indeks > 110 and indeks < 120 and brukerid = '" + s_pan_user.Replace("'", "''") + "')";
+                        string s_in = HelpClasses.RunInsertCommand(s_ins);
+                        if (s_in != "OK")
+                            throw new DatabaseException(s_in);
+
+                        s_in = HelpClasses.RunDeleteCommand("delete from brukersporringer where brukerid = '" + cStartData.JTUser.ToUpper().Replace("'", "''") + "_OLD' and indeks > 110 and indeks < 120");
+                        if (s_in != "OK")
+                            throw new DatabaseException(s_in);
+                    }
+
+                    if (s_pan_user.Length > 0)
+                    {
+                        string s_upd = "update brukersporringer set sql_tekst = '" + s_sql.Replace("'", "''") + "' where brukerid = '" + cStartData.JTUser.ToUpper().Replace("'", "''") + "' and indeks = " + ((cObject)usr_qry).ActiveObjectRow["indeks"].ToString();
+                        string s_up = HelpClasses.RunUpdateCommand(s_upd);
+                        if (s_up != "OK")
+                            throw new DatabaseException(s_up);
+                    }
+
+                    // the new query in memory too
+                    s_paneltype = "tasks";
+                    cObject.PanQuery new_sh = new cObject.PanQuery();
+                    new_sh.fieldname = "NULL";
+                    new_sh.fieldtype = "NULL";
+                    new_sh.fieldvalue = s_newval;
+                    new_sh.smodule = "";
+                    new_sh.tablename = "shortcut";
+                    new_sh.validatesql = "";
+                    new_sh.validatetype = "TEKST";
+                    if (i_fnd > -1)
+                        ta[i_fnd] = new_sh;
+                    else
+                        ta[0] = new_sh;
+                    this.homeitempanel.Tag = ta;
+                    UpdatePanel(null, null, null);
+                }
+                else if (ce.EventType == "EditHomeDataList")
+                {
+                    string s_qrynr = sh_qry.fieldvalue;
+                    if (FDVLib.cFunctions.ObjectIdToInt(s_qrynr) > 1000000000)
+                    {
+                        using (cJTRunSQL rsql = new cJTRunSQL(new cNodeType { NodeCode = s_qrynr, ObjectCategory = "USERQUERY", NodeType = "USERQUERY" }))
+                        {
+                            rsql.ShowDialog();
+                        }
+                    }
+                }
+            }
+            catch (DatabaseException dbex)
+            {
+                cUserMessage.ShowMessage(dbex.DatabaseMessage);
+            }
+            catch (Exception ex)
+            {
+                cUserMessage.ShowMessage(ex.Message);
+            }
+        }
+
 		/*ÐÐÐ  methods ÐÐÐÐÐÐÐÐ*/
         public void GetMyTasks(string s_usrqry_id) {
             string result = "OK";

@@ -2,7 +2,7 @@
 // keeps appointments (read from its DataSource through the field mappings, or added by code),
 // resources, labels and statuses; the SchedulerControl is a Control that shows the appointments of
 // its storage as a plain list for the chosen view. Outlook synchronizers have no calendar to reach
-// here and synchronize nothing.
+// here and synchronize nothing (the list of outside calendars is empty).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -446,11 +446,13 @@ namespace DevExpress.XtraScheduler
     public delegate void AppointmentSynchronizedEventHandler(object sender, AppointmentSynchronizedEventArgs e);
 
     /// <summary>Exchanges the storage's appointments with an outside calendar.</summary>
-    public class AppointmentSynchronizer
+    public class AppointmentSynchronizer : DevExpress.XtraScheduler.Outlook.ISupportCalendarFolders
     {
         internal AppointmentSynchronizer(SchedulerStorage storage) { Storage = storage; }
 
         public SchedulerStorage Storage { get; private set; }
+        /// <summary>The outside calendar folder the synchronizer works on.</summary>
+        public string CalendarFolderName { get; set; }
         public string ForeignIdFieldName { get; set; }
         public int SourceObjectCount { get; protected set; }
 
@@ -897,6 +899,18 @@ namespace DevExpress.XtraScheduler.Outlook
             : base(apt) { OutlookAppointment = olApt; }
 
         public DevExpress.XtraScheduler.Outlook.Interop._AppointmentItem OutlookAppointment { get; private set; }
+    }
+
+    /// <summary>A synchronizer that works on a named outside calendar folder.</summary>
+    public interface ISupportCalendarFolders
+    {
+        string CalendarFolderName { get; set; }
+    }
+
+    /// <summary>Lists the outside calendars; no calendar program is reachable here, so the list is empty.</summary>
+    public static class OutlookExchangeHelper
+    {
+        public static string[] GetOutlookCalendarPaths() { return new string[0]; }
     }
 }
 

@@ -952,6 +952,18 @@ namespace ZenriVel.Model.Reports
         }
 
         /// <summary>
+        /// The same load under the names that the newer callers (PaymentPlan) give each argument,
+        /// in the order of the method below: the three include flags choose its three sources, the
+        /// details are always read once per source and matched in memory (the cache), useCache
+        /// also reads the lease's documents, and includeUnitCosts builds the detail list.
+        /// </summary>
+        public static void FetchLeaseInvoicesForReportFromDatabase(string whereStatement, string leaseId, bool includeInvoices, bool includeInvoiceCosts, bool includeAvoirs,
+                bool useCache, bool includeUnitCosts, List<InvoiceRow> listOfInvoiceRows, List<InvoiceCostRow> listOfInvoiceCostRows)
+        {
+            FetchLeaseInvoicesForReportFromDatabase(includeInvoices, includeInvoiceCosts, includeAvoirs, useCache, whereStatement, leaseId, includeUnitCosts, listOfInvoiceRows, listOfInvoiceCostRows);
+        }
+
+        /// <summary>
         /// Loads up to three invoice sources into the caller's lists: pending rows from leaout,
         /// posted rows from lealog and forecast rows from leaout_prog. Results are appended in that
         /// order, so the lists hold all pending rows first, then posted, then forecast. The where

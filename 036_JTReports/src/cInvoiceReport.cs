@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.Drawing;
+using DevExpress.XtraPrinting;
+using DevExpress.XtraReports.UI;
+using JTDBConn;
+using WELDEBEX;
+
+namespace JTReports
+{
+    /// <summary>
+    /// Bilag (the "SK" voucher setup of PrintInvoice): the voucher's head (number, date, supplier,
+    /// amount, due date, status) and one line per posting element with its account codes, text
+    /// and amount.
+    /// </summary>
+    public class cInvoiceReport : cJTReportTemplet
+    {
+        private const int i_width = 650;
+
+        private DataSet ds_invoice;
+
+        public cInvoiceReport(string s_obj)
+            : base("")
+        {
+            cInvoice invoice = new cInvoice(cActiveConn.ActiveConn, s_obj);
+            ds_invoice = invoice.DSObject;
+            if (ds_invoice == null || !ds_invoice.Tables.Contains("t155konteringsbilag") || ds_invoice.Tables["t155konteringsbilag"].Rows.Count == 0)
+            {
+                return;
+            }
+            DataRow dr = ds_invoice.Tables["t155konteringsbilag"].Rows[0];
+            this.ReportTextHeader = "Bilag " + dr["bilagsnummer"].ToString();
+            string[,] a_head = { { "Bilagsdato", "{0:d}", "bilagsdato" }, { "Leverandør", "{0}", "lev_k" }, { "Fakturabeløp", "{0:n2}", "fakturabelop" },
+                { "Forfallsdato", "{0:d}", "forfallsdato" }, { "Status", "{0}", "status" }, { "Merknad", "{0}", "merknad" } };
+            for (int i = 0; i < a_head.GetLength(0); i++)
+            {
+                this.Detail.Controls.Add(NewLabel(a_head[i, 0], null, null, 0, i * 25, 150));
+                this.Detail.Controls.Add(NewLabel(string.Format(a_head[i, 1], dr[a_head[i, 2]]), null, null, 150, i * 25, 500));
+            }
+            this.Detail.Height = a_head.GetLength(0) * 25 + 10;
+            if (ds_invoice.Tables.Contains("t156konteringselement"))
+            {
+                this.Bands.Add(CreateElementBand(ds_invoice.Tables["t156konteringselement"]));
+            }
+        }
+
+        private DetailReportBand CreateElementBand(DataTable dt_elements)
+        {
+            DetailReportBand detailReport = new DetailReportBand();
+            detailReport.DataSource = dt_elements;
+            detailReport.DataMember = dt_elements.TableName;
+            DetailBand detail = new DetailBand();
+            detail.Height = 25;
+            detail.Controls.Add(NewLabel(null, dt_elements, "arts_kode", 0, 0, 100));
+            detail.Controls.Add(NewLabel(null, dt_elements, "aktivitets_kode", 100, 0, 100));
+            detail.Controls.Add(NewLabel(null, dt_elements, "objekt_kode", 200, 0, 100));
+            detail.Controls.Add(NewLabel(null, dt_elements, "tekst", 300, 0, 250));
+            XRLabel lb_amount = NewLabel(null, dt_elements, "belop", 550, 0, 100);
+            lb_amount.TextAlignment = TextAlignment.TopRight;
+            detail.Controls.Add(lb_amount);
+            detailReport.Bands.Add(detail);
+            return detailReport;
+        }
+
+        private XRLabel NewLabel(string s_text, DataTable dt, string s_field, int i_left, int i_top, int i_labelwidth)
+        {
+            cJTXRLabel label = new cJTXRLabel();
+            label.Location = new Point(i_left, i_top);
+            label.Width = Math.Min(i_labelwidth, i_width - i_left);
+            label.StylePriority.UseTextAlignment = false;
+            label.TextAlignment = TextAlignment.TopLeft;
+            if (s_field != null)
+            {
+                label.DataBindings.Add("Text", dt, s_field, s_field == "belop" ? "{0:n2}" : null);
+            }
+            else
+            {
+                label.Text = s_text;
+            }
+            return label;
+        }
+    }
+}
