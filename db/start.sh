@@ -37,5 +37,8 @@ SET GLOBAL sql_mode = 'ORACLE';
 CREATE DATABASE IF NOT EXISTS $DB;
 CREATE USER IF NOT EXISTS '$DB'@'localhost' IDENTIFIED BY '$DB';
 GRANT ALL PRIVILEGES ON $DB.* TO '$DB'@'localhost';
+-- The log-on upper-cases the user name, as Oracle takes it in any case.
+CREATE USER IF NOT EXISTS '${DB^^}'@'localhost' IDENTIFIED BY '$DB';
+GRANT ALL PRIVILEGES ON $DB.* TO '${DB^^}'@'localhost';
 SQL
 mariadb "$DB" < schema.sql

@@ -471,8 +471,9 @@ namespace CommonLibraries.DatabaseManager
 
 			// No user is given, so the server is reached through its local socket and the
 			// operating-system account logs on (as OSAuthent=1 does for OLE DB). The session
-			// takes the Oracle dialect that the SQL is written in.
-			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";InitStmt=SET SESSION sql_mode='ORACLE'";
+			// takes the Oracle dialect that the SQL is written in, and an update counts the rows it
+			// matches, as Oracle's does (Option=2).
+			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
 		}
 
 		/// <summary>
@@ -487,7 +488,7 @@ namespace CommonLibraries.DatabaseManager
 		{
 			conn = new OdbcConnection();
 
-			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";User=" + user + ";Password=" + password + ";InitStmt=SET SESSION sql_mode='ORACLE'";
+			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";User=" + user + ";Password=" + password + ";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
 		}
 
 		/// <summary>

@@ -374,10 +374,11 @@ namespace JTDBConn
 				{
 					// dbprovider names the ODBC driver of the database server on this machine. No
 					// user is given, so the operating-system account logs on through the local
-					// socket (as OSAuthent=1); the session takes the Oracle dialect of the SQL.
+					// socket (as OSAuthent=1); the session takes the Oracle dialect of the SQL, and an
+					// update counts the rows it matches, as Oracle's does (Option=2).
 					conn = new OdbcConnection();
 					conn.ConnectionString = "Driver={" + dbprovider + "};Server=localhost;Socket=" + s_odbcsocket +
-						";Database=" + jtdb + ";InitStmt=SET SESSION sql_mode='ORACLE'";
+						";Database=" + jtdb + ";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
 				}
 
 				// The first connection string built is stored in cActiveConn and kept; later calls
@@ -454,7 +455,7 @@ namespace JTDBConn
 					conn = new OdbcConnection();
 					conn.ConnectionString = "Driver={" + dbprovider + "};Server=localhost;Socket=" + s_odbcsocket +
 						";Database=" + jtdb + ";User=" + jtuser + ";Password=" + jtpassword +
-						";InitStmt=SET SESSION sql_mode='ORACLE'";
+						";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
 				}
 
 				if ((cActiveConn.ConnectionString == null) ||

@@ -398,15 +398,9 @@ namespace TordaBex.Tests
             return item;
         }
 
-        [Fact]
-        public void GeneratedFDVObjectsAreWrittenAsEquipmentUnderTheParent()
+        /// <summary>Imports the group "23" with the object "Yttervegg" of two walls under the parent; gives ObjectsImported.</summary>
+        static int ImportWallsAsEquipment(int parent)
         {
-            LogOn();
-            int parent = HelpClasses.NextSequenceId("OBJID_SEQ");
-            // The code names its sequences in capitals: the server has to take names in any case (db/start.sh).
-            Assert.True(parent > 0, "OBJID_SEQ not found: the database server was started without lower_case_table_names = 1");
-            Assert.Equal("OK", HelpClasses.RunInsertCommand(string.Format(
-                "insert into utstyr (objid, nivaa, kategori, k1, k1_n, navn) values ({0}, 1, 'U', 'P{0}', 'Bygg', 'Bygg')", parent)));
             var wall = new FDVObject { Code = "Yttervegg", Name = "Yttervegg" };
             wall.Items.Add(Element("wall-1", "Vegg 1", 12.5));
             wall.Items.Add(Element("wall-2", "Vegg 2", 7.5));
@@ -417,12 +411,27 @@ namespace TordaBex.Tests
             {
                 form.SetFDVDataSource(new List<FDVGroup> { group });
                 form.Import();
+                return form.ObjectsImported;
             }
+        }
+
+        [Fact]
+        public void GeneratedFDVObjectsAreWrittenAsEquipmentUnderTheParent()
+        {
+            LogOn();
+            int parent = HelpClasses.NextSequenceId("OBJID_SEQ");
+            // The code names its sequences in capitals: the server has to take names in any case (db/start.sh).
+            Assert.True(parent > 0, "OBJID_SEQ not found: the database server was started without lower_case_table_names = 1");
+            Assert.Equal("OK", HelpClasses.RunInsertCommand(string.Format(
+                "insert into utstyr (objid, nivaa, kategori, k1, k1_n, navn) values ({0}, 1, 'U', 'P{0}', 'Bygg', 'Bygg')", parent)));
+            Assert.Equal(2, ImportWallsAsEquipment(parent));
+            // Imported again (the model read anew), the rows written are found and nothing is added.
+            Assert.Equal(0, ImportWallsAsEquipment(parent));
 
             // The group under the parent, the object under the group, both on the parent's codes.
-            DataRow g = Read("select objid, nivaa, k1, k2, k2_n, utstyr_k from utstyr where parent_objid = " + parent).Rows[0];
+            DataRow g = Assert.Single(Read("select objid, nivaa, k1, k2, k2_n, utstyr_k from utstyr where parent_objid = " + parent).Rows.Cast<DataRow>());
             Assert.Equal(new object[] { 2, "P" + parent, "23", "23 Yttervegger", "GROUP" }, new[] { Convert.ToInt32(g["nivaa"]), g["k1"], g["k2"], g["k2_n"], g["utstyr_k"] });
-            DataRow o = Read("select objid, nivaa, k2, k3, navn, kategori, ifcfile_path from utstyr where parent_objid = " + g["objid"]).Rows[0];
+            DataRow o = Assert.Single(Read("select objid, nivaa, k2, k3, navn, kategori, ifcfile_path from utstyr where parent_objid = " + g["objid"]).Rows.Cast<DataRow>());
             Assert.Equal(new object[] { 3, "23", "Yttervegg", "Yttervegg", "U", "bygg.ifc" }, new[] { Convert.ToInt32(o["nivaa"]), o["k2"], o["k3"], o["navn"], o["kategori"], o["ifcfile_path"] });
             Assert.Equal(new[] { "wall-1", "wall-2" }, Read("select guid from ifcguid where objectid = " + o["objid"] + " order by guid").Rows.Cast<DataRow>().Select(r => (string)r[0]));
 

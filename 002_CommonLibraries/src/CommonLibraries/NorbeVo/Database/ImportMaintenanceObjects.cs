@@ -31,7 +31,7 @@ namespace CommonLibraries.NorbeVo.Database
             int rowcount = dtequipment.Rows.Count;
             HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dtequipment,
                     sql + String.Format(" where parent_objid = {0} and guid = '{1}'",
-                            ParentObjectId, SqlQuote(fdvObjItem.Guid)));
+                            parentrow["objid"].ToString(), SqlQuote(fdvObjItem.Guid)));
 
             string objectId = "";
             string compObjectId = "";
@@ -42,15 +42,15 @@ namespace CommonLibraries.NorbeVo.Database
             DataRow drrow = null;
             if (dtequipment.Rows.Count > rowcount)
             {
-                drrow = dtequipment.Rows[0];
+                drrow = dtequipment.Rows[rowcount];
                 objectId = drrow["objid"].ToString();
                 fdvObjItem.ObjectId = objectId;
 
+                compObjectId = Convert.ToString(HelpClasses.GetDBText("select objectid from t243individ where funksjon_objectid = " + objectId));
+
                 HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dtproperties,
                             "select objid, tek_nr, tekn_verdi, sortering " +
-                            "from t137uts_tekn where objid = " + objectId);
-
-                compObjectId = Convert.ToString(HelpClasses.GetDBText("select objectid from t243individ where funksjon_objectid = " + objectId));
+                            "from t137uts_tekn where objid = " + compObjectId);
             }
             else
             {
@@ -74,6 +74,7 @@ namespace CommonLibraries.NorbeVo.Database
                 dr["timestamp"] = "0";
 
                 dtequipment.Rows.Add(dr);
+                ObjectsImported++;
 
                 DataRow drcomp = dtcomp.NewRow();
                 int compdbobjid = HelpClasses.NextSequenceId("OBJID_SEQ");
@@ -222,7 +223,7 @@ namespace CommonLibraries.NorbeVo.Database
             int rowcount = dtequipment.Rows.Count;
             HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dtequipment,
                     sql + String.Format(" where parent_objid = {0} and k{1} = '{2}'",
-                        ParentObjectId, (parentlevel + 1).ToString(), SqlQuote(fdvObj.Code)));
+                        parentrow["objid"].ToString(), (parentlevel + 1).ToString(), SqlQuote(fdvObj.Code)));
 
             string objectId = "";
             string compObjectId = "";
@@ -235,15 +236,23 @@ namespace CommonLibraries.NorbeVo.Database
             DataRow drrow = null;
             if (dtequipment.Rows.Count > rowcount)
             {
-                drrow = dtequipment.Rows[0];
+                drrow = dtequipment.Rows[rowcount];
                 objectId = drrow["objid"].ToString();
                 fdvObj.ObjectId = objectId;
 
+                compObjectId = HelpClasses.GetDBText("select objectid from t243individ where funksjon_objectid = " + objectId).ToString();
+
                 HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref dtproperties,
                             "select objid, tek_nr, tekn_verdi, sortering " +
-                            "from t137uts_tekn where objid = " + objectId);
+                            "from t137uts_tekn where objid = " + compObjectId);
 
-                compObjectId = HelpClasses.GetDBText("select objectid from t243individ where funksjon_objectid = " + objectId).ToString();
+                // the guids written before, so that AddGuid finds them
+                CommonLibraries.DatabaseManager.DatabaseHandler conn = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+                conn.NewSelectCommand("select objectid, guid, ifcfile_path from ifcguid where objectid = ?");
+                conn.NewParameterValue("Select", "objectid", "int", 0, Convert.ToInt32(objectId));
+                DataSet dsguid = new DataSet();
+                conn.GetDataSetForSelectCommand(dsguid, "ifcguid");
+                dtguid.Merge(dsguid.Tables["ifcguid"]);
             }
             else
             {
@@ -266,6 +275,7 @@ namespace CommonLibraries.NorbeVo.Database
                 dr["timestamp"] = "0";
 
                 dtequipment.Rows.Add(dr);
+                ObjectsImported++;
 
                 DataRow drcomp = dtcomp.NewRow();
                 int compdbobjid = HelpClasses.NextSequenceId("OBJID_SEQ");
@@ -331,7 +341,7 @@ namespace CommonLibraries.NorbeVo.Database
             DataRow drrow = null;
             if (dtequipment.Rows.Count > rowcount)
             {
-                drrow = dtequipment.Rows[0];
+                drrow = dtequipment.Rows[rowcount];
                 objectId = drrow["objid"].ToString();
                 fdvObjGroup.ObjectId = objectId;
 
@@ -360,6 +370,7 @@ namespace CommonLibraries.NorbeVo.Database
                 dr["timestamp"] = "0";
 
                 dtequipment.Rows.Add(dr);
+                ObjectsImported++;
 
                 drrow = dr;
             }
