@@ -1,33 +1,17 @@
 using System.Data;
 using JTDBConn;
-using JTUserMessage;
 
 namespace JTCharts
 {
     /// <summary>
-    /// Trend of one condition (tilstand) in the older condition form: its read values in the
-    /// form's table, as a time series of the measurement chart, with the condition's limits as
-    /// constant lines. A failure to build the series is shown to the user; the chart then stays empty.
+    /// Trend of one condition (tilstand) in the older condition form: GarnoVan's trend chart on
+    /// the cDBConn login.
     /// </summary>
-    public class cJTTrendChart : cJTMaledataChart
+    public class cJTTrendChart : GarnoVan.cJTTrendChart
     {
         public cJTTrendChart(cDBConn conn, ref DataSet ds, string s_tablename, string s_tilst, string s_condtype)
-            : base(conn)
+            : base(conn, ref ds, s_tablename, s_tilst, s_condtype)
         {
-            string s_stat = this.NonCoordTimeAxe(ref ds, s_tablename, s_tilst, s_condtype);
-            if (s_stat != "OK")
-            {
-                cUserMessage.ShowMessage(s_stat);
-            }
-        }
-
-        /// <summary>
-        /// Draws the limit s_level (the condition's upper or lower value, as text) as the constant
-        /// line s_name; an empty or non-numeric limit draws none.
-        /// </summary>
-        public void setLimitseries(string s_level, string s_name)
-        {
-            this.createLevel(s_level, s_name);
         }
     }
 }

@@ -2071,32 +2071,6 @@ namespace WELDEBEX
      return s_ErrorMsg;
     }
 
-   private string InsertNewRow_t268personsikkerhet( ref DataSet ds)
-    {
-     string s_ErrorMsg = "OK";
-     
-     try
-        {
-        // primary key columnen oppdateres automatisk av databasen
-           if (ds.Tables["t268personsikkerhet"] == null)
-                this.t268personsikkerhet_DataSet(ref ds);
-
-
-           DataRow md_row = ds.Tables["t268personsikkerhet"].NewRow();
-           ds.Tables["t268personsikkerhet"].Rows.Add(md_row);
-        }
-     catch (cDBException E)
-        {
-        s_ErrorMsg = E.JTMessage;
-        }
-     catch (Exception E)
-        {
-        s_ErrorMsg = E.Message;
-        }
-
-     return s_ErrorMsg;
-    }
-
     private string InsertNewRow_t146person( ref DataSet ds)
     {
      string s_ErrorMsg = "OK";

@@ -102,8 +102,6 @@ namespace DravaVo
         public double MinY { get; set; }
         public double MinZ { get; set; }
         public double MaxX { get; set; }
-        public double MaxY { get; set; }
-        public double MaxZ { get; set; }
     }
 
     public class StepGenDataConfigOption

@@ -363,7 +363,6 @@ namespace DevExpress.XtraEditors
             set { if (fixedPanel == SplitFixedPanel.Panel2) Panel2Collapsed = value; else Panel1Collapsed = value; }
         }
 
-
         void ApplyPosition()
         {
             if (splitterPosition < 0) return;
@@ -426,11 +425,6 @@ namespace DevExpress.XtraEditors
 
     public class ListBoxControl : BaseListBoxControl { }
 
-    public class ImageListBoxControl : BaseListBoxControl
-    {
-        public object ImageList { get; set; }
-    }
-
     /// <summary>A list of check boxes whose Items are CheckedListBoxItems; ItemCheck follows a change.</summary>
     public class BaseCheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
@@ -469,7 +463,6 @@ namespace DevExpress.XtraEditors
             try { for (int i = 0; i < items.Count && i < base.Items.Count; i++) if (GetItemCheckState(i) != items[i].CheckState) SetItemCheckState(i, items[i].CheckState); }
             finally { syncing = false; }
         }
-
 
         protected override void OnItemCheck(System.Windows.Forms.ItemCheckEventArgs ice)
         {

@@ -17,7 +17,6 @@ namespace DevExpress.XtraEditors.Controls
     public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
     public enum ExceptionMode { DisplayError, ThrowException, NoAction, Ignore }
     public enum BestFitMode { None, BestFit, BestFitResizePopup }
-    public enum ResizeMode { Default, FrameResize, LiveResize }
 
     /// <summary>A button at the side of a button edit.</summary>
     public class EditorButton
@@ -366,8 +365,4 @@ namespace DevExpress.XtraEditors.Controls
     }
     public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
     public enum PopupCloseMode { Normal, Cancel, Immediate, CloseUpKey, ButtonClick }
-
-    public class QueryPopUpEventArgs : CancelEventArgs { }
-
-    public class GetCheckedComboBoxItemEventArgs : EventArgs { }
 }

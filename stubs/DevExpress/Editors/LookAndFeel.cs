@@ -8,7 +8,6 @@ using System.Reflection;
 namespace DevExpress.LookAndFeel
 {
     public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
-    public enum ActiveLookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
 
     /// <summary>The look of a control: a skin name and style, or those of its parent/default.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]

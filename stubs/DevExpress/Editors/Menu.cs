@@ -7,8 +7,6 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils.Menu
 {
-    public enum DXMenuItemPriority { Normal, High, Low }
-
     /// <summary>A menu item: a caption that raises Click.</summary>
     public class DXMenuItem
     {
@@ -136,11 +134,5 @@ namespace DevExpress.Utils.Menu
         void Show(Control control, Point pos);
         void Hide();
         bool Visible { get; }
-    }
-
-    /// <summary>Shows menus for the controls (the stand-in shows them as menu strips).</summary>
-    public interface IDXMenuManager
-    {
-        void ShowPopupMenu(DXPopupMenu menu, Control control, Point pos);
     }
 }

@@ -106,8 +106,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public override string EditorTypeName { get { return "SearchLookUpEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new SearchLookUpEdit(); }
-        public bool ShowClearButton { get; set; } = true;
-        public bool ShowFindButton { get; set; } = true;
     }
 }
 

@@ -326,7 +326,6 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-
     public class RepositoryItemMRUEdit : RepositoryItemComboBox
     {
         public override string EditorTypeName { get { return "MRUEdit"; } }
@@ -512,7 +511,6 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-
     /// <summary>The settings of a look-up: rows from DataSource, shown by DisplayMember, held by ValueMember.</summary>
     public class RepositoryItemLookUpEditBase : RepositoryItemPopupBaseAutoSearchEdit
     {
@@ -587,7 +585,6 @@ namespace DevExpress.XtraEditors.Repository
             var row = GetDataSourceRowByDisplayValue(displayValue);
             return row == null ? null : GetFieldValue(row, ValueMember);
         }
-
 
         internal static bool SameValue(object a, object b)
         {
@@ -746,12 +743,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string GetDisplayText(FormatInfo format, object editValue) { return ""; }
     }
 
-    public class RepositoryItemImageEdit : RepositoryItemPopupBase
-    {
-        public override string EditorTypeName { get { return "ImageEdit"; } }
-        public PictureSizeMode SizeMode { get; set; }
-    }
-
     public class RepositoryItemMemoExEdit : RepositoryItemPopupBase
     {
         public override string EditorTypeName { get { return "MemoExEdit"; } }
@@ -799,7 +790,6 @@ namespace DevExpress.XtraEditors.Repository
         public int Step { get; set; } = 10;
     }
 
-
     public class RepositoryItemMarqueeProgressBar : RepositoryItem
     {
         public override string EditorTypeName { get { return "MarqueeProgressBarControl"; } }
@@ -825,11 +815,5 @@ namespace DevExpress.XtraEditors.Repository
             }
             return base.GetDisplayText(format, editValue);
         }
-    }
-
-    public class RepositoryItemZoomTrackBar : RepositoryItemTrackBar { }
-
-    public class RepositoryItemToggleSwitch : RepositoryItemCheckEdit
-    {
     }
 }

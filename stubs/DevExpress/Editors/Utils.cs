@@ -205,8 +205,6 @@ namespace DevExpress.Utils
 
     public class ToolTipTitleItem : ToolTipItem { }
 
-    public class ToolTipSeparatorItem : BaseToolTipItem { }
-
     public class ToolTipItemCollection : List<BaseToolTipItem>
     {
         public ToolTipItem Add(string text) { var i = new ToolTipItem { Text = text }; Add(i); return i; }
@@ -304,7 +302,6 @@ namespace DevExpress.Utils
             BeforeShow?.Invoke(this, e);
             if (!e.Show || string.IsNullOrEmpty(e.ToolTip)) p.Cancel = true;
         }
-
 
         public void ShowHint(ToolTipControllerShowEventArgs e)
         {

@@ -278,8 +278,6 @@ namespace DevExpress.XtraCharts
         public FillStyle2D FillStyle { get; } = new FillStyle2D();
     }
 
-    public class LineStyleOptions : Marker { }
-
     public class SeriesViewBase : ChartElement
     {
         public Color Color { get; set; }
@@ -319,7 +317,6 @@ namespace DevExpress.XtraCharts
     }
 
     public class SideBySideBar3DSeriesView : Bar3DSeriesView { }
-
 
     public class SeriesLabelBase : ChartElement
     {
@@ -467,7 +464,6 @@ namespace DevExpress.XtraCharts
         public Color TextColor { get; set; }
         public Font Font { get; set; }
     }
-
 
     public class Annotation : ChartElement
     {
@@ -690,7 +686,6 @@ namespace DevExpress.XtraCharts
                 f.ShowDialog();
             }
         }
-
 
         public void ExportToImage(string path, ImageFormat format)
         {

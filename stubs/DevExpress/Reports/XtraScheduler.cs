@@ -595,9 +595,7 @@ namespace DevExpress.XtraScheduler
 
     public class TimeScaleHour : TimeScale { }
     public class TimeScaleDay : TimeScale { }
-    public class TimeScaleWeek : TimeScale { }
     public class TimeScaleMonth : TimeScale { }
-    public class TimeScaleYear : TimeScale { }
 
     public class TimeScaleCollection : List<TimeScale> { }
 

@@ -156,8 +156,6 @@ namespace DevExpress.XtraPivotGrid
         public object Tag { get; set; }
         public FormatInfo ValueFormat { get; } = new FormatInfo();
         public FormatInfo CellFormat { get; } = new FormatInfo();
-        public FormatInfo TotalValueFormat { get; } = new FormatInfo();
-        public FormatInfo GrandTotalCellFormat { get; } = new FormatInfo();
     }
 
     public class PivotGridFieldCollection : Collection<PivotGridField>
@@ -180,19 +178,10 @@ namespace DevExpress.XtraPivotGrid
     public class PivotGridOptionsChartDataSource
     {
         public bool AutoTransposeChart { get; set; }
-        public bool ProvideDataByColumns { get; set; } = true;
-        public bool ShowColumnGrandTotals { get; set; } = true;
-        public bool ShowRowGrandTotals { get; set; } = true;
     }
 
     public class PivotGridOptionsView
     {
-        public bool ShowColumnGrandTotals { get; set; } = true;
-        public bool ShowRowGrandTotals { get; set; } = true;
-        public bool ShowColumnTotals { get; set; } = true;
-        public bool ShowRowTotals { get; set; } = true;
-        public bool ShowFilterHeaders { get; set; } = true;
-        public bool ShowDataHeaders { get; set; } = true;
     }
 
     public delegate void PivotCellEventHandler(object sender, PivotCellEventArgs e);

@@ -100,7 +100,6 @@ namespace DevExpress.XtraTreeList
         public event NodeChangedEventHandler NodeChanged;
         public event EventHandler SelectionChanged;
 
-
         // ---- columns and values ----
 
         internal TreeListColumn ColumnOf(object columnID)
@@ -181,7 +180,6 @@ namespace DevExpress.XtraTreeList
 
         private void RefreshNodes() { foreach (TreeListNode n in AllNodes()) n.Refresh(); }
 
-
         private void SetValue(TreeListNode node, TreeListColumn column, object value)
         {
             if (node == null || column == null) return;
@@ -189,7 +187,6 @@ namespace DevExpress.XtraTreeList
             node.SetValue(column, value);
             if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(node, column, value));
         }
-
 
         // ---- nodes ----
 
@@ -218,7 +215,6 @@ namespace DevExpress.XtraTreeList
             return n;
         }
 
-
         internal void NodeRemoved(TreeListNode node)
         {
             selection.Remove(node);
@@ -243,7 +239,6 @@ namespace DevExpress.XtraTreeList
             foreach (TreeListNode n in AllNodes()) if (n.Id == nodeID) return n;
             return null;
         }
-
 
         public void ExpandAll() { view.BeginUpdate(); foreach (TreeListNode n in AllNodes()) n.Expanded = true; view.EndUpdate(); }
         public void BeginUpdate() { lockCount++; view.BeginUpdate(); }
@@ -436,8 +431,6 @@ namespace DevExpress.XtraTreeList
         public bool ShowIndicator { get; set; } = true;
         public bool ShowColumns { get; set; } = true;
         public bool ShowHorzLines { get; set; } = true;
-        public bool ShowVertLines { get; set; } = true;
-        public bool ShowFocusedFrame { get; set; } = true;
         public bool AutoWidth { get; set; } = true;
         public bool EnableAppearanceEvenRow { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
@@ -450,12 +443,6 @@ namespace DevExpress.XtraTreeList
         public bool ReadOnly { get; set; }
         public bool AutoChangeParent { get; set; } = true;
         public bool PopulateServiceColumns { get; set; }
-        public bool AllowIncrementalSearch { get; set; }
-        public bool ImmediateEditor { get; set; } = true;
-        public bool CloseEditorOnLostFocus { get; set; } = true;
-        public bool ResizeNodes { get; set; } = true;
-        public bool AutoNodeHeight { get; set; } = true;
-        public bool KeepSelectedOnClick { get; set; } = true;
         public bool AutoPopulateColumns { get; set; } = true;
     }
 
@@ -464,8 +451,6 @@ namespace DevExpress.XtraTreeList
         public bool MultiSelect { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool InvertSelection { get; set; }
-        public bool UseIndicatorForSelection { get; set; }
     }
 
     public class TreeListOptionsMenu
@@ -476,8 +461,6 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListOptionsPrint
     {
-        public bool PrintTree { get; set; } = true;
-        public bool PrintPageHeader { get; set; } = true;
         public bool UsePrintStyles { get; set; }
     }
 

@@ -26,7 +26,6 @@ namespace DevExpress.XtraTreeList.Columns
         public DevExpress.Data.UnboundColumnType UnboundType { get; set; }
         public FormatInfo Format { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject("Cell");
-        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject("Header");
         public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
         public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
         public TreeList TreeList { get { return Collection != null ? Collection.TreeList : null; } }
@@ -63,10 +62,7 @@ namespace DevExpress.XtraTreeList.Columns
         public bool ReadOnly { get; set; }
         public bool AllowFocus { get; set; } = true;
         public bool AllowSort { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
         public bool FixedWidth { get; set; }
-        public bool ShowInCustomizationForm { get; set; } = true;
     }
 
     public class TreeListColumnCollection : Collection<TreeListColumn>

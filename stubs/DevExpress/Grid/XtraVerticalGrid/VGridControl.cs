@@ -174,8 +174,6 @@ namespace DevExpress.XtraVerticalGrid
     public class VGridOptionsBehavior
     {
         public bool Editable { get; set; } = true;
-        public bool ResizeRowHeaders { get; set; } = true;
-        public bool ResizeRowValues { get; set; } = true;
     }
 }
 

@@ -52,7 +52,6 @@ namespace DevExpress.XtraGrid.Columns
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo GroupFormat { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject("Cell");
-        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject("Header");
         public GridColumnSummaryItem SummaryItem { get; } = new GridColumnSummaryItem();
         public UnboundColumnType UnboundType { get; set; }
         public ColumnGroupInterval GroupInterval { get; set; }
@@ -69,7 +68,6 @@ namespace DevExpress.XtraGrid.Columns
             get { return Cell != null ? Cell.Width : width; }
             set { width = value; if (Cell != null && value > 0) Cell.Width = value; }
         }
-
 
         public bool Visible
         {
@@ -116,8 +114,6 @@ namespace DevExpress.XtraGrid.Columns
     {
         public FilterPopupMode FilterPopupMode { get; set; }
         public bool AllowFilter { get; set; } = true;
-        public bool AllowAutoFilter { get; set; } = true;
-        public bool ImmediateUpdateAutoFilter { get; set; } = true;
     }
 
     public class OptionsColumn
@@ -125,13 +121,10 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowEdit { get; set; } = true;
         public bool ReadOnly { get; set; }
         public bool AllowFocus { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
         public bool AllowSort { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
         public bool FixedWidth { get; set; }
         public bool ShowCaption { get; set; } = true;
-        public bool ShowInCustomizationForm { get; set; } = true;
         public bool TabStop { get; set; } = true;
     }
 

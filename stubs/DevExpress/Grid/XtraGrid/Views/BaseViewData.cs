@@ -215,7 +215,6 @@ namespace DevExpress.XtraGrid.Views.Base
             return c != null ? GetRowCellDisplayText(rowHandle, c) : System.Convert.ToString(GetFieldValue(rowHandle, fieldName));
         }
 
-
         public void SetRowCellValue(int rowHandle, string fieldName, object value)
         {
             GridColumn c = columns.ColumnByFieldName(fieldName);
@@ -247,8 +246,6 @@ namespace DevExpress.XtraGrid.Views.Base
             RaiseCellValueChanged(rowHandle, column, value);
         }
 
-        public void SetFocusedRowCellValue(string fieldName, object value) { SetRowCellValue(focusedRowHandle, fieldName, value); }
-        public void SetFocusedRowCellValue(GridColumn column, object value) { SetRowCellValue(focusedRowHandle, column, value); }
         public void SetFocusedValue(object value) { SetRowCellValue(focusedRowHandle, focusedColumn, value); }
 
         private static object ChangeType(object value, Type type)
@@ -342,7 +339,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public ViewFilter ActiveFilter { get { return activeFilter ?? (activeFilter = new ViewFilter(this)); } }
         public string ActiveFilterString { get { return filterString; } set { filterString = value; ApplyFilter(); } }
-        public bool ActiveFilterEnabled { get; set; } = true;
 
         /// <summary>Filters a table's view by the view's filter strings (other lists show all rows).</summary>
         internal void ApplyFilter()
@@ -454,28 +450,11 @@ namespace DevExpress.XtraGrid.Views.Base
             if (Table != null && IsValidRowHandle(rowHandle) && rowHandle < Table.RowCount) Table.Rows[rowHandle].Selected = false;
         }
 
-        public void SelectRange(int startRowHandle, int endRowHandle)
-        {
-            for (int i = Math.Min(startRowHandle, endRowHandle); i <= Math.Max(startRowHandle, endRowHandle); i++) SelectRow(i);
-        }
-
         public void ClearSelection() { selection.Clear(); if (Table != null) Table.ClearSelection(); }
         public void SelectAll() { for (int i = 0; i < RowCount; i++) SelectRow(i); }
         public void MoveFirst() { FocusedRowHandle = RowCount > 0 ? 0 : GridControl.InvalidRowHandle; }
         public void MoveNext() { if (focusedRowHandle + 1 < RowCount) FocusedRowHandle = focusedRowHandle + 1; }
         public void MovePrev() { if (focusedRowHandle > 0) FocusedRowHandle = focusedRowHandle - 1; }
-
-        public int LocateByValue(string fieldName, object value)
-        {
-            for (int i = 0; i < RowCount; i++) if (Equals(GetRowCellValue(i, fieldName), value)) return i;
-            return GridControl.InvalidRowHandle;
-        }
-
-        public int LocateByValue(int startRowHandle, GridColumn column, object value)
-        {
-            for (int i = Math.Max(0, startRowHandle); i < RowCount; i++) if (Equals(GetRowCellValue(i, column), value)) return i;
-            return GridControl.InvalidRowHandle;
-        }
 
         // ---- showing ----
 

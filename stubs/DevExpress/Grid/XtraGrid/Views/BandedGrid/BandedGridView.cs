@@ -14,7 +14,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public BandedGridView() { Bands = new GridBandCollection(this, null); }
         public BandedGridView(GridControl ownerGrid) : this() { GridControl = ownerGrid; }
         public GridBandCollection Bands { get; private set; }
-        public int BandPanelRowHeight { get; set; } = -1;
         internal override GridColumn CreateColumn() { return new BandedGridColumn(); }
     }
 
@@ -39,15 +38,12 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public BandedGridView View { get; internal set; }
         public GridBandCollection Children { get; private set; }
         public GridBandColumnCollection Columns { get; private set; }
-        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject("Header");
         public OptionsBand OptionsBand { get; } = new OptionsBand();
         public FixedStyle Fixed { get; set; }
     }
 
     public class OptionsBand
     {
-        public bool AllowMove { get; set; } = true;
-        public bool AllowSize { get; set; } = true;
         public bool FixedWidth { get; set; }
         public bool ShowCaption { get; set; } = true;
     }
@@ -57,13 +53,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         private readonly BandedGridView view;
         private readonly GridBand parent;
         internal GridBandCollection(BandedGridView view, GridBand parent) { this.view = view; this.parent = parent; }
-
-        public GridBand AddBand(string caption)
-        {
-            GridBand b = new GridBand { Caption = caption };
-            Add(b);
-            return b;
-        }
 
         public void AddRange(GridBand[] bands) { foreach (GridBand b in bands) Add(b); }
 

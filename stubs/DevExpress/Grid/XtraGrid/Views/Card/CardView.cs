@@ -12,22 +12,13 @@ namespace DevExpress.XtraGrid.Views.Card
 
         public new CardOptionsView OptionsView { get; } = new CardOptionsView();
         public CardAppearances Appearance { get; } = new CardAppearances();
-        public string CardCaptionFormat { get; set; }
         public int CardWidth { get; set; } = 200;
-        public int MaximumCardColumns { get; set; } = -1;
-        public int MaximumCardRows { get; set; } = -1;
-        public int CardInterval { get; set; } = 10;
     }
 
     public class CardOptionsView
     {
         public bool ShowCardCaption { get; set; } = true;
-        public bool ShowEmptyFields { get; set; } = true;
         public bool ShowLines { get; set; } = true;
-        public bool ShowQuickCustomizeButton { get; set; } = true;
-        public bool ShowFieldCaptions { get; set; } = true;
-        public bool ShowHorzScrollBar { get; set; } = true;
-        public bool ShowCardExpandButton { get; set; } = true;
     }
 
     public class CardAppearances

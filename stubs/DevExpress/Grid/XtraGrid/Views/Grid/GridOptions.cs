@@ -30,15 +30,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
         public bool AutoPopulateColumns { get; set; } = true;
-        public bool AllowIncrementalSearch { get; set; }
-        public bool AllowAddRows { get; set; } = true;
-        public bool AllowDeleteRows { get; set; } = true;
-        public bool ImmediateUpdateRowPosition { get; set; } = true;
-        public bool KeepFocusedRowOnUpdate { get; set; } = true;
-        public bool CopyToClipboardWithColumnHeaders { get; set; } = true;
-        public bool AutoSelectAllInEditor { get; set; } = true;
-        public bool SmartVertScrollBar { get; set; } = true;
-        public bool AutoUpdateTotalSummary { get; set; } = true;
         public bool FieldAutoHeight { get; set; }
     }
 
@@ -47,20 +38,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool MultiSelect { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool EnableAppearanceHideSelection { get; set; } = true;
-        public bool InvertSelection { get; set; }
-        public bool UseIndicatorForSelection { get; set; } = true;
     }
-
 
     public class GridOptionsCustomization
     {
         public bool AllowFilter { get; set; } = true;
         public bool AllowSort { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
-        public bool AllowColumnMoving { get; set; } = true;
-        public bool AllowColumnResizing { get; set; } = true;
-        public bool AllowQuickHideColumns { get; set; } = true;
     }
 
     public class GridOptionsMenu
@@ -71,8 +55,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableGroupPanelMenu { get; set; } = true;
         public bool EnableFooterMenu { get; set; } = true;
         public bool EnableColumnMenu { get; set; } = true;
-        public bool ShowDateTimeGroupIntervalItems { get; set; } = true;
-        public bool ShowAutoFilterRowItem { get; set; } = true;
     }
 
     public class GridOptionsPrint
@@ -83,11 +65,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ExpandAllDetails { get; set; }
         public bool UsePrintStyles { get; set; } = true;
         public bool PrintFilterInfo { get; set; }
-        public bool PrintHeader { get; set; } = true;
-        public bool PrintFooter { get; set; } = true;
-        public bool PrintGroupFooter { get; set; } = true;
-        public bool PrintHorzLines { get; set; } = true;
-        public bool PrintVertLines { get; set; } = true;
         public bool EnableAppearanceOddRow { get; set; }
         public bool EnableAppearanceEvenRow { get; set; }
     }
@@ -97,47 +74,21 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool EnableMasterViewMode { get; set; } = true;
         public bool AllowExpandEmptyDetails { get; set; }
         public bool ShowDetailTabs { get; set; } = true;
-        public bool SmartDetailExpand { get; set; } = true;
-        public bool AllowZoomDetail { get; set; } = true;
     }
 
     public class GridOptionsFind
     {
         public bool AlwaysVisible { get; set; }
-        public bool AllowFindPanel { get; set; } = true;
         public bool ShowCloseButton { get; set; } = true;
-        public bool ShowFindButton { get; set; } = true;
-        public bool ShowClearButton { get; set; } = true;
-        public bool HighlightFindResults { get; set; } = true;
-        public int FindDelay { get; set; } = 1000;
     }
 
     public class GridOptionsFilter
     {
-        public bool AllowFilterEditor { get; set; } = true;
-        public bool AllowMRUFilterList { get; set; } = true;
-    }
-
-    public class GridOptionsNavigation
-    {
-        public bool AutoMoveRowFocus { get; set; } = true;
-        public bool UseTabKey { get; set; } = true;
-    }
-
-    public class GridOptionsHint
-    {
-        public bool ShowCellHints { get; set; } = true;
-        public bool ShowColumnHeaderHints { get; set; } = true;
-        public bool ShowFooterHints { get; set; } = true;
     }
 
     public class GridOptionsLayout : OptionsLayoutGrid
     {
         public bool StoreFormatRules { get; set; }
-    }
-
-    public class GridOptionsClipboard
-    {
     }
 
     public class GridViewAppearances

@@ -25,21 +25,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsPrint OptionsPrint { get; } = new GridOptionsPrint();
         public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
         public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
-        public GridOptionsNavigation OptionsNavigation { get; } = new GridOptionsNavigation();
-        public GridOptionsHint OptionsHint { get; } = new GridOptionsHint();
         public GridOptionsLayout OptionsLayout { get; } = new GridOptionsLayout();
-        public GridOptionsClipboard OptionsClipboard { get; } = new GridOptionsClipboard();
         public GridViewAppearances Appearance { get { return appearance; } }
-        public GridViewAppearances AppearancePrint { get; } = new GridViewAppearances();
         public GridFormatRuleCollection FormatRules { get { return formatRules; } }
         public GridColumnSortInfoCollection SortInfo { get { return sortInfo; } }
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public string GroupPanelText { get; set; }
         public string GroupFormat { get; set; }
         public int RowHeight { get; set; } = -1;
-        public int ColumnPanelRowHeight { get; set; } = -1;
-        public int FooterPanelHeight { get; set; } = -1;
-        public int IndicatorWidth { get; set; } = -1;
         public ScrollVisibility HorzScrollVisibility { get; set; }
         public ScrollVisibility VertScrollVisibility { get; set; }
         public int GroupCount { get { return GroupedColumns.Count; } }
@@ -70,7 +63,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public string PaintStyleName { get; set; }
 
         public int RowSeparatorHeight { get; set; }
-
 
         internal override void ApplyTableOptions(DataGridView t)
         {
@@ -193,7 +185,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             return info;
         }
-
 
         public void ExpandAllGroups() { }
         public void ClearGrouping() { foreach (GridColumn c in Columns) c.GroupIndex = -1; OnEndGrouping(); }

@@ -28,7 +28,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public LayoutViewAppearances Appearance { get; } = new LayoutViewAppearances();
         public LayoutViewCard TemplateCard { get; set; }
         public Size CardMinSize { get; set; }
-        public string CardCaptionFormat { get; set; }
 
         public new event LayoutViewCustomRowCellEditEventHandler CustomRowCellEdit;
         public new LayoutViewColumnCollection Columns { get { return (LayoutViewColumnCollection)base.Columns; } }
@@ -44,14 +43,6 @@ namespace DevExpress.XtraGrid.Views.Layout
             LayoutViewCustomRowCellEditEventArgs e = new LayoutViewCustomRowCellEditEventArgs(rowHandle, column, column.ColumnEdit);
             CustomRowCellEdit(this, e);
             return e.RepositoryItem;
-        }
-
-        /// <summary>The card differences the handlers give for a row (the fields they enable, hide or rename).</summary>
-        public LayoutViewCardDifferences GetCardDifferences(int rowHandle)
-        {
-            LayoutViewCustomCardLayoutEventArgs e = new LayoutViewCustomCardLayoutEventArgs(rowHandle);
-            if (CustomCardLayout != null) CustomCardLayout(this, e);
-            return e.CardDifferences;
         }
 
         public new LayoutViewHitInfo CalcHitInfo(Point pt) { return (LayoutViewHitInfo)CalcHitInfoCore(pt); }
@@ -76,11 +67,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public int PartialCardWrapThreshold { get; set; }
         public GridAnimationType AnimationType { get; set; }
         public bool ShowCardCaption { get; set; } = true;
-        public bool ShowHeaderPanel { get; set; } = true;
-        public bool ShowCardExpandButton { get; set; } = true;
-        public bool ShowCardLines { get; set; } = true;
-        public bool ShowFieldHints { get; set; } = true;
-        public bool ShowEmptyFields { get; set; } = true;
     }
 
     public class LayoutViewOptionsCarouselMode
@@ -98,7 +84,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public bool EnableCustomizeButton { get; set; } = true;
         public bool ShowPanButton { get; set; } = true;
         public bool EnablePanButton { get; set; } = true;
-        public bool ShowCarouselModeButton { get; set; } = true;
     }
 
     public class LayoutViewOptionsCustomization
@@ -109,7 +94,6 @@ namespace DevExpress.XtraGrid.Views.Layout
 
     public class LayoutViewOptionsItemText
     {
-        public int TextToControlDistance { get; set; } = 5;
     }
 
     public class LayoutViewAppearances
@@ -151,13 +135,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public void AddItemDifference(string itemName, LayoutItemDifferenceType type, object value)
         {
             items.Add(new KeyValuePair<string, KeyValuePair<LayoutItemDifferenceType, object>>(itemName, new KeyValuePair<LayoutItemDifferenceType, object>(type, value)));
-        }
-
-        public object GetItemDifference(string itemName, LayoutItemDifferenceType type)
-        {
-            object v = null;
-            foreach (var i in items) if (i.Key == itemName && i.Value.Key == type) v = i.Value.Value;
-            return v;
         }
 
         public int Count { get { return items.Count; } }
