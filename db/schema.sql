@@ -55,6 +55,21 @@ CREATE SEQUENCE IF NOT EXISTS gis_link_seq;
 -- ADD COLUMN IF NOT EXISTS: a database that an earlier version of this file loaded gets the
 -- columns added since.
 
+-- The customer of this database (cStartData's start data): its licence, database version and
+-- application name, the logo and footnote of the reports. Empty in the seed: a database without
+-- its customer row is one to be set up, which the start leaves to the database's owner.
+CREATE TABLE IF NOT EXISTS jt_kunde (
+  pos VARCHAR2(10) NOT NULL PRIMARY KEY,
+  kundenr VARCHAR2(30),
+  navn VARCHAR2(100),
+  lisensid VARCHAR2(200),
+  antlis NUMBER,
+  dbversjon VARCHAR2(30),
+  appnavn VARCHAR2(50),
+  firmalogo BLOB,
+  wofootnote BLOB
+);
+
 -- The configuration: field types (cObjectConfig's jt_felttyper commands) and the image
 -- thumbnails (cLobEvents writes them, the lists read data).
 CREATE TABLE IF NOT EXISTS jt_felttyper (

@@ -1474,6 +1474,8 @@ namespace FDVStartup
 				// These objects are constructed before any call to GetUserMessage or any image
 				// resource lookup further down.
 				new cJTApplicationText();
+				// The older (JT) windows read their texts through JTLib's, which needs its own constructed.
+				new JTLib.cJTApplicationText();
 				new cFDVImageRes();
 				// JTArgs may already exist from SetJTArgs reading a start file. It is only created
 				// when it is missing, so those values are kept.

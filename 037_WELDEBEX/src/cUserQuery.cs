@@ -599,6 +599,18 @@ namespace WELDEBEX
             }
         }
 
+        // The newer windows hold FDVSQL's version of this class: cObject's conversions make the
+        // same-named class of the other version (this one's own fields have the same names there).
+        public static implicit operator cUserQuery(FDVSQL.cUserQuery qry)
+        {
+            return (cUserQuery)(cObject)(FDVSQL.cObject)qry;
+        }
+
+        public static implicit operator FDVSQL.cUserQuery(cUserQuery qry)
+        {
+            return (FDVSQL.cUserQuery)(FDVSQL.cObject)(cObject)qry;
+        }
+
         public cUserQuery(cDBConn conn, string s_code): this(conn)
         {
             objconfig = new cObjectConfig();

@@ -216,12 +216,13 @@ namespace SeldaNex
         private GroupControl grp;
         private cJTRichEditControlRibbon rtf_action2;
         private System.Collections.ArrayList a_detgrids;
+        private new QuadaNix.cDetPanel pan_detpanel;
         protected override bool SetDetPanel()
         {
             bool b_ret = base.SetDetPanel();
             if(b_ret)
             {
-               this.Controls.Add(this.pan_detpanel);
+               this.Controls.Add(base.pan_detpanel);
             }
             return b_ret;
         }

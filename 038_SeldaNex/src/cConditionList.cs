@@ -22,6 +22,7 @@ namespace SeldaNex
 	{
         private cJTDetailGridControl gridC_master;
         private cJTDetailGridControl gridC_detail;
+        private new QuadaNix.cDetPanel pan_detpanel;
         private cJTGroupControl grp;
         private ArrayList a_detgrids;
         private string cond_cat;

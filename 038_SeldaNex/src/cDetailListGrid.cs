@@ -19,7 +19,7 @@ namespace SeldaNex
     /// <summary>
     /// Panel with no border that scrolls its content.
     /// </summary>
-    public class cJTPanelControl : PanelControl
+    public class cJTPanelControl : QuadaNix.cJTPanelControl
     {
         public cJTPanelControl()
         {

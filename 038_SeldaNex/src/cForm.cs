@@ -27,7 +27,7 @@ namespace SeldaNex
 	/// <summary>
 	/// Base user control for all detail forms.
 	/// </summary>
-	public class cForm : XtraUserControl
+	public class cForm : QuadaNix.cForm
 	{
 		protected Control mainctl = null;
         protected bool b_unsaveddata = false;
@@ -625,7 +625,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual bool StandardForm
+		public override bool StandardForm
 		{
 			get
 			{
@@ -824,7 +824,7 @@ namespace SeldaNex
 			}
 		}
 
-		protected virtual void FormKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		protected override void FormKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if (cFunctionKeys.IsFunctionKey(e.KeyCode))
 			{
@@ -837,7 +837,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual void PerformEvent(string s_event)
+		public override void PerformEvent(string s_event)
 		{
 			cJTEvent jte = new cJTEvent(formactiveconn);
 
@@ -858,7 +858,7 @@ namespace SeldaNex
 		}
 
 		// Save the current query
-		public virtual void SaveQuery(ref int i_txtobj, string s_name)
+		public override void SaveQuery(ref int i_txtobj, string s_name)
 		{
 			string s_return = dbval_object.SaveQuery(ref i_txtobj, s_name);
 			if (s_return != "OK")
@@ -868,7 +868,7 @@ namespace SeldaNex
 		}
 
 		// Build the search query from the detail panel
-		public virtual ArrayList BuildSearchSQL()
+		public override ArrayList BuildSearchSQL()
 		{
 			ArrayList al_list = null;
 			PostFormDataSet();
@@ -897,7 +897,7 @@ namespace SeldaNex
 		}
 
 		// Perform a search event for the calling node
-		public virtual void Search()
+		public override void Search()
 		{
 			if (callingnode != null)
 			{
@@ -910,7 +910,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual void GetFormData()
+		public override void GetFormData()
 		{
 			string s_ff = "";
 			if (dbval_object.ObjectVariant != null)
@@ -924,7 +924,7 @@ namespace SeldaNex
 		}
 
 		// Get form data from the main form dataset
-		public virtual bool GetData(ref DataSet ds, int i_dsindex)
+		public override bool GetData(ref DataSet ds, int i_dsindex)
 		{
 			FormDataSet = ds;
 			FormDSIndex = i_dsindex;
@@ -936,7 +936,7 @@ namespace SeldaNex
 		/// table, except for the "KODER" code, which is accepted without that check. A missing
 		/// record returns false without a message.
 		/// </summary>
-		public virtual bool GetData(string s_nodecode)
+		public override bool GetData(string s_nodecode)
 		{
 			FormObjectID = s_nodecode;
 			bool b_return=false;
@@ -1004,12 +1004,12 @@ namespace SeldaNex
 		}
 
 		// Empty the dataset before new select
-		public virtual void ClearDataSet()
+		public override void ClearDataSet()
 		{
 			ClearDataSet(false);
 		}
 
-		public virtual void ClearDataSet(bool b_clearbinding)
+		public override void ClearDataSet(bool b_clearbinding)
 		{
 			if (FormDataSet != null)
 			{
@@ -1041,7 +1041,7 @@ namespace SeldaNex
 		}
 
 		// Add a new empty row to the dataset
-		public virtual void NewData(string scat, string scode)
+		public override void NewData(string scat, string scode)
 		{
 			try
 			{
@@ -1072,7 +1072,7 @@ namespace SeldaNex
 		/// <summary>
 		/// The new row is appended last, so its index is Rows.Count - 1.
 		/// </summary>
-		public virtual void NewRecord(string s_nodecode, string scat)
+		public override void NewRecord(string s_nodecode, string scat)
 		{
 			dbval_object.NewObject(s_nodecode, scat, callingnode);
 			FormDSIndex = dbval_object.DSObject.Tables[FormObjectTableName].Rows.Count - 1;
@@ -1134,7 +1134,7 @@ namespace SeldaNex
 			}
 			return b_ok;
 		}
-		public virtual void LOV()
+		public override void LOV()
 		{
 			try
 			{
@@ -1839,7 +1839,7 @@ namespace SeldaNex
 		}
       
 		// Save the graphics of the form to the database
-		public virtual bool SaveFormGraphics()
+		public override bool SaveFormGraphics()
 		{
 			bool b_return = true;
 			try
@@ -1859,7 +1859,7 @@ namespace SeldaNex
 			return b_return;
 		}
       
-		protected virtual bool SaveFormGraphics(bool b_commit)
+		protected override bool SaveFormGraphics(bool b_commit)
 		{
 			bool b_return = true;
 
@@ -1867,7 +1867,7 @@ namespace SeldaNex
 		}
       
 		// Save the data to the database
-		public virtual bool Save()
+		public override bool Save()
 		{
 			bool b_return = true;
 			try
@@ -1891,7 +1891,7 @@ namespace SeldaNex
 			return b_return;
 		}
       
-		public virtual bool Save(bool b_commit)
+		public override bool Save(bool b_commit)
 		{
 			return Save(b_commit, true);
 		}
@@ -1902,7 +1902,7 @@ namespace SeldaNex
 		/// validate again with "AfterSave". Blob writes must follow dbval_object.Save() because
 		/// SaveRTFText reads row keys that the object save may have filled in.
 		/// </summary>
-		public virtual bool Save(bool b_commit, bool b_showwait)
+		public override bool Save(bool b_commit, bool b_showwait)
 		{
 			bool rslt = true;
 			JTWaitForm jt_wait = new JTWaitForm(cJTApplicationText.GetUserMessage("SAVINGDATA"));
@@ -2166,12 +2166,12 @@ namespace SeldaNex
 				}
 			}
 		}
-		public virtual string SaveChanges()
+		public override string SaveChanges()
 		{
 			return SaveChanges(true);
 		}
 
-		public virtual string SaveChanges(bool b_ask)
+		public override string SaveChanges(bool b_ask)
 		{
 			return SaveChanges(b_ask, true);
 		}
@@ -2181,7 +2181,7 @@ namespace SeldaNex
 		/// exception message. Search forms never ask. Work waiting for a commit counts as a change
 		/// only when b_saveuncommitted is set.
 		/// </summary>
-		public virtual string SaveChanges(bool b_ask, bool b_saveuncommitted)
+		public override string SaveChanges(bool b_ask, bool b_saveuncommitted)
 		{
 			// Check for changed data and ask if the user wants to save changes
 			string s_userinput;
@@ -2288,7 +2288,7 @@ namespace SeldaNex
 		/// Read-only forms and forms the user chose not to save roll back the connection and empty
 		/// the dataset. A failed save returns "Cancel", so the form stays open.
 		/// </summary>
-		public virtual string HideForm()
+		public override string HideForm()
 		{
 			if (b_readonly)
 			{
@@ -2328,7 +2328,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual string CloseForm(string s_event)
+		public override string CloseForm(string s_event)
 		{
 			// The event "Close" discards changes without asking.
 			if (b_readonly || s_event == "Close")
@@ -2375,7 +2375,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual void Print(string s_event)
+		public override void Print(string s_event)
 		{
 			Print(s_event, (cNodeType)null);
 		}
@@ -2475,7 +2475,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual string ValidateForm(string s_event)
+		public override string ValidateForm(string s_event)
 		{
 			string s_return = "OK";
 			try
@@ -2501,7 +2501,7 @@ namespace SeldaNex
 		}
 
 		//Used for Calling Graphic Methods.
-		public virtual void resetGraphicForm(string s_nodecode)
+		public override void resetGraphicForm(string s_nodecode)
 		{
 		}
 
@@ -2541,7 +2541,7 @@ namespace SeldaNex
 		/// '§'. A panel with no controls is disposed and the form falls back to itself as main
 		/// control.
 		/// </summary>
-		protected virtual bool SetDetPanel()
+		protected override bool SetDetPanel()
 		{
 			bool b_return = true;
 
@@ -2692,7 +2692,7 @@ namespace SeldaNex
 			}
 		}
 
-		public virtual void UpdateParent(string sobjectid, string snewparent, string soldparent)
+		public override void UpdateParent(string sobjectid, string snewparent, string soldparent)
 		{
 
 		}

@@ -8,11 +8,8 @@ using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraReports.UI;
 
-using JTControls;
-using JTConnect;
 using JTLib;
 using JTUserMessage;
-using JTControls.NaviTools;
 using QuadaNix;
 using cJTFonts = FDVLib.cJTFonts;
 
@@ -44,7 +41,7 @@ namespace SeldaNex
         private cJTPanelControl pan_header;
         private cJTLabel lab_header;
         private cJTPanelControl pan_detail;
-        private cForm codeForm;
+        private QuadaNix.cForm codeForm;
         private String s_lastForm;
         private bool b_newuser;
 
@@ -509,7 +506,7 @@ namespace SeldaNex
                         else
                         {
                             activeconn.Rollback();
-                            codeForm.FormDataSet.Clear();
+                            ((cForm)codeForm).FormDataSet.Clear();
                         }
                     }
                     else
@@ -524,8 +521,8 @@ namespace SeldaNex
                             activeconn.Rollback();
                             // Other code forms can have no dataset, so it is cleared only when
                             // present.
-                            if (codeForm.FormDataSet != null)
-                                codeForm.FormDataSet.Clear();
+                            if (((cForm)codeForm).FormDataSet != null)
+                                ((cForm)codeForm).FormDataSet.Clear();
                         }
                     }
                 }

@@ -222,6 +222,48 @@ namespace SeldaNex
             this.b_comboupdating = false;
         }
 
+        /// <summary>
+        /// The level combos (K1..K10) of the equipment search: reloads the list for s_category (as
+        /// UpdateData), then keeps only the rows that match the codes chosen at the other levels:
+        /// k_levelValues[i, 0] is the code chosen at level i + 1 ("" or a null array narrows
+        /// nothing), compared with the list's column k1..k10 where the list has it. A search
+        /// category other than "ALL" keeps the rows of that category where the list has "kategori".
+        /// </summary>
+        public void UpdateDataForCombo(string[,] k_levelValues, string s_category, bool b_update, string s_searchcategory)
+        {
+            this.UpdateData(null, s_category, b_update);
+
+            DataTable dt = this.Properties.DataSource as DataTable;
+            if (dt == null)
+            {
+                DataView dv_src = this.Properties.DataSource as DataView;
+                if (dv_src != null) dt = dv_src.Table;
+            }
+            if (dt == null) return;
+
+            string s_filter = "";
+            if (k_levelValues != null)
+            {
+                for (int i = 0; i < k_levelValues.GetLength(0); i++)
+                {
+                    string s_code = k_levelValues[i, 0];
+                    string s_col = "k" + (i + 1).ToString();
+                    // The combo's own level is not narrowed by its own value.
+                    if (string.IsNullOrEmpty(s_code) || string.Equals(this.Name, s_col, StringComparison.OrdinalIgnoreCase) || !dt.Columns.Contains(s_col))
+                        continue;
+                    s_filter += (s_filter.Length > 0 ? " and " : "") + s_col + " = '" + s_code.Replace("'", "''") + "'";
+                }
+            }
+            if (s_searchcategory != null && s_searchcategory != "ALL" && dt.Columns.Contains("kategori"))
+            {
+                s_filter += (s_filter.Length > 0 ? " and " : "") + "kategori = '" + s_searchcategory.Replace("'", "''") + "'";
+            }
+
+            DataView dv = new DataView(dt);
+            dv.RowFilter = s_filter;
+            this.Properties.DataSource = dv;
+        }
+
         public void UpdateDataFromSQL(string s_sql)
         {
             this.b_comboupdating = true;

@@ -430,6 +430,89 @@ namespace SeldaNex
             }
         }
         /// <summary>
+        /// Builds the pivot of estimated (timer_est) against used (timer) personnel hours of the
+        /// newest i_maxjobs jobs of each job specification: area and job specification down, the
+        /// job's planned date across. s_filter1 limits the equipment (alias u) and s_filter2 the
+        /// job specifications (alias js). The rows keep js_objectid and jh_objectid for ShowObject.
+        /// </summary>
+        public void GetDataForEstANdUsedHours(string s_filter1, string s_filter2, int i_maxjobs)
+        {
+            string s_sql = "select u.k1 omrade, js.objectid js_objectid, js.ovskrift ovskrift, j.objectid jh_objectid, " +
+                "nvl(j.plan_dato, j.forf_dato) dato, res.timer_est estimert, res.timer brukt " +
+                "from utstyr u, t29jobb_spesifikasjon js, t24jobb_historikk j, t135ressurser res " +
+                "where u.objid = js.objid and j.js_objectid = js.objectid and j.systemstatus <> 'L' " +
+                "and res.objectid = j.objectid and res.restype = 'P' and nvl(j.plan_dato, j.forf_dato) is not null";
+            if (s_filter1.Length > 0)
+            {
+                s_sql = s_sql + " and " + s_filter1;
+            }
+            if (s_filter2.Length > 0)
+            {
+                s_sql = s_sql + " and " + s_filter2;
+            }
+            s_sql = s_sql + " order by js.objectid, nvl(j.plan_dato, j.forf_dato) desc";
+            DataSet ds = new DataSet();
+            string s_ret = activeconn.GetDataSet(ref ds, "estogbrukt", s_sql);
+            if (s_ret != "OK")
+            {
+                throw new cDBException(s_ret);
+            }
+            // A job has one row per personnel resource. Rows are newest first per specification,
+            // so the first i_maxjobs jobs met are kept and the rows of later jobs are dropped.
+            System.Collections.Hashtable ht_jobs = new System.Collections.Hashtable();
+            foreach (DataRow dr in ds.Tables["estogbrukt"].Select())
+            {
+                string s_js = dr["js_objectid"].ToString();
+                if (!ht_jobs.ContainsKey(s_js))
+                {
+                    ht_jobs[s_js] = new System.Collections.ArrayList();
+                }
+                System.Collections.ArrayList a_jobs = (System.Collections.ArrayList)ht_jobs[s_js];
+                if (!a_jobs.Contains(dr["jh_objectid"].ToString()))
+                {
+                    if (a_jobs.Count >= i_maxjobs)
+                    {
+                        dr.Delete();
+                        continue;
+                    }
+                    a_jobs.Add(dr["jh_objectid"].ToString());
+                }
+            }
+            ds.AcceptChanges();
+            this.ds_data = ds;
+
+            cJTRibbonFormWindow re_form = new cJTRibbonFormWindow();
+            re_form.InitializeRibbonForm("LOVSTD");
+            piv_grid = new PivotGridControl();
+            piv_grid.Dock = DockStyle.Fill;
+            piv_grid.CellDoubleClick += new PivotCellEventHandler(piv_grid_CellDoubleClick);
+            pan_grid = new PanelControl();
+            pan_grid.Dock = DockStyle.Fill;
+            re_form.Controls.Add(pan_grid);
+            pan_grid.Controls.Add(piv_grid);
+            det_tstr = new cJTDevExToolStrip(activeconn, "PRINTFORM", "", (cNodeType)null);
+            det_tstr.ItemClicked += new System.EventHandler(det_tstr_ItemClicked);
+            det_tstr.Dock = DockStyle.Top;
+            re_form.Controls.Add(det_tstr);
+            re_form.AddRibbon();
+
+            piv_grid.DataSource = ds_data;
+            piv_grid.DataMember = "estogbrukt";
+            // Field name, caption key and area of each pivot field.
+            string[,] a_fields = { { "OMRADE", "MArea", "RowArea" }, { "OVSKRIFT", "JOBNAME", "RowArea" },
+                { "DATO", "PLANNEDDATE", "ColumnArea" }, { "ESTIMERT", "SHOWESTHOURS", "DataArea" }, { "BRUKT", "HOURS", "DataArea" } };
+            for (int i = 0; i < a_fields.GetLength(0); i++)
+            {
+                PivotGridField field = new PivotGridField();
+                field.FieldName = a_fields[i, 0];
+                field.Caption = cJTApplicationText.GetUserMessage(a_fields[i, 1]);
+                field.Area = (PivotArea)Enum.Parse(typeof(PivotArea), a_fields[i, 2]);
+                field.Name = "pivotGridField" + (i + 1).ToString();
+                piv_grid.Fields.Add(field);
+            }
+            if (cStartData.ShowAllWindowsAsDialog == "J") { re_form.ShowDialog(); re_form.Dispose(); } else { re_form.Show(); }
+        }
+        /// <summary>
         /// Every outcome ends by closing the wait form. Only an error also shows a message; a
         /// cancel ends silently.
         /// </summary>

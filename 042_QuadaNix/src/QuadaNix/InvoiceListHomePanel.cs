@@ -28,6 +28,40 @@ namespace QuadaNix
             CreateInvoiceListPanel(typeofList, typeOfInvoice);
         }
 
+        /// <summary>
+        /// Header with the query's name over the invoice list. typeofList picks the invoices:
+        /// "APPROVED" (the default of the setup) the approved ones not yet posted, "NOTAPPROVED"
+        /// those still waiting, "REJECTED" the rejected ones, "LOG" the posted log; any other value
+        /// lists every unposted invoice. typeOfInvoice is the setup's kind of list (INVOICELIST).
+        /// </summary>
+        private void CreateInvoiceListPanel(string typeofList, string typeOfInvoice)
+        {
+            this.homeitemheader = new cJTLabel();
+            this.homeitemheader.AutoSizeMode = LabelAutoSizeMode.None;
+            this.homeitemheader.Height = 40;
+            this.homeitemheader.Font = cJTFonts.JTBoldFont(cJTFonts.JTFontSize + 6);
+            this.homeitemheader.Text = " " + this.usr_qry.QueryName;
+
+            this.homeitempanel = new cJTPanelControl();
+            this.homeitempanel.Tag = usr_qry.ObjectID;
+
+            showInvoicesInLog = typeofList == "LOG";
+            if (typeofList == "APPROVED")
+                whereClause = "approved_flag <> 0";
+            else if (typeofList == "NOTAPPROVED")
+                whereClause = isyDBC.isyNvl("approved_flag", "0") + " = 0 and " + isyDBC.isyNvl("rejected_flag", "0") + " = 0";
+            else if (typeofList == "REJECTED")
+                whereClause = "rejected_flag <> 0";
+            else
+                whereClause = null;
+
+            InvoiceListGrid = new RentalModule.View.InvoiceList(false);
+            InvoiceListGrid.Dock = DockStyle.Fill;
+            InvoiceListGrid.EventToMainWindow += new EventHandler(InvoiceListGrid_EventToMainWindow);
+            this.homeitempanel.Controls.Add(InvoiceListGrid);
+            InvoiceListGrid.SetDataSource(null, whereClause, showInvoicesInLog);
+        }
+
         private void InvoiceListGrid_EventToMainWindow(object sender, EventArgs e)
         {
             // The cast expects ISYEventArgs; any other EventArgs type throws here.

@@ -12,6 +12,7 @@ using CommonLibraries.DatabaseManager;
 using FDVLib;
 using FDVSQL;
 using FDVUserMessage;
+using SeldaNex;
 
 namespace QuadaNix
 {
@@ -31,6 +32,25 @@ namespace QuadaNix
 			{
 				userControl.UpdateLinks();
 			}
+		}
+
+		/// <summary>
+		/// Header with the query's name over the embedded LeaseOverview.
+		/// </summary>
+		private void CreateExternalFormPanel()
+		{
+			this.homeitemheader = new cJTLabel();
+			this.homeitemheader.AutoSizeMode = LabelAutoSizeMode.None;
+			this.homeitemheader.Height = 40;
+			this.homeitemheader.Font = cJTFonts.JTBoldFont(cJTFonts.JTFontSize + 6);
+			this.homeitemheader.Text = " " + this.usr_qry.QueryName;
+
+			this.homeitempanel = new cJTPanelControl();
+			this.homeitempanel.Tag = usr_qry.ObjectID;
+
+			userControl = new LeaseOverview();
+			userControl.Dock = DockStyle.Fill;
+			this.homeitempanel.Controls.Add(userControl);
 		}
 
 		public LeaseOverViewHomePanel(DatabaseHandler conn, cUserQuery qry, string s_type)

@@ -507,7 +507,7 @@ namespace QuadaNix
             int done = 0;
             int tot = 0;
             int protdone = 1;
-            ICommonDatabase db = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+            DatabaseHandler db = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
             if (_DataModel.Tables["tabeller"] != null)
             {
                 tot = _DataModel.Tables["tabeller"].Rows.Count;

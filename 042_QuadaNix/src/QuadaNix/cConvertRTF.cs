@@ -347,10 +347,10 @@ namespace QuadaNix
                         if (msout != null && rtf_text != null)
                         {
                             // rtf brutto
-                            rtf_text.LoadFile(msout, DocumentFormat.Rtf);
+                            rtf_text.LoadFile(msout, DevExpress.XtraRichEdit.DocumentFormat.Rtf);
 
                             // plain rtf
-                            rtf_text_plain.LoadFile(msout, DocumentFormat.PlainText);
+                            rtf_text_plain.LoadFile(msout, DevExpress.XtraRichEdit.DocumentFormat.PlainText);
 
                             // markerer kontrollen som loaded
                             rtf_text.RTFStatus = "Loaded";

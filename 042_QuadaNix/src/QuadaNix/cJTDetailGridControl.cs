@@ -2194,7 +2194,9 @@ namespace QuadaNix
 					}
 					else
 					{
-						cDocForm.AddDocumentRevision(activeconn, this, ref dataval_object, ColTableName, s_gridobjectid, s_gridtype);
+						WELDEBEX.cObject wel_object = dataval_object;
+						cDocForm.AddDocumentRevision(activeconn, this, ref wel_object, ColTableName, s_gridobjectid, s_gridtype);
+						dataval_object = wel_object;
 					}
 				}
 				else if (s_newrow == "AddNewRow")
@@ -2218,7 +2220,9 @@ namespace QuadaNix
 
 					if (!b_stop)
 					{
-						cJTEvent creationevent = new cJTEvent(activeconn, this, ref dataval_object, ColTableName, s_gridobjectid, s_gridcategory, s_gridvariant, s_gridtype);
+						WELDEBEX.cObject wel_object = dataval_object;
+						cJTEvent creationevent = new cJTEvent(activeconn, this, ref wel_object, ColTableName, s_gridobjectid, s_gridcategory, s_gridvariant, s_gridtype);
+						dataval_object = wel_object;
 
 						creationevent.jteventfinished += new System.EventHandler(ev_jteventfinished);
 

@@ -221,7 +221,9 @@ namespace QuadaNix
 
     private void CreateNewRow(string s_tstevent)
     {
-      cJTEvent jeve = new cJTEvent(activeconn, this, ref dataval_object, s_tablename, s_listobjectid, s_listcategory, s_listvariant, s_list_type);
+      WELDEBEX.cObject wel_object = dataval_object;
+      cJTEvent jeve = new cJTEvent(activeconn, this, ref wel_object, s_tablename, s_listobjectid, s_listcategory, s_listvariant, s_list_type);
+      dataval_object = wel_object;
       jeve.jteventfinished += new EventHandler(ev_jteventfinished);
       jeve.PerformEvent(s_tstevent);
     }

@@ -2814,7 +2814,7 @@ namespace QuadaNix
                 }
                 else if (s_eventname == "ShowDBTestTool")
                 {
-                    cISYDravoRiaTestAndDebugTool dbt = new cISYDravoRiaTestAndDebugTool();
+                    cJTTestForm dbt = new cJTTestForm();
                     dbt.ShowDialog();
                     dbt.Dispose();
                 }
@@ -2853,7 +2853,7 @@ namespace QuadaNix
                     }
                     else
                     {
-                        QuadaNix.Dialogbilder.MatrikkelSyncForm ms = new QuadaNix.Dialogbilder.MatrikkelSyncForm();
+                        QuadaNix.Dialogbilder.MatrikkelSyncFormValviza ms = new QuadaNix.Dialogbilder.MatrikkelSyncFormValviza();
                         ms.ShowDialog();
 
                     }

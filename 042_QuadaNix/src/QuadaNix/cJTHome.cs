@@ -736,6 +736,733 @@ namespace QuadaNix
             }
         }
         // Contructor
+        /// <summary>
+        /// Reads the parameters, works out which stored layout to use, loads up to nine panel
+        /// queries and nests them in splitters. Any exception is shown to the user and stops the
+        /// build, so panels added before the failure stay on screen.
+        /// </summary>
+        private void ShowHome(DatabaseHandler conn, string s_expltype, string s_hometype_in, string s_params_in,
+            string s_showforuser, string s_showformodule)
+        {
+            try
+            {
+                b_vertical = false;
+                bool b_setup = false;
+                if (s_expltype == "JTMyPageSetup")
+                {
+                    b_setup = true;
+                }
+                string s_apptype = "";
+                string s_module = "";
+                string s_split = "";
+                int i_index;
+                int i_end;
+
+                // s_params_in holds "?Key=value" pairs; each value runs to the next '?' or to the
+                // end. For example "Setup?User=ABC?Modul=X" gives s_userid "ABC" and s_module "X".
+                if (s_params_in != null)
+                {
+                    // Setup mode needs both the JTMyPageSetup explorer type and parameters that
+                    // start with "Setup". Any other parameter string turns it off.
+                    if (s_params_in.IndexOf("Setup") != 0)
+                    {
+                        b_setup = false;
+                    }
+
+                    i_index = s_params_in.IndexOf("?User=");
+                    i_end = s_params_in.IndexOf("?", i_index + 6);
+
+                    if (i_index > -1)
+                    {
+                        if (i_end > -1)
+                        {
+                            s_userid = s_params_in.Substring(i_index + 6, i_end - (i_index + 6));
+                        }
+                        else
+                        {
+                            s_userid = s_params_in.Substring(i_index + 6);
+                        }
+                    }
+                    i_index = s_params_in.IndexOf("?Apptype=");
+                    i_end = s_params_in.IndexOf("?", i_index + 9);
+                    if (i_index > -1)
+                    {
+                        if (i_end > -1)
+                        {
+                            s_apptype = s_params_in.Substring(i_index + 9, i_end - (i_index + 9));
+                        }
+                        else
+                        {
+                            s_apptype = s_params_in.Substring(i_index + 9);
+                        }
+                    }
+                    i_index = s_params_in.IndexOf("?Modul=");
+                    i_end = s_params_in.IndexOf("?", i_index + 7);
+                    if (i_index > -1)
+                    {
+                        if (i_end > -1)
+                        {
+                            s_module = s_params_in.Substring(i_index + 7, i_end - (i_index + 7));
+                        }
+                        else
+                        {
+                            s_module = s_params_in.Substring(i_index + 7);
+                        }
+                    }
+                    i_index = s_params_in.IndexOf("?Splitt=");
+                    i_end = s_params_in.IndexOf("?", i_index + 8);
+                    if (i_index > -1)
+                    {
+                        if (i_end > -1)
+                        {
+                            s_split = s_params_in.Substring(i_index + 8, i_end - (i_index + 8));
+                        }
+                        else
+                        {
+                            s_split = s_params_in.Substring(i_index + 8);
+                        }
+                    }
+                }
+
+                // An explicit user or module given by the caller overrides the one parsed from the
+                // parameters.
+                if (s_showforuser != null)
+                {
+                    s_userid = s_showforuser;
+                }
+
+                if (s_showformodule != null)
+                {
+                    s_module = s_showformodule;
+                }
+
+                if (s_split == "Vertikal")
+                {
+                    b_vertical = true; ;
+                }
+
+                activeconn = conn;
+
+                home_items = new System.Collections.ArrayList();
+
+                cJTPanelControl pan_head = null;
+                cJTPanelControl pan_content = null;
+
+                // i_variant is the base number of the layout queries, and i_baseindex is the base
+                // template index passed to the setup panel. Both start at 110 and change with the
+                // explorer type or app type.
+                int i_variant = 110;
+                i_baseindex = 110;
+
+                if (b_setup)
+                {
+                    i_variant = 5010;
+                }
+                else
+                {
+                    if (s_expltype == "JTEiendom")
+                    {
+                        i_variant = 5110;
+                    }
+                    else if (s_expltype == "JTRCM")
+                    {
+                        i_variant = 5120;
+                    }
+                    else if (s_expltype == "ISYPark")
+                    {
+                        i_variant = 5210;
+                    }
+                    else if (s_expltype == "JTMaledata")
+                    {
+                        i_variant = 5150;
+                    }
+                    else if (s_expltype == "ISYEiendom")
+                    {
+                        i_variant = 5310;
+                    }
+                }
+
+                if (s_apptype.Length > 0)
+                {
+                    if (s_apptype == "JTEiendom")
+                    {
+                        i_baseindex = 5110;
+                    }
+                    else if (s_apptype == "JTRCM")
+                    {
+                        i_baseindex = 5120;
+                    }
+                    else if (s_apptype == "ISYPark")
+                    {
+                        i_baseindex = 5210;
+                    }
+                    else if (s_apptype == "JTMaledata")
+                    {
+                        i_baseindex = 5150;
+                    }
+                    else if (s_apptype == "ISYEiendom")
+                    {
+                        i_baseindex = 5310;
+                    }
+                }
+
+                // A module layout from the database replaces i_variant, except in setup mode, and
+                // replaces i_baseindex only when a module was given.
+                if (s_hometype_in != "Home" || s_module.Length > 0)
+                {
+                    //hent hjemmeside for modul
+                    FindModuleHome(activeconn, b_setup, s_hometype_in, s_module, ref i_variant, ref i_baseindex);
+                }
+                else
+                {
+                }
+
+                // Each query number is the base plus its position, so base 5110 gives queries 5111
+                // to 5119 for panels 1 to 9. Setup mode is the exception: all nine queries use
+                // 5010.
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_2 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_3 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_4 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_5 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_6 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_7 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_8 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_9 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                if (i_variant != 5010)
+                {
+                    i_variant++;
+                }
+                FDVSQL.cUserQuery usr_qry_10 = new FDVSQL.cUserQuery(activeconn, i_variant.ToString(), s_userid);
+
+                // Panel 1 is the root. The PLASSERING row holds its splitter sizes and is taken
+                // out of the query. A VERTIKAL row makes the layout vertical unless the parameters
+                // asked for a different split.
+                if (usr_qry_2.QueryFound)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_2 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_2 = new System.Drawing.Size();
+                    System.Collections.ArrayList qry_loc_2_remove = new System.Collections.ArrayList();
+
+                    int a = 0;
+                    for (; a < usr_qry_2.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_2.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_2 = (FDVSQL.cObject.PanQuery)usr_qry_2.QryList[a];
+                            qry_loc_2_remove.Add(a);
+                        }
+                        else if (((FDVSQL.cObject.PanQuery)usr_qry_2.QryList[a]).fieldname.ToUpper() == "VERTIKAL")
+                        {
+                            if (s_split == "" || s_split == "Vertikal")
+                            {
+                                b_vertical = true;
+                            }
+                            qry_loc_2_remove.Add(a);
+                        }
+                    }
+                    // Rows are removed from the highest index down, so the indices still waiting
+                    // to be removed stay valid.
+                    a = qry_loc_2_remove.Count - 1;
+                    for (; a > -1; a--)
+                    {
+                        usr_qry_2.QryList.RemoveAt(Convert.ToInt32(qry_loc_2_remove[a]));
+                    }
+
+                    str_loc_2 = new System.Drawing.Size();
+                    GetLocation(qry_loc_2, ref str_loc_2);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_2, 1, usr_qry_2, ref pnc_act, ref lla_head);
+
+                    // Panel 1's "w" value is the outer splitter position (sec1). Its "h" value is
+                    // the position of the splitter under panel 1 (sec11).
+                    i_sec1 = str_loc_2.Width;
+                    i_sec11 = str_loc_2.Height;
+
+                    // sec1 exists only when panel 2 exists. Without it, panel 1 fills the whole
+                    // control and no other panel is placed, because the later blocks need sec1 or
+                    // its children.
+                    if (usr_qry_3.QueryFound)
+                    {
+                        sec1 = new cJTSplitContainerControl();
+                        sec1.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec1.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec1.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec1.Dock = DockStyle.Fill;
+                        // Outer splitters run one way and the inner ones the other way, so the
+                        // layout becomes a grid of columns split into rows, or the reverse when
+                        // vertical.
+                        sec1.Horizontal = !b_vertical;
+                        sec1.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+
+                        if (usr_qry_5.QueryFound)
+                        {
+                            sec11 = new cJTSplitContainerControl();
+                            sec11.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                            sec11.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                            sec11.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                            sec11.Dock = DockStyle.Fill;
+                            sec11.Horizontal = b_vertical;
+
+                            sec1.Panel1.Controls.Add(sec11);
+                            // The content panel is added before the header. WinForms docks the
+                            // last added control first, so the header takes the top and the Fill
+                            // content gets the rest.
+                            sec11.Panel1.Controls.Add(pnc_act);
+                            sec11.Panel1.Controls.Add(lla_head);
+                            sec11.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                        }
+                        else
+                        {
+                            sec1.Panel1.Controls.Add(pnc_act);
+                            sec1.Panel1.Controls.Add(lla_head);
+                        }
+                        this.Controls.Add(sec1);
+                    }
+                    else
+                    {
+                        this.Controls.Add(pnc_act);
+                        this.Controls.Add(lla_head);
+                    }
+                    pnc_act = null;
+                    lla_head = null;
+                }
+
+                // Panel 2 goes into sec1.Panel2, either directly, through sec21 (when panel 6
+                // exists) or through sec2 (when panel 3 exists).
+                if (usr_qry_3.QueryFound && sec1 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_2 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_2 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_3.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_3.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_2 = (FDVSQL.cObject.PanQuery)usr_qry_3.QryList[a];
+                            // Removing the row inside the forward loop skips the row that follows
+                            // it. This is harmless only while a query has a single PLASSERING row.
+                            usr_qry_3.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_2 = new System.Drawing.Size();
+                    GetLocation(qry_loc_2, ref str_loc_2);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_2, 2, usr_qry_3, ref pnc_act, ref lla_head);
+
+                    i_sec2 = str_loc_2.Width;
+                    i_sec21 = str_loc_2.Height;
+
+                    if (usr_qry_4.QueryFound)
+                    {
+                        sec2 = new cJTSplitContainerControl();
+
+                        sec2.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec2.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec2.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec2.Dock = DockStyle.Fill;
+                        sec2.Horizontal = !b_vertical;
+                        sec2.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                    }
+
+                    if (usr_qry_6.QueryFound)
+                    {
+                        sec21 = new cJTSplitContainerControl();
+                        sec21.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec21.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec21.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec21.Dock = DockStyle.Fill;
+                        sec21.Horizontal = b_vertical;
+
+                        if (usr_qry_4.QueryFound)
+                        {
+                            sec2.Panel1.Controls.Add(sec21);
+                        }
+                        else
+                        {
+                            sec1.Panel2.Controls.Add(sec21);
+                        }
+
+                        sec21.Panel1.Controls.Add(pnc_act);
+                        sec21.Panel1.Controls.Add(lla_head);
+                        sec21.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                    }
+                    else
+                    {
+                        if (usr_qry_4.QueryFound)
+                        {
+                            sec2.Panel1.Controls.Add(pnc_act);
+                            sec2.Panel1.Controls.Add(lla_head);
+                        }
+                        else
+                        {
+                            sec1.Panel2.Controls.Add(pnc_act);
+                            sec1.Panel2.Controls.Add(lla_head);
+                        }
+                    }
+
+                    // sec2 is added here even if it was never created in this call.
+                    sec1.Panel2.Controls.Add(sec2);
+                }
+
+                // Panel 3 goes into sec2.Panel2, and splits again through sec31 when panel 7
+                // exists.
+                if (usr_qry_4.QueryFound && sec2 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_3 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_3 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_4.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_4.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_3 = (FDVSQL.cObject.PanQuery)usr_qry_4.QryList[a];
+                            usr_qry_4.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_3 = new System.Drawing.Size();
+                    GetLocation(qry_loc_3, ref str_loc_3);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_3, 3, usr_qry_4, ref pnc_act, ref lla_head);
+                    // For panels below the top row, only the "h" value is used, as the position of
+                    // the splitter under that panel.
+                    i_sec31 = str_loc_3.Height;
+
+                    if (usr_qry_7.QueryFound)
+                    {
+                        sec31 = new cJTSplitContainerControl();
+                        sec31.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec31.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec31.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec31.Dock = DockStyle.Fill;
+                        sec31.Horizontal = b_vertical;
+
+                        sec2.Panel2.Controls.Add(sec31);
+
+                        sec31.Panel1.Controls.Add(pnc_act);
+                        sec31.Panel1.Controls.Add(lla_head);
+                        sec31.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                    }
+                    else
+                    {
+                        sec2.Panel2.Controls.Add(pnc_act);
+                        sec2.Panel2.Controls.Add(lla_head);
+                    }
+                }
+
+                // Panel 4 goes under panel 1 inside sec11, splitting again through sec12 when
+                // panel 8 exists.
+                if (usr_qry_5.QueryFound && sec11 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_4 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_4 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_5.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_5.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_4 = (FDVSQL.cObject.PanQuery)usr_qry_5.QryList[a];
+                            usr_qry_5.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_4 = new System.Drawing.Size();
+                    GetLocation(qry_loc_4, ref str_loc_4);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_4, 4, usr_qry_5, ref pnc_act, ref lla_head);
+                    i_sec12 = str_loc_4.Height;
+
+                    if (usr_qry_8.QueryFound)
+                    {
+                        sec12 = new cJTSplitContainerControl();
+
+                        sec12.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec12.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec12.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec12.Dock = DockStyle.Fill;
+                        sec12.Horizontal = b_vertical;
+
+                        sec11.Panel2.Controls.Add(sec12);
+
+                        sec12.Panel1.Controls.Add(pnc_act);
+                        sec12.Panel1.Controls.Add(lla_head);
+                        sec12.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                    }
+                    else
+                    {
+                        sec11.Panel2.Controls.Add(pnc_act);
+                        sec11.Panel2.Controls.Add(lla_head);
+                    }
+                }
+
+                // Panel 5 goes under panel 2 inside sec21, splitting again through sec22 when
+                // panel 9 exists.
+                if (usr_qry_6.QueryFound && sec21 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_5 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_5 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_6.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_6.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_5 = (FDVSQL.cObject.PanQuery)usr_qry_6.QryList[a];
+                            usr_qry_6.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_5 = new System.Drawing.Size();
+                    GetLocation(qry_loc_5, ref str_loc_5);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+                    GetPanels(qry_loc_5, 5, usr_qry_6, ref pnc_act, ref lla_head);
+
+                    i_sec22 = str_loc_5.Height;
+
+                    if (usr_qry_9.QueryFound)
+                    {
+                        sec22 = new cJTSplitContainerControl();
+
+                        sec22.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec22.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec22.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec22.Dock = DockStyle.Fill;
+                        sec22.Horizontal = b_vertical;
+
+                        sec21.Panel2.Controls.Add(sec22);
+
+                        sec22.Panel1.Controls.Add(pnc_act);
+                        sec22.Panel1.Controls.Add(lla_head);
+                        sec22.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                    }
+                    else
+                    {
+                        sec21.Panel2.Controls.Add(pnc_act);
+                        sec21.Panel2.Controls.Add(lla_head);
+                    }
+                }
+
+                // Panel 6 goes under panel 3 inside sec31, splitting again through sec32 when
+                // panel 10 exists.
+                if (usr_qry_7.QueryFound && sec31 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_6 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_6 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_7.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_7.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_6 = (FDVSQL.cObject.PanQuery)usr_qry_7.QryList[a];
+                            usr_qry_7.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_6 = new System.Drawing.Size();
+                    GetLocation(qry_loc_6, ref str_loc_6);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_6, 6, usr_qry_7, ref pnc_act, ref lla_head);
+                    i_sec32 = str_loc_6.Height;
+
+                    if (usr_qry_10.QueryFound)
+                    {
+                        sec32 = new cJTSplitContainerControl();
+
+                        sec32.FixedPanel = DevExpress.XtraEditors.SplitFixedPanel.Panel1;
+                        sec32.Panel1.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec32.Panel2.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+                        sec32.Dock = DockStyle.Fill;
+                        sec32.Horizontal = b_vertical;
+
+                        sec31.Panel2.Controls.Add(sec32);
+
+                        sec32.Panel1.Controls.Add(pnc_act);
+                        sec32.Panel1.Controls.Add(lla_head);
+                        sec32.SplitterMoved += new System.EventHandler(sec_SplitterMoved);
+                    }
+                    else
+                    {
+                        sec31.Panel2.Controls.Add(pnc_act);
+                        sec31.Panel2.Controls.Add(lla_head);
+                    }
+                }
+
+                // Panels 7 to 9 are leaves. They fill the second half of the splitter made for
+                // them and their size values are not used.
+                if (usr_qry_8.QueryFound && sec12 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_7 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_7 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_8.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_8.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_7 = (FDVSQL.cObject.PanQuery)usr_qry_8.QryList[a];
+                            usr_qry_8.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_7 = new System.Drawing.Size();
+                    GetLocation(qry_loc_7, ref str_loc_7);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_7, 7, usr_qry_8, ref pnc_act, ref lla_head);
+                    sec12.Panel2.Controls.Add(pnc_act);
+                    sec12.Panel2.Controls.Add(lla_head);
+                }
+
+                if (usr_qry_9.QueryFound && sec22 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_8 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_8 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_9.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_9.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_8 = (FDVSQL.cObject.PanQuery)usr_qry_9.QryList[a];
+                            usr_qry_9.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_8 = new System.Drawing.Size();
+                    GetLocation(qry_loc_8, ref str_loc_8);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_8, 8, usr_qry_9, ref pnc_act, ref lla_head);
+                    sec22.Panel2.Controls.Add(pnc_act);
+                    sec22.Panel2.Controls.Add(lla_head);
+                }
+
+                if (usr_qry_10.QueryFound && sec32 != null)
+                {
+                    FDVSQL.cObject.PanQuery qry_loc_9 = new FDVSQL.cObject.PanQuery();
+                    System.Drawing.Size str_loc_9 = new System.Drawing.Size();
+
+                    int a = 0;
+                    for (; a < usr_qry_10.QryList.Count; a++)
+                    {
+                        if (((FDVSQL.cObject.PanQuery)usr_qry_10.QryList[a]).fieldname.ToUpper() == "PLASSERING")
+                        {
+                            qry_loc_9 = (FDVSQL.cObject.PanQuery)usr_qry_10.QryList[a];
+                            usr_qry_10.QryList.RemoveAt(a);
+                        }
+                    }
+
+                    str_loc_9 = new System.Drawing.Size();
+                    GetLocation(qry_loc_9, ref str_loc_9);
+
+                    cJTPanelControl pnc_act;
+                    cJTLabel lla_head;
+
+                    pnc_act = null;
+                    lla_head = null;
+
+                    GetPanels(qry_loc_9, 9, usr_qry_10, ref pnc_act, ref lla_head);
+                    sec32.Panel2.Controls.Add(pnc_act);
+                    sec32.Panel2.Controls.Add(lla_head);
+                }
+            }
+
+            catch (System.Exception e)
+            {
+                cUserMessage.ShowMessage(e.Message);
+            }
+        }
+
         public cJTHome(DatabaseHandler conn, string s_expltype, string s_hometype_in, string s_params_in)
         {
             DateTime dt_jtehstart = System.DateTime.Now;

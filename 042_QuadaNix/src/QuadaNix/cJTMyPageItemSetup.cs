@@ -634,6 +634,197 @@ namespace QuadaNix {
         }
 
         /// <summary>
+        /// Loads the saved setup for s_user into the controls. "%" opens the standard setup
+        /// read-only, and Save refuses that user. Every exception is swallowed here, so a failed
+        /// load leaves the panel at its constructor defaults or partly filled.
+        /// </summary>
+        public void ShowCurrentConfig(string s_user) {
+            // Save reads this field, so ShowCurrentConfig must run before Save. If it has not run,
+            // the user is null and SqlText writes it as an empty string.
+            s_thisuser = s_user;
+
+            bool b_readonly = false;
+            if (s_thisuser == "%") {
+                b_readonly = true;
+            }
+            try {
+                FDVSQL.cUserQuery user_qry = new FDVSQL.cUserQuery(activeconn, i_panelindeks.ToString(), s_user, true);
+                navn.EditValue = user_qry.ObjectName;
+                // A category of "NULL" is what Save writes for a hidden or empty tile, so it loads
+                // as unchecked.
+                if (user_qry.QryList != null && user_qry.ObjectCategory != "NULL") {
+                    if (chb_show != null) {
+                        chb_show.Checked = true;
+                        chb_show.Properties.ReadOnly = b_readonly;
+                    }
+                    if (com_type != null) {
+                        com_type.Properties.ReadOnly = b_readonly;
+                    }
+                    if (bredde != null && hoyde != null) {
+                        bredde.Properties.ReadOnly = b_readonly;
+                        hoyde.Properties.ReadOnly = b_readonly;
+                    }
+
+                    System.Collections.ArrayList _list = user_qry.QryList;
+                    if (_list.Count > 0) {
+                        FDVSQL.cObject.PanQuery _row1 = ((FDVSQL.cObject.PanQuery)_list[0]);
+                        Size _size = new Size();
+
+                        // The first entry holds the size part written by Save.
+                        GetLocation(_row1.fieldvalue, ref _size);
+
+                        if (bredde != null && hoyde != null) {
+                            // Save stores the edited width as height on a vertical tile, so the
+                            // values are swapped back here to keep a save and reload round trip
+                            // stable.
+                            if (b_vertical) {
+                                bredde.EditValue = _size.Height;
+                                hoyde.EditValue = _size.Width;
+                            } else {
+                                bredde.EditValue = _size.Width;
+                                hoyde.EditValue = _size.Height;
+                            }
+                        }
+
+                        if (_row1.tablename.ToUpper() == "TASKS") {
+                            // Setting the type raises com_type_EditValueChanged, which creates the
+                            // type's controls on first use. It must come before the null checks
+                            // below, or those controls would still be null and the stored values
+                            // would be skipped.
+                            com_type.EditValue = "TASKS";
+                            if (_list.Count > 1 && com_list != null) {
+                                com_list.EditValue = ((FDVSQL.cObject.PanQuery)_list[1]).fieldvalue;
+                            }
+                        } else if (_row1.tablename.ToUpper() == "CALENDAR") {
+                            com_type.EditValue = "CALENDAR";
+                            // The stored value is "from_to", split at the first underscore. "3_10"
+                            // gives from "3" and to "10". A value with no underscore goes wholly
+                            // to "to", and "from" stays "0".
+                            if (_list.Count > 1 && periode_fra != null && periode_til != null) {
+                                string s_temp = ((FDVSQL.cObject.PanQuery)_list[1]).fieldvalue;
+                                int i_pos = s_temp.IndexOf("_");
+                                string s_til = "0";
+                                string s_fra = "0";
+                                if (i_pos > -1) {
+                                    s_fra = s_temp.Substring(0, i_pos);
+                                    s_til = s_temp.Substring(i_pos + 1);
+                                } else {
+                                    s_til = s_temp;
+                                }
+                                periode_fra.EditValue = s_fra;
+                                periode_til.EditValue = s_til;
+                                periode_fra.Properties.ReadOnly = b_readonly;
+                                periode_til.Properties.ReadOnly = b_readonly;
+                            }
+                        } else if (_row1.tablename.ToUpper() == "WIZARDS") {
+                            com_type.EditValue = "WIZARDS";
+                            if (_list.Count > 1 && list_wiz != null) {
+                                // Entries after the first are the wizard rows written by Save.
+                                // They are matched on fieldname, the wizard code, against the item
+                                // values of the check list.
+                                for (int j = 1; j < _list.Count; j++) {
+                                    try {
+                                        for (int i = 0; i < list_wiz.Items.Count; i++) {
+                                            if (list_wiz.Items[i].Value.ToString() == ((FDVSQL.cObject.PanQuery)_list[j]).fieldname) {
+                                                list_wiz.Items[i].CheckState = System.Windows.Forms.CheckState.Checked;
+                                            }
+                                        }
+                                    } catch {
+                                    }
+                                }
+                            }
+                        } else if (_row1.tablename.ToUpper() == "KPI") {
+                            com_type.EditValue = "KPI";
+                            if (_list.Count > 1 && list_kpis != null) {
+                                // KPI rows are matched on fieldvalue, because Save puts the KPI
+                                // code in the fourth field of "[KPI;KPIID;KPI;code]".
+                                for (int j = 1; j < _list.Count; j++) {
+                                    try {
+                                        for (int i = 0; i < list_kpis.Items.Count; i++) {
+                                            if (list_kpis.Items[i].Value.ToString() == ((FDVSQL.cObject.PanQuery)_list[j]).fieldvalue) {
+                                                list_kpis.Items[i].CheckState = System.Windows.Forms.CheckState.Checked;
+                                            }
+                                        }
+                                    } catch {
+                                    }
+                                }
+                            }
+                        } else if (_row1.tablename.ToUpper() == "KPICHART") {
+                            com_type.EditValue = "KPICHART";
+                            if (_list.Count > 0) {
+                                string s_sql = ((FDVSQL.cObject.PanQuery)_list[0]).validatesql;
+                                // Save puts either the free text or the combo value into the same
+                                // slot. A "%" in it is taken to mean free text, so the value goes
+                                // to the text box. Any other value goes to the combo.
+                                if (s_sql.IndexOf("%") > -1) {
+                                    if (txb_kpichart != null) {
+                                        txb_kpichart.EditValue = ((FDVSQL.cObject.PanQuery)_list[0]).validatesql;
+                                        txb_kpichart.Properties.ReadOnly = b_readonly;
+                                        if (com_kpicharttype != null) {
+                                            com_kpicharttype.EditValue = ((FDVSQL.cObject.PanQuery)_list[0]).validatetype;
+                                            com_kpicharttype.Properties.ReadOnly = b_readonly;
+                                        }
+                                    }
+                                } else {
+                                    if (com_kpichart != null) {
+                                        com_kpichart.EditValue = ((FDVSQL.cObject.PanQuery)_list[0]).validatesql;
+                                        com_kpichart.Properties.ReadOnly = b_readonly;
+                                        if (com_kpicharttype != null) {
+                                            com_kpicharttype.EditValue = ((FDVSQL.cObject.PanQuery)_list[0]).validatetype;
+                                            com_kpicharttype.Properties.ReadOnly = b_readonly;
+                                        }
+                                    }
+                                }
+                            }
+                        } else if (_row1.tablename.ToUpper() == "WEB") {
+                            com_type.EditValue = "WEB";
+                            if (_list.Count > 0) {
+                                if (web_url != null) {
+                                    // The URL is read from validatetype, the slot that follows the
+                                    // size in "[web;...;size;url;URL]".
+                                    web_url.EditValue = ((FDVSQL.cObject.PanQuery)_list[0]).validatetype;
+                                    web_url.Properties.ReadOnly = b_readonly;
+                                }
+                            }
+                        } else if (_row1.tablename.ToUpper() == "NULL") {
+                            if (chb_show != null) {
+                                chb_show.Checked = false;
+                            }
+                        } else if (_row1.tablename.ToUpper() == "MYINVOICELIST") {
+                            // The list type follows the size in "[myinvoicelist;...;size;type;INVOICELIST]".
+                            com_type.EditValue = "MYINVOICELIST";
+                            if (comboBoxInvoiceListType != null) {
+                                comboBoxInvoiceListType.EditValue = _row1.validatetype;
+                                comboBoxInvoiceListType.Properties.ReadOnly = b_readonly;
+                            }
+                        } else if (_row1.tablename.ToUpper() == "SEARCH") {
+                            // The search module follows the size in "[search;...;size;module;]".
+                            com_type.EditValue = "SEARCH";
+                            if (com_searchmodule != null && !string.IsNullOrEmpty(_row1.validatetype)) {
+                                com_searchmodule.EditValue = _row1.validatetype;
+                                com_searchmodule.Properties.ReadOnly = b_readonly;
+                            }
+                        } else {
+                            // Types with no extra settings (resources, shortcuts, alerts) only
+                            // need the type set.
+                            com_type.EditValue = _row1.tablename.ToUpper();
+                        }
+                    } else {
+                        if (chb_show != null) {
+                            chb_show.Checked = false;
+                        }
+                    }
+                
+                } else {
+                    if (chb_show != null) {
+                        chb_show.Checked = false;
+                    }
+                }
+            } catch (Exception) {
+            }
+        }
+
+        /// <summary>
         /// Parses a stored size of the form "w&lt;width&gt;:h&lt;height&gt;" into str. For
         /// "w300:h200" the colon is at 4 and "w" at 0, so the width is the three characters "300";
         /// the rest "h200" has no further colon, so its length goes negative and the height is

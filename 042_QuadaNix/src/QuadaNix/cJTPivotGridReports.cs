@@ -181,6 +181,85 @@ namespace QuadaNix
             }
         }
 
+        /// <summary>
+        /// Estimated against used personnel hours of the job specifications: for each job
+        /// specification (filter s_addpostparam on js) of the equipment (filter s_postparam on u),
+        /// its last i_maxjobs jobs in the history with the estimated (timer_est) and used (timer)
+        /// hours, shown in a pivot window (area and job specification down, job dates across).
+        /// </summary>
+        private void GetDataForEstANdUsedHours(string s_postparam, string s_addpostparam, int i_maxjobs)
+        {
+            string s_date = isyDBC.isyNvl("j.plan_dato", "j.forf_dato");
+            string query = "select u.k1 omrade, js.ovskrift ovskrift, js.objectid js_objectid, j.objectid jh_objectid, " + s_date + " dato, res.timer_est estimert, res.timer brukt " +
+                "from utstyr u, t29jobb_spesifikasjon js, t24jobb_historikk j, t135ressurser res " +
+                "where u.objid = js.objid and j.js_objectid = js.objectid and j.systemstatus <> 'L' and res.objectid = j.objectid and res.restype = 'P'";
+            if (s_postparam.Length > 0) query = query + " and " + s_postparam;
+            if (s_addpostparam.Length > 0) query = query + " and " + s_addpostparam;
+            query = query + " order by js.objectid, " + s_date + " desc";
+
+            System.Data.DataSet ds = new System.Data.DataSet();
+            string s_retVal = activeconn.GetDataSet(ds, "estogbrukt", query);
+            if (s_retVal != "OK")
+            {
+                throw (new DatabaseException(s_retVal));
+            }
+
+            // Only the newest i_maxjobs jobs of each job specification are kept.
+            System.Data.DataTable dt = ds.Tables["estogbrukt"];
+            System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> jobs = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>();
+            foreach (System.Data.DataRow dr in dt.Select("", "js_objectid, dato desc"))
+            {
+                string s_js = dr["js_objectid"].ToString();
+                string s_jh = dr["jh_objectid"].ToString();
+                if (!jobs.ContainsKey(s_js)) jobs[s_js] = new System.Collections.Generic.List<string>();
+                if (!jobs[s_js].Contains(s_jh))
+                {
+                    if (jobs[s_js].Count >= i_maxjobs) { dr.Delete(); continue; }
+                    jobs[s_js].Add(s_jh);
+                }
+            }
+            dt.AcceptChanges();
+            ds_data = ds;
+
+            cJTRibbonFormWindow estsrp = new cJTRibbonFormWindow();
+            estsrp.InitializeRibbonForm("LOVSTD");
+            piv_grid = new PivotGridControl();
+            pan_grid = new PanelControl();
+            pan_grid.Dock = DockStyle.Fill;
+            piv_grid.Dock = DockStyle.Fill;
+            piv_grid.CellDoubleClick += piv_grid_CellDoubleClick;
+            estsrp.Controls.Add(pan_grid);
+            pan_grid.Controls.Add(piv_grid);
+            this.det_tstr = new cJTDevExToolStrip(this.activeconn, "PRINTFORM", "", null);
+            this.det_tstr.ItemClicked += this.det_tstr_ItemClicked;
+            this.det_tstr.Dock = DockStyle.Top;
+            estsrp.Controls.Add(this.det_tstr);
+            estsrp.AddRibbon();
+
+            this.piv_grid.DataSource = ds_data;
+            this.piv_grid.DataMember = "estogbrukt";
+            string[,] a_fields = { { "OMRADE", "MArea", "RowArea" }, { "OVSKRIFT", "MJobSpec", "RowArea" }, { "DATO", "DATO", "ColumnArea" }, { "ESTIMERT", "ShowEstimated", "DataArea" }, { "BRUKT", "HOURS", "DataArea" } };
+            for (int i_f = 0; i_f < a_fields.GetLength(0); i_f++)
+            {
+                PivotGridField field = new PivotGridField();
+                field.FieldName = a_fields[i_f, 0];
+                field.Caption = FDVLib.cJTApplicationText.GetUserMessage(a_fields[i_f, 1]);
+                field.Area = (PivotArea)Enum.Parse(typeof(PivotArea), a_fields[i_f, 2]);
+                field.Name = "pivotGridField" + (i_f + 1).ToString();
+                this.piv_grid.Fields.Add(field);
+            }
+
+            if (FDVLib.cStartData.ShowAllWindowsAsDialog == "J")
+            {
+                estsrp.ShowDialog();
+                estsrp.Dispose();
+            }
+            else
+            {
+                estsrp.Show();
+            }
+        }
+
         //Listing/display reportdata in pivottable
         public void GetDataShowJobs()
         {

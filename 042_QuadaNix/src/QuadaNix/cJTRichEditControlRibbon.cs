@@ -46,6 +46,9 @@ namespace QuadaNix
             richEditControl = new RichEditControl();
             richEditControl.Dock = DockStyle.Fill;
             richEditControl.ContentChanged += new EventHandler(richEditControl_ContentChanged);
+            // A double-click opens the text in its own editor, as the ribbon's Editor command.
+            if (b_editorbutton)
+                richEditControl.DoubleClick += new EventHandler(richEditControl_DoubleClick);
             Controls.Add(richEditControl);
             if (b_ribbon)
             {
@@ -152,6 +155,20 @@ namespace QuadaNix
             b_loading = true;
             try { load(); }
             finally { b_loading = false; }
+        }
+
+        /// <summary>
+        /// For a text already shown in its own editor: a double-click no longer opens another one.
+        /// </summary>
+        public void RemoveDoubleClickEventHandlerFromRichEditControl()
+        {
+            richEditControl.DoubleClick -= new EventHandler(richEditControl_DoubleClick);
+        }
+
+        private void richEditControl_DoubleClick(object sender, EventArgs e)
+        {
+            if (jtshowrtfeditor != null)
+                jtshowrtfeditor(this, new FDVSQL.cJTEventArgs("ShowEditor", TableName, DataFieldName));
         }
 
         private void richEditControl_ContentChanged(object sender, EventArgs e)

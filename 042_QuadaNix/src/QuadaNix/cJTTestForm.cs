@@ -14,7 +14,7 @@ namespace QuadaNix
 {
     public partial class cJTTestForm : DevExpress.XtraEditors.XtraForm
     {
-        private cJTRecurrenceInfo rec;
+        private SeldaNex.cJTRecurrenceInfo rec;
         public void cJTTestFormOld5()
         {
             InitializeComponent();

@@ -716,7 +716,7 @@ namespace QuadaNix
                                 if (s_showprice == "Yes") { b_showprice = true; }
                             }
 
-                            cMIBEDEXOrderReport jtrpt = new cMIBEDEXOrderReport(s_figfriendlyname, s_figname, s_lev_k, s_lager, s_bestref_k, b_showprice);
+                            JTReports.cMIBEDEXOrderReport jtrpt = new JTReports.cMIBEDEXOrderReport(s_figfriendlyname, s_figname, s_lev_k, s_lager, s_bestref_k, b_showprice);
                             jtrpt.ShowPreview();
                         }
                         else
