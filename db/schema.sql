@@ -186,6 +186,14 @@ CREATE TABLE IF NOT EXISTS t73rel_jobbspes (
   PRIMARY KEY (objectid_a, objectid_b)
 );
 
+-- The RCM analyses' job specifications and work orders (deleting a job specification deletes
+-- its rows here).
+CREATE TABLE IF NOT EXISTS t168rcm_jobb (
+  analyse_id NUMBER(12) NOT NULL,
+  vedltilt_id NUMBER(12) NOT NULL,
+  objectid NUMBER(12) NOT NULL
+);
+
 CREATE TABLE IF NOT EXISTS t15erstatnings_del (
   objid    NUMBER(12) NOT NULL,
   resdel_k VARCHAR2(30) NOT NULL,

@@ -25,7 +25,7 @@ namespace WELDEBEX
 
 		/// <summary>
 		/// On: deleting the job specification also deletes the relations of the RCM analyses to
-		/// it (objekt_rel, objectid2 the specification). Off when the analysis removes them itself.
+		/// it (t168rcm_jobb, objectid the specification). Off when the analysis removes them itself.
 		/// </summary>
 		public bool DeleteRCMRel
 		{

@@ -141,8 +141,8 @@ namespace WELDEBEX
 			if (b_deletercmrel && ObjectFound)
 			{
 				int i_rows = 0;
-				activeconn.NewDeleteCommand("delete from objekt_rel where objectid2 = ?");
-				activeconn.NewParameterValue("Delete", "objectid2", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+				activeconn.NewDeleteCommand("delete from t168rcm_jobb where objectid = ?");
+				activeconn.NewParameterValue("Delete", "objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
 				string s_ret = activeconn.ExecuteDeleteSQL(ref i_rows);
 				if (s_ret != "OK")
 					return s_ret;

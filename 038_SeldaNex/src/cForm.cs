@@ -198,7 +198,7 @@ namespace SeldaNex
 			}
 		}
 
-		public bool UnsavedData
+		public override bool UnsavedData
 		{
 			get
 			{
@@ -210,7 +210,7 @@ namespace SeldaNex
 			}
 		}
 
-		public bool CancelFormShow
+		public override bool CancelFormShow
 		{
 			get
 			{
@@ -222,7 +222,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string SubFormName
+		public override string SubFormName
 		{
 			get
 			{
@@ -234,7 +234,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string DetailType
+		public override string DetailType
 		{
 			get
 			{
@@ -246,7 +246,7 @@ namespace SeldaNex
 			}
 		}
 
-		public bool SubForm
+		public override bool SubForm
 		{
 			get
 			{
@@ -258,7 +258,7 @@ namespace SeldaNex
 			}
 		}
 
-		public Color FormBackColor
+		public override Color FormBackColor
 		{
 			set
 			{
@@ -267,7 +267,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormMode
+		public override string FormMode
 		{
 			get
 			{
@@ -275,7 +275,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormTitle
+		public override string FormTitle
 		{
 			get
 			{
@@ -289,7 +289,7 @@ namespace SeldaNex
 			}
 		}
 
-		public DataSet FormDataSet
+		public override DataSet FormDataSet
 		{
 			get
 			{
@@ -304,7 +304,7 @@ namespace SeldaNex
 			}
 		}
 
-		public int FormParent
+		public override int FormParent
 		{
 			get
 			{
@@ -316,7 +316,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormCodeFieldName
+		public override string FormCodeFieldName
 		{
 			get
 			{
@@ -337,7 +337,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormNameFieldName
+		public override string FormNameFieldName
 		{
 			get
 			{
@@ -358,7 +358,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormObjectParentFieldName
+		public override string FormObjectParentFieldName
 		{
 			get
 			{
@@ -378,7 +378,7 @@ namespace SeldaNex
 				}
 			}
 		}
-		public string FormObjectFieldName
+		public override string FormObjectFieldName
 		{
 			get
 			{
@@ -399,7 +399,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormObjectTableName
+		public override string FormObjectTableName
 		{
 			get
 			{
@@ -427,7 +427,7 @@ namespace SeldaNex
 			}
 		}
 
-		public int FormDSIndex
+		public override int FormDSIndex
 		{
 			get
 			{
@@ -439,7 +439,7 @@ namespace SeldaNex
 			}
 		}
 
-		public bool DetPanelExists
+		public override bool DetPanelExists
 		{
 			get
 			{
@@ -475,7 +475,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormObjectID
+		public override string FormObjectID
 		{
 			get
 			{
@@ -503,7 +503,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormObjectVariant
+		public override string FormObjectVariant
 		{
 			get
 			{
@@ -524,7 +524,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormObjectPropType
+		public override string FormObjectPropType
 		{
 			get
 			{
@@ -542,7 +542,7 @@ namespace SeldaNex
 			}
 		}
 
-		public string FormCategory
+		public override string FormCategory
 		{
 			get
 			{
@@ -560,7 +560,7 @@ namespace SeldaNex
 					dbval_object.ObjectCategory = value;
 			}
 		}
-		public int FormLevel
+		public override int FormLevel
 		{
 			get
 			{
@@ -579,7 +579,7 @@ namespace SeldaNex
 			}
 		}
       
-		public string FormShowCode
+		public override string FormShowCode
 		{
 			get
 			{
@@ -594,7 +594,7 @@ namespace SeldaNex
 			}
 		}
       
-		public string FormObjName
+		public override string FormObjName
 		{
 			get
 			{
@@ -609,7 +609,7 @@ namespace SeldaNex
 			}
 		}
       
-		public int FormHeight
+		public override int FormHeight
 		{
 			get
 			{
@@ -617,7 +617,7 @@ namespace SeldaNex
 			}
 		}
 
-		public int FormWidth
+		public override int FormWidth
 		{
 			get
 			{
@@ -2806,7 +2806,7 @@ namespace SeldaNex
 		protected int iformwidth;
 		protected string s_formtype;
 		protected string s_db_event;
-        public event EventHandler jtformupdated;
+        public override event EventHandler jtformupdated;
 
 		// Panel mode
         protected cJTTextEdit   txb_omr;

@@ -506,7 +506,7 @@ namespace SeldaNex
                         else
                         {
                             activeconn.Rollback();
-                            ((cForm)codeForm).FormDataSet.Clear();
+                            codeForm.FormDataSet.Clear();
                         }
                     }
                     else
@@ -521,8 +521,8 @@ namespace SeldaNex
                             activeconn.Rollback();
                             // Other code forms can have no dataset, so it is cleared only when
                             // present.
-                            if (((cForm)codeForm).FormDataSet != null)
-                                ((cForm)codeForm).FormDataSet.Clear();
+                            if (codeForm.FormDataSet != null)
+                                codeForm.FormDataSet.Clear();
                         }
                     }
                 }

@@ -17,6 +17,7 @@ namespace FDVSQL
 	{
 		public const string JobSpesFields = "*";
 		private const string s_table = "t29jobb_spesifikasjon";
+		private bool b_deletercmrel = true;
 
 		/// <summary>
 		/// The job specification list of the lists (alias r): icon, category, key and heading, the
@@ -29,6 +30,16 @@ namespace FDVSQL
 		public static string JobSpesSelect
 		{
 			get { return "select " + JobSpesFields + " from t29jobb_spesifikasjon"; }
+		}
+
+		/// <summary>
+		/// On: deleting the job specification also deletes the relations of the RCM analyses to
+		/// it (t168rcm_jobb, objectid the specification). Off when the analysis removes them itself.
+		/// </summary>
+		public bool DeleteRCMRel
+		{
+			get { return b_deletercmrel; }
+			set { b_deletercmrel = value; }
 		}
 
 		public cJobSpes(DatabaseHandler conn) : base(conn)
@@ -132,6 +143,15 @@ namespace FDVSQL
 
 		public override string DeleteData()
 		{
+			if (b_deletercmrel && ObjectFound)
+			{
+				int i_rows = 0;
+				activeconn.NewDeleteCommand("delete from t168rcm_jobb where objectid = ?");
+				activeconn.NewParameterValue("Delete", "objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+				string s_ret = activeconn.ExecuteDeleteSQL(ref i_rows);
+				if (s_ret != "OK")
+					return s_ret;
+			}
 			foreach (DataRow dr in ds_object.Tables[s_table].Rows)
 			{
 				if (dr.RowState != DataRowState.Deleted)

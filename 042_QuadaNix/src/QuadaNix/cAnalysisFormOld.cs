@@ -406,7 +406,7 @@ namespace QuadaNix
                     {
                         // DUMMYTEKST2 marks the same way for the risk matrix. grp_risiko must be
                         // assigned before AddRiskMatrix adds the control into it.
-                        grp_risiko = ((Control)(cJTGroupControl)(pan_detpanel.TextControlsVal[i])).Parent;
+                        grp_risiko = (cJTGroupControl)((Control)(pan_detpanel.TextControlsVal[i])).Parent;
 
                         AddRiskMatrix();
                     }
@@ -1570,7 +1570,9 @@ namespace QuadaNix
                         }
 
                     }
-                    ca_form.SetData(ref dbval_object, s_formcat);
+                    WELDEBEX.cObject dbval_analysis = dbval_object;
+                    ca_form.SetData(ref dbval_analysis, s_formcat);
+                    dbval_object = dbval_analysis;
 
 
                     obj_form.Width = 1550;
@@ -1611,22 +1613,22 @@ namespace QuadaNix
                     if (jteq.EventParameter == "FUNKSJON")
                     {
                         jtnode.LevelCode = com_funk.EditValue.ToString();
-                        jtnode.ObjectCategory = cObjectCategory.RCMFUNK;
+                        jtnode.ObjectCategory = "RCMFUNK";
                     }
                     else if (jteq.EventParameter == "FUNKFEIL")
                     {
                         jtnode.LevelCode = com_funkfeil.EditValue.ToString();
-                        jtnode.ObjectCategory = cObjectCategory.RCMFUFEIL;
+                        jtnode.ObjectCategory = "RCMFUFEIL";
                     }
                     else if (jteq.EventParameter == "FEILMODE")
                     {
                         jtnode.LevelCode = com_feilmode.EditValue.ToString();
-                        jtnode.ObjectCategory = cObjectCategory.RCMFMOD;
+                        jtnode.ObjectCategory = "RCMFMOD";
                     }
                     else if (jteq.EventParameter == "FEILAARSAK")
                     {
                         jtnode.LevelCode = com_feilaarsak.EditValue.ToString();
-                        jtnode.ObjectCategory = cObjectCategory.RCMFAAR;
+                        jtnode.ObjectCategory = "RCMFAAR";
                     }
 
                     if (jtnode.LevelCode.Length > 0)
@@ -1916,7 +1918,7 @@ namespace QuadaNix
             {
                 if (FormDataSet.Tables["t163rcm_analyse"].Rows.Count > 0)
                 {
-                    if (FormDataSet.Tables["t163rcm_analyse"].Rows[0]["kategori"].ToString() == cObjectCategory.ROSNEW)
+                    if (FormDataSet.Tables["t163rcm_analyse"].Rows[0]["kategori"].ToString() == "ROSNEW")
                     {
                         if (grp_maineq != null)
                         {

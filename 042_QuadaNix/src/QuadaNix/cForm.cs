@@ -298,7 +298,7 @@ namespace QuadaNix
 
         #region "HELP METHODS"
 
-        public event EventHandler jtformupdated;
+        public virtual event EventHandler jtformupdated;
 
         #region "Equipment labelgroup with help functions"
 
@@ -1078,7 +1078,7 @@ namespace QuadaNix
             }
         }
 
-        public bool UnsavedData
+        public virtual bool UnsavedData
         {
             get
             {
@@ -1090,7 +1090,7 @@ namespace QuadaNix
             }
         }
 
-        public bool CancelFormShow
+        public virtual bool CancelFormShow
         {
             get
             {
@@ -1102,7 +1102,7 @@ namespace QuadaNix
             }
         }
 
-        public string SubFormName
+        public virtual string SubFormName
         {
             get
             {
@@ -1114,7 +1114,7 @@ namespace QuadaNix
             }
         }
 
-        public string DetailType
+        public virtual string DetailType
         {
             get
             {
@@ -1126,7 +1126,7 @@ namespace QuadaNix
             }
         }
 
-        public bool SubForm
+        public virtual bool SubForm
         {
             get
             {
@@ -1138,7 +1138,7 @@ namespace QuadaNix
             }
         }
 
-        public Color FormBackColor
+        public virtual Color FormBackColor
         {
             set
             {
@@ -1147,12 +1147,12 @@ namespace QuadaNix
             }
         }
 
-        public string FormMode
+        public virtual string FormMode
         {
             get { return s_formmode; }
         }
 
-        public string FormTitle
+        public virtual string FormTitle
         {
             get
             {
@@ -1170,7 +1170,7 @@ namespace QuadaNix
             }
         }
 
-        public DataSet FormDataSet
+        public virtual DataSet FormDataSet
         {
             get
             {
@@ -1184,14 +1184,14 @@ namespace QuadaNix
             set { dbval_object.DSObject = value; }
         }
 
-        public int FormParent
+        public virtual int FormParent
         {
             get { return dbval_object.ParentID; }
             set { dbval_object.ParentID = value; }
 
         }
 
-        public string FormCodeFieldName
+        public virtual string FormCodeFieldName
         {
             get
             {
@@ -1206,7 +1206,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormNameFieldName
+        public virtual string FormNameFieldName
         {
             get
             {
@@ -1221,7 +1221,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjectParentFieldName
+        public virtual string FormObjectParentFieldName
         {
             get
             {
@@ -1236,7 +1236,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjectFieldName
+        public virtual string FormObjectFieldName
         {
             get
             {
@@ -1251,7 +1251,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjectTableName
+        public virtual string FormObjectTableName
         {
             get
             {
@@ -1270,13 +1270,13 @@ namespace QuadaNix
             }
         }
 
-        public int FormDSIndex
+        public virtual int FormDSIndex
         {
             get { return dbval_object.ObjectDSIndex; }
             set { dbval_object.ObjectDSIndex = value; }
         }
 
-        public bool DetPanelExists
+        public virtual bool DetPanelExists
         {
             get
             {
@@ -1314,7 +1314,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjectID
+        public virtual string FormObjectID
         {
             get
             {
@@ -1332,7 +1332,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjectVariant
+        public virtual string FormObjectVariant
         {
             get
             {
@@ -1349,7 +1349,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjectPropType
+        public virtual string FormObjectPropType
         {
             get
             {
@@ -1365,7 +1365,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormCategory
+        public virtual string FormCategory
         {
             get
             {
@@ -1382,7 +1382,7 @@ namespace QuadaNix
             }
         }
 
-        public int FormLevel
+        public virtual int FormLevel
         {
             get
             {
@@ -1400,7 +1400,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormShowCode
+        public virtual string FormShowCode
         {
             get
             {
@@ -1412,7 +1412,7 @@ namespace QuadaNix
             }
         }
 
-        public string FormObjName
+        public virtual string FormObjName
         {
             get
             {
@@ -1424,12 +1424,12 @@ namespace QuadaNix
             }
         }
 
-        public int FormHeight
+        public virtual int FormHeight
         {
             get { return iformheight; }
         }
 
-        public int FormWidth
+        public virtual int FormWidth
         {
             get { return iformwidth; }
         }

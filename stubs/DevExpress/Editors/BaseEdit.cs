@@ -27,6 +27,8 @@ namespace DevExpress.XtraEditors
 
         public BaseControl()
         {
+            // The project's labels and link editors set a transparent BackColor.
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             LookAndFeel = new UserLookAndFeel(this);
         }
 

@@ -1,0 +1,163 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CommonLibraries.DatabaseManager;
+using FDVLib;
+using FDVStartup;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// The start as Program.Main does it (start arguments seeded, SetJTArgs, StartDravoRia with
+    /// autologon) against the database stand-in, with the README's arguments.
+    /// </summary>
+    public class StartDravoRiaTests
+    {
+        static readonly string[] Args = { "DBProviderType=ODBC", "DBProvider=MariaDB Unicode", "DatabaseAlias=dravoria", "Username=dravoria", "Password=dravoria", "Logon=No" };
+
+        /// <summary>
+        /// Runs the start and closes every window it opens meanwhile (the licence prompt, the
+        /// log-on window) as a user who gives no answer would; prompts names them in turn. The
+        /// start statics it changes are restored.
+        /// </summary>
+        static Form Start(string[] startArgs, out string prompts)
+        {
+            DatabaseStandIn.EnsureStarted();
+            if (Environment.GetEnvironmentVariable("TEMP") == null)
+                Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());
+            Hashtable args = cStartData.JTArgs;
+            string appType = cStartData.JTAppType, logOn = cStartData.JTLogon, providerType = cStartData.DBProviderType, provider = cStartData.DBProvider;
+            string appPath = cStartData.ApplicationPath, dataPath = cStartData.DataDirectory;
+            string user = cStartData.JTUser, pwd = cStartData.JTPwd, dbName = cStartData.JTDBName, dbDescription = cStartData.JTDBDescription;
+            DatabaseHandler active = ActiveDatabase.DatabaseHandler;
+            // The log-on the start keeps for its next attempt (private to FDVStart).
+            var logon = new[] { "s_username", "s_password", "s_database" }.Select(n => typeof(FDVStart).GetField(n, BindingFlags.NonPublic | BindingFlags.Static)).ToArray();
+            object[] kept = logon.Select(f => f.GetValue(null)).ToArray();
+            string shown = "";
+            FDVUserMessage.cUserMessage.SuppressMessages = true;
+            try
+            {
+                using (var timer = new Timer { Interval = 300 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                        {
+                            shown += form.GetType().Name + " ";
+                            form.Close();
+                        }
+                    };
+                    timer.Start();
+                    // As Program.Main: the log-on keys seeded empty, then the command line.
+                    cStartData.JTArgs = new Hashtable();
+                    cStartData.JTArgs.Add("DatabaseAlias", "");
+                    cStartData.JTArgs.Add("Username", "");
+                    cStartData.JTArgs.Add("Password", "");
+                    string exepath = Application.ExecutablePath;
+                    Form frm = FDVStart.StartDravoRia(FDVStart.SetJTArgs(startArgs), exepath, exepath, true);
+                    prompts = shown;
+                    return frm;
+                }
+            }
+            finally
+            {
+                if (ActiveDatabase.DatabaseHandler != null && ActiveDatabase.DatabaseHandler != active)
+                    ActiveDatabase.DatabaseHandler.Dispose();
+                ActiveDatabase.DatabaseHandler = active;
+                cStartData.ParseJTParameter("DBProviderType=" + providerType, "test");
+                cStartData.ParseJTParameter("Logon=" + logOn, "test");
+                cStartData.JTArgs = args;
+                cStartData.JTAppType = appType;
+                cStartData.DBProvider = provider;
+                cStartData.ApplicationPath = appPath;
+                cStartData.DataDirectory = dataPath;
+                cStartData.JTUser = user;
+                cStartData.JTPwd = pwd;
+                cStartData.JTDBName = dbName;
+                cStartData.JTDBDescription = dbDescription;
+                for (int i = 0; i < logon.Length; i++)
+                    logon[i].SetValue(null, kept[i]);
+                FDVUserMessage.cUserMessage.SuppressMessages = false;
+            }
+        }
+
+        /// <summary>
+        /// The seed has no customer row (jt_kunde): the start logs on and gives the database's
+        /// owner the database-update window, without asking for a licence key.
+        /// </summary>
+        [Fact]
+        public void StartGivesTheOwnerOfAnEmptyDatabaseTheUpdateWindow()
+        {
+            string prompted;
+            using (Form frm = Start(Args, out prompted))
+            {
+                Assert.IsType<SeldaNex.cISYDravoRiaDBUpdateForm>(frm);
+                Assert.Equal("", prompted);
+            }
+        }
+
+        /// <summary>
+        /// Without Logon=No the start asks for the log-on in its window; closed unanswered, the
+        /// start ends quietly with no window.
+        /// </summary>
+        [Fact]
+        public void StartWithoutLogonNoAsksInTheLogOnWindow()
+        {
+            string prompted;
+            Assert.Null(Start(Args.Take(Args.Length - 1).ToArray(), out prompted));
+            Assert.Equal("cLogOnNew ", prompted);
+        }
+
+        /// <summary>
+        /// A customer row whose licence key does not fit its customer number: the start asks for
+        /// the key and, without one, gives no main window. The database's owner (the README's
+        /// user) is sent to the update window (the up-to-date database version leaves the licence
+        /// as the only reason); anyone else gets none.
+        /// </summary>
+        [Fact]
+        public void StartWithAnInvalidLicenceAsksForTheKeyAndOpensNoMainWindow()
+        {
+            DatabaseStandIn.EnsureStarted();
+            FieldInfo owner = typeof(cStartData).GetField("jtdbowner", BindingFlags.NonPublic | BindingFlags.Static);
+            object ownerName = owner.GetValue(null);
+            using (var handler = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
+            {
+                int rows = 0;
+                handler.NewInsertCommand("insert into jt_kunde (pos, kundenr, navn, lisensid, antlis, dbversjon) values (?, ?, ?, ?, ?, ?)");
+                handler.NewParameterValue("Insert", "pos", "varchar2", 10, "1");
+                handler.NewParameterValue("Insert", "kundenr", "varchar2", 30, "4711");
+                handler.NewParameterValue("Insert", "navn", "varchar2", 100, "Test");
+                handler.NewParameterValue("Insert", "lisensid", "varchar2", 200, "1-2");
+                handler.NewParameterValue("Insert", "antlis", "int", 0, 5);
+                handler.NewParameterValue("Insert", "dbversjon", "varchar2", 30, cStartData.JTAppVersion);
+                Assert.Equal("OK", handler.ExecuteInsertSQL(ref rows));
+                try
+                {
+                    string prompted;
+                    using (Form frm = Start(Args, out prompted))
+                    {
+                        // The key prompt (an input box).
+                        Assert.Equal("Form ", prompted);
+                        Assert.IsType<SeldaNex.cISYDravoRiaDBUpdateForm>(frm);
+                    }
+                    // A user who is not the owner: the key prompt, then (the licence message and)
+                    // the log-on window again, and no window.
+                    owner.SetValue(null, "EIER");
+                    Assert.Null(Start(Args, out prompted));
+                    Assert.StartsWith("Form ", prompted);
+                }
+                finally
+                {
+                    owner.SetValue(null, ownerName);
+                    handler.NewDeleteCommand("delete from jt_kunde where pos = ?");
+                    handler.NewParameterValue("Delete", "pos", "varchar2", 10, "1");
+                    handler.ExecuteDeleteSQL(ref rows);
+                }
+            }
+        }
+    }
+}
