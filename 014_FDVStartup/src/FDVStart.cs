@@ -1594,6 +1594,8 @@ namespace FDVStartup
 					else
 					{
 						cUserMessage.ShowDebugMessage("Pålogget database");
+						// The older (JT) windows reach the database through JTDBConn's active connection.
+						JTDBConn.cActiveConn.ActiveConn = ActiveDatabase.DatabaseHandler;
 						cStartData.JTDBDescription = QuadaNix.cLogOnNew.GetDBDescription(cStartData.JTDBName);
 						cStartData sd = new cStartData(ActiveDatabase.DatabaseHandler, cStartData.JTUser);
 						if (sd.StartDataOK != "OK")

@@ -128,7 +128,11 @@ namespace QuadaNix
 				dt_target.Rows.Add(newrow);
 			}
 			List<string> pkfields = new List<string>();
-			foreach (DataRow drpk in HelpClasses.GetDataTable("select column_name from isyfdvtabpkfields where table_name = '" + s_table.ToUpper() + "' order by position").Rows)
+			DataSet dspk = new DataSet();
+			ActiveDatabase.DatabaseHandler.NewSelectCommand("select column_name from isyfdvtabpkfields where table_name = ? order by position");
+			ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "table_name", "varchar2", 30, s_table.ToUpper());
+			ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(dspk, "pk");
+			foreach (DataRow drpk in dspk.Tables["pk"].Rows)
 			{
 				pkfields.Add(drpk[0].ToString().ToLower());
 			}

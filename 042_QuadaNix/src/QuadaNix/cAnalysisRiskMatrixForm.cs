@@ -79,25 +79,30 @@ namespace QuadaNix {
         }
 
         /// <summary>
+        /// Reads s_sql, whose one value is the risk parameter, into table s_table of ds.
+        /// </summary>
+        private string GetParamTable(DataSet ds, string s_table, string s_sql, string s_param) {
+            formactiveconn.NewSelectCommand(s_sql);
+            formactiveconn.NewParameterValue("Select", "risikopar", "varchar2", 30, s_param ?? "");
+            return formactiveconn.GetDataSetForSelectCommand(ds, s_table);
+        }
+
+        /// <summary>
         /// Shows the matrix of risk parameter s_param (par_nr).
         /// </summary>
         public void UpdateData(String s_param) {
             s_currentparam = s_param;
             try {
-                string s_par = (s_param ?? "").Replace("'", "''");
-                DataTable dt_par = new DataTable();
-                DataTable dt_kons = new DataTable();
-                DataTable dt_sanns = new DataTable();
-                DataTable dt_risk = new DataTable();
-                string s_ret = formactiveconn.GetDataTable(dt_par, "select ledetekst_" + cStartData.LangSuffix + " from t178rcm_risikokonf where par_nr = '" + s_par + "'");
-                if (s_ret == "OK") s_ret = formactiveconn.GetDataTable(dt_kons, "select kode, beskrivelse_" + cStartData.LangSuffix + " from t179rcm_konskonf where risikopar = '" + s_par + "' order by kode");
-                if (s_ret == "OK") s_ret = formactiveconn.GetDataTable(dt_sanns, "select kode, beskrivelse_" + cStartData.LangSuffix + " from t180rcm_sannskonf where risikopar = '" + s_par + "' order by kode desc");
-                if (s_ret == "OK") s_ret = formactiveconn.GetDataTable(dt_risk, "select kons, sanns, karakter from t181rcm_risikokar where risikopar = '" + s_par + "'");
+                DataSet ds = new DataSet();
+                string s_ret = GetParamTable(ds, "par", "select ledetekst_" + cStartData.LangSuffix + " from t178rcm_risikokonf where par_nr = ?", s_param);
+                if (s_ret == "OK") s_ret = GetParamTable(ds, "kons", "select kode, beskrivelse_" + cStartData.LangSuffix + " from t179rcm_konskonf where risikopar = ? order by kode", s_param);
+                if (s_ret == "OK") s_ret = GetParamTable(ds, "sanns", "select kode, beskrivelse_" + cStartData.LangSuffix + " from t180rcm_sannskonf where risikopar = ? order by kode desc", s_param);
+                if (s_ret == "OK") s_ret = GetParamTable(ds, "risk", "select kons, sanns, karakter from t181rcm_risikokar where risikopar = ?", s_param);
                 if (s_ret != "OK") {
                     throw new DatabaseException(s_ret);
                 }
-                lab_header.Text = dt_par.Rows.Count > 0 ? dt_par.Rows[0][0].ToString() : "";
-                FillMatrix(dt_kons, dt_sanns, dt_risk);
+                lab_header.Text = ds.Tables["par"].Rows.Count > 0 ? ds.Tables["par"].Rows[0][0].ToString() : "";
+                FillMatrix(ds.Tables["kons"], ds.Tables["sanns"], ds.Tables["risk"]);
             } catch (DatabaseException dbe) {
                 cUserMessage.ShowMessage(dbe.DatabaseMessage);
             }
