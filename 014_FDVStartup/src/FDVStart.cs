@@ -1625,6 +1625,11 @@ namespace FDVStartup
 							{
 								cStartData.JTReadOnly = sd.CheckReadOnlyAccess();
 								cJTWinLayout.SetControlSizes();
+								// The older (JT) windows read JTLib's start data: loaded from the same arguments and log-on.
+								JTLib.cStartData.JTArgs = new Hashtable();
+								foreach (DictionaryEntry arg in cStartData.JTArgs)
+									JTLib.cStartData.ParseJTParameter(arg.Key + "=" + arg.Value, "commandline");
+								new JTLib.cStartData(JTDBConn.cActiveConn.ActiveConn, cStartData.JTUser);
 							}
 
 							#region "Bytt på nytt passord hvis brukeren er markert for dette"
