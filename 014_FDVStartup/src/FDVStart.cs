@@ -1619,16 +1619,18 @@ namespace FDVStartup
 						}
 						else
 						{
+							// The older (JT) windows, the database update form among them, read JTLib's
+							// start arguments: the same as these.
+							JTLib.cStartData.JTArgs = new Hashtable();
+							foreach (DictionaryEntry arg in cStartData.JTArgs)
+								JTLib.cStartData.ParseJTParameter(arg.Key + "=" + arg.Value, "commandline");
 							// The database update form skips the read-only check and the layout
 							// setup that normal windows use.
 							if (cStartData.JTAppType != "ISYDravoRiaDBUpdate")
 							{
 								cStartData.JTReadOnly = sd.CheckReadOnlyAccess();
 								cJTWinLayout.SetControlSizes();
-								// The older (JT) windows read JTLib's start data: loaded from the same arguments and log-on.
-								JTLib.cStartData.JTArgs = new Hashtable();
-								foreach (DictionaryEntry arg in cStartData.JTArgs)
-									JTLib.cStartData.ParseJTParameter(arg.Key + "=" + arg.Value, "commandline");
+								// The older (JT) windows read JTLib's start data, loaded from the same log-on.
 								new JTLib.cStartData(JTDBConn.cActiveConn.ActiveConn, cStartData.JTUser);
 							}
 

@@ -101,6 +101,57 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// The update window of a database without its customer: the owner connects, and the
+        /// window asks for the new install's customer (number, licence, licences, name).
+        /// </summary>
+        [Fact]
+        public void UpdateWindowConnectsAndAsksForTheNewCustomer()
+        {
+            string prompted;
+            using (Form frm = Start(Args, out prompted))
+            {
+                var edits = Edits(frm);
+                // user (the owner), password, database
+                Assert.Equal(3, edits.Count);
+                edits[1].EditValue = DatabaseStandIn.Password;
+                edits[2].EditValue = DatabaseStandIn.Database;
+                FDVUserMessage.cUserMessage.SuppressMessages = true;
+                try
+                {
+                    frm.Show();
+                    Find<DevExpress.XtraEditors.SimpleButton>(frm).PerformClick();
+                }
+                finally
+                {
+                    FDVUserMessage.cUserMessage.SuppressMessages = false;
+                }
+                Assert.Equal(7, Edits(frm).Count);
+            }
+        }
+
+        static System.Collections.Generic.List<DevExpress.XtraEditors.TextEdit> Edits(Control parent)
+        {
+            var list = new System.Collections.Generic.List<DevExpress.XtraEditors.TextEdit>();
+            foreach (Control c in parent.Controls)
+            {
+                if (c is DevExpress.XtraEditors.TextEdit) list.Add((DevExpress.XtraEditors.TextEdit)c);
+                list.AddRange(Edits(c));
+            }
+            return list;
+        }
+
+        static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) return (T)c;
+                T inner = Find<T>(c);
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Without Logon=No the start asks for the log-on in its window; closed unanswered, the
         /// start ends quietly with no window.
         /// </summary>
