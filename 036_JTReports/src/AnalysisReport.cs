@@ -16,15 +16,7 @@ namespace JTReports
     /// </summary>
     public class AnalysisReport : cJTReportTemplet
     {
-        private const int i_width = 650;
-
         private DataTable dt_analyses;
-
-        /// <summary>The analyses shown; null when they could not be read.</summary>
-        public DataTable AnalysisTable
-        {
-            get { return dt_analyses; }
-        }
 
         public AnalysisReport(string s_header, ArrayList a_where, ArrayList a_sort)
             : base(s_header)
@@ -74,39 +66,22 @@ namespace JTReports
 
             DetailBand detail = new DetailBand();
             detail.KeepTogether = true;
-            detail.Controls.Add(NewLabel(null, "kode", 0, 0, 150, "{0}"));
-            detail.Controls.Add(NewLabel(null, "navn", 150, 0, 350, "{0}"));
-            detail.Controls.Add(NewLabel(null, "revisjon", 500, 0, 150, "Rev. {0}"));
-            detail.Controls.Add(NewLabel(null, "funksjon", 0, 30, 650, "{0}"));
-            detail.Controls.Add(NewLabel(null, "funkfeil", 0, 60, 325, "{0}"));
-            detail.Controls.Add(NewLabel(null, "feilmode", 325, 60, 325, "{0}"));
-            detail.Controls.Add(NewLabel(null, "feilaarsak", 0, 90, 325, "{0}"));
-            detail.Controls.Add(NewLabel(null, "feileffekt1", 325, 90, 325, "{0}"));
-            detail.Controls.Add(NewLabel(null, "mtbf", 0, 120, 100, "MTBF {0}"));
-            detail.Controls.Add(NewLabel(null, "mtbf_enh", 100, 120, 100, "{0}"));
-            detail.Controls.Add(NewLabel(null, "mdt", 325, 120, 100, "MDT {0}"));
-            detail.Controls.Add(NewLabel(null, "mdt_enh", 425, 120, 100, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "kode", 0, 0, 150, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "navn", 150, 0, 350, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "revisjon", 500, 0, 150, TextAlignment.TopLeft, "Rev. {0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "funksjon", 0, 30, 650, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "funkfeil", 0, 60, 325, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "feilmode", 325, 60, 325, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "feilaarsak", 0, 90, 325, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "feileffekt1", 325, 90, 325, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "mtbf", 0, 120, 100, TextAlignment.TopLeft, "MTBF {0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "mtbf_enh", 100, 120, 100, TextAlignment.TopLeft, "{0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "mdt", 325, 120, 100, TextAlignment.TopLeft, "MDT {0}"));
+            detail.Controls.Add(NewLabel(null, dt_analyses, "mdt_enh", 425, 120, 100, TextAlignment.TopLeft, "{0}"));
             detail.Height = 160;
             detailReport.Bands.Add(detail);
             return detailReport;
         }
 
-        private XRLabel NewLabel(string s_text, string s_field, int i_left, int i_top, int i_labelwidth, string s_format)
-        {
-            cJTXRLabel label = new cJTXRLabel();
-            label.Location = new System.Drawing.Point(i_left, i_top);
-            label.Width = Math.Min(i_labelwidth, i_width - i_left);
-            label.StylePriority.UseTextAlignment = false;
-            label.TextAlignment = TextAlignment.TopLeft;
-            if (s_field != null)
-            {
-                label.DataBindings.Add("Text", dt_analyses, s_field, s_format);
-            }
-            else
-            {
-                label.Text = s_text;
-            }
-            return label;
-        }
     }
 }

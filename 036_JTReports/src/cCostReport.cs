@@ -17,8 +17,6 @@ namespace JTReports
     /// </summary>
     public class cCostReport : cJTReportTemplet
     {
-        private const int i_width = 650;
-
         private DataTable dt_costs;
 
         /// <summary>
@@ -86,50 +84,29 @@ namespace JTReports
             GroupHeaderBand gheader = new GroupHeaderBand();
             gheader.GroupFields.Add(new GroupField(s_groupfield, XRColumnSortOrder.Ascending));
             gheader.KeepTogether = true;
-            gheader.Controls.Add(NewLabel(s_grouptext + ": ", null, 0, 0, 150, TextAlignment.TopLeft));
-            gheader.Controls.Add(NewLabel(null, s_groupfield, 150, 0, 500, TextAlignment.TopLeft));
+            gheader.Controls.Add(NewLabel(s_grouptext + ": ", null, null, 0, 0, 150, TextAlignment.TopLeft, null));
+            gheader.Controls.Add(NewLabel(null, dt_costs, s_groupfield, 150, 0, 500, TextAlignment.TopLeft, null));
             gheader.Height = 25;
             detailReport.Bands.Add(gheader);
 
             DetailBand detail = new DetailBand();
             detail.Height = 20;
-            detail.Controls.Add(NewLabel(null, "dato", 0, 0, 80, TextAlignment.TopLeft, "{0:d}"));
-            detail.Controls.Add(NewLabel(null, "kode", 80, 0, 100, TextAlignment.TopLeft));
-            detail.Controls.Add(NewLabel(null, "merknad", 180, 0, 200, TextAlignment.TopLeft));
-            detail.Controls.Add(NewLabel(null, "antall", 380, 0, 80, TextAlignment.TopRight, "{0:n2}"));
-            detail.Controls.Add(NewLabel(null, "pris", 460, 0, 90, TextAlignment.TopRight, "{0:n2}"));
-            detail.Controls.Add(NewLabel(null, "belop", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
+            detail.Controls.Add(NewLabel(null, dt_costs, "dato", 0, 0, 80, TextAlignment.TopLeft, "{0:d}"));
+            detail.Controls.Add(NewLabel(null, dt_costs, "kode", 80, 0, 100, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_costs, "merknad", 180, 0, 200, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_costs, "antall", 380, 0, 80, TextAlignment.TopRight, "{0:n2}"));
+            detail.Controls.Add(NewLabel(null, dt_costs, "pris", 460, 0, 90, TextAlignment.TopRight, "{0:n2}"));
+            detail.Controls.Add(NewLabel(null, dt_costs, "belop", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
             detailReport.Bands.Add(detail);
 
             GroupFooterBand gfooter = new GroupFooterBand();
             gfooter.Height = 25;
-            gfooter.Controls.Add(NewLabel(cJTApplicationText.GetUserMessage("TOTKOST"), null, 380, 0, 170, TextAlignment.TopRight));
-            gfooter.Controls.Add(NewLabel(null, "gruppesum", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
+            gfooter.Controls.Add(NewLabel(cJTApplicationText.GetUserMessage("TOTKOST"), null, null, 380, 0, 170, TextAlignment.TopRight, null));
+            gfooter.Controls.Add(NewLabel(null, dt_costs, "gruppesum", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
             detailReport.Bands.Add(gfooter);
             return detailReport;
         }
 
-        private XRLabel NewLabel(string s_text, string s_field, int i_left, int i_top, int i_labelwidth, TextAlignment align)
-        {
-            return NewLabel(s_text, s_field, i_left, i_top, i_labelwidth, align, null);
-        }
 
-        private XRLabel NewLabel(string s_text, string s_field, int i_left, int i_top, int i_labelwidth, TextAlignment align, string s_format)
-        {
-            cJTXRLabel label = new cJTXRLabel();
-            label.Location = new System.Drawing.Point(i_left, i_top);
-            label.Width = Math.Min(i_labelwidth, i_width - i_left);
-            label.StylePriority.UseTextAlignment = false;
-            label.TextAlignment = align;
-            if (s_field != null)
-            {
-                label.DataBindings.Add("Text", dt_costs, s_field, s_format);
-            }
-            else
-            {
-                label.Text = s_text;
-            }
-            return label;
-        }
     }
 }

@@ -15,8 +15,6 @@ namespace JTReports
     /// </summary>
     public class cInvoiceReport : cJTReportTemplet
     {
-        private const int i_width = 650;
-
         private DataSet ds_invoice;
 
         public cInvoiceReport(string s_obj)
@@ -34,8 +32,8 @@ namespace JTReports
                 { "Forfallsdato", "{0:d}", "forfallsdato" }, { "Status", "{0}", "status" }, { "Merknad", "{0}", "merknad" } };
             for (int i = 0; i < a_head.GetLength(0); i++)
             {
-                this.Detail.Controls.Add(NewLabel(a_head[i, 0], null, null, 0, i * 25, 150));
-                this.Detail.Controls.Add(NewLabel(string.Format(a_head[i, 1], dr[a_head[i, 2]]), null, null, 150, i * 25, 500));
+                this.Detail.Controls.Add(NewLabel(a_head[i, 0], null, null, 0, i * 25, 150, TextAlignment.TopLeft, null));
+                this.Detail.Controls.Add(NewLabel(string.Format(a_head[i, 1], dr[a_head[i, 2]]), null, null, 150, i * 25, 500, TextAlignment.TopLeft, null));
             }
             this.Detail.Height = a_head.GetLength(0) * 25 + 10;
             if (ds_invoice.Tables.Contains("t156konteringselement"))
@@ -51,33 +49,14 @@ namespace JTReports
             detailReport.DataMember = dt_elements.TableName;
             DetailBand detail = new DetailBand();
             detail.Height = 25;
-            detail.Controls.Add(NewLabel(null, dt_elements, "arts_kode", 0, 0, 100));
-            detail.Controls.Add(NewLabel(null, dt_elements, "aktivitets_kode", 100, 0, 100));
-            detail.Controls.Add(NewLabel(null, dt_elements, "objekt_kode", 200, 0, 100));
-            detail.Controls.Add(NewLabel(null, dt_elements, "tekst", 300, 0, 250));
-            XRLabel lb_amount = NewLabel(null, dt_elements, "belop", 550, 0, 100);
-            lb_amount.TextAlignment = TextAlignment.TopRight;
-            detail.Controls.Add(lb_amount);
+            detail.Controls.Add(NewLabel(null, dt_elements, "arts_kode", 0, 0, 100, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_elements, "aktivitets_kode", 100, 0, 100, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_elements, "objekt_kode", 200, 0, 100, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_elements, "tekst", 300, 0, 250, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_elements, "belop", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
             detailReport.Bands.Add(detail);
             return detailReport;
         }
 
-        private XRLabel NewLabel(string s_text, DataTable dt, string s_field, int i_left, int i_top, int i_labelwidth)
-        {
-            cJTXRLabel label = new cJTXRLabel();
-            label.Location = new Point(i_left, i_top);
-            label.Width = Math.Min(i_labelwidth, i_width - i_left);
-            label.StylePriority.UseTextAlignment = false;
-            label.TextAlignment = TextAlignment.TopLeft;
-            if (s_field != null)
-            {
-                label.DataBindings.Add("Text", dt, s_field, s_field == "belop" ? "{0:n2}" : null);
-            }
-            else
-            {
-                label.Text = s_text;
-            }
-            return label;
-        }
     }
 }

@@ -14,6 +14,31 @@ namespace JTReports
     /// </summary>
     public class cJTReportTemplet : DevExpress.XtraReports.UI.XtraReport
     {
+        /// <summary>The width of the report's text area, which the labels of NewLabel keep within.</summary>
+        private const int i_width = 650;
+
+        /// <summary>
+        /// A label of the report's text area at (i_left, i_top), at most i_labelwidth wide: field
+        /// s_field of dt in format s_format, or the fixed text s_text when s_field is null.
+        /// </summary>
+        protected static XRLabel NewLabel(string s_text, System.Data.DataTable dt, string s_field, int i_left, int i_top, int i_labelwidth, DevExpress.XtraPrinting.TextAlignment align, string s_format)
+        {
+            cJTXRLabel label = new cJTXRLabel();
+            label.Location = new Point(i_left, i_top);
+            label.Width = Math.Min(i_labelwidth, i_width - i_left);
+            label.StylePriority.UseTextAlignment = false;
+            label.TextAlignment = align;
+            if (s_field != null)
+            {
+                label.DataBindings.Add("Text", dt, s_field, s_format);
+            }
+            else
+            {
+                label.Text = s_text;
+            }
+            return label;
+        }
+
         private string s_output;
         private string s_exportpath;
         private string s_exportformat;

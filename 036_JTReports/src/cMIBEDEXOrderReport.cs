@@ -16,15 +16,7 @@ namespace JTReports
     /// </summary>
     public class cMIBEDEXOrderReport : cJTReportTemplet
     {
-        private const int i_width = 650;
-
         private DataTable dt_lines;
-
-        /// <summary>The order lines shown; null when they could not be read.</summary>
-        public DataTable OrderLines
-        {
-            get { return dt_lines; }
-        }
 
         public cMIBEDEXOrderReport(string s_header, string s_kategori, string s_lev_k, string s_lager, string s_bestref_k, bool b_showprice)
             : base(s_header)
@@ -45,8 +37,8 @@ namespace JTReports
                 }
                 dt_lines = ds.Tables["t10bestillings_linje"];
                 this.ReportTextHeader = s_header + " " + s_bestref_k;
-                this.Detail.Controls.Add(NewLabel(s_lev_k, null, 0, 0, 300, TextAlignment.TopLeft, null));
-                this.Detail.Controls.Add(NewLabel(s_lager, null, 300, 0, 350, TextAlignment.TopLeft, null));
+                this.Detail.Controls.Add(NewLabel(s_lev_k, null, null, 0, 0, 300, TextAlignment.TopLeft, null));
+                this.Detail.Controls.Add(NewLabel(s_lager, null, null, 300, 0, 350, TextAlignment.TopLeft, null));
                 this.Detail.Height = 35;
                 this.Bands.Add(CreateLineBand(b_showprice && s_kategori != "Inquiry"));
             }
@@ -67,39 +59,22 @@ namespace JTReports
             detailReport.DataMember = dt_lines.TableName;
             DetailBand detail = new DetailBand();
             detail.Height = 25;
-            detail.Controls.Add(NewLabel(null, "resdel_k", 0, 0, 100, TextAlignment.TopLeft, null));
-            detail.Controls.Add(NewLabel(null, "beskrivelse", 100, 0, 250, TextAlignment.TopLeft, null));
-            detail.Controls.Add(NewLabel(null, "antall", 350, 0, 60, TextAlignment.TopRight, "{0:n2}"));
-            detail.Controls.Add(NewLabel(null, "enh", 410, 0, 40, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_lines, "resdel_k", 0, 0, 100, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_lines, "beskrivelse", 100, 0, 250, TextAlignment.TopLeft, null));
+            detail.Controls.Add(NewLabel(null, dt_lines, "antall", 350, 0, 60, TextAlignment.TopRight, "{0:n2}"));
+            detail.Controls.Add(NewLabel(null, dt_lines, "enh", 410, 0, 40, TextAlignment.TopLeft, null));
             if (b_showprice)
             {
-                detail.Controls.Add(NewLabel(null, "pris", 450, 0, 100, TextAlignment.TopRight, "{0:n2}"));
-                detail.Controls.Add(NewLabel(null, "belop", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
+                detail.Controls.Add(NewLabel(null, dt_lines, "pris", 450, 0, 100, TextAlignment.TopRight, "{0:n2}"));
+                detail.Controls.Add(NewLabel(null, dt_lines, "belop", 550, 0, 100, TextAlignment.TopRight, "{0:n2}"));
             }
             else
             {
-                detail.Controls.Add(NewLabel(null, "levdato", 450, 0, 100, TextAlignment.TopLeft, "{0:d}"));
+                detail.Controls.Add(NewLabel(null, dt_lines, "levdato", 450, 0, 100, TextAlignment.TopLeft, "{0:d}"));
             }
             detailReport.Bands.Add(detail);
             return detailReport;
         }
 
-        private XRLabel NewLabel(string s_text, string s_field, int i_left, int i_top, int i_labelwidth, TextAlignment align, string s_format)
-        {
-            cJTXRLabel label = new cJTXRLabel();
-            label.Location = new Point(i_left, i_top);
-            label.Width = Math.Min(i_labelwidth, i_width - i_left);
-            label.StylePriority.UseTextAlignment = false;
-            label.TextAlignment = align;
-            if (s_field != null)
-            {
-                label.DataBindings.Add("Text", dt_lines, s_field, s_format);
-            }
-            else
-            {
-                label.Text = s_text;
-            }
-            return label;
-        }
     }
 }
