@@ -1,12 +1,26 @@
 #!/usr/bin/env bash
 # Starts the database stand-in on this machine (MariaDB, the system's service), creates the
-# program's database and its user, sets sql_mode ORACLE and loads db/schema.sql. Runs as root
-# (the service and the unix-socket login of root); running it again does no harm.
+# program's database and its user, sets sql_mode ORACLE and builds the schema from the database
+# scripts of the update job (017_FDVDBScripts/src/Scripts, the files that the DBScript resources
+# link) and db/schema.sql (what Oracle has built in). Runs as root (the service and the
+# unix-socket login of root); running it again does no harm.
 #   Database dravoria (cStartData's default DatabaseAlias), user dravoria, password dravoria.
 #   The program and the tests reach it through ODBC: DBProviderType=ODBC DBProvider="MariaDB Unicode".
+# The database keeps (as its comment) a checksum of the texts it was built from; when a text has
+# changed since, the database is made again from scratch (in dravoria_new, whose tables then take
+# the old ones' place in one step). A statement that fails prints its error and the rest goes on;
+# the exit status stays 0.
+# It also makes the database dravoria_upd, empty but for db/schema.sql (kept the same way), for the
+# tests of the update job (DatabaseUpdateTests), which build the schema there through the job.
 set -euo pipefail
 cd "$(dirname "$0")"
 DB=dravoria
+UPD=dravoria_upd
+SCRIPTS=../017_FDVDBScripts/src/Scripts
+# The scripts in the order the update job (cJTDBUpdate.UpdateISYDravoRiaDBFromRes) runs them: the
+# sequences, the tables, the views, the default data; the setup data (an XML data set) comes last.
+SCRIPTS_RUN="jt_seq jt_setuptabs_tab jt_kodetabs_tab jt_lobtabs_tab jt_datatabs_tab jt_datatabs_ind isye_tabeller jt_analysemodul InitiativeModule jt_views isydravoriadefaultdata"
+SETUP=isydravoriasetup.xml
 
 # Oracle's unquoted names are the same in any case (the code writes OBJID_SEQ, T218PERS_PRIS_HIST
 # ...): the server keeps table and sequence names in small letters, from its next start on. A
@@ -14,6 +28,14 @@ DB=dravoria
 # is restarted; one that holds it is left running.
 CNF=/etc/mysql/mariadb.conf.d/90-dravoria.cnf
 [ -f "$CNF" ] || printf '[mysqld]\nlower_case_table_names = 1\n' > "$CNF"
+
+# The file folders that the setup data's jtparameters name (ImageDBPath, DocumentDBPath,
+# InvoiceFileLocation, VismaEDIPath).
+mkdir -p /var/lib/dravoria/images /var/lib/dravoria/documents /var/lib/dravoria/invoices /var/lib/dravoria/visma
+
+# One run at a time on this machine.
+exec 9>/tmp/dravoria-start.lock
+flock 9
 
 start_server() {
   service mariadb start >/dev/null 2>&1 || {
@@ -34,11 +56,66 @@ mariadb-admin ping --silent >/dev/null
 
 mariadb <<SQL
 SET GLOBAL sql_mode = 'ORACLE';
-CREATE DATABASE IF NOT EXISTS $DB;
 CREATE USER IF NOT EXISTS '$DB'@'localhost' IDENTIFIED BY '$DB';
-GRANT ALL PRIVILEGES ON $DB.* TO '$DB'@'localhost';
 -- The log-on upper-cases the user name, as Oracle takes it in any case.
 CREATE USER IF NOT EXISTS '${DB^^}'@'localhost' IDENTIFIED BY '$DB';
-GRANT ALL PRIVILEGES ON $DB.* TO '${DB^^}'@'localhost';
+-- The owner grants on its objects to the roles (the update job's GRANT ... TO JT_HJELP and the
+-- grants of isy_roller_tabeller).
+GRANT ALL PRIVILEGES ON $DB.* TO '$DB'@'localhost' WITH GRANT OPTION;
+GRANT ALL PRIVILEGES ON $UPD.* TO '$DB'@'localhost' WITH GRANT OPTION;
+GRANT ALL PRIVILEGES ON $DB.* TO '${DB^^}'@'localhost' WITH GRANT OPTION;
+GRANT ALL PRIVILEGES ON $UPD.* TO '${DB^^}'@'localhost' WITH GRANT OPTION;
+CREATE ROLE IF NOT EXISTS JT_HJELP;
 SQL
-mariadb "$DB" < schema.sql
+
+# Runs a file of statements in a database; prints each failing statement's error with the file's
+# name.
+run() {
+  local err
+  err=$(mariadb --force --local-infile=1 "$1" < "$2" 2>&1 >/dev/null) || true
+  [ -z "$err" ] || sed "s|^|db/start.sh: $(basename "$2"): |" <<<"$err" >&2
+}
+
+# The rows of each table of database $1 that the setup data set $2 holds (its rows are elements
+# named as their table, their columns elements named as the columns).
+load_setup() {
+  local t tag
+  for t in $(mariadb -N -e "SELECT table_name FROM information_schema.tables WHERE table_schema = '$1' AND table_type = 'BASE TABLE'"); do
+    tag=$(grep -o -i -m1 "<$t>" "$2" || true)
+    [ -z "$tag" ] || run "$1" <(printf "LOAD XML LOCAL INFILE '%s' INTO TABLE %s ROWS IDENTIFIED BY '%s';\n" "$(realpath "$2")" "$t" "$tag")
+  done
+}
+
+# The tables and sequences of database $1, each as "$1.name TO $2.name", joined by commas.
+moves() {
+  mariadb -N -e "SET SESSION group_concat_max_len = 1048576; SELECT GROUP_CONCAT(CONCAT('$1.', table_name, ' TO $2.', table_name) SEPARATOR ', ') FROM information_schema.tables WHERE table_schema = '$1' AND table_type IN ('BASE TABLE', 'SEQUENCE')" | sed 's/^NULL$//'
+}
+
+SUM=$(cat start.sh schema.sql $(for s in $SCRIPTS_RUN; do echo "$SCRIPTS/$s.sql"; done) "$SCRIPTS/$SETUP" | sha256sum | cut -c1-64)
+if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WHERE schema_name = '$DB'")" != "$SUM" ]; then
+  # Made whole in ${DB}_new, then its tables and sequences take the place of the old ones in one
+  # step (the tests of others may be running on the database meanwhile), and the views and
+  # routines are made again over them.
+  mariadb -e "DROP DATABASE IF EXISTS ${DB}_new; CREATE DATABASE ${DB}_new; DROP DATABASE IF EXISTS ${DB}_old; CREATE DATABASE ${DB}_old; CREATE DATABASE IF NOT EXISTS $DB;"
+  run "${DB}_new" schema.sql
+  for s in $SCRIPTS_RUN; do [ "$s" = jt_views ] || run "${DB}_new" "$SCRIPTS/$s.sql"; done
+  load_setup "${DB}_new" "$SCRIPTS/$SETUP"
+  # The roles that the setup data grants to.
+  for r in $(mariadb -N -e "SELECT DISTINCT rolle_navn FROM ${DB}_new.isy_roller_tabeller" 2>/dev/null || true); do
+    mariadb -e "CREATE ROLE IF NOT EXISTS \`$r\`"
+  done
+  old=$(moves "$DB" "${DB}_old"); new=$(moves "${DB}_new" "$DB")
+  for v in $(mariadb -N -e "SELECT table_name FROM information_schema.views WHERE table_schema = '$DB'"); do
+    mariadb "$DB" -e "DROP VIEW IF EXISTS $v"
+  done
+  [ -z "$old$new" ] || mariadb -e "RENAME TABLE ${old}${old:+${new:+, }}${new}"
+  run "$DB" schema.sql
+  run "$DB" "$SCRIPTS/jt_views.sql"
+  mariadb -e "DROP DATABASE ${DB}_new; DROP DATABASE ${DB}_old; ALTER DATABASE $DB COMMENT '$SUM'"
+fi
+SUM=$(cat start.sh schema.sql | sha256sum | cut -c1-64)
+if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WHERE schema_name = '$UPD'")" != "$SUM" ]; then
+  mariadb -e "DROP DATABASE IF EXISTS $UPD; CREATE DATABASE $UPD;"
+  run "$UPD" schema.sql
+  mariadb -e "ALTER DATABASE $UPD COMMENT '$SUM'"
+fi

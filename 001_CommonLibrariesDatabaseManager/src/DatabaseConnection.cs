@@ -460,7 +460,8 @@ namespace CommonLibraries.DatabaseManager
 
             storedProcedureCommand.Cancel();
             storedProcedureCommand.Parameters.Clear();
-            storedProcedureCommand.CommandText = TranslateSQL(sql);
+            // The ODBC driver takes a procedure by its call escape.
+            storedProcedureCommand.CommandText = providerType == "ODBC" ? "{call " + TranslateSQL(sql) + "}" : TranslateSQL(sql);
 
             // Tell the provider that we have a stored procedure
             storedProcedureCommand.CommandType = CommandType.StoredProcedure;
@@ -483,7 +484,8 @@ namespace CommonLibraries.DatabaseManager
 
             storedProcedureCommand.Cancel();
             storedProcedureCommand.Parameters.Clear();
-            storedProcedureCommand.CommandText = TranslateSQL(sql);
+            // The ODBC driver takes a procedure by its call escape.
+            storedProcedureCommand.CommandText = providerType == "ODBC" ? "{call " + TranslateSQL(sql) + "}" : TranslateSQL(sql);
 
             // Tell the provider that we have a stored procedure
             storedProcedureCommand.CommandType = CommandType.StoredProcedure;

@@ -54,7 +54,7 @@ namespace CommonLibraries.DatabaseManager
 		{
 			string localSql = sql;
 
-			// SQL for every other provider is returned unchanged.
+			// SQL for every other provider but ODBC (below) is returned unchanged.
 			if (Provider == "MSAccess" || Provider == "SQLServer")
 			{
 				// CONCATENATION
@@ -247,8 +247,72 @@ namespace CommonLibraries.DatabaseManager
 					}
 				}
 			}
+			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J'.
+			else if (providerType == "ODBC")
+			{
+				localSql = TranslateToChar(localSql);
+			}
 
 			return localSql;
+		}
+
+		/// <summary>
+		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
+		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
+		/// 1721060 after the Julian day count's start). Every other to_char stays as it is.
+		/// </summary>
+		/// <param name="sql">SQL string</param>
+		//
+		private static string TranslateToChar(string sql)
+		{
+			int start = 0;
+			while ((start = sql.IndexOf("to_char", start, StringComparison.OrdinalIgnoreCase)) > -1)
+			{
+				int open = start + 7;
+				while (open < sql.Length && char.IsWhiteSpace(sql[open]))
+				{
+					open++;
+				}
+				if (open == sql.Length || sql[open] != '(' || (start > 0 && (char.IsLetterOrDigit(sql[start - 1]) || sql[start - 1] == '_' || sql[start - 1] == '.')))
+				{
+					start += 7;
+					continue;
+				}
+				// The closing parenthesis and the commas between the arguments, outside nested
+				// parentheses and quoted text.
+				int depth = 0, comma = -1, commas = 0, close = -1;
+				bool quoted = false;
+				for (int i = open; i < sql.Length && close < 0; i++)
+				{
+					if (sql[i] == '\'') quoted = !quoted;
+					else if (quoted) continue;
+					else if (sql[i] == '(') depth++;
+					else if (sql[i] == ')' && --depth == 0) close = i;
+					else if (sql[i] == ',' && depth == 1 && commas++ == 0) comma = i;
+				}
+				if (close < 0)
+				{
+					break;
+				}
+				string replacement = null;
+				if (commas == 0)
+				{
+					replacement = "cast(" + sql.Substring(open + 1, close - open - 1) + " as char)";
+				}
+				else if (commas == 1 && sql.Substring(comma + 1, close - comma - 1).Trim().Equals("'J'", StringComparison.OrdinalIgnoreCase))
+				{
+					replacement = "cast(to_days(" + sql.Substring(open + 1, comma - open - 1) + ") + 1721060 as char)";
+				}
+				if (replacement == null)
+				{
+					start = open + 1;
+					continue;
+				}
+				// The scan goes on inside the argument, which may hold another to_char.
+				sql = sql.Substring(0, start) + replacement + sql.Substring(close + 1);
+				start += replacement.IndexOf('(') + 1;
+			}
+			return sql;
 		}
 
 		/// <summary>

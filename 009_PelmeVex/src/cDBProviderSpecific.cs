@@ -28,8 +28,8 @@ namespace JTDBConn
 		
 		/// <summary>
 		/// Rewrites Oracle-style SQL for MSAccess and SQLServer by plain substring replacement,
-		/// keyed on s_provider; other providers get the input back unchanged. The input must not be
-		/// null.
+		/// keyed on s_provider, and to_char for the ODBC stand-in (TranslateToChar); other providers
+		/// get the input back unchanged. The input must not be null.
 		/// </summary>
 		public string TranslateSQL(string s_sql)
 		{
@@ -216,8 +216,70 @@ namespace JTDBConn
 					}
 				}
 			}
+			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J'.
+			else if (s_providertype == "ODBC")
+			{
+				s_ret = TranslateToChar(s_ret);
+			}
 			
 			return s_ret;
+		}
+
+		/// <summary>
+		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
+		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
+		/// 1721060 after the Julian day count's start). Every other to_char stays as it is.
+		/// </summary>
+		private static string TranslateToChar(string s_sql)
+		{
+			int i_start = 0;
+			while ((i_start = s_sql.IndexOf("to_char", i_start, StringComparison.OrdinalIgnoreCase)) > -1)
+			{
+				int i_open = i_start + 7;
+				while (i_open < s_sql.Length && char.IsWhiteSpace(s_sql[i_open]))
+				{
+					i_open++;
+				}
+				if (i_open == s_sql.Length || s_sql[i_open] != '(' || (i_start > 0 && (char.IsLetterOrDigit(s_sql[i_start - 1]) || s_sql[i_start - 1] == '_' || s_sql[i_start - 1] == '.')))
+				{
+					i_start += 7;
+					continue;
+				}
+				// The closing parenthesis and the commas between the arguments, outside nested
+				// parentheses and quoted text.
+				int i_depth = 0, i_comma = -1, i_commas = 0, i_close = -1;
+				bool b_quoted = false;
+				for (int i = i_open; i < s_sql.Length && i_close < 0; i++)
+				{
+					if (s_sql[i] == '\'') b_quoted = !b_quoted;
+					else if (b_quoted) continue;
+					else if (s_sql[i] == '(') i_depth++;
+					else if (s_sql[i] == ')' && --i_depth == 0) i_close = i;
+					else if (s_sql[i] == ',' && i_depth == 1 && i_commas++ == 0) i_comma = i;
+				}
+				if (i_close < 0)
+				{
+					break;
+				}
+				string s_replacement = null;
+				if (i_commas == 0)
+				{
+					s_replacement = "cast(" + s_sql.Substring(i_open + 1, i_close - i_open - 1) + " as char)";
+				}
+				else if (i_commas == 1 && s_sql.Substring(i_comma + 1, i_close - i_comma - 1).Trim().Equals("'J'", StringComparison.OrdinalIgnoreCase))
+				{
+					s_replacement = "cast(to_days(" + s_sql.Substring(i_open + 1, i_comma - i_open - 1) + ") + 1721060 as char)";
+				}
+				if (s_replacement == null)
+				{
+					i_start = i_open + 1;
+					continue;
+				}
+				// The scan goes on inside the argument, which may hold another to_char.
+				s_sql = s_sql.Substring(0, i_start) + s_replacement + s_sql.Substring(i_close + 1);
+				i_start += s_replacement.IndexOf('(') + 1;
+			}
+			return s_sql;
 		}
 		
 		/// <summary>

@@ -984,7 +984,7 @@ namespace FDVLib
         /// <summary>
         /// Gets the first active instance of Outlook running, or creates a new instance if Outlook is not active. When creating a new instance, we start it in the background.
         /// </summary>
-        private static Outlook.Application GetOutlookApplication()
+        internal static Outlook.Application GetOutlookApplication()
         {
             try
             {

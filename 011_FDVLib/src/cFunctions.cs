@@ -58,7 +58,7 @@ namespace FDVLib
         {
             get
             {
-                if (s_condincludelike.Length == 0)
+                if (string.IsNullOrEmpty(s_condincludelike))
                 {
                     s_condincludelike = cStartData.GetJTParameter("CondLimitTypeIncludeLike");
                 }

@@ -409,7 +409,7 @@ namespace ElneRel
             }
             else if (dbval_object.ObjectCategory == "U")
             {
-                ((cEquipment)dbval_object).AddComponentData();
+                ((WELDEBEX.cEquipment)dbval_object).AddComponentData();
                 try
                 {
                     s_imageid = dbval_object.DSObject.Tables["utstyr"].Rows[0]["image_id"].ToString();

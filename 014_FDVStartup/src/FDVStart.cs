@@ -251,7 +251,8 @@ namespace FDVStartup
 					cStartData.JTFormTitle = "ISY Eiendom";
 					EiendomTest fdvform = new EiendomTest(false);
 					fdvform.Dock = DockStyle.Fill;
-					frm = new DevExpress.XtraEditors.XtraForm() {Controls = {fdvform}};
+					if (!fdvform.IsDisposed)
+						frm = new DevExpress.XtraEditors.XtraForm() {Controls = {fdvform}};
 				}
 				else if (cStartData.JTAppType == "JTEiendom")
 				{
@@ -295,6 +296,8 @@ namespace FDVStartup
 					{
 						DataRow dr_curnode = null;
 						cObject.GetObjectData(ActiveDatabase.DatabaseHandler, s_objid, ref dr_curnode, true, "");
+						if (dr_curnode == null)
+							throw new Exception(cJTApplicationText.GetUserMessage("NOOBJECT"));
 						cNodeType nodecurnode = new cNodeType(ActiveDatabase.DatabaseHandler, dr_curnode, dr_curnode.Table.TableName);
 						ArrayList arrobj = new ArrayList();
 						arrobj.Add(nodecurnode);
@@ -348,7 +351,9 @@ namespace FDVStartup
 
 					string objectid = cDocument.CheckExistingExternalDocument(ActiveDatabase.DatabaseHandler,s_objectid);
 
-					if (objectid != null)
+					if (objectid == "0")
+						cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("DOCNOTFOUND"));
+					else
 					{
 						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,objectid,"DOC","D","Get");
 						// The object window can dispose itself while it is being built. Such a
@@ -428,7 +433,9 @@ namespace FDVStartup
 				}
 				else if (cStartData.JTAppType == "UpdateExternalEquipmentPaths")
 				{
-					cExternalData.UpdateExternalEquipmentPaths(ActiveDatabase.DatabaseHandler);
+					string s_result = cExternalData.UpdateExternalEquipmentPaths(ActiveDatabase.DatabaseHandler);
+					if (s_result != "OK")
+						cUserMessage.ShowMessage(s_result);
 				}
 				else if (cStartData.JTAppType == "JTShowDocument")
 				{
@@ -466,9 +473,9 @@ namespace FDVStartup
 						}
 						if (nodecurnode != null)
 						{
-							if (s_variant != null)
+							if (s_variant.Length > 0)
 								nodecurnode.ObjectCatType = s_variant;
-							if (s_variant2 != null)
+							if (s_variant2.Length > 0)
 								nodecurnode.ObjectCatType2 = s_variant2;
 						}
 						if (nodecurnode != null)
@@ -489,7 +496,7 @@ namespace FDVStartup
 					string s_objid = GetArg("objectid");
 					if (s_objid != null)
 					{
-						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,s_objid,"WORKORDER","J","Get_WorkOrderAndExecute");
+						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,s_objid,"WORKORDER","J","Get_WorkOrderAndExecutePartly");
 						if (!fdvform.IsDisposed)
 							frm = fdvform;
 					}
@@ -561,10 +568,12 @@ namespace FDVStartup
 
 						}
 
+						else if ( li_objid == 0)
+						{
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
+						}
 						else
 						{
-							// Without the integration, a missing alt_K still opens the window,
-							// with objid 0.
 							cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,li_objid.ToString(),"WORKORDER","J","New_WorkOrder");
 							if (!fdvform.IsDisposed)
 								frm = fdvform;
@@ -637,6 +646,10 @@ namespace FDVStartup
 								if (!fdvform.IsDisposed)
 									frm = fdvform;
 							}
+						}
+						else if ( li_objid == 0)
+						{
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 						}
 						else
 						{
@@ -747,6 +760,8 @@ namespace FDVStartup
 						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level+1).ToString() + "='.'" ,ref ls_returnobjid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
+						if ( ls_returnobjid == "NOTVALID")
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
 						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,ls_returnobjid,"UTSTYR","U","EQUIP","Get_Equip");
 						if (!fdvform.IsDisposed)
@@ -832,6 +847,8 @@ namespace FDVStartup
 						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where k" + li_k3level + "='" + SqlText(ls_k3name) + "' and k" + (li_k3level + 1) + "='" + SqlText(ls_k2name) + "' and k" + (li_k3level + 2) + "='.'",ref ls_returnobjid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
+						if ( ls_returnobjid == "NOTVALID")
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 
 						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,ls_returnobjid,"UTSTYR","U","EQUIP","Get_Equip");
 						if (!fdvform.IsDisposed)
@@ -909,6 +926,8 @@ namespace FDVStartup
 						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
+						if ( ls_objid == "NOTVALID")
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 						cNodeType nodelista = new cNodeType();
 						nodelista.NodeCode = ls_objid;
 						nodelista.ObjectCategory = "JOBPLAN";
@@ -957,6 +976,8 @@ namespace FDVStartup
 						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
+						if ( ls_objid == "NOTVALID")
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 						cNodeType nodelista = new cNodeType();
 						nodelista.NodeCode = ls_objid;
 						nodelista.ObjectCategory = "HISTORY";
@@ -1003,6 +1024,8 @@ namespace FDVStartup
 						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
+						if ( ls_objid == "NOTVALID")
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 						cNodeType nodelista = new cNodeType();
 						nodelista.NodeCode = ls_objid;
 						nodelista.ObjectCategory = "DEFECTS";
@@ -1049,6 +1072,8 @@ namespace FDVStartup
 						ls_result = ActiveDatabase.DatabaseHandler.GetText("select objid from utstyr where alt_K = '" + SqlText(ls_altk) + "'" ,ref ls_objid);
 						if ( ls_result != "OK" )
 							throw new Exception(ls_result);
+						if ( ls_objid == "NOTVALID")
+							throw new Exception(cJTApplicationText.GetUserMessage("EQUIPNOTEXISTS"));
 						cNodeType nodelista = new cNodeType();
 						nodelista.NodeCode = ls_objid;
 						nodelista.ObjectCategory = "JOBSPEC";
@@ -1115,7 +1140,7 @@ namespace FDVStartup
 					{
 						string s_objid = GetArg("objectid");
 						string s_metatype = GetArg("metatype");
-						if (s_metatype == null)
+						if (s_metatype.Length == 0)
 						{
 							s_metatype = cStartData.GetJTParameter("Metatype");
 							if (s_metatype == null)
@@ -1149,7 +1174,7 @@ namespace FDVStartup
 		
 									if (s_newobjid != null)
 									{
-										cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,s_newobjid,"DOC","I","GetUnsaved");
+										cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,s_newobjid,"DOC","I","GetUnSaved");
 										if (!fdvform.IsDisposed)
 											frm = fdvform;
 									}
@@ -1178,7 +1203,7 @@ namespace FDVStartup
 					{
 						string s_objid = GetArg("objectid");
 						string s_doctype = GetArg("doctype");
-						if (s_doctype == null)
+						if (s_doctype.Length == 0)
 						{
 							s_doctype = cStartData.GetJTParameter("Doctype");
 							if (s_doctype == null)
@@ -1209,7 +1234,7 @@ namespace FDVStartup
 		
 									if (s_newobjid != null)
 									{
-										cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,s_newobjid,"DOC","D","GetUnsaved");
+										cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,s_newobjid,"DOC","D","GetUnSaved");
 										if (!fdvform.IsDisposed)
 											frm = fdvform;
 									}

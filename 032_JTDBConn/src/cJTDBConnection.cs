@@ -415,7 +415,8 @@ namespace JTDBConn
 			}
 			storedprocedurecommand.Cancel();
 			storedprocedurecommand.Parameters.Clear();
-			storedprocedurecommand.CommandText = TranslateSQL(s_sql);
+			// The ODBC driver takes a procedure by its call escape.
+			storedprocedurecommand.CommandText = s_providertype == "ODBC" ? "{call " + TranslateSQL(s_sql) + "}" : TranslateSQL(s_sql);
 			// CommandType is set on every call, so the command text must be a procedure name, not
 			// a SQL statement.
 			storedprocedurecommand.CommandType = CommandType.StoredProcedure;

@@ -350,7 +350,7 @@ namespace JTReports
                     if (s_aar.Length > 0 && s_per.Length > 0)
                     {
                         int i_rev = cFunctions.GetValidBudgetRevision(cActiveConn.ActiveConn, s_aar, s_per);
-                        obj_val = cProject.GetAccountBudget(cActiveConn.ActiveConn, s_aar, s_per, i_rev.ToString(), s_konto, s_param, s_param2);
+                        obj_val = FDVSQL.cProject.GetAccountBudget(cActiveConn.ActiveConn, s_aar, s_per, i_rev.ToString(), s_konto, s_param, s_param2);
                     }
                 }
                 else if (s_dsp == "BUD_TOT_AAR")

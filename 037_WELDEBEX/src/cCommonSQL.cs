@@ -7,7 +7,9 @@ using System.Globalization;
 
 namespace WELDEBEX
 {
-    public partial class cCommonSQL
+    // The lookups that stand only in FDVSQL's version (equipment names and codes, job and defect
+    // status texts, outdoor-object names ...) are reached through it, with the cDBConn converted.
+    public partial class cCommonSQL : FDVSQL.cCommonSQL
     {
         static Hashtable equipmentLevelHashTable;
         public cCommonSQL()
@@ -131,7 +133,7 @@ namespace WELDEBEX
 
             if (s_reltype.StartsWith("PROSJ_"))
             {
-                return cProject.GetProjectNameFromObjectID(activeconn, s_obj);
+                return FDVSQL.cProject.GetProjectNameFromObjectID(activeconn, s_obj);
             }
 
             if (s_reltype.StartsWith("PERS_"))
@@ -833,7 +835,7 @@ namespace WELDEBEX
                 }
                 if (format == "PROSJNAME")
                 {
-                    return arg.ToString() + " - " + cProject.GetProjectName(activeconn, arg.ToString());
+                    return arg.ToString() + " - " + FDVSQL.cProject.GetProjectName(activeconn, arg.ToString());
                 }
                 if (format == "PCATNAME")
                 {

@@ -82,7 +82,7 @@ namespace WELDEBEX
             }
             else if (s_cat == "PROJECT" || s_cat == "PROSJ")
             {
-                s_return = cProject.AdvancedSearch(activeconn, ref ds, qry_list);
+                s_return = FDVSQL.cProject.AdvancedSearch(activeconn, ref ds, qry_list);
             }
             else if (s_cat == "TOOL")
             {
@@ -509,7 +509,7 @@ namespace WELDEBEX
             }
             else if (usr_fin.ObjectCategory == "LEV")
             {
-                cSupplier.SimpleSearch(activeconn, ref ds, s_param, usr_fin);
+                FDVSQL.cSupplier.SimpleSearch(activeconn, ref ds, s_param, usr_fin);
             }
             else if (usr_fin.ObjectCategory == "RESDEL")
             {
@@ -517,7 +517,7 @@ namespace WELDEBEX
             }
             else if (usr_fin.ObjectCategory == "PROJECT")
             {
-                cProject.SimpleSearch(activeconn, ref ds, s_param, usr_fin);
+                FDVSQL.cProject.SimpleSearch(activeconn, ref ds, s_param, usr_fin);
             }
             else if (usr_fin.ObjectCategory == "TOOL")
             {

@@ -2592,9 +2592,9 @@ namespace WELDEBEX
                 string s_autdokkode = cStartData.GetJTParameter("AUT_DOKKODE");
                 if (s_autdokkode == "true" || b_auto)
                 {
-                    s_prefix = cStartData.GetJTParameter("DOK_PREFIX");
-                    s_sifferantall = cStartData.GetJTParameter("DOK_SIFFER");
-                    s_suffix = cStartData.GetJTParameter("DOK_SUFFIX");
+                    s_prefix = cStartData.GetJTParameter("DOK_PREFIX") ?? "";
+                    s_sifferantall = cStartData.GetJTParameter("DOK_SIFFER") ?? "";
+                    s_suffix = cStartData.GetJTParameter("DOK_SUFFIX") ?? "";
                 }
 
                 if (s_suffix.IndexOf("YEAR") > -1)

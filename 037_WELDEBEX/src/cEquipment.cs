@@ -121,7 +121,7 @@ namespace WELDEBEX
         /// Builds the insert command with 87 positional '?' placeholders, one for each column in
         /// the field list.
         /// </summary>
-        private void SetEquip_InsertCommand()
+        public void SetEquip_InsertCommand()
         {
             try
             {
@@ -261,7 +261,7 @@ namespace WELDEBEX
         /// Builds the update command: 87 set columns, then a where on objid and timestamp, for 89
         /// positional parameters in total.
         /// </summary>
-        private void SetEquip_UpdateCommand()
+        public void SetEquip_UpdateCommand()
         {
             try
             {

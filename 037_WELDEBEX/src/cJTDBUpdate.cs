@@ -805,8 +805,11 @@ namespace WELDEBEX
                         s_res = s_res.Substring(0, j);
                     }
                 }
-                else
+                else if (cStartData.DBProviderType == "ODBC" && s_res.ToUpper().IndexOf("PUBLIC SYNONYM") > -1)
                 {
+                    // The database stand-in (MariaDB, reached through ODBC) has no synonyms: its
+                    // users reach the owner's objects in the owner's database by name.
+                    s_res = "";
                 }
             }
             catch (Exception ex)
@@ -2167,6 +2170,7 @@ namespace WELDEBEX
                                     {
                                         if (s_status.Length > 4) s_error = s_status.Substring(0, 9);
                                     }
+                                    s_error = FDVSQL.cJTDBUpdate.OracleErrorCode(s_error);
                                     if (s_error.ToUpper() == "ORA-01921")
                                     {
                                         // Role already exists

@@ -7,22 +7,34 @@ namespace WELDEBEX
 	/// <summary>
 	/// Summary description for cJTEventArgs.
 	/// </summary>
-	public class cJTEventArgs : System.EventArgs 
+	public class cJTEventArgs : FDVSQL.cJTEventArgs 
 	{// This class holds attributes used to describe a trigger taking place in the application
 		/// <summary>
 		/// Event data passed between screens; each constructor fills only its own fields, and the
-		/// rest stay null.
+		/// rest stay null. The fields are the newer version's (FDVSQL), so one event passes the
+		/// casts of both versions' windows; the node is held there, and read here as this
+		/// version's node (converted once for each node set).
 		/// </summary>
-		public string EventType;
-		public string EventParameter;
-		public string EventParameter2;
-		public string EventParameter3;
-		public cNodeType EventNode;
-		public ArrayList EventObjects;
-		public object EventObject;
-		public object EventTag;
-		public string EventObjectType;
-		public string SenderName;
+		private cNodeType eventnode;
+		private FDVSQL.cNodeType eventnodeset;
+		public new cNodeType EventNode
+		{
+			get
+			{
+				if (!ReferenceEquals(base.EventNode, eventnodeset))
+				{
+					eventnodeset = base.EventNode;
+					eventnode = eventnodeset;
+				}
+				return eventnode;
+			}
+			set
+			{
+				eventnode = value;
+				eventnodeset = value;
+				base.EventNode = eventnodeset;
+			}
+		}
 			
 		/// <summary>
 		/// EventObjectType names the kind of EventObject so the receiver can cast it.

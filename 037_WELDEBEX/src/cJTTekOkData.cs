@@ -19,7 +19,7 @@ namespace WELDEBEX
         {
             string s_tekokpath = cStartData.GetJTParameter("TekOkDb");
             if (cStartData.ExternalDBPath.Length > 0) s_tekokpath = cStartData.ExternalDBPath;
-            if (s_tekokpath.Length > 0)
+            if (!string.IsNullOrEmpty(s_tekokpath))
             {
                 // The external path, when set, overrides the configured database. With neither
                 // path the connection stays null and the status stays empty, so every query

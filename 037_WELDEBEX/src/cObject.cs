@@ -2027,7 +2027,7 @@ namespace WELDEBEX
                 {
                     if (b_data)
                     {
-                        dbval_object = new cSupplier(conn);
+                        dbval_object = new FDVSQL.cSupplier(conn);
                     }
                     s_tablename = "t33leverandor";
                     s_parentobjid_field = "";
@@ -2036,7 +2036,7 @@ namespace WELDEBEX
                 {
                     if (b_data)
                     {
-                        dbval_object = new cProject(conn);
+                        dbval_object = new FDVSQL.cProject(conn);
                     }
                     s_tablename = "t112dok_prosjekt";
                     s_parentobjid_field = "";
@@ -2145,7 +2145,7 @@ namespace WELDEBEX
                 {
                     if (b_data)
                     {
-                        dbval_object = new cCodes(conn, snewcategory);
+                        dbval_object = new FDVSQL.cCodes(conn, snewcategory);
                     }
                 }
                 else if (snewcategory != null && snewcategory.StartsWith("ISYKODE_"))
@@ -2615,7 +2615,7 @@ namespace WELDEBEX
 				if (!b_retdat && !brcmobjekt && (s_cat == null || s_cat == "PROSJ"))
 				{
 					if (b_returndatarow)
-						s_selectsql = cProject.Sel_t112dok_prosjekt + " where objectid = " + sobjid;
+						s_selectsql = FDVSQL.cProject.Sel_t112dok_prosjekt + " where objectid = " + sobjid;
 					else
 						s_selectsql = "select objectid from t112dok_prosjekt where objectid = " + sobjid;
 					conn.GetDataSet(ref ds_object, "t112dok_prosjekt", s_selectsql);
@@ -3582,10 +3582,16 @@ namespace WELDEBEX
 
 		// The newer windows hold FDVSQL's version of this class: each side gets an instance of the
 		// same-named class of its own version, made without its constructor, with the same state
-		// and DataSet objects and the converted connection.
+		// and DataSet objects and the converted connection. A class that stands in one version only
+		// (FDVSQL's cSupplier, cProject, cCodes; WELDEBEX's cEquipment) is held on the other side by
+		// an object whose virtual members run its own (cFDVSQLObject, FDVSQL.cWELDEBEXObject), and
+		// converts back to itself.
 		public static implicit operator FDVSQL.cObject(cObject obj)
 		{
 			if (obj == null) return null;
+			if (obj is cFDVSQLObject) return ((cFDVSQLObject)obj).Newer();
+			if (obj.GetType() != typeof(cObject) && SameNamedType(obj, typeof(FDVSQL.cObject)) == typeof(FDVSQL.cObject))
+				return new FDVSQL.cWELDEBEXObject(obj);
 			FDVSQL.cObject o = (FDVSQL.cObject)SameNamed(obj, typeof(FDVSQL.cObject));
 			cFunctions.CopyFields(obj, o);
 			ConnField.SetValue(o, (CommonLibraries.DatabaseManager.DatabaseHandler)obj.activeconn);
@@ -3595,20 +3601,28 @@ namespace WELDEBEX
 		public static implicit operator cObject(FDVSQL.cObject obj)
 		{
 			if (obj == null) return null;
+			if (obj is FDVSQL.cWELDEBEXObject) return ((FDVSQL.cWELDEBEXObject)obj).Older();
+			if (obj.GetType() != typeof(FDVSQL.cObject) && SameNamedType(obj, typeof(cObject)) == typeof(cObject))
+				return new cFDVSQLObject(obj);
 			cObject o = (cObject)SameNamed(obj, typeof(cObject));
 			cFunctions.CopyFields(obj, o);
 			o.activeconn = (CommonLibraries.DatabaseManager.DatabaseHandler)ConnField.GetValue(obj);
 			return o;
 		}
 
-		static readonly System.Reflection.FieldInfo ConnField = typeof(FDVSQL.cObject).GetField("activeconn",
+		internal static readonly System.Reflection.FieldInfo ConnField = typeof(FDVSQL.cObject).GetField("activeconn",
 			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
 		static object SameNamed(object obj, Type basetype)
 		{
+			return System.Runtime.Serialization.FormatterServices.GetUninitializedObject(SameNamedType(obj, basetype));
+		}
+
+		// A class that stands in the other version only has no same-named class here: the base class.
+		static Type SameNamedType(object obj, Type basetype)
+		{
 			Type t = basetype.Assembly.GetType(basetype.Namespace + "." + obj.GetType().Name);
-			return System.Runtime.Serialization.FormatterServices.GetUninitializedObject(
-				t != null && basetype.IsAssignableFrom(t) ? t : basetype);
+			return t != null && basetype.IsAssignableFrom(t) ? t : basetype;
 		}
 
 		public cObject()

@@ -412,9 +412,9 @@ namespace SeldaNex
         private void jtexplorer_jtupdatestatusbar(object sender, EventArgs e)
         {
             string s_message = "";
-            // Explorer status events always carry cJTEventArgs, and the cast depends on that.
-            string s_type = ((cJTEventArgs)e).EventType;
-            string s_par = ((cJTEventArgs)e).EventParameter;
+            // Explorer status events always carry cJTEventArgs (FDVSQL's), and the cast depends on that.
+            string s_type = ((FDVSQL.cJTEventArgs)e).EventType;
+            string s_par = ((FDVSQL.cJTEventArgs)e).EventParameter;
             if (s_type == "Search")
             {
                 s_message = cJTApplicationText.GetUserMessage("OBJFOUND") + " " + s_par;

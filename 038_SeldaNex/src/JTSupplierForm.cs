@@ -107,7 +107,7 @@ namespace SeldaNex
             {   
                 // The privilege check comes before BeginTransaction, so a denied user never opens
                 // a transaction.
-                if(cSupplier.CheckPriv(formactiveconn))
+                if(FDVSQL.cSupplier.CheckPriv(formactiveconn))
                 {
                     formactiveconn.BeginTransaction();
                     b_ret = base.Save();

@@ -167,7 +167,7 @@ namespace SeldaNex {
                     b_newobjectNotSaved = true;
 
                 } else if (s_docevent.Substring(0, 3) == "Get") {
-                    if (s_docevent == "GetUnsaved") {
+                    if (s_docevent == "GetUnSaved") {
                         b_unsaveddata = true;
                     } else {
                         b_unsaveddata = false;

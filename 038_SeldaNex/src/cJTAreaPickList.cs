@@ -90,7 +90,8 @@ namespace SeldaNex
                     for (int i = 0; i < al_rows.Count; i++) { dt_old.Rows.Add((DataRow)al_rows[i]); }
                 }
 
-                 cCodes jtcod = new cCodes(activeconn);
+                 CommonLibraries.DatabaseManager.DatabaseHandler handler = activeconn;
+                 FDVSQL.cCodes jtcod = new FDVSQL.cCodes(handler);
 
                 if (ds.HasChanges(DataRowState.Added))
                 {
@@ -111,7 +112,7 @@ namespace SeldaNex
                     // The insert and delete commands are prepared separately, and inserts run
                     // before deletes, each only when that kind of change exists.
                     jtcod.Set_kobl_arbordr_omr_InsertCommand();
-                    s_msg = activeconn.InsertIntoTable(ref dt_old);
+                    s_msg = handler.InsertIntoTable(dt_old);
                     if (s_msg != "OK")
                     {
                         throw new cDBException(s_msg);
@@ -121,7 +122,7 @@ namespace SeldaNex
                 {
                     jtcod.Set_kobl_arbordr_omr_DeleteCommand();
                     
-                    s_msg = activeconn.DeleteFromTable(ref dt_old);
+                    s_msg = handler.DeleteFromTable(dt_old);
                     if (s_msg != "OK")
                     {
                         throw new cDBException(s_msg);

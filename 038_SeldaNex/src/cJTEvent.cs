@@ -567,7 +567,7 @@ namespace SeldaNex
 							}
 							if (!b_cancel)
 							{
-								WELDEBEX.cCodes codes = new WELDEBEX.cCodes(activeconn);
+								FDVSQL.cCodes codes = new FDVSQL.cCodes(activeconn);
 								s_result = codes.InsertNewRow_t245budsjettrevisjon(ref ds_eventobject, s_year, s_period);
 								codes.Dispose();
 								if (s_result != "OK")
@@ -2065,7 +2065,7 @@ namespace SeldaNex
 						s_answer = JTUserMessage.cUserMessage.AskMessageYesNo(JTLib.cJTApplicationText.GetUserMessage("ASKDELETE" + thisnode.ObjectCategory) + " (" + thisnode.NodeName + ")", JTLib.cStartData.JTAppMainName);
 						if (s_answer.ToLower() == "yes")
 						{
-							s_result = WELDEBEX.cSupplier.DeleteSupplier(activeconn, thisnode.NodeCode);
+							s_result = FDVSQL.cSupplier.DeleteSupplier(activeconn, thisnode.NodeCode);
 							if (s_result != "OK")
 							{
 								throw new JTDBConn.cDBException(s_result);
@@ -2078,7 +2078,7 @@ namespace SeldaNex
 						s_answer = JTUserMessage.cUserMessage.AskMessageYesNo(JTLib.cJTApplicationText.GetUserMessage("ASKDELETE" + thisnode.ObjectCategory) + " (" + thisnode.NodeName + ")", JTLib.cStartData.JTAppMainName);
 						if (s_answer.ToLower() == "yes")
 						{
-							s_result = WELDEBEX.cProject.DeleteProject(activeconn, thisnode.NodeCode);
+							s_result = FDVSQL.cProject.DeleteProject(activeconn, thisnode.NodeCode);
 							if (s_result != "OK")
 							{
 								throw new JTDBConn.cDBException(s_result);
@@ -3940,7 +3940,9 @@ namespace SeldaNex
 				{
 					for (int i = 0; i < al_nodes.Count; i++)
 					{
-						s_return = PerformOneEvent(s_event, (WELDEBEX.cNodeType)al_nodes[i]);
+						// The explorer's selection holds the newer version's nodes (FDVSQL), which
+						// convert to this version's.
+						s_return = PerformOneEvent(s_event, al_nodes[i] as WELDEBEX.cNodeType ?? (FDVSQL.cNodeType)al_nodes[i]);
 						// Some actions, such as CopyAnalysis, handle the whole selection in one go
 						// and set b_stoploop to end the loop after the first node. The flag is
 						// never reset on this instance.

@@ -747,7 +747,7 @@ string s_event = "Notdefined";
         /// groups that belong to the module named in EventParameter2. This is why the fixed
         /// explorer groups share the name "tst_edit" and the view groups share "tst_view".
         /// </summary>
-        private void UpdateToolStripForModule(cJTEventArgs ev_args) {
+        private void UpdateToolStripForModule(FDVSQL.cJTEventArgs ev_args) {
             string s_event = ev_args.EventParameter;
             string s_eventpar = ev_args.EventParameter2;
             // A null module parameter is treated as empty, so the string comparisons and IndexOf
@@ -1935,8 +1935,8 @@ string s_event = "Notdefined";
         /// </summary>
         public void UpdateToolbar(object sender, System.EventArgs e) {
             if (s_explorertype.IndexOf("LOV") == -1) { //Ingen toolbar, forlates direkte
-                // The cast throws if e is not a cJTEventArgs.
-                cJTEventArgs jt_args = (cJTEventArgs)e;
+                // The cast throws if e is not a cJTEventArgs of either version (the explorer sends FDVSQL's).
+                FDVSQL.cJTEventArgs jt_args = (FDVSQL.cJTEventArgs)e;
                 if (jt_args.EventType == "ActiveNodeChanged") //Objektet er endret
                 {
                     UpdateObjectToolbar(jt_args.EventNode, jt_args.EventParameter);

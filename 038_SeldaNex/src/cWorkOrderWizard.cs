@@ -421,8 +421,8 @@ namespace SeldaNex
 
 				cObjectForm.CheckAutoSendEMail(newJob);
 
-				// objid is the order's id and objectid the equipment's; the map is only told when
-				// the order id is positive.
+				// objid is the equipment's id and objectid the order's (as InsertWorkOrder takes
+				// them); the map is only told when the equipment id is positive.
 				int nObjIdJOibHistorikk = cFunctions.ObjectIdToInt(newJob.DSObject.Tables["t24jobb_historikk"].Rows[0]["objid"]);
 				int nObjIdUtstyr = cFunctions.ObjectIdToInt(newJob.DSObject.Tables["t24jobb_historikk"].Rows[0]["objectid"]);
 

@@ -209,70 +209,81 @@ namespace FDVSQL
             try
             {
                 ArrayList al_codes = new ArrayList();
-                string s_jobexcess = "";
                 s_status = GetExternalEquipmentCode(tekok, s_equipobj, ref al_codes);
-                if (al_codes.Count > 0)
-                {
-                    int i = 1;
-                    // Walks from the root down, so i counts levels from the top: the root item
-                    // becomes k1 and its child k2.
-                    for (int j = al_codes.Count - 1; j >= 0; j--)
-                    {
-                        // Builds the full chain of codes separated by ";", from the root down to
-                        // the item, for example "5;12;40" for root 5 with child 12 and grandchild
-                        // 40.
-                        s_jobupd += ";" + ((cExternalData.ExternalCodes)al_codes[j]).code;
-                        if (i <= 10)
-                        {
-                            // Each pair is prepended rather than appended, so the finished string
-                            // lists the deepest of the first ten levels first and ends with k1.
-                            // Every piece starts with ", " and the leading comma is removed below.
-                            s_upd = ", k" + i.ToString() + " = '" + SqlText(((cExternalData.ExternalCodes)al_codes[j]).code) + "'" + s_upd;
-                            s_upd = ", k" + i.ToString() + "_n = '" + SqlText(((cExternalData.ExternalCodes)al_codes[j]).name) + "'" + s_upd;
-                        }
-                        else
-                        {
-                            // Levels beyond the tenth have no k column and are collected here
-                            // instead, to be written to utstyr_n.
-                            s_jobexcess += ";" + ((cExternalData.ExternalCodes)al_codes[j]).code;
-                        }
-                        i++;
-                    }
-                    if (s_jobupd.Length > 1)
-                    {
-                        // Drops the leading ";". Anything longer than 2000 characters is cut to
-                        // its first 1999.
-                        s_jobupd = s_jobupd.Substring(1);
-                        if (s_jobupd.Length > 2000)
-                        {
-                            s_jobupd = s_jobupd.Substring(0, 1999);
-                        }
-                    }
-                    if (s_jobexcess.Length > 1)
-                    {
-                        s_jobexcess = s_jobexcess.Substring(1);
-                        if (s_jobexcess.Length > 2000)
-                        {
-                            s_jobexcess = s_jobexcess.Substring(0, 1999);
-                        }
-                    }
-                    if (s_upd.Length > 1)
-                    {
-                        s_upd = s_upd.Substring(1);
-                        // The excess codes are only added when there is an update for the k
-                        // columns. s_upd is empty only when no codes were found at all.
-                        if (s_jobexcess.Length > 0 && s_jobexcess.Length <= 2000)
-                        {
-                            s_upd += ", utstyr_n = '" + SqlText(s_jobexcess) + "'";
-                        }
-                    }
-                }
+                GetUpdateSQL(al_codes, out s_upd, out s_jobupd);
             }
             catch (Exception ex)
             {
                 s_status = ex.Message;
             }
             return s_status;
+        }
+
+        /// <summary>
+        /// Lag oppdateringsspørring for eksterne utstyrskoder og -navn fra kodene (al_codes, fra
+        /// GetExternalEquipmentCode: utstyret først, roten sist)
+        /// </summary>
+        public static void GetUpdateSQL(ArrayList al_codes, out string s_upd, out string s_jobupd)
+        {
+            s_upd = "";
+            s_jobupd = "";
+            string s_jobexcess = "";
+            if (al_codes.Count > 0)
+            {
+                int i = 1;
+                // Walks from the root down, so i counts levels from the top: the root item
+                // becomes k1 and its child k2.
+                for (int j = al_codes.Count - 1; j >= 0; j--)
+                {
+                    // Builds the full chain of codes separated by ";", from the root down to
+                    // the item, for example "5;12;40" for root 5 with child 12 and grandchild
+                    // 40.
+                    s_jobupd += ";" + ((cExternalData.ExternalCodes)al_codes[j]).code;
+                    if (i <= 10)
+                    {
+                        // Each pair is prepended rather than appended, so the finished string
+                        // lists the deepest of the first ten levels first and ends with k1.
+                        // Every piece starts with ", " and the leading comma is removed below.
+                        s_upd = ", k" + i.ToString() + " = '" + SqlText(((cExternalData.ExternalCodes)al_codes[j]).code) + "'" + s_upd;
+                        s_upd = ", k" + i.ToString() + "_n = '" + SqlText(((cExternalData.ExternalCodes)al_codes[j]).name) + "'" + s_upd;
+                    }
+                    else
+                    {
+                        // Levels beyond the tenth have no k column and are collected here
+                        // instead, to be written to utstyr_n.
+                        s_jobexcess += ";" + ((cExternalData.ExternalCodes)al_codes[j]).code;
+                    }
+                    i++;
+                }
+                if (s_jobupd.Length > 1)
+                {
+                    // Drops the leading ";". Anything longer than 2000 characters is cut to
+                    // its first 1999.
+                    s_jobupd = s_jobupd.Substring(1);
+                    if (s_jobupd.Length > 2000)
+                    {
+                        s_jobupd = s_jobupd.Substring(0, 1999);
+                    }
+                }
+                if (s_jobexcess.Length > 1)
+                {
+                    s_jobexcess = s_jobexcess.Substring(1);
+                    if (s_jobexcess.Length > 2000)
+                    {
+                        s_jobexcess = s_jobexcess.Substring(0, 1999);
+                    }
+                }
+                if (s_upd.Length > 1)
+                {
+                    s_upd = s_upd.Substring(1);
+                    // The excess codes are only added when there is an update for the k
+                    // columns. s_upd is empty only when no codes were found at all.
+                    if (s_jobexcess.Length > 0 && s_jobexcess.Length <= 2000)
+                    {
+                        s_upd += ", utstyr_n = '" + SqlText(s_jobexcess) + "'";
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -301,19 +312,8 @@ namespace FDVSQL
 
                     if (s_upd.Length > 0)
                     {
-                        // SqlNumber turns a non-numeric job id into 0, so the update then targets
-                        // objectid 0.
-                        string s_updsql = "update t100jobbplan set " + s_upd + " where objectid = " + SqlNumber(s_jobobj);
                         int i_upd = 0;
-                        jtconn.NewUpdateCommand(s_updsql);
-                        s_status = jtconn.ExecuteUpdateSQL(ref i_upd);
-                        if (s_status != "OK")
-                        {
-                            throw new DatabaseException(s_status);
-                        }
-                        s_updsql = "update t24jobb_historikk set extequippath = '" + SqlText(s_jobupd) + "' where objectid = " + SqlNumber(s_jobobj);
-                        jtconn.NewUpdateCommand(s_updsql);
-                        s_status = jtconn.ExecuteUpdateSQL(ref i_upd);
+                        s_status = UpdateJobEquipmentPath(jtconn, s_upd, s_jobupd, s_jobobj, ref i_upd, ref i_upd);
                         if (s_status != "OK")
                         {
                             throw new DatabaseException(s_status);
@@ -325,6 +325,31 @@ namespace FDVSQL
             {
                 s_status = ex.Message;
             }
+            return s_status;
+        }
+
+        /// <summary>
+        /// Skriver utstyrskodene (s_upd fra GetUpdateSQL) i jobbplanen og stien (s_jobupd) i
+        /// historikken til jobben s_jobobj, og legger antall oppdaterte rader til i_planupd og
+        /// i_jobupd. SqlNumber turns a non-numeric job id into 0, so the update then targets
+        /// objectid 0.
+        /// </summary>
+        public static string UpdateJobEquipmentPath(DatabaseHandler jtconn, string s_upd, string s_jobupd, string s_jobobj, ref int i_planupd, ref int i_jobupd)
+        {
+            string s_updsql = "update t100jobbplan set " + s_upd + " where objectid = " + SqlNumber(s_jobobj);
+            int m_upd = 0;
+            jtconn.NewUpdateCommand(s_updsql);
+            string s_status = jtconn.ExecuteUpdateSQL(ref m_upd);
+            if (s_status != "OK")
+            {
+                return s_status;
+            }
+            i_planupd += m_upd;
+            m_upd = 0;
+            s_updsql = "update t24jobb_historikk set extequippath = '" + SqlText(s_jobupd) + "' where objectid = " + SqlNumber(s_jobobj);
+            jtconn.NewUpdateCommand(s_updsql);
+            s_status = jtconn.ExecuteUpdateSQL(ref m_upd);
+            i_jobupd += m_upd;
             return s_status;
         }
 
@@ -369,26 +394,13 @@ namespace FDVSQL
                                 }
                                 if (s_upd.Length > 0)
                                 {
-                                    string s_updsql = "update t100jobbplan set " + s_upd + " where objectid = " + SqlNumber(s_jobobj);
-                                    int m_upd = 0;
-                                    jtconn.NewUpdateCommand(s_updsql);
-                                    s_status = jtconn.ExecuteUpdateSQL(ref m_upd);
-                                    if (s_status != "OK")
-                                    {
-                                        throw new DatabaseException(s_status);
-                                    }
                                     // i_upd and j_upd add up the affected-row counts for the log
                                     // line written in finally.
-                                    i_upd += m_upd;
-                                    m_upd = 0;
-                                    s_updsql = "update t24jobb_historikk set extequippath = '" + SqlText(s_jobupd) + "' where objectid = " + SqlNumber(s_jobobj);
-                                    jtconn.NewUpdateCommand(s_updsql);
-                                    s_status = jtconn.ExecuteUpdateSQL(ref m_upd);
+                                    s_status = UpdateJobEquipmentPath(jtconn, s_upd, s_jobupd, s_jobobj, ref i_upd, ref j_upd);
                                     if (s_status != "OK")
                                     {
                                         throw new DatabaseException(s_status);
                                     }
-                                    j_upd += m_upd;
                                 }
                             }
                             // Dispose is only reached when the loop finishes without an exception.
@@ -412,9 +424,8 @@ namespace FDVSQL
             }
             finally
             {
-                // The summary is logged even after an error, but its insert status replaces
-                // s_status, so an earlier error message is lost once this insert succeeds.
-                // Exceptions thrown while logging are swallowed.
+                // The summary is logged even after an error; its insert status is returned only
+                // when there was no earlier error. Exceptions thrown while logging are swallowed.
                 try
                 {
                     string s_kommstring = "Oppdatert utstyrskode for tekøkobjekter: " + n_upd.ToString() + " jobber i database, " + j_upd.ToString() + " jobber oppdatert, " + i_upd.ToString() + " jobber i jobbplan oppdatert. Antall sekunder brukt: " + t_upd.ToString();
@@ -423,7 +434,9 @@ namespace FDVSQL
                     string s_statussql = "insert into db_job_status (kategori, dato, tekst) values ('UPDEXTPATH', sysdate, '" + s_kommstring + "')";
                     jtconn.NewInsertCommand(s_statussql);
                     int i_count = 0;
-                    s_status = jtconn.ExecuteInsertSQL(ref i_count);
+                    string s_logstatus = jtconn.ExecuteInsertSQL(ref i_count);
+                    if (s_status == "OK")
+                        s_status = s_logstatus;
                 }
                 catch { }
             }

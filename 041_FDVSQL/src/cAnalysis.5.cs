@@ -568,7 +568,7 @@ namespace FDVSQL
             string s_message = "OK";
             try
             {
-                if (cEquipment.CheckPriv(this.activeconn, ds_object, "t163rcm_analyse"))
+                if (WELDEBEX.cEquipment.CheckPriv(this.activeconn, ds_object, "t163rcm_analyse"))
                 {
 
                     // Saving deleted records

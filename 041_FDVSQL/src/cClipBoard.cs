@@ -155,7 +155,7 @@ namespace FDVSQL
                         bpaste = true;
                         // The argument order here is target first and then source, the reverse of
                         // the job-spec calls above.
-                        sresult = cEquipment.MoveEquipment(conn, tonode.NodeCode, fromnode.NodeCode);
+                        sresult = WELDEBEX.cEquipment.MoveEquipment(conn, tonode.NodeCode, fromnode.NodeCode);
                         if (sresult != "OK")
                         {
                             throw new DatabaseException(sresult); 
@@ -164,7 +164,7 @@ namespace FDVSQL
                     else if (s_event == "Copy")
                     {
                         bpaste = true;
-                        sresult = cEquipment.CopyEquipment(conn, tonode.NodeCode, fromnode.NodeCode);
+                        sresult = WELDEBEX.cEquipment.CopyEquipment(conn, tonode.NodeCode, fromnode.NodeCode);
                         if (sresult != "OK")
                         {
                             throw new DatabaseException(sresult); 

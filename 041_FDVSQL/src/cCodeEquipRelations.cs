@@ -406,7 +406,7 @@ namespace FDVSQL
                     {
                         // Each step up moves one level closer to 0. The result depends on
                         // GetParent returning an empty id at the top, which ends the recursion.
-                        result = GetCodesForEquipment(conn, ref ds, cEquipment.GetParent(conn, s_objid), ds_values,
+                        result = GetCodesForEquipment(conn, ref ds, WELDEBEX.cEquipment.GetParent(conn, s_objid), ds_values,
                             s_table, i_rellevel + 1);
                         if (result != "OK")
                             throw new DatabaseException(result);

@@ -62,7 +62,7 @@ namespace FDVSQL
             }
             else if ((s_cat == "U" || s_cat == "BRUKSRETT" || s_cat == "R" || s_cat == "EIENDOM" || s_cat == "ADM" || s_cat == "K" || s_cat == "DP"))
             {
-                s_rt = cEquipment.AdvancedSearch(activeconn, ref ds, qry_list, s_cat);
+                s_rt = WELDEBEX.cEquipment.AdvancedSearch(activeconn, ref ds, qry_list, s_cat);
             }
             else if (s_cat == "J" || s_cat == "JH" || s_cat == "JA")
             {
@@ -549,7 +549,7 @@ namespace FDVSQL
             }
             else if ((usr.ObjectCategory == "U" || usr.ObjectCategory == "BRUKSRETT" || usr.ObjectCategory == "R" || usr.ObjectCategory == "EIENDOM" || usr.ObjectCategory == "ADM" || usr.ObjectCategory == "K" || usr.ObjectCategory == "DP"))
             {
-                cEquipment.SimpleSearch(activeconn, ref ds, s_param, usr);
+                WELDEBEX.cEquipment.SimpleSearch(activeconn, ref ds, s_param, usr);
                 return;
             }
             else if (usr.ObjectCategory == "KURVE")

@@ -1708,7 +1708,7 @@ namespace FDVSQL
 
 			try
 			{
-				if(cEquipment.CheckPriv(activeconn, ds_object ,"t119feil"))
+				if(WELDEBEX.cEquipment.CheckPriv(activeconn, ds_object ,"t119feil"))
 				{
 					bool b_updatejobspes = false;
 					string s_newobjid = "";

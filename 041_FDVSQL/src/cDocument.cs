@@ -2338,9 +2338,9 @@ namespace FDVSQL
 
                 if (cStartData.GetJTParameter("AUT_DOKKODE") == "true" || b_auto)
                 {
-                    prefix = cStartData.GetJTParameter("DOK_PREFIX");
-                    sifferantall = cStartData.GetJTParameter("DOK_SIFFER");
-                    suffix = cStartData.GetJTParameter("DOK_SUFFIX");
+                    prefix = cStartData.GetJTParameter("DOK_PREFIX") ?? "";
+                    sifferantall = cStartData.GetJTParameter("DOK_SIFFER") ?? "";
+                    suffix = cStartData.GetJTParameter("DOK_SUFFIX") ?? "";
                 }
                 if (suffix.IndexOf("YEAR") > -1)
                 {

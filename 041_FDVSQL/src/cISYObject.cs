@@ -573,7 +573,7 @@ namespace FDVSQL
 
                 if(scat == "MASTERB")
                 {
-                    cEquipment.SetNewEquipValues(activeconn, new_row, sParent, scat, ObjectVariant, ref i_objectlevel);
+                    WELDEBEX.cEquipment.SetNewEquipValues(activeconn, new_row, sParent, scat, ObjectVariant, ref i_objectlevel);
                 }
                 else if (s_isypkfield == "objectid")
                 {

@@ -1138,6 +1138,12 @@ namespace FDVSQL
                     }
 
                 }
+                else if (cStartData.DBProviderType == "ODBC" && returnstring.ToUpper().IndexOf("PUBLIC SYNONYM") > -1)
+                {
+                    // The database stand-in (MariaDB, reached through ODBC) has no synonyms: its
+                    // users reach the owner's objects in the owner's database by name.
+                    returnstring = "";
+                }
             }
             catch (Exception ex)
             {
@@ -2831,6 +2837,20 @@ namespace FDVSQL
             return this.ExecuteDDL(s_ddl_in, s_filename, false, false, false);
         }
         /// <summary>
+        /// The database stand-in (MariaDB) tells in words the cases that Oracle tells by the codes
+        /// that ExecuteDDL lets pass: such a message gives Oracle's code for it, e.g. "Table 'x'
+        /// already exists" gives "ORA-00955". Any other message is given back as it is.
+        /// </summary>
+        internal static string OracleErrorCode(string s_error)
+        {
+            if (s_error.Contains("already exists") || s_error.Contains("Duplicate key name")) return "ORA-00955";
+            if (s_error.Contains("Duplicate column name")) return "ORA-01430";
+            if (s_error.Contains("Multiple primary key defined")) return "ORA-02260";
+            if (s_error.Contains("Duplicate entry")) return "ORA-00001";
+            if (s_error.Contains("Unknown table") || s_error.Contains("Unknown VIEW") || s_error.Contains("Unknown SEQUENCE")) return "ORA-04043";
+            return s_error;
+        }
+        /// <summary>
         /// Runs one statement and logs it to dt_status whether or not it fails. For Access and SQL
         /// Server it skips statements marked Oracle-only, and for Oracle it skips statements marked
         /// SQL Server-only. It returns "OK" or the error text. Errors that mean "already done" or
@@ -2936,6 +2956,7 @@ namespace FDVSQL
                                             s_ora = errormsg.Substring(0, 9);
                                         }
                                     }
+                                    s_ora = OracleErrorCode(s_ora);
                                     if (s_ora.ToUpper() != "ORA-01921"      // role exists
                                         && s_ora.ToUpper() != "ORA-01430"   // column exists
                                         && s_ora.ToUpper() != "ORA-01418"   // index exists

@@ -529,7 +529,7 @@ namespace FDVSQL
                     }
                     else if (view_category == "VIEW_EQUIP") // JobTeam 4
                     {
-                        listselectcommand = cEquipment.s_viewequip;
+                        listselectcommand = WELDEBEX.cEquipment.s_viewequip;
                         s_jtobjtype = "VIEW_EQUIP";
                         s_listname = "VIEW_EQUIP";
                         s_defaultkey = "parent_objid";
@@ -2339,7 +2339,7 @@ namespace FDVSQL
                 }
                 else if (s_cat.ToLower().IndexOf("utstyr") > -1 || s_cat == "U" || s_cat == "ADM" || s_cat == "DP")
                 {
-                    return cEquipment.EquipmentFields;
+                    return WELDEBEX.cEquipment.EquipmentFields;
                 }
                 else if (s_cat.ToLower().IndexOf("t09bestilling") > -1 || s_cat == "ANMODN" || s_cat == "BESTORDER")
                 {

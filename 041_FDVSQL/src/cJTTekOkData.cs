@@ -34,7 +34,7 @@ namespace FDVSQL
             {
                 s_db = cStartData.ExternalDBPath;
             }
-            if (s_db.Length > 0)
+            if (!string.IsNullOrEmpty(s_db))
             {
                 tekokconn = new DatabaseHandler(s_db, "OLEDB", "MSAccess");
                 // Recorded once at construction; a connection that drops later is not reflected

@@ -449,7 +449,7 @@ namespace FDVSQL
                         string s_sql = "";
                         if (jtnode.ParentNames != null)
                         {
-                            string s_upnstr = cEquipment.GetBimModelID(jtnode) + ";" + jtnode.NodeProperty1;
+                            string s_upnstr = WELDEBEX.cEquipment.GetBimModelID(jtnode) + ";" + jtnode.NodeProperty1;
 
                             s_sql = "and bim_id = '" + SqlQuote(s_upnstr) + "'";
                         }

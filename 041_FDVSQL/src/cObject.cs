@@ -2182,7 +2182,7 @@ namespace FDVSQL
             {
                 if (b_data)
                 {
-                    dbval_object = new cEquipment(conn, snewcategory, ilevel);
+                    dbval_object = new WELDEBEX.cEquipment(conn, snewcategory, ilevel);
                 }
                 s_tablename = "utstyr";
                 if (ilevel < 2)
@@ -2990,7 +2990,7 @@ namespace FDVSQL
                     {
                         if (b_returndatarow)
                         {
-                            mysql = cEquipment.EquipmentSelect + " where objid = " + s_table;
+                            mysql = WELDEBEX.cEquipment.EquipmentSelect + " where objid = " + s_table;
                         }
                         else
                         {

@@ -242,7 +242,7 @@ namespace FDVSQL
 					}
 					else if(s_parenttype.Length > 6 && s_parenttype.Substring(0, 6) == "EQUREL") 
 					{
-						s_message = conn.GetDataSet(ds_temp, "utstyr", cEquipment.EquipmentSelect +
+						s_message = conn.GetDataSet(ds_temp, "utstyr", WELDEBEX.cEquipment.EquipmentSelect +
 							" where objid = " + cFunctions.ObjectIdToString(drow["objid"]));
 
 						if (s_message != "OK") 

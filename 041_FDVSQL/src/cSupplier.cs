@@ -299,7 +299,7 @@ namespace FDVSQL
                     ds_object.Tables["t119feil"].Columns["lev_k"]);
                 ds_object.Relations.Add(drTemp);
 
-                System.Data.DataTable dtEq = cEquipment.EquipmentTable();
+                System.Data.DataTable dtEq = WELDEBEX.cEquipment.EquipmentTable();
                 // Agreements come from the equipment table and are linked by lev_k. GetData loads
                 // only the rows of category 'K' into it.
                 ds_object.Tables.Add(dtEq);
@@ -670,7 +670,7 @@ namespace FDVSQL
                 {
                     throw new DatabaseException(s_return);
                 }
-                s_return = activeconn.GetDataSet(ds_object, "utstyr", cEquipment.EquipmentSelect + " where kategori = 'K' and lev_k in (select lev_k from t33leverandor where objectid = " + s_oid + ") order by navn");
+                s_return = activeconn.GetDataSet(ds_object, "utstyr", WELDEBEX.cEquipment.EquipmentSelect + " where kategori = 'K' and lev_k in (select lev_k from t33leverandor where objectid = " + s_oid + ") order by navn");
                 if (s_return != "OK")
                 {
                     throw new DatabaseException(s_return);

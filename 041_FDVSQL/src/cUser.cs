@@ -971,6 +971,19 @@ namespace FDVSQL
 						activeconn.NewNonQueryCommand("alter login " + QuoteName(s_userID) + " with password = '" + QuoteValue(s_newPass) + "' old_password = '" + QuoteValue(s_oldPass) + "'");
 					}
 				}
+				else if(FDVLib.cStartData.DBProviderType == "ODBC")
+				{
+					// The stand-in (MariaDB) names a user with its host and takes the password as a
+					// text; one's own password is set without the privilege to alter users.
+					if(s_oldPass == "")
+					{
+						activeconn.NewNonQueryCommand("alter user '" + QuoteValue(s_userID) + "'@'localhost' identified by '" + QuoteValue(s_newPass) + "'");
+					}
+					else
+					{
+						activeconn.NewNonQueryCommand("set password = password('" + QuoteValue(s_newPass) + "')");
+					}
+				}
 				else
 				{
 					if(s_oldPass == "")

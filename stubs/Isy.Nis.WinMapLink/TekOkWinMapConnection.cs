@@ -1,6 +1,8 @@
 // Stand-in for Isy.Nis.WinMapLink, the link to the outside WinMap/TekOk map program: a plain
-// connection that keeps the databases and objects it is handed. No map program runs here, so
-// MapIsRunning is false and a database counts as open once its connection string is set.
+// connection that keeps the databases and the map objects it is handed and answers from them. The
+// map counts as running once both its databases are open (a connection string set); a TekOk
+// object that a point was created for is found again (its GIS id is the first of its points still
+// kept), and a point deleted by its key is gone.
 using System.Collections.Generic;
 
 namespace Isy.Nis.WinMapLink
@@ -9,8 +11,8 @@ namespace Isy.Nis.WinMapLink
     {
         private string sourceConnection = "";
         private string destinationConnection = "";
-        private readonly Dictionary<int, int> gisIds = new Dictionary<int, int>();
-        private readonly List<string> points = new List<string>();
+        // The points kept: layer/key field=key value, the TekOk object each belongs to.
+        private readonly List<KeyValuePair<string, int>> points = new List<KeyValuePair<string, int>>();
 
         public string SourceConnection
         {
@@ -26,12 +28,13 @@ namespace Isy.Nis.WinMapLink
 
         public bool SourceOpen { get { return sourceConnection.Length > 0; } }
         public bool DestinationOpen { get { return destinationConnection.Length > 0; } }
-        public bool MapIsRunning { get { return false; } }
+        public bool MapIsRunning { get { return SourceOpen && DestinationOpen; } }
 
         /// <summary>Gives the GIS id of a TekOk object; an object the map does not know gets -1 and a message.</summary>
         public void GetGISIDFromTekOkID(int tekOkId, ref int gisId, ref string message)
         {
-            if (gisIds.TryGetValue(tekOkId, out gisId)) { message = ""; return; }
+            gisId = points.FindIndex(p => p.Value == tekOkId) + 1;
+            if (gisId > 0) { message = ""; return; }
             gisId = -1;
             message = "Unknown TekOk object " + tekOkId;
         }
@@ -41,14 +44,17 @@ namespace Isy.Nis.WinMapLink
         /// <summary>Keeps a point object of the layer, tied to the TekOk object, with the given key; gives the new point's id.</summary>
         public int CreatePoint(string layer, int tekOkId, int symbol, string keyField, int keyValue)
         {
-            points.Add(layer + "/" + keyField + "=" + keyValue);
+            points.Add(new KeyValuePair<string, int>(layer + "/" + keyField + "=" + keyValue, tekOkId));
             return points.Count;
         }
 
         /// <summary>Removes the object of the layer with the given key; false when there is none.</summary>
         public bool DeleteObject(string layer, string keyField, int keyValue)
         {
-            return points.Remove(layer + "/" + keyField + "=" + keyValue);
+            int index = points.FindIndex(p => p.Key == layer + "/" + keyField + "=" + keyValue);
+            if (index < 0) return false;
+            points[index] = new KeyValuePair<string, int>("", 0);
+            return true;
         }
 
         public void UpdateMap() { }

@@ -4,7 +4,6 @@ namespace Microsoft.Office.Interop.Excel
 {
     public class Application
     {
-        public bool HasQuit { get; private set; }
-        public void Quit() { HasQuit = true; }
+        public void Quit() { }
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the Outlook COM interop (Microsoft.Office.Interop.Outlook), with the types that
 // 011_FDVLib's Outlook.cs embeds (Attachments, OlItemType, _MailItem) and the rest that the
 // project's files use. A plain stand-in: no Outlook runs here; items keep what they are handed,
-// the explorer has no selection and the session no accounts.
+// the explorer has no selection and the session no accounts. The session is the one profile of
+// this user, the same for every Application (as one Outlook runs per user): its Inbox holds the
+// folders and mails put there; a mail saved as a file is written as its subject and body in text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +26,8 @@ namespace Microsoft.Office.Interop.Outlook
 
     public enum OlSaveAsType { olMSG }
 
+    public enum OlDefaultFolders { olFolderInbox = 6 }
+
     public enum OlMailRecipientType { olTo = 1, olCC = 2 }
 
     public enum OlAccountType { }
@@ -32,7 +36,9 @@ namespace Microsoft.Office.Interop.Outlook
     {
         private readonly Explorer explorer = new Explorer();
 
-        public NameSpace Session { get; } = new NameSpace();
+        private static readonly NameSpace session = new NameSpace();
+
+        public NameSpace Session { get { return session; } }
 
         public Explorer ActiveExplorer() { return explorer; }
 
@@ -46,7 +52,12 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class NameSpace
     {
+        private readonly MAPIFolder inbox = new MAPIFolder { Name = "Inbox" };
+
         public Accounts Accounts { get; } = new Accounts();
+
+        /// <summary>The Inbox; the other default folders are not used here.</summary>
+        public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType) { return inbox; }
     }
 
     public class Accounts : IEnumerable
@@ -69,7 +80,51 @@ namespace Microsoft.Office.Interop.Outlook
 
     public class MAPIFolder
     {
+        public string Name { get; set; } = "";
         public Store Store { get; set; } = new Store();
+        public Folders Folders { get; } = new Folders();
+        public Items Items { get; } = new Items();
+    }
+
+    /// <summary>The subfolders of a folder, found by name as Outlook does (any case); a name that is
+    /// not there fails as Outlook's "object could not be found".</summary>
+    public class Folders : IEnumerable
+    {
+        private readonly List<MAPIFolder> items = new List<MAPIFolder>();
+
+        public MAPIFolder this[object Index]
+        {
+            get
+            {
+                MAPIFolder folder = items.Find(f => string.Equals(f.Name, Index as string, StringComparison.OrdinalIgnoreCase));
+                if (folder == null) { throw new System.Runtime.InteropServices.COMException("The attempted operation failed. An object could not be found."); }
+                return folder;
+            }
+        }
+
+        public MAPIFolder Add(string Name, object Type = null)
+        {
+            MAPIFolder folder = new MAPIFolder { Name = Name };
+            items.Add(folder);
+            return folder;
+        }
+
+        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+    }
+
+    /// <summary>The items of a folder; Add makes a mail item in it.</summary>
+    public class Items : IEnumerable
+    {
+        private readonly List<object> items = new List<object>();
+
+        public object Add(object Type = null)
+        {
+            MailItem item = new MailItem();
+            items.Add(item);
+            return item;
+        }
+
+        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
     public class Explorer
@@ -94,7 +149,6 @@ namespace Microsoft.Office.Interop.Outlook
         public string Address { get; set; }
         public int Type { get; set; }
         public AddressEntry AddressEntry { get; set; }
-        public bool Resolved { get; internal set; }
     }
 
     public class Recipients : IEnumerable
@@ -112,11 +166,7 @@ namespace Microsoft.Office.Interop.Outlook
         public bool ResolveAll()
         {
             bool all = true;
-            foreach (Recipient r in items)
-            {
-                r.Resolved = !string.IsNullOrEmpty(r.Address);
-                all &= r.Resolved;
-            }
+            foreach (Recipient r in items) all &= !string.IsNullOrEmpty(r.Address);
             return all;
         }
 
@@ -151,16 +201,19 @@ namespace Microsoft.Office.Interop.Outlook
         void Display(object Modal = null);
     }
 
-    /// <summary>A mail item: Display and SaveAs keep what they are handed; nothing is shown or written.</summary>
+    /// <summary>A mail item: Display shows nothing; SaveAs writes the subject and body as text to the
+    /// path.</summary>
     public class MailItem : _MailItem
     {
         private readonly AttachmentList attachments = new AttachmentList();
         public Attachments Attachments { get { return attachments; } }
         public string Subject { get; set; } = "";
-        public bool Displayed { get; private set; }
-        public string SavedAs { get; private set; }
-        public void Display(object Modal = null) { Displayed = true; }
-        public void SaveAs(string Path, object Type = null) { SavedAs = Path; }
+        public string Body { get; set; } = "";
+        public void Display(object Modal = null) { }
+        public void SaveAs(string Path, object Type = null)
+        {
+            System.IO.File.WriteAllText(Path, "Subject: " + Subject + "\r\n\r\n" + Body);
+        }
     }
 
     public interface _AppointmentItem
@@ -168,7 +221,7 @@ namespace Microsoft.Office.Interop.Outlook
         void Display(object Modal = null);
     }
 
-    /// <summary>An appointment: it keeps its fields; Save, Send and Display only mark it.</summary>
+    /// <summary>An appointment: it keeps its fields; Save, Send and Display do nothing.</summary>
     public class AppointmentItem : _AppointmentItem
     {
         public DateTime Start { get; set; }
@@ -179,11 +232,8 @@ namespace Microsoft.Office.Interop.Outlook
         public bool AllDayEvent { get; set; }
         public Recipients Recipients { get; } = new Recipients();
         public Account SendUsingAccount { get; set; }
-        public bool Saved { get; private set; }
-        public bool Sent { get; private set; }
-        public bool Displayed { get; private set; }
-        public void Save() { Saved = true; }
-        public void Send() { Sent = true; }
-        public void Display(object Modal = null) { Displayed = true; }
+        public void Save() { }
+        public void Send() { }
+        public void Display(object Modal = null) { }
     }
 }

@@ -22,10 +22,9 @@ namespace Teigha.GraphicsSystem
         public Dictionary Properties { get; } = new Dictionary();
         public Rectangle Size { get; private set; }
         public Color BackgroundColor { get; set; }
-        public Color[] LogicalPalette { get; private set; }
 
         public void OnSize(Rectangle rectangle) { Size = rectangle; }
-        public void SetLogicalPalette(Color[] palette) { LogicalPalette = palette; }
+        public void SetLogicalPalette(Color[] palette) { }
         public void Update() { }
         public void Invalidate() { }
         public virtual void Dispose() { }
@@ -104,9 +103,8 @@ namespace Teigha.GraphicsInterface
         public bool UseGsModel { get; set; }
         public bool IsPlotGeneration { get; private set; }
         public Color PaletteBackground { get; set; }
-        public FileStreamBuf PlotStyleTable { get; private set; }
         public void SetPlotGeneration(bool plotGeneration) { IsPlotGeneration = plotGeneration; }
-        public void LoadPlotStyleTable(FileStreamBuf buffer) { PlotStyleTable = buffer; }
+        public void LoadPlotStyleTable(FileStreamBuf buffer) { }
         public void Dispose() { }
     }
 }

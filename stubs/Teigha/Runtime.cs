@@ -13,9 +13,7 @@ namespace Teigha.Runtime
     /// <summary>The engine's services; the activation keeps what it is handed and checks nothing.</summary>
     public class Services : IDisposable
     {
-        public static string ActivationUserInfo { get; private set; }
-        public static string ActivationSignature { get; private set; }
-        public static void odActivate(string userInfo, string signature) { ActivationUserInfo = userInfo; ActivationSignature = signature; }
+        public static void odActivate(string userInfo, string signature) { }
         public void Dispose() { }
     }
 

@@ -19,10 +19,9 @@ namespace bkk.ida.client
         private static readonly ClientImpl instance = new ClientImpl();
         public static IClient Instance { get { return instance; } }
 
-        public string ServerURL { get; private set; }
         public string UserName { get; private set; }
 
-        public void SettServerURL(string url) { ServerURL = url; }
+        public void SettServerURL(string url) { }
         public supportData HentSupportData() { return new supportData(); }
 
         /// <summary>Logs the user on and answers the user's id.</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Data;
 using Xunit;
 
@@ -17,7 +18,7 @@ namespace TordaBex.Tests
             Assert.Equal("", scripts.GetTextFile("PelraNo"));
             var setup = new DataSet();
             setup.ReadXml(new System.IO.StringReader(scripts.GetTextFile("isydravoriasetup")));
-            Assert.Empty(setup.Tables);
+            Assert.Contains(setup.Tables.Cast<DataTable>(), t => t.TableName == "jtparameters");
             Assert.Null(scripts.GetTextFile("no_such_script"));
         }
     }

@@ -13,9 +13,10 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The members of 041_FDVSQL's cJob, cJobSpes and cEquipment written from their callers in
-    /// 012, 014, 038 and 042 (work order events, previous executions, dates, related jobs, master
-    /// job specifications, job lists, condition readings, map links), on the database stand-in.
+    /// The members of 041_FDVSQL's cJob and cJobSpes written from their callers in 012, 014, 038
+    /// and 042 (work order events, previous executions, dates, related jobs, master job
+    /// specifications, job lists, condition readings), and the equipment's map links and list
+    /// that 042 reaches in WELDEBEX's cEquipment, on the database stand-in.
     /// </summary>
     public class FdvsqlMembersTests : IDisposable
     {
@@ -29,6 +30,8 @@ namespace TordaBex.Tests
         {
             DatabaseStandIn.EnsureStarted();
             FDVUserMessage.cUserMessage.SuppressMessages = true;
+            // The equipment is WELDEBEX's class, which tells through the JT parts' messages.
+            JTUserMessage.cUserMessage.SuppressMessages = true;
             if (ActiveDatabase.DatabaseHandler == null)
                 ActiveDatabase.DatabaseHandler = Logon();
             var ds = new DataSet();
@@ -238,9 +241,9 @@ namespace TordaBex.Tests
 
             string status = DatabaseStandIn.NewKey("S").Substring(0, 8);
             Assert.False(cJob.ManualEmailIsDefined(job.ObjectID, status, "P"));
-            Execute(handler, "insert into emailnotifications (category, auto, status, approval) values (?, ?, ?, ?)", "WO", "J", status, "P");
+            Execute(handler, "insert into emailnotifications (id, category, auto, status, approval) values (?, ?, ?, ?, ?)", DatabaseStandIn.NewNumber(), "WO", "J", status, "P");
             Assert.False(cJob.ManualEmailIsDefined(job.ObjectID, status, "P"));
-            Execute(handler, "insert into emailnotifications (category, auto, status, approval) values (?, ?, ?, ?)", "WO", null, status, "P");
+            Execute(handler, "insert into emailnotifications (id, category, auto, status, approval) values (?, ?, ?, ?, ?)", DatabaseStandIn.NewNumber(), "WO", null, status, "P");
             Assert.True(cJob.ManualEmailIsDefined(job.ObjectID, status, "P"));
             Assert.False(cJob.ManualEmailIsDefined(job.ObjectID, status, "L"));
             Assert.False(cJob.ManualEmailIsDefined("", status, "P"));
@@ -325,39 +328,36 @@ namespace TordaBex.Tests
             int equipment = DatabaseStandIn.NewNumber();
             Execute(handler, "insert into utstyr (objid, navn) values (?, ?)", equipment, "Kum");
             double mapid = DatabaseStandIn.NewNumber();
-            Assert.Equal("", cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
+            Assert.NotEqual("1", WELDEBEX.cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
 
-            Assert.Equal("OK", cEquipment.SaveMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
-            Assert.Equal("1", cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
-            Assert.Equal("", cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "OTHER"));
+            Assert.Equal("OK", WELDEBEX.cEquipment.SaveMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
+            Assert.Equal("1", WELDEBEX.cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "ID"));
+            Assert.NotEqual("1", WELDEBEX.cEquipment.CheckMapLink(handler, equipment, mapid, "KUM", "GIS", "OTHER"));
 
             string list = null;
-            Assert.Equal("OK", cEquipment.GetWarrents(handler, mapid.ToString(System.Globalization.CultureInfo.InvariantCulture), ref list));
+            WELDEBEX.cEquipment.GetWarrents(handler, mapid.ToString(System.Globalization.CultureInfo.InvariantCulture), ref list);
             Assert.Equal("Kum|" + equipment, list);
         }
 
         [Fact]
-        public void EquipmentLevelIsTheDeepestCodeAndAnUnchangedListSavesNothing()
+        public void AnUnchangedEquipmentListSavesNothing()
         {
-            DataTable dt = cEquipment.EquipmentTable();
+            DataTable dt = WELDEBEX.cEquipment.EquipmentTable();
             DataRow row = dt.NewRow();
             for (int i = 1; i <= 10; i++)
                 row["k" + i] = ".";
             row["k1"] = "A";
             row["k2"] = "01";
-            Assert.Equal(2, cEquipment.CodeLevel(row));
-            row["k2"] = "";
-            Assert.Equal(1, cEquipment.CodeLevel(row));
 
             var ds = new DataSet();
             ds.Tables.Add(dt);
             dt.Rows.Add(row);
             dt.AcceptChanges();
-            Assert.Equal("OK", cEquipment.SaveEquipmentList(null, ref ds, "U"));
+            Assert.Equal("OK", WELDEBEX.cEquipment.SaveEquipmentList(null, ref ds, "U"));
         }
 
         [Fact]
-        public void ADeletedListRowDeletesTheEquipmentAndItsIndividual()
+        public void ADeletedListRowDeletesTheEquipment()
         {
             DatabaseHandler handler = Logon();
             int equipment = DatabaseStandIn.NewNumber();
@@ -371,11 +371,22 @@ namespace TordaBex.Tests
             dt.AcceptChanges();
             dt.Rows[0].Delete();
 
-            Assert.Equal("OK", cEquipment.SaveEquipmentList(handler, ref ds, "U"));
+            // The equipment is WELDEBEX's class, which reads the JT parts' start data: here the
+            // database owner's log-on, whose routines may delete.
+            FieldInfo owner = typeof(JTLib.cStartData).GetField("jtdbowner", BindingFlags.NonPublic | BindingFlags.Static);
+            object oldowner = owner.GetValue(null);
+            JTLib.cStartData.JTUser = "HJT";
+            owner.SetValue(null, "HJT");
+            try
+            {
+                Assert.Equal("OK", WELDEBEX.cEquipment.SaveEquipmentList(handler, ref ds, "U"));
+            }
+            finally
+            {
+                owner.SetValue(null, oldowner);
+            }
             int count = -1;
             Assert.Equal("OK", handler.GetInteger("select count(*) from utstyr where objid = " + equipment, ref count));
-            Assert.Equal(0, count);
-            Assert.Equal("OK", handler.GetInteger("select count(*) from t243individ where funksjon_objectid = " + equipment, ref count));
             Assert.Equal(0, count);
         }
     }

@@ -238,6 +238,8 @@ namespace TordaBex.Tests
             conn.NewParameterValue("Insert", "kode", "varchar2", 10, code);
             conn.NewParameterValue("Insert", "beskrivelse_no", "varchar2", 255, "Pågår");
             Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+            // The status names are FDVSQL's lookup, which reads through the active database as the start sets it.
+            CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler = conn;
 
             Assert.Equal("Pågår", cCommonSQL.JobStatus(conn, code));
             Assert.Equal("Q9", cCommonSQL.JobStatus(conn, "Q9"));
@@ -248,7 +250,8 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             string code = "C" + (DatabaseStandIn.NewNumber() % 100000);
-            var codes = new cCodes(conn, "KODE_ARSAK");
+            // The code registers are FDVSQL's class, held here as the older classes' cObject.
+            cObject codes = new FDVSQL.cCodes(conn, "KODE_ARSAK");
             DataRow row = codes.DSObject.Tables["t124arsak"].NewRow();
             row["arsak_k"] = code;
             row["beskrivelse_no"] = "Slitasje";

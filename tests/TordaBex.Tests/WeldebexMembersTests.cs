@@ -21,6 +21,7 @@ namespace TordaBex.Tests
         static readonly FieldInfo StartData = typeof(JTLib.cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
         readonly object old = StartData.GetValue(null);
         readonly string oldcodeandname = JTLib.cStartData.UseCodeAndName;
+        readonly string oldnewercodeandname = FDVLib.cStartData.UseCodeAndName;
 
         public WeldebexMembersTests()
         {
@@ -38,6 +39,7 @@ namespace TordaBex.Tests
         {
             StartData.SetValue(null, old);
             JTLib.cStartData.UseCodeAndName = oldcodeandname;
+            FDVLib.cStartData.UseCodeAndName = oldnewercodeandname;
         }
 
         private static cDBConn Logon()
@@ -116,19 +118,35 @@ namespace TordaBex.Tests
         public void ObjectOfTheOtherVersionIsItsSameNamedClassSharingTheDataSet()
         {
             cDBConn conn = Logon();
-            var older = new cEquipment(conn) { ObjectCategory = "U" };
+            var older = new cDefect(conn) { ObjectCategory = "F" };
 
             FDVSQL.cObject newer = older;
-            Assert.IsType<FDVSQL.cEquipment>(newer);
+            Assert.IsType<FDVSQL.cDefect>(newer);
             Assert.Same(older.DSObject, newer.DSObject);
-            Assert.Equal("U", newer.ObjectCategory);
+            Assert.Equal("F", newer.ObjectCategory);
             Assert.NotNull(typeof(FDVSQL.cObject).GetField("activeconn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(newer));
 
             cObject back = newer;
-            Assert.IsType<cEquipment>(back);
+            Assert.IsType<cDefect>(back);
             Assert.Same(older.DSObject, back.DSObject);
             Assert.IsType<FDVSQL.cObject>((FDVSQL.cObject)new cObject(conn));
             Assert.Null((FDVSQL.cObject)(cObject)null);
+        }
+
+        [Fact]
+        public void ObjectOfOneVersionOnlyRunsItsOwnMembersWhereTheOtherHoldsIt()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into utstyr (objid, kategori, nivaa, k1, navn) values (?, ?, ?, ?, ?)", equipment, "U", 1, "V" + equipment, "Vifte");
+
+            FDVSQL.cObject held = new cEquipment(conn, "U", 1);
+            held.GetData(equipment.ToString());
+            Assert.Equal("Vifte", held.DSObject.Tables["utstyr"].Rows[0]["navn"]);
+
+            cObject back = held;
+            Assert.IsType<cEquipment>(back);
+            Assert.Same(held.DSObject, back.DSObject);
         }
 
         [Fact]
@@ -256,9 +274,9 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             string status = "S" + DatabaseStandIn.NewNumber() % 100000;
-            Insert(conn, "insert into emailnotifications (category, status, approval, auto) values (?, ?, ?, ?)", "WO", status, "P", "J");
+            Insert(conn, "insert into emailnotifications (id, category, status, approval, auto) values (?, ?, ?, ?, ?)", DatabaseStandIn.NewNumber(), "WO", status, "P", "J");
             Assert.False(cJob.ManualEmailIsDefined(status, "P"));
-            Insert(conn, "insert into emailnotifications (category, status, approval, auto) values (?, ?, ?, ?)", "WO", status, "P", "N");
+            Insert(conn, "insert into emailnotifications (id, category, status, approval, auto) values (?, ?, ?, ?, ?)", DatabaseStandIn.NewNumber(), "WO", status, "P", "N");
             Assert.True(cJob.ManualEmailIsDefined(status, "P"));
             Assert.False(cJob.ManualEmailIsDefined(status, "L"));
         }
@@ -321,10 +339,11 @@ namespace TordaBex.Tests
             plan.Columns.Add("objid");
             DataRow row = plan.Rows.Add(room);
 
-            JTLib.cStartData.UseCodeAndName = "0";
+            // The level names are FDVSQL's lookup, which reads the newer start data.
+            FDVLib.cStartData.UseCodeAndName = "0";
             Assert.Equal(k1 + "-Bygg", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "1"));
             Assert.Equal("R1-Rom", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "2"));
-            JTLib.cStartData.UseCodeAndName = "2";
+            FDVLib.cStartData.UseCodeAndName = "2";
             Assert.Equal("Rom", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "2"));
             Assert.Equal("", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "3"));
         }

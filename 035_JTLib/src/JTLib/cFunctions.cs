@@ -27,7 +27,7 @@ namespace JTLib
         {
            get
             {
-                if (s_condincludelike.Length == 0)
+                if (string.IsNullOrEmpty(s_condincludelike))
                 {
                     s_condincludelike = cStartData.GetJTParameter("CondLimitTypeIncludeLike");
                 }

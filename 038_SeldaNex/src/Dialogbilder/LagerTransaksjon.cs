@@ -222,7 +222,9 @@ namespace SeldaNex.Dialogbilder
 					order.NewObject("0", "MANUAL", null);
 					// The description text is passed in two argument positions.
 					order.AddReceivement(lagerk, rekvisisjon, reservedelskode, antallbest, totalpris, "", rekvisisjon);
-					order.Save();
+					string s_saved = order.Save();
+					if (s_saved != "OK")
+						throw new JTDBConn.cDBException(s_saved);
 				}
 				this.DialogResult = System.Windows.Forms.DialogResult.OK;
             }

@@ -105,7 +105,7 @@ namespace FDVSQL.Objektklasser
 					
 							// The placeholder condition in the equipment view is swapped for a
 							// filter on this group and type; both codes are quote-escaped.
-							objgrptype_node.SQLText = cEquipment.s_viewequip.Replace( "u.objid = 'ISYPARENTCODES'", " u.objgrp_code = '" + s_objgrp_code_sql + "' and u.objgrp_type = '" + dr_objgrptype["objgrp_type"].ToString().Replace("'", "''") + "'" ) ;
+							objgrptype_node.SQLText = WELDEBEX.cEquipment.s_viewequip.Replace( "u.objid = 'ISYPARENTCODES'", " u.objgrp_code = '" + s_objgrp_code_sql + "' and u.objgrp_type = '" + dr_objgrptype["objgrp_type"].ToString().Replace("'", "''") + "'" ) ;
 
 							objgrptype_node.ObjTable = "view_equip" ;
 							// Type nodes are leaves; their equipment is shown as a list through

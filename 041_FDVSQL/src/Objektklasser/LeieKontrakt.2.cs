@@ -163,7 +163,7 @@ namespace FDVSQL.Objektklasser
                 // first lealease row.
                 if (dr["leaadd_id"].ToString().Length == 0 && ds_object.Tables["lealease"].Rows[0]["lea_type"].ToString().Length > 0)
                 {
-                    dr["leaadd_id"] = HelpClasses.GetDBInt("select leaadd_id from leatype where lea_type = " + SqlNumber(ds_object.Tables["lealease"].Rows[0]["lea_type"]));
+                    dr["leaadd_id"] = HelpClasses.GetDBInt("select leaadd_id from leatype where lea_type = '" + SqlEscape(ds_object.Tables["lealease"].Rows[0]["lea_type"].ToString()) + "'");
                 }
             }
             catch (DatabaseException e)

@@ -2100,10 +2100,11 @@ namespace QuadaNix
             {
                 if(dbval_object.DSObject.Tables["pro"] != null)
                 {
-                    // If no property row was loaded, the control disposes itself and returns. The
-                    // caller receives a disposed instance.
+                    // If no property row was loaded, the control says so, disposes itself and
+                    // returns. The caller receives a disposed instance.
                     if(dbval_object.DSObject.Tables["pro"].Rows.Count == 0)
                     {
+                        cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NOOBJECT"));
                         Dispose();
                         return;
                     }

@@ -1055,7 +1055,7 @@ namespace QuadaNix
             try
             {
                 DataSet ds_equip = new DataSet();
-                s_status = formactiveconn.GetDataSet(ds_equip, "utstyr", cEquipment.EquipmentSelect + " where objid in (select objectid from rel_rcm_objekt where analyse_id = " + FormObjectID + ")");
+                s_status = formactiveconn.GetDataSet(ds_equip, "utstyr", WELDEBEX.cEquipment.EquipmentSelect + " where objid in (select objectid from rel_rcm_objekt where analyse_id = " + FormObjectID + ")");
 
                 if (s_status != cGlobalStatusCodes.OK)
                 {

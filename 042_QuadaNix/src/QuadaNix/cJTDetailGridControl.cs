@@ -385,11 +385,11 @@ namespace QuadaNix
 
 										if (DBValObject.ObjectVariant == "BRUKSRETT")
 										{
-											((cEquipment)DBValObject).DeleteOneRow_t282bruksrett_rel(s_prpobjid, s_devobjid);
+											new cRelTables(activeconn).DeleteOneRow_t282bruksrett_rel(s_prpobjid, s_devobjid);
 										}
 										else
 										{
-											((cEquipment)DBValObject).DeleteOneRow_Objrelasjoner(s_prpobjid, s_devobjid);
+											((WELDEBEX.cEquipment)DBValObject).DeleteOneRow_Objrelasjoner(s_prpobjid, s_devobjid);
 										}
 									}
 									else
@@ -449,7 +449,7 @@ namespace QuadaNix
 
 							case "GetBudgetCosts": if (this.DBValObject.ObjectCategory == "U" || this.DBValObject.ObjectCategory == "ADM")
 								{
-									((cEquipment)this.DBValObject).ClearBudgetCosts();
+									((WELDEBEX.cEquipment)this.DBValObject).ClearBudgetCosts();
 
 									if (base.MainView != null)
 									{
@@ -463,7 +463,7 @@ namespace QuadaNix
 									InitializeGridControl(activeconn, "GRID", true);
 									dgr_det.RefreshData();
 
-									((cEquipment)this.DBValObject).GetBudgetCosts();
+									((WELDEBEX.cEquipment)this.DBValObject).GetBudgetCosts();
 
 									SortList();
 								}

@@ -1222,7 +1222,7 @@ namespace QuadaNix
             {
                 if (thisnode.ObjectCategory.StartsWith("BIM"))
                 {
-                    s_currentbimfile_id = FDVSQL.cEquipment.GetBimModelID(thisnode);
+                    s_currentbimfile_id = WELDEBEX.cEquipment.GetBimModelID(thisnode);
                     if (s_currentbimfile_id.Length > 0)
                     {
                         s_type = "BIMView";
@@ -1293,7 +1293,7 @@ namespace QuadaNix
                 }
                 else if (thisnode.ObjectCategory.StartsWith("BIM") || thisnode.NodeType == "BIM")
                 {
-                    s_currentbimfile_id = FDVSQL.cEquipment.GetBimModelID(thisnode);
+                    s_currentbimfile_id = WELDEBEX.cEquipment.GetBimModelID(thisnode);
                     s_type = "BIMView";
                 }
                 else if (thisnode.ObjectCategory.Length > 4 && thisnode.ObjectCategory.Substring(0, 5) == "BILAG" &&
@@ -2710,7 +2710,7 @@ namespace QuadaNix
                         d_xy = Convert.ToDouble(s_text.Substring(pos1 + 12, pos2 - (pos1 + 12)));
                         if (cUserMessage.AskMessageYesNo(FDVLib.cJTApplicationText.GetUserMessage("CONNECTMAP1"), cStartData.JTFormTitle) == "Yes")
                         {
-                            s_dbok = cEquipment.CheckMapLink(ActiveDatabase.DatabaseHandler, d_xy, d_gisid, s_gistable, s_gisdatabase, s_gisidfield);
+                            s_dbok = WELDEBEX.cEquipment.CheckMapLink(ActiveDatabase.DatabaseHandler, d_xy, d_gisid, s_gistable, s_gisdatabase, s_gisidfield);
                             // A result of "1" from CheckMapLink means a link already exists, so no
                             // new link is saved.
                             if (s_dbok == "1")
@@ -2719,7 +2719,7 @@ namespace QuadaNix
                             }
                             else
                             {
-                                s_dbok = cEquipment.SaveMapLink(ActiveDatabase.DatabaseHandler, d_xy, d_gisid, s_gistable, s_gisdatabase, s_gisidfield);
+                                s_dbok = WELDEBEX.cEquipment.SaveMapLink(ActiveDatabase.DatabaseHandler, d_xy, d_gisid, s_gistable, s_gisdatabase, s_gisidfield);
                                 if (s_dbok != "OK")
                                 {
                                     cUserMessage.ShowMessage(s_dbok, cStartData.JTFormTitle);

@@ -1251,7 +1251,7 @@ namespace QuadaNix
                             string s_objecttype = "U";
                             if (this.selectedTreeNode != null)
                                 s_objecttype = this.selectedTreeNode.ObjectCategory;
-                            s_dberr = cEquipment.SaveEquipmentList(activeconn, ref ds, s_objecttype);
+                            s_dberr = WELDEBEX.cEquipment.SaveEquipmentList(activeconn, ref ds, s_objecttype);
                             if (s_dberr != "OK")
                                 throw new DatabaseException(s_dberr);
                         }

@@ -346,13 +346,18 @@ namespace QuadaNix
                         cJTSaveDocObject save_dok = new cJTSaveDocObject(this.activeconn);
                         // The document record is saved once with object code 0; doco gets its id,
                         // and each loop step then links that same id to one selected object.
-                        save_dok.SaveOneDocumentLink("STD", 0, ref doco, "DOCUMENT", this.s_dokpath, this.s_dokname, "");
+                        string s_res = save_dok.SaveOneDocumentLink("STD", 0, ref doco, "DOCUMENT", this.s_dokpath, this.s_dokname, "");
 
-                        for (int i = 0; i < this.SelectedNodes.Count; i++)
+                        for (int i = 0; i < this.SelectedNodes.Count && s_res == "OK"; i++)
                         {
                             cNodeType nt = (cNodeType)this.SelectedNodes[i];
-                            save_dok.SaveOneDocumentLink("STD", Convert.ToInt32(nt.NodeCode), ref doco, "DOCUMENT", null, null, false, "");
+                            s_res = save_dok.SaveOneDocumentLink("STD", Convert.ToInt32(nt.NodeCode), ref doco, "DOCUMENT", null, null, false, "");
                         }
+                        if (s_res != "OK")
+                            throw new Exception(s_res);
+                        // cJTSaveDocObject works on the cDBConn of this handler, where its
+                        // transaction is committed (and rolled back below).
+                        ((JTDBConn.cDBConn)this.activeconn).Commit();
                     }
                 }
 
@@ -363,15 +368,14 @@ namespace QuadaNix
             }
             catch (DatabaseException err)
             {
-                // A failure rolls back the whole set of links, but the dialog stays open and no
-                // message is shown.
-                this.activeconn.Rollback();
-                string s_err = err.DatabaseMessage;
+                // A failure rolls back the whole set of links and is shown; the dialog stays open.
+                ((JTDBConn.cDBConn)this.activeconn).Rollback();
+                FDVUserMessage.cUserMessage.ShowMessage(err.DatabaseMessage);
             }
             catch (System.Exception err)
             {
-                this.activeconn.Rollback();
-                string s_err = err.Message;
+                ((JTDBConn.cDBConn)this.activeconn).Rollback();
+                FDVUserMessage.cUserMessage.ShowMessage(err.Message);
             }
         }
 

@@ -347,7 +347,7 @@ namespace QuadaNix
                             if (s_form == "NYCHECK")
                             {
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newcond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                             else if (newcond.DSObject.Tables["t160tilstander"].Rows.Count > 0 && dataval_object != null && dataval_object.DSObject != null)
                             {
@@ -465,7 +465,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newcond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -524,7 +524,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newcond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -579,7 +579,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newCond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -632,7 +632,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newCond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -686,7 +686,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newCond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -739,7 +739,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newCond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -792,7 +792,7 @@ namespace QuadaNix
                                 }
 
                                 string s_condobject = FDVLib.cFunctions.ObjectIdToString(newCond.DSObject.Tables["t160tilstander"].Rows[0]["objectid"]);
-                                ((cEquipment)dataval_object).GetNewCondParam(s_condobject);
+                                ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobject);
                             }
                         }
                     }
@@ -1275,7 +1275,7 @@ namespace QuadaNix
                                 // cEquipment instead of a link row.
                                 if (dataval_object.ObjectCategory == "U")
                                 {
-                                    ((cEquipment)dataval_object).GetNewCondParam(s_condobjid);
+                                    ((WELDEBEX.cEquipment)dataval_object).GetNewCondParam(s_condobjid);
                                 }
                                 else
                                 {

@@ -324,7 +324,7 @@ namespace QuadaNix
 
                         if (!String.IsNullOrEmpty(s_out))
                         {
-                            cEquipment.GetWarrents(ActiveDatabase.DatabaseHandler, s_out, ref s_wids);
+                            WELDEBEX.cEquipment.GetWarrents(ActiveDatabase.DatabaseHandler, s_out, ref s_wids);
                             this.ExecScript(browser, "SendHjemmelsforhold", new object[] { s_wids});
                         }
                     }

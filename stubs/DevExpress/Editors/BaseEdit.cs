@@ -97,7 +97,6 @@ namespace DevExpress.XtraEditors
         public event EventHandler Modified;
         public event ConvertEditValueEventHandler FormatEditValue;
         public event ConvertEditValueEventHandler ParseEditValue;
-        public event InvalidValueExceptionEventHandler InvalidValue;
         public event CustomDisplayTextEventHandler CustomDisplayText;
 
         protected virtual RepositoryItem CreateRepositoryItem() { return new RepositoryItem(); }
@@ -129,7 +128,6 @@ namespace DevExpress.XtraEditors
         public BorderStyles BorderStyle { get { return properties.BorderStyle; } set { properties.BorderStyle = value; OnPropertiesChanged(); } }
         public bool EnterMoveNextControl { get; set; }
         /// <summary>True when the editor or the control inside it has the focus.</summary>
-        public new bool Focused { get { return ContainsFocus; } }
 
         /// <summary>The value the editor holds.</summary>
         [Bindable(true), Localizable(true)]
@@ -204,7 +202,6 @@ namespace DevExpress.XtraEditors
             }
         }
 
-        public DevExpress.XtraEditors.DXErrorProvider.ErrorType ErrorIcon { get; set; }
 
         /// <summary>Shows the value again after the settings changed.</summary>
         protected virtual void OnPropertiesChanged()
@@ -218,23 +215,10 @@ namespace DevExpress.XtraEditors
         public virtual void Reset() { EditValue = null; }
         public virtual void SelectAll() { }
 
-        /// <summary>Validates the editor as leaving it would (Validating handlers run).</summary>
-        public virtual bool DoValidate()
-        {
-            var e = new CancelEventArgs();
-            OnValidating(e);
-            if (e.Cancel) return false;
-            OnValidated(EventArgs.Empty);
-            return true;
-        }
-
-        public bool DoValidate(PopupCloseMode mode) { return DoValidate(); }
-
-        /// <summary>Reports a value the editor could not take (InvalidValue may change the message).</summary>
+        /// <summary>Reports a value the editor could not take.</summary>
         protected void RaiseInvalidValue(string text, Exception ex, object value)
         {
             var e = new InvalidValueExceptionEventArgs(text, ex, value);
-            InvalidValue?.Invoke(this, e);
             if (e.ExceptionMode == ExceptionMode.DisplayError) ErrorText = e.ErrorText;
             else if (e.ExceptionMode == ExceptionMode.ThrowException && ex != null) throw ex;
         }
@@ -293,7 +277,7 @@ namespace DevExpress.XtraEditors
         /// <summary>Applies the settings' colours and font to the editor and a control it holds.</summary>
         protected void ApplyAppearance(Control inner)
         {
-            var a = properties.ReadOnly && properties.AppearanceReadOnly.Options.UseBackColor ? properties.AppearanceReadOnly : properties.Appearance;
+            var a = properties.Appearance;
             if (a.Options.UseBackColor && !a.BackColor.IsEmpty) { BackColor = a.BackColor; if (inner != null) inner.BackColor = a.BackColor; }
             if (a.Options.UseForeColor && !a.ForeColor.IsEmpty) { ForeColor = a.ForeColor; if (inner != null) inner.ForeColor = a.ForeColor; }
             if (properties.Appearance.Options.UseFont) { Font = properties.Appearance.Font; if (inner != null) inner.Font = properties.Appearance.Font; }
@@ -345,7 +329,6 @@ namespace DevExpress.XtraEditors
         public void Copy() { box.Copy(); }
         public void Cut() { box.Cut(); }
         public void Paste() { box.Paste(); }
-        public void Undo() { box.Undo(); }
 
         /// <summary>Numeric and date masks take only the characters of numbers and dates.</summary>
         void Box_KeyPress(object sender, KeyPressEventArgs e)
@@ -535,14 +518,6 @@ namespace DevExpress.XtraEditors
         }
 
         protected virtual void OnClickButton(EditorButton button) { }
-
-        protected override void OnKeyDown(KeyEventArgs e)
-        {
-            base.OnKeyDown(e);
-            if (e.Handled) return;
-            foreach (EditorButton b in Properties.Buttons)
-                if (b.Shortcut != Keys.None && b.Shortcut == e.KeyData) { PerformClick(b); e.Handled = true; return; }
-        }
     }
 
     /// <summary>A text editor showing a link; clicking it raises OpenLink and, unless handled, opens the link.</summary>
@@ -641,7 +616,6 @@ namespace DevExpress.XtraEditors
             if (popupContent == null) { Popup?.Invoke(this, EventArgs.Empty); Properties.RaisePopup(this, EventArgs.Empty); return; }
             int w = Properties.PopupWidth > 0 ? Properties.PopupWidth : Math.Max(Width, Properties.PopupFormMinSize.Width);
             if (popupContent.Width < w) popupContent.Width = w;
-            if (Properties.PopupFormSize.Height > 0) popupContent.Height = Properties.PopupFormSize.Height;
             var host = new ToolStripControlHost(popupContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = popupContent.Size };
             dropDown = new ToolStripDropDown { Padding = Padding.Empty, AutoClose = true };
             dropDown.Items.Add(host);

@@ -80,7 +80,7 @@ namespace DevExpress.XtraEditors
             foreach (var i in Properties.Items) items.Add(i);
             if (Properties.Sorted) items.Sort((a, b) => string.Compare(ItemText(a), ItemText(b), StringComparison.CurrentCulture));
             foreach (var i in items) list.Items.Add(new Entry(i, ItemText(i)));
-            list.Height = Math.Max(1, Math.Min(items.Count, Math.Max(1, Properties.DropDownRows))) * list.ItemHeight + 4;
+            list.Height = Math.Max(1, Math.Min(items.Count, 7)) * list.ItemHeight + 4;
             for (int k = 0; k < list.Items.Count; k++) if (Equals(((Entry)list.Items[k]).Value, SelectedItem)) list.SelectedIndex = k;
             list.MouseClick += (s, e) => { if (list.SelectedIndex >= 0) ClosePopup(); };
             list.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup(); };
@@ -162,7 +162,7 @@ namespace DevExpress.XtraEditors
             if (string.IsNullOrEmpty(t)) return;
             Properties.Items.Remove(t);
             Properties.Items.Insert(0, t);
-            while (Properties.MaxItemCount > 0 && Properties.Items.Count > Properties.MaxItemCount) Properties.Items.RemoveAt(Properties.Items.Count - 1);
+            while (Properties.Items.Count > 10) Properties.Items.RemoveAt(Properties.Items.Count - 1);
         }
     }
 
@@ -182,7 +182,7 @@ namespace DevExpress.XtraEditors
         protected override string EditText { get { return DisplayText; } }
 
         /// <summary>The row of the data source that the value stands for.</summary>
-        public object GetSelectedDataRow() { return Properties.GetDataSourceRowByKeyValue(EditValue); }
+        private object GetSelectedDataRow() { return Properties.GetDataSourceRowByKeyValue(EditValue); }
 
         public object GetColumnValue(string fieldName)
         {
@@ -216,7 +216,7 @@ namespace DevExpress.XtraEditors
             if (selected >= 0 && selected < view.Items.Count) view.EnsureVisible(selected);
             int total = 4; foreach (ColumnHeader h in view.Columns) total += h.Width;
             view.Width = Math.Max(Width, total);
-            view.Height = Math.Min(Math.Max(1, rows.Count), Math.Max(1, Properties.DropDownRows)) * 18 + (view.HeaderStyle == ColumnHeaderStyle.None ? 6 : 26);
+            view.Height = Math.Min(Math.Max(1, rows.Count), 7) * 18 + (view.HeaderStyle == ColumnHeaderStyle.None ? 6 : 26);
             view.MouseClick += (s, e) => ClosePopup();
             view.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup(); };
             return view;
@@ -411,7 +411,7 @@ namespace DevExpress.XtraEditors
             return Properties.IsFloatValue ? v : Math.Round(v);
         }
 
-        protected override void OnSpin(bool isUp) { Value = Value + (isUp ? Properties.Increment : -Properties.Increment); }
+        protected override void OnSpin(bool isUp) { Value = Value + (isUp ? 1 : -1); }
 
         protected override void OnEditValueChangedCore()
         {
@@ -471,7 +471,7 @@ namespace DevExpress.XtraEditors
                 if (EditValue is int i) return Color.FromArgb(i);
                 return Color.Empty;
             }
-            set { EditValue = Properties.StoreColorAsInteger ? (object)value.ToArgb() : value; }
+            set { EditValue = value; }
         }
 
         protected override void OnEditValueChangedCore()
@@ -496,7 +496,7 @@ namespace DevExpress.XtraEditors
             using (var dlg = new ColorDialog { Color = Color, FullOpen = true })
             {
                 bool ok = dlg.ShowDialog(FindForm()) == DialogResult.OK;
-                var cu = new CloseUpEventArgs(ok, Properties.StoreColorAsInteger ? (object)dlg.Color.ToArgb() : dlg.Color);
+                var cu = new CloseUpEventArgs(ok, dlg.Color);
                 Properties.RaiseCloseUp(this, cu);
                 if (cu.AcceptValue) SetEditValueCore(cu.Value, true);
                 Properties.RaiseClosed(this, new ClosedEventArgs(ok ? PopupCloseMode.Normal : PopupCloseMode.Cancel));

@@ -1,5 +1,5 @@
 // Stand-in for DevExpress XtraEditors controls and containers: XtraForm, XtraUserControl, LabelControl, SimpleButton,
-// CheckButton, DropDownButton, GroupControl, PanelControl, SplitContainerControl, XtraScrollableControl, list boxes and XtraMessageBox.
+// CheckButton, GroupControl, PanelControl, SplitContainerControl, XtraScrollableControl, list boxes and XtraMessageBox.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -201,25 +201,6 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    /// <summary>A button that drops down a menu or control.</summary>
-    public class DropDownButton : SimpleButton
-    {
-        public object DropDownControl { get; set; }
-        public object MenuManager { get; set; }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (DropDownControl != null) ShowDropDown();
-        }
-
-        public void ShowDropDown()
-        {
-            if (DropDownControl is ContextMenuStrip cms) cms.Show(this, new Point(0, Height));
-            else if (DropDownControl is DevExpress.Utils.Menu.IDXDropDownControl dd) dd.Show(this, new Point(0, Height));
-        }
-    }
-
     /// <summary>A panel with a caption (a GroupBox).</summary>
     public class GroupControl : GroupBox, ISupportInitialize
     {
@@ -357,12 +338,6 @@ namespace DevExpress.XtraEditors
             set { visibility = value; Panel1Collapsed = value == SplitPanelVisibility.Panel2; Panel2Collapsed = value == SplitPanelVisibility.Panel1; }
         }
 
-        public bool Collapsed
-        {
-            get { return fixedPanel == SplitFixedPanel.Panel2 ? Panel2Collapsed : Panel1Collapsed; }
-            set { if (fixedPanel == SplitFixedPanel.Panel2) Panel2Collapsed = value; else Panel1Collapsed = value; }
-        }
-
         void ApplyPosition()
         {
             if (splitterPosition < 0) return;
@@ -457,7 +432,7 @@ namespace DevExpress.XtraEditors
         }
 
         /// <summary>Shows again the check states set on the items.</summary>
-        public void RefreshCheckStates()
+        private void RefreshCheckStates()
         {
             syncing = true;
             try { for (int i = 0; i < items.Count && i < base.Items.Count; i++) if (GetItemCheckState(i) != items[i].CheckState) SetItemCheckState(i, items[i].CheckState); }

@@ -39,7 +39,6 @@ namespace DevExpress.XtraEditors.Controls
         public int Width { get { return width; } set { width = value; Changed(); } }
         void Changed() { Collection?.RaiseChanged(); }
         public object Tag { get; set; }
-        public Keys Shortcut { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public int Index { get { return Collection == null ? -1 : Collection.IndexOf(this); } }
         internal EditorButtonCollection Collection { get; set; }
@@ -158,7 +157,7 @@ namespace DevExpress.XtraEditors.Controls
         public void Insert(int index, RadioGroupItem item) { List.Insert(index, item); }
         public void Remove(RadioGroupItem item) { List.Remove(item); }
         public int IndexOf(RadioGroupItem item) { return List.IndexOf(item); }
-        public int GetItemIndexByValue(object value)
+        internal int GetItemIndexByValue(object value)
         {
             for (int i = 0; i < Count; i++) if (Equals(this[i].Value, value) || (value != null && this[i].Value != null && this[i].Value.ToString() == value.ToString())) return i;
             return -1;
@@ -255,7 +254,7 @@ namespace DevExpress.XtraEditors.Controls
         public new ImageComboBoxItem this[int index] { get { return (ImageComboBoxItem)List[index]; } }
         public int Add(ImageComboBoxItem item) { return base.Add(item); }
         public void AddRange(ImageComboBoxItem[] items) { foreach (var i in items) Add(i); }
-        public ImageComboBoxItem GetItem(object value)
+        internal ImageComboBoxItem GetItem(object value)
         {
             foreach (ImageComboBoxItem i in List) if (Equals(i.Value, value) || (value != null && i.Value != null && i.Value.ToString() == value.ToString())) return i;
             return null;
@@ -360,8 +359,7 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ClosedEventArgs : EventArgs
     {
-        public ClosedEventArgs(PopupCloseMode mode) { CloseMode = mode; }
-        public PopupCloseMode CloseMode { get; }
+        public ClosedEventArgs(PopupCloseMode mode) { }
     }
     public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
     public enum PopupCloseMode { Normal, Cancel, Immediate, CloseUpKey, ButtonClick }

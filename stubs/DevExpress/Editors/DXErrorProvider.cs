@@ -13,7 +13,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     public class DXErrorProvider : Component
     {
         readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
-        readonly Dictionary<Control, string> errors = new Dictionary<Control, string>();
 
         public DXErrorProvider() { }
         public DXErrorProvider(IContainer container) : this() { container?.Add(this); }
@@ -28,11 +27,8 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         public void SetError(Control control, string errorText, ErrorType errorType)
         {
             if (control == null) return;
-            errors[control] = errorText;
-            if (control is BaseEdit edit) edit.ErrorIcon = errorType;
             provider.SetError(control, errorType == ErrorType.None ? "" : errorText ?? "");
         }
-
 
         protected override void Dispose(bool disposing) { if (disposing) provider.Dispose(); base.Dispose(disposing); }
     }

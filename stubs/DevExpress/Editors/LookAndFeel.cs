@@ -105,8 +105,7 @@ namespace DevExpress.Skins
     public class SkinManager
     {
         public static SkinManager Default { get; } = new SkinManager();
-        public static bool AllowFormSkins { get; private set; }
-        public static void EnableFormSkins() { AllowFormSkins = true; }
+        public static void EnableFormSkins() { }
         public List<Assembly> Assemblies { get; } = new List<Assembly>();
         public void RegisterAssembly(Assembly asm) { if (asm != null && !Assemblies.Contains(asm)) Assemblies.Add(asm); }
     }
@@ -117,8 +116,7 @@ namespace DevExpress.UserSkins
     /// <summary>The additional skins; registering them is remembered only.</summary>
     public class BonusSkins
     {
-        public static bool Registered { get; private set; }
-        public static void Register() { Registered = true; }
+        public static void Register() { }
     }
 }
 

@@ -22,20 +22,18 @@ namespace DevExpress.Utils.Menu
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }
-        public Shortcut Shortcut { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public DXSubMenuItem Collection { get; internal set; }
 
         /// <summary>Acts as if the user chose the item.</summary>
-        public virtual void GenerateClickEvent() { OnClick(); }
         protected virtual void OnClick() { Click?.Invoke(this, EventArgs.Empty); }
 
         /// <summary>The menu strip item that shows this item.</summary>
         internal virtual ToolStripItem CreateToolStripItem()
         {
             var t = new ToolStripMenuItem(Caption, Image) { Enabled = Enabled, Visible = Visible, Tag = this };
-            t.Click += (s, e) => GenerateClickEvent();
+            t.Click += (s, e) => OnClick();
             return t;
         }
     }
@@ -112,7 +110,7 @@ namespace DevExpress.Utils.Menu
         public event EventHandler CloseUp;
 
         /// <summary>Builds the menu strip of the items.</summary>
-        public ContextMenuStrip CreateContextMenuStrip()
+        private ContextMenuStrip CreateContextMenuStrip()
         {
             var strip = new ContextMenuStrip();
             Fill(strip.Items, Items);
@@ -126,13 +124,5 @@ namespace DevExpress.Utils.Menu
             if (Items.Count == 0 || control == null) return;
             CreateContextMenuStrip().Show(control, position);
         }
-    }
-
-    /// <summary>A control that drops down from a button.</summary>
-    public interface IDXDropDownControl
-    {
-        void Show(Control control, Point pos);
-        void Hide();
-        bool Visible { get; }
     }
 }

@@ -56,7 +56,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool Enabled { get; set; } = true;
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
         public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
@@ -287,7 +286,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName { get { return "PopupBaseEdit"; } }
         protected internal override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Combo; } }
         public int PopupWidth { get; set; }
-        public Size PopupFormSize { get; set; }
         public Size PopupFormMinSize { get; set; }
         protected internal void RaisePopup(object sender, EventArgs e) { Popup?.Invoke(sender, e); }
         protected internal void RaiseQueryPopUp(object sender, CancelEventArgs e) { QueryPopUp?.Invoke(sender, e); }
@@ -313,7 +311,6 @@ namespace DevExpress.XtraEditors.Repository
         public ComboBoxItemCollection Items { get { return ItemsCore; } }
         protected virtual ComboBoxItemCollection ItemsCore { get { return items; } }
         public bool Sorted { get { return sorted; } set { sorted = value; OnPropertiesChanged(); } }
-        public int DropDownRows { get; set; } = 7;
         protected internal void RaiseSelectedIndexChanged(object sender, EventArgs e) { SelectedIndexChanged?.Invoke(sender, e); }
         protected internal void RaiseSelectedValueChanged(object sender, EventArgs e) { SelectedValueChanged?.Invoke(sender, e); }
         public override void Assign(RepositoryItem item)
@@ -331,7 +328,6 @@ namespace DevExpress.XtraEditors.Repository
         public override string EditorTypeName { get { return "MRUEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new MRUEdit(); }
         public bool AllowRemoveMRUItems { get; set; } = true;
-        public int MaxItemCount { get; set; } = 10;
     }
 
     public class RepositoryItemImageComboBox : RepositoryItemComboBox
@@ -372,7 +368,6 @@ namespace DevExpress.XtraEditors.Repository
         public StyleIndeterminate NullStyle { get; set; } = StyleIndeterminate.Grayed;
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
-        public object ValueGrayed { get; set; }
         public HorzAlignment GlyphAlignment { get; set; }
         public bool UseParentBackground { get; set; }
 
@@ -395,7 +390,7 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>The edit value a check state stands for.</summary>
         public virtual object GetValueByState(CheckState state, object sender)
         {
-            object value = state == CheckState.Checked ? ValueChecked : state == CheckState.Unchecked ? ValueUnchecked : ValueGrayed;
+            object value = state == CheckState.Checked ? ValueChecked : state == CheckState.Unchecked ? ValueUnchecked : null;
             if (QueryValueByCheckState != null)
             {
                 var e = new QueryValueByCheckStateEventArgs(state, value);
@@ -486,7 +481,6 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorInstance() { return new SpinEdit(); }
         public decimal MinValue { get; set; }
         public decimal MaxValue { get; set; }
-        public decimal Increment { get; set; } = 1;
         public bool IsFloatValue { get; set; } = true;
         public override object ParseText(string text)
         {
@@ -520,7 +514,6 @@ namespace DevExpress.XtraEditors.Repository
         public string ValueMember { get { return valueMember; } set { valueMember = value ?? ""; OnPropertiesChanged(); } }
         public int PopupFormWidth { get { return PopupWidth; } set { PopupWidth = value; } }
         public BestFitMode BestFitMode { get; set; }
-        public int DropDownRows { get; set; } = 7;
         public bool ShowFooter { get; set; } = true;
         public bool ShowLines { get; set; } = true;
 
@@ -756,7 +749,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public override string EditorTypeName { get { return "ColorEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ColorEdit(); }
-        public bool StoreColorAsInteger { get; set; }
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
             if (editValue is Color c) return c.IsNamedColor ? c.Name : c.R + "; " + c.G + "; " + c.B;
@@ -794,8 +786,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         public override string EditorTypeName { get { return "MarqueeProgressBarControl"; } }
         protected override BaseEdit CreateEditorInstance() { return new MarqueeProgressBarControl(); }
-        public int MarqueeAnimationSpeed { get; set; } = 100;
-        public bool Stopped { get; set; }
     }
 
     public class RepositoryItemRichTextEdit : RepositoryItem

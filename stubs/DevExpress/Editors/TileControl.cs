@@ -54,7 +54,7 @@ namespace DevExpress.XtraEditors
             set { if (isChecked == value) return; isChecked = value; CheckedChanged?.Invoke(this, new TileItemEventArgs(this)); Group?.Control?.RefreshItems(); }
         }
 
-        public void PerformItemClick() { ItemClick?.Invoke(this, new TileItemEventArgs(this)); }
+        internal void PerformItemClick() { ItemClick?.Invoke(this, new TileItemEventArgs(this)); }
 
         /// <summary>The tile's text without its markup, element by element.</summary>
         internal string PlainText()

@@ -221,21 +221,6 @@ namespace DevExpress.Utils
             foreach (var i in Items) if (i is ToolTipItem t && !string.IsNullOrEmpty(t.Text)) parts.Add(t.Text);
             return string.Join(Environment.NewLine, parts);
         }
-
-        public void Setup(SuperToolTipSetupArgs args)
-        {
-            Items.Clear();
-            if (!string.IsNullOrEmpty(args.Title.Text)) Items.Add(new ToolTipTitleItem { Text = args.Title.Text });
-            if (!string.IsNullOrEmpty(args.Contents.Text)) Items.Add(new ToolTipItem { Text = args.Contents.Text, Image = args.Contents.Image });
-            if (!string.IsNullOrEmpty(args.Footer.Text)) Items.Add(new ToolTipTitleItem { Text = args.Footer.Text });
-        }
-    }
-
-    public class SuperToolTipSetupArgs
-    {
-        public ToolTipItem Title { get; } = new ToolTipTitleItem();
-        public ToolTipItem Contents { get; } = new ToolTipItem();
-        public ToolTipItem Footer { get; } = new ToolTipTitleItem();
     }
 
     public class ToolTipControlInfo
@@ -254,14 +239,13 @@ namespace DevExpress.Utils
     public class ToolTipControllerShowEventArgs : EventArgs
     {
         public ToolTipControllerShowEventArgs() { }
-        public ToolTipControllerShowEventArgs(Control control, object obj, string toolTip) { SelectedControl = control; SelectedObject = obj; ToolTip = toolTip; }
+        public ToolTipControllerShowEventArgs(Control control, object obj, string toolTip) { SelectedObject = obj; ToolTip = toolTip; }
         public bool Show { get; set; } = true;
         public string ToolTip { get; set; }
         public string Title { get; set; }
         public ToolTipIconType IconType { get; set; }
         public ToolTipType ToolTipType { get; set; }
         public SuperToolTip SuperTip { get; set; }
-        public Control SelectedControl { get; set; }
         public object SelectedObject { get; set; }
     }
 
@@ -283,7 +267,6 @@ namespace DevExpress.Utils
         public object ActiveObject { get; private set; }
         public bool Active { get { return tip.Active; } set { tip.Active = value; } }
         public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value; } }
-        public bool Rounded { get; set; }
         public ToolTipType ToolTipType { get; set; }
         public ToolTipIconType IconType { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
@@ -301,28 +284,6 @@ namespace DevExpress.Utils
             ActiveObject = e.SelectedObject;
             BeforeShow?.Invoke(this, e);
             if (!e.Show || string.IsNullOrEmpty(e.ToolTip)) p.Cancel = true;
-        }
-
-        public void ShowHint(ToolTipControllerShowEventArgs e)
-        {
-            BeforeShow?.Invoke(this, e);
-            if (!e.Show || e.SelectedControl == null) return;
-            ActiveObject = e.SelectedObject;
-            tip.ToolTipTitle = e.Title ?? "";
-            tip.Show(e.ToolTip ?? e.SuperTip?.ToString() ?? "", e.SelectedControl, e.SelectedControl.PointToClient(Cursor.Position + new Size(12, 16)));
-        }
-
-        public void ShowHint(string text, Point screenPoint)
-        {
-            var c = Form.ActiveForm;
-            var e = new ToolTipControllerShowEventArgs(c, null, text);
-            BeforeShow?.Invoke(this, e);
-            if (e.Show && c != null) tip.Show(e.ToolTip ?? "", c, c.PointToClient(screenPoint));
-        }
-
-        public void ShowHint(ToolTipControlInfo info)
-        {
-            ShowHint(new ToolTipControllerShowEventArgs(Form.ActiveForm, info.Object, info.Text) { Title = info.Title, SuperTip = info.SuperTip, IconType = info.IconType });
         }
 
         protected override void Dispose(bool disposing) { if (disposing) tip.Dispose(); base.Dispose(disposing); }
@@ -383,7 +344,7 @@ namespace DevExpress.Utils
         public void EndInit() { }
 
         /// <summary>The image at index in an ImageList or ImageCollection (null when there is none).</summary>
-        public static Image GetImageListImage(object images, int index)
+        internal static Image GetImageListImage(object images, int index)
         {
             if (images is ImageCollection c) return c.Images[index];
             if (images is ImageList l && index >= 0 && index < l.Images.Count) return l.Images[index];
@@ -470,8 +431,7 @@ namespace DevExpress.Utils.Paint
     /// <summary>Painting switches (only remembered in the stand-in).</summary>
     public static class XPaint
     {
-        public static bool GDIPlusForced { get; private set; }
-        public static void ForceGDIPlusPaint() { GDIPlusForced = true; }
+        public static void ForceGDIPlusPaint() { }
     }
 }
 

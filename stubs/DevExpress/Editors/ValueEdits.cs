@@ -321,7 +321,6 @@ namespace DevExpress.XtraEditors
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemProgressBar(); }
         public new RepositoryItemProgressBar Properties { get { return (RepositoryItemProgressBar)base.Properties; } }
         public int Position { get { return IsNullValue(EditValue) ? 0 : Convert.ToInt32(EditValue); } set { EditValue = value; } }
-        public void Increment(int value) { Position = Math.Max(Properties.Minimum, Math.Min(Properties.Maximum, Position + value)); }
 
         protected override void UpdateDisplay()
         {
@@ -358,7 +357,7 @@ namespace DevExpress.XtraEditors
         protected override void OnPropertiesChanged()
         {
             if (bar == null) return;
-            bar.MarqueeAnimationSpeed = Properties.Stopped ? 0 : Properties.MarqueeAnimationSpeed;
+            bar.MarqueeAnimationSpeed = 100;
             base.OnPropertiesChanged();
         }
     }

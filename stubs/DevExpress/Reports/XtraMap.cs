@@ -12,12 +12,11 @@ namespace DevExpress.XtraMap
     public class GeoPoint
     {
         public GeoPoint() { }
-        public GeoPoint(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
+        public GeoPoint(double latitude, double longitude) { this.latitude = latitude; this.longitude = longitude; }
 
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
+        private readonly double latitude, longitude;
 
-        public override string ToString() { return Latitude + ", " + Longitude; }
+        public override string ToString() { return latitude + ", " + longitude; }
     }
 
     public class MapDataProviderBase { }

@@ -1,6 +1,7 @@
 // Stand-in for DevExpress.XtraPrinting and DevExpress.XtraPrintingLinks (the printing engine):
-// printing systems and links keep what they are handed; preview shows a plain window, printing does
-// nothing more and an export writes a plain file (with the text it holds) so that callers can open it.
+// printing systems and links keep what they are handed (a grid's or pivot grid's link: its rows); preview
+// shows a plain window, printing does nothing more and an export writes a plain file (with the text it
+// holds) so that callers can open it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -247,8 +248,12 @@ namespace DevExpress.XtraPrinting
 
         public IComponent Component { get; set; }
 
+        /// <summary>A grid's or pivot grid's rows (tab-separated, a line each), else the control's text.</summary>
         protected override string DocumentBody()
         {
+            List<string> lines = Component is DevExpress.XtraGrid.GridControl ? ((DevExpress.XtraGrid.GridControl)Component).Lines("\t")
+                : Component is DevExpress.XtraPivotGrid.PivotGridControl ? ((DevExpress.XtraPivotGrid.PivotGridControl)Component).Lines("\t") : null;
+            if (lines != null) return string.Join(Environment.NewLine, lines) + Environment.NewLine;
             Control c = Component as Control;
             return c != null ? c.Text + Environment.NewLine : string.Empty;
         }

@@ -547,18 +547,6 @@ namespace DevExpress.XtraScheduler
 
         internal AppointmentBaseCollection GetAppointments(DateTime start, DateTime end) { return GetAppointments(new TimeInterval(start, end)); }
 
-        internal bool ChangeAppointment(Appointment a, Action change)
-        {
-            PersistentObjectCancelEventArgs e = new PersistentObjectCancelEventArgs(a);
-            AppointmentChanging?.Invoke(this, e);
-            if (e.Cancel) return false;
-            change();
-            Appointments.Store(a);
-            AppointmentsChanged?.Invoke(this, new PersistentObjectsEventArgs(new ArrayList { a }));
-            OnChanged();
-            return true;
-        }
-
         internal void DeleteAppointment(Appointment a)
         {
             PersistentObjectCancelEventArgs e = new PersistentObjectCancelEventArgs(a);

@@ -136,7 +136,7 @@ namespace QuadaNix.Dialogbilder
             DataTable dt = null;
             string s_sql = "";
 
-            cEquipment equip;
+            WELDEBEX.cEquipment equip;
             if (parentobject != null)
             {
                 dt = HelpClasses.GetDataTable("select * from utstyr where objid = " + parentobject);
@@ -197,11 +197,12 @@ namespace QuadaNix.Dialogbilder
             }
             DataSet ds = new DataSet();
             ds.Tables.Add(dt);
-            equip = new cEquipment(ActiveDatabase.DatabaseHandler);
+            JTDBConn.cDBConn conn = ActiveDatabase.DatabaseHandler;
+            equip = new WELDEBEX.cEquipment(conn);
             if (showednode != null)
             {
                 equip.SetEquip_UpdateCommand();
-                string updtable = ActiveDatabase.DatabaseHandler.UpdateTable(dt);
+                string updtable = conn.UpdateTable(ref dt);
                 if (updtable != "OK")
                 {
                     throw new DatabaseException(updtable);
@@ -216,7 +217,7 @@ namespace QuadaNix.Dialogbilder
             else
             {
                 equip.SetEquip_InsertCommand();
-                string instable = ActiveDatabase.DatabaseHandler.InsertIntoTable(dt);
+                string instable = conn.InsertIntoTable(ref dt);
                 if (instable != "OK")
                 {
                     throw new DatabaseException(instable);

@@ -75,7 +75,7 @@ namespace DevExpress.XtraWizard
     }
 
     /// <summary>Steps through its pages; shows the selected one between a header and the buttons.</summary>
-    public class WizardControl : ContainerControl
+    public class WizardControl : ContainerControl, ISupportInitialize
     {
         readonly Panel header = new Panel { Dock = DockStyle.Top, Height = 64, BackColor = SystemColors.Window };
         readonly Label title = new Label { Location = new Point(12, 8), AutoSize = true };
@@ -111,6 +111,9 @@ namespace DevExpress.XtraWizard
             Controls.Add(buttons);
             Dock = DockStyle.Fill;
         }
+
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public event WizardPageChangingEventHandler SelectedPageChanging;
         public event WizardCommandButtonClickEventHandler NextClick;

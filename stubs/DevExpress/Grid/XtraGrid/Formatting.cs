@@ -60,7 +60,6 @@ namespace DevExpress.XtraGrid
         public FormatConditionEnum Condition { get; set; }
         public GridColumn Column { get; set; }
         public object Value1 { get; set; }
-        public object Value2 { get; set; }
         public string Expression { get; set; }
         public bool ApplyToRow { get; set; }
         public bool Enabled { get; set; } = true;
@@ -80,8 +79,6 @@ namespace DevExpress.XtraGrid
                 case FormatConditionEnum.LessOrEqual: return c1 <= 0 && c1 != int.MinValue;
                 case FormatConditionEnum.Greater: return c1 > 0 && c1 != int.MaxValue;
                 case FormatConditionEnum.GreaterOrEqual: return c1 >= 0 && c1 != int.MaxValue;
-                case FormatConditionEnum.Between: return c1 >= 0 && c1 != int.MaxValue && Compare(value, Value2) <= 0;
-                case FormatConditionEnum.NotBetween: return c1 < 0 || Compare(value, Value2) > 0;
                 default: return false;
             }
         }

@@ -122,9 +122,6 @@ namespace DevExpress.XtraGrid
             if (Visible && mainView != null && !Table.IsCurrentCellInEditMode) mainView.ColumnsChanged();
         }
 
-        /// <summary>Views made for detail rows would be registered through this; the stand-in shows no detail views.</summary>
-        protected virtual void OnViewRegistered(BaseView view) { if (ViewRegistered != null) ViewRegistered(this, new ViewOperationEventArgs(view)); }
-
         public void BeginInit() { }
         public void EndInit() { if (mainView != null) mainView.DataSourceChanged(); }
         public void BeginUpdate() { Table.SuspendLayout(); }
@@ -145,6 +142,12 @@ namespace DevExpress.XtraGrid
         /// <summary>Writes the visible columns and rows of the main view as separated text.</summary>
         private void ExportTo(string filePath, string separator)
         {
+            System.IO.File.WriteAllLines(filePath, Lines(separator));
+        }
+
+        /// <summary>The captions of the main view's visible columns, then each row's display texts.</summary>
+        internal List<string> Lines(string separator)
+        {
             ColumnView view = mainView as ColumnView;
             List<string> lines = new List<string>();
             if (view != null)
@@ -159,7 +162,7 @@ namespace DevExpress.XtraGrid
                     lines.Add(string.Join(separator, cells));
                 }
             }
-            System.IO.File.WriteAllLines(filePath, lines);
+            return lines;
         }
     }
 
@@ -214,9 +217,8 @@ namespace DevExpress.XtraGrid
 
     public class ViewFocusEventArgs : EventArgs
     {
-        public ViewFocusEventArgs(BaseView view, BaseView previousView) { View = view; PreviousView = previousView; }
+        public ViewFocusEventArgs(BaseView view, BaseView previousView) { View = view; }
         public BaseView View { get; private set; }
-        public BaseView PreviousView { get; private set; }
     }
 
     public delegate void ViewOperationEventHandler(object sender, ViewOperationEventArgs e);

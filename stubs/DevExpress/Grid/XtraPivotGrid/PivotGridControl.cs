@@ -51,8 +51,6 @@ namespace DevExpress.XtraPivotGrid
         public void BeginUpdate() { }
         public void EndUpdate() { RefreshData(); }
         public void ShowPrintPreview() { }
-        public void ExportToXls(string filePath) { }
-        public void ExportToXlsx(string filePath) { }
 
         internal IList List { get { return dataSource != null ? ListBindingHelper.GetList(dataSource, dataMember) as IList : null; } }
 
@@ -120,6 +118,22 @@ namespace DevExpress.XtraPivotGrid
                 }
                 table.Rows.Add(cells);
             }
+        }
+
+        /// <summary>The table's column captions, then each row's cells, as separated text.</summary>
+        internal List<string> Lines(string separator)
+        {
+            List<string> lines = new List<string>();
+            List<string> cells = new List<string>();
+            foreach (DataGridViewColumn c in table.Columns) cells.Add(c.HeaderText);
+            lines.Add(string.Join(separator, cells));
+            foreach (DataGridViewRow r in table.Rows)
+            {
+                cells.Clear();
+                foreach (DataGridViewCell c in r.Cells) cells.Add(Convert.ToString(c.Value));
+                lines.Add(string.Join(separator, cells));
+            }
+            return lines;
         }
 
         internal PivotCellEventArgs CellInfo(int rowIndex, int columnIndex)

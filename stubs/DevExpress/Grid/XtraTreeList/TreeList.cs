@@ -193,7 +193,6 @@ namespace DevExpress.XtraTreeList
         protected virtual TreeListNode CreateNode(int nodeID, TreeListNodes owner, object tag) { return new TreeListNode(nodeID, owner); }
 
         public TreeListNode AppendNode(object nodeData, TreeListNode parentNode) { return AppendNode(nodeData, parentNode, null); }
-        public TreeListNode AppendNode(object nodeData, int parentNodeId) { return AppendNode(nodeData, FindNodeByID(parentNodeId), null); }
         public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag)
         {
             TreeListNodes owner = parentNode != null ? parentNode.Nodes : nodes;
@@ -223,7 +222,7 @@ namespace DevExpress.XtraTreeList
 
         public void ClearNodes() { nodes.Clear(); FocusedNode = null; }
 
-        public IEnumerable<TreeListNode> AllNodes() { return Walk(nodes); }
+        private IEnumerable<TreeListNode> AllNodes() { return Walk(nodes); }
 
         private static IEnumerable<TreeListNode> Walk(TreeListNodes list)
         {
@@ -232,12 +231,6 @@ namespace DevExpress.XtraTreeList
                 yield return n;
                 foreach (TreeListNode c in Walk(n.Nodes)) yield return c;
             }
-        }
-
-        public TreeListNode FindNodeByID(int nodeID)
-        {
-            foreach (TreeListNode n in AllNodes()) if (n.Id == nodeID) return n;
-            return null;
         }
 
         public void ExpandAll() { view.BeginUpdate(); foreach (TreeListNode n in AllNodes()) n.Expanded = true; view.EndUpdate(); }
@@ -254,9 +247,6 @@ namespace DevExpress.XtraTreeList
         public void EndCurrentEdit() { }
         public void CloseEditor() { }
         public void ShowEditor() { }
-        public void HideEditor() { }
-        public void ExportToXls(string filePath) { }
-        public void ExportToXlsx(string filePath) { }
 
         // ---- data source ----
 
@@ -406,7 +396,7 @@ namespace DevExpress.XtraTreeList
         protected override void OnLayout(LayoutEventArgs e)
         {
             view.CheckBoxes = OptionsView.ShowCheckBoxes;
-            view.ShowLines = OptionsView.ShowHorzLines || TreeLineStyle != LineStyle.None;
+            view.ShowLines = true;
             base.OnLayout(e);
         }
 
@@ -430,7 +420,6 @@ namespace DevExpress.XtraTreeList
         public bool ShowCheckBoxes { get; set; }
         public bool ShowIndicator { get; set; } = true;
         public bool ShowColumns { get; set; } = true;
-        public bool ShowHorzLines { get; set; } = true;
         public bool AutoWidth { get; set; } = true;
         public bool EnableAppearanceEvenRow { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
@@ -468,13 +457,8 @@ namespace DevExpress.XtraTreeList
     {
         public AppearanceObject Row { get; } = new AppearanceObject("Row");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
-        public AppearanceObject FocusedCell { get; } = new AppearanceObject("FocusedCell");
-        public AppearanceObject SelectedRow { get; } = new AppearanceObject("SelectedRow");
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
-        public AppearanceObject EvenRow { get; } = new AppearanceObject("EvenRow");
         public AppearanceObject OddRow { get; } = new AppearanceObject("OddRow");
-        public AppearanceObject HideSelectionRow { get; } = new AppearanceObject("HideSelectionRow");
-        public AppearanceObject TreeLine { get; } = new AppearanceObject("TreeLine");
     }
 }

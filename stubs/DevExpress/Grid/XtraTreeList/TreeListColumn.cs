@@ -50,7 +50,6 @@ namespace DevExpress.XtraTreeList.Columns
         }
 
         public int VisibleIndex { get { return visibleIndex; } set { visibleIndex = value < 0 ? -1 : value; Changed(); } }
-        public void BestFit() { }
 
         private void Changed() { if (Collection != null && Collection.TreeList != null) Collection.TreeList.ColumnsChanged(); }
         public override string ToString() { return GetCaption(); }
@@ -79,7 +78,7 @@ namespace DevExpress.XtraTreeList.Columns
             return null;
         }
 
-        public TreeListColumn ColumnByName(string name)
+        internal TreeListColumn ColumnByName(string name)
         {
             foreach (TreeListColumn c in this) if (c.Name == name) return c;
             return null;
@@ -98,13 +97,6 @@ namespace DevExpress.XtraTreeList.Columns
             c.FieldName = fieldName;
             c.Name = "col" + fieldName;
             Add(c);
-            return c;
-        }
-
-        public TreeListColumn AddVisible(string fieldName)
-        {
-            TreeListColumn c = AddField(fieldName);
-            c.Visible = true;
             return c;
         }
 

@@ -57,11 +57,10 @@ namespace DevExpress.XtraTreeList
     {
         public VirtualTreeSetCellValueInfo(object node, TreeListColumn column, object oldCellData, object newCellData)
         {
-            Node = node; Column = column; OldCellData = oldCellData; NewCellData = newCellData;
+            Node = node; Column = column; NewCellData = newCellData;
         }
         public object Node { get; private set; }
         public TreeListColumn Column { get; private set; }
-        public object OldCellData { get; private set; }
         public object NewCellData { get; private set; }
         public bool Cancel { get; set; }
     }

@@ -126,7 +126,6 @@ namespace DevExpress.XtraTreeList.Nodes
             foreach (TreeListNode n in nodes) n.ExpandAll();
         }
 
-        public void Collapse() { Expanded = false; }
         public void Expand() { Expanded = true; }
         internal bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
 

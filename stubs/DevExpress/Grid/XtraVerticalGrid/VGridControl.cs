@@ -51,16 +51,14 @@ namespace DevExpress.XtraVerticalGrid
 
         public object DataSource { get { return dataSource; } set { dataSource = value; ShowRows(); } }
         public string DataMember { get { return dataMember; } set { dataMember = value ?? ""; ShowRows(); } }
-        public int FocusedRecord { get { return focusedRecord; } set { focusedRecord = value; ShowRows(); } }
 
-        public event EventHandler FocusedRecordChanged;
         public event DevExpress.XtraVerticalGrid.Events.CellValueChangedEventHandler CellValueChanged;
 
         private IList List { get { return dataSource != null ? ListBindingHelper.GetList(dataSource, dataMember) as IList : null; } }
 
         private object Record { get { IList l = List; return l != null && focusedRecord >= 0 && focusedRecord < l.Count ? l[focusedRecord] : null; } }
 
-        public object GetCellValue(BaseRow row, int recordIndex)
+        private object GetCellValue(BaseRow row, int recordIndex)
         {
             IList l = List;
             object rec = l != null && recordIndex >= 0 && recordIndex < l.Count ? l[recordIndex] : null;
@@ -68,7 +66,7 @@ namespace DevExpress.XtraVerticalGrid
             return p != null ? p.GetValue(rec) : row.Properties.Value;
         }
 
-        public void SetCellValue(BaseRow row, int recordIndex, object value)
+        private void SetCellValue(BaseRow row, int recordIndex, object value)
         {
             IList l = List;
             object rec = l != null && recordIndex >= 0 && recordIndex < l.Count ? l[recordIndex] : null;
@@ -116,7 +114,6 @@ namespace DevExpress.XtraVerticalGrid
                 Fill(Rows);
             }
             finally { filling = false; }
-            if (FocusedRecordChanged != null) FocusedRecordChanged(this, EventArgs.Empty);
         }
 
         private void Fill(VGridRows rows)
@@ -164,10 +161,8 @@ namespace DevExpress.XtraVerticalGrid
     public class VGridAppearanceCollection
     {
         public AppearanceObject RowHeaderPanel { get; } = new AppearanceObject("RowHeaderPanel");
-        public AppearanceObject RecordValue { get; } = new AppearanceObject("RecordValue");
         public AppearanceObject Category { get; } = new AppearanceObject("Category");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
-        public AppearanceObject FocusedRecord { get; } = new AppearanceObject("FocusedRecord");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
     }
 
@@ -273,9 +268,8 @@ namespace DevExpress.XtraVerticalGrid.Events
 
     public class CellValueChangedEventArgs : EventArgs
     {
-        public CellValueChangedEventArgs(BaseRow row, int recordIndex, object value) { Row = row; RecordIndex = recordIndex; Value = value; }
+        public CellValueChangedEventArgs(BaseRow row, int recordIndex, object value) { Row = row; Value = value; }
         public BaseRow Row { get; private set; }
-        public int RecordIndex { get; private set; }
         public object Value { get; private set; }
     }
 }

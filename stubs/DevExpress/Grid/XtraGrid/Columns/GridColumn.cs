@@ -55,7 +55,6 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumnSummaryItem SummaryItem { get; } = new GridColumnSummaryItem();
         public UnboundColumnType UnboundType { get; set; }
         public ColumnGroupInterval GroupInterval { get; set; }
-        public FixedStyle Fixed { get; set; }
         public ColumnSortOrder SortOrder
         {
             get { return sortOrder; }
@@ -93,14 +92,13 @@ namespace DevExpress.XtraGrid.Columns
         }
 
         public string GetCaption() { return string.IsNullOrEmpty(caption) ? fieldName : caption; }
-        public void BestFit() { if (Cell != null) Cell.Width = Cell.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true); }
+        internal void BestFit() { if (Cell != null) Cell.Width = Cell.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true); }
 
         private void Changed() { if (Collection != null && Collection.View != null) Collection.View.ColumnsChanged(); }
 
         public override string ToString() { return GetCaption(); }
     }
 
-    public enum FixedStyle { None, Left, Right }
 
     public class AnnotationAttributes
     {
@@ -142,7 +140,7 @@ namespace DevExpress.XtraGrid.Columns
             return null;
         }
 
-        public GridColumn ColumnByName(string columnName)
+        internal GridColumn ColumnByName(string columnName)
         {
             foreach (GridColumn c in this) if (c.Name == columnName) return c;
             return null;
@@ -154,20 +152,6 @@ namespace DevExpress.XtraGrid.Columns
             c.FieldName = fieldName;
             c.Name = "col" + fieldName;
             Add(c);
-            return c;
-        }
-
-        public GridColumn AddVisible(string fieldName)
-        {
-            GridColumn c = AddField(fieldName);
-            c.Visible = true;
-            return c;
-        }
-
-        public GridColumn AddVisible(string fieldName, string caption)
-        {
-            GridColumn c = AddVisible(fieldName);
-            c.Caption = caption;
             return c;
         }
 

@@ -30,10 +30,8 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public FocusedColumnChangedEventArgs(GridColumn prevFocusedColumn, GridColumn focusedColumn)
         {
-            PrevFocusedColumn = prevFocusedColumn;
             FocusedColumn = focusedColumn;
         }
-        public GridColumn PrevFocusedColumn { get; private set; }
         public GridColumn FocusedColumn { get; private set; }
     }
 
@@ -127,7 +125,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private string nonColumnFilter;
         internal ViewFilter(BaseView view) { this.view = view; }
         public string NonColumnFilter { get { return nonColumnFilter; } set { nonColumnFilter = value; view.ApplyFilter(); } }
-        public void Clear() { nonColumnFilter = null; view.ActiveFilterString = null; }
+        public void Clear() { nonColumnFilter = null; view.ApplyFilter(); }
     }
 
     public enum GridAnimationType { Default, AnimateAllContent, AnimateFocusedItem, NeverAnimate }

@@ -101,10 +101,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public void SaveLayoutToStream(Stream stream, object options) { SaveLayout(stream); }
         public void RestoreLayoutFromStream(Stream stream) { RestoreLayout(stream); }
         public void RestoreLayoutFromStream(Stream stream, object options) { RestoreLayout(stream); }
-        public void SaveLayoutToXml(string xmlFile) { using (FileStream f = File.Create(xmlFile)) SaveLayout(f); }
-        public void SaveLayoutToXml(string xmlFile, object options) { SaveLayoutToXml(xmlFile); }
-        public void RestoreLayoutFromXml(string xmlFile) { if (File.Exists(xmlFile)) using (FileStream f = File.OpenRead(xmlFile)) RestoreLayout(f); }
-        public void RestoreLayoutFromXml(string xmlFile, object options) { RestoreLayoutFromXml(xmlFile); }
 
     }
 }
@@ -130,7 +126,6 @@ namespace DevExpress.XtraGrid.Views.Base
         protected virtual BaseHitInfo CalcHitInfoCore(Point pt)
         {
             BaseHitInfo h = new BaseHitInfo();
-            h.HitPoint = pt;
             return h;
         }
     }
@@ -139,6 +134,5 @@ namespace DevExpress.XtraGrid.Views.Base
     {
         public BaseHitInfo() { RowHandle = GridControl.InvalidRowHandle; }
         public int RowHandle { get; internal set; }
-        public System.Drawing.Point HitPoint { get; internal set; }
     }
 }

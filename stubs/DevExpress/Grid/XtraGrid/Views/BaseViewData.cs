@@ -88,7 +88,7 @@ namespace DevExpress.XtraGrid.Views.Base
             Bind();
             if (list != null && columns.Count == 0 && AutoPopulateColumns) PopulateColumns();
             ApplySort();
-            if (!string.IsNullOrEmpty(filterString) || activeFilter != null) ApplyFilter();
+            if (activeFilter != null) ApplyFilter();
             ShowColumns();
             ShowRows();
             if (focusedRowHandle >= RowCount || (focusedRowHandle < 0 && RowCount > 0))
@@ -198,8 +198,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetFocusedRowCellValue(string fieldName) { return GetRowCellValue(focusedRowHandle, fieldName); }
         public object GetFocusedRowCellValue(GridColumn column) { return GetRowCellValue(focusedRowHandle, column); }
-        public object GetFocusedValue() { return GetRowCellValue(focusedRowHandle, focusedColumn); }
-        public object FocusedValue { get { return GetFocusedValue(); } }
+        public object FocusedValue { get { return GetRowCellValue(focusedRowHandle, focusedColumn); } }
 
         public virtual string GetRowCellDisplayText(int rowHandle, GridColumn column)
         {
@@ -315,7 +314,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void CloseEditor() { PostInplaceEditor(); if (Table != null && Table.IsCurrentCellInEditMode) Table.EndEdit(); }
         public bool PostEditor() { if (!PostInplaceEditor()) return false; if (Table != null && Table.IsCurrentCellInEditMode) Table.EndEdit(); return true; }
-        public void HideEditor() { CancelInplaceEditor(); if (Table != null) Table.CancelEdit(); }
+        internal void HideEditor() { CancelInplaceEditor(); if (Table != null) Table.CancelEdit(); }
 
         public void ShowEditor()
         {
@@ -332,13 +331,10 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public virtual void RefreshData() { ShowRows(); }
         public void RefreshRow(int rowHandle) { if (Table != null && IsValidRowHandle(rowHandle)) Table.InvalidateRow(rowHandle); }
-        public void InvalidateRow(int rowHandle) { RefreshRow(rowHandle); }
 
-        private string filterString;
         private ViewFilter activeFilter;
 
         public ViewFilter ActiveFilter { get { return activeFilter ?? (activeFilter = new ViewFilter(this)); } }
-        public string ActiveFilterString { get { return filterString; } set { filterString = value; ApplyFilter(); } }
 
         /// <summary>Filters a table's view by the view's filter strings (other lists show all rows).</summary>
         internal void ApplyFilter()
@@ -346,7 +342,6 @@ namespace DevExpress.XtraGrid.Views.Base
             DataView dv = List as DataView;
             if (dv == null) return;
             List<string> parts = new List<string>();
-            if (!string.IsNullOrEmpty(filterString)) parts.Add("(" + filterString + ")");
             if (activeFilter != null && !string.IsNullOrEmpty(activeFilter.NonColumnFilter)) parts.Add("(" + activeFilter.NonColumnFilter + ")");
             try { dv.RowFilter = string.Join(" AND ", parts); }
             catch (Exception) { dv.RowFilter = ""; }
@@ -519,7 +514,6 @@ namespace DevExpress.XtraGrid.Views.Base
                     if (c.AppearanceCell.Options.UseBackColor) dc.DefaultCellStyle.BackColor = c.AppearanceCell.BackColor;
                     if (c.AppearanceCell.Options.UseForeColor) dc.DefaultCellStyle.ForeColor = c.AppearanceCell.ForeColor;
                     if (c.AppearanceCell.Options.UseFont) dc.DefaultCellStyle.Font = c.AppearanceCell.Font;
-                    dc.Frozen = c.Fixed == FixedStyle.Left;
                     c.Cell = dc;
                     t.Columns.Add(dc);
                 }

@@ -38,14 +38,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public BandedGridView View { get; internal set; }
         public GridBandCollection Children { get; private set; }
         public GridBandColumnCollection Columns { get; private set; }
-        public OptionsBand OptionsBand { get; } = new OptionsBand();
-        public FixedStyle Fixed { get; set; }
-    }
-
-    public class OptionsBand
-    {
-        public bool FixedWidth { get; set; }
-        public bool ShowCaption { get; set; } = true;
     }
 
     public class GridBandCollection : Collection<GridBand>
@@ -77,7 +69,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         protected override void InsertItem(int index, BandedGridColumn item)
         {
             base.InsertItem(index, item);
-            item.OwnerBand = band;
             GridBand top = band;
             while (top.ParentBand != null) top = top.ParentBand;
             BandedGridView v = band.View ?? top.View;
@@ -88,6 +79,5 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
     public class BandedGridColumn : GridColumn
     {
         public int RowIndex { get; set; }
-        public GridBand OwnerBand { get; set; }
     }
 }

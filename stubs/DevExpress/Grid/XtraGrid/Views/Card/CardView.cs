@@ -26,8 +26,6 @@ namespace DevExpress.XtraGrid.Views.Card
         public AppearanceObject Card { get; } = new AppearanceObject("Card");
         public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
         public AppearanceObject FieldValue { get; } = new AppearanceObject("FieldValue");
-        public AppearanceObject FocusedCardCaption { get; } = new AppearanceObject("FocusedCardCaption");
-        public AppearanceObject CardCaption { get; } = new AppearanceObject("CardCaption");
         public AppearanceObject EmptySpace { get; } = new AppearanceObject("EmptySpace");
     }
 }

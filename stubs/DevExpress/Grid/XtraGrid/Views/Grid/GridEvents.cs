@@ -67,13 +67,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             MenuType = menuType;
             Menu = menu;
-            HitInfo = hitInfo;
             Point = point;
             Allow = true;
         }
         public GridMenuType MenuType { get; private set; }
         public DevExpress.XtraGrid.Menu.GridViewMenu Menu { get; set; }
-        public ViewInfo.GridHitInfo HitInfo { get; private set; }
         public Point Point { get; private set; }
         public bool Allow { get; set; }
     }
@@ -128,7 +126,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public GridRowInfo RowInfo { get; internal set; }
         public bool InRow { get { return HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator || HitTest == GridHitTest.Row; } }
         public bool InRowCell { get { return HitTest == GridHitTest.RowCell; } }
-        public bool InColumn { get { return HitTest == GridHitTest.Column; } }
+        internal bool InColumn { get { return HitTest == GridHitTest.Column; } }
     }
 
     public class GridRowInfo

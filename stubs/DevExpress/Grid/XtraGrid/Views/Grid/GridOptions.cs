@@ -21,7 +21,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DefaultBoolean ShowHorizontalLines { get; set; }
         public DefaultBoolean ShowVerticalLines { get; set; }
         public bool ShowPreview { get; set; }
-        public NewItemRowPosition NewItemRowPosition { get; set; }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
     }
 
@@ -96,24 +95,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject Row { get; } = new AppearanceObject("Row");
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
-        public AppearanceObject FocusedCell { get; } = new AppearanceObject("FocusedCell");
-        public AppearanceObject SelectedRow { get; } = new AppearanceObject("SelectedRow");
-        public AppearanceObject HideSelectionRow { get; } = new AppearanceObject("HideSelectionRow");
         public AppearanceObject OddRow { get; } = new AppearanceObject("OddRow");
-        public AppearanceObject EvenRow { get; } = new AppearanceObject("EvenRow");
-        public AppearanceObject FooterPanel { get; } = new AppearanceObject("FooterPanel");
-        public AppearanceObject GroupFooter { get; } = new AppearanceObject("GroupFooter");
-        public AppearanceObject GroupRow { get; } = new AppearanceObject("GroupRow");
         public AppearanceObject GroupPanel { get; } = new AppearanceObject("GroupPanel");
-        public AppearanceObject RowSeparator { get; } = new AppearanceObject("RowSeparator");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
         public AppearanceObject Preview { get; } = new AppearanceObject("Preview");
         public AppearanceObject ViewCaption { get; } = new AppearanceObject("ViewCaption");
-        public AppearanceObject HorzLine { get; } = new AppearanceObject("HorzLine");
-        public AppearanceObject VertLine { get; } = new AppearanceObject("VertLine");
-        public AppearanceObject TopNewRow { get; } = new AppearanceObject("TopNewRow");
-        public AppearanceObject FilterPanel { get; } = new AppearanceObject("FilterPanel");
-        public AppearanceObject DetailTip { get; } = new AppearanceObject("DetailTip");
-        public AppearanceObject EvenRowPrint { get; } = new AppearanceObject("EvenRowPrint");
     }
 }

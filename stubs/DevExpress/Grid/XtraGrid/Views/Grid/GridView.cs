@@ -157,7 +157,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             DataGridView t = Table;
             if (t == null) return h;
             DataGridView.HitTestInfo i = t.HitTest(pt.X, pt.Y);
-            h.HitPoint = pt;
             if (i.ColumnIndex >= 0) h.Column = t.Columns[i.ColumnIndex].Tag as GridColumn;
             if (i.Type == DataGridViewHitTestType.Cell || i.Type == DataGridViewHitTestType.RowHeader)
             {
@@ -205,13 +204,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void CollapseAllDetails() { }
         public void SetMasterRowExpanded(int rowHandle, bool expand) { if (expand) ExpandMasterRow(rowHandle); else CollapseMasterRow(rowHandle); }
         public void SetMasterRowExpanded(int rowHandle, int relationIndex, bool expand) { if (expand) ExpandMasterRow(rowHandle, relationIndex); else CollapseMasterRow(rowHandle); }
-        public void MakeRowVisible(int rowHandle) { if (Table != null && IsValidRowHandle(rowHandle)) Table.FirstDisplayedScrollingRowIndex = rowHandle; }
-        public void MakeRowVisible(int rowHandle, bool invalidate) { MakeRowVisible(rowHandle); }
 
     }
 
     public enum DrawFocusRectStyle { CellFocus, RowFocus, None, RowFullFocus }
     public enum GroupFooterShowMode { Hidden, VisibleIfExpanded, VisibleAlways }
     public enum GridMenuType { User, Summary, Column, Group, Row, AutoFilter }
-    public enum NewItemRowPosition { None, Top, Bottom }
 }

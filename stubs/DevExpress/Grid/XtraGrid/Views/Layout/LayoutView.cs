@@ -24,7 +24,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public LayoutViewOptionsCarouselMode OptionsCarouselMode { get; } = new LayoutViewOptionsCarouselMode();
         public LayoutViewOptionsHeaderPanel OptionsHeaderPanel { get; } = new LayoutViewOptionsHeaderPanel();
         public LayoutViewOptionsCustomization OptionsCustomization { get; } = new LayoutViewOptionsCustomization();
-        public LayoutViewOptionsItemText OptionsItemText { get; } = new LayoutViewOptionsItemText();
         public LayoutViewAppearances Appearance { get; } = new LayoutViewAppearances();
         public LayoutViewCard TemplateCard { get; set; }
         public Size CardMinSize { get; set; }
@@ -50,7 +49,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         protected override BaseHitInfo CalcHitInfoCore(Point pt)
         {
             LayoutViewHitInfo h = new LayoutViewHitInfo();
-            h.HitPoint = pt;
             System.Windows.Forms.DataGridView t = Table;
             if (t == null) return h;
             System.Windows.Forms.DataGridView.HitTestInfo i = t.HitTest(pt.X, pt.Y);
@@ -92,18 +90,11 @@ namespace DevExpress.XtraGrid.Views.Layout
         public bool AllowSort { get; set; } = true;
     }
 
-    public class LayoutViewOptionsItemText
-    {
-    }
-
     public class LayoutViewAppearances
     {
         public AppearanceObject Card { get; } = new AppearanceObject("Card");
         public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
         public AppearanceObject FieldValue { get; } = new AppearanceObject("FieldValue");
-        public AppearanceObject FocusedCardCaption { get; } = new AppearanceObject("FocusedCardCaption");
-        public AppearanceObject CardCaption { get; } = new AppearanceObject("CardCaption");
-        public AppearanceObject ViewBackground { get; } = new AppearanceObject("ViewBackground");
     }
 
     /// <summary>A field of the template card: the layout item that shows one column.</summary>

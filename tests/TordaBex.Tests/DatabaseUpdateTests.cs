@@ -1,0 +1,189 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using CommonLibraries.DatabaseManager;
+using JTDBConn;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// The database-update job (cJTDBUpdate.UpdateISYDravoRiaDBFromRes), run by the database's owner
+    /// on an existing database as the update window (cISYDravoRiaDBUpdateForm) runs it: WELDEBEX's
+    /// over 021's DBScripts, and FDVSQL's over 017's FDVDBScripts. It runs in a database of its own,
+    /// dravoria_upd (db/start.sh makes it with db/schema.sql only), which each test first empties
+    /// and gives what an older version's update left: the setup tables and a customer row of the
+    /// version before the current one (without a licence: an existing database asks none).
+    /// </summary>
+    public class DatabaseUpdateTests : IDisposable
+    {
+        const string Db = "dravoria_upd";
+        readonly string temp = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("dbupd"));
+        readonly Hashtable jtArgs = JTLib.cStartData.JTArgs;
+        readonly Hashtable fdvArgs = FDVLib.cStartData.JTArgs;
+        readonly string jtTemp = JTLib.cStartData.JTTempPath;
+        readonly string fdvTemp = FDVLib.cStartData.JTTempPath;
+        readonly DatabaseHandler active = ActiveDatabase.DatabaseHandler;
+        readonly cDBConn activeConn = cActiveConn.ActiveConn;
+
+        public DatabaseUpdateTests()
+        {
+            DatabaseStandIn.EnsureStarted();
+            Directory.CreateDirectory(temp);
+            // The README's provider arguments, read as the start reads them.
+            JTLib.cStartData.JTArgs = new Hashtable();
+            FDVLib.cStartData.JTArgs = new Hashtable();
+            foreach (string arg in new[] { "DBProviderType=" + DatabaseStandIn.ProviderType, "DBProvider=" + DatabaseStandIn.Provider })
+            {
+                JTLib.cStartData.ParseJTParameter(arg, "commandline");
+                FDVLib.cStartData.ParseJTParameter(arg, "commandline");
+            }
+            JTLib.cStartData.JTTempPath = temp;
+            FDVLib.cStartData.JTTempPath = temp;
+            // Logged on to the database, as the program is when it opens the update window.
+            ActiveDatabase.DatabaseHandler = new DatabaseHandler(DatabaseStandIn.User, Db, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            cActiveConn.ActiveConn = ActiveDatabase.DatabaseHandler;
+        }
+
+        public void Dispose()
+        {
+            JTLib.cStartData.JTArgs = jtArgs;
+            FDVLib.cStartData.JTArgs = fdvArgs;
+            JTLib.cStartData.JTTempPath = jtTemp;
+            FDVLib.cStartData.JTTempPath = fdvTemp;
+            ActiveDatabase.DatabaseHandler = active;
+            cActiveConn.ActiveConn = activeConn;
+            Directory.Delete(temp, true);
+        }
+
+        static cDBConn Owner()
+        {
+            var conn = new cDBConn(DatabaseStandIn.User, Db, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            Assert.Equal("OK", conn.DBStatus());
+            return conn;
+        }
+
+        /// <summary>The database as an older version's update left it (see the class).</summary>
+        static void OlderDatabase(string version)
+        {
+            cDBConn conn = Owner();
+            var objects = new DataTable();
+            Assert.Equal("OK", conn.GetDataTable(ref objects, "select table_name, table_type from information_schema.tables where table_schema = database()"));
+            foreach (var type in new[] { "VIEW", "SEQUENCE", "BASE TABLE" })
+            {
+                string[] names = objects.Rows.Cast<DataRow>().Where(r => r["table_type"].ToString() == type).Select(r => r["table_name"].ToString()).ToArray();
+                int done = 0;
+                conn.NewNonQueryCommand("drop " + (type == "BASE TABLE" ? "table" : type.ToLower()) + " " + string.Join(", ", names));
+                Assert.True(names.Length == 0 || conn.ExecuteNonQuerySQL(ref done) == "OK");
+            }
+            var upd = new WELDEBEX.cJTDBUpdate(DatabaseStandIn.User.ToUpper(), DatabaseStandIn.Password, Db);
+            upd.ExecuteTextFile("jt_setuptabs_tab");
+            upd.Dispose();
+            int rows = 0;
+            conn.NewInsertCommand("insert into jt_kunde (pos, kundenr, navn, dbversjon) values (?, ?, ?, ?)");
+            conn.NewParameterValue("Insert", "pos", "number", 0, 1);
+            conn.NewParameterValue("Insert", "kundenr", "varchar2", 30, "1");
+            conn.NewParameterValue("Insert", "navn", "varchar2", 100, "Test");
+            conn.NewParameterValue("Insert", "dbversjon", "varchar2", 30, version);
+            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+        }
+
+        static bool Exists(string table)
+        {
+            int n = -1;
+            Assert.Equal("OK", Owner().GetInteger("select count(*) from information_schema.tables where table_schema = database() and table_name = '" + table + "'", ref n));
+            return n == 1;
+        }
+
+        DataTable Log(string file)
+        {
+            var ds = new DataSet();
+            ds.ReadXml(temp + "\\" + file);
+            return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
+        }
+
+        static string Errors(DataTable log)
+        {
+            return string.Join("\n", log.Rows.Cast<DataRow>().Select(r => r["ScriptName"] + ": " + r["ScriptCommand"] + " -> " + r["ErrorText"]));
+        }
+
+        /// <summary>
+        /// The update window's steps (btnconnect_Click, then RunUpdate) on the database, through
+        /// WELDEBEX's job: the scripts and the sequences, as the window's checkboxes choose them (its
+        /// third part, the configuration's refresh UpdateSetup, reads the setup tables with SQL that
+        /// the stand-in refuses: see the README).
+        /// </summary>
+        static string RunWeldebexJob()
+        {
+            var upd = new WELDEBEX.cJTDBUpdate(DatabaseStandIn.User.ToUpper(), DatabaseStandIn.Password, Db);
+            try
+            {
+                Assert.Equal("OK", upd.DBStatus);
+                Assert.True(upd.CheckValidDBOwner(DatabaseStandIn.User));
+                Assert.Equal("OK", upd.CheckNewDB());
+                return upd.UpdateISYDravoRiaDBFromRes(false, null, null, null, null, null, false, true, true);
+            }
+            finally
+            {
+                upd.Dispose();
+            }
+        }
+
+        [Fact]
+        public void WeldebexUpdateJobCreatesTheMissingTables()
+        {
+            OlderDatabase("7.4.2");
+            Assert.False(Exists("utstyr"));
+
+            string status = RunWeldebexJob();
+
+            Assert.True(status == "OK", status + "\n" + Errors(Log("jt_errors.xml")));
+            Assert.Equal("", Errors(Log("jt_errors.xml")));
+            Assert.NotEmpty(Log("jt_status.xml").Rows);
+            Assert.True(Exists("utstyr"));
+            Assert.True(Exists("t24jobb_historikk"));
+            Assert.True(Exists("pro"));
+            Assert.True(Exists("jobbplan_view"));
+            int logged = 0;
+            Assert.Equal("OK", Owner().GetInteger("select count(*) from dbupdatelog where updatetype = 'DBSEQ'", ref logged));
+            Assert.Equal(1, logged);
+            // An existing database's update asks for no licence and makes none.
+            int customers = 0;
+            Assert.Equal("OK", Owner().GetInteger("select count(*) from jt_kunde where lisensid is null", ref customers));
+            Assert.Equal(1, customers);
+        }
+
+        [Fact]
+        public void FdvsqlUpdateJobLogsTheStatementThatFails()
+        {
+            // An older version's table under the name of the last view that the scripts make: the
+            // view's statement fails, the job goes on and logs it with its script.
+            string view = Regex.Matches(new FDVDBScripts.FDVDBScripts().GetTextFile("jt_views"), @"create or replace view (\w+)", RegexOptions.IgnoreCase)
+                .Cast<Match>().Select(m => m.Groups[1].Value).LastOrDefault() ?? "";
+            Assert.NotEqual("", view);
+            OlderDatabase("8.0.0");
+            int done = 0;
+            cDBConn conn = Owner();
+            conn.NewNonQueryCommand("create table " + view + " (id number(10))");
+            Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref done));
+
+            var upd = new FDVSQL.cJTDBUpdate(DatabaseStandIn.User.ToUpper(), DatabaseStandIn.Password, Db);
+            Assert.Equal("OK", upd.DBStatus);
+            Assert.Equal("OK", upd.CheckNewDB());
+            string status = upd.UpdateISYDravoRiaDBFromRes(false, null, null, null, null, null, false, true, true, false, false);
+            upd.Dispose();
+
+            Assert.True(status == "OK", status + "\n" + Errors(Log("jt_errors.xml")));
+            DataTable errors = Log("jt_errors.xml");
+            Assert.True(errors.Rows.Count == 1, Errors(errors));
+            DataRow error = errors.Rows[0];
+            Assert.Equal("jt_views", error["ScriptName"]);
+            Assert.Contains(view, error["ScriptCommand"].ToString(), StringComparison.OrdinalIgnoreCase);
+            Assert.True(Exists("utstyr"));
+            Assert.True(Exists("initiative"));
+        }
+    }
+}

@@ -1,0 +1,335 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CommonLibraries.DatabaseManager;
+using FDVStartup;
+using Outlook = Microsoft.Office.Interop.Outlook;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// The start modes (JTAppType) of FDVStart.GetFormType behind the licence check, on rows each
+    /// test makes, and the rules they rest on.
+    /// </summary>
+    public class StartModesTests
+    {
+        static DatabaseHandler Connect()
+        {
+            DatabaseStandIn.EnsureStarted();
+            return new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+        }
+
+        static void Execute(DatabaseHandler db, string sql, params object[] values)
+        {
+            int rows = 0;
+            db.NewInsertCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+            {
+                object v = values[i] ?? DBNull.Value;
+                string type = v is int ? "int" : v is DateTime ? "date" : "varchar2";
+                db.NewParameterValue("Insert", "p" + i, type, type == "varchar2" ? 255 : 0, v);
+            }
+            Assert.Equal("OK", db.ExecuteInsertSQL(ref rows));
+        }
+
+        static DataTable Select(DatabaseHandler db, string sql)
+        {
+            var ds = new DataSet();
+            Assert.Equal("OK", db.GetDataSet(ds, "t", sql));
+            return ds.Tables["t"];
+        }
+
+        /// <summary>An item of equipment at k1/k2/k3 under its area (k1, k2 ".") and group (k1, k2, k3 "."); its objid.</summary>
+        static int NewEquipment(DatabaseHandler db, string altk, out int area, out int group)
+        {
+            string k1 = DatabaseStandIn.NewKey("A"), k2 = DatabaseStandIn.NewKey("G"), k3 = DatabaseStandIn.NewKey("U");
+            area = DatabaseStandIn.NewNumber();
+            group = DatabaseStandIn.NewNumber();
+            int equipment = DatabaseStandIn.NewNumber();
+            Execute(db, "insert into utstyr (objid, navn, kategori, nivaa, k1, k2, k3) values (?, ?, 'U', 1, ?, '.', '.')", area, "Område", k1);
+            Execute(db, "insert into utstyr (objid, navn, kategori, nivaa, k1, k2, k3) values (?, ?, 'U', 2, ?, ?, '.')", group, "Gruppe", k1, k2);
+            Execute(db, "insert into utstyr (objid, navn, kategori, nivaa, k1, k2, k3, alt_k) values (?, ?, 'U', 3, ?, ?, ?, ?)", equipment, "Pumpe", k1, k2, k3, altk);
+            return equipment;
+        }
+
+        /// <summary>A work order (t24jobb_historikk, category J) on the equipment; its objectid.</summary>
+        static int NewWorkOrder(DatabaseHandler db, int equipment)
+        {
+            int job = DatabaseStandIn.NewNumber();
+            Execute(db, "insert into t24jobb_historikk (objectid, objid, kategori, navn, status_k, systemstatus, plan_dato) values (?, ?, 'J', ?, 'A', 'P', ?)",
+                job, equipment, "Skift pakning", DateTime.Today);
+            return job;
+        }
+
+        static object DetailForm(Form form)
+        {
+            return Assert.IsType<SeldaNex.cObjectWindow>(form).ObjectForm;
+        }
+
+        /// <summary>
+        /// Runs GetFormType again in the open session, with the program's messages shown; gives
+        /// the texts of the messages shown meanwhile (each closed unanswered) and asserts that no
+        /// window came.
+        /// </summary>
+        static string[] MessagesOfGetFormType()
+        {
+            var texts = new List<string>();
+            FDVUserMessage.cUserMessage.SuppressMessages = false;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                        if (form.GetType().Name == "MessageBoxForm")
+                        {
+                            texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+                            form.Close();
+                        }
+                };
+                timer.Start();
+                try
+                {
+                    Assert.Null(FDVStart.GetFormType());
+                }
+                finally
+                {
+                    FDVUserMessage.cUserMessage.SuppressMessages = true;
+                }
+            }
+            return texts.ToArray();
+        }
+
+        static string Message(string key)
+        {
+            return FDVLib.cJTApplicationText.GetUserMessage(key);
+        }
+
+        // ---- Detail windows (cObjectWindow) ----
+
+        [Theory]
+        [InlineData("JTShowEquip", "equipment")]
+        [InlineData("JTShowAreaForEquip", "area")]
+        [InlineData("JTShowGroupForEquip", "group")]
+        public void ShowEquipOpensTheEquipmentItsAreaOrItsGroup(string mode, string expected)
+        {
+            using (var db = Connect())
+            {
+                string altk = DatabaseStandIn.NewKey("ALT");
+                int area, group;
+                int equipment = NewEquipment(db, altk, out area, out group);
+                int want = expected == "area" ? area : expected == "group" ? group : equipment;
+                foreach (string arg in new[] { "objectid=" + equipment, "altK=" + altk })
+                    using (var start = BehindLicence.Open(mode, arg))
+                    {
+                        var form = Assert.IsType<SeldaNex.cEquipForm>(DetailForm(start.Form));
+                        Assert.Equal(want.ToString(), form.FormObjectID);
+                    }
+            }
+        }
+
+        [Theory]
+        [InlineData("JTShowEquip")]
+        [InlineData("JTShowAreaForEquip")]
+        [InlineData("JTShowGroupForEquip")]
+        [InlineData("JTNewWO")]
+        [InlineData("JTNewDefect")]
+        [InlineData("ShowWO")]
+        [InlineData("ShowHist")]
+        [InlineData("ShowDefectList")]
+        [InlineData("ShowAOSList")]
+        public void AnAltKThatNoEquipmentHasOpensNoWindow(string mode)
+        {
+            using (var start = BehindLicence.Open(mode, "altK=" + DatabaseStandIn.NewKey("NONE")))
+            {
+                Assert.Null(start.Form);
+                Assert.Equal(new[] { Message("EQUIPNOTEXISTS") }, MessagesOfGetFormType());
+            }
+        }
+
+        [Theory(Skip = "The work-order form's GetData ends in a null reference (SeldaNex cWorkOrderForm.GetData after base.GetData, its t121feiljob table), not traced yet.")]
+        [InlineData("JTViewWO", "Get")]
+        [InlineData("JTExecuteWO", "Get_WorkOrderAndExecutePartly")]
+        public void ViewWOAndExecuteWOOpenTheWorkOrder(string mode, string jobevent)
+        {
+            using (var db = Connect())
+            {
+                int area, group;
+                int job = NewWorkOrder(db, NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group));
+                using (var start = BehindLicence.Open(mode, "objectid=" + job))
+                {
+                    var form = Assert.IsType<SeldaNex.cWorkOrderForm>(DetailForm(start.Form));
+                    Assert.Equal(job.ToString(), form.FormObjectID);
+                    // Executing partly (status D) leaves the rest as a new job on save.
+                    Assert.Equal(mode == "JTExecuteWO", (bool)typeof(SeldaNex.cWorkOrderForm).GetField("b_executepartly", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
+                }
+            }
+        }
+
+        [Fact(Skip = "The work-order form's GetData ends in a null reference (SeldaNex cWorkOrderForm.GetData after base.GetData, its t121feiljob table), not traced yet.")]
+        public void ViewObjectWithoutAVariantKeepsTheObjectsForm()
+        {
+            using (var db = Connect())
+            {
+                int area, group;
+                int job = NewWorkOrder(db, NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group));
+                using (var start = BehindLicence.Open("JTViewObject", "objectid=" + job))
+                    Assert.IsType<SeldaNex.cWorkOrderForm>(DetailForm(start.Form));
+            }
+        }
+
+        [Fact]
+        public void ShowObjectPropertiesOpensTheEquipment()
+        {
+            using (var db = Connect())
+            {
+                int area, group;
+                int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
+                using (var start = BehindLicence.Open("JTShowObjectProperties", "objectid=" + equipment))
+                    Assert.Equal(equipment.ToString(), ((QuadaNix.cForm)DetailForm(start.Form)).FormObjectID);
+            }
+        }
+
+        [Fact]
+        public void IDAOppslagOpensTheLocalRecordOfTheArchiveDocument()
+        {
+            using (var db = Connect())
+            {
+                string ida = DatabaseStandIn.NewKey("IDA");
+                int doc = DatabaseStandIn.NewNumber();
+                Execute(db, "insert into t110dok_dokument (objectid, dok_ref, rev, dok_tittel, dok_type, ekstern_ref, reg_som) values (?, ?, '0', ?, 'IDA_REF', ?, 'Dokument')",
+                    doc, "IDA-" + ida, "Arkivdokument", ida);
+                using (var start = BehindLicence.Open("JTIDAOppslag", "IDAObjid=" + ida))
+                    Assert.Equal(doc.ToString(), ((QuadaNix.cForm)Assert.IsType<SeldaNex.cDocForm>(DetailForm(start.Form))).FormObjectID);
+                using (var start = BehindLicence.Open("JTIDAOppslag", "IDAObjid=" + DatabaseStandIn.NewKey("IDA")))
+                {
+                    Assert.Null(start.Form);
+                    Assert.Equal(new[] { Message("DOCNOTFOUND") }, MessagesOfGetFormType());
+                }
+            }
+        }
+
+        // ---- Lists of one item of equipment (cJTShowListFromExternal) ----
+
+        [Theory]
+        [InlineData("ShowWO")]
+        [InlineData("ShowHist")]
+        [InlineData("ShowDefectList")]
+        [InlineData("ShowAOSList")]
+        public void ShowListsListTheEquipmentsRows(string mode)
+        {
+            using (var db = Connect())
+            {
+                string altk = DatabaseStandIn.NewKey("ALT");
+                int area, group;
+                int equipment = NewEquipment(db, altk, out area, out group);
+                using (var start = BehindLicence.Open(mode, "altK=" + altk))
+                {
+                    var list = Assert.IsType<QuadaNix.cJTShowListFromExternal>(start.Form);
+                    // The list's heading names the equipment.
+                    Assert.Contains(list.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<Control>()), c => c.Text.EndsWith(" Pumpe"));
+                }
+            }
+        }
+
+        // ---- Modes that give no window or a message ----
+
+        [Theory]
+        [InlineData("JTPrintObject")]
+        [InlineData("JTShowEiendomProp", Skip = "The property's card reads the product's own database functions (get_acc_bta_for_property and the like), which the scripts don't define yet.")]
+        public void AnObjectThatDoesNotExistOpensNoWindow(string mode)
+        {
+            using (var start = BehindLicence.Open(mode, "objectid=" + DatabaseStandIn.NewNumber()))
+            {
+                Assert.Null(start.Form);
+                Assert.Equal(new[] { Message("NOOBJECT") }, MessagesOfGetFormType());
+            }
+        }
+
+        // ---- Linking outside documents ----
+
+        [Fact(Skip = "A new document reference (WELDEBEX cDocument.HentNyRef) calls the product's own package jobt_dbpk (is_number, finnutstyrkode), which the scripts (jt_pkhd, jt_pkbd) don't define yet.")]
+        public void OppslagSavesTheDocumentLinkToTheChosenEquipment()
+        {
+            using (var db = Connect())
+            {
+                int area, group;
+                int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
+                string path = "http://dokumenter.example/" + DatabaseStandIn.NewKey("d") + ".pdf";
+                using (var start = BehindLicence.Open("JTOppslag", "jtdokpath=" + path + "jtdoknameRapport"))
+                {
+                    var link = Assert.IsType<QuadaNix.cJTLinkToSharePoint>(start.Form);
+                    var node = new FDVSQL.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U" };
+                    typeof(QuadaNix.cJTObjectLOV).GetField("al_nodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(link, new ArrayList { node });
+                    typeof(QuadaNix.cJTLinkToSharePoint).GetMethod("cJTLinkToSharePoint_jtdialogok", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(link, new object[] { link, EventArgs.Empty });
+                }
+                // Read on a connection of its own: only committed rows are seen.
+                DataTable docs = Select(db, "select d.dok_tittel from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment);
+                Assert.Equal("Rapport", ((DataRow)Assert.Single(docs.Rows))[0].ToString());
+            }
+        }
+
+        // ---- E-mails from Outlook ----
+
+        [Fact(Skip = "A new document reference (WELDEBEX cDocument.HentNyRef) calls the product's own package jobt_dbpk (is_number, finnutstyrkode), which the scripts (jt_pkhd, jt_pkbd) don't define yet.")]
+        public void LoadFromOutlookSavesTheMailsOfTheFolderAsDocuments()
+        {
+            string folderName = DatabaseStandIn.NewKey("Support");
+            string subject = DatabaseStandIn.NewKey("Lekkasje ");
+            var folder = new Outlook.Application().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox).Folders.Add(folderName);
+            var mail = (Outlook.MailItem)folder.Items.Add(Outlook.OlItemType.olMailItem);
+            mail.Subject = subject;
+            mail.Body = "Lekkasje i pumperommet.";
+            using (var db = Connect())
+            {
+                using (var start = BehindLicence.Open("LoadFromOutlook", "JTTempPath=" + Path.GetTempPath()))
+                {
+                    var form = Assert.IsType<QuadaNix.cJTLoadFromOutlook>(start.Form);
+                    form.Controls.OfType<DevExpress.XtraEditors.TextEdit>().Single().EditValue = folderName;
+                    form.Controls.OfType<DevExpress.XtraEditors.SimpleButton>().Single().PerformClick();
+                }
+                DataTable docs = Select(db, "select dok_tittel from t110dok_dokument where dok_tittel like '" + subject + "%'");
+                Assert.Single(docs.Rows);
+            }
+        }
+
+        // ---- The rules under the modes ----
+
+        /// <summary>
+        /// UpdateExternalEquipmentPaths reads the codes of the TekØk Access database through OLE DB,
+        /// which Mono lacks; the codes (the item first, its root last, as GetExternalEquipmentCode
+        /// gives them) are written to the job plan and the job as it does.
+        /// </summary>
+        [Fact]
+        public void ExternalEquipmentCodesAreWrittenToTheJobPlanAndTheJob()
+        {
+            using (var db = Connect())
+            {
+                int job = DatabaseStandIn.NewNumber();
+                Execute(db, "insert into t24jobb_historikk (objectid, objid, kategori, navn) values (?, 1, 'J', 'Kontroll')", job);
+                Execute(db, "insert into t100jobbplan (objectid, js_objectid) values (?, ?)", job, DatabaseStandIn.NewNumber());
+                var codes = new ArrayList
+                {
+                    new FDVSQL.cExternalData.ExternalCodes { code = "10000040", name = "Pumpe", level = 0 },
+                    new FDVSQL.cExternalData.ExternalCodes { code = "12", name = "Pumpestasjon", level = 1 },
+                    new FDVSQL.cExternalData.ExternalCodes { code = "5", name = "Vannverk", level = 2 },
+                };
+                string upd, jobupd;
+                FDVSQL.cExternalData.GetUpdateSQL(codes, out upd, out jobupd);
+                int planRows = 0, jobRows = 0;
+                Assert.Equal("OK", FDVSQL.cExternalData.UpdateJobEquipmentPath(db, upd, jobupd, job.ToString(), ref planRows, ref jobRows));
+                Assert.Equal(1, planRows);
+                Assert.Equal(1, jobRows);
+                DataRow plan = Select(db, "select k1, k1_n, k2, k2_n, k3, k3_n, k4 from t100jobbplan where objectid = " + job).Rows[0];
+                Assert.Equal(new object[] { "5", "Vannverk", "12", "Pumpestasjon", "10000040", "Pumpe", DBNull.Value }, plan.ItemArray);
+                Assert.Equal("5;12;10000040", Select(db, "select extequippath from t24jobb_historikk where objectid = " + job).Rows[0][0]);
+            }
+        }
+    }
+}
