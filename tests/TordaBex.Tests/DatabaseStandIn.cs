@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace TordaBex.Tests
@@ -34,6 +35,19 @@ namespace TordaBex.Tests
         public static int NewNumber()
         {
             return Math.Abs(Guid.NewGuid().GetHashCode() % 1000000000);
+        }
+
+        /// <summary>A row through a parameterised insert on the JT layer's connection: column, type, value.</summary>
+        public static void Insert(JTDBConn.cDBConn conn, string table, params object[] values)
+        {
+            var names = new string[values.Length / 3];
+            for (int i = 0; i < names.Length; i++)
+                names[i] = (string)values[3 * i];
+            conn.NewInsertCommand("insert into " + table + " (" + string.Join(", ", names) + ") values (" + string.Join(", ", names.Select(n => "?")) + ")");
+            for (int i = 0; i < names.Length; i++)
+                conn.NewParameterValue("Insert", names[i], (string)values[3 * i + 1], 255, values[3 * i + 2]);
+            int rows = 0;
+            Xunit.Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
         }
 
         private static bool Start([CallerFilePath] string thisFile = "")

@@ -149,14 +149,7 @@ namespace TordaBex.Tests
         // A row through a parameterised insert: column, type, value.
         void Insert(string table, params object[] values)
         {
-            var names = new string[values.Length / 3];
-            for (int i = 0; i < names.Length; i++)
-                names[i] = (string)values[3 * i];
-            conn.NewInsertCommand("insert into " + table + " (" + string.Join(", ", names) + ") values (" + string.Join(", ", names.Select(n => "?")) + ")");
-            for (int i = 0; i < names.Length; i++)
-                conn.NewParameterValue("Insert", names[i], (string)values[3 * i + 1], 255, values[3 * i + 2]);
-            int rows = 0;
-            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+            DatabaseStandIn.Insert(conn, table, values);
         }
 
         // A person with an e-mail address (t146person); returns the name.
