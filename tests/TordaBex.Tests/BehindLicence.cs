@@ -382,4 +382,27 @@ namespace TordaBex.Tests
                 field.Key.SetValue(null, field.Value);
         }
     }
+
+    /// <summary>What the job tests read of the program's windows: a private field, the controls of a kind.</summary>
+    internal static class WindowParts
+    {
+        public static T Field<T>(object owner, string name)
+        {
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null) return (T)f.GetValue(owner);
+            }
+            throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        public static IEnumerable<T> All<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T) yield return (T)c;
+                foreach (T inner in All<T>(c)) yield return inner;
+            }
+        }
+    }
 }

@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
 using Xunit;
 
+using static TordaBex.Tests.WindowParts;
+
 namespace TordaBex.Tests
 {
     /// <summary>
@@ -65,16 +67,6 @@ namespace TordaBex.Tests
             var ds = new DataSet();
             Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataSet(ds, "t", sql));
             return ds.Tables["t"];
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            for (Type t = owner.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null) return (T)f.GetValue(owner);
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
         }
 
         // ---- Jobs ----

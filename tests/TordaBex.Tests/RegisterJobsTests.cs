@@ -8,6 +8,8 @@ using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
 using Xunit;
 
+using static TordaBex.Tests.WindowParts;
+
 namespace TordaBex.Tests
 {
     /// <summary>The main window, opened once behind the licence check for the register jobs.</summary>
@@ -160,15 +162,6 @@ namespace TordaBex.Tests
                 if (f != null) return (T)f.GetValue(owner is Type ? null : owner);
             }
             throw new MissingFieldException(owner.GetType().Name, name);
-        }
-
-        static IEnumerable<T> All<T>(Control parent) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T) yield return (T)c;
-                foreach (T inner in All<T>(c)) yield return inner;
-            }
         }
 
         // An equipment row (utstyr) under the test's own key.

@@ -13,6 +13,8 @@ using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
 using Xunit;
 
+using static TordaBex.Tests.WindowParts;
+
 namespace TordaBex.Tests
 {
     /// <summary>
@@ -471,25 +473,6 @@ namespace TordaBex.Tests
         void NoPrompts()
         {
             Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            for (Type t = owner.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null) return (T)f.GetValue(owner);
-            }
-            throw new MissingFieldException(owner.GetType().Name, name);
-        }
-
-        static IEnumerable<T> All<T>(Control parent) where T : Control
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is T) yield return (T)c;
-                foreach (T inner in All<T>(c)) yield return inner;
-            }
         }
     }
 }
