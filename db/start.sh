@@ -18,8 +18,9 @@ DB=dravoria
 UPD=dravoria_upd
 SCRIPTS=../017_FDVDBScripts/src/Scripts
 # The scripts in the order the update job (cJTDBUpdate.UpdateISYDravoRiaDBFromRes) runs them: the
-# sequences, the tables, the views, the default data; the setup data (an XML data set) comes last.
-SCRIPTS_RUN="jt_seq jt_setuptabs_tab jt_kodetabs_tab jt_lobtabs_tab jt_datatabs_tab jt_datatabs_ind isye_tabeller jt_analysemodul InitiativeModule jt_views isydravoriadefaultdata"
+# sequences, the tables, the packages, the views, the functions, the default data; the setup data
+# (an XML data set) comes last.
+SCRIPTS_RUN="jt_seq jt_setuptabs_tab jt_kodetabs_tab jt_lobtabs_tab jt_datatabs_tab jt_datatabs_ind isye_tabeller jt_analysemodul InitiativeModule jt_pkhd jt_pkbd jt_views db_functions leacodes_util_spec leacodes_util_body isydravoriadefaultdata"
 SETUP=isydravoriasetup.xml
 
 # Oracle's unquoted names are the same in any case (the code writes OBJID_SEQ, T218PERS_PRIS_HIST
@@ -74,7 +75,15 @@ SQL
 run() {
   local err
   err=$(mariadb --force --local-infile=1 "$1" < "$2" 2>&1 >/dev/null) || true
-  [ -z "$err" ] || sed "s|^|db/start.sh: $(basename "$2"): |" <<<"$err" >&2
+  [ -z "$err" ] || sed "s|^|db/start.sh: $(basename "${3:-$2}"): |" <<<"$err" >&2
+}
+
+# A script of PL/SQL units (packages, functions: a line "/" ends each, as the update job reads
+# them) goes to the client with "/" as the end of a statement; its package specs are replaced
+# ("create package" of the job's text becomes "create or replace package").
+plsql() { grep -qx / "$1"; }
+run_plsql() {
+  run "$1" <(echo 'DELIMITER $$'; sed -e 's|^/$|$$|' -e 's/^create package /create or replace package /I' "$2") "$2"
 }
 
 # The rows of each table of database $1 that the setup data set $2 holds (its rows are elements
@@ -96,10 +105,11 @@ SUM=$(cat start.sh schema.sql $(for s in $SCRIPTS_RUN; do echo "$SCRIPTS/$s.sql"
 if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WHERE schema_name = '$DB'")" != "$SUM" ]; then
   # Made whole in ${DB}_new, then its tables and sequences take the place of the old ones in one
   # step (the tests of others may be running on the database meanwhile), and the views and
-  # routines are made again over them.
+  # routines (schema.sql's and the scripts' PL/SQL units, which stay in their database) are made
+  # again over them.
   mariadb -e "DROP DATABASE IF EXISTS ${DB}_new; CREATE DATABASE ${DB}_new; DROP DATABASE IF EXISTS ${DB}_old; CREATE DATABASE ${DB}_old; CREATE DATABASE IF NOT EXISTS $DB;"
   run "${DB}_new" schema.sql
-  for s in $SCRIPTS_RUN; do [ "$s" = jt_views ] || run "${DB}_new" "$SCRIPTS/$s.sql"; done
+  for s in $SCRIPTS_RUN; do [ "$s" = jt_views ] || plsql "$SCRIPTS/$s.sql" || run "${DB}_new" "$SCRIPTS/$s.sql"; done
   load_setup "${DB}_new" "$SCRIPTS/$SETUP"
   # The roles that the setup data grants to.
   for r in $(mariadb -N -e "SELECT DISTINCT rolle_navn FROM ${DB}_new.isy_roller_tabeller" 2>/dev/null || true); do
@@ -111,7 +121,11 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   done
   [ -z "$old$new" ] || mariadb -e "RENAME TABLE ${old}${old:+${new:+, }}${new}"
   run "$DB" schema.sql
-  run "$DB" "$SCRIPTS/jt_views.sql"
+  for s in $SCRIPTS_RUN; do
+    if plsql "$SCRIPTS/$s.sql"; then run_plsql "$DB" "$SCRIPTS/$s.sql"; elif [ "$s" = jt_views ]; then run "$DB" "$SCRIPTS/$s.sql"; fi
+  done
+  # The stored files are named by the ids, which start again with the new database.
+  find /var/lib/dravoria -mindepth 2 -delete
   mariadb -e "DROP DATABASE ${DB}_new; DROP DATABASE ${DB}_old; ALTER DATABASE $DB COMMENT '$SUM'"
 fi
 SUM=$(cat start.sh schema.sql | sha256sum | cut -c1-64)

@@ -247,10 +247,17 @@ namespace CommonLibraries.DatabaseManager
 					}
 				}
 			}
-			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J'.
+			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J',
+			// its delete needs the FROM that Oracle lets out (delete <table> where ...), the column sql
+			// (jt_objsamlemapper's) is a reserved word there unless quoted, a comment needs a space after
+			// its "--", it has no update of a column list from one subquery, and Oracle's user (the
+			// session's user name in capitals) is its user() without the host.
 			else if (providerType == "ODBC")
 			{
 				localSql = TranslateToChar(localSql);
+				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				localSql = TranslateColumnListUpdate(localSql);
 			}
 
 			return localSql;
@@ -263,6 +270,45 @@ namespace CommonLibraries.DatabaseManager
 		/// </summary>
 		/// <param name="sql">SQL string</param>
 		//
+		private static string TranslateColumnListUpdate(string sql)
+		{
+			// update t set (c1, c2) = (select e1, e2 from x where ...) where ... becomes
+			// update t set c1 = (select e1 from x where ...), c2 = (select e2 from x where ...) where ...
+			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(sql,
+				@"^\s*update\s[^(']*?\sset\s*\(([^()']*)\)\s*=\s*\(\s*select\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			if (!m.Success)
+			{
+				return sql;
+			}
+			// The subquery's select list (its commas and its FROM outside parentheses and quoted text)
+			// and its closing parenthesis.
+			int start = m.Index + m.Length, depth = 0, from = -1, close = -1;
+			var commas = new System.Collections.Generic.List<int>();
+			bool quoted = false;
+			for (int i = start; i < sql.Length && close < 0; i++)
+			{
+				if (sql[i] == '\'') quoted = !quoted;
+				else if (quoted) continue;
+				else if (sql[i] == '(') depth++;
+				else if (sql[i] == ')' && depth-- == 0) close = i;
+				else if (depth == 0 && from < 0 && sql[i] == ',') commas.Add(i);
+				else if (depth == 0 && from < 0 && System.Text.RegularExpressions.Regex.IsMatch(sql.Substring(i), @"^\sfrom\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase)) from = i;
+			}
+			string[] columns = m.Groups[1].Value.Split(',');
+			if (close < 0 || from < 0 || commas.Count != columns.Length - 1)
+			{
+				return sql;
+			}
+			commas.Insert(0, start - 1);
+			commas.Add(from);
+			var sets = new string[columns.Length];
+			for (int c = 0; c < columns.Length; c++)
+			{
+				sets[c] = columns[c].Trim() + " = (select " + sql.Substring(commas[c] + 1, commas[c + 1] - commas[c] - 1).Trim() + sql.Substring(from, close - from) + ")";
+			}
+			return sql.Substring(0, m.Groups[1].Index - 1) + string.Join(", ", sets) + sql.Substring(close + 1);
+		}
+
 		private static string TranslateToChar(string sql)
 		{
 			int start = 0;
@@ -536,8 +582,10 @@ namespace CommonLibraries.DatabaseManager
 			// No user is given, so the server is reached through its local socket and the
 			// operating-system account logs on (as OSAuthent=1 does for OLE DB). The session
 			// takes the Oracle dialect that the SQL is written in, and an update counts the rows it
-			// matches, as Oracle's does (Option=2).
-			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
+			// matches, as Oracle's does (Option=2); a statement that holds ";" (a PL/SQL unit of the
+			// update job) goes to the server whole (the flag 67108864, without which the driver splits
+			// it and crashes).
+			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";Option=67108866;InitStmt=SET SESSION sql_mode='ORACLE'";
 		}
 
 		/// <summary>
@@ -552,7 +600,7 @@ namespace CommonLibraries.DatabaseManager
 		{
 			conn = new OdbcConnection();
 
-			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";User=" + user + ";Password=" + password + ";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
+			conn.ConnectionString = "Driver={" + provider + "};Server=localhost;Socket=" + OdbcSocket + ";Database=" + database + ";User=" + user + ";Password=" + password + ";Option=67108866;InitStmt=SET SESSION sql_mode='ORACLE'";
 		}
 
 		/// <summary>

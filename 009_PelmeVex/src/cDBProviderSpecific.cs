@@ -216,10 +216,15 @@ namespace JTDBConn
 					}
 				}
 			}
-			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J'.
+			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J',
+			// its delete needs the FROM that Oracle lets out (delete <table> where ...), and the column
+			// sql (jt_objsamlemapper's) is a reserved word there unless quoted, and Oracle's user (the
+			// session's user name in capitals) is its user() without the host.
 			else if (s_providertype == "ODBC")
 			{
 				s_ret = TranslateToChar(s_ret);
+				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 			}
 			
 			return s_ret;
@@ -437,10 +442,12 @@ namespace JTDBConn
 					// dbprovider names the ODBC driver of the database server on this machine. No
 					// user is given, so the operating-system account logs on through the local
 					// socket (as OSAuthent=1); the session takes the Oracle dialect of the SQL, and an
-					// update counts the rows it matches, as Oracle's does (Option=2).
+					// update counts the rows it matches, as Oracle's does (Option=2); a statement that
+					// holds ";" (a PL/SQL unit of the update job) goes to the server whole (the flag
+					// 67108864, without which the driver splits it and crashes).
 					conn = new OdbcConnection();
 					conn.ConnectionString = "Driver={" + dbprovider + "};Server=localhost;Socket=" + s_odbcsocket +
-						";Database=" + jtdb + ";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
+						";Database=" + jtdb + ";Option=67108866;InitStmt=SET SESSION sql_mode='ORACLE'";
 				}
 
 				// The first connection string built is stored in cActiveConn and kept; later calls
@@ -517,7 +524,7 @@ namespace JTDBConn
 					conn = new OdbcConnection();
 					conn.ConnectionString = "Driver={" + dbprovider + "};Server=localhost;Socket=" + s_odbcsocket +
 						";Database=" + jtdb + ";User=" + jtuser + ";Password=" + jtpassword +
-						";Option=2;InitStmt=SET SESSION sql_mode='ORACLE'";
+						";Option=67108866;InitStmt=SET SESSION sql_mode='ORACLE'";
 				}
 
 				if ((cActiveConn.ConnectionString == null) ||

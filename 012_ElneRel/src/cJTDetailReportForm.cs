@@ -357,7 +357,7 @@ namespace ElneRel
                 }
                 else
                 {
-                    if (((cJob)dbval_object).IsExecuted())
+                    if (((WELDEBEX.cJob)dbval_object).IsExecuted())
                     {
                         string s_jobkat = "";
                         if (dbval_object.DSObject.Tables["t24jobb_historikk"] != null && dbval_object.DSObject.Tables["t24jobb_historikk"].Rows.Count > 0)
@@ -372,9 +372,9 @@ namespace ElneRel
                     {
                         s_rep_variant = "REPORT";
                     }
-                    if (((cJob)dbval_object).IsPlanned())
+                    if (((WELDEBEX.cJob)dbval_object).IsPlanned())
                         s_msg = null;
-                    else if (!((cJob)dbval_object).IsExecuted())
+                    else if (!((WELDEBEX.cJob)dbval_object).IsExecuted())
                         s_msg = cJTApplicationText.GetUserMessage("NOTREADYJOB");
                 }
             }

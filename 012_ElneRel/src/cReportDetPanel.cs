@@ -3536,16 +3536,16 @@ namespace ElneRel
                 else if(ctrl.FieldName == "DSP_TEKST_FORRIGE")
                 {
                     // These previous-execution fields assume the panel's data object is a job.
-                    txt = ((cJob)pan_dataobject).GetPreviousExecutionText();
+                    txt = ((WELDEBEX.cJob)pan_dataobject).GetPreviousExecutionText();
 
                 }
                 else if (ctrl.FieldName.ToUpper() == "DSP_UTFORTAV_FORRIGE")
                 {
-                    txt = ((cJob)pan_dataobject).GetPreviousLastExecutedBy();
+                    txt = ((WELDEBEX.cJob)pan_dataobject).GetPreviousLastExecutedBy();
                 }
                 else if (ctrl.FieldName.ToUpper() == "DSP_UTFORTDATO_FORRIGE")
                 {
-                    txt = ((cJob)pan_dataobject).GetPreviousLastExecutedDate();
+                    txt = ((WELDEBEX.cJob)pan_dataobject).GetPreviousLastExecutedDate();
                     if (txt != "")
                         txt = Convert.ToDateTime(txt).ToShortDateString().ToString();
                 }

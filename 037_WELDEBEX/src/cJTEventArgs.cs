@@ -7,13 +7,16 @@ namespace WELDEBEX
 	/// <summary>
 	/// Summary description for cJTEventArgs.
 	/// </summary>
-	public class cJTEventArgs : FDVSQL.cJTEventArgs 
+	public class cJTEventArgs : FDVSQL.cJTSearchEventArgs 
 	{// This class holds attributes used to describe a trigger taking place in the application
 		/// <summary>
 		/// Event data passed between screens; each constructor fills only its own fields, and the
 		/// rest stay null. The fields are the newer version's (FDVSQL), so one event passes the
 		/// casts of both versions' windows; the node is held there, and read here as this
-		/// version's node (converted once for each node set).
+		/// version's node (converted once for each node set). The class derives from the newer
+		/// version's search arguments, so that this version's cJTSearchEventArgs, which derives
+		/// from this class, is also the newer version's search event with its result set,
+		/// category and query list.
 		/// </summary>
 		private cNodeType eventnode;
 		private FDVSQL.cNodeType eventnodeset;

@@ -9,10 +9,9 @@ namespace WELDEBEX
 	/// </summary>
 	public class cJTSearchEventArgs : cJTEventArgs 
 	{// This class holds attributes used to describe a trigger taking place in the application
-		public cUserQuery Qry;
-		public ArrayList QryList;
-		public DataSet SearchDS;
-		public string SearchCat;
+		// The result set, category and query list are the newer version's fields (see cJTEventArgs);
+		// the query is this version's own.
+		public new cUserQuery Qry;
 		public double TimeConsumption;
 
 		/// <summary>

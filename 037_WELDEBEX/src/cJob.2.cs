@@ -178,7 +178,7 @@ namespace WELDEBEX
 		/// <summary>
 		/// The name of the job's table of condition readings that the execution wizards show:
 		/// t161tilstander_verdi_t (conditions) or t161tilstander_verdi_s (checks), "" when the job
-		/// has none. The readings are read into the job on first ask (as FDVSQL's cJob does).
+		/// has none. The readings are read into the job on first ask.
 		/// </summary>
 		public string ConditionExists
 		{
@@ -442,8 +442,21 @@ namespace WELDEBEX
 		/// </summary>
 		public static bool ManualEmailIsDefined(string s_status, string s_systemstatus)
 		{
+			return ManualEmailIsDefined(cActiveConn.ActiveConn, s_status, s_systemstatus);
+		}
+
+		/// <summary>
+		/// As ManualEmailIsDefined(s_status, s_systemstatus), asked by the newer windows for a
+		/// node: a node without a job has none.
+		/// </summary>
+		public static bool ManualEmailIsDefined(string s_objectid, string s_status, string s_systemstatus)
+		{
+			return cFunctions.ObjectIdToInt(s_objectid) > 0 && ManualEmailIsDefined((cDBConn)CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, s_status, s_systemstatus);
+		}
+
+		private static bool ManualEmailIsDefined(cDBConn conn, string s_status, string s_systemstatus)
+		{
 			DataSet ds = new DataSet();
-			cDBConn conn = cActiveConn.ActiveConn;
 			conn.NewSelectCommand("select count(*) from emailnotifications where category = 'WO' and (auto is null or auto <> 'J') and status = ? and approval = ?");
 			conn.NewParameterValue("Select", "status", "varchar2", 30, s_status ?? "");
 			conn.NewParameterValue("Select", "approval", "varchar2", 30, s_systemstatus ?? "");
@@ -452,18 +465,29 @@ namespace WELDEBEX
 			return Convert.ToInt32(ds.Tables[0].Rows[0][0]) > 0;
 		}
 
+		public static string DecodeJobEvent(cDBConn conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage)
+		{
+			return DecodeJobEvent(conn, ref jtnode, s_event, b_nomessage, b_frompackage, null);
+		}
+
+		public static string DecodeJobEvent(cDBConn conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage, string s_provider)
+		{
+			return DecodeJobEvent(conn, ref jtnode, s_event, b_nomessage, b_frompackage, s_provider, true, true);
+		}
+
 		/// <summary>
 		/// Runs a job event (Plan, Execute, ExecutePartly, NotExecuted, SetInProgress, Finish,
 		/// ReadyForExec; "...AndEdit" the same and then the job's window) on the job node, inside
-		/// the caller's transaction, as FDVSQL's cJob does. A node of a job specification or
-		/// estimate (type B or F, or a JOBBSPES/ESTIMATEDJOB node) is first made a job on the
-		/// node's date. Returns "Cancel" when the event could not be done, "Get" when the job is
-		/// to be opened, "NodeUpdated_JobRelExists" / "NodeUpdated_JobRelNotAdded" when the job
-		/// has related jobs or its specification related specifications (not asked from the job
-		/// package, b_frompackage), else "NodeUpdated". s_provider, when given, is who executed
-		/// the job. Any other event is returned as it is, for the caller to open its form.
+		/// the caller's transaction. A node of a job specification or estimate (type B or F, or a
+		/// JOBBSPES/ESTIMATEDJOB node) is first made a job on the node's date. Returns "Cancel"
+		/// when the event could not be done, "Get" when the job is to be opened (AndEdit, or
+		/// readings still missing when b_checkconditions is set), "NodeUpdated_JobRelExists" /
+		/// "NodeUpdated_JobRelNotAdded" when the job has related jobs or its specification related
+		/// specifications (not asked from the job package, b_frompackage), else "NodeUpdated".
+		/// s_provider, when given, is who executed the job; b_setdates sets the start date from
+		/// the node's date. Any other event is returned as it is, for the caller to open its form.
 		/// </summary>
-		public static string DecodeJobEvent(cDBConn conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage, string s_provider)
+		public static string DecodeJobEvent(cDBConn conn, ref cNodeType jtnode, string s_event, bool b_nomessage, bool b_frompackage, string s_provider, bool b_checkconditions, bool b_setdates)
 		{
 			string s_ret = "OK";
 			bool b_edit = s_event != null && s_event.EndsWith("AndEdit");
@@ -495,38 +519,37 @@ namespace WELDEBEX
 				switch (s_action)
 				{
 					case "Plan":
-						dr["systemstatus"] = "P";
+						SetChanged(dr, "status_k", "A");
+						SetChanged(dr, "systemstatus", "P");
 						break;
 					case "Execute":
 					case "ExecutePartly":
 					case "NotExecuted":
 						if (job.IsExecuted() || dr["systemstatus"].ToString() == "L")
 							throw new cDBException("CANCEL");
-						if (jtnode.NodeDate > DateTime.MinValue)
+						if (b_setdates && jtnode.NodeDate > DateTime.MinValue)
 							dr["pabegynt_dato"] = jtnode.NodeDate;
-						job.ExecuteJob();
-						if (s_action == "NotExecuted")
-							dr["status_k"] = "I";
-						else if (s_action == "ExecutePartly")
+						job.ExecuteJob(0, s_action == "NotExecuted");
+						if (s_action == "ExecutePartly")
 							dr["status_k"] = "D";
 						if (s_provider != null && s_provider.Length > 0)
 							dr["utfor_id"] = s_provider;
 						if (!cStartData.CheckModule("PARAM_JOBAPPROV"))
-							dr["systemstatus"] = "L";
+							SetChanged(dr, "systemstatus", "L");
 						break;
 					case "SetInProgress":
-						dr["status_k"] = "J";
+						SetChanged(dr, "status_k", "J");
 						break;
 					case "Finish":
 						if (!job.IsExecuted())
 							throw new cDBException("CANCEL");
-						dr["systemstatus"] = "L";
+						SetChanged(dr, "systemstatus", "L");
 						break;
 					case "ReadyForExec":
-						dr["systemstatus"] = "P";
+						SetChanged(dr, "systemstatus", "P");
 						break;
 				}
-				if (dr.RowState != DataRowState.Unchanged)
+				if (dr.RowState == DataRowState.Added || (dr.RowState == DataRowState.Modified && dr["systemstatus", DataRowVersion.Original].ToString() != dr["systemstatus"].ToString()))
 					dr["systemstatusdato"] = DateTime.Now;
 				s_ret = job.Save();
 				if (s_ret != "OK")
@@ -539,7 +562,7 @@ namespace WELDEBEX
 				jtnode.JSCode = cFunctions.ObjectIdToString(dr["js_objectid"]);
 				if (b_edit)
 					return "Get";
-				if (s_action.StartsWith("Execute") && (job.UnReadConditionExists || job.UnReadChecksExists))
+				if (b_checkconditions && s_action.StartsWith("Execute") && (job.UnReadConditionExists || job.UnReadChecksExists))
 					return "Get";
 				if (!b_frompackage && (s_action == "Plan" || s_action.StartsWith("Execute")))
 				{
@@ -556,6 +579,12 @@ namespace WELDEBEX
 					cUserMessage.ShowMessage(e.JTMessage);
 				return "Cancel";
 			}
+		}
+
+		private static void SetChanged(DataRow dr, string s_column, string s_value)
+		{
+			if (dr[s_column].ToString() != s_value)
+				dr[s_column] = s_value;
 		}
 
 		/// <summary>

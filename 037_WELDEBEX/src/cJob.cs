@@ -10,22 +10,45 @@ namespace WELDEBEX
 	/// <summary>
 	/// A work order: one row of t24jobb_historikk (objectid the key, objid the equipment,
 	/// js_objectid the job specification it was made from, status_k the user status and
-	/// systemstatus P while active, L when logged to history). The row holds the table's columns
-	/// as the database gives them.
+	/// systemstatus P while active, L when logged to history). The statuses are those that
+	/// cCommonSQL shows: C, E, G, S, A, R and P are open (shown with the plan date), U, D, I, H and
+	/// T executed (shown with the start date). The row holds the table's columns as the database
+	/// gives them. The class stands once, here; FDVSQL's callers reach it as FDVSQL.cJob, which
+	/// derives from it.
 	/// </summary>
 	public partial class cJob : cObject
 	{
 		public const string JobFields = "*";
 		/// <summary>
-		/// The job list of the lists (alias r); the fourth column is the plan date.
+		/// The job history list of the lists (alias r): icon, category, key and name, the start
+		/// date fifth (the lists sort on it), then the equipment codes that ReplaceCodeAndName
+		/// fills in.
 		/// </summary>
-		public const string sel_t24jobb_historikk = "select r.objectid, r.navn, r.jobbspes_k, r.plan_dato, r.status_k, r.objid from t24jobb_historikk r";
+		public static readonly string sel_t24jobb_historikk = "select 'JobSmall' foldericon, 'J' isykategori, r.objectid isykode, r.navn isynavn, r.pabegynt_dato, " +
+			CodeColumns("r") + ", r.jobbspes_k, r.navn, r.jobbordre, r.status_k, r.arsak_k, r.jobbkat_k, r.utf_avd, r.ansv_utf, r.plan_dato, r.forf_dato, r.objid from t24jobb_historikk r";
 		private const string s_table = "t24jobb_historikk";
 		private bool b_fromdefectcorrected = false;
 
 		public static string JobSelect
 		{
 			get { return "select " + JobFields + " from t24jobb_historikk"; }
+		}
+
+		/// <summary>
+		/// The ten equipment code columns k1..k10 of a list over a table with objid (alias
+		/// s_alias), with the placeholders replacetextnavn1..A that ReplaceCodeAndName replaces.
+		/// </summary>
+		internal static string CodeColumns(string s_alias)
+		{
+			string s_cols = "";
+			string s_keys = "";
+			for (int i = 1; i <= 10; i++)
+			{
+				s_keys += " and h.k" + i + " = uts.k" + i;
+				s_cols += (i > 1 ? ", " : "") + "case when " + s_alias + ".objid is null then null else (select min(replacetextnavn" + (i == 10 ? "A" : i.ToString()) +
+					") from utstyr h, utstyr uts where h.kategori = uts.kategori and h.nivaa = " + i + s_keys + " and uts.objid = " + s_alias + ".objid) end as k" + i;
+			}
+			return s_cols;
 		}
 
 		public cJob(cDBConn conn) : base(conn)
@@ -91,7 +114,7 @@ namespace WELDEBEX
 		{
 			CreateDataSet();
 			DataSet ds_calendar = null;
-			string s_ret = CreateJob(jsnode, equipnode, ref ds_calendar, b_save, "New_WorkOrderFromJobSpes");
+			string s_ret = CreateJob(jsnode, equipnode, ref ds_calendar, false, "New_WorkOrderFromJobSpes");
 			if (s_ret == "OK" && ObjectFound)
 			{
 				ds_object.Tables[s_table].Rows[0]["status_k"] = s_status;
@@ -123,12 +146,9 @@ namespace WELDEBEX
 			}
 		}
 
-		/// <summary>
-		/// A (completed) and I (not done) are the statuses of an executed job.
-		/// </summary>
 		public static bool IsExecutedStatus(string s_status)
 		{
-			return s_status == "A" || s_status == "I";
+			return s_status == "U" || s_status == "D" || s_status == "I" || s_status == "H" || s_status == "T";
 		}
 
 		public bool IsExecuted()
@@ -136,19 +156,43 @@ namespace WELDEBEX
 			return IsExecutedStatus(JobStatus);
 		}
 
-		public bool IsPlanned()
+		/// <summary>
+		/// Whether the status s_status (the job's status as the caller read it) is an executed one.
+		/// </summary>
+		public bool IsExecuted(string s_status)
 		{
-			return ObjectFound && ds_object.Tables[s_table].Rows[0]["plan_dato"].ToString().Length > 0;
+			return IsExecutedStatus(s_status);
 		}
 
 		/// <summary>
-		/// The plan date, else the due date, else today.
+		/// An open job with a plan date.
+		/// </summary>
+		public bool IsPlanned()
+		{
+			return ObjectFound && !IsExecuted() && ds_object.Tables[s_table].Rows[0]["plan_dato"] != DBNull.Value;
+		}
+
+		/// <summary>
+		/// Whether the job is executed (or gone): a defect can then be closed.
+		/// </summary>
+		public static bool IsJobClosed(cDBConn conn, string s_objectid)
+		{
+			string s_status = "";
+			string s_ret = conn.GetText("select status_k from t24jobb_historikk where objectid = " + cFunctions.ObjectIdToInt(s_objectid), ref s_status);
+			return s_ret != "OK" || s_status == "NOTVALID" || IsExecutedStatus(s_status);
+		}
+
+		/// <summary>
+		/// The date the lists show for the job: the start date once executed, else the plan date,
+		/// else the due date, else today.
 		/// </summary>
 		public DateTime JobDate()
 		{
 			if (ObjectFound)
 			{
 				DataRow dr = ds_object.Tables[s_table].Rows[0];
+				if (IsExecuted() && dr["pabegynt_dato"] != DBNull.Value)
+					return Convert.ToDateTime(dr["pabegynt_dato"]);
 				if (dr["plan_dato"] != DBNull.Value)
 					return Convert.ToDateTime(dr["plan_dato"]);
 				if (dr["forf_dato"] != DBNull.Value)
@@ -210,6 +254,7 @@ namespace WELDEBEX
 				dr["objid"] = cFunctions.ObjectIdToInt(sParent);
 			dr["systemstatus"] = "P";
 			dr["systemstatusdato"] = DateTime.Now;
+			dr["brukerid"] = cStartData.JTUser;
 			dr["opprettet_av"] = cStartData.JTUser;
 			dr["opprettet_dato"] = DateTime.Now;
 			ds_object.Tables[s_table].Rows.Add(dr);
@@ -219,9 +264,10 @@ namespace WELDEBEX
 		}
 
 		/// <summary>
-		/// Makes a new job from the job specification of jsnode: the job takes the specification's
-		/// name, code, equipment, category and downtime, and js_objectid points back to it. The
-		/// equipment node, when given, places the job on that equipment instead.
+		/// Makes a new job (status E) from the job specification of jsnode: the job takes the
+		/// specification's heading, code, equipment, category, cause, performer and downtime, and
+		/// js_objectid points back to it. The equipment node, when given, places the job on that
+		/// equipment instead.
 		/// </summary>
 		public string CreateJob(cNodeType jsnode, cNodeType equipnode, ref DataSet ds_calendar, bool b_save, string s_event)
 		{
@@ -247,11 +293,14 @@ namespace WELDEBEX
 				dr["jobbkat_k"] = js["jobbkat_k"];
 				dr["arsak_k"] = js["arsak_k"];
 				dr["omstendig_k"] = js["omstendig_k1"];
+				dr["utf_avd"] = js["utf_avd"];
+				dr["ansv_utf"] = js["ansv_utf"];
 				dr["nedetid"] = js["nedetid"];
 				dr["ned_enh"] = js["ned_enh"];
 				dr["varighet"] = js["varighet"];
 				dr["forf_dato"] = js["forfdato"];
 				dr["plan_dato"] = js["forfdato"];
+				dr["status_k"] = "E";
 				sobjevent = s_event;
 				if (b_save)
 					s_ret = Save();
@@ -264,17 +313,28 @@ namespace WELDEBEX
 		}
 
 		/// <summary>
-		/// Marks the job completed now.
+		/// Marks the job executed, started now unless a start date is set.
 		/// </summary>
 		public string ExecuteJob()
+		{
+			return ExecuteJob(0, false);
+		}
+
+		/// <summary>
+		/// Marks the job executed (U), or not executed (I) when b_notexecuted is set (the mobile
+		/// event I), started i_days days from now unless a start date is set.
+		/// </summary>
+		public string ExecuteJob(int i_days, bool b_notexecuted)
 		{
 			if (!ObjectFound)
 				return "DBEOBJECTNOTFOUND";
 			DataRow dr = ds_object.Tables[s_table].Rows[0];
-			dr["status_k"] = "A";
+			dr["status_k"] = b_notexecuted ? "I" : "U";
 			dr["statusdato"] = DateTime.Now;
+			if (dr["pabegynt_dato"] == DBNull.Value)
+				dr["pabegynt_dato"] = DateTime.Now.AddDays(i_days);
 			if (dr["ferdig_dato"] == DBNull.Value)
-				dr["ferdig_dato"] = DateTime.Now;
+				dr["ferdig_dato"] = DateTime.Now.AddDays(i_days);
 			return "OK";
 		}
 
@@ -342,7 +402,7 @@ namespace WELDEBEX
 				return "Null";
 			int i_rows = 0;
 			activeconn.NewDeleteCommand("delete from t121feiljob where j_objectid = ?");
-			activeconn.NewParameterValue("Delete", "objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			activeconn.NewParameterValue("Delete", "j_objectid", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
 			string s_ret = activeconn.ExecuteDeleteSQL(ref i_rows);
 			if (s_ret != "OK")
 				return s_ret;
@@ -444,13 +504,35 @@ namespace WELDEBEX
 		}
 
 		/// <summary>
-		/// Deletes the job of the node in one transaction.
+		/// Deletes the job of the node in one transaction; "CANCEL" when the job is kept.
 		/// </summary>
 		public static string DeleteJob(cDBConn conn, ref cNodeType jtnode)
 		{
 			cJob c_job = new cJob(conn, jtnode.NodeCode);
 			conn.BeginTransaction();
 			string s_ret = c_job.DeleteData();
+			if (s_ret == "Null")
+				s_ret = "CANCEL";
+			if (s_ret == "OK")
+				s_ret = c_job.Save();
+			if (s_ret == "OK")
+				conn.Commit();
+			else
+				conn.Rollback();
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Deletes the job of the node in one transaction; b_ask false deletes without asking
+		/// (an executed job is still kept: "CANCEL").
+		/// </summary>
+		public static string DeleteJob(cDBConn conn, ref cNodeType jtnode, bool b_ask)
+		{
+			if (b_ask)
+				return DeleteJob(conn, ref jtnode);
+			cJob c_job = new cJob(conn, jtnode.NodeCode);
+			conn.BeginTransaction();
+			string s_ret = c_job.DeleteAllowed(false) ? c_job.DeleteRows() : "CANCEL";
 			if (s_ret == "OK")
 				s_ret = c_job.Save();
 			if (s_ret == "OK")
@@ -470,12 +552,12 @@ namespace WELDEBEX
 			DataSet ds = new DataSet();
 			if (s_type == "JS")
 			{
-				conn.NewSelectCommand("select objectid from t24jobb_historikk where js_objectid = ? and status_k in ('A', 'I') order by pabegynt_dato desc, objectid desc");
+				conn.NewSelectCommand("select objectid from t24jobb_historikk where js_objectid = ? and status_k in ('U', 'D', 'I', 'H', 'T') order by pabegynt_dato desc, objectid desc");
 				conn.NewParameterValue("Select", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(s_obj));
 			}
 			else
 			{
-				conn.NewSelectCommand("select p.objectid from t24jobb_historikk p, t24jobb_historikk j where j.objectid = ? and p.js_objectid = j.js_objectid and p.objectid <> j.objectid and p.status_k in ('A', 'I') order by p.pabegynt_dato desc, p.objectid desc");
+				conn.NewSelectCommand("select p.objectid from t24jobb_historikk p, t24jobb_historikk j where j.objectid = ? and p.js_objectid = j.js_objectid and p.objectid <> j.objectid and p.status_k in ('U', 'D', 'I', 'H', 'T') order by p.pabegynt_dato desc, p.objectid desc");
 				conn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_obj));
 			}
 			if (conn.GetDataSetForSelectCommand(ref ds, s_table) != "OK" || ds.Tables[0].Rows.Count == 0)
@@ -547,12 +629,46 @@ namespace WELDEBEX
 			return s_ret;
 		}
 
+		/// <summary>
+		/// JH searches the history (systemstatus L), JA the active jobs (P), J both.
+		/// </summary>
 		private static string Search(cDBConn conn, ref DataSet ds, string s_where, string s_cat)
 		{
-			string s_sql = JobSelect.Replace("from t24jobb_historikk", ", 'J' as searchtype, plan_dato as searchdato, '" + (s_cat ?? "").Replace("'", "''") + "' as searchkategori from t24jobb_historikk");
+			string s_sql = JobSelect.Replace("from t24jobb_historikk", ", 'J' as searchtype, plan_dato as searchdato, '" + (s_cat ?? "").Replace("'", "''") + "' as searchkategori from t24jobb_historikk") + " where 1 = 1";
+			if (s_cat == "JH")
+				s_sql += " and systemstatus = 'L'";
+			else if (s_cat == "JA")
+				s_sql += " and systemstatus = 'P'";
 			if (s_where != null && s_where.Length > 0)
-				s_sql += " where " + s_where;
+				s_sql += " and " + s_where;
 			return conn.GetDataSet(ref ds, s_table, s_sql);
+		}
+
+		/// <summary>
+		/// Whether a job already holds the mobile id (a registration from the mobile client is
+		/// then taken once only).
+		/// </summary>
+		public static bool CheckMobileId(cDBConn conn, string s_mobile_id)
+		{
+			if (s_mobile_id == null || s_mobile_id.Length == 0)
+				return false;
+			DataSet ds = new DataSet();
+			conn.NewSelectCommand("select objectid from t24jobb_historikk where mobile_id = ?");
+			conn.NewParameterValue("Select", "mobile_id", "varchar2", 255, s_mobile_id);
+			return conn.GetDataSetForSelectCommand(ref ds, s_table) == "OK" && ds.Tables[0].Rows.Count > 0;
+		}
+
+		/// <summary>
+		/// Relates the image (document i_docid) to the saved job.
+		/// </summary>
+		public string AddImageRelation(int i_docid)
+		{
+			int i_rows = 0;
+			activeconn.NewInsertCommand("insert into objekt_rel (objectid1, objectid2, reltype) values (?, ?, ?)");
+			activeconn.NewParameterValue("Insert", "objectid1", "int", 0, cFunctions.ObjectIdToInt(ObjectID));
+			activeconn.NewParameterValue("Insert", "objectid2", "int", 0, i_docid);
+			activeconn.NewParameterValue("Insert", "reltype", "varchar2", 30, "JOB_IMAGE");
+			return activeconn.ExecuteInsertSQL(ref i_rows);
 		}
 	}
 }

@@ -11,15 +11,20 @@ namespace WELDEBEX
 	/// A job specification: one row of t29jobb_spesifikasjon (objectid the key, objid the
 	/// equipment, ovskrift the heading, forfdato the next due date, status the state that follows
 	/// the equipment's). The jobs made from it (t24jobb_historikk) point back through
-	/// js_objectid. The row holds the table's columns as the database gives them.
+	/// js_objectid; tidant_forf and hvatid_forf are the interval of a periodic task. The row holds
+	/// the table's columns as the database gives them. The class stands once, here; FDVSQL's
+	/// callers reach it as FDVSQL.cJobSpes, which derives from it.
 	/// </summary>
 	public partial class cJobSpes : cObject
 	{
 		public const string JobSpesFields = "*";
 		/// <summary>
-		/// The job specification list of the lists (alias r).
+		/// The job specification list of the lists (alias r): icon, category, key and heading, the
+		/// due date fifth (the lists sort on it), then the equipment codes that ReplaceCodeAndName
+		/// fills in.
 		/// </summary>
-		public const string s_jobspesseach = "select r.objectid, r.ovskrift, r.jobbspes_k, r.forfdato, r.objid from t29jobb_spesifikasjon r";
+		public static readonly string s_jobspesseach = "select 'JobSpecSmall' foldericon, 'JS' isykategori, r.objectid isykode, r.ovskrift isynavn, r.forfdato, " +
+			cJob.CodeColumns("r") + ", r.jobbspes_k, r.ovskrift, r.styringstype, r.tidant_forf, r.hvatid_forf, r.jobbkat_k, r.utf_avd, r.ansv_utf, r.objid from t29jobb_spesifikasjon r";
 		private const string s_table = "t29jobb_spesifikasjon";
 
 		public static string JobSpesSelect
@@ -128,7 +133,7 @@ namespace WELDEBEX
 
 		public override string DeleteData()
 		{
-			return DeleteData(true);
+			return DeleteData(false);
 		}
 
 		/// <summary>
@@ -189,6 +194,119 @@ namespace WELDEBEX
 				s_ret = conn.ExecuteInsertSQL(ref i_rows);
 			}
 			return s_ret;
+		}
+
+		/// <summary>
+		/// Copies the job specification to the equipment as a new one, keeping its due date.
+		/// </summary>
+		public static string CopyJobSpesToEquipment(cDBConn conn, string s_jobspes, string s_equipment, bool b_copycond)
+		{
+			return CopyJobSpesToEquipment(conn, s_jobspes, s_equipment, b_copycond, false);
+		}
+
+		/// <summary>
+		/// Saves the rows of a job specification list (table t29jobb_spesifikasjon of ds, with the
+		/// list's extra columns) one by one through the job specification: new rows as job
+		/// specifications of category s_cat on their equipment, changed rows with the columns the
+		/// table has, deleted rows deleted. The caller accepts the list's changes after its commit.
+		/// </summary>
+		public static string SaveJobSpesList(cDBConn conn, ref DataSet ds, string s_cat)
+		{
+			DataTable dt = ds.Tables[s_table].GetChanges();
+			if (dt == null)
+				return "OK";
+			string s_ret = "OK";
+			foreach (DataRow dr in dt.Rows)
+			{
+				cJobSpes js;
+				if (dr.RowState == DataRowState.Added)
+				{
+					js = new cJobSpes(conn);
+					js.NewObject(dr.Table.Columns.Contains("objid") ? dr["objid"].ToString() : "", s_cat);
+				}
+				else
+				{
+					js = new cJobSpes(conn, cFunctions.ObjectIdToString(dr["objectid", dr.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current]));
+				}
+				if (!js.ObjectFound)
+					return "DBEOBJECTNOTFOUND";
+				if (dr.RowState == DataRowState.Deleted)
+					s_ret = js.DeleteData();
+				else
+				{
+					DataRow to = js.DSObject.Tables[s_table].Rows[0];
+					foreach (DataColumn dc in dr.Table.Columns)
+					{
+						if (dc.ColumnName != "objectid" && to.Table.Columns.Contains(dc.ColumnName) && !to[dc.ColumnName].Equals(dr[dc]))
+							to[dc.ColumnName] = dr[dc];
+					}
+				}
+				if (s_ret == "OK")
+					s_ret = js.Save();
+				if (s_ret != "OK")
+					return s_ret;
+			}
+			return s_ret;
+		}
+
+		/// <summary>
+		/// Updates the job specifications made from the master job specification s_master (their
+		/// masterjs), or only s_jobspes when given, with the master's values; each keeps its own
+		/// key, equipment, master and due date. Throws DatabaseException when a save fails.
+		/// </summary>
+		public static void UpdateAOSFromMaster(string s_master, string s_jobspes)
+		{
+			cDBConn conn = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+			cJobSpes master = new cJobSpes(conn, s_master);
+			if (!master.ObjectFound)
+				throw new CommonLibraries.DatabaseManager.DatabaseException("DBEOBJECTNOTFOUND");
+			DataSet ds = new DataSet();
+			if (s_jobspes != null && s_jobspes.Length > 0)
+			{
+				conn.NewSelectCommand("select objectid from t29jobb_spesifikasjon where objectid = ? and masterjs = ?");
+				conn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(s_jobspes));
+			}
+			else
+			{
+				conn.NewSelectCommand("select objectid from t29jobb_spesifikasjon where masterjs = ?");
+			}
+			conn.NewParameterValue("Select", "masterjs", "int", 0, cFunctions.ObjectIdToInt(s_master));
+			string s_ret = conn.GetDataSetForSelectCommand(ref ds, s_table);
+			if (s_ret != "OK")
+				throw new CommonLibraries.DatabaseManager.DatabaseException(s_ret);
+			DataRow from = master.DSObject.Tables[s_table].Rows[0];
+			foreach (DataRow dr_detail in ds.Tables[0].Rows)
+			{
+				cJobSpes detail = new cJobSpes(conn, cFunctions.ObjectIdToString(dr_detail["objectid"]));
+				if (!detail.ObjectFound)
+					continue;
+				DataRow to = detail.DSObject.Tables[s_table].Rows[0];
+				foreach (DataColumn dc in from.Table.Columns)
+				{
+					if (dc.ColumnName != "objectid" && dc.ColumnName != "objid" && dc.ColumnName != "masterjs" && dc.ColumnName != "forfdato" && to.Table.Columns.Contains(dc.ColumnName))
+						to[dc.ColumnName] = from[dc];
+				}
+				s_ret = detail.Save();
+				if (s_ret != "OK")
+					throw new CommonLibraries.DatabaseManager.DatabaseException(s_ret);
+			}
+		}
+
+		/// <summary>
+		/// The periodic tasks (job specifications with an interval) for the list: all of them, or
+		/// those of the interval unit (hvatid_forf) of an interval node.
+		/// </summary>
+		public static DataSet PeriodicTasks(cNodeType jtnode)
+		{
+			DataSet ds = new DataSet();
+			cDBConn conn = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+			conn.NewSelectCommand(JobSpesSelect + " where nvl(tidant_forf, 0) > 0" + (jtnode != null ? " and hvatid_forf = ?" : "") + " order by forfdato");
+			if (jtnode != null)
+				conn.NewParameterValue("Select", "hvatid_forf", "varchar2", 30, jtnode.NodeCode);
+			string s_ret = conn.GetDataSetForSelectCommand(ref ds, s_table);
+			if (s_ret != "OK")
+				cUserMessage.ShowMessage(s_ret);
+			return ds;
 		}
 
 		/// <summary>
@@ -266,7 +384,7 @@ namespace WELDEBEX
 		/// </summary>
 		public static bool GetLastExecutedDateForJS(cDBConn conn, string s_jobspes, ref DateTime d_date)
 		{
-			return GetDate(conn, "select max(pabegynt_dato) from t24jobb_historikk where status_k in ('A', 'I') and js_objectid = ?", s_jobspes, ref d_date);
+			return GetDate(conn, "select max(pabegynt_dato) from t24jobb_historikk where status_k in ('U', 'D', 'I', 'H', 'T') and js_objectid = ?", s_jobspes, ref d_date);
 		}
 
 		/// <summary>

@@ -333,6 +333,10 @@ namespace SeldaNex
 				scat = "K";
 				s_var = "STD";
 			}
+			else if (s_event == "New_RepForm")
+			{
+				scat = "KVSKJ";
+			}
 			else if (s_event == "Search_JobPlan")
 			{
 				scat = "JP";

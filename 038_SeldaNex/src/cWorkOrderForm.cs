@@ -2179,9 +2179,13 @@ namespace SeldaNex
             }
 
             // The first linked defect, if any, drives the defect link; otherwise it is cleared.
-            if (this.dbval_object.DSObject.Tables["t121feiljob"].Rows.Count > 0)
+            // The job's data (cJob) holds no defect links: they are read here.
+            DataSet ds_feiljob = new DataSet();
+            this.formactiveconn.NewSelectCommand("select f_objectid from t121feiljob where j_objectid = ?");
+            this.formactiveconn.NewParameterValue("Select", "j_objectid", "int", 0, JTLib.cFunctions.ObjectIdToInt(s_nodecode));
+            if (this.formactiveconn.GetDataSetForSelectCommand(ref ds_feiljob, "t121feiljob") == "OK" && ds_feiljob.Tables["t121feiljob"].Rows.Count > 0)
             {
-                this.s_defobj = this.dbval_object.DSObject.Tables["t121feiljob"].Rows[0]["f_objectid"].ToString();
+                this.s_defobj = ds_feiljob.Tables["t121feiljob"].Rows[0]["f_objectid"].ToString();
             }
             else
             {

@@ -126,9 +126,13 @@ namespace KpiIntegration
             const string DeleteAllForType = @"delete from leacpi where leacpi_type = 'KPI' and cpi_year >= {0} and cpi_year <= {1}";
             const string DeleteValuesForLastYear = @"delete from leacpi where leacpi_type = 'KPI' and cpi_year = {0} and cpi_month <= {1}";
 
+            // The fetch runs on the explorer's worker thread, so it saves on a connection of its
+            // own (as the program's other workers clone theirs): the UI thread goes on using the
+            // active one meanwhile.
+            using (DatabaseHandler conn = DatabaseHandler.CloneCurrentConnection(cStartData.IsOsUser, cStartData.JTUser, cStartData.JTDBName, cStartData.JTPwd, cStartData.DBProviderType, cStartData.DBProvider))
             try
             {
-                ActiveDatabase.DatabaseHandler.BeginTransaction();
+                conn.BeginTransaction();
 
                 // Relies on the feed listing months in ascending order: the first row gives the
                 // earliest year, the last row the latest year and month. An empty list throws
@@ -138,26 +142,26 @@ namespace KpiIntegration
                 var lastMonth = kpiData.Last().Month;
 
                 // start by removing old values
-                HelpClasses.ExecuteNonQuery(ActiveDatabase.DatabaseHandler, string.Format(DeleteAllForType, firstYear, lastYear - 1));
+                HelpClasses.ExecuteNonQuery(conn, string.Format(DeleteAllForType, firstYear, lastYear - 1));
                 // The latest year is only cleared up to the last month delivered, so later months
                 // already stored for that year are left in place.
-                HelpClasses.ExecuteNonQuery(ActiveDatabase.DatabaseHandler, string.Format(DeleteValuesForLastYear, lastYear, lastMonth));
+                HelpClasses.ExecuteNonQuery(conn, string.Format(DeleteValuesForLastYear, lastYear, lastMonth));
                 
                 // insert new values
                 foreach (var item in kpiData)
                 {
-                    HelpClasses.ExecuteNonQuery(ActiveDatabase.DatabaseHandler,
+                    HelpClasses.ExecuteNonQuery(conn,
                         string.Format("insert into leacpi (leacpi_type, cpi_year, cpi_month, cpi_value) values ('KPI', {0}, {1}, {2})",
                         item.Year, item.Month, item.IndexValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                 }
 
-                ActiveDatabase.DatabaseHandler.Commit();
+                conn.Commit();
             }
             catch (Exception)
             {
                 // The exception is swallowed after rollback, so the caller still reports "OK" when
                 // saving fails.
-                ActiveDatabase.DatabaseHandler.Rollback();
+                conn.Rollback();
             }
         }
 

@@ -533,7 +533,7 @@ namespace FDVSQL
             {
                 cJTMailMessage ttc = null;
 
-                if (objsaved.GetType() == typeof(cJob))
+                if ((WELDEBEX.cObject)objsaved is WELDEBEX.cJob)
                 {
                     ttc = new cJTMailMessage(a_to, a_cc);
                     ttc.CreateWorkOrderEmailNew(attachment, s_subject, s_body, jtnode.NodeCode, s_objname, s_funclocation_name, s_altcode, d_date, s_circumstance_name);
@@ -591,7 +591,7 @@ namespace FDVSQL
         /// </summary>
         public void CheckAutoSendEMail()
         {
-            if (objsaved.GetType() == typeof(cJob))
+            if ((WELDEBEX.cObject)objsaved is WELDEBEX.cJob)
             {
                 DataTable dt_job = HelpClasses.GetDataTable("select status_k, systemstatus, epost_id, epost_dato, epost_status, endret_dato, endret_av, opprettet_dato, opprettet_av " 
                     + "from t24jobb_historikk where objectid = " + objsaved.ObjectID);

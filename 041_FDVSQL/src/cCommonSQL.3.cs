@@ -590,7 +590,7 @@ namespace FDVSQL
 		}
 
 		/// <summary>
-		/// Ids that convert to a positive integer are resolved through external equipment data and
+		/// Ids that convert to a negative integer are resolved through external equipment data and
 		/// root nodes; other non-empty ids go through individuals and the equipment code array. An
 		/// empty id returns empty.
 		/// </summary>
@@ -598,7 +598,7 @@ namespace FDVSQL
 		{
 			string s_res = "";
 
-			if (cFunctions.ObjectIdToInt(s_objid) > 0)
+			if (cFunctions.ObjectIdToInt(s_objid) < 0)
 			{
 				try
 				{

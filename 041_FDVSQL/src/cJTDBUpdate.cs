@@ -3039,6 +3039,9 @@ namespace FDVSQL
                 bool b_sqlserversyntakshold = false;
                 bool b_skjulfeilhold = false;
                 string s_createfunction = "";
+                // PL/SQL units are read whole on every provider that the job gives the PL/SQL scripts
+                // (all but Access and SQL Server), the stand-in among them.
+                bool b_plsql = cStartData.DBProvider != "MSAccess" && cStartData.DBProvider != "SQLServer";
 
                 int i_index = s_ddlstr.IndexOf('\n');
 
@@ -3079,7 +3082,7 @@ namespace FDVSQL
                             }
                         }
 
-                        if (s_part.ToLower().StartsWith("create package") && cStartData.DBProvider == "OraOLEDB.Oracle")
+                        if (s_part.ToLower().StartsWith("create package") && b_plsql)
                         {
                             stringhold = s_part;
                             b_dllhold = true;
@@ -3089,7 +3092,7 @@ namespace FDVSQL
                             // later matched against "end jobt_dbpk;".
                             s_createfunction = s_part.ToLower().Substring(15, s_part.ToLower().IndexOf("as") - 16);
                         }
-                        else if (s_part.ToLower().StartsWith("create or replace package body") && cStartData.DBProvider == "OraOLEDB.Oracle")
+                        else if (s_part.ToLower().StartsWith("create or replace package body") && b_plsql)
                         {
                             stringhold = s_part;
                             b_dllhold = true;
@@ -3097,7 +3100,7 @@ namespace FDVSQL
                             // replace package body ".
                             s_createfunction = s_part.ToLower().Substring(31, s_part.ToLower().IndexOf("as") - 32);
                         }
-                        else if (s_part.ToLower().StartsWith("create or replace package") && cStartData.DBProvider == "OraOLEDB.Oracle")
+                        else if (s_part.ToLower().StartsWith("create or replace package") && b_plsql)
                         {
                             stringhold = s_part;
                             b_dllhold = true;
@@ -3106,7 +3109,7 @@ namespace FDVSQL
                             // because that prefix also starts with this one.
                             s_createfunction = s_part.ToLower().Substring(26, s_part.ToLower().IndexOf("as") - 27);
                         }
-                        else if (s_part.ToLower().StartsWith("create or replace function") && cStartData.DBProvider == "OraOLEDB.Oracle")
+                        else if (s_part.ToLower().StartsWith("create or replace function") && b_plsql)
                         {
                             stringhold = s_part;
                             b_dllhold = true;
@@ -3114,7 +3117,7 @@ namespace FDVSQL
                             // statement ends at the first line containing "end;".
                             s_createfunction = "";
                         }
-                        else if (s_part.ToLower().StartsWith("create or replace trigger") && cStartData.DBProvider == "OraOLEDB.Oracle")
+                        else if (s_part.ToLower().StartsWith("create or replace trigger") && b_plsql)
                         {
                             stringhold = s_part;
                             b_dllhold = true;

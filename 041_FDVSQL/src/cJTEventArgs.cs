@@ -112,6 +112,15 @@ namespace FDVSQL
         public string SearchCat;
 
         /// <summary>
+        /// For the older version's event arguments (WELDEBEX.cJTEventArgs), which derive from
+        /// this class so that its search events pass this version's casts; they set their own
+        /// fields.
+        /// </summary>
+        protected cJTSearchEventArgs()
+        {
+        }
+
+        /// <summary>
         /// SearchCat is copied from the node's ObjectCategory, and stays null when no node is
         /// given.
         /// </summary>

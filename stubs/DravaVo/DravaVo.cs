@@ -10,7 +10,6 @@ namespace DravaVo
 {
     public enum genValueType
     {
-        booleanValue = 4,
         emptyValue = 0,
         integerValue = 3,
         realValue = 2,
@@ -20,16 +19,12 @@ namespace DravaVo
     public enum loadNodeType
     {
         elementNode = 5,
-        itemNode = 4,
         linkNode = 3,
-        nullNode = 1,
-        textNode = 2,
         nodeLoad = 6
     }
 
     public enum outputType
     {
-        debugText = 1,
         genInfo = 3,
         loadInfo = 2,
         unknownType = 0,
@@ -38,8 +33,6 @@ namespace DravaVo
 
     public enum plotRenderMode
     {
-        finishedMode = 3,
-        notFinishedMode = 4,
         solidMode = 1,
         transparentMode = 0,
         wireFrameMode = 2,
@@ -59,7 +52,6 @@ namespace DravaVo
     public enum StepBoundingBoxType { BoundingBoxType_Block = 0, BoundingBoxType_Exakt = 1 }
 
     public delegate void _IStepModelEvents_OnOutputTextEventHandler(StepModelEventArgs eventArgs);
-    public delegate void _IStepTest2Events_OnViewSelectedItemEventHandler(ViewSelectArgs eventArgs);
 
     public interface _IStepModelEvents_Event
     {

@@ -59,13 +59,6 @@ namespace bkk.ida.client
     }
 }
 
-namespace bkk.ida
-{
-    // cRelTables.13 (037) names this namespace in a using and uses nothing in it; the marker makes
-    // the namespace exist in this assembly.
-    internal static class NamespaceMarker { }
-}
-
 namespace bkk.ida.client.parameters
 {
     // cISYEObject (037) names this namespace in a using and uses nothing in it; the marker makes the

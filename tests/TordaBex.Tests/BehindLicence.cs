@@ -31,7 +31,8 @@ namespace TordaBex.Tests
     /// own; then, as StartDravoRia, CheckReadOnlyAccess, cJTWinLayout.SetControlSizes and
     /// FDVStart.GetFormType(). Form is GetFormType's window (not shown). Any dialog that opens
     /// while the helper lives (a message box, a prompt) is closed unanswered and named in Prompts,
-    /// unless the test's Answer takes it. Dispose disposes the window and the connection opened
+    /// unless a test answers it: Answering runs a step of the test with the dialogs it expects
+    /// answered at once. Dispose disposes the window and the connection opened
     /// and restores every static of the start (both start data classes, FDVStart, the active
     /// connections, the window layout, the file folders, the message switches).
     /// </summary>
@@ -47,10 +48,14 @@ namespace TordaBex.Tests
         public List<string> Prompts { get; private set; }
 
         /// <summary>
-        /// A test's answer to the dialogs it expects: called for each dialog that opens; one it
-        /// answers (true) is left to close itself, any other is closed unanswered.
+        /// A test's answer to the dialogs it expects all the while (Answering is the way for one
+        /// step): called once for each dialog that opens; one it answers (true) is left to close
+        /// itself, any other is closed unanswered.
         /// </summary>
         public Func<Form, bool> Answer { get; set; }
+
+        /// <summary>How long a dialog that was answered is left to close itself.</summary>
+        static readonly TimeSpan AnsweredGrace = TimeSpan.FromSeconds(10);
 
         static readonly Type[] StartStatics =
         {
@@ -62,6 +67,10 @@ namespace TordaBex.Tests
         readonly Dictionary<FieldInfo, object> kept = new Dictionary<FieldInfo, object>();
         readonly DatabaseHandler active = ActiveDatabase.DatabaseHandler;
         readonly Timer closer = new Timer { Interval = 300 };
+        // The dialogs answered, with the time of their answer; Answering's answer meanwhile.
+        readonly Dictionary<Form, DateTime> answered = new Dictionary<Form, DateTime>();
+        Func<Form, bool> answering;
+        Exception answerfailed;
 
         BehindLicence()
         {
@@ -86,7 +95,7 @@ namespace TordaBex.Tests
                 JTUserMessage.cUserMessage.SuppressMessages = false;
                 start.closer.Tick += (s, e) => start.CloseDialogs();
                 start.closer.Start();
-                start.Form = LogOnAndOpen(Args.Concat(args).Concat(new[] { "JTAppType=" + appType }).ToArray());
+                start.Form = start.Answering<Form, Form>(f => false, null, () => LogOnAndOpen(Args.Concat(args).Concat(new[] { "JTAppType=" + appType }).ToArray()));
                 return start;
             }
             catch
@@ -97,18 +106,78 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// Runs <paramref name="run"/> (a step of the test) with the dialogs it opens answered at
+        /// once, as soon as the UI thread is idle: each modal window of type T that
+        /// <paramref name="which"/> picks gets <paramref name="answer"/> once and is then left to
+        /// close itself (for a while: see AnsweredGrace); every other dialog, also one that the
+        /// answer brings up, is closed unanswered and named in Prompts. Gives run's result; an
+        /// answer that fails closes its dialog and fails the step.
+        /// </summary>
+        public TResult Answering<T, TResult>(Func<T, bool> which, Action<T> answer, Func<TResult> run) where T : Form
+        {
+            Func<Form, bool> before = answering;
+            answering = form =>
+            {
+                if (!(form is T) || !which((T)form))
+                    return before != null && before(form);
+                try { answer((T)form); }
+                catch (Exception e) { answerfailed = answerfailed ?? e; form.Close(); }
+                return true;
+            };
+            EventHandler idle = (s, e) => CloseDialogs();
+            Application.Idle += idle;
+            try
+            {
+                TResult result = run();
+                if (answerfailed != null)
+                    throw new InvalidOperationException("Answering " + typeof(T).Name, answerfailed);
+                return result;
+            }
+            finally
+            {
+                Application.Idle -= idle;
+                answering = before;
+                answerfailed = null;
+            }
+        }
+
+        /// <summary>
         /// Closes the dialogs open now (a message box, a prompt) unanswered and names each in
-        /// Prompts ("Type: caption: message"); the closer calls it while a dialog waits.
+        /// Prompts ("Type: caption: message"), but for those that Answering's or Answer's answer
+        /// takes; the closer calls it while a dialog waits.
         /// </summary>
         public void CloseDialogs()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                if (form != Form && form.Modal && (Answer == null || !Answer(form)))
+            {
+                if (form == Form || !form.Modal || form.IsDisposed)
+                    continue;
+                DateTime at;
+                if (answered.TryGetValue(form, out at))
                 {
-                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    Prompts.Add(form.GetType().Name + ": " + form.Text + (text != null ? ": " + text.GetValue(form) : ""));
-                    form.Close();
+                    if (DateTime.Now - at < AnsweredGrace)
+                        continue;
+                    Prompts.Add("Not closed after its answer: " + Named(form));
                 }
+                else
+                {
+                    // Marked first: the answer may wait in a dialog of its own, which comes here again.
+                    answered[form] = DateTime.Now;
+                    if ((answering != null && answering(form)) || (Answer != null && Answer(form)))
+                        continue;
+                    answered.Remove(form);
+                    Prompts.Add(Named(form));
+                }
+                if (!form.IsDisposed)
+                    form.Close();
+            }
+        }
+
+        /// <summary>A dialog as Prompts names it: "Type: caption: message" (the message of a message box).</summary>
+        static string Named(Form form)
+        {
+            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+            return form.GetType().Name + ": " + form.Text + (text != null ? ": " + text.GetValue(form) : "");
         }
 
         /// <summary>StartDravoRia's steps with the start data loaded as below.</summary>

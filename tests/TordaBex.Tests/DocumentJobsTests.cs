@@ -14,10 +14,12 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The main window's document and image jobs (issue 19, job 10), from the main window behind
-    /// the licence check: the ribbon's commands reach the explorer, which hands them to
-    /// SeldaNex.cJTEvent, on files and rows that each test makes. The document and image folders
-    /// (the parameters DocumentDBPath and ImageDBPath) point at a folder of the test's own.
+    /// The document and image jobs (issue 19), behind the licence check: from the main window
+    /// (job 10: the ribbon's commands reach the explorer, which hands them to SeldaNex.cJTEvent)
+    /// and from the start modes (GetFormType run again in the open session, as StartDravoRia
+    /// calls it), on files and rows that each test makes. The document and image folders (the
+    /// parameters DocumentDBPath and ImageDBPath) and the temporary folder point at a folder of
+    /// the test's own.
     /// </summary>
     public class DocumentJobsTests
     {
@@ -34,6 +36,7 @@ namespace TordaBex.Tests
             // the files are named folder + id).
             JTLib.cStartData.ImageDBPath = FDVLib.cStartData.ImageDBPath = Path.Combine(folder, "images") + "/";
             JTLib.cStartData.DocumentDBPath = FDVLib.cStartData.DocumentDBPath = Path.Combine(folder, "documents") + "/";
+            JTLib.cStartData.JTTempPath = FDVLib.cStartData.JTTempPath = folder;
             return start;
         }
 
@@ -69,6 +72,64 @@ namespace TordaBex.Tests
             return ds.Tables["t"];
         }
 
+        /// <summary>
+        /// Rows read on the JT layer's connection (the cDBConn of the active handler), where
+        /// cJTSaveDocObject writes them and the card reads them before they are committed.
+        /// </summary>
+        static DataTable Pending(string sql)
+        {
+            var ds = new DataSet();
+            Assert.Equal("OK", ((JTDBConn.cDBConn)ActiveDatabase.DatabaseHandler).GetDataSet(ref ds, "t", sql));
+            return ds.Tables["t"];
+        }
+
+        /// <summary>
+        /// Runs GetFormType again in the open session with the start mode and arguments
+        /// ("name=value") given, as StartDravoRia calls it.
+        /// </summary>
+        static Form Mode(string appType, params string[] args)
+        {
+            foreach (string arg in args)
+                FDVLib.cStartData.JTArgs[arg.Substring(0, arg.IndexOf('='))] = arg.Substring(arg.IndexOf('=') + 1);
+            FDVLib.cStartData.JTAppType = appType;
+            return FDVStartup.FDVStart.GetFormType();
+        }
+
+        /// <summary>
+        /// An image of <paramref name="width"/> x 3 pixels stored as the program stores it
+        /// (cImages.SaveImageToDB: a file under ImageDBPath) and registered in t110dok_dokument
+        /// under <paramref name="title"/>; its objectid.
+        /// </summary>
+        static int NewImage(string folder, string title, int width)
+        {
+            string file = Path.Combine(folder, DatabaseStandIn.NewKey("img") + ".png");
+            using (var bitmap = new System.Drawing.Bitmap(width, 3))
+                bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            int image = 0;
+            Assert.Equal("OK", FDVLib.cImages.SaveImageToDB(ActiveDatabase.DatabaseHandler, ref image, file));
+            int objectid = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "t110dok_dokument", "objectid", "int", objectid, "dok_ref", "varchar2", DatabaseStandIn.NewKey("B-"),
+                "rev", "varchar2", "0", "dok_tittel", "varchar2", title, "reg_som", "varchar2", "BILDE", "image_id", "int", image, "dok_filnavn", "varchar2", file);
+            return objectid;
+        }
+
+        /// <summary>
+        /// A text document stored as the program stores it (cDBDoc.InsertDBText: in the documents
+        /// table, or a file under DocumentDBPath, as the start data says) and registered in
+        /// t110dok_dokument; its objectid.
+        /// </summary>
+        static int NewDocument(string folder, string text)
+        {
+            string file = Path.Combine(folder, DatabaseStandIn.NewKey("doc") + ".txt");
+            File.WriteAllText(file, text);
+            int doc = 0;
+            Assert.Equal("OK", FDVLib.cDBDoc.InsertDBText(ActiveDatabase.DatabaseHandler, ref doc, file));
+            int objectid = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "t110dok_dokument", "objectid", "int", objectid, "dok_ref", "varchar2", DatabaseStandIn.NewKey("D-"),
+                "rev", "varchar2", "0", "dok_tittel", "varchar2", "Driftsinstruks", "reg_som", "varchar2", "Dokument", "doc_id", "int", doc, "dok_filnavn", "varchar2", file);
+            return objectid;
+        }
+
         // ---- Jobs ----
 
         /// <summary>
@@ -76,7 +137,7 @@ namespace TordaBex.Tests
         /// a file under ImageDBPath (image_org) and registered (t110dok_dokument), and its
         /// property window (cDocForm) opens on the new image.
         /// </summary>
-        [Fact(Skip = "The image's relation list (cRelTables, jobt_dbpk.finnutstyrkode) calls the product's own package jobt_dbpk (is_number, finnutstyrkode), which the scripts (jt_pkhd, jt_pkbd) don't define yet.")]
+        [Fact]
         public void NewImageStoresTheFileAndOpensItsCard()
         {
             string folder;
@@ -92,14 +153,326 @@ namespace TordaBex.Tests
                 var window = Windows().LastOrDefault();
                 Assert.True(window != null, string.Join(" | ", start.Prompts));
                 var form = Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm);
-                DataTable doc = Select("select reg_som, image_id from t110dok_dokument where objectid = " + ((QuadaNix.cForm)form).FormObjectID);
+                DataTable doc = Pending("select reg_som, image_id from t110dok_dokument where objectid = " + ((QuadaNix.cForm)form).FormObjectID);
                 Assert.Equal("BILDE", doc.Rows[0]["reg_som"].ToString());
                 Assert.Single(Directory.GetFiles(Path.Combine(folder, "images")));
                 window.Dispose();
             }
             Directory.Delete(folder, true);
         }
+        /// <summary>
+        /// ShowObject on an image (the explorer hands the chosen nodes to SeldaNex.cJTEvent) with
+        /// the program's own viewer: cShowPicture opens on the stored image.
+        /// </summary>
+        [Fact]
+        public void ShowObjectOpensTheImageInTheViewer()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int objectid = NewImage(folder, "Tavlerom", 5);
+                int image = Convert.ToInt32(Select("select image_id from t110dok_dokument where objectid = " + objectid).Rows[0][0]);
+                JTLib.cStartData.ShowWindowsPictureViewer = false;
+                var node = new WELDEBEX.cNodeType { NodeCode = objectid.ToString(), ObjectCategory = "I", NodeType = "DOC", NodeImage = image };
+                start.Prompts.Clear();
+                new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent("ShowObject", new ArrayList { node });
+                start.CloseDialogs();
+                Assert.Empty(start.Prompts);
+                using (var viewer = Application.OpenForms.OfType<QuadaNix.cShowPicture>().Single(f => !f.IsDisposed))
+                    Assert.Equal(5, Field<PictureBox>(viewer, "pic_show").Image.Width);
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// SetCheckOutPath: the folder the user picks becomes the user's check-out folder
+        /// (t11bruker.dok_sjekkut_sti).
+        /// </summary>
+        [Fact]
+        public void SetCheckOutPathSavesTheChosenFolderForTheUser()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                string user = FDVLib.cStartData.JTUser.Replace("'", "''");
+                object before = Select("select dok_sjekkut_sti from t11bruker where brukerid = '" + user + "'").Rows[0][0];
+                start.Answer = form =>
+                {
+                    var dialog = form.GetType().Name == "DialogForm" ? form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form) as FolderBrowserDialog : null;
+                    if (dialog == null) return false;
+                    dialog.SelectedPath = folder;
+                    Field<Button>(dialog, "okButton").PerformClick();
+                    return true;
+                };
+                try
+                {
+                    new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent("SetCheckOutPath");
+                    Assert.Equal(folder, Select("select dok_sjekkut_sti from t11bruker where brukerid = '" + user + "'").Rows[0][0].ToString());
+                }
+                finally
+                {
+                    // The log-on's user is shared by the tests: its folder is put back.
+                    JTDBConn.cDBConn conn = ActiveDatabase.DatabaseHandler;
+                    conn.NewInsertCommand("update t11bruker set dok_sjekkut_sti = ? where brukerid = ?");
+                    conn.NewParameterValue("Insert", "dok_sjekkut_sti", "varchar2", 500, before);
+                    conn.NewParameterValue("Insert", "brukerid", "varchar2", 255, FDVLib.cStartData.JTUser);
+                    int rows = 0;
+                    Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+                }
+            }
+            Directory.Delete(folder, true);
+        }
+
+        // ---- Start modes ----
+
+        /// <summary>
+        /// JTSaveImage / JTSaveDocument (objectid negative, no metatype or doctype): the file the
+        /// user picks is stored under ImageDBPath or DocumentDBPath with its link to the object,
+        /// the metatype is the default (FDV for an image, DOCUMENT for a document), and the card
+        /// opens as unsaved: nothing is committed before the user saves it.
+        /// </summary>
+        [Theory]
+        [InlineData("JTSaveImage", ".png", "images", "BILDE", "FDV")]
+        [InlineData("JTSaveDocument", ".txt", "documents", "Dokument", "DOCUMENT")]
+        public void SaveStoresThePickedFileAndOpensItsUnsavedCard(string mode, string extension, string store, string regsom, string metatype)
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                string file = Path.Combine(folder, DatabaseStandIn.NewKey("new") + extension);
+                using (var bitmap = new System.Drawing.Bitmap(4, 4))
+                    bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                int owner = -DatabaseStandIn.NewNumber();
+                start.Answer = PickFile(file);
+                start.Prompts.Clear();
+                var window = Mode(mode, "objectid=" + owner) as SeldaNex.cObjectWindow;
+                start.CloseDialogs();
+                Assert.True(window != null, string.Join(" | ", start.Prompts));
+                Assert.Empty(start.Prompts);
+                string objectid = ((QuadaNix.cForm)Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm)).FormObjectID;
+                DataTable doc = Pending("select d.reg_som, d.metatype from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + owner + " and d.objectid = " + objectid);
+                Assert.Equal(regsom, doc.Rows[0]["reg_som"].ToString());
+                Assert.Equal(metatype, doc.Rows[0]["metatype"].ToString());
+                Assert.Single(Directory.GetFiles(Path.Combine(folder, store)));
+                // Another connection sees no committed row.
+                using (var other = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
+                {
+                    var ds = new DataSet();
+                    Assert.Equal("OK", other.GetDataSet(ds, "t", "select objectid from t110dok_dokument where objectid = " + objectid));
+                    Assert.Empty(ds.Tables["t"].Rows);
+                }
+                window.Dispose();
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// JTShowImage (objectid) with the program's own viewer (the user's pictureviewer JT):
+        /// cShowPicture shows the stored image under its title.
+        /// </summary>
+        [Fact]
+        public void ShowImageShowsTheStoredImageInTheProgramsViewer()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                string title = DatabaseStandIn.NewKey("Pumperom ");
+                int objectid = NewImage(folder, title, 7);
+                FDVLib.cStartData.ShowWindowsPictureViewer = false;
+                using (var viewer = Assert.IsType<QuadaNix.cShowPicture>(Mode("JTShowImage", "objectid=" + objectid)))
+                {
+                    Assert.Equal(title, viewer.Text);
+                    Assert.Equal(7, Field<PictureBox>(viewer, "pic_show").Image.Width);
+                }
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// JTShowDocument (objectid), documents kept in the database: the stored file is written
+        /// out to the temporary folder and handed to the desktop's viewer (Process.Start).
+        /// </summary>
+        [Fact]
+        public void ShowDocumentWritesTheStoredFileOutForTheViewer()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                // As the start data sets them for the parameter DocumentInDB=true.
+                FDVLib.cStartData.DocumentInDB = true;
+                FDVLib.cStartData.DocumentFilePathInDB = false;
+                string text = DatabaseStandIn.NewKey("Driftsinstruks ");
+                int objectid = NewDocument(folder, text);
+                File.Delete(Directory.GetFiles(folder, "doc*.txt").Single());
+                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "documents")));
+                start.Prompts.Clear();
+                Assert.Null(Mode("JTShowDocument", "objectid=" + objectid));
+                start.CloseDialogs();
+                Assert.Equal(text, File.ReadAllText(Path.Combine(folder, "TempDoc.txt")));
+                // Handed to the desktop (Process.Start): here Mono has no viewer for a data file,
+                // and its answer ("Access denied") is the program's message; no message names the
+                // file as missing.
+                Assert.DoesNotContain(start.Prompts, p => p.Contains("TempDoc.txt"));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>JTShowImageProperties / JTShowDocumentProperties (objectid) open the object's card (cDocForm).</summary>
+        [Theory]
+        [InlineData("JTShowImageProperties")]
+        [InlineData("JTShowDocumentProperties")]
+        public void ShowPropertiesOpensTheCard(string mode)
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int objectid = mode == "JTShowImageProperties" ? NewImage(folder, "Tavle", 2) : NewDocument(folder, "Tekst");
+                start.Prompts.Clear();
+                var window = Mode(mode, "objectid=" + objectid) as SeldaNex.cObjectWindow;
+                start.CloseDialogs();
+                Assert.True(window != null, string.Join(" | ", start.Prompts));
+                using (window)
+                    Assert.Equal(objectid.ToString(), ((QuadaNix.cForm)Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm)).FormObjectID);
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// JTIDARelater (IDAObjid, IDATitle, IDADoctype, IDADocdate): on OK the archive document
+        /// gets its local record (dok_type IDA_REF, ekstern_ref the archive id), related to the
+        /// chosen equipment, and it stays saved (read on a connection of its own).
+        /// </summary>
+        [Fact]
+        public void IDARelaterSavesTheArchiveDocumentRelatedToTheChosenEquipment()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int equipment = DatabaseStandIn.NewNumber();
+                DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "utstyr", "objid", "int", equipment, "navn", "varchar2", "Pumpe", "kategori", "varchar2", "U",
+                    "nivaa", "int", 1, "k1", "varchar2", DatabaseStandIn.NewKey("A"), "k2", "varchar2", ".", "k3", "varchar2", ".");
+                string ida = DatabaseStandIn.NewKey("IDA");
+                var relate = Assert.IsType<QuadaNix.cJTRelateFromIDA>(Mode("JTIDARelater", "IDAObjid=" + ida, "IDATitle=Tilstandsrapport", "IDADoctype=Rapport", "IDADocdate=" + DateTime.Today.ToString("dd.MM.yyyy")));
+                var node = new FDVSQL.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U" };
+                typeof(QuadaNix.cJTObjectLOV).GetField("al_nodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(relate, new ArrayList { node });
+                start.Prompts.Clear();
+                typeof(QuadaNix.cJTRelateFromIDA).GetMethod("cJTRelateFromIDA_jtdialogok", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(relate, new object[] { relate, EventArgs.Empty });
+                start.CloseDialogs();
+                Assert.Empty(start.Prompts);
+                using (var other = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
+                {
+                    var ds = new DataSet();
+                    Assert.Equal("OK", other.GetDataSet(ds, "t", "select d.dok_tittel, d.dok_type, d.meta2 from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment + " and d.ekstern_ref = '" + ida + "'"));
+                    DataRow doc = (DataRow)Assert.Single(ds.Tables["t"].Rows);
+                    Assert.Equal("Tilstandsrapport", doc["dok_tittel"].ToString());
+                    Assert.Equal("IDA_REF", doc["dok_type"].ToString());
+                    Assert.Equal("Rapport", doc["meta2"].ToString());
+                }
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// LoadFromOutlook: the mails of the Inbox folder named in the window (the Outlook
+        /// stand-in's, holding the mail the test puts there) are saved as documents, each as the
+        /// .msg file its subject names, under DocumentDBPath, and committed. The button's worker
+        /// runs while the wait window is shown, which closes when it is done.
+        /// </summary>
+        [Fact]
+        public void LoadFromOutlookSavesTheMailsOfTheFolderAsDocuments()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                string folderName = DatabaseStandIn.NewKey("Support");
+                string subject = DatabaseStandIn.NewKey("Lekkasje ");
+                var inbox = new Microsoft.Office.Interop.Outlook.Application().Session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
+                var mail = (Microsoft.Office.Interop.Outlook.MailItem)inbox.Folders.Add(folderName).Items.Add(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
+                mail.Subject = subject;
+                mail.Body = "Lekkasje i pumperommet.";
+                using (var form = Assert.IsType<QuadaNix.cJTLoadFromOutlook>(Mode("LoadFromOutlook")))
+                {
+                    form.Show();
+                    form.Controls.OfType<DevExpress.XtraEditors.TextEdit>().Single().EditValue = folderName;
+                    start.Answer = f => f is QuadaNix.WaitInstall;
+                    start.Prompts.Clear();
+                    // The worker's completion comes back through the window's message loop, as in
+                    // the program (xunit's own context would hand it to another thread).
+                    var context = System.Threading.SynchronizationContext.Current;
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                    try
+                    {
+                        form.Controls.OfType<DevExpress.XtraEditors.SimpleButton>().Single().PerformClick();
+                    }
+                    finally
+                    {
+                        System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+                    }
+                    start.CloseDialogs();
+                    Assert.Empty(start.Prompts);
+                }
+                using (var other = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
+                {
+                    var ds = new DataSet();
+                    Assert.Equal("OK", other.GetDataSet(ds, "t", "select reg_som, doc_id from t110dok_dokument where dok_filnavn like '%" + subject + ".msg'"));
+                    DataRow doc = (DataRow)Assert.Single(ds.Tables["t"].Rows);
+                    Assert.Equal("Dokument", doc["reg_som"].ToString());
+                    Assert.Contains(subject, File.ReadAllText(Path.Combine(folder, "documents", doc["doc_id"] + ".msg")));
+                }
+            }
+            Directory.Delete(folder, true);
+        }
+
         // ---- Rules ----
+
+        /// <summary>
+        /// A document kept as a file under DocumentDBPath whose file is gone: the viewer gets
+        /// nothing and the user the program's message naming the file.
+        /// </summary>
+        [Fact]
+        public void ShowDocumentWithoutItsFileSaysSo()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int objectid = NewDocument(folder, "Tekst");
+                string stored = Assert.Single(Directory.GetFiles(Path.Combine(folder, "documents")));
+                File.Delete(stored);
+                start.Prompts.Clear();
+                Assert.Null(Mode("JTShowDocument", "objectid=" + objectid));
+                start.CloseDialogs();
+                Assert.Equal(new[] { "MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("DOCNOTFOUNDONDISK") + " (" + stored + ")" }, start.Prompts);
+            }
+            Directory.Delete(folder, true);
+        }
+
+
+        /// <summary>
+        /// With advanced document rights (module DOKUMENT_AVANSERT), a document whose access rows
+        /// (t268dok_tilgang) give the user no right ("Ingen") is not written out or shown: the
+        /// user gets the program's message that the document is not found.
+        /// </summary>
+        [Fact]
+        public void ShowDocumentWithoutRightsShowsNothing()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                FDVLib.cStartData.DocumentInDB = true;
+                FDVLib.cStartData.DocumentFilePathInDB = false;
+                int objectid = NewDocument(folder, "Fortrolig");
+                DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "t268dok_tilgang", "objectid", "int", objectid, "kode", "varchar2", FDVLib.cStartData.JTUser, "rettighet", "varchar2", "Ingen");
+                // The module as t131moduler lists it in the start data.
+                var startdata = (DataSet)typeof(FDVLib.cStartData).GetField("startdata", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                startdata.Tables["t131moduler"].Rows.Add("DOKUMENT_AVANSERT");
+                start.Prompts.Clear();
+                Assert.Null(Mode("JTShowDocument", "objectid=" + objectid));
+                start.CloseDialogs();
+                Assert.Equal(new[] { "MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("DOCNOTFOUND") }, start.Prompts);
+                Assert.False(File.Exists(Path.Combine(folder, "TempDoc.txt")));
+            }
+            Directory.Delete(folder, true);
+        }
 
         /// <summary>
         /// A user who may only read images (t11bruker: no super role, media "Les") gets the

@@ -16,6 +16,8 @@ namespace TordaBex.Tests
         {
             DatabaseStandIn.EnsureStarted();
             FDVUserMessage.cUserMessage.SuppressMessages = true;
+            // The job is WELDEBEX's class (FDVSQL.cJob derives from it), which tells through the JT parts' messages.
+            JTUserMessage.cUserMessage.SuppressMessages = true;
         }
 
         private static DatabaseHandler Logon()

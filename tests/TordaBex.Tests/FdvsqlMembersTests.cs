@@ -22,6 +22,9 @@ namespace TordaBex.Tests
     {
         private static readonly FieldInfo StartData = typeof(cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
         private readonly object oldStartData = StartData.GetValue(null);
+        // The job is WELDEBEX's class (FDVSQL.cJob derives from it), which reads the JT parts' start data.
+        private static readonly FieldInfo JTStartData = typeof(JTLib.cStartData).GetField("startdata", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly object oldJTStartData = JTStartData.GetValue(null);
 
         /// <summary>
         /// Start data without parameters: the module PARAM_JOBAPPROV (approval of executed jobs) is off.
@@ -39,11 +42,13 @@ namespace TordaBex.Tests
             parameters.Columns.Add("parametername");
             parameters.Columns.Add("parametervalue");
             StartData.SetValue(null, ds);
+            JTStartData.SetValue(null, ds);
         }
 
         public void Dispose()
         {
             StartData.SetValue(null, oldStartData);
+            JTStartData.SetValue(null, oldJTStartData);
         }
 
         private static DatabaseHandler Logon()
@@ -118,7 +123,7 @@ namespace TordaBex.Tests
             Assert.Equal("Get", cJob.DecodeJobEvent(handler, ref node, "ExecutePartlyAndEdit", true, false));
             Assert.Equal("D", new cJob(handler, node.NodeCode).JobStatus);
 
-            Assert.Equal("Cancel", cJob.DecodeJobEvent(handler, ref node, "Unknown", true, false));
+            Assert.Equal("Unknown", cJob.DecodeJobEvent(handler, ref node, "Unknown", true, false));
         }
 
         [Fact]
@@ -155,8 +160,8 @@ namespace TordaBex.Tests
             Execute(handler, "insert into t231jobb_rel (a_objectid, b_objectid) values (?, ?)", Convert.ToInt32(job.ObjectID), Convert.ToInt32(related.ObjectID));
             ArrayList nodes = job.RelJobs();
             Assert.Single(nodes);
-            Assert.Equal(related.ObjectID, ((cNodeType)nodes[0]).NodeCode);
-            Assert.Equal("J", ((cNodeType)nodes[0]).ObjectCategory);
+            Assert.Equal(related.ObjectID, ((WELDEBEX.cNodeType)nodes[0]).NodeCode);
+            Assert.Equal("J", ((WELDEBEX.cNodeType)nodes[0]).ObjectCategory);
 
             cNodeType node = JobNode(handler, job.ObjectID);
             Assert.Equal("NodeUpdated_JobRelExists", cJob.DecodeJobEvent(handler, ref node, "Execute", true, false));

@@ -83,7 +83,7 @@ namespace TordaBex.Tests
         // The same node as SeldaNex's events take it.
         WELDEBEX.cNodeType OldNode(string category, string code)
         {
-            return new WELDEBEX.cNodeType(conn) { ObjectCategory = category, NodeCode = code, NodeName = code, NodeType = category == "U" ? "UTSTYR" : "" };
+            return new WELDEBEX.cNodeType(conn) { ObjectCategory = category, NodeCode = code, NodeName = code, NodeType = category == "U" || category == "R" ? "UTSTYR" : "" };
         }
 
         // The tree's selection, handed to the explorer as the tree does.
@@ -164,12 +164,15 @@ namespace TordaBex.Tests
             throw new MissingFieldException(owner.GetType().Name, name);
         }
 
-        // An equipment row (utstyr) under the test's own key.
-        int NewEquipment(string name)
+        // An equipment row (utstyr) under the test's own key: its code at its level (k1..k10,
+        // from which the program reads an equipment's level) and the timestamp that the
+        // program's updates compare (where objid = ? and timestamp = ?).
+        int NewEquipment(string name, string category = "U", int level = 5)
         {
             int objid = DatabaseStandIn.NewNumber();
-            Insert("utstyr", "objid", "int", objid, "nivaa", "int", 5, "kategori", "varchar2", "U",
-                "utstyr_k", "varchar2", DatabaseStandIn.NewKey("E"), "navn", "varchar2", name);
+            string code = DatabaseStandIn.NewKey("E");
+            Insert("utstyr", "objid", "int", objid, "nivaa", "int", level, "kategori", "varchar2", category,
+                "utstyr_k", "varchar2", code, "k" + level, "varchar2", code, "navn", "varchar2", name, "timestamp", "int", 1);
             return objid;
         }
 
@@ -193,39 +196,72 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// The property's building, floor, room, flat, ground property, transaction and rights
-        /// nodes open their forms; a room's description changed and saved there is read back.
+        /// A room node (its node code is building->room, as the tree gives it) opens RomUI on the
+        /// room's row.
         /// </summary>
-        [Fact(Skip = "The setup data holds no detail layouts (objektkonfig, objektklassedefinisjon, objektledetekster are empty), so QuadaNix.cObjectForm.SetDetPanel fails and each of these forms disposes itself (042 cObjectForm.cs:1731); cDetails then gives cEmptyForm.")]
-        public void PropertyPartNodesOpenTheirFormsAndARoomChangeIsSaved()
+        [Fact]
+        public void RoomNodeOpensRomUI()
         {
-            string pro = DatabaseStandIn.NewKey("P");
             string bld = DatabaseStandIn.NewKey("B");
-            string floor = DatabaseStandIn.NewKey("F");
             string room = DatabaseStandIn.NewKey("R");
+            Insert("probldrom", "probld_code", "varchar2", bld, "probldrom_code", "varchar2", room, "description", "varchar2", "Rom 101", "objid", "int", DatabaseStandIn.NewNumber());
+            var rom = Select<QuadaNix.Egenskapsbilder.RomUI>(Node("PROBLDROM", bld + "->" + room));
+            Assert.Equal("Rom 101", rom.FormDataSet.Tables["probldrom"].Rows[0]["description"]);
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// The room's description changed in its text field and saved with the ribbon's Save is
+        /// read back.
+        /// </summary>
+        [Fact(Skip = "The room card's save (QuadaNix cObjectForm.Save → cForm.Save: ValidateForm, PostFormDataSet) ends in \"Specified cast is not valid.\" before anything is written; not traced further. The room object's own save (FDVSQL Objektklasser.Rom.Save) writes the change.")]
+        public void RoomChangeIsSaved()
+        {
+            string bld = DatabaseStandIn.NewKey("B");
+            string room = DatabaseStandIn.NewKey("R");
+            Insert("probldrom", "probld_code", "varchar2", bld, "probldrom_code", "varchar2", room, "description", "varchar2", "Rom 101", "objid", "int", DatabaseStandIn.NewNumber());
+            var rom = Select<QuadaNix.Egenskapsbilder.RomUI>(Node("PROBLDROM", bld + "->" + room));
+            var field = All<DevExpress.XtraEditors.BaseEdit>(rom).First(c => c.Tag is FDVLib.cControl && ((FDVLib.cControl)c.Tag).FieldName == "description");
+            field.EditValue = "Rom 102";
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save"));
+            Assert.Equal("Rom 102", Text("select description from probldrom where probldrom_code = '" + room + "'"));
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// The property's flat, ground property, transaction and rights nodes open LeilighetUI,
+        /// GrunnEiendomUI, ProTransForm and ProRettighetForm.
+        /// </summary>
+        [Fact(Skip = "The setup data holds the object classes and detail layouts (objektklassedefinisjon, objektledetekster) of PRO, PROBLD, PROBLDFLOOR and PROBLDROM only: for PROBLDFLAT, PROGROUND, PROTRANS and PRORETTIGHET the forms find no layout and cDetails gives cEmptyForm.")]
+        public void PropertyPartNodesOpenTheirForms()
+        {
+            string bld = DatabaseStandIn.NewKey("B");
             string flat = DatabaseStandIn.NewKey("L");
             string ground = DatabaseStandIn.NewKey("G");
             int trans = DatabaseStandIn.NewNumber();
             int right = DatabaseStandIn.NewNumber();
-            Insert("pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber());
-            Insert("probld", "probld_code", "varchar2", bld, "pro_code", "varchar2", pro, "name", "varchar2", "Bygg " + bld, "objid", "int", DatabaseStandIn.NewNumber());
-            Insert("probldfloor", "probld_code", "varchar2", bld, "probldfloor_code", "varchar2", floor, "description", "varchar2", "Etasje 1", "objid", "int", DatabaseStandIn.NewNumber());
-            Insert("probldrom", "probld_code", "varchar2", bld, "probldfloor_code", "varchar2", floor, "probldrom_code", "varchar2", room, "description", "varchar2", "Rom 101", "objid", "int", DatabaseStandIn.NewNumber());
+            Insert("probld", "probld_code", "varchar2", bld, "name", "varchar2", "Bygg " + bld, "objid", "int", DatabaseStandIn.NewNumber());
             Insert("probldflat", "probld_code", "varchar2", bld, "probldflat_code", "varchar2", flat, "name", "varchar2", "Leilighet " + flat, "objid", "int", DatabaseStandIn.NewNumber());
             Insert("proground", "proground_code", "varchar2", ground, "name", "varchar2", "Grunn " + ground, "objid", "int", DatabaseStandIn.NewNumber());
             Insert("protrans", "protrans_id", "int", trans, "kjop_salg", "varchar2", "K", "dato_salg", "date", DateTime.Today);
             Insert("prorettighet", "prorettighet_id", "int", right, "name", "varchar2", "Veirett");
-
-            Select<QuadaNix.Egenskapsbilder.BygningUI>(Node("PROBLD", bld));
-            Select<QuadaNix.Egenskapsbilder.FloorUI>(Node("PROBLDFLOOR", floor));
-            Select<QuadaNix.Egenskapsbilder.LeilighetUI>(Node("PROBLDFLAT", flat));
+            Select<QuadaNix.Egenskapsbilder.LeilighetUI>(Node("PROBLDFLAT", bld + "->" + flat));
             Select<QuadaNix.GrunnEiendomUI>(Node("PROGROUND", ground));
             Select<QuadaNix.Egenskapsbilder.ProTransForm>(Node("PROTRANS", trans.ToString()));
             Select<QuadaNix.Egenskapsbilder.ProRettighetForm>(Node("PRORETTIGHET", right.ToString()));
-            var rom = Select<QuadaNix.Egenskapsbilder.RomUI>(Node("PROBLDROM", room));
-            rom.FormDataSet.Tables["probldrom"].Rows[0]["description"] = "Rom 102";
-            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save"));
-            Assert.Equal("Rom 102", Text("select description from probldrom where probldrom_code = '" + room + "'"));
+            NoPrompts();
+        }
+
+        /// <summary>The building and floor nodes open BygningUI and FloorUI.</summary>
+        [Fact(Skip = "The building and floor cards load through the product's own database functions get_acc_*_for_building / get_acc_*_for_floor (041 Bygning.cs:626, Etasje.cs:33), which the scripts don't define, and Bygning/Etasje need the object class rows of their detail tables (objektklassedefinisjon for probldfloor, probldflat, probldrom, probldzone under PROBLD; without them 041 Bygning.cs:114 meets a null table).")]
+        public void BuildingAndFloorNodesOpenTheirForms()
+        {
+            string bld = DatabaseStandIn.NewKey("B");
+            string floor = DatabaseStandIn.NewKey("F");
+            Insert("probld", "probld_code", "varchar2", bld, "name", "varchar2", "Bygg " + bld, "objid", "int", DatabaseStandIn.NewNumber());
+            Insert("probldfloor", "probld_code", "varchar2", bld, "probldfloor_code", "varchar2", floor, "description", "varchar2", "Etasje 1", "objid", "int", DatabaseStandIn.NewNumber());
+            Select<QuadaNix.Egenskapsbilder.BygningUI>(Node("PROBLD", bld));
+            Select<QuadaNix.Egenskapsbilder.FloorUI>(Node("PROBLDFLOOR", bld + "->" + floor));
             NoPrompts();
         }
 
@@ -249,7 +285,7 @@ namespace TordaBex.Tests
         /// An equipment node opens cEquipForm in the explorer's detail panel; a name changed there
         /// and saved with the ribbon's Save is read back.
         /// </summary>
-        [Fact(Skip = "Blocked by the stand-in: loading equipment (WELDEBEX cEquipment, the select of 037 cRelTables.5.cs:736) runs to_char(def_verdi) and other to_char of NUMBER columns of t160tilstander, which MariaDB's TO_CHAR refuses; and the setup data holds no detail layouts (objektkonfig, objektledetekster empty), so cEquipForm disposes itself.")]
+        [Fact]
         public void EquipmentNodeOpensEquipFormAndItsChangeIsSaved()
         {
             int equipment = NewEquipment("Vifte 1");
@@ -262,43 +298,62 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Copy and Paste of an equipment node onto another (cJTEvent through cClipBoard) makes a
-        /// copy under it; Cut and Paste moves it; Delete (answered yes) removes it.
+        /// Copy and Paste of an equipment node onto an area (category R, level 1; cJTEvent through
+        /// cClipBoard) makes a copy under it; Cut and Paste moves it to another area; Delete
+        /// (answered yes) removes it.
         /// </summary>
-        [Fact(Skip = "cClipBoard.PasteAllowed refuses equipment onto equipment here with an empty reason (PASTENOTALLOWED, 037 cDragDrop.cs:402), not traced further; the delete then meets the to_char refusal of the equipment load (037 cRelTables.5.cs:736).")]
+        [Fact(Skip = "Under the plain code plan (EquipCodePlan not EBL) cClipBoard.PasteAllowed lets equipment onto rights and contract folders (R/K) only (037 cDragDrop.cs:402, EquipmentIsNotPastedOntoEquipment); the copy there stops in cEquipment.CopyEquipment (037 cEquipment.4.cs:137: InsertMissingParents / PARENTCODESNOTEXISTS, whose text is empty without programtekster rows) with an empty message; not traced further.")]
         public void EquipmentIsCopiedMovedAndDeletedThroughTheEvents()
         {
-            int folder = NewEquipment("Anlegg A");
-            int other = NewEquipment("Anlegg B");
+            int area = NewEquipment("Anlegg A", "R", 1);
+            int other = NewEquipment("Anlegg B", "R", 1);
             string name = DatabaseStandIn.NewKey("Motor ");
             int equipment = NewEquipment(name);
 
             Event("Copy", OldNode("U", equipment.ToString()));
-            Assert.Equal("AddPastedNode", Answer("Yes", () => Event("Paste", OldNode("U", folder.ToString()))));
-            Assert.True("1" == Text("select count(*) from utstyr where parent_objid = " + folder + " and navn = '" + name + "'"), string.Join(" | ", start.Prompts));
+            Answer("Yes", () => Event("Paste", OldNode("R", area.ToString())));
+            Assert.True("1" == Text("select count(*) from utstyr where parent_objid = " + area + " and navn = '" + name + "'"), string.Join(" | ", start.Prompts));
 
             Event("Cut", OldNode("U", equipment.ToString()));
-            Assert.Equal("AddPastedNode", Answer("Yes", () => Event("Paste", OldNode("U", other.ToString()))));
+            Answer("Yes", () => Event("Paste", OldNode("R", other.ToString())));
             Assert.Equal(other.ToString(), Text("select parent_objid from utstyr where objid = " + equipment));
 
             Assert.Equal("NodeDeleted", Answer("Yes", () => Event("Delete", OldNode("U", equipment.ToString()))));
             Assert.Null(Text("select objid from utstyr where objid = " + equipment));
         }
 
-        /// <summary>The code refuses to delete equipment that holds other equipment (DELETENOTVALID).</summary>
-        [Fact(Skip = "Blocked by the stand-in: loading equipment (WELDEBEX cEquipment, the select of 037 cRelTables.5.cs:736) runs to_char(def_verdi) and other to_char of NUMBER columns of t160tilstander, which MariaDB's TO_CHAR refuses: the delete ends in that error before DeleteData's check of child equipment.")]
-        public void EquipmentWithChildrenIsNotDeleted()
+        /// <summary>
+        /// Under the plain code plan equipment is not pasted onto other equipment
+        /// (cClipBoard.PasteAllowed: PASTENOTALLOWED): nothing is copied and the user is told.
+        /// </summary>
+        [Fact]
+        public void EquipmentIsNotPastedOntoEquipment()
+        {
+            int target = NewEquipment("Pumpe 1");
+            string name = DatabaseStandIn.NewKey("Motor ");
+            int equipment = NewEquipment(name);
+            Event("Copy", OldNode("U", equipment.ToString()));
+            Answer("Yes", () => Event("Paste", OldNode("U", target.ToString())));
+            Assert.Equal("0", Text("select count(*) from utstyr where parent_objid = " + target));
+            Assert.Single(start.Prompts);
+        }
+
+        /// <summary>
+        /// The database owner's delete of equipment that holds other equipment (answered yes)
+        /// takes the child equipment with it (cEquipment.DeleteData: the owner's RoleRoutines is
+        /// "J"; for other users without rol_sup the code refuses with DELETENOTVALID).
+        /// </summary>
+        [Fact]
+        public void EquipmentWithChildrenIsDeletedWithThemByTheOwner()
         {
             int parent = NewEquipment("Tavle 1");
             int child = NewEquipment("Kurs 1");
             int rows = 0;
             conn.NewUpdateCommand("update utstyr set parent_objid = " + parent + " where objid = " + child);
             Assert.Equal("OK", conn.ExecuteUpdateSQL(ref rows));
-            Assert.Equal(parent.ToString(), Text("select parent_objid from utstyr where objid = " + child));
-            string result = Answer("Yes", () => Event("Delete", OldNode("U", parent.ToString())));
-            Assert.True(result != "NodeDeleted", string.Join(" | ", start.Prompts));
-            Assert.Equal(parent.ToString(), Text("select objid from utstyr where objid = " + parent));
-            Assert.Contains(start.Prompts, p => p.Contains(JTLib.cJTApplicationText.GetUserMessage("DELETENOTVALID")));
+            Assert.Equal("NodeDeleted", Answer("Yes", () => Event("Delete", OldNode("U", parent.ToString()))));
+            Assert.Null(Text("select objid from utstyr where objid = " + parent));
+            Assert.Null(Text("select objid from utstyr where objid = " + child));
         }
 
         // ---- Search and saved queries ----
@@ -307,7 +362,7 @@ namespace TordaBex.Tests
         /// The navigator's search panel (Search_EnterSearch, then the search with the test's
         /// equipment name) lists that equipment.
         /// </summary>
-        [Fact(Skip = "The setup data gives FENRIVIO no search module (jtmoduler has only Minemapper and Eiendommer, none with starttype Search/SearchAll) and jtsokemoduler is empty, so the navigator has no cSearch panel (042 cJTNavBarControl.cs:1388).")]
+        [Fact(Skip = "Blocked by the stand-in: the search's equipment list (037 cEquipment.3.cs:838) filters with Oracle's USER pseudo-column, \"(user = 'DRAVORIA' or nvl(utstyr.status,'A') <> 'P')\", which MariaDB reads as a column (Unknown column 'user'); the ODBC layer's TranslateSQL has no rewrite for it yet. The search module itself is now in the setup data (jtsokemoduler Search_Utstyr, module UTSTYR in t131moduler).")]
         public void SearchPanelFindsTheEquipmentByName()
         {
             string name = DatabaseStandIn.NewKey("Sokbar ");
@@ -321,7 +376,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>A saved query (brukersporringer) selected in the tree runs and lists its rows.</summary>
-        [Fact(Skip = "Blocked by the stand-in: selecting the saved query ends in MariaDB's refusal of to_char of a NUMBER in a select of brukersporringer (the code builds brukerid || to_char(indeks) || kategori, as 037/041 cObjectConfig's sel_brukersporringer).")]
+        [Fact(Skip = "The user-query node gives the explorer's TreeList view, but QuadaNix cJTListGrid.UpdateFromNode (through WELDEBEX cJTGetDataLists) leaves the list without a data source and shows no message; not traced further (the setup data holds no listledetekster rows for the list's columns).")]
         public void SavedQueryRunsAndListsItsRows()
         {
             string name = DatabaseStandIn.NewKey("Sporring ");
@@ -340,16 +395,20 @@ namespace TordaBex.Tests
         /// LagerMottak receives an article into a store (LagerTransaksjon → cOrder: a received
         /// order line); LagerUttak takes it out again (a resource row of the article).
         /// </summary>
-        [Fact(Skip = "WELDEBEX cOrder.Save returns an empty error for the receipt of an existing article into an existing store: its SetStatus refuses the line (seen as an empty text; NOTORDERED/NOTAPPROVEDBEST at 037 cOrder.cs:826-836 have no text in the resources here), not traced further; LagerTransaksjon now shows the error instead of closing as saved.")]
+        [Fact]
         public void StoreReceiptAndWithdrawalAreRegistered()
         {
-            string store = DatabaseStandIn.NewKey("L");
+            // (A store code has at most 10 characters: the program's commands send it so.)
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
             string article = DatabaseStandIn.NewKey("A");
             Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
-            Insert("t45reserve_del", "resdel_k", "varchar2", article, "navn", "varchar2", "Filter " + article, "enhet", "varchar2", "STK");
+            Insert("t45reserve_del", "resdel_k", "varchar2", article, "navn", "varchar2", "Filter " + article, "enhet", "varchar2", "STK", "timestamp", "int", 1);
+            // The requisition number, which a receipt takes as its order's key.
+            string requisition = DatabaseStandIn.NewKey("M");
             Action<SeldaNex.Dialogbilder.LagerTransaksjon> fill = null;
             fill = dialog =>
             {
+                Field<DevExpress.XtraEditors.TextEdit>(dialog, "beskrivelse").EditValue = requisition;
                 Field<Control>(dialog, "finnresdel").GetType().GetProperty("EditValue").SetValue(Field<Control>(dialog, "finnresdel"), article, null);
                 Field<DevExpress.XtraEditors.LookUpEdit>(dialog, "lager").EditValue = store;
                 Field<DevExpress.XtraEditors.TextEdit>(dialog, "antall").EditValue = 5.0;
@@ -395,7 +454,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>The map event DeleteLinkToMapObject (answered yes) removes the equipment's link.</summary>
-        [Fact(Skip = "Blocked by the stand-in: cEquipment.DeleteMapLink (037 cequipment.2.cs:702) runs Oracle's \"delete gis_link where ...\" (no FROM), which MariaDB refuses.")]
+        [Fact]
         public void MapLinkIsDeleted()
         {
             int equipment = NewEquipment("Kum 3");

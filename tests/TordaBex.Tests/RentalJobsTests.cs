@@ -22,19 +22,28 @@ namespace TordaBex.Tests
     /// and initiative jobs, with the settings of those jobs in jtparameters: the price index
     /// address (a local HTTP server, python3 -m http.server, serving a folder of this machine)
     /// and the Visma folder (a folder of this machine). The setup data's values are put back and
-    /// the server stopped at the end.
+    /// the server stopped at the end. The price index is fetched (AutomaticKpiUpdate) only in
+    /// the window of PriceIndexMainWindow.
     /// </summary>
-    public sealed class RentalMainWindow : IDisposable
+    public class RentalMainWindow : IDisposable
     {
         internal readonly BehindLicence Start;
         internal readonly string Folder = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("rental"));
         internal string Served { get { return Path.Combine(Folder, "served"); } }
         internal string Visma { get { return Path.Combine(Folder, "visma") + Path.DirectorySeparatorChar; } }
         internal readonly int Port = FreePort();
+        // The file types of the invoice file and the customer file (fakt_data, fakt_filformat).
+        internal readonly string InvoiceFileType = DatabaseStandIn.NewKey("F");
+        internal readonly string CustomerFileType = DatabaseStandIn.NewKey("K");
         readonly Process server;
         readonly Dictionary<string, string> parameters;
+        readonly bool initiativemodule;
 
-        public RentalMainWindow()
+        public RentalMainWindow() : this(false)
+        {
+        }
+
+        protected RentalMainWindow(bool kpiupdate)
         {
             Directory.CreateDirectory(Served);
             Directory.CreateDirectory(Visma);
@@ -49,12 +58,24 @@ namespace TordaBex.Tests
             parameters = new Dictionary<string, string>
             {
                 { "KPIadresse", "http://127.0.0.1:" + Port + "/kpi.csv" },
-                { "AutomaticKpiUpdate", "J" },
+                { "AutomaticKpiUpdate", kpiupdate ? "J" : "N" },
                 { "VismaEDIPath", Visma },
                 { "VismaClientNumber", "4711" },
+                { "InvoiceIntegrationType", "file" },
+                { "InvoiceFileType", InvoiceFileType },
+                { "InvoiceFileExtension", "txt" },
+                { "CustomerFileType", CustomerFileType },
+                { "CustomerFileExtension", "kun" },
+                // The transfer on the UI thread, behind the program's wait form.
+                { "DoNotUseBGEForInvoicing", "J" },
             };
             DatabaseStandIn.EnsureStarted();
             SetParameters(true);
+            // The initiative navigator group: a module of the main window of type ObjektModule
+            // named InitiativeNEW (cJTNavBarControl.AddObjectButton).
+            initiativemodule = Query("select count(*) from jtmoduler where apptype = 'FENRIVIO' and modul = 'InitiativeNEW'") == "0";
+            if (initiativemodule)
+                Sql("insert into jtmoduler (apptype, modul, indeks, starttype, modulnavn_no, modulnavn_en) values ('FENRIVIO', 'InitiativeNEW', 90, 'ObjektModule', 'Tiltak og anskaffelser', 'Initiatives')");
             WaitForServer();
             Start = BehindLicence.Open("FENRIVIO");
         }
@@ -131,6 +152,8 @@ namespace TordaBex.Tests
         {
             Start.Dispose();
             SetParameters(false);
+            if (initiativemodule)
+                Sql("delete from jtmoduler where apptype = 'FENRIVIO' and modul = 'InitiativeNEW'");
             if (!server.HasExited)
                 server.Kill();
             server.Dispose();
@@ -138,38 +161,30 @@ namespace TordaBex.Tests
         }
     }
 
-    /// <summary>
-    /// Rental contracts, the invoicing run, the price index update, economy vouchers and the
-    /// depreciation export, initiatives and procurement and the land register synchronisation
-    /// (issue 20), from the main window behind the licence check, on rows that each test makes.
-    /// </summary>
-    public class RentalJobsTests : IClassFixture<RentalMainWindow>
+    /// <summary>The main window whose invoicing basis fetches the price index (once a session).</summary>
+    public sealed class PriceIndexMainWindow : RentalMainWindow
     {
-        readonly RentalMainWindow window;
-        readonly BehindLicence start;
-        readonly JTDBConn.cDBConn conn;
-
-        public RentalJobsTests(RentalMainWindow window)
+        public PriceIndexMainWindow() : base(true)
         {
-            this.window = window;
-            start = window.Start;
-            conn = JTDBConn.cActiveConn.ActiveConn;
-            start.Prompts.Clear();
         }
+    }
 
-        QuadaNix.cJTExplorerTL Explorer
+    /// <summary>
+    /// The price index update: selecting the invoicing basis with AutomaticKpiUpdate on.
+    /// </summary>
+    public class PriceIndexTests : RentalWindowTests, IClassFixture<PriceIndexMainWindow>
+    {
+        public PriceIndexTests(PriceIndexMainWindow window) : base(window)
         {
-            get { return Field<QuadaNix.cJTExplorerTL>(start.Form, "jtexplorer"); }
         }
-
-        // ---- Price index ----
 
         /// <summary>
         /// Selecting the invoicing basis with AutomaticKpiUpdate on fetches the price index from
-        /// KPIadresse (a file served by python3 -m http.server) in the background and writes it
-        /// to leacpi; the months of the last year after the last delivered month are kept.
+        /// KPIadresse (a file served by python3 -m http.server) in the background, on a connection
+        /// of its own, and writes it to leacpi; the months of the last year after the last
+        /// delivered month are kept.
         /// </summary>
-        [Fact(Skip = "The explorer's KPI worker (cJTExplorerTL.bgw_DoWork) uses ActiveDatabase.DatabaseHandler while the UI thread loads FaktureringUI on the same connection; under Mono's ODBC that can crash the test host. The worker needs a connection of its own.")]
+        [Fact]
         public void InvoicingBasisFetchesThePriceIndexIntoLeacpi()
         {
             Sql("delete from leacpi where leacpi_type = 'KPI' and cpi_year in (1901, 1902)");
@@ -182,12 +197,33 @@ namespace TordaBex.Tests
                 "\"Totalindeks\";\"1902-01\";\"Månedsendring (prosent)\";\"0,9\"\n" +
                 "\"Totalindeks\";\"1902-01\";\"Konsumprisindeks (2015=100)\";\"10,75\"\n");
 
-            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("TreeNodeSelectedFromTree", Node("FAKTGRUNNLAG", "FAKTGRUNNLAG", true)));
-            Until(() => Text("select count(*) from leacpi where leacpi_type = 'KPI' and cpi_year in (1901, 1902)") == "4");
+            try
+            {
+                Select<QuadaNix.Oversiktsbilder.FaktureringUI>(Node("FAKTGRUNNLAG", "FAKTGRUNNLAG", true));
+            }
+            finally
+            {
+                // The worker has ended (and its completion run) before the test goes on.
+                var worker = Field<System.ComponentModel.BackgroundWorker>(Explorer, "backGroundWorker");
+                Assert.NotNull(worker);
+                Until(() => !worker.IsBusy);
+            }
 
             Assert.Equal("1901-11 10.50|1901-12 10.60|1902-1 10.75|1902-12 99.00",
                 Rows("select cpi_year || '-' || cpi_month || ' ' || cpi_value from leacpi where leacpi_type = 'KPI' and cpi_year in (1901, 1902) order by cpi_year, cpi_month"));
             NoPrompts();
+        }
+    }
+
+    /// <summary>
+    /// Rental contracts, the invoicing run, the price index update, economy vouchers and the
+    /// depreciation export, initiatives and procurement and the land register synchronisation
+    /// (issue 20), from the main window behind the licence check, on rows that each test makes.
+    /// </summary>
+    public class RentalJobsTests : RentalWindowTests, IClassFixture<RentalMainWindow>
+    {
+        public RentalJobsTests(RentalMainWindow window) : base(window)
+        {
         }
 
         // ---- Rental contracts ----
@@ -256,6 +292,205 @@ namespace TordaBex.Tests
             start.Prompts.Clear();
             Assert.False(new Invoicing.Fakturering().CheckContract(without.ToString(), "P"));
             Assert.Equal("MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("LEASENOTINVOICEABLE2"), start.Prompts.Single());
+        }
+
+        /// <summary>
+        /// LeaseExportAllToSESAMButton (an explorer event of the setup data's menu) queues in
+        /// change_log each contract that SESAM may take: a type, an invoiced status, a rent period,
+        /// an object and a contract party whose invoice address SESAM knows (external_id); a
+        /// contract whose party has no such address stays out. The count is told the user.
+        /// </summary>
+        [Fact]
+        public void LeaseExportToSESAMQueuesTheContractsWithAKnownInvoiceAddress()
+        {
+            string type = NewLeaseType(NewCostType("Husleie"));
+            string status = NewLeaseStatus(true);
+            int known = NewTenant("Kjent AS");
+            Sql("insert into repaddress (repaddress_id, ecorep_id, repaddress_type, external_id) values (" + DatabaseStandIn.NewNumber() + ", " + known + ", 'Fakturaadresse', 'S" + known + "')");
+            int unknown = NewTenant("Ukjent AS");
+            int valid = NewLeaseRow(type, status);
+            int left = NewLeaseRow(type, status);
+            foreach (var party in new[] { Tuple.Create(valid, known), Tuple.Create(left, unknown) })
+            {
+                Sql("update lealease set rent_end_date = to_date('2030-12-31', 'YYYY-MM-DD') where lealease_id = " + party.Item1);
+                Sql("insert into leaserep (leaserep_id, lealease_id, ecorep_id, pay_flag, contract_flag) values (" + DatabaseStandIn.NewNumber() + ", " + party.Item1 + ", " + party.Item2 + ", -1, -1)");
+            }
+
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("LeaseExportAllToSESAMButton"));
+
+            Assert.Equal("1", Text("select count(*) from change_log where object_type = 'RentalContract' and object_id = " + valid));
+            Assert.Equal("0", Text("select count(*) from change_log where object_type = 'RentalContract' and object_id = " + left));
+            Assert.StartsWith("MessageBoxForm: " + FDVLib.cJTApplicationText.GetUserMessage("LeaseExportAllToSESAMTransferMessageTitle") + ": ", start.Prompts.Single());
+        }
+
+        /// <summary>
+        /// RegulationRentUpdate (an explorer event of the setup data's menu) lists the contracts'
+        /// coming rent regulations whose new rent is not approved (rent_update_approval); the
+        /// approval ticked and saved is written back, and the approved one leaves the list.
+        /// </summary>
+        [Fact]
+        public void RentRegulationIsApprovedAndSaved()
+        {
+            int lease = NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true));
+            int regulation = DatabaseStandIn.NewNumber();
+            Sql("insert into rent_update_approval (rent_update_approval_id, lealease_id, next_rent_update_date) values (" + regulation + ", " + lease + ", to_date('2027-01-01', 'YYYY-MM-DD'))");
+
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("RegulationRentUpdate"));
+            var form = Application.OpenForms.OfType<QuadaNix.Dialogbilder.RegulationWarningForm>().Single();
+            try
+            {
+                var rows = Field<DataTable>(form, "dt_regulations");
+                DataRow row = rows.Rows.Cast<DataRow>().Single(r => r["rent_update_approval_id"].ToString() == regulation.ToString());
+                Assert.Equal(lease.ToString(), row["lealease_id"].ToString());
+                row["rent_update_approved"] = 1;
+                All<DevExpress.XtraEditors.SimpleButton>(form).Single().PerformClick();
+                NoPrompts();
+                Assert.Equal("1", Text("select rent_update_approved from rent_update_approval where rent_update_approval_id = " + regulation));
+            }
+            finally
+            {
+                form.Dispose();
+            }
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("RegulationRentUpdate"));
+            form = Application.OpenForms.OfType<QuadaNix.Dialogbilder.RegulationWarningForm>().Single();
+            try
+            {
+                Assert.DoesNotContain(Field<DataTable>(form, "dt_regulations").Rows.Cast<DataRow>(), r => r["rent_update_approval_id"].ToString() == regulation.ToString());
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The index regulation's period (Regulering): a contract regulated by the index each
+        /// January from October's index, started in March 2024, is first regulated in January
+        /// 2026, by the index change from October 2024 to October 2025; in January 2025 its next
+        /// regulation still lies ahead and is refused.
+        /// </summary>
+        [Fact]
+        public void IndexRegulationTakesTheBaseMonthsIndexChangeOfTheYearBefore()
+        {
+            int lease = NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true));
+            Sql("update lealease set rent_start_date = to_date('2024-03-01', 'YYYY-MM-DD'), sch_method = 'I', sch_base_month = 10, sch_cpi_month = 1 where lealease_id = " + lease);
+            var contract = new DataTable();
+            Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataTable(contract, "select * from lealease where lealease_id = " + lease));
+
+            var january2026 = new Invoicing.Regulering(contract.Rows[0], 2026, 1, null);
+            Assert.Equal("OK", january2026.CheckRegulationStartValid());
+            Assert.Equal("OK", january2026.FindRegulationPeriod());
+            Assert.Equal("2024-10 2025-10", january2026.indexYearFrom + "-" + january2026.baseIndexMonthFrom + " " + january2026.indexYearTo + "-" + january2026.baseIndexMonthTo);
+
+            Assert.Equal(FDVLib.cJTApplicationText.GetUserMessage("NEXTREGDATEFUTURE"), new Invoicing.Regulering(contract.Rows[0], 2025, 1, null).CheckRegulationStartValid());
+        }
+
+        /// <summary>
+        /// The price list (the admin node KODE_PRISLISTE: ZenriVel's RentalPriceListView) lists the
+        /// prices of the rental objects (proleaadd); a yearly price changed and saved is written
+        /// back.
+        /// </summary>
+        [Fact]
+        public void PriceListShowsAndSavesTheObjectsPrices()
+        {
+            string pro = NewProperty();
+            int price = DatabaseStandIn.NewNumber();
+            Sql("insert into proleaadd (proleaadd_id, pro_code, leaadd_id, cost_year) values (" + price + ", '" + pro + "', " + NewCostType("Husleie") + ", 1200)");
+
+            var node = Node("KODE_PRISLISTE", "KODE_PRISLISTE");
+            node.NodeType = "KODER";
+            node.ObjectCatType = "KODE_PRISLISTE";
+            var view = Select<ZenriVel.View.RentalPriceListView>(node);
+            var row = Field<List<ZenriVel.Model.PriceLists.PriceList>>(view, "priceList").Single(p => p.PriceListId == price);
+            Assert.Equal(pro + " 1200", row.AreaCode + " " + row.CostYear.ToString("0"));
+            row.CostYear = 1500;
+            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<DevExpress.XtraEditors.SimpleButton>(view, "saveButton"), new object[] { EventArgs.Empty });
+
+            NoPrompts();
+            Assert.Equal("1500.00", Text("select cost_year from proleaadd where proleaadd_id = " + price));
+        }
+
+        // ---- Invoicing ----
+
+        /// <summary>
+        /// The invoicing run: the invoicing basis (FAKTGRUNNLAG) lists the invoices not yet posted
+        /// in FaktureringUI's InvoiceList; its Execute button, answered Yes, moves the checked
+        /// invoice and its line to the invoice log under a new batch (Fakturering.TransferToLog)
+        /// and writes the invoice file and the customer file of the file types in
+        /// InvoiceFileType and CustomerFileType under InvoiceFileLocation.
+        /// </summary>
+        [Fact]
+        public void InvoicingRunMovesTheCheckedInvoiceToTheLogAndWritesTheFiles()
+        {
+            int tenant = NewTenant("Leietaker AS");
+            int lease = NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true));
+            int invoice = NewInvoice("out", lease, tenant);
+            Sql("insert into fakt_data (filtype, linjetype, \"sql\") values ('" + window.InvoiceFileType + "', 'H', " +
+                "'select ''H;'' || leaout_id || '';'' || ecorep_id || '';'' || lealease_id startpost from lealog where batch_id = v_batch_id order by leaout_id')");
+            Sql("insert into fakt_filformat (nr, filtype, linjetype, fra, til, lengde) values (1, '" + window.InvoiceFileType + "', 'H', 1, 40, 40)");
+            Sql("insert into fakt_data (filtype, linjetype, \"sql\") values ('" + window.CustomerFileType + "', 'H', " +
+                "'select ''K;'' || ecorep_id || '';'' || name startpost from ecorep where ecorep_id in (select ecorep_id from lealog where batch_ident = ''v_batch_source'')')");
+            Sql("insert into fakt_filformat (nr, filtype, linjetype, fra, til, lengde) values (1, '" + window.CustomerFileType + "', 'H', 1, 40, 40)");
+            string folder = FDVLib.cStartData.GetJTParameter("InvoiceFileLocation");
+
+            var list = Field<RentalModule.View.InvoiceList>(Select<QuadaNix.Oversiktsbilder.FaktureringUI>(Node("FAKTGRUNNLAG", "FAKTGRUNNLAG", true)), "invoiceList");
+            Assert.Contains(list.InvoicesShown, i => i.InvoiceID == invoice && i.IsChecked);
+            // (The window is not shown, so the button is clicked as its Click event.)
+            var execute = Field<DevExpress.XtraEditors.SimpleButton>(list, "executeInvoicingButton");
+            MayInvoice(() => AnswerYes(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(execute, new object[] { EventArgs.Empty })));
+
+            string batch = Text("select batch_ident from lealog where leaout_id = " + invoice);
+            try
+            {
+                Assert.True(batch != null, string.Join(" | ", start.Prompts));
+                Assert.Equal("Answered Yes", start.Prompts.First());
+                Assert.Equal(1, start.Prompts.Count);
+                Assert.Null(Text("select leaout_id from leaout where leaout_id = " + invoice));
+                Assert.Equal(lease + "|12000.00", Text("select lealease_id || '|' || det_amount from lealogdet where leaout_id = " + invoice));
+                Assert.DoesNotContain(list.InvoicesShown, i => i.InvoiceID == invoice);
+                Assert.Contains("H;" + invoice + ";" + tenant + ";" + lease, File.ReadAllLines(folder + batch + ".txt"));
+                Assert.Contains("K;" + tenant + ";Leietaker AS", File.ReadAllLines(folder + batch + ".kun"));
+            }
+            finally
+            {
+                if (batch != null)
+                {
+                    File.Delete(folder + batch + ".txt");
+                    File.Delete(folder + batch + ".kun");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The invoice log (FAKTLOGG) credits a posted invoice (a credit invoice of type K with
+        /// the amounts negated, the posted one marked credited) and corrects another (its credit
+        /// and a new invoice of the same lines). (The list's Correct button then opens the new
+        /// invoice in InvoiceView, whose designer code the DevExpress stand-in can't build yet: a
+        /// ButtonEdit gives its text box a transparent background. So the correction is made as
+        /// that button makes it, by Fakturering.CreateCorrection.)
+        /// </summary>
+        [Fact]
+        public void PostedInvoiceIsCreditedAndCorrected()
+        {
+            string type = NewLeaseType(NewCostType("Husleie"));
+            string status = NewLeaseStatus(true);
+            int tenant = NewTenant("Leietaker AS");
+            int credited = NewInvoice("log", NewLeaseRow(type, status), tenant);
+            int corrected = NewInvoice("log", NewLeaseRow(type, status), tenant);
+
+            var list = Field<RentalModule.View.InvoiceList>(Select<QuadaNix.Oversiktsbilder.FaktureringUI>(Node("FAKTLOGG", "FAKTLOGG", true)), "invoiceList");
+            ListTool(list, credited, "CreateCredit");
+            NoPrompts();
+            Assert.Equal("-1", Text("select credit_flag from lealog where leaout_id = " + credited));
+            Assert.Equal("K|-1|-12000.00", Text("select inv_type || '|' || credit_flag || '|' || total_amount from leaout where credit_leaout_id = " + credited));
+            Assert.Equal("-12000.00", Text("select det_amount from leaoutdet where leaout_id = (select leaout_id from leaout where credit_leaout_id = " + credited + ")"));
+
+            int correction, credit;
+            Assert.Equal("OK", new Invoicing.Fakturering().CreateCorrection(corrected.ToString(), null, out correction, out credit));
+            NoPrompts();
+            Assert.Equal(credit + "|-1|-12000.00", Text("select leaout_id || '|' || correction_flag || '|' || total_amount from leaout where credit_leaout_id = " + corrected));
+            Assert.Equal(correction + "|C|-1", Text("select leaout_id || '|' || inv_type || '|' || check_flag from leaout where correction_flag = -1 and correction_leaout_id = " + corrected));
+            Assert.Equal("12000.00", Text("select det_amount from leaoutdet where leaout_id = " + correction));
         }
 
         // ---- Economy ----
@@ -329,10 +564,79 @@ namespace TordaBex.Tests
             NoPrompts();
         }
 
-        // ---- Helpers ----
+        /// <summary>
+        /// The initiative navigator group (InitiativeNavigatorGroup) lists the initiatives by
+        /// status: its node of the active ones (status A) shows the initiative saved with it.
+        /// </summary>
+        [Fact(Skip = "InitiativeNavigatorControlTreeView's designer code reads imageList1.ImageStream (an ImageListStreamer of ten pictures, named by SetKeyName(0..9)) from InitiativeNavigatorControlTreeView.resources, which the sources don't hold; without it InitiativeNavigatorGroup can't be built and cJTNavBarControl.AddObjectButton adds no group. Mono can't write a placeholder ImageListStreamer (its GetObjectData fails in GDI+).")]
+        public void InitiativeNavigatorGroupListsTheActiveInitiatives()
+        {
+            string name = DatabaseStandIn.NewKey("Tak ");
+            var initiative = new InitiativeModule.Models.Initiative { Name = name, Description = "Nytt tak", BudgetYear = 2026 };
+            Assert.True(InitiativeModule.Database.InitiativeDatabaseHandler.Instance.SaveInitiative(initiative));
+            Sql("update initiative set status_code = 'A' where initiative_id = " + initiative.Id);
+
+            var groups = Field<QuadaNix.cJTNavBarContainer>(Explorer, "jtcontain").nav_main.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().ToList();
+            var group = (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)groups.SingleOrDefault(g => g.Name == "InitiativeNEW")?.ControlContainer;
+            Assert.True(group != null, "groups: " + string.Join(", ", groups.Select(g => g.Name)));
+            var tree = All<TreeView>(group).Single();
+            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Aktive");
+
+            var grid = Field<DevExpress.XtraGrid.GridControl>(group.BelongingGridControl, "initiativegridControl");
+            var shown = ((List<InitiativeModule.Models.Initiative>)grid.DataSource).Single(i => i.Id == initiative.Id);
+            Assert.Equal(name + "|Nytt tak", shown.Name + "|" + shown.Description);
+            NoPrompts();
+        }
+
+        // ---- Land register ----
+
+        /// <summary>
+        /// SyncWithMatrikkelen (an explorer event of the setup data's menu) opens, for a customer
+        /// other than 5337 (jt_kunde is empty here), the land register synchronisation
+        /// MatrikkelSyncFormValviza, which lists the register versions read in before
+        /// (matrikkellogg), newest first. (Reading a new version reads two Excel files through the
+        /// ACE OLE DB provider, which Mono lacks.)
+        /// </summary>
+        [Fact]
+        public void LandRegisterSynchronisationListsTheVersionsReadIn()
+        {
+            string file = DatabaseStandIn.NewKey("grunn") + ".xlsx";
+            Sql("insert into matrikkellogg (versjon, beskrivelse, filnavn, dato) select nvl(max(versjon), 0) + 1, 'Versjon', '" + file + "', sysdate from matrikkellogg");
+
+            DataTable versions = null;
+            Answer<QuadaNix.Dialogbilder.MatrikkelSyncFormValviza>(form =>
+            {
+                versions = Field<DataSet>(form, "matrikkelSyncModel").Tables["MATRIKKEL_VERSION"].Copy();
+                form.Close();
+            }, () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("SyncWithMatrikkelen")); return ""; });
+
+            Assert.Equal(file, versions.Rows[0]["matrikkel_files"].ToString());
+            NoPrompts();
+        }
+    }
+
+    /// <summary>What the tests of the rental window share: the window, its explorer and the steps.</summary>
+    public abstract class RentalWindowTests
+    {
+        internal readonly RentalMainWindow window;
+        internal readonly BehindLicence start;
+        internal readonly JTDBConn.cDBConn conn;
+
+        internal RentalWindowTests(RentalMainWindow window)
+        {
+            this.window = window;
+            start = window.Start;
+            conn = JTDBConn.cActiveConn.ActiveConn;
+            start.Prompts.Clear();
+        }
+
+        internal QuadaNix.cJTExplorerTL Explorer
+        {
+            get { return Field<QuadaNix.cJTExplorerTL>(start.Form, "jtexplorer"); }
+        }
 
         // The tree's selection, handed to the explorer as the tree does; the form it opens.
-        T Select<T>(FDVSQL.cNodeType node) where T : Control
+        internal T Select<T>(FDVSQL.cNodeType node) where T : Control
         {
             Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("TreeNodeSelectedFromTree", node));
             T form = All<T>(Explorer).FirstOrDefault(f => !f.IsDisposed);
@@ -341,7 +645,7 @@ namespace TordaBex.Tests
         }
 
         // The explorer's path for an event it hands on: a cJTEvent on the main window's connection.
-        static string Event(string name, WELDEBEX.cNodeType node)
+        internal static string Event(string name, WELDEBEX.cNodeType node)
         {
             var ev = new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler);
             return ev.PerformEvent(name, new ArrayList { node });
@@ -352,7 +656,7 @@ namespace TordaBex.Tests
         /// <paramref name="answer"/>, any other dialog is closed unanswered and named in the
         /// start's Prompts.
         /// </summary>
-        string Answer<T>(Action<T> answer, Func<string> run) where T : Form
+        internal string Answer<T>(Action<T> answer, Func<string> run) where T : Form
         {
             var closer = Field<System.Windows.Forms.Timer>(start, "closer");
             bool answered = false;
@@ -386,21 +690,21 @@ namespace TordaBex.Tests
             }
         }
 
-        static string NewProperty()
+        internal static string NewProperty()
         {
             string pro = DatabaseStandIn.NewKey("P");
             Sql("insert into pro (pro_code, name, objid) values ('" + pro + "', 'Eiendom " + pro + "', " + DatabaseStandIn.NewNumber() + ")");
             return pro;
         }
 
-        static int NewTenant(string name)
+        internal static int NewTenant(string name)
         {
             int id = DatabaseStandIn.NewNumber();
             Sql("insert into ecorep (ecorep_id, rep_ident, name) values (" + id + ", 'R" + id + "', '" + name + "')");
             return id;
         }
 
-        static int NewCostType(string name)
+        internal static int NewCostType(string name)
         {
             int id = DatabaseStandIn.NewNumber();
             Sql("insert into leaaddtype (leaadd_id, description) values (" + id + ", '" + name + "')");
@@ -409,7 +713,7 @@ namespace TordaBex.Tests
 
         // A contract row of the type and status, quarterly from 1 January 2026, due the 1st, with the property
         // as its object.
-        static int NewLeaseRow(string type, string status)
+        internal static int NewLeaseRow(string type, string status)
         {
             int id = DatabaseStandIn.NewNumber();
             Sql("insert into lealease (lealease_id, description, lea_type, lea_status, leainv_type, leafreq_type, rent_start_date, day_due) values (" + id +
@@ -419,28 +723,82 @@ namespace TordaBex.Tests
         }
 
         // A lease type whose object rows take the cost type.
-        static string NewLeaseType(int costtype)
+        internal static string NewLeaseType(int costtype)
         {
             string type = DatabaseStandIn.NewKey("T");
             Sql("insert into leatype (lea_type, description, leaadd_id) values ('" + type + "', 'Utleie', " + costtype + ")");
             return type;
         }
 
-        static string NewLeaseStatus(bool invoiced)
+        internal static string NewLeaseStatus(bool invoiced)
         {
             string status = DatabaseStandIn.NewKey("S");
             Sql("insert into leastatus (lea_status, description, invoice_flag) values ('" + status + "', 'Aktiv', " + (invoiced ? -1 : 0) + ")");
             return status;
         }
 
-        static FDVSQL.cNodeType Node(string category, string code, bool detail = false)
+        // An invoice of the contract for the tenant, checked, of one line of 12000, in the invoicing
+        // basis ("out") or posted ("log").
+        internal static int NewInvoice(string table, int lease, int tenant)
+        {
+            int id = DatabaseStandIn.NewNumber();
+            Sql("insert into lea" + table + " (leaout_id, lealease_id, ecorep_id, year, period, inv_type, check_flag, total_amount, date_due" + (table == "log" ? ", batch_id, batch_ident, date_run" : "") + ") values (" +
+                id + ", " + lease + ", " + tenant + ", 2026, 1, 'F', -1, 12000, to_date('2026-01-01', 'YYYY-MM-DD')" + (table == "log" ? ", 0, 'test', sysdate" : "") + ")");
+            Sql("insert into lea" + table + "det (leaoutdet_id, leaout_id, lealease_id, year, period, leasedet_type, det_amount) values (" +
+                DatabaseStandIn.NewNumber() + ", " + id + ", " + lease + ", 2026, 1, 'leasepro', 12000)");
+            return id;
+        }
+
+        // Runs the step with the database owner's person allowed to make and approve invoicing
+        // data (t146person), as the rental module reads it (ISYUser.ActiveUser).
+        internal void MayInvoice(Action run)
+        {
+            string user = FDVLib.cStartData.JTUser.ToUpper();
+            string kept = Text("select may_generate_invoicing_data from t146person where brukerid = '" + user + "'");
+            Sql("update t146person set may_generate_invoicing_data = 1 where brukerid = '" + user + "'");
+            RentalModule.Model.Users.ISYUser.ActiveUser = null;
+            try
+            {
+                run();
+            }
+            finally
+            {
+                Sql("update t146person set may_generate_invoicing_data = " + (kept == "" ? "null" : kept) + " where brukerid = '" + user + "'");
+                RentalModule.Model.Users.ISYUser.ActiveUser = null;
+            }
+        }
+
+        // Runs the step; the message box it asks is answered Yes ("Answered Yes" in Prompts).
+        internal void AnswerYes(Action run)
+        {
+            Answer<Form>(box =>
+            {
+                start.Prompts.Add("Answered Yes");
+                All<Button>(box).Single(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+            }, () => { run(); return ""; });
+        }
+
+        // The list's toolbar button of the tag, clicked with the invoice's row selected.
+        internal static void ListTool(RentalModule.View.InvoiceList list, int invoice, string tag)
+        {
+            var grid = Field<DevExpress.XtraGrid.GridControl>(list, "gridControl1");
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView;
+            int row = Enumerable.Range(0, view.DataRowCount).Single(i => ((RentalModule.Model.Invoices.Invoice)view.GetRow(i)).InvoiceID == invoice);
+            view.ClearSelection();
+            view.FocusedRowHandle = row;
+            view.SelectRow(row);
+            var bar = Field<DevExpress.XtraBars.BarManager>(list.ToolStrip, "barMan");
+            bar.Items.Cast<DevExpress.XtraBars.BarItem>().Last(i => (string)i.Tag == tag).PerformClick();
+        }
+
+        internal static FDVSQL.cNodeType Node(string category, string code, bool detail = false)
         {
             return new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = category, NodeCode = code, NodeName = code, NodeType = "", ShowDetailForm = detail };
         }
 
         // Lets the window's messages (and background workers' completions) run until the
         // condition holds, at most 20 seconds.
-        void Until(Func<bool> done)
+        internal void Until(Func<bool> done)
         {
             var watch = Stopwatch.StartNew();
             while (!done())
@@ -451,26 +809,26 @@ namespace TordaBex.Tests
             }
         }
 
-        static void Sql(string sql)
+        internal static void Sql(string sql)
         {
             Assert.Equal("OK", FDVLib.HelpClasses.RunSQLCommand(sql));
         }
 
-        string Text(string sql)
+        internal string Text(string sql)
         {
             var dt = new DataTable();
             Assert.Equal("OK", conn.GetDataTable(ref dt, sql));
             return dt.Rows.Count == 0 ? null : dt.Rows[0][0].ToString();
         }
 
-        string Rows(string sql)
+        internal string Rows(string sql)
         {
             var dt = new DataTable();
             Assert.Equal("OK", conn.GetDataTable(ref dt, sql));
             return string.Join("|", dt.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
         }
 
-        void NoPrompts()
+        internal void NoPrompts()
         {
             Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
         }

@@ -187,6 +187,31 @@ namespace TordaBex.Tests
             Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
         }
 
+        // A layout of the detail panels and reports (objektledetekster, the database owner's, the
+        // DEFAULT screen): its main panel and one field on it, each row made only where the setup
+        // data lacks it; made keeps the rows made (their where-clause) for RemoveLayout.
+        void Layout(List<string> made, string category, string variant, string table, string field, string type, string shown)
+        {
+            foreach (string[] row in new[] { new[] { "MAIN", "MAIN", null, "0" }, new[] { field, type, "MAIN", "1" } })
+            {
+                string where = "kategori = '" + category + "' and variant = '" + variant + "' and feltnavn = '" + row[0] + "' and skjermopplosning = 'DEFAULT' and brukerid = 'DRAVORIA'";
+                if (Text("select count(*) from objektledetekster where " + where) != "0")
+                    continue;
+                Insert("objektledetekster", "kategori", "varchar2", category, "nivaa", "int", 1, "variant", "varchar2", variant, "feltnavn", "varchar2", row[0],
+                    "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", row[1], "tabellnavn", "varchar2", table,
+                    "tabpage", "varchar2", row[2], "ledetekst_no", "varchar2", row[0], "xpos", "int", 120, "ypos", "int", 10, "bredde", "int", 300, "hoyde", "int", 20,
+                    "xpos_l", "int", 120, "ypos_l", "int", 10, "bredde_l", "int", 300, "hoyde_l", "int", 20, "vis", "varchar2", "J", "visformreport", "varchar2", shown,
+                    "obligatorisk", "varchar2", "N", "oppdaterbart", "varchar2", "J", "sortering", "int", int.Parse(row[3]));
+                made.Add(where);
+            }
+        }
+
+        void RemoveLayout(List<string> made)
+        {
+            foreach (string where in made)
+                Execute("delete from objektledetekster where " + where);
+        }
+
         // ---- Reports ----
 
         /// <summary>
@@ -195,7 +220,7 @@ namespace TordaBex.Tests
         /// gives, through StartReport and 036's report, a preview whose document holds the test's
         /// element group.
         /// </summary>
-        [Fact(Skip = "Open: after its report is chosen, cJTSpecialReportWizard ends in two NullReferenceExceptions (not yet traced); the cast fault before it (the wizard stand-in lacked ISupportInitialize) is mended.")]
+        [Fact]
         public void ReportWizardGivesTheChosenReportOverTheTestsRows()
         {
             string key = DatabaseStandIn.NewKey("R");
@@ -206,8 +231,13 @@ namespace TordaBex.Tests
             Insert("utstyr", "objid", "int", DatabaseStandIn.NewNumber(), "nivaa", "int", 5, "kategori", "varchar2", "UTEOBJ", "utstyr_k", "varchar2", key,
                 "navn", "varchar2", "Plen " + key, "proland_code", "varchar2", land, "objgrp_code", "varchar2", key, "objgrp_type", "varchar2", "T1",
                 "enhet", "varchar2", "m2", "areal", "decimal", 125.5m);
-            Insert("jtrotnoder", "modul", "varchar2", "Rapporter", "rotnodekode", "varchar2", key, "rotnodekategori", "varchar2", "RAP", "rotnodetype", "varchar2", "RAP",
+            // (A report's node code is the number of its report, which the wizard's sort page keeps as parent_objectid.)
+            string report = DatabaseStandIn.NewNumber().ToString();
+            Insert("jtrotnoder", "modul", "varchar2", "Rapporter", "rotnodekode", "varchar2", report, "rotnodekategori", "varchar2", "RAP", "rotnodetype", "varchar2", "RAP",
                 "rotnodevariant", "varchar2", "RAP_ANLLIST", "rotnodenivaa", "int", 1, "rotnodenavn_no", "varchar2", "Anleggsoversikt " + key, "indeks", "int", -1, "canexpand", "varchar2", "N");
+            // The report's sort page (RAPSORT layout of its variant): its panel and one sum to include.
+            var layout = new List<string>();
+            Layout(layout, "RAPSORT", "RAP_ANLLIST", "utstyr", "SUM_AREAL", "CHECKBOX", "S");
             try
             {
                 ClosePreviews();
@@ -243,7 +273,8 @@ namespace TordaBex.Tests
             finally
             {
                 ClosePreviews();
-                Execute("delete from jtrotnoder where modul = 'Rapporter' and rotnodekode = '" + key + "'");
+                Execute("delete from jtrotnoder where modul = 'Rapporter' and rotnodekode = '" + report + "'");
+                RemoveLayout(layout);
             }
         }
 
@@ -265,13 +296,63 @@ namespace TordaBex.Tests
             }
         }
 
+        // The text of the modal preview that <paramref name="run"/> opens (the reporting stand-in's plain window).
+        string PreviewDialogOf(Action run)
+        {
+            string document = null;
+            Answering(dialog =>
+            {
+                if (dialog.Controls.Count != 1 || !(dialog.Controls[0] is TextBox)) return false;
+                document = dialog.Controls[0].Text;
+                dialog.Close();
+                return true;
+            }, run);
+            return document;
+        }
+
+        /// <summary>
+        /// PrintToDay (also the start mode PrintMyDay): the detail report of the work orders that
+        /// are planned today for the user (t24jobb_historikk: status P, plan_dato today, ansv_utf
+        /// the user's work-order name) opens as a preview; one planned tomorrow stays out.
+        /// </summary>
+        [Fact]
+        public void PrintToDayReportsTodaysPlannedWorkOrdersOfTheUser()
+        {
+            // (In capitals: the report shows a text field as TEKST, in capitals.)
+            string today = DatabaseStandIn.NewKey("AO").ToUpper();
+            string tomorrow = DatabaseStandIn.NewKey("AO").ToUpper();
+            string myname = JTLib.cStartData.MyName;
+            var layout = new List<string>();
+            // (As the parameter MyNameType = OracleUser sets it at the start.)
+            JTLib.cStartData.MyName = JTLib.cStartData.JTUser;
+            try
+            {
+                Insert("t24jobb_historikk", "objectid", "int", DatabaseStandIn.NewNumber(), "navn", "varchar2", today, "systemstatus", "varchar2", "P",
+                    "plan_dato", "date", DateTime.Today.AddHours(10), "ansv_utf", "varchar2", JTLib.cStartData.JTUser);
+                Insert("t24jobb_historikk", "objectid", "int", DatabaseStandIn.NewNumber(), "navn", "varchar2", tomorrow, "systemstatus", "varchar2", "P",
+                    "plan_dato", "date", DateTime.Today.AddDays(1), "ansv_utf", "varchar2", JTLib.cStartData.JTUser);
+                // The work order's report (its REPORT layout): the name.
+                Layout(layout, "J", "REPORT", "t24jobb_historikk", "navn", "TEKST", "B");
+                string document = PreviewDialogOf(() => Event("PrintToDay", null));
+                NoPrompts();
+                Assert.NotNull(document);
+                Assert.Contains(today, document);
+                Assert.DoesNotContain(tomorrow, document);
+            }
+            finally
+            {
+                JTLib.cStartData.MyName = myname;
+                RemoveLayout(layout);
+            }
+        }
+
         // ---- KPI charts ----
 
         /// <summary>
         /// GenerateKPI: the window lists the procedures that jtmaltallstyper names; the one chosen
         /// runs and writes its key figures (jtmaltall).
         /// </summary>
-        [Fact(Skip = "Blocked outside this job: the stand-in refuses to_char(number) (cUserQuery.GetToolbarSetup) and the ODBC layer sends a stored procedure as its bare name, which MariaDB refuses (needs {call name}); see the report.")]
+        [Fact]
         public void GenerateKpiRunsTheProcedureOfTheChosenType()
         {
             string type = DatabaseStandIn.NewKey("K");
@@ -316,6 +397,38 @@ namespace TordaBex.Tests
             Assert.IsType<DevExpress.XtraCharts.LineSeriesView>(chart.SeriesTemplate.View);
         }
 
+        // ---- My page ----
+
+        /// <summary>
+        /// ResetStartPage sets the user's start-page panels (brukersporringer 111-119) aside under
+        /// USER_OLD and asks for a restart; FetchPrevUserStartPage, while the user has none, gives
+        /// them back.
+        /// </summary>
+        [Fact]
+        public void ResetStartPageSetsThePanelsAsideAndFetchGivesThemBack()
+        {
+            string user = JTLib.cStartData.JTUser.ToUpper();
+            string panel = DatabaseStandIn.NewKey("MP");
+            string restart = "MessageBoxForm: : " + JTLib.cJTApplicationText.GetUserMessage("RESTARTAPP");
+            Assert.Equal("0", Text("select count(*) from brukersporringer where brukerid in ('" + user + "', '" + user + "_OLD') and indeks = 119 and kategori = 'HOME'"));
+            Insert("brukersporringer", "brukerid", "varchar2", user, "indeks", "int", 119, "kategori", "varchar2", "HOME", "navn", "varchar2", panel);
+            try
+            {
+                Event("ResetStartPage", null);
+                Assert.Equal(new[] { restart }, start.Prompts);
+                Assert.Equal(user + "_OLD", Text("select brukerid from brukersporringer where navn = '" + panel + "'"));
+
+                start.Prompts.Clear();
+                Event("FetchPrevUserStartPage", null);
+                Assert.Equal(new[] { restart }, start.Prompts);
+                Assert.Equal(user, Text("select brukerid from brukersporringer where navn = '" + panel + "'"));
+            }
+            finally
+            {
+                Execute("delete from brukersporringer where navn = '" + panel + "'");
+            }
+        }
+
         // ---- Admin (database owner) ----
 
         // A node of the admin tree: its rows are code rows (objekthierarki's code flag), which
@@ -332,7 +445,7 @@ namespace TordaBex.Tests
         /// user's name changed there and saved through the explorer's Save is read back from
         /// t11bruker.
         /// </summary>
-        [Fact(Skip = "Open: the admin view of the explorer ends in a NullReferenceException while it builds the user form (not yet traced).")]
+        [Fact(Skip = "Blocked on setup data: cUserForm is built from layouts that the setup data lacks (listledetekster VGRID BRUKERADMIN with the groups user_info and roller and the rows r_brukerid, r_profil, read at cUserForm.cs:189-193; then the grid layouts ISY_ROLLER/TABELLERFORROLLER, PRIV_O_U, PRIV_A, PRIV_OBJ); without them the form ends in a NullReferenceException, then an index out of range (cUserForm.cs:304).")]
         public void AdminUserFormSavesTheUsersChange()
         {
             string user = DatabaseStandIn.NewKey("U").ToUpper();
@@ -351,7 +464,7 @@ namespace TordaBex.Tests
         /// The KPI setup node (KONFIG, JTMT) opens cJTMaltallSetup over jtmaltallstyper; a type's
         /// description changed there and saved is read back.
         /// </summary>
-        [Fact(Skip = "Open: cJTMaltallSetup opens without its jtmaltallstyper rows (not yet traced).")]
+        [Fact(Skip = "Blocked on setup data: cJTMaltallSetup's detail panel is the objektledetekster layout of category JTMT (its grid JTMT over jtmaltallstyper), which the setup data lacks; with no panel the form disposes itself (cForm.SetDetPanel returns false) and shows no rows.")]
         public void KpiSetupSavesAChangedType()
         {
             ExplorerEvent("TreeNodeSelectedFromTree", AdminNode("KONFIG", "JTMT", "KONFIG_JTMT"));
@@ -371,7 +484,7 @@ namespace TordaBex.Tests
         /// fsdraw row) opens the CAD view: ISYCadControl hands the drawing to GaldeVik's CadViewer,
         /// which opens the file that fsdraw.drawing_name names.
         /// </summary>
-        [Fact(Skip = "Open: the CAD view ends in a NullReferenceException while ISYCadControl is built (not yet traced); its missing toolbar pictures are mended.")]
+        [Fact(Skip = "The view opens the drawing (its settings in fsregistry are read now), but then the renderer (GaldeVik DrawingRenderer.PaintHandler over the Teigha stand-in) reports an error at each paint as a message box, which repeats while the explorer lives; not traced yet.")]
         public void DrawingNodeOpensItsDrawingInTheCadView()
         {
             string pro = DatabaseStandIn.NewKey("P");
@@ -380,7 +493,7 @@ namespace TordaBex.Tests
             System.IO.File.WriteAllText(file, "drawing");
             Insert("fsdraw", "fsdraw_id", "int", drawing, "drawing_name", "varchar2", file, "description", "varchar2", "Plan " + pro);
             Insert("pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber(), "fm_fsdraw_id", "int", drawing);
-            var node = new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "CADPLAN_PRO", ParentCategory = "PRO", NodeCode = pro, NodeName = "Plan " + pro };
+            var node = new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "CADPLAN_PRO", ParentCategory = "PRO", ISYModule = "FDV", NodeCode = pro, NodeName = "Plan " + pro };
             try
             {
                 ExplorerEvent("TreeNodeSelectedFromTree", node);
@@ -399,14 +512,22 @@ namespace TordaBex.Tests
 
         /// <summary>
         /// A building's BIM node (BIM_PROBLD, probld.bim_model_id naming a stored document) opens
-        /// the BIM view: NorbeVoForm on the model read from the documents blob.
+        /// the BIM view: NorbeVoForm on the model read from the documents blob (a model as the
+        /// viewer saves it, IFCDocument.SaveToMemoryStream).
         /// </summary>
-        [Fact(Skip = "Blocked outside this job: GetBimModelID reads to_char(bim_model_id), which the stand-in refuses for a number; see the report.")]
+        [Fact]
         public void BimNodeOpensTheStoredModelInTheBimView()
         {
             string bld = DatabaseStandIn.NewKey("B");
             int doc = DatabaseStandIn.NewNumber();
-            Insert("documents", "document", "int", doc, "format", "varchar2", "ifc", "filename", "varchar2", bld + ".ifc", "data", "blob", System.Text.Encoding.ASCII.GetBytes("ISO-10303-21;"));
+            byte[] model = new CommonLibraries.NorbeVo.IFCModel.IFCDocument().SaveToMemoryStream().ToArray();
+            conn.NewInsertCommand("insert into documents (document, format, filename, data) values (?, ?, ?, ?)");
+            conn.NewParameterValue("Insert", "document", "int", 255, doc);
+            conn.NewParameterValue("Insert", "format", "varchar2", 255, "isd");
+            conn.NewParameterValue("Insert", "filename", "varchar2", 255, bld + ".isd");
+            conn.NewParameterValue("Insert", "data", "blob", model.Length, model);
+            int rows = 0;
+            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
             Insert("probld", "probld_code", "varchar2", bld, "name", "varchar2", "Bygg " + bld, "objid", "int", DatabaseStandIn.NewNumber(), "bim_model_id", "int", doc);
             ExplorerEvent("TreeNodeSelectedFromTree", new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "BIM_PROBLD", NodeCode = bld, NodeName = "Bygg " + bld });
             var bim = All<CommonLibraries.NorbeVo.View.NorbeVoForm>(Explorer).FirstOrDefault();

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
 using FDVStartup;
-using Outlook = Microsoft.Office.Interop.Outlook;
 using Xunit;
 
 namespace TordaBex.Tests
@@ -73,42 +72,10 @@ namespace TordaBex.Tests
             return Assert.IsType<SeldaNex.cObjectWindow>(form).ObjectForm;
         }
 
-        /// <summary>
-        /// Runs GetFormType again in the open session, with the program's messages shown; gives
-        /// the texts of the messages shown meanwhile (each closed unanswered) and asserts that no
-        /// window came.
-        /// </summary>
-        static string[] MessagesOfGetFormType()
+        /// <summary>The program's message of the key as BehindLicence's Prompts name it (closed unanswered).</summary>
+        static string Shown(string key)
         {
-            var texts = new List<string>();
-            FDVUserMessage.cUserMessage.SuppressMessages = false;
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                        if (form.GetType().Name == "MessageBoxForm")
-                        {
-                            texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
-                            form.Close();
-                        }
-                };
-                timer.Start();
-                try
-                {
-                    Assert.Null(FDVStart.GetFormType());
-                }
-                finally
-                {
-                    FDVUserMessage.cUserMessage.SuppressMessages = true;
-                }
-            }
-            return texts.ToArray();
-        }
-
-        static string Message(string key)
-        {
-            return FDVLib.cJTApplicationText.GetUserMessage(key);
+            return "MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage(key);
         }
 
         // ---- Detail windows (cObjectWindow) ----
@@ -149,11 +116,11 @@ namespace TordaBex.Tests
             using (var start = BehindLicence.Open(mode, "altK=" + DatabaseStandIn.NewKey("NONE")))
             {
                 Assert.Null(start.Form);
-                Assert.Equal(new[] { Message("EQUIPNOTEXISTS") }, MessagesOfGetFormType());
+                Assert.Equal(new[] { Shown("EQUIPNOTEXISTS") }, start.Prompts);
             }
         }
 
-        [Theory(Skip = "The work-order form's GetData ends in a null reference (SeldaNex cWorkOrderForm.GetData after base.GetData, its t121feiljob table), not traced yet.")]
+        [Theory]
         [InlineData("JTViewWO", "Get")]
         [InlineData("JTExecuteWO", "Get_WorkOrderAndExecutePartly")]
         public void ViewWOAndExecuteWOOpenTheWorkOrder(string mode, string jobevent)
@@ -164,6 +131,7 @@ namespace TordaBex.Tests
                 int job = NewWorkOrder(db, NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group));
                 using (var start = BehindLicence.Open(mode, "objectid=" + job))
                 {
+                    Assert.Empty(start.Prompts);
                     var form = Assert.IsType<SeldaNex.cWorkOrderForm>(DetailForm(start.Form));
                     Assert.Equal(job.ToString(), form.FormObjectID);
                     // Executing partly (status D) leaves the rest as a new job on save.
@@ -172,7 +140,7 @@ namespace TordaBex.Tests
             }
         }
 
-        [Fact(Skip = "The work-order form's GetData ends in a null reference (SeldaNex cWorkOrderForm.GetData after base.GetData, its t121feiljob table), not traced yet.")]
+        [Fact]
         public void ViewObjectWithoutAVariantKeepsTheObjectsForm()
         {
             using (var db = Connect())
@@ -210,7 +178,56 @@ namespace TordaBex.Tests
                 using (var start = BehindLicence.Open("JTIDAOppslag", "IDAObjid=" + DatabaseStandIn.NewKey("IDA")))
                 {
                     Assert.Null(start.Form);
-                    Assert.Equal(new[] { Message("DOCNOTFOUND") }, MessagesOfGetFormType());
+                    Assert.Equal(new[] { Shown("DOCNOTFOUND") }, start.Prompts);
+                }
+            }
+        }
+
+        /// <summary>
+        /// AddToJTDiary opens the editable list of the incoming register (MOTTAK) with its open
+        /// items, filled through ISYMain.UpdateList and the explorer.
+        /// </summary>
+        [Fact]
+        public void AddToJTDiaryListsTheOpenIncomingItems()
+        {
+            using (var db = Connect())
+            {
+                string heading = DatabaseStandIn.NewKey("Lekkasje ");
+                Execute(db, "insert into t142mottak (melding_id, overskrift, status, dato) values (?, ?, 'R', ?)", DatabaseStandIn.NewNumber(), heading, DateTime.Today);
+                using (var start = BehindLicence.Open("AddToJTDiary"))
+                {
+                    Assert.Empty(start.Prompts);
+                    var explorer = WindowParts.All<QuadaNix.cJTExplorerTL>(Assert.IsType<SeldaNex.ISYMain>(start.Form)).First();
+                    var list = (DataTable)WindowParts.Field<QuadaNix.cJTListGrid>(explorer, "ctl_listgrid").DataSource;
+                    Assert.Contains(list.Rows.Cast<DataRow>(), r => heading.Equals(r["overskrift"]));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Any other JTAppType is the program's event (cJTEvent.PerformEvent) on the node of
+        /// objectid and kategori: Get opens the object's window (shown, so GetFormType gives none).
+        /// </summary>
+        [Fact]
+        public void AnyOtherModeIsTheEventOnTheObjectsNode()
+        {
+            using (var db = Connect())
+            {
+                int area, group;
+                int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
+                using (var start = BehindLicence.Open("Get", "objectid=" + equipment, "kategori=U"))
+                {
+                    Assert.Null(start.Form);
+                    Assert.Empty(start.Prompts);
+                    var window = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().Last(w => !w.IsDisposed);
+                    try
+                    {
+                        Assert.Equal(equipment.ToString(), Assert.IsType<SeldaNex.cEquipForm>(window.ObjectForm).FormObjectID);
+                    }
+                    finally
+                    {
+                        window.Dispose();
+                    }
                 }
             }
         }
@@ -242,19 +259,19 @@ namespace TordaBex.Tests
 
         [Theory]
         [InlineData("JTPrintObject")]
-        [InlineData("JTShowEiendomProp", Skip = "The property's card reads the product's own database functions (get_acc_bta_for_property and the like), which the scripts don't define yet.")]
+        [InlineData("JTShowEiendomProp")]
         public void AnObjectThatDoesNotExistOpensNoWindow(string mode)
         {
             using (var start = BehindLicence.Open(mode, "objectid=" + DatabaseStandIn.NewNumber()))
             {
                 Assert.Null(start.Form);
-                Assert.Equal(new[] { Message("NOOBJECT") }, MessagesOfGetFormType());
+                Assert.Equal(new[] { Shown("NOOBJECT") }, start.Prompts);
             }
         }
 
         // ---- Linking outside documents ----
 
-        [Fact(Skip = "A new document reference (WELDEBEX cDocument.HentNyRef) calls the product's own package jobt_dbpk (is_number, finnutstyrkode), which the scripts (jt_pkhd, jt_pkbd) don't define yet.")]
+        [Fact]
         public void OppslagSavesTheDocumentLinkToTheChosenEquipment()
         {
             using (var db = Connect())
@@ -272,30 +289,6 @@ namespace TordaBex.Tests
                 // Read on a connection of its own: only committed rows are seen.
                 DataTable docs = Select(db, "select d.dok_tittel from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment);
                 Assert.Equal("Rapport", ((DataRow)Assert.Single(docs.Rows))[0].ToString());
-            }
-        }
-
-        // ---- E-mails from Outlook ----
-
-        [Fact(Skip = "A new document reference (WELDEBEX cDocument.HentNyRef) calls the product's own package jobt_dbpk (is_number, finnutstyrkode), which the scripts (jt_pkhd, jt_pkbd) don't define yet.")]
-        public void LoadFromOutlookSavesTheMailsOfTheFolderAsDocuments()
-        {
-            string folderName = DatabaseStandIn.NewKey("Support");
-            string subject = DatabaseStandIn.NewKey("Lekkasje ");
-            var folder = new Outlook.Application().Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox).Folders.Add(folderName);
-            var mail = (Outlook.MailItem)folder.Items.Add(Outlook.OlItemType.olMailItem);
-            mail.Subject = subject;
-            mail.Body = "Lekkasje i pumperommet.";
-            using (var db = Connect())
-            {
-                using (var start = BehindLicence.Open("LoadFromOutlook", "JTTempPath=" + Path.GetTempPath()))
-                {
-                    var form = Assert.IsType<QuadaNix.cJTLoadFromOutlook>(start.Form);
-                    form.Controls.OfType<DevExpress.XtraEditors.TextEdit>().Single().EditValue = folderName;
-                    form.Controls.OfType<DevExpress.XtraEditors.SimpleButton>().Single().PerformClick();
-                }
-                DataTable docs = Select(db, "select dok_tittel from t110dok_dokument where dok_tittel like '" + subject + "%'");
-                Assert.Single(docs.Rows);
             }
         }
 

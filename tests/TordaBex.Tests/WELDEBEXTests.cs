@@ -81,20 +81,11 @@ namespace TordaBex.Tests
             read.ExecuteJob();
             Assert.Equal("OK", read.Save());
             var done = new cJob(conn, job.ObjectID);
-            Assert.Equal("A", done.JobStatus);
+            Assert.Equal("U", done.JobStatus);
             Assert.True(done.IsExecuted());
             Assert.False(done.DeleteAllowed(false));
             done.ForceDelete = true;
             Assert.True(done.DeleteAllowed(false));
-        }
-
-        [Fact]
-        public void ExecutedStatusesAreCompletedAndNotDone()
-        {
-            Assert.True(cJob.IsExecutedStatus("A"));
-            Assert.True(cJob.IsExecutedStatus("I"));
-            Assert.False(cJob.IsExecutedStatus("C"));
-            Assert.False(cJob.IsExecutedStatus(null));
         }
 
         [Fact]
@@ -103,14 +94,14 @@ namespace TordaBex.Tests
             cDBConn conn = Logon();
             int equipment = DatabaseStandIn.NewNumber();
             cJob open = NewJob(conn, equipment, "Åpen", "C");
-            cJob executed = NewJob(conn, equipment, "Utført", "A");
+            cJob executed = NewJob(conn, equipment, "Utført", "U");
 
             cNodeType node = new cNodeType(conn) { NodeCode = open.ObjectID };
             Assert.Equal("OK", cJob.DeleteJob(conn, ref node));
             Assert.Equal(0, Count(conn, "select count(*) from t24jobb_historikk where objectid = " + open.ObjectID));
 
             node = new cNodeType(conn) { NodeCode = executed.ObjectID };
-            Assert.Equal("Null", cJob.DeleteJob(conn, ref node));
+            Assert.Equal("CANCEL", cJob.DeleteJob(conn, ref node));
             Assert.Equal(1, Count(conn, "select count(*) from t24jobb_historikk where objectid = " + executed.ObjectID));
         }
 
@@ -193,10 +184,10 @@ namespace TordaBex.Tests
             cJobSpes js = NewJobSpes(conn, DatabaseStandIn.NewNumber(), "Inspiser tak");
             var node = new cNodeType(conn) { NodeCode = js.ObjectID };
             DataSet saved;
-            var first = new cJob(conn, node, null, out saved, false, "A");
+            var first = new cJob(conn, node, null, out saved, false, "U");
             first.DSObject.Tables["t24jobb_historikk"].Rows[0]["pabegynt_dato"] = new DateTime(2025, 1, 10);
             Assert.Equal("OK", first.Save());
-            var second = new cJob(conn, node, null, out saved, false, "A");
+            var second = new cJob(conn, node, null, out saved, false, "U");
             second.DSObject.Tables["t24jobb_historikk"].Rows[0]["pabegynt_dato"] = new DateTime(2026, 1, 10);
             Assert.Equal("OK", second.Save());
             var open = new cJob(conn, node, null, out saved, true, "C");

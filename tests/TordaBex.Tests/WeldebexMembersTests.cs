@@ -173,7 +173,7 @@ namespace TordaBex.Tests
             job.SetEndDate(new DateTime(2026, 2, 1));
             Assert.Equal(new DateTime(2026, 3, 1), job.JobEndDate());
             Assert.True(job.MoveAllowed);
-            job.JobStatus = "A";
+            job.JobStatus = "U";
             Assert.False(job.MoveAllowed);
         }
 
@@ -257,7 +257,7 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             int js = DatabaseStandIn.NewNumber();
-            cJob first = NewJob(conn, js, "A", new DateTime(2026, 1, 5));
+            cJob first = NewJob(conn, js, "U", new DateTime(2026, 1, 5));
             first.DSObject.Tables["t24jobb_historikk"].Rows[0]["kvittert_tekst"] = "Smurt";
             first.DSObject.Tables["t24jobb_historikk"].Rows[0]["utfor_id"] = "OLA";
             Assert.Equal("OK", first.Save());
@@ -286,9 +286,9 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             int js = DatabaseStandIn.NewNumber();
-            foreach (string status in new[] { "A", "I", "C" })
+            foreach (string status in new[] { "U", "I", "C" })
             {
-                cJob job = NewJob(conn, js, status, new DateTime(2026, 4, status == "A" ? 2 : 1));
+                cJob job = NewJob(conn, js, status, new DateTime(2026, 4, status == "U" ? 2 : 1));
                 if (status != "C")
                 {
                     job.DSObject.Tables["t24jobb_historikk"].Rows[0]["systemstatus"] = "L";

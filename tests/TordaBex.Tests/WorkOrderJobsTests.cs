@@ -19,7 +19,7 @@ namespace TordaBex.Tests
 
         // The setting rows (jtparameters) these jobs read, where the setup data has none: job
         // plans are made by the program's own code (the database packages jobt_dbpk are Oracle's).
-        static readonly string[,] Settings = { { "GENJOBPLANFROM", "Code" } };
+        static readonly string[,] Settings = { { "GENJOBPLANFROM", "Code" }, { "MaxAntalliJopplan", "10" } };
 
         public WorkOrderMainWindow()
         {
@@ -255,6 +255,25 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>A setting of the start data (JTLib jtparameters) that the setup data leaves out, for one test.</summary>
+        sealed class Setting : IDisposable
+        {
+            readonly DataRow row;
+
+            public Setting(string name, string value)
+            {
+                DataTable parameters = ((DataSet)typeof(JTLib.cStartData).GetField("startdata", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Tables["jtparameters"];
+                if (parameters.Select("parametername = '" + name + "'").Length == 0)
+                    row = parameters.Rows.Add(name, value);
+            }
+
+            public void Dispose()
+            {
+                if (row != null)
+                    row.Table.Rows.Remove(row);
+            }
+        }
+
         void NoPrompts()
         {
             Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
@@ -272,11 +291,14 @@ namespace TordaBex.Tests
                 .Single(b => b.Text == "Next >" || b.Text == "Finish").PerformClick();
         }
 
-        [Fact(Skip = "The wizard's equipment field stays empty: FDVSQL cCommonSQL.EquipmentName sends every positive object id down the TekOk branch, which gives nothing when the TEKOK module is off; not settled.")]
+        [Fact]
         public void NewWorkOrderWizardSavesTheOrderOnTheSelectedEquipment()
         {
             int equipment = NewEquipment("Pumpe 1");
             string name = DatabaseStandIn.NewKey("AO ");
+            // The map link's setting, off (the wizard tells the map of the new order: cISYWinMap
+            // reads the setting WinMapLink, which the setup data leaves out).
+            using (new Setting("WinMapLink", "N"))
             Answer<SeldaNex.cWorkOrderWizard>(wizard =>
             {
                 Control pages = Field<Control>(wizard, "workOrderWizard");
@@ -308,7 +330,7 @@ namespace TordaBex.Tests
 
             Assert.Equal("NodeUpdated", Event("JobEvent_Execute", node));
             DataRow done = Row("select systemstatus, status_k from t24jobb_historikk where objectid = " + job.ObjectID);
-            Assert.Equal("A", done["status_k"]);
+            Assert.Equal("U", done["status_k"]);
             Assert.Equal("L", done["systemstatus"]);
         }
         [Fact]
@@ -397,7 +419,7 @@ namespace TordaBex.Tests
             Assert.Equal(before, after);
         }
 
-        [Fact(Skip = "GenerateJobPlan reports OK and writes no planned job on the stand-in (its own error is swallowed); not traced yet.")]
+        [Fact]
         public void JobPlanGenerationWritesTheSpecsIntervalFromItsDueDate()
         {
             // A quarterly specification on equipment in an area of its own.
@@ -438,6 +460,110 @@ namespace TordaBex.Tests
             Assert.Equal("OK", conn.GetDataTable(ref dt, "select objectid from t29jobb_spesifikasjon where objid = " + equipment + " and ovskrift = '" + heading + "'"));
             Assert.Equal(2, dt.Rows.Count);
             NoPrompts();
+        }
+
+        // A field of a checklist's layout, as the setup data's layout rows are made.
+        void Layout(string variant, string field, string type, string page, int order)
+        {
+            Insert("objektledetekster", "kategori", "varchar2", "KVSKJ", "nivaa", "int", 1, "variant", "varchar2", variant, "feltnavn", "varchar2", field,
+                "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", type, "tabellnavn", "varchar2", "kvittskjema",
+                "tabpage", "varchar2", page, "ledetekst_no", "varchar2", field, "ledetekst_en", "varchar2", field, "xpos", "int", 120, "ypos", "int", 10 + 30 * order,
+                "bredde", "int", 300, "hoyde", "int", 20, "xpos_l", "int", 10, "ypos_l", "int", 10 + 30 * order, "bredde_l", "int", 100, "hoyde_l", "int", 20,
+                "vis", "varchar2", "J", "visformreport", "varchar2", "B", "obligatorisk", "varchar2", "N", "oppdaterbart", "varchar2", "J", "sortering", "int", order, "isytype", "varchar2", "ISYJT");
+        }
+
+        [Fact]
+        public void NewChecklistFormSavesTheFormAndItsPoints()
+        {
+            // A checklist category (t265kvittskjemaer) of two text points (t263kvittpunkter).
+            string category = DatabaseStandIn.NewKey("KS");
+            int equipment = NewEquipment("Rom 9");
+            Insert("t265kvittskjemaer", "kategori", "varchar2", category, "ledetekst_no", "varchar2", "Sjekkliste", "ledetekst_en", "varchar2", "Checklist",
+                "def_objectid", "int", equipment, "opprett_feil", "varchar2", "N");
+            for (int i = 1; i <= 2; i++)
+                Insert("t263kvittpunkter", "kategori", "varchar2", category, "indeks", "int", i, "kvittype", "varchar2", "Tekst",
+                    "ledetekst_no", "varchar2", "Punkt " + i, "ledetekst_en", "varchar2", "Point " + i);
+
+            // The start mode's node (FDVStart.GetFormType, NyttKvittSkjema): skjemakat, objid, objectid, objcat.
+            var node = new WELDEBEX.cNodeType(conn) { NodeCode = equipment.ToString(), ObjectCatType = category, NodeProperty1 = equipment.ToString(),
+                NodeProperty2 = "0", NodeProperty3 = "U", ObjectCategory = "KVSKJ" };
+            // Its layout (objektledetekster, the category's variant of KVSKJ): the main panel and the points' fields.
+            Layout(category, "MAIN", "MAIN", null, 0);
+            for (int i = 1; i <= 2; i++)
+                Layout(category, category + i, "TEKST", "MAIN", i);
+            // The form as cDetails makes it for the category KVSKJ (the start mode's window,
+            // cObjectWindow with the event New_RepForm, gets cDetails.GetNewCategory's category
+            // "RepForm" and so an empty form: see the report).
+            using (var form = new SeldaNex.cJTKvittSkjemaForm(conn, node, "KVSKJ", "New_RepForm"))
+            {
+                NoPrompts();
+                Assert.False(form.IsDisposed);
+                // The points answered, as the form's fields write them into its row.
+                DataRow answers = Field<WELDEBEX.cObject>(form, "dbval_object").DSObject.Tables["kvittskjema"].Rows[0];
+                answers[category + "1"] = "OK";
+                answers[category + "2"] = "Avvik";
+                Assert.True(form.Save(), string.Join(" | ", start.Prompts));
+            }
+            DataRow saved = Row("select skjemaid from t264kvittskjema where objid = " + equipment);
+            int points = 0;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from t262kvittskjema_verdi where skjemaid = " + saved["skjemaid"], ref points));
+            Assert.Equal(2, points);
+        }
+
+        [Fact]
+        public void ExecuteSeveralExecutesEveryChosenOrder()
+        {
+            // The dialog's start date field (objektledetekster SEVERALJOBS/KVITT), where the setup data has none.
+            int n = 0;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from objektledetekster where kategori = 'SEVERALJOBS' and variant = 'KVITT' and feltnavn = 'pabegynt_dato'", ref n));
+            if (n == 0)
+                Insert("objektledetekster", "kategori", "varchar2", "SEVERALJOBS", "nivaa", "int", 1, "variant", "varchar2", "KVITT", "feltnavn", "varchar2", "pabegynt_dato",
+                    "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", "DATO", "tabellnavn", "varchar2", "t24jobb_historikk",
+                    "tabpage", "varchar2", "GRP_KVITT", "ledetekst_no", "varchar2", "Påbegynt", "ledetekst_en", "varchar2", "Started", "xpos", "int", 120, "ypos", "int", 10,
+                    "bredde", "int", 150, "hoyde", "int", 20, "xpos_l", "int", 10, "ypos_l", "int", 10, "bredde_l", "int", 100, "hoyde_l", "int", 20,
+                    "vis", "varchar2", "J", "visformreport", "varchar2", "B", "obligatorisk", "varchar2", "N", "oppdaterbart", "varchar2", "J", "sortering", "int", 1, "isytype", "varchar2", "ISYJT");
+            WELDEBEX.cJob first = NewJob(NewEquipment("Lys 10"), DatabaseStandIn.NewKey("AO ")), second = NewJob(NewEquipment("Lys 11"), DatabaseStandIn.NewKey("AO "));
+
+            using (new Setting("AllowMultiExecution", "J"))
+                Answer<DevExpress.XtraEditors.XtraForm>(dialog =>
+                {
+                    Control[] all = Descendants(dialog).ToArray();
+                    all.OfType<SeldaNex.cJTDateEdit>().Single(d => d.Name.ToUpper() == "PABEGYNT_DATO").EditValue = new DateTime(2026, 12, 1);
+                    all.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+                }, () => new SeldaNex.cJTEvent(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler)
+                    .PerformEvent("JobEvent_Execute", new ArrayList { Node("J", first.ObjectID), Node("J", second.ObjectID) }));
+
+            foreach (WELDEBEX.cJob job in new[] { first, second })
+            {
+                DataRow done = Row("select status_k, pabegynt_dato from t24jobb_historikk where objectid = " + job.ObjectID);
+                Assert.True(WELDEBEX.cJob.IsExecutedStatus(done["status_k"].ToString()), "status " + done["status_k"]);
+                Assert.Equal(new DateTime(2026, 12, 1), Convert.ToDateTime(done["pabegynt_dato"]).Date);
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandchild in Descendants(child))
+                    yield return grandchild;
+            }
+        }
+
+        [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs.")]
+        public void ResourceManagementControllerReadsThePlantRootNodes()
+        {
+            string code = DatabaseStandIn.NewKey("R");
+            Insert("jtrotnoder", "modul", "varchar2", "Anlegg", "rotnodekode", "varchar2", code, "rotnodekategori", "varchar2", "U",
+                "rotnodetype", "varchar2", "UTSTYR", "rotnodevariant", "varchar2", "Node", "rotnodenavn_no", "varchar2", "Anlegg " + code, "indeks", "int", 1);
+            var controller = new ResourceManagement.ResourceManagementController();
+            controller.SetActiveDBConnection(conn);
+            DataTable nodes = controller.GetDTWorkOrders();
+            Assert.NotNull(nodes);
+            DataRow node = nodes.Rows.Cast<DataRow>().Single(r => r["rotnodekode"].ToString() == code);
+            Assert.Equal("Anlegg " + code, node["rotnodenavn_no"]);
+            Assert.Equal("", node["select_stmt"].ToString());
         }
     }
 }

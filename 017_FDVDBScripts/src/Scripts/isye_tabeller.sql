@@ -100,6 +100,8 @@ CREATE TABLE probldrom (
   user_modified VARCHAR2(100),
   date_modified DATE,
   ccqaprofile_code VARCHAR2(50),
+  wall_area NUMBER(15,2),
+  ntv NUMBER(15,2),
   CONSTRAINT probldrom_pk PRIMARY KEY (probld_code, probldrom_code));
 CREATE TABLE pro (
   name VARCHAR2(255),
@@ -840,19 +842,13 @@ CREATE TABLE leaout (
   period_text VARCHAR2(100),
   internal_note VARCHAR2(2000),
   external_note VARCHAR2(2000),
-  accounting_period VARCHAR2(100),
-  accounting_year NUMBER(10),
-  batch_id NUMBER(10),
-  batch_ident VARCHAR2(50),
   created_by VARCHAR2(50),
   created_date DATE,
-  date_run DATE,
   ecocompany_code VARCHAR2(50),
   gen_month NUMBER(10),
   leafreq_type VARCHAR2(50),
   lease_ident VARCHAR2(50),
   partly_invoiced VARCHAR2(100),
-  run_by VARCHAR2(50),
   your_orderer VARCHAR2(100),
   approved_by VARCHAR2(50),
   approved_date DATE,
@@ -1627,6 +1623,13 @@ CREATE TABLE leaserep_log (
   repaddress_id NUMBER(10),
   logged_date DATE,
   logged_by VARCHAR2(50));
+-- The change log of a contract's organisation rows (LeieKontrakt's log tables).
+CREATE TABLE leaseorg_log (
+  lealease_id NUMBER(10),
+  leaseorg_id NUMBER(10),
+  ecoorg_code VARCHAR2(50),
+  logged_date DATE,
+  logged_by VARCHAR2(50));
 CREATE TABLE leasesub_log (
   article VARCHAR2(100),
   charge_pct NUMBER(15,2),
@@ -1754,6 +1757,15 @@ CREATE TABLE proromzone (
   probld_code VARCHAR2(50),
   probldrom_code VARCHAR2(50),
   probldzone_code VARCHAR2(50));
+-- The items of the property transactions' check lists (ProTrans: 'S' sale, 'P' purchase), copied
+-- into protrans_checklist_item when a transaction is made.
+CREATE TABLE checklist_item (
+  checklist_item_id NUMBER(10) NOT NULL,
+  property_transaction_type VARCHAR2(1),
+  description VARCHAR2(500),
+  sort_order NUMBER(10),
+  deactivated NUMBER(2) DEFAULT 0,
+  CONSTRAINT checklist_item_pk PRIMARY KEY (checklist_item_id));
 CREATE TABLE protrans_checklist_item (
   protrans_id NUMBER(10),
   protrans_checklist_item_id NUMBER(10) NOT NULL,

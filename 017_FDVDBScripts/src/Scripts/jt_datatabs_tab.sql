@@ -282,6 +282,12 @@ CREATE TABLE t24jobb_historikk (
   tekst_format VARCHAR2(50),
   utfort_dato DATE,
   leder_sikk VARCHAR2(255),
+  kontr_dato DATE,
+  lev_k VARCHAR2(30),
+  mvndcon_code VARCHAR2(50),
+  slutt_dato DATE,
+  uts_id NUMBER(12),
+  uts_tid VARCHAR2(255),
   CONSTRAINT t24jobb_historikk_pk PRIMARY KEY (objectid));
 CREATE TABLE t29jobb_spesifikasjon (
   objectid NUMBER(12),
@@ -374,6 +380,8 @@ CREATE TABLE t29jobb_spesifikasjon (
   startdate DATE,
   ukeimnd NUMBER,
   leder_sikk VARCHAR2(255),
+  tidant NUMBER(12),
+  tidant_enh VARCHAR2(30),
   CONSTRAINT t29jobb_spesifikasjon_pk PRIMARY KEY (objectid));
 CREATE TABLE t100jobbplan (
   js_objectid NUMBER(12),
@@ -403,7 +411,7 @@ CREATE TABLE t100jobbplan (
   extequippath VARCHAR2(255),
   ferdig_dato DATE,
   forf_dato DATE,
-  forfdato_n DATE,
+  forfdato_n NUMBER(12),
   frist_ferdig_dato DATE,
   hvatid_forf VARCHAR2(255),
   jobb_navn VARCHAR2(255),
@@ -466,7 +474,7 @@ CREATE TABLE t100jobbplan (
   proland_code VARCHAR2(50),
   proland_name VARCHAR2(255),
   prosjekt_k VARCHAR2(50),
-  reminderinfo CLOB,
+  reminderinfo VARCHAR2(255),
   resourceid NUMBER,
   restype NUMBER,
   sikkerhet_k VARCHAR2(50),
@@ -490,7 +498,11 @@ CREATE TABLE t100jobbplan (
   uts_tid VARCHAR2(255),
   utstyr_k VARCHAR2(50),
   utstyr_n VARCHAR2(255),
-  varighet NUMBER);
+  varighet NUMBER,
+  kontr_dato DATE,
+  leder_sikk VARCHAR2(255),
+  lev_k VARCHAR2(30),
+  mvndcon_code VARCHAR2(50));
 CREATE TABLE t231jobb_rel (
   a_objectid NUMBER(12),
   b_objectid NUMBER(12),
@@ -2005,3 +2017,28 @@ CREATE TABLE park_rel_det_skj (
   opprettet_av VARCHAR2(255),
   opprettet_dato DATE,
   skjid NUMBER(12));
+
+-- The condition parameters' maintenance concepts (cRelTables t260vedlkonsepter, the new condition
+-- of a job), a row a parameter of a condition object.
+CREATE TABLE t260vedlkonsepter (
+  objectid NUMBER(12) NOT NULL,
+  paramnr NUMBER(10) NOT NULL,
+  aksjon_tekst_format VARCHAR2(10),
+  begrunnelse_tekst_format VARCHAR2(10),
+  sortering NUMBER(10),
+  CONSTRAINT t260vedlkonsepter_pk PRIMARY KEY (objectid, paramnr));
+-- The object ids of the explorer node that the external data view (cExternalData, cJTTreeList)
+-- filters on: emptied and filled again for each node.
+CREATE TABLE temp_extobjects (
+  objid NUMBER(12));
+-- The documents' revisions that a new revision number counts on (cCommonSQL
+-- GetNewRevisionNumber: the largest rev of the document plus one).
+CREATE TABLE t250dok_dokument (
+  dok_objectid NUMBER(12) NOT NULL,
+  rev VARCHAR2(255) NOT NULL,
+  dok_dato DATE,
+  dok_filnavn VARCHAR2(255),
+  kommentar VARCHAR2(2000),
+  reg_av VARCHAR2(255),
+  reg_dato DATE,
+  CONSTRAINT t250dok_dokument_pk PRIMARY KEY (dok_objectid, rev));

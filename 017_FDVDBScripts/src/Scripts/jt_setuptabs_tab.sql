@@ -990,6 +990,17 @@ CREATE TABLE db_job_status (
   kategori VARCHAR2(50),
   dato DATE,
   tekst VARCHAR2(2000));
+-- The database jobs that the admin window (cDBJobs) lists and schedules.
+CREATE TABLE t184db_jobber (
+  jobbid NUMBER(10) NOT NULL,
+  navn VARCHAR2(255),
+  neste_tid DATE,
+  intervall VARCHAR2(30),
+  db_jobb NUMBER(10),
+  kommando VARCHAR2(255),
+  status VARCHAR2(30),
+  jobbtype VARCHAR2(1),
+  CONSTRAINT t184db_jobber_pk PRIMARY KEY (jobbid));
 
 -- The columns that the change log writes (LogAdmin).
 CREATE TABLE columnstolog (
@@ -1006,7 +1017,3 @@ CREATE TABLE fsregistry (
   fsvalue VARCHAR2(2000),
   CONSTRAINT fsregistry_pk PRIMARY KEY (fsapplication, fssection, fskey, fsuser_code));
 
--- The program's tables and the rights granted on them (LogAdmin, Tabell_rettigheter_skjema): views
--- over the database's own catalogue, table names in capitals as Oracle gives them.
-CREATE OR REPLACE VIEW isyfdvtables AS SELECT UPPER(table_name) AS table_name FROM information_schema.tables WHERE table_schema = DATABASE() AND table_type = 'BASE TABLE';
-CREATE OR REPLACE VIEW isyfdvtabprivs AS SELECT UPPER(table_name) AS table_name, UPPER(grantee) AS grantee, privilege_type AS privilege FROM information_schema.table_privileges WHERE table_schema = DATABASE();

@@ -24,6 +24,10 @@ CREATE OR REPLACE VIEW isyfdvtabcolumns AS
     CASE WHEN c.column_default = 'NULL' THEN NULL ELSE c.column_default END AS data_default
   FROM information_schema.columns c
   WHERE c.table_schema = DATABASE();
+-- The program's tables and the rights granted on them (LogAdmin, Tabell_rettigheter_skjema): views
+-- over the database's own catalogue, table names in capitals as Oracle gives them.
+CREATE OR REPLACE VIEW isyfdvtables AS SELECT UPPER(table_name) AS table_name FROM information_schema.tables WHERE table_schema = DATABASE() AND table_type = 'BASE TABLE';
+CREATE OR REPLACE VIEW isyfdvtabprivs AS SELECT UPPER(table_name) AS table_name, UPPER(grantee) AS grantee, privilege_type AS privilege FROM information_schema.table_privileges WHERE table_schema = DATABASE();
 -- The job plan generation's dates (jobbplandatoer, written by GenJobbPlan and Generation) as
 -- rows of t100jobbplan: the job specifications' dates (jobbtype JS) and the work orders' (J).
 -- SaveDates copies the columns that the view and t100jobbplan share; jobbplan_view_t and

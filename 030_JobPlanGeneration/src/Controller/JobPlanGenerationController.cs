@@ -159,7 +159,7 @@ namespace JobPlanGeneration.Controller
                     {
                         using (JobPlanGeneration.Model.Generation gen = new JobPlanGeneration.Model.Generation(conn, bgw))
                         {
-                            gen.GenererForOmrade(conn, s_omr); 
+                            sMessage = gen.GenererForOmrade(conn, s_omr);
                         }
                     }
                     else

@@ -1980,10 +1980,11 @@ namespace JobPlanGeneration.Model
 				if (!useonlydates)
 				{
 					// generer planlagte
-					GenPlanned(conn, s_omr, null, null, null);
+					ret = GenPlanned(conn, s_omr, null, null, null);
 
 					// for hver jobbspes
-					GenForJobSpes(conn, s_omr, null, null);
+					if (ret == "OK")
+						ret = GenForJobSpes(conn, s_omr, null, null);
 				}
 				else
 				{

@@ -81,7 +81,6 @@ namespace FDVSQL.Objektklasser
             ds_object.Relations.Add(new DataRelation("probld_probldproground", ds_object.Tables["probld"].Columns["probld_code"], ds_object.Tables["probldproground"].Columns["probld_code"]));
 
             ds_object.Tables["probld"].Columns.Add(new DataColumn("ka", typeof(double)));
-            ds_object.Tables["probld"].Columns.Add(new DataColumn("bra", typeof(double)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("acc_bta", typeof(double)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("acc_nta", typeof(double)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("acc_p_rom", typeof(double)));

@@ -2650,11 +2650,11 @@ namespace QuadaNix
                                     // whole.
                                     if (txtBox.Text.Length >= 600)
                                     {
-                                        ((cJob)this.dbval_object).WoText = txtBox.Text.Substring(0, 600);
+                                        ((WELDEBEX.cJob)this.dbval_object).WoText = txtBox.Text.Substring(0, 600);
                                     }
                                     else
                                     {
-                                        ((cJob)this.dbval_object).WoText = txtBox.Text.Substring(0);
+                                        ((WELDEBEX.cJob)this.dbval_object).WoText = txtBox.Text.Substring(0);
                                     }
                                 }
                                 else if (rtf.DataFieldName.ToString().ToUpper() == "TEKST" && rtf.IDTableName.ToString().ToUpper() == "T24JOBB_HISTORIKK" &&
@@ -2668,11 +2668,11 @@ namespace QuadaNix
                                     txtBox.LoadFile(mStream, System.Windows.Forms.RichTextBoxStreamType.RichText);
                                     if (txtBox.Text.Length >= 600)
                                     {
-                                        ((cJob)this.dbval_object).WoText = txtBox.Text.Substring(0, 600);
+                                        ((WELDEBEX.cJob)this.dbval_object).WoText = txtBox.Text.Substring(0, 600);
                                     }
                                     else
                                     {
-                                        ((cJob)this.dbval_object).WoText = txtBox.Text.Substring(0);
+                                        ((WELDEBEX.cJob)this.dbval_object).WoText = txtBox.Text.Substring(0);
                                     }
                                 }
                             }

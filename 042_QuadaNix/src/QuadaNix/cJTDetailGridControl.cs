@@ -437,13 +437,13 @@ namespace QuadaNix
 
 							case "DefaultForCheck": if (this.DBValObject.ObjectCategory == "J")
 								{
-									((cJob)this.DBValObject).SignCondParams("DefaultForCheck");
+									((WELDEBEX.cJob)this.DBValObject).SignCondParams("DefaultForCheck");
 								}
 								break;
 
 							case "DefaultForCond": if (this.DBValObject.ObjectCategory == "J")
 								{
-									((cJob)this.DBValObject).SignCondParams("DefaultForCond");
+									((WELDEBEX.cJob)this.DBValObject).SignCondParams("DefaultForCond");
 								}
 								break;
 
@@ -693,7 +693,7 @@ namespace QuadaNix
 
 									if (dataval_object.DSObject.Tables["t24jobb_historikk"] != null)
 									{
-										dt_shown = ((cJob)(dataval_object)).JobDate(0);
+										dt_shown = ((WELDEBEX.cJob)(dataval_object)).JobDate(0);
 									}
 
 									// The object is saved before the scheduler opens, so that the
@@ -703,9 +703,9 @@ namespace QuadaNix
 									cJTSchedulerForm scheduler = new cJTSchedulerForm(activeconn, "FindResources", "PERSCAT_" + s_percatk, true, dt_shown, dataval_object.ObjectID);
 									scheduler.ShowDialog();
 
-									if (typeof(cJob).Equals(this.dataval_object.GetType()))
+									if ((WELDEBEX.cObject)this.dataval_object is WELDEBEX.cJob)
 									{
-										((cJob)this.dataval_object).GetResources(this.dataval_object.ObjectID, "U", "U");
+										((WELDEBEX.cJob)this.dataval_object).GetResources(this.dataval_object.ObjectID, "U", "U");
 										// Reloaded resources are accepted and the connection
 										// rolled back, so the reload itself leaves nothing pending
 										// to save.

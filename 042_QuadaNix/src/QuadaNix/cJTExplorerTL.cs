@@ -2037,7 +2037,7 @@ namespace QuadaNix
             backGroundWorker.WorkerReportsProgress = false;
             backGroundWorker.DoWork += new DoWorkEventHandler(bgw_DoWork);
             backGroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_RunWorkerCompleted);
-            backGroundWorker.RunWorkerAsync();
+            backGroundWorker.RunWorkerAsync(cStartData.GetJTParameter("KPIadresse"));
         }
 
         /// <summary>
@@ -2066,12 +2066,12 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// Runs off the UI thread. It must not touch controls, and it only reads settings and calls
-        /// the KPI client.
+        /// Runs off the UI thread. It must not touch controls or the start data, which the UI
+        /// thread reads meanwhile: the address is read before the start; it calls the KPI client.
         /// </summary>
         void bgw_DoWork(object sender, DoWorkEventArgs e)
         {
-            string apiAdress = cStartData.GetJTParameter("KPIadresse");
+            string apiAdress = (string)e.Argument;
             if (string.IsNullOrWhiteSpace(apiAdress))
             {
                 e.Result = cJTApplicationText.GetUserMessage("MissingKpiAdresse");

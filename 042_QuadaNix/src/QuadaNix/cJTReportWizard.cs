@@ -276,7 +276,9 @@ namespace QuadaNix
                 // chk_printreljobs stays null and RepPrintRelated returns false.
                 if (job.ObjectFound && job.RelJobsExists())
                 {
-                    al_reljobs = job.RelJobs();
+                    al_reljobs = new ArrayList();
+                    foreach (WELDEBEX.cNodeType reljob in job.RelJobs())
+                        al_reljobs.Add((cNodeType)reljob);
 
                     if (al_reljobs.Count > 0)
                     {

@@ -13,12 +13,12 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
     public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-    public enum ImageAlignToText { None, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
+    public enum ImageAlignToText { None, LeftCenter, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
     public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter, BottomLeft, BottomRight }
     public enum SplitFixedPanel { None, Panel1, Panel2 }
     public enum SplitPanelVisibility { Both, Panel1, Panel2 }
-    public enum VistaCalendarViewStyle { Default, MonthView, YearView, YearsGroupView, CenturyView, All }
-    public enum VistaCalendarInitialViewStyle { MonthView, YearView, YearsGroupView, CenturyView }
+    public enum VistaCalendarViewStyle { Default, MonthView, YearsGroupView, CenturyView, All }
+    public enum VistaCalendarInitialViewStyle { MonthView, YearsGroupView, CenturyView }
 
     /// <summary>The base of the stand-in's controls: look and feel and tool tips.</summary>
     public class BaseControl : Control

@@ -392,7 +392,6 @@ namespace DevExpress.XtraEditors
         }
 
         public int ItemCount { get { return Items.Count; } }
-        public void UnSelectAll() { ClearSelected(); }
         public void SelectAll() { for (int i = 0; i < Items.Count; i++) SetSelected(i, true); }
         public void BeginInit() { }
         public void EndInit() { }

@@ -9,14 +9,14 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, Combo, Plus, Minus, Delete, OK, Undo, Redo, SpinUp, SpinDown, SpinLeft, SpinRight, Clear, Search, Separator, DropDown }
+    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, Combo, Plus, Minus, Delete, OK, SpinUp, SpinDown, Clear, Search, Separator, DropDown }
     public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003, Skin }
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
-    public enum CheckStyles { Default, Standard, Radio, UserDefined, Style1, Style2, Style3, Style4, Style5, Style6, Style7, Style8, Style9, Style10, Style11, Style12, Style13, Style14, Style15, Style16 }
+    public enum CheckStyles { Default, Standard, Radio }
     public enum StyleIndeterminate { Unchecked, Inactive, Grayed }
     public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
-    public enum ExceptionMode { DisplayError, ThrowException, NoAction, Ignore }
-    public enum BestFitMode { None, BestFit, BestFitResizePopup }
+    public enum ExceptionMode { DisplayError, ThrowException }
+    public enum BestFitMode { None, BestFit }
 
     /// <summary>A button at the side of a button edit.</summary>
     public class EditorButton
@@ -179,17 +179,6 @@ namespace DevExpress.XtraEditors.Controls
         public object Value { get; set; }
         public object Tag { get; set; }
         public override string ToString() { return Value == null ? "" : Value.ToString(); }
-    }
-
-    public class ImageListBoxItem : ListBoxItem
-    {
-        public ImageListBoxItem() { }
-        public ImageListBoxItem(object value) : base(value) { }
-        public ImageListBoxItem(object value, int imageIndex) : base(value) { ImageIndex = imageIndex; }
-        public ImageListBoxItem(object value, string description, int imageIndex) : base(value) { Description = description; ImageIndex = imageIndex; }
-        public int ImageIndex { get; set; } = -1;
-        public string Description { get; set; }
-        public override string ToString() { return Description ?? base.ToString(); }
     }
 
     public class CheckedListBoxItem : ListBoxItem
@@ -362,5 +351,5 @@ namespace DevExpress.XtraEditors.Controls
         public ClosedEventArgs(PopupCloseMode mode) { }
     }
     public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
-    public enum PopupCloseMode { Normal, Cancel, Immediate, CloseUpKey, ButtonClick }
+    public enum PopupCloseMode { Normal, Cancel, ButtonClick }
 }

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { None, Default, Information, Warning, Critical, User1, User2, User3, User4, User5, User6, User7, User8, User9 }
+    public enum ErrorType { None, Default, Information, Warning, Critical }
     public enum ValidationMode { Default, Auto, Manual }
 
     /// <summary>Shows an error text beside a control (a Windows Forms ErrorProvider underneath).</summary>

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
 
     /// <summary>The look of a control: a skin name and style, or those of its parent/default.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -133,11 +133,6 @@ namespace DevExpress.Utils.Skins
 namespace DevExpress.Utils.Editors
 {
     internal class UtilsEditorsPlaceholder { }
-}
-
-namespace DevExpress
-{
-    internal class RootPlaceholder { }
 }
 
 namespace DevExpress.Utils.Serializing

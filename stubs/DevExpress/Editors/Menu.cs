@@ -38,25 +38,6 @@ namespace DevExpress.Utils.Menu
         }
     }
 
-    /// <summary>A menu item with a check mark; a click toggles it.</summary>
-    public class DXMenuCheckItem : DXMenuItem
-    {
-        bool isChecked;
-        public DXMenuCheckItem() { }
-        public DXMenuCheckItem(string caption) : base(caption) { }
-        public DXMenuCheckItem(string caption, bool check) : base(caption) { isChecked = check; }
-        public DXMenuCheckItem(string caption, bool check, Image image, EventHandler checkedChanged) : base(caption) { isChecked = check; Image = image; if (checkedChanged != null) CheckedChanged += checkedChanged; }
-        public event EventHandler CheckedChanged;
-        public bool Checked { get { return isChecked; } set { if (isChecked == value) return; isChecked = value; CheckedChanged?.Invoke(this, EventArgs.Empty); } }
-        protected override void OnClick() { Checked = !Checked; base.OnClick(); }
-        internal override ToolStripItem CreateToolStripItem()
-        {
-            var t = (ToolStripMenuItem)base.CreateToolStripItem();
-            t.Checked = isChecked;
-            return t;
-        }
-    }
-
     public class DXMenuItemCollection : CollectionBase
     {
         readonly DXSubMenuItem owner;

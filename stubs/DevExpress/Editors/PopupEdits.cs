@@ -78,7 +78,7 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public enum GridLookUpViewType { Default, GridView, BandedView, AdvBandedView, CardView, LayoutView }
+    public enum GridLookUpViewType { Default, GridView, CardView, LayoutView }
 
     /// <summary>The settings of a look-up whose drop-down shows the visible columns of View.</summary>
     public class RepositoryItemGridLookUpEditBase : RepositoryItemLookUpEditBase

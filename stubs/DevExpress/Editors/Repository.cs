@@ -168,14 +168,6 @@ namespace DevExpress.XtraEditors.Repository
         public int IndexOf(RepositoryItem item) { return List.IndexOf(item); }
     }
 
-    /// <summary>A component that holds repository items shared by several controls.</summary>
-    public class PersistentRepository : Component
-    {
-        public PersistentRepository() { }
-        public PersistentRepository(IContainer container) : this() { container?.Add(this); }
-        public RepositoryItemCollection Items { get; } = new RepositoryItemCollection();
-    }
-
     public class RepositoryItemTextEdit : RepositoryItem
     {
         int maxLength; char passwordChar; CharacterCasing casing;

@@ -13,11 +13,11 @@ namespace DevExpress.Utils
     public enum HorzAlignment { Default, Near, Center, Far }
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, Wrap, NoWrap }
-    public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+    public enum Trimming { Default, None, EllipsisWord }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum Locations { Default, Top, Bottom, Left, Right }
-    public enum ToolTipType { Default, Standard, SuperTip, Flyout }
-    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindowsLogo }
+    public enum ToolTipType { Default, Standard, SuperTip }
+    public enum ToolTipIconType { None, Application, Error, Exclamation, Hand, Information, Question, Warning }
 
     // PointFloat stands in Reports/PointFloat.cs.
 
@@ -153,15 +153,6 @@ namespace DevExpress.Utils
         protected void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
     }
 
-    public class AppearanceDefault
-    {
-        public AppearanceDefault() { }
-        public AppearanceDefault(Color foreColor, Color backColor) { ForeColor = foreColor; BackColor = backColor; }
-        public Color ForeColor { get; set; }
-        public Color BackColor { get; set; }
-        public Font Font { get; set; }
-    }
-
     /// <summary>Graphics with cached pens and brushes, handed to custom painting.</summary>
     public class GraphicsCache : IDisposable
     {
@@ -221,19 +212,6 @@ namespace DevExpress.Utils
             foreach (var i in Items) if (i is ToolTipItem t && !string.IsNullOrEmpty(t.Text)) parts.Add(t.Text);
             return string.Join(Environment.NewLine, parts);
         }
-    }
-
-    public class ToolTipControlInfo
-    {
-        public ToolTipControlInfo() { }
-        public ToolTipControlInfo(object obj, string text) { Object = obj; Text = text; }
-        public ToolTipControlInfo(object obj, string text, string title) { Object = obj; Text = text; Title = title; }
-        public object Object { get; set; }
-        public string Text { get; set; }
-        public string Title { get; set; }
-        public SuperToolTip SuperTip { get; set; }
-        public ToolTipIconType IconType { get; set; }
-        public ToolTipType ToolTipType { get; set; }
     }
 
     public class ToolTipControllerShowEventArgs : EventArgs
@@ -364,20 +342,13 @@ namespace DevExpress.Utils
     {
         public OptionsLayoutBase Columns { get; } = new OptionsLayoutBase();
     }
-
-    public class BaseOptions
-    {
-        public virtual void Assign(BaseOptions options) { }
-        public void BeginUpdate() { }
-        public void EndUpdate() { }
-    }
 }
 
 namespace DevExpress.Utils.Drawing
 {
     using DevExpress.Utils;
 
-    public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
+    public enum ObjectState { Normal = 0, Selected = 8 }
 
     /// <summary>What a painter draws: bounds, state and the cache to draw with.</summary>
     public class ObjectInfoArgs

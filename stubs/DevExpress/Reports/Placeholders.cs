@@ -19,5 +19,4 @@ namespace DevExpress.XtraRichEdit.Import.Html { internal class NamespacePlacehol
 namespace DevExpress.XtraRichEdit.Import.OpenXml { internal class NamespacePlaceholder { } }
 namespace DevExpress.XtraSpellChecker.Parser { internal class NamespacePlaceholder { } }
 namespace DevExpress.XtraSpellChecker.Native { internal class NamespacePlaceholder { } }
-namespace DevExpress.XtraReports { internal class NamespacePlaceholder { } }
 namespace DevExpress.XtraReports.Parameters { internal class NamespacePlaceholder { } }

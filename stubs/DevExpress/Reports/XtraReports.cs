@@ -685,12 +685,15 @@ namespace DevExpress.XtraReports.UI
             Pages.Add(new Page(document));
         }
 
+        // The text of every page: this report's own and those the code added from other reports.
         private string Document
         {
             get
             {
                 if (document == null) CreateDocument();
-                return document;
+                StringBuilder text = new StringBuilder();
+                foreach (Page page in Pages) text.Append(page.Text);
+                return text.ToString();
             }
         }
 

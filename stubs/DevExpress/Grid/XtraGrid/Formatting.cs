@@ -8,8 +8,8 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid
 {
-    public enum ColumnGroupInterval { Default, Value, Date, DateMonth, DateYear, DateRange, Alphabetical, DisplayText }
-    public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+    public enum ColumnGroupInterval { Default, Value, Date, DateRange, DisplayText }
+    public enum FormatConditionEnum { None, Equal, NotEqual, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
 
     public class GridSummaryItem
     {

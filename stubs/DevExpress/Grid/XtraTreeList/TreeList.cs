@@ -414,7 +414,7 @@ namespace DevExpress.XtraTreeList
         public void Set(TreeListNode node) { Clear(); if (node != null) Add(node); }
     }
 
-    public enum LineStyle { None, Percent50, Dark, Solid, Light, Large, Wide }
+    public enum LineStyle { None, Percent50, Solid, Large }
     public class TreeListOptionsView
     {
         public bool ShowCheckBoxes { get; set; }

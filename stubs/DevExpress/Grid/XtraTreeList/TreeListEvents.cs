@@ -11,7 +11,7 @@ namespace DevExpress.XtraTreeList
     public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
     public delegate void NodeChangedEventHandler(object sender, NodeChangedEventArgs e);
 
-    public enum NodeChangeTypeEnum { Add, Remove, Expanded, Collapsed, CheckedState, ImageIndex, SelectImageIndex, StateImageIndex, Tag, User1, User2, User3 }
+    public enum NodeChangeTypeEnum { Add, Remove, Expanded, CheckedState, ImageIndex, SelectImageIndex, StateImageIndex, Tag }
 
     public class NodeEventArgs : EventArgs
     {

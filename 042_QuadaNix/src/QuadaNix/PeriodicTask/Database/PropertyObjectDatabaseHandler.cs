@@ -254,7 +254,7 @@ namespace QuadaNix.PeriodicTask.Database
             var dt2 = FDVLib.HelpClasses.GetDataTable("select objectid from t29jobb_spesifikasjon where masterjs = " + SqlNumber(s_orgobjid) + " and objid = " + SqlNumber(s_parent));
             if (dt2.Rows.Count == 1)
             {
-                FDVSQL.cNodeType nodeType = new FDVSQL.cNodeType();
+                WELDEBEX.cNodeType nodeType = new WELDEBEX.cNodeType();
                 nodeType.NodeCode = dt2.Rows[0][0].ToString();
                 result = FDVSQL.cJobSpes.DeleteJobSpes(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref nodeType);
                 //delete all related jobs

@@ -106,7 +106,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; private set; }
     }
 
-    public enum FilterPopupMode { Default, List, CheckedList, DateSmart, DateAlt, Date }
+    public enum FilterPopupMode { Default, List, CheckedList, Date }
 
     public class OptionsColumnFilter
     {

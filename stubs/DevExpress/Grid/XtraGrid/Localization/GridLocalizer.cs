@@ -1,7 +1,7 @@
 // Stand-in for the grid's localizer: the texts of the grid's own menu items, by id.
 namespace DevExpress.XtraGrid.Localization
 {
-    public enum GridStringId { MenuColumnSortAscending, MenuColumnSortDescending, MenuColumnClearSorting }
+    public enum GridStringId { MenuColumnSortAscending, MenuColumnSortDescending }
 
     public class GridLocalizer
     {

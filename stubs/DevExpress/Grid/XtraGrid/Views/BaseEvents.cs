@@ -128,8 +128,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public void Clear() { nonColumnFilter = null; view.ApplyFilter(); }
     }
 
-    public enum GridAnimationType { Default, AnimateAllContent, AnimateFocusedItem, NeverAnimate }
+    public enum GridAnimationType { Default, AnimateAllContent }
     public enum ScrollVisibility { Never, Always, Auto }
     public enum ShowFilterPanelMode { Default, ShowAlways, Never }
-    public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+    public enum ShowButtonModeEnum { Default, ShowAlways }
 }

@@ -85,7 +85,6 @@ namespace DevExpress.XtraGrid.Views.Base
         protected void OnLayout() { if (Layout != null) Layout(this, EventArgs.Empty); }
         protected void OnEndGrouping() { if (EndGrouping != null) EndGrouping(this, EventArgs.Empty); }
 
-        public virtual void LayoutChanged() { if (updateCount == 0) DataSourceChanged(); }
         public void BeginUpdate() { updateCount++; }
         public void EndUpdate() { if (--updateCount <= 0) { updateCount = 0; DataSourceChanged(); } }
         public void BeginDataUpdate() { BeginUpdate(); }

@@ -117,7 +117,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Column, ColumnEdge, RowCell, RowIndicator, Row, GroupPanel, Footer, EmptyRow, RowPreview }
+    public enum GridHitTest { None, Column, RowCell, RowIndicator, Row, Footer }
 
     public class GridHitInfo : DevExpress.XtraGrid.Views.Base.BaseHitInfo
     {

@@ -96,7 +96,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
         public AppearanceObject OddRow { get; } = new AppearanceObject("OddRow");
-        public AppearanceObject GroupPanel { get; } = new AppearanceObject("GroupPanel");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
         public AppearanceObject Preview { get; } = new AppearanceObject("Preview");
         public AppearanceObject ViewCaption { get; } = new AppearanceObject("ViewCaption");

@@ -207,7 +207,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     }
 
-    public enum DrawFocusRectStyle { CellFocus, RowFocus, None, RowFullFocus }
+    public enum DrawFocusRectStyle { CellFocus, RowFocus, None }
     public enum GroupFooterShowMode { Hidden, VisibleIfExpanded, VisibleAlways }
-    public enum GridMenuType { User, Summary, Column, Group, Row, AutoFilter }
+    public enum GridMenuType { User, Summary, Column, Group, Row }
 }

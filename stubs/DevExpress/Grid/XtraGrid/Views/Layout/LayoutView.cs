@@ -11,7 +11,7 @@ using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Layout
 {
-    public enum LayoutViewMode { SingleRecord, Row, Column, MultiRow, MultiColumn, Carousel }
+    public enum LayoutViewMode { SingleRecord, Row, Column, MultiRow, MultiColumn }
     public enum LayoutCardArrangeRule { ShowWholeCards, AllowPartialCards }
     public enum LayoutItemDifferenceType { Enabled, Visible, Text, TextVisible, Size, Location }
 
