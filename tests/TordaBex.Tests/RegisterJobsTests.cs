@@ -125,28 +125,7 @@ namespace TordaBex.Tests
         /// </summary>
         TResult Answer<TForm, TResult>(Func<TForm, bool> which, Action<TForm> answer, Func<TResult> run) where TForm : Form
         {
-            var closer = Field<Timer>(start, "closer");
-            EventHandler idle = (s, e) =>
-            {
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f != start.Form).ToArray())
-                {
-                    if (dialog is TForm && which((TForm)dialog))
-                        answer((TForm)dialog);
-                    else
-                        start.CloseDialogs();
-                }
-            };
-            closer.Stop();
-            Application.Idle += idle;
-            try
-            {
-                return run();
-            }
-            finally
-            {
-                Application.Idle -= idle;
-                closer.Start();
-            }
+            return start.Answering(which, answer, run);
         }
 
         void NoPrompts()

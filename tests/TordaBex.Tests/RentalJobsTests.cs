@@ -658,36 +658,10 @@ namespace TordaBex.Tests
         /// </summary>
         internal string Answer<T>(Action<T> answer, Func<string> run) where T : Form
         {
-            var closer = Field<System.Windows.Forms.Timer>(start, "closer");
             bool answered = false;
-            Exception failed = null;
-            EventHandler idle = (s, e) =>
-            {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Modal);
-                if (dialog != null && !answered)
-                {
-                    answered = true;
-                    try { answer(dialog); }
-                    catch (Exception ex) { failed = ex; dialog.Close(); }
-                }
-                else
-                    start.CloseDialogs();
-            };
-            closer.Stop();
-            Application.Idle += idle;
-            try
-            {
-                string result = run();
-                if (failed != null)
-                    throw new InvalidOperationException("Answering " + typeof(T).Name, failed);
-                return result;
-            }
-            finally
-            {
-                Application.Idle -= idle;
-                closer.Start();
-                Assert.True(answered, typeof(T).Name + " did not open; prompts: " + string.Join(" | ", start.Prompts));
-            }
+            string result = start.Answering<T, string>(d => !answered, d => { answered = true; answer(d); }, run);
+            Assert.True(answered, typeof(T).Name + " did not open; prompts: " + string.Join(" | ", start.Prompts));
+            return result;
         }
 
         internal static string NewProperty()

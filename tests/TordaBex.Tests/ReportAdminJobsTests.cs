@@ -129,32 +129,7 @@ namespace TordaBex.Tests
         /// </summary>
         void Answering(Func<Form, bool> answer, Action run)
         {
-            var closer = Field<Timer>(start, "closer");
-            var busy = new HashSet<Form>();
-            EventHandler idle = (s, e) =>
-            {
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !busy.Contains(f)).ToArray())
-                {
-                    busy.Add(dialog);
-                    if (!answer(dialog))
-                    {
-                        FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        start.Prompts.Add(dialog.GetType().Name + ": " + dialog.Text + (text != null ? ": " + text.GetValue(dialog) : ""));
-                        dialog.Close();
-                    }
-                }
-            };
-            closer.Stop();
-            Application.Idle += idle;
-            try
-            {
-                run();
-            }
-            finally
-            {
-                Application.Idle -= idle;
-                closer.Start();
-            }
+            start.Answering<Form, object>(answer, dialog => { }, () => { run(); return null; });
         }
 
         /// <summary>Lets the window's messages run until <paramref name="done"/> (at most 30 s).</summary>

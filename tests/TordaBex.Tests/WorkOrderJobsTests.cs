@@ -210,49 +210,10 @@ namespace TordaBex.Tests
         /// </summary>
         string Answer<T>(Action<T> answer, Func<string> run) where T : Form
         {
-            var closer = (Timer)typeof(BehindLicence).GetField("closer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(start);
             bool answered = false;
-            T answering = null;
-            Exception failed = null;
-            EventHandler idle = (s, e) =>
-            {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Modal);
-                if (dialog != null && !answered)
-                {
-                    answered = true;
-                    answering = dialog;
-                    try { answer(dialog); }
-                    catch (Exception ex) { failed = ex; dialog.Close(); }
-                    answering = null;
-                }
-                else if (answering != null)
-                {
-                    // A message that the answer brings up (the dialog itself stays).
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f != answering && f != start.Form).ToArray())
-                    {
-                        FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        start.Prompts.Add(form.GetType().Name + ": " + form.Text + (text != null ? ": " + text.GetValue(form) : ""));
-                        form.Close();
-                    }
-                }
-                else
-                    start.CloseDialogs();
-            };
-            closer.Stop();
-            Application.Idle += idle;
-            try
-            {
-                string result = run();
-                if (failed != null)
-                    throw new InvalidOperationException("Answering " + typeof(T).Name, failed);
-                return result;
-            }
-            finally
-            {
-                Application.Idle -= idle;
-                closer.Start();
-                Assert.True(answered, typeof(T).Name + " did not open; prompts: " + string.Join(" | ", start.Prompts));
-            }
+            string result = start.Answering<T, string>(d => !answered, d => { answered = true; answer(d); }, run);
+            Assert.True(answered, typeof(T).Name + " did not open; prompts: " + string.Join(" | ", start.Prompts));
+            return result;
         }
 
         /// <summary>A setting of the start data (JTLib jtparameters) that the setup data leaves out, for one test.</summary>
