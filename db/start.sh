@@ -9,7 +9,7 @@
 # The database keeps (as its comment) a checksum of the texts it was built from; when a text has
 # changed since, the database is made again from scratch (in dravoria_new, whose tables then take
 # the old ones' place in one step). A statement that fails prints its error and the rest goes on;
-# the exit status stays 0.
+# the exit status stays 0 (but for old tables that open transactions hold for minutes).
 # It also makes the database dravoria_upd, empty but for db/schema.sql (kept the same way), for the
 # tests of the update job (DatabaseUpdateTests), which build the schema there through the job.
 set -euo pipefail
@@ -20,7 +20,7 @@ SCRIPTS=../017_FDVDBScripts/src/Scripts
 # The scripts in the order the update job (cJTDBUpdate.UpdateISYDravoRiaDBFromRes) runs them: the
 # sequences, the tables, the packages, the views, the functions, the default data; the setup data
 # (an XML data set) comes last.
-SCRIPTS_RUN="jt_seq jt_setuptabs_tab jt_kodetabs_tab jt_lobtabs_tab jt_datatabs_tab jt_datatabs_ind isye_tabeller jt_analysemodul InitiativeModule jt_pkhd jt_pkbd jt_views db_functions leacodes_util_spec leacodes_util_body isydravoriadefaultdata"
+SCRIPTS_RUN="jt_seq jt_setuptabs_tab jt_kodetabs_tab jt_lobtabs_tab jt_datatabs_tab jt_datatabs_ind isye_tabeller jt_analysemodul InitiativeModule jt_pkhd jt_pkbd ISYHelpFunctions_spec ISYHelpFunctions_body ISYFakt_spec ISYFakt_body jt_views db_functions leacodes_util_spec leacodes_util_body isydravoriadefaultdata"
 SETUP=isydravoriasetup.xml
 
 # Oracle's unquoted names are the same in any case (the code writes OBJID_SEQ, T218PERS_PRIS_HIST
@@ -119,7 +119,14 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   for v in $(mariadb -N -e "SELECT table_name FROM information_schema.views WHERE table_schema = '$DB'"); do
     mariadb "$DB" -e "DROP VIEW IF EXISTS $v"
   done
-  [ -z "$old$new" ] || mariadb -e "RENAME TABLE ${old}${old:+${new:+, }}${new}"
+  # A test's open transaction on an old table holds the rename back, and while the rename waits,
+  # that test's next statement waits behind it: each try gives up after a while, so the test goes
+  # on and ends its transaction, and the next try takes place.
+  for i in $(seq 1 40); do
+    [ -z "$old$new" ] || mariadb -e "SET SESSION lock_wait_timeout = 10; RENAME TABLE ${old}${old:+${new:+, }}${new}" 2>/dev/null && break
+    [ "$i" -lt 40 ] || { echo "db/start.sh: the tables could not be renamed (held by open transactions)" >&2; exit 1; }
+    sleep 2
+  done
   run "$DB" schema.sql
   for s in $SCRIPTS_RUN; do
     if plsql "$SCRIPTS/$s.sql"; then run_plsql "$DB" "$SCRIPTS/$s.sql"; elif [ "$s" = jt_views ]; then run "$DB" "$SCRIPTS/$s.sql"; fi

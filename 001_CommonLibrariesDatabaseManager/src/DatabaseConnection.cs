@@ -794,6 +794,14 @@ namespace CommonLibraries.DatabaseManager
             {
                 databaseMessage = "OK";
 
+                // ODBC's call escape names each parameter with a "?": {call name(?, ?)}.
+                if (providerType == "ODBC" && storedProcedureCommand.Parameters.Count > 0 && storedProcedureCommand.CommandText.EndsWith("}") && !storedProcedureCommand.CommandText.Contains("("))
+                {
+                    string marks = "?";
+                    for (int i = 1; i < storedProcedureCommand.Parameters.Count; i++)
+                        marks += ", ?";
+                    storedProcedureCommand.CommandText = storedProcedureCommand.CommandText.TrimEnd('}') + "(" + marks + ")}";
+                }
                 numberOfRowsAffected = storedProcedureCommand.ExecuteNonQuery();
 
                 if (isInTransaction)

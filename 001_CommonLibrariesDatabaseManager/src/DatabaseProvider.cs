@@ -247,7 +247,8 @@ namespace CommonLibraries.DatabaseManager
 					}
 				}
 			}
-			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J',
+			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J' or 'IW',
+			// its sysdate + n is a number, not the date n days on,
 			// its delete needs the FROM that Oracle lets out (delete <table> where ...), the column sql
 			// (jt_objsamlemapper's) is a reserved word there unless quoted, a comment needs a space after
 			// its "--", it has no update of a column list from one subquery, and Oracle's user (the
@@ -255,6 +256,7 @@ namespace CommonLibraries.DatabaseManager
 			else if (providerType == "ODBC")
 			{
 				localSql = TranslateToChar(localSql);
+				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = TranslateColumnListUpdate(localSql);
@@ -263,13 +265,6 @@ namespace CommonLibraries.DatabaseManager
 			return localSql;
 		}
 
-		/// <summary>
-		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
-		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
-		/// 1721060 after the Julian day count's start). Every other to_char stays as it is.
-		/// </summary>
-		/// <param name="sql">SQL string</param>
-		//
 		private static string TranslateColumnListUpdate(string sql)
 		{
 			// update t set (c1, c2) = (select e1, e2 from x where ...) where ... becomes
@@ -309,6 +304,14 @@ namespace CommonLibraries.DatabaseManager
 			return sql.Substring(0, m.Groups[1].Index - 1) + string.Join(", ", sets) + sql.Substring(close + 1);
 		}
 
+		/// <summary>
+		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
+		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
+		/// 1721060 after the Julian day count's start), to_char(x, 'IW') the ISO week (01-53) as
+		/// date_format's %v. Every other to_char stays as it is.
+		/// </summary>
+		/// <param name="sql">SQL string</param>
+		//
 		private static string TranslateToChar(string sql)
 		{
 			int start = 0;
@@ -348,6 +351,10 @@ namespace CommonLibraries.DatabaseManager
 				else if (commas == 1 && sql.Substring(comma + 1, close - comma - 1).Trim().Equals("'J'", StringComparison.OrdinalIgnoreCase))
 				{
 					replacement = "cast(to_days(" + sql.Substring(open + 1, comma - open - 1) + ") + 1721060 as char)";
+				}
+				else if (commas == 1 && sql.Substring(comma + 1, close - comma - 1).Trim().Equals("'IW'", StringComparison.OrdinalIgnoreCase))
+				{
+					replacement = "date_format(" + sql.Substring(open + 1, comma - open - 1) + ", '%v')";
 				}
 				if (replacement == null)
 				{

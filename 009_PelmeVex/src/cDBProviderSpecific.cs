@@ -216,13 +216,15 @@ namespace JTDBConn
 					}
 				}
 			}
-			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J',
+			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J' or 'IW',
+			// its sysdate + n is a number, not the date n days on,
 			// its delete needs the FROM that Oracle lets out (delete <table> where ...), and the column
 			// sql (jt_objsamlemapper's) is a reserved word there unless quoted, and Oracle's user (the
 			// session's user name in capitals) is its user() without the host.
 			else if (s_providertype == "ODBC")
 			{
 				s_ret = TranslateToChar(s_ret);
+				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 			}
@@ -233,7 +235,8 @@ namespace JTDBConn
 		/// <summary>
 		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
 		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
-		/// 1721060 after the Julian day count's start). Every other to_char stays as it is.
+		/// 1721060 after the Julian day count's start), to_char(x, 'IW') the ISO week (01-53) as
+		/// date_format's %v. Every other to_char stays as it is.
 		/// </summary>
 		private static string TranslateToChar(string s_sql)
 		{
@@ -274,6 +277,10 @@ namespace JTDBConn
 				else if (i_commas == 1 && s_sql.Substring(i_comma + 1, i_close - i_comma - 1).Trim().Equals("'J'", StringComparison.OrdinalIgnoreCase))
 				{
 					s_replacement = "cast(to_days(" + s_sql.Substring(i_open + 1, i_comma - i_open - 1) + ") + 1721060 as char)";
+				}
+				else if (i_commas == 1 && s_sql.Substring(i_comma + 1, i_close - i_comma - 1).Trim().Equals("'IW'", StringComparison.OrdinalIgnoreCase))
+				{
+					s_replacement = "date_format(" + s_sql.Substring(i_open + 1, i_comma - i_open - 1) + ", '%v')";
 				}
 				if (s_replacement == null)
 				{

@@ -612,7 +612,7 @@ namespace FDVStartup
 
 					if ( ls_objid != null && ls_objid.Trim() != string.Empty )
 					{
-						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,ls_objid,"DEFECT","F","New_Defect");
+						cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,ls_objid,"DEFECT","U","New_Defect");
 						if (!fdvform.IsDisposed)
 							frm = fdvform;
 					}
@@ -642,7 +642,7 @@ namespace FDVStartup
 							}
 							else
 							{
-								cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler, li_objid.ToString(), "DEFECT", "F", "New_Defect");
+								cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler, li_objid.ToString(), "DEFECT", "U", "New_Defect");
 								if (!fdvform.IsDisposed)
 									frm = fdvform;
 							}
@@ -653,7 +653,7 @@ namespace FDVStartup
 						}
 						else
 						{
-							cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,li_objid.ToString(),"DEFECT","F","New_Defect");
+							cObjectWindow fdvform = new cObjectWindow(ActiveDatabase.DatabaseHandler,li_objid.ToString(),"DEFECT","U","New_Defect");
 							if (!fdvform.IsDisposed)
 								frm = fdvform;
 						}

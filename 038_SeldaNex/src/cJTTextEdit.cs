@@ -51,8 +51,9 @@ namespace SeldaNex
             string validatemsg = "OK";
             if (this.Tag != null)
             {
-                // Tag must be a cControl, otherwise this cast throws.
-                JTLib.cControl jt_ctl = ((JTLib.cControl)this.Tag);
+                // Tag must be a cControl of either version (QuadaNix's panels give FDVLib's),
+                // otherwise this cast throws.
+                JTLib.cControl jt_ctl = this.Tag as JTLib.cControl ?? (FDVLib.cControl)this.Tag;
                 if (jt_ctl.ControlValidateType != null)
                     if (jt_ctl.ControlValidateType.Length > 0)
                     {

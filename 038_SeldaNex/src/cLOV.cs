@@ -383,18 +383,19 @@ namespace SeldaNex
 		/// </summary>
 		private void jtexplorer_jtexpl_closes(object sender, EventArgs e)
 		{
-			if (((cJTEventArgs)e).EventType == "Exit" && ((cJTEventArgs)e).EventObjects != null)
+			// The explorer (QuadaNix) closes with FDVSQL's event arguments and nodes.
+			if (((FDVSQL.cJTEventArgs)e).EventType == "Exit" && ((FDVSQL.cJTEventArgs)e).EventObjects != null)
 			{
-				if (((cJTEventArgs)e).EventObjects.Count > 0)
+				if (((FDVSQL.cJTEventArgs)e).EventObjects.Count > 0)
 				{
 					if (this.chosennodes == null)
 					{
 						this.chosennodes = new ArrayList();
 					}
 					this.chosennodes.Clear();
-					for (int i = 0; i < ((cJTEventArgs)e).EventObjects.Count; i++)
+					for (int i = 0; i < ((FDVSQL.cJTEventArgs)e).EventObjects.Count; i++)
 					{
-						this.chosennodes.Add((cNodeType)((cJTEventArgs)e).EventObjects[i]);
+						this.chosennodes.Add((cNodeType)(FDVSQL.cNodeType)((FDVSQL.cJTEventArgs)e).EventObjects[i]);
 					}
 				}
 				else

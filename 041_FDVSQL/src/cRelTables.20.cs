@@ -575,6 +575,11 @@ namespace FDVSQL
             string s = "NewRowAdded";
             try
             {
+                // SeldaNex's windows (cJTSaveDocObject, cLOV, AddedDocuments) hand back WELDEBEX's
+                // nodes; they are read below as this version's.
+                for (int i = 0; al_nodes != null && i < al_nodes.Count; i++)
+                    if (al_nodes[i] is WELDEBEX.cNodeType)
+                        al_nodes[i] = (cNodeType)(WELDEBEX.cNodeType)al_nodes[i];
                 // Each prefix test checks the length before Substring, because Substring(0, n) on
                 // a shorter name would throw.
                 if (s_table.Length > 13 && s_table.Substring(0, 14).ToLower() == "t114dok_utstyr")

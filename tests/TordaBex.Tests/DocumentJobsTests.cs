@@ -130,36 +130,174 @@ namespace TordaBex.Tests
             return objectid;
         }
 
+        /// <summary>An item of equipment at the first level; its objid.</summary>
+        static int NewEquipment()
+        {
+            int equipment = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "utstyr", "objid", "int", equipment, "navn", "varchar2", "Pumpe", "kategori", "varchar2", "U",
+                "nivaa", "int", 1, "k1", "varchar2", DatabaseStandIn.NewKey("A"), "k2", "varchar2", ".", "k3", "varchar2", ".");
+            return equipment;
+        }
+
+        /// <summary>The equipment's node as the explorer hands it to cJTEvent.</summary>
+        static WELDEBEX.cNodeType EquipmentNode(int equipment)
+        {
+            return new WELDEBEX.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U", NodeType = "UTSTYR", NodeLevel = 1 };
+        }
+
+        /// <summary>Rows read on a connection of its own: only what was committed.</summary>
+        static DataTable Committed(string sql)
+        {
+            using (var other = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
+            {
+                var ds = new DataSet();
+                Assert.Equal("OK", other.GetDataSet(ds, "t", sql));
+                return ds.Tables["t"];
+            }
+        }
+
         // ---- Jobs ----
 
         /// <summary>
-        /// NewDBDoc_ImageDB (Explorer tab, image group): the picture the user picks is stored as
-        /// a file under ImageDBPath (image_org) and registered (t110dok_dokument), and its
-        /// property window (cDocForm) opens on the new image.
+        /// NewDBDoc_ImageDB / NewDBDoc_DocDB (Explorer tab, image and document groups): the file
+        /// the user picks is stored as a file under ImageDBPath (image_org) or DocumentDBPath
+        /// (documents) and registered (t110dok_dokument), and its property window (cDocForm)
+        /// opens on the new image or document (metatype: the user's default for an image, STD for a
+        /// document).
         /// </summary>
-        [Fact]
-        public void NewImageStoresTheFileAndOpensItsCard()
+        [Theory]
+        [InlineData("NewDBDoc_ImageDB", ".png", "images", "BILDE", null)]
+        [InlineData("NewDBDoc_DocDB", ".txt", "documents", "Dokument", "STD")]
+        public void NewImageOrDocumentStoresTheFileAndOpensItsCard(string command, string extension, string store, string regsom, string metatype)
         {
             string folder;
             using (var start = Open(out folder))
             {
-                string file = Path.Combine(folder, DatabaseStandIn.NewKey("img") + ".png");
+                string file = Path.Combine(folder, DatabaseStandIn.NewKey("new") + extension);
                 using (var bitmap = new System.Drawing.Bitmap(4, 4))
                     bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
                 start.Answer = PickFile(file);
                 start.Prompts.Clear();
-                Explorer(start).ExplorerEvent(Explorer(start), new FDVSQL.cJTEventArgs("NewDBDoc_ImageDB"));
+                Explorer(start).ExplorerEvent(Explorer(start), new FDVSQL.cJTEventArgs(command));
                 start.CloseDialogs();
                 var window = Windows().LastOrDefault();
                 Assert.True(window != null, string.Join(" | ", start.Prompts));
                 var form = Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm);
-                DataTable doc = Pending("select reg_som, image_id from t110dok_dokument where objectid = " + ((QuadaNix.cForm)form).FormObjectID);
-                Assert.Equal("BILDE", doc.Rows[0]["reg_som"].ToString());
-                Assert.Single(Directory.GetFiles(Path.Combine(folder, "images")));
+                DataTable doc = Pending("select reg_som, metatype from t110dok_dokument where objectid = " + ((QuadaNix.cForm)form).FormObjectID);
+                Assert.Equal(regsom, doc.Rows[0]["reg_som"].ToString());
+                Assert.Equal(metatype ?? JTLib.cStartData.DefaultMetatype, doc.Rows[0]["metatype"].ToString());
+                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Directory.GetFiles(Path.Combine(folder, store)).Single()));
                 window.Dispose();
             }
             Directory.Delete(folder, true);
         }
+
+        /// <summary>
+        /// NewDBDoc_DocDBNonE: a document that is not a file (metatype PHYSICAL) asks for no file
+        /// and stores none; its card opens on the new record, which the card's save writes.
+        /// </summary>
+        [Fact]
+        public void NewNonElectronicDocumentAsksForNoFileAndIsSavedFromItsCard()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                start.Prompts.Clear();
+                Explorer(start).ExplorerEvent(Explorer(start), new FDVSQL.cJTEventArgs("NewDBDoc_DocDBNonE"));
+                start.CloseDialogs();
+                Assert.Empty(start.Prompts);
+                var window = Windows().LastOrDefault();
+                Assert.True(window != null);
+                using (window)
+                {
+                    var form = Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm);
+                    string title = DatabaseStandIn.NewKey("Tegning ");
+                    DataRow row = ((QuadaNix.cForm)form).FormDataSet.Tables["t110dok_dokument"].Rows[0];
+                    Assert.Equal("PHYSICAL", row["metatype"].ToString());
+                    row["dok_tittel"] = title;
+                    Assert.True(form.Save(), string.Join(" | ", start.Prompts));
+                    DataRow doc = (DataRow)Assert.Single(Committed("select metatype, doc_id from t110dok_dokument where dok_tittel = '" + title + "'").Rows);
+                    Assert.Equal("PHYSICAL", doc["metatype"].ToString());
+                    Assert.Equal(DBNull.Value, doc["doc_id"]);
+                }
+                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "documents")));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// NewDBDoc_DocLink: the user gives a link and then its name; the link is registered as
+        /// the document's file name under that title, no file is stored, and the card opens on it.
+        /// </summary>
+        [Fact(Skip = "The link's input box (cJTInputBox.AddBrowseButton) builds a cJTCodeTextEdit whose constructor sets Properties.Buttons[0] (038 cJTCodeTextEdit.cs:112), and the DevExpress stand-in's ButtonEdit has no default button (stubs/DevExpress/Editors/Repository.cs RepositoryItemButtonEdit): ArgumentOutOfRangeException, shown as the card's message")]
+        public void NewDocumentLinkRegistersTheLinkUnderItsNameAndOpensItsCard()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                string link = "http://dokumenter.example/" + DatabaseStandIn.NewKey("d") + ".pdf";
+                string title = DatabaseStandIn.NewKey("Brukermanual ");
+                // The same input box asks for the link, then (shown again) for its name.
+                start.Answer = f =>
+                {
+                    var box = f as SeldaNex.cJTInputBox;
+                    if (box == null) return false;
+                    box.VisibleChanged += (s, e) =>
+                    {
+                        if (box.Visible)
+                            box.BeginInvoke((Action)(() => { box.InputValue = title; Field<Button>(box, "btn_ok").PerformClick(); }));
+                    };
+                    box.InputValue = link;
+                    Field<Button>(box, "btn_ok").PerformClick();
+                    return true;
+                };
+                start.Prompts.Clear();
+                Explorer(start).ExplorerEvent(Explorer(start), new FDVSQL.cJTEventArgs("NewDBDoc_DocLink"));
+                start.CloseDialogs();
+                var window = Windows().LastOrDefault();
+                Assert.True(window != null, string.Join(" | ", start.Prompts));
+                using (window)
+                {
+                    string objectid = ((QuadaNix.cForm)Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm)).FormObjectID;
+                    DataRow doc = Pending("select dok_tittel, dok_filnavn, doc_id from t110dok_dokument where objectid = " + objectid).Rows[0];
+                    Assert.Equal(title, doc["dok_tittel"].ToString());
+                    Assert.Equal(link, doc["dok_filnavn"].ToString());
+                    Assert.Equal(DBNull.Value, doc["doc_id"]);
+                }
+                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "documents")));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// NewRel_Doc / NewRel_Image (Edit tab, on an item of equipment): the file the user picks
+        /// is stored as a document under DocumentDBPath or an image under ImageDBPath and related
+        /// to the equipment (t114dok_utstyr), and both stay saved (read on a connection of its own).
+        /// </summary>
+        [Theory]
+        [InlineData("NewRel_Doc", ".txt", "documents", "Dokument")]
+        [InlineData("NewRel_Image", ".png", "images", "BILDE")]
+        public void NewRelationStoresThePickedFileRelatedToTheEquipment(string command, string extension, string store, string regsom)
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int equipment = NewEquipment();
+                string file = Path.Combine(folder, DatabaseStandIn.NewKey("rel") + extension);
+                using (var bitmap = new System.Drawing.Bitmap(3, 3))
+                    bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                start.Answer = PickFile(file);
+                start.Prompts.Clear();
+                new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent(command, new ArrayList { EquipmentNode(equipment) });
+                start.CloseDialogs();
+                Assert.Empty(start.Prompts);
+                DataRow doc = (DataRow)Assert.Single(Committed("select d.reg_som from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment).Rows);
+                Assert.Equal(regsom, doc["reg_som"].ToString());
+                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Directory.GetFiles(Path.Combine(folder, store)).Single()));
+            }
+            Directory.Delete(folder, true);
+        }
+
         /// <summary>
         /// ShowObject on an image (the explorer hands the chosen nodes to SeldaNex.cJTEvent) with
         /// the program's own viewer: cShowPicture opens on the stored image.
@@ -180,6 +318,38 @@ namespace TordaBex.Tests
                 Assert.Empty(start.Prompts);
                 using (var viewer = Application.OpenForms.OfType<QuadaNix.cShowPicture>().Single(f => !f.IsDisposed))
                     Assert.Equal(5, Field<PictureBox>(viewer, "pic_show").Image.Width);
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// ChangeViewType_Image (View tab, image group) on a list of images: the list turns to
+        /// thumbnails (cJTLayoutView) on the same rows, and the user's default view of images
+        /// follows; a second time, back to details.
+        /// </summary>
+        [Fact]
+        public void ChangeViewTypeTurnsTheImageListToThumbnailsAndBack()
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int objectid = NewImage(folder, "Tavlerom", 2);
+                var ds = new DataSet();
+                Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataSet(ds, "t110dok_dokument", "select * from t110dok_dokument where objectid = " + objectid));
+                FDVLib.cStartData.ImageDefaultViewType = "Details";
+                var explorer = Explorer(start);
+                start.Prompts.Clear();
+                explorer.ExplorerEvent(explorer, new FDVSQL.cJTSearchEventArgs("ShowSearchInExplorer", ds, "I"));
+                var list = Field<QuadaNix.cJTListGrid>(explorer, "ctl_listgrid");
+                Assert.IsType<QuadaNix.cJTGridView>(list.MainView);
+                explorer.ExplorerEvent(explorer, new FDVSQL.cJTEventArgs("ChangeViewType_Image"));
+                Assert.IsType<QuadaNix.cJTLayoutView>(list.MainView);
+                Assert.Equal("Thumbnails", FDVLib.cStartData.ImageDefaultViewType);
+                Assert.Equal(objectid.ToString(), ((DataRow)Assert.Single(((DataTable)list.DataSource).Rows))["objectid"].ToString());
+                explorer.ExplorerEvent(explorer, new FDVSQL.cJTEventArgs("ChangeViewType_Image"));
+                Assert.IsType<QuadaNix.cJTGridView>(list.MainView);
+                Assert.Equal("Details", FDVLib.cStartData.ImageDefaultViewType);
+                Assert.Empty(start.Prompts);
             }
             Directory.Delete(folder, true);
         }
@@ -348,9 +518,7 @@ namespace TordaBex.Tests
             string folder;
             using (var start = Open(out folder))
             {
-                int equipment = DatabaseStandIn.NewNumber();
-                DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "utstyr", "objid", "int", equipment, "navn", "varchar2", "Pumpe", "kategori", "varchar2", "U",
-                    "nivaa", "int", 1, "k1", "varchar2", DatabaseStandIn.NewKey("A"), "k2", "varchar2", ".", "k3", "varchar2", ".");
+                int equipment = NewEquipment();
                 string ida = DatabaseStandIn.NewKey("IDA");
                 var relate = Assert.IsType<QuadaNix.cJTRelateFromIDA>(Mode("JTIDARelater", "IDAObjid=" + ida, "IDATitle=Tilstandsrapport", "IDADoctype=Rapport", "IDADocdate=" + DateTime.Today.ToString("dd.MM.yyyy")));
                 var node = new FDVSQL.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U" };

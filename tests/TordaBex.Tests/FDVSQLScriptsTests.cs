@@ -10,7 +10,8 @@ namespace TordaBex.Tests
     /// <summary>
     /// 017's database scripts as the install and update jobs (041's cJTDBUpdate) read them
     /// through FDVDBScripts.GetTextFile, and the product's own packages and functions that those
-    /// scripts make (jt_pkhd/jt_pkbd's jobt_dbpk, db_functions), on rows that each test makes.
+    /// scripts make (jt_pkhd/jt_pkbd's jobt_dbpk, ISYHelpFunctions' isy_util, ISYFakt's isy_fakt,
+    /// db_functions), on rows that each test makes.
     /// </summary>
     public class FDVSQLScriptsTests
     {
@@ -31,6 +32,15 @@ namespace TordaBex.Tests
             DataTable table = handler.GetDataTable(sql);
             Assert.True(table != null && table.Rows.Count == 1, sql);
             return table.Rows[0];
+        }
+
+        /// <summary>A program text (programtekster) in every language, unless it is there.</summary>
+        void ProgramText(string code, string text)
+        {
+            int rows = 0;
+            handler.NewNonQueryCommand("insert into programtekster (kode, tekst_no, tekst_en, tekst_se, tekst_de, tekst_es, tekst_fr) select '" + code + "', '" + text + "', '" + text + "', '" + text + "', '" + text + "', '" + text + "', '" + text + "' from dual " +
+                "where not exists (select 1 from programtekster where kode = '" + code + "')");
+            Assert.Equal("OK", handler.ExecuteNonQuerySQL(ref rows));
         }
 
         [Fact]
@@ -114,6 +124,168 @@ namespace TordaBex.Tests
             DataRow row = Row("select jobt_dbpk.dok_priv_les(" + doc + ", 'DRIFT', 'ola') fri, jobt_dbpk.dok_priv_les(" + (doc + 1) + ", 'DRIFT', 'ola') annen, " +
                 "jobt_dbpk.dok_priv_les(" + (doc + 2) + ", 'DRIFT', 'ola') avdeling, jobt_dbpk.dok_priv_les(" + (doc + 3) + ", 'DRIFT', 'ola') ingen from dual");
             Assert.Equal(new[] { 1, 0, 1, 0 }, new[] { "fri", "annen", "avdeling", "ingen" }.Select(c => Convert.ToInt32(row[c])).ToArray());
+        }
+
+        [Fact]
+        public void WorkOrderListNamesWhatControlsEachJobAsTheProgramDoes()
+        {
+            // The work-order lists' dsp_styringstype (cJobPlanRow.JobPlanViewFields through
+            // isy_util.styring_navn) is the text that cFunctions.WorkOrderControlType gives the same
+            // row: a planned calendar job "<CALENDAR> - 3 <MONTHS>", an ordered one-time work order
+            // (its t24jobb_historikk row) ONETIMEJOBBEST.
+            ProgramText("CALENDAR", "Kalender");
+            ProgramText("MONTHS", "måneder");
+            ProgramText("ONETIMEJOBBEST", "Bestilt enkeltjobb");
+            int js = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(conn, "t29jobb_spesifikasjon", "objectid", "int", js, "jobbspes_k", "varchar2", "SERV", "styringstype", "varchar2", "1", "tidant_forf", "int", 3, "hvatid_forf", "varchar2", "MND");
+            DatabaseStandIn.Insert(conn, "t100jobbplan", "objectid", "int", js + 1, "js_objectid", "int", js, "jobbspes_k", "varchar2", "SERV", "status_k", "varchar2", "P",
+                "styringstype", "varchar2", "1", "tidant_forf", "int", 3, "hvatid_forf", "varchar2", "MND", "forfdato", "date", new DateTime(2027, 1, 15));
+            DatabaseStandIn.Insert(conn, "t24jobb_historikk", "objectid", "int", js + 2, "jobbspes_k", "varchar2", "++", "bestilling", "varchar2", "B", "status_k", "varchar2", "I");
+            DatabaseStandIn.Insert(conn, "t100jobbplan", "objectid", "int", js + 2, "js_objectid", "int", js, "jobbspes_k", "varchar2", "++", "status_k", "varchar2", "I", "forfdato", "date", new DateTime(2027, 2, 1));
+            DataTable list = handler.GetDataTable(FDVSQL.cJobPlanRow.JobPlanViewFields + " where jp.js_objectid = " + js + " order by jp.forfdato");
+            Assert.Equal(2, list.Rows.Count);
+            DatabaseHandler active = ActiveDatabase.DatabaseHandler;
+            ActiveDatabase.DatabaseHandler = handler;
+            try
+            {
+                Assert.Equal(list.Rows.Cast<DataRow>().Select(r => FDVLib.cFunctions.WorkOrderControlType(handler, r["status_k"].ToString(), r["jobbspes_k"].ToString(), r["styringstype"].ToString(),
+                    r["tidant_forf"].ToString(), r["hvatid_forf"].ToString(), r["omstendig_k1"].ToString(), r["objectid"].ToString())).ToArray(),
+                    list.Rows.Cast<DataRow>().Select(r => r["dsp_styringstype"].ToString()).ToArray());
+                Assert.Equal(FDVLib.cJTApplicationText.GetUserMessage("CALENDAR") + " - 3 " + FDVLib.cJTApplicationText.GetUserMessage("MONTHS"), list.Rows[0]["dsp_styringstype"]);
+                Assert.Equal(FDVLib.cJTApplicationText.GetUserMessage("ONETIMEJOBBEST"), list.Rows[1]["dsp_styringstype"]);
+            }
+            finally
+            {
+                ActiveDatabase.DatabaseHandler = active;
+            }
+        }
+
+        [Fact]
+        public void InvoiceRunStopsAtWhatTheContractLacks()
+        {
+            // Fakturering.Generate asks isy_fakt.CheckValidLeaseData first: a contract without its
+            // status and invoice type is not invoiceable (NOTINVOICEABLE2), with the fields that
+            // Fakturering.CheckValidLeaseData names for the same contract.
+            ProgramText("NOTINVOICEABLE2", "Kontrakten kan ikke faktureres: #1");
+            int lease = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(conn, "lealease", "lealease_id", "int", lease, "lea_type", "varchar2", "HUS", "leafreq_type", "varchar2", "M1", "rent_start_date", "date", new DateTime(2026, 1, 1));
+            // (Behind the log-on: the classes' statics read the parameters of the start.)
+            var start = BehindLicence.Open("FENRIVIO");
+            try
+            {
+                bool suppress, generated;
+                double amount;
+                System.Collections.Generic.List<Invoicing.InvoiceKeyData> keys;
+                string message = new Invoicing.Fakturering(false).Generate(out suppress, lease, 2026, 1, true, "P", true, out generated, out amount, out keys);
+                Assert.False(generated);
+                Assert.Equal(FDVLib.cJTApplicationText.GetUserMessage("NOTINVOICEABLE2", Invoicing.Fakturering.CheckValidLeaseData(Row("select * from lealease where lealease_id = " + lease))), message);
+                Assert.Contains("Fakturatype er ikke satt", message);
+            }
+            finally
+            {
+                start.Dispose();
+            }
+        }
+
+        [Fact]
+        public void InvoicePostedThroughTheDatabasePackageMovesToTheLog()
+        {
+            // With the database package (DBFakturering), Fakturering.Invoice calls isy_fakt.Invoice:
+            // the invoice and its line move from the basis to the log under the batch, the
+            // accounting period 0 as none.
+            int invoice = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(conn, "leaout", "leaout_id", "int", invoice, "lealease_id", "int", invoice, "ecorep_id", "int", 7, "total_amount", "double", 1200.0, "date_due", "date", new DateTime(2026, 2, 1));
+            DatabaseStandIn.Insert(conn, "leaoutdet", "leaoutdet_id", "int", invoice, "leaout_id", "int", invoice, "lealease_id", "int", invoice, "det_amount", "double", 1200.0);
+            // (Behind the log-on: the classes' statics read the parameters of the start.)
+            var start = BehindLicence.Open("FENRIVIO");
+            try
+            {
+                new Invoicing.Fakturering(true).Invoice(invoice, invoice, "B" + invoice, 2026, 0);
+            }
+            finally
+            {
+                start.Dispose();
+            }
+            DataRow log = Row("select l.batch_ident, l.accounting_year, l.accounting_period, l.total_amount, (select sum(det_amount) from lealogdet where leaout_id = l.leaout_id) det, (select count(*) from leaout where leaout_id = l.leaout_id) + (select count(*) from leaoutdet where leaout_id = l.leaout_id) igjen from lealog l where l.leaout_id = " + invoice);
+            Assert.Equal("B" + invoice, log["batch_ident"]);
+            Assert.Equal(2026, Convert.ToInt32(log["accounting_year"]));
+            Assert.Equal(DBNull.Value, log["accounting_period"]);
+            Assert.Equal(new[] { 1200.0, 1200.0, 0 }, new[] { Convert.ToDouble(log["total_amount"]), Convert.ToDouble(log["det"]), Convert.ToDouble(log["igjen"]) });
+        }
+
+        [Fact]
+        public void ContractShowsItsPayersPartiesLastInvoicedPeriodAndYearlyRent()
+        {
+            // The contract's field list (LeieKontrakt.LeaLeaseFeltliste): isy_util's payers and
+            // parties, get_last_invoiced_period (the latest posted period, a credit not counted) and
+            // sum_rent_contract (the running objects' yearly rent: 100 x 10 m2 + 700; an ended one
+            // not counted); its object list (LeaseProSQL): leacodes_util's rent of a quarter (M3)
+            // and the account of the object's cost type with its name.
+            int lease = DatabaseStandIn.NewNumber();
+            string name = DatabaseStandIn.NewKey("Leier ");
+            string account = DatabaseStandIn.NewKey("K");
+            DatabaseStandIn.Insert(conn, "lealease", "lealease_id", "int", lease, "leafreq_type", "varchar2", "M3");
+            DatabaseStandIn.Insert(conn, "leaaddtype", "leaadd_id", "int", lease, "ecoact_code", "varchar2", account);
+            DatabaseStandIn.Insert(conn, "ecoact", "ecoact_code", "varchar2", account, "description", "varchar2", "Husleie");
+            DatabaseStandIn.Insert(conn, "ecorep", "ecorep_id", "int", lease, "name", "varchar2", name + "B");
+            DatabaseStandIn.Insert(conn, "ecorep", "ecorep_id", "int", lease + 1, "name", "varchar2", name + "A");
+            DatabaseStandIn.Insert(conn, "leaserep", "leaserep_id", "int", lease, "lealease_id", "int", lease, "ecorep_id", "int", lease, "pay_flag", "int", -1, "contract_flag", "int", -1);
+            DatabaseStandIn.Insert(conn, "leaserep", "leaserep_id", "int", lease + 1, "lealease_id", "int", lease, "ecorep_id", "int", lease + 1, "pay_flag", "int", 0, "contract_flag", "int", -1);
+            DatabaseStandIn.Insert(conn, "leasepro", "leasepro_id", "int", lease, "lealease_id", "int", lease, "cost_sq", "double", 100.0, "area", "double", 10.0, "cost_year", "double", 5.0, "leaadd_id", "int", lease);
+            DatabaseStandIn.Insert(conn, "leasepro", "leasepro_id", "int", lease + 1, "lealease_id", "int", lease, "cost_year", "double", 700.0);
+            DatabaseStandIn.Insert(conn, "leasepro", "leasepro_id", "int", lease + 2, "lealease_id", "int", lease, "cost_year", "double", 999.0, "date_to", "date", DateTime.Today.AddDays(-1));
+            DatabaseStandIn.Insert(conn, "lealog", "leaout_id", "int", lease, "lealease_id", "int", lease, "year", "int", 2026, "period_text", "varchar2", "Januar", "inv_period_to", "date", new DateTime(2026, 1, 31));
+            DatabaseStandIn.Insert(conn, "lealog", "leaout_id", "int", lease + 1, "lealease_id", "int", lease, "year", "int", 2026, "period_text", "varchar2", "Februar", "inv_period_to", "date", new DateTime(2026, 2, 28));
+            DatabaseStandIn.Insert(conn, "lealog", "leaout_id", "int", lease + 2, "lealease_id", "int", lease, "year", "int", 2026, "period_text", "varchar2", "Mars", "inv_period_to", "date", new DateTime(2026, 3, 31), "credit_flag", "int", -1);
+            // (Behind the log-on: the classes' statics read the parameters of the start.)
+            var start = BehindLicence.Open("FENRIVIO");
+            DataRow row, obj;
+            try
+            {
+                row = Row("select " + FDVSQL.Objektklasser.LeieKontrakt.LeaLeaseFeltliste + " from lealease where lealease_id = " + lease);
+                obj = handler.GetDataTable(FDVSQL.Objektklasser.LeieKontrakt.LeaseProSQL.Replace("{lealease_id}", lease.ToString())).Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["leasepro_id"]) == lease);
+            }
+            finally
+            {
+                start.Dispose();
+            }
+            Assert.Equal(name + "B", row["betalere"]);
+            Assert.Equal(name + "A, " + name + "B", row["kontraktsparter"]);
+            Assert.Equal("2026 Februar", row["last_invoiced_period"]);
+            Assert.Equal(1700.0, Convert.ToDouble(row["yearly_rent"]));
+            Assert.Equal(250.0, Convert.ToDouble(obj["cost_period"]));
+            Assert.Equal(account + " - Husleie", obj["ecoact_name"]);
+        }
+
+        [Fact]
+        public void InvoiceListMarksPeriodisedInvoicesAndThoseGivenByHand()
+        {
+            // The invoice list (InvoiceDatabaseHandler.FetchInvoices) through the *_has_accrual
+            // functions: an invoice with a line to be periodised (periodrule J) is Periodisert, one
+            // whose line's periodisation was given by hand (periods_number) Periodisering overstyrt;
+            // in the basis (leaoutdet) and posted (lealogdet).
+            int invoice = DatabaseStandIn.NewNumber();
+            for (int i = 0; i < 3; i++)
+                DatabaseStandIn.Insert(conn, "leaout", "leaout_id", "int", invoice + i, "lealease_id", "int", invoice);
+            DatabaseStandIn.Insert(conn, "leaoutdet", "leaoutdet_id", "int", invoice, "leaout_id", "int", invoice, "periodrule", "varchar2", "J");
+            DatabaseStandIn.Insert(conn, "leaoutdet", "leaoutdet_id", "int", invoice + 1, "leaout_id", "int", invoice + 1, "periodrule", "varchar2", "I", "periods_number", "int", 4);
+            DatabaseStandIn.Insert(conn, "leaoutdet", "leaoutdet_id", "int", invoice + 2, "leaout_id", "int", invoice + 2, "periodrule", "varchar2", "N");
+            DatabaseStandIn.Insert(conn, "lealog", "leaout_id", "int", invoice + 3, "lealease_id", "int", invoice);
+            DatabaseStandIn.Insert(conn, "lealogdet", "leaoutdet_id", "int", invoice + 3, "leaout_id", "int", invoice + 3, "periodrule", "varchar2", "J", "periods_start", "date", new DateTime(2026, 1, 1));
+            // (Behind the log-on: the classes' statics read the parameters of the start.)
+            var start = BehindLicence.Open("FENRIVIO");
+            try
+            {
+                var list = new RentalModule.Database.InvoiceDatabaseHandler();
+                var basis = list.FetchInvoices(null, new System.Collections.Generic.List<int> { invoice, invoice + 1, invoice + 2 }, null, false, true).OrderBy(i => i.InvoiceID);
+                Assert.Equal(new[] { "1/0", "0/1", "0/0" }, basis.Select(i => i.HasAccrual + "/" + i.HasAccrualOverride).ToArray());
+                var posted = list.FetchInvoices(null, new System.Collections.Generic.List<int> { invoice + 3 }, null, true, true);
+                Assert.Equal(new[] { "1/1" }, posted.Select(i => i.HasAccrual + "/" + i.HasAccrualOverride).ToArray());
+            }
+            finally
+            {
+                start.Dispose();
+            }
         }
 
         [Fact]

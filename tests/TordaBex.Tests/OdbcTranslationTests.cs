@@ -9,7 +9,7 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// The ODBC branch of both layers' TranslateSQL (DatabaseProvider, cDBProviderSpecific): Oracle's
-    /// to_char of a number and to_char(date, 'J'), which MariaDB's to_char refuses, Oracle's delete
+    /// to_char of a number and to_char(date, 'J' or 'IW'), which MariaDB's to_char refuses, sysdate + n days, Oracle's delete
     /// without FROM, the column named sql, a comment without a space after its dashes
     /// and the update of a column list from one subquery, on the stand-in.
     /// </summary>
@@ -57,6 +57,24 @@ namespace TordaBex.Tests
             Assert.Equal("2460369", table.Rows[0]["j"]);
             Assert.Equal(3, Convert.ToInt32(table.Rows[0]["dager"]));
             Assert.Equal("2024", table.Rows[0]["aar"]);
+        }
+
+        [Fact]
+        public void DaysAddedToSysdateAndIsoWeekThroughDatabaseHandler()
+        {
+            // Query 814's "forfdato < sysdate + 30" and week column (to_char(forfdato, 'IW')).
+            var handler = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            int objectid = DatabaseStandIn.NewNumber();
+            int rows = 0;
+            handler.NewInsertCommand("insert into t100jobbplan (objectid, forfdato) values (?, ?)");
+            handler.NewParameterValue("Insert", "objectid", "int", 0, objectid);
+            handler.NewParameterValue("Insert", "forfdato", "date", 0, DateTime.Today.AddDays(20));
+            Assert.Equal("OK", handler.ExecuteInsertSQL(ref rows));
+
+            DataTable table = handler.GetDataTable("select to_char(forfdato, 'IW') as uke from t100jobbplan where objectid = " + objectid + " and forfdato < sysdate + 30 and forfdato > sysdate +1 and forfdato > sysdate-30");
+            DateTime day = DateTime.Today.AddDays(20), thursday = day.AddDays(3 - ((int)day.DayOfWeek + 6) % 7);
+            Assert.Equal(((thursday.DayOfYear - 1) / 7 + 1).ToString("00"), table.Rows[0]["uke"]);
         }
 
         [Fact]

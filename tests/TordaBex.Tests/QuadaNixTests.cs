@@ -93,7 +93,17 @@ namespace TordaBex.Tests
         [Fact]
         public void WindowLayoutWithoutDatabaseComesFromTheScreen()
         {
-            cJTWinLayout.SetControlSizes();
+            // Without a log-on (other tests may have left the one of theirs).
+            var active = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+            CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler = null;
+            try
+            {
+                cJTWinLayout.SetControlSizes();
+            }
+            finally
+            {
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler = active;
+            }
 
             Rectangle area = Screen.PrimaryScreen.WorkingArea;
             Assert.Equal(area.Width, cJTWinLayout.JTWindowWidth);

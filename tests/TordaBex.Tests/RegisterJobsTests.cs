@@ -59,6 +59,13 @@ namespace TordaBex.Tests
             DatabaseStandIn.Insert(conn, table, values);
         }
 
+        void Sql(string sql)
+        {
+            int rows = 0;
+            conn.NewUpdateCommand(sql);
+            Assert.Equal("OK", conn.ExecuteUpdateSQL(ref rows));
+        }
+
         string Text(string sql)
         {
             var dt = new DataTable();
@@ -144,12 +151,13 @@ namespace TordaBex.Tests
         }
 
         // An equipment row (utstyr) under the test's own key: its code at its level (k1..k10,
-        // from which the program reads an equipment's level) and the timestamp that the
-        // program's updates compare (where objid = ? and timestamp = ?).
+        // from which the program reads an equipment's level; at most 10 characters, as the
+        // program's equipment codes are) and the timestamp that the program's updates compare
+        // (where objid = ? and timestamp = ?).
         int NewEquipment(string name, string category = "U", int level = 5)
         {
             int objid = DatabaseStandIn.NewNumber();
-            string code = DatabaseStandIn.NewKey("E");
+            string code = DatabaseStandIn.NewKey("E").Substring(0, 10);
             Insert("utstyr", "objid", "int", objid, "nivaa", "int", level, "kategori", "varchar2", category,
                 "utstyr_k", "varchar2", code, "k" + level, "varchar2", code, "navn", "varchar2", name, "timestamp", "int", 1);
             return objid;
@@ -190,18 +198,19 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// The room's description changed in its text field and saved with the ribbon's Save is
-        /// read back.
+        /// The room's description changed on its card and saved with the ribbon's Save is read
+        /// back (the card's text field checks its value through either version's cControl).
         /// </summary>
-        [Fact(Skip = "The room card's save (QuadaNix cObjectForm.Save → cForm.Save: ValidateForm, PostFormDataSet) ends in \"Specified cast is not valid.\" before anything is written; not traced further. The room object's own save (FDVSQL Objektklasser.Rom.Save) writes the change.")]
+        [Fact]
         public void RoomChangeIsSaved()
         {
             string bld = DatabaseStandIn.NewKey("B");
             string room = DatabaseStandIn.NewKey("R");
             Insert("probldrom", "probld_code", "varchar2", bld, "probldrom_code", "varchar2", room, "description", "varchar2", "Rom 101", "objid", "int", DatabaseStandIn.NewNumber());
             var rom = Select<QuadaNix.Egenskapsbilder.RomUI>(Node("PROBLDROM", bld + "->" + room));
-            var field = All<DevExpress.XtraEditors.BaseEdit>(rom).First(c => c.Tag is FDVLib.cControl && ((FDVLib.cControl)c.Tag).FieldName == "description");
-            field.EditValue = "Rom 102";
+            // (The window is never shown here, so its fields' bindings are not live: the change
+            // goes into the form's data, as the equipment test's does.)
+            rom.FormDataSet.Tables["probldrom"].Rows[0]["description"] = "Rom 102";
             Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save"));
             Assert.Equal("Rom 102", Text("select description from probldrom where probldrom_code = '" + room + "'"));
             NoPrompts();
@@ -211,7 +220,7 @@ namespace TordaBex.Tests
         /// The property's flat, ground property, transaction and rights nodes open LeilighetUI,
         /// GrunnEiendomUI, ProTransForm and ProRettighetForm.
         /// </summary>
-        [Fact(Skip = "The setup data holds the object classes and detail layouts (objektklassedefinisjon, objektledetekster) of PRO, PROBLD, PROBLDFLOOR and PROBLDROM only: for PROBLDFLAT, PROGROUND, PROTRANS and PRORETTIGHET the forms find no layout and cDetails gives cEmptyForm.")]
+        [Fact]
         public void PropertyPartNodesOpenTheirForms()
         {
             string bld = DatabaseStandIn.NewKey("B");
@@ -232,7 +241,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>The building and floor nodes open BygningUI and FloorUI.</summary>
-        [Fact(Skip = "The building and floor cards load through the product's own database functions get_acc_*_for_building / get_acc_*_for_floor (041 Bygning.cs:626, Etasje.cs:33), which the scripts don't define, and Bygning/Etasje need the object class rows of their detail tables (objektklassedefinisjon for probldfloor, probldflat, probldrom, probldzone under PROBLD; without them 041 Bygning.cs:114 meets a null table).")]
+        [Fact]
         public void BuildingAndFloorNodesOpenTheirForms()
         {
             string bld = DatabaseStandIn.NewKey("B");
@@ -277,28 +286,50 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Copy and Paste of an equipment node onto an area (category R, level 1; cJTEvent through
-        /// cClipBoard) makes a copy under it; Cut and Paste moves it to another area; Delete
-        /// (answered yes) removes it.
+        /// NewFolder_Warrant on a rights folder (category R, level 1) makes a folder under it at
+        /// level 2, with its own serial number as its code there (cEquipment.InsertNewEquip), and
+        /// gives the tree its new node.
         /// </summary>
-        [Fact(Skip = "Under the plain code plan (EquipCodePlan not EBL) cClipBoard.PasteAllowed lets equipment onto rights and contract folders (R/K) only (037 cDragDrop.cs:402, EquipmentIsNotPastedOntoEquipment); the copy there stops in cEquipment.CopyEquipment (037 cEquipment.4.cs:137: InsertMissingParents / PARENTCODESNOTEXISTS, whose text is empty without programtekster rows) with an empty message; not traced further.")]
-        public void EquipmentIsCopiedMovedAndDeletedThroughTheEvents()
+        [Fact]
+        public void RightsFolderGetsANewFolder()
         {
-            int area = NewEquipment("Anlegg A", "R", 1);
-            int other = NewEquipment("Anlegg B", "R", 1);
-            string name = DatabaseStandIn.NewKey("Motor ");
-            int equipment = NewEquipment(name);
+            int rights = NewEquipment("Rettigheter A", "R", 1);
+            string result = Event("NewFolder_Warrant", OldNode("R", rights.ToString()));
+            Assert.True(result.StartsWith("AddNewTreeNode_"), result + "; prompts: " + string.Join(" | ", start.Prompts));
+            string folder = result.Substring("AddNewTreeNode_".Length);
+            Assert.Equal("R|2|" + rights + "|" + folder, Text("select kategori || '|' || nivaa || '|' || parent_objid || '|' || k2 from utstyr where objid = " + folder));
+            NoPrompts();
+        }
 
-            Event("Copy", OldNode("U", equipment.ToString()));
-            Answer("Yes", () => Event("Paste", OldNode("R", area.ToString())));
-            Assert.True("1" == Text("select count(*) from utstyr where parent_objid = " + area + " and navn = '" + name + "'"), string.Join(" | ", start.Prompts));
+        /// <summary>
+        /// Copy and Paste of a right (equipment of category R, level 2) onto another rights folder
+        /// (level 1; cJTEvent through cClipBoard) makes a copy under it with the folder's code at
+        /// level 1; Cut and Paste moves the right to a third folder; Delete (answered yes) removes
+        /// it. (Under the plain code plan rights and contracts are what the clipboard moves:
+        /// cClipBoard.PasteAllowed takes R/K folders as targets, and the copy's codes must find a
+        /// parent of its own category, cEquipment.CheckCodeForLevel.)
+        /// </summary>
+        [Fact]
+        public void RightIsCopiedMovedAndDeletedThroughTheEvents()
+        {
+            int folder = NewEquipment("Rettigheter A", "R", 1);
+            int target = NewEquipment("Rettigheter B", "R", 1);
+            int other = NewEquipment("Rettigheter C", "R", 1);
+            string name = DatabaseStandIn.NewKey("Veirett ");
+            int right = NewEquipment(name, "R", 2);
+            Sql("update utstyr set parent_objid = " + folder + ", k1 = (select k1 from utstyr where objid = " + folder + ") where objid = " + right);
+            Func<string, int, int, WELDEBEX.cNodeType> node = (cat, objid, level) => { var n = OldNode(cat, objid.ToString()); n.NodeLevel = level; return n; };
 
-            Event("Cut", OldNode("U", equipment.ToString()));
-            Answer("Yes", () => Event("Paste", OldNode("R", other.ToString())));
-            Assert.Equal(other.ToString(), Text("select parent_objid from utstyr where objid = " + equipment));
+            Event("Copy", node("R", right, 2));
+            Answer("Yes", () => Event("Paste", node("R", target, 1)));
+            Assert.True(Text("select k1 from utstyr where objid = " + target) + "|2" == Text("select k1 || '|' || nivaa from utstyr where parent_objid = " + target + " and navn = '" + name + "'"), string.Join(" | ", start.Prompts));
 
-            Assert.Equal("NodeDeleted", Answer("Yes", () => Event("Delete", OldNode("U", equipment.ToString()))));
-            Assert.Null(Text("select objid from utstyr where objid = " + equipment));
+            Event("Cut", node("R", right, 2));
+            Answer("Yes", () => Event("Paste", node("R", other, 1)));
+            Assert.Equal(other.ToString(), Text("select parent_objid from utstyr where objid = " + right));
+
+            Assert.Equal("NodeDeleted", Answer("Yes", () => Event("Delete", node("R", right, 2))));
+            Assert.Null(Text("select objid from utstyr where objid = " + right));
         }
 
         /// <summary>
@@ -335,13 +366,31 @@ namespace TordaBex.Tests
             Assert.Null(Text("select objid from utstyr where objid = " + child));
         }
 
+        /// <summary>
+        /// The ribbon's MoveIndivid_MoveToDump on an individual that sits on an equipment function
+        /// (answered yes, the date dialog confirmed) discards it: it leaves its function, gets the
+        /// discarded status K and a history row of the move (cEquipForm.MoveIndivid, cIndividual.Move).
+        /// </summary>
+        [Fact]
+        public void IndividualIsDiscarded()
+        {
+            int function = NewEquipment("Pumpefunksjon 1");
+            int individual = DatabaseStandIn.NewNumber();
+            Insert("t243individ", "objectid", "int", individual, "funksjon_objectid", "int", function, "navn", "varchar2", "Pumpe SN1", "status_k", "varchar2", "A", "timestamp", "int", 1);
+            string result = Answer("Yes", () => Answer<QuadaNix.cJTChooseDate, string>(d => true, d => d.DialogResult = DialogResult.OK,
+                () => Event("MoveIndivid_MoveToDump", OldNode("C", individual.ToString()))));
+            Assert.True("MoveIndivid_MoveToDump" == result, result + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal("K|0", Text("select status_k || '|' || funksjon_objectid from t243individ where objectid = " + individual));
+            Assert.Equal(function.ToString() + "|-1", Text("select fra_funksjon_objectid || '|' || til_reslager_k from t244individ_historikk where objectid = " + individual));
+        }
+
         // ---- Search and saved queries ----
 
         /// <summary>
         /// The navigator's search panel (Search_EnterSearch, then the search with the test's
         /// equipment name) lists that equipment.
         /// </summary>
-        [Fact(Skip = "Blocked by the stand-in: the search's equipment list (037 cEquipment.3.cs:838) filters with Oracle's USER pseudo-column, \"(user = 'DRAVORIA' or nvl(utstyr.status,'A') <> 'P')\", which MariaDB reads as a column (Unknown column 'user'); the ODBC layer's TranslateSQL has no rewrite for it yet. The search module itself is now in the setup data (jtsokemoduler Search_Utstyr, module UTSTYR in t131moduler).")]
+        [Fact]
         public void SearchPanelFindsTheEquipmentByName()
         {
             string name = DatabaseStandIn.NewKey("Sokbar ");
@@ -355,15 +404,18 @@ namespace TordaBex.Tests
         }
 
         /// <summary>A saved query (brukersporringer) selected in the tree runs and lists its rows.</summary>
-        [Fact(Skip = "The user-query node gives the explorer's TreeList view, but QuadaNix cJTListGrid.UpdateFromNode (through WELDEBEX cJTGetDataLists) leaves the list without a data source and shows no message; not traced further (the setup data holds no listledetekster rows for the list's columns).")]
+        [Fact]
         public void SavedQueryRunsAndListsItsRows()
         {
             string name = DatabaseStandIn.NewKey("Sporring ");
             int equipment = NewEquipment(name);
             int index = 1000000000 + DatabaseStandIn.NewNumber() % 100000000;
             Insert("brukersporringer", "indeks", "int", index, "brukerid", "varchar2", FDVLib.cStartData.JTUser.ToUpper(), "kategori", "varchar2", "U",
-                "objtabell", "varchar2", "utstyr", "navn_no", "varchar2", name, "sql_tekst", "varchar2", "select objid, navn from utstyr where navn = '" + name + "'");
-            var node = new FDVSQL.cNodeType(db) { ObjectCategory = "U", NodeCode = index.ToString(), NodeName = name, NodeType = "USERQUERY" };
+                "objtabell", "varchar2", "utstyr", "navn", "varchar2", name, "navn_no", "varchar2", name, "sql_tekst", "varchar2", "select * from utstyr where navn = '" + name + "'");
+            // The node as the navigator's saved-query link makes it (cJTNavBarControl.ShowUserQuery).
+            var saved = new DataSet();
+            Assert.Equal("OK", db.GetDataSet(saved, "brukersporringer", "select brukerid, indeks, kategori, navn, navn_no, navn_en, navn_se, navn_de, navn_es, navn_fr, xml_id, parent_objectid, objvariant, sql_tekst, objtabell from brukersporringer where indeks = " + index));
+            var node = new FDVSQL.cNodeType(db, saved.Tables[0].Rows[0], "brukersporringer");
             Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("TreeNodeSelectedFromTree", node));
             Assert.True(ListRows().Any(r => r.Contains(name) || r.Contains(equipment.ToString())), "rows: " + string.Join(" / ", ListRows().Select(r => string.Join(",", r))) + "; prompts: " + string.Join(" | ", start.Prompts));
         }
@@ -403,6 +455,28 @@ namespace TordaBex.Tests
             answered = false;
             Answer<SeldaNex.Dialogbilder.LagerTransaksjon, string>(d => !answered, d => { answered = true; fill(d); }, () => Event("LagerUttak", OldNode("LAGER", store)));
             Assert.Equal(5m, Number("select antall from t135ressurser where kode = '" + article + "' and lager = '" + store + "'"));
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// SetReceivedStatus_Received on an approved order that is ordered (status B) marks the
+        /// order and its open lines received into the store (M), each line delivered in full at
+        /// its estimated price (cOrder.SetReceivedStatus).
+        /// </summary>
+        [Fact]
+        public void OrderIsMarkedReceived()
+        {
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
+            string article = DatabaseStandIn.NewKey("A");
+            string order = DatabaseStandIn.NewKey("B");
+            Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
+            Insert("t45reserve_del", "resdel_k", "varchar2", article, "navn", "varchar2", "Pakning " + article, "enhet", "varchar2", "STK", "timestamp", "int", 1);
+            Insert("t09bestilling", "bestref_k", "varchar2", order, "status", "varchar2", "B", "bestilling_godkjent", "varchar2", "J", "reslager_k", "varchar2", store, "timestamp", "int", 1);
+            Insert("t10bestillings_linje", "bestref_k", "varchar2", order, "indeks", "int", 1, "resdel_k", "varchar2", article, "reslager_k", "varchar2", store,
+                "antall", "double", 3.0, "antatt_pris", "double", 120.0, "status", "varchar2", "B");
+            Assert.Equal("NodeUpdated", Event("SetReceivedStatus_Received", OldNode("BESTORDER", order)));
+            Assert.Equal("M", Text("select status from t09bestilling where bestref_k = '" + order + "'"));
+            Assert.Equal("M|3|120", Text("select status || '|' || levant || '|' || pris from t10bestillings_linje where bestref_k = '" + order + "'"));
             NoPrompts();
         }
 
@@ -463,18 +537,41 @@ namespace TordaBex.Tests
         [Fact]
         public void WinMapFindsTheObjectOfAWorkOrderUntilItIsDeleted()
         {
+            // (The setup data has the link off, WinMapLink = N: the test's start data turns it on
+            // for this test only.)
             DataTable parameters = Field<DataSet>(typeof(JTLib.cStartData), "startdata").Tables["jtparameters"];
+            var before = new Dictionary<string, object>();
             foreach (string[] p in new[] { new[] { "WinMapLink", "J" }, new[] { "WinMapLinkSourceConnection", "tekok" }, new[] { "WinMapLinkDestConnection", "winmap" } })
-                if (parameters.Select("parametername = '" + p[0] + "'").Length == 0)
+            {
+                DataRow[] rows = parameters.Select("parametername = '" + p[0] + "'");
+                before[p[0]] = rows.Length == 0 ? null : rows[0]["parametervalue"];
+                if (rows.Length == 0)
                     parameters.Rows.Add(p[0], p[1]);
-            int tekok = 10000001 + DatabaseStandIn.NewNumber() % 1000000;
-            int job = DatabaseStandIn.NewNumber();
-            SeldaNex.cISYWinMap.InsertWorkOrder(tekok, job);
-            SeldaNex.cISYWinMap.DisplayObject(tekok);
-            NoPrompts();
-            SeldaNex.cISYWinMap.DeleteWorkOrder(tekok, job);
-            Answer("OK", () => { SeldaNex.cISYWinMap.DisplayObject(tekok); return ""; });
-            Assert.Contains(start.Prompts, p => p.Contains("Det finnes ikke noe objekt"));
+                else
+                    rows[0]["parametervalue"] = p[1];
+            }
+            try
+            {
+                int tekok = 10000001 + DatabaseStandIn.NewNumber() % 1000000;
+                int job = DatabaseStandIn.NewNumber();
+                SeldaNex.cISYWinMap.InsertWorkOrder(tekok, job);
+                SeldaNex.cISYWinMap.DisplayObject(tekok);
+                NoPrompts();
+                SeldaNex.cISYWinMap.DeleteWorkOrder(tekok, job);
+                Answer("OK", () => { SeldaNex.cISYWinMap.DisplayObject(tekok); return ""; });
+                Assert.Contains(start.Prompts, p => p.Contains("Det finnes ikke noe objekt"));
+            }
+            finally
+            {
+                foreach (KeyValuePair<string, object> p in before)
+                {
+                    DataRow row = parameters.Select("parametername = '" + p.Key + "'")[0];
+                    if (p.Value == null)
+                        parameters.Rows.Remove(row);
+                    else
+                        row["parametervalue"] = p.Value;
+                }
+            }
         }
     }
 }

@@ -61,6 +61,8 @@ namespace TordaBex.Tests
                 { "AutomaticKpiUpdate", kpiupdate ? "J" : "N" },
                 { "VismaEDIPath", Visma },
                 { "VismaClientNumber", "4711" },
+                // The scanned vouchers (cInvoiceForm.ShowInvoice: <FakturaSti>/<year>/<number>.pdf).
+                { "FakturaSti", Path.Combine(Folder, "bilag") },
                 { "InvoiceIntegrationType", "file" },
                 { "InvoiceFileType", InvoiceFileType },
                 { "InvoiceFileExtension", "txt" },
@@ -275,6 +277,28 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// A contract node (LEALEASE) in the detail view opens the contract in LeiekontraktUI; its
+        /// description changed and saved with the ribbon's Save is read back. (The window is not
+        /// shown, so its fields' bindings are not active: the change is made in the form's row, as
+        /// the description field's binding writes it.)
+        /// </summary>
+        [Fact]
+        public void ContractNodeOpensTheContractAndSavesItsChange()
+        {
+            int lease = NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true));
+
+            var form = Select<QuadaNix.LeiekontraktUI>(Node("LEALEASE", lease.ToString(), true));
+            DataRow contract = form.FormDataSet.Tables["lealease"].Rows[0];
+            Assert.Equal("Kontrakt " + lease, contract["description"]);
+            Assert.Contains(All<DevExpress.XtraEditors.BaseEdit>(form), c => c.Tag is FDVLib.cControl && ((FDVLib.cControl)c.Tag).FieldName == "description");
+            contract["description"] = "Kontrakt " + lease + " endret";
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save"));
+
+            Assert.Equal("Kontrakt " + lease + " endret", Text("select description from lealease where lealease_id = " + lease));
+            NoPrompts();
+        }
+
+        /// <summary>
         /// The invoicing check of a contract (Fakturering.CheckContract) passes a contract whose
         /// tenant pays, and refuses one without a tenant as not invoiceable.
         /// </summary>
@@ -410,6 +434,56 @@ namespace TordaBex.Tests
             Assert.Equal("1500.00", Text("select cost_year from proleaadd where proleaadd_id = " + price));
         }
 
+        /// <summary>
+        /// SettlementMainView (an explorer event of the setup data's menu) lists last year's
+        /// management costs (managementcost) for settlement, one row per property and account:
+        /// the property's own costs and its buildings' costs summed apart, none settled yet; a row
+        /// settled (SettlementForm, approved and saved) is written to leasettlement with its costs.
+        /// </summary>
+        [Fact]
+        public void SettlementListsLastYearsCostsAndSavesTheApprovedSettlement()
+        {
+            string pro = NewProperty();
+            string account = DatabaseStandIn.NewKey("A");
+            int year = DateTime.Now.Year - 1;
+            Sql("insert into ecoact (ecoact_code, description) values ('" + account + "', 'Strøm')");
+            foreach (var cost in new[] { Tuple.Create("null", 1000), Tuple.Create("null", 500), Tuple.Create("'B1'", 300) })
+                Sql("insert into managementcost (managementcost_id, ecoact_code, accounting_year, accounting_month, property_code, building_code, amount) values (" +
+                    DatabaseStandIn.NewNumber() + ", '" + account + "', " + year + ", 3, '" + pro + "', " + cost.Item1 + ", " + cost.Item2 + ")");
+
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("SettlementMainView"));
+            var view = Application.OpenForms.OfType<QuadaNix.RentalGUI.View.SettlementMainView>().SingleOrDefault();
+            Assert.True(view != null, "SettlementMainView not opened; prompts: " + string.Join(" | ", start.Prompts));
+            try
+            {
+                var shown = (List<RentalModule.Model.Settlement.PropertySettlement>)Field<DevExpress.XtraGrid.GridControl>(view, "gridControl1").DataSource;
+                var row = shown.Single(s => s.ProCode == pro);
+                Assert.Equal(account + "|Strøm|" + account + "|" + year + "|1500|300|False",
+                    row.Account + "|" + row.AccountName + "|" + row.SettlementAccount + "|" + row.AccountingYear + "|" + row.IncurredAmountForProperty.ToString("0") + "|" + row.IncurredAmountForBuildings.ToString("0") + "|" + row.SettlementApproved);
+                NoPrompts();
+
+                // The row settled (its settlement form approved and saved) is written with its costs.
+                var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(view, "gridControl1").MainView;
+                int handle = Enumerable.Range(0, grid.DataRowCount).Single(i => grid.GetRow(i) == row);
+                grid.ClearSelection();
+                grid.FocusedRowHandle = handle;
+                grid.SelectRow(handle);
+                Answer<QuadaNix.RentalGUI.View.SettlementForm>(form =>
+                {
+                    Field<DevExpress.XtraEditors.CheckEdit>(form, "approvedCheckEdit").Checked = true;
+                    Field<DevExpress.XtraEditors.SimpleButton>(form, "saveButton").PerformClick();
+                }, () => { typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<DevExpress.XtraEditors.SimpleButton>(view, "settlementButton"), new object[] { EventArgs.Empty }); return ""; });
+                NoPrompts();
+                Assert.True(row.SettlementApproved);
+                Assert.Equal(account + "|" + year + "|" + FDVLib.cStartData.JTUser, Text("select ecoact_code || '|' || accounting_year || '|' || settlement_approved_by from leasettlement where property_code = '" + pro + "'"));
+                Assert.Equal("3", Text("select count(*) from leasettlement_managementcost where leasettlement_id = " + row.SettlementId));
+            }
+            finally
+            {
+                view.Dispose();
+            }
+        }
+
         // ---- Invoicing ----
 
         /// <summary>
@@ -529,6 +603,28 @@ namespace TordaBex.Tests
             Assert.Equal("MessageBoxForm: : " + JTLib.cJTApplicationText.GetUserMessage("EXPDEPCOMPLETE"), start.Prompts.Single());
         }
 
+        /// <summary>
+        /// A voucher node (BILAG) opens the voucher (t155konteringsbilag) in cInvoiceForm; its
+        /// ShowBilag looks for the scanned voucher under FakturaSti, in the folder of the
+        /// voucher date's year, and tells the user when there is none.
+        /// </summary>
+        [Fact]
+        public void VoucherNodeOpensTheVoucherAndTellsAMissingScan()
+        {
+            int voucher = DatabaseStandIn.NewNumber();
+            Sql("insert into t155konteringsbilag (objectid, bilagsnummer, bilagsdato, kategori, status) values (" + voucher + ", 'B" + voucher + "', to_date('2025-05-02', 'YYYY-MM-DD'), 'BILAG', 'REG')");
+
+            // (A node whose tree row shows no list: its form opens in the detail pane.)
+            var node = Node("BILAG", voucher.ToString());
+            node.ShowList = false;
+            var form = Select<QuadaNix.cInvoiceForm>(node);
+            Assert.Equal("B" + voucher, form.FormDataSet.Tables["t155konteringsbilag"].Rows[0]["bilagsnummer"]);
+            NoPrompts();
+
+            form.PerformEvent("ShowBilag");
+            Assert.Equal("MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("BILAGFILENOTFOUND"), start.Prompts.Single());
+        }
+
         // ---- Initiatives ----
 
         /// <summary>
@@ -561,6 +657,32 @@ namespace TordaBex.Tests
             var bill = InitiativeModule.Models.Invoice.GetInvoiceForId(invoice.InvoiceId);
             Assert.Equal("F-1 50000 Delfaktura", bill.InvoiceNumber + " " + bill.InvoiceSum.ToString("0") + " " + bill.Description);
             Assert.Equal(procurement.MainContract.ContractId.ToString(), Text("select contract_id from invoice where invoice_id = " + invoice.InvoiceId));
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// A measure node (TILTAK) opens cTiltakForm on the measure (t274tiltak), which shows the
+        /// estimated and used costs of its work orders (costs_job over their resources); an
+        /// estimate above the measure's expected cost (entr_kost) is marked red.
+        /// </summary>
+        [Fact]
+        public void MeasureNodeShowsItsWorkOrdersCosts()
+        {
+            int measure = DatabaseStandIn.NewNumber();
+            int job = DatabaseStandIn.NewNumber();
+            Sql("insert into t274tiltak (objectid, navn, entr_kost) values (" + measure + ", 'Nytt tak', 1000)");
+            Sql("insert into t24jobb_historikk (objectid, navn, tiltak_id) values (" + job + ", 'Taktekking', " + measure + ")");
+            Sql("insert into t135ressurser (objectid, ressnr, antall_est, antall, pris) values (" + job + ", 1, 3, 1, 500)");
+
+            var node = Node("TILTAK", measure.ToString());
+            node.ShowList = false;
+            var form = Select<QuadaNix.Egenskapsbilder.cTiltakForm>(node);
+            Assert.Equal("Nytt tak", form.FormDataSet.Tables["tiltak"].Rows[0]["navn"]);
+            var est = Field<SeldaNex.cJTTextEdit>(form, "sum_est");
+            var used = Field<SeldaNex.cJTTextEdit>(form, "sum_fakt");
+            Assert.Equal("1500 500", Convert.ToDouble(est.EditValue) + " " + Convert.ToDouble(used.EditValue));
+            Assert.Equal(System.Drawing.Color.Red, est.BackColor);
+            Assert.NotEqual(System.Drawing.Color.Red, used.BackColor);
             NoPrompts();
         }
 
@@ -640,7 +762,7 @@ namespace TordaBex.Tests
         {
             Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("TreeNodeSelectedFromTree", node));
             T form = All<T>(Explorer).FirstOrDefault(f => !f.IsDisposed);
-            Assert.True(form != null, typeof(T).Name + " not opened for " + node.ObjectCategory + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.True(form != null, typeof(T).Name + " not opened for " + node.ObjectCategory + " (form " + Field<object>(Explorer, "ctl_detform") + "); prompts: " + string.Join(" | ", start.Prompts));
             return form;
         }
 

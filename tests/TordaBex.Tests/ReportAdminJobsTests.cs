@@ -321,6 +321,55 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Print_All from the explorer's list (a navigator search's result): the list grid's
+        /// report wizard (QuadaNix cJTReportWizard), with a list report exported to an .xlsx file,
+        /// writes the list's rows (the grid stand-in's ExportToXlsx).
+        /// </summary>
+        [Fact]
+        public void PrintAllExportsTheListsRowsThroughTheReportWizard()
+        {
+            string name = DatabaseStandIn.NewKey("Liste");
+            Insert("utstyr", "objid", "int", DatabaseStandIn.NewNumber(), "navn", "varchar2", name, "kategori", "varchar2", "U", "nivaa", "int", 1,
+                "k1", "varchar2", DatabaseStandIn.NewKey("K"), "k2", "varchar2", ".", "k3", "varchar2", ".", "timestamp", "int", 1);
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), name + ".xlsx");
+            var navigator = All<QuadaNix.cJTNavBarControl>(start.Form).First();
+            var group = navigator.ActiveGroup;
+            try
+            {
+                navigator.ActiveGroup = navigator.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().First(g => g.Caption == "Søk");
+                var search = All<SeldaNex.cSearch>(navigator).First();
+                Field<Control>(search, "txb_search1").Text = name;
+                search.PerformSearch();
+                List<string> rows = All<QuadaNix.cJTListGrid>(Explorer).Select(g => g.DataSource).OfType<DataTable>()
+                    .SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => r["navn"].ToString()).ToList();
+                Assert.Equal(new[] { name }, rows);
+                bool answered = false;
+                Answering(dialog =>
+                {
+                    var wizard = dialog as QuadaNix.cJTReportWizard;
+                    if (wizard == null) return false;
+                    answered = true;
+                    Field<DevExpress.XtraEditors.RadioGroup>(wizard, "rg_repType").EditValue = "List";
+                    Field<DevExpress.XtraEditors.RadioGroup>(wizard, "rg_output").EditValue = "Export";
+                    Field<SeldaNex.cJTTextEdit>(wizard, "txt_exppath").EditValue = file;
+                    var steps = Field<DevExpress.XtraWizard.WizardControl>(wizard, "wizardControl1");
+                    for (int i = 0; i < 6 && !wizard.IsDisposed && wizard.DialogResult == DialogResult.None; i++)
+                        Field<Button>(steps, "next").PerformClick();
+                    return true;
+                }, () => ExplorerEvent("Print_All"));
+                NoPrompts();
+                Assert.True(answered, "the report wizard did not open");
+                Assert.True(System.IO.File.Exists(file), "no export written");
+                Assert.Contains(System.IO.File.ReadAllLines(file), line => line.Split('\t').Contains(name));
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+                navigator.ActiveGroup = group;
+            }
+        }
+
         // ---- KPI charts ----
 
         /// <summary>
@@ -404,6 +453,91 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Home: cJTHome (as the explorer builds it for the Home view) reads the user's panel
+        /// queries (brukersporringer 111, 112, kategori HOME) and shows each as a panel: the
+        /// wizards panel's header is the query's name and its items the query's wizards.
+        /// </summary>
+        [Fact]
+        public void HomeShowsThePanelsOfTheUsersQueries()
+        {
+            string user = JTLib.cStartData.JTUser.ToUpper();
+            string key = DatabaseStandIn.NewKey("MP");
+            Assert.Equal("0", Text("select count(*) from brukersporringer where brukerid = '" + user + "' and indeks in (111, 112)"));
+            foreach (int indeks in new[] { 111, 112 })
+                Insert("brukersporringer", "brukerid", "varchar2", user, "indeks", "int", indeks, "kategori", "varchar2", "HOME",
+                    "navn", "varchar2", "Veivisere " + indeks + " " + key, "navn_no", "varchar2", "Veivisere " + indeks + " " + key, "navn_en", "varchar2", "Veivisere " + indeks + " " + key,
+                    "sql_tekst", "varchar2", "[wizards;PLASSERING;VARCHAR2;w300:h200],[J;NewWizard;VARCHAR2;Ny arbeidsordre " + indeks + " " + key + "]");
+            try
+            {
+                using (var home = new QuadaNix.cJTHome(ActiveDatabase.DatabaseHandler, "FENRIVIO", "Home", null))
+                {
+                    NoPrompts();
+                    List<string> texts = All<SeldaNex.cJTLabel>(home).Select(l => l.Text.Trim()).ToList();
+                    Assert.Contains("Veivisere 111 " + key, texts);
+                    Assert.Contains("Ny arbeidsordre 111 " + key, texts);
+                    Assert.Contains("Veivisere 112 " + key, texts);
+                    Assert.Contains("Ny arbeidsordre 112 " + key, texts);
+                }
+            }
+            finally
+            {
+                Execute("delete from brukersporringer where navn like 'Veivisere 11_ " + key + "'");
+            }
+        }
+
+        /// <summary>
+        /// ShowMyPageAdminTool opens the my-page setup (ISYMain JTMyPageSetup): the user chosen in
+        /// its MyPageSetup panel shows the setup home (the setup panels of query 5010, one per
+        /// home panel); a panel's name changed there and saved with the explorer's Save is what
+        /// Home then shows as that panel's header.
+        /// </summary>
+        [Fact]
+        public void MyPageSetupChangesAPanelThatHomeShows()
+        {
+            string user = JTLib.cStartData.JTUser.ToUpper();
+            string key = DatabaseStandIn.NewKey("MP");
+            Assert.Equal("0", Text("select count(*) from brukersporringer where (brukerid = '" + user + "' and indeks between 111 and 119) or indeks = 5010"));
+            Insert("brukersporringer", "brukerid", "varchar2", "%", "indeks", "int", 5010, "kategori", "varchar2", "HOME",
+                "navn", "varchar2", "Oppsett " + key, "navn_no", "varchar2", "Oppsett " + key, "navn_en", "varchar2", "Oppsett " + key,
+                "sql_tekst", "varchar2", "[setup;PLASSERING;VARCHAR2;w300:h200]");
+            Insert("brukersporringer", "brukerid", "varchar2", user, "indeks", "int", 111, "kategori", "varchar2", "HOME",
+                "navn", "varchar2", "Veivisere " + key, "navn_no", "varchar2", "Veivisere " + key, "navn_en", "varchar2", "Veivisere " + key,
+                "sql_tekst", "varchar2", "[wizards;PLASSERING;VARCHAR2;w300:h200]");
+            try
+            {
+                bool answered = false;
+                Answering(dialog =>
+                {
+                    var setup = dialog as SeldaNex.ISYMain;
+                    if (setup == null) return false;
+                    answered = true;
+                    try
+                    {
+                        var page = All<QuadaNix.MyPageSetup>(setup).Single();
+                        Field<DevExpress.XtraEditors.BaseEdit>(page, "com_profile").EditValue = user;
+                        var item = All<QuadaNix.cJTMyPageItemSetup>(setup).First(i => Field<int>(i, "i_panelindeks") == 111);
+                        Field<DevExpress.XtraEditors.BaseEdit>(item, "navn").EditValue = "Endret " + key;
+                        var explorer = All<QuadaNix.cJTExplorerTL>(setup).Single();
+                        explorer.ExplorerEvent(explorer, new FDVSQL.cJTEventArgs("Save"));
+                    }
+                    finally
+                    {
+                        setup.Close();
+                    }
+                    return true;
+                }, () => ExplorerEvent("ShowMyPageAdminTool"));
+                NoPrompts();
+                Assert.True(answered, "the my-page setup did not open");
+                using (var home = new QuadaNix.cJTHome(ActiveDatabase.DatabaseHandler, "FENRIVIO", "Home", null))
+                    Assert.Contains("Endret " + key, All<SeldaNex.cJTLabel>(home).Select(l => l.Text.Trim()));
+            }
+            finally
+            {
+                Execute("delete from brukersporringer where (brukerid = '" + user + "' and indeks between 111 and 119) or (brukerid = '%' and indeks = 5010)");
+            }
+        }
+
         // ---- Admin (database owner) ----
 
         // A node of the admin tree: its rows are code rows (objekthierarki's code flag), which
@@ -420,12 +554,14 @@ namespace TordaBex.Tests
         /// user's name changed there and saved through the explorer's Save is read back from
         /// t11bruker.
         /// </summary>
-        [Fact(Skip = "Blocked on setup data: cUserForm is built from layouts that the setup data lacks (listledetekster VGRID BRUKERADMIN with the groups user_info and roller and the rows r_brukerid, r_profil, read at cUserForm.cs:189-193; then the grid layouts ISY_ROLLER/TABELLERFORROLLER, PRIV_O_U, PRIV_A, PRIV_OBJ); without them the form ends in a NullReferenceException, then an index out of range (cUserForm.cs:304).")]
+        [Fact]
         public void AdminUserFormSavesTheUsersChange()
         {
-            string user = DatabaseStandIn.NewKey("U").ToUpper();
+            // (A user id has at most 10 characters; the user is inactive (I): saving an active one
+            // that has no database user asks for a password to create it.)
+            string user = DatabaseStandIn.NewKey("U").ToUpper().Substring(0, 10);
             int objectid = DatabaseStandIn.NewNumber();
-            Insert("t11bruker", "objectid", "int", objectid, "brukerid", "varchar2", user, "navn", "varchar2", "Ola " + user, "status", "varchar2", "A");
+            Insert("t11bruker", "objectid", "int", objectid, "brukerid", "varchar2", user, "navn", "varchar2", "Ola " + user, "status", "varchar2", "I");
             ExplorerEvent("TreeNodeSelectedFromTree", AdminNode("BRUKERE", "B", objectid.ToString()));
             var form = All<QuadaNix.cUserForm>(Explorer).FirstOrDefault();
             Assert.True(form != null, "no user form; prompts: " + string.Join(" | ", start.Prompts));
@@ -439,7 +575,7 @@ namespace TordaBex.Tests
         /// The KPI setup node (KONFIG, JTMT) opens cJTMaltallSetup over jtmaltallstyper; a type's
         /// description changed there and saved is read back.
         /// </summary>
-        [Fact(Skip = "Blocked on setup data: cJTMaltallSetup's detail panel is the objektledetekster layout of category JTMT (its grid JTMT over jtmaltallstyper), which the setup data lacks; with no panel the form disposes itself (cForm.SetDetPanel returns false) and shows no rows.")]
+        [Fact]
         public void KpiSetupSavesAChangedType()
         {
             ExplorerEvent("TreeNodeSelectedFromTree", AdminNode("KONFIG", "JTMT", "KONFIG_JTMT"));
@@ -459,7 +595,7 @@ namespace TordaBex.Tests
         /// fsdraw row) opens the CAD view: ISYCadControl hands the drawing to GaldeVik's CadViewer,
         /// which opens the file that fsdraw.drawing_name names.
         /// </summary>
-        [Fact(Skip = "The view opens the drawing (its settings in fsregistry are read now), but then the renderer (GaldeVik DrawingRenderer.PaintHandler over the Teigha stand-in) reports an error at each paint as a message box, which repeats while the explorer lives; not traced yet.")]
+        [Fact(Skip = "Blocked on the platform: the drawing opens, but its renderer (GaldeVik DrawingRenderer.PaintHandler) calls Windows GDI (gdi32.dll SaveDC, IntersectClipRect, RestoreDC), which Mono maps to libgdiplus, which lacks them: each paint, also one in a later test of this window, ends in EntryPointNotFoundException, shown by CadViewer as a message box. Needs a Mono dllmap for gdi32 (program/App.config).")]
         public void DrawingNodeOpensItsDrawingInTheCadView()
         {
             string pro = DatabaseStandIn.NewKey("P");

@@ -140,6 +140,27 @@ namespace TordaBex.Tests
             }
         }
 
+        [Theory]
+        [InlineData("JTNewWO", "t24jobb_historikk")]
+        [InlineData("JTNewDefect", "t119feil")]
+        public void NewWOAndNewDefectOpenANewRowOnTheEquipment(string mode, string table)
+        {
+            using (var db = Connect())
+            {
+                string altk = DatabaseStandIn.NewKey("ALT");
+                int area, group;
+                int equipment = NewEquipment(db, altk, out area, out group);
+                foreach (string arg in new[] { "objectid=" + equipment, "altK=" + altk })
+                    using (var start = BehindLicence.Open(mode, arg))
+                    {
+                        Assert.Empty(start.Prompts);
+                        var form = (QuadaNix.cForm)DetailForm(start.Form);
+                        Assert.IsType(mode == "JTNewWO" ? typeof(SeldaNex.cWorkOrderForm) : typeof(SeldaNex.cDefectForm), form);
+                        Assert.Equal(equipment.ToString(), form.FormDataSet.Tables[table].Rows[0]["objid"].ToString());
+                    }
+            }
+        }
+
         [Fact]
         public void ViewObjectWithoutAVariantKeepsTheObjectsForm()
         {
@@ -205,6 +226,31 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// ShowMyWorkOrders lists the shared user query 814 in an ISYMain list: the planned jobs
+        /// of the next 30 days that the user (the log-on's person) has hours on, not the others.
+        /// </summary>
+        [Fact]
+        public void ShowMyWorkOrdersListsTheUsersPlannedJobs()
+        {
+            using (var db = Connect())
+            {
+                int mine = DatabaseStandIn.NewNumber(), other = DatabaseStandIn.NewNumber();
+                foreach (int job in new[] { mine, other })
+                    Execute(db, "insert into t100jobbplan (objectid, jobbnavn, forfdato, systemstatus, status_k) values (?, 'Kontroll', ?, 'P', 'A')", job, DateTime.Today.AddDays(7));
+                Execute(db, "insert into t219person_timer (resid, objectid, person_k, timer_est) values (?, ?, 'DRAVORIA', 2)", DatabaseStandIn.NewNumber(), mine);
+                using (var start = BehindLicence.Open("ShowMyWorkOrders"))
+                {
+                    Assert.Empty(start.Prompts);
+                    var explorer = WindowParts.All<QuadaNix.cJTExplorerTL>(Assert.IsType<SeldaNex.ISYMain>(start.Form)).First();
+                    var list = (DataTable)WindowParts.Field<QuadaNix.cJTListGrid>(explorer, "ctl_listgrid").DataSource;
+                    var listed = list.Rows.Cast<DataRow>().Select(r => r["objectid"].ToString()).ToList();
+                    Assert.Contains(mine.ToString(), listed);
+                    Assert.DoesNotContain(other.ToString(), listed);
+                }
+            }
+        }
+
+        /// <summary>
         /// Any other JTAppType is the program's event (cJTEvent.PerformEvent) on the node of
         /// objectid and kategori: Get opens the object's window (shown, so GetFormType gives none).
         /// </summary>
@@ -234,23 +280,33 @@ namespace TordaBex.Tests
 
         // ---- Lists of one item of equipment (cJTShowListFromExternal) ----
 
+        /// <summary>
+        /// ShowWO, ShowHist, ShowDefectList and ShowAOSList list the work orders (job plan),
+        /// executed jobs, defects or job specifications of the equipment (a row each on it, one on
+        /// another item), under a heading that names it.
+        /// </summary>
         [Theory]
-        [InlineData("ShowWO")]
-        [InlineData("ShowHist")]
-        [InlineData("ShowDefectList")]
-        [InlineData("ShowAOSList")]
-        public void ShowListsListTheEquipmentsRows(string mode)
+        [InlineData("ShowWO", "insert into t100jobbplan (objectid, objid, jobbnavn, forfdato, systemstatus, status_k, k1, k2, k3) select ?, objid, navn, sysdate, 'P', 'A', k1, k2, k3 from utstyr where objid = ?")]
+        [InlineData("ShowHist", "insert into t24jobb_historikk (objectid, objid, kategori, navn, status_k, utfort_dato) select ?, objid, 'J', navn, 'U', sysdate from utstyr where objid = ?")]
+        [InlineData("ShowDefectList", "insert into t119feil (objectid, objid, navn, status, dato) select ?, objid, navn, 'R', sysdate from utstyr where objid = ?")]
+        [InlineData("ShowAOSList", "insert into t29jobb_spesifikasjon (objectid, objid, jobbspes_k, ovskrift, status) select ?, objid, navn, navn, 'A' from utstyr where objid = ?")]
+        public void ShowListsListTheEquipmentsRows(string mode, string insert)
         {
             using (var db = Connect())
             {
                 string altk = DatabaseStandIn.NewKey("ALT");
                 int area, group;
                 int equipment = NewEquipment(db, altk, out area, out group);
+                int mine = DatabaseStandIn.NewNumber(), other = DatabaseStandIn.NewNumber();
+                Execute(db, insert, mine, equipment);
+                Execute(db, insert, other, group);
                 using (var start = BehindLicence.Open(mode, "altK=" + altk))
                 {
+                    Assert.Empty(start.Prompts);
                     var list = Assert.IsType<QuadaNix.cJTShowListFromExternal>(start.Form);
-                    // The list's heading names the equipment.
                     Assert.Contains(list.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<Control>()), c => c.Text.EndsWith(" Pumpe"));
+                    var rows = (DataTable)WindowParts.Field<QuadaNix.cJTListGrid>(list, "lov_grid").DataSource;
+                    Assert.Equal(new[] { mine.ToString() }, rows.Rows.Cast<DataRow>().Select(r => r["objectid"].ToString()));
                 }
             }
         }
@@ -266,6 +322,40 @@ namespace TordaBex.Tests
             {
                 Assert.Null(start.Form);
                 Assert.Equal(new[] { Shown("NOOBJECT") }, start.Prompts);
+            }
+        }
+
+        /// <summary>
+        /// ISYDravoRiaInstall opens the install window before any log-on (StartDravoRia with the
+        /// mode alone): no connection is made, and the window starts its log (isyjtlog.log beside
+        /// the program, here the test host, whose file is put back as it was).
+        /// </summary>
+        [Fact]
+        public void InstallOpensBeforeLogOn()
+        {
+            string log = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "isyjtlog.log");
+            byte[] kept = File.Exists(log) ? File.ReadAllBytes(log) : null;
+            Hashtable args = FDVLib.cStartData.JTArgs;
+            string appType = FDVLib.cStartData.JTAppType, appPath = FDVLib.cStartData.ApplicationPath, dataPath = FDVLib.cStartData.DataDirectory;
+            DatabaseHandler active = ActiveDatabase.DatabaseHandler;
+            try
+            {
+                FDVLib.cStartData.JTArgs = new Hashtable();
+                using (Form form = FDVStart.StartDravoRia(new[] { "JTAppType=ISYDravoRiaInstall" }, Application.ExecutablePath, "", true))
+                {
+                    Assert.IsType<SeldaNex.ISYDravoRiaInstall>(form);
+                    Assert.Same(active, ActiveDatabase.DatabaseHandler);
+                    Assert.StartsWith("Start installing", File.ReadAllText(log).Substring(kept == null ? 0 : kept.Length));
+                }
+            }
+            finally
+            {
+                if (kept == null) File.Delete(log); else File.WriteAllBytes(log, kept);
+                ActiveDatabase.DatabaseHandler = active;
+                FDVLib.cStartData.JTArgs = args;
+                FDVLib.cStartData.JTAppType = appType;
+                FDVLib.cStartData.ApplicationPath = appPath;
+                FDVLib.cStartData.DataDirectory = dataPath;
             }
         }
 
@@ -293,6 +383,26 @@ namespace TordaBex.Tests
         }
 
         // ---- The rules under the modes ----
+
+        /// <summary>
+        /// UpdateExternalEquipmentPaths opens no window; without the TekØk module (TEKOK, not in
+        /// this install's t131moduler) it reads nothing and logs its run (no jobs) in db_job_status.
+        /// </summary>
+        [Fact]
+        public void UpdateExternalEquipmentPathsLogsItsRunWithoutTheTekOkModule()
+        {
+            using (var db = Connect())
+            {
+                const string runs = "select count(*) from db_job_status where kategori = 'UPDEXTPATH' and tekst like '%: 0 jobber i database, 0 jobber oppdatert, 0 jobber i jobbplan oppdatert.%'";
+                int before = Convert.ToInt32(Select(db, runs).Rows[0][0]);
+                using (var start = BehindLicence.Open("UpdateExternalEquipmentPaths"))
+                {
+                    Assert.Null(start.Form);
+                    Assert.Empty(start.Prompts);
+                }
+                Assert.Equal(before + 1, Convert.ToInt32(Select(db, runs).Rows[0][0]));
+            }
+        }
 
         /// <summary>
         /// UpdateExternalEquipmentPaths reads the codes of the TekØk Access database through OLE DB,

@@ -257,9 +257,6 @@ namespace TordaBex.Tests
         {
             int equipment = NewEquipment("Pumpe 1");
             string name = DatabaseStandIn.NewKey("AO ");
-            // The map link's setting, off (the wizard tells the map of the new order: cISYWinMap
-            // reads the setting WinMapLink, which the setup data leaves out).
-            using (new Setting("WinMapLink", "N"))
             Answer<SeldaNex.cWorkOrderWizard>(wizard =>
             {
                 Control pages = Field<Control>(wizard, "workOrderWizard");
@@ -437,7 +434,8 @@ namespace TordaBex.Tests
         public void NewChecklistFormSavesTheFormAndItsPoints()
         {
             // A checklist category (t265kvittskjemaer) of two text points (t263kvittpunkter).
-            string category = DatabaseStandIn.NewKey("KS");
+            // (A category of at most 10 characters, as the header's parameter takes it.)
+            string category = DatabaseStandIn.NewKey("KS").Substring(0, 10);
             int equipment = NewEquipment("Rom 9");
             Insert("t265kvittskjemaer", "kategori", "varchar2", category, "ledetekst_no", "varchar2", "Sjekkliste", "ledetekst_en", "varchar2", "Checklist",
                 "def_objectid", "int", equipment, "opprett_feil", "varchar2", "N");
@@ -465,7 +463,8 @@ namespace TordaBex.Tests
                 answers[category + "2"] = "Avvik";
                 Assert.True(form.Save(), string.Join(" | ", start.Prompts));
             }
-            DataRow saved = Row("select skjemaid from t264kvittskjema where objid = " + equipment);
+            DataRow saved = Row("select skjemaid, kategori from t264kvittskjema where objid = " + equipment);
+            Assert.Equal(category, saved["kategori"]);
             int points = 0;
             Assert.Equal("OK", conn.GetInteger("select count(*) from t262kvittskjema_verdi where skjemaid = " + saved["skjemaid"], ref points));
             Assert.Equal(2, points);
@@ -497,7 +496,7 @@ namespace TordaBex.Tests
             foreach (WELDEBEX.cJob job in new[] { first, second })
             {
                 DataRow done = Row("select status_k, pabegynt_dato from t24jobb_historikk where objectid = " + job.ObjectID);
-                Assert.True(WELDEBEX.cJob.IsExecutedStatus(done["status_k"].ToString()), "status " + done["status_k"]);
+                Assert.Equal("U", done["status_k"]);
                 Assert.Equal(new DateTime(2026, 12, 1), Convert.ToDateTime(done["pabegynt_dato"]).Date);
             }
         }
@@ -510,6 +509,162 @@ namespace TordaBex.Tests
                 foreach (Control grandchild in Descendants(child))
                     yield return grandchild;
             }
+        }
+
+        // ---- The explorer's detail forms and the windows the events open ----
+
+        QuadaNix.cJTExplorerTL Explorer
+        {
+            get { return WindowParts.Field<QuadaNix.cJTExplorerTL>(start.Form, "jtexplorer"); }
+        }
+
+        // A tree node selected in the explorer: its detail form (cDetails.GetDetailForm) of type T.
+        T Select<T>(string category, string code) where T : Control
+        {
+            var node = new FDVSQL.cNodeType(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler)
+            { ObjectCategory = category, NodeCode = code, NodeName = code, ShowList = false };
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("TreeNodeSelectedFromTree", node));
+            T form = WindowParts.All<T>(Explorer).FirstOrDefault(f => !f.IsDisposed);
+            Assert.True(form != null, typeof(T).Name + " not opened for " + category + "; prompts: " + string.Join(" | ", start.Prompts));
+            return form;
+        }
+
+        // The window of type T that <paramref name="run"/> shows (not as a dialog), closed after <paramref name="check"/>.
+        void Shown<T>(Action run, Action<T> check) where T : Form
+        {
+            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+            run();
+            T[] shown = Application.OpenForms.OfType<T>().Where(f => !before.Contains(f) && !f.IsDisposed).ToArray();
+            try
+            {
+                Assert.True(shown.Length == 1, typeof(T).Name + " shown: " + shown.Length + "; prompts: " + string.Join(" | ", start.Prompts));
+                check(shown[0]);
+            }
+            finally
+            {
+                foreach (T form in shown)
+                    form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CreateWorkFlowGivesTheOrderTheStepsOfItsTemplate()
+        {
+            // A workflow template (t271workflow_setup) of two steps, of a type of its own.
+            string type = DatabaseStandIn.NewKey("W").Substring(0, 10);
+            Insert("t273workflow_types", "kategori", "varchar2", "ORDRE", "kode", "varchar2", type, "beskrivelse_no", "varchar2", "Godkjenning", "beskrivelse_en", "varchar2", "Approval");
+            for (int i = 1; i <= 2; i++)
+                Insert("t271workflow_setup", "kategori", "varchar2", type, "id", "int", i, "tekst_no", "varchar2", "Steg " + i);
+            WELDEBEX.cJob job = NewJob(NewEquipment("Vifte 12"), DatabaseStandIn.NewKey("AO "));
+
+            // The order has no workflow: asked whether to make one, the user says yes.
+            bool asked = false;
+            start.Answering<Form, string>(f => f.GetType().Name == "MessageBoxForm" && !asked, dialog =>
+            {
+                asked = true;
+                WindowParts.All<Button>(dialog).First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+            }, () => start.Answering<SeldaNex.cJTWorkFlowForm, string>(f => true, f => f.Close(),
+                () => Event("CreateWorkFlow_" + type, Node("J", job.ObjectID))));
+
+            Assert.True(asked, string.Join(" | ", start.Prompts));
+            string workflow = Row("select workflow_id from t24jobb_historikk where objectid = " + job.ObjectID)["workflow_id"].ToString();
+            var dt = new DataTable();
+            Assert.Equal("OK", conn.GetDataTable(ref dt, "select nr, kategori from t272workflow_data where workflow_id = " + workflow + " order by nr"));
+            Assert.Equal(new[] { "1", "2" }, dt.Rows.Cast<DataRow>().Select(r => r["nr"].ToString()).ToArray());
+            Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(type, r["kategori"]));
+        }
+
+        [Fact]
+        public void ShowJobSpesOpensTheOrdersSpecification()
+        {
+            int equipment = NewEquipment("Kjele 13");
+            var js = new WELDEBEX.cJobSpes(conn);
+            js.NewObject(equipment.ToString(), "JS", null);
+            js.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["ovskrift"] = "Ettersyn";
+            Assert.Equal("OK", js.Save());
+            WELDEBEX.cNodeType node = Node("J", "0");
+            node.JSCode = js.ObjectID;
+
+            Shown<SeldaNex.cObjectWindow>(() => Event("ShowJobSpes", node), window =>
+            {
+                var form = Assert.IsType<SeldaNex.cJobSpecificationForm>(window.ObjectForm);
+                Assert.Equal(js.ObjectID, form.FormObjectID);
+            });
+            NoPrompts();
+        }
+
+        [Fact]
+        public void DefectNodeShowsTheDefectForm()
+        {
+            int equipment = NewEquipment("Tavle 14");
+            int defect = DatabaseStandIn.NewNumber();
+            Insert("t119feil", "objectid", "int", defect, "objid", "int", equipment, "navn", "varchar2", "Sprekk",
+                "avviknr", "int", defect % 100000, "dato", "date", new DateTime(2026, 11, 3), "status", "varchar2", "R", "type", "varchar2", "F");
+            var form = Select<QuadaNix.cDefectForm>("F", defect.ToString());
+            Assert.Equal("Sprekk", form.FormDataSet.Tables["t119feil"].Rows[0]["navn"]);
+            NoPrompts();
+        }
+
+        [Fact]
+        public void ConditionNodeShowsTheConditionForm()
+        {
+            int equipment = NewEquipment("Pumpe 15");
+            // A condition of a parameter measured as a number (t159tilstandsparam, t157maletype N).
+            string type = DatabaseStandIn.NewKey("M");
+            Insert("t157maletype", "maletype", "varchar2", type, "verditype", "varchar2", "N", "beskrivelse_no", "varchar2", "Trykk");
+            int parameter = DatabaseStandIn.NewNumber();
+            Insert("t159tilstandsparam", "paramnr", "int", parameter, "maletype", "varchar2", type, "navn", "varchar2", "Trykk");
+            int condition = DatabaseStandIn.NewNumber();
+            Insert("t160tilstander", "objectid", "int", condition, "uts_objectid", "int", equipment, "paramnr", "int", parameter, "beskrivelse", "varchar2", "Trykk");
+
+            var cond = Select<QuadaNix.cConditionForm>("T", condition.ToString());
+            Assert.Equal("Trykk", cond.FormDataSet.Tables["t160tilstander"].Rows[0]["beskrivelse"]);
+            NoPrompts();
+        }
+
+        [Fact]
+        public void AnalysisNodeOpensTheAnalysisForm()
+        {
+            int equipment = NewEquipment("Turbin 16");
+            int analysis = DatabaseStandIn.NewNumber();
+            Insert("t163rcm_analyse", "analyse_id", "int", analysis, "kategori", "varchar2", "RCM", "revisjon", "varchar2", "0", "objid", "int", equipment);
+            // The tree's node of an analysis carries its kind (ObjectCatType), which the window's toolbar reads.
+            WELDEBEX.cNodeType node = Node("ANALYSE", analysis.ToString());
+            node.ObjectCatType = "RCM";
+            Shown<SeldaNex.cObjectWindow>(() => Event("Get", node), window =>
+            {
+                var form = Assert.IsType<SeldaNex.cAnalysisForm>(window.ObjectForm);
+                Assert.Equal(analysis.ToString(), form.FormObjectID);
+                Assert.Equal(equipment.ToString(), form.FormDataSet.Tables["t163rcm_analyse"].Rows[0]["objid"].ToString());
+            });
+            NoPrompts();
+        }
+
+        [Fact]
+        public void SchedulerOfTheOrdersOpens()
+        {
+            Shown<SeldaNex.cJTSchedulerForm>(() => Event("ShowResources_ShowJobs", Node("J", "0")),
+                scheduler => Assert.Single(WindowParts.All<SeldaNex.cJTScheduler>(scheduler), s => !s.IsDisposed));
+            NoPrompts();
+        }
+
+        [Fact]
+        public void TimeSheetOpensOnTheUsersResource()
+        {
+            // 15 hours on a work order over the 15 days around today, registered on the user's
+            // resource (the person of the log-on, t146person.objectid).
+            WELDEBEX.cJob job = NewJob(NewEquipment("Lys 18"), DatabaseStandIn.NewKey("AO "));
+            Insert("t219person_timer", "resid", "int", DatabaseStandIn.NewNumber(), "resourceid", "int", int.Parse(JTLib.cStartData.MyResourceID),
+                "objectid", "int", int.Parse(job.ObjectID), "cost_type", "varchar2", "J", "startdate", "date", DateTime.Today.AddDays(-7),
+                "enddate", "date", DateTime.Today.AddDays(7), "timer", "int", 15);
+            Shown<SeldaNex.cTimeListeForm>(() => Event("VisTimeliste", Node("TIMELISTE", "0")), sheet =>
+            {
+                var hours = (DataTable)WindowParts.All<DevExpress.XtraGrid.GridControl>(sheet).Single().DataSource;
+                DataRow row = hours.Rows.Cast<DataRow>().Single(r => r["objectid"].ToString() == job.ObjectID);
+                // One hour a day on each day of the week shown.
+                Assert.All(hours.Columns.Cast<DataColumn>().Skip(2), c => Assert.Equal(1.0, Convert.ToDouble(row[c])));
+            });
+            NoPrompts();
         }
 
         [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs.")]

@@ -253,6 +253,8 @@ CREATE TABLE t274tiltak (
   godkjent_dato DATE,
   godkjent_av VARCHAR2(100),
   ansvarlig VARCHAR2(100),
+  entr_kost NUMBER(15,2),
+  ecoact_code VARCHAR2(50),
   CONSTRAINT t274tiltak_pk PRIMARY KEY (objectid));
 CREATE TABLE tiltak_arbordr (
   tilt_objectid NUMBER(12),

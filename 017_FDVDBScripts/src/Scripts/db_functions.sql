@@ -172,29 +172,53 @@ v_pro_code := (select min(nvl(lp.pro_code, nvl((select b.pro_code from probld b 
 return v_pro_code;
 end;
 /
--- leaout_has_accrual / lealog_has_accrual (and _override)(leaout_id): 1 when the invoice (in the
---   invoicing basis or posted) is periodised; the scripts hold no periodisation of invoices, so 0.
+-- leaout_has_accrual / lealog_has_accrual (leaout_id): the invoice list's Periodisert: 1 when a line
+--   of the invoice (leaoutdet in the invoicing basis, lealogdet posted) is to be periodised (its
+--   periodrule, from its cost type, is J, as InvoiceLine reads it), else 0.
+-- leaout_has_accrual_override / lealog_has_accrual_override (leaout_id): Periodisering overstyrt: 1
+--   when a line's periodisation was given by hand (its periods_start or periods_number, which the
+--   invoice view edits and the invoice run leaves empty), else 0.
 -- get_invoice_state(leaout_id, lealease_id): the invoice list's colour (InvoiceLegend): 1 the
 --   invoice holds an error (errormessage), 2 its total deviates from the contract's last posted
 --   invoice that is no credit, 3 a rent regulation of the contract falls in its period
 --   (rent_update_approval.next_rent_update_date), else 0.
 create or replace function leaout_has_accrual(p_leaout_id number) return number as
+v_ant number(10);
 begin
+v_ant := (select count(*) from leaoutdet where leaout_id = p_leaout_id and periodrule = 'J');
+if v_ant > 0 then
+return 1;
+end if;
 return 0;
 end;
 /
 create or replace function leaout_has_accrual_override(p_leaout_id number) return number as
+v_ant number(10);
 begin
+v_ant := (select count(*) from leaoutdet where leaout_id = p_leaout_id and (periods_start is not null or periods_number is not null));
+if v_ant > 0 then
+return 1;
+end if;
 return 0;
 end;
 /
 create or replace function lealog_has_accrual(p_leaout_id number) return number as
+v_ant number(10);
 begin
+v_ant := (select count(*) from lealogdet where leaout_id = p_leaout_id and periodrule = 'J');
+if v_ant > 0 then
+return 1;
+end if;
 return 0;
 end;
 /
 create or replace function lealog_has_accrual_override(p_leaout_id number) return number as
+v_ant number(10);
 begin
+v_ant := (select count(*) from lealogdet where leaout_id = p_leaout_id and (periods_start is not null or periods_number is not null));
+if v_ant > 0 then
+return 1;
+end if;
 return 0;
 end;
 /
@@ -203,5 +227,40 @@ v_state number(2);
 begin
 select case when o.errormessage is not null then 1 when exists (select 1 from lealog g where g.leaout_id = (select max(h.leaout_id) from lealog h where h.lealease_id = p_lealease_id and nvl(h.credit_flag, 0) = 0) and g.total_amount <> o.total_amount) then 2 when exists (select 1 from rent_update_approval r where r.lealease_id = p_lealease_id and r.next_rent_update_date between o.inv_period_from and o.inv_period_to) then 3 else 0 end into v_state from leaout o where o.leaout_id = p_leaout_id;
 return v_state;
+end;
+/
+-- get_last_invoiced_period(lealease_id): the contract list's last_invoiced_period: the year and
+--   period text of the contract's latest posted invoice (lealog) that is no credit, by its period's
+--   end (the greatest such text when two end the same day).
+-- sum_rent_contract(lealease_id): the contract list's yearly_rent: the yearly rent of the contract's
+--   objects (leasepro) still running (no end date or one after today), each as the contract's object
+--   list counts it (calculated_cost_year: price per unit times area, else the month's rent times
+--   12, else the year's).
+-- get_settlement_account / get_admin_account(ecoact_code, 0): the accounts on which the property and
+--   contract settlement (043 SettlementDatabaseHandler) settles a cost account and charges its
+--   administration surcharge. Nothing in the code or the scripts maps one account to another, so a
+--   cost is settled and charged on its own account.
+create or replace function get_last_invoiced_period(p_lealease_id number) return varchar2 as
+v_periode varchar2(255);
+begin
+v_periode := (select max(g.year || ' ' || g.period_text) from lealog g where g.lealease_id = p_lealease_id and nvl(g.credit_flag, 0) <> -1 and g.inv_period_to = (select max(h.inv_period_to) from lealog h where h.lealease_id = p_lealease_id and nvl(h.credit_flag, 0) <> -1));
+return v_periode;
+end;
+/
+create or replace function sum_rent_contract(p_lealease_id number) return number as
+v_sum number;
+begin
+v_sum := (select sum(case when cost_sq is not null and area is not null then cost_sq * area when cost_month is not null then cost_month * 12 else cost_year end) from leasepro where lealease_id = p_lealease_id and (date_to is null or date_to > sysdate));
+return v_sum;
+end;
+/
+create or replace function get_settlement_account(p_ecoact_code varchar2, p_level number) return varchar2 as
+begin
+return p_ecoact_code;
+end;
+/
+create or replace function get_admin_account(p_ecoact_code varchar2, p_level number) return varchar2 as
+begin
+return p_ecoact_code;
 end;
 /

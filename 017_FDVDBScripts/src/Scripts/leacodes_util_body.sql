@@ -9,6 +9,14 @@
 --   rentable rooms, added up over the floor (CFLR), the building (CBLD), the property (CPRO) and
 --   the company (CCOMP); on the floor and in the building a room in zones counts only the rooms
 --   that share one of its zones, a room in none only the rooms in none. 0 for any other room.
+-- get_cost_for_period(leasepro_id): the contract object list's cost_period: the object's yearly rent
+--   (as its calculated_cost_year) over the invoice periods of a year by the contract's payment term
+--   (M1, M2, M3, M4, M6, M12: months a period); none for another term.
+-- get_ecoorg_code / get_ecoact_code / get_ecoserv_code / get_ecocost_code(code, cost type, article,
+--   the object's codes ..., property, format): the accounting dimension of a contract line: its own
+--   code, else its cost type's (leaaddtype); with the format CN (the lists' *_name columns) the code
+--   and its name ("code - name": ecoorg.name, ecoact/ecoserv/ecocost.description). No code reads a
+--   dimension from the article or the object, so those are not used.
 create or replace package body leacodes_util as
 function get_leaseobject_area(p_pro_code varchar2, p_probld_code varchar2, p_probldfloor_code varchar2, p_probldflat_code varchar2, p_probldzone_code varchar2, p_probldrom_code varchar2, p_proland_code varchar2, p_proground_code varchar2) return number as
 v_area number;
@@ -75,6 +83,48 @@ v_pct := v_pct + v_common / v_full * 100;
 end if;
 end if;
 return v_pct;
+end;
+function get_cost_for_period(p_leasepro_id number) return number as
+v_cost number;
+begin
+v_cost := (select (case when p.cost_sq is not null and p.area is not null then p.cost_sq * p.area when p.cost_month is not null then p.cost_month * 12 else p.cost_year end) * (case l.leafreq_type when 'M1' then 1 when 'M2' then 2 when 'M3' then 3 when 'M4' then 4 when 'M6' then 6 when 'M12' then 12 end) / 12 from leasepro p, lealease l where p.leasepro_id = p_leasepro_id and l.lealease_id = p.lealease_id);
+return v_cost;
+end;
+function get_ecoorg_code(p_code varchar2, p_leaadd_id number, p_article varchar2, p_obj1 varchar2, p_obj2 varchar2, p_pro_code varchar2, p_format varchar2) return varchar2 as
+v_code varchar2(50);
+begin
+v_code := nvl(p_code, (select max(ecoorg_code) from leaaddtype where leaadd_id = p_leaadd_id));
+if v_code is not null and p_format = 'CN' then
+return v_code || ' - ' || (select max(name) from ecoorg where ecoorg_code = v_code);
+end if;
+return v_code;
+end;
+function get_ecoact_code(p_code varchar2, p_leaadd_id number, p_article varchar2, p_obj1 varchar2, p_obj2 varchar2, p_obj3 varchar2, p_pro_code varchar2, p_format varchar2) return varchar2 as
+v_code varchar2(50);
+begin
+v_code := nvl(p_code, (select max(ecoact_code) from leaaddtype where leaadd_id = p_leaadd_id));
+if v_code is not null and p_format = 'CN' then
+return v_code || ' - ' || (select max(description) from ecoact where ecoact_code = v_code);
+end if;
+return v_code;
+end;
+function get_ecoserv_code(p_code varchar2, p_leaadd_id number, p_article varchar2, p_obj1 varchar2, p_obj2 varchar2, p_obj3 varchar2, p_pro_code varchar2, p_format varchar2) return varchar2 as
+v_code varchar2(50);
+begin
+v_code := nvl(p_code, (select max(ecoserv_code) from leaaddtype where leaadd_id = p_leaadd_id));
+if v_code is not null and p_format = 'CN' then
+return v_code || ' - ' || (select max(description) from ecoserv where ecoserv_code = v_code);
+end if;
+return v_code;
+end;
+function get_ecocost_code(p_code varchar2, p_leaadd_id number, p_article varchar2, p_obj1 varchar2, p_obj2 varchar2, p_obj3 varchar2, p_obj4 varchar2, p_pro_code varchar2, p_format varchar2) return varchar2 as
+v_code varchar2(50);
+begin
+v_code := nvl(p_code, (select max(ecocost_code) from leaaddtype where leaadd_id = p_leaadd_id));
+if v_code is not null and p_format = 'CN' then
+return v_code || ' - ' || (select max(description) from ecocost where ecocost_code = v_code);
+end if;
+return v_code;
 end;
 end leacodes_util;
 /

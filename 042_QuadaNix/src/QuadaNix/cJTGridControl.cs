@@ -3724,6 +3724,9 @@ namespace QuadaNix
                         if (s_dberr != "OK")
                             throw new DatabaseException(s_dberr);
                         nodesreturned = savedocs.SavedDocObjects;
+                        // cJTSaveDocObject stores on this handler's cDBConn, another session:
+                        // committed there, cRelTables below finds the new documents.
+                        ((JTDBConn.cDBConn)conn).Commit();
                     }
                     else
                         throw new Exception("NoPrivilegies");
@@ -3770,6 +3773,7 @@ namespace QuadaNix
                         if (s_dberr != "OK")
                             throw new DatabaseException(s_dberr);
                         nodesreturned = savedocs.SavedDocObjects;
+                        ((JTDBConn.cDBConn)conn).Commit();
                     }
                     else
                         throw new Exception("NoPrivilegies");

@@ -444,6 +444,10 @@ namespace QuadaNix
 
 					if (b_colsuc && ds.Tables.Count > 0)
 					{
+						// The lower-case names the code reads (nivaa) find these columns only where the
+						// culture takes "AA" for "aa" ignoring case; Mono's Norwegian collation doesn't.
+						if (string.Compare("AA", "aa", ds.Locale, System.Globalization.CompareOptions.IgnoreCase) != 0)
+							ds.Locale = System.Globalization.CultureInfo.InvariantCulture;
 						foreach (DataColumn dc in ds.Tables[0].Columns)
 						{
 							dc.ColumnName = dc.ColumnName.ToUpper();

@@ -24,5 +24,11 @@ namespace QuadaNix
                 GetData(jtnode.NodeCode);
             }
         }
+
+        // The detail view saves its property form through SaveForm.
+        public new bool SaveForm()
+        {
+            return Save();
+        }
     }
 }
