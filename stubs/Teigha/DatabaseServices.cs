@@ -183,9 +183,8 @@ namespace Teigha.DatabaseServices
     public class MText : Entity
     {
         public Point3d Location { get; set; }
-        public string Contents { get; set; }
-        /// <summary>Hands the text to the callback as one fragment.</summary>
-        public void ExplodeFragments(MTextFragmentCallback callback) { callback(new MTextFragment { Text = Contents }, null); }
+        /// <summary>Hands the text (none: no drawing file is read) to the callback as one fragment.</summary>
+        public void ExplodeFragments(MTextFragmentCallback callback) { callback(new MTextFragment(), null); }
     }
 
     public class AttributeReference : DBText

@@ -229,7 +229,7 @@ namespace TordaBex.Tests
         /// NewDBDoc_DocLink: the user gives a link and then its name; the link is registered as
         /// the document's file name under that title, no file is stored, and the card opens on it.
         /// </summary>
-        [Fact(Skip = "The link's input box (cJTInputBox.AddBrowseButton) builds a cJTCodeTextEdit whose constructor sets Properties.Buttons[0] (038 cJTCodeTextEdit.cs:112), and the DevExpress stand-in's ButtonEdit has no default button (stubs/DevExpress/Editors/Repository.cs RepositoryItemButtonEdit): ArgumentOutOfRangeException, shown as the card's message")]
+        [Fact]
         public void NewDocumentLinkRegistersTheLinkUnderItsNameAndOpensItsCard()
         {
             string folder;
@@ -262,7 +262,8 @@ namespace TordaBex.Tests
                     DataRow doc = Pending("select dok_tittel, dok_filnavn, doc_id from t110dok_dokument where objectid = " + objectid).Rows[0];
                     Assert.Equal(title, doc["dok_tittel"].ToString());
                     Assert.Equal(link, doc["dok_filnavn"].ToString());
-                    Assert.Equal(DBNull.Value, doc["doc_id"]);
+                    // No stored file: doc_id 0, as cJTSaveDocObject.SaveOneObject writes it for a link.
+                    Assert.Equal("0", doc["doc_id"].ToString());
                 }
                 Assert.Empty(Directory.GetFiles(Path.Combine(folder, "documents")));
             }
@@ -294,6 +295,38 @@ namespace TordaBex.Tests
                 DataRow doc = (DataRow)Assert.Single(Committed("select d.reg_som from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment).Rows);
                 Assert.Equal(regsom, doc["reg_som"].ToString());
                 Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Directory.GetFiles(Path.Combine(folder, store)).Single()));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// NewRel_DocFromDB / NewRel_ImageFromDB (Edit tab, on an item of equipment): the register
+        /// of documents or images (cLOV over the explorer) opens, the user returns the stored one
+        /// its list shows, and it is related to the equipment (t114dok_utstyr) and stays saved.
+        /// </summary>
+        [Theory]
+        [InlineData("NewRel_DocFromDB", "D")]
+        [InlineData("NewRel_ImageFromDB", "I")]
+        public void NewRelationFromTheRegisterRelatesThePickedOneToTheEquipment(string command, string category)
+        {
+            string folder;
+            using (var start = Open(out folder))
+            {
+                int equipment = NewEquipment();
+                int objectid = category == "I" ? NewImage(folder, "Tavlerom", 2) : NewDocument(folder, "Tekst");
+                var ds = new DataSet();
+                Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataSet(ds, "t110dok_dokument", "select * from t110dok_dokument where objectid = " + objectid));
+                start.Prompts.Clear();
+                start.Answering<SeldaNex.cLOV, string>(f => true, register =>
+                {
+                    var explorer = Field<QuadaNix.cJTExplorerTL>(register, "jtexplorer");
+                    explorer.ExplorerEvent(explorer, new FDVSQL.cJTSearchEventArgs("ShowSearchInExplorer", ds, category));
+                    explorer.ExplorerEvent(register, new FDVSQL.cJTEventArgs("Exit_Return"));
+                }, () => new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent(command, new ArrayList { EquipmentNode(equipment) }));
+                start.CloseDialogs();
+                Assert.Empty(start.Prompts);
+                DataRow rel = (DataRow)Assert.Single(Committed("select d.objectid from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment).Rows);
+                Assert.Equal(objectid.ToString(), rel["objectid"].ToString());
             }
             Directory.Delete(folder, true);
         }

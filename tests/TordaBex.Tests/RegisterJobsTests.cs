@@ -253,6 +253,52 @@ namespace TordaBex.Tests
             NoPrompts();
         }
 
+        // A detail grid's toolbar button of the tag, clicked as the user does.
+        static void Tool(QuadaNix.cJTDetailGridControl grid, string tag)
+        {
+            var bar = Field<DevExpress.XtraBars.BarManager>(Field<QuadaNix.cJTDevExToolStrip>(grid, "det_toolstrip"), "barMan");
+            bar.Items.Cast<DevExpress.XtraBars.BarItem>().Last(i => (string)i.Tag == tag).PerformClick();
+        }
+
+        // The link input box (cJTSaveDocObject.FetchDocumentLink) answered with the link and,
+        // shown again, with its name.
+        static void GiveLink(SeldaNex.cJTInputBox box, string link, string title)
+        {
+            box.VisibleChanged += (s, e) =>
+            {
+                if (box.Visible)
+                    box.BeginInvoke((Action)(() => { box.InputValue = title; Field<Button>(box, "btn_ok").PerformClick(); }));
+            };
+            box.InputValue = link;
+            Field<Button>(box, "btn_ok").PerformClick();
+        }
+
+        /// <summary>
+        /// A document link added on the property card's document tab (NewRel_DocLink: the link,
+        /// then its name) is registered and related to the property (objekt_rel_tekst, PRO_DOC)
+        /// when the card is saved. (SeldaNex's cJTSaveDocObject hands back WELDEBEX's nodes, which
+        /// the card reads as FDVSQL's.)
+        /// </summary>
+        [Fact(Skip = "The setup's property layout (objektledetekster PRO/STD) has no document grid (DOC_U) with its list columns, so EiendomUI has no document tab to add the link on")]
+        public void DocumentLinkIsRelatedToTheProperty()
+        {
+            string pro = DatabaseStandIn.NewKey("P");
+            Insert("pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber());
+            var node = Node("PRO", pro);
+            node.ShowDetailForm = true;
+            var card = Select<QuadaNix.EiendomUI>(node);
+            string link = "http://dokumenter.example/" + DatabaseStandIn.NewKey("d") + ".pdf";
+            string title = DatabaseStandIn.NewKey("Skjote ");
+            Answer<SeldaNex.cJTInputBox, string>(b => true, b => GiveLink(b, link, title),
+                () => { Tool(Field<QuadaNix.cJTDetailGridControl>(card, "griddoc"), "NewRel_DocLink"); return ""; });
+            DataRow rel = card.FormDataSet.Tables["objekt_rel_tekst_d"].Rows.Cast<DataRow>().SingleOrDefault(r => r.RowState != DataRowState.Deleted && r["dok_tittel"].ToString() == title);
+            Assert.True(rel != null, string.Join(" | ", start.Prompts));
+            Assert.Equal(pro, rel["kode_1"].ToString());
+            Answer("Yes", () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save")); return ""; });
+            Assert.True(link == Text("select d.dok_filnavn from objekt_rel_tekst r, t110dok_dokument d where to_char(d.objectid) = r.kode_2 and r.reltype = 'PRO_DOC' and r.kode_1 = '" + pro + "'"), string.Join(" | ", start.Prompts));
+            NoPrompts();
+        }
+
         // The rows of the explorer's lists (each cell as text).
         List<string[]> ListRows()
         {
@@ -384,6 +430,80 @@ namespace TordaBex.Tests
             Assert.Equal(function.ToString() + "|-1", Text("select fra_funksjon_objectid || '|' || til_reslager_k from t244individ_historikk where objectid = " + individual));
         }
 
+        /// <summary>
+        /// New_Equip on an equipment folder (level 1) opens a new item of equipment in the property
+        /// window (cObjectWindow with cEquipForm); its name filled in and saved, it is read back
+        /// under the folder at level 2.
+        /// </summary>
+        [Fact]
+        public void NewEquipmentIsMadeAndSaved()
+        {
+            int folder = NewEquipment("Anlegg A", "U", 1);
+            string name = DatabaseStandIn.NewKey("Ny vifte ");
+            var node = OldNode("U", folder.ToString());
+            node.NodeLevel = 1;
+            Assert.Equal("CallForm_New_Equip", Event("New_Equip", node));
+            var window = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().LastOrDefault(w => !w.IsDisposed);
+            Assert.True(window != null, string.Join(" | ", start.Prompts));
+            using (window)
+            {
+                var form = Assert.IsType<SeldaNex.cEquipForm>(window.ObjectForm);
+                // (The user gives the new item its name and its code at its level.)
+                DataRow row = form.FormDataSet.Tables["utstyr"].Rows[0];
+                Assert.Equal(folder + "|2", row["parent_objid"] + "|" + row["nivaa"]);
+                string code = DatabaseStandIn.NewKey("N").Substring(0, 10);
+                row["navn"] = name;
+                row["k2"] = code;
+                row["utstyr_k"] = code;
+                Assert.True(Answer("Yes", () => form.Save()), string.Join(" | ", start.Prompts));
+            }
+            Assert.Equal(folder + "|2", Text("select parent_objid || '|' || nivaa from utstyr where navn = '" + name + "'"));
+        }
+
+        // An individual (t243individ) on an equipment function.
+        int NewIndividual(int function)
+        {
+            int individual = DatabaseStandIn.NewNumber();
+            Insert("t243individ", "objectid", "int", individual, "funksjon_objectid", "int", function, "navn", "varchar2", "Pumpe SN" + individual, "status_k", "varchar2", "A", "timestamp", "int", 1);
+            return individual;
+        }
+
+        /// <summary>
+        /// The ribbon's MoveIndivid_MoveToStore on an individual that sits on an equipment function
+        /// (the store picked in the list of stores, the date dialog confirmed) moves it into that
+        /// store: it leaves its function and the history row names the store (cIndividual.Move).
+        /// </summary>
+        [Fact]
+        public void IndividualIsMovedToAStore()
+        {
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
+            Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
+            int function = NewEquipment("Pumpefunksjon 2");
+            int individual = NewIndividual(function);
+            string result = Answer<SeldaNex.cLOV, string>(l => true, l =>
+            {
+                typeof(SeldaNex.cLOV).GetField("chosennodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, new ArrayList { OldNode("LAGER", store) });
+                l.DialogResult = DialogResult.OK;
+            }, () => Answer<QuadaNix.cJTChooseDate, string>(d => true, d => d.DialogResult = DialogResult.OK,
+                () => Event("MoveIndivid_MoveToStore", OldNode("C", individual.ToString()))));
+            Assert.True("MoveIndivid_MoveToStore" == result, result + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal("0", Text("select funksjon_objectid from t243individ where objectid = " + individual));
+            Assert.Equal(function + "|" + store, Text("select fra_funksjon_objectid || '|' || til_reslager_k from t244individ_historikk where objectid = " + individual));
+        }
+
+        /// <summary>
+        /// MoveIndivid_AddIndivid on an equipment function that has no individual (answered yes)
+        /// makes one on it (cIndividual.NewObject).
+        /// </summary>
+        [Fact]
+        public void IndividualIsMadeOnAFunction()
+        {
+            int function = NewEquipment("Pumpefunksjon 3");
+            string result = Answer("Yes", () => Event("MoveIndivid_AddIndivid", OldNode("U", function.ToString())));
+            Assert.True("MoveIndivid_AddIndivid" == result, result + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal(1m, Number("select count(*) from t243individ where funksjon_objectid = " + function));
+        }
+
         // ---- Search and saved queries ----
 
         /// <summary>
@@ -477,6 +597,27 @@ namespace TordaBex.Tests
             Assert.Equal("NodeUpdated", Event("SetReceivedStatus_Received", OldNode("BESTORDER", order)));
             Assert.Equal("M", Text("select status from t09bestilling where bestref_k = '" + order + "'"));
             Assert.Equal("M|3|120", Text("select status || '|' || levant || '|' || pris from t10bestillings_linje where bestref_k = '" + order + "'"));
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// A store and an article node open cStoreForm and cArticleForm; a text changed there and
+        /// saved with the ribbon's Save is read back.
+        /// </summary>
+        [Theory]
+        [InlineData("LAGER", "cStoreForm", "t90lager", "reslager_k", "navn")]
+        [InlineData("RESDEL", "cArticleForm", "t45reserve_del", "resdel_k", "navn")]
+        public void StoreAndArticleNodesOpenTheirFormsAndSave(string category, string formName, string table, string key, string column)
+        {
+            string code = DatabaseStandIn.NewKey("K").Substring(0, 10);
+            Insert(table, key, "varchar2", code, column, "varchar2", "Før " + code, "timestamp", "int", 1);
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("TreeNodeSelectedFromTree", Node(category, code)));
+            var form = All<QuadaNix.cForm>(Explorer).FirstOrDefault(f => !f.IsDisposed && f.GetType().Name == formName);
+            Assert.True(form != null, formName + " not opened (view " + Field<string>(Explorer, "s_currentview") + ", form " + Field<object>(Explorer, "ctl_detform") + "); prompts: " + string.Join(" | ", start.Prompts));
+            string text = DatabaseStandIn.NewKey("Etter ");
+            form.FormDataSet.Tables[table].Rows[0][column] = text;
+            Answer("Yes", () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save")); return ""; });
+            Assert.True(text == Text("select " + column + " from " + table + " where " + key + " = '" + code + "'"), string.Join(" | ", start.Prompts));
             NoPrompts();
         }
 

@@ -625,6 +625,66 @@ namespace TordaBex.Tests
             Assert.Equal("MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("BILAGFILENOTFOUND"), start.Prompts.Single());
         }
 
+        /// <summary>
+        /// The explorer's ShowBilag on a voucher list (the search module's result, Search_Invoice:
+        /// rows of t155konteringsbilag) looks for the selected voucher's scan by its number and
+        /// date (the list node's NodeProperty1 and NodeDate) and tells the user there is none.
+        /// </summary>
+        [Fact]
+        public void VoucherListsShowBilagTellsAMissingScan()
+        {
+            int voucher = VoucherList();
+
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("ShowBilag"));
+            Assert.Equal("MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("BILAGFILENOTFOUND"), start.Prompts.Single());
+        }
+
+        /// <summary>
+        /// The explorer's PrintBilag on a voucher list: the report wizard (cJTReportWizard,
+        /// PrintInvoice), finished with its default output, previews the selected voucher's
+        /// detail report (cJTDetailReportForm, the voucher's layout), whose document holds its number.
+        /// </summary>
+        [Fact]
+        public void VoucherListsPrintBilagPreviewsTheVouchersReport()
+        {
+            int voucher = VoucherList();
+            Func<Form[]> previews = () => Application.OpenForms.Cast<Form>().Where(f => f.Controls.Count == 1 && f.Controls[0] is TextBox && ((TextBox)f.Controls[0]).ReadOnly).ToArray();
+            foreach (Form f in previews())
+                f.Close();
+            try
+            {
+                Answer<QuadaNix.cJTReportWizard>(wizard =>
+                {
+                    var steps = Field<DevExpress.XtraWizard.WizardControl>(wizard, "wizardControl1");
+                    for (int i = 0; i < 6 && !wizard.IsDisposed && wizard.DialogResult == DialogResult.None; i++)
+                        Field<Button>(steps, "next").PerformClick();
+                }, () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("PrintBilag")); return ""; });
+                NoPrompts();
+                Assert.Contains(previews(), f => f.Controls[0].Text.Contains("B" + voucher));
+            }
+            finally
+            {
+                foreach (Form f in previews())
+                    f.Close();
+            }
+        }
+
+        // A voucher dated 2 May 2025, listed in the explorer as the search module lists the
+        // vouchers it finds, and selected there.
+        int VoucherList()
+        {
+            int voucher = DatabaseStandIn.NewNumber();
+            Sql("insert into t155konteringsbilag (objectid, bilagsnummer, bilagsdato, kategori, status) values (" + voucher + ", 'B" + voucher + "', to_date('2025-05-02', 'YYYY-MM-DD'), 'BILAG', 'REG')");
+            var ds = new DataSet();
+            Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataSet(ds, "t155konteringsbilag", "select * from t155konteringsbilag where objectid = " + voucher));
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTSearchEventArgs("ShowSearchInExplorer", ds, "BILAG"));
+            var node = Field<FDVSQL.cNodeType>(Explorer, "active_list_node");
+            Assert.True(node != null, "no voucher selected; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal("B" + voucher + " 2025-05-02", node.NodeProperty1 + " " + node.NodeDate.ToString("yyyy-MM-dd"));
+            start.Prompts.Clear();
+            return voucher;
+        }
+
         // ---- Initiatives ----
 
         /// <summary>
@@ -683,6 +743,30 @@ namespace TordaBex.Tests
             Assert.Equal("1500 500", Convert.ToDouble(est.EditValue) + " " + Convert.ToDouble(used.EditValue));
             Assert.Equal(System.Drawing.Color.Red, est.BackColor);
             Assert.NotEqual(System.Drawing.Color.Red, used.BackColor);
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// cTiltakForm's grid of work orders (TILT_AO) is built on the measure, whose table tilt_ao
+        /// (the setup's select of TILTAK/TILT_AO on the measure's objectid) holds the measure's work
+        /// orders and not another measure's.
+        /// </summary>
+        [Fact]
+        public void MeasureFormListsItsWorkOrders()
+        {
+            int measure = DatabaseStandIn.NewNumber();
+            int job = DatabaseStandIn.NewNumber();
+            int other = DatabaseStandIn.NewNumber();
+            Sql("insert into t274tiltak (objectid, navn) values (" + measure + ", 'Ny fasade')");
+            Sql("insert into t24jobb_historikk (objectid, navn, tiltak_id) values (" + job + ", 'Fasadevask', " + measure + ")");
+            Sql("insert into t24jobb_historikk (objectid, navn, tiltak_id) values (" + other + ", 'Annet', " + (measure + 1) + ")");
+
+            var node = Node("TILTAK", measure.ToString());
+            node.ShowList = false;
+            var form = Select<QuadaNix.Egenskapsbilder.cTiltakForm>(node);
+            Assert.True(Field<QuadaNix.cJTDetailGridControl>(form, "gridao") != null, "no grid TILT_AO; prompts: " + string.Join(" | ", start.Prompts));
+            var table = form.FormDataSet.Tables["tilt_ao"];
+            Assert.Equal(new[] { job + " Fasadevask AO" }, table.Rows.Cast<DataRow>().Select(r => r["ao_objectid"] + " " + r["navn"] + " " + r["ao_type"]));
             NoPrompts();
         }
 

@@ -588,6 +588,25 @@ namespace TordaBex.Tests
             Assert.Equal("Strøm " + window.ChartType, Text("select beskrivelse_no from jtmaltallstyper where mttype = '" + window.ChartType + "'"));
         }
 
+        /// <summary>
+        /// A code-table node (ISYKODER, ISYKODE_OBJGRP) opens the code form (cISYCodeForm) over
+        /// the element groups (objgrp); a group's description changed there and saved is read back.
+        /// </summary>
+        [Fact(Skip = "Blocked on setup rows: the code form opens, but its data object (FDVSQL cISYObject) builds its DataSet from objektklassedefinisjon rows of the category (ds_tabellnavn, db_tabellnavn, pk_felt, hovedtabell ...) and isyfdvtabcolumns, and isydravoriadefaultdata.sql holds none for any ISYKODE_ category: the form's DataSet has no table.")]
+        public void AdminCodeFormSavesAChangedCode()
+        {
+            string key = DatabaseStandIn.NewKey("G");
+            Insert("objgrp", "objgrp_code", "varchar2", key, "description_no", "varchar2", "Gruppe " + key);
+            ExplorerEvent("TreeNodeSelectedFromTree", AdminNode("ISYKODER", "ISYKODE_OBJGRP", "ISYKODE_OBJGRP"));
+            var form = All<QuadaNix.cISYCodeForm>(Explorer).FirstOrDefault();
+            Assert.True(form != null, "no code form; prompts: " + string.Join(" | ", start.Prompts));
+            DataTable codes = form.FormDataSet.Tables.Cast<DataTable>().First(t => t.Columns.Contains("objgrp_code"));
+            codes.Rows.Cast<DataRow>().Single(r => r["objgrp_code"].ToString() == key)["description_no"] = "Endret " + key;
+            ExplorerEvent("Save");
+            NoPrompts();
+            Assert.Equal("Endret " + key, Text("select description_no from objgrp where objgrp_code = '" + key + "'"));
+        }
+
         // ---- CAD and BIM views ----
 
         /// <summary>

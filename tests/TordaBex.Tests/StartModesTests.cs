@@ -434,5 +434,42 @@ namespace TordaBex.Tests
                 Assert.Equal("5;12;10000040", Select(db, "select extequippath from t24jobb_historikk where objectid = " + job).Rows[0][0]);
             }
         }
+
+        /// <summary>
+        /// JTPrintObject (objectid): the object's detail report opens as a modal preview (the
+        /// reporting stand-in's plain window, read and closed by a timer made before the start,
+        /// so that it ticks ahead of the closer) whose document holds the object's data.
+        /// </summary>
+        [Fact]
+        public void PrintObjectShowsTheObjectsDataInThePreview()
+        {
+            using (var db = Connect())
+            {
+                int area, group;
+                int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
+                string document = null;
+                using (var reader = new Timer { Interval = 1 })
+                {
+                    reader.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Controls.Count == 1 && f.Controls[0] is TextBox).ToArray())
+                        {
+                            document = f.Controls[0].Text;
+                            f.Close();
+                        }
+                    };
+                    reader.Start();
+                    using (var start = BehindLicence.Open("JTPrintObject", "objectid=" + equipment))
+                    {
+                        reader.Stop();
+                        Assert.Null(start.Form);
+                        Assert.Empty(start.Prompts);
+                    }
+                }
+                // (The equipment report's layout, U/REPORT: its name, shown as TEKST, in capitals.)
+                Assert.True(document != null, "no preview");
+                Assert.Contains("Navn:\tPUMPE", document);
+            }
+        }
     }
 }

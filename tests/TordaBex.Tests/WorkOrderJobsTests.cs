@@ -606,6 +606,59 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void DefectWizardSavesTheDefectOnTheEquipmentGiven()
+        {
+            int equipment = NewEquipment("Ventil 19");
+            string name = DatabaseStandIn.NewKey("Lekkasje ");
+            string result = Answer<SeldaNex.cJTDevExWizard>(wizard =>
+            {
+                Control pages = Field<Control>(wizard, "wizardControl1");
+                Next(pages);
+                var fields = WindowParts.All<SeldaNex.cJTTextEdit>(wizard).ToDictionary(t => t.Name.ToLower());
+                fields["objid"].EditValue = equipment.ToString();
+                fields["navn"].EditValue = name;
+                // Leaving a field writes it to the defect (its binding's OnValidation).
+                foreach (Binding binding in fields.Values.SelectMany(f => f.DataBindings.Cast<Binding>()))
+                    binding.WriteValue();
+                for (int i = 0; i < 5 && !wizard.IsDisposed && wizard.Visible; i++)
+                    Next(pages);
+            }, () => Event("NewWizard_Defect", Node("F", "0")));
+
+            NoPrompts();
+            Assert.Equal("ObjectCreated", result);
+            DataRow defect = Row("select objid, type, status from t119feil where navn = '" + name + "'");
+            Assert.Equal(equipment.ToString(), defect["objid"].ToString());
+            Assert.Equal("F", defect["type"]);
+            Assert.Equal("R", defect["status"]);
+        }
+
+        [Fact]
+        public void NonConformanceWizardNumbersTheCaseByTheEquipmentsArea()
+        {
+            string area = DatabaseStandIn.NewKey("K");
+            int equipment = NewEquipment("Port 20", area);
+            string name = DatabaseStandIn.NewKey("Avvik ");
+            Answer<SeldaNex.cJTDevExWizard>(wizard =>
+            {
+                Control pages = Field<Control>(wizard, "wizardControl1");
+                Next(pages);
+                var fields = WindowParts.All<SeldaNex.cJTTextEdit>(wizard).ToDictionary(t => t.Name.ToLower());
+                fields["objid"].EditValue = equipment.ToString();
+                fields["navn"].EditValue = name;
+                foreach (Binding binding in fields.Values.SelectMany(f => f.DataBindings.Cast<Binding>()))
+                    binding.WriteValue();
+                for (int i = 0; i < 5 && !wizard.IsDisposed && wizard.Visible; i++)
+                    Next(pages);
+            }, () => Event("NewWizard_NonConf", Node("A", "0")));
+
+            NoPrompts();
+            DataRow case_ = Row("select type, avviknr from t119feil where navn = '" + name + "'");
+            Assert.Equal("A", case_["type"]);
+            // The first case of the area this year: k1-001-year.
+            Assert.Equal(area + "-001-" + DateTime.Today.Year, case_["avviknr"].ToString());
+        }
+
+        [Fact]
         public void ConditionNodeShowsTheConditionForm()
         {
             int equipment = NewEquipment("Pumpe 15");
@@ -638,6 +691,24 @@ namespace TordaBex.Tests
                 Assert.Equal(equipment.ToString(), form.FormDataSet.Tables["t163rcm_analyse"].Rows[0]["objid"].ToString());
             });
             NoPrompts();
+        }
+
+        [Fact]
+        public void CopyAnalysisCopiesTheTickedAnalysisAsANewRevisionZero()
+        {
+            // A revised analysis (revision 1): its copy starts at revision 0 (a copy of a revision 0
+            // on the same equipment would be the same analysis, refused as ANALYSISEXISTS).
+            int equipment = NewEquipment("Turbin 21");
+            int analysis = DatabaseStandIn.NewNumber();
+            Insert("t163rcm_analyse", "analyse_id", "int", analysis, "kategori", "varchar2", "RCM", "revisjon", "varchar2", "1", "objid", "int", equipment);
+            WELDEBEX.cNodeType node = Node("ANALYSE", analysis.ToString());
+            node.ObjectCatType = "RCM";
+            Shown<SeldaNex.cCopyAnalysisWindow>(() => Event("CopyAnalysis", node),
+                window => Field<SeldaNex.cJTButton>(window, "btn_copy").PerformClick());
+            NoPrompts();
+            var dt = new DataTable();
+            Assert.Equal("OK", conn.GetDataTable(ref dt, "select revisjon from t163rcm_analyse where objid = " + equipment + " and analyse_id <> " + analysis));
+            Assert.Equal("0", Assert.Single(dt.Rows.Cast<DataRow>())["revisjon"].ToString());
         }
 
         [Fact]

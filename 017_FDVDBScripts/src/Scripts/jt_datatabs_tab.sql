@@ -292,6 +292,7 @@ CREATE TABLE t24jobb_historikk (
 CREATE TABLE t29jobb_spesifikasjon (
   objectid NUMBER(12),
   objid NUMBER(12),
+  tiltak_id NUMBER(12),
   kategori VARCHAR2(20),
   jobbspes_k VARCHAR2(30),
   ovskrift VARCHAR2(255),
@@ -1080,7 +1081,7 @@ CREATE TABLE t119feil (
   avd VARCHAR2(255),
   avvik_feil VARCHAR2(255),
   avvik_feiljobb VARCHAR2(255),
-  avviknr NUMBER(12),
+  avviknr VARCHAR2(30),
   avviksoppr VARCHAR2(255),
   avvikstype VARCHAR2(50),
   avvist VARCHAR2(255),

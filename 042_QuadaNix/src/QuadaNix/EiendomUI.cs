@@ -1122,7 +1122,7 @@ namespace QuadaNix
                 {
                     for(int i = 0; i < devs.Count; i++)
                     {
-                        FDVSQL.cNodeType nod = (FDVSQL.cNodeType)devs[i];
+                        FDVSQL.cNodeType nod = devs[i] as FDVSQL.cNodeType ?? (FDVSQL.cNodeType)(WELDEBEX.cNodeType)devs[i];
                         if(nod != null)
                         {
                             DataTable dt = new DataTable();
@@ -1201,7 +1201,7 @@ namespace QuadaNix
                 {
                     for(int i = 0; i < devs.Count; i++)
                     {
-                        FDVSQL.cNodeType nod = (FDVSQL.cNodeType)devs[i];
+                        FDVSQL.cNodeType nod = devs[i] as FDVSQL.cNodeType ?? (FDVSQL.cNodeType)(WELDEBEX.cNodeType)devs[i];
                         if(nod != null)
                         {
                             DataRow dr = FormDataSet.Tables["objekt_rel_tekst_i"].NewRow();

@@ -804,7 +804,7 @@ namespace QuadaNix {
 						}
 						if (ctl_tree.SelectedNode != null && ctl_tree.SelectedNode.Tag != null) 
 						{
-							nodetoselect = (cNodeType)ctl_tree.SelectedNode.Tag;
+							nodetoselect = (cNodeType)(WELDEBEX.cNodeType)ctl_tree.SelectedNode.Tag;
 						}
 					}
 					else 
@@ -950,7 +950,7 @@ namespace QuadaNix {
 					{
 						if (ctl_tree.SelectedNode != null) 
 						{
-							nodetoselect = (cNodeType)ctl_tree.SelectedNode.Tag;
+							nodetoselect = (cNodeType)(WELDEBEX.cNodeType)ctl_tree.SelectedNode.Tag;
 						}
 					}
 					string groupReference = e.Group.Tag.ToString();

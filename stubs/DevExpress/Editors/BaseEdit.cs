@@ -463,20 +463,16 @@ namespace DevExpress.XtraEditors
         public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
         protected override bool IsTextLocked { get { return Properties.TextEditStyle != TextEditStyles.Standard; } }
 
-        /// <summary>The buttons shown: the settings' buttons, or the default one.</summary>
+        /// <summary>The buttons shown: the settings' visible buttons.</summary>
         protected virtual IList<EditorButton> ShownButtons
         {
             get
             {
                 var list = new List<EditorButton>();
                 foreach (EditorButton b in Properties.Buttons) if (b.Visible) list.Add(b);
-                if (Properties.Buttons.Count == 0) list.Add(DefaultButton);
                 return list;
             }
         }
-
-        EditorButton defaultButton;
-        protected EditorButton DefaultButton { get { return defaultButton ?? (defaultButton = new EditorButton(Properties.DefaultButtonKind)); } }
 
         protected override void OnPropertiesChanged()
         {
@@ -535,11 +531,6 @@ namespace DevExpress.XtraEditors
         public event OpenLinkEventHandler OpenLink;
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemHyperLinkEdit(); }
         public new RepositoryItemHyperLinkEdit Properties { get { return (RepositoryItemHyperLinkEdit)base.Properties; } }
-        protected override IList<EditorButton> ShownButtons
-        {
-            get { var l = new List<EditorButton>(); foreach (EditorButton b in Properties.Buttons) if (b.Visible) l.Add(b); return l; }
-        }
-
         public override string DisplayText
         {
             get { return string.IsNullOrEmpty(Properties.Caption) ? base.DisplayText : Properties.Caption; }
@@ -586,7 +577,7 @@ namespace DevExpress.XtraEditors
 
         protected virtual bool IsPopupButton(EditorButton b)
         {
-            return b.Kind == ButtonPredefines.Combo || b.Kind == ButtonPredefines.DropDown || b.Kind == ButtonPredefines.Down || b == DefaultButton;
+            return b.Kind == ButtonPredefines.Combo || b.Kind == ButtonPredefines.DropDown || b.Kind == ButtonPredefines.Down;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

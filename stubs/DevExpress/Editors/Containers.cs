@@ -50,7 +50,6 @@ namespace DevExpress.XtraEditors
         string toolTip;
         public ToolTipController ToolTipController { get; set; }
         public SuperToolTip SuperTip { get; set; }
-        public bool LineVisible { get; set; }
 
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -80,7 +79,7 @@ namespace DevExpress.XtraEditors
             if (a.Options.UseFont) Font = a.Font;
             if (a.Options.UseForeColor) ForeColor = a.ForeColor;
             if (a.Options.UseBackColor) BackColor = a.BackColor;
-            if (a.Options.UseImage || a.Image != null) Image = a.Image;
+            if (a.Image != null) Image = a.Image;
             var h = a.TextOptions.HAlignment; var v = a.TextOptions.VAlignment;
             int col = h == HorzAlignment.Far ? 2 : h == HorzAlignment.Center ? 1 : 0;
             int row = v == VertAlignment.Bottom ? 2 : v == VertAlignment.Center ? 1 : 0;
@@ -391,7 +390,6 @@ namespace DevExpress.XtraEditors
             return item is ListBoxItem li ? li.Value : item;
         }
 
-        public int ItemCount { get { return Items.Count; } }
         public void SelectAll() { for (int i = 0; i < Items.Count; i++) SetSelected(i, true); }
         public void BeginInit() { }
         public void EndInit() { }
@@ -417,7 +415,6 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new CheckedListBoxItemCollection Items { get { return items; } }
-        public object GetItemValue(int index) { return index >= 0 && index < items.Count ? items[index].Value : null; }
 
         void SyncItems()
         {

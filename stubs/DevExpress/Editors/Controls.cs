@@ -9,14 +9,14 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, Combo, Plus, Minus, Delete, OK, SpinUp, SpinDown, Clear, Search, Separator, DropDown }
+    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, Combo, Plus, Delete, OK, SpinUp, SpinDown, Clear, Search, DropDown }
     public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003, Skin }
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
     public enum CheckStyles { Default, Standard, Radio }
     public enum StyleIndeterminate { Unchecked, Inactive, Grayed }
-    public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
+    public enum PictureSizeMode { Clip, Stretch, Zoom }
     public enum ExceptionMode { DisplayError, ThrowException }
-    public enum BestFitMode { None, BestFit }
+    public enum BestFitMode { None }
 
     /// <summary>A button at the side of a button edit.</summary>
     public class EditorButton
@@ -56,7 +56,6 @@ namespace DevExpress.XtraEditors.Controls
                     case ButtonPredefines.Left: return "<";
                     case ButtonPredefines.Right: return ">";
                     case ButtonPredefines.Plus: return "+";
-                    case ButtonPredefines.Minus: return "-";
                     case ButtonPredefines.Delete: case ButtonPredefines.Close: case ButtonPredefines.Clear: return "x";
                     case ButtonPredefines.OK: return "OK";
                     case ButtonPredefines.Search: return "?";

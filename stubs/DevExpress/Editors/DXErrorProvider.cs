@@ -16,13 +16,9 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 
         public DXErrorProvider() { }
         public DXErrorProvider(IContainer container) : this() { container?.Add(this); }
-        public DXErrorProvider(ContainerControl parent) : this() { ContainerControl = parent; }
 
-        public ContainerControl ContainerControl { get { return provider.ContainerControl; } set { provider.ContainerControl = value; } }
         public object DataSource { get { return provider.DataSource; } set { provider.DataSource = value; } }
         public string DataMember { get { return provider.DataMember; } set { provider.DataMember = value; } }
-
-        public void SetError(Control control, string errorText) { SetError(control, errorText, ErrorType.Default); }
 
         public void SetError(Control control, string errorText, ErrorType errorType)
         {

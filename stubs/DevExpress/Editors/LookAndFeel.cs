@@ -57,12 +57,10 @@ namespace DevExpress.Skins
     {
         public const string DisabledControl = "DisabledControl";
         public const string Highlight = "Highlight";
-        public const string HighlightText = "HighlightText";
         public const string Control = "Control";
         public const string ControlText = "ControlText";
         public const string Window = "Window";
         public const string WindowText = "WindowText";
-        public const string DisabledText = "DisabledText";
     }
 
     public class SkinColors
@@ -70,9 +68,9 @@ namespace DevExpress.Skins
         static readonly Dictionary<string, Color> defaults = new Dictionary<string, Color>
         {
             { CommonColors.DisabledControl, SystemColors.Control }, { CommonColors.Highlight, SystemColors.Highlight },
-            { CommonColors.HighlightText, SystemColors.HighlightText }, { CommonColors.Control, SystemColors.Control },
+            { CommonColors.Control, SystemColors.Control },
             { CommonColors.ControlText, SystemColors.ControlText }, { CommonColors.Window, SystemColors.Window },
-            { CommonColors.WindowText, SystemColors.WindowText }, { CommonColors.DisabledText, SystemColors.GrayText },
+            { CommonColors.WindowText, SystemColors.WindowText },
         };
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>(defaults);
 

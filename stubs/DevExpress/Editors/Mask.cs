@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace DevExpress.XtraEditors.Mask
 {
-    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, Custom }
+    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Simple, Custom }
 
     /// <summary>The mask of a text editor; numeric and date masks make the edit value a number or date.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]

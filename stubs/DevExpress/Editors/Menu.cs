@@ -59,15 +59,11 @@ namespace DevExpress.Utils.Menu
     {
         public DXSubMenuItem() : this("") { }
         public DXSubMenuItem(string caption) : base(caption) { Items = new DXMenuItemCollection(this); }
-        public DXSubMenuItem(string caption, EventHandler beforePopup) : this(caption) { if (beforePopup != null) BeforePopup += beforePopup; }
-        public event EventHandler BeforePopup;
         public DXMenuItemCollection Items { get; }
-        protected void RaiseBeforePopup() { BeforePopup?.Invoke(this, EventArgs.Empty); }
 
         internal override ToolStripItem CreateToolStripItem()
         {
             var t = new ToolStripMenuItem(Caption, Image) { Enabled = Enabled, Visible = Visible, Tag = this };
-            t.DropDownOpening += (s, e) => RaiseBeforePopup();
             Fill(t.DropDownItems, Items);
             return t;
         }
@@ -87,7 +83,6 @@ namespace DevExpress.Utils.Menu
     public class DXPopupMenu : DXSubMenuItem
     {
         public DXPopupMenu() { }
-        public DXPopupMenu(EventHandler beforePopup) : base("", beforePopup) { }
         public event EventHandler CloseUp;
 
         /// <summary>Builds the menu strip of the items.</summary>
@@ -101,7 +96,6 @@ namespace DevExpress.Utils.Menu
 
         public void ShowPopup(Control control, Point position)
         {
-            RaiseBeforePopup();
             if (Items.Count == 0 || control == null) return;
             CreateContextMenuStrip().Show(control, position);
         }

@@ -15,24 +15,13 @@ namespace DevExpress.XtraEditors
         public PopupContainerEdit OwnerEdit { get; internal set; }
     }
 
-    public class QueryResultValueEventArgs : EventArgs
-    {
-        public object Value { get; set; }
-    }
-    public delegate void QueryResultValueEventHandler(object sender, QueryResultValueEventArgs e);
-
-    /// <summary>An editor that drops down Properties.PopupControl; QueryResultValue gives the value taken from it.</summary>
+    /// <summary>An editor that drops down Properties.PopupControl.</summary>
     public class PopupContainerEdit : PopupBaseEdit
     {
         public event QueryDisplayTextEventHandler QueryDisplayText
         {
             add { Properties.QueryDisplayText += value; }
             remove { Properties.QueryDisplayText -= value; }
-        }
-        public event QueryResultValueEventHandler QueryResultValue
-        {
-            add { Properties.QueryResultValue += value; }
-            remove { Properties.QueryResultValue -= value; }
         }
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemPopupContainerEdit(); }
@@ -45,8 +34,6 @@ namespace DevExpress.XtraEditors
             if (p != null) { p.OwnerEdit = this; p.Visible = true; }
             return p;
         }
-
-        protected override object GetPopupValue(Control content) { return Properties.GetResultValue(this, EditValue); }
     }
 }
 
@@ -55,7 +42,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
     {
         public event QueryDisplayTextEventHandler QueryDisplayText;
-        public event QueryResultValueEventHandler QueryResultValue;
         public override string EditorTypeName { get { return "PopupContainerEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new PopupContainerEdit(); }
         public PopupContainerControl PopupControl { get; set; }
@@ -67,14 +53,6 @@ namespace DevExpress.XtraEditors.Repository
             var e = new QueryDisplayTextEventArgs(editValue, text);
             QueryDisplayText(OwnerEdit ?? (object)this, e);
             return e.DisplayText ?? "";
-        }
-
-        internal object GetResultValue(object sender, object current)
-        {
-            if (QueryResultValue == null) return current;
-            var e = new QueryResultValueEventArgs { Value = current };
-            QueryResultValue(sender, e);
-            return e.Value;
         }
     }
 

@@ -237,15 +237,18 @@ namespace DevExpress.XtraEditors.Repository
         TextEditStyles textEditStyle;
         public RepositoryItemButtonEdit()
         {
+            CreateDefaultButton();
             Buttons.CollectionChanged += (s, e) => OnPropertiesChanged();
         }
         public event ButtonPressedEventHandler ButtonClick;
         public override string EditorTypeName { get { return "ButtonEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ButtonEdit(); }
-        public EditorButtonCollection Buttons { get; } = new EditorButtonCollection();
+        public ButtonEditButtonCollection Buttons { get; } = new ButtonEditButtonCollection();
         public TextEditStyles TextEditStyle { get { return textEditStyle; } set { textEditStyle = value; OnPropertiesChanged(); } }
-        /// <summary>The kind of the button shown when none is set.</summary>
+        /// <summary>The kind of the button the settings start with.</summary>
         protected internal virtual ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Ellipsis; } }
+        /// <summary>The settings start with one button of the default kind.</summary>
+        protected virtual void CreateDefaultButton() { Buttons.Add(Buttons.DefaultButton = new EditorButton(DefaultButtonKind)); }
         protected internal virtual void RaiseButtonClick(object sender, ButtonPressedEventArgs e) { ButtonClick?.Invoke(sender, e); }
         public override void Assign(RepositoryItem item)
         {
@@ -256,8 +259,24 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
+    /// <summary>
+    /// A button editor's buttons, which start with its default button. The designer writes the
+    /// whole list with AddRange: it takes the place of the default button while that is the only one.
+    /// </summary>
+    public class ButtonEditButtonCollection : EditorButtonCollection
+    {
+        internal EditorButton DefaultButton;
+        public new void AddRange(EditorButton[] buttons)
+        {
+            if (Count == 1 && this[0] == DefaultButton) Clear();
+            base.AddRange(buttons);
+        }
+    }
+
     public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit
     {
+        /// <summary>A link shows no button.</summary>
+        protected override void CreateDefaultButton() { }
         public event OpenLinkEventHandler OpenLink;
         public override string EditorTypeName { get { return "HyperLinkEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new HyperLinkEdit(); }
@@ -463,7 +482,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemBaseSpinEdit : RepositoryItemButtonEdit
     {
-        protected internal override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.SpinUp; } }
+        protected internal override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Combo; } }
     }
 
     public class RepositoryItemSpinEdit : RepositoryItemBaseSpinEdit

@@ -8,7 +8,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
 {
-    public enum TileItemCheckMode { None, Single, Multiple }
+    public enum TileItemCheckMode { None, Multiple }
     public enum TileControlScrollMode { Default, ScrollBar, ScrollButtons, None }
     public enum TileItemContentAlignment { Default, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, Manual }
 

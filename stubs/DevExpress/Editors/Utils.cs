@@ -17,7 +17,7 @@ namespace DevExpress.Utils
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum Locations { Default, Top, Bottom, Left, Right }
     public enum ToolTipType { Default, Standard, SuperTip }
-    public enum ToolTipIconType { None, Application, Error, Exclamation, Hand, Information, Question, Warning }
+    public enum ToolTipIconType { None, Application, Hand, Information, Warning }
 
     // PointFloat stands in Reports/PointFloat.cs.
 
@@ -78,13 +78,12 @@ namespace DevExpress.Utils
         public bool UseForeColor { get; set; }
         public bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseImage { get; set; }
         public bool HighPriority { get; set; }
 
         public void Assign(AppearanceOptions o)
         {
             UseFont = o.UseFont; UseBackColor = o.UseBackColor; UseForeColor = o.UseForeColor; UseBorderColor = o.UseBorderColor;
-            UseTextOptions = o.UseTextOptions; UseImage = o.UseImage; HighPriority = o.HighPriority;
+            UseTextOptions = o.UseTextOptions; HighPriority = o.HighPriority;
         }
     }
 
@@ -106,7 +105,7 @@ namespace DevExpress.Utils
         public Color BackColor2 { get { return backColor2; } set { backColor2 = value; OnChanged(); } }
         public Color ForeColor { get { return foreColor; } set { foreColor = value; Options.UseForeColor = !value.IsEmpty; OnChanged(); } }
         public Color BorderColor { get { return borderColor; } set { borderColor = value; Options.UseBorderColor = !value.IsEmpty; OnChanged(); } }
-        public Image Image { get { return image; } set { image = value; Options.UseImage = value != null; OnChanged(); } }
+        public Image Image { get { return image; } set { image = value; OnChanged(); } }
         public object ImageList { get; set; }
         public int ImageIndex { get; set; } = -1;
 
@@ -119,14 +118,6 @@ namespace DevExpress.Utils
             borderColor = source.borderColor; image = source.image;
             ImageList = source.ImageList; ImageIndex = source.ImageIndex;
             Options.Assign(source.Options); TextOptions.Assign(source.TextOptions);
-            OnChanged();
-        }
-
-        public virtual void Reset()
-        {
-            font = null; backColor = backColor2 = foreColor = borderColor = Color.Empty; image = null;
-            Options.Assign(new AppearanceOptions());
-            TextOptions.Assign(new TextOptions());
             OnChanged();
         }
 
@@ -190,7 +181,6 @@ namespace DevExpress.Utils
     {
         public string Text { get; set; }
         public Image Image { get; set; }
-        public Image Icon { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
@@ -246,7 +236,6 @@ namespace DevExpress.Utils
         public bool Active { get { return tip.Active; } set { tip.Active = value; } }
         public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value; } }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipIconType IconType { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Sets the tip a control shows (BeforeShow is asked first).</summary>
@@ -306,8 +295,6 @@ namespace DevExpress.Utils
         public ImageCollection(IContainer container) : this() { container?.Add(this); }
 
         public ImageCollectionImages Images { get; } = new ImageCollectionImages();
-        public Size ImageSize { get; set; } = new Size(16, 16);
-        public Color TransparentColor { get; set; }
 
         public ImageCollectionStreamer ImageStream
         {
@@ -315,8 +302,6 @@ namespace DevExpress.Utils
             set { if (value == null) return; foreach (var i in value.Images) Images.Add(i); }
         }
 
-        public void AddImage(Image image) { Images.Add(image); }
-        public void AddImage(Image image, string key) { Images.Add(image, key); }
         public void InsertGalleryImage(string key, string galleryPath, Image image, int index) { Images.Insert(index, image, key); }
         public void BeginInit() { }
         public void EndInit() { }

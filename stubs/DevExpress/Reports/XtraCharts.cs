@@ -26,7 +26,7 @@ namespace DevExpress.XtraCharts
     public enum NumericFormat { General, Currency, Number }
     public enum LegendAlignmentHorizontal { LeftOutside, Left, Center }
     public enum LegendAlignmentVertical { TopOutside, BottomOutside }
-    public enum DashStyle { Empty, Solid, Dash, Dot, DashDot, DashDotDot }
+    public enum DashStyle { Empty, Solid, Dash }
     public enum AxisAlignment { Near }
     public enum AnnotationConnectorStyle { None, StraightLine }
 
@@ -191,7 +191,6 @@ namespace DevExpress.XtraCharts
         public ConstantLineCollection ConstantLines { get; } = new ConstantLineCollection();
         public StripCollection Strips { get; } = new StripCollection();
         public bool Visible { get; set; } = true;
-        public bool Reverse { get; set; }
         public Color Color { get; set; }
         public GridLines GridLines { get; } = new GridLines();
         public AxisAlignment Alignment { get; set; }
@@ -325,7 +324,6 @@ namespace DevExpress.XtraCharts
         public Color TextColor { get; set; }
         public Color BackColor { get; set; }
         public BorderOptions Border { get; } = new BorderOptions();
-        public int Angle { get; set; }
         public bool LineVisible { get; set; }
     }
 
@@ -337,7 +335,6 @@ namespace DevExpress.XtraCharts
     {
         public PointView PointView { get; set; }
         public NumericOptions ValueNumericOptions { get; } = new NumericOptions();
-        public string Pattern { get; set; }
     }
 
     /// <summary>One point of a series: an argument and its values.</summary>
@@ -587,10 +584,8 @@ namespace DevExpress.XtraCharts
         public AnnotationCollection Annotations { get; } = new AnnotationCollection();
         public AnnotationCollection AnnotationRepository { get { return Annotations; } }
         public DevExpress.XtraCharts.Printing.ChartOptionsPrint OptionsPrint { get; } = new DevExpress.XtraCharts.Printing.ChartOptionsPrint();
-        public ChartOptionsChartDataSource OptionsChartDataSource { get; } = new ChartOptionsChartDataSource();
         public bool RuntimeHitTesting { get; set; }
         public string PaletteName { get; set; }
-        public bool AutoLayout { get; set; }
 
         public Diagram Diagram
         {
@@ -778,11 +773,6 @@ namespace DevExpress.XtraCharts
                     CustomDrawSeriesPoint?.Invoke(this, new CustomDrawSeriesPointEventArgs(s, p, o));
             }
         }
-    }
-
-    public class ChartOptionsChartDataSource
-    {
-        public bool AutoTransposeChart { get; set; }
     }
 }
 

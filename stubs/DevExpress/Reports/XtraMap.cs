@@ -45,7 +45,6 @@ namespace DevExpress.XtraMap
     public class MiniMap
     {
         public bool Visible { get; set; } = true;
-        public LayerCollection Layers { get; } = new LayerCollection();
     }
 
     /// <summary>A map as a control.</summary>

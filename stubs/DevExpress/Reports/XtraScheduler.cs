@@ -91,7 +91,6 @@ namespace DevExpress.XtraScheduler
         public object ResourceId { get { return resourceId; } set { resourceId = value; WriteBack(); } }
 
         public object Id { get; set; }
-        public TimeSpan Duration { get { return End - Start; } set { End = Start + value; } }
         public bool AllDay { get; set; }
         public AppointmentType Type { get; set; }
         public bool IsRecurring { get { return Type != AppointmentType.Normal; } }
@@ -314,7 +313,6 @@ namespace DevExpress.XtraScheduler
         public string Id { get; set; }
         public string Color { get; set; }
         public string Image { get; set; }
-        public string ParentId { get; set; }
     }
 
     public class ResourceStorage
@@ -606,7 +604,6 @@ namespace DevExpress.XtraScheduler
         public int ResourcesPerPage { get; set; }
         public NavigationButtonVisibility NavigationButtonVisibility { get; set; }
         public AppointmentDisplayOptions AppointmentDisplayOptions { get; } = new AppointmentDisplayOptions();
-        public SchedulerGroupType GroupType { get; set; }
 
         /// <summary>The days this view shows around the control's Start.</summary>
         public TimeIntervalCollection GetVisibleIntervals()

@@ -219,7 +219,7 @@ namespace QuadaNix.Egenskapsbilder
                                 gridprotranschecklist.SetSelectedRow(r);
                                 DataRow dr = gridprotranschecklist.FirstSelectedRowNode.NodeRow;
 
-                                cNodeType newobj = (cNodeType)newitemlist[0];
+                                cNodeType newobj = newitemlist[0] as cNodeType ?? (cNodeType)(WELDEBEX.cNodeType)newitemlist[0];
 
                                 // Hvis vi er i ny rad, må det opprettes "riktig id" i datarad
                                 if (dr["protrans_checklist_item_id"].ToString().Equals(""))
@@ -349,7 +349,7 @@ namespace QuadaNix.Egenskapsbilder
                             // Valgt rad
                             DataRow dr = gridprotranschecklist.FirstSelectedRowNode.NodeRow;
 
-                            cNodeType newobj = (cNodeType)newitemlist[0];
+                            cNodeType newobj = newitemlist[0] as cNodeType ?? (cNodeType)(WELDEBEX.cNodeType)newitemlist[0];
 
                             // Hvis vi er i ny rad, må det opprettes "riktig id" i datarad
                             if (dr["protrans_checklist_item_id"].ToString().Equals(""))
@@ -918,7 +918,7 @@ namespace QuadaNix.Egenskapsbilder
 
                     for (int i = 0; i < newitemlist.Count; i++)
                     {
-                        cNodeType newobj = (cNodeType)newitemlist[i];
+                        cNodeType newobj = newitemlist[i] as cNodeType ?? (cNodeType)(WELDEBEX.cNodeType)newitemlist[i];
                         // Null entries in the returned list are skipped.
                         if (newobj != null)
                         {
@@ -1008,7 +1008,7 @@ namespace QuadaNix.Egenskapsbilder
                 {
                     for (int i = 0; i < newitemlist.Count; i++)
                     {
-                        cNodeType newobj = (cNodeType)newitemlist[i];
+                        cNodeType newobj = newitemlist[i] as cNodeType ?? (cNodeType)(WELDEBEX.cNodeType)newitemlist[i];
                         if (newobj != null)
                         {
                             DataRow dr = FormDataSet.Tables["objekt_rel_i"].NewRow();

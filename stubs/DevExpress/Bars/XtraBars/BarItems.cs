@@ -21,9 +21,8 @@ namespace DevExpress.XtraBars
 
     public class ItemClickEventArgs : EventArgs
     {
-        public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
+        public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; }
         public BarItem Item { get; private set; }
-        public BarItemLink Link { get; private set; }
     }
 
     /// <summary>An item of a bar, ribbon or menu; its links show it.</summary>
@@ -175,7 +174,6 @@ namespace DevExpress.XtraBars
     {
         public BarSubItem() { ItemLinks = new BarItemLinkCollection(Changed); }
         public BarItemLinkCollection ItemLinks { get; private set; }
-        public LinkPersistInfoCollection LinksPersistInfo { get { return ItemLinks.PersistInfo; } }
         public BarItemLink AddItem(BarItem item) { return ItemLinks.Add(item); }
 
         public event EventHandler Popup;

@@ -10,7 +10,7 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraPivotGrid
 {
-    public enum PivotArea { RowArea, ColumnArea, FilterArea, DataArea }
+    public enum PivotArea { RowArea, ColumnArea, DataArea }
 
     public class PivotGridControl : UserControl, ISupportInitialize, DevExpress.XtraPrinting.IPrintable
     {

@@ -240,13 +240,11 @@ namespace DevExpress.XtraTreeList
         public void EndUnboundLoad() { EndUpdate(); }
         public void BeginInit() { }
         public void EndInit() { }
-        public void BestFitColumns() { }
         public void ShowPrintPreview() { }
         public void Print() { }
         public void PostEditor() { }
         public void EndCurrentEdit() { }
         public void CloseEditor() { }
-        public void ShowEditor() { }
 
         // ---- data source ----
 
@@ -350,7 +348,6 @@ namespace DevExpress.XtraTreeList
 
         public TreeListColumn FocusedColumn { get; set; }
 
-        public object FocusedValue { get { return focusedNode != null && FocusedColumn != null ? focusedNode.GetValue(FocusedColumn) : null; } }
         public void SelectNode(TreeListNode node) { if (node != null && !selection.Contains(node)) selection.Add(node); }
         internal void UnselectNode(TreeListNode node) { selection.Remove(node); }
         public void SelectAll() { selection.Clear(); foreach (TreeListNode n in AllNodes()) selection.Add(n); }
@@ -438,19 +435,15 @@ namespace DevExpress.XtraTreeList
     public class TreeListOptionsSelection
     {
         public bool MultiSelect { get; set; }
-        public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool EnableAppearanceFocusedRow { get; set; } = true;
     }
 
     public class TreeListOptionsMenu
     {
         public bool EnableColumnMenu { get; set; } = true;
-        public bool EnableFooterMenu { get; set; } = true;
     }
 
     public class TreeListOptionsPrint
     {
-        public bool UsePrintStyles { get; set; }
     }
 
     public class TreeListAppearanceCollection
@@ -459,6 +452,5 @@ namespace DevExpress.XtraTreeList
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
-        public AppearanceObject OddRow { get; } = new AppearanceObject("OddRow");
     }
 }

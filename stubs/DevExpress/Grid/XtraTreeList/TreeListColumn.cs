@@ -23,7 +23,6 @@ namespace DevExpress.XtraTreeList.Columns
         public int ImageIndex { get; set; } = -1;
         public int SortIndex { get; set; }
         public System.Windows.Forms.SortOrder SortOrder { get; set; }
-        public DevExpress.Data.UnboundColumnType UnboundType { get; set; }
         public FormatInfo Format { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject("Cell");
         public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
@@ -61,7 +60,6 @@ namespace DevExpress.XtraTreeList.Columns
         public bool ReadOnly { get; set; }
         public bool AllowFocus { get; set; } = true;
         public bool AllowSort { get; set; } = true;
-        public bool FixedWidth { get; set; }
     }
 
     public class TreeListColumnCollection : Collection<TreeListColumn>

@@ -32,7 +32,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNodes Nodes { get { return nodes; } }
         public TreeList TreeList { get { return Owner != null ? Owner.TreeList : null; } }
         public TreeListNode ParentNode { get { return Owner != null ? Owner.ParentNode : null; } }
-        public TreeListNode RootNode { get { TreeListNode n = this; while (n.ParentNode != null) n = n.ParentNode; return n; } }
         public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
         public object Tag { get; set; }
         public bool HasChildren { get { return nodes.Count > 0 || hasChildren; } set { hasChildren = value; Refresh(); } }
@@ -126,7 +125,6 @@ namespace DevExpress.XtraTreeList.Nodes
             foreach (TreeListNode n in nodes) n.ExpandAll();
         }
 
-        public void Expand() { Expanded = true; }
         internal bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
 
         /// <summary>Shows the node's text, images and lazy-load marker in its tree view node.</summary>

@@ -161,7 +161,6 @@ namespace DevExpress.XtraVerticalGrid
     public class VGridAppearanceCollection
     {
         public AppearanceObject RowHeaderPanel { get; } = new AppearanceObject("RowHeaderPanel");
-        public AppearanceObject Category { get; } = new AppearanceObject("Category");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
     }

@@ -50,7 +50,6 @@ namespace DevExpress.XtraGrid.Columns
             }
         }
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
-        public FormatInfo GroupFormat { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject("Cell");
         public GridColumnSummaryItem SummaryItem { get; } = new GridColumnSummaryItem();
         public UnboundColumnType UnboundType { get; set; }
@@ -120,7 +119,6 @@ namespace DevExpress.XtraGrid.Columns
         public bool ReadOnly { get; set; }
         public bool AllowFocus { get; set; } = true;
         public bool AllowSort { get; set; } = true;
-        public bool AllowGroup { get; set; } = true;
         public bool FixedWidth { get; set; }
         public bool ShowCaption { get; set; } = true;
         public bool TabStop { get; set; } = true;

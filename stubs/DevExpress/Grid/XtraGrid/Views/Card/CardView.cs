@@ -25,6 +25,5 @@ namespace DevExpress.XtraGrid.Views.Card
     {
         public AppearanceObject Card { get; } = new AppearanceObject("Card");
         public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
-        public AppearanceObject FieldValue { get; } = new AppearanceObject("FieldValue");
     }
 }

@@ -78,11 +78,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsFind
     {
         public bool AlwaysVisible { get; set; }
-        public bool ShowCloseButton { get; set; } = true;
-    }
-
-    public class GridOptionsFilter
-    {
     }
 
     public class GridOptionsLayout : OptionsLayoutGrid
@@ -95,7 +90,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject Row { get; } = new AppearanceObject("Row");
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
-        public AppearanceObject OddRow { get; } = new AppearanceObject("OddRow");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
         public AppearanceObject Preview { get; } = new AppearanceObject("Preview");
         public AppearanceObject ViewCaption { get; } = new AppearanceObject("ViewCaption");

@@ -24,7 +24,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsCustomization OptionsCustomization { get; } = new GridOptionsCustomization();
         public GridOptionsPrint OptionsPrint { get; } = new GridOptionsPrint();
         public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
-        public GridOptionsFilter OptionsFilter { get; } = new GridOptionsFilter();
         public GridOptionsLayout OptionsLayout { get; } = new GridOptionsLayout();
         public GridViewAppearances Appearance { get { return appearance; } }
         public GridFormatRuleCollection FormatRules { get { return formatRules; } }
@@ -76,8 +75,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (appearance.Row.Options.UseFont) t.DefaultCellStyle.Font = appearance.Row.Font;
             if (appearance.Row.Options.UseBackColor) t.DefaultCellStyle.BackColor = appearance.Row.BackColor;
             if (appearance.Row.Options.UseForeColor) t.DefaultCellStyle.ForeColor = appearance.Row.ForeColor;
-            if (OptionsView.EnableAppearanceOddRow && appearance.OddRow.Options.UseBackColor)
-                t.AlternatingRowsDefaultCellStyle.BackColor = appearance.OddRow.BackColor;
             if (appearance.HeaderPanel.Options.UseFont) t.ColumnHeadersDefaultCellStyle.Font = appearance.HeaderPanel.Font;
             t.CellFormatting -= OnTableCellFormatting;
             t.CellFormatting += OnTableCellFormatting;

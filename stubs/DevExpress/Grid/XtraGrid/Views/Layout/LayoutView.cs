@@ -94,7 +94,6 @@ namespace DevExpress.XtraGrid.Views.Layout
     {
         public AppearanceObject Card { get; } = new AppearanceObject("Card");
         public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
-        public AppearanceObject FieldValue { get; } = new AppearanceObject("FieldValue");
     }
 
     /// <summary>A field of the template card: the layout item that shows one column.</summary>
