@@ -747,9 +747,9 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// cTiltakForm's grid of work orders (TILT_AO) is built on the measure, whose table tilt_ao
-        /// (the setup's select of TILTAK/TILT_AO on the measure's objectid) holds the measure's work
-        /// orders and not another measure's.
+        /// cTiltakForm's grid of work orders (TILT_AO) is bound to the measure's table tilt_ao (the
+        /// setup's select of TILTAK/TILT_AO on the measure's objectid; the list row of indeks 0 names
+        /// the table) and lists the measure's work orders and not another measure's.
         /// </summary>
         [Fact]
         public void MeasureFormListsItsWorkOrders()
@@ -764,9 +764,11 @@ namespace TordaBex.Tests
             var node = Node("TILTAK", measure.ToString());
             node.ShowList = false;
             var form = Select<QuadaNix.Egenskapsbilder.cTiltakForm>(node);
-            Assert.True(Field<QuadaNix.cJTDetailGridControl>(form, "gridao") != null, "no grid TILT_AO; prompts: " + string.Join(" | ", start.Prompts));
-            var table = form.FormDataSet.Tables["tilt_ao"];
-            Assert.Equal(new[] { job + " Fasadevask AO" }, table.Rows.Cast<DataRow>().Select(r => r["ao_objectid"] + " " + r["navn"] + " " + r["ao_type"]));
+            var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridao");
+            Assert.True(grid != null, "no grid TILT_AO; prompts: " + string.Join(" | ", start.Prompts));
+            var listed = grid.DataSource as BindingSource;
+            Assert.True(listed != null, "TILT_AO is bound to no table (ColTableName '" + grid.ColTableName + "')");
+            Assert.Equal(new[] { job + " Fasadevask AO" }, listed.List.Cast<DataRowView>().Select(r => r["ao_objectid"] + " " + r["navn"] + " " + r["ao_type"]));
             NoPrompts();
         }
 

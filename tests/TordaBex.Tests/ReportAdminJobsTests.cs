@@ -592,7 +592,7 @@ namespace TordaBex.Tests
         /// A code-table node (ISYKODER, ISYKODE_OBJGRP) opens the code form (cISYCodeForm) over
         /// the element groups (objgrp); a group's description changed there and saved is read back.
         /// </summary>
-        [Fact(Skip = "Blocked on setup rows: the code form opens, but its data object (FDVSQL cISYObject) builds its DataSet from objektklassedefinisjon rows of the category (ds_tabellnavn, db_tabellnavn, pk_felt, hovedtabell ...) and isyfdvtabcolumns, and isydravoriadefaultdata.sql holds none for any ISYKODE_ category: the form's DataSet has no table.")]
+        [Fact]
         public void AdminCodeFormSavesAChangedCode()
         {
             string key = DatabaseStandIn.NewKey("G");
@@ -600,7 +600,7 @@ namespace TordaBex.Tests
             ExplorerEvent("TreeNodeSelectedFromTree", AdminNode("ISYKODER", "ISYKODE_OBJGRP", "ISYKODE_OBJGRP"));
             var form = All<QuadaNix.cISYCodeForm>(Explorer).FirstOrDefault();
             Assert.True(form != null, "no code form; prompts: " + string.Join(" | ", start.Prompts));
-            DataTable codes = form.FormDataSet.Tables.Cast<DataTable>().First(t => t.Columns.Contains("objgrp_code"));
+            DataTable codes = form.FormDataSet.Tables["objgrp"];
             codes.Rows.Cast<DataRow>().Single(r => r["objgrp_code"].ToString() == key)["description_no"] = "Endret " + key;
             ExplorerEvent("Save");
             NoPrompts();
