@@ -508,18 +508,7 @@ namespace WELDEBEX
 		/// </summary>
 		public static string DeleteJob(cDBConn conn, ref cNodeType jtnode)
 		{
-			cJob c_job = new cJob(conn, jtnode.NodeCode);
-			conn.BeginTransaction();
-			string s_ret = c_job.DeleteData();
-			if (s_ret == "Null")
-				s_ret = "CANCEL";
-			if (s_ret == "OK")
-				s_ret = c_job.Save();
-			if (s_ret == "OK")
-				conn.Commit();
-			else
-				conn.Rollback();
-			return s_ret;
+			return DeleteJob(conn, ref jtnode, true);
 		}
 
 		/// <summary>
@@ -528,11 +517,11 @@ namespace WELDEBEX
 		/// </summary>
 		public static string DeleteJob(cDBConn conn, ref cNodeType jtnode, bool b_ask)
 		{
-			if (b_ask)
-				return DeleteJob(conn, ref jtnode);
 			cJob c_job = new cJob(conn, jtnode.NodeCode);
 			conn.BeginTransaction();
-			string s_ret = c_job.DeleteAllowed(false) ? c_job.DeleteRows() : "CANCEL";
+			string s_ret = b_ask ? c_job.DeleteData() : c_job.DeleteAllowed(false) ? c_job.DeleteRows() : "CANCEL";
+			if (s_ret == "Null")
+				s_ret = "CANCEL";
 			if (s_ret == "OK")
 				s_ret = c_job.Save();
 			if (s_ret == "OK")

@@ -132,9 +132,6 @@ namespace FDVSQL.Objektklasser
             ds_object.Tables["probld"].Columns.Add(new DataColumn("probldgrp", typeof(String)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("forvalternavn", typeof(String)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("ka", typeof(Double)));
-            // The land register sync stores bra in probld itself (RaldaFen MatrikkelSynk).
-            if (!ds_object.Tables["probld"].Columns.Contains("bra"))
-                ds_object.Tables["probld"].Columns.Add(new DataColumn("bra", typeof(Double)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("acc_bta", typeof(Double)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("acc_nta", typeof(Double)));
             ds_object.Tables["probld"].Columns.Add(new DataColumn("acc_p_rom", typeof(Double)));

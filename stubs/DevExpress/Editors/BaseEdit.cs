@@ -212,7 +212,6 @@ namespace DevExpress.XtraEditors
         /// <summary>Shows the current value.</summary>
         protected virtual void UpdateDisplay() { Invalidate(); }
 
-        public virtual void Reset() { EditValue = null; }
         public virtual void SelectAll() { }
 
         /// <summary>Reports a value the editor could not take.</summary>

@@ -753,7 +753,6 @@ namespace DevExpress.XtraEditors.Repository
         protected override BaseEdit CreateEditorInstance() { return new MemoExEdit(); }
         public bool WordWrap { get; set; } = true;
         public ScrollBars ScrollBars { get; set; } = ScrollBars.Vertical;
-        public bool ShowIcon { get; set; } = true;
     }
 
     public class RepositoryItemColorEdit : RepositoryItemPopupBase
