@@ -68,6 +68,8 @@ GRANT ALL PRIVILEGES ON $UPD.* TO '$DB'@'localhost' WITH GRANT OPTION;
 GRANT ALL PRIVILEGES ON $DB.* TO '${DB^^}'@'localhost' WITH GRANT OPTION;
 GRANT ALL PRIVILEGES ON $UPD.* TO '${DB^^}'@'localhost' WITH GRANT OPTION;
 CREATE ROLE IF NOT EXISTS JT_HJELP;
+-- The owner grants the roles to the users (UpdateDBPriv), as the roles' maker does in Oracle.
+GRANT JT_HJELP TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION;
 SQL
 
 # Runs a file of statements in a database; prints each failing statement's error with the file's
@@ -113,7 +115,7 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   load_setup "${DB}_new" "$SCRIPTS/$SETUP"
   # The roles that the setup data grants to.
   for r in $(mariadb -N -e "SELECT DISTINCT rolle_navn FROM ${DB}_new.isy_roller_tabeller" 2>/dev/null || true); do
-    mariadb -e "CREATE ROLE IF NOT EXISTS \`$r\`"
+    mariadb -e "CREATE ROLE IF NOT EXISTS \`$r\`; GRANT \`$r\` TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION"
   done
   old=$(moves "$DB" "${DB}_old"); new=$(moves "${DB}_new" "$DB")
   for v in $(mariadb -N -e "SELECT table_name FROM information_schema.views WHERE table_schema = '$DB'"); do

@@ -252,7 +252,7 @@ namespace CommonLibraries.DatabaseManager
 			// its delete needs the FROM that Oracle lets out (delete <table> where ...), the column sql
 			// (jt_objsamlemapper's) is a reserved word there unless quoted, a comment needs a space after
 			// its "--", it has no update of a column list from one subquery, and Oracle's user (the
-			// session's user name in capitals) is its user() without the host.
+			// session's user name in capitals) is its user() without the host; it knows no (+) outer join.
 			else if (providerType == "ODBC")
 			{
 				localSql = TranslateToChar(localSql);
@@ -260,9 +260,124 @@ namespace CommonLibraries.DatabaseManager
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = TranslateColumnListUpdate(localSql);
+				localSql = TranslateOuterJoin(localSql);
 			}
 
 			return localSql;
+		}
+
+		/// <summary>
+		/// Rewrites Oracle's outer-join marker (+) in a select's top-level where clause as a left join
+		/// (both layers' ODBC branch): select ... from a x, b y where x.k = y.k(+) and ... becomes
+		/// select ... from a x left join b y on x.k = y.k where ...; the conditions that mark the same
+		/// table make its on clause. A where clause with a top-level or or between, or a condition that
+		/// marks two tables, stays as it is.
+		/// </summary>
+		internal static string TranslateOuterJoin(string sql)
+		{
+			if (sql.IndexOf("(+)") < 0)
+			{
+				return sql;
+			}
+			System.Text.RegularExpressions.RegexOptions ic = System.Text.RegularExpressions.RegexOptions.IgnoreCase;
+			// The top-level from and where, and the end of the where clause.
+			int from = -1, where = -1, end = sql.Length, depth = 0;
+			bool quoted = false;
+			for (int i = 0; i < sql.Length && end == sql.Length; i++)
+			{
+				if (sql[i] == '\'') quoted = !quoted;
+				else if (quoted) continue;
+				else if (sql[i] == '(') depth++;
+				else if (sql[i] == ')') depth--;
+				else if (depth == 0 && (i == 0 || !(char.IsLetterOrDigit(sql[i - 1]) || sql[i - 1] == '_')))
+				{
+					if (from < 0 && new System.Text.RegularExpressions.Regex(@"\Gfrom\s", ic).IsMatch(sql, i)) from = i;
+					else if (from > -1 && where < 0 && new System.Text.RegularExpressions.Regex(@"\Gwhere\s", ic).IsMatch(sql, i)) where = i;
+					else if (where > -1 && new System.Text.RegularExpressions.Regex(@"\G(group\s+by|order\s+by|having|union|minus|intersect|connect\s+by|start\s+with|for\s+update)\b", ic).IsMatch(sql, i)) end = i;
+				}
+			}
+			if (from < 0 || where < 0)
+			{
+				return sql;
+			}
+			string body = sql.Substring(where + 6, end - where - 6);
+			if (SplitTopLevel(body, @"\G\s+or\s").Count > 1 || System.Text.RegularExpressions.Regex.IsMatch(body, @"\bbetween\b", ic))
+			{
+				return sql;
+			}
+			// The marked conditions by the alias they mark; the others stay in the where clause.
+			var joins = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>(StringComparer.OrdinalIgnoreCase);
+			var kept = new System.Collections.Generic.List<string>();
+			foreach (string condition in SplitTopLevel(body, @"\G\s+and\s"))
+			{
+				System.Text.RegularExpressions.MatchCollection marks = System.Text.RegularExpressions.Regex.Matches(condition, @"(\w+)\s*\.\s*\w+\s*\(\+\)");
+				if (marks.Count == 0)
+				{
+					kept.Add(condition.Trim());
+					continue;
+				}
+				string alias = marks[0].Groups[1].Value;
+				foreach (System.Text.RegularExpressions.Match mark in marks)
+				{
+					if (!mark.Groups[1].Value.Equals(alias, StringComparison.OrdinalIgnoreCase)) return sql;
+				}
+				if (!joins.ContainsKey(alias)) joins[alias] = new System.Collections.Generic.List<string>();
+				joins[alias].Add(System.Text.RegularExpressions.Regex.Replace(condition, @"\s*\(\+\)", "").Trim());
+			}
+			if (joins.Count == 0)
+			{
+				return sql;
+			}
+			// The tables of the from list (alias: the last word), the marked ones left joined after the others.
+			var plain = new System.Collections.Generic.List<string>();
+			string outer = "";
+			foreach (string table in SplitTopLevel(sql.Substring(from + 5, where - from - 5), @"\G,"))
+			{
+				string alias = System.Text.RegularExpressions.Regex.Match(table.Trim(), @"\w+$").Value;
+				if (joins.ContainsKey(alias))
+				{
+					outer += " left join " + table.Trim() + " on " + string.Join(" and ", joins[alias].ToArray());
+					joins.Remove(alias);
+				}
+				else
+				{
+					plain.Add(table.Trim());
+				}
+			}
+			if (joins.Count > 0 || plain.Count == 0)
+			{
+				return sql;
+			}
+			return sql.Substring(0, from) + "from " + (plain.Count == 1 ? plain[0] : "(" + string.Join(", ", plain.ToArray()) + ")") + outer
+				+ (kept.Count > 0 ? " where " + string.Join(" and ", kept.ToArray()) : "") + " " + sql.Substring(end);
+		}
+
+		// The parts of text between its separators (a \G pattern) outside parentheses and quoted text.
+		private static System.Collections.Generic.List<string> SplitTopLevel(string text, string separator)
+		{
+			var parts = new System.Collections.Generic.List<string>();
+			var pattern = new System.Text.RegularExpressions.Regex(separator, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			int depth = 0, last = 0;
+			bool quoted = false;
+			for (int i = 0; i < text.Length; i++)
+			{
+				if (text[i] == '\'') quoted = !quoted;
+				else if (quoted) continue;
+				else if (text[i] == '(') depth++;
+				else if (text[i] == ')') depth--;
+				else if (depth == 0)
+				{
+					System.Text.RegularExpressions.Match m = pattern.Match(text, i);
+					if (m.Success)
+					{
+						parts.Add(text.Substring(last, i - last));
+						last = i + m.Length;
+						i = last - 1;
+					}
+				}
+			}
+			parts.Add(text.Substring(last));
+			return parts;
 		}
 
 		private static string TranslateColumnListUpdate(string sql)

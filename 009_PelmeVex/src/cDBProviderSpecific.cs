@@ -220,13 +220,14 @@ namespace JTDBConn
 			// its sysdate + n is a number, not the date n days on,
 			// its delete needs the FROM that Oracle lets out (delete <table> where ...), and the column
 			// sql (jt_objsamlemapper's) is a reserved word there unless quoted, and Oracle's user (the
-			// session's user name in capitals) is its user() without the host.
+			// session's user name in capitals) is its user() without the host; it knows no (+) outer join.
 			else if (s_providertype == "ODBC")
 			{
 				s_ret = TranslateToChar(s_ret);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateOuterJoin(s_ret);
 			}
 			
 			return s_ret;

@@ -1649,6 +1649,8 @@ namespace FDVStartup
 							JTLib.cStartData.JTArgs = new Hashtable();
 							foreach (DictionaryEntry arg in cStartData.JTArgs)
 								JTLib.cStartData.ParseJTParameter(arg.Key + "=" + arg.Value, "commandline");
+							// ... and the temporary folder that ReadIniFile took from TEMP.
+							JTLib.cStartData.JTTempPath = cStartData.JTTempPath;
 							// The database update form skips the read-only check and the layout
 							// setup that normal windows use.
 							if (cStartData.JTAppType != "ISYDravoRiaDBUpdate")

@@ -137,24 +137,39 @@ namespace WELDEBEX
 		}
 
 		/// <summary>
-		/// Makes this a new job specification for the job package's nodes on the equipment of the
-		/// first: it gets the code s_code and the first node's name as heading, and VedlText
-		/// lists every node of the package, one a line.
+		/// Makes this (when not already new) a new job specification for the job package's nodes
+		/// (the maintenance tasks of RCM analyses) on the equipment of the first (its parent, else
+		/// its analysis's): it gets the code s_code and the first node's name as heading, a
+		/// relation to each task (t168rcm_jobb, written by Save), and VedlText lists every node,
+		/// one a line.
 		/// </summary>
 		public void CreateFromJobPackage(ArrayList al_nodes, string s_code)
 		{
 			if (al_nodes == null || al_nodes.Count == 0)
 				return;
 			cNodeType first = (cNodeType)al_nodes[0];
-			NewObject(first.ParentNodeCode, "JS", first);
+			if (!ObjectFound)
+				NewObject(first.ParentNodeCode, "JS", first);
 			if (!ObjectFound)
 				return;
 			DataRow dr = ds_object.Tables[s_table].Rows[0];
 			dr["jobbspes_k"] = s_code;
 			dr["ovskrift"] = first.NodeName;
 			s_vedltext = "";
+			cRelTables rel = new cRelTables(activeconn);
 			foreach (cNodeType node in al_nodes)
+			{
 				s_vedltext += node.NodeName + "\r\n";
+				rel.InsertNewRow_t168rcm_jobb(ref ds_object, node, "", "");
+			}
+			if (dr["objid"] == DBNull.Value && ds_object.Tables["t168rcm_jobb"] != null)
+			{
+				DataSet ds = new DataSet();
+				activeconn.NewSelectCommand("select objid from t163rcm_analyse where analyse_id = ?");
+				activeconn.NewParameterValue("Select", "analyse_id", "int", 0, cFunctions.ObjectIdToInt(ds_object.Tables["t168rcm_jobb"].Rows[0]["analyse_id"].ToString()));
+				if (activeconn.GetDataSetForSelectCommand(ref ds, "t163rcm_analyse") == "OK" && ds.Tables[0].Rows.Count > 0)
+					dr["objid"] = ds.Tables[0].Rows[0]["objid"];
+			}
 		}
 
 		/// <summary>

@@ -162,7 +162,10 @@ namespace WELDEBEX
 
 		public override string Save()
 		{
-			return cJob.SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
+			string s_ret = cJob.SaveTable(activeconn, ds_object.Tables[s_table], "objectid");
+			if (s_ret == "OK" && ds_object.Tables["t168rcm_jobb"] != null)
+				s_ret = new cRelTables(activeconn).Save_t168rcm_jobb_insert(ref ds_object, null, null, ObjectID);
+			return s_ret;
 		}
 
 		/// <summary>

@@ -234,6 +234,17 @@ namespace WELDEBEX
                         throw new cDBException(s_ret);
                     }
                 }
+                // The condition's own limits (cJSConditionReading's table)
+                dt = ds_object.Tables["t246js_tilstander"];
+                if (dt != null)
+                {
+                    Set_t246js_tilstander_UpdateCommand();
+                    s_ret = activeconn.UpdateTable(ref dt);
+                    if (s_ret != "OK")
+                    {
+                        throw new cDBException(s_ret);
+                    }
+                }
             }
             catch (cDBException e1)
             {

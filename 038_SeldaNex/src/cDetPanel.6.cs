@@ -223,6 +223,9 @@ namespace SeldaNex
 
         public void PopulateTab(string s_tab)
         {
+            // A layout without tab pages has no tab control.
+            if (this.tac_dettab == null)
+                return;
             foreach (cJTXtraTabPage tab in this.tac_dettab.TabPages)
             {
                 if (tab.Name == s_tab)

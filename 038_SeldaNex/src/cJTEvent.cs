@@ -3568,7 +3568,11 @@ namespace SeldaNex
 						}
 						else
 						{
-							user.UpdatePrivileges(false);
+							s_result = user.UpdatePrivileges(false);
+							if (s_result != "OK")
+							{
+								throw new JTDBConn.cDBException(s_result);
+							}
 						}
 					}
 				}

@@ -744,13 +744,11 @@ namespace FDVSQL
                 if (ds.Tables["t161tilstander_verdi_chart"] != null)
                     ds.Tables["t161tilstander_verdi_chart"].Clear();
 
-                // The dates are put into the SQL as DateTime.ToString() in the current culture.
-                // The to_date mask expects day.month.year with 24-hour time, so other culture
-                // formats may not parse in the database.
+                // The dates are written as the to_date mask reads them, whatever the culture.
                 string sMySQL = oRelTables.Select_t161tilstander_verdi_male +
                     " where tilst_objectid = " + SqlNumber(s_tilst_objectid) +
-                    " and avlest_dato >= to_date('" + d_fradato + "', 'dd.mm.yyyy hh24:mi:ss') " +
-                    " and avlest_dato <= to_date('" + d_tildato + "', 'dd.mm.yyyy hh24:mi:ss') " +
+                    " and avlest_dato >= to_date('" + d_fradato.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "', 'dd.mm.yyyy hh24:mi:ss') " +
+                    " and avlest_dato <= to_date('" + d_tildato.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "', 'dd.mm.yyyy hh24:mi:ss') " +
                     "order by avlest_dato";
 
                 s_msg = conn.GetDataSet(ds, "t161tilstander_verdi_chart", sMySQL);

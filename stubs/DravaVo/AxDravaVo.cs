@@ -9,7 +9,6 @@ namespace AxDravaVo
     public class _DIsyIfcEvents_AABBTextChangedEvent
     {
         public string text;
-        public _DIsyIfcEvents_AABBTextChangedEvent(string text) { this.text = text; }
     }
 
     public delegate void _DIsyIfcEvents_AABBTextChangedEventHandler(object sender, _DIsyIfcEvents_AABBTextChangedEvent e);

@@ -10,7 +10,6 @@ namespace DravaVo
 {
     public enum genValueType
     {
-        emptyValue = 0,
         integerValue = 3,
         realValue = 2,
         stringValue = 1
@@ -27,7 +26,6 @@ namespace DravaVo
     {
         genInfo = 3,
         loadInfo = 2,
-        unknownType = 0,
         outputProgress = 4
     }
 
@@ -67,7 +65,6 @@ namespace DravaVo
     public class ViewSelectArgs
     {
         private readonly StepLoadNode _node;
-        public ViewSelectArgs(int index, StepLoadNode node) { this.index = index; _node = node; }
         public int index { get; private set; }
         public StepLoadNode node() { return _node; }
     }

@@ -25,7 +25,6 @@ namespace Teigha.DatabaseServices
         public Point2d MinPoint { get; set; }
         public Point2d MaxPoint { get; set; }
         public Extents2d(double minX, double minY, double maxX, double maxY) : this() { MinPoint = new Point2d(minX, minY); MaxPoint = new Point2d(maxX, maxY); }
-        public Extents2d(Point2d min, Point2d max) : this() { MinPoint = min; MaxPoint = max; }
         public bool IsEqualTo(Extents2d other) { return MinPoint.X == other.MinPoint.X && MinPoint.Y == other.MinPoint.Y && MaxPoint.X == other.MaxPoint.X && MaxPoint.Y == other.MaxPoint.Y; }
     }
 
@@ -48,7 +47,6 @@ namespace Teigha.DatabaseServices
     {
         public short TypeCode { get; private set; }
         public object Value { get; private set; }
-        public TypedValue(int typeCode, object value) : this() { TypeCode = (short)typeCode; Value = value; }
     }
 
     public class CustomScale
@@ -61,7 +59,6 @@ namespace Teigha.DatabaseServices
     public class ResultBuffer
     {
         private readonly TypedValue[] _values;
-        public ResultBuffer(params TypedValue[] values) { _values = values ?? new TypedValue[0]; }
         public TypedValue[] AsArray() { return _values; }
     }
 
@@ -76,12 +73,9 @@ namespace Teigha.DatabaseServices
         internal DBObject Target;
         internal ObjectId(DBObject target) { Target = target; }
         public static ObjectId Null { get { return new ObjectId(); } }
-        public bool IsNull { get { return Target == null; } }
         public Handle Handle { get { return Target == null ? new Handle() : Target.Handle; } }
         public DBObject GetObject(OpenMode mode) { return Target; }
         public DBObject GetObject(OpenMode mode, bool openErased, bool forceOpenOnLockedLayer) { return Target; }
-        public static bool operator ==(ObjectId a, ObjectId b) { return a.Target == b.Target; }
-        public static bool operator !=(ObjectId a, ObjectId b) { return a.Target != b.Target; }
         public override bool Equals(object o) { return o is ObjectId && ((ObjectId)o).Target == Target; }
         public override int GetHashCode() { return Target == null ? 0 : Target.GetHashCode(); }
     }

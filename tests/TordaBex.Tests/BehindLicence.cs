@@ -209,6 +209,7 @@ namespace TordaBex.Tests
             JTLib.cStartData.JTArgs = new Hashtable();
             foreach (DictionaryEntry arg in FDVLib.cStartData.JTArgs)
                 JTLib.cStartData.ParseJTParameter(arg.Key + "=" + arg.Value, "commandline");
+            JTLib.cStartData.JTTempPath = FDVLib.cStartData.JTTempPath;
             FDVLib.cStartData.JTReadOnly = new FDVLib.cStartData().CheckReadOnlyAccess();
             QuadaNix.cJTWinLayout.SetControlSizes();
             LoadStartData(typeof(JTLib.cStartData), conn, FDVLib.cStartData.JTUser, JTLib.cStartData.JTUser, (JTDBConn.cDBConn)conn);

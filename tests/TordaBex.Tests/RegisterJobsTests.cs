@@ -274,12 +274,13 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// A document link added on the property card's document tab (NewRel_DocLink: the link,
-        /// then its name) is registered and related to the property (objekt_rel_tekst, PRO_DOC)
-        /// when the card is saved. (SeldaNex's cJTSaveDocObject hands back WELDEBEX's nodes, which
-        /// the card reads as FDVSQL's.)
+        /// A document link added on the property card's document tab (the docked card's "Vis
+        /// detaljer" opens the full card in its own window; NewRel_DocLink: the link, then its
+        /// name) is registered and related to the property (objekt_rel_tekst, PRO_DOC) when the
+        /// card is saved. (SeldaNex's cJTSaveDocObject hands back WELDEBEX's nodes, which the card
+        /// reads as FDVSQL's.)
         /// </summary>
-        [Fact(Skip = "The setup's property layout (objektledetekster PRO/STD) has no document grid (DOC_U) with its list columns, so EiendomUI has no document tab to add the link on")]
+        [Fact]
         public void DocumentLinkIsRelatedToTheProperty()
         {
             string pro = DatabaseStandIn.NewKey("P");
@@ -289,13 +290,19 @@ namespace TordaBex.Tests
             var card = Select<QuadaNix.EiendomUI>(node);
             string link = "http://dokumenter.example/" + DatabaseStandIn.NewKey("d") + ".pdf";
             string title = DatabaseStandIn.NewKey("Skjote ");
-            Answer<SeldaNex.cJTInputBox, string>(b => true, b => GiveLink(b, link, title),
-                () => { Tool(Field<QuadaNix.cJTDetailGridControl>(card, "griddoc"), "NewRel_DocLink"); return ""; });
-            DataRow rel = card.FormDataSet.Tables["objekt_rel_tekst_d"].Rows.Cast<DataRow>().SingleOrDefault(r => r.RowState != DataRowState.Deleted && r["dok_tittel"].ToString() == title);
-            Assert.True(rel != null, string.Join(" | ", start.Prompts));
-            Assert.Equal(pro, rel["kode_1"].ToString());
-            Answer("Yes", () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save")); return ""; });
-            Assert.True(link == Text("select d.dok_filnavn from objekt_rel_tekst r, t110dok_dokument d where to_char(d.objectid) = r.kode_2 and r.reltype = 'PRO_DOC' and r.kode_1 = '" + pro + "'"), string.Join(" | ", start.Prompts));
+            string related = null;
+            Answer<QuadaNix.cJTRibbonFormWindow, string>(w => All<QuadaNix.EiendomUI>(w).Any(), w =>
+            {
+                var full = All<QuadaNix.EiendomUI>(w).Single();
+                Answer<SeldaNex.cJTInputBox, string>(b => true, b => GiveLink(b, link, title),
+                    () => { Tool(Field<QuadaNix.cJTDetailGridControl>(full, "griddoc"), "NewRel_DocLink"); return ""; });
+                DataRow rel = full.FormDataSet.Tables["objekt_rel_tekst_d"].Rows.Cast<DataRow>().SingleOrDefault(r => r.RowState != DataRowState.Deleted && r["dok_tittel"].ToString() == title);
+                related = rel == null ? null : rel["kode_1"].ToString();
+                full.SaveForm();
+                w.Close();
+            }, () => { typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(All<SeldaNex.cJTLinkLabel>(card).Single(), new object[] { EventArgs.Empty }); return ""; });
+            Assert.True(pro == related, "related to " + related + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.True(link == Text("select d.dok_filnavn from objekt_rel_tekst r, t110dok_dokument d where to_char(d.objectid) = r.kode_2 and r.reltype = 'PRO_DOC' and r.kode_1 = '" + pro + "'"), "document of the relation: " + Text("select kode_2 from objekt_rel_tekst where reltype = 'PRO_DOC' and kode_1 = '" + pro + "'") + "; prompts: " + string.Join(" | ", start.Prompts));
             NoPrompts();
         }
 
@@ -492,6 +499,52 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// MoveIndivid_MoveToPlant on an individual that lies in a store (answered yes, the
+        /// function picked in the list, the date dialog confirmed) puts it on that function, in
+        /// use (A), with a history row of the move (cIndividual.Move).
+        /// </summary>
+        [Fact]
+        public void IndividualIsMovedFromAStoreToAFunction()
+        {
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
+            Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
+            int function = NewEquipment("Pumpefunksjon 4");
+            int individual = DatabaseStandIn.NewNumber();
+            Insert("t243individ", "objectid", "int", individual, "funksjon_objectid", "int", 0, "reslager_k", "varchar2", store, "navn", "varchar2", "Pumpe SN" + individual, "status_k", "varchar2", "L", "timestamp", "int", 1);
+            string result = Answer("Yes", () => Answer<SeldaNex.cLOV, string>(l => true, l =>
+            {
+                typeof(SeldaNex.cLOV).GetField("chosennodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, new ArrayList { OldNode("U", function.ToString()) });
+                l.DialogResult = DialogResult.OK;
+            }, () => Answer<QuadaNix.cJTChooseDate, string>(d => true, d => d.DialogResult = DialogResult.OK,
+                () => Event("MoveIndivid_MoveToPlant", OldNode("C", individual.ToString())))));
+            Assert.True("MoveIndivid_MoveToPlant" == result, result + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal(function + "|A", Text("select funksjon_objectid || '|' || status_k from t243individ where objectid = " + individual));
+            Assert.Equal("0|" + function, Text("select fra_funksjon_objectid || '|' || til_funksjon_objectid from t244individ_historikk where objectid = " + individual));
+        }
+
+        /// <summary>
+        /// New_Individ on an equipment function opens a new individual on it in the object window
+        /// (cObjectWindow with cEquipForm, category C); its name filled in and saved, it is read
+        /// back on the function.
+        /// </summary>
+        [Fact]
+        public void NewIndividualIsMadeOnAFunctionAndSaved()
+        {
+            int function = NewEquipment("Pumpefunksjon 5");
+            Assert.Equal("CallForm_New_Individ", Event("New_Individ", OldNode("U", function.ToString())));
+            var window = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().LastOrDefault(w => !w.IsDisposed);
+            Assert.True(window != null, string.Join(" | ", start.Prompts));
+            string name = DatabaseStandIn.NewKey("Pumpe ");
+            using (window)
+            {
+                var form = Assert.IsType<SeldaNex.cEquipForm>(window.ObjectForm);
+                form.FormDataSet.Tables["t243individ"].Rows[0]["navn"] = name;
+                Assert.True(Answer("Yes", () => form.Save()), string.Join(" | ", start.Prompts));
+            }
+            Assert.Equal(function.ToString(), Text("select funksjon_objectid from t243individ where navn = '" + name + "'"));
+        }
+
+        /// <summary>
         /// MoveIndivid_AddIndivid on an equipment function that has no individual (answered yes)
         /// makes one on it (cIndividual.NewObject).
         /// </summary>
@@ -597,6 +650,24 @@ namespace TordaBex.Tests
             Assert.Equal("NodeUpdated", Event("SetReceivedStatus_Received", OldNode("BESTORDER", order)));
             Assert.Equal("M", Text("select status from t09bestilling where bestref_k = '" + order + "'"));
             Assert.Equal("M|3|120", Text("select status || '|' || levant || '|' || pris from t10bestillings_linje where bestref_k = '" + order + "'"));
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// An order node (BESTORDER) opens cOrderForm on the order; its text changed there and
+        /// saved with the ribbon's Save is read back.
+        /// </summary>
+        [Fact]
+        public void OrderNodeOpensTheOrderFormAndSaves()
+        {
+            string order = DatabaseStandIn.NewKey("B");
+            Insert("t09bestilling", "bestref_k", "varchar2", order, "kategori", "varchar2", "BESTORDER", "status", "varchar2", "R", "bestinfo_t", "varchar2", "Før " + order, "timestamp", "int", 1);
+            var form = Select<QuadaNix.cOrderForm>(Node("BESTORDER", order));
+            Assert.Equal("Før " + order, form.FormDataSet.Tables["t09bestilling"].Rows[0]["bestinfo_t"]);
+            string text = DatabaseStandIn.NewKey("Etter ");
+            form.FormDataSet.Tables["t09bestilling"].Rows[0]["bestinfo_t"] = text;
+            Answer("Yes", () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save")); return ""; });
+            Assert.True(text == Text("select bestinfo_t from t09bestilling where bestref_k = '" + order + "'"), string.Join(" | ", start.Prompts));
             NoPrompts();
         }
 

@@ -299,6 +299,25 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// A lease status node (LEASTATUS) in the detail view opens the rental status overview
+        /// (UtleieStatusOversikt), which lists the contracts of that status with their object and
+        /// counts them.
+        /// </summary>
+        [Fact]
+        public void LeaseStatusNodeListsTheContractsOfTheStatus()
+        {
+            string status = NewLeaseStatus(true);
+            int lease = NewLeaseRow(NewLeaseType(NewCostType("Husleie")), status);
+            string pro = Text("select pro_code from leasepro where lealease_id = " + lease);
+
+            var overview = Select<QuadaNix.UtleieStatusOversikt>(Node("LEASTATUS", status, true));
+            DataRow row = Field<DataSet>(overview, "ds").Tables["leastatus"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("Kontrakt " + lease + "|Eiendom " + pro + "|2026-01-01", row["description"] + "|" + row["rent_object"] + "|" + ((DateTime)row["rent_start_date"]).ToString("yyyy-MM-dd"));
+            Assert.Contains(All<DevExpress.XtraEditors.LabelControl>(overview), l => l.Text == "Antall kontrakter: 1");
+            NoPrompts();
+        }
+
+        /// <summary>
         /// The invoicing check of a contract (Fakturering.CheckContract) passes a contract whose
         /// tenant pays, and refuses one without a tenant as not invoiceable.
         /// </summary>
@@ -533,6 +552,66 @@ namespace TordaBex.Tests
                     File.Delete(folder + batch + ".kun");
                 }
             }
+        }
+
+        /// <summary>
+        /// The invoice history chart (FaktHistChart) of a navigator module whose starttype is
+        /// Special_Fakt (cJTNavBarControl.AddOneButton, here in a navigator of an app type of the
+        /// test's own) sums the posted invoices (lealog) of last year and this year per period:
+        /// the period of the test's invoice shows the sum of that period's invoice lines.
+        /// </summary>
+        [Fact]
+        public void InvoiceHistoryChartShowsThePostedInvoicesPerPeriod()
+        {
+            int year = DateTime.Now.Year - 1;
+            int invoice = NewInvoice("log", NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true)), NewTenant("Leietaker AS"));
+            Sql("update lealog set year = " + year + ", period = 11 where leaout_id = " + invoice);
+            Sql("update lealogdet set year = " + year + ", period = 11, det_amount = 4321 where leaout_id = " + invoice);
+            string apptype = DatabaseStandIn.NewKey("FAKT");
+            Sql("insert into jtmoduler (apptype, modul, indeks, starttype, modulnavn_no, modulnavn_en) values ('" + apptype + "', 'Fakturahistorikk', 1, 'Special_Fakt', 'Fakturahistorikk', 'Invoice history')");
+            try
+            {
+                using (var navigator = new QuadaNix.cJTNavBarControl(ActiveDatabase.DatabaseHandler, apptype))
+                {
+                    var chart = All<GarnoVan.FaktHistChart>(navigator).Single();
+                    NoPrompts();
+                    string sum = Text("select sum(nvl(d.det_amount_correction, d.det_amount)) from lealog l join lealogdet d on d.leaout_id = l.leaout_id where l.year = " + year + " and l.period = 11");
+                    DataRow shown = ((DataTable)chart.DataSource).Rows.Cast<DataRow>().Single(r => r["aar"].ToString() == year.ToString() && (int)r["period"] == 11);
+                    Assert.True(decimal.Parse(sum, System.Globalization.CultureInfo.InvariantCulture) >= 4321m);
+                    Assert.Equal(decimal.Parse(sum, System.Globalization.CultureInfo.InvariantCulture), (decimal)shown["belop"]);
+                }
+            }
+            finally
+            {
+                Sql("delete from jtmoduler where apptype = '" + apptype + "'");
+            }
+        }
+
+        /// <summary>
+        /// The price index's code table (the admin node ISYKODE_LEACPI: cISYCodeForm over leacpi)
+        /// has GetKpiFromSsb on its grid's toolbar: it fetches the index from KPIadresse (a file
+        /// served by python3 -m http.server) into leacpi, tells the user the index is updated, and
+        /// the form reads the table again.
+        /// </summary>
+        [Fact]
+        public void PriceIndexCodeTableFetchesTheIndexFromItsToolbar()
+        {
+            Sql("delete from leacpi where leacpi_type = 'KPI' and cpi_year = 1903");
+            File.WriteAllText(Path.Combine(window.Served, "kpi.csv"),
+                "\"konsumgrp\";\"måned\";\"statistikkvariabel\";\"03013: Konsumprisindeks\"\n" +
+                "\"Totalindeks\";\"1903-05\";\"Konsumprisindeks (2015=100)\";\"11,25\"\n");
+            var node = Node("ISYKODE_LEACPI", "ISYKODE_LEACPI");
+            node.NodeType = "ISYKODER";
+            node.ObjectCatType = "ISYKODE_LEACPI";
+            typeof(FDVSQL.cNodeType).GetField("b_coderow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(node, true);
+
+            var form = Select<QuadaNix.cISYCodeForm>(node);
+            var toolbar = Field<QuadaNix.cJTDevExToolStrip>(Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master"), "det_toolstrip");
+            Field<DevExpress.XtraBars.BarManager>(toolbar, "barMan").Items.Cast<DevExpress.XtraBars.BarItem>().Single(i => (string)i.Tag == "GetKpiFromSsb").PerformClick();
+
+            Assert.Equal("MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("KpiSuccessfullyUpdated"), start.Prompts.Single());
+            Assert.Equal("11.25", Text("select cpi_value from leacpi where leacpi_type = 'KPI' and cpi_year = 1903 and cpi_month = 5"));
+            Assert.Contains(form.FormDataSet.Tables["leacpi"].Rows.Cast<DataRow>(), r => r["cpi_year"].ToString() == "1903" && r["cpi_month"].ToString() == "5");
         }
 
         /// <summary>
@@ -776,7 +855,7 @@ namespace TordaBex.Tests
         /// The initiative navigator group (InitiativeNavigatorGroup) lists the initiatives by
         /// status: its node of the active ones (status A) shows the initiative saved with it.
         /// </summary>
-        [Fact(Skip = "InitiativeNavigatorControlTreeView's designer code reads imageList1.ImageStream (an ImageListStreamer of ten pictures, named by SetKeyName(0..9)) from InitiativeNavigatorControlTreeView.resources, which the sources don't hold; without it InitiativeNavigatorGroup can't be built and cJTNavBarControl.AddObjectButton adds no group. Mono can't write a placeholder ImageListStreamer (its GetObjectData fails in GDI+).")]
+        [Fact]
         public void InitiativeNavigatorGroupListsTheActiveInitiatives()
         {
             string name = DatabaseStandIn.NewKey("Tak ");
@@ -788,6 +867,8 @@ namespace TordaBex.Tests
             var group = (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)groups.SingleOrDefault(g => g.Name == "InitiativeNEW")?.ControlContainer;
             Assert.True(group != null, "groups: " + string.Join(", ", groups.Select(g => g.Name)));
             var tree = All<TreeView>(group).Single();
+            // (The window is never shown here: the tree selects, and raises AfterSelect, once it has its handle.)
+            Assert.NotEqual(IntPtr.Zero, tree.Handle);
             tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Aktive");
 
             var grid = Field<DevExpress.XtraGrid.GridControl>(group.BelongingGridControl, "initiativegridControl");

@@ -609,34 +609,87 @@ namespace TordaBex.Tests
 
         // ---- CAD and BIM views ----
 
-        /// <summary>
-        /// A property's drawing node (CADPLAN_PRO under a property whose fm_fsdraw_id names an
-        /// fsdraw row) opens the CAD view: ISYCadControl hands the drawing to GaldeVik's CadViewer,
-        /// which opens the file that fsdraw.drawing_name names.
-        /// </summary>
-        [Fact(Skip = "Blocked on the platform: the drawing opens, but its renderer (GaldeVik DrawingRenderer.PaintHandler) calls Windows GDI (gdi32.dll SaveDC, IntersectClipRect, RestoreDC), which Mono maps to libgdiplus, which lacks them: each paint, also one in a later test of this window, ends in EntryPointNotFoundException, shown by CadViewer as a message box. Needs a Mono dllmap for gdi32 (program/App.config).")]
-        public void DrawingNodeOpensItsDrawingInTheCadView()
+        // A property's drawing (fsdraw, its file under the temp folder) selected in the tree
+        // (CADPLAN_PRO under the property): the CAD view's viewer, the drawing's id and file.
+        GaldeVik.CadViewer OpenDrawing(out int drawing, out string file)
         {
             string pro = DatabaseStandIn.NewKey("P");
-            int drawing = DatabaseStandIn.NewNumber() % 100000000;
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), pro + ".dwg");
+            drawing = DatabaseStandIn.NewNumber() % 100000000;
+            file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), pro + ".dwg");
             System.IO.File.WriteAllText(file, "drawing");
             Insert("fsdraw", "fsdraw_id", "int", drawing, "drawing_name", "varchar2", file, "description", "varchar2", "Plan " + pro);
             Insert("pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber(), "fm_fsdraw_id", "int", drawing);
-            var node = new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "CADPLAN_PRO", ParentCategory = "PRO", ISYModule = "FDV", NodeCode = pro, NodeName = "Plan " + pro };
+            ExplorerEvent("TreeNodeSelectedFromTree", new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "CADPLAN_PRO", ParentCategory = "PRO", ISYModule = "FDV", NodeCode = pro, NodeName = "Plan " + pro });
+            var cad = All<QuadaNix.Egenskapsbilder.ISYCadControl>(Explorer).FirstOrDefault();
+            Assert.True(cad != null, "no CAD view (view " + Field<string>(Explorer, "s_currentview") + "); prompts: " + string.Join(" | ", start.Prompts));
+            return All<GaldeVik.CadViewer>(cad).Single();
+        }
+
+        /// <summary>
+        /// A property's drawing node (CADPLAN_PRO under a property whose fm_fsdraw_id names an
+        /// fsdraw row) opens the CAD view: ISYCadControl hands the drawing to GaldeVik's CadViewer,
+        /// which opens the file that fsdraw.drawing_name names; the view paints (DrawingRenderer's
+        /// clip around the engine's drawing, through the stand-in of Windows GDI) with no message.
+        /// </summary>
+        [Fact]
+        public void DrawingNodeOpensItsDrawingInTheCadView()
+        {
+            int drawing;
+            string file = null;
             try
             {
-                ExplorerEvent("TreeNodeSelectedFromTree", node);
-                var cad = All<QuadaNix.Egenskapsbilder.ISYCadControl>(Explorer).FirstOrDefault();
-                Assert.True(cad != null, "no CAD view (view " + Field<string>(Explorer, "s_currentview") + "); prompts: " + string.Join(" | ", start.Prompts));
-                var viewer = All<GaldeVik.CadViewer>(cad).Single();
+                var viewer = OpenDrawing(out drawing, out file);
                 Assert.Equal(drawing.ToString(), Field<string>(viewer, "s_currentfile_id"));
                 Assert.NotNull(Field<object>(viewer, "_model"));
+                // (The main window stays hidden: the renderer paints into a picture.)
+                using (var picture = new System.Drawing.Bitmap(200, 100))
+                    All<GaldeVik.DrawingRenderer>(viewer).Single().DrawToBitmap(picture, new System.Drawing.Rectangle(0, 0, 200, 100));
                 NoPrompts();
             }
             finally
             {
-                System.IO.File.Delete(file);
+                if (file != null)
+                    System.IO.File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// ConnectCadToEquip (the equipment's toolbar item, a jtmenyelementer row of category U):
+        /// with an object of the open drawing selected (CadViewer.UpdateSelection, as the drawing's
+        /// content list selects it), the equipment chosen in the register (cLOV, FOLDER_U: its
+        /// chosen node) gets the object's handle and the drawing (utstyr.cad_object_handle, fm_fsdraw_id).
+        /// </summary>
+        [Fact]
+        public void ConnectCadToEquipLinksTheSelectedObjectToTheEquipment()
+        {
+            int equipment = DatabaseStandIn.NewNumber();
+            string key = DatabaseStandIn.NewKey("U");
+            Insert("utstyr", "objid", "int", equipment, "nivaa", "int", 1, "kategori", "varchar2", "U", "utstyr_k", "varchar2", key, "k1", "varchar2", key,
+                "navn", "varchar2", "Pumpe " + key, "timestamp", "date", DateTime.Now);
+            int drawing;
+            string file = null;
+            try
+            {
+                OpenDrawing(out drawing, out file).UpdateSelection("2A7F", true);
+                bool answered = false;
+                Answering(dialog =>
+                {
+                    var register = dialog as SeldaNex.cLOV;
+                    if (register == null) return false;
+                    answered = true;
+                    typeof(SeldaNex.cLOV).GetField("chosennodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(register,
+                        new ArrayList { new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "U", NodeCode = equipment.ToString() } });
+                    register.DialogResult = DialogResult.OK;
+                    return true;
+                }, () => ExplorerEvent("ConnectCadToEquip"));
+                NoPrompts();
+                Assert.True(answered, "the register did not open");
+                Assert.Equal("2A7F|" + drawing, Text("select cad_object_handle || '|' || fm_fsdraw_id from utstyr where objid = " + equipment));
+            }
+            finally
+            {
+                if (file != null)
+                    System.IO.File.Delete(file);
             }
         }
 

@@ -377,24 +377,65 @@ namespace TordaBex.Tests
             Assert.Equal(before, after);
         }
 
-        [Fact]
-        public void JobPlanGenerationWritesTheSpecsIntervalFromItsDueDate()
+        // A quarterly specification (due 15 January 2027) on equipment in the area given.
+        int NewQuarterlySpec(string area)
         {
-            // A quarterly specification on equipment in an area of its own.
-            string area = DatabaseStandIn.NewKey("A");
             int equipment = NewEquipment("Aggregat 7", area);
             int js = DatabaseStandIn.NewNumber();
             Insert("t29jobb_spesifikasjon", "objectid", "int", js, "objid", "int", equipment, "ovskrift", "varchar2", "Service",
                 "jobbspes_k", "varchar2", "SERV", "styringstype", "varchar2", "1", "tidant_forf", "int", 3, "hvatid_forf", "varchar2", "MND",
                 "forfdato", "date", new DateTime(2027, 1, 15));
+            return js;
+        }
 
-            string message;
-            JobPlanGeneration.Controller.JobPlanGenerationController.GenerateJobPlan(null, CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, area, out message);
-            Assert.True(message == "OK", message);
-
+        // The planned jobs' due dates of the specification (t100jobbplan), in order.
+        DateTime[] PlannedDates(int js)
+        {
             var dt = new DataTable();
             Assert.Equal("OK", conn.GetDataTable(ref dt, "select forfdato from t100jobbplan where js_objectid = " + js + " and forfdato is not null order by forfdato"));
-            DateTime[] dates = dt.Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r[0])).ToArray();
+            return dt.Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r[0])).ToArray();
+        }
+
+        [Fact]
+        public void JobPlanGenerationWritesTheSpecsIntervalFromItsDueDate()
+        {
+            string area = DatabaseStandIn.NewKey("A");
+            int js = NewQuarterlySpec(area);
+
+            // The ribbon's JobPlan_GenJobPlan opens the generation window (cGenJPForm): the user
+            // types the area, starts, and closes the window when it tells the result.
+            string result = null;
+            Answer<QuadaNix.cGenJPForm>(window =>
+            {
+                Field<DevExpress.XtraEditors.TextEdit>(window, "txb_area").Text = area;
+                Field<DevExpress.XtraEditors.SimpleButton>(window, "btn_start").PerformClick();
+                var label = Field<DevExpress.XtraEditors.LabelControl>(window, "lbl_result");
+                for (int i = 0; i < 1200 && string.IsNullOrEmpty(label.Text); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
+                result = label.Text;
+                window.Close();
+            }, () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("JobPlan_GenJobPlan")); return ""; });
+
+            Assert.StartsWith("OK", result);
+            DateTime[] dates = PlannedDates(js);
+            Assert.True(dates.Length > 1, "planned jobs: " + dates.Length);
+            Assert.Equal(new DateTime(2027, 1, 15), dates[0]);
+            Assert.Equal(new DateTime(2027, 4, 15), dates[1]);
+        }
+
+        [Fact]
+        public void GenJobPlanJSPlansTheSpecificationsJobs()
+        {
+            int js = NewQuarterlySpec(DatabaseStandIn.NewKey("A"));
+            WELDEBEX.cNodeType node = Node("J", "0");
+            node.JSCode = js.ToString();
+
+            Assert.Equal("Finished", Event("GenJobPlanJS", node));
+            NoPrompts();
+            DateTime[] dates = PlannedDates(js);
             Assert.True(dates.Length > 1, "planned jobs: " + dates.Length);
             Assert.Equal(new DateTime(2027, 1, 15), dates[0]);
             Assert.Equal(new DateTime(2027, 4, 15), dates[1]);
@@ -712,6 +753,55 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void PackJobsMakesOneJobSpecificationOfTheAnalysisTasks()
+        {
+            // An analysis with two maintenance tasks (rcm_vedltilt), ticked in its task grid.
+            int equipment = NewEquipment("Turbin 22");
+            int analysis = DatabaseStandIn.NewNumber();
+            Insert("t163rcm_analyse", "analyse_id", "int", analysis, "kategori", "varchar2", "RCM", "revisjon", "varchar2", "0", "objid", "int", equipment);
+            for (int i = 1; i <= 2; i++)
+                Insert("rcm_vedltilt", "analyse_id", "int", analysis, "vedltilt_id", "int", i, "vedltype", "varchar2", "FV", "interv", "int", 6, "interv_enh", "varchar2", "MND");
+            var ds = new DataSet();
+            Assert.Equal("OK", conn.GetDataSet(ref ds, "rcm_vedltilt", "select * from rcm_vedltilt where analyse_id = " + analysis + " order by vedltilt_id"));
+            var tasks = new ArrayList(ds.Tables["rcm_vedltilt"].Rows.Cast<DataRow>().Select(r => new WELDEBEX.cNodeType(conn, r, "rcm_vedltilt")).ToArray());
+
+            // The new job specification's window that the event opens, saved and closed by the user.
+            bool saved = false;
+            Answer<SeldaNex.cObjectWindow>(window =>
+            {
+                saved = Assert.IsType<SeldaNex.cJobSpecificationForm>(window.ObjectForm).Save();
+                window.Close();
+            }, () => { SeldaNex.cAnalysisForm.RCMPerformEvent(conn, "RCM_PackJobs", tasks, null); return ""; });
+
+            Assert.True(saved, string.Join(" | ", start.Prompts));
+            var dt = new DataTable();
+            Assert.Equal("OK", conn.GetDataTable(ref dt, "select r.vedltilt_id, r.objectid, j.objid from t168rcm_jobb r, t29jobb_spesifikasjon j where j.objectid = r.objectid and r.analyse_id = " + analysis + " order by r.vedltilt_id"));
+            Assert.Equal(new[] { "1", "2" }, dt.Rows.Cast<DataRow>().Select(r => r["vedltilt_id"].ToString()).ToArray());
+            Assert.Single(dt.Rows.Cast<DataRow>().Select(r => r["objectid"].ToString()).Distinct());
+            Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(equipment.ToString(), r["objid"].ToString()));
+            int specs = 0;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from t29jobb_spesifikasjon where objid = " + equipment, ref specs));
+            Assert.Equal(1, specs);
+        }
+
+        [Fact]
+        public void GenericAnalysisNewOffersTheGenericAnalysesToChooseFrom()
+        {
+            // A root of the generic analyses (jtrotnoder, module RCMGeneric).
+            string code = DatabaseStandIn.NewKey("G");
+            Insert("jtrotnoder", "modul", "varchar2", "RCMGeneric", "rotnodekode", "varchar2", code, "rotnodekategori", "varchar2", "ANALYSE",
+                "rotnodetype", "varchar2", "FOLDER", "rotnodevariant", "varchar2", "RCM", "rotnodenavn_no", "varchar2", "Generisk " + code,
+                "rotnodenavn_en", "varchar2", "Generic " + code, "rotnodenivaa", "int", 1, "indeks", "int", 1);
+            string[] offered = null;
+            Answer<SeldaNex.cLOV>(lov =>
+            {
+                offered = Field<TreeView>(lov, "jttreeview").Nodes.Cast<TreeNode>().Select(n => ((WELDEBEX.cNodeType)n.Tag).NodeCode).ToArray();
+                lov.Close();
+            }, () => Event("GenericAnalysisNew", Node("ANALYSE", "0")));
+            Assert.Contains(code, offered);
+        }
+
+        [Fact]
         public void SchedulerOfTheOrdersOpens()
         {
             Shown<SeldaNex.cJTSchedulerForm>(() => Event("ShowResources_ShowJobs", Node("J", "0")),
@@ -738,7 +828,7 @@ namespace TordaBex.Tests
             NoPrompts();
         }
 
-        [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs.")]
+        [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs. Mono ships only WindowsBase, and no Debian or NuGet package served here gives it a PresentationFramework.")]
         public void ResourceManagementControllerReadsThePlantRootNodes()
         {
             string code = DatabaseStandIn.NewKey("R");

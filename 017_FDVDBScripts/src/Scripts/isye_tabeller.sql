@@ -750,6 +750,14 @@ CREATE TABLE lealog (
   invoice_number VARCHAR2(50),
   gl_date DATE,
   invoicebasedate DATE,
+  invoice_date DATE,
+  invoice_status VARCHAR2(50),
+  invoice_amount_net NUMBER(15,2),
+  invoice_amount_gross NUMBER(15,2),
+  paid_amount_gross NUMBER(15,2),
+  currency_code VARCHAR2(10),
+  reminder_status VARCHAR2(50),
+  reminder_date DATE,
   CONSTRAINT lealog_pk PRIMARY KEY (leaout_id));
 CREATE TABLE lealogdet (
   leaout_id NUMBER(10),

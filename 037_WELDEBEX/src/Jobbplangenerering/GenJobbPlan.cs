@@ -866,14 +866,16 @@ namespace WELDEBEX.Jobbplangenerering
                 }
 
 
-                bgw_rep_progress.ReportProgress(0);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(0);
 
 
                 DataTable dtjob = HelpClasses.GetDataTable(sql);
                 int final = dtjob.Rows.Count;
                 int counter = 0;
                 int stage = 1;
-                bgw_rep_progress.ReportProgress(0);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(0);
                 foreach (DataRow dr in dtjob.Rows)
                 {
                     if (dr["plan_dato"].ToString().ToString().Length > 0)
@@ -901,7 +903,8 @@ namespace WELDEBEX.Jobbplangenerering
                     }
 
                 }
-                bgw_rep_progress.ReportProgress(400);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(400);
             }
             catch (cDBException e)
             {
@@ -945,7 +948,8 @@ namespace WELDEBEX.Jobbplangenerering
                 int final = dtjob.Rows.Count;
                 int counter = 0;
                 int stage = 1;
-                bgw_rep_progress.ReportProgress(0);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(0);
 
                 foreach (DataRow dr in dtjob.Rows)
                 {
@@ -1256,7 +1260,8 @@ namespace WELDEBEX.Jobbplangenerering
                 int final = dtjob.Rows.Count;
                 int counter = 0;
                 int stage = 1;
-                bgw_rep_progress.ReportProgress(200);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(200);
                 foreach (DataRow dr in dtjob.Rows)
                 {
                     GenForJobSpesDates(dr);    
@@ -1272,7 +1277,8 @@ namespace WELDEBEX.Jobbplangenerering
                         counter++;
                     }
                 }
-                bgw_rep_progress.ReportProgress(500);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(500);
             }
             catch (cDBException e)
             {
@@ -1426,7 +1432,8 @@ namespace WELDEBEX.Jobbplangenerering
                 int final = dtjob.Rows.Count;
                 int counter = 0;
                 int stage = 1;
-                bgw_rep_progress.ReportProgress(200);
+                if (bgw_rep_progress != null)
+                    bgw_rep_progress.ReportProgress(200);
                 foreach (DataRow dr in dtjob.Rows)
                 {
                     beregnetcount += GenForJobSpes(dr);

@@ -1097,6 +1097,9 @@ namespace QuadaNix
                             throw new CommonLibraries.DatabaseManager.DatabaseException(sret);
                         }
                         devs = sd.SavedDocObjects;
+                        // cJTSaveDocObject stores on this handler's cDBConn, another session:
+                        // committed there, the card reads the new documents.
+                        ((JTDBConn.cDBConn)CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler).Commit();
                     }
                     else
                     {
@@ -1818,6 +1821,11 @@ namespace QuadaNix
                         map.DocumentText = ((FDVSQL.Objektklasser.Eiendom)dbval_object).Url;
                     }
                 }
+            }
+            else
+            {
+                // The docked card keeps only its node: "Vis detaljer" opens the new one.
+                propnode = jtnode;
             }
         }
 

@@ -13,12 +13,12 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
     public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-    public enum ImageAlignToText { None, LeftCenter, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
-    public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter, BottomLeft, BottomRight }
+    public enum ImageAlignToText { None, LeftCenter }
+    public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter }
     public enum SplitFixedPanel { None, Panel1, Panel2 }
     public enum SplitPanelVisibility { Both, Panel1, Panel2 }
-    public enum VistaCalendarViewStyle { Default, MonthView, YearsGroupView, CenturyView, All }
-    public enum VistaCalendarInitialViewStyle { MonthView, YearsGroupView, CenturyView }
+    public enum VistaCalendarViewStyle { Default, MonthView, YearsGroupView, CenturyView }
+    public enum VistaCalendarInitialViewStyle { MonthView, YearsGroupView }
 
     /// <summary>The base of the stand-in's controls: look and feel and tool tips.</summary>
     public class BaseControl : Control
@@ -33,9 +33,7 @@ namespace DevExpress.XtraEditors
         }
 
         public UserLookAndFeel LookAndFeel { get; }
-        public ToolTipIconType ToolTipIconType { get; set; }
         public string ToolTip { get { return toolTip; } set { toolTip = value; ApplyToolTip(); } }
-        public SuperToolTip SuperTip { get { return superTip; } set { superTip = value; ApplyToolTip(); } }
         public ToolTipController ToolTipController { get { return toolTipController; } set { toolTipController = value; ApplyToolTip(); } }
 
         protected void ApplyToolTip()
@@ -119,7 +117,6 @@ namespace DevExpress.XtraEditors
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public RepositoryItem Properties { get { return properties; } }
-        public virtual string EditorTypeName { get { return properties.EditorTypeName; } }
         public object MenuManager { get; set; }
         public bool IsModified { get; set; }
         public bool IsLoading { get { return initCount > 0; } }
@@ -322,9 +319,7 @@ namespace DevExpress.XtraEditors
         protected override Control InnerControl { get { return box; } }
 
         public override string Text { get { return box == null ? "" : box.Text; } set { base.Text = value; if (box != null && box.Text != (value ?? "")) ShowText(box.Focused); } }
-        public string SelectedText { get { return box.SelectedText; } set { box.SelectedText = value; } }
         public override void SelectAll() { box.SelectAll(); }
-        public void Select(int start, int length) { box.Select(start, length); }
         public void Copy() { box.Copy(); }
         public void Cut() { box.Cut(); }
         public void Paste() { box.Paste(); }
@@ -426,7 +421,6 @@ namespace DevExpress.XtraEditors
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemMemoEdit(); }
         public new RepositoryItemMemoEdit Properties { get { return (RepositoryItemMemoEdit)base.Properties; } }
-        public string[] Lines { get { return MaskBox.Lines; } set { MaskBox.Lines = value; } }
 
         protected override void OnPropertiesChanged()
         {

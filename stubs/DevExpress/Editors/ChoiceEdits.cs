@@ -123,18 +123,6 @@ namespace DevExpress.XtraEditors
             return item == null ? base.IndexOfValue(value) : Properties.Items.IndexOf(item);
         }
 
-        public new object SelectedItem
-        {
-            get { int i = SelectedIndex; return i < 0 ? null : Properties.Items[i]; }
-            set { EditValue = value is ImageComboBoxItem it ? it.Value : value; }
-        }
-
-        public new int SelectedIndex
-        {
-            get { return base.SelectedIndex; }
-            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value].Value : null; }
-        }
-
         protected override string ItemText(object item) { return item is ImageComboBoxItem i ? i.Description ?? "" : base.ItemText(item); }
 
         protected override void OnTextTyped(string text)

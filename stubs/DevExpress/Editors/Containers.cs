@@ -19,7 +19,6 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; }
         /// <summary>Whether the caption bar shows the close box (the form's control box).</summary>
         public bool CloseBox { get { return ControlBox; } set { ControlBox = value; } }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     /// <summary>A user control with look-and-feel settings.</summary>
@@ -27,7 +26,6 @@ namespace DevExpress.XtraEditors
     {
         public XtraUserControl() { LookAndFeel = new UserLookAndFeel(this); }
         public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     /// <summary>A label whose Appearance sets its font, colours and alignment.</summary>
@@ -49,7 +47,6 @@ namespace DevExpress.XtraEditors
         public string ToolTip { get { return toolTip; } set { toolTip = value; (ToolTipController ?? ToolTipController.DefaultController).SetToolTip(this, value); } }
         string toolTip;
         public ToolTipController ToolTipController { get; set; }
-        public SuperToolTip SuperTip { get; set; }
 
         public LabelAutoSizeMode AutoSizeMode
         {
@@ -123,7 +120,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; }
         public bool AllowFocus { get { return GetStyle(ControlStyles.Selectable); } set { SetStyle(ControlStyles.Selectable, value); TabStop = value; } }
-        public SuperToolTip SuperTip { get; set; }
         public ToolTipController ToolTipController { get; set; }
         public string ToolTip { get { return toolTip; } set { toolTip = value; (ToolTipController ?? ToolTipController.DefaultController).SetToolTip(this, value); } }
         string toolTip;
@@ -173,7 +169,6 @@ namespace DevExpress.XtraEditors
     {
         bool isChecked;
         public CheckButton() { }
-        public CheckButton(bool check) { isChecked = check; }
         public event EventHandler CheckedChanged;
         public int GroupIndex { get; set; } = -1;
 
@@ -209,7 +204,6 @@ namespace DevExpress.XtraEditors
         public GroupControl() { LookAndFeel = new UserLookAndFeel(this); }
 
         public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public Locations CaptionLocation { get; set; }
         public BorderStyles BorderStyle { get; set; }
 
@@ -255,7 +249,6 @@ namespace DevExpress.XtraEditors
     {
         public XtraScrollableControl() { AutoScroll = true; LookAndFeel = new UserLookAndFeel(this); }
         public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     /// <summary>A panel of a split container.</summary>
@@ -273,8 +266,6 @@ namespace DevExpress.XtraEditors
                     : value == BorderStyles.Style3D ? System.Windows.Forms.BorderStyle.Fixed3D : System.Windows.Forms.BorderStyle.FixedSingle;
             }
         }
-        public bool ShowCaption { get; set; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     /// <summary>Two panels and a splitter (a SplitContainer); Horizontal puts the panels side by side.</summary>
@@ -298,8 +289,6 @@ namespace DevExpress.XtraEditors
         public new SplitGroupPanel Panel1 { get { return panel1; } }
         public new SplitGroupPanel Panel2 { get { return panel2; } }
         public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public bool ShowCaption { get; set; }
         public new event EventHandler SplitterMoved;
 
         public bool Horizontal
@@ -364,13 +353,7 @@ namespace DevExpress.XtraEditors
         public static DialogResult Show(string text) { return MessageBox.Show(text); }
         public static DialogResult Show(string text, string caption) { return MessageBox.Show(text, caption); }
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(text, caption, buttons); }
-        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(text, caption, buttons, icon); }
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) { return MessageBox.Show(text, caption, buttons, icon, defaultButton); }
-        public static DialogResult Show(IWin32Window owner, string text) { return MessageBox.Show(owner, text); }
-        public static DialogResult Show(IWin32Window owner, string text, string caption) { return MessageBox.Show(owner, text, caption); }
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons) { return MessageBox.Show(owner, text, caption, buttons); }
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { return MessageBox.Show(owner, text, caption, buttons, icon); }
-        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) { return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton); }
     }
 
     /// <summary>A list box whose items come from Items or DataSource (DisplayMember shown, ValueMember held).</summary>
@@ -378,7 +361,6 @@ namespace DevExpress.XtraEditors
     {
         public BaseListBoxControl() { LookAndFeel = new UserLookAndFeel(this); IntegralHeight = false; }
         public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public SortOrder SortOrder { get { return Sorted ? SortOrder.Ascending : SortOrder.None; } set { Sorted = value != SortOrder.None; } }
 
         /// <summary>The value (ValueMember) of the item at index.</summary>
@@ -390,7 +372,6 @@ namespace DevExpress.XtraEditors
             return item is ListBoxItem li ? li.Value : item;
         }
 
-        public void SelectAll() { for (int i = 0; i < Items.Count; i++) SetSelected(i, true); }
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -413,7 +394,6 @@ namespace DevExpress.XtraEditors
 
         public new event DevExpress.XtraEditors.Controls.ItemCheckEventHandler ItemCheck;
         public UserLookAndFeel LookAndFeel { get; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public new CheckedListBoxItemCollection Items { get { return items; } }
 
         void SyncItems()

@@ -24,23 +24,18 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButton() : this(ButtonPredefines.Ellipsis) { }
         public EditorButton(ButtonPredefines kind) { this.kind = kind; }
         public EditorButton(ButtonPredefines kind, Image image) : this(kind) { Image = image; }
-        public EditorButton(ButtonPredefines kind, string caption) : this(kind) { Caption = caption; }
 
         ButtonPredefines kind; string caption = ""; Image image; bool visible = true, enabled = true; int width = -1;
         public ButtonPredefines Kind { get { return kind; } set { kind = value; Changed(); } }
         public string Caption { get { return caption; } set { caption = value ?? ""; Changed(); } }
         public Image Image { get { return image; } set { image = value; Changed(); } }
         public DevExpress.XtraEditors.ImageLocation ImageLocation { get; set; }
-        public string ToolTip { get; set; }
-        public SuperToolTip SuperTip { get; set; }
         public bool Visible { get { return visible; } set { visible = value; Changed(); } }
         public bool Enabled { get { return enabled; } set { enabled = value; Changed(); } }
         public bool IsLeft { get; set; }
         public int Width { get { return width; } set { width = value; Changed(); } }
         void Changed() { Collection?.RaiseChanged(); }
         public object Tag { get; set; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public int Index { get { return Collection == null ? -1 : Collection.IndexOf(this); } }
         internal EditorButtonCollection Collection { get; set; }
 
         /// <summary>The text the button shows when it has no image.</summary>
@@ -74,10 +69,6 @@ namespace DevExpress.XtraEditors.Controls
         public EditorButton this[int index] { get { return (EditorButton)List[index]; } }
         public int Add(EditorButton button) { return List.Add(button); }
         public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
-        public void Insert(int index, EditorButton button) { List.Insert(index, button); }
-        public void Remove(EditorButton button) { List.Remove(button); }
-        public int IndexOf(EditorButton button) { return List.IndexOf(button); }
-        public bool Contains(EditorButton button) { return List.Contains(button); }
         public void Assign(EditorButtonCollection source) { Clear(); foreach (EditorButton b in source) Add(b); }
         protected override void OnInsertComplete(int index, object value) { ((EditorButton)value).Collection = this; Changed(); }
         protected override void OnRemoveComplete(int index, object value) { ((EditorButton)value).Collection = null; Changed(); }
@@ -108,8 +99,6 @@ namespace DevExpress.XtraEditors.Controls
         public string FormatString { get; set; } = "";
         public bool Visible { get; set; } = true;
         public HorzAlignment Alignment { get; set; }
-        public DevExpress.Data.ColumnSortOrder SortOrder { get; set; }
-        public object Tag { get; set; }
 
         public string GetDisplayText(object value)
         {
@@ -120,30 +109,20 @@ namespace DevExpress.XtraEditors.Controls
     public class LookUpColumnInfoCollection : CollectionBase
     {
         public LookUpColumnInfo this[int index] { get { return (LookUpColumnInfo)List[index]; } }
-        public LookUpColumnInfo this[string fieldName]
-        {
-            get { foreach (LookUpColumnInfo c in List) if (string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase)) return c; return null; }
-        }
         public int Add(LookUpColumnInfo column) { return List.Add(column); }
         public void AddRange(LookUpColumnInfo[] columns) { foreach (var c in columns) Add(c); }
-        public void Insert(int index, LookUpColumnInfo column) { List.Insert(index, column); }
-        public void Remove(LookUpColumnInfo column) { List.Remove(column); }
-        public int IndexOf(LookUpColumnInfo column) { return List.IndexOf(column); }
         public void Assign(LookUpColumnInfoCollection source) { Clear(); foreach (LookUpColumnInfo c in source) Add(c); }
     }
 
     /// <summary>An option of a radio group: the value it stands for and its text.</summary>
     public class RadioGroupItem
     {
-        public RadioGroupItem() { }
         public RadioGroupItem(object value, string description) { Value = value; Description = description; }
         public RadioGroupItem(object value, string description, bool enabled) : this(value, description) { Enabled = enabled; }
-        public RadioGroupItem(object value, string description, bool enabled, object tag) : this(value, description, enabled) { Tag = tag; }
         public object Value { get; set; }
         public string Description { get; set; } = "";
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
-        public object Tag { get; set; }
         public override string ToString() { return Description; }
     }
 
@@ -153,15 +132,11 @@ namespace DevExpress.XtraEditors.Controls
         public RadioGroupItem this[int index] { get { return (RadioGroupItem)List[index]; } set { List[index] = value; } }
         public int Add(RadioGroupItem item) { return List.Add(item); }
         public void AddRange(RadioGroupItem[] items) { foreach (var i in items) Add(i); }
-        public void Insert(int index, RadioGroupItem item) { List.Insert(index, item); }
-        public void Remove(RadioGroupItem item) { List.Remove(item); }
-        public int IndexOf(RadioGroupItem item) { return List.IndexOf(item); }
         internal int GetItemIndexByValue(object value)
         {
             for (int i = 0; i < Count; i++) if (Equals(this[i].Value, value) || (value != null && this[i].Value != null && this[i].Value.ToString() == value.ToString())) return i;
             return -1;
         }
-        public void Assign(RadioGroupItemCollection source) { Clear(); foreach (RadioGroupItem i in source) Add(i); }
         protected override void OnInsertComplete(int index, object value) { Changed(); }
         protected override void OnRemoveComplete(int index, object value) { Changed(); }
         protected override void OnSetComplete(int index, object oldValue, object newValue) { Changed(); }
@@ -174,25 +149,18 @@ namespace DevExpress.XtraEditors.Controls
     {
         public ListBoxItem() { }
         public ListBoxItem(object value) { Value = value; }
-        public ListBoxItem(object value, object tag) { Value = value; Tag = tag; }
         public object Value { get; set; }
-        public object Tag { get; set; }
         public override string ToString() { return Value == null ? "" : Value.ToString(); }
     }
 
     public class CheckedListBoxItem : ListBoxItem
     {
-        public CheckedListBoxItem() { }
-        public CheckedListBoxItem(object value) : base(value) { }
         public CheckedListBoxItem(object value, bool isChecked) : base(value) { CheckState = isChecked ? CheckState.Checked : CheckState.Unchecked; }
-        public CheckedListBoxItem(object value, CheckState state) : base(value) { CheckState = state; }
         public CheckedListBoxItem(object value, string description) : base(value) { Description = description; }
         public CheckedListBoxItem(object value, string description, CheckState state) : this(value, description) { CheckState = state; }
-        public CheckedListBoxItem(object value, string description, CheckState state, bool enabled) : this(value, description, state) { Enabled = enabled; }
         CheckState checkState;
         public string Description { get; set; }
         public CheckState CheckState { get { return checkState; } set { if (checkState == value) return; checkState = value; StateChanged?.Invoke(this, EventArgs.Empty); } }
-        public bool Enabled { get; set; } = true;
         internal event EventHandler StateChanged;
         public override string ToString() { return Description ?? base.ToString(); }
     }
@@ -208,9 +176,6 @@ namespace DevExpress.XtraEditors.Controls
     /// <summary>An item of an image combo box: text, value and image index.</summary>
     public class ImageComboBoxItem : ComboBoxItem
     {
-        public ImageComboBoxItem() { }
-        public ImageComboBoxItem(object value) : base(value) { Description = value?.ToString(); }
-        public ImageComboBoxItem(string description, int imageIndex) : base(description) { Description = description; ImageIndex = imageIndex; }
         public ImageComboBoxItem(string description, object value) : base(value) { Description = description; }
         public ImageComboBoxItem(string description, object value, int imageIndex) : this(description, value) { ImageIndex = imageIndex; }
         public string Description { get; set; }
@@ -228,9 +193,6 @@ namespace DevExpress.XtraEditors.Controls
         public void Insert(int index, object item) { List.Insert(index, item); }
         public void Remove(object item) { List.Remove(item); }
         public int IndexOf(object item) { return List.IndexOf(item); }
-        public bool Contains(object item) { return List.Contains(item); }
-        public void BeginUpdate() { }
-        public void EndUpdate() { }
         protected override void OnInsertComplete(int index, object value) { Changed(); }
         protected override void OnRemoveComplete(int index, object value) { Changed(); }
         protected override void OnClearComplete() { Changed(); }
@@ -239,9 +201,7 @@ namespace DevExpress.XtraEditors.Controls
 
     public class ImageComboBoxItemCollection : ComboBoxItemCollection
     {
-        public new ImageComboBoxItem this[int index] { get { return (ImageComboBoxItem)List[index]; } }
         public int Add(ImageComboBoxItem item) { return base.Add(item); }
-        public void AddRange(ImageComboBoxItem[] items) { foreach (var i in items) Add(i); }
         internal ImageComboBoxItem GetItem(object value)
         {
             foreach (ImageComboBoxItem i in List) if (Equals(i.Value, value) || (value != null && i.Value != null && i.Value.ToString() == value.ToString())) return i;
@@ -261,7 +221,6 @@ namespace DevExpress.XtraEditors.Controls
     public class ChangingEventArgs : CancelEventArgs
     {
         public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
-        public ChangingEventArgs(object oldValue, object newValue, bool cancel) : this(oldValue, newValue) { Cancel = cancel; }
         public object OldValue { get; }
         public object NewValue { get; set; }
     }
@@ -338,7 +297,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public class CloseUpEventArgs : EventArgs
     {
-        public CloseUpEventArgs(bool acceptValue) { AcceptValue = acceptValue; }
         public CloseUpEventArgs(bool acceptValue, object value) { AcceptValue = acceptValue; Value = value; }
         public bool AcceptValue { get; set; }
         public object Value { get; set; }
@@ -350,5 +308,5 @@ namespace DevExpress.XtraEditors.Controls
         public ClosedEventArgs(PopupCloseMode mode) { }
     }
     public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
-    public enum PopupCloseMode { Normal, Cancel, ButtonClick }
+    public enum PopupCloseMode { Normal, Cancel }
 }

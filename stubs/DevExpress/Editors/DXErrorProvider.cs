@@ -15,10 +15,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         readonly ErrorProvider provider = new ErrorProvider { BlinkStyle = ErrorBlinkStyle.NeverBlink };
 
         public DXErrorProvider() { }
-        public DXErrorProvider(IContainer container) : this() { container?.Add(this); }
-
-        public object DataSource { get { return provider.DataSource; } set { provider.DataSource = value; } }
-        public string DataMember { get { return provider.DataMember; } set { provider.DataMember = value; } }
 
         public void SetError(Control control, string errorText, ErrorType errorType)
         {
@@ -48,7 +44,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
         readonly Dictionary<Control, ValidationRuleBase> rules = new Dictionary<Control, ValidationRuleBase>();
 
         public DXValidationProvider() { }
-        public DXValidationProvider(IContainer container) : base(container) { }
 
         public ValidationMode ValidationMode { get; set; }
 

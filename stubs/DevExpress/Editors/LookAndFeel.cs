@@ -31,15 +31,6 @@ namespace DevExpress.LookAndFeel
 
         public string SkinName { get { return Source?.SkinName ?? skinName; } set { skinName = value; } }
         public LookAndFeelStyle Style { get { return Source?.Style ?? style; } set { style = value; } }
-
-        public void SetStyle(LookAndFeelStyle s, bool useWindowsXPTheme, bool useDefault) { style = s; UseWindowsXPTheme = useWindowsXPTheme; UseDefaultLookAndFeel = useDefault; }
-
-        public void Assign(UserLookAndFeel source)
-        {
-            if (source == null) return;
-            skinName = source.skinName; style = source.style; UseDefaultLookAndFeel = source.UseDefaultLookAndFeel; UseWindowsXPTheme = source.UseWindowsXPTheme;
-        }
-
     }
 
     /// <summary>The component that holds the application's default look and feel.</summary>
@@ -75,7 +66,6 @@ namespace DevExpress.Skins
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>(defaults);
 
         public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.Empty; }
-        public Color this[string name] { get { return GetColor(name); } set { colors[name] = value; } }
     }
 
     /// <summary>A skin: its name and named colours (the system colours in the stand-in).</summary>

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace DevExpress.XtraEditors.Mask
 {
-    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Simple, Custom }
+    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx }
 
     /// <summary>The mask of a text editor; numeric and date masks make the edit value a number or date.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -17,7 +17,6 @@ namespace DevExpress.XtraEditors.Mask
         public bool UseMaskAsDisplayFormat { get; set; }
         public bool SaveLiteral { get; set; } = true;
         public bool ShowPlaceHolders { get; set; } = true;
-        public System.Globalization.CultureInfo Culture { get; set; }
 
         public void Assign(MaskProperties m)
         {

@@ -13,7 +13,6 @@ namespace DevExpress.Utils.Menu
         public DXMenuItem() : this("") { }
         public DXMenuItem(string caption) { Caption = caption; }
         public DXMenuItem(string caption, EventHandler click) : this(caption) { if (click != null) Click += click; }
-        public DXMenuItem(string caption, EventHandler click, Image image) : this(caption, click) { Image = image; }
 
         public event EventHandler Click;
         public string Caption { get; set; }
@@ -22,8 +21,6 @@ namespace DevExpress.Utils.Menu
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
         public object Tag { get; set; }
-        public SuperToolTip SuperTip { get; set; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
         public DXSubMenuItem Collection { get; internal set; }
 
         /// <summary>Acts as if the user chose the item.</summary>
@@ -41,16 +38,8 @@ namespace DevExpress.Utils.Menu
     public class DXMenuItemCollection : CollectionBase
     {
         readonly DXSubMenuItem owner;
-        public DXMenuItemCollection() { }
         public DXMenuItemCollection(DXSubMenuItem owner) { this.owner = owner; }
-        public DXMenuItem this[int index] { get { return (DXMenuItem)List[index]; } }
-        public DXMenuItem this[string caption] { get { foreach (DXMenuItem i in List) if (i.Caption == caption) return i; return null; } }
         public int Add(DXMenuItem item) { return List.Add(item); }
-        public void Insert(int index, DXMenuItem item) { List.Insert(index, item); }
-        public void Remove(DXMenuItem item) { List.Remove(item); }
-        public bool Contains(DXMenuItem item) { return List.Contains(item); }
-        public int IndexOf(DXMenuItem item) { return List.IndexOf(item); }
-        public void AddRange(DXMenuItem[] items) { foreach (var i in items) Add(i); }
         protected override void OnInsertComplete(int index, object value) { ((DXMenuItem)value).Collection = owner; }
     }
 

@@ -42,7 +42,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
     {
         public event QueryDisplayTextEventHandler QueryDisplayText;
-        public override string EditorTypeName { get { return "PopupContainerEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new PopupContainerEdit(); }
         public PopupContainerControl PopupControl { get; set; }
 
@@ -56,7 +55,7 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public enum GridLookUpViewType { Default, GridView, CardView, LayoutView }
+    public enum GridLookUpViewType { Default, GridView }
 
     /// <summary>The settings of a look-up whose drop-down shows the visible columns of View.</summary>
     public class RepositoryItemGridLookUpEditBase : RepositoryItemLookUpEditBase
@@ -76,13 +75,11 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemGridLookUpEdit : RepositoryItemGridLookUpEditBase
     {
-        public override string EditorTypeName { get { return "GridLookUpEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new GridLookUpEdit(); }
     }
 
     public class RepositoryItemSearchLookUpEdit : RepositoryItemGridLookUpEditBase
     {
-        public override string EditorTypeName { get { return "SearchLookUpEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new SearchLookUpEdit(); }
     }
 }

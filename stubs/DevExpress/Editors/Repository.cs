@@ -47,17 +47,14 @@ namespace DevExpress.XtraEditors.Repository
 
         public string Name { get; set; }
         public object Tag { get; set; }
-        public virtual string EditorTypeName { get { return "BaseEdit"; } }
         public BaseEdit OwnerEdit { get; internal set; }
         public bool IsLoading { get { return initCount > 0; } }
         public bool ReadOnly { get { return readOnly; } set { readOnly = value; OnPropertiesChanged(); } }
         public bool AllowFocused { get; set; } = true;
         public bool AutoHeight { get; set; } = true;
-        public bool Enabled { get; set; } = true;
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
-        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public string NullText { get; set; } = "";
@@ -65,8 +62,6 @@ namespace DevExpress.XtraEditors.Repository
 
         public virtual void BeginInit() { initCount++; }
         public virtual void EndInit() { if (initCount > 0) initCount--; OnPropertiesChanged(); }
-        public void BeginUpdate() { BeginInit(); }
-        public void EndUpdate() { EndInit(); }
 
         /// <summary>The text an editor with these settings shows for a value.</summary>
         public virtual string GetDisplayText(object editValue) { return GetDisplayText(DisplayFormat, editValue); }
@@ -159,13 +154,8 @@ namespace DevExpress.XtraEditors.Repository
     /// <summary>The repository items a grid or bar keeps.</summary>
     public class RepositoryItemCollection : CollectionBase
     {
-        public RepositoryItem this[int index] { get { return (RepositoryItem)List[index]; } }
-        public RepositoryItem this[string name] { get { foreach (RepositoryItem r in List) if (r.Name == name) return r; return null; } }
         public int Add(RepositoryItem item) { return List.Contains(item) ? List.IndexOf(item) : List.Add(item); }
         public void AddRange(RepositoryItem[] items) { foreach (var i in items) Add(i); }
-        public void Remove(RepositoryItem item) { List.Remove(item); }
-        public bool Contains(RepositoryItem item) { return List.Contains(item); }
-        public int IndexOf(RepositoryItem item) { return List.IndexOf(item); }
     }
 
     public class RepositoryItemTextEdit : RepositoryItem
@@ -175,14 +165,11 @@ namespace DevExpress.XtraEditors.Repository
         {
             Mask.Changed += (s, e) => OnPropertiesChanged();
         }
-        public override string EditorTypeName { get { return "TextEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new TextEdit(); }
         public MaskProperties Mask { get; } = new MaskProperties();
         public int MaxLength { get { return maxLength; } set { maxLength = value; OnPropertiesChanged(); } }
         public char PasswordChar { get { return passwordChar; } set { passwordChar = value; OnPropertiesChanged(); } }
         public CharacterCasing CharacterCasing { get { return casing; } set { casing = value; OnPropertiesChanged(); } }
-        public bool HideSelection { get; set; } = true;
-        public HorzAlignment Alignment { get; set; }
 
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
@@ -224,7 +211,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemMemoEdit : RepositoryItemTextEdit
     {
-        public override string EditorTypeName { get { return "MemoEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new MemoEdit(); }
         public bool WordWrap { get; set; } = true;
         public ScrollBars ScrollBars { get; set; } = ScrollBars.Vertical;
@@ -241,7 +227,6 @@ namespace DevExpress.XtraEditors.Repository
             Buttons.CollectionChanged += (s, e) => OnPropertiesChanged();
         }
         public event ButtonPressedEventHandler ButtonClick;
-        public override string EditorTypeName { get { return "ButtonEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ButtonEdit(); }
         public ButtonEditButtonCollection Buttons { get; } = new ButtonEditButtonCollection();
         public TextEditStyles TextEditStyle { get { return textEditStyle; } set { textEditStyle = value; OnPropertiesChanged(); } }
@@ -278,7 +263,6 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>A link shows no button.</summary>
         protected override void CreateDefaultButton() { }
         public event OpenLinkEventHandler OpenLink;
-        public override string EditorTypeName { get { return "HyperLinkEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new HyperLinkEdit(); }
         public string Caption { get; set; }
         public bool SingleClick { get; set; }
@@ -294,7 +278,6 @@ namespace DevExpress.XtraEditors.Repository
         public event CloseUpEventHandler CloseUp;
         public event ClosedEventHandler Closed;
         public event CancelEventHandler QueryCloseUp;
-        public override string EditorTypeName { get { return "PopupBaseEdit"; } }
         protected internal override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Combo; } }
         public int PopupWidth { get; set; }
         public Size PopupFormMinSize { get; set; }
@@ -316,7 +299,6 @@ namespace DevExpress.XtraEditors.Repository
         }
         public event EventHandler SelectedIndexChanged;
         public event EventHandler SelectedValueChanged;
-        public override string EditorTypeName { get { return "ComboBoxEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ComboBoxEdit(); }
         readonly ComboBoxItemCollection items = new ComboBoxItemCollection();
         public ComboBoxItemCollection Items { get { return ItemsCore; } }
@@ -336,7 +318,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemMRUEdit : RepositoryItemComboBox
     {
-        public override string EditorTypeName { get { return "MRUEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new MRUEdit(); }
         public bool AllowRemoveMRUItems { get; set; } = true;
     }
@@ -348,13 +329,10 @@ namespace DevExpress.XtraEditors.Repository
         {
             items.CollectionChanged += (s, e) => OnPropertiesChanged();
         }
-        public override string EditorTypeName { get { return "ImageComboBoxEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ImageComboBoxEdit(); }
         public new ImageComboBoxItemCollection Items { get { return items; } }
         protected override ComboBoxItemCollection ItemsCore { get { return items; } }
         public object SmallImages { get; set; }
-        public object LargeImages { get; set; }
-        public HorzAlignment GlyphAlignment { get; set; }
 
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
@@ -370,7 +348,6 @@ namespace DevExpress.XtraEditors.Repository
         public event EventHandler CheckStateChanged;
         public event QueryCheckStateByValueEventHandler QueryCheckStateByValue;
         public event QueryValueByCheckStateEventHandler QueryValueByCheckState;
-        public override string EditorTypeName { get { return "CheckEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new CheckEdit(); }
         public string Caption { get { return caption; } set { caption = value; OnPropertiesChanged(); } }
         public CheckStyles CheckStyle { get { return checkStyle; } set { checkStyle = value; OnPropertiesChanged(); } }
@@ -433,11 +410,9 @@ namespace DevExpress.XtraEditors.Repository
             Items.CollectionChanged += (s, e) => OnPropertiesChanged();
         }
         public event EventHandler SelectedIndexChanged;
-        public override string EditorTypeName { get { return "RadioGroup"; } }
         protected override BaseEdit CreateEditorInstance() { return new RadioGroup(); }
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
         public int Columns { get; set; }
-        public HorzAlignment GlyphAlignment { get; set; }
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
             int i = Items.GetItemIndexByValue(editValue);
@@ -454,10 +429,8 @@ namespace DevExpress.XtraEditors.Repository
             EditFormat.FormatType = FormatType.DateTime; EditFormat.FormatString = "d";
             Mask.MaskType = MaskType.DateTime; Mask.EditMask = "d";
         }
-        public override string EditorTypeName { get { return "DateEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new DateEdit(); }
         public DateTime NullDate { get; set; } = DateTime.MinValue;
-        public DateTime MinValue { get; set; } = DateTime.MinValue;
         public DateTime MaxValue { get; set; } = DateTime.MaxValue;
         public RepositoryItemTimeEdit CalendarTimeProperties { get; } = new RepositoryItemTimeEdit();
         public RepositoryItemTimeEdit VistaTimeProperties { get { return CalendarTimeProperties; } }
@@ -488,7 +461,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemSpinEdit : RepositoryItemBaseSpinEdit
     {
         public RepositoryItemSpinEdit() { Mask.MaskType = MaskType.Numeric; }
-        public override string EditorTypeName { get { return "SpinEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new SpinEdit(); }
         public decimal MinValue { get; set; }
         public decimal MaxValue { get; set; }
@@ -507,7 +479,6 @@ namespace DevExpress.XtraEditors.Repository
             DisplayFormat.FormatType = FormatType.DateTime; DisplayFormat.FormatString = "t";
             EditFormat.FormatType = FormatType.DateTime; EditFormat.FormatString = "t";
         }
-        public override string EditorTypeName { get { return "TimeEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new TimeEdit(); }
         public override object ParseText(string text)
         {
@@ -525,8 +496,6 @@ namespace DevExpress.XtraEditors.Repository
         public string ValueMember { get { return valueMember; } set { valueMember = value ?? ""; OnPropertiesChanged(); } }
         public int PopupFormWidth { get { return PopupWidth; } set { PopupWidth = value; } }
         public BestFitMode BestFitMode { get; set; }
-        public bool ShowFooter { get; set; } = true;
-        public bool ShowLines { get; set; } = true;
 
         /// <summary>The rows of the data source, whatever its kind (table, view, list, binding source).</summary>
         public IList GetRows()
@@ -556,11 +525,6 @@ namespace DevExpress.XtraEditors.Repository
         {
             var rows = GetRows();
             return rowIndex >= 0 && rowIndex < rows.Count ? GetFieldValue(rows[rowIndex], fieldName) : null;
-        }
-
-        public object GetDataSourceValue(object column, int rowIndex)
-        {
-            return GetDataSourceValue(column is LookUpColumnInfo c ? c.FieldName : column?.ToString(), rowIndex);
         }
 
         public int GetDataSourceRowIndex(string fieldName, object value)
@@ -631,19 +595,8 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemLookUpEdit : RepositoryItemLookUpEditBase
     {
-        public override string EditorTypeName { get { return "LookUpEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new LookUpEdit(); }
         public LookUpColumnInfoCollection Columns { get; } = new LookUpColumnInfoCollection();
-
-        /// <summary>Makes a column for each field of the data source.</summary>
-        public void PopulateColumns()
-        {
-            Columns.Clear();
-            var rows = GetRows();
-            PropertyDescriptorCollection props = rows is ITypedList tl ? tl.GetItemProperties(null) : rows.Count > 0 ? TypeDescriptor.GetProperties(rows[0]) : null;
-            if (props == null) return;
-            foreach (PropertyDescriptor p in props) Columns.Add(new LookUpColumnInfo(p.Name, p.Name));
-        }
 
         public override RepositoryItem Clone()
         {
@@ -668,7 +621,6 @@ namespace DevExpress.XtraEditors.Repository
         {
             Items.CollectionChanged += (s, e) => OnPropertiesChanged();
         }
-        public override string EditorTypeName { get { return "CheckedComboBoxEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new CheckedComboBoxEdit(); }
         public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
         public object DataSource { get { return dataSource; } set { dataSource = value; FillFromDataSource(); OnPropertiesChanged(); } }
@@ -720,13 +672,8 @@ namespace DevExpress.XtraEditors.Repository
         public event CollectionChangeEventHandler CollectionChanged;
         public CheckedListBoxItem this[int index] { get { return (CheckedListBoxItem)List[index]; } }
         public int Add(CheckedListBoxItem item) { return List.Add(item); }
-        public int Add(object value) { return List.Add(value as CheckedListBoxItem ?? new CheckedListBoxItem(value)); }
         public int Add(object value, bool isChecked) { return List.Add(new CheckedListBoxItem(value, isChecked)); }
         public int Add(object value, string description) { return List.Add(new CheckedListBoxItem(value, description)); }
-        public int Add(object value, string description, CheckState state, bool enabled) { return List.Add(new CheckedListBoxItem(value, description, state, enabled)); }
-        public void AddRange(CheckedListBoxItem[] items) { foreach (var i in items) Add(i); }
-        public void Remove(CheckedListBoxItem item) { List.Remove(item); }
-        public int IndexOf(CheckedListBoxItem item) { return List.IndexOf(item); }
         protected override void OnInsertComplete(int index, object value) { Changed(); }
         protected override void OnRemoveComplete(int index, object value) { Changed(); }
         protected override void OnClearComplete() { Changed(); }
@@ -741,7 +688,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemPictureEdit : RepositoryItem
     {
         PictureSizeMode sizeMode;
-        public override string EditorTypeName { get { return "PictureEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new PictureEdit(); }
         public PictureSizeMode SizeMode { get { return sizeMode; } set { sizeMode = value; OnPropertiesChanged(); } }
         public override string GetDisplayText(FormatInfo format, object editValue) { return ""; }
@@ -749,7 +695,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemMemoExEdit : RepositoryItemPopupBase
     {
-        public override string EditorTypeName { get { return "MemoExEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new MemoExEdit(); }
         public bool WordWrap { get; set; } = true;
         public ScrollBars ScrollBars { get; set; } = ScrollBars.Vertical;
@@ -757,7 +702,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemColorEdit : RepositoryItemPopupBase
     {
-        public override string EditorTypeName { get { return "ColorEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ColorEdit(); }
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
@@ -768,13 +712,11 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemColorPickEdit : RepositoryItemColorEdit
     {
-        public override string EditorTypeName { get { return "ColorPickEdit"; } }
         protected override BaseEdit CreateEditorInstance() { return new ColorPickEdit(); }
     }
 
     public class RepositoryItemTrackBar : RepositoryItem
     {
-        public override string EditorTypeName { get { return "TrackBarControl"; } }
         protected override BaseEdit CreateEditorInstance() { return new TrackBarControl(); }
         public int Minimum { get; set; }
         public int Maximum { get; set; } = 10;
@@ -785,7 +727,6 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemProgressBar : RepositoryItem
     {
-        public override string EditorTypeName { get { return "ProgressBarControl"; } }
         protected override BaseEdit CreateEditorInstance() { return new ProgressBarControl(); }
         public int Minimum { get; set; }
         public int Maximum { get; set; } = 100;
@@ -794,13 +735,11 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemMarqueeProgressBar : RepositoryItem
     {
-        public override string EditorTypeName { get { return "MarqueeProgressBarControl"; } }
         protected override BaseEdit CreateEditorInstance() { return new MarqueeProgressBarControl(); }
     }
 
     public class RepositoryItemRichTextEdit : RepositoryItem
     {
-        public override string EditorTypeName { get { return "RichTextEdit"; } }
         public int MaxHeight { get; set; }
         public int CustomHeight { get; set; }
 

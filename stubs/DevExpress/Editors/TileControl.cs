@@ -9,7 +9,7 @@ using DevExpress.Utils;
 namespace DevExpress.XtraEditors
 {
     public enum TileItemCheckMode { None, Multiple }
-    public enum TileControlScrollMode { Default, ScrollBar, ScrollButtons, None }
+    public enum TileControlScrollMode { Default, ScrollBar, ScrollButtons }
     public enum TileItemContentAlignment { Default, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, Manual }
 
     public class TileItemAppearances
@@ -23,7 +23,6 @@ namespace DevExpress.XtraEditors
         public string Text { get; set; } = "";
         public TileItemContentAlignment TextAlignment { get; set; }
         public Point TextLocation { get; set; }
-        public Image Image { get; set; }
         public TileItemAppearances Appearance { get; } = new TileItemAppearances();
     }
 
@@ -42,7 +41,6 @@ namespace DevExpress.XtraEditors
         public event TileItemClickEventHandler CheckedChanged;
         public string Name { get; set; }
         public string Text { get; set; }
-        public object Tag { get; set; }
         public bool IsLarge { get; set; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
@@ -78,8 +76,6 @@ namespace DevExpress.XtraEditors
     public class TileGroup
     {
         public TileGroup() { Items = new TileItemCollection(this); }
-        public string Name { get; set; }
-        public string Text { get; set; }
         public bool Visible { get; set; } = true;
         public TileItemCollection Items { get; }
         public TileControl Control { get; internal set; }

@@ -9,15 +9,15 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { True, False, Default }
+    public enum DefaultBoolean { True, False }
     public enum HorzAlignment { Default, Near, Center, Far }
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, Wrap, NoWrap }
     public enum Trimming { Default, None, EllipsisWord }
     public enum FormatType { None, Numeric, DateTime, Custom }
-    public enum Locations { Default, Top, Bottom, Left, Right }
+    public enum Locations { Default, Top, Bottom, Left }
     public enum ToolTipType { Default, Standard, SuperTip }
-    public enum ToolTipIconType { None, Application, Hand, Information, Warning }
+    public enum ToolTipIconType { None, Application, Hand, Information }
 
     // PointFloat stands in Reports/PointFloat.cs.
 
@@ -109,8 +109,6 @@ namespace DevExpress.Utils
         public object ImageList { get; set; }
         public int ImageIndex { get; set; } = -1;
 
-        public AppearanceObject Clone() { var a = new AppearanceObject(Name); a.Assign(this); return a; }
-
         public virtual void Assign(AppearanceObject source)
         {
             if (source == null) return;
@@ -148,12 +146,7 @@ namespace DevExpress.Utils
     public class GraphicsCache : IDisposable
     {
         public GraphicsCache(Graphics g) { Graphics = g; }
-        public GraphicsCache(PaintEventArgs e) { Graphics = e.Graphics; }
         public Graphics Graphics { get; }
-        public void FillRectangle(Brush brush, Rectangle r) { Graphics.FillRectangle(brush, r); }
-        public void FillRectangle(Color color, Rectangle r) { using (var b = new SolidBrush(color)) Graphics.FillRectangle(b, r); }
-        public void DrawRectangle(Pen pen, Rectangle r) { Graphics.DrawRectangle(pen, r); }
-        public void DrawString(string s, Font font, Brush brush, Rectangle r, StringFormat sf) { Graphics.DrawString(s, font, brush, r, sf); }
         public void Dispose() { }
     }
 
@@ -161,7 +154,6 @@ namespace DevExpress.Utils
     public class DXMouseEventArgs : MouseEventArgs
     {
         public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta) : base(buttons, clicks, x, y, delta) { }
-        public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta, bool handled) : base(buttons, clicks, x, y, delta) { Handled = handled; }
         public bool Handled { get; set; }
 
         public static DXMouseEventArgs GetMouseArgs(MouseEventArgs e)
@@ -174,21 +166,17 @@ namespace DevExpress.Utils
 
     public abstract class BaseToolTipItem
     {
-        public object Tag { get; set; }
     }
 
     public class ToolTipItem : BaseToolTipItem
     {
         public string Text { get; set; }
-        public Image Image { get; set; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
     public class ToolTipTitleItem : ToolTipItem { }
 
     public class ToolTipItemCollection : List<BaseToolTipItem>
     {
-        public ToolTipItem Add(string text) { var i = new ToolTipItem { Text = text }; Add(i); return i; }
     }
 
     /// <summary>A tool tip of several items; its text is the items' text, line by line.</summary>
@@ -206,14 +194,11 @@ namespace DevExpress.Utils
 
     public class ToolTipControllerShowEventArgs : EventArgs
     {
-        public ToolTipControllerShowEventArgs() { }
         public ToolTipControllerShowEventArgs(Control control, object obj, string toolTip) { SelectedObject = obj; ToolTip = toolTip; }
         public bool Show { get; set; } = true;
         public string ToolTip { get; set; }
         public string Title { get; set; }
         public ToolTipIconType IconType { get; set; }
-        public ToolTipType ToolTipType { get; set; }
-        public SuperToolTip SuperTip { get; set; }
         public object SelectedObject { get; set; }
     }
 
@@ -226,17 +211,14 @@ namespace DevExpress.Utils
         readonly ToolTip tip = new ToolTip();
 
         public ToolTipController() { tip.Popup += Tip_Popup; }
-        public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
         public static ToolTipController DefaultController { get { return defaultController ?? (defaultController = new ToolTipController()); } }
 
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
 
         public object ActiveObject { get; private set; }
-        public bool Active { get { return tip.Active; } set { tip.Active = value; } }
         public int AutoPopDelay { get { return tip.AutoPopDelay; } set { tip.AutoPopDelay = value; } }
         public ToolTipType ToolTipType { get; set; }
-        public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Sets the tip a control shows (BeforeShow is asked first).</summary>
         public void SetToolTip(Control control, string text)
@@ -262,7 +244,6 @@ namespace DevExpress.Utils
     [Serializable]
     public class ImageCollectionStreamer
     {
-        public ImageCollectionStreamer() { }
         public ImageCollectionStreamer(ImageCollection collection) { Collection = collection; }
         [NonSerialized] ImageCollection collection;
         public ImageCollection Collection { get { return collection; } set { collection = value; } }
@@ -273,19 +254,12 @@ namespace DevExpress.Utils
     {
         readonly List<Image> list = new List<Image>();
         readonly List<string> keys = new List<string>();
-        public int Count { get { return list.Count; } }
         public Image this[int index] { get { return index >= 0 && index < list.Count ? list[index] : null; } }
-        public Image this[string key] { get { int i = keys.IndexOf(key); return i < 0 ? null : list[i]; } }
         public int Add(Image image) { return Add(image, ""); }
         public int Add(Image image, string key) { list.Add(image); keys.Add(key ?? ""); return list.Count - 1; }
         public void Insert(int index, Image image, string key) { index = Math.Max(0, Math.Min(index, list.Count)); list.Insert(index, image); keys.Insert(index, key ?? ""); }
         public void SetKeyName(int index, string key) { if (index >= 0 && index < keys.Count) keys[index] = key; }
-        public void AddRange(Image[] images) { foreach (var i in images) Add(i); }
-        public void Clear() { list.Clear(); keys.Clear(); }
-        public void RemoveAt(int index) { list.RemoveAt(index); keys.RemoveAt(index); }
-        public int IndexOf(Image image) { return list.IndexOf(image); }
         public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
-        public List<string> Keys { get { return keys; } }
     }
 
     /// <summary>A list of images, handed to editors, menus and grids by index.</summary>
@@ -325,7 +299,6 @@ namespace DevExpress.Utils
 
     public class OptionsLayoutGrid : OptionsLayoutBase
     {
-        public OptionsLayoutBase Columns { get; } = new OptionsLayoutBase();
     }
 }
 
@@ -333,18 +306,12 @@ namespace DevExpress.Utils.Drawing
 {
     using DevExpress.Utils;
 
-    public enum ObjectState { Normal = 0, Selected = 8 }
-
     /// <summary>What a painter draws: bounds, state and the cache to draw with.</summary>
     public class ObjectInfoArgs
     {
         public ObjectInfoArgs() { }
-        public ObjectInfoArgs(GraphicsCache cache) { Cache = cache; }
-        public ObjectInfoArgs(GraphicsCache cache, Rectangle bounds, ObjectState state) { Cache = cache; Bounds = bounds; State = state; }
         public GraphicsCache Cache { get; set; }
-        public Graphics Graphics { get { return Cache?.Graphics; } }
         public Rectangle Bounds { get; set; }
-        public ObjectState State { get; set; }
     }
 
     public class StyleObjectInfoArgs : ObjectInfoArgs
@@ -372,8 +339,6 @@ namespace DevExpress.Utils.Drawing
     /// <summary>An inner element of a drawn object (an image or glyph) with its painter.</summary>
     public class DrawElementInfo
     {
-        public DrawElementInfo() { }
-        public DrawElementInfo(ObjectPainter painter, ObjectInfoArgs info) { ElementPainter = painter; ElementInfo = info; }
         public bool Visible { get; set; } = true;
         public ObjectPainter ElementPainter { get; set; }
         public ObjectInfoArgs ElementInfo { get; set; }

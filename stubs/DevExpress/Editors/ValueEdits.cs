@@ -35,16 +35,6 @@ namespace DevExpress.XtraEditors
 
         public event EventHandler CheckedChanged;
         public event EventHandler CheckStateChanged;
-        public event QueryCheckStateByValueEventHandler QueryCheckStateByValue
-        {
-            add { Properties.QueryCheckStateByValue += value; }
-            remove { Properties.QueryCheckStateByValue -= value; }
-        }
-        public event QueryValueByCheckStateEventHandler QueryValueByCheckState
-        {
-            add { Properties.QueryValueByCheckState += value; }
-            remove { Properties.QueryValueByCheckState -= value; }
-        }
 
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemCheckEdit(); }
         public new RepositoryItemCheckEdit Properties { get { return (RepositoryItemCheckEdit)base.Properties; } }

@@ -36,10 +36,6 @@ namespace DevExpress.XtraCharts
         public T this[int index] { get { return (T)List[index]; } set { List[index] = value; } }
         public int Add(T item) { return List.Add(item); }
         public void AddRange(T[] items) { foreach (T i in items) List.Add(i); }
-        public bool Contains(T item) { return List.Contains(item); }
-        public int IndexOf(T item) { return List.IndexOf(item); }
-        public void Insert(int index, T item) { List.Insert(index, item); }
-        public void Remove(T item) { List.Remove(item); }
     }
 
     public class ChartElement : ISupportInitialize
@@ -51,10 +47,6 @@ namespace DevExpress.XtraCharts
     public class RectangleIndents
     {
         public int All { get; set; }
-        public int Left { get; set; }
-        public int Right { get; set; }
-        public int Top { get; set; }
-        public int Bottom { get; set; }
     }
 
     public class BorderOptions
@@ -66,26 +58,16 @@ namespace DevExpress.XtraCharts
 
     public class FillStyleBase { public FillMode FillMode { get; set; } }
     public class FillStyle2D : FillStyleBase { }
-    public class FillStyle3D : FillStyleBase { }
 
     public class Title : ChartElement
     {
         public string Text { get; set; }
         public bool Visible { get; set; } = true;
         public Font Font { get; set; }
-        public Color TextColor { get; set; }
-        public System.Drawing.StringAlignment Alignment { get; set; }
     }
 
     public class ChartTitle : Title
     {
-        public string[] Lines
-        {
-            get { return (Text ?? string.Empty).Split('\n'); }
-            set { Text = value == null ? null : string.Join("\n", value); }
-        }
-        public System.Windows.Forms.DockStyle Dock { get; set; }
-        public bool WordWrap { get; set; }
     }
 
     public class ChartTitleCollection : ChartCollection<ChartTitle> { }
@@ -96,9 +78,6 @@ namespace DevExpress.XtraCharts
     {
         public bool Staggered { get; set; }
         public int Angle { get; set; }
-        public bool Visible { get; set; } = true;
-        public Font Font { get; set; }
-        public Color TextColor { get; set; }
     }
 
     public class AxisRange
@@ -114,14 +93,11 @@ namespace DevExpress.XtraCharts
     public class ScrollingRange
     {
         public bool SideMarginsEnabled { get; set; } = true;
-        public object MinValue { get; set; }
-        public object MaxValue { get; set; }
     }
 
     public class DateTimeOptions
     {
         public DateTimeFormat Format { get; set; }
-        public string FormatString { get; set; }
     }
 
     public class NumericOptions
@@ -132,9 +108,7 @@ namespace DevExpress.XtraCharts
 
     public class ConstantLine : ChartElement
     {
-        public ConstantLine() { }
         public ConstantLine(string name) { Name = name; }
-        public ConstantLine(string name, object axisValue) { Name = name; AxisValue = axisValue; }
 
         public string Name { get; set; }
         public object AxisValue { get; set; }
@@ -158,15 +132,10 @@ namespace DevExpress.XtraCharts
     public class Strip : ChartElement
     {
         public Strip() { }
-        public Strip(string name) { Name = name; }
-        public Strip(string name, object minValue, object maxValue) { Name = name; MinLimit.AxisValue = minValue; MaxLimit.AxisValue = maxValue; }
 
-        public string Name { get; set; }
-        public bool Visible { get; set; } = true;
         public Color Color { get; set; }
         public StripLimit MinLimit { get; } = new StripLimit();
         public StripLimit MaxLimit { get; } = new StripLimit();
-        public FillStyle2D FillStyle { get; } = new FillStyle2D();
         public bool ShowInLegend { get; set; }
         public string LegendText { get; set; }
     }
@@ -174,7 +143,6 @@ namespace DevExpress.XtraCharts
     public class StripLimit
     {
         public object AxisValue { get; set; }
-        public bool Enabled { get; set; } = true;
     }
 
     public class StripCollection : ChartCollection<Strip> { }
@@ -186,12 +154,10 @@ namespace DevExpress.XtraCharts
         public AxisLabel Label { get; } = new AxisLabel();
         public AxisRange Range { get; } = new AxisRange();
         public DateTimeOptions DateTimeOptions { get; } = new DateTimeOptions();
-        public NumericOptions NumericOptions { get; } = new NumericOptions();
         public DateTimeMeasurementUnit DateTimeMeasureUnit { get; set; } = DateTimeMeasurementUnit.Day;
         public ConstantLineCollection ConstantLines { get; } = new ConstantLineCollection();
         public StripCollection Strips { get; } = new StripCollection();
         public bool Visible { get; set; } = true;
-        public Color Color { get; set; }
         public GridLines GridLines { get; } = new GridLines();
         public AxisAlignment Alignment { get; set; }
         public int AxisID { get; set; }
@@ -201,12 +167,10 @@ namespace DevExpress.XtraCharts
     public class GridLines
     {
         public bool Visible { get; set; }
-        public Color Color { get; set; }
     }
 
     public class Axis2D : AxisBase
     {
-        public int Thickness { get; set; } = 1;
     }
 
     public class Axis : Axis2D { }
@@ -219,7 +183,6 @@ namespace DevExpress.XtraCharts
     {
         public SecondaryAxisY() { }
         public SecondaryAxisY(string name) { Name = name; }
-        public SecondaryAxisY(string name, int axisId) { Name = name; }
     }
 
     public class SecondaryAxisYCollection : ChartCollection<SecondaryAxisY> { }
@@ -227,8 +190,6 @@ namespace DevExpress.XtraCharts
     public class XYDiagramPane : ChartElement
     {
         public bool Visible { get; set; } = true;
-        public string Name { get; set; }
-        public Color BackColor { get; set; }
     }
 
     public class XYDiagramDefaultPane : XYDiagramPane { }
@@ -242,7 +203,6 @@ namespace DevExpress.XtraCharts
         public XYDiagramDefaultPane DefaultPane { get; } = new XYDiagramDefaultPane();
         public XYDiagramPaneCollection Panes { get; } = new XYDiagramPaneCollection();
         public int PaneDistance { get; set; } = 10;
-        public RectangleIndents Margins { get; } = new RectangleIndents();
     }
 
     public class XYDiagram : XYDiagram2D
@@ -272,8 +232,6 @@ namespace DevExpress.XtraCharts
     {
         public MarkerKind Kind { get; set; }
         public bool Visible { get; set; } = true;
-        public int Size { get; set; } = 8;
-        public Color Color { get; set; }
         public FillStyle2D FillStyle { get; } = new FillStyle2D();
     }
 
@@ -284,7 +242,6 @@ namespace DevExpress.XtraCharts
 
     public class XYDiagramSeriesViewBase : SeriesViewBase
     {
-        public Axis AxisX { get; set; }
         public Axis AxisY { get; set; }
         public XYDiagramPane Pane { get; set; }
         public string AxisYName { get; set; }
@@ -297,7 +254,6 @@ namespace DevExpress.XtraCharts
     public class LineSeriesView : PointSeriesView
     {
         public Marker LineMarkerOptions { get; } = new Marker();
-        public LineStyle LineStyle { get; } = new LineStyle();
     }
 
     public class SplineSeriesView : LineSeriesView { }
@@ -305,14 +261,12 @@ namespace DevExpress.XtraCharts
     public class BarSeriesView : XYDiagramSeriesViewBase
     {
         public FillStyle2D FillStyle { get; } = new FillStyle2D();
-        public BorderOptions Border { get; } = new BorderOptions();
     }
 
     public class SideBySideBarSeriesView : BarSeriesView { }
 
     public class Bar3DSeriesView : SeriesViewBase
     {
-        public FillStyle3D FillStyle { get; } = new FillStyle3D();
     }
 
     public class SideBySideBar3DSeriesView : Bar3DSeriesView { }
@@ -320,10 +274,6 @@ namespace DevExpress.XtraCharts
     public class SeriesLabelBase : ChartElement
     {
         public bool Visible { get; set; } = true;
-        public Font Font { get; set; }
-        public Color TextColor { get; set; }
-        public Color BackColor { get; set; }
-        public BorderOptions Border { get; } = new BorderOptions();
         public bool LineVisible { get; set; }
     }
 
@@ -343,21 +293,10 @@ namespace DevExpress.XtraCharts
         public SeriesPoint() { Values = new double[0]; }
         public SeriesPoint(object argument) : this() { Argument = Convert.ToString(argument); }
         public SeriesPoint(object argument, params double[] values) : this(argument) { Values = values ?? new double[0]; }
-        public SeriesPoint(object argument, params object[] values) : this(argument)
-        {
-            Values = values == null ? new double[0] : Array.ConvertAll(values, v => v == null || v is DBNull ? 0d : Convert.ToDouble(v));
-        }
-        public SeriesPoint(DateTime argument, params double[] values) : this((object)argument, values) { }
-        public SeriesPoint(double argument, params double[] values) : this((object)argument, values) { }
 
         public string Argument { get; set; }
         public double[] Values { get; set; }
-        public object Tag { get; set; }
-        public Color Color { get; set; }
-        public bool IsEmpty { get; set; }
         public Series Series { get; internal set; }
-
-        public double GetValue(int index) { return Values != null && index < Values.Length ? Values[index] : 0d; }
     }
 
     public class SeriesPointCollection : ChartCollection<SeriesPoint>
@@ -370,9 +309,6 @@ namespace DevExpress.XtraCharts
         {
             ((SeriesPoint)value).Series = owner;
         }
-
-        public void BeginUpdate() { }
-        public void EndUpdate() { }
     }
 
     public class ValueDataMemberCollection : List<string> { }
@@ -458,8 +394,6 @@ namespace DevExpress.XtraCharts
         public RectangleIndents Margins { get; } = new RectangleIndents();
         public RectangleIndents Padding { get; } = new RectangleIndents();
         public Color BackColor { get; set; }
-        public Color TextColor { get; set; }
-        public Font Font { get; set; }
     }
 
     public class Annotation : ChartElement
@@ -469,12 +403,7 @@ namespace DevExpress.XtraCharts
         public AnnotationConnectorStyle ConnectorStyle { get; set; }
         public AnnotationAnchorPoint AnchorPoint { get; set; } = new AnnotationAnchorPoint();
         public BorderOptions Border { get; } = new BorderOptions();
-        public Color BackColor { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
-        public bool AutoSize { get; set; } = true;
         public bool RuntimeMoving { get; set; }
-        public RectangleIndents Padding { get; } = new RectangleIndents();
     }
 
     // Where an annotation is anchored on the chart.
@@ -486,23 +415,13 @@ namespace DevExpress.XtraCharts
 
     public class ImageAnnotation : Annotation
     {
-        public ImageAnnotation() { }
         public ImageAnnotation(string name, Image image) { Name = name; Image = image; }
 
         public Image Image { get; set; }
-        public bool SizeMode { get; set; }
     }
 
     public class AnnotationCollection : ChartCollection<Annotation>
     {
-        public Annotation this[string name]
-        {
-            get
-            {
-                foreach (Annotation a in List) if (a.Name == name) return a;
-                return null;
-            }
-        }
     }
 
     public class DrawOptions
@@ -520,7 +439,6 @@ namespace DevExpress.XtraCharts
         public CustomDrawSeriesEventArgs(Series series, DrawOptions options) { Series = series; SeriesDrawOptions = options; }
         public Series Series { get; private set; }
         public DrawOptions SeriesDrawOptions { get; private set; }
-        public string LegendText { get; set; }
     }
 
     public class CustomDrawSeriesPointEventArgs : CustomDrawSeriesEventArgs
@@ -538,7 +456,6 @@ namespace DevExpress.XtraCharts
         public ChartHitInfo(Point hitPoint) { }
         public object Series { get; internal set; }
         public SeriesPoint SeriesPoint { get; internal set; }
-        public ChartTitle ChartTitle { get; internal set; }
     }
 
     /// <summary>A chart as a control: holds series, points, diagram, titles, legend and annotations.</summary>
@@ -661,7 +578,7 @@ namespace DevExpress.XtraCharts
 
         public object Clone()
         {
-            ChartControl c = (ChartControl)Activator.CreateInstance(GetType());
+            ChartControl c = new ChartControl();
             c.Size = Size;
             c.diagram = diagram;
             foreach (Series s in Series) c.Series.Add(s);
@@ -713,10 +630,8 @@ namespace DevExpress.XtraCharts
 
         public void ExportToHtml(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
         public void ExportToMht(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
-        public void ExportToPdf(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
         public void ExportToXls(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
         public void ExportToXlsx(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
-        public void ExportToRtf(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
 
         /// <summary>Paints titles, series names and a simple line per series.</summary>
         protected override void OnPaint(PaintEventArgs e)

@@ -29,7 +29,6 @@ namespace DevExpress.XtraMap
     public class LayerBase
     {
         public string Name { get; set; }
-        public bool Visible { get; set; } = true;
     }
 
     public class ImageTilesLayer : LayerBase
@@ -44,7 +43,6 @@ namespace DevExpress.XtraMap
 
     public class MiniMap
     {
-        public bool Visible { get; set; } = true;
     }
 
     /// <summary>A map as a control.</summary>

@@ -42,12 +42,6 @@ namespace DevExpress.XtraPrinting
         public int Top { get; set; }
         public int Bottom { get; set; }
         public float Dpi { get; set; }
-
-        public int All
-        {
-            get { return Left == Right && Left == Top && Left == Bottom ? Left : -1; }
-            set { Left = Right = Top = Bottom = value; }
-        }
     }
 
     /// <summary>One page of a made document.</summary>

@@ -40,7 +40,6 @@ namespace DevExpress.XtraReports.UI
         public bool UseTextAlignment { get; set; } = true;
         public bool UseBackColor { get; set; } = true;
         public bool UseForeColor { get; set; } = true;
-        public bool UseBorderColor { get; set; } = true;
         public bool UsePadding { get; set; } = true;
     }
 
@@ -62,11 +61,6 @@ namespace DevExpress.XtraReports.UI
 
     public class XRBindingCollection : List<XRBinding>
     {
-        public XRBinding this[string propertyName]
-        {
-            get { return Find(b => b.PropertyName == propertyName); }
-        }
-
         public XRBinding Add(string propertyName, object dataSource, string dataMember)
         {
             return Add(propertyName, dataSource, dataMember, null);
@@ -83,10 +77,6 @@ namespace DevExpress.XtraReports.UI
     public class XRSummary
     {
         public XRSummary() { }
-        public XRSummary(SummaryRunning running, SummaryFunc func, string formatString)
-        {
-            Running = running; Func = func; FormatString = formatString;
-        }
 
         public SummaryFunc Func { get; set; }
         public SummaryRunning Running { get; set; }
@@ -98,11 +88,6 @@ namespace DevExpress.XtraReports.UI
         private readonly XRControl owner;
 
         public XRControlCollection(XRControl owner) { this.owner = owner; }
-
-        public XRControl this[string name]
-        {
-            get { return Find(c => c.Name == name); }
-        }
 
         public new void Add(XRControl c)
         {
@@ -190,7 +175,6 @@ namespace DevExpress.XtraReports.UI
 
         internal virtual IEnumerable<XRControl> Children() { return controls; }
 
-        public Rectangle Bounds { get { return Rectangle.Round(bounds); } set { bounds = value; } }
         public Point Location { get { return Point.Round(bounds.Location); } set { bounds.Location = value; } }
         public DevExpress.Utils.PointFloat LocationFloat
         {
@@ -260,14 +244,10 @@ namespace DevExpress.XtraReports.UI
     {
         public XRSummary Summary { get; set; } = new XRSummary();
         public bool Multiline { get; set; }
-        public bool AutoWidth { get; set; }
-        public string Format { get; set; }
     }
 
     public class XRCheckBox : XRControl
     {
-        public bool Checked { get; set; }
-        public CheckState CheckState { get; set; }
     }
 
     public class XRLine : XRControl
@@ -309,8 +289,6 @@ namespace DevExpress.XtraReports.UI
         {
             SetContent(new StreamReader(stream).ReadToEnd(), type);
         }
-
-        public void LoadFile(string path, XRRichTextStreamType type) { SetContent(File.ReadAllText(path), type); }
 
         private void SetContent(string content, XRRichTextStreamType type)
         {
@@ -354,7 +332,6 @@ namespace DevExpress.XtraReports.UI
     public class XRTableRowCollection : XRControlCollection
     {
         public XRTableRowCollection(XRControl owner) : base(owner) { }
-        public new XRTableRow this[int index] { get { return (XRTableRow)base[index]; } }
         public void AddRange(XRTableRow[] rows) { base.AddRange(rows); }
     }
 
@@ -417,7 +394,6 @@ namespace DevExpress.XtraReports.UI
 
     public class XRControlStyleSheet : List<XRControlStyle>
     {
-        public XRControlStyle this[string name] { get { return Find(s => s.Name == name); } }
     }
 
     public class GroupField
@@ -450,8 +426,6 @@ namespace DevExpress.XtraReports.UI
         private readonly XRControl owner;
 
         public BandCollection(XRControl owner) { this.owner = owner; }
-
-        public Band this[string name] { get { return Find(b => b.Name == name); } }
 
         public new void Add(Band b)
         {
@@ -509,7 +483,6 @@ namespace DevExpress.XtraReports.UI
         public object DataSource { get; set; }
         public string DataMember { get; set; }
         public string FilterString { get; set; }
-        public int Level { get; set; }
 
         internal IList CurrentRows;
 
@@ -710,9 +683,7 @@ namespace DevExpress.XtraReports.UI
         public void ExportToPdf(Stream stream) { PlainExport.Write(stream, Document); }
         public void ExportToPdf(Stream stream, PdfExportOptions options) { PlainExport.Write(stream, Document); }
         public void ExportToXls(string path) { PlainExport.Write(path, Document); }
-        public void ExportToXls(string path, XlsExportOptions options) { PlainExport.Write(path, Document); }
         public void ExportToXlsx(string path) { PlainExport.Write(path, Document); }
-        public void ExportToXlsx(string path, XlsxExportOptions options) { PlainExport.Write(path, Document); }
         public void ExportToRtf(string path) { PlainExport.Write(path, Document); }
         public void ExportToHtml(string path) { PlainExport.Write(path, Document); }
     }

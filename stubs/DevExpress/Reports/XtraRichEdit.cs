@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraRichEdit
 {
-    public enum DocumentFormat { Undefined, PlainText, Rtf, OpenXml }
+    public enum DocumentFormat { Undefined, PlainText, Rtf }
 
     public enum RichEditViewType { Simple }
 
@@ -34,11 +34,6 @@ namespace DevExpress.XtraRichEdit
                 LoadDocument(fs, ext == ".rtf" ? DocumentFormat.Rtf : DocumentFormat.PlainText);
         }
 
-        public void LoadDocument(string fileName, DocumentFormat format)
-        {
-            using (FileStream fs = File.OpenRead(fileName)) LoadDocument(fs, format);
-        }
-
         public void LoadDocument(Stream stream, DocumentFormat format)
         {
             string content = new StreamReader(stream, Encoding.Default).ReadToEnd();
@@ -57,11 +52,6 @@ namespace DevExpress.XtraRichEdit
             byte[] bytes = Encoding.Default.GetBytes(format == DocumentFormat.Rtf ? Rtf : Text);
             stream.Write(bytes, 0, bytes.Length);
             Modified = false;
-        }
-
-        public void SaveDocument(string fileName, DocumentFormat format)
-        {
-            using (FileStream fs = File.Create(fileName)) SaveDocument(fs, format);
         }
     }
 }

@@ -31,10 +31,6 @@ namespace DevExpress.XtraScheduler
         public DateTime Start { get; set; }
         public DateTime End { get; set; }
         public TimeSpan Duration { get { return End - Start; } set { End = Start + value; } }
-        public bool AllDay { get { return Start.TimeOfDay == TimeSpan.Zero && End.TimeOfDay == TimeSpan.Zero && End > Start; } }
-
-        public bool Contains(DateTime d) { return d >= Start && d < End; }
-        public bool Contains(TimeInterval i) { return i.Start >= Start && i.End <= End; }
 
         public override string ToString() { return Start + " - " + End; }
     }
@@ -60,8 +56,6 @@ namespace DevExpress.XtraScheduler
         }
 
         internal void Load(string name, object value) { values[name] = value; }
-
-        public int Count { get { return values.Count; } }
     }
 
     /// <summary>One appointment of the storage.</summary>
@@ -77,8 +71,6 @@ namespace DevExpress.XtraScheduler
 
         public Appointment() : this(AppointmentType.Normal) { }
         public Appointment(AppointmentType type) { Type = type; start = DateTime.Today; end = DateTime.Today; CustomFields = new CustomFieldCollection(this); }
-        public Appointment(DateTime start, DateTime end) : this() { this.start = start; this.end = end; }
-        public Appointment(DateTime start, DateTime end, string subject) : this(start, end) { this.subject = subject; }
 
         // a change made by code is written back to the appointment's data row
         public DateTime Start { get { return start; } set { start = value; WriteBack(); } }
@@ -95,7 +87,6 @@ namespace DevExpress.XtraScheduler
         public AppointmentType Type { get; set; }
         public bool IsRecurring { get { return Type != AppointmentType.Normal; } }
         public CustomFieldCollection CustomFields { get; private set; }
-        public object Tag { get; set; }
 
         internal bool Loading;
 
@@ -108,24 +99,12 @@ namespace DevExpress.XtraScheduler
         {
             if (Storage != null) Storage.DeleteAppointment(this);
         }
-
-        public Appointment Copy()
-        {
-            Appointment a = (Appointment)MemberwiseClone();
-            a.Storage = null;
-            a.Row = null;
-            a.CustomFields = new CustomFieldCollection(a);
-            return a;
-        }
-
-        public TimeInterval Interval { get { return new TimeInterval(Start, End); } }
     }
 
     public class AppointmentBaseCollection : List<Appointment> { }
 
     public class AppointmentLabel
     {
-        public AppointmentLabel() { }
         public AppointmentLabel(string displayName) { DisplayName = displayName; MenuCaption = displayName; }
         public AppointmentLabel(Color color, string displayName) : this(displayName) { Color = color; }
         public AppointmentLabel(Color color, string displayName, string menuCaption) : this(color, displayName) { MenuCaption = menuCaption; }
@@ -165,7 +144,6 @@ namespace DevExpress.XtraScheduler
 
     public class AppointmentCustomFieldMapping
     {
-        public AppointmentCustomFieldMapping() { }
         public AppointmentCustomFieldMapping(string name, string member) { Name = name; Member = member; }
         public string Name { get; set; }
         public string Member { get; set; }
@@ -201,21 +179,6 @@ namespace DevExpress.XtraScheduler
                 return items;
             }
         }
-
-        public int Count { get { return Items.Count; } }
-        public Appointment this[int index] { get { return Items[index]; } }
-
-        public int Add(Appointment a)
-        {
-            a.Storage = owner;
-            items.Add(a);
-            owner.OnChanged();
-            return items.Count - 1;
-        }
-
-        public void AddRange(Appointment[] apts) { foreach (Appointment a in apts) Add(a); }
-        public void Remove(Appointment a) { owner.DeleteAppointment(a); }
-        public void Clear() { items.Clear(); owner.OnChanged(); }
 
         internal DataTable Table()
         {
@@ -300,9 +263,7 @@ namespace DevExpress.XtraScheduler
     {
         public object Id { get; set; }
         public string Caption { get; set; }
-        public Color Color { get; set; }
         public bool Visible { get; set; } = true;
-        public Image Image { get; set; }
     }
 
     public class ResourceBaseCollection : List<Resource> { }
@@ -311,8 +272,6 @@ namespace DevExpress.XtraScheduler
     {
         public string Caption { get; set; }
         public string Id { get; set; }
-        public string Color { get; set; }
-        public string Image { get; set; }
     }
 
     public class ResourceStorage
@@ -321,8 +280,6 @@ namespace DevExpress.XtraScheduler
         public string DataMember { get; set; }
         public ResourceMappingInfo Mappings { get; } = new ResourceMappingInfo();
         public ResourceBaseCollection Items { get; } = new ResourceBaseCollection();
-        public int Count { get { return Items.Count; } }
-        public Resource this[int index] { get { return Items[index]; } }
 
         internal void Load()
         {
@@ -383,7 +340,6 @@ namespace DevExpress.XtraScheduler
 
     public class AppointmentDragEventArgs : EventArgs
     {
-        public AppointmentDragEventArgs(Appointment source) { SourceAppointment = source; Allow = true; }
         public Appointment SourceAppointment { get; private set; }
         public bool Allow { get; set; }
         public bool Handled { get; set; }
@@ -396,22 +352,18 @@ namespace DevExpress.XtraScheduler
         public AppointmentFormEventArgs(Appointment apt) { Appointment = apt; }
         public Appointment Appointment { get; private set; }
         public bool Handled { get; set; }
-        public bool ReadOnly { get; set; }
-        public DialogResult DialogResult { get; set; }
     }
 
     public delegate void AppointmentFormEventHandler(object sender, AppointmentFormEventArgs e);
 
     public class RemindersFormEventArgs : EventArgs
     {
-        public bool Handled { get; set; }
     }
 
     public delegate void RemindersFormEventHandler(object sender, RemindersFormEventArgs e);
 
     public class GotoDateFormEventArgs : EventArgs
     {
-        public DateTime Date { get; set; }
         public bool Handled { get; set; }
     }
 
@@ -429,14 +381,12 @@ namespace DevExpress.XtraScheduler
 
     public class AppointmentSynchronizingEventArgs : CancelEventArgs
     {
-        public AppointmentSynchronizingEventArgs(Appointment apt) { Appointment = apt; }
         public Appointment Appointment { get; private set; }
         public SynchronizeOperation Operation { get; set; }
     }
 
     public class AppointmentSynchronizedEventArgs : EventArgs
     {
-        public AppointmentSynchronizedEventArgs(Appointment apt) { Appointment = apt; }
         public Appointment Appointment { get; private set; }
     }
 
@@ -543,8 +493,6 @@ namespace DevExpress.XtraScheduler
             return result;
         }
 
-        internal AppointmentBaseCollection GetAppointments(DateTime start, DateTime end) { return GetAppointments(new TimeInterval(start, end)); }
-
         internal void DeleteAppointment(Appointment a)
         {
             PersistentObjectCancelEventArgs e = new PersistentObjectCancelEventArgs(a);
@@ -565,8 +513,6 @@ namespace DevExpress.XtraScheduler
 
     public class TimeRuler
     {
-        public string Caption { get; set; }
-        public bool Visible { get; set; } = true;
     }
 
     public class TimeRulerCollection : List<TimeRuler> { }
@@ -574,9 +520,7 @@ namespace DevExpress.XtraScheduler
     public class TimeScale
     {
         public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
         public int Width { get; set; } = 50;
-        public string DisplayFormat { get; set; }
     }
 
     public class TimeScaleHour : TimeScale { }
@@ -598,9 +542,6 @@ namespace DevExpress.XtraScheduler
         internal SchedulerViewBase(SchedulerViewType type) { Type = type; }
 
         public SchedulerViewType Type { get; private set; }
-        public bool Enabled { get; set; } = true;
-        public string DisplayName { get; set; }
-        public string MenuCaption { get; set; }
         public int ResourcesPerPage { get; set; }
         public NavigationButtonVisibility NavigationButtonVisibility { get; set; }
         public AppointmentDisplayOptions AppointmentDisplayOptions { get; } = new AppointmentDisplayOptions();
@@ -637,7 +578,6 @@ namespace DevExpress.XtraScheduler
         internal DayView() : this(SchedulerViewType.Day) { }
         internal DayView(SchedulerViewType type) : base(type) { }
         public TimeRulerCollection TimeRulers { get; } = new TimeRulerCollection();
-        public TimeSpan TimeScale { get; set; } = TimeSpan.FromMinutes(30);
     }
 
     public class WorkWeekView : DayView
@@ -767,7 +707,6 @@ namespace DevExpress.XtraScheduler
         public WeekView WeekView { get { return Views.WeekView; } }
         public MonthView MonthView { get { return Views.MonthView; } }
         public TimelineView TimelineView { get { return Views.TimelineView; } }
-        public GanttView GanttView { get { return Views.GanttView; } }
         public SchedulerViewBase ActiveView { get { return Views[activeViewType]; } }
         public SchedulerGroupType GroupType { get; set; }
         public SchedulerOptionsCustomization OptionsCustomization { get; } = new SchedulerOptionsCustomization();
@@ -878,9 +817,6 @@ namespace DevExpress.XtraScheduler.Outlook
 {
     public class OutlookAppointmentSynchronizingEventArgs : DevExpress.XtraScheduler.AppointmentSynchronizingEventArgs
     {
-        public OutlookAppointmentSynchronizingEventArgs(DevExpress.XtraScheduler.Appointment apt, DevExpress.XtraScheduler.Outlook.Interop._AppointmentItem olApt)
-            : base(apt) { OutlookAppointment = olApt; }
-
         public DevExpress.XtraScheduler.Outlook.Interop._AppointmentItem OutlookAppointment { get; private set; }
     }
 
@@ -901,10 +837,7 @@ namespace DevExpress.XtraScheduler.Drawing
 {
     public class AppointmentViewInfo
     {
-        public AppointmentViewInfo(DevExpress.XtraScheduler.Appointment apt) { Appointment = apt; }
         public DevExpress.XtraScheduler.Appointment Appointment { get; private set; }
-        public Rectangle Bounds { get; set; }
-        public string Description { get { return Appointment.Description; } }
     }
 }
 

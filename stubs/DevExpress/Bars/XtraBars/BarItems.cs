@@ -15,7 +15,7 @@ namespace DevExpress.XtraBars
     public enum BarItemLinkAlignment { Default, Left, Right }
     public enum BarButtonStyle { Default, DropDown }
     [Flags]
-    public enum BarLinkUserDefines { None = 0, PaintStyle = 4, Width = 8 }
+    public enum BarLinkUserDefines { PaintStyle = 4, Width = 8 }
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
@@ -174,7 +174,6 @@ namespace DevExpress.XtraBars
     {
         public BarSubItem() { ItemLinks = new BarItemLinkCollection(Changed); }
         public BarItemLinkCollection ItemLinks { get; private set; }
-        public BarItemLink AddItem(BarItem item) { return ItemLinks.Add(item); }
 
         public event EventHandler Popup;
         internal override ToolStripItem CreateStripItem(BarItemLink link, bool inMenu)
@@ -307,11 +306,6 @@ namespace DevExpress.XtraBars
             link.BeginGroup = beginGroup;
             Add(link);
             return link;
-        }
-        public void AddRange(BarItem[] items) { foreach (var i in items) Add(i); }
-        public void Remove(BarItem item)
-        {
-            foreach (var l in this) if (l.Item == item) { Remove(l); return; }
         }
 
         protected override void InsertItem(int index, BarItemLink item)

@@ -12,7 +12,7 @@ using System.Windows.Forms;
 namespace DevExpress.XtraBars.Ribbon
 {
     [Flags]
-    public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithoutText = 4 }
+    public enum RibbonItemStyles { Large = 1, SmallWithoutText = 4 }
     public enum RibbonQuickAccessToolbarLocation { Default, Hidden }
     public enum ShowPageHeadersMode { Default, Show }
 

@@ -14,7 +14,7 @@ using DevExpress.XtraLayout.Utils;
 namespace DevExpress.XtraLayout
 {
     public enum SizeConstraintsType { Default, Custom }
-    public enum TextLocation { Default, Left, Top, Right, Bottom }
+    public enum TextLocation { Default, Left, Top }
 
     /// <summary>A part of a layout: an item holding a control, a group, a splitter or empty space.</summary>
     public abstract class BaseLayoutItem : Component
@@ -130,7 +130,6 @@ namespace DevExpress.XtraLayout
     {
         readonly LayoutGroup group;
         internal LayoutGroupItemCollection(LayoutGroup group, IList<BaseLayoutItem> list) : base(list) { this.group = group; }
-        public void AddRange(BaseLayoutItem[] items) { foreach (var i in items) group.AddItem(i); }
     }
 
     /// <summary>A group: its items in rows, or at their own places when the designer placed them.</summary>

@@ -46,7 +46,6 @@ namespace DevExpress.XtraTab
         public int Count { get { return list.Count; } }
         public XtraTabPage this[int index] { get { return list[index]; } }
         public IEnumerator GetEnumerator() { return list.ToArray().GetEnumerator(); }
-        public int IndexOf(XtraTabPage page) { return list.IndexOf(page); }
         public bool Contains(XtraTabPage page) { return list.Contains(page); }
 
         public XtraTabPage Add(string text) { var p = new XtraTabPage { Text = text }; Add(p); return p; }
@@ -69,12 +68,15 @@ namespace DevExpress.XtraTab
     }
 
     /// <summary>A tab control whose pages can be hidden; raises SelectedPageChanged and Deselecting.</summary>
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, ISupportInitialize
     {
         XtraTabPage current, wanted;
         bool syncing;
 
         public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }
+
+        public void BeginInit() { }
+        public void EndInit() { }
 
         public event TabPageChangedEventHandler SelectedPageChanged;
         public new event TabPageCancelEventHandler Deselecting;

@@ -14,23 +14,14 @@ namespace DevExpress.XtraGrid
     public class GridSummaryItem
     {
         public GridSummaryItem() { }
-        public GridSummaryItem(SummaryItemType summaryType, string fieldName, string displayFormat)
-        {
-            SummaryType = summaryType;
-            FieldName = fieldName;
-            DisplayFormat = displayFormat;
-        }
         public SummaryItemType SummaryType { get; set; } = SummaryItemType.None;
         public string FieldName { get; set; }
         public string DisplayFormat { get; set; }
-        public object Tag { get; set; }
     }
 
     public class GridGroupSummaryItem : GridSummaryItem
     {
         public GridGroupSummaryItem() { }
-        public GridGroupSummaryItem(SummaryItemType summaryType, string fieldName, GridColumn showInColumn, string displayFormat)
-            : base(summaryType, fieldName, displayFormat) { ShowInGroupColumnFooter = showInColumn; }
         public GridColumn ShowInGroupColumnFooter { get; set; }
     }
 
@@ -38,32 +29,17 @@ namespace DevExpress.XtraGrid
 
     public class GridGroupSummaryItemCollection : Collection<GridSummaryItem>
     {
-        public GridGroupSummaryItem Add(SummaryItemType summaryType, string fieldName, GridColumn showInColumn, string displayFormat)
-        {
-            GridGroupSummaryItem i = new GridGroupSummaryItem(summaryType, fieldName, showInColumn, displayFormat);
-            Add(i);
-            return i;
-        }
-        public void AddRange(GridSummaryItem[] items) { foreach (GridSummaryItem i in items) Add(i); }
     }
 
     public class StyleFormatCondition
     {
         public StyleFormatCondition() { }
-        public StyleFormatCondition(FormatConditionEnum condition, GridColumn column, object tag, object value1)
-        {
-            Condition = condition;
-            Column = column;
-            Tag = tag;
-            Value1 = value1;
-        }
         public FormatConditionEnum Condition { get; set; }
         public GridColumn Column { get; set; }
         public object Value1 { get; set; }
         public string Expression { get; set; }
         public bool ApplyToRow { get; set; }
         public bool Enabled { get; set; } = true;
-        public object Tag { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Whether a cell value meets the condition (Expression conditions are not evaluated).</summary>
@@ -97,22 +73,17 @@ namespace DevExpress.XtraGrid
 
     public class StyleFormatConditionCollection : Collection<StyleFormatCondition>
     {
-        public void AddRange(StyleFormatCondition[] conditions) { foreach (StyleFormatCondition c in conditions) Add(c); }
     }
 
     public class GridFormatRule
     {
-        public string Name { get; set; }
         public GridColumn Column { get; set; }
         public bool ApplyToRow { get; set; }
-        public bool Enabled { get; set; } = true;
         public object Rule { get; set; }
-        public object Tag { get; set; }
     }
 
     public class GridFormatRuleCollection : Collection<GridFormatRule>
     {
-        public void AddRange(GridFormatRule[] rules) { foreach (GridFormatRule r in rules) Add(r); }
     }
 }
 
@@ -120,7 +91,6 @@ namespace DevExpress.XtraGrid.Columns
 {
     public class GridColumnSortInfo
     {
-        public GridColumnSortInfo() { }
         public GridColumnSortInfo(GridColumn column, ColumnSortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
         public GridColumn Column { get; set; }
         public ColumnSortOrder SortOrder { get; set; }
@@ -131,12 +101,6 @@ namespace DevExpress.XtraGrid.Columns
         private readonly BaseView view;
         public GridColumnSortInfoCollection(BaseView view) { this.view = view; }
         public void AddRange(GridColumnSortInfo[] sortInfos) { foreach (GridColumnSortInfo s in sortInfos) Add(s); }
-        public GridColumnSortInfo Add(GridColumn column, ColumnSortOrder sortOrder)
-        {
-            GridColumnSortInfo s = new GridColumnSortInfo(column, sortOrder);
-            Add(s);
-            return s;
-        }
 
         protected override void InsertItem(int index, GridColumnSortInfo item)
         {

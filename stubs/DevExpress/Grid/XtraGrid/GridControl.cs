@@ -137,7 +137,6 @@ namespace DevExpress.XtraGrid
         public void ExportToPdf(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }
         public void ShowPrintPreview() { }
-        public void Print() { }
 
         /// <summary>Writes the visible columns and rows of the main view as separated text.</summary>
         private void ExportTo(string filePath, string separator)
@@ -195,7 +194,6 @@ namespace DevExpress.XtraGrid
         public string RelationName { get; set; }
         public BaseView LevelTemplate { get; set; }
         public GridLevelNodeCollection Nodes { get { return nodes; } }
-        public GridLevelNode Parent { get; internal set; }
     }
 
     public class GridLevelNodeCollection : System.Collections.ObjectModel.Collection<GridLevelNode>
@@ -207,17 +205,12 @@ namespace DevExpress.XtraGrid
             Add(n);
             return n;
         }
-        public GridLevelNode this[string relationName]
-        {
-            get { foreach (GridLevelNode n in this) if (n.RelationName == relationName) return n; return null; }
-        }
     }
 
     public delegate void ViewFocusEventHandler(object sender, ViewFocusEventArgs e);
 
     public class ViewFocusEventArgs : EventArgs
     {
-        public ViewFocusEventArgs(BaseView view, BaseView previousView) { View = view; }
         public BaseView View { get; private set; }
     }
 
@@ -225,7 +218,6 @@ namespace DevExpress.XtraGrid
 
     public class ViewOperationEventArgs : EventArgs
     {
-        public ViewOperationEventArgs(BaseView view) { View = view; }
         public BaseView View { get; private set; }
     }
 }

@@ -39,7 +39,6 @@ namespace DevExpress.XtraPivotGrid
         public PivotGridFieldCollection Fields { get; private set; }
         public PivotGridCells Cells { get; private set; }
         public PivotGridOptionsChartDataSource OptionsChartDataSource { get; } = new PivotGridOptionsChartDataSource();
-        public PivotGridOptionsView OptionsView { get; } = new PivotGridOptionsView();
 
         public object DataSource { get { return dataSource; } set { dataSource = value; RefreshData(); } }
         public string DataMember { get { return dataMember; } set { dataMember = value ?? ""; RefreshData(); } }
@@ -48,8 +47,6 @@ namespace DevExpress.XtraPivotGrid
 
         public void BeginInit() { }
         public void EndInit() { RefreshData(); }
-        public void BeginUpdate() { }
-        public void EndUpdate() { RefreshData(); }
         public void ShowPrintPreview() { }
 
         internal IList List { get { return dataSource != null ? ListBindingHelper.GetList(dataSource, dataMember) as IList : null; } }
@@ -159,7 +156,6 @@ namespace DevExpress.XtraPivotGrid
     public class PivotGridField : Component
     {
         public PivotGridField() { }
-        public PivotGridField(string fieldName, PivotArea area) { FieldName = fieldName; Area = area; }
         public string Name { get; set; }
         public string FieldName { get; set; }
         public string Caption { get; set; } = "";
@@ -167,7 +163,6 @@ namespace DevExpress.XtraPivotGrid
         public int AreaIndex { get; set; }
         public int Width { get; set; } = 100;
         public bool Visible { get; set; } = true;
-        public object Tag { get; set; }
         public FormatInfo ValueFormat { get; } = new FormatInfo();
         public FormatInfo CellFormat { get; } = new FormatInfo();
     }
@@ -176,9 +171,6 @@ namespace DevExpress.XtraPivotGrid
     {
         private readonly PivotGridControl owner;
         internal PivotGridFieldCollection(PivotGridControl owner) { this.owner = owner; }
-        public PivotGridField Add(string fieldName, PivotArea area) { PivotGridField f = new PivotGridField(fieldName, area); Add(f); return f; }
-        public void AddRange(PivotGridField[] fields) { foreach (PivotGridField f in fields) Add(f); }
-        public PivotGridField this[string fieldName] { get { foreach (PivotGridField f in this) if (f.FieldName == fieldName || f.Name == fieldName) return f; return null; } }
         protected override void InsertItem(int index, PivotGridField item) { base.InsertItem(index, item); owner.RefreshData(); }
     }
 
@@ -192,10 +184,6 @@ namespace DevExpress.XtraPivotGrid
     public class PivotGridOptionsChartDataSource
     {
         public bool AutoTransposeChart { get; set; }
-    }
-
-    public class PivotGridOptionsView
-    {
     }
 
     public delegate void PivotCellEventHandler(object sender, PivotCellEventArgs e);
@@ -225,7 +213,6 @@ namespace DevExpress.XtraPivotGrid
         public int RowCount { get { return rows.Count; } }
         public PivotDrillDownDataRow this[int index] { get { return new PivotDrillDownDataRow(list, rows[index], index); } }
         public IEnumerator GetEnumerator() { for (int i = 0; i < rows.Count; i++) yield return this[i]; }
-        public object GetValue(int rowIndex, string fieldName) { return this[rowIndex][fieldName]; }
     }
 
     public class PivotDrillDownDataRow
@@ -234,14 +221,5 @@ namespace DevExpress.XtraPivotGrid
         internal PivotDrillDownDataRow(IList list, int listSourceRowIndex, int index) { this.list = list; ListSourceRowIndex = listSourceRowIndex; Index = index; }
         public int ListSourceRowIndex { get; private set; }
         public int Index { get; private set; }
-        public object this[string fieldName]
-        {
-            get
-            {
-                object row = list != null ? list[ListSourceRowIndex] : null;
-                PropertyDescriptor p = row != null ? TypeDescriptor.GetProperties(row).Find(fieldName, true) : null;
-                return p != null ? p.GetValue(row) : null;
-            }
-        }
     }
 }

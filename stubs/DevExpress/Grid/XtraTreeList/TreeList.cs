@@ -63,11 +63,7 @@ namespace DevExpress.XtraTreeList
         public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
         public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
         public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
-        public TreeListOptionsMenu OptionsMenu { get; } = new TreeListOptionsMenu();
-        public TreeListOptionsPrint OptionsPrint { get; } = new TreeListOptionsPrint();
-        public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
         public DevExpress.XtraEditors.Repository.RepositoryItemCollection RepositoryItems { get; } = new DevExpress.XtraEditors.Repository.RepositoryItemCollection();
-        public ToolTipController ToolTipController { get; set; }
         public object ColumnsImageList { get; set; }
         public LineStyle TreeLineStyle { get; set; }
         public int TreeLevelWidth { get { return view.Indent; } set { if (value > 0) view.Indent = value; } }
@@ -75,9 +71,7 @@ namespace DevExpress.XtraTreeList
         public string KeyFieldName { get; set; } = "ID";
         public string ParentFieldName { get; set; } = "ParentID";
         public object RootValue { get; set; } = 0;
-        public DevExpress.XtraEditors.Controls.BorderStyles BorderStyle { get; set; }
         public string DataMember { get; set; }
-        public TreeListNode SelectedNode { get { return focusedNode; } }
 
         public object StateImageList { get { return stateImageList; } set { stateImageList = value; view.ImageList = ImagesOf(value); } }
         public object SelectImageList { get { return selectImageList; } set { selectImageList = value; if (stateImageList == null) view.ImageList = ImagesOf(value); } }
@@ -95,7 +89,6 @@ namespace DevExpress.XtraTreeList
 
         public event NodeEventHandler AfterFocusNode;
         public event BeforeExpandEventHandler BeforeExpand;
-        public event CellValueChangedEventHandler CellValueChanged;
         public event CellValueChangedEventHandler CellValueChanging;
         public event NodeChangedEventHandler NodeChanged;
         public event EventHandler SelectionChanged;
@@ -180,14 +173,6 @@ namespace DevExpress.XtraTreeList
 
         private void RefreshNodes() { foreach (TreeListNode n in AllNodes()) n.Refresh(); }
 
-        private void SetValue(TreeListNode node, TreeListColumn column, object value)
-        {
-            if (node == null || column == null) return;
-            if (CellValueChanging != null) CellValueChanging(this, new CellValueChangedEventArgs(node, column, value));
-            node.SetValue(column, value);
-            if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(node, column, value));
-        }
-
         // ---- nodes ----
 
         protected virtual TreeListNode CreateNode(int nodeID, TreeListNodes owner, object tag) { return new TreeListNode(nodeID, owner); }
@@ -204,13 +189,6 @@ namespace DevExpress.XtraTreeList
             else if (nodeData != null) n.DataRecord = nodeData;
             owner.AddNode(n);
             if (NodeChanged != null) NodeChanged(this, new NodeChangedEventArgs(n, NodeChangeTypeEnum.Add));
-            return n;
-        }
-
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, CheckState checkState, object tag)
-        {
-            TreeListNode n = AppendNode(nodeData, parentNode, tag);
-            n.CheckState = checkState;
             return n;
         }
 
@@ -233,18 +211,13 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        public void ExpandAll() { view.BeginUpdate(); foreach (TreeListNode n in AllNodes()) n.Expanded = true; view.EndUpdate(); }
         public void BeginUpdate() { lockCount++; view.BeginUpdate(); }
         public void EndUpdate() { view.EndUpdate(); if (--lockCount <= 0) { lockCount = 0; RefreshNodes(); } }
         public void BeginUnboundLoad() { BeginUpdate(); }
         public void EndUnboundLoad() { EndUpdate(); }
         public void BeginInit() { }
         public void EndInit() { }
-        public void ShowPrintPreview() { }
-        public void Print() { }
-        public void PostEditor() { }
         public void EndCurrentEdit() { }
-        public void CloseEditor() { }
 
         // ---- data source ----
 
@@ -346,11 +319,8 @@ namespace DevExpress.XtraTreeList
 
         public void SetFocusedNode(TreeListNode node) { FocusedNode = node; }
 
-        public TreeListColumn FocusedColumn { get; set; }
-
         public void SelectNode(TreeListNode node) { if (node != null && !selection.Contains(node)) selection.Add(node); }
         internal void UnselectNode(TreeListNode node) { selection.Remove(node); }
-        public void SelectAll() { selection.Clear(); foreach (TreeListNode n in AllNodes()) selection.Add(n); }
         internal bool RaiseBeforeExpand(TreeListNode node)
         {
             if (BeforeExpand == null) return true;
@@ -407,50 +377,25 @@ namespace DevExpress.XtraTreeList
 
     public class TreeListMultiSelection : System.Collections.ObjectModel.Collection<TreeListNode>
     {
-        public TreeListNode[] ToArray() { TreeListNode[] a = new TreeListNode[Count]; CopyTo(a, 0); return a; }
-        public void Set(TreeListNode node) { Clear(); if (node != null) Add(node); }
     }
 
-    public enum LineStyle { None, Percent50, Solid, Large }
+    public enum LineStyle { None, Percent50 }
     public class TreeListOptionsView
     {
         public bool ShowCheckBoxes { get; set; }
         public bool ShowIndicator { get; set; } = true;
-        public bool ShowColumns { get; set; } = true;
         public bool AutoWidth { get; set; } = true;
-        public bool EnableAppearanceEvenRow { get; set; }
-        public bool EnableAppearanceOddRow { get; set; }
-        public bool ShowPreview { get; set; }
     }
 
     public class TreeListOptionsBehavior
     {
         public bool Editable { get; set; } = true;
-        public bool ReadOnly { get; set; }
         public bool AutoChangeParent { get; set; } = true;
         public bool PopulateServiceColumns { get; set; }
-        public bool AutoPopulateColumns { get; set; } = true;
     }
 
     public class TreeListOptionsSelection
     {
         public bool MultiSelect { get; set; }
-    }
-
-    public class TreeListOptionsMenu
-    {
-        public bool EnableColumnMenu { get; set; } = true;
-    }
-
-    public class TreeListOptionsPrint
-    {
-    }
-
-    public class TreeListAppearanceCollection
-    {
-        public AppearanceObject Row { get; } = new AppearanceObject("Row");
-        public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
-        public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
-        public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
     }
 }

@@ -19,15 +19,12 @@ namespace DevExpress.XtraTreeList.Columns
         public int Width { get; set; } = 75;
         public int MinWidth { get; set; }
         public object Tag { get; set; }
-        public string ToolTip { get; set; }
-        public int ImageIndex { get; set; } = -1;
         public int SortIndex { get; set; }
         public System.Windows.Forms.SortOrder SortOrder { get; set; }
         public FormatInfo Format { get; } = new FormatInfo();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject("Cell");
         public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
         public TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
-        public TreeList TreeList { get { return Collection != null ? Collection.TreeList : null; } }
         public int AbsoluteIndex { get { return Collection != null ? Collection.IndexOf(this) : -1; } }
         public string GetCaption() { return string.IsNullOrEmpty(caption) ? fieldName : caption; }
 
@@ -57,9 +54,6 @@ namespace DevExpress.XtraTreeList.Columns
     public class TreeListOptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
-        public bool ReadOnly { get; set; }
-        public bool AllowFocus { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
     }
 
     public class TreeListColumnCollection : Collection<TreeListColumn>
@@ -80,13 +74,6 @@ namespace DevExpress.XtraTreeList.Columns
         {
             foreach (TreeListColumn c in this) if (c.Name == name) return c;
             return null;
-        }
-
-        public TreeListColumn Add()
-        {
-            TreeListColumn c = new TreeListColumn();
-            Add(c);
-            return c;
         }
 
         public TreeListColumn AddField(string fieldName)

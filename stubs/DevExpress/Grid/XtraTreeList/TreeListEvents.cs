@@ -11,7 +11,7 @@ namespace DevExpress.XtraTreeList
     public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
     public delegate void NodeChangedEventHandler(object sender, NodeChangedEventArgs e);
 
-    public enum NodeChangeTypeEnum { Add, Remove, Expanded, CheckedState, ImageIndex, SelectImageIndex, StateImageIndex, Tag }
+    public enum NodeChangeTypeEnum { Add, Remove, Expanded, CheckedState }
 
     public class NodeEventArgs : EventArgs
     {
@@ -62,7 +62,6 @@ namespace DevExpress.XtraTreeList
         public object Node { get; private set; }
         public TreeListColumn Column { get; private set; }
         public object NewCellData { get; private set; }
-        public bool Cancel { get; set; }
     }
 }
 
@@ -79,6 +78,5 @@ namespace DevExpress.XtraTreeList.Nodes
         public CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) : base(node) { Column = column; Value = value; }
         public TreeListColumn Column { get; private set; }
         public object Value { get; private set; }
-        public object OldValue { get; internal set; }
     }
 }

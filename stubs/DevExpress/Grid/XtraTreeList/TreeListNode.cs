@@ -32,11 +32,9 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNodes Nodes { get { return nodes; } }
         public TreeList TreeList { get { return Owner != null ? Owner.TreeList : null; } }
         public TreeListNode ParentNode { get { return Owner != null ? Owner.ParentNode : null; } }
-        public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
         public object Tag { get; set; }
         public bool HasChildren { get { return nodes.Count > 0 || hasChildren; } set { hasChildren = value; Refresh(); } }
         private bool hasChildren;
-        public bool Visible { get; set; } = true;
         public bool Selected
         {
             get { return TreeList != null && TreeList.Selection.Contains(this); }
@@ -49,18 +47,11 @@ namespace DevExpress.XtraTreeList.Nodes
                 else t.FocusedNode = this;
             }
         }
-        public int Index { get { return Owner != null ? Owner.IndexOf(this) : -1; } }
 
         public bool Checked
         {
             get { return isChecked; }
             set { isChecked = value; if (View.Checked != value) View.Checked = value; }
-        }
-
-        public CheckState CheckState
-        {
-            get { return isChecked ? CheckState.Checked : CheckState.Unchecked; }
-            set { Checked = value == CheckState.Checked; }
         }
 
         public bool Expanded
@@ -112,19 +103,6 @@ namespace DevExpress.XtraTreeList.Nodes
             if (data != null) values.AddRange(data);
         }
 
-        public string GetDisplayText(object columnID)
-        {
-            TreeList t = TreeList;
-            TreeListColumn c = t != null ? t.ColumnOf(columnID) : null;
-            return t != null && c != null ? t.GetDisplayText(this, c) : Convert.ToString(GetValue(columnID));
-        }
-
-        public void ExpandAll()
-        {
-            Expanded = true;
-            foreach (TreeListNode n in nodes) n.ExpandAll();
-        }
-
         internal bool HasAsParent(TreeListNode node) { for (TreeListNode p = ParentNode; p != null; p = p.ParentNode) if (p == node) return true; return false; }
 
         /// <summary>Shows the node's text, images and lazy-load marker in its tree view node.</summary>
@@ -155,15 +133,7 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeListNode ParentNode { get; private set; }
         public int Count { get { return list.Count; } }
         public TreeListNode this[int index] { get { return list[index]; } }
-        public int IndexOf(TreeListNode node) { return list.IndexOf(node); }
-        public bool Contains(TreeListNode node) { return list.Contains(node); }
         public IEnumerator GetEnumerator() { return list.ToArray().GetEnumerator(); }
-
-        public TreeListNode Add(object nodeData)
-        {
-            if (TreeList == null) return null;
-            return TreeList.AppendNode(nodeData, ParentNode);
-        }
 
         internal void AddNode(TreeListNode node)
         {
@@ -181,8 +151,6 @@ namespace DevExpress.XtraTreeList.Nodes
             node.View.Remove();
             if (TreeList != null) TreeList.NodeRemoved(node);
         }
-
-        public void RemoveAt(int index) { Remove(list[index]); }
 
         public void Clear()
         {

@@ -47,7 +47,6 @@ namespace DevExpress.XtraVerticalGrid
         public VGridOptionsBehavior OptionsBehavior { get; } = new VGridOptionsBehavior();
         public int RecordWidth { get; set; } = 100;
         public int RowHeaderWidth { get { return table.Columns[0].Width; } set { if (value > 0) table.Columns[0].Width = value; } }
-        public BaseRow FocusedRow { get; set; }
 
         public object DataSource { get { return dataSource; } set { dataSource = value; ShowRows(); } }
         public string DataMember { get { return dataMember; } set { dataMember = value ?? ""; ShowRows(); } }
@@ -87,7 +86,6 @@ namespace DevExpress.XtraVerticalGrid
         }
 
         public void CloseEditor() { if (table.IsCurrentCellInEditMode) table.EndEdit(); }
-        public bool PostEditor() { CloseEditor(); return true; }
 
         public void UpdateFocusedRecord()
         {
@@ -98,9 +96,6 @@ namespace DevExpress.XtraVerticalGrid
 
         public void BeginInit() { }
         public void EndInit() { ShowRows(); }
-        public void BeginUpdate() { }
-        public void EndUpdate() { ShowRows(); }
-        public void RefreshDataSource() { ShowRows(); }
 
         internal void RowsChanged() { if (!filling) ShowRows(); }
 
@@ -161,8 +156,6 @@ namespace DevExpress.XtraVerticalGrid
     public class VGridAppearanceCollection
     {
         public AppearanceObject RowHeaderPanel { get; } = new AppearanceObject("RowHeaderPanel");
-        public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
-        public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
     }
 
     public class VGridOptionsBehavior
@@ -179,30 +172,25 @@ namespace DevExpress.XtraVerticalGrid.Rows
         private bool visible = true;
         public BaseRow() { ChildRows = new VGridRows(null, this); }
         public string Name { get; set; }
-        public object Tag { get; set; }
         public RowProperties Properties { get; } = new RowProperties();
         public VGridRows ChildRows { get; private set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject("Row");
         public BaseRow ParentRow { get; internal set; }
         public VGridControl Grid { get; internal set; }
         public bool TabStop { get; set; } = true;
-        public bool Expanded { get; set; } = true;
         public int Height { get { return height; } set { height = value; Changed(); } }
         public bool Visible { get { return visible; } set { visible = value; Changed(); } }
-        public bool HasChildren { get { return ChildRows.Count > 0; } }
         internal void Changed() { VGridControl g = Grid; for (BaseRow p = ParentRow; g == null && p != null; p = p.ParentRow) g = p.Grid; if (g != null) g.RowsChanged(); }
     }
 
     public class EditorRow : BaseRow
     {
         public EditorRow() { }
-        public EditorRow(string fieldName) { Properties.FieldName = fieldName; }
     }
 
     public class CategoryRow : BaseRow
     {
         public CategoryRow() { }
-        public CategoryRow(string caption) { Properties.Caption = caption; }
     }
 
     public class RowProperties
@@ -213,8 +201,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
         public FormatInfo Format { get; } = new FormatInfo();
         public bool ReadOnly { get; set; }
         public object Value { get; set; }
-        public string ToolTip { get; set; }
-        public int ImageIndex { get; set; } = -1;
     }
 
     public class VGridRows : IEnumerable
@@ -223,9 +209,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
         private readonly VGridControl grid;
         private readonly BaseRow parent;
         internal VGridRows(VGridControl grid, BaseRow parent) { this.grid = grid; this.parent = parent; }
-
-        public int Count { get { return list.Count; } }
-        public BaseRow this[int index] { get { return list[index]; } }
 
         /// <summary>The row of that name, searched through all child rows.</summary>
         public BaseRow this[string name]
@@ -251,10 +234,6 @@ namespace DevExpress.XtraVerticalGrid.Rows
             return list.Count - 1;
         }
 
-        public void AddRange(BaseRow[] rows) { foreach (BaseRow r in rows) Add(r); }
-        public void Remove(BaseRow row) { if (list.Remove(row)) { row.Changed(); row.Grid = null; row.ParentRow = null; } }
-        public void Clear() { foreach (BaseRow r in list.ToArray()) Remove(r); }
-        public bool Contains(BaseRow row) { return list.Contains(row); }
         public IEnumerator GetEnumerator() { return list.ToArray().GetEnumerator(); }
     }
 }

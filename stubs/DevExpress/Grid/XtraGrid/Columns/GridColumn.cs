@@ -26,14 +26,11 @@ namespace DevExpress.XtraGrid.Columns
         public string Caption { get { return caption; } set { caption = value ?? ""; if (Cell != null) Cell.HeaderText = GetCaption(); } }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
-        public int ImageIndex { get; set; }
         public OptionsColumn OptionsColumn { get { return optionsColumn; } }
         public bool ReadOnly { get { return optionsColumn.ReadOnly; } }
-        public int MinWidth { get; set; }
         public int GroupIndex { get; set; } = -1;
         public int SortIndex { get; set; }
         public ColumnView View { get { return Collection != null ? Collection.View as ColumnView : null; } }
-        public int AbsoluteIndex { get { return Collection != null ? Collection.IndexOf(this) : -1; } }
         public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
         public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
         public Type ColumnType { get { ColumnView v = View; return v != null ? v.FieldType(this) : typeof(object); } }
@@ -105,23 +102,18 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; private set; }
     }
 
-    public enum FilterPopupMode { Default, List, CheckedList, Date }
+    public enum FilterPopupMode { Default, List, CheckedList }
 
     public class OptionsColumnFilter
     {
         public FilterPopupMode FilterPopupMode { get; set; }
-        public bool AllowFilter { get; set; } = true;
     }
 
     public class OptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AllowFocus { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
         public bool FixedWidth { get; set; }
-        public bool ShowCaption { get; set; } = true;
-        public bool TabStop { get; set; } = true;
     }
 
     public class GridColumnCollection : System.Collections.ObjectModel.Collection<GridColumn>

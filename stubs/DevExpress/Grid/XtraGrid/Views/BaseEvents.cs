@@ -114,9 +114,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
     public class ValidateRowEventArgs : RowObjectEventArgs
     {
-        public ValidateRowEventArgs(int rowHandle, object row) : base(rowHandle, row) { Valid = true; }
-        public bool Valid { get; set; }
-        public string ErrorText { get; set; }
+        public ValidateRowEventArgs(int rowHandle, object row) : base(rowHandle, row) { }
     }
 
     public class ViewFilter
@@ -125,11 +123,10 @@ namespace DevExpress.XtraGrid.Views.Base
         private string nonColumnFilter;
         internal ViewFilter(BaseView view) { this.view = view; }
         public string NonColumnFilter { get { return nonColumnFilter; } set { nonColumnFilter = value; view.ApplyFilter(); } }
-        public void Clear() { nonColumnFilter = null; view.ApplyFilter(); }
     }
 
     public enum GridAnimationType { Default, AnimateAllContent }
-    public enum ScrollVisibility { Never, Always, Auto }
+    public enum ScrollVisibility { Never }
     public enum ShowFilterPanelMode { Default, ShowAlways, Never }
     public enum ShowButtonModeEnum { Default, ShowAlways }
 }

@@ -29,7 +29,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public string Name { get; set; }
         public string LevelName { get; set; }
         public string ViewCaption { get; set; }
-        public object Tag { get; set; }
 
         public event EventHandler Click;
         public event EventHandler DoubleClick;
@@ -92,8 +91,6 @@ namespace DevExpress.XtraGrid.Views.Base
         protected bool IsUpdateLocked { get { return updateCount > 0; } }
         public void BeginInit() { }
         public void EndInit() { }
-        public void Focus() { if (Table != null) Table.Focus(); }
-        public void Invalidate() { if (Table != null) Table.Invalidate(); }
         public virtual void Assign(BaseView v, bool copyEvents) { }
 
         public void SaveLayoutToStream(Stream stream) { SaveLayout(stream); }

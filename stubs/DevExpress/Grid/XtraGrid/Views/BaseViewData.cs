@@ -114,8 +114,6 @@ namespace DevExpress.XtraGrid.Views.Base
             columns.EndUpdate();
         }
 
-        public void PopulateColumns(object dataSource) { PopulateColumns(); }
-
         internal PropertyDescriptor Property(string fieldName)
         {
             if (List == null || props == null || string.IsNullOrEmpty(fieldName)) return null;
@@ -197,7 +195,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public object GetFocusedRowCellValue(string fieldName) { return GetRowCellValue(focusedRowHandle, fieldName); }
-        public object GetFocusedRowCellValue(GridColumn column) { return GetRowCellValue(focusedRowHandle, column); }
         public object FocusedValue { get { return GetRowCellValue(focusedRowHandle, focusedColumn); } }
 
         public virtual string GetRowCellDisplayText(int rowHandle, GridColumn column)
@@ -206,12 +203,6 @@ namespace DevExpress.XtraGrid.Views.Base
             if ((v == null || v == DBNull.Value) && column.ColumnEdit == null) return "";
             if (column.DisplayFormat.IsEmpty && column.ColumnEdit != null) return column.ColumnEdit.GetDisplayText(v);
             return column.DisplayFormat.GetDisplayText(v);
-        }
-
-        public string GetRowCellDisplayText(int rowHandle, string fieldName)
-        {
-            GridColumn c = columns.ColumnByFieldName(fieldName);
-            return c != null ? GetRowCellDisplayText(rowHandle, c) : System.Convert.ToString(GetFieldValue(rowHandle, fieldName));
         }
 
         public void SetRowCellValue(int rowHandle, string fieldName, object value)

@@ -19,7 +19,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
 
     public class AdvBandedGridView : BandedGridView
     {
-        public AdvBandedGridView() { }
         public AdvBandedGridView(GridControl ownerGrid) : base(ownerGrid) { }
     }
 
@@ -29,11 +28,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public string Name { get; set; }
         public string Caption { get; set; } = "";
         public int Width { get; set; } = 75;
-        public int MinWidth { get; set; }
-        public bool Visible { get; set; } = true;
-        public int VisibleIndex { get; set; }
-        public object Tag { get; set; }
-        public int RowCount { get; set; } = 1;
         public GridBand ParentBand { get; internal set; }
         public BandedGridView View { get; internal set; }
         public GridBandCollection Children { get; private set; }
@@ -45,10 +39,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         private readonly BandedGridView view;
         private readonly GridBand parent;
         internal GridBandCollection(BandedGridView view, GridBand parent) { this.view = view; this.parent = parent; }
-
-        public void AddRange(GridBand[] bands) { foreach (GridBand b in bands) Add(b); }
-
-        public GridBand this[string name] { get { foreach (GridBand b in this) if (b.Name == name) return b; return null; } }
 
         protected override void InsertItem(int index, GridBand item)
         {
@@ -63,8 +53,6 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
     {
         private readonly GridBand band;
         internal GridBandColumnCollection(GridBand band) { this.band = band; }
-
-        public void AddRange(BandedGridColumn[] columns) { foreach (BandedGridColumn c in columns) Add(c); }
 
         protected override void InsertItem(int index, BandedGridColumn item)
         {

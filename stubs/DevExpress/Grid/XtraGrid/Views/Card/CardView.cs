@@ -7,23 +7,14 @@ namespace DevExpress.XtraGrid.Views.Card
 {
     public class CardView : ColumnView
     {
-        public CardView() { }
         public CardView(GridControl ownerGrid) { GridControl = ownerGrid; }
 
         public new CardOptionsView OptionsView { get; } = new CardOptionsView();
-        public CardAppearances Appearance { get; } = new CardAppearances();
         public int CardWidth { get; set; } = 200;
     }
 
     public class CardOptionsView
     {
         public bool ShowCardCaption { get; set; } = true;
-        public bool ShowLines { get; set; } = true;
-    }
-
-    public class CardAppearances
-    {
-        public AppearanceObject Card { get; } = new AppearanceObject("Card");
-        public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
     }
 }

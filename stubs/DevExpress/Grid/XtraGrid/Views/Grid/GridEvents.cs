@@ -37,7 +37,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int RowHandle { get; private set; }
         public GridColumn Column { get; private set; }
         public AppearanceObject Appearance { get; private set; }
-        public object CellValue { get; internal set; }
     }
 
     public class CustomRowCellEditEventArgs : EventArgs
@@ -56,7 +55,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class RowHeightEventArgs : EventArgs
     {
-        public RowHeightEventArgs(int rowHandle, int rowHeight) { RowHandle = rowHandle; RowHeight = rowHeight; }
         public int RowHandle { get; private set; }
         public int RowHeight { get; set; }
     }
@@ -117,7 +115,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Column, RowCell, RowIndicator, Row, Footer }
+    public enum GridHitTest { None, Column, RowCell, RowIndicator, Row }
 
     public class GridHitInfo : DevExpress.XtraGrid.Views.Base.BaseHitInfo
     {
@@ -143,7 +141,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public int RowHandle { get; private set; }
         public GridColumn Column { get; private set; }
         public Rectangle Bounds { get; private set; }
-        public object CellValue { get; internal set; }
     }
 
     public class GridColumnInfoArgs : DevExpress.Utils.Drawing.StyleObjectInfoArgs

@@ -20,7 +20,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ShowColumnHeaders { get; set; } = true;
         public DefaultBoolean ShowHorizontalLines { get; set; }
         public DefaultBoolean ShowVerticalLines { get; set; }
-        public bool ShowPreview { get; set; }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
     }
 
@@ -42,7 +41,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsCustomization
     {
         public bool AllowFilter { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
     }
 
@@ -64,8 +62,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ExpandAllDetails { get; set; }
         public bool UsePrintStyles { get; set; } = true;
         public bool PrintFilterInfo { get; set; }
-        public bool EnableAppearanceOddRow { get; set; }
-        public bool EnableAppearanceEvenRow { get; set; }
     }
 
     public class GridOptionsDetail
@@ -91,7 +87,5 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject HeaderPanel { get; } = new AppearanceObject("HeaderPanel");
         public AppearanceObject FocusedRow { get; } = new AppearanceObject("FocusedRow");
         public AppearanceObject Empty { get; } = new AppearanceObject("Empty");
-        public AppearanceObject Preview { get; } = new AppearanceObject("Preview");
-        public AppearanceObject ViewCaption { get; } = new AppearanceObject("ViewCaption");
     }
 }

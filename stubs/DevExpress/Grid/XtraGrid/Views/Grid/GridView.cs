@@ -165,8 +165,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             return h;
         }
 
-        public new GridHitInfo CalcHitInfo(int x, int y) { return CalcHitInfo(new Point(x, y)); }
-
         public object GetViewInfo()
         {
             GridViewInfo info = new GridViewInfo();
@@ -200,8 +198,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public void CollapseMasterRow(int rowHandle) { }
         public void CollapseAllDetails() { }
         public void SetMasterRowExpanded(int rowHandle, bool expand) { if (expand) ExpandMasterRow(rowHandle); else CollapseMasterRow(rowHandle); }
-        public void SetMasterRowExpanded(int rowHandle, int relationIndex, bool expand) { if (expand) ExpandMasterRow(rowHandle, relationIndex); else CollapseMasterRow(rowHandle); }
-
     }
 
     public enum DrawFocusRectStyle { CellFocus, RowFocus, None }

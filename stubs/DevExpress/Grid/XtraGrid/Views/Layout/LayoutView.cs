@@ -13,18 +13,16 @@ namespace DevExpress.XtraGrid.Views.Layout
 {
     public enum LayoutViewMode { SingleRecord, Row, Column, MultiRow, MultiColumn }
     public enum LayoutCardArrangeRule { ShowWholeCards, AllowPartialCards }
-    public enum LayoutItemDifferenceType { Enabled, Visible, Text, TextVisible, Size, Location }
+    public enum LayoutItemDifferenceType { Enabled }
 
     public class LayoutView : ColumnView
     {
-        public LayoutView() { }
         public LayoutView(GridControl ownerGrid) { GridControl = ownerGrid; }
 
         public new LayoutViewOptionsView OptionsView { get; } = new LayoutViewOptionsView();
         public LayoutViewOptionsCarouselMode OptionsCarouselMode { get; } = new LayoutViewOptionsCarouselMode();
         public LayoutViewOptionsHeaderPanel OptionsHeaderPanel { get; } = new LayoutViewOptionsHeaderPanel();
         public LayoutViewOptionsCustomization OptionsCustomization { get; } = new LayoutViewOptionsCustomization();
-        public LayoutViewAppearances Appearance { get; } = new LayoutViewAppearances();
         public LayoutViewCard TemplateCard { get; set; }
         public Size CardMinSize { get; set; }
 
@@ -43,8 +41,6 @@ namespace DevExpress.XtraGrid.Views.Layout
             CustomRowCellEdit(this, e);
             return e.RepositoryItem;
         }
-
-        public new LayoutViewHitInfo CalcHitInfo(Point pt) { return (LayoutViewHitInfo)CalcHitInfoCore(pt); }
 
         protected override BaseHitInfo CalcHitInfoCore(Point pt)
         {
@@ -90,12 +86,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         public bool AllowSort { get; set; } = true;
     }
 
-    public class LayoutViewAppearances
-    {
-        public AppearanceObject Card { get; } = new AppearanceObject("Card");
-        public AppearanceObject FieldCaption { get; } = new AppearanceObject("FieldCaption");
-    }
-
     /// <summary>A field of the template card: the layout item that shows one column.</summary>
     public class LayoutViewField : DevExpress.XtraLayout.LayoutControlItem
     {
@@ -108,7 +98,6 @@ namespace DevExpress.XtraGrid.Views.Layout
             get { DevExpress.Utils.Locations l; return Enum.TryParse(base.TextLocation.ToString(), out l) ? l : DevExpress.Utils.Locations.Default; }
             set { DevExpress.XtraLayout.TextLocation t; base.TextLocation = Enum.TryParse(value.ToString(), out t) ? t : DevExpress.XtraLayout.TextLocation.Default; }
         }
-        public string FieldName { get { return Column != null ? Column.FieldName : null; } }
         public int EditorPreferredWidth { get; set; }
     }
 
@@ -126,8 +115,6 @@ namespace DevExpress.XtraGrid.Views.Layout
         {
             items.Add(new KeyValuePair<string, KeyValuePair<LayoutItemDifferenceType, object>>(itemName, new KeyValuePair<LayoutItemDifferenceType, object>(type, value)));
         }
-
-        public int Count { get { return items.Count; } }
     }
 }
 
@@ -153,7 +140,6 @@ namespace DevExpress.XtraGrid.Views.Layout.Events
 
     public class LayoutViewCustomCardLayoutEventArgs : EventArgs
     {
-        public LayoutViewCustomCardLayoutEventArgs(int rowHandle) { RowHandle = rowHandle; }
         public int RowHandle { get; private set; }
         public LayoutViewCardDifferences CardDifferences { get; } = new LayoutViewCardDifferences();
     }
@@ -175,7 +161,6 @@ namespace DevExpress.XtraGrid.Columns
     {
         public LayoutViewColumnCollection(DevExpress.XtraGrid.Views.Base.BaseView view) : base(view) { }
         public new LayoutViewColumn this[string fieldName] { get { return ColumnByFieldName(fieldName) as LayoutViewColumn; } }
-        public new LayoutViewColumn this[int index] { get { return base[index] as LayoutViewColumn; } }
     }
 
     public class LayoutViewColumn : GridColumn

@@ -1,0 +1,418 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CommonLibraries.DatabaseManager;
+using Xunit;
+
+using static TordaBex.Tests.WindowParts;
+
+namespace TordaBex.Tests
+{
+    /// <summary>The main window, opened once behind the licence check for the admin jobs.</summary>
+    public sealed class AdminMainWindow : IDisposable
+    {
+        internal readonly BehindLicence Start;
+
+        public AdminMainWindow()
+        {
+            Start = BehindLicence.Open("FENRIVIO");
+        }
+
+        public void Dispose()
+        {
+            Start.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The admin tab's jobs of the database owner (issue 21) that ReportAdminJobsTests leaves:
+    /// each node of the admin tree opens its form in the explorer's admin view (cJTAdminPanel) as
+    /// the program does; a change is saved through the form's own save and read back.
+    /// </summary>
+    public class AdminJobsTests : IClassFixture<AdminMainWindow>
+    {
+        readonly BehindLicence start;
+        readonly JTDBConn.cDBConn conn;
+
+        public AdminJobsTests(AdminMainWindow window)
+        {
+            start = window.Start;
+            conn = JTDBConn.cActiveConn.ActiveConn;
+            start.Prompts.Clear();
+        }
+
+        QuadaNix.cJTExplorerTL Explorer
+        {
+            get { return Field<QuadaNix.cJTExplorerTL>(start.Form, "jtexplorer"); }
+        }
+
+        void Insert(string table, params object[] values)
+        {
+            DatabaseStandIn.Insert(conn, table, values);
+        }
+
+        void Execute(string sql)
+        {
+            conn.NewNonQueryCommand(sql);
+            int rows = 0;
+            Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref rows));
+        }
+
+        string Text(string sql)
+        {
+            var dt = new DataTable();
+            Assert.Equal("OK", conn.GetDataTable(ref dt, sql));
+            return dt.Rows.Count == 0 ? null : dt.Rows[0][0].ToString();
+        }
+
+        // A statement run by the server's administrator (the users and roles of the server).
+        static void Root(string sql)
+        {
+            var info = new System.Diagnostics.ProcessStartInfo("mariadb", DatabaseStandIn.Database) { UseShellExecute = false, RedirectStandardInput = true };
+            using (var process = System.Diagnostics.Process.Start(info))
+            {
+                process.StandardInput.Write(sql);
+                process.StandardInput.Close();
+                process.WaitForExit();
+            }
+        }
+
+        void ExplorerEvent(string name, FDVSQL.cNodeType node = null)
+        {
+            Explorer.ExplorerEvent(Explorer, node == null ? new FDVSQL.cJTEventArgs(name) : new FDVSQL.cJTEventArgs(name, node));
+        }
+
+        // A node of the admin tree (a code row of objekthierarki), as the explorer's admin view gets it.
+        static FDVSQL.cNodeType AdminNode(string type, string category, string cattype, string code)
+        {
+            var node = new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { NodeType = type, ObjectCategory = category, ObjectCatType = cattype, NodeCode = code, NodeName = code };
+            typeof(FDVSQL.cNodeType).GetField("b_coderow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(node, true);
+            return node;
+        }
+
+        // The form of type T that the admin node opens in the admin view.
+        T Open<T>(FDVSQL.cNodeType node) where T : Control
+        {
+            ExplorerEvent("TreeNodeSelectedFromTree", node);
+            T form = All<T>(Explorer).FirstOrDefault();
+            Assert.True(form != null, "no " + typeof(T).Name + "; prompts: " + string.Join(" | ", start.Prompts));
+            return form;
+        }
+
+        // A detail grid's toolbar button of the tag, clicked as the user does.
+        static void Tool(QuadaNix.cJTDetailGridControl grid, string tag)
+        {
+            var bar = Field<DevExpress.XtraBars.BarManager>(Field<QuadaNix.cJTDevExToolStrip>(grid, "det_toolstrip"), "barMan");
+            bar.Items.Cast<DevExpress.XtraBars.BarItem>().Last(i => (string)i.Tag == tag).PerformClick();
+        }
+
+        // A cell of the setup form's grid, in the row whose key column holds key, typed as the user does.
+        static void TypeInGrid(QuadaNix.cJTDetailGridControl grid, string keycolumn, string key, string column, object value)
+        {
+            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
+            int row = Enumerable.Range(0, view.RowCount).Single(i => view.GetDataRow(i)[keycolumn].ToString() == key);
+            view.FocusedRowHandle = row;
+            view.SetRowCellValue(row, column, value);
+        }
+
+        void NoPrompts()
+        {
+            Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
+        }
+
+        /// <summary>
+        /// The parameters node (KONFIG, JTPARAMETERS) opens the setup form (cJTSetupForm) over
+        /// jtparameters; a parameter's value changed in its grid and saved with the grid's Save
+        /// (cObjectConfig.SaveSetupData) is read back.
+        /// </summary>
+        [Fact]
+        public void ParametersFormSavesAChangedParameter()
+        {
+            string name = DatabaseStandIn.NewKey("P");
+            Insert("jtparameters", "parametername", "varchar2", name, "parametervalue", "varchar2", "1", "isytype", "varchar2", "ISYJT", "standard", "varchar2", "J");
+            try
+            {
+                var form = Open<QuadaNix.cJTSetupForm>(AdminNode("KONFIG", "KONFIG_JTPARAMETERS", "JTPARAMETERS", "KONFIG_JTPARAMETERS"));
+                var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master");
+                TypeInGrid(grid, "parametername", name, "parametervalue", "2");
+                Tool(grid, "Save");
+                NoPrompts();
+                Assert.Equal("2", Text("select parametervalue from jtparameters where parametername = '" + name + "'"));
+            }
+            finally
+            {
+                Execute("delete from jtparameters where parametername = '" + name + "'");
+            }
+        }
+
+        /// <summary>
+        /// The object configuration node (KONFIG, OBJEKTKONFIG) opens the setup form over
+        /// objektkonfig; a class's name changed in its grid and saved is read back.
+        /// </summary>
+        [Fact]
+        public void ObjectConfigurationSavesAChangedRow()
+        {
+            // (The key's old value binds with at most 10 characters: cObjectConfig's update command.)
+            string category = "K" + DatabaseStandIn.NewNumber() % 100000000;
+            Insert("objektkonfig", "kategori", "varchar2", category, "nivaa", "int", 1, "type", "varchar2", "U", "navn", "varchar2", "Klasse " + category);
+            try
+            {
+                var form = Open<QuadaNix.cJTSetupForm>(AdminNode("KONFIG", "KONFIG_OBJEKTKONFIG", "OBJEKTKONFIG", "KONFIG_OBJEKTKONFIG"));
+                var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master");
+                TypeInGrid(grid, "kategori", category, "navn", "Endret " + category);
+                Tool(grid, "Save");
+                NoPrompts();
+                Assert.Equal("Endret " + category, Text("select navn from objektkonfig where kategori = '" + category + "'"));
+            }
+            finally
+            {
+                Execute("delete from objektkonfig where kategori = '" + category + "'");
+            }
+        }
+
+        /// <summary>
+        /// The layout texts' setup (KONFIG, OBJEKTLEDETEKSTER): a text changed in its grid and
+        /// saved is marked as the user's own (brukerendret J), which the update job then keeps.
+        /// </summary>
+        [Fact]
+        public void LayoutTextChangedInTheSetupIsMarkedAsTheUsers()
+        {
+            string category = "L" + DatabaseStandIn.NewNumber() % 100000000;
+            Insert("objektledetekster", "kategori", "varchar2", category, "nivaa", "int", 1, "variant", "varchar2", "STD", "feltnavn", "varchar2", "NAVN",
+                "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", "TEKST", "ledetekst_no", "varchar2", "Navn",
+                "brukerendret", "varchar2", "N");
+            try
+            {
+                var form = Open<QuadaNix.cJTSetupForm>(AdminNode("KONFIG", "KONFIG_OBJEKTLEDETEKSTER", "OBJEKTLEDETEKSTER", "KONFIG_OBJEKTLEDETEKSTER"));
+                var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master");
+                TypeInGrid(grid, "kategori", category, "ledetekst_no", "Betegnelse");
+                Tool(grid, "Save");
+                NoPrompts();
+                Assert.Equal("Betegnelse J", Text("select ledetekst_no || ' ' || brukerendret from objektledetekster where kategori = '" + category + "'"));
+            }
+            finally
+            {
+                Execute("delete from objektledetekster where kategori = '" + category + "'");
+            }
+        }
+
+        /// <summary>
+        /// The mail setup node (KONFIG, MAILSETUP) opens cJTMailSetup over jtexternalsetup and the
+        /// notifications; the link that the mails give, changed there and saved through the
+        /// explorer's Save, is read back.
+        /// </summary>
+        [Fact]
+        public void MailSetupSavesTheMailsLink()
+        {
+            string before = Text("select mail_linkurl from jtexternalsetup");
+            string link = "http://127.0.0.1:8000/" + DatabaseStandIn.NewKey("ao");
+            try
+            {
+                var form = Open<QuadaNix.cJTMailSetup>(AdminNode("KONFIG", "MAILSETUP", "KONFIG_MAILSETUP", "KONFIG_MAILSETUP"));
+                Field<DataSet>(form, "ds_mailsetup").Tables["jtexternalsetup"].Rows[0]["mail_linkurl"] = link;
+                ExplorerEvent("Save");
+                NoPrompts();
+                Assert.Equal(link, Text("select mail_linkurl from jtexternalsetup"));
+            }
+            finally
+            {
+                Execute("update jtexternalsetup set mail_linkurl = " + (string.IsNullOrEmpty(before) ? "null" : "'" + before + "'"));
+            }
+        }
+
+        /// <summary>
+        /// The database setup node (KONFIG, DBSETUP) opens cJTDBSetup, which shows the connection
+        /// the program runs on: the database, the user and the schema owner.
+        /// </summary>
+        [Fact]
+        public void DatabaseSetupShowsTheConnection()
+        {
+            var form = Open<QuadaNix.cJTDBSetup>(AdminNode("KONFIG", "DBSETUP", "KONFIG_DBSETUP", "KONFIG_DBSETUP"));
+            NoPrompts();
+            var values = All<DevExpress.XtraEditors.TextEdit>(form).Select(t => (t.EditValue ?? "").ToString()).ToList();
+            Assert.Contains(ActiveDatabase.DatabaseHandler.DatabaseName, values);
+            Assert.Contains(FDVLib.cStartData.DBOwner, values);
+        }
+
+        /// <summary>
+        /// The table privileges node (KONFIG, TABPRIV) opens TabPriv over the database's tables; a
+        /// table given the role JT_HJELP in its setup (defrole, defupdate J) and updated with the
+        /// grid's UpdateDB writes the role's privilege to isy_roller_tabeller.
+        /// </summary>
+        [Fact]
+        public void TablePrivilegesWriteTheRolesOfATable()
+        {
+            string table = "OBJGRP";
+            Assert.Equal("0", Text("select count(*) from isy_roller_tabeller where tabell_navn = '" + table + "'"));
+            try
+            {
+                var form = Open<QuadaNix.TabPriv>(AdminNode("KONFIG", "TABPRIV", "KONFIG_TABPRIV", "KONFIG_TABPRIV"));
+                var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridinvres");
+                TypeInGrid(grid, "table_name", table, "defrole", "JT_HJELP");
+                TypeInGrid(grid, "table_name", table, "defupdate", "J");
+                Tool(grid, "UpdateDB");
+                NoPrompts();
+                Assert.Equal("SELECT", Text("select rettighet from isy_roller_tabeller where tabell_navn = '" + table + "' and rolle_navn = 'JT_HJELP'"));
+            }
+            finally
+            {
+                Execute("delete from isy_roller_tabeller where tabell_navn = '" + table + "'");
+            }
+        }
+
+        // UpdateDBPriv on the user's node, as the user's popup menu hands it to SeldaNex.cJTEvent.
+        static void UpdateDBPriv(int objectid, string user)
+        {
+            new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent("UpdateDBPriv",
+                new ArrayList { new WELDEBEX.cNodeType { NodeType = "BRUKERE", ObjectCategory = "B", NodeCode = objectid.ToString(), NodeName = user } });
+        }
+
+        /// <summary>
+        /// UpdateDBPriv on a user node grants the database user the roles its privileges name,
+        /// JT_HJELP always: the database's catalogue (dba_role_privs) then lists the role for the user.
+        /// </summary>
+        [Fact]
+        public void UpdateDBPrivGrantsTheUsersRoles()
+        {
+            string user = DatabaseStandIn.NewKey("U").ToUpper().Substring(0, 10);
+            int objectid = DatabaseStandIn.NewNumber();
+            Root("create user '" + user + "'@'%' identified by 'x';");
+            Insert("t11bruker", "objectid", "int", objectid, "brukerid", "varchar2", user, "navn", "varchar2", "Ola " + user, "status", "varchar2", "A");
+            try
+            {
+                UpdateDBPriv(objectid, user);
+                NoPrompts();
+                Assert.Equal("JT_HJELP", Text("select granted_role from dba_role_privs where grantee = '" + user + "'"));
+            }
+            finally
+            {
+                Root("drop user '" + user + "'@'%';");
+                Execute("delete from t11bruker where objectid = " + objectid);
+            }
+        }
+
+        /// <summary>
+        /// UpdateDBPriv for a user that the database does not know: the grant the database refuses
+        /// is told to the user (ERRORONUPDATEUSER), not passed over.
+        /// </summary>
+        [Fact]
+        public void UpdateDBPrivTellsOfAGrantTheDatabaseRefuses()
+        {
+            string user = DatabaseStandIn.NewKey("U").ToUpper().Substring(0, 10);
+            int objectid = DatabaseStandIn.NewNumber();
+            Insert("t11bruker", "objectid", "int", objectid, "brukerid", "varchar2", user, "navn", "varchar2", "Ola " + user, "status", "varchar2", "A");
+            try
+            {
+                UpdateDBPriv(objectid, user);
+                Assert.Single(start.Prompts);
+                Assert.Contains(JTLib.cJTApplicationText.GetUserMessage("ERRORONUPDATEUSER"), start.Prompts[0]);
+            }
+            finally
+            {
+                Execute("delete from t11bruker where objectid = " + objectid);
+            }
+        }
+
+        /// <summary>
+        /// RunSQLCode opens cJTRunSQL: a statement typed there and run changes the rows it names
+        /// and tells how many.
+        /// </summary>
+        [Fact]
+        public void RunSQLCodeRunsTheTypedStatement()
+        {
+            string name = DatabaseStandIn.NewKey("P");
+            Insert("jtparameters", "parametername", "varchar2", name, "parametervalue", "varchar2", "1");
+            try
+            {
+                start.Answering<QuadaNix.cJTRunSQL, object>(f => true, f =>
+                {
+                    Field<DevExpress.XtraEditors.MemoEdit>(f, "memoEdit1").EditValue = "update jtparameters set parametervalue = '3' where parametername = '" + name + "'";
+                    Field<DevExpress.XtraEditors.SimpleButton>(f, "simpleButton2").PerformClick();
+                    f.Close();
+                }, () => { ExplorerEvent("RunSQLCode"); return null; });
+                Assert.Equal(new[] { "MessageBoxForm: : 1 objekter behandlet" }, start.Prompts);
+                Assert.Equal("3", Text("select parametervalue from jtparameters where parametername = '" + name + "'"));
+            }
+            finally
+            {
+                Execute("delete from jtparameters where parametername = '" + name + "'");
+            }
+        }
+
+        /// <summary>
+        /// RunSQLCode: a statement that the database refuses shows the database's message, and
+        /// the rows stay as they were.
+        /// </summary>
+        [Fact]
+        public void RunSQLCodeShowsTheMessageOfARefusedStatement()
+        {
+            string name = DatabaseStandIn.NewKey("P");
+            Insert("jtparameters", "parametername", "varchar2", name, "parametervalue", "varchar2", "1");
+            try
+            {
+                start.Answering<QuadaNix.cJTRunSQL, object>(f => true, f =>
+                {
+                    Field<DevExpress.XtraEditors.MemoEdit>(f, "memoEdit1").EditValue = "update jtparameters set no_such_column = '3' where parametername = '" + name + "'";
+                    Field<DevExpress.XtraEditors.SimpleButton>(f, "simpleButton2").PerformClick();
+                    f.Close();
+                }, () => { ExplorerEvent("RunSQLCode"); return null; });
+                Assert.Single(start.Prompts);
+                Assert.Contains("no_such_column", start.Prompts[0]);
+                Assert.Equal("1", Text("select parametervalue from jtparameters where parametername = '" + name + "'"));
+            }
+            finally
+            {
+                Execute("delete from jtparameters where parametername = '" + name + "'");
+            }
+        }
+
+        /// <summary>
+        /// GenerateScript opens cJTGenerateScript over the owner's tables (dba_tables); a table
+        /// chosen there and saved to a file gives an insert for each of its rows, a line break in
+        /// a text kept by an update at the end.
+        /// </summary>
+        [Fact]
+        public void GenerateScriptWritesTheInsertsOfATable()
+        {
+            string key = DatabaseStandIn.NewKey("G");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), key + ".sql");
+            Insert("objgrp", "objgrp_code", "varchar2", key, "description_no", "varchar2", "Gruppe\r\n" + key);
+            try
+            {
+                start.Answering<Form, object>(f =>
+                {
+                    var gen = f as QuadaNix.cJTGenerateScript;
+                    if (gen != null)
+                    {
+                        var list = Field<DevExpress.XtraEditors.ListBoxControl>(gen, "listBoxControl1");
+                        var rows = ((DataTable)list.DataSource).Rows.Cast<DataRow>().ToList();
+                        list.ClearSelected();
+                        list.SetSelected(rows.FindIndex(r => r[0].ToString() == "OBJGRP"), true);
+                        Field<DevExpress.XtraEditors.SimpleButton>(gen, "simpleButton2").PerformClick();
+                        gen.Close();
+                        return true;
+                    }
+                    if (f.GetType().Name != "DialogForm") return false;
+                    var dialog = f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f) as FileDialog;
+                    if (dialog == null) return false;
+                    Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                    Field<Button>(dialog, "openSaveButton").PerformClick();
+                    return true;
+                }, f => { }, () => { ExplorerEvent("GenerateScript"); return null; });
+                NoPrompts();
+                // (A line break is written as #crlf#, and an update at the end puts it back.)
+                string script = System.IO.File.ReadAllText(file);
+                Assert.Contains("'Gruppe#crlf#" + key + "'", script);
+                Assert.Contains("update OBJGRP set description_no = replace(description_no,'#crlf#', chr(13) || chr(10));", script);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+                Execute("delete from objgrp where objgrp_code = '" + key + "'");
+            }
+        }
+    }
+}
