@@ -529,10 +529,8 @@ namespace WELDEBEX
             {
                 if (ds.Tables["t161tilstander_verdi_chart"] != null)
                     ds.Tables["t161tilstander_verdi_chart"].Clear();
-                // The dates go into the SQL as text through DateTime's default conversion. to_date
-                // expects dd.mm.yyyy hh24:mi:ss, so this depends on the client culture producing
-                // that format.
-                string sel = oRelTables.Select_t161tilstander_verdi_male + " where tilst_objectid = " + Convert.ToInt32(s_tilst_objectid) + " and avlest_dato >= to_date('" + d_fradato + "', 'dd.mm.yyyy hh24:mi:ss')" + "  and avlest_dato <= to_date('" + d_tildato + "', 'dd.mm.yyyy hh24:mi:ss')" + " order by avlest_dato";
+                // The dates are written as the to_date mask reads them, whatever the culture.
+                string sel = oRelTables.Select_t161tilstander_verdi_male + " where tilst_objectid = " + Convert.ToInt32(s_tilst_objectid) + " and avlest_dato >= to_date('" + d_fradato.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "', 'dd.mm.yyyy hh24:mi:ss')" + "  and avlest_dato <= to_date('" + d_tildato.ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "', 'dd.mm.yyyy hh24:mi:ss')" + " order by avlest_dato";
                 message = conn.GetDataSet(ref ds, "t161tilstander_verdi_chart",sel);
                 if (message != "OK")
                     throw new cDBException(message);

@@ -1155,7 +1155,7 @@ namespace SeldaNex
 				else if (s_cat == "TRJS")
 				{
 					if (cObject.GetObjectTable(conn, s_obj, s_cat)
-						== "t246tilstander_verdi")
+						== "t246js_tilstander")
 					{
 						s_detail = "JSCONDITIONREADING";
 					}

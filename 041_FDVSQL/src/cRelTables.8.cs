@@ -173,6 +173,16 @@ namespace FDVSQL {
                }
             }
 
+            // The condition's own limits (cJSConditionReading's table)
+            dt = ds_object.Tables["t246js_tilstander"];
+            if (dt != null) {
+               Set_t246js_tilstander_UpdateCommand();
+               s_res = activeconn.UpdateTable(dt);
+               if (s_res != "OK") {
+                  throw new DatabaseException(s_res);
+               }
+            }
+
          } catch (DatabaseException dbe) {
             s_res = dbe.DatabaseMessage;
          } catch (Exception e) {

@@ -94,27 +94,13 @@ namespace Microsoft.Office.Interop.Outlook
             }
         }
 
-        public MAPIFolder Add(string Name, object Type = null)
-        {
-            MAPIFolder folder = new MAPIFolder { Name = Name };
-            items.Add(folder);
-            return folder;
-        }
-
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
-    /// <summary>The items of a folder; Add makes a mail item in it.</summary>
+    /// <summary>The items of a folder (the mails put there).</summary>
     public class Items : IEnumerable
     {
         private readonly List<object> items = new List<object>();
-
-        public object Add(object Type = null)
-        {
-            MailItem item = new MailItem();
-            items.Add(item);
-            return item;
-        }
 
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }

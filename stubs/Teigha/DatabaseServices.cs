@@ -12,8 +12,8 @@ namespace Teigha.DatabaseServices
     public enum OpenMode { ForRead, ForWrite }
     public enum FileOpenMode { OpenForReadAndReadShare }
     public enum FindFileHint { Default }
-    public enum MeasurementValue { English, Metric }
-    public enum UnitsValue { Undefined, Inches, Feet, Miles, Millimeters, Centimeters, Meters, Kilometers }
+    public enum MeasurementValue { Metric = 1 }
+    public enum UnitsValue { Inches = 1, Feet, Miles, Millimeters, Centimeters, Meters, Kilometers }
     public enum StdScaleType { kScaleToFit, k1_128in_1ft, k1_64in_1ft, k1_32in_1ft, k1_16in_1ft, k3_32in_1ft, k1_8in_1ft, k3_16in_1ft, k1_4in_1ft, k3_8in_1ft, k1_2in_1ft, k3_4in_1ft, k1in_1ft, k3in_1ft, k6in_1ft, k1ft_1ft, k1_1, k1_2, k1_4, k1_8, k1_10, k1_16, k1_20, k1_30, k1_40, k1_50, k1_100, k2_1, k4_1, k8_1, k10_1, k100_1, k1000_1 }
     public enum PlotType { kDisplay, kExtents, kLimits, kView, kWindow, kLayout, Display = kDisplay, Extents = kExtents, Window = kWindow, Layout = kLayout }
     public enum PlotRotation { k0degrees, k90degrees, k270degrees, Degrees090 = k90degrees, Degrees270 = k270degrees }
@@ -32,7 +32,6 @@ namespace Teigha.DatabaseServices
     {
         public Point3d MinPoint { get; set; }
         public Point3d MaxPoint { get; set; }
-        public Extents3d(Point3d min, Point3d max) : this() { MinPoint = min; MaxPoint = max; }
         public void TransformBy(Matrix3d matrix) { }
     }
 

@@ -27,7 +27,8 @@ namespace TordaBex.Tests
     /// <summary>
     /// The main window's jobs of conditions, their readings and the measurement chart (issue 18), on
     /// rows the test makes: a reading's row (TR, TRJS: the reading under its condition) opens its
-    /// window through the event the list hands it to (SeldaNex.cJTEvent "Get" → cObjectWindow), a
+    /// window through the event the list hands it to (SeldaNex.cJTEvent "Get" → cObjectWindow) and, selected
+    /// in the explorer, its form in the detail panel (QuadaNix.cDetails), as a condition its form with its readings; a
     /// chart node (MDCHART) selected in the explorer its form (QuadaNix.cDetails).
     /// </summary>
     public class ConditionJobsTests : IClassFixture<ConditionMainWindow>
@@ -195,6 +196,62 @@ namespace TordaBex.Tests
             });
             NoPrompts();
             Assert.Equal(12.0, Convert.ToDouble(Row("select ovre_verdi from t246js_tilstander where tilst_objectid = " + condition + " and js_objectid = " + jobspec)["ovre_verdi"]));
+        }
+
+        // A reading selected in the explorer: its node names the reading's number under its condition.
+        FDVSQL.cNodeType ExplorerReadingNode(string category, int condition, int code)
+        {
+            FDVSQL.cNodeType node = Node(category, code.ToString());
+            node.ParentNodeCode = condition.ToString();
+            return node;
+        }
+
+        [Fact]
+        public void ReadingSelectedInTheExplorerShowsItsFormAndSaves()
+        {
+            int condition = NewCondition("Fukt");
+            NewReading(condition, 1, new DateTime(2026, 11, 3), 40);
+
+            var form = Select<QuadaNix.cConditionReadingForm>(ExplorerReadingNode("TR", condition, 1));
+            // The reading's own category is a main table (objektklassedefinisjon).
+            Assert.Equal("TRGet", form.DetailType);
+            DataRow reading = form.FormDataSet.Tables["t161tilstander_verdi"].Rows[0];
+            Assert.Equal(40.0, Convert.ToDouble(reading["verdi"]));
+            reading["verdi_string"] = "42";
+            Assert.True(form.Save(), string.Join(" | ", start.Prompts));
+            NoPrompts();
+            Assert.Equal(42.0, Convert.ToDouble(Row("select verdi from t161tilstander_verdi where tilst_objectid = " + condition + " and verdinr = 1")["verdi"]));
+        }
+
+        [Fact]
+        public void ConditionOfAJobSpecificationSelectedInTheExplorerShowsItsForm()
+        {
+            int condition = NewCondition("Vibrasjon");
+            int jobspec = DatabaseStandIn.NewNumber();
+            Insert("t246js_tilstander", "tilst_objectid", "int", condition, "js_objectid", "int", jobspec, "styring", "varchar2", "V", "ovre_verdi", "double", 7);
+
+            var form = Select<QuadaNix.cJSConditionReadingForm>(ExplorerReadingNode("TRJS", condition, jobspec));
+            NoPrompts();
+            // Its table is found as t246js_tilstander.
+            Assert.Equal("JSCONDITIONREADINGGet", form.DetailType);
+            Assert.Equal(7.0, Convert.ToDouble(form.FormDataSet.Tables["t246js_tilstander"].Rows[0]["ovre_verdi"]));
+        }
+
+        [Fact]
+        public void ConditionSelectedInTheExplorerListsItsReadingsAndSavesAChangedOne()
+        {
+            // A condition's readings are the rows of its form's grid (t161tilstander_verdi), edited there.
+            int condition = NewCondition("Spenning");
+            NewReading(condition, 1, new DateTime(2026, 11, 4), 230);
+            NewReading(condition, 2, new DateTime(2026, 11, 5), 231);
+
+            var form = Select<QuadaNix.cConditionForm>(Node("T", condition.ToString()));
+            DataTable readings = form.FormDataSet.Tables["t161tilstander_verdi"];
+            Assert.Equal(new[] { 230.0, 231.0 }, readings.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["verdi"])).OrderBy(v => v).ToArray());
+            readings.Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["verdinr"]) == 2)["verdi"] = 232;
+            Assert.True(form.Save(), string.Join(" | ", start.Prompts));
+            NoPrompts();
+            Assert.Equal(232.0, Convert.ToDouble(Row("select verdi from t161tilstander_verdi where tilst_objectid = " + condition + " and verdinr = 2")["verdi"]));
         }
 
         [Fact]

@@ -145,6 +145,12 @@ namespace TordaBex.Tests
             return new WELDEBEX.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U", NodeType = "UTSTYR", NodeLevel = 1 };
         }
 
+        // The list that an Outlook stand-in collection (a folder's subfolders or items) keeps.
+        static IList Held(object collection)
+        {
+            return (IList)collection.GetType().GetField("items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(collection);
+        }
+
         /// <summary>Rows read on a connection of its own: only what was committed.</summary>
         static DataTable Committed(string sql)
         {
@@ -587,10 +593,12 @@ namespace TordaBex.Tests
             {
                 string folderName = DatabaseStandIn.NewKey("Support");
                 string subject = DatabaseStandIn.NewKey("Lekkasje ");
+                // The mail arrived from outside: the test puts it, in its folder, into the lists that
+                // the stand-in's Inbox keeps (Outlook's own data, which the program only reads).
                 var inbox = new Microsoft.Office.Interop.Outlook.Application().Session.GetDefaultFolder(Microsoft.Office.Interop.Outlook.OlDefaultFolders.olFolderInbox);
-                var mail = (Microsoft.Office.Interop.Outlook.MailItem)inbox.Folders.Add(folderName).Items.Add(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem);
-                mail.Subject = subject;
-                mail.Body = "Lekkasje i pumperommet.";
+                var sub = new Microsoft.Office.Interop.Outlook.MAPIFolder { Name = folderName };
+                Held(inbox.Folders).Add(sub);
+                Held(sub.Items).Add(new Microsoft.Office.Interop.Outlook.MailItem { Subject = subject, Body = "Lekkasje i pumperommet." });
                 using (var form = Assert.IsType<QuadaNix.cJTLoadFromOutlook>(Mode("LoadFromOutlook")))
                 {
                     form.Show();

@@ -34,7 +34,7 @@ namespace TordaBex.Tests
         {
             var p = new Polyline { Closed = true, Layer = RoomLayer.Name, LayerId = RoomLayer.ObjectId };
             p.Vertices.AddRange(new[] { new Point3d(x, y, 0), new Point3d(x + w, y, 0), new Point3d(x + w, y + h, 0), new Point3d(x, y + h, 0) });
-            p.GeometricExtents = new Extents3d(new Point3d(x, y, 0), new Point3d(x + w, y + h, 0));
+            p.GeometricExtents = new Extents3d { MinPoint = new Point3d(x, y, 0), MaxPoint = new Point3d(x + w, y + h, 0) };
             return p;
         }
 

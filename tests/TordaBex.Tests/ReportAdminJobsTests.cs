@@ -656,8 +656,9 @@ namespace TordaBex.Tests
         /// <summary>
         /// ConnectCadToEquip (the equipment's toolbar item, a jtmenyelementer row of category U):
         /// with an object of the open drawing selected (CadViewer.UpdateSelection, as the drawing's
-        /// content list selects it), the equipment chosen in the register (cLOV, FOLDER_U: its
-        /// chosen node) gets the object's handle and the drawing (utstyr.cad_object_handle, fm_fsdraw_id).
+        /// content list selects it), the equipment double-clicked in the register (cLOV, FOLDER_U: a
+        /// tree whose root lists the top-level equipment, parent_objid 50 as cEquipment gives it)
+        /// gets the object's handle and the drawing (utstyr.cad_object_handle, fm_fsdraw_id).
         /// </summary>
         [Fact]
         public void ConnectCadToEquipLinksTheSelectedObjectToTheEquipment()
@@ -665,7 +666,7 @@ namespace TordaBex.Tests
             int equipment = DatabaseStandIn.NewNumber();
             string key = DatabaseStandIn.NewKey("U");
             Insert("utstyr", "objid", "int", equipment, "nivaa", "int", 1, "kategori", "varchar2", "U", "utstyr_k", "varchar2", key, "k1", "varchar2", key,
-                "navn", "varchar2", "Pumpe " + key, "timestamp", "date", DateTime.Now);
+                "navn", "varchar2", "Pumpe " + key, "timestamp", "date", DateTime.Now, "parent_objid", "int", 50);
             int drawing;
             string file = null;
             try
@@ -677,9 +678,11 @@ namespace TordaBex.Tests
                     var register = dialog as SeldaNex.cLOV;
                     if (register == null) return false;
                     answered = true;
-                    typeof(SeldaNex.cLOV).GetField("chosennodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(register,
-                        new ArrayList { new FDVSQL.cNodeType(ActiveDatabase.DatabaseHandler) { ObjectCategory = "U", NodeCode = equipment.ToString() } });
-                    register.DialogResult = DialogResult.OK;
+                    // The register's tree (cLOVTree): its equipment root opened, the equipment selected and double-clicked.
+                    var tree = Field<SeldaNex.cLOVTree>(register, "jttreeview");
+                    tree.Nodes[0].Expand();
+                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => ((WELDEBEX.cNodeType)n.Tag).NodeCode == equipment.ToString());
+                    typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
                     return true;
                 }, () => ExplorerEvent("ConnectCadToEquip"));
                 NoPrompts();

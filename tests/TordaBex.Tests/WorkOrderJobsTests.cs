@@ -753,9 +753,9 @@ namespace TordaBex.Tests
         }
 
         [Fact]
-        public void PackJobsMakesOneJobSpecificationOfTheAnalysisTasks()
+        public void PackJobsFromTheListMakesOneJobSpecificationOfTheSelectedAnalysisTasks()
         {
-            // An analysis with two maintenance tasks (rcm_vedltilt), ticked in its task grid.
+            // An analysis with two maintenance tasks (rcm_vedltilt), listed in the main window's list.
             int equipment = NewEquipment("Turbin 22");
             int analysis = DatabaseStandIn.NewNumber();
             Insert("t163rcm_analyse", "analyse_id", "int", analysis, "kategori", "varchar2", "RCM", "revisjon", "varchar2", "0", "objid", "int", equipment);
@@ -763,15 +763,18 @@ namespace TordaBex.Tests
                 Insert("rcm_vedltilt", "analyse_id", "int", analysis, "vedltilt_id", "int", i, "vedltype", "varchar2", "FV", "interv", "int", 6, "interv_enh", "varchar2", "MND");
             var ds = new DataSet();
             Assert.Equal("OK", conn.GetDataSet(ref ds, "rcm_vedltilt", "select * from rcm_vedltilt where analyse_id = " + analysis + " order by vedltilt_id"));
-            var tasks = new ArrayList(ds.Tables["rcm_vedltilt"].Rows.Cast<DataRow>().Select(r => new WELDEBEX.cNodeType(conn, r, "rcm_vedltilt")).ToArray());
+            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTSearchEventArgs("ShowSearchInExplorer", ds, "rcm_vedltilt"));
+            var list = WindowParts.Field<QuadaNix.cJTListGrid>(Explorer, "ctl_listgrid");
+            ((DevExpress.XtraGrid.Views.Base.ColumnView)list.MainView).SelectAll();
+            Assert.Equal(2, list.SelectedRowNodes.Count);
 
-            // The new job specification's window that the event opens, saved and closed by the user.
+            // The ribbon's RCM_PackJobs on the list: the new job specification's window, saved and closed by the user.
             bool saved = false;
             Answer<SeldaNex.cObjectWindow>(window =>
             {
                 saved = Assert.IsType<SeldaNex.cJobSpecificationForm>(window.ObjectForm).Save();
                 window.Close();
-            }, () => { SeldaNex.cAnalysisForm.RCMPerformEvent(conn, "RCM_PackJobs", tasks, null); return ""; });
+            }, () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("RCM_PackJobs")); return ""; });
 
             Assert.True(saved, string.Join(" | ", start.Prompts));
             var dt = new DataTable();
@@ -826,6 +829,33 @@ namespace TordaBex.Tests
                 Assert.All(hours.Columns.Cast<DataColumn>().Skip(2), c => Assert.Equal(1.0, Convert.ToDouble(row[c])));
             });
             NoPrompts();
+        }
+
+        [Fact]
+        public void RegisteringAbsenceSavesItOnThePersonsResource()
+        {
+            // An absence reason (aktivitetstyper, category RES); the window (STATIC NYFRAVAR) is the setup data's.
+            string reason = DatabaseStandIn.NewKey("R").Substring(0, 10);
+            Insert("aktivitetstyper", "kategori", "varchar2", "RES", "kode", "varchar2", reason, "beskrivelse_no", "varchar2", "Kurs", "beskrivelse_en", "varchar2", "Course", "privat", "varchar2", "N");
+            // The person chosen in the window: one of the own firm (INTERN), whose resource is its objectid.
+            string person = DatabaseStandIn.NewKey("P");
+            int resource = DatabaseStandIn.NewNumber();
+            Insert("t146person", "firma_k", "varchar2", "INTERN", "person_k", "varchar2", person, "person_t", "varchar2", "Tekniker " + person, "objectid", "int", resource);
+            Answer<SeldaNex.cObjectWindow>(window =>
+            {
+                var form = (SeldaNex.cStaticForm)window.ObjectForm;
+                ((SeldaNex.cJTLookUpEdit)form.GetControl("FRAVARTYPE")).EditValue = reason;
+                ((SeldaNex.cJTLookUpEdit)form.GetControl("PERSON")).EditValue = person;
+                ((DevExpress.XtraEditors.MemoEdit)form.GetControl("DESC")).EditValue = "Kurs i Bergen";
+                ((SeldaNex.cJTButton)form.GetControl("OKBTN")).PerformClick();
+            }, () => { Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("RegMyResUse")); return ""; });
+
+            NoPrompts();
+            DataRow row = Row("select resourceid, status, description, startdate from t219person_timer where cost_type = '" + reason + "'");
+            Assert.Equal(resource.ToString(), row["resourceid"].ToString());
+            Assert.Equal("GODKJENT", row["status"]);
+            Assert.Equal("Kurs i Bergen", row["description"]);
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(row["startdate"]).Date);
         }
 
         [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs. Mono ships only WindowsBase, and no Debian or NuGet package served here gives it a PresentationFramework.")]

@@ -2406,7 +2406,11 @@ namespace QuadaNix
 
                 cObjectWindow objform = new cObjectWindow(conn, jtnode, cObjectEvents.New_JobSpec);
 
-                ((cJobSpecificationForm)objform.ObjectForm).AddRCMAnalysis(al_nodes, selectedcode);
+                // The job specification (SeldaNex's) takes WELDEBEX's version of the nodes.
+                ArrayList al_pack = new ArrayList();
+                foreach (cNodeType node in al_nodes)
+                    al_pack.Add((WELDEBEX.cNodeType)node);
+                ((cJobSpecificationForm)objform.ObjectForm).AddRCMAnalysis(al_pack, selectedcode);
 
                 objform.ShowDialog();
                 objform.Dispose();

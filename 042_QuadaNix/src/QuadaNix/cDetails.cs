@@ -1270,7 +1270,7 @@ namespace QuadaNix
 			}
 			else if (s_cat == "TRJS")
 			{
-				if (cObject.GetObjectTable(conn, s_objectid, s_cat) == "t246tilstander_verdi")
+				if (cObject.GetObjectTable(conn, s_objectid, s_cat) == "t246js_tilstander")
 				{
 					s_detailformtype = "JSCONDITIONREADING";
 				}

@@ -2067,6 +2067,7 @@ namespace QuadaNix
 									nodeitems.Add(chosen_nodes[key]);
 								}
 							}
+							cAnalysisFormOld.RCMPerformEvent(activeconn, s_event, nodeitems, s_nodecode);
 						}
 					}
 					else if (s_event == "RemoveNavigateHandler")

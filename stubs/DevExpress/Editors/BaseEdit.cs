@@ -13,12 +13,12 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
     public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-    public enum ImageAlignToText { None, LeftCenter }
-    public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter }
-    public enum SplitFixedPanel { None, Panel1, Panel2 }
+    public enum ImageAlignToText { LeftCenter = 1 }
+    public enum ImageLocation { Default, TopCenter, MiddleCenter = 4, MiddleLeft, MiddleRight, BottomCenter }
+    public enum SplitFixedPanel { Panel1 = 1, Panel2 }
     public enum SplitPanelVisibility { Both, Panel1, Panel2 }
-    public enum VistaCalendarViewStyle { Default, MonthView, YearsGroupView, CenturyView }
-    public enum VistaCalendarInitialViewStyle { MonthView, YearsGroupView }
+    public enum VistaCalendarViewStyle { YearsGroupView = 2, CenturyView }
+    public enum VistaCalendarInitialViewStyle { YearsGroupView = 1 }
 
     /// <summary>The base of the stand-in's controls: look and feel and tool tips.</summary>
     public class BaseControl : Control

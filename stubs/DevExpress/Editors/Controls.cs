@@ -10,9 +10,9 @@ using DevExpress.Utils;
 namespace DevExpress.XtraEditors.Controls
 {
     public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, Ellipsis, Combo, Plus, Delete, OK, SpinUp, SpinDown, Clear, Search, DropDown }
-    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003, Skin }
+    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Skin = 8 }
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
-    public enum CheckStyles { Default, Standard, Radio }
+    public enum CheckStyles { Default, Radio = 2 }
     public enum StyleIndeterminate { Unchecked, Inactive, Grayed }
     public enum PictureSizeMode { Clip, Stretch, Zoom }
     public enum ExceptionMode { DisplayError, ThrowException }

@@ -6,8 +6,8 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraEditors.DXErrorProvider
 {
-    public enum ErrorType { None, Default, Information, Warning, Critical }
-    public enum ValidationMode { Default, Auto, Manual }
+    public enum ErrorType { None, Default, Critical = 4 }
+    public enum ValidationMode { Auto = 1, Manual }
 
     /// <summary>Shows an error text beside a control (a Windows Forms ErrorProvider underneath).</summary>
     public class DXErrorProvider : Component

@@ -3,7 +3,7 @@ namespace DevExpress.Data
 {
     public enum ColumnSortOrder { None, Ascending, Descending }
     public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
-    public enum UnboundColumnType { Bound, Decimal, DateTime, String, Object }
+    public enum UnboundColumnType { Decimal = 1, DateTime, String, Object }
 }
 
 namespace DevExpress.Data.Filtering

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
+    public enum LookAndFeelStyle { Flat, Style3D = 2, Office2003, Skin }
 
     /// <summary>The look of a control: a skin name and style, or those of its parent/default.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]

@@ -55,7 +55,7 @@ namespace DevExpress.XtraEditors.Repository
         }
     }
 
-    public enum GridLookUpViewType { Default, GridView }
+    public enum GridLookUpViewType { GridView = 1 }
 
     /// <summary>The settings of a look-up whose drop-down shows the visible columns of View.</summary>
     public class RepositoryItemGridLookUpEditBase : RepositoryItemLookUpEditBase

@@ -8,9 +8,9 @@ using DevExpress.Utils;
 
 namespace DevExpress.XtraEditors
 {
-    public enum TileItemCheckMode { None, Multiple }
-    public enum TileControlScrollMode { Default, ScrollBar, ScrollButtons }
-    public enum TileItemContentAlignment { Default, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, Manual }
+    public enum TileItemCheckMode { Multiple = 1 }
+    public enum TileControlScrollMode { ScrollButtons = 2 }
+    public enum TileItemContentAlignment { TopLeft = 1, Manual = 10 }
 
     public class TileItemAppearances
     {

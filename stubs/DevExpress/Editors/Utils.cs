@@ -10,14 +10,14 @@ using System.Windows.Forms;
 namespace DevExpress.Utils
 {
     public enum DefaultBoolean { True, False }
-    public enum HorzAlignment { Default, Near, Center, Far }
-    public enum VertAlignment { Default, Top, Center, Bottom }
-    public enum WordWrap { Default, Wrap, NoWrap }
-    public enum Trimming { Default, None, EllipsisWord }
+    public enum HorzAlignment { Near = 1, Center, Far }
+    public enum VertAlignment { Top = 1, Center, Bottom }
+    public enum WordWrap { Wrap = 1, NoWrap }
+    public enum Trimming { EllipsisWord = 2 }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum Locations { Default, Top, Bottom, Left }
-    public enum ToolTipType { Default, Standard, SuperTip }
-    public enum ToolTipIconType { None, Application, Hand, Information }
+    public enum ToolTipType { SuperTip = 2 }
+    public enum ToolTipIconType { Hand = 2, Information }
 
     // PointFloat stands in Reports/PointFloat.cs.
 

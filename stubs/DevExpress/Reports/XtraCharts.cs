@@ -17,16 +17,16 @@ namespace DevExpress.XtraCharts
 
     public enum ScaleType { Numerical, DateTime }
     public enum SortingMode { None, Descending }
-    public enum SeriesPointKey { Argument, Value_1 }
+    public enum SeriesPointKey { Value_1 = 1 }
     public enum PointView { Undefined, Argument, Values, ArgumentAndValues, SeriesName }
-    public enum FillMode { Empty, Solid }
+    public enum FillMode { Solid = 1 }
     public enum MarkerKind { Square, Diamond, Triangle, InvertedTriangle, Circle, Plus, Cross, Star, Pentagon, Hexagon }
-    public enum DateTimeMeasurementUnit { Second, Hour, Day, Week, Month, Quarter, Year }
+    public enum DateTimeMeasurementUnit { Hour = 1, Day, Week, Month, Quarter, Year }
     public enum DateTimeFormat { ShortDate, LongDate, ShortTime, LongTime, General, MonthAndDay, MonthAndYear, QuarterAndYear }
-    public enum NumericFormat { General, Currency, Number }
+    public enum NumericFormat { Currency = 1, Number }
     public enum LegendAlignmentHorizontal { LeftOutside, Left, Center }
     public enum LegendAlignmentVertical { TopOutside, BottomOutside }
-    public enum DashStyle { Empty, Solid, Dash }
+    public enum DashStyle { Dash = 2 }
     public enum AxisAlignment { Near }
     public enum AnnotationConnectorStyle { None, StraightLine }
 
@@ -693,7 +693,7 @@ namespace DevExpress.XtraCharts
 
 namespace DevExpress.XtraCharts.Printing
 {
-    public enum PrintSizeMode { None, Stretch, Zoom }
+    public enum PrintSizeMode { Stretch = 1, Zoom }
 
     public class ChartOptionsPrint
     {

@@ -17,13 +17,13 @@ namespace DevExpress.XtraPrinting
 
     public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomRight }
 
-    public enum ImageSizeMode { Normal, StretchImage, ZoomImage, AutoSize }
+    public enum ImageSizeMode { StretchImage = 1, ZoomImage, AutoSize }
 
     public enum PageInfo { None, NumberOfTotal, DateTime }
 
     public enum TextExportMode { Value }
 
-    public enum BrickAlignment { None, Near, Center, Far }
+    public enum BrickAlignment { Near = 1, Center, Far }
 
     public enum PdfJpegImageQuality { Low }
 
@@ -256,12 +256,12 @@ namespace DevExpress.XtraPrinting
 
 namespace DevExpress.Export
 {
-    public enum ExportType { Default, WYSIWYG }
+    public enum ExportType { WYSIWYG = 1 }
 }
 
 namespace DevExpress.XtraPrinting.Drawing
 {
-    public enum DirectionMode { Horizontal, ForwardDiagonal }
+    public enum DirectionMode { ForwardDiagonal = 1 }
 }
 
 namespace DevExpress.XtraPrintingLinks

@@ -18,13 +18,13 @@ namespace DevExpress.XtraReports.UI
 {
     public enum LineDirection { Horizontal, Vertical, Slant }
     public enum SummaryFunc { Sum }
-    public enum SummaryRunning { None, Group, Page, Report }
-    public enum XRColumnSortOrder { None, Ascending, Descending }
+    public enum SummaryRunning { Group = 1, Page, Report }
+    public enum XRColumnSortOrder { Ascending = 1, Descending }
     public enum XRRichTextStreamType { RtfText, PlainText }
-    public enum PageBreak { None, BeforeBand, AfterBand }
-    public enum VerticalAnchorStyles { None, Top }
+    public enum PageBreak { BeforeBand = 1, AfterBand }
+    public enum VerticalAnchorStyles { Top = 1 }
     public enum ColumnDirection { AcrossThenDown }
-    public enum MultiColumnMode { None, UseColumnCount }
+    public enum MultiColumnMode { UseColumnCount = 1 }
 
     public class MultiColumn
     {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraRichEdit
 {
-    public enum DocumentFormat { Undefined, PlainText, Rtf }
+    public enum DocumentFormat { PlainText = 1, Rtf }
 
     public enum RichEditViewType { Simple }
 

@@ -17,9 +17,9 @@ namespace DevExpress.XtraScheduler
     public enum SchedulerGroupType { None, Date, Resource }
     public enum AppointmentType { Normal, Pattern }
     public enum UsedAppointmentType { None, All }
-    public enum NavigationButtonVisibility { Auto, Never }
-    public enum AppointmentTimeVisibility { Auto, Never }
-    public enum ToolTipVisibility { Standard, Always }
+    public enum NavigationButtonVisibility { Never = 1 }
+    public enum AppointmentTimeVisibility { Never = 1 }
+    public enum ToolTipVisibility { Always = 1 }
 
     /// <summary>A stretch of time from Start to End.</summary>
     public class TimeInterval

@@ -12,8 +12,8 @@ namespace DevExpress.XtraBars
 {
     public enum BarItemVisibility { Always, Never }
     public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-    public enum BarItemLinkAlignment { Default, Left, Right }
-    public enum BarButtonStyle { Default, DropDown }
+    public enum BarItemLinkAlignment { Left = 1, Right }
+    public enum BarButtonStyle { DropDown = 1 }
     [Flags]
     public enum BarLinkUserDefines { PaintStyle = 4, Width = 8 }
 

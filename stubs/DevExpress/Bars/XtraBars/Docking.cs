@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraBars.Docking
 {
-    public enum DockingStyle { Float, Top, Bottom, Left, Right }
+    public enum DockingStyle { Top = 1, Bottom, Left, Right }
 
     public class DockPanelOptions
     {

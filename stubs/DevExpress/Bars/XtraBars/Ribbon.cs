@@ -13,8 +13,8 @@ namespace DevExpress.XtraBars.Ribbon
 {
     [Flags]
     public enum RibbonItemStyles { Large = 1, SmallWithoutText = 4 }
-    public enum RibbonQuickAccessToolbarLocation { Default, Hidden }
-    public enum ShowPageHeadersMode { Default, Show }
+    public enum RibbonQuickAccessToolbarLocation { Hidden = 1 }
+    public enum ShowPageHeadersMode { Show = 1 }
 
     /// <summary>The bar manager behind a ribbon: holds its items and raises their clicks.</summary>
     public class RibbonBarManager : BarManager

@@ -13,7 +13,7 @@ using DevExpress.XtraLayout.Utils;
 
 namespace DevExpress.XtraLayout
 {
-    public enum SizeConstraintsType { Default, Custom }
+    public enum SizeConstraintsType { Custom = 1 }
     public enum TextLocation { Default, Left, Top }
 
     /// <summary>A part of a layout: an item holding a control, a group, a splitter or empty space.</summary>

@@ -10,9 +10,9 @@ using System.Windows.Forms;
 
 namespace DevExpress.XtraNavBar
 {
-    public enum NavBarGroupStyle { Default, ControlContainer }
-    public enum NavBarViewKind { Default, NavigationPane }
-    public enum SkinExplorerBarViewScrollStyle { Default, ScrollBar, ScrollButtons }
+    public enum NavBarGroupStyle { ControlContainer = 1 }
+    public enum NavBarViewKind { NavigationPane = 1 }
+    public enum SkinExplorerBarViewScrollStyle { ScrollBar = 1, ScrollButtons }
 
     public delegate void NavBarGroupEventHandler(object sender, NavBarGroupEventArgs e);
     public delegate void NavBarCalcGroupClientHeightEventHandler(object sender, NavBarCalcGroupClientHeightEventArgs e);

@@ -8,8 +8,8 @@ using DevExpress.XtraGrid.Views.Base;
 
 namespace DevExpress.XtraGrid
 {
-    public enum ColumnGroupInterval { Default, Value, Date, DateRange, DisplayText }
-    public enum FormatConditionEnum { None, Equal, NotEqual, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+    public enum ColumnGroupInterval { Default, DateRange = 3, DisplayText }
+    public enum FormatConditionEnum { Equal = 1, NotEqual, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
 
     public class GridSummaryItem
     {

@@ -379,7 +379,7 @@ namespace DevExpress.XtraTreeList
     {
     }
 
-    public enum LineStyle { None, Percent50 }
+    public enum LineStyle { Percent50 = 1 }
     public class TreeListOptionsView
     {
         public bool ShowCheckBoxes { get; set; }

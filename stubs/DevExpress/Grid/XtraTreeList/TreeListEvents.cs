@@ -11,7 +11,7 @@ namespace DevExpress.XtraTreeList
     public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
     public delegate void NodeChangedEventHandler(object sender, NodeChangedEventArgs e);
 
-    public enum NodeChangeTypeEnum { Add, Remove, Expanded, CheckedState }
+    public enum NodeChangeTypeEnum { Add, CheckedState = 3 }
 
     public class NodeEventArgs : EventArgs
     {

@@ -102,7 +102,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; private set; }
     }
 
-    public enum FilterPopupMode { Default, List, CheckedList }
+    public enum FilterPopupMode { CheckedList = 2 }
 
     public class OptionsColumnFilter
     {

@@ -125,8 +125,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public string NonColumnFilter { get { return nonColumnFilter; } set { nonColumnFilter = value; view.ApplyFilter(); } }
     }
 
-    public enum GridAnimationType { Default, AnimateAllContent }
+    public enum GridAnimationType { AnimateAllContent = 1 }
     public enum ScrollVisibility { Never }
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
-    public enum ShowButtonModeEnum { Default, ShowAlways }
+    public enum ShowFilterPanelMode { Never = 2 }
+    public enum ShowButtonModeEnum { ShowAlways = 1 }
 }

@@ -115,7 +115,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Column, RowCell, RowIndicator, Row }
+    public enum GridHitTest { Column = 1, RowCell, RowIndicator, Row }
 
     public class GridHitInfo : DevExpress.XtraGrid.Views.Base.BaseHitInfo
     {

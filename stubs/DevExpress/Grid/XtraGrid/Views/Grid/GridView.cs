@@ -201,6 +201,6 @@ namespace DevExpress.XtraGrid.Views.Grid
     }
 
     public enum DrawFocusRectStyle { CellFocus, RowFocus, None }
-    public enum GroupFooterShowMode { Hidden, VisibleIfExpanded, VisibleAlways }
-    public enum GridMenuType { User, Summary, Column, Group, Row }
+    public enum GroupFooterShowMode { VisibleIfExpanded = 1, VisibleAlways }
+    public enum GridMenuType { User, Column = 2, Group, Row }
 }

@@ -11,8 +11,8 @@ using DevExpress.XtraGrid.Views.Layout.ViewInfo;
 
 namespace DevExpress.XtraGrid.Views.Layout
 {
-    public enum LayoutViewMode { SingleRecord, Row, Column, MultiRow, MultiColumn }
-    public enum LayoutCardArrangeRule { ShowWholeCards, AllowPartialCards }
+    public enum LayoutViewMode { SingleRecord, MultiRow = 3, MultiColumn }
+    public enum LayoutCardArrangeRule { AllowPartialCards = 1 }
     public enum LayoutItemDifferenceType { Enabled }
 
     public class LayoutView : ColumnView
