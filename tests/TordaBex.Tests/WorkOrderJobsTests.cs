@@ -832,15 +832,14 @@ namespace TordaBex.Tests
         }
 
         [Fact]
-        public void RegisteringAbsenceSavesItOnThePersonsResource()
+        public void RegisteringMyAbsenceSavesItOnMyResource()
         {
             // An absence reason (aktivitetstyper, category RES); the window (STATIC NYFRAVAR) is the setup data's.
             string reason = DatabaseStandIn.NewKey("R").Substring(0, 10);
             Insert("aktivitetstyper", "kategori", "varchar2", "RES", "kode", "varchar2", reason, "beskrivelse_no", "varchar2", "Kurs", "beskrivelse_en", "varchar2", "Course", "privat", "varchar2", "N");
-            // The person chosen in the window: one of the own firm (INTERN), whose resource is its objectid.
-            string person = DatabaseStandIn.NewKey("P");
-            int resource = DatabaseStandIn.NewNumber();
-            Insert("t146person", "firma_k", "varchar2", "INTERN", "person_k", "varchar2", person, "person_t", "varchar2", "Tekniker " + person, "objectid", "int", resource);
+            // The person chosen in the window: the user, of the own firm (INTERN), whose resource is its objectid (the setup data's 1).
+            string person = "DRAVORIA";
+            int resource = 1;
             Answer<SeldaNex.cObjectWindow>(window =>
             {
                 var form = (SeldaNex.cStaticForm)window.ObjectForm;

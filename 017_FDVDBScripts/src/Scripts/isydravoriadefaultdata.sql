@@ -1,6 +1,6 @@
 -- The plainest rows a new database starts with: the database's owner as the program's user.
 insert into t11bruker (brukerid, navn, status, rol_sup, rol_kod, rol_inns, sprak, type) values ('DRAVORIA', 'Databasens eier', 'A', 'J', 'J', 'J', 'Norsk', 'A');
-insert into t146person (firma_k, person_k, person_t, brukerid, status, objectid) values ('1', 'DRAVORIA', 'Databasens eier', 'DRAVORIA', 'A', 1);
+insert into t146person (firma_k, person_k, person_t, brukerid, status, objectid) values ('INTERN', 'DRAVORIA', 'Databasens eier', 'DRAVORIA', 'A', 1);
 -- The settings that the start data leaves out: document references made by the program
 -- (cDocument.HentNyRef: prefix, digits, suffix; YEAR is the current year) and job plans made by
 -- the program's own code, not the database packages (GENJOBPLANFROM).
