@@ -256,7 +256,7 @@ namespace CommonLibraries.DatabaseManager
 			else if (providerType == "ODBC")
 			{
 				localSql = TranslateToChar(localSql);
-				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				localSql = TranslateSysdateDays(localSql);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = TranslateColumnListUpdate(localSql);
@@ -420,14 +420,23 @@ namespace CommonLibraries.DatabaseManager
 		}
 
 		/// <summary>
+		/// Rewrites Oracle's sysdate ± n (a date n days on) for MariaDB, whose sysdate ± n is a number:
+		/// sysdate ± interval n day. Quoted text stays as it is (both layers' ODBC branch).
+		/// </summary>
+		internal static string TranslateSysdateDays(string sql)
+		{
+			return System.Text.RegularExpressions.Regex.Replace(sql, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		}
+
+		/// <summary>
 		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
 		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
 		/// 1721060 after the Julian day count's start), to_char(x, 'IW') the ISO week (01-53) as
 		/// date_format's %v. Every other to_char stays as it is.
 		/// </summary>
 		/// <param name="sql">SQL string</param>
-		//
-		private static string TranslateToChar(string sql)
+		// (Both layers' ODBC branch.)
+		internal static string TranslateToChar(string sql)
 		{
 			int start = 0;
 			while ((start = sql.IndexOf("to_char", start, StringComparison.OrdinalIgnoreCase)) > -1)

@@ -28,7 +28,7 @@ namespace JTDBConn
 		
 		/// <summary>
 		/// Rewrites Oracle-style SQL for MSAccess and SQLServer by plain substring replacement,
-		/// keyed on s_provider, and to_char for the ODBC stand-in (TranslateToChar); other providers
+		/// keyed on s_provider, and to_char for the ODBC stand-in (DatabaseProvider.TranslateToChar); other providers
 		/// get the input back unchanged. The input must not be null.
 		/// </summary>
 		public string TranslateSQL(string s_sql)
@@ -223,8 +223,8 @@ namespace JTDBConn
 			// session's user name in capitals) is its user() without the host; it knows no (+) outer join.
 			else if (s_providertype == "ODBC")
 			{
-				s_ret = TranslateToChar(s_ret);
-				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateToChar(s_ret);
+				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateSysdateDays(s_ret);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateOuterJoin(s_ret);
@@ -233,68 +233,6 @@ namespace JTDBConn
 			return s_ret;
 		}
 
-		/// <summary>
-		/// Rewrites Oracle's to_char for MariaDB: a one-argument to_char(x) becomes cast(x as char),
-		/// to_char(x, 'J') Oracle's Julian day number as text (to_days counts the days from year 0,
-		/// 1721060 after the Julian day count's start), to_char(x, 'IW') the ISO week (01-53) as
-		/// date_format's %v. Every other to_char stays as it is.
-		/// </summary>
-		private static string TranslateToChar(string s_sql)
-		{
-			int i_start = 0;
-			while ((i_start = s_sql.IndexOf("to_char", i_start, StringComparison.OrdinalIgnoreCase)) > -1)
-			{
-				int i_open = i_start + 7;
-				while (i_open < s_sql.Length && char.IsWhiteSpace(s_sql[i_open]))
-				{
-					i_open++;
-				}
-				if (i_open == s_sql.Length || s_sql[i_open] != '(' || (i_start > 0 && (char.IsLetterOrDigit(s_sql[i_start - 1]) || s_sql[i_start - 1] == '_' || s_sql[i_start - 1] == '.')))
-				{
-					i_start += 7;
-					continue;
-				}
-				// The closing parenthesis and the commas between the arguments, outside nested
-				// parentheses and quoted text.
-				int i_depth = 0, i_comma = -1, i_commas = 0, i_close = -1;
-				bool b_quoted = false;
-				for (int i = i_open; i < s_sql.Length && i_close < 0; i++)
-				{
-					if (s_sql[i] == '\'') b_quoted = !b_quoted;
-					else if (b_quoted) continue;
-					else if (s_sql[i] == '(') i_depth++;
-					else if (s_sql[i] == ')' && --i_depth == 0) i_close = i;
-					else if (s_sql[i] == ',' && i_depth == 1 && i_commas++ == 0) i_comma = i;
-				}
-				if (i_close < 0)
-				{
-					break;
-				}
-				string s_replacement = null;
-				if (i_commas == 0)
-				{
-					s_replacement = "cast(" + s_sql.Substring(i_open + 1, i_close - i_open - 1) + " as char)";
-				}
-				else if (i_commas == 1 && s_sql.Substring(i_comma + 1, i_close - i_comma - 1).Trim().Equals("'J'", StringComparison.OrdinalIgnoreCase))
-				{
-					s_replacement = "cast(to_days(" + s_sql.Substring(i_open + 1, i_comma - i_open - 1) + ") + 1721060 as char)";
-				}
-				else if (i_commas == 1 && s_sql.Substring(i_comma + 1, i_close - i_comma - 1).Trim().Equals("'IW'", StringComparison.OrdinalIgnoreCase))
-				{
-					s_replacement = "date_format(" + s_sql.Substring(i_open + 1, i_comma - i_open - 1) + ", '%v')";
-				}
-				if (s_replacement == null)
-				{
-					i_start = i_open + 1;
-					continue;
-				}
-				// The scan goes on inside the argument, which may hold another to_char.
-				s_sql = s_sql.Substring(0, i_start) + s_replacement + s_sql.Substring(i_close + 1);
-				i_start += s_replacement.IndexOf('(') + 1;
-			}
-			return s_sql;
-		}
-		
 		/// <summary>
 		/// All adapter methods cast da to the concrete type chosen by s_providertype, so
 		/// CreateJTDataAdapter must run with the same provider type first. An unknown provider type

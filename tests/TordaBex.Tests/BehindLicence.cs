@@ -84,10 +84,16 @@ namespace TordaBex.Tests
 
         public static BehindLicence Open(string appType, params string[] args)
         {
+            return Open(null, appType, args);
+        }
+
+        /// <summary>Open, with <paramref name="answer"/> as Answer from the start on (for a dialog that the start mode shows).</summary>
+        public static BehindLicence Open(Func<Form, bool> answer, string appType, params string[] args)
+        {
             DatabaseStandIn.EnsureStarted();
             if (Environment.GetEnvironmentVariable("TEMP") == null)
                 Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());
-            var start = new BehindLicence();
+            var start = new BehindLicence { Answer = answer };
             try
             {
                 // Messages show as a user sees them, whatever an earlier test left switched off.

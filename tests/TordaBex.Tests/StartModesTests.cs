@@ -448,23 +448,19 @@ namespace TordaBex.Tests
                 int area, group;
                 int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
                 string document = null;
-                using (var reader = new Timer { Interval = 1 })
+                // The preview (a window holding the document's text) is read as it opens.
+                Func<Form, bool> reader = f =>
                 {
-                    reader.Tick += (s, e) =>
-                    {
-                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Controls.Count == 1 && f.Controls[0] is TextBox).ToArray())
-                        {
-                            document = f.Controls[0].Text;
-                            f.Close();
-                        }
-                    };
-                    reader.Start();
-                    using (var start = BehindLicence.Open("JTPrintObject", "objectid=" + equipment))
-                    {
-                        reader.Stop();
-                        Assert.Null(start.Form);
-                        Assert.Empty(start.Prompts);
-                    }
+                    if (f.Controls.Count != 1 || !(f.Controls[0] is TextBox))
+                        return false;
+                    document = f.Controls[0].Text;
+                    f.Close();
+                    return true;
+                };
+                using (var start = BehindLicence.Open(reader, "JTPrintObject", "objectid=" + equipment))
+                {
+                    Assert.Null(start.Form);
+                    Assert.Empty(start.Prompts);
                 }
                 // (The equipment report's layout, U/REPORT: its name, shown as TEKST, in capitals.)
                 Assert.True(document != null, "no preview");

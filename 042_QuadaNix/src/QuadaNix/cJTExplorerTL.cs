@@ -2909,7 +2909,7 @@ namespace QuadaNix
 
                     if (NodeList != null && NodeList.Count > 0)
                     {
-                        fObject = (FDVSQL.cNodeType)(WELDEBEX.cNodeType)NodeList[0];
+                        fObject = (FDVSQL.cNodeType)NodeList[0];
                     }
 
                     if (fObject != null)

@@ -377,6 +377,10 @@ namespace QuadaNix
                 if (frmLOV.ShowDialog() == DialogResult.OK)
                 {
                     ArrayList test = frmLOV.ChosenNodes;
+                    // cLOV (SeldaNex) chooses WELDEBEX's nodes; the callers here read this version's.
+                    for (int i = 0; test != null && i < test.Count; i++)
+                        if (test[i] is WELDEBEX.cNodeType)
+                            test[i] = (FDVSQL.cNodeType)(WELDEBEX.cNodeType)test[i];
                     frmLOV.Close();
                     frmLOV.Dispose();
                     return test;
