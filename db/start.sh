@@ -31,8 +31,8 @@ CNF=/etc/mysql/mariadb.conf.d/90-dravoria.cnf
 [ -f "$CNF" ] || printf '[mysqld]\nlower_case_table_names = 1\n' > "$CNF"
 
 # The file folders that the setup data's jtparameters name (ImageDBPath, DocumentDBPath,
-# InvoiceFileLocation, VismaEDIPath).
-mkdir -p /var/lib/dravoria/images /var/lib/dravoria/documents /var/lib/dravoria/invoices /var/lib/dravoria/visma
+# InvoiceFileLocation, VismaEDIPath, FakturaSti).
+mkdir -p /var/lib/dravoria/images /var/lib/dravoria/documents /var/lib/dravoria/invoices /var/lib/dravoria/visma /var/lib/dravoria/bilag
 
 # One run at a time on this machine.
 exec 9>/tmp/dravoria-start.lock
@@ -70,6 +70,8 @@ GRANT ALL PRIVILEGES ON $UPD.* TO '${DB^^}'@'localhost' WITH GRANT OPTION;
 CREATE ROLE IF NOT EXISTS JT_HJELP;
 -- The owner grants the roles to the users (UpdateDBPriv), as the roles' maker does in Oracle.
 GRANT JT_HJELP TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION;
+-- The owner makes the program's users (the admin's new user), as the install lets it in Oracle.
+GRANT CREATE USER ON *.* TO '$DB'@'localhost', '${DB^^}'@'localhost';
 SQL
 
 # Runs a file of statements in a database; prints each failing statement's error with the file's

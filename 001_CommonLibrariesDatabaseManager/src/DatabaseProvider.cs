@@ -249,6 +249,7 @@ namespace CommonLibraries.DatabaseManager
 			}
 			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J' or 'IW',
 			// its sysdate + n is a number, not the date n days on,
+			// it has no tablespaces of a user and takes a password as text,
 			// its delete needs the FROM that Oracle lets out (delete <table> where ...), the column sql
 			// (jt_objsamlemapper's) is a reserved word there unless quoted, a comment needs a space after
 			// its "--", it has no update of a column list from one subquery, and Oracle's user (the
@@ -257,6 +258,7 @@ namespace CommonLibraries.DatabaseManager
 			{
 				localSql = TranslateToChar(localSql);
 				localSql = TranslateSysdateDays(localSql);
+				localSql = TranslateCreateUser(localSql);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = TranslateColumnListUpdate(localSql);
@@ -380,7 +382,7 @@ namespace CommonLibraries.DatabaseManager
 			return parts;
 		}
 
-		private static string TranslateColumnListUpdate(string sql)
+		internal static string TranslateColumnListUpdate(string sql)
 		{
 			// update t set (c1, c2) = (select e1, e2 from x where ...) where ... becomes
 			// update t set c1 = (select e1 from x where ...), c2 = (select e2 from x where ...) where ...
@@ -426,6 +428,22 @@ namespace CommonLibraries.DatabaseManager
 		internal static string TranslateSysdateDays(string sql)
 		{
 			return System.Text.RegularExpressions.Regex.Replace(sql, @"'(?:[^']|'')*'|\bsysdate\s*([+-])\s*(\d+)(?![\w.]|\s*[*/])", m => m.Value[0] == '\'' ? m.Value : "sysdate " + m.Groups[1].Value + " interval " + m.Groups[2].Value + " day", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		}
+
+		/// <summary>
+		/// Rewrites Oracle's making of a database user for MariaDB, which has no tablespaces of a user and
+		/// takes the password as text: create user X identified by "pw" default tablespace A temporary
+		/// tablespace B becomes create user X identified by 'pw'; the privilege to log on, grant create
+		/// session to X, is MariaDB's grant usage on * to X (on the database, where the owner may grant;
+		/// both layers' ODBC branch).
+		/// </summary>
+		internal static string TranslateCreateUser(string sql)
+		{
+			System.Text.RegularExpressions.RegexOptions ic = System.Text.RegularExpressions.RegexOptions.IgnoreCase;
+			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(sql, @"^\s*create\s+user\s+(\S+)\s+identified\s+by\s+""([^""]*)""(?:\s+(?:default|temporary)\s+tablespace\s+\S*)*\s*$", ic);
+			if (m.Success)
+				return "create user " + m.Groups[1].Value + " identified by '" + m.Groups[2].Value.Replace("'", "''") + "'";
+			return System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+create\s+session\s+to\s", "grant usage on * to ", ic);
 		}
 
 		/// <summary>

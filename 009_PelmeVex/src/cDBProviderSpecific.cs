@@ -217,17 +217,21 @@ namespace JTDBConn
 				}
 			}
 			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J' or 'IW',
-			// its sysdate + n is a number, not the date n days on,
+			// its sysdate + n is a number, not the date n days on, it has no tablespaces of a user and
+			// takes a password as text,
 			// its delete needs the FROM that Oracle lets out (delete <table> where ...), and the column
 			// sql (jt_objsamlemapper's) is a reserved word there unless quoted, and Oracle's user (the
-			// session's user name in capitals) is its user() without the host; it knows no (+) outer join.
+			// session's user name in capitals) is its user() without the host; it knows no (+) outer join
+			// and no update of a column list from one subquery.
 			else if (s_providertype == "ODBC")
 			{
 				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateToChar(s_ret);
 				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateSysdateDays(s_ret);
+				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateCreateUser(s_ret);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = System.Text.RegularExpressions.Regex.Replace(s_ret, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateOuterJoin(s_ret);
+				s_ret = CommonLibraries.DatabaseManager.DatabaseProvider.TranslateColumnListUpdate(s_ret);
 			}
 			
 			return s_ret;

@@ -414,7 +414,7 @@ namespace FDVStartup
 					cStartData.JTFormTitle = cJTApplicationText.GetUserMessage("LabelImageDB2");
 					cStartData.JTFormIcon = "BildeDBForm";
 					string s_objid = GetArg("objectid");
-					if (s_objid != null)
+					if (s_objid.Length > 0)
 					{
 						// With the Windows picture viewer, ShowImage displays the image itself. A
 						// window is only opened when the object turns out to be an image series.
@@ -440,7 +440,7 @@ namespace FDVStartup
 				else if (cStartData.JTAppType == "JTShowDocument")
 				{
 					string s_objid = GetArg("objectid");
-					if (s_objid != null)
+					if (s_objid.Length > 0)
 					{
 						cShowDocument.ShowDocObject(ActiveDatabase.DatabaseHandler, s_objid);
 					}
@@ -1658,6 +1658,13 @@ namespace FDVStartup
 								cStartData.JTReadOnly = sd.CheckReadOnlyAccess();
 								cJTWinLayout.SetControlSizes();
 								// The older (JT) windows read JTLib's start data, loaded from the same log-on.
+								new JTLib.cStartData(JTDBConn.cActiveConn.ActiveConn, cStartData.JTUser);
+							}
+							else
+							{
+								// The update job reads the customer row through JTLib's start data,
+								// loaded as for the update window (the customer table alone).
+								JTLib.cStartData.JTAppType = cStartData.JTAppType;
 								new JTLib.cStartData(JTDBConn.cActiveConn.ActiveConn, cStartData.JTUser);
 							}
 

@@ -2125,6 +2125,7 @@ namespace WELDEBEX
                                         // Get sql shortcuts for equipment.
 
                                         s_listsql_u = "select objid, parent_objid, kategori, navn, nivaa,k1, k2, k3, k4, k5, k6, k7, k8, k9, k10, image_id, utstyr_k, individoppf, fysiskutstyr, status, endret_dato from utstyr where objid in (select objectid from user_shortcuts where userid = '" + SQLValue(cStartData.JTUser) + "' and kategori = '" + SQLValue(jtnode.ObjectCategory) + "') order by decode(nivaa,1,k1,2,k2,3,k3,4,k4,5,k5,6,k7,8,k8,9,k9,k10), navn";
+                                        js.treeobj_table = "utstyr";
                                     }
                                 }
                                 else

@@ -155,6 +155,16 @@ namespace WELDEBEX
 			DataRow dr = ds_object.Tables[s_table].Rows[0];
 			dr["jobbspes_k"] = s_code;
 			dr["ovskrift"] = first.NodeName;
+			// A task of the analysis (an rcm_vedltilt row) gives its interval, and its text or
+			// else its analysis's name the heading.
+			DataRow task = first.NodeRow;
+			if (task != null && task.Table.Columns.Contains("interv_enh"))
+			{
+				dr["tidant_forf"] = task["interv"];
+				dr["hvatid_forf"] = task["interv_enh"];
+				if (first.NodeName.Length == 0)
+					dr["ovskrift"] = task["kommentar"].ToString().Length > 0 ? task["kommentar"].ToString() : cCommonSQL.AnalyseNavn(activeconn, task["analyse_id"].ToString());
+			}
 			s_vedltext = "";
 			cRelTables rel = new cRelTables(activeconn);
 			foreach (cNodeType node in al_nodes)

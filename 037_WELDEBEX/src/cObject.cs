@@ -2023,6 +2023,18 @@ namespace WELDEBEX
                     s_objid_field = "objectid";
                     s_parentobjid_field = "";
                 }
+                else if (snewcategory == "LEALEASE") // Leiekontrakt (FDVSQL's): a new one is made on the node's rental object
+                {
+                    if (b_data)
+                    {
+                        dbval_object = new FDVSQL.Objektklasser.LeieKontrakt(jtnode, s_event) { ObjectTableName = "lealease" };
+                    }
+                    s_tablename = "lealease";
+                    s_objid_field = "lealease_id";
+                    s_name_field = "description";
+                    s_code_field = "lease_ident";
+                    s_parentobjid_field = "";
+                }
                 else if (snewcategory == "LEV")
                 {
                     if (b_data)

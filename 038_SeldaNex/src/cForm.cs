@@ -753,7 +753,7 @@ namespace SeldaNex
 		/// Called when the focused row changes in a detail grid. It saves the rich text of the row
 		/// being left and loads the text of the new row. A newly added row that is being posted is
 		/// skipped, because its key may not exist yet. Deleted rows are never read or written,
-		/// since their fields throw.
+		/// since their fields throw. The grid (QuadaNix's) raises FDVSQL's event arguments.
 		/// </summary>
 		private void pan_detpanel_jtpanelfocuseddetailchanged(object sender, EventArgs e)
 		{
@@ -765,8 +765,8 @@ namespace SeldaNex
 				{
 					if (pan.RTFEditRibbonFields != null)
 					{
-						int i_thisrow = System.Convert.ToInt32(((cJTEventArgs) e).EventParameter);
-						int i_lastrow = System.Convert.ToInt32(((cJTEventArgs) e).EventParameter2);
+						int i_thisrow = System.Convert.ToInt32(((FDVSQL.cJTEventArgs) e).EventParameter);
+						int i_lastrow = System.Convert.ToInt32(((FDVSQL.cJTEventArgs) e).EventParameter2);
 						for (int i = 0; i < pan.RTFEditRibbonFields.Count; i++)
 						{
 							cJTRichEditControlRibbon rtf = (cJTRichEditControlRibbon) pan.RTFEditRibbonFields[i];
@@ -774,7 +774,7 @@ namespace SeldaNex
 							//Save the text for the last position index
 							if (i_lastrow > -1)
 							{
-								if (((cJTEventArgs) e).EventType == "PostDataChanges" &&
+								if (((FDVSQL.cJTEventArgs) e).EventType == "PostDataChanges" &&
 									FormDataSet.Tables[rtf.TableName].Rows[i_lastrow].RowState == DataRowState.Added)
 								{
 								}
@@ -794,7 +794,7 @@ namespace SeldaNex
 
 							// Deleting a row clears the editors and marks the form unsaved, so
 							// closing the form asks the user to save.
-							if (((cJTEventArgs) e).EventType == "RowDeleted")
+							if (((FDVSQL.cJTEventArgs) e).EventType == "RowDeleted")
 							{
 								rtf.Clear();
 								b_unsaveddata = true;
@@ -812,7 +812,7 @@ namespace SeldaNex
 				}
 				else
 				{
-					if (((cJTEventArgs) e).EventType == "RowDeleted")
+					if (((FDVSQL.cJTEventArgs) e).EventType == "RowDeleted")
 					{
 						b_unsaveddata = true;
 					}

@@ -139,7 +139,7 @@ namespace SeldaNex
         if (s_wizardtype == "DEFECT")				// Avvik
         {
           dbval_object = new cDefect(activeconn);
-          dbval_object.NewObject("0", "F", null);
+          dbval_object.NewObject(jtnode != null ? jtnode.NodeCode : "0", "F", jtnode);
 
           wiznode = new WELDEBEX.cNodeType();
           wiznode.NodeType = "DEFECT";
@@ -150,7 +150,7 @@ namespace SeldaNex
         else if (s_wizardtype == "NONCONF")				// Avvik
         {
           dbval_object = new cDefect(activeconn);
-          dbval_object.NewObject("0", "A", null);
+          dbval_object.NewObject(jtnode != null ? jtnode.NodeCode : "0", "A", jtnode);
 
           wiznode = new WELDEBEX.cNodeType();
           wiznode.NodeType = "NONCONF";

@@ -3630,7 +3630,7 @@ namespace SeldaNex
 					cJTEvent new_event = new cJTEvent(activeconn);
 					ArrayList al_formnodes = new ArrayList();
 					al_formnodes.Add(form_node);
-					new_event.PerformEvent("New_REPForm", al_formnodes);
+					new_event.PerformEvent("New_RepForm", al_formnodes);
 				}
 				else if (s_action == "VisTest")
 				{

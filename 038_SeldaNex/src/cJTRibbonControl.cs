@@ -577,6 +577,8 @@ string s_event = "Notdefined";
 
         void com_lang_EditValueChanged(object sender, EventArgs e) {
             cr.UserLanguage = ((BarEditItem)sender).EditValue.ToString();
+            // The navigator and the explorer (QuadaNix) read the newer layer's language.
+            FDVLib.cStartData.UserLanguage = cr.UserLanguage;
             if (jt_tabmenuclick != null) {
                 jt_tabmenuclick(sender, new cJTEventArgs("SetISYDravoRiaLanguage"));
             }

@@ -746,7 +746,8 @@ namespace SeldaNex
       try
       {
 				DataRow dr_one = null;
-        bool b_exists = cDocument.CheckExistingDocObject(activeconn, s_path, ref dr_one, s_doctype, false);
+        // A call without a file name only relates the document registered before to the owner.
+        bool b_exists = s_path != null && cDocument.CheckExistingDocObject(activeconn, s_path, ref dr_one, s_doctype, false);
         if (b_exists)
         {
 					if (dr_one != null)

@@ -13,7 +13,7 @@ namespace SeldaNex
     /// holds one "Child" placeholder until then). cLOVTree builds its lists of values on it, the
     /// navigation bar and the report wizard show it.
     /// </summary>
-    public class cJTTreeView : TreeView
+    public class cJTTreeView : TreeView, QuadaNix.IJTHasPopUp
     {
         /// <summary>Raised with a cJTEventArgs after an event on the tree that the host should follow.</summary>
         public event EventHandler jttreeupdated;
@@ -29,6 +29,7 @@ namespace SeldaNex
         private ArrayList al_found = new ArrayList();
         private int i_found = -1;
         private string s_findtext = "";
+        private cJTPopupMenu mnu_popup_tree;
 
         public cJTTreeView()
             : this(false)
@@ -46,6 +47,30 @@ namespace SeldaNex
             BeforeExpand += new TreeViewCancelEventHandler(cJTTreeView_BeforeExpand);
             AfterExpand += new TreeViewEventHandler(cJTTreeView_AfterExpand);
             AfterSelect += new TreeViewEventHandler(cJTTreeView_AfterSelect);
+            // The node's menu (jtmenyelementer's POPUP rows), as cJTTreeList gives it; its clicks come back to ViewJTItem.
+            mnu_popup_tree = new cJTPopupMenu("treeview", this);
+            ContextMenuStrip = mnu_popup_tree;
+            mnu_popup_tree.Opening += new System.ComponentModel.CancelEventHandler(mnu_popup_tree_Opening);
+        }
+
+        /// <summary>
+        /// List-of-values trees never show the menu. Otherwise the menu is rebuilt for the selected
+        /// node, or emptied when nothing is selected.
+        /// </summary>
+        private void mnu_popup_tree_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (b_islov)
+            {
+                e.Cancel = true;
+            }
+            else if (SelectedNode != null && SelectedNode.Tag is cNodeType)
+            {
+                mnu_popup_tree.UpdatePUMenu(cActiveConn.ActiveConn, (cNodeType)SelectedNode.Tag, false, null);
+            }
+            else
+            {
+                mnu_popup_tree.Items.Clear();
+            }
         }
 
         public string LOVTree

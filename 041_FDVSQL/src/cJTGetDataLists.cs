@@ -2070,6 +2070,7 @@ namespace FDVSQL
                                     {
                                         String strcut = "select objid, parent_objid, kategori, navn, nivaa,k1, k2, k3, k4, k5, k6, k7, k8, k9, k10, image_id, utstyr_k, individoppf, fysiskutstyr, status, endret_dato from utstyr where objid in (select objectid from user_shortcuts where userid = '" + cStartData.JTUser + "' and kategori = '" + jtnode.ObjectCategory + "') order by case when nivaa = 1 then k1 when nivaa = 2 then k2 when nivaa = 3 then k3 when nivaa = 4 then k4 when nivaa = 5 then k5 when nivaa = 6 then k6 when nivaa = 7 then k7 when nivaa = 8 then k8 when nivaa = 9 then k9 when nivaa = 10 then k10 end, navn";
                                         tree_sql = strcut;
+                                        objsql.treeobj_table = "utstyr";
                                     }
                                     else if (jtnode.NodeType == "USERQUERY")
                                     {

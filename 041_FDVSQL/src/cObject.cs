@@ -2670,6 +2670,13 @@ namespace FDVSQL
                 {
                     dbval_object = new UteAnlegg(conn, snewcategory, jtnode);
                 }
+                else if (snewcategory == "LEALEASE") // Leiekontrakt: a new one is made on the node's rental object
+                {
+                    dbval_object = new LeieKontrakt(jtnode, s_event) { ObjectTableName = "lealease" };
+                    s_objid_field = "lealease_id";
+                    s_name_field = "description";
+                    s_code_field = "lease_ident";
+                }
                 else
                 {
                     dbval_object = new cISYObject(conn, snewcategory, jtnode);

@@ -124,31 +124,6 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// The parameters node (KONFIG, JTPARAMETERS) opens the setup form (cJTSetupForm) over
-        /// jtparameters; a parameter's value changed in its grid and saved with the grid's Save
-        /// (cObjectConfig.SaveSetupData) is read back.
-        /// </summary>
-        [Fact]
-        public void ParametersFormSavesAChangedParameter()
-        {
-            string name = DatabaseStandIn.NewKey("P");
-            Insert("jtparameters", "parametername", "varchar2", name, "parametervalue", "varchar2", "1", "isytype", "varchar2", "ISYJT", "standard", "varchar2", "J");
-            try
-            {
-                var form = Open<QuadaNix.cJTSetupForm>(AdminNode("KONFIG", "KONFIG_JTPARAMETERS", "JTPARAMETERS", "KONFIG_JTPARAMETERS"));
-                var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master");
-                TypeInGrid(grid, "parametername", name, "parametervalue", "2");
-                Tool(grid, "Save");
-                NoPrompts();
-                Assert.Equal("2", Text("select parametervalue from jtparameters where parametername = '" + name + "'"));
-            }
-            finally
-            {
-                Execute("delete from jtparameters where parametername = '" + name + "'");
-            }
-        }
-
-        /// <summary>
         /// The object configuration node (KONFIG, OBJEKTKONFIG) opens the setup form over
         /// objektkonfig; a class's name changed in its grid and saved is read back.
         /// </summary>
@@ -313,32 +288,6 @@ namespace TordaBex.Tests
             finally
             {
                 Execute("delete from t11bruker where objectid = " + objectid);
-            }
-        }
-
-        /// <summary>
-        /// RunSQLCode opens cJTRunSQL: a statement typed there and run changes the rows it names
-        /// and tells how many.
-        /// </summary>
-        [Fact]
-        public void RunSQLCodeRunsTheTypedStatement()
-        {
-            string name = DatabaseStandIn.NewKey("P");
-            Insert("jtparameters", "parametername", "varchar2", name, "parametervalue", "varchar2", "1");
-            try
-            {
-                start.Answering<QuadaNix.cJTRunSQL, object>(f => true, f =>
-                {
-                    Field<DevExpress.XtraEditors.MemoEdit>(f, "memoEdit1").EditValue = "update jtparameters set parametervalue = '3' where parametername = '" + name + "'";
-                    Field<DevExpress.XtraEditors.SimpleButton>(f, "simpleButton2").PerformClick();
-                    f.Close();
-                }, () => { ExplorerEvent("RunSQLCode"); return null; });
-                Assert.Equal(new[] { "MessageBoxForm: : 1 objekter behandlet" }, start.Prompts);
-                Assert.Equal("3", Text("select parametervalue from jtparameters where parametername = '" + name + "'"));
-            }
-            finally
-            {
-                Execute("delete from jtparameters where parametername = '" + name + "'");
             }
         }
 

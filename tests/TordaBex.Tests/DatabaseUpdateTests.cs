@@ -66,15 +66,17 @@ namespace TordaBex.Tests
             return conn;
         }
 
-        /// <summary>The database as an older version's update left it (see the class).</summary>
-        static void OlderDatabase(string version)
+        /// <summary>The database as an older version's update left it (see the class), with what db/schema.sql gives (Oracle's own).</summary>
+        static void OlderDatabase(string version, [System.Runtime.CompilerServices.CallerFilePath] string thisFile = "")
         {
             cDBConn conn = Owner();
             var objects = new DataTable();
             Assert.Equal("OK", conn.GetDataTable(ref objects, "select table_name, table_type from information_schema.tables where table_schema = database()"));
+            string[] builtIn = Regex.Matches(File.ReadAllText(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "db", "schema.sql")), @"^CREATE OR REPLACE VIEW (\S+) AS", RegexOptions.Multiline)
+                .Cast<Match>().Select(m => m.Groups[1].Value.ToLower()).ToArray();
             foreach (var type in new[] { "VIEW", "SEQUENCE", "BASE TABLE" })
             {
-                string[] names = objects.Rows.Cast<DataRow>().Where(r => r["table_type"].ToString() == type).Select(r => r["table_name"].ToString()).ToArray();
+                string[] names = objects.Rows.Cast<DataRow>().Where(r => r["table_type"].ToString() == type && !builtIn.Contains(r["table_name"].ToString().ToLower())).Select(r => r["table_name"].ToString()).ToArray();
                 int done = 0;
                 conn.NewNonQueryCommand("drop " + (type == "BASE TABLE" ? "table" : type.ToLower()) + " " + string.Join(", ", names));
                 Assert.True(names.Length == 0 || conn.ExecuteNonQuerySQL(ref done) == "OK");
@@ -112,9 +114,7 @@ namespace TordaBex.Tests
 
         /// <summary>
         /// The update window's steps (btnconnect_Click, then RunUpdate) on the database, through
-        /// WELDEBEX's job: the scripts and the sequences, as the window's checkboxes choose them (its
-        /// third part, the configuration's refresh UpdateSetup, reads the setup tables with SQL that
-        /// the stand-in refuses: see the README).
+        /// WELDEBEX's job: the scripts and the sequences, as the window's checkboxes choose them.
         /// </summary>
         static string RunWeldebexJob()
         {
@@ -184,6 +184,93 @@ namespace TordaBex.Tests
             Assert.Contains(view, error["ScriptCommand"].ToString(), StringComparison.OrdinalIgnoreCase);
             Assert.True(Exists("utstyr"));
             Assert.True(Exists("initiative"));
+        }
+
+        /// <summary>
+        /// The README's start on the database (a customer row of an older version, no licence)
+        /// gives its owner the update window; its Update runs the whole job (the scripts, the
+        /// configuration, the sequences and the grants, on the customer row's start data) and logs
+        /// it in dbupdatelog. Started again, the window's "Skriv definisjonen til fil" writes the
+        /// updated database's definition, and "Kontroller database" names what it lacks.
+        /// </summary>
+        [Fact]
+        public void UpdateWindowRunsTheWholeJobAndWritesTheDefinition()
+        {
+            OlderDatabase("7.4.2");
+            string[] args = { "DBProviderType=ODBC", "DBProvider=MariaDB Unicode", "DatabaseAlias=" + Db, "Username=" + DatabaseStandIn.User, "Password=" + DatabaseStandIn.Password, "Logon=No" };
+            string appType = JTLib.cStartData.JTAppType, oldTemp = Environment.GetEnvironmentVariable("TEMP");
+            var shown = new System.Collections.Generic.List<string>();
+            // The messages (the job's end, the definition's) are read and closed as they come.
+            var closer = new System.Windows.Forms.Timer { Interval = 300 };
+            closer.Tick += (o, e) =>
+            {
+                foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    shown.Add(Convert.ToString(box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box)));
+                    box.Close();
+                }
+            };
+            Func<System.Windows.Forms.Form> open = () =>
+            {
+                string prompted;
+                var window = StartDravoRiaTests.Start(args, out prompted);
+                Assert.IsType<SeldaNex.cISYDravoRiaDBUpdateForm>(window);
+                window.Show();
+                WindowParts.Field<DevExpress.XtraEditors.TextEdit>(window, "dbpass").EditValue = DatabaseStandIn.Password;
+                WindowParts.Field<DevExpress.XtraEditors.TextEdit>(window, "db").EditValue = Db;
+                WindowParts.Field<DevExpress.XtraEditors.SimpleButton>(window, "btnconnect").PerformClick();
+                return window;
+            };
+            Action<System.Windows.Forms.Form, string> click = (window, text) =>
+                WindowParts.All<DevExpress.XtraEditors.SimpleButton>(window).Single(b => b.Text == JTLib.cJTApplicationText.GetJTText(text)).PerformClick();
+            try
+            {
+                // (The start reads its temporary folder, where the job writes its logs, from TEMP.)
+                Environment.SetEnvironmentVariable("TEMP", temp);
+                // Messages show as a user sees them, whatever an earlier test left switched off.
+                JTUserMessage.cUserMessage.SuppressMessages = false;
+                closer.Start();
+                using (var window = open())
+                    click(window, "BtnUpdateDB");
+                Assert.True(Errors(Log("jt_errors.xml")) == "", Errors(Log("jt_errors.xml")) + "\n" + string.Join("\n", shown));
+                var log = new DataTable();
+                Assert.Equal("OK", Owner().GetDataTable(ref log, "select gml_dbversjon, ny_dbversjon, updatetype from dbupdatelog"));
+                Assert.Equal(1, log.Rows.Count);
+                Assert.Equal(JTLib.cStartData.JTAppVersion + " DBKONFSEQ", log.Rows[0]["ny_dbversjon"] + " " + log.Rows[0]["updatetype"]);
+                // The configuration's texts, and its view over them.
+                int texts = 0;
+                Assert.Equal("OK", Owner().GetInteger("select count(*) from alletekster", ref texts));
+                Assert.True(texts > 0);
+
+                // A table that the database lacks, which "Kontroller database" names against the
+                // definition that the program ships (DBScripts' isydravoriadb).
+                int done = 0;
+                cDBConn conn = Owner();
+                conn.NewNonQueryCommand("drop table t_anlegg_navn_k1_10");
+                Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref done));
+                using (var window = open())
+                {
+                    WindowParts.Field<DevExpress.XtraEditors.TextEdit>(window, "filename").EditValue = temp;
+                    click(window, "BtnWriteDef");
+                    click(window, "BtnCheckDB");
+                }
+                Assert.True(File.Exists(Path.Combine(temp, "isydravoriadbresult.xml")), string.Join("\n", shown) + Errors(Log("jt_errors.xml")));
+                var result = new DataSet();
+                result.ReadXml(Path.Combine(temp, "isydravoriadbresult.xml"));
+                Assert.Contains(result.Tables[0].Rows.Cast<DataRow>(), r => r["ViewName"] + " " + r["ObjectName"] + " " + r["ErrorText"] == "dba_tables T_ANLEGG_NAVN_K1_10 Table does not exist in database");
+                var definition = new DataSet();
+                definition.ReadXml(Path.Combine(temp, "isydravoriadb.xml"));
+                Assert.Contains(definition.Tables["dba_tables"].Rows.Cast<DataRow>(), r => r["table_name"].ToString() == "UTSTYR");
+                Assert.Contains(definition.Tables["dba_tab_columns"].Rows.Cast<DataRow>(), r => r["nokkel"].ToString().StartsWith("UTSTYRNAVNVARCHAR"));
+                Assert.Contains(definition.Tables["dba_sequences"].Rows.Cast<DataRow>(), r => r["sequence_name"].ToString() == "OBJID_SEQ");
+                Assert.Contains(JTLib.cJTApplicationText.GetJTText("DBDEFTOFILECOMPLETE"), shown);
+            }
+            finally
+            {
+                closer.Dispose();
+                Environment.SetEnvironmentVariable("TEMP", oldTemp);
+                JTLib.cStartData.JTAppType = appType;
+            }
         }
     }
 }

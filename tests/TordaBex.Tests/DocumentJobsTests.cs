@@ -26,7 +26,7 @@ namespace TordaBex.Tests
         // ---- Helpers ----
 
         /// <summary>The main window with the folders of its files under a new folder of this machine.</summary>
-        static BehindLicence Open(out string folder)
+        internal static BehindLicence Open(out string folder)
         {
             var start = BehindLicence.Open("FENRIVIO");
             folder = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("docs"));
@@ -46,7 +46,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>Mono's file dialog answers with <paramref name="file"/>; other dialogs close unanswered.</summary>
-        static Func<Form, bool> PickFile(string file)
+        internal static Func<Form, bool> PickFile(string file)
         {
             return form =>
             {
@@ -60,7 +60,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>The property windows open now (cObjectWindow), newest last.</summary>
-        static List<SeldaNex.cObjectWindow> Windows()
+        internal static List<SeldaNex.cObjectWindow> Windows()
         {
             return Application.OpenForms.OfType<SeldaNex.cObjectWindow>().Where(w => !w.IsDisposed).ToList();
         }
@@ -118,7 +118,7 @@ namespace TordaBex.Tests
         /// table, or a file under DocumentDBPath, as the start data says) and registered in
         /// t110dok_dokument; its objectid.
         /// </summary>
-        static int NewDocument(string folder, string text)
+        internal static int NewDocument(string folder, string text)
         {
             string file = Path.Combine(folder, DatabaseStandIn.NewKey("doc") + ".txt");
             File.WriteAllText(file, text);
@@ -152,7 +152,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>Rows read on a connection of its own: only what was committed.</summary>
-        static DataTable Committed(string sql)
+        internal static DataTable Committed(string sql)
         {
             using (var other = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
             {

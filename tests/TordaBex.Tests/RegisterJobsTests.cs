@@ -262,7 +262,7 @@ namespace TordaBex.Tests
 
         // The link input box (cJTSaveDocObject.FetchDocumentLink) answered with the link and,
         // shown again, with its name.
-        static void GiveLink(SeldaNex.cJTInputBox box, string link, string title)
+        internal static void GiveLink(SeldaNex.cJTInputBox box, string link, string title)
         {
             box.VisibleChanged += (s, e) =>
             {

@@ -292,6 +292,10 @@ namespace TordaBex.Tests
             Assert.Equal("Kontrakt " + lease, contract["description"]);
             Assert.Contains(All<DevExpress.XtraEditors.BaseEdit>(form), c => c.Tag is FDVLib.cControl && ((FDVLib.cControl)c.Tag).FieldName == "description");
             contract["description"] = "Kontrakt " + lease + " endret";
+            // The mandatory fields (type, status) hold the row's values, as their bindings show them
+            // (Save refuses an empty one with MISSINGVALUE).
+            foreach (var edit in All<DevExpress.XtraEditors.BaseEdit>(form).Where(c => c.Tag is FDVLib.cControl && ((FDVLib.cControl)c.Tag).MandatoryField == "J"))
+                edit.EditValue = contract[((FDVLib.cControl)edit.Tag).FieldName];
             Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Save"));
 
             Assert.Equal("Kontrakt " + lease + " endret", Text("select description from lealease where lealease_id = " + lease));

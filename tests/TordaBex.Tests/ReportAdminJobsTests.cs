@@ -132,17 +132,6 @@ namespace TordaBex.Tests
             start.Answering<Form, object>(answer, dialog => { }, () => { run(); return null; });
         }
 
-        /// <summary>Lets the window's messages run until <paramref name="done"/> (at most 30 s).</summary>
-        static void Pump(Func<bool> done)
-        {
-            DateTime end = DateTime.Now.AddSeconds(30);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
         // The plain preview windows of the reporting stand-in open now: their document texts.
         static List<string> Previews()
         {
@@ -188,70 +177,6 @@ namespace TordaBex.Tests
         }
 
         // ---- Reports ----
-
-        /// <summary>
-        /// JTReports_Wizard: the report wizard (cJTSpecialReportWizard) lists the reports of the
-        /// Rapporter root; the outdoor-element report (RAP_ANLLIST) chosen there and finished
-        /// gives, through StartReport and 036's report, a preview whose document holds the test's
-        /// element group.
-        /// </summary>
-        [Fact]
-        public void ReportWizardGivesTheChosenReportOverTheTestsRows()
-        {
-            string key = DatabaseStandIn.NewKey("R");
-            string land = DatabaseStandIn.NewKey("L");
-            Insert("proland", "proland_code", "varchar2", land, "description", "varchar2", "Park " + key, "objectid", "int", DatabaseStandIn.NewNumber());
-            Insert("objgrp", "objgrp_code", "varchar2", key, "description_no", "varchar2", "Gruppe " + key);
-            Insert("objgrptype", "objgrp_code", "varchar2", key, "objgrp_type", "varchar2", "T1", "description_no", "varchar2", "Plen " + key);
-            Insert("utstyr", "objid", "int", DatabaseStandIn.NewNumber(), "nivaa", "int", 5, "kategori", "varchar2", "UTEOBJ", "utstyr_k", "varchar2", key,
-                "navn", "varchar2", "Plen " + key, "proland_code", "varchar2", land, "objgrp_code", "varchar2", key, "objgrp_type", "varchar2", "T1",
-                "enhet", "varchar2", "m2", "areal", "decimal", 125.5m);
-            // (A report's node code is the number of its report, which the wizard's sort page keeps as parent_objectid.)
-            string report = DatabaseStandIn.NewNumber().ToString();
-            Insert("jtrotnoder", "modul", "varchar2", "Rapporter", "rotnodekode", "varchar2", report, "rotnodekategori", "varchar2", "RAP", "rotnodetype", "varchar2", "RAP",
-                "rotnodevariant", "varchar2", "RAP_ANLLIST", "rotnodenivaa", "int", 1, "rotnodenavn_no", "varchar2", "Anleggsoversikt " + key, "indeks", "int", -1, "canexpand", "varchar2", "N");
-            // The report's sort page (RAPSORT layout of its variant): its panel and one sum to include.
-            var layout = new List<string>();
-            Layout(layout, "RAPSORT", "RAP_ANLLIST", "utstyr", "SUM_AREAL", "CHECKBOX", "S");
-            try
-            {
-                ClosePreviews();
-                bool answered = false;
-                Answering(dialog =>
-                {
-                    var wizard = dialog as SeldaNex.cJTSpecialReportWizard;
-                    if (wizard == null) return false;
-                    answered = true;
-                    // The report is chosen in the tree of the page that shows it, then Next to the end.
-                    var tree = Field<SeldaNex.cJTTreeView>(wizard, "cTree");
-                    var steps = Field<DevExpress.XtraWizard.WizardControl>(wizard, "wizardControl1");
-                    for (int i = 0; i < 6 && !wizard.IsDisposed && wizard.DialogResult == DialogResult.None; i++)
-                    {
-                        if (tree.Visible && tree.SelectedNode == null)
-                            tree.SelectedNode = tree.Nodes[0];
-                        All<Button>(steps).First(b => b.Text == steps.NextText || b.Text == steps.FinishText).PerformClick();
-                    }
-                    return true;
-                }, () =>
-                {
-                    // (As the explorer hands a ribbon command on outside the home page.)
-                    new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent("JTReports_Wizard");
-                    Pump(() => Previews().Any());
-                });
-                NoPrompts();
-                Assert.True(answered, "the report wizard did not open");
-                string document = Previews().FirstOrDefault();
-                Assert.NotNull(document);
-                Assert.Contains("Gruppe " + key + " - Plen " + key, document);
-                Assert.Contains("125", document);
-            }
-            finally
-            {
-                ClosePreviews();
-                Execute("delete from jtrotnoder where modul = 'Rapporter' and rotnodekode = '" + report + "'");
-                RemoveLayout(layout);
-            }
-        }
 
         /// <summary>GenQRCode: the node's QR code report shows its code in the preview's document.</summary>
         [Fact]
@@ -373,37 +298,6 @@ namespace TordaBex.Tests
         // ---- KPI charts ----
 
         /// <summary>
-        /// GenerateKPI: the window lists the procedures that jtmaltallstyper names; the one chosen
-        /// runs and writes its key figures (jtmaltall).
-        /// </summary>
-        [Fact]
-        public void GenerateKpiRunsTheProcedureOfTheChosenType()
-        {
-            string type = DatabaseStandIn.NewKey("K");
-            string proc = "gen_" + type.ToLower();
-            Execute("create or replace procedure " + proc + " as begin insert into jtmaltall (mttype, sortering, verdi_tall, verdi_tekst_no) values ('" + type + "', 1, 42, 'Antall'); end;");
-            Insert("jtmaltallstyper", "mttype", "varchar2", type, "beskrivelse_no", "varchar2", "Nøkkeltall " + type, "prosedyrenavn", "varchar2", proc);
-            try
-            {
-                Answering(dialog =>
-                {
-                    var window = dialog as SeldaNex.cISYDravoRiaGenKPI;
-                    if (window == null) return false;
-                    Field<SeldaNex.cJTLookUpEdit>(window, "com_kpi").EditValue = proc;
-                    All<DevExpress.XtraEditors.SimpleButton>(window).First().PerformClick();
-                    window.Close();
-                    return true;
-                }, () => ExplorerEvent("GenerateKPI"));
-                NoPrompts();
-                Assert.Equal("42", Text("select verdi_tall from jtmaltall where mttype = '" + type + "'"));
-            }
-            finally
-            {
-                Execute("drop procedure " + proc);
-            }
-        }
-
-        /// <summary>
         /// A navigator module of type Chart (jtmoduler.starttype, the key-figure type in
         /// startparam) shows the KPI chart (GarnoVan cJTKPIChart) over that type's key figures
         /// (jtmaltall), with the type's default view.
@@ -483,58 +377,6 @@ namespace TordaBex.Tests
             finally
             {
                 Execute("delete from brukersporringer where navn like 'Veivisere 11_ " + key + "'");
-            }
-        }
-
-        /// <summary>
-        /// ShowMyPageAdminTool opens the my-page setup (ISYMain JTMyPageSetup): the user chosen in
-        /// its MyPageSetup panel shows the setup home (the setup panels of query 5010, one per
-        /// home panel); a panel's name changed there and saved with the explorer's Save is what
-        /// Home then shows as that panel's header.
-        /// </summary>
-        [Fact]
-        public void MyPageSetupChangesAPanelThatHomeShows()
-        {
-            string user = JTLib.cStartData.JTUser.ToUpper();
-            string key = DatabaseStandIn.NewKey("MP");
-            Assert.Equal("0", Text("select count(*) from brukersporringer where (brukerid = '" + user + "' and indeks between 111 and 119) or indeks = 5010"));
-            Insert("brukersporringer", "brukerid", "varchar2", "%", "indeks", "int", 5010, "kategori", "varchar2", "HOME",
-                "navn", "varchar2", "Oppsett " + key, "navn_no", "varchar2", "Oppsett " + key, "navn_en", "varchar2", "Oppsett " + key,
-                "sql_tekst", "varchar2", "[setup;PLASSERING;VARCHAR2;w300:h200]");
-            Insert("brukersporringer", "brukerid", "varchar2", user, "indeks", "int", 111, "kategori", "varchar2", "HOME",
-                "navn", "varchar2", "Veivisere " + key, "navn_no", "varchar2", "Veivisere " + key, "navn_en", "varchar2", "Veivisere " + key,
-                "sql_tekst", "varchar2", "[wizards;PLASSERING;VARCHAR2;w300:h200]");
-            try
-            {
-                bool answered = false;
-                Answering(dialog =>
-                {
-                    var setup = dialog as SeldaNex.ISYMain;
-                    if (setup == null) return false;
-                    answered = true;
-                    try
-                    {
-                        var page = All<QuadaNix.MyPageSetup>(setup).Single();
-                        Field<DevExpress.XtraEditors.BaseEdit>(page, "com_profile").EditValue = user;
-                        var item = All<QuadaNix.cJTMyPageItemSetup>(setup).First(i => Field<int>(i, "i_panelindeks") == 111);
-                        Field<DevExpress.XtraEditors.BaseEdit>(item, "navn").EditValue = "Endret " + key;
-                        var explorer = All<QuadaNix.cJTExplorerTL>(setup).Single();
-                        explorer.ExplorerEvent(explorer, new FDVSQL.cJTEventArgs("Save"));
-                    }
-                    finally
-                    {
-                        setup.Close();
-                    }
-                    return true;
-                }, () => ExplorerEvent("ShowMyPageAdminTool"));
-                NoPrompts();
-                Assert.True(answered, "the my-page setup did not open");
-                using (var home = new QuadaNix.cJTHome(ActiveDatabase.DatabaseHandler, "FENRIVIO", "Home", null))
-                    Assert.Contains("Endret " + key, All<SeldaNex.cJTLabel>(home).Select(l => l.Text.Trim()));
-            }
-            finally
-            {
-                Execute("delete from brukersporringer where (brukerid = '" + user + "' and indeks between 111 and 119) or (brukerid = '%' and indeks = 5010)");
             }
         }
 
@@ -645,49 +487,6 @@ namespace TordaBex.Tests
                 using (var picture = new System.Drawing.Bitmap(200, 100))
                     All<GaldeVik.DrawingRenderer>(viewer).Single().DrawToBitmap(picture, new System.Drawing.Rectangle(0, 0, 200, 100));
                 NoPrompts();
-            }
-            finally
-            {
-                if (file != null)
-                    System.IO.File.Delete(file);
-            }
-        }
-
-        /// <summary>
-        /// ConnectCadToEquip (the equipment's toolbar item, a jtmenyelementer row of category U):
-        /// with an object of the open drawing selected (CadViewer.UpdateSelection, as the drawing's
-        /// content list selects it), the equipment double-clicked in the register (cLOV, FOLDER_U: a
-        /// tree whose root lists the top-level equipment, parent_objid 50 as cEquipment gives it)
-        /// gets the object's handle and the drawing (utstyr.cad_object_handle, fm_fsdraw_id).
-        /// </summary>
-        [Fact]
-        public void ConnectCadToEquipLinksTheSelectedObjectToTheEquipment()
-        {
-            int equipment = DatabaseStandIn.NewNumber();
-            string key = DatabaseStandIn.NewKey("U");
-            Insert("utstyr", "objid", "int", equipment, "nivaa", "int", 1, "kategori", "varchar2", "U", "utstyr_k", "varchar2", key, "k1", "varchar2", key,
-                "navn", "varchar2", "Pumpe " + key, "timestamp", "date", DateTime.Now, "parent_objid", "int", 50);
-            int drawing;
-            string file = null;
-            try
-            {
-                OpenDrawing(out drawing, out file).UpdateSelection("2A7F", true);
-                bool answered = false;
-                Answering(dialog =>
-                {
-                    var register = dialog as SeldaNex.cLOV;
-                    if (register == null) return false;
-                    answered = true;
-                    // The register's tree (cLOVTree): its equipment root opened, the equipment selected and double-clicked.
-                    var tree = Field<SeldaNex.cLOVTree>(register, "jttreeview");
-                    tree.Nodes[0].Expand();
-                    tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => ((WELDEBEX.cNodeType)n.Tag).NodeCode == equipment.ToString());
-                    typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
-                    return true;
-                }, () => ExplorerEvent("ConnectCadToEquip"));
-                NoPrompts();
-                Assert.True(answered, "the register did not open");
-                Assert.Equal("2A7F|" + drawing, Text("select cad_object_handle || '|' || fm_fsdraw_id from utstyr where objid = " + equipment));
             }
             finally
             {

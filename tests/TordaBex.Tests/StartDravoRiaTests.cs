@@ -24,7 +24,7 @@ namespace TordaBex.Tests
         /// log-on window) as a user who gives no answer would; prompts names them in turn. The
         /// start statics it changes are restored.
         /// </summary>
-        static Form Start(string[] startArgs, out string prompts)
+        internal static Form Start(string[] startArgs, out string prompts)
         {
             DatabaseStandIn.EnsureStarted();
             if (Environment.GetEnvironmentVariable("TEMP") == null)

@@ -138,6 +138,8 @@ CREATE TABLE pro (
   s_rom NUMBER(15,2),
   proground_code VARCHAR2(50),
   image_id NUMBER(10),
+  endret_av VARCHAR2(30),
+  endret_dato DATE,
   CONSTRAINT pro_pk PRIMARY KEY (pro_code));
 CREATE TABLE proground (
   proground_code VARCHAR2(50) NOT NULL,
@@ -552,6 +554,8 @@ CREATE TABLE leasepro (
   note CLOB,
   sch_pct NUMBER(15,2),
   sch_cost_pct NUMBER(15,2),
+  sch_min_pct NUMBER(15,2),
+  sch_max_pct NUMBER(15,2),
   leacpi_type VARCHAR2(50),
   date_modified DATE,
   user_modified VARCHAR2(100),
@@ -595,6 +599,9 @@ CREATE TABLE leaseadd (
   description VARCHAR2(255),
   note CLOB,
   sch_cost_pct NUMBER(15,2),
+  sch_min_pct NUMBER(15,2),
+  sch_max_pct NUMBER(15,2),
+  sch_method VARCHAR2(100),
   leacpi_type VARCHAR2(50),
   leaout_id NUMBER(10),
   leasedet_type VARCHAR2(50),
@@ -868,6 +875,7 @@ CREATE TABLE leaout (
   date_due_override DATE,
   approved_id VARCHAR2(50),
   rejected_id VARCHAR2(50),
+  invoicebasedate DATE,
   CONSTRAINT leaout_pk PRIMARY KEY (leaout_id));
 CREATE TABLE leaoutdet (
   leaout_id NUMBER(10),
@@ -920,7 +928,7 @@ CREATE TABLE leaoutdet (
   kostnadssted NUMBER(15,2),
   leaadd_id NUMBER(10),
   leaconcept_code VARCHAR2(50),
-  note CLOB,
+  note VARCHAR2(4000),
   num_units NUMBER(15,2),
   objinf_id NUMBER(10),
   periodrule VARCHAR2(10),
@@ -1816,6 +1824,7 @@ CREATE TABLE proground_changelog_history (
 CREATE TABLE leaaddtype (
   leaadd_id NUMBER(10),
   description VARCHAR2(255),
+  article VARCHAR2(100),
   ecoact_code VARCHAR2(50),
   add_filter VARCHAR2(100),
   periodrule VARCHAR2(10),
@@ -1951,7 +1960,7 @@ CREATE TABLE invoiceresult (
   message VARCHAR2(2000),
   message_category VARCHAR2(100),
   period_to_date DATE,
-  timestamp DATE,
+  timestamp VARCHAR2(50),
   timeused NUMBER(15,2),
   total_amount NUMBER(15,2),
   usermessage VARCHAR2(2000),

@@ -10,10 +10,20 @@
 -- dok_priv_les(document, department, user): 1 when the user may read the document: it has no
 --   access rows (t268dok_tilgang), or a row for the user or the department whose right is not
 --   "Ingen"; else 0.
+-- dok_priv_skriv, dok_priv_slett (document, department, user): the same for changing (check-out) and
+--   deleting: no access rows, or a row whose right is "Skriv" or "Slett" (changing), "Slett" (deleting).
 -- checkcondlimit(last value, limit, 'N'|'O'): 1 when the value is past the lower ('N') or upper
 --   ('O') limit of a condition, the limit itself included when the parameter
 --   CondLimitTypeIncludeLike is J (as cFunctions.GetConditionNodeIcon); 0 without a value or limit.
+-- genmaltall_aostatus: the key figures of type AOSTATUS (GenerateKPI runs the procedure that the type
+--   names): the number of work orders of each status (status_k), made anew, and the time they were made.
 create or replace package body jobt_dbpk as
+procedure genmaltall_aostatus as
+begin
+delete from jtmaltall where mttype = 'AOSTATUS';
+insert into jtmaltall (mttype, sortering, tilhorer, verdi_tall, verdi_tekst_no, verdi_tekst_en, verdi_tekst_se, verdi_tekst_de, verdi_tekst_es, verdi_tekst_fr) select 'AOSTATUS', row_number() over (order by nvl(status_k, '-')), 'AOSTATUS', count(*), nvl(status_k, '-'), nvl(status_k, '-'), nvl(status_k, '-'), nvl(status_k, '-'), nvl(status_k, '-'), nvl(status_k, '-') from t24jobb_historikk group by nvl(status_k, '-');
+update jtmaltallstyper set gentime = sysdate where mttype = 'AOSTATUS';
+end;
 function is_number(p_text varchar2) return number as
 begin
 if p_text is not null and p_text regexp '^ *([+-]|)([0-9]+([.]|)[0-9]*|[.][0-9]+)([eE]([+-]|)[0-9]+|) *$' then
@@ -75,6 +85,32 @@ if v_ant = 0 then
 return 1;
 end if;
 v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and nvl(rettighet, 'Ingen') <> 'Ingen');
+if v_ant > 0 then
+return 1;
+end if;
+return 0;
+end;
+function dok_priv_skriv(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number as
+v_ant number(10);
+begin
+v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid);
+if v_ant = 0 then
+return 1;
+end if;
+v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and rettighet in ('Skriv', 'Slett'));
+if v_ant > 0 then
+return 1;
+end if;
+return 0;
+end;
+function dok_priv_slett(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number as
+v_ant number(10);
+begin
+v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid);
+if v_ant = 0 then
+return 1;
+end if;
+v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and rettighet = 'Slett');
 if v_ant > 0 then
 return 1;
 end if;

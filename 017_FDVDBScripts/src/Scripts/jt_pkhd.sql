@@ -10,6 +10,9 @@ function finnutstyrkode(p_objid number) return varchar2;
 function finnokoperiode(p_dato date) return number;
 function finnomradeobject(p_objid number, p_kodeplan varchar2, p_nivaaer number) return number;
 function dok_priv_les(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number;
+function dok_priv_skriv(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number;
+function dok_priv_slett(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number;
 function checkcondlimit(p_verdi number, p_grense number, p_type varchar2) return number;
+procedure genmaltall_aostatus;
 end jobt_dbpk;
 /

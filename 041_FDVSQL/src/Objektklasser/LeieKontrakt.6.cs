@@ -263,6 +263,14 @@ namespace FDVSQL.Objektklasser
             }
         }
 
+        /// <summary>
+        /// A window's New (cForm.NewRecord) asks for the new row: the constructor made it (event
+        /// New), on the node's rental object, so nothing is added here.
+        /// </summary>
+        public override void NewObject(string sParent, string scat, cNodeType call_node)
+        {
+        }
+
         public LeieKontrakt()
         {
             CreateDataSet();

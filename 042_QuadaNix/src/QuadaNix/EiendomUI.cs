@@ -1182,7 +1182,11 @@ namespace QuadaNix
                         // If the image save does not return OK, devs stays null and no relation
                         // row is added, without a message.
                         if (sd.SaveNewDocObject(cStartData.DefaultMetatype, 0, ref dok_id, "IMAGE", "Image") == "OK")
+                        {
                             devs = sd.SavedDocObjects;
+                            // As for documents: committed on the handler's cDBConn, the card reads the new images.
+                            ((JTDBConn.cDBConn)CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler).Commit();
+                        }
                     }
                     else
                     {

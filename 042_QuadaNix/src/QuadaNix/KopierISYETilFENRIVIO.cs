@@ -74,7 +74,7 @@ namespace QuadaNix
 
 		private void btn_transfer_Click(object sender, EventArgs e)
 		{
-			DatabaseHandler isyeconn = new DatabaseHandler(txb_user.Text, txb_db.Text, txb_pwd.Text, null, null);
+			DatabaseHandler isyeconn = new DatabaseHandler(txb_user.Text, txb_db.Text, txb_pwd.Text, cStartData.DBProviderType, cStartData.DBProvider);
 			if (isyeconn.DatabaseStatus() != "OK")
 			{
 				cUserMessage.ShowMessage("ISY Eiendom: " + isyeconn.DatabaseStatus());

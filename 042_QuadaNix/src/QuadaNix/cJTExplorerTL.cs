@@ -780,7 +780,7 @@ namespace QuadaNix
                     else if (chosennode.NodeType == "TREEQUERY")
                     {
                         if (jtmainmenuupdate != null)
-                            jtmainmenuupdate(this, new cJTEventArgs("ListGridChanged", chosennode));
+                            jtmainmenuupdate(this, new cJTEventArgs("ListGridChanged", chosennode) { EventParameter2 = jtcontain.ActiveModule });
                         cNodeType UQNode = GetUserQueryNode(chosennode.NodeCode);
                         if (UQNode != null)
                         {
@@ -791,7 +791,7 @@ namespace QuadaNix
                     else
                     {
                         if (jtmainmenuupdate != null)
-                            jtmainmenuupdate(this, new cJTEventArgs("ListGridChanged", chosennode));
+                            jtmainmenuupdate(this, new cJTEventArgs("ListGridChanged", chosennode) { EventParameter2 = jtcontain.ActiveModule });
                         ctl_listgrid.UpdateFromNode(chosennode, true, false);
                     }
                     s_rowcount = ctl_listgrid.RowsCount.ToString();
@@ -2423,6 +2423,7 @@ namespace QuadaNix
                         {
                             s_eventname = "Explorer";
                             s_eventparam = "Folders";
+                            cje.EventParameter2 = this.jtcontain.ActiveModule;
                         }
                         else if (s_eventparam == "RCM")
                         {
@@ -2474,7 +2475,8 @@ namespace QuadaNix
                                 // node, and its return value is ignored.
                                 NewViewType(startNode);
                                 ShowList();
-                                ctl_listgrid.UpdateFromNode(startNode);
+                                // A tree query lists the rows of its stored user query, as when it is selected.
+                                ctl_listgrid.UpdateFromNode(startNode.NodeType == "TREEQUERY" ? GetUserQueryNode(startNode.NodeCode) ?? startNode : startNode);
                             }
                             else
                             {
@@ -3199,9 +3201,8 @@ namespace QuadaNix
                         try
                         {
                             string s_filesingring = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                            // Drops the last 14 characters of the assembly path to get its folder.
-                            // This assumes the executable file name is exactly 14 characters long.
-                            s_filesingring = s_filesingring.Substring(0, s_filesingring.Length - 14);
+                            // The folder of the assembly, with its separator.
+                            s_filesingring = System.IO.Path.GetDirectoryName(s_filesingring) + System.IO.Path.DirectorySeparatorChar;
                             if (System.IO.File.Exists(s_filesingring + "Refman_" + FDVLib.cStartData.LangSuffix + ".chm"))
                             {
                                 System.Diagnostics.Process.Start(s_filesingring + "Refman_" + FDVLib.cStartData.LangSuffix + ".chm");

@@ -770,7 +770,7 @@ namespace QuadaNix
                     }
 
                     i_index = s_params_in.IndexOf("?User=");
-                    i_end = s_params_in.IndexOf("?", i_index + 6);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 6) : -1;
 
                     if (i_index > -1)
                     {
@@ -784,7 +784,7 @@ namespace QuadaNix
                         }
                     }
                     i_index = s_params_in.IndexOf("?Apptype=");
-                    i_end = s_params_in.IndexOf("?", i_index + 9);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 9) : -1;
                     if (i_index > -1)
                     {
                         if (i_end > -1)
@@ -797,7 +797,7 @@ namespace QuadaNix
                         }
                     }
                     i_index = s_params_in.IndexOf("?Modul=");
-                    i_end = s_params_in.IndexOf("?", i_index + 7);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 7) : -1;
                     if (i_index > -1)
                     {
                         if (i_end > -1)
@@ -810,7 +810,7 @@ namespace QuadaNix
                         }
                     }
                     i_index = s_params_in.IndexOf("?Splitt=");
-                    i_end = s_params_in.IndexOf("?", i_index + 8);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 8) : -1;
                     if (i_index > -1)
                     {
                         if (i_end > -1)

@@ -1347,7 +1347,7 @@ namespace QuadaNix {
                     string s_typeheader = "";
                     try
                     {
-                        activeconn.GetText("select beskrivelse_" + cStartData.LangSuffix + " from jtmaltallstyper where type = '" + SqlText(s_type) + "'", ref s_typeheader);
+                        activeconn.GetText("select beskrivelse_" + cStartData.LangSuffix + " from jtmaltallstyper where mttype = '" + SqlText(s_type) + "'", ref s_typeheader);
                     }
                     catch { }
                     cJTKPIChart chart = new cJTKPIChart(activeconn, s_type, s_kpi, s_typeheader);

@@ -76,10 +76,14 @@ namespace QuadaNix
             JTWindowLeft = ToInt(row["x_pos"], JTWindowLeft);
             JTWindowTop = ToInt(row["y_pos"], JTWindowTop);
             JTWindowWidth = ToInt(row["width"], JTWindowWidth);
-            JTWindowHeight = ToInt(row["height"], JTWindowHeight);
-            SplitPosTree = ToInt(row["splittree"], SplitPosTree);
-            SplitPosList = ToInt(row["splitlist"], SplitPosList);
-            SplitPosSearch = ToInt(row["splitsearch"], SplitPosSearch);
+            // (The closing stores the height less 94 px.)
+            JTWindowHeight = ToInt(row["height"], JTWindowHeight - 94) + 94;
+            // The columns as cJTExplorerTL writes them on closing: splitlist the navigator's
+            // width, splitsearch the list's, splittree the search pane's; an empty one gets the
+            // width that the closing gives a collapsed pane.
+            SplitPosTree = ToInt(row["splitlist"], Convert.ToInt32(WindowWidth * 0.15));
+            SplitPosList = ToInt(row["splitsearch"], DetailWidth + 24);
+            SplitPosSearch = ToInt(row["splittree"], DetailWidth + 24);
             PanelView = Convert.ToString(row["panelsetup"]);
             if (Convert.ToString(row["jtcolors"]).Length > 0)
                 JTSkinColors = Convert.ToString(row["jtcolors"]);

@@ -151,7 +151,43 @@ namespace DevExpress.XtraEditors
             OnEditValueChangedCore();
             UpdateDisplay();
             RaiseEditValueChanged();
+            if (!IsLoading) WriteBoundValue(value);
             return true;
+        }
+
+        bool writing;
+        // The item's change being told (its manager's Refresh shows it in every editor bound to it).
+        static bool telling;
+
+        static bool SameValue(object a, object b)
+        {
+            return IsNullValue(a) && IsNullValue(b) || Equals(a, b) || Convert.ToString(a) == Convert.ToString(b);
+        }
+
+        /// <summary>
+        /// Writes a changed value into the data that EditValue is bound to, as .NET's EndCurrentEdit
+        /// pulls it before a save (Mono's takes it only when the field is left). A value given that
+        /// equals the data's (the binding showing the data), or that the editor holds as the data's,
+        /// is left alone; one the data can't take waits for the field's validation. An item that
+        /// tells no change itself (no INotifyPropertyChanged) is told changed to its list's manager
+        /// (ItemChanged), as .NET's BindingSource tells it and Mono's doesn't.
+        /// </summary>
+        void WriteBoundValue(object given)
+        {
+            if (writing) return;
+            foreach (Binding b in DataBindings)
+            {
+                var m = b.BindingManagerBase;
+                if (b.PropertyName != "EditValue" || !b.IsBinding || b.DataSourceUpdateMode == DataSourceUpdateMode.Never || m == null || m.Count == 0) continue;
+                var p = m.GetItemProperties().Find(b.BindingMemberInfo.BindingField, true);
+                if (p == null || p.IsReadOnly) continue;
+                object data = p.GetValue(m.Current);
+                if (SameValue(data, given) || SameValue(data, editValue)) continue;
+                writing = true;
+                try { b.WriteValue(); if (!telling && m is CurrencyManager && !(m.Current is INotifyPropertyChanged)) { telling = true; try { ((CurrencyManager)m).Refresh(); } finally { telling = false; } } }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException) { }
+                finally { writing = false; }
+            }
         }
 
         /// <summary>Lets subclasses keep their own state in step before the event is raised.</summary>
@@ -339,19 +375,20 @@ namespace DevExpress.XtraEditors
             if (allowed.IndexOf(e.KeyChar) < 0) e.Handled = true;
         }
 
+        /// <summary>The typed text stays as typed while the value follows it (a date parsed from it is shown formatted on leaving).</summary>
         void Box_TextChanged(object sender, EventArgs e)
         {
             if (updating) return;
-            OnTextTyped(box.Text);
+            updating = true;
+            try { OnTextTyped(box.Text); }
+            finally { updating = false; }
             OnTextChanged(EventArgs.Empty);
         }
 
         /// <summary>The user typed: the text becomes the edit value.</summary>
         protected virtual void OnTextTyped(string text)
         {
-            updating = true;
-            try { SetEditValueCore(Properties.ParseText(text), true); }
-            finally { updating = false; }
+            SetEditValueCore(Properties.ParseText(text), true);
         }
 
         /// <summary>Shows the value: its edit text while the box has the focus, its display text otherwise.</summary>
@@ -544,8 +581,18 @@ namespace DevExpress.XtraEditors
     /// <summary>A button editor that drops a popup down; the popup's choice becomes the edit value.</summary>
     public class PopupBaseEdit : ButtonEdit
     {
-        ToolStripDropDown dropDown;
+        PopupDropDown dropDown;
         Control popupContent;
+
+        /// <summary>
+        /// The drop-down. Mono keeps a shown drop-down as the strip that takes the next keys and
+        /// clicks until it is dismissed, which Close alone doesn't do; so it is closed as Escape
+        /// closes it, and is no longer held when it is disposed.
+        /// </summary>
+        sealed class PopupDropDown : ToolStripDropDown
+        {
+            internal void Dismiss() { ProcessDialogKey(Keys.Escape); }
+        }
 
         public PopupBaseEdit()
         {
@@ -601,7 +648,7 @@ namespace DevExpress.XtraEditors
             int w = Properties.PopupWidth > 0 ? Properties.PopupWidth : Math.Max(Width, Properties.PopupFormMinSize.Width);
             if (popupContent.Width < w) popupContent.Width = w;
             var host = new ToolStripControlHost(popupContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = popupContent.Size };
-            dropDown = new ToolStripDropDown { Padding = Padding.Empty, AutoClose = true };
+            dropDown = new PopupDropDown { Padding = Padding.Empty, AutoClose = true };
             dropDown.Items.Add(host);
             dropDown.Closed += DropDown_Closed;
             Popup?.Invoke(this, EventArgs.Empty);
@@ -610,7 +657,7 @@ namespace DevExpress.XtraEditors
             popupContent.Focus();
         }
 
-        bool accepting;
+        bool accepting, closingToDispose;
 
         void DropDown_Closed(object sender, ToolStripDropDownClosedEventArgs e)
         {
@@ -627,6 +674,7 @@ namespace DevExpress.XtraEditors
             Closed?.Invoke(this, ce);
             Properties.RaiseClosed(this, ce);
             if (dd != null && KeepPopupControl) { dd.Items.Clear(); if (content != null) content.Parent = null; }
+            if (closingToDispose) return;
             if (dd != null) BeginInvokeSafe(() => dd.Dispose());
             MaskBox.Focus();
         }
@@ -645,7 +693,7 @@ namespace DevExpress.XtraEditors
             Properties.RaiseQueryCloseUp(this, q);
             if (q.Cancel) return;
             accepting = true;
-            dropDown.Close(ToolStripDropDownCloseReason.ItemClicked);
+            dropDown.Dismiss();
         }
 
         /// <summary>Closes the popup keeping the old value.</summary>
@@ -653,7 +701,13 @@ namespace DevExpress.XtraEditors
         {
             if (!IsPopupOpen) return;
             accepting = false;
-            dropDown.Close(ToolStripDropDownCloseReason.Keyboard);
+            dropDown.Dismiss();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) { var dd = dropDown; closingToDispose = true; CancelPopup(); dd?.Dispose(); }
+            base.Dispose(disposing);
         }
 
     }

@@ -19,6 +19,17 @@ namespace DevExpress.XtraEditors
         public UserLookAndFeel LookAndFeel { get; }
         /// <summary>Whether the caption bar shows the close box (the form's control box).</summary>
         public bool CloseBox { get { return ControlBox; } set { ControlBox = value; } }
+
+        /// <summary>
+        /// The old scaling base stands for the form's font as Windows measures it; Mono measures
+        /// fonts wider, and would grow the form and its parts at each showing (a main window laid
+        /// out for 5x13 by a third), so the base is the font's own size and the form keeps its size.
+        /// </summary>
+        public override Size AutoScaleBaseSize
+        {
+            get { return Size.Round(GetAutoScaleSize(Font)); }
+            set { base.AutoScaleBaseSize = value; }
+        }
     }
 
     /// <summary>A user control with look-and-feel settings.</summary>
@@ -92,6 +103,23 @@ namespace DevExpress.XtraEditors
 
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); if (autoSizeMode == LabelAutoSizeMode.Vertical) FitHeight(); }
         protected override void OnResize(EventArgs e) { base.OnResize(e); if (autoSizeMode == LabelAutoSizeMode.Vertical) FitHeight(); }
+
+        /// <summary>
+        /// A label of a fixed size shows its text cut at its edges, as a line lower than its font
+        /// would be (Mono's Label leaves out a line that doesn't wholly fit).
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (AutoSize || Image != null) { base.OnPaint(e); return; }
+            int a = (int)TextAlign;
+            using (var brush = new SolidBrush(Enabled ? ForeColor : SystemColors.GrayText))
+            using (var format = new StringFormat())
+            {
+                format.Alignment = (a & 0x444) != 0 ? StringAlignment.Far : (a & 0x222) != 0 ? StringAlignment.Center : StringAlignment.Near;
+                format.LineAlignment = a >= 0x100 ? StringAlignment.Far : a >= 0x10 ? StringAlignment.Center : StringAlignment.Near;
+                e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+            }
+        }
     }
 
     /// <summary>A label that shows its text as a link.</summary>

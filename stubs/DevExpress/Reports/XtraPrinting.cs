@@ -155,12 +155,15 @@ namespace DevExpress.XtraPrinting
             stream.Write(bytes, 0, bytes.Length);
         }
 
-        /// <summary>Shows the text of a document in a plain window.</summary>
+        /// <summary>Shows the text of a document in a plain window, which Escape or its context menu's Close closes.</summary>
         public static Form Preview(string title, string text)
         {
-            Form f = new Form { Text = title ?? string.Empty, Width = 800, Height = 600, StartPosition = FormStartPosition.CenterScreen };
+            Form f = new Form { Text = title ?? string.Empty, Width = 800, Height = 600, StartPosition = FormStartPosition.CenterScreen, KeyPreview = true };
             TextBox box = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = text ?? string.Empty };
+            box.ContextMenuStrip = new ContextMenuStrip();
+            box.ContextMenuStrip.Items.Add("Close", null, (s, e) => f.Close());
             f.Controls.Add(box);
+            f.KeyDown += (s, e) => { if (e.KeyCode == Keys.Escape) f.Close(); };
             return f;
         }
     }

@@ -15,6 +15,7 @@ namespace QuadaNix
         public LeiekontraktUI(cNodeType jtnode, string sevent, bool docked)
             : base(ActiveDatabase.DatabaseHandler, jtnode, "LEALEASE", sevent)
         {
+            ShowInvoices();
         }
 
         public new void UpdateForm(cNodeType jtnode)
@@ -22,6 +23,28 @@ namespace QuadaNix
             if (jtnode != null)
             {
                 GetData(jtnode.NodeCode);
+                ShowInvoices();
+            }
+        }
+
+        /// <summary>
+        /// A saved contract's invoices (FakturaHistorikk: its invoicing basis, generated from the
+        /// contract, and its posted invoices) on the layout's tab FAKTURAHISTORIKK.
+        /// </summary>
+        private void ShowInvoices()
+        {
+            FDVSQL.Objektklasser.LeieKontrakt contract = dbval_object as FDVSQL.Objektklasser.LeieKontrakt;
+            DevExpress.XtraTab.XtraTabControl tabs = pan_detpanel == null ? null : pan_detpanel.PanTabControl as DevExpress.XtraTab.XtraTabControl;
+            if (tabs == null || contract == null || contract.DSObject.Tables["lealease"].Rows.Count == 0 || contract.DSObject.Tables["lealease"].Rows[0].RowState == System.Data.DataRowState.Added)
+                return;
+            foreach (DevExpress.XtraTab.XtraTabPage page in tabs.TabPages)
+            {
+                if (page.Name == "FAKTURAHISTORIKK")
+                {
+                    while (page.Controls.Count > 0)
+                        page.Controls[0].Dispose();
+                    page.Controls.Add(new Egenskapsbilder.FakturaHistorikk(contract) { Dock = System.Windows.Forms.DockStyle.Fill });
+                }
             }
         }
 

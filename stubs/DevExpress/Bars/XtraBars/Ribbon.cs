@@ -219,6 +219,24 @@ namespace DevExpress.XtraBars.Ribbon
         public void BeginInit() { }
         public void EndInit() { MarkDirty(); }
 
+        /// <summary>
+        /// A ribbon sizes itself, whatever height it is given: the application button's strip,
+        /// and under it the page tabs when it has a page to show.
+        /// </summary>
+        int FittedHeight
+        {
+            get
+            {
+                if (Pages != null) foreach (var p in Pages) if (p.Visible) return top.Height + 75;
+                return top.Height;
+            }
+        }
+
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            base.SetBoundsCore(x, y, width, FittedHeight, specified);
+        }
+
         void ShowApplicationMenu(object sender, EventArgs e)
         {
             ApplicationButtonClick?.Invoke(this, EventArgs.Empty);
@@ -268,6 +286,7 @@ namespace DevExpress.XtraBars.Ribbon
             }
             rebuilding = false;
             ResumeLayout();
+            Height = FittedHeight;
         }
     }
 

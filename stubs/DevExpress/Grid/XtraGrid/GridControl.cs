@@ -136,7 +136,7 @@ namespace DevExpress.XtraGrid
         public void ExportToHtml(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToPdf(string filePath) { ExportTo(filePath, "\t"); }
         public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }
-        public void ShowPrintPreview() { }
+        public void ShowPrintPreview() { DevExpress.XtraPrinting.PlainExport.Preview(Name, string.Join(Environment.NewLine, Lines("\t"))).Show(); }
 
         /// <summary>Writes the visible columns and rows of the main view as separated text.</summary>
         private void ExportTo(string filePath, string separator)
@@ -144,7 +144,7 @@ namespace DevExpress.XtraGrid
             System.IO.File.WriteAllLines(filePath, Lines(separator));
         }
 
-        /// <summary>The captions of the main view's visible columns, then each row's display texts.</summary>
+        /// <summary>The captions of the main view's visible columns, then each row's display texts (the selected rows' only where the grid view's print options say so).</summary>
         internal List<string> Lines(string separator)
         {
             ColumnView view = mainView as ColumnView;
@@ -154,8 +154,11 @@ namespace DevExpress.XtraGrid
                 List<string> cells = new List<string>();
                 foreach (Columns.GridColumn c in view.VisibleColumns) cells.Add(c.GetCaption());
                 lines.Add(string.Join(separator, cells));
+                Views.Grid.GridView grid = view as Views.Grid.GridView;
+                List<int> selected = grid != null && grid.OptionsPrint.PrintSelectedRowsOnly ? new List<int>(view.GetSelectedRows()) : null;
                 for (int i = 0; i < view.RowCount; i++)
                 {
+                    if (selected != null && !selected.Contains(i)) continue;
                     cells.Clear();
                     foreach (Columns.GridColumn c in view.VisibleColumns) cells.Add(view.GetRowCellDisplayText(i, c));
                     lines.Add(string.Join(separator, cells));

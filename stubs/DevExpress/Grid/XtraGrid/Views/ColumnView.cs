@@ -9,7 +9,8 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
         public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
         public ShowButtonModeEnum ShowButtonMode { get; set; }
-        public object DataSource { get { return GridControl != null ? GridControl.DataSource : null; } }
+        /// <summary>The list the view shows: a table's DataView, a list itself.</summary>
+        public object DataSource { get { return List; } }
         public void BeginSort() { BeginUpdate(); }
         public void EndSort() { EndUpdate(); }
 
