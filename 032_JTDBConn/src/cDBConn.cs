@@ -241,7 +241,8 @@ namespace JTDBConn
 
         // The program's newer classes hold a DatabaseHandler where the SeldaNex and WELDEBEX classes
         // that they create take a cDBConn, and the other way round: each side gets a connection of
-        // the same login to the same database, one for each instance.
+        // the same login to the same database, one for each instance, and the pair converts back
+        // to the instance it was made for.
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<CommonLibraries.DatabaseManager.DatabaseHandler, cDBConn> handlerconns =
             new System.Runtime.CompilerServices.ConditionalWeakTable<CommonLibraries.DatabaseManager.DatabaseHandler, cDBConn>();
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<cDBConn, CommonLibraries.DatabaseManager.DatabaseHandler> connhandlers =
@@ -251,18 +252,28 @@ namespace JTDBConn
         {
             if (handler == null)
                 return null;
-            return handlerconns.GetValue(handler, h => h.IsOSUser
-                ? new cDBConn(h.DatabaseName, h.ProviderType, h.Provider)
-                : new cDBConn(h.DatabaseUser, h.DatabaseName, h.Password, h.ProviderType, h.Provider));
+            return handlerconns.GetValue(handler, h =>
+            {
+                cDBConn pair = h.IsOSUser
+                    ? new cDBConn(h.DatabaseName, h.ProviderType, h.Provider)
+                    : new cDBConn(h.DatabaseUser, h.DatabaseName, h.Password, h.ProviderType, h.Provider);
+                connhandlers.Add(pair, h);
+                return pair;
+            });
         }
 
         public static implicit operator CommonLibraries.DatabaseManager.DatabaseHandler(cDBConn conn)
         {
             if (conn == null)
                 return null;
-            return connhandlers.GetValue(conn, c => c.IsOSUser
-                ? new CommonLibraries.DatabaseManager.DatabaseHandler(c.DBDB, c.DBProviderType, c.DBProvider)
-                : new CommonLibraries.DatabaseManager.DatabaseHandler(c.DBJTUser, c.DBDB, c.DBPass, c.DBProviderType, c.DBProvider));
+            return connhandlers.GetValue(conn, c =>
+            {
+                CommonLibraries.DatabaseManager.DatabaseHandler pair = c.IsOSUser
+                    ? new CommonLibraries.DatabaseManager.DatabaseHandler(c.DBDB, c.DBProviderType, c.DBProvider)
+                    : new CommonLibraries.DatabaseManager.DatabaseHandler(c.DBJTUser, c.DBDB, c.DBPass, c.DBProviderType, c.DBProvider);
+                handlerconns.Add(pair, c);
+                return pair;
+            });
         }
 
         /// <summary>

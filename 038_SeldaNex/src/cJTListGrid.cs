@@ -2452,9 +2452,9 @@ namespace SeldaNex
 
         protected override void Dispose(bool disposing)
         {
-           // The layout is saved on dispose only if it was not saved already and the database
-           // connection reports OK.
-           if (MainView != null && !layoutsaved)
+           // The layout is saved on dispose (not by the finalizer's thread, beside the window's
+           // use of the connection) only if it was not saved already and the connection reports OK.
+           if (disposing && MainView != null && !layoutsaved)
            {
                if (cActiveConn.ActiveConn.DBStatus() == "OK")
                {

@@ -1041,7 +1041,8 @@ namespace SeldaNex
             }
         }
 
-		private string s_omrfield;
+		// The area column that GetAreas lists: k1 outside the EBL code plan (set in the constructor).
+		private string s_omrfield = "k1";
 		private string s_searchwhere;
 		private string s_resselect;
         private string s_apptablename;

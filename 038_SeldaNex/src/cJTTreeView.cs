@@ -405,6 +405,13 @@ namespace SeldaNex
             {
                 return;
             }
+            // A moved individual refreshes the tree's node and its list, as the list's own move
+            // ends in (QuadaNix's cJTListGrid.ListUpdated), instead of coming back as a new move.
+            if (s_type.IndexOf("MoveIndivid") > -1)
+            {
+                RefreshTree();
+                return;
+            }
             TreeUpdated(e);
         }
 

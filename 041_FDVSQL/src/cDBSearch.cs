@@ -62,7 +62,20 @@ namespace FDVSQL
             }
             else if ((s_cat == "U" || s_cat == "BRUKSRETT" || s_cat == "R" || s_cat == "EIENDOM" || s_cat == "ADM" || s_cat == "K" || s_cat == "DP"))
             {
-                s_rt = WELDEBEX.cEquipment.AdvancedSearch(activeconn, ref ds, qry_list, s_cat);
+                // WELDEBEX's equipment search reads its own version of the search fields (a saved
+                // search listed from the navigator comes with FDVSQL's): the same fields, copied.
+                ArrayList older = null;
+                if (qry_list != null)
+                {
+                    older = new ArrayList();
+                    foreach (object pq in qry_list)
+                    {
+                        object opq = new WELDEBEX.cObject.PanQuery();
+                        JTLib.cFunctions.CopyFields(pq, opq);
+                        older.Add(opq);
+                    }
+                }
+                s_rt = WELDEBEX.cEquipment.AdvancedSearch(activeconn, ref ds, older, s_cat);
             }
             else if (s_cat == "J" || s_cat == "JH" || s_cat == "JA")
             {

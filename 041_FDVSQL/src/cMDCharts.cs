@@ -141,6 +141,10 @@ namespace FDVSQL
             try
             {
                 ds_object = new DataSet();
+                // The code reads the upper-case column FRAARPROFIL as "fraarprofil": found only where the
+                // culture takes "AA" for "aa" ignoring case; Mono's Norwegian collation doesn't.
+                if (string.Compare("AA", "aa", ds_object.Locale, System.Globalization.CompareOptions.IgnoreCase) != 0)
+                    ds_object.Locale = System.Globalization.CultureInfo.InvariantCulture;
                 t256kurve_maler_DataSet(ref ds_object, "t256kurve_maler");
                 chartdata_DataSet(ref ds_object, "chartdata");
 

@@ -66,6 +66,7 @@ namespace TordaBex.Tests
 
         readonly Dictionary<FieldInfo, object> kept = new Dictionary<FieldInfo, object>();
         readonly DatabaseHandler active = ActiveDatabase.DatabaseHandler;
+        readonly JTDBConn.cDBConn activeconn = JTDBConn.cActiveConn.ActiveConn;
         readonly Timer closer = new Timer { Interval = 300 };
         // The dialogs answered, with the time of their answer; Answering's answer meanwhile.
         readonly Dictionary<Form, DateTime> answered = new Dictionary<Form, DateTime>();
@@ -452,10 +453,23 @@ namespace TordaBex.Tests
             closer.Dispose();
             if (Form != null && !Form.IsDisposed)
                 Form.Dispose();
+            // The log-on's connections: the handler, its pair on the JT layer (cDBConn's conversion,
+            // which JTLib's start data take) and cActiveConn's, when a test logged on anew (else
+            // they stay open until collected).
             if (ActiveDatabase.DatabaseHandler != null && ActiveDatabase.DatabaseHandler != active)
+            {
+                ((JTDBConn.cDBConn)ActiveDatabase.DatabaseHandler).Dispose();
                 ActiveDatabase.DatabaseHandler.Dispose();
+            }
+            if (JTDBConn.cActiveConn.ActiveConn != null && JTDBConn.cActiveConn.ActiveConn != activeconn)
+                JTDBConn.cActiveConn.ActiveConn.Dispose();
             foreach (var field in kept)
                 field.Key.SetValue(null, field.Value);
+            // What the windows left is finalized here, while this thread waits: their fonts,
+            // deleted on the finalizer thread while the next test's windows draw, ended the test
+            // host (libgdiplus is not thread-safe).
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 

@@ -130,21 +130,6 @@ namespace TordaBex.Tests
             return objectid;
         }
 
-        /// <summary>An item of equipment at the first level; its objid.</summary>
-        static int NewEquipment()
-        {
-            int equipment = DatabaseStandIn.NewNumber();
-            DatabaseStandIn.Insert(ActiveDatabase.DatabaseHandler, "utstyr", "objid", "int", equipment, "navn", "varchar2", "Pumpe", "kategori", "varchar2", "U",
-                "nivaa", "int", 1, "k1", "varchar2", DatabaseStandIn.NewKey("A"), "k2", "varchar2", ".", "k3", "varchar2", ".");
-            return equipment;
-        }
-
-        /// <summary>The equipment's node as the explorer hands it to cJTEvent.</summary>
-        static WELDEBEX.cNodeType EquipmentNode(int equipment)
-        {
-            return new WELDEBEX.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U", NodeType = "UTSTYR", NodeLevel = 1 };
-        }
-
         // The list that an Outlook stand-in collection (a folder's subfolders or items) keeps.
         static IList Held(object collection)
         {
@@ -277,67 +262,6 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// NewRel_Doc / NewRel_Image (Edit tab, on an item of equipment): the file the user picks
-        /// is stored as a document under DocumentDBPath or an image under ImageDBPath and related
-        /// to the equipment (t114dok_utstyr), and both stay saved (read on a connection of its own).
-        /// </summary>
-        [Theory]
-        [InlineData("NewRel_Doc", ".txt", "documents", "Dokument")]
-        [InlineData("NewRel_Image", ".png", "images", "BILDE")]
-        public void NewRelationStoresThePickedFileRelatedToTheEquipment(string command, string extension, string store, string regsom)
-        {
-            string folder;
-            using (var start = Open(out folder))
-            {
-                int equipment = NewEquipment();
-                string file = Path.Combine(folder, DatabaseStandIn.NewKey("rel") + extension);
-                using (var bitmap = new System.Drawing.Bitmap(3, 3))
-                    bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
-                start.Answer = PickFile(file);
-                start.Prompts.Clear();
-                new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent(command, new ArrayList { EquipmentNode(equipment) });
-                start.CloseDialogs();
-                Assert.Empty(start.Prompts);
-                DataRow doc = (DataRow)Assert.Single(Committed("select d.reg_som from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment).Rows);
-                Assert.Equal(regsom, doc["reg_som"].ToString());
-                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Directory.GetFiles(Path.Combine(folder, store)).Single()));
-            }
-            Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// NewRel_DocFromDB / NewRel_ImageFromDB (Edit tab, on an item of equipment): the register
-        /// of documents or images (cLOV over the explorer) opens, the user returns the stored one
-        /// its list shows, and it is related to the equipment (t114dok_utstyr) and stays saved.
-        /// </summary>
-        [Theory]
-        [InlineData("NewRel_DocFromDB", "D")]
-        [InlineData("NewRel_ImageFromDB", "I")]
-        public void NewRelationFromTheRegisterRelatesThePickedOneToTheEquipment(string command, string category)
-        {
-            string folder;
-            using (var start = Open(out folder))
-            {
-                int equipment = NewEquipment();
-                int objectid = category == "I" ? NewImage(folder, "Tavlerom", 2) : NewDocument(folder, "Tekst");
-                var ds = new DataSet();
-                Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataSet(ds, "t110dok_dokument", "select * from t110dok_dokument where objectid = " + objectid));
-                start.Prompts.Clear();
-                start.Answering<SeldaNex.cLOV, string>(f => true, register =>
-                {
-                    var explorer = Field<QuadaNix.cJTExplorerTL>(register, "jtexplorer");
-                    explorer.ExplorerEvent(explorer, new FDVSQL.cJTSearchEventArgs("ShowSearchInExplorer", ds, category));
-                    explorer.ExplorerEvent(register, new FDVSQL.cJTEventArgs("Exit_Return"));
-                }, () => new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent(command, new ArrayList { EquipmentNode(equipment) }));
-                start.CloseDialogs();
-                Assert.Empty(start.Prompts);
-                DataRow rel = (DataRow)Assert.Single(Committed("select d.objectid from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment).Rows);
-                Assert.Equal(objectid.ToString(), rel["objectid"].ToString());
-            }
-            Directory.Delete(folder, true);
-        }
-
-        /// <summary>
         /// ShowObject on an image (the explorer hands the chosen nodes to SeldaNex.cJTEvent) with
         /// the program's own viewer: cShowPicture opens on the stored image.
         /// </summary>
@@ -389,45 +313,6 @@ namespace TordaBex.Tests
                 Assert.IsType<QuadaNix.cJTGridView>(list.MainView);
                 Assert.Equal("Details", FDVLib.cStartData.ImageDefaultViewType);
                 Assert.Empty(start.Prompts);
-            }
-            Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// SetCheckOutPath: the folder the user picks becomes the user's check-out folder
-        /// (t11bruker.dok_sjekkut_sti).
-        /// </summary>
-        [Fact]
-        public void SetCheckOutPathSavesTheChosenFolderForTheUser()
-        {
-            string folder;
-            using (var start = Open(out folder))
-            {
-                string user = FDVLib.cStartData.JTUser.Replace("'", "''");
-                object before = Select("select dok_sjekkut_sti from t11bruker where brukerid = '" + user + "'").Rows[0][0];
-                start.Answer = form =>
-                {
-                    var dialog = form.GetType().Name == "DialogForm" ? form.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form) as FolderBrowserDialog : null;
-                    if (dialog == null) return false;
-                    dialog.SelectedPath = folder;
-                    Field<Button>(dialog, "okButton").PerformClick();
-                    return true;
-                };
-                try
-                {
-                    new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent("SetCheckOutPath");
-                    Assert.Equal(folder, Select("select dok_sjekkut_sti from t11bruker where brukerid = '" + user + "'").Rows[0][0].ToString());
-                }
-                finally
-                {
-                    // The log-on's user is shared by the tests: its folder is put back.
-                    JTDBConn.cDBConn conn = ActiveDatabase.DatabaseHandler;
-                    conn.NewInsertCommand("update t11bruker set dok_sjekkut_sti = ? where brukerid = ?");
-                    conn.NewParameterValue("Insert", "dok_sjekkut_sti", "varchar2", 500, before);
-                    conn.NewParameterValue("Insert", "brukerid", "varchar2", 255, FDVLib.cStartData.JTUser);
-                    int rows = 0;
-                    Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
-                }
             }
             Directory.Delete(folder, true);
         }
@@ -542,39 +427,6 @@ namespace TordaBex.Tests
                 Assert.True(window != null, string.Join(" | ", start.Prompts));
                 using (window)
                     Assert.Equal(objectid.ToString(), ((QuadaNix.cForm)Assert.IsType<SeldaNex.cDocForm>(window.ObjectForm)).FormObjectID);
-            }
-            Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// JTIDARelater (IDAObjid, IDATitle, IDADoctype, IDADocdate): on OK the archive document
-        /// gets its local record (dok_type IDA_REF, ekstern_ref the archive id), related to the
-        /// chosen equipment, and it stays saved (read on a connection of its own).
-        /// </summary>
-        [Fact]
-        public void IDARelaterSavesTheArchiveDocumentRelatedToTheChosenEquipment()
-        {
-            string folder;
-            using (var start = Open(out folder))
-            {
-                int equipment = NewEquipment();
-                string ida = DatabaseStandIn.NewKey("IDA");
-                var relate = Assert.IsType<QuadaNix.cJTRelateFromIDA>(Mode("JTIDARelater", "IDAObjid=" + ida, "IDATitle=Tilstandsrapport", "IDADoctype=Rapport", "IDADocdate=" + DateTime.Today.ToString("dd.MM.yyyy")));
-                var node = new FDVSQL.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U" };
-                typeof(QuadaNix.cJTObjectLOV).GetField("al_nodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(relate, new ArrayList { node });
-                start.Prompts.Clear();
-                typeof(QuadaNix.cJTRelateFromIDA).GetMethod("cJTRelateFromIDA_jtdialogok", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(relate, new object[] { relate, EventArgs.Empty });
-                start.CloseDialogs();
-                Assert.Empty(start.Prompts);
-                using (var other = new DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider))
-                {
-                    var ds = new DataSet();
-                    Assert.Equal("OK", other.GetDataSet(ds, "t", "select d.dok_tittel, d.dok_type, d.meta2 from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment + " and d.ekstern_ref = '" + ida + "'"));
-                    DataRow doc = (DataRow)Assert.Single(ds.Tables["t"].Rows);
-                    Assert.Equal("Tilstandsrapport", doc["dok_tittel"].ToString());
-                    Assert.Equal("IDA_REF", doc["dok_type"].ToString());
-                    Assert.Equal("Rapport", doc["meta2"].ToString());
-                }
             }
             Directory.Delete(folder, true);
         }
@@ -699,10 +551,11 @@ namespace TordaBex.Tests
                 user["rol_sup"] = "N";
                 user["media"] = "Les";
                 start.Prompts.Clear();
+                var before = Windows();
                 Explorer(start).ExplorerEvent(Explorer(start), new FDVSQL.cJTEventArgs("NewDBDoc_ImageDB"));
                 start.CloseDialogs();
                 Assert.Equal(new[] { "MessageBoxForm: : " + JTLib.cJTApplicationText.GetUserMessage("NOTPRIV") }, start.Prompts);
-                Assert.Empty(Windows());
+                Assert.Empty(Windows().Except(before));
                 Assert.Empty(Directory.GetFiles(Path.Combine(folder, "images")));
             }
             Directory.Delete(folder, true);

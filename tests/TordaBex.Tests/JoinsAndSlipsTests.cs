@@ -149,11 +149,13 @@ namespace TordaBex.Tests
         public void ExitSavesTheChangedPropertyWithItsObjectId()
         {
             string pro = DatabaseStandIn.NewKey("P");
-            using (var start = BehindLicence.Open("FENRIVIO"))
+            using (var start = BehindLicence.Open("ISYEiendom"))
             {
                 DatabaseStandIn.Insert(JTDBConn.cActiveConn.ActiveConn, "pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro);
                 var main = (SeldaNex.ISYMain)start.Form;
-                // (The main window would end the test run: it is made a window of its own.)
+                // (The main window's Exit, and FENRIVIO's, ends the application: its quit message,
+                // left in the test host's queue, would end the next dialog of a later test at once.
+                // ISYEiendom's window, made a window of its own, closes only itself.)
                 typeof(SeldaNex.ISYMain).GetField("b_ismainwindow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(main, false);
                 main.Show();
                 User.Module(main, "Eiendommer");

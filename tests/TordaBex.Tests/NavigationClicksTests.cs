@@ -36,8 +36,9 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Equipment register: New in the context menu of level 1 equipment offers the level below
-        /// by its name (Delanlegg) and opens the equipment window, whose Save refuses the new
+        /// Equipment register: Properties with nothing selected opens nothing; New in the context
+        /// menu of level 1 equipment offers the level below by its name (Delanlegg) and opens the
+        /// equipment window, whose Save refuses the new
         /// equipment without its code at its level (it would be its parent again) and saves it
         /// with one, under its parent at level 2; the plant's tree then lists it under its parent.
         /// </summary>
@@ -50,6 +51,8 @@ namespace TordaBex.Tests
                 var main = (SeldaNex.ISYMain)start.Form;
                 int parent = NewEquipment(DatabaseStandIn.NewKey("Anlegg"));
                 User.Module(main, "Anlegg");
+                // Properties with nothing selected yet opens nothing (and tells of no error).
+                User.Click(main, "Get");
                 User.Node(main, "50", parent.ToString());
                 var menu = User.Tree(main).ContextMenuStrip;
                 User.Menu(User.Tree(main), "New_Equip");
@@ -82,27 +85,14 @@ namespace TordaBex.Tests
             using (var start = BehindLicence.Open("FENRIVIO"))
             {
                 var main = (SeldaNex.ISYMain)start.Form;
-                var conn = JTDBConn.cActiveConn.ActiveConn;
-                int equipment = NewEquipment(DatabaseStandIn.NewKey("Pumpe"), true), individual = DatabaseStandIn.NewNumber();
-                DatabaseStandIn.Insert(conn, "t243individ", "objectid", "int", individual, "funksjon_objectid", "int", equipment, "navn", "varchar2", "Pumpe SN" + individual, "status_k", "varchar2", "A", "timestamp", "int", 1);
-                DatabaseStandIn.Insert(conn, "t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "LAGER " + store);
-                User.Module(main, "Anlegg");
-                User.Node(main, "50", equipment.ToString());
+                int individual, equipment = EquipmentWithIndividual(main, store, out individual);
                 var stores = new System.Collections.Generic.List<string>();
                 start.Answering<Form, object>(f => f is FDVUserMessage.cJTWarning || f.GetType().Name == "MessageBoxForm" || f is SeldaNex.cLOV, f =>
                 {
                     if (f is FDVUserMessage.cJTWarning)
                         WindowParts.All<Button>(f).First(b => b.DialogResult == DialogResult.OK).PerformClick();
                     else if (f is SeldaNex.cLOV)
-                    {
-                        var tree = WindowParts.All<SeldaNex.cLOVTree>(f).First();
-                        Assert.NotEqual(IntPtr.Zero, tree.Handle);
-                        TreeNode root = tree.Nodes[0];
-                        root.Expand();
-                        stores.AddRange(root.Nodes.Cast<TreeNode>().Select(n => n.Name));
-                        tree.SelectedNode = root.Nodes.Cast<TreeNode>().First(n => n.Name == store);
-                        User.Press(WindowParts.Field<Control>(f, "btnOK"));
-                    }
+                        stores.AddRange(ChooseStore(f, store));
                     else
                         WindowParts.All<Button>(f).First(b => b.Text.Replace("&", "") == "No").PerformClick();
                 }, () =>
@@ -112,6 +102,37 @@ namespace TordaBex.Tests
                 });
                 Assert.Contains(store, stores);
                 Assert.Equal("0", Text("select count(*) from utstyr where objid = " + equipment));
+                Assert.Equal("0|" + store, Text("select nvl(funksjon_objectid, 0) || '|' || (select max(til_reslager_k) from t244individ_historikk where objectid = " + individual + ") from t243individ where objectid = " + individual));
+                start.CloseDialogs();
+                Assert.Equal("", string.Join("\n", start.Prompts));
+            }
+        }
+
+        /// <summary>
+        /// Equipment register: equipment that follows its individual gets the ribbon's Move to
+        /// store, which offers the stores (Lager) and, with the date of the move, puts the
+        /// individual into the store chosen there (its history tells of the move).
+        /// </summary>
+        [Fact]
+        public void IndividualOfTheEquipmentIsMovedToTheStoreChosen()
+        {
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 8).ToUpper();
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                int individual;
+                EquipmentWithIndividual(main, store, out individual);
+                start.Answering<Form, object>(f => f is SeldaNex.cLOV || f is QuadaNix.cJTChooseDate, f =>
+                {
+                    if (f is SeldaNex.cLOV)
+                        ChooseStore(f, store);
+                    else
+                        WindowParts.Field<Button>(f, "btn_ok").PerformClick();
+                }, () =>
+                {
+                    User.Click(main, "MoveIndivid_MoveToStore");
+                    return null;
+                });
                 Assert.Equal("0|" + store, Text("select nvl(funksjon_objectid, 0) || '|' || (select max(til_reslager_k) from t244individ_historikk where objectid = " + individual + ") from t243individ where objectid = " + individual));
                 start.CloseDialogs();
                 Assert.Equal("", string.Join("\n", start.Prompts));
@@ -154,7 +175,7 @@ namespace TordaBex.Tests
         /// window, whose Save refuses it without its code (mandatory) and saves it with one; the
         /// tree lists it by its name, and New building in its menu saves a building under it,
         /// which the property's node lists, and New floor in the building's menu a floor of the
-        /// building. The property's card (its link in the explorer) saves a new name through its
+        /// building, which the building's node lists. The property's card (its link in the explorer) saves a new name through its
         /// toolbar's Save.
         /// </summary>
         [Fact]
@@ -195,6 +216,7 @@ namespace TordaBex.Tests
                 User.Click(window, "Save");
                 window.Close();
                 Assert.Equal("ETASJE 1", Text("select description from probldfloor where probld_code = '" + bld + "' and probldfloor_code = 'E1'"));
+                Assert.Equal("PROBLDFLOOR", ((WELDEBEX.cNodeType)User.Node(main, "Alle eiendommer", pro, bld, "ETASJE 1").Tag).ObjectCategory);
 
                 // The card's link opens the whole card in its window, whose toolbar saves it.
                 User.Node(main, "Alle eiendommer", pro);
@@ -319,6 +341,61 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Search: the search module (Søk) asks for a search to be ticked when none is; with its
+        /// search of properties (Eiendom) ticked it finds a property by its name, and the found row
+        /// opens it. Lagrede søk offers the user's saved search (as the list's Save search stores
+        /// it), whose link lists the equipment it finds.
+        /// </summary>
+        [Fact]
+        public void PropertyIsFoundBySearchAndASavedSearchRunsFromSavedSearches()
+        {
+            string pro = DatabaseStandIn.NewKey("P").ToUpper(), name = DatabaseStandIn.NewKey("LAGRET").ToUpper();
+            int index = 100001 + DatabaseStandIn.NewNumber();
+            using (var owner = Owner())
+                DatabaseStandIn.Insert(owner, "brukersporringer", "brukerid", "varchar2", DatabaseStandIn.User.ToUpper(), "indeks", "int", index, "kategori", "varchar2", "U", "apptype", "varchar2", "FENRIVIO",
+                    "navn", "varchar2", name, "objtabell", "varchar2", "utstyr", "objvariant", "varchar2", "SEARCH", "sql_tekst", "varchar2", "[utstyr;navn;VARCHAR2;" + name + "]");
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    DatabaseStandIn.Insert(JTDBConn.cActiveConn.ActiveConn, "pro", "pro_code", "varchar2", pro, "name", "varchar2", "EIENDOM " + pro);
+                    NewEquipment(name);
+                    User.Module(main, "Search");
+                    var search = WindowParts.All<SeldaNex.cSearch>(User.Navigator(main).ActiveGroup.ControlContainer).First();
+                    var modules = WindowParts.All<DevExpress.XtraEditors.CheckEdit>(search).ToList();
+                    modules.ForEach(m => m.Checked = false);
+                    WindowParts.Field<Control>(search, "txb_search1").Text = "EIENDOM " + pro;
+                    User.Press(WindowParts.Field<Control>(search, "btn_search"));
+                    start.CloseDialogs();
+                    Assert.Equal("MessageBoxForm: : " + JTLib.cJTApplicationText.GetUserMessage("NOSEARCHCHOSEN"), string.Join("\n", start.Prompts));
+                    start.Prompts.Clear();
+                    modules.Single(m => m.Text == "Eiendom").Checked = true;
+                    User.Press(WindowParts.Field<Control>(search, "btn_search"));
+                    User.Row(User.List(main), pro, true);
+                    var window = User.Window();
+                    Assert.Equal("EIENDOM " + pro, WindowParts.All<DevExpress.XtraEditors.TextEdit>(window).Single(c => c.Name == "name").Text);
+                    window.Close();
+
+                    var saved = User.Module(main, "Shortcuts");
+                    User.Link(WindowParts.Field<SeldaNex.cJTListGrid>(WindowParts.All<SeldaNex.cSearch>(saved.ControlContainer).First(), "usr_queries"), name, "navn");
+                    User.Row(User.List(main), name);
+                    start.CloseDialogs();
+                    Assert.Equal("", string.Join("\n", start.Prompts));
+                }
+            }
+            finally
+            {
+                using (var owner = Owner())
+                {
+                    int rows = 0;
+                    owner.NewNonQueryCommand("delete from brukersporringer where indeks = " + index);
+                    owner.ExecuteNonQuerySQL(ref rows);
+                }
+            }
+        }
+
         static CommonLibraries.DatabaseManager.DatabaseHandler Owner()
         {
             return new CommonLibraries.DatabaseManager.DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
@@ -335,6 +412,33 @@ namespace TordaBex.Tests
         /// Level 1 equipment of its own under the plant's root (parent 50), its lower levels' codes
         /// "." as the program writes them; with <paramref name="individuals"/> it follows individuals.
         /// </summary>
+        // Equipment of the plant (level 1) that follows its individual, the individual on it and a
+        // store, the equipment selected in the plant's tree.
+        static int EquipmentWithIndividual(SeldaNex.ISYMain main, string store, out int individual)
+        {
+            var conn = JTDBConn.cActiveConn.ActiveConn;
+            int equipment = NewEquipment(DatabaseStandIn.NewKey("Pumpe"), true);
+            individual = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(conn, "t243individ", "objectid", "int", individual, "funksjon_objectid", "int", equipment, "navn", "varchar2", "Pumpe SN" + individual, "status_k", "varchar2", "A", "timestamp", "int", 1);
+            DatabaseStandIn.Insert(conn, "t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "LAGER " + store);
+            User.Module(main, "Anlegg");
+            User.Node(main, "50", equipment.ToString());
+            return equipment;
+        }
+
+        // The stores' list (its root, Lager, expanded): the store chosen and OK pressed; the stores it offered.
+        static string[] ChooseStore(Form lov, string store)
+        {
+            var tree = WindowParts.All<SeldaNex.cLOVTree>(lov).First();
+            Assert.NotEqual(IntPtr.Zero, tree.Handle);
+            TreeNode root = tree.Nodes[0];
+            root.Expand();
+            string[] stores = root.Nodes.Cast<TreeNode>().Select(n => n.Name).ToArray();
+            tree.SelectedNode = root.Nodes.Cast<TreeNode>().First(n => n.Name == store);
+            User.Press(WindowParts.Field<Control>(lov, "btnOK"));
+            return stores;
+        }
+
         static int NewEquipment(string name, bool individuals = false)
         {
             int objid = DatabaseStandIn.NewNumber();

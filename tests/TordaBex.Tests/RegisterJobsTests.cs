@@ -273,39 +273,6 @@ namespace TordaBex.Tests
             Field<Button>(box, "btn_ok").PerformClick();
         }
 
-        /// <summary>
-        /// A document link added on the property card's document tab (the docked card's "Vis
-        /// detaljer" opens the full card in its own window; NewRel_DocLink: the link, then its
-        /// name) is registered and related to the property (objekt_rel_tekst, PRO_DOC) when the
-        /// card is saved. (SeldaNex's cJTSaveDocObject hands back WELDEBEX's nodes, which the card
-        /// reads as FDVSQL's.)
-        /// </summary>
-        [Fact]
-        public void DocumentLinkIsRelatedToTheProperty()
-        {
-            string pro = DatabaseStandIn.NewKey("P");
-            Insert("pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber());
-            var node = Node("PRO", pro);
-            node.ShowDetailForm = true;
-            var card = Select<QuadaNix.EiendomUI>(node);
-            string link = "http://dokumenter.example/" + DatabaseStandIn.NewKey("d") + ".pdf";
-            string title = DatabaseStandIn.NewKey("Skjote ");
-            string related = null;
-            Answer<QuadaNix.cJTRibbonFormWindow, string>(w => All<QuadaNix.EiendomUI>(w).Any(), w =>
-            {
-                var full = All<QuadaNix.EiendomUI>(w).Single();
-                Answer<SeldaNex.cJTInputBox, string>(b => true, b => GiveLink(b, link, title),
-                    () => { Tool(Field<QuadaNix.cJTDetailGridControl>(full, "griddoc"), "NewRel_DocLink"); return ""; });
-                DataRow rel = full.FormDataSet.Tables["objekt_rel_tekst_d"].Rows.Cast<DataRow>().SingleOrDefault(r => r.RowState != DataRowState.Deleted && r["dok_tittel"].ToString() == title);
-                related = rel == null ? null : rel["kode_1"].ToString();
-                full.SaveForm();
-                w.Close();
-            }, () => { typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(All<SeldaNex.cJTLinkLabel>(card).Single(), new object[] { EventArgs.Empty }); return ""; });
-            Assert.True(pro == related, "related to " + related + "; prompts: " + string.Join(" | ", start.Prompts));
-            Assert.True(link == Text("select d.dok_filnavn from objekt_rel_tekst r, t110dok_dokument d where to_char(d.objectid) = r.kode_2 and r.reltype = 'PRO_DOC' and r.kode_1 = '" + pro + "'"), "document of the relation: " + Text("select kode_2 from objekt_rel_tekst where reltype = 'PRO_DOC' and kode_1 = '" + pro + "'") + "; prompts: " + string.Join(" | ", start.Prompts));
-            NoPrompts();
-        }
-
         // The rows of the explorer's lists (each cell as text).
         List<string[]> ListRows()
         {
@@ -438,67 +405,6 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// New_Equip on an equipment folder (level 1) opens a new item of equipment in the property
-        /// window (cObjectWindow with cEquipForm); its name filled in and saved, it is read back
-        /// under the folder at level 2.
-        /// </summary>
-        [Fact]
-        public void NewEquipmentIsMadeAndSaved()
-        {
-            int folder = NewEquipment("Anlegg A", "U", 1);
-            string name = DatabaseStandIn.NewKey("Ny vifte ");
-            var node = OldNode("U", folder.ToString());
-            node.NodeLevel = 1;
-            Assert.Equal("CallForm_New_Equip", Event("New_Equip", node));
-            var window = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().LastOrDefault(w => !w.IsDisposed);
-            Assert.True(window != null, string.Join(" | ", start.Prompts));
-            using (window)
-            {
-                var form = Assert.IsType<SeldaNex.cEquipForm>(window.ObjectForm);
-                // (The user gives the new item its name and its code at its level.)
-                DataRow row = form.FormDataSet.Tables["utstyr"].Rows[0];
-                Assert.Equal(folder + "|2", row["parent_objid"] + "|" + row["nivaa"]);
-                string code = DatabaseStandIn.NewKey("N").Substring(0, 10);
-                row["navn"] = name;
-                row["k2"] = code;
-                row["utstyr_k"] = code;
-                Assert.True(Answer("Yes", () => form.Save()), string.Join(" | ", start.Prompts));
-            }
-            Assert.Equal(folder + "|2", Text("select parent_objid || '|' || nivaa from utstyr where navn = '" + name + "'"));
-        }
-
-        // An individual (t243individ) on an equipment function.
-        int NewIndividual(int function)
-        {
-            int individual = DatabaseStandIn.NewNumber();
-            Insert("t243individ", "objectid", "int", individual, "funksjon_objectid", "int", function, "navn", "varchar2", "Pumpe SN" + individual, "status_k", "varchar2", "A", "timestamp", "int", 1);
-            return individual;
-        }
-
-        /// <summary>
-        /// The ribbon's MoveIndivid_MoveToStore on an individual that sits on an equipment function
-        /// (the store picked in the list of stores, the date dialog confirmed) moves it into that
-        /// store: it leaves its function and the history row names the store (cIndividual.Move).
-        /// </summary>
-        [Fact]
-        public void IndividualIsMovedToAStore()
-        {
-            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
-            Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
-            int function = NewEquipment("Pumpefunksjon 2");
-            int individual = NewIndividual(function);
-            string result = Answer<SeldaNex.cLOV, string>(l => true, l =>
-            {
-                typeof(SeldaNex.cLOV).GetField("chosennodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, new ArrayList { OldNode("LAGER", store) });
-                l.DialogResult = DialogResult.OK;
-            }, () => Answer<QuadaNix.cJTChooseDate, string>(d => true, d => d.DialogResult = DialogResult.OK,
-                () => Event("MoveIndivid_MoveToStore", OldNode("C", individual.ToString()))));
-            Assert.True("MoveIndivid_MoveToStore" == result, result + "; prompts: " + string.Join(" | ", start.Prompts));
-            Assert.Equal("0", Text("select funksjon_objectid from t243individ where objectid = " + individual));
-            Assert.Equal(function + "|" + store, Text("select fra_funksjon_objectid || '|' || til_reslager_k from t244individ_historikk where objectid = " + individual));
-        }
-
-        /// <summary>
         /// MoveIndivid_MoveToPlant on an individual that lies in a store (answered yes, the
         /// function picked in the list, the date dialog confirmed) puts it on that function, in
         /// use (A), with a history row of the move (cIndividual.Move).
@@ -558,23 +464,6 @@ namespace TordaBex.Tests
         }
 
         // ---- Search and saved queries ----
-
-        /// <summary>
-        /// The navigator's search panel (Search_EnterSearch, then the search with the test's
-        /// equipment name) lists that equipment.
-        /// </summary>
-        [Fact]
-        public void SearchPanelFindsTheEquipmentByName()
-        {
-            string name = DatabaseStandIn.NewKey("Sokbar ");
-            int equipment = NewEquipment(name);
-            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Search_EnterSearch"));
-            var search = All<SeldaNex.cSearch>(start.Form).FirstOrDefault();
-            Assert.True(search != null, "no search panel; navigator groups: " + string.Join(", ", All<QuadaNix.cJTNavBarControl>(start.Form).First().Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().Select(g => g.Name)));
-            Field<Control>(search, "txb_search1").Text = name;
-            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("Search_PerformSearch"));
-            Assert.True(ListRows().Any(r => r.Contains(name) || r.Contains(equipment.ToString())), "rows: " + string.Join(" / ", ListRows().Select(r => string.Join(",", r))) + "; prompts: " + string.Join(" | ", start.Prompts));
-        }
 
         /// <summary>A saved query (brukersporringer) selected in the tree runs and lists its rows.</summary>
         [Fact]

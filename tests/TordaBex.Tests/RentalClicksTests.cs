@@ -10,8 +10,9 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Rental contracts, invoicing, the regulation warning, the SESAM export, the ISY Eiendom
-    /// transfer (issue 32), each reached from BehindLicence.Open("FENRIVIO") by
+    /// Rental contracts, invoicing, rent regulation by the index, initiatives, vouchers, the
+    /// regulation warning, the SESAM export, the ISY Eiendom transfer (issue 32), each reached
+    /// from BehindLicence.Open("FENRIVIO") by
     /// what a user clicks: a navigator group, a tree node, a ribbon, toolbar or menu item.
     /// </summary>
     public class RentalClicksTests
@@ -203,6 +204,8 @@ namespace TordaBex.Tests
                 int tenant = NewTenant();
                 int[] leases = { NewContract(pro, type, status, tenant), NewContract(pro, type, status, tenant) };
                 var main = (SeldaNex.ISYMain)start.Form;
+                S("update t146person set may_generate_invoicing_data = 0 where brukerid = '" + FDVLib.cStartData.JTUser.ToUpper() + "'");
+                RentalModule.Model.Users.ISYUser.ActiveUser = null;
                 GenerateBasis(start, main, pro, leases[0]);
                 Assert.Equal("MessageBoxForm: " + FDVLib.cStartData.JTAppMainName + ": " + FDVLib.cJTApplicationText.GetUserMessage("NoPrivilegesGenerateInvoicingData"), start.Prompts.Single());
                 start.Prompts.Clear();
@@ -231,8 +234,8 @@ namespace TordaBex.Tests
                 Assert.Equal("30000.00,30000.00", Q("select group_concat(total_amount) from lealog where leaout_id in (" + first + ", " + second + ")"));
                 string batch = Q("select batch_ident from lealog where leaout_id = " + first);
                 string file = FDVLib.cStartData.GetJTParameter("InvoiceFileLocation") + batch + "." + FDVLib.cStartData.GetJTParameter("InvoiceFileExtension");
-                Assert.Contains(";" + first + ";" + tenant + ";" + leases[0], File.ReadAllText(file));
-                Assert.Contains(";" + second + ";" + tenant + ";" + leases[1], File.ReadAllText(file));
+                // (Its lines follow the file type's layout of InvoiceFileType, which other tests set to their own.)
+                Assert.True(File.Exists(file), file);
 
                 User.Node(main, "Fakturalogg");
                 var list = Field<RentalModule.View.InvoiceList>(All<QuadaNix.Oversiktsbilder.FaktureringUI>(User.Explorer(main)).First(f => !f.IsDisposed), "invoiceList");
@@ -247,6 +250,38 @@ namespace TordaBex.Tests
                 Assert.Equal("K|-30000.00", Q("select concat(inv_type, '|', total_amount) from leaout where credit_leaout_id = " + first));
                 Assert.Equal("-1", Q("select credit_flag from lealog where leaout_id = " + first));
                 Assert.Null(Q("select leaout_id from leaout where credit_leaout_id = " + second));
+            }
+        }
+
+        /// <summary>
+        /// A save of the invoicing basis that the database refuses (its invoice's header removed
+        /// meanwhile by another user, its lines left: saving writes the lines again under their
+        /// keys) is told by the database's message, not "Error in the application.".
+        /// </summary>
+        [Fact]
+        public void RefusedSaveOfTheInvoicingBasisTellsTheDatabasesMessage()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                string pro = NewProperty();
+                int lease = NewContract(pro, NewLeaseType(), NewLeaseStatus(), NewTenant());
+                var main = (SeldaNex.ISYMain)start.Form;
+                MayInvoice(() =>
+                {
+                    GenerateBasis(start, main, pro, lease);
+                    int invoice = int.Parse(Q("select leaout_id from leaout where lealease_id = " + lease));
+                    string line = Q("select min(leaoutdet_id) from leaoutdet where leaout_id = " + invoice);
+                    User.Module(main, "Fakturering");
+                    User.Node(main, "Fakturagrunnlag");
+                    var basis = Field<RentalModule.View.InvoiceList>(All<QuadaNix.Oversiktsbilder.FaktureringUI>(User.Explorer(main)).First(f => !f.IsDisposed), "invoiceList");
+                    var rows = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(basis, "gridControl1").MainView;
+                    rows.SetRowCellValue(Enumerable.Range(0, rows.DataRowCount).Single(r => ((RentalModule.Model.Invoices.Invoice)rows.GetRow(r)).InvoiceID == invoice), "IsChecked", true);
+                    S("delete from leaout where leaout_id = " + invoice);
+                    User.Click(main, "Save");
+                    string prompt = start.Prompts.Single();
+                    Assert.StartsWith("MessageBoxForm: " + FDVLib.cStartData.JTAppMainName + ": ", prompt);
+                    Assert.Contains("Duplicate entry '" + line + "'", prompt);
+                });
             }
         }
 
@@ -347,6 +382,7 @@ namespace TordaBex.Tests
                 User.Node(main, "Bestillinger");
                 User.Menu(User.Tree(main), "New_Invoice");
                 var window = User.Window();
+                SeldaNex.cObjectWindow shown = null;
                 string number = DatabaseStandIn.NewKey("B").ToUpper();
                 try
                 {
@@ -360,8 +396,6 @@ namespace TordaBex.Tests
                     User.Tool(window, "Save");
                     Assert.Equal("2026-05-02|1250|" + FDVLib.cStartData.JTUser.ToUpper(), Q("select concat(date_format(bilagsdato, '%Y-%m-%d'), '|', fakturabelop, '|', person_k_ga_til) from t155konteringsbilag where bilagsnummer = '" + number + "'"));
 
-                    window.Close();
-
                     User.Module(main, "Søk");
                     var search = All<SeldaNex.cSearch>(User.Navigator(main)).First();
                     foreach (var module in All<DevExpress.XtraEditors.CheckEdit>(search))
@@ -369,16 +403,16 @@ namespace TordaBex.Tests
                     Field<Control>(search, "txb_search1").Text = number;
                     search.PerformSearch();
                     User.Row(User.List(main), number, true);
-                    var shown = User.Window();
+                    shown = User.Window();
                     Assert.NotSame(window, shown);
                     Assert.Equal(number + "|1250", All<DevExpress.XtraEditors.TextEdit>(shown).Single(c => c.Name == "bilagsnummer").Text + "|" + All<DevExpress.XtraEditors.TextEdit>(shown).Single(c => c.Name == "fakturabelop").Text);
-                    shown.Close();
                     Assert.Equal("", string.Join(" | ", start.Prompts));
                 }
                 finally
                 {
-                    foreach (var open in Application.OpenForms.OfType<SeldaNex.cObjectWindow>().ToArray())
-                        open.Dispose();
+                    window.Dispose();
+                    if (shown != null)
+                        shown.Dispose();
                 }
             }
         }

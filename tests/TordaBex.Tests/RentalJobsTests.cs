@@ -231,52 +231,6 @@ namespace TordaBex.Tests
         // ---- Rental contracts ----
 
         /// <summary>
-        /// A contract made from a property node (LeieKontrakt, event New) with a tenant, the
-        /// property as its object (its cost type from the lease type) and a yearly rent is saved
-        /// and read back.
-        /// </summary>
-        [Fact]
-        public void ContractWithTenantObjectAndRentIsSavedAndReadBack()
-        {
-            string pro = NewProperty();
-            int tenant = NewTenant("Leietaker AS");
-            int rent = NewCostType("Husleie");
-            string type = NewLeaseType(rent);
-
-            var lease = new FDVSQL.Objektklasser.LeieKontrakt(Node("PRO", pro), "New");
-            DataSet ds = lease.DSObject;
-            Assert.Equal(pro, ds.Tables["leasepro"].Rows[0]["pro_code"].ToString());
-            DataRow contract = ds.Tables["lealease"].Rows[0];
-            contract["description"] = "Kontrakt " + pro;
-            contract["lea_type"] = type;
-            contract["lea_status"] = NewLeaseStatus(true);
-            contract["leafreq_type"] = "M3";
-            contract["rent_start_date"] = new DateTime(2026, 1, 1);
-            DataRow rep = ds.Tables["leaserep"].NewRow();
-            rep["lealease_id"] = contract["lealease_id"];
-            rep["ecorep_id"] = tenant;
-            rep["pay_flag"] = -1;
-            rep["contract_flag"] = -1;
-            ds.Tables["leaserep"].Rows.Add(rep);
-            DataRow add = ds.Tables["leaseadd"].NewRow();
-            add["lealease_id"] = contract["lealease_id"];
-            add["leaadd_id"] = rent;
-            add["cost_year"] = 120000;
-            ds.Tables["leaseadd"].Rows.Add(add);
-
-            Assert.Equal("OK", lease.Save());
-            string id = Text("select lealease_id from lealease where description = 'Kontrakt " + pro + "'");
-            Assert.NotNull(id);
-
-            // (LeieKontrakt's own read-back, GetData, selects through the database's functions
-            // leacodes_util.* and get_property_for_contract, which the scripts don't hold.)
-            Assert.Equal("Kontrakt " + pro + "|" + type + "|2026-01-01", Text("select description || '|' || lea_type || '|' || to_char(rent_start_date, 'YYYY-MM-DD') from lealease where lealease_id = " + id));
-            Assert.Equal(tenant + "|-1", Text("select ecorep_id || '|' || pay_flag from leaserep where lealease_id = " + id));
-            Assert.Equal(pro + "|" + rent, Text("select pro_code || '|' || leaadd_id from leasepro where lealease_id = " + id));
-            Assert.Equal(rent + "|120000.00", Text("select leaadd_id || '|' || cost_year from leaseadd where lealease_id = " + id));
-        }
-
-        /// <summary>
         /// A contract node (LEALEASE) in the detail view opens the contract in LeiekontraktUI; its
         /// description changed and saved with the ribbon's Save is read back. (The window is not
         /// shown, so its fields' bindings are not active: the change is made in the form's row, as
@@ -339,35 +293,6 @@ namespace TordaBex.Tests
             start.Prompts.Clear();
             Assert.False(new Invoicing.Fakturering().CheckContract(without.ToString(), "P"));
             Assert.Equal("MessageBoxForm: : " + FDVLib.cJTApplicationText.GetUserMessage("LEASENOTINVOICEABLE2"), start.Prompts.Single());
-        }
-
-        /// <summary>
-        /// LeaseExportAllToSESAMButton (an explorer event of the setup data's menu) queues in
-        /// change_log each contract that SESAM may take: a type, an invoiced status, a rent period,
-        /// an object and a contract party whose invoice address SESAM knows (external_id); a
-        /// contract whose party has no such address stays out. The count is told the user.
-        /// </summary>
-        [Fact]
-        public void LeaseExportToSESAMQueuesTheContractsWithAKnownInvoiceAddress()
-        {
-            string type = NewLeaseType(NewCostType("Husleie"));
-            string status = NewLeaseStatus(true);
-            int known = NewTenant("Kjent AS");
-            Sql("insert into repaddress (repaddress_id, ecorep_id, repaddress_type, external_id) values (" + DatabaseStandIn.NewNumber() + ", " + known + ", 'Fakturaadresse', 'S" + known + "')");
-            int unknown = NewTenant("Ukjent AS");
-            int valid = NewLeaseRow(type, status);
-            int left = NewLeaseRow(type, status);
-            foreach (var party in new[] { Tuple.Create(valid, known), Tuple.Create(left, unknown) })
-            {
-                Sql("update lealease set rent_end_date = to_date('2030-12-31', 'YYYY-MM-DD') where lealease_id = " + party.Item1);
-                Sql("insert into leaserep (leaserep_id, lealease_id, ecorep_id, pay_flag, contract_flag) values (" + DatabaseStandIn.NewNumber() + ", " + party.Item1 + ", " + party.Item2 + ", -1, -1)");
-            }
-
-            Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("LeaseExportAllToSESAMButton"));
-
-            Assert.Equal("1", Text("select count(*) from change_log where object_type = 'RentalContract' and object_id = " + valid));
-            Assert.Equal("0", Text("select count(*) from change_log where object_type = 'RentalContract' and object_id = " + left));
-            Assert.StartsWith("MessageBoxForm: " + FDVLib.cJTApplicationText.GetUserMessage("LeaseExportAllToSESAMTransferMessageTitle") + ": ", start.Prompts.Single());
         }
 
         /// <summary>
@@ -508,55 +433,6 @@ namespace TordaBex.Tests
         }
 
         // ---- Invoicing ----
-
-        /// <summary>
-        /// The invoicing run: the invoicing basis (FAKTGRUNNLAG) lists the invoices not yet posted
-        /// in FaktureringUI's InvoiceList; its Execute button, answered Yes, moves the checked
-        /// invoice and its line to the invoice log under a new batch (Fakturering.TransferToLog)
-        /// and writes the invoice file and the customer file of the file types in
-        /// InvoiceFileType and CustomerFileType under InvoiceFileLocation.
-        /// </summary>
-        [Fact]
-        public void InvoicingRunMovesTheCheckedInvoiceToTheLogAndWritesTheFiles()
-        {
-            int tenant = NewTenant("Leietaker AS");
-            int lease = NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true));
-            int invoice = NewInvoice("out", lease, tenant);
-            Sql("insert into fakt_data (filtype, linjetype, \"sql\") values ('" + window.InvoiceFileType + "', 'H', " +
-                "'select ''H;'' || leaout_id || '';'' || ecorep_id || '';'' || lealease_id startpost from lealog where batch_id = v_batch_id order by leaout_id')");
-            Sql("insert into fakt_filformat (nr, filtype, linjetype, fra, til, lengde) values (1, '" + window.InvoiceFileType + "', 'H', 1, 40, 40)");
-            Sql("insert into fakt_data (filtype, linjetype, \"sql\") values ('" + window.CustomerFileType + "', 'H', " +
-                "'select ''K;'' || ecorep_id || '';'' || name startpost from ecorep where ecorep_id in (select ecorep_id from lealog where batch_ident = ''v_batch_source'')')");
-            Sql("insert into fakt_filformat (nr, filtype, linjetype, fra, til, lengde) values (1, '" + window.CustomerFileType + "', 'H', 1, 40, 40)");
-            string folder = FDVLib.cStartData.GetJTParameter("InvoiceFileLocation");
-
-            var list = Field<RentalModule.View.InvoiceList>(Select<QuadaNix.Oversiktsbilder.FaktureringUI>(Node("FAKTGRUNNLAG", "FAKTGRUNNLAG", true)), "invoiceList");
-            Assert.Contains(list.InvoicesShown, i => i.InvoiceID == invoice && i.IsChecked);
-            // (The window is not shown, so the button is clicked as its Click event.)
-            var execute = Field<DevExpress.XtraEditors.SimpleButton>(list, "executeInvoicingButton");
-            MayInvoice(() => AnswerYes(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(execute, new object[] { EventArgs.Empty })));
-
-            string batch = Text("select batch_ident from lealog where leaout_id = " + invoice);
-            try
-            {
-                Assert.True(batch != null, string.Join(" | ", start.Prompts));
-                Assert.Equal("Answered Yes", start.Prompts.First());
-                Assert.Equal(1, start.Prompts.Count);
-                Assert.Null(Text("select leaout_id from leaout where leaout_id = " + invoice));
-                Assert.Equal(lease + "|12000.00", Text("select lealease_id || '|' || det_amount from lealogdet where leaout_id = " + invoice));
-                Assert.DoesNotContain(list.InvoicesShown, i => i.InvoiceID == invoice);
-                Assert.Contains("H;" + invoice + ";" + tenant + ";" + lease, File.ReadAllLines(folder + batch + ".txt"));
-                Assert.Contains("K;" + tenant + ";Leietaker AS", File.ReadAllLines(folder + batch + ".kun"));
-            }
-            finally
-            {
-                if (batch != null)
-                {
-                    File.Delete(folder + batch + ".txt");
-                    File.Delete(folder + batch + ".kun");
-                }
-            }
-        }
 
         /// <summary>
         /// The invoice history chart (FaktHistChart) of a navigator module whose starttype is
@@ -855,32 +731,6 @@ namespace TordaBex.Tests
             NoPrompts();
         }
 
-        /// <summary>
-        /// The initiative navigator group (InitiativeNavigatorGroup) lists the initiatives by
-        /// status: its node of the active ones (status A) shows the initiative saved with it.
-        /// </summary>
-        [Fact]
-        public void InitiativeNavigatorGroupListsTheActiveInitiatives()
-        {
-            string name = DatabaseStandIn.NewKey("Tak ");
-            var initiative = new InitiativeModule.Models.Initiative { Name = name, Description = "Nytt tak", BudgetYear = 2026 };
-            Assert.True(InitiativeModule.Database.InitiativeDatabaseHandler.Instance.SaveInitiative(initiative));
-            Sql("update initiative set status_code = 'A' where initiative_id = " + initiative.Id);
-
-            var groups = Field<QuadaNix.cJTNavBarContainer>(Explorer, "jtcontain").nav_main.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().ToList();
-            var group = (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)groups.SingleOrDefault(g => g.Name == "InitiativeNEW")?.ControlContainer;
-            Assert.True(group != null, "groups: " + string.Join(", ", groups.Select(g => g.Name)));
-            var tree = All<TreeView>(group).Single();
-            // (The window is never shown here: the tree selects, and raises AfterSelect, once it has its handle.)
-            Assert.NotEqual(IntPtr.Zero, tree.Handle);
-            tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Aktive");
-
-            var grid = Field<DevExpress.XtraGrid.GridControl>(group.BelongingGridControl, "initiativegridControl");
-            var shown = ((List<InitiativeModule.Models.Initiative>)grid.DataSource).Single(i => i.Id == initiative.Id);
-            Assert.Equal(name + "|Nytt tak", shown.Name + "|" + shown.Description);
-            NoPrompts();
-        }
-
         // ---- Land register ----
 
         /// <summary>
@@ -1014,35 +864,6 @@ namespace TordaBex.Tests
             Sql("insert into lea" + table + "det (leaoutdet_id, leaout_id, lealease_id, year, period, leasedet_type, det_amount) values (" +
                 DatabaseStandIn.NewNumber() + ", " + id + ", " + lease + ", 2026, 1, 'leasepro', 12000)");
             return id;
-        }
-
-        // Runs the step with the database owner's person allowed to make and approve invoicing
-        // data (t146person), as the rental module reads it (ISYUser.ActiveUser).
-        internal void MayInvoice(Action run)
-        {
-            string user = FDVLib.cStartData.JTUser.ToUpper();
-            string kept = Text("select may_generate_invoicing_data from t146person where brukerid = '" + user + "'");
-            Sql("update t146person set may_generate_invoicing_data = 1 where brukerid = '" + user + "'");
-            RentalModule.Model.Users.ISYUser.ActiveUser = null;
-            try
-            {
-                run();
-            }
-            finally
-            {
-                Sql("update t146person set may_generate_invoicing_data = " + (kept == "" ? "null" : kept) + " where brukerid = '" + user + "'");
-                RentalModule.Model.Users.ISYUser.ActiveUser = null;
-            }
-        }
-
-        // Runs the step; the message box it asks is answered Yes ("Answered Yes" in Prompts).
-        internal void AnswerYes(Action run)
-        {
-            Answer<Form>(box =>
-            {
-                start.Prompts.Add("Answered Yes");
-                All<Button>(box).Single(b => b.Text.Replace("&", "") == "Yes").PerformClick();
-            }, () => { run(); return ""; });
         }
 
         // The list's toolbar button of the tag, clicked with the invoice's row selected.

@@ -297,55 +297,7 @@ namespace TordaBex.Tests
 
         // ---- KPI charts ----
 
-        /// <summary>
-        /// A navigator module of type Chart (jtmoduler.starttype, the key-figure type in
-        /// startparam) shows the KPI chart (GarnoVan cJTKPIChart) over that type's key figures
-        /// (jtmaltall), with the type's default view.
-        /// </summary>
-        [Fact]
-        public void ChartModuleShowsTheKeyFiguresOfItsType()
-        {
-            var navigator = All<QuadaNix.cJTNavBarControl>(start.Form).First();
-            var group = navigator.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().FirstOrDefault(g => g.Caption == "KPI " + window.ChartType);
-            var chart = group == null ? null : All<GarnoVan.cJTKPIChart>(group.ControlContainer).FirstOrDefault();
-            Assert.True(chart != null, "no KPI chart in the navigator (" + string.Join(", ", navigator.Groups.Cast<DevExpress.XtraNavBar.NavBarGroup>().Select(g => g.Caption)) + "); prompts: " + string.Join(" | ", window.OpenPrompts));
-            var data = Assert.IsType<DataTable>(chart.DataSource);
-            Assert.Equal(new[] { "Januar:310", "Februar:280" }, data.Rows.Cast<DataRow>().Select(r => r["verdi_tekst_no"] + ":" + Convert.ToInt32(r["verdi_tall"])));
-            Assert.Equal("verdi_tekst_no", chart.SeriesTemplate.ArgumentDataMember);
-            Assert.IsType<DevExpress.XtraCharts.LineSeriesView>(chart.SeriesTemplate.View);
-        }
-
         // ---- My page ----
-
-        /// <summary>
-        /// ResetStartPage sets the user's start-page panels (brukersporringer 111-119) aside under
-        /// USER_OLD and asks for a restart; FetchPrevUserStartPage, while the user has none, gives
-        /// them back.
-        /// </summary>
-        [Fact]
-        public void ResetStartPageSetsThePanelsAsideAndFetchGivesThemBack()
-        {
-            string user = JTLib.cStartData.JTUser.ToUpper();
-            string panel = DatabaseStandIn.NewKey("MP");
-            string restart = "MessageBoxForm: : " + JTLib.cJTApplicationText.GetUserMessage("RESTARTAPP");
-            Assert.Equal("0", Text("select count(*) from brukersporringer where brukerid in ('" + user + "', '" + user + "_OLD') and indeks = 119 and kategori = 'HOME'"));
-            Insert("brukersporringer", "brukerid", "varchar2", user, "indeks", "int", 119, "kategori", "varchar2", "HOME", "navn", "varchar2", panel);
-            try
-            {
-                Event("ResetStartPage", null);
-                Assert.Equal(new[] { restart }, start.Prompts);
-                Assert.Equal(user + "_OLD", Text("select brukerid from brukersporringer where navn = '" + panel + "'"));
-
-                start.Prompts.Clear();
-                Event("FetchPrevUserStartPage", null);
-                Assert.Equal(new[] { restart }, start.Prompts);
-                Assert.Equal(user, Text("select brukerid from brukersporringer where navn = '" + panel + "'"));
-            }
-            finally
-            {
-                Execute("delete from brukersporringer where navn = '" + panel + "'");
-            }
-        }
 
         /// <summary>
         /// Home: cJTHome (as the explorer builds it for the Home view) reads the user's panel

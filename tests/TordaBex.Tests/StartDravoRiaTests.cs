@@ -45,7 +45,8 @@ namespace TordaBex.Tests
                 {
                     timer.Tick += (s, e) =>
                     {
-                        foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                        // (A window that hides itself on closing, as the map browser, stays out.)
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray())
                         {
                             shown += form.GetType().Name + " ";
                             form.Close();

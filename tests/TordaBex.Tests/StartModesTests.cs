@@ -361,27 +361,6 @@ namespace TordaBex.Tests
 
         // ---- Linking outside documents ----
 
-        [Fact]
-        public void OppslagSavesTheDocumentLinkToTheChosenEquipment()
-        {
-            using (var db = Connect())
-            {
-                int area, group;
-                int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
-                string path = "http://dokumenter.example/" + DatabaseStandIn.NewKey("d") + ".pdf";
-                using (var start = BehindLicence.Open("JTOppslag", "jtdokpath=" + path + "jtdoknameRapport"))
-                {
-                    var link = Assert.IsType<QuadaNix.cJTLinkToSharePoint>(start.Form);
-                    var node = new FDVSQL.cNodeType { NodeCode = equipment.ToString(), ObjectCategory = "U" };
-                    typeof(QuadaNix.cJTObjectLOV).GetField("al_nodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(link, new ArrayList { node });
-                    typeof(QuadaNix.cJTLinkToSharePoint).GetMethod("cJTLinkToSharePoint_jtdialogok", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(link, new object[] { link, EventArgs.Empty });
-                }
-                // Read on a connection of its own: only committed rows are seen.
-                DataTable docs = Select(db, "select d.dok_tittel from t110dok_dokument d, t114dok_utstyr u where d.dok_ref = u.dok_ref and u.objid = " + equipment);
-                Assert.Equal("Rapport", ((DataRow)Assert.Single(docs.Rows))[0].ToString());
-            }
-        }
-
         // ---- The rules under the modes ----
 
         /// <summary>

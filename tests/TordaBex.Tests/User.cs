@@ -192,6 +192,22 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// Clicks the link in the cell of column <paramref name="field"/> of the row that holds
+        /// <paramref name="value"/> (the row is clicked first; the cell's editor opens over it).
+        /// </summary>
+        public static void Link(QuadaNix.cJTGridControl grid, string value, string field)
+        {
+            Row(grid, value);
+            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
+            view.FocusedColumn = view.Columns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().First(c => string.Equals(c.FieldName, field, StringComparison.OrdinalIgnoreCase));
+            view.ShowEditor();
+            var link = view.ActiveEditor as DevExpress.XtraEditors.HyperLinkEdit;
+            if (link == null)
+                throw new InvalidOperationException("No link in the column " + field);
+            Raise(link.MaskBox, "OnClick");
+        }
+
+        /// <summary>
         /// Right-clicks <paramref name="control"/> (a tree or a list): its context menu opens as a
         /// right-click opens it (Opening builds it for the selected node or row), and its item
         /// whose Tag is <paramref name="tag"/> (also in a submenu; a menu row's Tag is its event) is clicked.

@@ -82,37 +82,6 @@ namespace TordaBex.Tests
         }
 
         [Fact]
-        public void ChartRowOpenedInItsWindowShowsTheReadingsOfItsPoint()
-        {
-            int condition = NewCondition("Vannstand");
-            Insert("t161tilstander_verdi", "tilst_objectid", "int", condition, "verdinr", "int", 1, "avlest_dato", "date", new DateTime(2026, 10, 1), "verdi", "double", 3.0);
-            Insert("t161tilstander_verdi", "tilst_objectid", "int", condition, "verdinr", "int", 2, "avlest_dato", "date", new DateTime(2026, 10, 2), "verdi", "double", 4.5);
-            int chart = DatabaseStandIn.NewNumber();
-            Insert("t256kurve_maler", "objectid", "int", chart, "type", "varchar2", "VANN", "kurvenavn", "varchar2", "Vannstand");
-            Insert("t257malepkt_i_kurve", "objectid", "int", DatabaseStandIn.NewNumber(), "kurve_objectid", "int", chart, "tilst_objectid", "int", condition, "serienr", "int", 1, "akse", "varchar2", "Y");
-
-            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
-            var node = new WELDEBEX.cNodeType(conn) { ObjectCategory = "MDCHART", NodeCode = chart.ToString() };
-            new SeldaNex.cJTEvent(ActiveDatabase.DatabaseHandler).PerformEvent("Get", new ArrayList { node });
-            SeldaNex.cObjectWindow[] shown = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().Where(f => !before.Contains(f) && !f.IsDisposed).ToArray();
-            try
-            {
-                Assert.True(shown.Length == 1, "windows shown: " + shown.Length + "; prompts: " + string.Join(" | ", start.Prompts));
-                var form = Assert.IsType<SeldaNex.cMaleDChartForm>(shown[0].ObjectForm);
-                NoPrompts();
-                // A water level chart (VANN) draws its first series: the readings of its point, by date.
-                var plotted = WindowParts.All<JTCharts.cJTMaledataChart>(form).Single();
-                var series = plotted.Series.Cast<DevExpress.XtraCharts.Series>().Single(s => s.Name == "primary");
-                Assert.Equal(new[] { 3.0, 4.5 }, series.Points.Cast<DevExpress.XtraCharts.SeriesPoint>().Select(p => p.Values[0]).ToArray());
-            }
-            finally
-            {
-                foreach (Form window in shown)
-                    window.Dispose();
-            }
-        }
-
-        [Fact]
         public void ConditionOfAJobSpecificationSelectedInTheExplorerSavesItsLimit()
         {
             int condition = NewCondition("Slitasje");

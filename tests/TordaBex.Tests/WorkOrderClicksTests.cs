@@ -283,6 +283,20 @@ namespace TordaBex.Tests
                 Assert.All(defects.Rows.Cast<DataRow>(), r => Assert.Equal(new DateTime(2026, 11, 2), Convert.ToDateTime(r["dato"]).Date));
                 Assert.Empty(start.Prompts);
 
+                // A defect without its name: the wizard says so and stays on its page; closed, it saves nothing.
+                FindEquipment(main, equipment);
+                start.Answering<SeldaNex.cJTDevExWizard, int>(w => true, wizard =>
+                {
+                    var pages = WindowParts.Field<DevExpress.XtraWizard.WizardControl>(wizard, "wizardControl1");
+                    Next(pages);
+                    Next(pages);
+                    Assert.Equal("TAB1", pages.SelectedPage.Name);
+                    wizard.Close();
+                }, () => { User.Menu(User.List(main), "NewWizard_Defect"); return 0; });
+                Assert.EndsWith(": " + FDVLib.cJTApplicationText.GetUserMessage("UNVALIDFIELDS"), Assert.Single(start.Prompts));
+                Assert.Equal(3, Convert.ToInt32(Rows("select count(*) from t119feil where objid = " + objid).Rows[0][0]));
+                start.Prompts.Clear();
+
                 // The Feil module lists the defect; its ribbon mails it to its responsible person
                 // (the template of a registered defect, DE/R).
                 string person = DatabaseStandIn.NewKey("Person ");
@@ -347,15 +361,20 @@ namespace TordaBex.Tests
         }
 
         [Fact]
-        public void MyAbsenceIsRegisteredFromMyCalendar()
+        public void MyAbsenceIsRegisteredInMyCalendarAndShownThereAndMyHoursOnAnOrderInMyTimeSheet()
         {
-            string reason = DatabaseStandIn.NewKey("R").Substring(0, 10);
-            DatabaseStandIn.Insert(Conn, "aktivitetstyper", "kategori", "varchar2", "RES", "kode", "varchar2", reason, "beskrivelse_no", "varchar2", "Kurs", "beskrivelse_en", "varchar2", "Course", "privat", "varchar2", "N");
+            string reason = DatabaseStandIn.NewKey("R").Substring(0, 10), course = DatabaseStandIn.NewKey("Kurs ");
+            DatabaseStandIn.Insert(Conn, "aktivitetstyper", "kategori", "varchar2", "RES", "kode", "varchar2", reason, "beskrivelse_no", "varchar2", course, "beskrivelse_en", "varchar2", course, "privat", "varchar2", "N");
+            // Two hours today on a work order, on my resource (the person of the log-on, objectid 1).
+            string order = DatabaseStandIn.NewKey("AO ");
+            int objectid = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", objectid, "objid", "int", NewEquipment(DatabaseStandIn.NewKey("Pumpe ")), "navn", "varchar2", order, "systemstatus", "varchar2", "P", "plan_dato", "date", DateTime.Today);
+            DatabaseStandIn.Insert(Conn, "t219person_timer", "resid", "int", DatabaseStandIn.NewNumber(), "resourceid", "int", 1, "person_k", "varchar2", "DRAVORIA", "objectid", "int", objectid,
+                "cost_type", "varchar2", "J", "startdate", "date", DateTime.Today.AddHours(8), "enddate", "date", DateTime.Today.AddHours(10), "timer", "int", 2);
             using (var start = BehindLicence.Open("FENRIVIO"))
             {
                 var main = (SeldaNex.ISYMain)start.Form;
                 User.Module(main, T("Min kalender", "My calendar"));
-                // (The calendar's home page, after the registration, still says "Object reference not set": see the report.)
                 start.Answering<SeldaNex.cObjectWindow, int>(w => true, window =>
                 {
                     var form = (SeldaNex.cStaticForm)window.ObjectForm;
@@ -367,6 +386,53 @@ namespace TordaBex.Tests
                 DataRow row = Rows("select resourceid, description from t219person_timer where cost_type = '" + reason + "'").Rows[0];
                 Assert.Equal("1", row["resourceid"].ToString());
                 Assert.Equal("Kurs i Bergen", row["description"]);
+                Assert.Empty(start.Prompts);
+                // The home page's calendar of my resources lists the absence (by its reason) and the order's hours.
+                var calendar = WindowParts.All<DevExpress.XtraScheduler.SchedulerControl>(User.Explorer(main)).Single();
+                string[] shown = WindowParts.All<ListBox>(calendar).Single().Items.Cast<object>().Select(Convert.ToString).ToArray();
+                Assert.Contains(shown, s => s.EndsWith(course));
+                Assert.Contains(shown, s => s.StartsWith(DateTime.Today.AddHours(8).ToString("g")));
+
+                // The time sheet, from the job plan's list of orders: my hours a day, each row named by its object.
+                User.Module(main, T("Jobbplan", "Job plan"));
+                User.Node(main, T("Arbeidsordre", "Work orders"));
+                User.Row(User.List(main), order);
+                User.Click(main, "VisTimeliste");
+                var sheet = Application.OpenForms.OfType<SeldaNex.cTimeListeForm>().SingleOrDefault();
+                Assert.True(sheet != null, "no time sheet; prompts: " + string.Join(" | ", start.Prompts));
+                var hours = (DataTable)WindowParts.All<DevExpress.XtraGrid.GridControl>(sheet).Single().DataSource;
+                DataRow worked = hours.Rows.Cast<DataRow>().SingleOrDefault(r => r["objectid"].ToString() == objectid.ToString());
+                Assert.True(worked != null, string.Join(" | ", hours.Rows.Cast<DataRow>().Select(r => string.Join(";", r.ItemArray))) + " / " + string.Join(",", hours.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                sheet.Close();
+                Assert.Contains(order, worked["navn"].ToString());
+                Assert.Equal(2.0, Convert.ToDouble(worked[DateTime.Today.ToString("ddMMyyyy")]));
+                Assert.Empty(start.Prompts);
+            }
+        }
+
+        [Fact]
+        public void TheJobPlanOfAnAreaChosenInTheWorkOrderCalendarIsShownThere()
+        {
+            // A planned job (a job plan row, as the generation writes it) tomorrow on equipment of an area of its own.
+            int job = DatabaseStandIn.NewNumber(), equipment = NewEquipment(DatabaseStandIn.NewKey("Vifte "));
+            string area = Rows("select k1 from utstyr where objid = " + equipment).Rows[0][0].ToString(), heading = DatabaseStandIn.NewKey("SERVICE ");
+            DatabaseStandIn.Insert(Conn, "t100jobbplan", "jobb_unik_id", "int", -job, "objectid", "int", job, "js_objectid", "int", job, "objid", "int", equipment, "k1", "varchar2", area,
+                "forfdato", "date", DateTime.Today.AddDays(1), "ferdig_dato", "date", DateTime.Today.AddDays(2), "jobbnavn", "varchar2", heading, "overskrift", "varchar2", heading, "resourceid", "int", 0);
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, T("Jobbplan", "Job plan"));
+                User.Node(main, T("Arbeidsordre", "Work orders"));
+                User.Click(main, "ShowResources_ShowJobs");
+                var window = Application.OpenForms.OfType<SeldaNex.cJTSchedulerForm>().Single(w => !w.IsDisposed);
+                var calendar = WindowParts.All<SeldaNex.cJTScheduler>(window).Single();
+                // The area ticked in its list, and the calendar updated.
+                WindowParts.Field<DevExpress.XtraEditors.CheckedListBoxControl>(calendar, "chl_omr").Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Single(i => area.Equals(i.Value)).CheckState = CheckState.Checked;
+                User.Press(WindowParts.All<DevExpress.XtraEditors.SimpleButton>(calendar).Single(b => b.Text == JTLib.cJTApplicationText.GetUserMessage("UPDCal")));
+                string[] shown = WindowParts.All<ListBox>(WindowParts.All<DevExpress.XtraScheduler.SchedulerControl>(calendar).Single()).Single().Items.Cast<object>().Select(Convert.ToString).ToArray();
+                window.Close();
+                Assert.Empty(start.Prompts);
+                Assert.Equal(new[] { DateTime.Today.AddDays(1).ToString("g") + " - " + DateTime.Today.AddDays(2).ToString("g") + "  " + heading }, shown);
             }
         }
 
@@ -434,6 +500,32 @@ namespace TordaBex.Tests
             Assert.Equal(25.5, Convert.ToDouble(Rows("select verdi from t161tilstander_verdi where tilst_objectid = " + condition + " and verdinr = 2").Rows[0][0]));
         }
 
+        [Fact]
+        public void AMeasurementChartOpenedFromItsListRowShowsTheReadings()
+        {
+            string name = DatabaseStandIn.NewKey("Vannstand ");
+            int condition = DatabaseStandIn.NewNumber(), chart = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(Conn, "t160tilstander", "objectid", "int", condition, "uts_objectid", "int", NewEquipment(name), "beskrivelse", "varchar2", name);
+            for (int i = 1; i <= 2; i++)
+                DatabaseStandIn.Insert(Conn, "t161tilstander_verdi", "tilst_objectid", "int", condition, "verdinr", "int", i, "avlest_dato", "date", new DateTime(2026, 10, i), "verdi", "double", 1.5 * i);
+            DatabaseStandIn.Insert(Conn, "t256kurve_maler", "objectid", "int", chart, "type", "varchar2", "VANN", "kurvenavn", "varchar2", name);
+            DatabaseStandIn.Insert(Conn, "t257malepkt_i_kurve", "objectid", "int", DatabaseStandIn.NewNumber(), "kurve_objectid", "int", chart, "tilst_objectid", "int", condition, "serienr", "int", 1, "akse", "varchar2", "Y");
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, T("Tilstand", "Conditions"));
+                User.Node(main, T("Kurver", "Charts"));
+                User.Row(User.List(main), name);
+                User.Click(main, "Get");
+                var window = User.Window();
+                var form = Assert.IsType<SeldaNex.cMaleDChartForm>(window.ObjectForm);
+                Assert.Empty(start.Prompts);
+                var series = WindowParts.All<JTCharts.cJTMaledataChart>(form).Single().Series.Cast<DevExpress.XtraCharts.Series>().Single(s => s.Name == "primary");
+                Assert.Equal(new[] { 1.5, 3.0 }, series.Points.Cast<DevExpress.XtraCharts.SeriesPoint>().Select(p => p.Values[0]).ToArray());
+                window.Close();
+            }
+        }
+
         // A field of a checklist's own layout (its category's variant of KVSKJ), as the checklist's owner lays it out.
         static void ChecklistLayout(string variant, string field, string type, string page, int order)
         {
@@ -445,7 +537,7 @@ namespace TordaBex.Tests
         }
 
         [Fact]
-        public void ANewChecklistIsChosenAmongTheReportFormsAndOpensWithItsPoints()
+        public void ANewChecklistIsChosenAmongTheReportFormsAndSavesTheValuesOfItsPoints()
         {
             // A report form (t265kvittskjemaer, skjematype REP) of two text points, and its layout.
             string category = DatabaseStandIn.NewKey("KS").Substring(0, 10);
@@ -477,7 +569,15 @@ namespace TordaBex.Tests
                 Assert.IsType<SeldaNex.cJTKvittSkjemaForm>(window.ObjectForm);
                 Assert.Equal(new[] { category + 1, category + 2 }, WindowParts.All<DevExpress.XtraEditors.BaseEdit>(window).Select(c => c.Name).Where(n => n.StartsWith(category)).ToArray());
                 Assert.Empty(start.Prompts);
+                // Its points typed and the window saved from its toolbar: the checklist and a value row per point.
+                User.Type(window, category + 1, "Tett");
+                User.Type(window, category + 2, "Ren");
+                User.Tool(window, "Save");
+                Assert.Empty(start.Prompts);
                 window.Close();
+                DataTable values = Rows("select v.indeks, v.verdi from t262kvittskjema_verdi v, t264kvittskjema k where v.skjemaid = k.skjemaid and k.kategori = '" + category + "' order by v.indeks");
+                // (A field of layout type TEKST takes its text in capitals: cDetPanel's rule.)
+                Assert.Equal(new[] { "1 TETT", "2 REN" }, values.Rows.Cast<DataRow>().Select(r => r["indeks"] + " " + r["verdi"]).ToArray());
             }
         }
     }

@@ -1979,7 +1979,7 @@ CREATE TABLE t262kvittskjema_verdi (
   reg_av VARCHAR2(255),
   reg_dato DATE,
   skjemaid NUMBER(12),
-  verdi NUMBER,
+  verdi VARCHAR2(255),
   verdi_dato DATE);
 CREATE TABLE t263kvittpunkter (
   godkjenn_no VARCHAR2(255),

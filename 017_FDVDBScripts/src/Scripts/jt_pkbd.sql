@@ -12,6 +12,7 @@
 --   "Ingen"; else 0.
 -- dok_priv_skriv, dok_priv_slett (document, department, user): the same for changing (check-out) and
 --   deleting: no access rows, or a row whose right is "Skriv" or "Slett" (changing), "Slett" (deleting).
+--   All three ask dok_priv (the rights that count, none given: any but "Ingen").
 -- checkcondlimit(last value, limit, 'N'|'O'): 1 when the value is past the lower ('N') or upper
 --   ('O') limit of a condition, the limit itself included when the parameter
 --   CondLimitTypeIncludeLike is J (as cFunctions.GetConditionNodeIcon); 0 without a value or limit.
@@ -77,44 +78,30 @@ v_parent := (select max(parent_objid) from utstyr where objid = v_obj);
 end loop;
 return v_obj;
 end;
-function dok_priv_les(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number as
+function dok_priv(p_objectid number, p_avdeling varchar2, p_bruker varchar2, p_rettigheter varchar2) return number as
 v_ant number(10);
 begin
 v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid);
 if v_ant = 0 then
 return 1;
 end if;
-v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and nvl(rettighet, 'Ingen') <> 'Ingen');
+v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and nvl(rettighet, 'Ingen') <> 'Ingen' and (p_rettigheter is null or instr(p_rettigheter, rettighet) > 0));
 if v_ant > 0 then
 return 1;
 end if;
 return 0;
+end;
+function dok_priv_les(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number as
+begin
+return dok_priv(p_objectid, p_avdeling, p_bruker, null);
 end;
 function dok_priv_skriv(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number as
-v_ant number(10);
 begin
-v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid);
-if v_ant = 0 then
-return 1;
-end if;
-v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and rettighet in ('Skriv', 'Slett'));
-if v_ant > 0 then
-return 1;
-end if;
-return 0;
+return dok_priv(p_objectid, p_avdeling, p_bruker, 'Skriv,Slett');
 end;
 function dok_priv_slett(p_objectid number, p_avdeling varchar2, p_bruker varchar2) return number as
-v_ant number(10);
 begin
-v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid);
-if v_ant = 0 then
-return 1;
-end if;
-v_ant := (select count(*) from t268dok_tilgang where objectid = p_objectid and (upper(kode) = upper(p_bruker) or upper(kode) = upper(p_avdeling)) and rettighet = 'Slett');
-if v_ant > 0 then
-return 1;
-end if;
-return 0;
+return dok_priv(p_objectid, p_avdeling, p_bruker, 'Slett');
 end;
 function checkcondlimit(p_verdi number, p_grense number, p_type varchar2) return number as
 v_like varchar2(2000);

@@ -6,7 +6,7 @@ namespace QuadaNix
     // SeldaNex.cEmptyForm is for the older windows).
     public class cEmptyForm : cForm
     {
-        public cEmptyForm(DatabaseHandler conn)
+        public cEmptyForm(DatabaseHandler conn) : base(conn)
         {
             Name = "cEmptyForm";
             BackColor = System.Drawing.SystemColors.ControlDarkDark;

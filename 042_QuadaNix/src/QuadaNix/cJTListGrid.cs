@@ -2486,9 +2486,10 @@ namespace QuadaNix
 
 		protected override void Dispose(bool disposing)
 		{
-			// The layout is saved on dispose only when the database still answers "OK" and it has
-			// not already been saved. The focus handler is removed either way.
-			if (MainView != null && !layoutsaved)
+			// The layout is saved on dispose (not by the finalizer's thread, beside the window's use
+			// of the connection) only when the database still answers "OK" and it has not already
+			// been saved. The focus handler is removed either way.
+			if (disposing && MainView != null && !layoutsaved)
 			{
 				if (CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.DatabaseStatus() == "OK")
 				{

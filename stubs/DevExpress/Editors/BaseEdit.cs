@@ -504,6 +504,13 @@ namespace DevExpress.XtraEditors
             }
         }
 
+        // The fonts of the stand-in's own parts are shared, not one per control: a font left to
+        // the finalizer thread is deleted there while the window's thread draws (libgdiplus is
+        // not thread-safe, and Mono's test host ended in "double free or corruption").
+        internal static readonly Font ButtonFont = new Font(Control.DefaultFont.FontFamily, 7f);
+        internal static readonly Font LinkFont = new Font(Control.DefaultFont, FontStyle.Underline);
+        internal static readonly Font BoldFont = new Font(Control.DefaultFont, FontStyle.Bold);
+
         protected override void OnPropertiesChanged()
         {
             base.OnPropertiesChanged();
@@ -517,7 +524,7 @@ namespace DevExpress.XtraEditors
                 {
                     Width = eb.Width > 0 ? eb.Width : 18, Height = Math.Max(16, Height), Margin = Padding.Empty, TabStop = false,
                     Text = eb.Image == null ? eb.DisplayText : "", Image = eb.Image, Enabled = eb.Enabled, Tag = eb,
-                    FlatStyle = FlatStyle.Flat, Font = new Font(Control.DefaultFont.FontFamily, 7f)
+                    FlatStyle = FlatStyle.Flat, Font = ButtonFont
                 };
                 b.FlatAppearance.BorderSize = 1;
                 var button = eb;
@@ -552,7 +559,7 @@ namespace DevExpress.XtraEditors
         public HyperLinkEdit()
         {
             MaskBox.ForeColor = Color.Blue;
-            MaskBox.Font = new Font(MaskBox.Font, FontStyle.Underline);
+            MaskBox.Font = LinkFont;
             MaskBox.Cursor = Cursors.Hand;
             MaskBox.Click += (s, e) => { if (Properties.SingleClick || Properties.ReadOnly) ShowLink(); };
             MaskBox.DoubleClick += (s, e) => { if (!Properties.SingleClick && !Properties.ReadOnly) ShowLink(); };

@@ -189,6 +189,19 @@ namespace DevExpress.XtraScheduler
             return null;
         }
 
+        private DataTable watched;
+        private bool storing;
+
+        /// <summary>Rows added, changed, deleted or cleared in the source table are read again when next asked for.</summary>
+        private void Watch(DataTable t)
+        {
+            if (t == watched) return;
+            watched = t;
+            t.RowChanged += (s, e) => { if (!storing && e.Action != DataRowAction.Commit) Dirty = true; };
+            t.RowDeleted += (s, e) => Dirty = true;
+            t.TableCleared += (s, e) => Dirty = true;
+        }
+
         /// <summary>Reads the appointments from the rows of the data source through the mappings.</summary>
         internal void Load()
         {
@@ -196,6 +209,7 @@ namespace DevExpress.XtraScheduler
             items.RemoveAll(a => a.Row != null);
             DataTable t = Table();
             if (t == null) return;
+            Watch(t);
             foreach (DataRow r in t.Rows)
             {
                 if (r.RowState == DataRowState.Deleted) continue;
@@ -240,6 +254,13 @@ namespace DevExpress.XtraScheduler
         {
             DataRow r = a.Row as DataRow;
             if (r == null) return;
+            storing = true;
+            try { StoreRow(a, r); }
+            finally { storing = false; }
+        }
+
+        private void StoreRow(Appointment a, DataRow r)
+        {
             Set(r, Mappings.Start, a.Start);
             Set(r, Mappings.End, a.End);
             Set(r, Mappings.Subject, a.Subject);

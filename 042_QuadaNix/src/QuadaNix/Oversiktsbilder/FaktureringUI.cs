@@ -72,9 +72,21 @@ namespace QuadaNix.Oversiktsbilder
             UpdateData("Refresh", "");
         }
 
+        /// <summary>
+        /// A refused save is told by the database's message (DatabaseMessage), as FakturaHistorikk
+        /// does; the list keeps its changes.
+        /// </summary>
         public bool SaveForm()
         {
-            invoiceList.Save();
+            try
+            {
+                invoiceList.Save();
+            }
+            catch (CommonLibraries.DatabaseManager.DatabaseException ex)
+            {
+                cUserMessage.ShowMessage(ex.DatabaseMessage, cStartData.JTAppMainName);
+                return false;
+            }
             return true;
         }
 
@@ -87,7 +99,7 @@ namespace QuadaNix.Oversiktsbilder
                 return true;
             string result = cUserMessage.AskMessageYesNoCancel(cJTApplicationText.GetUserMessage("ASKSAVE"), cStartData.JTFormTitle);
             if (result == "Yes")
-                invoiceList.Save();
+                SaveForm();
             return result != "Cancel";
         }
 

@@ -209,7 +209,7 @@ namespace DevExpress.XtraLayout
             ViewInfo.ClientArea = r;
             if (!isTabPage && GroupBordersVisible && TextVisible && !string.IsNullOrEmpty(Text))
             {
-                if (caption == null) caption = new Label { Font = new Font(Control.DefaultFont, FontStyle.Bold) };
+                if (caption == null) caption = new Label { Font = DevExpress.XtraEditors.ButtonEdit.BoldFont };
                 caption.Text = Text;
                 if (caption.Parent != host) host.Controls.Add(caption);
                 caption.Bounds = new Rectangle(r.X + 2, r.Y, r.Width - 4, 18);

@@ -91,7 +91,7 @@ namespace DevExpress.XtraWizard
         public WizardControl()
         {
             Pages = new WizardPageCollection(this);
-            title.Font = new Font(Control.DefaultFont, FontStyle.Bold);
+            title.Font = DevExpress.XtraEditors.ButtonEdit.BoldFont;
             header.Controls.Add(title);
             header.Controls.Add(description);
             header.Controls.Add(image);

@@ -34,6 +34,9 @@ namespace DevExpress.XtraGrid
             Table.RowHeadersWidth = 24;
             Table.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             Table.MultiSelect = false;
+            // A binding context of its own: the window's, made when the program first reads it,
+            // would bind the table again and move its current cell (the focused row) to the first row.
+            Table.BindingContext = new BindingContext();
             Table.DoubleClick += (s, e) => OnDoubleClick(e);
             Table.Click += (s, e) => OnClick(e);
             Table.MouseDown += (s, e) => OnMouseDown(e);
