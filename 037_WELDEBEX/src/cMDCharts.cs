@@ -69,10 +69,6 @@ namespace WELDEBEX
             try
             {
                 ds_object = new DataSet();
-                // The code reads the upper-case column FRAARPROFIL as "fraarprofil": found only where the
-                // culture takes "AA" for "aa" ignoring case; Mono's Norwegian collation doesn't.
-                if (string.Compare("AA", "aa", ds_object.Locale, System.Globalization.CompareOptions.IgnoreCase) != 0)
-                    ds_object.Locale = System.Globalization.CultureInfo.InvariantCulture;
                 t256kurve_maler_DataSet(ref ds_object, "t256kurve_maler");
                 chartdata_DataSet(ref ds_object, "chartdata");
 
@@ -1067,14 +1063,14 @@ namespace WELDEBEX
 
                 if (!Int32.TryParse(kurverad["intprofil"].ToString(), out i_interval))
                     i_interval = 0;
-                if (!Int32.TryParse(kurverad["fraarprofil"].ToString(), out i_profilefromyear))
+                if (!Int32.TryParse(kurverad["FRAARPROFIL"].ToString(), out i_profilefromyear))
                     i_profilefromyear = 0;
                 if (!Int32.TryParse(kurverad["tilarprofil"].ToString(), out i_profiletoyear))
                     i_profiletoyear = 0;
 
                 // This conversion relies on the select's nvl default of 1 for AARMELLOMSERIER,
                 // because a DBNull here would throw.
-                i_aar_mellom_serier = Convert.ToInt32(kurverad["aarmellomserier"]);
+                i_aar_mellom_serier = Convert.ToInt32(kurverad["AARMELLOMSERIER"]);
                 // When no start date is stored, 01.01.1950 is used, and when no end date is
                 // stored, today is used. The measured values are therefore limited only by
                 // whichever bounds are set.

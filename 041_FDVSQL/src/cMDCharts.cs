@@ -141,10 +141,6 @@ namespace FDVSQL
             try
             {
                 ds_object = new DataSet();
-                // The code reads the upper-case column FRAARPROFIL as "fraarprofil": found only where the
-                // culture takes "AA" for "aa" ignoring case; Mono's Norwegian collation doesn't.
-                if (string.Compare("AA", "aa", ds_object.Locale, System.Globalization.CompareOptions.IgnoreCase) != 0)
-                    ds_object.Locale = System.Globalization.CultureInfo.InvariantCulture;
                 t256kurve_maler_DataSet(ref ds_object, "t256kurve_maler");
                 chartdata_DataSet(ref ds_object, "chartdata");
 
@@ -1492,7 +1488,7 @@ namespace FDVSQL
                 if (!System.Int32.TryParse(dr["intprofil"].ToString(), out i_interval))
                     i_interval = 0;
 
-                if (!System.Int32.TryParse(dr["fraarprofil"].ToString(), out i_profilefromyear))
+                if (!System.Int32.TryParse(dr["FRAARPROFIL"].ToString(), out i_profilefromyear))
                     i_profilefromyear = 0;
 
                 if (!System.Int32.TryParse(dr["tilarprofil"].ToString(), out i_profiletoyear))
@@ -1500,7 +1496,7 @@ namespace FDVSQL
 
                 // aarmellomserier is read with NVL to 1, so it is not DBNull for rows that come
                 // from the database. A new, unsaved row with that column empty would throw here.
-                i_aar_mellom_serier = System.Convert.ToInt32(dr["aarmellomserier"]);
+                i_aar_mellom_serier = System.Convert.ToInt32(dr["AARMELLOMSERIER"]);
 
                 // A missing from-date defaults to 01.01.1950, and a missing to-date defaults to
                 // today. Both are then parsed with the current culture.

@@ -88,6 +88,22 @@ namespace TordaBex.Tests
             return Open(null, appType, args);
         }
 
+        /// <summary>
+        /// An answer that reads a print preview (a window holding the document's text) as it opens:
+        /// the text goes to <paramref name="read"/> and the preview is closed.
+        /// </summary>
+        public static Func<Form, bool> PreviewReader(Action<string> read)
+        {
+            return f =>
+            {
+                if (f.Controls.Count != 1 || !(f.Controls[0] is TextBox))
+                    return false;
+                read(f.Controls[0].Text);
+                f.Close();
+                return true;
+            };
+        }
+
         /// <summary>Open, with <paramref name="answer"/> as Answer from the start on (for a dialog that the start mode shows).</summary>
         public static BehindLicence Open(Func<Form, bool> answer, string appType, params string[] args)
         {

@@ -428,14 +428,7 @@ namespace TordaBex.Tests
                 int equipment = NewEquipment(db, DatabaseStandIn.NewKey("ALT"), out area, out group);
                 string document = null;
                 // The preview (a window holding the document's text) is read as it opens.
-                Func<Form, bool> reader = f =>
-                {
-                    if (f.Controls.Count != 1 || !(f.Controls[0] is TextBox))
-                        return false;
-                    document = f.Controls[0].Text;
-                    f.Close();
-                    return true;
-                };
+                Func<Form, bool> reader = BehindLicence.PreviewReader(text => document = text);
                 using (var start = BehindLicence.Open(reader, "JTPrintObject", "objectid=" + equipment))
                 {
                     Assert.Null(start.Form);

@@ -449,14 +449,7 @@ namespace TordaBex.Tests
                 DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", DatabaseStandIn.NewNumber(), "navn", "varchar2", order.Item1, "systemstatus", "varchar2", "P",
                     "plan_dato", "date", order.Item2, "ansv_utf", "varchar2", "Databasens eier");
             string document = null;
-            Func<Form, bool> reader = f =>
-            {
-                if (f.Controls.Count != 1 || !(f.Controls[0] is TextBox))
-                    return false;
-                document = f.Controls[0].Text;
-                f.Close();
-                return true;
-            };
+            Func<Form, bool> reader = BehindLicence.PreviewReader(text => document = text);
             using (var start = BehindLicence.Open(reader, "PrintMyDay"))
                 Assert.Empty(start.Prompts);
             Assert.True(document != null, "no preview");
