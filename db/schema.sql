@@ -82,7 +82,7 @@ CREATE OR REPLACE VIEW dba_tab_privs AS
     UPPER(SUBSTRING_INDEX(t.grantor, '@', 1)) AS grantor, CASE WHEN FIND_IN_SET('Grant', t.table_priv) > 0 THEN 'YES' ELSE 'NO' END AS grantable
   FROM mysql.tables_priv t,
     (SELECT 'Select' AS privilege FROM dual UNION ALL SELECT 'Insert' FROM dual UNION ALL SELECT 'Update' FROM dual UNION ALL SELECT 'Delete' FROM dual) p
-  WHERE FIND_IN_SET(p.privilege, t.table_priv) > 0;
+  WHERE t.db = DATABASE() AND FIND_IN_SET(p.privilege, t.table_priv) > 0;
 CREATE OR REPLACE VIEW v$instance AS
   SELECT LOWER(variable_value) AS host_name, DATABASE() AS instance_name, VERSION() AS version
   FROM information_schema.global_variables WHERE variable_name = 'HOSTNAME';

@@ -3587,9 +3587,6 @@ namespace FDVLib
         }
         #endregion
         #region JTArgs
-        private static string jtformtitle;
-        #endregion
-        #region JTArgs
         private static Hashtable jtarguments = null;
         public static Hashtable JTArgs
         {
@@ -3756,10 +3753,11 @@ namespace FDVLib
         #endregion
 
         #region JTForm
+        // The windows read JTLib's title: one title for both layers.
         public static string JTFormTitle
         {
-            get { return jtformtitle; }
-            set { jtformtitle = value; }
+            get { return JTLib.cStartData.JTFormTitle; }
+            set { JTLib.cStartData.JTFormTitle = value; }
         }
         #endregion
         #region JTForm

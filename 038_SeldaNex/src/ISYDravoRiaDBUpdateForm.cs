@@ -256,6 +256,15 @@ namespace SeldaNex
 
         private cJTDBUpdate upd;
 
+        // The update job, which stands in both versions, is FDVSQL's, the fullest (it also runs
+        // InitiativeModule, ISYFakt, db_functions and leacodes_util), on the database upd connected to.
+        private string RunJob(bool b_new, string s_kundenr, string s_lisens, string s_antlis, string s_kundenavn, string s_setuptype, bool b_updc, bool b_upddb, bool b_updseq)
+        {
+            FDVSQL.cJTDBUpdate job = new FDVSQL.cJTDBUpdate(dbuser.EditValue.ToString().ToUpper(), dbpass.EditValue.ToString(), db.EditValue.ToString());
+            try { return job.UpdateISYDravoRiaDBFromRes(b_new, s_kundenr, s_lisens, s_antlis, s_kundenavn, s_setuptype, b_updc, b_upddb, b_updseq, false, false); }
+            finally { job.Dispose(); }
+        }
+
         /// <summary>
         /// Only the initial value is ever set in this class, so btnupd_Click always takes the
         /// background-worker path.
@@ -746,7 +755,7 @@ namespace SeldaNex
 
                         // The first argument false selects an update of the existing database, so
                         // the customer values are passed as null.
-                        string s_retval = upd.UpdateISYDravoRiaDBFromRes(false, null, null, null, null, null, b_config, b_db, b_seq);
+                        string s_retval = RunJob(false, null, null, null, null, null, b_config, b_db, b_seq);
 
                         if (s_retval != "OK")
                         {
@@ -762,7 +771,7 @@ namespace SeldaNex
                         {
                             // A new install always runs the first two parts with "STD" and skips
                             // the third.
-                            string s_retval = upd.UpdateISYDravoRiaDBFromRes(true, kundenr.EditValue.ToString(), lisensid.EditValue.ToString(), antlis.EditValue.ToString(), kundenavn.EditValue.ToString(), "STD", true, true, false);
+                            string s_retval = RunJob(true, kundenr.EditValue.ToString(), lisensid.EditValue.ToString(), antlis.EditValue.ToString(), kundenavn.EditValue.ToString(), "STD", true, true, false);
 
                             if (s_retval != "OK")
                             {

@@ -3622,10 +3622,12 @@ namespace SeldaNex
 				}
 				else if (s_action == "NyttKvittSkjema")
 				{
+					// The checklist is tied to the node it is made on (as the start mode's objid,
+					// objectid and objcat): equipment by its objid, a work order by its objectid.
 					WELDEBEX.cNodeType form_node = new WELDEBEX.cNodeType();
-					form_node.NodeProperty1 = "";
-					form_node.NodeProperty2 = "";
-					form_node.NodeProperty3 = "";
+					form_node.NodeProperty1 = jtnode != null && jtnode.ObjectCategory == "U" ? jtnode.NodeCode : "";
+					form_node.NodeProperty2 = jtnode != null && jtnode.ObjectCategory != "U" ? jtnode.NodeCode : "";
+					form_node.NodeProperty3 = jtnode != null ? jtnode.ObjectCategory : "";
 					form_node.ObjectCategory = "KVSKJ";
 					cJTEvent new_event = new cJTEvent(activeconn);
 					ArrayList al_formnodes = new ArrayList();

@@ -2266,7 +2266,8 @@ namespace SeldaNex
                 }
                 else
                 {
-                    cControl cell_tag = (cControl)column.Tag;
+                    // (QuadaNix's lists give FDVLib's version of the column's control.)
+                    cControl cell_tag = column.Tag as cControl ?? (FDVLib.cControl)column.Tag;
 
                     // Rows come either as cNodeType objects, from tree-backed data, or as
                     // DataRowView from a DataTable. For a DataRowView a node is also built from

@@ -171,7 +171,9 @@ namespace SeldaNex
 		}
 		private void cJTMapBrowser_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			//Avbryt da det bare skal skjules.
+			//Avbryt da det bare skal skjules. (A dialog closes: it is kept, and Mono enables its owner only then.)
+			if (this.Modal)
+				return;
 			e.Cancel = true;
 			((Form)sender).Hide();
 		}

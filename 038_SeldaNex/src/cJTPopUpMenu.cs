@@ -2648,13 +2648,14 @@ namespace SeldaNex
         }
 
         /// <summary>
-        /// Drops the owner reference and the items before the base dispose, so a disposed menu no
-        /// longer calls its owner.
+        /// Drops the owner reference and (not on the finalizer's thread, where Mono's menus can't be
+        /// cleared) the items before the base dispose, so a disposed menu no longer calls its owner.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             ownerobj = null;
-            this.Items.Clear();
+            if (disposing)
+                this.Items.Clear();
             base.Dispose(disposing);
         }
     }

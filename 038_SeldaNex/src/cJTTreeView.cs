@@ -401,6 +401,15 @@ namespace SeldaNex
         private void newevent_jteventfinished(object sender, EventArgs e)
         {
             string s_type = ((cJTEventArgs)e).EventType;
+            // An object window's Save gives the selected node its name from the database, its Delete takes the node out.
+            if (s_type == "NodeUpdated")
+            {
+                UpdateCurrentNode(cActiveConn.ActiveConn);
+            }
+            else if (s_type == "NodeDeleted" && ((cJTEventArgs)e).EventNode != null)
+            {
+                UpdateTreeFromList(null, ((cJTEventArgs)e).EventNode, "Delete");
+            }
             if (s_type == "AddNewTreeNode" || s_type == "NodeDeleted" || s_type == "AddPastedNode" || s_type == "NodeAdded")
             {
                 return;

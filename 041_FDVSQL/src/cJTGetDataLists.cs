@@ -938,6 +938,10 @@ namespace FDVSQL
                     bool b_viewlist = ShowListEvent(SelectedNode, out s_listtype, out s_listmode);
                     if (b_viewlist)
                     {
+                        // An edit list (ShowEditList_X) is edited in the grid also when its class
+                        // definition gives its select.
+                        if (s_listmode == "EDIT")
+                            this.s_listmode = s_listmode;
                         sqlwhere = " where kategori = '" + s_listtype + "' and child_kategori = '" + s_listtype + "' and (listsql is not null or select_kommando is not null)";
                     }
                     else

@@ -62,6 +62,8 @@ namespace TordaBex.Tests
             typeof(FDVLib.cStartData), typeof(JTLib.cStartData), typeof(FDVStart), typeof(ActiveDatabase),
             typeof(JTDBConn.cActiveConn), typeof(QuadaNix.cJTWinLayout), typeof(LanviVan.cLobEvents),
             typeof(FDVUserMessage.cUserMessage), typeof(JTUserMessage.cUserMessage),
+            // (cJTEvent keeps the map window and the last object window: windows of this test's thread.)
+            typeof(SeldaNex.cJTEvent),
         };
 
         readonly Dictionary<FieldInfo, object> kept = new Dictionary<FieldInfo, object>();

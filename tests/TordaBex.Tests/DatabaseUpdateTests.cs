@@ -236,17 +236,28 @@ namespace TordaBex.Tests
                 var log = new DataTable();
                 Assert.Equal("OK", Owner().GetDataTable(ref log, "select gml_dbversjon, ny_dbversjon, updatetype from dbupdatelog"));
                 Assert.Equal(1, log.Rows.Count);
-                Assert.Equal(JTLib.cStartData.JTAppVersion + " DBKONFSEQ", log.Rows[0]["ny_dbversjon"] + " " + log.Rows[0]["updatetype"]);
+                // (The version that the start compares: FDVLib's.)
+                Assert.Equal(FDVLib.cStartData.JTAppVersion + " DBKONFSEQ", log.Rows[0]["ny_dbversjon"] + " " + log.Rows[0]["updatetype"]);
                 // The configuration's texts, and its view over them.
                 int texts = 0;
                 Assert.Equal("OK", Owner().GetInteger("select count(*) from alletekster", ref texts));
                 Assert.True(texts > 0);
+                // What db/start.sh builds in the program's database: its tables and its routines
+                // (the initiative tables, ISYFakt, db_functions, leacodes_util among them).
+                Func<string, string[]> built = sql => { var dt = new DataTable(); Assert.Equal("OK", Owner().GetDataTable(ref dt, sql)); return dt.Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray(); };
+                string tables = "select lower(table_name) from information_schema.tables where table_type = 'BASE TABLE' and table_schema = ",
+                    routines = "select concat(lower(routine_name), ' ', routine_type) from information_schema.routines where routine_schema = ";
+                Assert.Empty(built(tables + "'" + DatabaseStandIn.Database + "'").Except(built(tables + "database()")));
+                Assert.Empty(built(routines + "'" + DatabaseStandIn.Database + "'").Except(built(routines + "database()")));
 
                 // A table that the database lacks, which "Kontroller database" names against the
-                // definition that the program ships (DBScripts' isydravoriadb).
+                // definition that the program ships (DBScripts' isydravoriadb); the same grant in
+                // the program's database (as its own update gives it) is none of this one's.
                 int done = 0;
                 cDBConn conn = Owner();
                 conn.NewNonQueryCommand("drop table t_anlegg_navn_k1_10");
+                Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref done));
+                conn.NewNonQueryCommand("grant select on " + DatabaseStandIn.Database + ".objid_seq to JT_HJELP");
                 Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref done));
                 using (var window = open())
                 {

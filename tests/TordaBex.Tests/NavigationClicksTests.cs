@@ -157,7 +157,7 @@ namespace TordaBex.Tests
                 User.Node(main, "50", unlinked.ToString());
                 User.Click(main, "Map_ShowMapObject");
                 start.CloseDialogs();
-                Assert.Equal("MessageBoxForm: : " + JTLib.cJTApplicationText.GetUserMessage("RETTNOTCONN"), string.Join("\n", start.Prompts));
+                Assert.Equal("MessageBoxForm: " + FDVLib.cStartData.JTAppMainName + ": " + JTLib.cJTApplicationText.GetUserMessage("RETTNOTCONN"), string.Join("\n", start.Prompts));
                 start.Prompts.Clear();
                 User.Node(main, "50", linked.ToString());
                 User.Click(main, "Map_ShowMapObject");

@@ -209,6 +209,8 @@ namespace TordaBex.Tests
                 GenerateBasis(start, main, pro, leases[0]);
                 Assert.Equal("MessageBoxForm: " + FDVLib.cStartData.JTAppMainName + ": " + FDVLib.cJTApplicationText.GetUserMessage("NoPrivilegesGenerateInvoicingData"), start.Prompts.Single());
                 start.Prompts.Clear();
+                // (The owner's right as the default data gives it.)
+                S("update t146person set may_generate_invoicing_data = 1 where brukerid = '" + FDVLib.cStartData.JTUser.ToUpper() + "'");
                 int first = 0, second = 0;
                 MayInvoice(() =>
                 {

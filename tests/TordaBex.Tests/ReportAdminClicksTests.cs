@@ -311,7 +311,7 @@ namespace TordaBex.Tests
         // The list report that the ribbon's print item (Print_Selected, Print_All) gives: the
         // report wizard answered with a list report in a preview; the preview's text, the preview
         // then closed with its menu's Close.
-        static string ListPrinted(BehindLicence start, SeldaNex.ISYMain main, string tag)
+        internal static string ListPrinted(BehindLicence start, SeldaNex.ISYMain main, string tag)
         {
             start.Answering<QuadaNix.cJTReportWizard, object>(f => true, wizard =>
             {

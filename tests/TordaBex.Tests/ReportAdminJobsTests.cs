@@ -249,15 +249,18 @@ namespace TordaBex.Tests
         /// <summary>
         /// Print_All from the explorer's list (a navigator search's result): the list grid's
         /// report wizard (QuadaNix cJTReportWizard), with a list report exported to an .xlsx file,
-        /// writes the list's rows (the grid stand-in's ExportToXlsx).
+        /// writes the list's rows in the file's format (the grid stand-in's ExportToXlsx, ExportToPdf, ExportToHtml).
         /// </summary>
-        [Fact]
-        public void PrintAllExportsTheListsRowsThroughTheReportWizard()
+        [Theory]
+        [InlineData(".xlsx")]
+        [InlineData(".pdf")]
+        [InlineData(".html")]
+        public void PrintAllExportsTheListsRowsThroughTheReportWizard(string format)
         {
             string name = DatabaseStandIn.NewKey("Liste");
             Insert("utstyr", "objid", "int", DatabaseStandIn.NewNumber(), "navn", "varchar2", name, "kategori", "varchar2", "U", "nivaa", "int", 1,
                 "k1", "varchar2", DatabaseStandIn.NewKey("K"), "k2", "varchar2", ".", "k3", "varchar2", ".", "timestamp", "int", 1);
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), name + ".xlsx");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), name + format);
             var navigator = All<QuadaNix.cJTNavBarControl>(start.Form).First();
             var group = navigator.ActiveGroup;
             try
@@ -286,7 +289,15 @@ namespace TordaBex.Tests
                 NoPrompts();
                 Assert.True(answered, "the report wizard did not open");
                 Assert.True(System.IO.File.Exists(file), "no export written");
-                Assert.Contains(System.IO.File.ReadAllLines(file), line => line.Split('\t').Contains(name));
+                if (format == ".xlsx")
+                    using (var book = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(file, false))
+                        Assert.Contains(book.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Cell>(), cell => cell.InnerText == name);
+                else
+                {
+                    string text = System.IO.File.ReadAllText(file);
+                    Assert.StartsWith(format == ".pdf" ? "%PDF-" : "<html>", text);
+                    Assert.Contains(format == ".pdf" ? name : "<td>" + name + "</td>", text);
+                }
             }
             finally
             {

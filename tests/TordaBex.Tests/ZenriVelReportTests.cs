@@ -21,7 +21,10 @@ namespace TordaBex.Tests
             try
             {
                 report.ExportToPdf(path);
-                return File.ReadAllText(path);
+                // The lines the PDF shows (its text strings; a tab prints as spaces).
+                string pdf = File.ReadAllText(path, System.Text.Encoding.GetEncoding(28591));
+                Assert.StartsWith("%PDF-", pdf);
+                return string.Join("\n", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Text.RegularExpressions.Match>(System.Text.RegularExpressions.Regex.Matches(pdf, @"\((.*?)\) '")), m => m.Groups[1].Value));
             }
             finally
             {
@@ -72,7 +75,7 @@ namespace TordaBex.Tests
 
             Assert.Contains("Drift Nord", text);
             Assert.Contains((1249.5).ToString("n2"), text);
-            Assert.Contains("\t4\t", text);
+            Assert.Contains(" 4 ", text);
         }
     }
 }

@@ -688,6 +688,7 @@ CREATE TABLE leastatus (
   invoice_flag NUMBER(2),
   active_request_flag NUMBER(2),
   prospect_flag NUMBER(2),
+  delete_flag NUMBER(2),
   CONSTRAINT leastatus_pk PRIMARY KEY (lea_status));
 CREATE TABLE leatype (
   lea_type VARCHAR2(50) NOT NULL,

@@ -638,6 +638,7 @@ CREATE TABLE t160tilstander (
   beskrivelse VARCHAR2(255),
   def_verdi VARCHAR2(100),
   aksjon VARCHAR2(255),
+  aksjon_tekst VARCHAR2(2000),
   aksjon_tekst_format VARCHAR2(50),
   ant_vsnitt NUMBER,
   benevning VARCHAR2(255),

@@ -18,13 +18,17 @@ namespace QuadaNix
 
         private static cNodeType GetNode()
         {
-            DataRow dr = null;
             string s_objid = cStartData.JTArgs.ContainsKey("objectid") ? cStartData.JTArgs["objectid"].ToString() : "";
-            cObject.GetObjectData(ActiveDatabase.DatabaseHandler, s_objid, ref dr, true, "");
+            // The property is a row of pro, by its objid or its code (Eiendom reads it by pro_code).
+            DataSet ds = new DataSet();
+            DatabaseHandler conn = ActiveDatabase.DatabaseHandler;
+            conn.NewSelectCommand("select * from pro where to_char(objid) = ? or pro_code = ?");
+            conn.NewParameterValue("Select", "objid", "varchar2", 50, s_objid);
+            conn.NewParameterValue("Select", "pro_code", "varchar2", 50, s_objid);
             // Without the object the form opens empty.
-            if (dr == null)
+            if (conn.GetDataSetForSelectCommand(ds, "pro") != "OK" || ds.Tables["pro"].Rows.Count == 0)
                 return new cNodeType();
-            return new cNodeType(ActiveDatabase.DatabaseHandler, dr, dr.Table.TableName);
+            return new cNodeType(conn, ds.Tables["pro"].Rows[0], "pro");
         }
     }
 }

@@ -1562,7 +1562,8 @@ namespace QuadaNix
                     throw new CommonLibraries.DatabaseManager.DatabaseException(sret);
                 }
 
-                sret = FDVSQL.Objektklasser.Avtale.GridHasCorrectContent(FormDataSet, "mvndcontsbld", ((FDVSQL.Objektklasser.Eiendom)dbval_object).ProCode);
+                // The docked card holds only its node (no data object): nothing of its own to check or save.
+                sret = dbval_object == null ? "OK" : FDVSQL.Objektklasser.Avtale.GridHasCorrectContent(FormDataSet, "mvndcontsbld", ((FDVSQL.Objektklasser.Eiendom)dbval_object).ProCode);
                 if (sret != "OK")
                 {
                     throw new CommonLibraries.DatabaseManager.DatabaseException(sret);

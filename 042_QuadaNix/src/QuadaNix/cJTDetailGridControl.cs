@@ -2153,7 +2153,8 @@ namespace QuadaNix
 						}
 					}
 				}
-				else if (s_gridtype == "PRIV_A" || (s_gridtype.IndexOf("KODE_") > -1 && s_gridtype != "KODE_BUD"))
+				// The setup form's grids (category KONFIG, cJTSetupForm) get their blank row here too.
+				else if (s_gridtype == "PRIV_A" || s_gridcategory == "KONFIG" || (s_gridtype.IndexOf("KODE_") > -1 && s_gridtype != "KODE_BUD"))
 				{
 					if (s_gridtype == "KODE_UTYPD")
 					{

@@ -2801,6 +2801,8 @@ namespace QuadaNix
                     {
                         cStartData.ShowObjFolders = true;
                     }
+                    // The navigator's tree (WELDEBEX's cJTGetDataLists) reads the older layer's start data.
+                    JTLib.cStartData.ShowObjFolders = cStartData.ShowObjFolders;
                 }
                 else if (s_eventname == "ShowMyPageAdminTool")
                 {

@@ -3601,19 +3601,20 @@ namespace QuadaNix
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
-            // Handlers are removed and the menu disposed before the base dispose, so no event
-            // reaches a half disposed control.
+            // Handlers are removed and the menu disposed (not on the finalizer's thread, where
+            // Mono's menus can't be cleared) before the base dispose, so no event reaches a half
+            // disposed control.
             this.DragOver -= new DragEventHandler(cJTGridControl_DragOver);
             this.KeyDown -= new KeyEventHandler(cJTGridControl_KeyDown);
             this.ProcessGridKey -= new KeyEventHandler(cJTGridControl_ProcessGridKey);
-            if (this.ContextMenuStrip != null)
+            if (disposing && this.ContextMenuStrip != null)
             {
                 this.ContextMenuStrip.Opening -= new System.ComponentModel.CancelEventHandler(ContextMenuStrip_Opening);
                 this.ContextMenuStrip.Items.Clear();
                 this.ContextMenuStrip.Dispose();
                 this.ContextMenuStrip = null;
             }
-            if (this.mnu_popup_list != null)
+            if (disposing && this.mnu_popup_list != null)
             {
                 this.mnu_popup_list.Dispose();
                 this.mnu_popup_list = null;

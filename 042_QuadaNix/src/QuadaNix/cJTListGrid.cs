@@ -826,6 +826,8 @@ namespace QuadaNix
 					listview.OptionsSelection.EnableAppearanceFocusedCell = false;
 					listview.FocusRectStyle = DrawFocusRectStyle.CellFocus;
 					MainView = listview;
+					// A row clicked here selects its node, as in the other lists' view.
+					listview.FocusedRowChanged += new FocusedRowChangedEventHandler(cJTListGrid_FocusedRowChanged);
 				}
 
 				((ColumnView)MainView).OptionsBehavior.Editable = false;

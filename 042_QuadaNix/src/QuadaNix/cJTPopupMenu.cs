@@ -2718,13 +2718,14 @@ namespace QuadaNix
             cDragDrop.DragAndDrop(ActiveDatabase.DatabaseHandler, "Cancel");
         }
         /// <summary>
-        /// Drops the owner reference and the items before base disposal, so no click can reach the
-        /// owner afterwards.
+        /// Drops the owner reference and (not on the finalizer's thread, where Mono's menus can't be
+        /// cleared) the items before base disposal, so no click can reach the owner afterwards.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             this.ownerobj = null;
-            this.Items.Clear();
+            if (disposing)
+                this.Items.Clear();
             base.Dispose(disposing);
         }
     }

@@ -148,14 +148,17 @@ namespace DevExpress.XtraEditors
             OldEditValue = editValue;
             editValue = ch.NewValue;
             if (byUser) { IsModified = true; Modified?.Invoke(this, EventArgs.Empty); properties.RaiseModified(this, EventArgs.Empty); }
-            OnEditValueChangedCore();
-            UpdateDisplay();
-            RaiseEditValueChanged();
-            if (!IsLoading) WriteBoundValue(value);
+            // A change made while this one is told (an EditValueChanged handler's) is written with
+            // it, by the outermost change: not at all while the binding shows the data.
+            raising++;
+            try { OnEditValueChangedCore(); UpdateDisplay(); RaiseEditValueChanged(); }
+            finally { raising--; }
+            if (!IsLoading && raising == 0) WriteBoundValue(value);
             return true;
         }
 
         bool writing;
+        int raising;
         // The item's change being told (its manager's Refresh shows it in every editor bound to it).
         static bool telling;
 
@@ -257,7 +260,17 @@ namespace DevExpress.XtraEditors
 
         protected override void OnValidating(CancelEventArgs e)
         {
-            base.OnValidating(e);
+            // .NET's binding writes the value back when the field is left only if it changed;
+            // Mono's writes it always, which counts the row changed: a value the data holds is left alone.
+            var same = new List<Binding>();
+            foreach (Binding b in DataBindings)
+            {
+                var m = b.BindingManagerBase;
+                var p = b.PropertyName != "EditValue" || !b.IsBinding || b.DataSourceUpdateMode != DataSourceUpdateMode.OnValidation || m == null || m.Count == 0 ? null : m.GetItemProperties().Find(b.BindingMemberInfo.BindingField, true);
+                if (p != null && SameValue(p.GetValue(m.Current), editValue)) { same.Add(b); b.DataSourceUpdateMode = DataSourceUpdateMode.Never; }
+            }
+            try { base.OnValidating(e); }
+            finally { foreach (Binding b in same) b.DataSourceUpdateMode = DataSourceUpdateMode.OnValidation; }
             properties.RaiseValidating(this, e);
         }
 
@@ -634,6 +647,14 @@ namespace DevExpress.XtraEditors
             if ((e.KeyCode == Keys.Down && e.Alt) || e.KeyCode == Keys.F4) { ShowPopup(); e.Handled = true; }
         }
 
+        // Alt+Down comes as a system key, which Mono gives the menus and not KeyDown.
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData != (Keys.Alt | Keys.Down) || IsPopupOpen) return base.ProcessCmdKey(ref msg, keyData);
+            ShowPopup();
+            return true;
+        }
+
         /// <summary>True when the popup control belongs to the settings and outlives the popup.</summary>
         protected virtual bool KeepPopupControl { get { return false; } }
 
@@ -657,6 +678,11 @@ namespace DevExpress.XtraEditors
             var host = new ToolStripControlHost(popupContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = popupContent.Size };
             dropDown = new PopupDropDown { Padding = Padding.Empty, AutoClose = true };
             dropDown.Items.Add(host);
+            // As large as its content, which may grow with the font it takes there as the drop-down
+            // is first sized (Mono sizes an autosized drop-down by its host's first size).
+            dropDown.AutoSize = false;
+            dropDown.Size = popupContent.Size;
+            dropDown.Size = host.Size = popupContent.Size;
             dropDown.Closed += DropDown_Closed;
             Popup?.Invoke(this, EventArgs.Empty);
             Properties.RaisePopup(this, EventArgs.Empty);

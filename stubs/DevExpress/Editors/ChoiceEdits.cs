@@ -203,8 +203,11 @@ namespace DevExpress.XtraEditors
             }
             if (selected >= 0 && selected < view.Items.Count) view.EnsureVisible(selected);
             int total = 4; foreach (ColumnHeader h in view.Columns) total += h.Width;
-            view.Width = Math.Max(Width, total);
-            view.Height = Math.Min(Math.Max(1, rows.Count), 7) * 18 + (view.HeaderStyle == ColumnHeaderStyle.None ? 6 : 26);
+            view.Width = Math.Max(Width, total + (rows.Count > 7 ? SystemInformation.VerticalScrollBarWidth : 0));
+            // Up to seven rows below the header, measured in the editor's font (which the list keeps there).
+            view.Font = Font;
+            Rectangle first = rows.Count > 0 ? view.GetItemRect(0) : new Rectangle(0, view.HeaderStyle == ColumnHeaderStyle.None ? 0 : Font.Height + 8, 0, Font.Height + 4);
+            view.Height = first.Top + Math.Min(Math.Max(1, rows.Count), 7) * first.Height + 6;
             view.MouseClick += (s, e) => ClosePopup();
             view.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup(); };
             return view;

@@ -628,12 +628,18 @@ namespace DevExpress.XtraCharts
             return sb.ToString();
         }
 
-        public void ExportToHtml(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
+        public void ExportToHtml(string path) { DevExpress.XtraPrinting.PlainExport.Html(path, PlainText()); }
         public void ExportToMht(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
         public void ExportToXls(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
-        public void ExportToXlsx(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
+        public void ExportToXlsx(string path) { DevExpress.XtraPrinting.PlainExport.Xlsx(path, PlainText()); }
 
-        /// <summary>Paints titles, series names and a simple line per series.</summary>
+        // (Shared, not left to the finalizer thread: see ButtonEdit's fonts.)
+        static readonly StringFormat Far = new StringFormat { Alignment = StringAlignment.Far }, Centre = new StringFormat { Alignment = StringAlignment.Center };
+
+        /// <summary>
+        /// Paints the titles, a value axis (from zero), each series in its view (bars side by side,
+        /// else a line) over the arguments, which label the argument axis, and a legend of the named series.
+        /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
@@ -646,34 +652,60 @@ namespace DevExpress.XtraCharts
                 g.DrawString(t.Text, Font, Brushes.Black, 4, y);
                 y += Font.Height + 2;
             }
-            Rectangle plot = new Rectangle(30, (int)y + 10, Math.Max(Width - 60, 1), Math.Max(Height - (int)y - 40, 1));
-            g.DrawRectangle(Pens.Gray, plot);
-            double min = double.MaxValue, max = double.MinValue;
-            foreach (Series s in Series)
-                foreach (SeriesPoint p in s.Points)
-                    if (p.Values.Length > 0) { min = Math.Min(min, p.Values[0]); max = Math.Max(max, p.Values[0]); }
-            if (min > max) return;
-            if (max == min) max = min + 1;
-            Color[] colors = { Color.SteelBlue, Color.IndianRed, Color.SeaGreen, Color.DarkOrange, Color.MediumPurple };
-            int k = 0;
+            List<Series> shown = new List<Series>();
+            List<string> args = new List<string>();
+            double min = 0, max = 0;
             foreach (Series s in Series)
             {
                 if (!s.Visible || s.Points.Count == 0) continue;
+                shown.Add(s);
+                foreach (SeriesPoint p in s.Points)
+                {
+                    if (!args.Contains(p.Argument ?? "")) args.Add(p.Argument ?? "");
+                    if (p.Values.Length > 0) { min = Math.Min(min, p.Values[0]); max = Math.Max(max, p.Values[0]); }
+                }
+            }
+            if (max == min) max = min + 1;
+            bool legend = Legend.Visible && shown.Exists(s => (s.LegendText != string.Empty ? s.LegendText : s.Name) != "");
+            Rectangle plot = new Rectangle(60, (int)y + 10, Math.Max(Width - (legend ? 180 : 80), 1), Math.Max(Height - (int)y - 20 - 2 * Font.Height, 1));
+            g.DrawLine(Pens.Gray, plot.Left, plot.Top, plot.Left, plot.Bottom);
+            g.DrawLine(Pens.Gray, plot.Left, plot.Bottom, plot.Right, plot.Bottom);
+            Func<double, float> at = v => plot.Bottom - (float)((v - min) / (max - min) * plot.Height);
+            foreach (double v in new[] { min, max })
+                g.DrawString(v.ToString("G6"), Font, Brushes.Black, new RectangleF(0, at(v) - Font.Height / 2f, plot.Left - 4, Font.Height), Far);
+            if (args.Count == 0) return;
+            float slot = plot.Width / (float)args.Count;
+            for (int i = 0; i < args.Count; i++)
+                g.DrawString(args[i], Font, Brushes.Black, new RectangleF(plot.Left + slot * i, plot.Bottom + 4, slot, 2 * Font.Height), Centre);
+            Color[] colors = { Color.SteelBlue, Color.IndianRed, Color.SeaGreen, Color.DarkOrange, Color.MediumPurple };
+            for (int k = 0; k < shown.Count; k++)
+            {
+                Series s = shown[k];
+                float bar = slot * 0.8f / shown.Count;
                 using (Pen pen = new Pen(colors[k % colors.Length], 2))
                 {
                     PointF? last = null;
-                    for (int i = 0; i < s.Points.Count; i++)
+                    foreach (SeriesPoint p in s.Points)
                     {
-                        SeriesPoint p = s.Points[i];
                         if (p.Values.Length == 0) continue;
-                        float px = plot.Left + (s.Points.Count == 1 ? plot.Width / 2f : plot.Width * i / (float)(s.Points.Count - 1));
-                        float py = plot.Bottom - (float)((p.Values[0] - min) / (max - min) * plot.Height);
-                        if (last.HasValue) g.DrawLine(pen, last.Value, new PointF(px, py));
-                        last = new PointF(px, py);
+                        int i = args.IndexOf(p.Argument ?? "");
+                        float py = at(p.Values[0]), zero = at(0);
+                        if (s.View is BarSeriesView)
+                            g.FillRectangle(pen.Brush, plot.Left + slot * (i + 0.1f) + bar * k, Math.Min(py, zero), bar, Math.Max(Math.Abs(zero - py), 1));
+                        else
+                        {
+                            PointF pt = new PointF(plot.Left + slot * (i + 0.5f), py);
+                            if (last.HasValue) g.DrawLine(pen, last.Value, pt);
+                            last = pt;
+                        }
                     }
-                    if (Legend.Visible) g.DrawString(s.LegendText != string.Empty ? s.LegendText : s.Name, Font, pen.Brush, plot.Left + 4, plot.Top + 4 + k * (Font.Height + 1));
+                    string name = s.LegendText != string.Empty ? s.LegendText : s.Name;
+                    if (legend && name != "")
+                    {
+                        g.FillRectangle(pen.Brush, plot.Right + 10, plot.Top + k * (Font.Height + 2), 10, Font.Height - 2);
+                        g.DrawString(name, Font, Brushes.Black, plot.Right + 24, plot.Top + k * (Font.Height + 2));
+                    }
                 }
-                k++;
             }
         }
 

@@ -155,6 +155,64 @@ namespace DevExpress.XtraPrinting
             stream.Write(bytes, 0, bytes.Length);
         }
 
+        /// <summary>The text's lines (tab-separated values) as a workbook of one sheet, a text cell per value.</summary>
+        public static void Xlsx(string path, IEnumerable<string> lines)
+        {
+            using (var doc = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Create(path, DocumentFormat.OpenXml.SpreadsheetDocumentType.Workbook))
+            {
+                var book = doc.AddWorkbookPart();
+                var sheet = book.AddNewPart<DocumentFormat.OpenXml.Packaging.WorksheetPart>();
+                var rows = new DocumentFormat.OpenXml.Spreadsheet.SheetData();
+                foreach (string line in lines)
+                    rows.AppendChild(new DocumentFormat.OpenXml.Spreadsheet.Row(Array.ConvertAll(line.Split('\t'), v => (DocumentFormat.OpenXml.OpenXmlElement)new DocumentFormat.OpenXml.Spreadsheet.Cell { DataType = DocumentFormat.OpenXml.Spreadsheet.CellValues.InlineString, InlineString = new DocumentFormat.OpenXml.Spreadsheet.InlineString(new DocumentFormat.OpenXml.Spreadsheet.Text(v)) })));
+                sheet.Worksheet = new DocumentFormat.OpenXml.Spreadsheet.Worksheet(rows);
+                book.Workbook = new DocumentFormat.OpenXml.Spreadsheet.Workbook(new DocumentFormat.OpenXml.Spreadsheet.Sheets(new DocumentFormat.OpenXml.Spreadsheet.Sheet { Id = book.GetIdOfPart(sheet), SheetId = 1, Name = "Sheet1" }));
+            }
+        }
+
+        public static void Xlsx(string path, string text) { Xlsx(path, (text ?? "").Replace("\r", "").Split('\n')); }
+
+        /// <summary>The text's lines (tab-separated values) as an HTML table.</summary>
+        public static void Html(string path, string text)
+        {
+            File.WriteAllText(path, "<html><head><meta charset=\"utf-8\"></head><body><table border=\"1\">" + string.Concat(Array.ConvertAll((text ?? "").Replace("\r", "").Split('\n'), l => "<tr><td>" + string.Join("</td><td>", Array.ConvertAll(l.Split('\t'), System.Net.WebUtility.HtmlEncode)) + "</td></tr>")) + "</table></body></html>");
+        }
+
+        public static void Pdf(string path, string text) { using (Stream s = File.Create(path)) Pdf(s, text); }
+
+        /// <summary>The text as the plainest PDF: its lines in Helvetica 9 pt (tabs as spaces), 70 to an A4 page.</summary>
+        public static void Pdf(Stream stream, string text)
+        {
+            Encoding latin1 = Encoding.GetEncoding(28591);
+            string[] lines = (text ?? "").Replace("\r", "").Replace("\t", "   ").Split('\n');
+            var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", null, "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>" };
+            var kids = new List<string>();
+            for (int first = 0; first < lines.Length; first += 70)
+            {
+                var content = new StringBuilder("BT /F1 9 Tf 11 TL 40 810 Td");
+                for (int i = first; i < Math.Min(first + 70, lines.Length); i++)
+                    content.Append(" (").Append(lines[i].Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") '");
+                content.Append(" ET");
+                objects.Add("<< /Length " + latin1.GetByteCount(content.ToString()) + " >>\nstream\n" + content + "\nendstream");
+                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + objects.Count + " 0 R >>");
+                kids.Add(objects.Count + " 0 R");
+            }
+            objects[1] = "<< /Type /Pages /Kids [" + string.Join(" ", kids) + "] /Count " + kids.Count + " >>";
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (int i = 0; i < objects.Count; i++)
+            {
+                offsets.Add(latin1.GetByteCount(pdf.ToString()));
+                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
+            }
+            int xref = latin1.GetByteCount(pdf.ToString());
+            pdf.Append("xref\n0 ").Append(objects.Count + 1).Append("\n0000000000 65535 f \n");
+            foreach (int o in offsets) pdf.Append(o.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            byte[] bytes = latin1.GetBytes(pdf.ToString());
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
         /// <summary>Shows the text of a document in a plain window, which Escape or its context menu's Close closes.</summary>
         public static Form Preview(string title, string text)
         {
@@ -188,9 +246,9 @@ namespace DevExpress.XtraPrinting
             }
         }
 
-        public void ExportToPdf(string path) { PlainExport.Write(path, DocumentText); }
+        public void ExportToPdf(string path) { PlainExport.Pdf(path, DocumentText); }
         public void ExportToXls(string path) { PlainExport.Write(path, DocumentText); }
-        public void ExportToXlsx(string path) { PlainExport.Write(path, DocumentText); }
+        public void ExportToXlsx(string path) { PlainExport.Xlsx(path, DocumentText); }
     }
 
     /// <summary>A printable piece of a document with its page areas.</summary>

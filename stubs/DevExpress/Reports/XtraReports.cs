@@ -429,7 +429,7 @@ namespace DevExpress.XtraReports.UI
 
         public new void Add(Band b)
         {
-            if (b == null) return;
+            if (b == null || Contains(b)) return; // a band stands once in its report
             b.Parent = owner;
             base.Add(b);
         }
@@ -679,13 +679,13 @@ namespace DevExpress.XtraReports.UI
 
         public void Print() { if (document == null) CreateDocument(); }
 
-        public void ExportToPdf(string path) { PlainExport.Write(path, Document); }
-        public void ExportToPdf(Stream stream) { PlainExport.Write(stream, Document); }
-        public void ExportToPdf(Stream stream, PdfExportOptions options) { PlainExport.Write(stream, Document); }
+        public void ExportToPdf(string path) { PlainExport.Pdf(path, Document); }
+        public void ExportToPdf(Stream stream) { PlainExport.Pdf(stream, Document); }
+        public void ExportToPdf(Stream stream, PdfExportOptions options) { PlainExport.Pdf(stream, Document); }
         public void ExportToXls(string path) { PlainExport.Write(path, Document); }
-        public void ExportToXlsx(string path) { PlainExport.Write(path, Document); }
+        public void ExportToXlsx(string path) { PlainExport.Xlsx(path, Document); }
         public void ExportToRtf(string path) { PlainExport.Write(path, Document); }
-        public void ExportToHtml(string path) { PlainExport.Write(path, Document); }
+        public void ExportToHtml(string path) { PlainExport.Html(path, Document); }
     }
 
     public static class XtraReportExtensions

@@ -133,11 +133,13 @@ namespace DevExpress.XtraGrid
         public void ForceInitialize() { if (mainView != null) mainView.DataSourceChanged(); }
 
         public void ExportToXls(string filePath) { ExportTo(filePath, "\t"); }
-        public void ExportToXlsx(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToXlsx(string filePath) { ExportToXlsx(filePath, null); }
         public void ExportToXls(string filePath, DevExpress.XtraPrinting.XlsExportOptions options) { ExportTo(filePath, "\t"); }
-        public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) { ExportTo(filePath, "\t"); }
-        public void ExportToHtml(string filePath) { ExportTo(filePath, "\t"); }
-        public void ExportToPdf(string filePath) { ExportTo(filePath, "\t"); }
+
+        // The visible columns and rows of the main view in the format each names.
+        public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) { DevExpress.XtraPrinting.PlainExport.Xlsx(filePath, Lines("\t")); }
+        public void ExportToHtml(string filePath) { DevExpress.XtraPrinting.PlainExport.Html(filePath, string.Join("\n", Lines("\t"))); }
+        public void ExportToPdf(string filePath) { DevExpress.XtraPrinting.PlainExport.Pdf(filePath, string.Join("\n", Lines("\t"))); }
         public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }
         public void ShowPrintPreview() { DevExpress.XtraPrinting.PlainExport.Preview(Name, string.Join(Environment.NewLine, Lines("\t"))).Show(); }
 

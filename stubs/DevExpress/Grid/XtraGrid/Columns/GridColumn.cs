@@ -29,7 +29,7 @@ namespace DevExpress.XtraGrid.Columns
         public OptionsColumn OptionsColumn { get { return optionsColumn; } }
         public bool ReadOnly { get { return optionsColumn.ReadOnly; } }
         public int GroupIndex { get; set; } = -1;
-        public int SortIndex { get; set; }
+        public int SortIndex { get; set; } = -1;
         public ColumnView View { get { return Collection != null ? Collection.View as ColumnView : null; } }
         public DevExpress.XtraEditors.Repository.RepositoryItem ColumnEdit { get; set; }
         public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();

@@ -23,6 +23,18 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         internal void SetGridControl(GridControl grid) { gridControl = grid; }
+
+        /// <summary>A disposed view leaves its grid: no longer its MainView nor in its Views (Views[0] is then the main view set next).</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && gridControl != null)
+            {
+                if (gridControl.MainView == this) gridControl.MainView = null;
+                gridControl.ViewCollection.Remove(this);
+            }
+            base.Dispose(disposing);
+        }
+
         internal bool IsMainView { get { return gridControl != null && gridControl.MainView == this; } }
         internal DataGridView Table { get { return IsMainView ? gridControl.Table : null; } }
 

@@ -318,7 +318,8 @@ namespace DevExpress.XtraGrid.Views.Base
             RaiseShownEditor();
         }
 
-        internal void RaiseShownEditor() { if (ShownEditor != null) ShownEditor(this, EventArgs.Empty); }
+        // (Raised for an in-place editor only: a cell without a repository item is edited in the table's own text box, and the handlers read ActiveEditor.)
+        internal void RaiseShownEditor() { if (ShownEditor != null && ActiveEditor != null) ShownEditor(this, EventArgs.Empty); }
 
         public virtual void RefreshData() { ShowRows(); }
         public void RefreshRow(int rowHandle) { if (Table != null && IsValidRowHandle(rowHandle)) Table.InvalidateRow(rowHandle); }
@@ -454,6 +455,7 @@ namespace DevExpress.XtraGrid.Views.Base
             t.CellBeginEdit += OnCellBeginEdit;
             t.CellEndEdit += OnCellEndEdit;
             t.DataError += OnDataError;
+            t.CellContentClick += OnCellContentClick;
             AttachEvents();
             DataSourceChanged();
         }
@@ -470,6 +472,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 t.CellBeginEdit -= OnCellBeginEdit;
                 t.CellEndEdit -= OnCellEndEdit;
                 t.DataError -= OnDataError;
+                t.CellContentClick -= OnCellContentClick;
                 t.RowCount = 0;
                 t.Columns.Clear();
             }
@@ -495,7 +498,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 t.Columns.Clear();
                 foreach (GridColumn c in VisibleColumns)
                 {
-                    DataGridViewColumn dc = FieldType(c) == typeof(bool) ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                    DataGridViewColumn dc = FieldType(c) == typeof(bool) || c.ColumnEdit is DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
                     dc.Name = c.Name ?? c.FieldName;
                     dc.HeaderText = c.GetCaption();
                     dc.Tag = c;
@@ -591,13 +594,19 @@ namespace DevExpress.XtraGrid.Views.Base
             GridColumn c = ColumnOf((DataGridView)sender, e.ColumnIndex);
             if (c == null) return;
             object v = GetRowCellValue(e.RowIndex, c);
-            e.Value = v is bool || v == null || v == DBNull.Value ? v : (object)GetRowCellDisplayText(e.RowIndex, c);
+            var check = c.ColumnEdit as DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit; // a check box's value is its ValueChecked
+            e.Value = check != null ? check.GetStateByValue(v, null) == CheckState.Checked : v is bool || v == null || v == DBNull.Value ? v : (object)GetRowCellDisplayText(e.RowIndex, c);
         }
 
         private void OnCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
         {
             GridColumn c = ColumnOf((DataGridView)sender, e.ColumnIndex);
-            if (c != null) SetRowCellValue(e.RowIndex, c, e.Value);
+            var check = c == null ? null : c.ColumnEdit as DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit;
+            object value = e.Value;
+            // A tick's value is the one its check box (the column's editor) gives.
+            if (check != null)
+                using (var box = (DevExpress.XtraEditors.CheckEdit)check.CreateEditor()) { box.EditValue = GetRowCellValue(e.RowIndex, c); box.Checked = true.Equals(e.Value); value = box.EditValue; }
+            if (c != null) SetRowCellValue(e.RowIndex, c, value);
         }
 
         private void OnCurrentCellChanged(object sender, EventArgs e)
@@ -632,6 +641,14 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         private void OnDataError(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; }
+
+        // A tick is the row's value at once, as the check box's click posts it (Mono's check box
+        // cell keeps it until the edit ends).
+        private void OnCellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            DataGridView t = (DataGridView)sender;
+            if (t.CurrentCell is DataGridViewCheckBoxCell) t.CommitEdit(DataGridViewDataErrorContexts.Commit);
+        }
 
         private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {

@@ -46,7 +46,8 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             DataGridView t = Table;
             RepositoryItem item = GetRowCellRepositoryItem(rowHandle, column);
-            if (t == null || item == null || column.Cell == null || column.Cell.DataGridView != t) return false;
+            // (A check box column's cell is ticked where it stands.)
+            if (t == null || item == null || item is RepositoryItemCheckEdit || column.Cell == null || column.Cell.DataGridView != t) return false;
             HideEditor();
             BaseEdit editor = item.CreateEditor();
             editor.EditValue = GetRowCellValue(rowHandle, column);
