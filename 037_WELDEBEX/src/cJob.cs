@@ -211,6 +211,9 @@ namespace WELDEBEX
 			{
 				cUserMessage.ShowMessage(s_ret);
 			}
+			// The job's checklists (t264kvittskjema by objectid: the window's grid KVITTSKJ, which UpdateSkjemaListe refreshes).
+			oRelTables = new cRelTables(activeconn);
+			oRelTables.t264kvittskjema_DataSet(ref ds_object);
 		}
 
 		public override void GetData(string s_nodecode)
@@ -228,6 +231,7 @@ namespace WELDEBEX
 					sobjname = dr["navn"].ToString();
 					sobjsummary = dr["jobbspes_k"].ToString() + " - " + dr["navn"].ToString();
 					sobjcategory = "J";
+					UpdateSkjemaListe();
 				}
 			}
 			catch (cDBException e)

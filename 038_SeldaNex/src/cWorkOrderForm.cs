@@ -2559,7 +2559,11 @@ namespace SeldaNex
                 {
                     cJTEvent tempevent = new cJTEvent(formactiveconn);
                     System.Collections.ArrayList al_calling = new System.Collections.ArrayList();
-                    al_calling.Add(this.callingnode);
+                    // The new job is made on this job's equipment (its node's parent, which a node
+                    // of JTExecuteWO lacks).
+                    cNodeType execnode = cNodeType.CopyNode(this.callingnode);
+                    execnode.ParentNodeCode = this.dbval_object.DSObject.Tables["t24jobb_historikk"].Rows[0]["objid"].ToString();
+                    al_calling.Add(execnode);
                     tempevent.PerformEvent(s_event, al_calling);
                 }
             }

@@ -15,31 +15,9 @@ namespace TordaBex.Tests
     /// </summary>
     public class AdminReachTests
     {
-        static void Root(string sql)
-        {
-            DatabaseStandIn.EnsureStarted();
-            var info = new System.Diagnostics.ProcessStartInfo("mariadb", DatabaseStandIn.Database) { UseShellExecute = false, RedirectStandardInput = true };
-            using (var process = System.Diagnostics.Process.Start(info))
-            {
-                process.StandardInput.Write(sql);
-                process.StandardInput.Close();
-                process.WaitForExit();
-            }
-        }
+        static void Root(string sql) => ReportAdminClicksTests.Root(sql);
 
-        static string Text(string sql)
-        {
-            var info = new System.Diagnostics.ProcessStartInfo("mariadb", "-N " + DatabaseStandIn.Database) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
-            using (var process = System.Diagnostics.Process.Start(info))
-            {
-                process.StandardInput.Write("set sql_mode = 'ORACLE'; " + sql + ";");
-                process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                string line = output.Split('\n')[0];
-                return line.Length == 0 ? null : line.Split('\t')[0];
-            }
-        }
+        static string Text(string sql) => ReportAdminClicksTests.Text(sql);
 
         static QuadaNix.cJTAdminPanel Admin(Control main)
         {
@@ -290,6 +268,69 @@ namespace TordaBex.Tests
             finally
             {
                 Root("delete from probld where pro_code = '" + pro + "'; delete from pro where pro_code = '" + pro + "';");
+            }
+        }
+
+        /// <summary>
+        /// Koder → Leieparametere: the rental parameters' form opens on leaparam's one row (id 1,
+        /// which the panel makes), with no message, and the ribbon's Save keeps it.
+        /// </summary>
+        [Fact]
+        public void LeaseParametersOpenOnTheirRow()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, "Administrasjon");
+                User.Node(main, "Koder", "Leieparametere");
+                var form = Field<Control>(Admin(main), "pan_detail").Controls.OfType<QuadaNix.cObjectForm>().SingleOrDefault(f => !f.IsDisposed);
+                Assert.True(form != null, "no form; prompts: " + string.Join(" | ", start.Prompts));
+                Assert.Equal("1", form.FormDataSet.Tables["leaparam"].Rows[0]["leaparam_id"].ToString());
+                User.Click(main, "Save");
+                Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
+            }
+            Assert.Equal("1", Text("select count(*) from leaparam where leaparam_id = 1"));
+        }
+
+        /// <summary>
+        /// Koder → Tekstarkiv: two texts added with the grid's Ny, typed (code, type, heading) and
+        /// saved with the ribbon's Save are in t52tekst_arkiv; the first one's rich text, typed
+        /// in the TEKST field, is stored as the row is left for the second and saved.
+        /// </summary>
+        [Fact]
+        public void TextArchiveGetsTwoTexts()
+        {
+            string first = DatabaseStandIn.NewKey("T").Substring(0, 10), second = DatabaseStandIn.NewKey("T").Substring(0, 10);
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Module(main, "Administrasjon");
+                    User.Node(main, "Koder", "Tekstarkiv");
+                    var form = Field<Control>(Admin(main), "pan_detail").Controls.OfType<QuadaNix.cTextArchiveForm>().SingleOrDefault(f => !f.IsDisposed);
+                    Assert.True(form != null && form.RTFTextBox != null, "no text form; prompts: " + string.Join(" | ", start.Prompts));
+                    var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master");
+                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
+                    foreach (string text in new[] { first, second })
+                    {
+                        User.Tool(grid, "NewRel");
+                        TypeInRow(grid, view.FocusedRowHandle, "tekst_k", text, "type", "A", "overskrift_no", "Tekst " + text);
+                    }
+                    User.Click(main, "Save");
+                    Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
+                    User.Row(grid, first);
+                    All<DevExpress.XtraRichEdit.RichEditControl>(form.RTFTextBox).Single().Text = "Brødtekst " + first;
+                    User.Row(grid, second);
+                    User.Click(main, "Save");
+                    Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
+                }
+                Assert.Equal("2", Text("select count(*) from t52tekst_arkiv where tekst_k in ('" + first + "', '" + second + "') and overskrift_no = 'Tekst ' || tekst_k"));
+                Assert.Equal("1", Text("select count(*) from t52tekst_arkiv where tekst_k = '" + first + "' and tekst is not null"));
+            }
+            finally
+            {
+                Root("delete from t52tekst_arkiv where tekst_k in ('" + first + "', '" + second + "');");
             }
         }
     }

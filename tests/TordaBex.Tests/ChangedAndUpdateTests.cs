@@ -84,7 +84,8 @@ namespace TordaBex.Tests
 
         /// <summary>
         /// JTExecuteWO (objectid): the order saved, the user clicks through its fields; its
-        /// "Lag arbeidsordre" opens a new work order (its layout: J/STDA), which is saved.
+        /// "Lag arbeidsordre" opens a new work order (its layout: J/STDA), which is saved on the
+        /// order's equipment.
         /// </summary>
         [Fact]
         public void ExecuteWOMakesANewJobFromTheSavedWorkOrder()
@@ -113,8 +114,8 @@ namespace TordaBex.Tests
                 User.Type(created, "navn", name);
                 User.Tool(created, "Save");
                 var dt = new DataTable();
-                Assert.Equal("OK", conn.GetDataTable(ref dt, "select objectid from t24jobb_historikk where upper(navn) = '" + name.ToUpper() + "' and objectid <> " + job));
-                Assert.Equal(1, dt.Rows.Count);
+                Assert.Equal("OK", conn.GetDataTable(ref dt, "select objid from t24jobb_historikk where upper(navn) = '" + name.ToUpper() + "' and objectid <> " + job));
+                Assert.Equal(equipment.ToString(), Assert.Single(dt.Rows.Cast<DataRow>())[0].ToString());
                 created.Dispose();
             }
         }

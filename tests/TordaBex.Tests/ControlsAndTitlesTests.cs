@@ -70,6 +70,8 @@ namespace TordaBex.Tests
                         var dropDown = WindowParts.Field<ToolStripDropDown>(edit, "dropDown");
                         var content = ((ToolStripControlHost)dropDown.Items[0]).Control;
                         Assert.True(dropDown.Width >= content.Width && dropDown.Height >= content.Height, field + ": " + dropDown.Size + " < " + content.Size);
+                        // Its top (the calendar's month-name strip) within the drop-down, not above its edge.
+                        Assert.True(content.Left >= 0 && content.Top >= 0, field + " at " + content.Location);
                         var list = content as ListView;
                         if (list != null)
                         {

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using JTDBConn;
 using Xunit;
 
+using static TordaBex.Tests.WorkOrderClicksTests;
+
 namespace TordaBex.Tests
 {
     /// <summary>
@@ -15,46 +17,6 @@ namespace TordaBex.Tests
     /// </summary>
     public class MaintenanceReachTests
     {
-        static cDBConn conn;
-
-        static string T(string no, string en)
-        {
-            return FDVLib.cStartData.LangSuffix == "en" ? en : no;
-        }
-
-        static cDBConn Conn
-        {
-            get
-            {
-                DatabaseStandIn.EnsureStarted();
-                return conn ?? (conn = new cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider));
-            }
-        }
-
-        static int NewEquipment(string name)
-        {
-            int objid = DatabaseStandIn.NewNumber();
-            DatabaseStandIn.Insert(Conn, "utstyr", "objid", "int", objid, "nivaa", "int", 1, "kategori", "varchar2", "U", "utstyr_k", "varchar2", DatabaseStandIn.NewKey("E"), "navn", "varchar2", name,
-                "k1", "varchar2", DatabaseStandIn.NewKey("K"), "k2", "varchar2", ".", "k3", "varchar2", ".", "timestamp", "int", 1);
-            return objid;
-        }
-
-        static DataTable Rows(string sql)
-        {
-            var dt = new DataTable();
-            Assert.Equal("OK", Conn.GetDataTable(ref dt, sql));
-            return dt;
-        }
-
-        static void FindEquipment(SeldaNex.ISYMain main, string name)
-        {
-            User.Module(main, T("Søk", "Search"));
-            var search = WindowParts.All<SeldaNex.cSearch>(User.Navigator(main)).First();
-            WindowParts.Field<Control>(search, "txb_search1").Text = name;
-            User.Press(WindowParts.Field<SeldaNex.cJTButton>(search, "btn_search"));
-            User.Row(User.List(main), name);
-        }
-
         [Fact]
         public void ANewReadingIsRegisteredInTheConditionsWindow()
         {
@@ -87,7 +49,7 @@ namespace TordaBex.Tests
         }
 
         // A report form (t265kvittskjemaer REP) with its layout (a text point), as the checklist's owner sets it up.
-        static string NewChecklistForm()
+        internal static string NewChecklistForm()
         {
             string category = DatabaseStandIn.NewKey("KS").Substring(0, 10);
             DatabaseStandIn.Insert(Conn, "t265kvittskjemaer", "kategori", "varchar2", category, "ledetekst_no", "varchar2", "Sjekkliste " + category, "ledetekst_en", "varchar2", "Checklist " + category,

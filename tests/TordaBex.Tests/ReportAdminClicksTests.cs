@@ -17,7 +17,7 @@ namespace TordaBex.Tests
     public class ReportAdminClicksTests
     {
         // A statement run by the server's administrator (the users of the server).
-        static void Root(string sql)
+        internal static void Root(string sql)
         {
             // (The stand-in is built first: a rebuild would drop the rows written before it.)
             DatabaseStandIn.EnsureStarted();
@@ -31,7 +31,7 @@ namespace TordaBex.Tests
         }
 
         // A value read by the server's administrator (the window's connection is closed with it): the first column of the first row.
-        static string Text(string sql)
+        internal static string Text(string sql)
         {
             var info = new System.Diagnostics.ProcessStartInfo("mariadb", "-N " + DatabaseStandIn.Database) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
             using (var process = System.Diagnostics.Process.Start(info))

@@ -249,12 +249,14 @@ namespace TordaBex.Tests
         /// <summary>
         /// Print_All from the explorer's list (a navigator search's result): the list grid's
         /// report wizard (QuadaNix cJTReportWizard), with a list report exported to an .xlsx file,
-        /// writes the list's rows in the file's format (the grid stand-in's ExportToXlsx, ExportToPdf, ExportToHtml).
+        /// writes the list's rows in the file's format (the grid stand-in's ExportToXlsx, ExportToXls, ExportToPdf, ExportToHtml, ExportToRtf).
         /// </summary>
         [Theory]
         [InlineData(".xlsx")]
+        [InlineData(".xls")]
         [InlineData(".pdf")]
         [InlineData(".html")]
+        [InlineData(".rtf")]
         public void PrintAllExportsTheListsRowsThroughTheReportWizard(string format)
         {
             string name = DatabaseStandIn.NewKey("Liste");
@@ -292,11 +294,17 @@ namespace TordaBex.Tests
                 if (format == ".xlsx")
                     using (var book = DocumentFormat.OpenXml.Packaging.SpreadsheetDocument.Open(file, false))
                         Assert.Contains(book.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Cell>(), cell => cell.InnerText == name);
+                else if (format == ".xls")
+                    using (var stream = System.IO.File.OpenRead(file))
+                    {
+                        var sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(stream).GetSheetAt(0);
+                        Assert.Contains(Enumerable.Range(0, sheet.LastRowNum + 1).SelectMany(i => sheet.GetRow(i).Cells), cell => cell.StringCellValue == name);
+                    }
                 else
                 {
                     string text = System.IO.File.ReadAllText(file);
-                    Assert.StartsWith(format == ".pdf" ? "%PDF-" : "<html>", text);
-                    Assert.Contains(format == ".pdf" ? name : "<td>" + name + "</td>", text);
+                    Assert.StartsWith(format == ".pdf" ? "%PDF-" : format == ".rtf" ? "{\\rtf1" : "<html>", text);
+                    Assert.Contains(format == ".html" ? "<td>" + name + "</td>" : name, text);
                 }
             }
             finally

@@ -13,18 +13,7 @@ namespace TordaBex.Tests
     /// </summary>
     public class RunningTests
     {
-        // A statement run by the server's administrator.
-        static void Root(string sql)
-        {
-            DatabaseStandIn.EnsureStarted();
-            var info = new System.Diagnostics.ProcessStartInfo("mariadb", DatabaseStandIn.Database) { UseShellExecute = false, RedirectStandardInput = true };
-            using (var process = System.Diagnostics.Process.Start(info))
-            {
-                process.StandardInput.Write("set sql_mode = 'ORACLE'; " + sql);
-                process.StandardInput.Close();
-                process.WaitForExit();
-            }
-        }
+        static void Root(string sql) => ReportAdminClicksTests.Root(sql);
 
         /// <summary>
         /// Jobbplan, an executed work order, "Skriv ut arbeidsordre": its report (the HISTORY

@@ -17,13 +17,13 @@ namespace TordaBex.Tests
         static cDBConn conn;
 
         // A caption in the user's language (the setup data's Norwegian or English).
-        static string T(string no, string en)
+        internal static string T(string no, string en)
         {
             return FDVLib.cStartData.LangSuffix == "en" ? en : no;
         }
 
         // The tests' own connection (the start data's valid areas are read as the window opens: their rows come first).
-        static cDBConn Conn
+        internal static cDBConn Conn
         {
             get
             {
@@ -33,7 +33,7 @@ namespace TordaBex.Tests
         }
 
         // Equipment (level 1) in an area of its own, made before the window opens (the start reads the valid areas).
-        static int NewEquipment(string name)
+        internal static int NewEquipment(string name)
         {
             int objid = DatabaseStandIn.NewNumber();
             DatabaseStandIn.Insert(Conn, "utstyr", "objid", "int", objid, "nivaa", "int", 1, "kategori", "varchar2", "U", "utstyr_k", "varchar2", DatabaseStandIn.NewKey("E"), "navn", "varchar2", name,
@@ -41,7 +41,7 @@ namespace TordaBex.Tests
             return objid;
         }
 
-        static DataTable Rows(string sql)
+        internal static DataTable Rows(string sql)
         {
             var dt = new DataTable();
             Assert.Equal("OK", Conn.GetDataTable(ref dt, sql));
@@ -55,7 +55,7 @@ namespace TordaBex.Tests
         }
 
         // The navigator's Søk: the equipment found by its name, listed in the explorer and clicked there.
-        static void FindEquipment(SeldaNex.ISYMain main, string name)
+        internal static void FindEquipment(SeldaNex.ISYMain main, string name)
         {
             User.Module(main, T("Søk", "Search"));
             var search = WindowParts.All<SeldaNex.cSearch>(User.Navigator(main)).First();

@@ -606,6 +606,7 @@ CREATE TABLE t159tilstandsparam (
   paramnr NUMBER(12),
   def_verdi VARCHAR2(100),
   aksjon VARCHAR2(255),
+  aksjon_tekst VARCHAR2(2000),
   aksjon_tekst_format VARCHAR2(50),
   benevning VARCHAR2(255),
   beskrivelse_no VARCHAR2(255),

@@ -675,11 +675,12 @@ namespace DevExpress.XtraEditors
             if (popupContent == null) { Popup?.Invoke(this, EventArgs.Empty); Properties.RaisePopup(this, EventArgs.Empty); return; }
             int w = Properties.PopupWidth > 0 ? Properties.PopupWidth : Math.Max(Width, Properties.PopupFormMinSize.Width);
             if (popupContent.Width < w) popupContent.Width = w;
-            var host = new ToolStripControlHost(popupContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = popupContent.Size };
+            var host = new ToolStripControlHost(popupContent) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = popupContent.Size, ControlAlign = ContentAlignment.TopLeft };
             dropDown = new PopupDropDown { Padding = Padding.Empty, AutoClose = true };
             dropDown.Items.Add(host);
             // As large as its content, which may grow with the font it takes there as the drop-down
-            // is first sized (Mono sizes an autosized drop-down by its host's first size).
+            // is first sized (Mono sizes an autosized drop-down by its host's first size); the content
+            // at the host's top left, not centred in the host's first size (a calendar's title above its edge).
             dropDown.AutoSize = false;
             dropDown.Size = popupContent.Size;
             dropDown.Size = host.Size = popupContent.Size;

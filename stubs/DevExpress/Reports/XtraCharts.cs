@@ -630,7 +630,7 @@ namespace DevExpress.XtraCharts
 
         public void ExportToHtml(string path) { DevExpress.XtraPrinting.PlainExport.Html(path, PlainText()); }
         public void ExportToMht(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
-        public void ExportToXls(string path) { DevExpress.XtraPrinting.PlainExport.Write(path, PlainText()); }
+        public void ExportToXls(string path) { DevExpress.XtraPrinting.PlainExport.Xls(path, PlainText()); }
         public void ExportToXlsx(string path) { DevExpress.XtraPrinting.PlainExport.Xlsx(path, PlainText()); }
 
         // (Shared, not left to the finalizer thread: see ButtonEdit's fonts.)

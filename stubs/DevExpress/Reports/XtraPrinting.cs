@@ -1,7 +1,7 @@
 // Stand-in for DevExpress.XtraPrinting and DevExpress.XtraPrintingLinks (the printing engine):
 // printing systems and links keep what they are handed (a grid's or pivot grid's link: its rows); preview
-// shows a plain window, printing does nothing more and an export writes a plain file (with the text it
-// holds) so that callers can open it.
+// shows a plain window, printing does nothing more and an export writes the text it holds in the format
+// that it names (PlainExport) so that callers can open it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -172,6 +172,31 @@ namespace DevExpress.XtraPrinting
 
         public static void Xlsx(string path, string text) { Xlsx(path, (text ?? "").Replace("\r", "").Split('\n')); }
 
+        /// <summary>The text's lines (tab-separated values) as a BIFF workbook (.xls) of one sheet, through NPOI, a text cell per value.</summary>
+        public static void Xls(string path, IEnumerable<string> lines)
+        {
+            var book = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            var sheet = book.CreateSheet("Sheet1");
+            foreach (string line in lines)
+            {
+                var row = sheet.CreateRow(sheet.PhysicalNumberOfRows);
+                string[] values = line.Split('\t');
+                for (int i = 0; i < values.Length; i++) row.CreateCell(i).SetCellValue(values[i]);
+            }
+            using (Stream s = File.Create(path)) book.Write(s);
+        }
+
+        public static void Xls(string path, string text) { Xls(path, (text ?? "").Replace("\r", "").Split('\n')); }
+
+        /// <summary>The text as the plainest RTF: a paragraph per line, tabs as tabs, other than ASCII as \u escapes.</summary>
+        public static void Rtf(string path, string text)
+        {
+            var rtf = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}");
+            foreach (char c in (text ?? "").Replace("\r", ""))
+                rtf.Append(c == '\n' ? "\\par\n" : c == '\t' ? "\\tab " : c == '\\' || c == '{' || c == '}' ? "\\" + c : c > 127 ? "\\u" + (short)c + "?" : c.ToString());
+            File.WriteAllText(path, rtf.Append('}').ToString(), Encoding.ASCII);
+        }
+
         /// <summary>The text's lines (tab-separated values) as an HTML table.</summary>
         public static void Html(string path, string text)
         {
@@ -247,7 +272,7 @@ namespace DevExpress.XtraPrinting
         }
 
         public void ExportToPdf(string path) { PlainExport.Pdf(path, DocumentText); }
-        public void ExportToXls(string path) { PlainExport.Write(path, DocumentText); }
+        public void ExportToXls(string path) { PlainExport.Xls(path, DocumentText); }
         public void ExportToXlsx(string path) { PlainExport.Xlsx(path, DocumentText); }
     }
 

@@ -682,9 +682,9 @@ namespace DevExpress.XtraReports.UI
         public void ExportToPdf(string path) { PlainExport.Pdf(path, Document); }
         public void ExportToPdf(Stream stream) { PlainExport.Pdf(stream, Document); }
         public void ExportToPdf(Stream stream, PdfExportOptions options) { PlainExport.Pdf(stream, Document); }
-        public void ExportToXls(string path) { PlainExport.Write(path, Document); }
+        public void ExportToXls(string path) { PlainExport.Xls(path, Document); }
         public void ExportToXlsx(string path) { PlainExport.Xlsx(path, Document); }
-        public void ExportToRtf(string path) { PlainExport.Write(path, Document); }
+        public void ExportToRtf(string path) { PlainExport.Rtf(path, Document); }
         public void ExportToHtml(string path) { PlainExport.Html(path, Document); }
     }
 

@@ -132,22 +132,16 @@ namespace DevExpress.XtraGrid
         public void RefreshDataSource() { if (mainView != null) mainView.RefreshData(); }
         public void ForceInitialize() { if (mainView != null) mainView.DataSourceChanged(); }
 
-        public void ExportToXls(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToXls(string filePath) { ExportToXls(filePath, null); }
         public void ExportToXlsx(string filePath) { ExportToXlsx(filePath, null); }
-        public void ExportToXls(string filePath, DevExpress.XtraPrinting.XlsExportOptions options) { ExportTo(filePath, "\t"); }
 
         // The visible columns and rows of the main view in the format each names.
+        public void ExportToXls(string filePath, DevExpress.XtraPrinting.XlsExportOptions options) { DevExpress.XtraPrinting.PlainExport.Xls(filePath, Lines("\t")); }
         public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) { DevExpress.XtraPrinting.PlainExport.Xlsx(filePath, Lines("\t")); }
         public void ExportToHtml(string filePath) { DevExpress.XtraPrinting.PlainExport.Html(filePath, string.Join("\n", Lines("\t"))); }
         public void ExportToPdf(string filePath) { DevExpress.XtraPrinting.PlainExport.Pdf(filePath, string.Join("\n", Lines("\t"))); }
-        public void ExportToRtf(string filePath) { ExportTo(filePath, "\t"); }
+        public void ExportToRtf(string filePath) { DevExpress.XtraPrinting.PlainExport.Rtf(filePath, string.Join("\n", Lines("\t"))); }
         public void ShowPrintPreview() { DevExpress.XtraPrinting.PlainExport.Preview(Name, string.Join(Environment.NewLine, Lines("\t"))).Show(); }
-
-        /// <summary>Writes the visible columns and rows of the main view as separated text.</summary>
-        private void ExportTo(string filePath, string separator)
-        {
-            System.IO.File.WriteAllLines(filePath, Lines(separator));
-        }
 
         /// <summary>The captions of the main view's visible columns, then each row's display texts (the selected rows' only where the grid view's print options say so).</summary>
         internal List<string> Lines(string separator)
