@@ -149,12 +149,6 @@ namespace DevExpress.XtraPrinting
             File.WriteAllText(path, text ?? string.Empty, Encoding.UTF8);
         }
 
-        public static void Write(Stream stream, string text)
-        {
-            byte[] bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
-            stream.Write(bytes, 0, bytes.Length);
-        }
-
         /// <summary>The text's lines (tab-separated values) as a workbook of one sheet, a text cell per value.</summary>
         public static void Xlsx(string path, IEnumerable<string> lines)
         {
