@@ -86,6 +86,13 @@ CREATE OR REPLACE VIEW dba_tab_privs AS
 CREATE OR REPLACE VIEW v$instance AS
   SELECT LOWER(variable_value) AS host_name, DATABASE() AS instance_name, VERSION() AS version
   FROM information_schema.global_variables WHERE variable_name = 'HOSTNAME';
+-- The scheduled jobs (Oracle's DBMS_JOB) that the database jobs' form (cDBJobs) reads: the
+-- stand-in has no such scheduler, so dba_jobs has no rows.
+CREATE OR REPLACE VIEW dba_jobs AS
+  SELECT CAST(NULL AS DECIMAL(10)) AS job, CAST(NULL AS CHAR(128)) AS log_user, CAST(NULL AS DATETIME) AS last_date,
+    CAST(NULL AS CHAR(8)) AS last_sec, CAST(NULL AS DATETIME) AS next_date, CAST(NULL AS CHAR(8)) AS next_sec,
+    CAST(NULL AS CHAR(200)) AS "interval", CAST(NULL AS DECIMAL(10)) AS failures, CAST(NULL AS CHAR(4000)) AS what
+  FROM dual WHERE 1 = 0;
 
 -- The rest of the catalogue that the update job's definition (cJTDBUpdate.GetDBDef: "Skriv
 -- definisjonen til fil", "Kontroller database") reads. The tables and these views give the objects

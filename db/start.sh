@@ -38,11 +38,12 @@ mkdir -p /var/lib/dravoria/images /var/lib/dravoria/documents /var/lib/dravoria/
 exec 9>/tmp/dravoria-start.lock
 flock 9
 
-# (The server is started without the lock's descriptor, or it would hold the lock while it runs.)
+# (The server is started without the lock's descriptor, nor a caller's lock on descriptor 8, or it
+# would hold the lock while it runs.)
 start_server() {
-  service mariadb start >/dev/null 2>&1 9>&- || {
+  service mariadb start >/dev/null 2>&1 9>&- 8>&- || {
     mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
-    (mariadbd-safe >/dev/null 2>&1 9>&- &)
+    (mariadbd-safe >/dev/null 2>&1 9>&- 8>&- &)
   }
   for i in $(seq 1 60); do
     mariadb-admin ping --silent >/dev/null 2>&1 && break

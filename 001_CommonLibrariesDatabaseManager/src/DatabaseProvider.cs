@@ -250,8 +250,8 @@ namespace CommonLibraries.DatabaseManager
 			// The ODBC stand-in (MariaDB in sql_mode ORACLE): its to_char takes no number and knows no 'J' or 'IW',
 			// its sysdate + n is a number, not the date n days on,
 			// it has no tablespaces of a user and takes a password as text,
-			// its delete needs the FROM that Oracle lets out (delete <table> where ...), the column sql
-			// (jt_objsamlemapper's) is a reserved word there unless quoted, a comment needs a space after
+			// its delete needs the FROM that Oracle lets out (delete <table> where ...), the columns sql
+			// (jt_objsamlemapper's) and interval (dba_jobs') are reserved words there unless quoted, a comment needs a space after
 			// its "--", it has no update of a column list from one subquery, and Oracle's user (the
 			// session's user name in capitals) is its user() without the host; it knows no (+) outer join.
 			else if (providerType == "ODBC")
@@ -260,7 +260,7 @@ namespace CommonLibraries.DatabaseManager
 				localSql = TranslateSysdateDays(localSql);
 				localSql = TranslateCreateUser(localSql);
 				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"^(\s*delete)\s+(?!from\b)", "$1 from ", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])sql(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"sql\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+				localSql = System.Text.RegularExpressions.Regex.Replace(localSql, @"'(?:[^']|'')*'|(?<![\w.""$])(?:sql|interval(?!\s*['\d]))(?![\w""$(%])|--(?=\S)|(?<![\w.""$]|(?:alter|create|drop)\s+)user(?![\w""$(.])", m => m.Value[0] == '\'' ? m.Value : m.Value == "--" ? "-- " : m.Value.Length == 4 ? "upper(substring_index(user(), '@', 1))" : "\"" + m.Value + "\"", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 				localSql = TranslateColumnListUpdate(localSql);
 				localSql = TranslateOuterJoin(localSql);
 			}

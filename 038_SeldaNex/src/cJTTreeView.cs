@@ -355,8 +355,8 @@ namespace SeldaNex
         }
 
         /// <summary>
-        /// Follows a change made in a list: "Delete" takes jtnode out of the tree, any other event
-        /// reloads the selected node.
+        /// Follows a change made in a list: "Delete" takes jtnode out of the tree, "ListNodeUpdated"
+        /// reloads the loaded nodes of jtnode from their parents (not a parent the selected node lies under), any other event reloads the selected node.
         /// </summary>
         public void UpdateTreeFromList(ArrayList al_nodes, cNodeType jtnode, string s_event)
         {
@@ -365,6 +365,16 @@ namespace SeldaNex
                 foreach (TreeNode tn in FindNodes(Nodes, jtnode.NodeCode))
                 {
                     tn.Remove();
+                }
+            }
+            else if (s_event == "ListNodeUpdated")
+            {
+                foreach (TreeNode tn in FindNodes(Nodes, jtnode.NodeCode))
+                {
+                    if (tn.Parent != null && (SelectedNode == null || !SelectedNode.FullPath.StartsWith(tn.Parent.FullPath + PathSeparator)))
+                    {
+                        LoadChildren(tn.Parent);
+                    }
                 }
             }
             else
@@ -401,7 +411,8 @@ namespace SeldaNex
         private void newevent_jteventfinished(object sender, EventArgs e)
         {
             string s_type = ((cJTEventArgs)e).EventType;
-            // An object window's Save gives the selected node its name from the database, its Delete takes the node out.
+            // An object window's Save gives the selected node its name from the database, its Delete takes the node out,
+            // its first Save of a new object (opened by New on the selected node) reloads the selected node and its list.
             if (s_type == "NodeUpdated")
             {
                 UpdateCurrentNode(cActiveConn.ActiveConn);
@@ -409,6 +420,10 @@ namespace SeldaNex
             else if (s_type == "NodeDeleted" && ((cJTEventArgs)e).EventNode != null)
             {
                 UpdateTreeFromList(null, ((cJTEventArgs)e).EventNode, "Delete");
+            }
+            else if (s_type == "NodeAdded")
+            {
+                UpdateTreeFromList(null, ((cJTEventArgs)e).EventNode, "Add");
             }
             if (s_type == "AddNewTreeNode" || s_type == "NodeDeleted" || s_type == "AddPastedNode" || s_type == "NodeAdded")
             {

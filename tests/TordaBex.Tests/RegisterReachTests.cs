@@ -14,7 +14,7 @@ namespace TordaBex.Tests
     /// </summary>
     public class RegisterReachTests
     {
-        static string Text(string sql)
+        internal static string Text(string sql)
         {
             string text = "";
             JTDBConn.cActiveConn.ActiveConn.GetText(sql, ref text);
@@ -22,7 +22,7 @@ namespace TordaBex.Tests
         }
 
         // Level 1 equipment of the plant (parent 50), its lower levels' codes ".".
-        static int NewEquipment(string name)
+        internal static int NewEquipment(string name)
         {
             int objid = DatabaseStandIn.NewNumber();
             var values = new System.Collections.Generic.List<object> { "objid", "int", objid, "parent_objid", "int", 50, "navn", "varchar2", name, "kategori", "varchar2", "U",

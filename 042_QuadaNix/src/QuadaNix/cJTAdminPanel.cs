@@ -667,6 +667,10 @@ namespace QuadaNix
                 {
                     qualsetupform.Save();
                 }
+                else if (nodeLast.ObjectCategory == "DBJOBS" && dbjsetupform != null)
+                {
+                    dbjsetupform.Save();
+                }
                 else if (nodeLast.ObjectCategory == "JTMT" && jtmsetupform != null)
                 {
                     b_ok = jtmsetupform.Save();

@@ -498,6 +498,9 @@ namespace QuadaNix
 								nodemoved15.NodeProperty3 = this.DBValObject.ObjectCategory;
 								nodemoved15.ObjectCategory = "KVSKJ";
 								cJTEvent jadvevent15 = new cJTEvent(activeconn);
+								// Inside a modal window the checklist's window is shown modal too (as the list grid does).
+								SeldaNex.cJTRibbonFormWindow window15 = cObjectWindow.GetParentWindow(this);
+								jadvevent15.FromDialog = window15 != null && window15.Modal;
 								jadvevent15.jteventfinished += new EventHandler(nyskjema_jteventfinished);
 								ArrayList thenewlist15 = new ArrayList();
 								thenewlist15.Add(nodemoved15);

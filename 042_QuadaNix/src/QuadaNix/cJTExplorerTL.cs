@@ -2613,8 +2613,11 @@ namespace QuadaNix
                 }
                 else if (s_eventname == "ListNodeUpdated")
                 {
-                    // A list update does not ask to save. The node was changed by the list itself.
+                    // A list update does not ask to save. The node was changed by the list itself;
+                    // beside a tree, the tree's node of the row takes its new name too.
                     this.UpdateFromList(cje.EventNode, false);
+                    if (s_panelview != null && s_panelview.StartsWith("ShowTree"))
+                        this.jtcontain.nav_main.UpdateCurrentTree("ListNodeUpdated", cje.EventNode);
                 }
                 else if (s_eventname == "NodeAddedFromTree" || s_eventname == "BIMFolderExpanded")
                 {

@@ -794,9 +794,9 @@ namespace QuadaNix {
 						{
 							ctl_tree.FindTreeNode(jtnode.ParentNodeCode); 
 						}
-						else if ((string)s_event == "Delete" && jtnode != null) 
+						else if (((string)s_event == "Delete" || (string)s_event == "ListNodeUpdated") && jtnode != null) 
 						{
-							ctl_tree.UpdateTreeFromList(new System.Collections.ArrayList(), jtnode, "Delete");
+							ctl_tree.UpdateTreeFromList(new System.Collections.ArrayList(), jtnode, s_event);
 						}
 						else if ((string)s_event != "SelectNode") 
 						{
@@ -860,7 +860,7 @@ namespace QuadaNix {
 							else if ((string)s_event == "GoToTreeNode" && jtnode != null) 
 							{
 							}
-							else if ((string)s_event == "Delete" && jtnode != null) 
+							else if (((string)s_event == "Delete" || (string)s_event == "ListNodeUpdated") && jtnode != null) 
 							{
 							}
 							else if ((string)s_event != "SelectNode") 

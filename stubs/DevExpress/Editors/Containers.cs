@@ -65,7 +65,11 @@ namespace DevExpress.XtraEditors
             set
             {
                 autoSizeMode = value;
+                // A label sized only to its empty text has no size of its own: made fixed (Vertical,
+                // None), it keeps its default size, as one never sized to a text (cJTLabel's callers).
+                bool unsized = AutoSize && Text.Length == 0 && Size == PreferredSize;
                 AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal;
+                if (unsized && !AutoSize) Size = DefaultSize;
                 if (value == LabelAutoSizeMode.Vertical) FitHeight();
             }
         }

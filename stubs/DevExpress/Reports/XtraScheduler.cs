@@ -685,6 +685,8 @@ namespace DevExpress.XtraScheduler
         private readonly AppointmentBaseCollection selected = new AppointmentBaseCollection();
         private readonly ListBox list = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
         private List<Appointment> shown = new List<Appointment>();
+        // Grouped by resource: the visible resources' rows, listed after the appointments.
+        private List<Resource> rows = new List<Resource>();
 
         public SchedulerControl()
         {
@@ -694,6 +696,8 @@ namespace DevExpress.XtraScheduler
             {
                 selected.Clear();
                 if (list.SelectedIndex >= 0 && list.SelectedIndex < shown.Count) selected.Add(shown[list.SelectedIndex]);
+                // A resource's row: its free time is selected (no appointment), as a click in its empty cells does.
+                else if (list.SelectedIndex >= shown.Count && list.SelectedIndex < shown.Count + rows.Count) SelectedResource = rows[list.SelectedIndex - shown.Count];
                 SelectionChanged?.Invoke(this, EventArgs.Empty);
             };
             list.DoubleClick += (s, e) =>
@@ -776,6 +780,13 @@ namespace DevExpress.XtraScheduler
             base.Refresh();
         }
 
+        // Shown, the control shows its storage as it is then (as the real one paints it).
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            RefreshList();
+        }
+
         /// <summary>Lists the appointments of the visible days.</summary>
         private bool refreshing;
 
@@ -796,6 +807,11 @@ namespace DevExpress.XtraScheduler
             list.Items.Clear();
             foreach (Appointment a in shown)
                 list.Items.Add(string.Format("{0:g} - {1:g}  {2}", a.Start, a.End, a.Subject));
+            // (The resources' data source, filled after it was bound, is read once it has rows.)
+            if (GroupType == SchedulerGroupType.Resource && storage.Resources.Items.Count == 0) storage.Resources.Load();
+            rows = GroupType == SchedulerGroupType.Resource ? storage.Resources.Items.FindAll(r => r.Visible) : new List<Resource>();
+            foreach (Resource r in rows)
+                list.Items.Add(r.Caption);
             list.EndUpdate();
             selected.Clear();
             foreach (Appointment a in keep)
