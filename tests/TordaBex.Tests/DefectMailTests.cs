@@ -58,6 +58,9 @@ namespace TordaBex.Tests
                 using (var server = new MailServer(JTLib.cStartData.SMTPHost, JTLib.cStartData.SMTPPort))
                 {
                     User.Click(main, "SendDefectEMail");
+                    // The person goes again: the other lists of INTERN's persons hold the owner only.
+                    conn.NewDeleteCommand("delete from t146person where person_t = '" + person + "'");
+                    Assert.Equal("OK", conn.ExecuteDeleteSQL(ref deleted));
                     string mail = server.Mails.SingleOrDefault(m => m.Contains(subject));
                     Assert.True(mail != null, "no mail; prompts: " + string.Join(" | ", start.Prompts));
                     Assert.Contains("feil@dravoria.test", mail);
