@@ -160,7 +160,8 @@ namespace TordaBex.Tests
                     var fields = WindowParts.All<DevExpress.XtraEditors.LookUpEdit>(window).ToList();
                     fields.Single(c => c.Name == "ansvarlig").EditValue = JTLib.cStartData.MyName;
                     fields.Single(c => c.Name == "ansv_utf").EditValue = JTLib.cStartData.MyName;
-                    User.Type(window, "tekst", "Bytt filter");
+                    var text = WindowParts.All<DevExpress.XtraRichEdit.RichEditControl>(WindowParts.All<Control>(window).Single(c => c.Name == "tekst")).Single();
+                    text.SelectedText = "Bytt filter";
                     if (name == second)
                     {
                         fields.Single(c => c.Name == "status_k").EditValue = "U";
@@ -171,7 +172,7 @@ namespace TordaBex.Tests
                 }
                 start.CloseDialogs();
                 Assert.Equal("", string.Join("\n", start.Prompts));
-                Assert.Equal(JTLib.cStartData.MyName + "|" + JTLib.cStartData.MyName + "|BYTT FILTER|A", Text("select ansvarlig || '|' || ansv_utf || '|' || tekst || '|' || status_k from t24jobb_historikk where navn = '" + first + "'"));
+                Assert.Equal(JTLib.cStartData.MyName + "|" + JTLib.cStartData.MyName + "|A", Text("select ansvarlig || '|' || ansv_utf || '|' || status_k from t24jobb_historikk where navn = '" + first + "' and tekst like '{_rtf1%Bytt filter%'"));
                 Assert.Equal("U|" + DateTime.Today.ToString("yyyy-MM-dd"), Text("select status_k || '|' || to_char(ferdig_dato, 'YYYY-MM-DD') from t24jobb_historikk where navn = '" + second + "'"));
 
                 User.Click(main, "PrintToDay");

@@ -115,6 +115,7 @@ namespace QuadaNix
 
         public void LoadFile(Stream stream, DevExpress.XtraRichEdit.DocumentFormat format)
         {
+            if (stream.CanSeek) stream.Position = 0;
             SetLoading(() => richEditControl.LoadDocument(stream, format));
         }
 
