@@ -64,14 +64,6 @@ namespace TordaBex.Tests
             Assert.True(missed.Count == 0, string.Join("\n", missed));
         }
 
-        static void TypeInRow(QuadaNix.cJTDetailGridControl grid, int row, params string[] values)
-        {
-            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
-            view.FocusedRowHandle = row;
-            for (int i = 0; i < values.Length; i += 2)
-                view.SetRowCellValue(row, values[i], values[i + 1]);
-        }
-
         /// <summary>
         /// Konfigurasjon → Måltall: the grid lists the key-figure types (jtmaltallstyper); two
         /// types added with the grid's Ny, typed and saved with the ribbon's Save, are in the table.
@@ -93,7 +85,7 @@ namespace TordaBex.Tests
                     foreach (string type in new[] { first, second })
                     {
                         User.Tool(grid, "NewRel");
-                        TypeInRow(grid, view.FocusedRowHandle, "mttype", type, "beskrivelse_no", "Type " + type);
+                        ReportAdminClicksTests.TypeInRow(grid, view.FocusedRowHandle, "mttype", type, "beskrivelse_no", "Type " + type);
                     }
                     User.Click(main, "Save");
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
@@ -126,7 +118,7 @@ namespace TordaBex.Tests
                     foreach (string course in new[] { first, second })
                     {
                         User.Tool(grid, "NewRel");
-                        TypeInRow(grid, view.FocusedRowHandle, "kurs_k", course, "kategori", "K", "beskrivelse_no", "Kurs " + course);
+                        ReportAdminClicksTests.TypeInRow(grid, view.FocusedRowHandle, "kurs_k", course, "kategori", "K", "beskrivelse_no", "Kurs " + course);
                     }
                     User.Click(main, "Save");
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
@@ -168,7 +160,7 @@ namespace TordaBex.Tests
                         int rows = view.RowCount;
                         Key(grid, Keys.F6);
                         Assert.True(view.RowCount == rows + 1, "no new row; prompts: " + string.Join(" | ", start.Prompts));
-                        TypeInRow(grid, view.FocusedRowHandle, "parametername", name, "parametervalue", "v" + name);
+                        ReportAdminClicksTests.TypeInRow(grid, view.FocusedRowHandle, "parametername", name, "parametervalue", "v" + name);
                     }
                     User.Tool(grid, "Save");
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
@@ -315,7 +307,7 @@ namespace TordaBex.Tests
                     foreach (string text in new[] { first, second })
                     {
                         User.Tool(grid, "NewRel");
-                        TypeInRow(grid, view.FocusedRowHandle, "tekst_k", text, "type", "A", "overskrift_no", "Tekst " + text);
+                        ReportAdminClicksTests.TypeInRow(grid, view.FocusedRowHandle, "tekst_k", text, "type", "A", "overskrift_no", "Tekst " + text);
                     }
                     User.Click(main, "Save");
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));

@@ -12,14 +12,6 @@ namespace TordaBex.Tests
     /// </summary>
     public class DefectMailTests
     {
-        static void TypeInRow(QuadaNix.cJTDetailGridControl grid, int row, params string[] values)
-        {
-            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
-            view.FocusedRowHandle = row;
-            for (int i = 0; i < values.Length; i += 2)
-                view.SetRowCellValue(row, values[i], values[i + 1]);
-        }
-
         [Fact]
         public void AUserSetsUpTheDefectMailAndSendsIt()
         {
@@ -41,14 +33,14 @@ namespace TordaBex.Tests
                 User.Tool(templates, "NewRel");
                 var view = (DevExpress.XtraGrid.Views.Base.ColumnView)templates.MainView;
                 Assert.Contains("subject_no", view.Columns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().Where(c => c.Visible).Select(c => c.FieldName));
-                TypeInRow(templates, view.RowCount - 1, "status", "R", "to_person", "ANSVARLIG", "subject_no", subject, "body_no", "Se feilen");
+                ReportAdminClicksTests.TypeInRow(templates, view.RowCount - 1, "status", "R", "to_person", "ANSVARLIG", "subject_no", subject, "body_no", "Se feilen");
                 User.Click(main, "Save");
                 Assert.Empty(start.Prompts);
 
                 User.Node(main, "Koder", "Personell");
                 var persons = All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).First(g => g.MainView is DevExpress.XtraGrid.Views.Base.ColumnView && ((DevExpress.XtraGrid.Views.Base.ColumnView)g.MainView).Columns["epost"] != null);
                 var rows = (DevExpress.XtraGrid.Views.Base.ColumnView)persons.MainView;
-                TypeInRow(persons, Enumerable.Range(0, rows.RowCount).Single(r => rows.GetDataRow(r)["person_t"].ToString() == person), "epost", "feil@dravoria.test");
+                ReportAdminClicksTests.TypeInRow(persons, Enumerable.Range(0, rows.RowCount).Single(r => rows.GetDataRow(r)["person_t"].ToString() == person), "epost", "feil@dravoria.test");
                 User.Click(main, "Save");
                 Assert.Empty(start.Prompts);
 

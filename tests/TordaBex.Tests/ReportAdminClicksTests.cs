@@ -57,7 +57,7 @@ namespace TordaBex.Tests
         }
 
         // The grid's focused row typed as the user types: column, value.
-        static void TypeInRow(QuadaNix.cJTDetailGridControl grid, int row, params string[] values)
+        internal static void TypeInRow(QuadaNix.cJTDetailGridControl grid, int row, params string[] values)
         {
             var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
             view.FocusedRowHandle = row;

@@ -11,13 +11,6 @@ namespace TordaBex.Tests
     /// </summary>
     public class SchemaAdminTests
     {
-        static void Type(QuadaNix.cJTDetailGridControl grid, params string[] values)
-        {
-            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
-            for (int i = 0; i < values.Length; i += 2)
-                view.SetRowCellValue(view.FocusedRowHandle, values[i], values[i + 1]);
-        }
-
         /// <summary>
         /// A new form (the forms grid's Ny), named and saved, then a button added in its buttons
         /// grid and saved: both rows are in the database.
@@ -36,11 +29,11 @@ namespace TordaBex.Tests
                     var form = All<QuadaNix.cMaleDSchemaForm>(User.Explorer(main)).Single(f => !f.IsDisposed);
                     var forms = All<QuadaNix.cJTDetailGridControl>(form).First(g => g.Name == "SKJEMA_BTN");
                     User.Tool(forms, "NewRel");
-                    Type(forms, "beskrivelse_no", name);
+                    ReportAdminClicksTests.TypeInRow(forms, ((DevExpress.XtraGrid.Views.Base.ColumnView)forms.MainView).FocusedRowHandle, "beskrivelse_no", name);
                     User.Click(main, "Save");
                     var buttons = All<QuadaNix.cJTDetailGridControl>(form).First(g => g.Name == "KNAPPER");
                     User.Tool(buttons, "NewRel");
-                    Type(buttons, "knappnr", "1", "beskrivelse_no", "Knapp 1");
+                    ReportAdminClicksTests.TypeInRow(buttons, ((DevExpress.XtraGrid.Views.Base.ColumnView)buttons.MainView).FocusedRowHandle, "knappnr", "1", "beskrivelse_no", "Knapp 1");
                     User.Click(main, "Save");
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
                 }
