@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
+using static TordaBex.Tests.RentalClicksTests;
 using static TordaBex.Tests.WindowParts;
 
 namespace TordaBex.Tests
@@ -15,38 +16,9 @@ namespace TordaBex.Tests
     /// </summary>
     public class RentalAndStartReachTests
     {
-        static string Q(string sql)
-        {
-            var dt = new DataTable();
-            Assert.Equal("OK", JTDBConn.cActiveConn.ActiveConn.GetDataTable(ref dt, sql));
-            return dt.Rows.Count == 0 ? null : dt.Rows[0][0].ToString();
-        }
-
-        static void S(string sql)
-        {
-            Assert.Equal("OK", FDVLib.HelpClasses.RunSQLCommand(sql));
-        }
-
-        static string NewProperty()
-        {
-            string pro = DatabaseStandIn.NewKey("P");
-            DatabaseStandIn.Insert(JTDBConn.cActiveConn.ActiveConn, "pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber());
-            return pro;
-        }
-
         static int Count(object list)
         {
             return list is DataView ? ((DataView)list).Count : ((DataTable)list).Rows.Count;
-        }
-
-        // A new row (NewRel) of the window's detail grid named grid, its cells typed in.
-        static void NewRow(Control window, string grid, string field, object value, string field2, object value2)
-        {
-            var detail = All<QuadaNix.cJTDetailGridControl>(window).First(d => d.Name == grid);
-            User.Tool(detail, "NewRel");
-            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)detail.MainView;
-            view.SetRowCellValue(view.FocusedRowHandle, field, value);
-            view.SetRowCellValue(view.FocusedRowHandle, field2, value2);
         }
 
         // The property's full card ("Vis detaljer" on the property selected in Eiendommer), the step run on it.

@@ -19,19 +19,19 @@ namespace TordaBex.Tests
     {
         // ---- Rows of the test's own keys ----
 
-        static string Q(string sql)
+        internal static string Q(string sql)
         {
             var dt = new DataTable();
             Assert.Equal("OK", JTDBConn.cActiveConn.ActiveConn.GetDataTable(ref dt, sql));
             return dt.Rows.Count == 0 ? null : dt.Rows[0][0].ToString();
         }
 
-        static void S(string sql)
+        internal static void S(string sql)
         {
             Assert.Equal("OK", FDVLib.HelpClasses.RunSQLCommand(sql));
         }
 
-        static string NewProperty()
+        internal static string NewProperty()
         {
             string pro = DatabaseStandIn.NewKey("P");
             DatabaseStandIn.Insert(JTDBConn.cActiveConn.ActiveConn, "pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber());
@@ -81,7 +81,7 @@ namespace TordaBex.Tests
         }
 
         // A new row (NewRel) in the window's detail grid named grid, its cells typed in.
-        static void NewRow(Control window, string grid, string field, object value, string field2, object value2)
+        internal static void NewRow(Control window, string grid, string field, object value, string field2, object value2)
         {
             var detail = All<QuadaNix.cJTDetailGridControl>(window).First(d => d.Name == grid);
             User.Tool(detail, "NewRel");

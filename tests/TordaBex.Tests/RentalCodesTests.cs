@@ -14,7 +14,7 @@ namespace TordaBex.Tests
     /// </summary>
     public class RentalCodesTests
     {
-        static string Text(string sql) => RegisterReachTests.Text(sql);
+        static string Text(string sql) => RentalClicksTests.Q(sql);
 
         /// <summary>
         /// Administrasjon → Koder → Kostnadstyper, Kontraktstyper, Fakturatyper: two codes each,
@@ -67,7 +67,7 @@ namespace TordaBex.Tests
                 window.Close();
                 Assert.Equal("", string.Join(" | ", start.Prompts));
                 string tenant = Text("select ecorep_id from ecorep where rep_ident = '" + rep + "' and upper(name) = upper('Leietaker " + rep + "')");
-                Assert.NotEmpty(tenant);
+                Assert.NotNull(tenant);
 
                 string pro = DatabaseStandIn.NewKey("P");
                 DatabaseStandIn.Insert(JTDBConn.cActiveConn.ActiveConn, "pro", "pro_code", "varchar2", pro, "name", "varchar2", "Eiendom " + pro, "objid", "int", DatabaseStandIn.NewNumber());
