@@ -106,7 +106,7 @@ moves() {
   mariadb -N -e "SET SESSION group_concat_max_len = 1048576; SELECT GROUP_CONCAT(CONCAT('$1.', table_name, ' TO $2.', table_name) SEPARATOR ', ') FROM information_schema.tables WHERE table_schema = '$1' AND table_type IN ('BASE TABLE', 'SEQUENCE')" | sed 's/^NULL$//'
 }
 
-SUM=$(cat start.sh schema.sql $(for s in $SCRIPTS_RUN; do echo "$SCRIPTS/$s.sql"; done) "$SCRIPTS/$SETUP" | sha256sum | cut -c1-64)
+SUM=$(cat start.sh schema.sql $(for s in $SCRIPTS_RUN; do echo "$SCRIPTS/$s.sql"; done) "$SCRIPTS/jt_rle.sql" "$SCRIPTS/$SETUP" | sha256sum | cut -c1-64)
 if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WHERE schema_name = '$DB'")" != "$SUM" ]; then
   # Made whole in ${DB}_new, then its tables and sequences take the place of the old ones in one
   # step (the tests of others may be running on the database meanwhile), and the views and
@@ -116,8 +116,8 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   run "${DB}_new" schema.sql
   for s in $SCRIPTS_RUN; do [ "$s" = jt_views ] || plsql "$SCRIPTS/$s.sql" || run "${DB}_new" "$SCRIPTS/$s.sql"; done
   load_setup "${DB}_new" "$SCRIPTS/$SETUP"
-  # The roles that the setup data grants to.
-  for r in $(mariadb -N -e "SELECT DISTINCT rolle_navn FROM ${DB}_new.isy_roller_tabeller" 2>/dev/null || true); do
+  # The roles that the update job's roles script (jt_rle) makes, and those that the setup data grants to.
+  for r in $(sed -n 's/^create role \([a-z_0-9]*\);$/\1/Ip' "$SCRIPTS/jt_rle.sql") $(mariadb -N -e "SELECT DISTINCT rolle_navn FROM ${DB}_new.isy_roller_tabeller" 2>/dev/null || true); do
     mariadb -e "CREATE ROLE IF NOT EXISTS \`$r\`; GRANT \`$r\` TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION"
   done
   old=$(moves "$DB" "${DB}_old"); new=$(moves "${DB}_new" "$DB")

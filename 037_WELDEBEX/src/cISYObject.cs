@@ -1210,8 +1210,8 @@ namespace WELDEBEX
 		/// <summary>
 		/// Saves in a fixed order. Deletions come first, detail tables before the main table, so
 		/// child rows are gone before their parent. Updates and inserts then run main table first,
-		/// so detail rows can reference it. Errors come back as message text. AcceptChanges always
-		/// runs at the end, which clears the pending changes even after a failure.
+		/// so detail rows can reference it. Errors come back as message text. AcceptChanges runs
+		/// only at the end of a save that went through; a failed one keeps its pending changes.
 		/// </summary>
 		public override string Save()
 		{
@@ -1407,6 +1407,7 @@ namespace WELDEBEX
 						    throw new cDBException(s_return);
                     }
 				}
+				ds_object.AcceptChanges();
             }
 			catch(cDBException dbex)
 			{
@@ -1415,10 +1416,6 @@ namespace WELDEBEX
 			catch(Exception ex)
 			{
 				cUserMessage.ExceptionHandling(ex);
-			}
-			finally
-			{
-				ds_object.AcceptChanges();
 			}
 			return s_return;
 		}

@@ -36,7 +36,11 @@ namespace WELDEBEX
                 query_name = value;
 
                 if (ds_object.Tables["brukersporringer"].Rows.Count == 1)
+                {
                     ds_object.Tables["brukersporringer"].Rows[0]["navn"] = query_name;
+                    // A positive index's name is read from the user's language (GetData, cNodeType).
+                    ds_object.Tables["brukersporringer"].Rows[0]["navn_" + cStartData.LangSuffix] = query_name;
+                }
             }
         }
         public string SQLText

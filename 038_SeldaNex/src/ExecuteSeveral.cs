@@ -473,7 +473,7 @@ namespace SeldaNex
         /// </summary>
         private void temp_jthyperlinkclicked(object sender, EventArgs e)
         {
-            cJTEventArgs e_t = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs e_t = (FDVSQL.cJTEventArgs)e;
             if (e_t.EventParameter.Length > 0 && e_t.EventParameter2.ToLower() == "nyfeil_objectid")
             {
                 cJTEvent oJTEvent = new cJTEvent(cActiveConn.ActiveConn);

@@ -343,8 +343,8 @@ namespace SeldaNex
                     {
                         // EventParameter is the new data-source row and EventParameter2 the row
                         // being left; -1 means there is no such row.
-                        int i_dstablerow = System.Convert.ToInt32(((cJTEventArgs) e).EventParameter);
-                        int i_old_dstablerow = System.Convert.ToInt32(((cJTEventArgs) e).EventParameter2);
+                        int i_dstablerow = System.Convert.ToInt32(((FDVSQL.cJTEventArgs) e).EventParameter);
+                        int i_old_dstablerow = System.Convert.ToInt32(((FDVSQL.cJTEventArgs) e).EventParameter2);
                         for(int i=0;i<pan.RTFEditRibbonFields.Count;i++)
                         {
                             cJTRichEditControlRibbon rtf_f = (cJTRichEditControlRibbon) pan.RTFEditRibbonFields[i];

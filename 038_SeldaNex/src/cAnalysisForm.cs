@@ -689,7 +689,7 @@ namespace SeldaNex
 
         private void det_rev_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs eva = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs eva = (FDVSQL.cJTEventArgs)e;
             PerformEvent(eva.EventType);
         }
 
@@ -753,7 +753,7 @@ namespace SeldaNex
         private void det_vedl_jttoolbarclicked(object sender, EventArgs e)
         {
             try{
-                cJTEventArgs eva = (cJTEventArgs)e;
+                FDVSQL.cJTEventArgs eva = (FDVSQL.cJTEventArgs)e;
                 if (eva.EventType == "RCM_PackOneJob")
                 {
                     if (det_vedl != null)
@@ -859,7 +859,7 @@ namespace SeldaNex
 
         private void det_vedl_jtgridpredelete(object sender, EventArgs e)
         {
-            DataRow dr_det = ((cJTEventArgs)e).EventNode.NodeRow;
+            DataRow dr_det = ((FDVSQL.cJTEventArgs)e).EventNode.NodeRow;
             // A vedltilt_id of "0" asks for confirmation before deletion. Throwing cDBException on
             // refusal is the way this code signals that the grid delete should not go ahead.
             if (dr_det["vedltilt_id"].ToString() == "0")
@@ -946,7 +946,7 @@ namespace SeldaNex
             string EV = "OK";
             try
             {
-                cJTEventArgs eva = (cJTEventArgs)e;
+                FDVSQL.cJTEventArgs eva = (FDVSQL.cJTEventArgs)e;
                 if (eva.EventType == "NewJobSpes")
                 {
                     ((cAnalysis)dbval_object).AddNewJobSpes();

@@ -187,7 +187,7 @@ namespace SeldaNex
 
     private void artjs_jttoolbarclicked(object sender, EventArgs e)
     {
-      cJTEventArgs ex = (cJTEventArgs)e;
+      FDVSQL.cJTEventArgs ex = (FDVSQL.cJTEventArgs)e;
       if (ex.EventType == "RelArtJS")
       {
         cJTObjectLOV lov = new cJTObjectLOV(formactiveconn, "138");
@@ -225,7 +225,7 @@ namespace SeldaNex
 
     private void artequip_jttoolbarclicked(object sender, EventArgs e)
     {
-      cJTEventArgs ex = (cJTEventArgs)e;
+      FDVSQL.cJTEventArgs ex = (FDVSQL.cJTEventArgs)e;
       if (ex.EventType == "RelArtEquip")
       {
         cJTObjectLOV lov = new cJTObjectLOV(formactiveconn, "131");
@@ -273,7 +273,7 @@ namespace SeldaNex
 
     private void det_mott_jtgridpredelete(object sender, EventArgs e)
     {
-      DataRow dr = ((cJTEventArgs)e).EventNode.NodeRow;
+      DataRow dr = ((FDVSQL.cJTEventArgs)e).EventNode.NodeRow;
       // Throwing here cancels the delete: only manually created receipts may be removed, and only
       // by the database owner account.
       if (dr["laget_fra"].ToString() != "MANUAL")

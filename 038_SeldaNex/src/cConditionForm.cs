@@ -843,7 +843,7 @@ namespace SeldaNex
         /// </summary>
         void det_js_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs args = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs args = (FDVSQL.cJTEventArgs)e;
 
             string variant;
             variant = FormObjectVariant;

@@ -351,8 +351,8 @@ namespace SeldaNex
                     {
                         // EventParameter is the newly focused data row index and EventParameter2
                         // is the previous one. A value of -1 means that side has no row.
-                        int i_to = System.Convert.ToInt32(((cJTEventArgs)e).EventParameter);
-                        int i_from = System.Convert.ToInt32(((cJTEventArgs)e).EventParameter2);
+                        int i_to = System.Convert.ToInt32(((FDVSQL.cJTEventArgs)e).EventParameter);
+                        int i_from = System.Convert.ToInt32(((FDVSQL.cJTEventArgs)e).EventParameter2);
                         for (int k = 0; k < dp.RTFEditRibbonFields.Count; k++)
                         {
                             cJTRichEditControlRibbon cj = (cJTRichEditControlRibbon)dp.RTFEditRibbonFields[k];

@@ -728,7 +728,7 @@ namespace SeldaNex {
         }
         
         private void cDocForm_jttoolbarclicked(object sender, EventArgs e) {
-            if (((WELDEBEX.cJTEventArgs)e).EventType == "AddNewReceiver") {
+            if (((FDVSQL.cJTEventArgs)e).EventType == "AddNewReceiver") {
                 if (dbval_object.DSObject.Tables["t153dok_mottaker"] != null) {
                     dbval_object.DSObject.Tables["t153dok_mottaker"].Rows.Add(dbval_object.DSObject.Tables["t153dok_mottaker"].NewRow());
                 }
@@ -886,7 +886,7 @@ namespace SeldaNex {
         }
 
         private void dgc_imagevar_jttoolbarclicked(object sender, EventArgs e) {
-            if (((WELDEBEX.cJTEventArgs)e).EventType == "AddNewImageVar") {
+            if (((FDVSQL.cJTEventArgs)e).EventType == "AddNewImageVar") {
                 AddNewVariant();
             }
         }

@@ -130,7 +130,7 @@
               string s_ret = "OK";
               try
               {
-                  cJTEventArgs jte = (cJTEventArgs)e;
+                  FDVSQL.cJTEventArgs jte = (FDVSQL.cJTEventArgs)e;
                   if (jte.EventType.IndexOf("EditMatrices") > -1)
                   {
                       cNodeType jtnode = gridC_detail.FocusedRowNode;
@@ -154,7 +154,7 @@
               string s_ret = "OK";
               try
               {
-                  cJTEventArgs jte = (cJTEventArgs)e;
+                  FDVSQL.cJTEventArgs jte = (FDVSQL.cJTEventArgs)e;
                   if (jte.EventType.IndexOf("GenSkjFromStd") > -1)
                   {
                       // The deletes below and the generated inserts run in one transaction on
@@ -283,15 +283,15 @@
           {
               try
               {
-                  cJTEventArgs jte = (cJTEventArgs)e;
+                  FDVSQL.cJTEventArgs jte = (FDVSQL.cJTEventArgs)e;
                   if (jte.EventType == "RowDeleted") { b_gridviewisdirty = true; }
                   QuadaNix.cDetPanel dp = gridC_master.GridControlDetPanel;
                   if (dp != null)
                   {
                       if (dp.RTFEditRibbonFields != null)
                       {
-                          int i_fielddatacurrrow = System.Convert.ToInt32(((cJTEventArgs)e).EventParameter);
-                          int i_fielddatapreviousrow = System.Convert.ToInt32(((cJTEventArgs)e).EventParameter2);
+                          int i_fielddatacurrrow = System.Convert.ToInt32(((FDVSQL.cJTEventArgs)e).EventParameter);
+                          int i_fielddatapreviousrow = System.Convert.ToInt32(((FDVSQL.cJTEventArgs)e).EventParameter2);
 
                           for (int i = 0; i < dp.RTFEditRibbonFields.Count; i++)
                           {

@@ -834,7 +834,7 @@ namespace SeldaNex
 
         private void kontel_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs jtevent = (cJTEventArgs) e;
+            FDVSQL.cJTEventArgs jtevent = (FDVSQL.cJTEventArgs) e;
 
             if (jtevent.EventType == "AddOrderLines")
             {

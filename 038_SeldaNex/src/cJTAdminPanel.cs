@@ -785,7 +785,7 @@ namespace SeldaNex
             {
                 try
                 {
-                    WELDEBEX.cJTEventArgs evt = (WELDEBEX.cJTEventArgs)e;
+                    FDVSQL.cJTEventArgs evt = (FDVSQL.cJTEventArgs)e;
                     if (evt.EventType.IndexOf("ResetToDefault") > -1)
                     {
                         // The event type carries the table name after the first underscore. For
@@ -837,7 +837,7 @@ namespace SeldaNex
             {
                 try
                 {
-                    WELDEBEX.cJTEventArgs evt = (WELDEBEX.cJTEventArgs)e;
+                    FDVSQL.cJTEventArgs evt = (FDVSQL.cJTEventArgs)e;
                     if (evt.EventType == "RowDeleted")
                     {
                         this.b_gridviewisdirty = true;
@@ -849,8 +849,8 @@ namespace SeldaNex
                         {
                             // EventParameter is the new row handle and EventParameter2 the row
                             // being left. A value of -1 means there is no such row.
-                            int rowhandle = Convert.ToInt32(((WELDEBEX.cJTEventArgs)e).EventParameter);
-                            int oldrowhanle = Convert.ToInt32(((WELDEBEX.cJTEventArgs)e).EventParameter2);
+                            int rowhandle = Convert.ToInt32(((FDVSQL.cJTEventArgs)e).EventParameter);
+                            int oldrowhanle = Convert.ToInt32(((FDVSQL.cJTEventArgs)e).EventParameter2);
                             // Add text and richedit ribbon to the dataset (if not already exist)
                             for (int i = 0; i < gridpnl.RTFEditRibbonFields.Count; i++)
                             {

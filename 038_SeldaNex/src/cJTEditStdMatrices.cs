@@ -354,7 +354,7 @@ namespace SeldaNex
         //********* EVENTS FROM ISYMASTERDETAILGRIDCONTROL ***********
         private void gridC_master_jttoolbarclicked(object sender, EventArgs e)
         {
-            WELDEBEX.cJTEventArgs ev_args = (WELDEBEX.cJTEventArgs)e;
+            FDVSQL.cJTEventArgs ev_args = (FDVSQL.cJTEventArgs)e;
             // The event type is matched by substring, so any type containing "NyVerdi" adds a row
             // and any containing "SlettVerdi" deletes one.
             if (ev_args.EventType.IndexOf("NyVerdi") > -1)

@@ -8,7 +8,7 @@ namespace SeldaNex
     /// Base class for panels on the home screen; subclasses override the virtual members, which do
     /// nothing by default.
     /// </summary>
-    public class cJTHomeItem
+    public class cJTHomeItem : QuadaNix.cJTHomeItem
     {
         #region public members
         protected cJTPanelControl homeitempanel;
@@ -27,7 +27,7 @@ namespace SeldaNex
         /// <summary>
         /// Name starts as an empty string, never null, until it is set.
         /// </summary>
-        public virtual String Name
+        public override String Name
         {
             get
             {

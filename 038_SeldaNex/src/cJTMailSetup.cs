@@ -875,7 +875,7 @@ namespace SeldaNex
         /// </summary>
         private void gridWOemails_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs ev = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs ev = (FDVSQL.cJTEventArgs)e;
             // Delete only marks the selected rows. They are removed from the database when
             // SaveData finds rows in the Deleted state.
             if (ev.EventType == "NewRel")
@@ -897,7 +897,7 @@ namespace SeldaNex
         /// </summary>
         private void gridDEemails_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs ev = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs ev = (FDVSQL.cJTEventArgs)e;
             if (ev.EventType == "NewRel")
             {
                 DataRow dr_rec = ds_mailsetup.Tables["emailnotifications_de"].NewRow();
@@ -917,7 +917,7 @@ namespace SeldaNex
         /// </summary>
         private void gridNCemails_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs ev = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs ev = (FDVSQL.cJTEventArgs)e;
             if (ev.EventType == "NewRel")
             {
                 DataRow dr_rec = ds_mailsetup.Tables["emailnotifications_nc"].NewRow();

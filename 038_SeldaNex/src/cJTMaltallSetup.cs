@@ -106,7 +106,7 @@ namespace SeldaNex
 
         private void cJTMaltallSetup_jtgridrowchanged(object sender, EventArgs e)
         {
-            cJTEventArgs cje = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs cje = (FDVSQL.cJTEventArgs)e;
             if (cje.EventType == "FocusedRowChanged")
             {
                 // EventParameter carries the focused row index, where -1 means no row. The index

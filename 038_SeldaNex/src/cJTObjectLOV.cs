@@ -469,6 +469,9 @@ namespace SeldaNex
                 // subclass) can read SelectedNodes. Without a handler, the dialog simply closes
                 // with OK.
                 al_nodes = lov_grid.SelectedRowNodes;
+                // The grid (QuadaNix's) gives FDVSQL's nodes; this window's callers read WELDEBEX's.
+                for (int i = 0; i < al_nodes.Count; i++)
+                    al_nodes[i] = (cNodeType)(FDVSQL.cNodeType)al_nodes[i];
                 if (jtdialogok != null)
                 {
                     jtdialogok(sender, e);
@@ -483,6 +486,8 @@ namespace SeldaNex
         private void lov_grid_jtlistgridselected(object sender, EventArgs e)
         {
             al_nodes = lov_grid.SelectedRowNodes;
+            for (int i = 0; i < al_nodes.Count; i++)
+                al_nodes[i] = (cNodeType)(FDVSQL.cNodeType)al_nodes[i];
             if (jtdialogok != null)
             {
                 jtdialogok(sender, e);

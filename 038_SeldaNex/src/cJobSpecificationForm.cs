@@ -860,7 +860,7 @@ namespace SeldaNex
 
         private void grid_ress_jthyperlinkclicked(object sender, EventArgs e)
         {
-            string s_type = ((WELDEBEX.cJTEventArgs)e).EventType;
+            string s_type = ((FDVSQL.cJTEventArgs)e).EventType;
 
             if (s_type == "HyperLinkClick_ShowArticleStatus")
             {
@@ -1720,7 +1720,7 @@ namespace SeldaNex
 
         private void temp_jttoolbarclicked(object sender, EventArgs e)
         {
-            string s_type = ((WELDEBEX.cJTEventArgs)e).EventType;
+            string s_type = ((FDVSQL.cJTEventArgs)e).EventType;
 
             // "SetToNo" answers every safety question with "N".
             if (s_type == "SetToNo")

@@ -362,7 +362,7 @@ namespace SeldaNex
 
         private void cObjectForm_jtaftertoolbarevent(object sender, System.EventArgs e)
         {
-            string s_0 = ((cJTEventArgs)(Object)e).EventType;
+            string s_0 = ((FDVSQL.cJTEventArgs)(Object)e).EventType;
             string s_detailroot = ((cJTDetailGridControl)sender).ShowedListtype;
             // After a toolbar action on these detail grids, the child table is reloaded from the
             // database so the grid shows rows that the action changed on the server.
@@ -392,7 +392,7 @@ namespace SeldaNex
 
         private void det_jttoolbarclicked(object sender, System.EventArgs e)
         {
-            string eventType = ((cJTEventArgs)(Object)e).EventType;
+            string eventType = ((FDVSQL.cJTEventArgs)(Object)e).EventType;
 
             // Generating from standards first offers to save. "Cancel" or "Reset" stops the
             // operation, because the task list is built from the saved objid.

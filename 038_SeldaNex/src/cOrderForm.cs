@@ -334,7 +334,7 @@ namespace SeldaNex
 
         private void det_bestorderlines_jthyperlinkclicked(object sender, EventArgs e)
         {
-            string s = ((cJTEventArgs)e).EventType;
+            string s = ((FDVSQL.cJTEventArgs)e).EventType;
             if (s == "HyperLinkClick_ShowArticleStatus")
             {
                 if (det_bestorderlines.MainView != null)
@@ -419,7 +419,7 @@ namespace SeldaNex
 
         private void det_bestlines_jthyperlinkclicked(object sender, EventArgs e)
         {
-            string s = ((cJTEventArgs)e).EventType;
+            string s = ((FDVSQL.cJTEventArgs)e).EventType;
             if (s == "HyperLinkClick_ShowArticleStatus")
             {
                 if (det_bestlines.MainView != null)
@@ -579,7 +579,7 @@ namespace SeldaNex
 
         private void det_best_jttoolbarclicked(object sender, EventArgs e)
         {
-            PerformEvent(((cJTEventArgs)e).EventType);
+            PerformEvent(((FDVSQL.cJTEventArgs)e).EventType);
 
 
         }

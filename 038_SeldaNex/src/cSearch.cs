@@ -995,7 +995,8 @@ namespace SeldaNex
                             }
                         }
                         DateTime jtslutt = DateTime.Now;
-                        jtperformsearch(this, new cJTSearchEventArgs("ShowSearchResult", ds_search, s_searchcategory, null, (jtslutt - jtstart).TotalMilliseconds));
+                        // An advanced search's fields go with its result, so the list can save it (Lagre søk).
+                        jtperformsearch(this, new cJTSearchEventArgs("ShowSearchResult", ds_search, s_searchcategory, b_advsearch ? qry_list : null, (jtslutt - jtstart).TotalMilliseconds));
                         b_savelastsearch = false;
                     }
                     #endregion

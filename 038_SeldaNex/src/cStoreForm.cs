@@ -197,7 +197,7 @@ namespace SeldaNex
 		/// </summary>
 		private void det_mott_jtgridpredelete(object sender, EventArgs e)
 		{
-			DataRow sqlrow = ((cJTEventArgs)e).EventNode.NodeRow;
+			DataRow sqlrow = ((FDVSQL.cJTEventArgs)e).EventNode.NodeRow;
 			if (sqlrow["laget_fra"].ToString() != "MANUAL")
 			{
 				throw(new cDBException(cJTApplicationText.GetUserMessage("CANNOTDELEMOTT")));

@@ -445,7 +445,7 @@ namespace SeldaNex
 		/// </summary>
 		void gridpriv_jttoolbarclicked(object sender, EventArgs e)
 		{
-			cJTEventArgs e2 = (cJTEventArgs)e;
+			FDVSQL.cJTEventArgs e2 = (FDVSQL.cJTEventArgs)e;
 			if (e2.EventType == "ShowPriv")
 			{
 				// Runs only for exactly one user row, and only when the logged-in user is the
@@ -482,7 +482,7 @@ namespace SeldaNex
 		/// </summary>
 		void gridobj_jttoolbarclicked(object sender, EventArgs e)
 		{
-			cJTEventArgs e2 = (cJTEventArgs)e;
+			FDVSQL.cJTEventArgs e2 = (FDVSQL.cJTEventArgs)e;
 			if (e2.EventType == "NewRel")
 			{
 				DataRow NyRad = this._DataModel.Tables["isy_bruker_rettigheter"].NewRow();

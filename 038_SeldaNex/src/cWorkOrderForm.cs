@@ -796,7 +796,7 @@ namespace SeldaNex
         /// </summary>
         private void grid_reljob_jttoolbarclicked(object sender, EventArgs e)
         {
-            string s_event = ((cJTEventArgs)e).EventType;
+            string s_event = ((FDVSQL.cJTEventArgs)e).EventType;
             if (s_event == "CreateNewJobAndRelation")
             {
                 this.PerformEvent("New_WorkOrderFromPlannedRelated");
@@ -890,7 +890,7 @@ namespace SeldaNex
 
         private void grid_jobresources_jthyperlinkclicked(object sender, EventArgs e)
         {
-            string s_event = ((cJTEventArgs)e).EventType;
+            string s_event = ((FDVSQL.cJTEventArgs)e).EventType;
 
             if (s_event == "HyperLinkClick_ShowArticleStatus")
             {
@@ -1227,7 +1227,7 @@ namespace SeldaNex
 
         private void temp_jthyperlinkclicked(object sender, EventArgs e)
         {
-            cJTEventArgs arg = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs arg = (FDVSQL.cJTEventArgs)e;
             // Only links whose second parameter is nyfeil_objectid open a defect; the first
             // parameter holds its object id.
             if (arg.EventParameter.Length > 0 && arg.EventParameter2.ToLower() == "nyfeil_objectid")
@@ -1245,7 +1245,7 @@ namespace SeldaNex
 
         private void temp_jttoolbarclicked(object sender, EventArgs e)
         {
-            string s_event = ((cJTEventArgs)e).EventType;
+            string s_event = ((FDVSQL.cJTEventArgs)e).EventType;
             if (s_event == "SetToNo")
             {
                 if (this.dbval_object.DSObject.Tables["t238sja_jobb"] != null)

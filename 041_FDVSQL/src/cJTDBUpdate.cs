@@ -770,6 +770,9 @@ namespace FDVSQL
                     throw new DatabaseException(errormsg);
                 }
 
+                // The texts are back (and kept in the XML backup), so the temporary tables go.
+                ExecuteDDL("drop table temp_brukertekster_obj", "SaveUserChangedTexts", true, false, false);
+                ExecuteDDL("drop table temp_brukertekster_list", "SaveUserChangedTexts", true, false, false);
 
                 #endregion
 
@@ -2844,6 +2847,7 @@ namespace FDVSQL
         internal static string OracleErrorCode(string s_error)
         {
             if (s_error.Contains("already exists") || s_error.Contains("Duplicate key name")) return "ORA-00955";
+            if (s_error.Contains("Operation CREATE ROLE failed")) return "ORA-01921";
             if (s_error.Contains("Duplicate column name")) return "ORA-01430";
             if (s_error.Contains("Multiple primary key defined")) return "ORA-02260";
             if (s_error.Contains("Duplicate entry")) return "ORA-00001";

@@ -253,7 +253,7 @@ namespace FDVSQL
 
 		
 		/// <summary>
-		/// kode is limited to 50 characters here, the same size as in the insert and update
+		/// kode takes the column's 100 characters here, the same size as in the insert and update
 		/// commands.
 		/// </summary>
 		public static void Set_programtekster_DeleteCommand(DatabaseHandler conn)
@@ -263,7 +263,7 @@ namespace FDVSQL
 				string s_sql = "Delete from programtekster where kode = ?";
 
 				conn.NewDeleteCommand(s_sql);
-				conn.NewParameter("Delete", "kode", "varchar2", 50);
+				conn.NewParameter("Delete", "kode", "varchar2", 100);
 			}
 			catch(Exception /*e*/)
 			{
@@ -284,7 +284,7 @@ namespace FDVSQL
 				               "values(?, ?, ?, ?, ?, ?, ?, ?)";
 	
 				conn.NewInsertCommand(s_sql);
-				conn.NewParameter("Insert", "kode", "varchar2", 50);
+				conn.NewParameter("Insert", "kode", "varchar2", 100);
 				conn.NewParameter("Insert", "tekst_no", "varchar2", 500);
 				conn.NewParameter("Insert", "tekst_en", "varchar2", 500);
 				conn.NewParameter("Insert", "tekst_se", "varchar2", 500);
@@ -310,7 +310,7 @@ namespace FDVSQL
 							   "tekst_de = ?, tekst_es = ?, tekst_fr = ?, isytype = ? where kode = ?";
 	
 				conn.NewUpdateCommand(s_sql);
-				conn.NewParameterNew("Update", "kode", "varchar2", 50);
+				conn.NewParameterNew("Update", "kode", "varchar2", 100);
 				conn.NewParameter("Update", "tekst_no", "varchar2", 500);
 				conn.NewParameter("Update", "tekst_en", "varchar2", 500);
 				conn.NewParameter("Update", "tekst_se", "varchar2", 500);
@@ -318,7 +318,7 @@ namespace FDVSQL
 				conn.NewParameter("Update", "tekst_es", "varchar2", 500);
 				conn.NewParameter("Update", "tekst_fr", "varchar2", 500);
 				conn.NewParameter("Update", "isytype", "varchar2", 30);
-				conn.NewParameterOld("Update", "kode", "varchar2", 50);
+				conn.NewParameterOld("Update", "kode", "varchar2", 100);
 			}
 			catch(Exception /*e*/)
 			{

@@ -251,7 +251,8 @@ namespace TordaBex.Tests
                 Assert.Empty(built(routines + "'" + DatabaseStandIn.Database + "'").Except(built(routines + "database()")));
 
                 // A table that the database lacks, which "Kontroller database" names against the
-                // definition that the program ships (DBScripts' isydravoriadb); the same grant in
+                // definition and setup that the program ships (DBScripts' isydravoriadb and
+                // isydravoriasetup), and nothing else of what the job built; the same grant in
                 // the program's database (as its own update gives it) is none of this one's.
                 int done = 0;
                 cDBConn conn = Owner();
@@ -268,7 +269,9 @@ namespace TordaBex.Tests
                 Assert.True(File.Exists(Path.Combine(temp, "isydravoriadbresult.xml")), string.Join("\n", shown) + Errors(Log("jt_errors.xml")));
                 var result = new DataSet();
                 result.ReadXml(Path.Combine(temp, "isydravoriadbresult.xml"));
-                Assert.Contains(result.Tables[0].Rows.Cast<DataRow>(), r => r["ViewName"] + " " + r["ObjectName"] + " " + r["ErrorText"] == "dba_tables T_ANLEGG_NAVN_K1_10 Table does not exist in database");
+                var found = result.Tables[0].Rows.Cast<DataRow>().Select(r => r["ViewName"] + " " + r["ObjectName"] + " " + r["ErrorText"]).ToList();
+                Assert.Contains("dba_tables T_ANLEGG_NAVN_K1_10 Table does not exist in database", found);
+                Assert.Empty(found.Where(f => !f.Contains("T_ANLEGG_NAVN_K1_10")));
                 var definition = new DataSet();
                 definition.ReadXml(Path.Combine(temp, "isydravoriadb.xml"));
                 Assert.Contains(definition.Tables["dba_tables"].Rows.Cast<DataRow>(), r => r["table_name"].ToString() == "UTSTYR");

@@ -90,16 +90,39 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// A click of the left mouse button on <paramref name="control"/> (at 5, 5), queued as the
+        /// A click of the left mouse button on <paramref name="control"/> (at 5, 5, or x, y), queued as the
         /// display delivers it: the program's next message loop (a dialog's, a message box's) handles it.
         /// </summary>
-        public static void MouseClick(Control control)
+        public static void MouseClick(Control control, int x = 5, int y = 5)
         {
             Type xplat = typeof(Application).Assembly.GetType("System.Windows.Forms.XplatUI"), msg = typeof(Application).Assembly.GetType("System.Windows.Forms.Msg");
             MethodInfo post = xplat.GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
-            var at = (IntPtr)((5 << 16) | 5);
+            var at = (IntPtr)((y << 16) | x);
             post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, 0x201), (IntPtr)1, at });
             post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, 0x202), IntPtr.Zero, at });
+        }
+
+        /// <summary>
+        /// A key pressed and let go where the keyboard's focus is, as the display delivers it and the
+        /// program's message loop takes it (Application.Run's: DoEvents leaves its first step out):
+        /// a drop-down that holds the keys (Mono's keyboard capture), or else the focused control,
+        /// preprocesses it (ProcessCmdKey, ProcessDialogKey, up the parents); one not taken there goes
+        /// to the focused control. With no control focused the key goes nowhere.
+        /// </summary>
+        public static void Key(Keys key)
+        {
+            Type xplat = typeof(Application).Assembly.GetType("System.Windows.Forms.XplatUI"), msg = typeof(Application).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = xplat.GetMethod("PostMessage", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            var focused = (IntPtr)xplat.GetMethod("GetFocus", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
+            Control control = Control.FromHandle(focused);
+            if (control == null)
+                return;
+            var capture = (Control)typeof(Application).GetField("keyboard_capture", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var args = new object[] { Message.Create(capture != null ? capture.Handle : focused, 0x100, (IntPtr)(int)key, (IntPtr)1) };
+            if ((PreProcessControlState)typeof(Control).GetMethod("PreProcessControlMessageInternal", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(capture ?? control, args) != PreProcessControlState.MessageProcessed)
+                post.Invoke(null, new object[] { focused, Enum.ToObject(msg, 0x100), (IntPtr)(int)key, (IntPtr)1 });
+            post.Invoke(null, new object[] { focused, Enum.ToObject(msg, 0x101), (IntPtr)(int)key, (IntPtr)1 });
+            Application.DoEvents();
         }
 
         /// <summary>The newest object window (cObjectWindow, which New, Get and a double-click open) still open.</summary>

@@ -2,8 +2,9 @@
 -- tilstavl_seq, resid_seq, maledskjema_seq, maledkurver_seq, gis_link_seq), the ones the code
 -- names in its SQL (name.nextval) or passes by name, and the TABLE__COLUMN sequences of the
 -- property, rental and invoicing classes (the sequence file isye_seq restarts those of its tables
--- above the largest key in use).
-CREATE SEQUENCE objid_seq;
+-- above the largest key in use). The objects' ids (objid_seq) start above the setup's own keys:
+-- a user's saved search, indexed by it, is listed (Lagrede søk) only above 100000.
+CREATE SEQUENCE objid_seq START WITH 100001;
 CREATE SEQUENCE document_seq;
 CREATE SEQUENCE image_seq;
 CREATE SEQUENCE tilstavl_seq;

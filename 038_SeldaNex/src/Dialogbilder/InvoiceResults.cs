@@ -69,7 +69,7 @@ namespace SeldaNex.Dialogbilder
 
         void gridinvres_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs arg = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs arg = (FDVSQL.cJTEventArgs)e;
             if (arg.EventType.StartsWith("ShowContract"))
             {
                 ShowContract();

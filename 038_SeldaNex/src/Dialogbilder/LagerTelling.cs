@@ -83,7 +83,7 @@ namespace SeldaNex.Dialogbilder
         }
         private void gridtelling_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs toolbarclickedargs = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs toolbarclickedargs = (FDVSQL.cJTEventArgs)e;
 
             if (toolbarclickedargs.EventType == "Save")
             {

@@ -730,7 +730,7 @@ namespace SeldaNex.Egenskapsbilder
 
         private void gridobj_jttoolbarclicked(object sender, EventArgs e)
         {
-            cJTEventArgs jte = (cJTEventArgs)e;
+            FDVSQL.cJTEventArgs jte = (FDVSQL.cJTEventArgs)e;
             // "NewRel" adds a rights row with only brukerid filled in. The other key columns are
             // left for the user to enter in the grid.
             if (jte.EventType == "NewRel")

@@ -677,8 +677,10 @@ namespace QuadaNix
         protected override void Dispose(bool disposing)
         {
             // A panel held in the cache (b_keep set in AddDetPanelToCache) skips all cleanup here,
-            // base.Dispose included, so it stays usable when it is taken from the cache again.
-            if (!b_keep)
+            // base.Dispose included, so it stays usable when it is taken from the cache again; so
+            // does one on the finalizer's thread (disposing false), whose grids and editors are
+            // left to their own finalizers.
+            if (disposing && !b_keep)
             {
                 this.ReleaseSubForms();
                 if (a_detgrids != null)

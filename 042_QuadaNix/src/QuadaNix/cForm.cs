@@ -189,7 +189,7 @@ namespace QuadaNix
                 txb_lov.ButtonClick -=new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(txb_lov_ButtonClick);
             }
 
-            if (pan_detpanel != null && pan_detpanel.ListGrids != null)
+            if (disposing && pan_detpanel != null && pan_detpanel.ListGrids != null)
             {
                 for (int i =0; i < pan_detpanel.ListGrids.Count; i++)
                 {
@@ -201,15 +201,16 @@ namespace QuadaNix
             }
 
             // The panel is cached or disposed before the data object is released, because the
-            // panel holds a reference to that object.
-            if (pan_detpanel != null)
+            // panel holds a reference to that object. On the finalizer's thread (disposing false)
+            // the panel, the data object, the menu and the node are left to their own finalizers.
+            if (disposing && pan_detpanel != null)
             {
                 SaveToCache();
             }
 
             // When b_reusedbval is set, the data object is shared with another owner and must not
             // be disposed here.
-            if (!b_reusedbval)
+            if (disposing && !b_reusedbval)
             {
                 if (dbval_object != null)
                 {
@@ -220,12 +221,12 @@ namespace QuadaNix
             
             formactiveconn = null;
             mainctl = null;
-            if (mnu_rtf != null)
+            if (disposing && mnu_rtf != null)
             {
                 mnu_rtf.Dispose();
                 mnu_rtf = null;
             }
-            if (callingnode != null)
+            if (disposing && callingnode != null)
             {
                 callingnode.Dispose();
                 callingnode = null;

@@ -4748,8 +4748,11 @@ namespace QuadaNix
 
 		protected override void Dispose(bool disposing)
 		{
-			ReleaseGridControl();
-			if (dgr_det != null)
+			// Not on the finalizer's thread (disposing false): the views and panels are left to
+			// their own finalizers.
+			if (disposing)
+				ReleaseGridControl();
+			if (disposing && dgr_det != null)
 			{
 				dgr_det.Dispose();
 			}

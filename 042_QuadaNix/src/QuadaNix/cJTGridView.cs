@@ -414,7 +414,15 @@ namespace QuadaNix
                     // "SEARCH" and not tagged with the list type.
                     if (b_saveqry && ((cJTGridControl)this.GridControl).SearchParams != null && ((cJTGridControl)this.GridControl).SearchType != null)
                     {
-                        tmpqry.QryList = ((cJTGridControl)this.GridControl).SearchParams;
+                        // The search window's fields may be the older version's (WELDEBEX's PanQuery): the same fields, copied.
+                        System.Collections.ArrayList fields = new System.Collections.ArrayList();
+                        foreach (object pq in ((cJTGridControl)this.GridControl).SearchParams)
+                        {
+                            object field = new FDVSQL.cObject.PanQuery();
+                            JTLib.cFunctions.CopyFields(pq, field);
+                            fields.Add(field);
+                        }
+                        tmpqry.QryList = fields;
                         tmpqry.DSObject.Tables["brukersporringer"].Rows[0]["kategori"] = ((cJTGridControl)this.GridControl).SearchType;
                         tmpqry.DSObject.Tables["brukersporringer"].Rows[0]["objvariant"] = "SEARCH";
                     }

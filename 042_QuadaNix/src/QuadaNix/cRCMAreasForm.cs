@@ -206,6 +206,9 @@ namespace QuadaNix
                 // The grid is bound to ds_object, so edits in it change the rows that Save reads.
                 gridC_master = new cJTDetailGridControl(formactiveconn, ref ds_object, null, "RCMAREAS", "", "RCMAREAS", false, 815, false, ref gridusercontrol);
                 gridC_master.Dock = DockStyle.Fill;
+                dbval_object = new FDVSQL.cObject(formactiveconn);
+                dbval_object.DSObject = ds_object;
+                gridC_master.DBValObject = dbval_object;
 
                 gridusercontrol.Left = 10;
                 gridusercontrol.Top = 10;

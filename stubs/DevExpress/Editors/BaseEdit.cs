@@ -168,7 +168,7 @@ namespace DevExpress.XtraEditors
         }
 
         /// <summary>
-        /// Writes a changed value into the data that EditValue is bound to, as .NET's EndCurrentEdit
+        /// Writes a changed value into the data that EditValue (or Text) is bound to, as .NET's EndCurrentEdit
         /// pulls it before a save (Mono's takes it only when the field is left). A value given that
         /// equals the data's (the binding showing the data), or that the editor holds as the data's,
         /// is left alone; one the data can't take waits for the field's validation. An item that
@@ -181,7 +181,7 @@ namespace DevExpress.XtraEditors
             foreach (Binding b in DataBindings)
             {
                 var m = b.BindingManagerBase;
-                if (b.PropertyName != "EditValue" || !b.IsBinding || b.DataSourceUpdateMode == DataSourceUpdateMode.Never || m == null || m.Count == 0) continue;
+                if (b.PropertyName != "EditValue" && b.PropertyName != "Text" || !b.IsBinding || b.DataSourceUpdateMode == DataSourceUpdateMode.Never || m == null || m.Count == 0) continue;
                 var p = m.GetItemProperties().Find(b.BindingMemberInfo.BindingField, true);
                 if (p == null || p.IsReadOnly) continue;
                 object data = p.GetValue(m.Current);
@@ -250,14 +250,6 @@ namespace DevExpress.XtraEditors
 
         public virtual void SelectAll() { }
 
-        /// <summary>Reports a value the editor could not take.</summary>
-        protected void RaiseInvalidValue(string text, Exception ex, object value)
-        {
-            var e = new InvalidValueExceptionEventArgs(text, ex, value);
-            if (e.ExceptionMode == ExceptionMode.DisplayError) ErrorText = e.ErrorText;
-            else if (e.ExceptionMode == ExceptionMode.ThrowException && ex != null) throw ex;
-        }
-
         protected override void OnValidating(CancelEventArgs e)
         {
             // .NET's binding writes the value back when the field is left only if it changed;
@@ -323,7 +315,8 @@ namespace DevExpress.XtraEditors
         protected void ApplyAppearance(Control inner)
         {
             var a = properties.Appearance;
-            if (a.Options.UseBackColor && !a.BackColor.IsEmpty) { BackColor = a.BackColor; if (inner != null) inner.BackColor = a.BackColor; }
+            // (A text box can't be transparent: under a transparent colour it shows the window's.)
+            if (a.Options.UseBackColor && !a.BackColor.IsEmpty) { BackColor = a.BackColor; if (inner != null) inner.BackColor = a.BackColor.A == 255 ? a.BackColor : SystemColors.Control; }
             if (a.Options.UseForeColor && !a.ForeColor.IsEmpty) { ForeColor = a.ForeColor; if (inner != null) inner.ForeColor = a.ForeColor; }
             if (properties.Appearance.Options.UseFont) { Font = properties.Appearance.Font; if (inner != null) inner.Font = properties.Appearance.Font; }
         }
@@ -566,7 +559,7 @@ namespace DevExpress.XtraEditors
         protected virtual void OnClickButton(EditorButton button) { }
     }
 
-    /// <summary>A text editor showing a link; clicking it raises OpenLink and, unless handled, opens the link.</summary>
+    /// <summary>A text editor showing a link; clicking it raises OpenLink and, unless handled, opens the link (a text that opens nothing is left as it is).</summary>
     public class HyperLinkEdit : ButtonEdit
     {
         public HyperLinkEdit()
@@ -594,7 +587,7 @@ namespace DevExpress.XtraEditors
             Properties.RaiseOpenLink(this, e);
             if (e.Handled || IsNullValue(e.EditValue) || e.EditValue.ToString().Trim() == "") return;
             try { System.Diagnostics.Process.Start(e.EditValue.ToString()); }
-            catch (Exception ex) { RaiseInvalidValue(ex.Message, ex, e.EditValue); }
+            catch (Exception) { }
         }
     }
 
@@ -607,11 +600,13 @@ namespace DevExpress.XtraEditors
         /// <summary>
         /// The drop-down. Mono keeps a shown drop-down as the strip that takes the next keys and
         /// clicks until it is dismissed, which Close alone doesn't do; so it is closed as Escape
-        /// closes it, and is no longer held when it is disposed.
+        /// closes it, and is no longer held when it is disposed. The other keys go on to its content
+        /// (a list's arrows and Enter), which the strip would take as moves between its items.
         /// </summary>
         sealed class PopupDropDown : ToolStripDropDown
         {
             internal void Dismiss() { ProcessDialogKey(Keys.Escape); }
+            protected override bool ProcessDialogKey(Keys keyData) { return keyData == Keys.Escape && base.ProcessDialogKey(keyData); }
         }
 
         public PopupBaseEdit()

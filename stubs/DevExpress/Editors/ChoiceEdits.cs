@@ -82,6 +82,7 @@ namespace DevExpress.XtraEditors
             foreach (var i in items) list.Items.Add(new Entry(i, ItemText(i)));
             list.Height = Math.Max(1, Math.Min(items.Count, 7)) * list.ItemHeight + 4;
             for (int k = 0; k < list.Items.Count; k++) if (Equals(((Entry)list.Items[k]).Value, SelectedItem)) list.SelectedIndex = k;
+            if (list.SelectedIndex < 0 && list.Items.Count > 0) list.SelectedIndex = 0; // (the arrow keys move from the focused item, the first)
             list.MouseClick += (s, e) => { if (list.SelectedIndex >= 0) ClosePopup(); };
             list.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup(); };
             return list;
@@ -199,8 +200,9 @@ namespace DevExpress.XtraEditors
                 for (int k = 0; k < columns.Count; k++) texts[k] = columns[k].GetDisplayText(RepositoryItemLookUpEditBase.GetFieldValue(rows[r], columns[k].FieldName));
                 var item = new ListViewItem(texts) { Tag = r };
                 view.Items.Add(item);
-                if (r == selected) item.Selected = true;
             }
+            // The value's row (or else the first) is the focused one, which the arrow keys move from and Enter takes.
+            if (view.Items.Count > 0) { var at = view.Items[selected >= 0 && selected < view.Items.Count ? selected : 0]; at.Selected = at.Focused = true; }
             if (selected >= 0 && selected < view.Items.Count) view.EnsureVisible(selected);
             int total = 4; foreach (ColumnHeader h in view.Columns) total += h.Width;
             view.Width = Math.Max(Width, total + (rows.Count > 7 ? SystemInformation.VerticalScrollBarWidth : 0));
@@ -209,7 +211,18 @@ namespace DevExpress.XtraEditors
             Rectangle first = rows.Count > 0 ? view.GetItemRect(0) : new Rectangle(0, view.HeaderStyle == ColumnHeaderStyle.None ? 0 : Font.Height + 8, 0, Font.Height + 4);
             view.Height = first.Top + Math.Min(Math.Max(1, rows.Count), 7) * first.Height + 6;
             view.MouseClick += (s, e) => ClosePopup();
-            view.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup(); };
+            view.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup();
+                // (Mono's list moves by the arrow keys only as it preprocesses them, which it doesn't in a drop-down.)
+                else if ((e.KeyCode == Keys.Down || e.KeyCode == Keys.Up) && view.FocusedItem != null)
+                {
+                    var to = view.Items[Math.Max(0, Math.Min(view.Items.Count - 1, view.FocusedItem.Index + (e.KeyCode == Keys.Down ? 1 : -1)))];
+                    view.SelectedItems.Clear();
+                    to.Selected = to.Focused = true;
+                    to.EnsureVisible();
+                }
+            };
             return view;
         }
 

@@ -30,6 +30,17 @@ namespace DevExpress.XtraEditors
             get { return Size.Round(GetAutoScaleSize(Font)); }
             set { base.AutoScaleBaseSize = value; }
         }
+
+        /// <summary>
+        /// Windows keeps a window no larger than the screen lets it be (MaxWindowTrackSize), so one
+        /// laid out taller opens centred with its title bar on the screen; Mono's form keeps any size.
+        /// </summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            Size max = SystemInformation.MaxWindowTrackSize;
+            if (WindowState == FormWindowState.Normal) { width = Math.Min(width, max.Width); height = Math.Min(height, max.Height); }
+            base.SetBoundsCore(x, y, width, height, specified);
+        }
     }
 
     /// <summary>A user control with look-and-feel settings.</summary>
@@ -363,16 +374,22 @@ namespace DevExpress.XtraEditors
             if (splitterPosition < 0) return;
             int total = Horizontal ? Width : Height;
             int d = fixedPanel == SplitFixedPanel.Panel2 ? total - splitterPosition - SplitterWidth : splitterPosition;
-            if (d < Panel1MinSize || d > total - Panel2MinSize - SplitterWidth) return;
+            // Too little room for the position: the fixed panel gets what the other one's minimum leaves (the position is kept for more room).
+            d = Math.Max(Panel1MinSize, Math.Min(d, total - Panel2MinSize - SplitterWidth));
+            if (d > total - Panel2MinSize - SplitterWidth) return;
+            applying = true;
             try { if (SplitterDistance != d) SplitterDistance = d; }
             catch (ArgumentException) { }
             catch (InvalidOperationException) { }
+            finally { applying = false; }
         }
+        bool applying;
 
         protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); ApplyPosition(); }
 
         void OnSplitterMovedCore(object sender, SplitterEventArgs e)
         {
+            if (applying) return;
             int total = Horizontal ? Width : Height;
             splitterPosition = fixedPanel == SplitFixedPanel.Panel2 ? total - SplitterDistance - SplitterWidth : SplitterDistance;
             if (SplitterMoved != null) SplitterMoved(this, EventArgs.Empty);

@@ -282,7 +282,11 @@ namespace QuadaNix.Egenskapsbilder
                 return;
             }
 
-            if (InvoiceListOut.ListHasChanges)
+            // The basis is made of the saved contract: the contract's own changes (their edits
+            // ended, as a save ends them) are saved first too.
+            foreach (DataRow dr in _DataModel.Tables["lealease"].Rows)
+                dr.EndEdit();
+            if (InvoiceListOut.ListHasChanges || _DataModel.HasChanges())
             {
                 FDVUserMessage.cUserMessage.ShowMessage(FDVLib.cJTApplicationText.GetUserMessage("SaveBeforeGenerateInvoicingData"), FDVLib.cStartData.JTAppMainName);
                 return;

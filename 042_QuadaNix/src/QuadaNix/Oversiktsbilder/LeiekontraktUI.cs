@@ -53,5 +53,12 @@ namespace QuadaNix
         {
             return Save();
         }
+
+        // The window that shows the contract closes it here: its changes are asked about and
+        // saved, as an object window's closing does. False only when the save failed.
+        public new bool Close()
+        {
+            return CloseForm("SaveAndClose") != "Cancel";
+        }
     }
 }

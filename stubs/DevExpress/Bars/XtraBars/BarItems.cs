@@ -298,6 +298,7 @@ namespace DevExpress.XtraBars
         readonly Action changed;
         internal BarItemLinkCollection(Action changed) { this.changed = changed; PersistInfo = new LinkPersistInfoCollection(this); }
         internal LinkPersistInfoCollection PersistInfo { get; private set; }
+        internal bool Shown;
 
         public BarItemLink Add(BarItem item) { return Add(item, false); }
         public BarItemLink Add(BarItem item, bool beginGroup)
@@ -364,7 +365,7 @@ namespace DevExpress.XtraBars
         internal int UserWidth { get; private set; }
     }
 
-    /// <summary>Adding persist infos adds the links they describe.</summary>
+    /// <summary>Adding persist infos adds the links they describe, until the bar is shown (the links are then made).</summary>
     public class LinkPersistInfoCollection : Collection<LinkPersistInfo>
     {
         readonly BarItemLinkCollection links;
@@ -373,6 +374,7 @@ namespace DevExpress.XtraBars
         protected override void InsertItem(int index, LinkPersistInfo info)
         {
             base.InsertItem(index, info);
+            if (links.Shown) return;
             var link = links.Add(info.Item, info.BeginGroup);
             link.PaintStyle = info.UserPaintStyle;
             link.Width = info.UserWidth;

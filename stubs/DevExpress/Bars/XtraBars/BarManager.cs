@@ -140,7 +140,7 @@ namespace DevExpress.XtraBars
         BarDockStyle dockStyle = BarDockStyle.Top;
         bool visible = true;
 
-        public Bar() { ItemLinks = new BarItemLinkCollection(Rebuild); OptionsBar = new BarOptions(); strip.GripStyle = ToolStripGripStyle.Hidden; }
+        public Bar() { ItemLinks = new BarItemLinkCollection(Rebuild); OptionsBar = new BarOptions(); strip.GripStyle = ToolStripGripStyle.Hidden; strip.HandleCreated += (s, e) => ItemLinks.Shown = true; }
 
         internal BarManager Manager { get; set; }
         public string BarName { get; set; }

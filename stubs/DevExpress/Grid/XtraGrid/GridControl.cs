@@ -39,7 +39,8 @@ namespace DevExpress.XtraGrid
             Table.BindingContext = new BindingContext();
             Table.DoubleClick += (s, e) => OnDoubleClick(e);
             Table.Click += (s, e) => OnClick(e);
-            Table.MouseDown += (s, e) => OnMouseDown(e);
+            // (A click focuses the table as .NET's does; Mono's doesn't while no control of the window has the focus.)
+            Table.MouseDown += (s, e) => { if (e.Button == MouseButtons.Left && !Table.ContainsFocus) Table.Focus(); OnMouseDown(e); };
             Table.MouseUp += (s, e) => OnMouseUp(e);
             Table.DragEnter += (s, e) => OnDragEnter(e);
             Table.DragOver += (s, e) => OnDragOver(e);
@@ -47,6 +48,8 @@ namespace DevExpress.XtraGrid
             Table.DragLeave += (s, e) => OnDragLeave(e);
             Table.AllowDrop = true;
             Table.KeyDown += (s, e) => { if (ProcessGridKey != null) ProcessGridKey(this, e); if (!e.Handled) OnKeyDown(e); };
+            // A character typed on a cell opens its editor (the table begins the edit on its key) and is the editor's first, as the table's own text box takes it.
+            Table.KeyPress += (s, e) => { var editor = mainView == null ? null : mainView.ActiveEditor as DevExpress.XtraEditors.TextEdit; if (editor != null && !char.IsControl(e.KeyChar)) { editor.MaskBox.SelectedText = e.KeyChar.ToString(); e.Handled = true; } };
             Controls.Add(Table);
             Footer = new Label();
             Footer.Dock = DockStyle.Bottom;
@@ -99,6 +102,24 @@ namespace DevExpress.XtraGrid
         public bool ShowOnlyPredefinedDetails { get; set; }
 
         public event KeyEventHandler ProcessGridKey;
+
+        /// <summary>
+        /// A key in a cell's text box: a function key, which the text box leaves, is the grid's as the
+        /// table's keys are; Escape cancels the edit and the table keeps the focus, as in .NET (Mono's
+        /// table leaves no control focused).
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (Table.IsCurrentCellInEditMode && keyData == Keys.Escape) { Table.CancelEdit(); Table.Focus(); return true; }
+            if (Table.IsCurrentCellInEditMode && !Table.Focused && ProcessGridKey != null && (keyData & Keys.KeyCode) >= Keys.F1 && (keyData & Keys.KeyCode) <= Keys.F24)
+            {
+                KeyEventArgs e = new KeyEventArgs(keyData);
+                ProcessGridKey(this, e);
+                if (e.Handled) return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
         public event ViewOperationEventHandler ViewRegistered;
 
         protected virtual void OnDataSourceChanged()
@@ -115,7 +136,16 @@ namespace DevExpress.XtraGrid
         protected override void OnContextMenuStripChanged(EventArgs e)
         {
             base.OnContextMenuStripChanged(e);
+            if (Table.ContextMenuStrip != null) Table.ContextMenuStrip.Opening -= OnTableMenuOpening;
             Table.ContextMenuStrip = ContextMenuStrip;
+            if (ContextMenuStrip != null) ContextMenuStrip.Opening += OnTableMenuOpening;
+        }
+
+        /// <summary>A right click on a column header opens the view's column menu only, not the grid's context menu too.</summary>
+        private void OnTableMenuOpening(object sender, CancelEventArgs e)
+        {
+            var view = mainView as DevExpress.XtraGrid.Views.Grid.GridView;
+            if (view != null && ((ContextMenuStrip)sender).SourceControl == Table && view.ShowsColumnMenu(Table.PointToClient(Cursor.Position))) e.Cancel = true;
         }
 
         /// <summary>Shows the view again with the options set since it was attached.</summary>

@@ -366,6 +366,9 @@ namespace DevExpress.XtraGrid.Views.Base
             if (value == focusedRowHandle) return;
             int prev = focusedRowHandle;
             focusedRowHandle = value;
+            // The focused row is the current one of a binding source the grid shows (a detail grid bound through it follows).
+            ICurrencyManagerProvider source = GridControl != null && string.IsNullOrEmpty(GridControl.DataMember) ? GridControl.DataSource as ICurrencyManagerProvider : null;
+            if (source != null && IsValidRowHandle(value) && value < source.CurrencyManager.Count) source.CurrencyManager.Position = value;
             DataGridView t = Table;
             if (t != null && !syncing && IsValidRowHandle(value) && value < t.RowCount && t.ColumnCount > 0)
             {

@@ -100,6 +100,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (a.Allow && a.Menu != null) a.Menu.ShowPopup((Control)sender, e.Location);
         }
 
+        /// <summary>Whether a right click at the point opens the column menu.</summary>
+        internal bool ShowsColumnMenu(System.Drawing.Point p)
+        {
+            return (PopupMenuShowing != null || ShowGridMenu != null) && OptionsMenu.EnableColumnMenu && CalcHitInfo(p).InColumn;
+        }
+
         private void OnTableHeaderPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
             if (CustomDrawColumnHeader == null || e.RowIndex != -1) return;
