@@ -62,6 +62,7 @@ namespace TordaBex.Tests
                 {
                     var main = (SeldaNex.ISYMain)start.Form;
                     main.Show();
+                    main.Activate();
                     User.Module(main, "Administrasjon");
                     User.Node(main, "Konfigurasjon", "Parametere");
                     var grid = Field<QuadaNix.cJTDetailGridControl>(All<QuadaNix.cJTSetupForm>(User.Explorer(main)).Single(), "gridC_master");

@@ -48,6 +48,7 @@ namespace TordaBex.Tests
                     User.Link(saved, name, "navn");
                     User.Row(User.List(main), number);
                     Assert.Equal("", string.Join(" | ", start.Prompts));
+                    window.Close();
                 }
                 finally
                 {
