@@ -78,6 +78,7 @@ namespace TordaBex.Tests
                             Application.DoEvents();
                         }
                         Assert.True(table.IsCurrentCellInEditMode, "the cell's editor is not open");
+                        table.EditingControl.Focus(); // (the display's focus stays with the window clicked last, as a user's does)
                         if (step.Length > 1)
                             User.Key(Keys.Escape);
                         User.Key(Keys.F6);
