@@ -328,6 +328,8 @@ namespace TordaBex.Tests
         {
             string user = JTLib.cStartData.JTUser.ToUpper();
             string key = DatabaseStandIn.NewKey("MP");
+            // (The page's setup keeps the user's panel places, also empty ones: the places this test takes are its own.)
+            ReportAdminClicksTests.Root("delete from brukersporringer where brukerid = '" + user + "' and indeks in (111, 112);");
             Assert.Equal("0", Text("select count(*) from brukersporringer where brukerid = '" + user + "' and indeks in (111, 112)"));
             foreach (int indeks in new[] { 111, 112 })
                 Insert("brukersporringer", "brukerid", "varchar2", user, "indeks", "int", indeks, "kategori", "varchar2", "HOME",
