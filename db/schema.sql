@@ -76,7 +76,9 @@ CREATE OR REPLACE VIEW dba_role_privs AS
   SELECT DISTINCT UPPER(m.user) AS grantee, UPPER(m.role) AS granted_role,
     CASE m.admin_option WHEN 'Y' THEN 'YES' ELSE 'NO' END AS admin_option,
     CASE WHEN EXISTS (SELECT 1 FROM mysql.user u WHERE u.user = m.user AND u.default_role = m.role) THEN 'YES' ELSE 'NO' END AS default_role
-  FROM mysql.roles_mapping m;
+  FROM mysql.roles_mapping m
+  -- (A user's role of its own name, which db/start.sh's grant_create_session makes, holds its roles.)
+  WHERE m.role <> m.user;
 CREATE OR REPLACE VIEW dba_tab_privs AS
   SELECT DISTINCT UPPER(t.user) AS grantee, UPPER(t.db) AS owner, UPPER(t.table_name) AS table_name, UPPER(p.privilege) AS privilege,
     UPPER(SUBSTRING_INDEX(t.grantor, '@', 1)) AS grantor, CASE WHEN FIND_IN_SET('Grant', t.table_priv) > 0 THEN 'YES' ELSE 'NO' END AS grantable

@@ -74,6 +74,26 @@ GRANT JT_HJELP TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION;
 -- The owner makes the program's users (the admin's new user), as the install lets it in Oracle.
 GRANT CREATE USER ON *.* TO '$DB'@'localhost', '${DB^^}'@'localhost';
 SQL
+# Oracle makes all the roles granted to a user active at its log-on, MariaDB only the user's
+# default role, which only the writers of the mysql database set for another user. The owner's
+# "grant create session to X" (a new user's privilege to log on) calls this (DatabaseProvider's
+# TranslateCreateUser): X gets a role of its own name as its default role, and the roles granted
+# to X by name then go to that role.
+mariadb <<'SQL'
+SET sql_mode = 'ORACLE';
+DELIMITER $$
+CREATE OR REPLACE PROCEDURE sys.grant_create_session(p_user VARCHAR2) SQL SECURITY DEFINER
+AS
+  s_user VARCHAR2(200) := '"' || REPLACE(p_user, '"', '""') || '"';
+BEGIN
+  EXECUTE IMMEDIATE 'CREATE ROLE ' || s_user;
+  EXECUTE IMMEDIATE 'GRANT ' || s_user || ' TO ' || s_user || '@''%''';
+  EXECUTE IMMEDIATE 'SET DEFAULT ROLE ' || s_user || ' FOR ' || s_user || '@''%''';
+END;
+$$
+DELIMITER ;
+GRANT EXECUTE ON PROCEDURE sys.grant_create_session TO 'dravoria'@'localhost', 'DRAVORIA'@'localhost';
+SQL
 
 # Runs a file of statements in a database; prints each failing statement's error with the file's
 # name.
@@ -136,6 +156,10 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   for s in $SCRIPTS_RUN; do
     if plsql "$SCRIPTS/$s.sql"; then run_plsql "$DB" "$SCRIPTS/$s.sql"; elif [ "$s" = jt_views ]; then run "$DB" "$SCRIPTS/$s.sql"; fi
   done
+  # The roles' grants on the tables, isy_roller_tabeller's, given by the owner as the update job's
+  # ExecuteGrants gives them (execute on the package as DatabaseProvider's TranslateCreateUser turns it).
+  err=$(mariadb -N "$DB" -e "SELECT CONCAT('GRANT ', rettighet, CASE WHEN felt_navn = 'NULL' THEN '' ELSE CONCAT(' (', felt_navn, ')') END, ' ON ', CASE rettighet WHEN 'EXECUTE' THEN 'PACKAGE BODY ' ELSE '' END, tabell_navn, ' TO ', rolle_navn, ';') FROM isy_roller_tabeller" | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
+  [ -z "$err" ] || sed "s|^|db/start.sh: isy_roller_tabeller: |" <<<"$err" >&2
   # The stored files are named by the ids, which start again with the new database.
   find /var/lib/dravoria -mindepth 2 -delete
   mariadb -e "DROP DATABASE ${DB}_new; DROP DATABASE ${DB}_old; ALTER DATABASE $DB COMMENT '$SUM'"

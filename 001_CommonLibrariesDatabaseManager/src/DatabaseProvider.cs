@@ -434,8 +434,12 @@ namespace CommonLibraries.DatabaseManager
 		/// Rewrites Oracle's making of a database user for MariaDB, which has no tablespaces of a user and
 		/// takes the password as text: create user X identified by "pw" default tablespace A temporary
 		/// tablespace B becomes create user X identified by 'pw'; the privilege to log on, grant create
-		/// session to X, is MariaDB's grant usage on * to X (on the database, where the owner may grant;
-		/// both layers' ODBC branch).
+		/// session to X, is the stand-in's sys.grant_create_session (db/start.sh), which gives X a role
+		/// of its own name as its default role: the roles then granted to X go to that role (MariaDB takes
+		/// a grantee without host for the role of that name), and all are active at X's log-on as in
+		/// Oracle (MariaDB makes only the default role active). A grant of execute on the program's
+		/// package, grant execute on P to R (isy_roller_tabeller's), names what MariaDB checks when P's
+		/// functions are called: grant execute on package body P to R (both layers' ODBC branch).
 		/// </summary>
 		internal static string TranslateCreateUser(string sql)
 		{
@@ -443,7 +447,8 @@ namespace CommonLibraries.DatabaseManager
 			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(sql, @"^\s*create\s+user\s+(\S+)\s+identified\s+by\s+""([^""]*)""(?:\s+(?:default|temporary)\s+tablespace\s+\S*)*\s*$", ic);
 			if (m.Success)
 				return "create user " + m.Groups[1].Value + " identified by '" + m.Groups[2].Value.Replace("'", "''") + "'";
-			return System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+create\s+session\s+to\s", "grant usage on * to ", ic);
+			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+execute\s+on\s+(?!package\b|procedure\b|function\b)", "grant execute on package body ", ic);
+			return System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+create\s+session\s+to\s+""?([^""\s]+)""?\s*$", g => "call sys.grant_create_session('" + g.Groups[1].Value.Replace("'", "''") + "')", ic);
 		}
 
 		/// <summary>

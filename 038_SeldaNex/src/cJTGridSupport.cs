@@ -2375,7 +2375,7 @@ namespace SeldaNex
             {
                 if (bas_view.FocusedColumn != null)
                 {
-                    cell_tag = (cControl)bas_view.FocusedColumn.Tag;
+                    cell_tag = bas_view.FocusedColumn.Tag as cControl ?? (FDVLib.cControl)bas_view.FocusedColumn.Tag;
                 }
             }
 

@@ -1874,7 +1874,7 @@ namespace FDVSQL
 
 				conn.NewDeleteCommand(s_sql);
 				conn.NewParameter("Delete", "modul", "varchar2", 30);
-				conn.NewParameter("Delete", "rotnodekode", "varchar2", 10);
+				conn.NewParameter("Delete", "rotnodekode", "varchar2", 100);
 				conn.NewParameter("Delete", "rotnodekategori", "varchar2", 60);
 				conn.NewParameter("Delete", "rotnodetype", "varchar2", 60);
 			}
@@ -1899,7 +1899,7 @@ namespace FDVSQL
 		
 				conn.NewInsertCommand(s_sql);
 				conn.NewParameter("Insert", "modul", "varchar2", 30);
-				conn.NewParameter("Insert", "rotnodekode", "varchar2", 10);
+				conn.NewParameter("Insert", "rotnodekode", "varchar2", 100);
 				conn.NewParameter("Insert", "rotnodekategori", "varchar2", 60);
 				conn.NewParameter("Insert", "rotnodenivaa", "int", 0);
 				conn.NewParameter("Insert", "rotnodetype", "varchar2", 60);
@@ -2888,12 +2888,6 @@ namespace FDVSQL
 					{
 						dt.AcceptChanges();
 					}
-
-					// This AcceptChanges runs whatever SaveOneTable returned. After it, the table
-					// has no pending Added, Modified or Deleted rows. A second call to
-					// SaveSetupData with the same data set therefore writes nothing for this
-					// table.
-					dt.AcceptChanges();
 				}
 			}
 			catch (DatabaseException ee)

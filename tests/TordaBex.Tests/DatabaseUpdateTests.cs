@@ -21,7 +21,7 @@ namespace TordaBex.Tests
     public class DatabaseUpdateTests : IDisposable
     {
         const string Db = "dravoria_upd";
-        readonly string temp = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("dbupd"));
+        internal readonly string temp = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("dbupd"));
         readonly Hashtable jtArgs = JTLib.cStartData.JTArgs;
         readonly Hashtable fdvArgs = FDVLib.cStartData.JTArgs;
         readonly string jtTemp = JTLib.cStartData.JTTempPath;
@@ -67,7 +67,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>The database as an older version's update left it (see the class), with what db/schema.sql gives (Oracle's own).</summary>
-        static void OlderDatabase(string version, [System.Runtime.CompilerServices.CallerFilePath] string thisFile = "")
+        internal static void OlderDatabase(string version, [System.Runtime.CompilerServices.CallerFilePath] string thisFile = "")
         {
             cDBConn conn = Owner();
             var objects = new DataTable();
@@ -100,14 +100,14 @@ namespace TordaBex.Tests
             return n == 1;
         }
 
-        DataTable Log(string file)
+        internal DataTable Log(string file)
         {
             var ds = new DataSet();
             ds.ReadXml(temp + "\\" + file);
             return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
         }
 
-        static string Errors(DataTable log)
+        internal static string Errors(DataTable log)
         {
             return string.Join("\n", log.Rows.Cast<DataRow>().Select(r => r["ScriptName"] + ": " + r["ScriptCommand"] + " -> " + r["ErrorText"]));
         }

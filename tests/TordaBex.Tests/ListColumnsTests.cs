@@ -178,13 +178,21 @@ namespace TordaBex.Tests
             }
             Root(sql);
             var jobs = new[] { "Jobb2 " + key, "Jobb1 " + key, "Jobb0 " + key };
-            foreach (string mode in new[] { "ShowMyWorkOrders", "ShowWO" })
-                using (var start = BehindLicence.Open(mode, "objectid=" + equipment))
-                {
-                    var shown = Shown(WindowParts.All<QuadaNix.cJTListGrid>(start.Form).First());
-                    Assert.Equal(new[] { "Navn", "Forfall", "Status" }, shown[0]);
-                    Assert.Equal(jobs, shown.Skip(1).Select(r => r[0]).Where(jobs.Contains).ToArray());
-                }
+            try
+            {
+                foreach (string mode in new[] { "ShowMyWorkOrders", "ShowWO" })
+                    using (var start = BehindLicence.Open(mode, "objectid=" + equipment))
+                    {
+                        var shown = Shown(WindowParts.All<QuadaNix.cJTListGrid>(start.Form).First());
+                        Assert.Equal(new[] { "Navn", "Forfall", "Status" }, shown[0]);
+                        Assert.Equal(jobs, shown.Skip(1).Select(r => r[0]).Where(jobs.Contains).ToArray());
+                    }
+            }
+            finally
+            {
+                // (Rows of the plan without a work order: left, they stay in the owner's Mine arbeidsordre, where Skriv ut arbeidsordre finds no order to print.)
+                Root("delete from t219person_timer where objectid in (select objectid from t100jobbplan where objid = " + equipment + "); delete from t100jobbplan where objid = " + equipment + ";");
+            }
             using (var start = BehindLicence.Open("AddToJTDiary"))
             {
                 var shown = Shown(WindowParts.All<QuadaNix.cJTListGrid>(start.Form).First());

@@ -204,7 +204,7 @@ namespace TordaBex.Tests
             }
             finally
             {
-                Root("delete from brukersporringer where brukerid = 'DRAVORIA' and (kategori = 'MYPAGE' or kategori is null);");
+                Root("delete from brukersporringer where brukerid = 'DRAVORIA' and (kategori = 'MYPAGE' or kategori = 'NULL');");
             }
         }
 

@@ -238,14 +238,23 @@ namespace TordaBex.Tests
                 foreach (int job in new[] { mine, other })
                     Execute(db, "insert into t100jobbplan (objectid, jobbnavn, forfdato, systemstatus, status_k) values (?, 'Kontroll', ?, 'P', 'A')", job, DateTime.Today.AddDays(7));
                 Execute(db, "insert into t219person_timer (resid, objectid, person_k, timer_est) values (?, ?, 'DRAVORIA', 2)", DatabaseStandIn.NewNumber(), mine);
-                using (var start = BehindLicence.Open("ShowMyWorkOrders"))
+                try
                 {
-                    Assert.Empty(start.Prompts);
-                    var explorer = WindowParts.All<QuadaNix.cJTExplorerTL>(Assert.IsType<SeldaNex.ISYMain>(start.Form)).First();
-                    var list = (DataTable)WindowParts.Field<QuadaNix.cJTListGrid>(explorer, "ctl_listgrid").DataSource;
-                    var listed = list.Rows.Cast<DataRow>().Select(r => r["objectid"].ToString()).ToList();
-                    Assert.Contains(mine.ToString(), listed);
-                    Assert.DoesNotContain(other.ToString(), listed);
+                    using (var start = BehindLicence.Open("ShowMyWorkOrders"))
+                    {
+                        Assert.Empty(start.Prompts);
+                        var explorer = WindowParts.All<QuadaNix.cJTExplorerTL>(Assert.IsType<SeldaNex.ISYMain>(start.Form)).First();
+                        var list = (DataTable)WindowParts.Field<QuadaNix.cJTListGrid>(explorer, "ctl_listgrid").DataSource;
+                        var listed = list.Rows.Cast<DataRow>().Select(r => r["objectid"].ToString()).ToList();
+                        Assert.Contains(mine.ToString(), listed);
+                        Assert.DoesNotContain(other.ToString(), listed);
+                    }
+                }
+                finally
+                {
+                    // (Rows of the plan without a work order: left, they stay in the owner's Mine arbeidsordre, where Skriv ut arbeidsordre finds no order to print.)
+                    Execute(db, "delete from t219person_timer where objectid = ?", mine);
+                    Execute(db, "delete from t100jobbplan where objectid in (?, ?)", mine, other);
                 }
             }
         }

@@ -105,9 +105,10 @@ namespace TordaBex.Tests
         /// <summary>
         /// A key pressed and let go where the keyboard's focus is, as the display delivers it and the
         /// program's message loop takes it (Application.Run's: DoEvents leaves its first step out):
-        /// a drop-down that holds the keys (Mono's keyboard capture), or else the focused control,
-        /// preprocesses it (ProcessCmdKey, ProcessDialogKey, up the parents); one not taken there goes
-        /// to the focused control. With no control focused the key goes nowhere.
+        /// a drop-down that holds the keys (Mono's keyboard capture) preprocesses it, then the focused
+        /// control if there is no drop-down or it stands on it (ProcessCmdKey, ProcessDialogKey, up the
+        /// parents); one not taken there goes to the focused control. With no control focused the key
+        /// goes nowhere.
         /// </summary>
         public static void Key(Keys key)
         {
@@ -118,8 +119,9 @@ namespace TordaBex.Tests
             if (control == null)
                 return;
             var capture = (Control)typeof(Application).GetField("keyboard_capture", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            var args = new object[] { Message.Create(capture != null ? capture.Handle : focused, 0x100, (IntPtr)(int)key, (IntPtr)1) };
-            if ((PreProcessControlState)typeof(Control).GetMethod("PreProcessControlMessageInternal", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(capture ?? control, args) != PreProcessControlState.MessageProcessed)
+            MethodInfo preprocess = typeof(Control).GetMethod("PreProcessControlMessageInternal", BindingFlags.Instance | BindingFlags.NonPublic);
+            Func<Control, bool> taken = c => (PreProcessControlState)preprocess.Invoke(c, new object[] { Message.Create(c.Handle, 0x100, (IntPtr)(int)key, (IntPtr)1) }) == PreProcessControlState.MessageProcessed;
+            if (!(capture != null && taken(capture)) && !((capture == null || capture.Contains(control)) && taken(control)))
                 post.Invoke(null, new object[] { focused, Enum.ToObject(msg, 0x100), (IntPtr)(int)key, (IntPtr)1 });
             post.Invoke(null, new object[] { focused, Enum.ToObject(msg, 0x101), (IntPtr)(int)key, (IntPtr)1 });
             Application.DoEvents();

@@ -180,5 +180,68 @@ namespace TordaBex.Tests
                 Assert.True(shown, "no invoice shown; prompts: " + string.Join(" | ", start.Prompts));
             }
         }
+        /// <summary>
+        /// Vis kontrakt on the property card's contract row opens the contract's window at its
+        /// layout's size (as far as the screen lets it be), not at a bare title bar.
+        /// </summary>
+        [Fact]
+        public void TheContractsWindowOpensAtItsLayoutsSize()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                string pro = NewProperty();
+                int lease = NewContract(pro);
+                InContractWindow(start, pro, lease, (window, invoices) =>
+                {
+                    Rectangle area = Screen.FromControl(window).WorkingArea;
+                    var layout = Field<QuadaNix.cDetPanel>(All<QuadaNix.LeiekontraktUI>(window).Single(), "pan_detpanel");
+                    Assert.True(window.Width >= Math.Min(area.Width, layout.WorkWidth) && window.Height >= Math.Min(area.Height, layout.WorkHeight), window.Bounds + " on " + area + ", layout " + layout.WorkWidth + "x" + layout.WorkHeight);
+                });
+            }
+        }
+
+        /// <summary>
+        /// The contract's window as tall as the screen, tab Fakturering: with too little room for
+        /// "Ikke bokført" at its height, "Bokført" below it is not cut off: its grid gets as much
+        /// room as Ikke bokført's.
+        /// </summary>
+        [Fact]
+        public void PostedInvoicesAreNotCutOff()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                string pro = NewProperty();
+                InContractWindow(start, pro, NewContract(pro), (window, invoices) =>
+                {
+                    window.Bounds = new Rectangle(0, 0, 1280, 900);
+                    var tabs = All<DevExpress.XtraTab.XtraTabControl>(window).First(t => t.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Any(p => p.Name == "FAKTURAHISTORIKK"));
+                    tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single(p => p.Name == "FAKTURAHISTORIKK");
+                    Application.DoEvents();
+                    Func<string, DataGridView> grid = key => All<DataGridView>(All<DevExpress.XtraEditors.GroupControl>(invoices).Single(g => g.Text == FDVLib.cJTApplicationText.GetUserMessage(key))).Single();
+                    DataGridView posted = grid("FAKT_BOK"), unposted = grid("FAKT_IKKEBOK");
+                    Assert.True(posted.Height > 0 && posted.Height >= unposted.Height - 1, "Bokført " + posted.Height + " px, Ikke bokført " + unposted.Height + " px, window " + window.Bounds + ", list " + invoices.Height);
+                });
+            }
+        }
+
+        /// <summary>
+        /// Generer måltall (laid out 1000x800), opened again and again, opens on the screen each
+        /// time, however far the windows before it were stacked.
+        /// </summary>
+        [Fact]
+        public void GenerateKpisOpensOnTheScreen()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                for (int i = 0; i < 10; i++)
+                    start.Answering<SeldaNex.cISYDravoRiaGenKPI, object>(f => true, f =>
+                    {
+                        Rectangle area = Screen.FromControl(f).WorkingArea;
+                        Assert.True(area.Contains(f.Bounds), f.Text + " at " + f.Bounds + " on " + area);
+                        f.Close();
+                    }, () => { User.Click(main, "GenerateKPI"); return null; });
+            }
+        }
     }
 }

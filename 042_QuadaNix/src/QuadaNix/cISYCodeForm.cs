@@ -924,6 +924,7 @@ namespace QuadaNix
         }
         if (s_return != "OK")
         {
+          activeconn.Rollback();
           blank = false;
           // Oracle texts about NULL or update of key columns are shown as missing key information
           // rather than the raw error.

@@ -367,6 +367,7 @@ namespace QuadaNix
 								b_dispose = true;
 								break;
 
+							case "DeleteConfig":
 							case "Delete":
 
 								if (DBValObject != null)

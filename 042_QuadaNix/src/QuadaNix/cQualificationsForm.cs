@@ -164,6 +164,7 @@ namespace QuadaNix
         }
         if(s_resp != "OK")
         {
+          formactiveconn.Rollback();
           b_retval = false;
           cUserMessage.ShowMessage(s_resp);
         }

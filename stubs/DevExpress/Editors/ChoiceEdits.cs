@@ -203,25 +203,17 @@ namespace DevExpress.XtraEditors
             }
             // The value's row (or else the first) is the focused one, which the arrow keys move from and Enter takes.
             if (view.Items.Count > 0) { var at = view.Items[selected >= 0 && selected < view.Items.Count ? selected : 0]; at.Selected = at.Focused = true; }
-            if (selected >= 0 && selected < view.Items.Count) view.EnsureVisible(selected);
             int total = 4; foreach (ColumnHeader h in view.Columns) total += h.Width;
             view.Width = Math.Max(Width, total + (rows.Count > 7 ? SystemInformation.VerticalScrollBarWidth : 0));
             // Up to seven rows below the header, measured in the editor's font (which the list keeps there).
             view.Font = Font;
             Rectangle first = rows.Count > 0 ? view.GetItemRect(0) : new Rectangle(0, view.HeaderStyle == ColumnHeaderStyle.None ? 0 : Font.Height + 8, 0, Font.Height + 4);
             view.Height = first.Top + Math.Min(Math.Max(1, rows.Count), 7) * first.Height + 6;
+            if (selected >= 0 && selected < view.Items.Count) view.EnsureVisible(selected);
             view.MouseClick += (s, e) => ClosePopup();
             view.KeyDown += (s, e) =>
             {
                 if (e.KeyCode == Keys.Enter) ClosePopup(); else if (e.KeyCode == Keys.Escape) CancelPopup();
-                // (Mono's list moves by the arrow keys only as it preprocesses them, which it doesn't in a drop-down.)
-                else if ((e.KeyCode == Keys.Down || e.KeyCode == Keys.Up) && view.FocusedItem != null)
-                {
-                    var to = view.Items[Math.Max(0, Math.Min(view.Items.Count - 1, view.FocusedItem.Index + (e.KeyCode == Keys.Down ? 1 : -1)))];
-                    view.SelectedItems.Clear();
-                    to.Selected = to.Focused = true;
-                    to.EnsureVisible();
-                }
             };
             return view;
         }

@@ -41,6 +41,17 @@ namespace DevExpress.XtraEditors
             if (WindowState == FormWindowState.Normal) { width = Math.Min(width, max.Width); height = Math.Min(height, max.Height); }
             base.SetBoundsCore(x, y, width, height, specified);
         }
+
+        /// <summary>
+        /// Windows cascades the windows it places (WindowsDefaultLocation) and starts again at the
+        /// screen's top left when the next one would not fit; Mono cascades on below the screen.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            Rectangle area = Screen.FromControl(this).WorkingArea;
+            if (StartPosition == FormStartPosition.WindowsDefaultLocation && WindowState == FormWindowState.Normal && !area.Contains(Bounds)) Location = area.Location;
+            base.OnLoad(e);
+        }
     }
 
     /// <summary>A user control with look-and-feel settings.</summary>
@@ -374,7 +385,8 @@ namespace DevExpress.XtraEditors
             if (splitterPosition < 0) return;
             int total = Horizontal ? Width : Height;
             int d = fixedPanel == SplitFixedPanel.Panel2 ? total - splitterPosition - SplitterWidth : splitterPosition;
-            // Too little room for the position: the fixed panel gets what the other one's minimum leaves (the position is kept for more room).
+            // Too little room for the position and the other panel's minimum: the panels share the room (the position is kept for more room).
+            if (total - splitterPosition - SplitterWidth < (fixedPanel == SplitFixedPanel.Panel2 ? Panel1MinSize : Panel2MinSize)) d = (total - SplitterWidth) / 2;
             d = Math.Max(Panel1MinSize, Math.Min(d, total - Panel2MinSize - SplitterWidth));
             if (d > total - Panel2MinSize - SplitterWidth) return;
             applying = true;

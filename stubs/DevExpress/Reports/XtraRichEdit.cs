@@ -17,6 +17,17 @@ namespace DevExpress.XtraRichEdit
         public RichEditControl()
         {
             TextChanged += (s, e) => ContentChanged?.Invoke(this, EventArgs.Empty);
+            // The document below a margin, as the editor's page shows it, clear of a caption the form
+            // places over its top (Mono's text boxes take the margin by an internal property).
+            typeof(TextBoxBase).GetProperty("TopMargin", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(this, 30);
+        }
+
+        // A click anywhere in the document gives it the keyboard, as the editor's own mouse handling
+        // does (Mono's containers leave the focus nowhere when a grid's cell editor closes as it is left).
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            Focus();
+            base.OnMouseDown(e);
         }
 
         public RichEditViewType ActiveViewType { get; set; }

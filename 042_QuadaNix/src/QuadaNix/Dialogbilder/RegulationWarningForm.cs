@@ -15,7 +15,8 @@ namespace QuadaNix.Dialogbilder
 	/// warning): those whose warning letter is not yet sent, with the warning approved and checked
 	/// flags to tick. Mode 1 (rent update): those whose regulated rent is not yet approved, with
 	/// the approved flag to tick. Save writes the flags; a double-click shows the lease's costs
-	/// before and after the regulation (RegulationWarningDetailForm).
+	/// before and after the regulation (RegulationWarningDetailForm). The columns' captions, order
+	/// and visibility are objektledetekster kategori RENT_UPDATE_APPROVAL's.
 	/// </summary>
 	public class RegulationWarningForm : XtraForm
 	{
@@ -43,6 +44,7 @@ namespace QuadaNix.Dialogbilder
 			GetRegulations();
 			grd_regulations.ForceInitialize();
 			dgr_view = (GridView)grd_regulations.MainView;
+			InitiativeModule.Localization.FieldInfo.SetGridColumnsForCategory(dgr_view, "RENT_UPDATE_APPROVAL");
 			dgr_view.DoubleClick += new EventHandler(dgr_view_DoubleClick);
 		}
 

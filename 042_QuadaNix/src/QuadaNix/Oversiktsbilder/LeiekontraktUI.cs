@@ -15,6 +15,9 @@ namespace QuadaNix
         public LeiekontraktUI(cNodeType jtnode, string sevent, bool docked)
             : base(ActiveDatabase.DatabaseHandler, jtnode, "LEALEASE", sevent)
         {
+            // The form is sized to the detail panel's work area.
+            if (pan_detpanel != null)
+                Size = ClientSize = new System.Drawing.Size(pan_detpanel.WorkWidth, pan_detpanel.WorkHeight);
             ShowInvoices();
         }
 

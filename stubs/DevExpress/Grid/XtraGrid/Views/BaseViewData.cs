@@ -279,6 +279,8 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             object row = GetRow(rowHandle);
             if (row == null) return;
+            // (An editor open over the row goes with it, unposted.)
+            HideEditor();
             if (row is DataRowView) ((DataRowView)row).Delete();
             else list.RemoveAt(rowHandle);
             ShowRows();

@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+using static TordaBex.Tests.ReportAdminClicksTests;
+using static TordaBex.Tests.WindowParts;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// Issue 55: a user made in Administrasjon → Brukere logs on with its password and works by
+    /// the privilege on Utstyrsregister that the user's window gave it.
+    /// </summary>
+    public class UserLogonTests
+    {
+        const string Password = "Pw55x";
+
+        /// <summary>
+        /// As the owner: Brukere, New_User, the user's id and name, Utstyrsregister set to
+        /// <paramref name="privilege"/> (Les, Skriv), Lagre with the password asked for.
+        /// </summary>
+        static void NewUser(string user, string privilege)
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, "Administrasjon");
+                User.Node(main, "Brukere");
+                User.Menu(User.Tree(main), "New_User");
+                var window = User.Window();
+                foreach (var field in new[] { new[] { "txt_brukerid", user }, new[] { "txt_navn", "Bruker " + user } })
+                {
+                    User.Type(window, field[0], field[1]);
+                    typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(All<Control>(window).First(c => c.Name == field[0]), new object[] { new System.ComponentModel.CancelEventArgs() });
+                }
+                All<DevExpress.XtraEditors.LookUpEdit>(window).Single(c => c.Name == "combo_utstyr").EditValue = privilege;
+                start.Answering<SeldaNex.cJTInputBox, object>(f => true, f =>
+                {
+                    f.InputValue = Password;
+                    User.Press(Field<Control>(f, "btn_ok"));
+                }, () => { User.Tool(window, "Save"); return null; });
+                Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
+                window.Close();
+            }
+        }
+
+        /// <summary>
+        /// Logged on as <paramref name="user"/> with its password: Anlegg, the equipment's node,
+        /// Egenskaper, a new name typed and Lagre; gives the messages the user got.
+        /// </summary>
+        static string RenameEquipment(string user, int objid, string name)
+        {
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO", "Username=" + user, "Password=" + Password))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Module(main, "Anlegg");
+                    User.Node(main, "50", objid.ToString());
+                    User.Click(main, "Get");
+                    var window = User.Window();
+                    User.Type(window, "navn", name);
+                    User.Type(window, "uts_kode", "K" + objid);
+                    User.Click(window, "Save");
+                    window.Close();
+                    return string.Join(" | ", start.Prompts);
+                }
+            }
+            finally
+            {
+                // (The program keeps the tree's SQL, with the areas of the user logged on in it, for
+                // its one log-on; the next test's owner gets its own.)
+                foreach (var field in typeof(WELDEBEX.cJTGetDataLists).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(f => f.Name.Contains("objsqltexts")))
+                    field.SetValue(null, null);
+            }
+        }
+
+        // An equipment of one's own under the register's root, of no area code yet (k1 empty), which
+        // a user of no areas sees; the window's save asks for its code.
+        static int NewEquipment(string name)
+        {
+            int objid = DatabaseStandIn.NewNumber();
+            Root("insert into utstyr (objid, parent_objid, navn, kategori, nivaa, k2, k3, k4, k5, k6, k7, k8, k9, k10, individoppf, timestamp) values (" + objid + ", 50, '" + name + "', 'U', 1, '.', '.', '.', '.', '.', '.', '.', '.', '.', 'N', 1);");
+            return objid;
+        }
+
+        static void Remove(string user, int objid)
+        {
+            Root("delete from utstyr where objid = " + objid + "; delete from t11bruker where brukerid = '" + user + "'; drop user if exists '" + user + "'@'%'; drop role if exists '" + user + "';");
+        }
+
+        /// <summary>
+        /// A user made with Utstyrsregister "Lese" logs on and reads the equipment in its window,
+        /// but its save there is refused with the program's message: the name stays.
+        /// </summary>
+        [Fact]
+        public void AReadingUserLogsOnAndIsRefusedASaveInUtstyr()
+        {
+            string user = DatabaseStandIn.NewKey("L").ToUpper().Substring(0, 10), name = DatabaseStandIn.NewKey("Pumpe ");
+            int objid = NewEquipment(name);
+            try
+            {
+                NewUser(user, "Les");
+                string prompts = RenameEquipment(user, objid, name + " ny");
+                Assert.Equal(name, Text("select navn from utstyr where objid = " + objid));
+                Assert.True(prompts.Contains(": " + JTLib.cJTApplicationText.GetUserMessage("NOTPRIV")), prompts);
+            }
+            finally
+            {
+                Remove(user, objid);
+            }
+        }
+
+        /// <summary>
+        /// A user made with Utstyrsregister "Skrive" logs on and saves a new name of the equipment
+        /// in its window.
+        /// </summary>
+        [Fact]
+        public void AWritingUserLogsOnAndSavesInUtstyr()
+        {
+            string user = DatabaseStandIn.NewKey("S").ToUpper().Substring(0, 10), name = DatabaseStandIn.NewKey("Pumpe ");
+            int objid = NewEquipment(name);
+            try
+            {
+                NewUser(user, "Skriv");
+                string prompts = RenameEquipment(user, objid, name + " ny");
+                Assert.True(prompts == "", prompts);
+                Assert.Equal((name + " ny").ToUpper(), Text("select navn from utstyr where objid = " + objid));
+            }
+            finally
+            {
+                Remove(user, objid);
+            }
+        }
+    }
+}
