@@ -132,7 +132,7 @@ namespace TordaBex.Tests
         }
 
         // A key pressed in the grid (its table has the focus), as the keyboard delivers it.
-        static void Key(QuadaNix.cJTDetailGridControl grid, Keys key)
+        internal static void Key(QuadaNix.cJTDetailGridControl grid, Keys key)
         {
             var table = All<DataGridView>(grid).First();
             typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(table, new object[] { new KeyEventArgs(key) });

@@ -21,7 +21,7 @@ namespace TordaBex.Tests
     public class DatabaseUpdateTests : IDisposable
     {
         const string Db = "dravoria_upd";
-        internal readonly string temp = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("dbupd"));
+        readonly string temp = Path.Combine(Path.GetTempPath(), DatabaseStandIn.NewKey("dbupd"));
         readonly Hashtable jtArgs = JTLib.cStartData.JTArgs;
         readonly Hashtable fdvArgs = FDVLib.cStartData.JTArgs;
         readonly string jtTemp = JTLib.cStartData.JTTempPath;
@@ -67,7 +67,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>The database as an older version's update left it (see the class), with what db/schema.sql gives (Oracle's own).</summary>
-        internal static void OlderDatabase(string version, [System.Runtime.CompilerServices.CallerFilePath] string thisFile = "")
+        static void OlderDatabase(string version, [System.Runtime.CompilerServices.CallerFilePath] string thisFile = "")
         {
             cDBConn conn = Owner();
             var objects = new DataTable();
@@ -100,14 +100,14 @@ namespace TordaBex.Tests
             return n == 1;
         }
 
-        internal DataTable Log(string file)
+        DataTable Log(string file)
         {
             var ds = new DataSet();
             ds.ReadXml(temp + "\\" + file);
             return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
         }
 
-        internal static string Errors(DataTable log)
+        static string Errors(DataTable log)
         {
             return string.Join("\n", log.Rows.Cast<DataRow>().Select(r => r["ScriptName"] + ": " + r["ScriptCommand"] + " -> " + r["ErrorText"]));
         }
@@ -250,12 +250,23 @@ namespace TordaBex.Tests
                 Assert.Empty(built(tables + "'" + DatabaseStandIn.Database + "'").Except(built(tables + "database()")));
                 Assert.Empty(built(routines + "'" + DatabaseStandIn.Database + "'").Except(built(routines + "database()")));
 
+                // Run again as a newer version's update: the setup is renewed with no error (the
+                // Fakturering root FAKTGRUNNLAG, of a code longer than ten, with it), the root once.
+                int done = 0;
+                cDBConn conn = Owner();
+                conn.NewNonQueryCommand("update jt_kunde set dbversjon = '7.4.2'");
+                Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref done));
+                using (var window = open())
+                    click(window, "BtnUpdateDB");
+                Assert.True(Errors(Log("jt_errors.xml")) == "", Errors(Log("jt_errors.xml")) + "\n" + string.Join("\n", shown));
+                int roots = 0;
+                Assert.Equal("OK", conn.GetInteger("select count(*) from jtrotnoder where modul = 'Fakturering' and rotnodekode = 'FAKTGRUNNLAG'", ref roots));
+                Assert.Equal(1, roots);
+
                 // A table that the database lacks, which "Kontroller database" names against the
                 // definition and setup that the program ships (DBScripts' isydravoriadb and
                 // isydravoriasetup), and nothing else of what the job built; the same grant in
                 // the program's database (as its own update gives it) is none of this one's.
-                int done = 0;
-                cDBConn conn = Owner();
                 conn.NewNonQueryCommand("drop table t_anlegg_navn_k1_10");
                 Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref done));
                 conn.NewNonQueryCommand("grant select on " + DatabaseStandIn.Database + ".objid_seq to JT_HJELP");

@@ -66,7 +66,7 @@ namespace TordaBex.Tests
         }
 
         // A field of the window typed and left (the field's binding takes the text when it is validated).
-        static void Leave(Control window, string field, string value)
+        internal static void Leave(Control window, string field, string value)
         {
             User.Type(window, field, value);
             Control control = All<Control>(window).First(c => c.Name == field);

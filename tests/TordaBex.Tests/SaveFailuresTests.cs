@@ -111,13 +111,6 @@ namespace TordaBex.Tests
             }
         }
 
-        // A key pressed in the grid (its table has the focus), as the keyboard delivers it.
-        static void Key(QuadaNix.cJTDetailGridControl grid, Keys key)
-        {
-            var table = All<DataGridView>(grid).First();
-            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(table, new object[] { new KeyEventArgs(key) });
-        }
-
         /// <summary>
         /// Konfigurasjon → Parametere: a new row (F6) with a value but no name, refused by the
         /// grid's Lagre; its name then typed and Lagre again saves it.
@@ -135,7 +128,7 @@ namespace TordaBex.Tests
                     User.Node(main, "Konfigurasjon", "Parametere");
                     var grid = Field<QuadaNix.cJTDetailGridControl>(All<QuadaNix.cJTSetupForm>(User.Explorer(main)).Single(), "gridC_master");
                     var view = (DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView;
-                    Key(grid, Keys.F6);
+                    AdminReachTests.Key(grid, Keys.F6);
                     int row = view.FocusedRowHandle;
                     ReportAdminClicksTests.TypeInRow(grid, row, "parametervalue", "v" + name);
                     User.Tool(grid, "Save");

@@ -12,7 +12,7 @@ namespace TordaBex.Tests
     /// <summary>
     /// Setup rows that a user meets (issue 53): the invoice list's and the regulation lists'
     /// column captions (objektledetekster), the key figures that a my-page panel offers
-    /// (brukersporringer 301-399), and the Fakturering root that the update job writes again.
+    /// (brukersporringer 301-399).
     /// </summary>
     public class SetupRowsTests
     {
@@ -127,63 +127,6 @@ namespace TordaBex.Tests
             finally
             {
                 ReportAdminClicksTests.Root("delete from brukersporringer where brukerid = '" + user + "'; delete from t11bruker where brukerid = '" + user + "';");
-            }
-        }
-
-        /// <summary>
-        /// The update window's Update on its own database, run again when the program's version
-        /// is newer than the database's, renews the setup (the Fakturering root FAKTGRUNNLAG with
-        /// it) with no error, and the root stands once.
-        /// </summary>
-        [Fact]
-        public void UpdateRunAgainRenewsTheFaktureringRoot()
-        {
-            const string db = "dravoria_upd";
-            using (var update = new DatabaseUpdateTests())
-            {
-                DatabaseUpdateTests.OlderDatabase("7.4.2");
-                string[] args = { "DBProviderType=ODBC", "DBProvider=MariaDB Unicode", "DatabaseAlias=" + db, "Username=" + DatabaseStandIn.User, "Password=" + DatabaseStandIn.Password, "Logon=No" };
-                string appType = JTLib.cStartData.JTAppType, oldTemp = Environment.GetEnvironmentVariable("TEMP");
-                var owner = new JTDBConn.cDBConn(DatabaseStandIn.User, db, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
-                // The job's end is told in a message, closed as it comes.
-                var closer = new Timer { Interval = 300 };
-                closer.Tick += (o, e) =>
-                {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
-                        box.Close();
-                };
-                try
-                {
-                    Environment.SetEnvironmentVariable("TEMP", update.temp);
-                    closer.Start();
-                    foreach (int run in new[] { 1, 2 })
-                    {
-                        int done = 0;
-                        owner.NewNonQueryCommand("update jt_kunde set dbversjon = '7.4.2'");
-                        Assert.Equal("OK", owner.ExecuteNonQuerySQL(ref done));
-                        string prompted;
-                        using (var window = StartDravoRiaTests.Start(args, out prompted))
-                        {
-                            Assert.IsType<SeldaNex.cISYDravoRiaDBUpdateForm>(window);
-                            window.Show();
-                            Field<DevExpress.XtraEditors.TextEdit>(window, "dbpass").EditValue = DatabaseStandIn.Password;
-                            Field<DevExpress.XtraEditors.TextEdit>(window, "db").EditValue = db;
-                            Field<DevExpress.XtraEditors.SimpleButton>(window, "btnconnect").PerformClick();
-                            All<DevExpress.XtraEditors.SimpleButton>(window).Single(b => b.Text == JTLib.cJTApplicationText.GetJTText("BtnUpdateDB")).PerformClick();
-                        }
-                        string errors = DatabaseUpdateTests.Errors(update.Log("jt_errors.xml"));
-                        Assert.True(errors == "", "run " + run + ": " + errors);
-                    }
-                    int roots = 0;
-                    Assert.Equal("OK", owner.GetInteger("select count(*) from jtrotnoder where modul = 'Fakturering' and rotnodekode = 'FAKTGRUNNLAG'", ref roots));
-                    Assert.Equal(1, roots);
-                }
-                finally
-                {
-                    closer.Dispose();
-                    Environment.SetEnvironmentVariable("TEMP", oldTemp);
-                    JTLib.cStartData.JTAppType = appType;
-                }
             }
         }
     }

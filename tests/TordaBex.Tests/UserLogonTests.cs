@@ -29,11 +29,8 @@ namespace TordaBex.Tests
                 User.Node(main, "Brukere");
                 User.Menu(User.Tree(main), "New_User");
                 var window = User.Window();
-                foreach (var field in new[] { new[] { "txt_brukerid", user }, new[] { "txt_navn", "Bruker " + user } })
-                {
-                    User.Type(window, field[0], field[1]);
-                    typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(All<Control>(window).First(c => c.Name == field[0]), new object[] { new System.ComponentModel.CancelEventArgs() });
-                }
+                Leave(window, "txt_brukerid", user);
+                Leave(window, "txt_navn", "Bruker " + user);
                 All<DevExpress.XtraEditors.LookUpEdit>(window).Single(c => c.Name == "combo_utstyr").EditValue = privilege;
                 start.Answering<SeldaNex.cJTInputBox, object>(f => true, f =>
                 {

@@ -304,9 +304,6 @@ namespace QuadaNix
                     // values of the focused measurement type.
                     gridC_detail = new cJTDetailGridControl(formactiveconn, ref ds_master, s_nodecode, "KODE_MT2", "", "KODE_MT2", false, 815, false, ref pan_detail, gridC_master.GridBindingSource, jtnode.ObjectCatType);
                     gridC_detail.Dock = DockStyle.Fill;
-                    // A type's code typed: the relation's values are taken again for it, so a value
-                    // added then is the type's (Mono's binding doesn't follow a changed current row).
-                    ((GridView)gridC_master.MainView).CellValueChanged += (s, e) => { if (e.Column.FieldName == "maletype") gridC_master.GridBindingSource.ResetBindings(false); };
 
                     pan_detail.Left = pan_master.Left;
                     pan_detail.Top = pan_master.Top + pan_master.Height + 15;

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Columns;
 
@@ -229,6 +230,10 @@ namespace DevExpress.XtraGrid.Views.Base
                 try { p.SetValue(row, ChangeType(value, p.PropertyType)); }
                 catch (Exception) { return; }
                 if (row is DataRowView) ((DataRowView)row).EndEdit();
+                // A key of a relation changed: the related lists follow it, as .NET's related views do
+                // (Mono's keep the rows of the old key until their binding is taken again).
+                if (row is DataRowView && GridControl != null && GridControl.DataSource is BindingSource && ((DataRowView)row).Row.Table.ChildRelations.Cast<DataRelation>().Any(r => Array.Exists(r.ParentColumns, c => c.ColumnName == p.Name)))
+                    ((BindingSource)GridControl.DataSource).ResetBindings(false);
             }
             else if (p == null && CustomUnboundColumnData != null)
                 CustomUnboundColumnData(this, new CustomColumnDataEventArgs(column, GetDataSourceRowIndex(rowHandle), value, false, row));
