@@ -94,6 +94,23 @@ $$
 DELIMITER ;
 GRANT EXECUTE ON PROCEDURE sys.grant_create_session TO 'dravoria'@'localhost', 'DRAVORIA'@'localhost';
 SQL
+# MariaDB grants execute on a package body, a function or a procedure by its kind, Oracle on the
+# name: the owner's "grant execute on P to R" (isy_roller_tabeller's) calls this (DatabaseProvider's
+# TranslateCreateUser) with its database, which grants on P's kind there (a package body if none).
+mariadb <<'SQL'
+SET sql_mode = 'ORACLE';
+DELIMITER $$
+CREATE OR REPLACE PROCEDURE sys.grant_execute(p_db VARCHAR2, p_name VARCHAR2, p_role VARCHAR2) SQL SECURITY DEFINER
+AS
+  s_type VARCHAR2(20);
+BEGIN
+  SELECT NVL(MAX(routine_type), 'PACKAGE BODY') INTO s_type FROM information_schema.routines WHERE routine_schema = p_db AND routine_name = p_name;
+  EXECUTE IMMEDIATE 'GRANT EXECUTE ON ' || s_type || ' "' || p_db || '"."' || p_name || '" TO ' || p_role;
+END;
+$$
+DELIMITER ;
+GRANT EXECUTE ON PROCEDURE sys.grant_execute TO 'dravoria'@'localhost', 'DRAVORIA'@'localhost';
+SQL
 
 # Runs a file of statements in a database; prints each failing statement's error with the file's
 # name.
@@ -157,9 +174,15 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
     if plsql "$SCRIPTS/$s.sql"; then run_plsql "$DB" "$SCRIPTS/$s.sql"; elif [ "$s" = jt_views ]; then run "$DB" "$SCRIPTS/$s.sql"; fi
   done
   # The roles' grants on the tables, isy_roller_tabeller's, given by the owner as the update job's
-  # ExecuteGrants gives them (execute on the package as DatabaseProvider's TranslateCreateUser turns it).
-  err=$(mariadb -N "$DB" -e "SELECT CONCAT('GRANT ', rettighet, CASE WHEN felt_navn = 'NULL' THEN '' ELSE CONCAT(' (', felt_navn, ')') END, ' ON ', CASE rettighet WHEN 'EXECUTE' THEN 'PACKAGE BODY ' ELSE '' END, tabell_navn, ' TO ', rolle_navn, ';') FROM isy_roller_tabeller" | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
+  # ExecuteGrants gives them (execute on the package body, function or procedure of the name, as
+  # DatabaseProvider's TranslateCreateUser turns it).
+  err=$(mariadb -N "$DB" -e "SELECT CONCAT('GRANT ', rettighet, CASE WHEN felt_navn = 'NULL' THEN '' ELSE CONCAT(' (', felt_navn, ')') END, ' ON ', CASE rettighet WHEN 'EXECUTE' THEN CONCAT(COALESCE((SELECT MAX(routine_type) FROM information_schema.routines WHERE routine_schema = DATABASE() AND routine_name = tabell_navn), 'PACKAGE BODY'), ' ') ELSE '' END, tabell_navn, ' TO ', rolle_navn, ';') FROM isy_roller_tabeller" | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
   [ -z "$err" ] || sed "s|^|db/start.sh: isy_roller_tabeller: |" <<<"$err" >&2
+  # The update job's grants on the sequences (UpdateSequences' OBJID_SEQ, CreateIDSequences'
+  # TABLE__TABLE_ID of isye_seq.txt) to JT_HJELP, select as DatabaseProvider's TranslateCreateUser
+  # turns it: select, insert (MariaDB's next value of a sequence).
+  err=$(for s in OBJID_SEQ $(sed 's/.*/&__&_ID/' "$SCRIPTS/isye_seq.txt"); do echo "GRANT SELECT, INSERT ON $s TO JT_HJELP;"; done | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
+  [ -z "$err" ] || sed "s|^|db/start.sh: sequences: |" <<<"$err" >&2
   # The stored files are named by the ids, which start again with the new database.
   find /var/lib/dravoria -mindepth 2 -delete
   mariadb -e "DROP DATABASE ${DB}_new; DROP DATABASE ${DB}_old; ALTER DATABASE $DB COMMENT '$SUM'"

@@ -438,8 +438,11 @@ namespace CommonLibraries.DatabaseManager
 		/// of its own name as its default role: the roles then granted to X go to that role (MariaDB takes
 		/// a grantee without host for the role of that name), and all are active at X's log-on as in
 		/// Oracle (MariaDB makes only the default role active). A grant of execute on the program's
-		/// package, grant execute on P to R (isy_roller_tabeller's), names what MariaDB checks when P's
-		/// functions are called: grant execute on package body P to R (both layers' ODBC branch).
+		/// package or function, grant execute on P to R (isy_roller_tabeller's), names in MariaDB what it
+		/// checks when P is called, package body P, function P or procedure P: the stand-in's
+		/// sys.grant_execute (db/start.sh) looks P up in the database and grants on that (both layers' ODBC branch). A
+		/// sequence granted for reading (the update job's grant select on OBJID_SEQ, on TABLE__COLUMN)
+		/// is granted what MariaDB needs to take its next value as well: grant select, insert on it.
 		/// </summary>
 		internal static string TranslateCreateUser(string sql)
 		{
@@ -447,7 +450,8 @@ namespace CommonLibraries.DatabaseManager
 			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(sql, @"^\s*create\s+user\s+(\S+)\s+identified\s+by\s+""([^""]*)""(?:\s+(?:default|temporary)\s+tablespace\s+\S*)*\s*$", ic);
 			if (m.Success)
 				return "create user " + m.Groups[1].Value + " identified by '" + m.Groups[2].Value.Replace("'", "''") + "'";
-			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+execute\s+on\s+(?!package\b|procedure\b|function\b)", "grant execute on package body ", ic);
+			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+execute\s+on\s+(?!package\b|procedure\b|function\b)(\S+)\s+to\s+(\S+)\s*$", g => "call sys.grant_execute(database(), '" + g.Groups[1].Value.Replace("'", "''") + "', '" + g.Groups[2].Value.Replace("'", "''") + "')", ic);
+			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+select\s+on\s+(?=(?:\w+\.)?(?:\w+_seq|\w+__\w+)\s+to\s)", "grant select, insert on ", ic);
 			return System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+create\s+session\s+to\s+""?([^""\s]+)""?\s*$", g => "call sys.grant_create_session('" + g.Groups[1].Value.Replace("'", "''") + "')", ic);
 		}
 

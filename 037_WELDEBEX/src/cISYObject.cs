@@ -492,7 +492,12 @@ namespace WELDEBEX
 						ht_parentcodes = new ParentCodes();
 					}
 
-					cCommonSQL.SetParentCodes(dr_parent, ref dr, ref ht_parentcodes);
+					// FDVSQL's version (as the object's card saves it): the parent's objid is not the new object's own.
+					FDVSQL.ParentCodes codes = null;
+					FDVSQL.cCommonSQL.SetParentCodes(dr_parent, ref dr, ref codes);
+					ht_parentcodes.Clear();
+					foreach (FDVSQL.NameValuePair code in codes)
+						ht_parentcodes.Add(code.Name, code.Value);
 				}
 
 				if (b_hasobjid && !b_uteobj)

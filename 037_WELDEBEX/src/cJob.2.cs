@@ -497,7 +497,8 @@ namespace WELDEBEX
 			try
 			{
 				cJob job;
-				if (jtnode.ObjectCatType2 == "B" || jtnode.ObjectCatType2 == "F" || jtnode.NodeType == "JOBBSPES" || jtnode.NodeType == "ESTIMATEDJOB")
+				bool b_newjob = jtnode.ObjectCatType2 == "B" || jtnode.ObjectCatType2 == "F" || jtnode.NodeType == "JOBBSPES" || jtnode.NodeType == "ESTIMATEDJOB";
+				if (b_newjob)
 				{
 					cNodeType jsnode = new cNodeType(conn);
 					jsnode.NodeCode = jtnode.NodeType != "JOBBSPES" && jtnode.JSCode != null && jtnode.JSCode.Length > 0 && jtnode.JSCode != "0" ? jtnode.JSCode : jtnode.NodeCode;
@@ -554,6 +555,18 @@ namespace WELDEBEX
 				s_ret = job.Save();
 				if (s_ret != "OK")
 					throw new cDBException(s_ret);
+				if (b_newjob)
+				{
+					// As AutoPlanning: the new job's own plan row, in place of the plan row it was made from.
+					cJobPlan.GenerateJobPlanJob(conn, job.ObjectID);
+					int i_rows = 0;
+					conn.NewDeleteCommand("delete from t100jobbplan where (status_k = 'B' or status_k = 'F') and js_objectid = ? and js_teller = ?");
+					conn.NewParameterValue("Delete", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(dr["js_objectid"]));
+					conn.NewParameterValue("Delete", "js_teller", "int", 0, cFunctions.ObjectIdToInt(jtnode.JSCounter));
+					s_ret = conn.ExecuteDeleteSQL(ref i_rows);
+					if (s_ret != "OK")
+						throw new cDBException(s_ret);
+				}
 				jtnode.NodeCode = job.ObjectID;
 				jtnode.NodeType = dr["systemstatus"].ToString() == "L" ? "HISTORY" : "WORKORDER";
 				jtnode.ObjectCategory = "J";

@@ -269,7 +269,7 @@ namespace WELDEBEX
 
 		/// <summary>
 		/// Makes a new job (status E) from the job specification of jsnode: the job takes the
-		/// specification's heading, code, equipment, category, cause, performer and downtime, and
+		/// specification's heading, code, equipment, category, cause, performer, responsible and downtime, and
 		/// js_objectid points back to it. The equipment node, when given, places the job on that
 		/// equipment instead.
 		/// </summary>
@@ -299,6 +299,7 @@ namespace WELDEBEX
 				dr["omstendig_k"] = js["omstendig_k1"];
 				dr["utf_avd"] = js["utf_avd"];
 				dr["ansv_utf"] = js["ansv_utf"];
+				dr["ansvarlig"] = js["ansvarlig_person"];
 				dr["nedetid"] = js["nedetid"];
 				dr["ned_enh"] = js["ned_enh"];
 				dr["varighet"] = js["varighet"];

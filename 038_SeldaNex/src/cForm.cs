@@ -1579,8 +1579,8 @@ namespace SeldaNex
 		/// <summary>
 		/// Writes one changed rich-text control to the database and returns "OK" or the error text;
 		/// it never throws. Documents whose blob id is "0" or empty get a new blob, and its id is
-		/// written back into the key column. Other tables update in place, and an Unchanged row is
-		/// marked Modified so that the object save still sees the change.
+		/// written back into the key column. Other tables update in place, the row's own column takes
+		/// the saved text, and an Unchanged row is marked Modified so that the object save still sees the change.
 		/// </summary>
 		protected string SaveRTFText(cJTRichEditControlRibbon rtf, int i_dsind)
 		{
@@ -1653,6 +1653,11 @@ namespace SeldaNex
 						if (s_return != "OK")
 						{
 							throw new cDBException(s_return);
+						}
+
+						if (dr.Table.Columns.Contains(s_key))
+						{
+							dr[s_key] = rtf.RTFText;
 						}
 
 						if (dr.RowState == DataRowState.Unchanged)

@@ -1901,6 +1901,9 @@ namespace SeldaNex
                 bool b_run_after_suspend = false;
                 
                 ArrayList al_tempnodes = SelectedRowNodes;
+                // The grid (QuadaNix's) gives FDVSQL's nodes; this grid's events take WELDEBEX's.
+                for (int i = 0; i < al_tempnodes.Count; i++)
+                    al_tempnodes[i] = (cNodeType)(FDVSQL.cNodeType)al_tempnodes[i];
                 
                 // Listeners see every event before it is handled here, with the first selected
                 // node when there is one.
@@ -1980,7 +1983,8 @@ namespace SeldaNex
                         }                                                        
                     }
                 }
-                else
+                // Deleting a user query is the listener's (Lagrede søk has deleted it).
+                else if (s_event != "Delete" || al_tempnodes.Count == 0 || ((cNodeType)al_tempnodes[0]).NodeType != "USERQUERY")
                 {
 					b_run_after_suspend = true;
                 }

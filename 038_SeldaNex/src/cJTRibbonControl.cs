@@ -595,9 +595,13 @@ string s_event = "Notdefined";
         }
         /// <summary>
         /// Built once, on the admin page. The owner-only buttons depend on who is logged in when it
-        /// is first built. Outside the explorer layout tab_admin is null.
+        /// is first built. Outside the explorer layout, and for a user neither owner nor admin (a
+        /// codes user's Administrasjon), tab_admin is null and there is nothing to build.
         /// </summary>
         private void AddAdminButtons() {
+            if (tab_admin == null) {
+                return;
+            }
             if (tst_dbadmin == null) {
                 tst_dbadmin = new cJTRibbonPageGroup();
                 tab_admin.Groups.Add(tst_dbadmin);

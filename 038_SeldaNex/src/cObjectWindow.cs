@@ -571,8 +571,16 @@ namespace SeldaNex
 
 					if (s_sc1 != "Cancel")
 					{
+						// The list shows its next row in this window, whichever window opened last.
+						cJTEvent.FormWindow = this;
 						if (ek != null)
 							ek(this, new cJTEventArgs("Next"));
+						// The list showed its row in a new window (its windows not reused): the list goes on from there.
+						if (ek != null && cJTEvent.FormWindow != this && cJTEvent.FormWindow is cObjectWindow)
+						{
+							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += ek;
+							ek = null;
+						}
 					}
 					return;
 				case "Previous":
@@ -584,8 +592,15 @@ namespace SeldaNex
 
 					if (s_sc2 != "Cancel")
 					{
+						cJTEvent.FormWindow = this;
 						if (ek != null)
 							ek(this, new cJTEventArgs("Previous"));
+						// The list showed its row in a new window (its windows not reused): the list goes on from there.
+						if (ek != null && cJTEvent.FormWindow != this && cJTEvent.FormWindow is cObjectWindow)
+						{
+							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += ek;
+							ek = null;
+						}
 					}
 					return;
 				case "New_Anmodn":

@@ -714,7 +714,7 @@ namespace SeldaNex
                 {
                     case "ShowAsShortcut":
 
-                        cUserQuery qry_shortcut = new cUserQuery(this.activeconn, ((cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
+                        cUserQuery qry_shortcut = new cUserQuery(this.activeconn, ((FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
                         if (cStartData.JTAppType == "FENRIVIO")
                         {
                             qry_shortcut.ViewInToolbar("SHORTCUT");
@@ -727,15 +727,15 @@ namespace SeldaNex
                         break;
                     case "RemoveFromShortcut":
 
-                        cUserQuery qry_unshortcut = new cUserQuery(this.activeconn, ((cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
+                        cUserQuery qry_unshortcut = new cUserQuery(this.activeconn, ((FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
                         qry_unshortcut.RemoveFromToolbar();
                         break;
                     case "EditQuery":
                         // Node codes above 1000000000 are opened in the SQL editor; all other
                         // codes open the standard search editor.
-                        if (cFunctions.ObjectIdToInt(((cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode) > 1000000000)
+                        if (cFunctions.ObjectIdToInt(((FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode) > 1000000000)
                         {
-                            cJTRunSQL sqlwin = new cJTRunSQL((cNodeType)this.usr_queries.SelectedRowNodes[0]);
+                            cJTRunSQL sqlwin = new cJTRunSQL((cNodeType)(FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]);
 
                             sqlwin.ShowDialog();
                             sqlwin.Dispose();
@@ -743,10 +743,10 @@ namespace SeldaNex
                         }
                         else
                         {
-                            cUserQuery qry_edit = new cUserQuery(this.activeconn, ((cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
+                            cUserQuery qry_edit = new cUserQuery(this.activeconn, ((FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
                             cNodeType option_node = new cNodeType();
                             option_node.ObjectCategory = qry_edit.ObjectCategory;
-                            option_node.NodeCode = ((cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode;
+                            option_node.NodeCode = ((FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode;
                             option_node.NodeType = "USERQUERY";
                             // These categories open the editor at node level 3; every other
                             // category opens it at level 1.
@@ -768,7 +768,7 @@ namespace SeldaNex
                         }
                         break;
                     case "Delete":
-                        cUserQuery qry_delete = new cUserQuery(this.activeconn, ((cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
+                        cUserQuery qry_delete = new cUserQuery(this.activeconn, ((FDVSQL.cNodeType)this.usr_queries.SelectedRowNodes[0]).NodeCode);
                         qry_delete.DeleteFromDatabase();
                         UpdateShortcutsList();
                         break;

@@ -220,7 +220,7 @@ namespace TordaBex.Tests
         [Fact]
         public void TablePrivilegesWriteTheRolesOfATable()
         {
-            string table = "T90LAGER";
+            string table = "T184DB_JOBBER";
             Assert.Equal("0", Text("select count(*) from isy_roller_tabeller where tabell_navn = '" + table + "'"));
             try
             {

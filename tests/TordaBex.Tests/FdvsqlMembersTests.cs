@@ -264,28 +264,37 @@ namespace TordaBex.Tests
             cJob job = NewJob(handler, NewJobSpes(handler, equipment, "Måling"), "A");
             int cond = DatabaseStandIn.NewNumber();
             int check = DatabaseStandIn.NewNumber();
-            Execute(handler, "insert into t159tilstandsparam (paramnr, def_verdi) values (?, ?)", cond, "9");
-            Execute(handler, "insert into t160tilstander (objectid, uts_objectid, paramnr, beskrivelse, def_verdi) values (?, ?, ?, ?, ?)", cond, equipment, cond, "Trykk", "2.5");
-            Execute(handler, "insert into t160tilstander (objectid, uts_objectid, paramnr, beskrivelse) values (?, ?, ?, ?)", check, equipment, cond, "Sjekk");
-            string readings = "select tilst_objectid, verdi, '' as verdi_string, verdi_tekst from t161tilstander_verdi where 1 = 0";
-            Assert.Equal("OK", handler.GetDataSet(job.DSObject, "t161tilstander_verdi_t", readings));
-            Assert.Equal("OK", handler.GetDataSet(job.DSObject, "t161tilstander_verdi_s", readings));
-            DataTable conditions = job.DSObject.Tables["t161tilstander_verdi_t"];
-            DataTable checks = job.DSObject.Tables["t161tilstander_verdi_s"];
-            Assert.Equal("", job.ConditionExists);
-            conditions.Rows.Add(cond, DBNull.Value, "", DBNull.Value);
-            conditions.Rows.Add(cond, 4.0, "", DBNull.Value);
-            checks.Rows.Add(check, DBNull.Value, "", DBNull.Value);
-            checks.Rows.Add(check, DBNull.Value, "", "OK");
-            Assert.Equal("t161tilstander_verdi_t", job.ConditionExists);
+            try
+            {
+                Execute(handler, "insert into t159tilstandsparam (paramnr, def_verdi) values (?, ?)", cond, "9");
+                Execute(handler, "insert into t160tilstander (objectid, uts_objectid, paramnr, beskrivelse, def_verdi) values (?, ?, ?, ?, ?)", cond, equipment, cond, "Trykk", "2.5");
+                Execute(handler, "insert into t160tilstander (objectid, uts_objectid, paramnr, beskrivelse) values (?, ?, ?, ?)", check, equipment, cond, "Sjekk");
+                string readings = "select tilst_objectid, verdi, '' as verdi_string, verdi_tekst from t161tilstander_verdi where 1 = 0";
+                Assert.Equal("OK", handler.GetDataSet(job.DSObject, "t161tilstander_verdi_t", readings));
+                Assert.Equal("OK", handler.GetDataSet(job.DSObject, "t161tilstander_verdi_s", readings));
+                DataTable conditions = job.DSObject.Tables["t161tilstander_verdi_t"];
+                DataTable checks = job.DSObject.Tables["t161tilstander_verdi_s"];
+                Assert.Equal("", job.ConditionExists);
+                conditions.Rows.Add(cond, DBNull.Value, "", DBNull.Value);
+                conditions.Rows.Add(cond, 4.0, "", DBNull.Value);
+                checks.Rows.Add(check, DBNull.Value, "", DBNull.Value);
+                checks.Rows.Add(check, DBNull.Value, "", "OK");
+                Assert.Equal("t161tilstander_verdi_t", job.ConditionExists);
 
-            job.SignCondParams("DefaultForCheck");
-            Assert.Equal(9.0, Convert.ToDouble(checks.Rows[0]["verdi"]));
-            Assert.Equal(DBNull.Value, checks.Rows[1]["verdi"]);
-            Assert.Equal(DBNull.Value, conditions.Rows[0]["verdi"]);
-            job.SignCondParams("DefaultForCond");
-            Assert.Equal(2.5, Convert.ToDouble(conditions.Rows[0]["verdi"]));
-            Assert.Equal(4.0, Convert.ToDouble(conditions.Rows[1]["verdi"]));
+                job.SignCondParams("DefaultForCheck");
+                Assert.Equal(9.0, Convert.ToDouble(checks.Rows[0]["verdi"]));
+                Assert.Equal(DBNull.Value, checks.Rows[1]["verdi"]);
+                Assert.Equal(DBNull.Value, conditions.Rows[0]["verdi"]);
+                job.SignCondParams("DefaultForCond");
+                Assert.Equal(2.5, Convert.ToDouble(conditions.Rows[0]["verdi"]));
+                Assert.Equal(4.0, Convert.ToDouble(conditions.Rows[1]["verdi"]));
+            }
+            finally
+            {
+                // Its conditions and their type go again (the conditions' list shows its newest row in the window).
+                Execute(handler, "delete from t160tilstander where paramnr = ?", cond);
+                Execute(handler, "delete from t159tilstandsparam where paramnr = ?", cond);
+            }
         }
 
         [Fact]

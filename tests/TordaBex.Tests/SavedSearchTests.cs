@@ -54,6 +54,8 @@ namespace TordaBex.Tests
                 {
                     int rows = 0;
                     var conn = JTDBConn.cActiveConn.ActiveConn;
+                    conn.NewNonQueryCommand("delete from bruker_xml where document in (select xml_id from brukersporringer where navn = '" + name + "')");
+                    conn.ExecuteNonQuerySQL(ref rows);
                     conn.NewNonQueryCommand("delete from brukersporringer where navn = '" + name + "'");
                     conn.ExecuteNonQuerySQL(ref rows);
                     conn.NewNonQueryCommand("delete from t155konteringsbilag where objectid = " + voucher);

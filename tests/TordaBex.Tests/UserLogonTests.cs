@@ -14,63 +14,26 @@ namespace TordaBex.Tests
     /// </summary>
     public class UserLogonTests
     {
-        const string Password = "Pw55x";
-
-        /// <summary>
-        /// As the owner: Brukere, New_User, the user's id and name, Utstyrsregister set to
-        /// <paramref name="privilege"/> (Les, Skriv), Lagre with the password asked for.
-        /// </summary>
-        static void NewUser(string user, string privilege)
-        {
-            using (var start = BehindLicence.Open("FENRIVIO"))
-            {
-                var main = (SeldaNex.ISYMain)start.Form;
-                User.Module(main, "Administrasjon");
-                User.Node(main, "Brukere");
-                User.Menu(User.Tree(main), "New_User");
-                var window = User.Window();
-                Leave(window, "txt_brukerid", user);
-                Leave(window, "txt_navn", "Bruker " + user);
-                All<DevExpress.XtraEditors.LookUpEdit>(window).Single(c => c.Name == "combo_utstyr").EditValue = privilege;
-                start.Answering<SeldaNex.cJTInputBox, object>(f => true, f =>
-                {
-                    f.InputValue = Password;
-                    User.Press(Field<Control>(f, "btn_ok"));
-                }, () => { User.Tool(window, "Save"); return null; });
-                Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
-                window.Close();
-            }
-        }
-
         /// <summary>
         /// Logged on as <paramref name="user"/> with its password: Anlegg, the equipment's node,
         /// Egenskaper, a new name typed and Lagre; gives the messages the user got.
         /// </summary>
         static string RenameEquipment(string user, int objid, string name)
         {
-            try
+            string prompts = null;
+            RoleGrantsTests.AsUser(user, (start, main) =>
             {
-                using (var start = BehindLicence.Open("FENRIVIO", "Username=" + user, "Password=" + Password))
-                {
-                    var main = (SeldaNex.ISYMain)start.Form;
-                    User.Module(main, "Anlegg");
-                    User.Node(main, "50", objid.ToString());
-                    User.Click(main, "Get");
-                    var window = User.Window();
-                    User.Type(window, "navn", name);
-                    User.Type(window, "uts_kode", "K" + objid);
-                    User.Click(window, "Save");
-                    window.Close();
-                    return string.Join(" | ", start.Prompts);
-                }
-            }
-            finally
-            {
-                // (The program keeps the tree's SQL, with the areas of the user logged on in it, for
-                // its one log-on; the next test's owner gets its own.)
-                foreach (var field in typeof(WELDEBEX.cJTGetDataLists).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Where(f => f.Name.Contains("objsqltexts")))
-                    field.SetValue(null, null);
-            }
+                User.Module(main, "Anlegg");
+                User.Node(main, "50", objid.ToString());
+                User.Click(main, "Get");
+                var window = User.Window();
+                User.Type(window, "navn", name);
+                User.Type(window, "uts_kode", "K" + objid);
+                User.Click(window, "Save");
+                window.Close();
+                prompts = string.Join(" | ", start.Prompts);
+            });
+            return prompts;
         }
 
         // An equipment of one's own under the register's root, of no area code yet (k1 empty), which
@@ -98,7 +61,7 @@ namespace TordaBex.Tests
             int objid = NewEquipment(name);
             try
             {
-                NewUser(user, "Les");
+                RoleGrantsTests.NewUser(user, null, "utstyr", "Les");
                 string prompts = RenameEquipment(user, objid, name + " ny");
                 Assert.Equal(name, Text("select navn from utstyr where objid = " + objid));
                 Assert.True(prompts.Contains(": " + JTLib.cJTApplicationText.GetUserMessage("NOTPRIV")), prompts);
@@ -120,7 +83,7 @@ namespace TordaBex.Tests
             int objid = NewEquipment(name);
             try
             {
-                NewUser(user, "Skriv");
+                RoleGrantsTests.NewUser(user, null, "utstyr", "Skriv");
                 string prompts = RenameEquipment(user, objid, name + " ny");
                 Assert.True(prompts == "", prompts);
                 Assert.Equal((name + " ny").ToUpper(), Text("select navn from utstyr where objid = " + objid));

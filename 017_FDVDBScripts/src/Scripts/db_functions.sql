@@ -264,3 +264,41 @@ begin
 return p_ecoact_code;
 end;
 /
+-- The roles that read the properties (their grants on pro, isy_roller_tabeller's) may execute the
+-- property list's functions above (the update job's ExecuteGrants and db/start.sh give them).
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_BTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_NTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_BYA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_P_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_S_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_KA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_S', 'GET_ACC_BRA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_BTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_NTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_BYA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_P_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_S_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_KA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_IU', 'GET_ACC_BRA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_BTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_NTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_BYA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_P_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_S_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_KA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_UTSTYR_D', 'GET_ACC_BRA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_BTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_NTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_BYA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_P_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_S_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_KA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'GET_ACC_BRA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_BTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_NTA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_BYA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_P_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_S_ROM_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_KA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'GET_ACC_BRA_FOR_PROPERTY', 'NULL', 'EXECUTE', 'J');
+/

@@ -70,6 +70,10 @@ CREATE TABLE probldfloor (
   nta NUMBER(15,2),
   p_rom NUMBER(15,2),
   s_rom NUMBER(15,2),
+  height NUMBER(15,2),
+  wall_area NUMBER(15,2),
+  brv NUMBER(15,2),
+  btv NUMBER(15,2),
   CONSTRAINT probldfloor_pk PRIMARY KEY (probld_code, probldfloor_code));
 CREATE TABLE probldrom (
   probld_code VARCHAR2(30) NOT NULL,

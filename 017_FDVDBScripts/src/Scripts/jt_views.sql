@@ -29,7 +29,9 @@ CREATE OR REPLACE VIEW isyfdvtabcolumns AS
 CREATE OR REPLACE VIEW isyfdvtables AS SELECT UPPER(table_name) AS table_name FROM information_schema.tables WHERE table_schema = DATABASE() AND table_type = 'BASE TABLE';
 CREATE OR REPLACE VIEW isyfdvtabprivs AS SELECT UPPER(table_name) AS table_name, UPPER(grantee) AS grantee, privilege_type AS privilege FROM information_schema.table_privileges WHERE table_schema = DATABASE();
 -- The job plan generation's dates (jobbplandatoer, written by GenJobbPlan and Generation) as
--- rows of t100jobbplan: the job specifications' dates (jobbtype JS) and the work orders' (J).
+-- rows of t100jobbplan: the job specifications' dates (jobbtype JS; due F or calculated B, system
+-- status B, as GenJobbPlan gives its own rows) and the work orders' (the generators write them as JS
+-- too, without dates: the order's own planned date and deadline).
 -- SaveDates copies the columns that the view and t100jobbplan share; jobbplan_view_t and
 -- jobbplan_view_jt are the names WELDEBEX's GenJobbPlan reads.
 CREATE OR REPLACE VIEW jobbplan_view AS
@@ -37,7 +39,7 @@ CREATE OR REPLACE VIEW jobbplan_view AS
     s.ovskrift AS jobbnavn, s.ovskrift AS overskrift, s.jobbkat_k, s.utf_avd, s.ansv_utf, s.ansv_utforelse,
     s.ansvarlig_person AS ansvarlig, s.arsak_k, s.omstendig_k1, s.styringstype, s.hvatid_forf, s.tidant_forf,
     s.aktivitetstype, s.altjobb_k, s.prioritet, s.prosjekt_k, s.konto, s.kontoansvarlig, s.kostnadssted,
-    s.sikkerhet_k, s.egenskap1, s.egenskap2, s.egenskap3, s.egenskap4, s.status AS status_k,
+    s.sikkerhet_k, s.egenskap1, s.egenskap2, s.egenskap3, s.egenskap4, CASE WHEN d.forfdato < SYSDATE THEN 'F' ELSE 'B' END AS status_k, 'B' AS systemstatus,
     d.lopenr AS js_teller, d.forfdato, d.varighet, d.styring, d.ferdig_dato, d.frist_ferdig_dato, d.allday,
     d.restype, d.labelid, d.statusid, d.resourceid, d.reminderinfo,
     u.kategori AS uts_kategori, u.navn AS uts_navn, u.driftsmerk,
@@ -51,14 +53,13 @@ CREATE OR REPLACE VIEW jobbplan_view_j AS
   SELECT d.objectid AS objectid, j.js_objectid, j.objid, 'J' AS kategori, j.jobbspes_k,
     j.navn AS jobbnavn, j.navn AS overskrift, j.jobbkat_k, j.utf_avd, j.ansv_utf, j.ansvarlig, j.arsak_k,
     j.omstendig_k AS omstendig_k1, j.bestilling, j.jobbordre, j.status_k, j.systemstatus,
-    d.lopenr AS js_teller, d.forfdato, d.varighet, d.styring, d.ferdig_dato, d.frist_ferdig_dato, d.allday,
+    d.lopenr AS js_teller, j.plan_dato AS forfdato, d.varighet, d.styring, d.ferdig_dato, j.frist_ferdig_dato, d.allday,
     d.restype, d.labelid, d.statusid, d.resourceid, d.reminderinfo,
     u.kategori AS uts_kategori, u.navn AS uts_navn, u.driftsmerk,
     u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, u.k10,
     u.k1_n, u.k2_n, u.k3_n, u.k4_n, u.k5_n, u.k6_n, u.k7_n, u.k8_n, u.k9_n, u.k10_n
   FROM jobbplandatoer d INNER JOIN t24jobb_historikk j ON j.objectid = d.objectid
-    LEFT OUTER JOIN utstyr u ON u.objid = j.objid
-  WHERE d.jobbtype = 'J';
+    LEFT OUTER JOIN utstyr u ON u.objid = j.objid;
 CREATE OR REPLACE VIEW jobbplan_view_t AS SELECT * FROM jobbplan_view;
 CREATE OR REPLACE VIEW jobbplan_view_jt AS SELECT * FROM jobbplan_view_j;
 -- The RCM analyses: the highest risk of an analysis, its latest revision, and the number of job

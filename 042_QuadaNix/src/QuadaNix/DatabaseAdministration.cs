@@ -580,6 +580,7 @@ namespace QuadaNix
 
                if (s_dbreturn != "OK")
                {
+                   formactiveconn.Rollback();
                    b_ok2 = false;
                    cUserMessage.ShowMessage(s_dbreturn);
                }

@@ -2793,6 +2793,8 @@ namespace QuadaNix
             }
             catch (DatabaseException d_e)
             {
+                if (b_commit && !b_subform)
+                    formactiveconn.Rollback();
                 b_result = false;
                 cUserMessage.ShowMessage(d_e.DatabaseMessage);
             }

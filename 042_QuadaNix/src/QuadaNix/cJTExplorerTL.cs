@@ -2186,9 +2186,9 @@ namespace QuadaNix
                 if (s_expltype == "FENRIVIO" || s_expltype == "ISYEiendom" || s_expltype == "ISYPark" ||
                                                         s_expltype == "JTRCM" || s_expltype == "JTMaledata" || s_expltype == "JTMyPageSetup")
                 {
-                    // Closing a form removes it from OpenForms, so the index loop skips the form
-                    // that moves into the closed slot.
-                    for (int i = 0; i < Application.OpenForms.Count; i++)
+                    // Closing a form removes it from OpenForms, so the loop runs from the end and
+                    // the forms still to close keep their places.
+                    for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
                     {
                         if (Application.OpenForms[i].Name.ToString() != "JTMainMedia" && Application.OpenForms[i].Name.ToString() != "ISYMain")
                         {

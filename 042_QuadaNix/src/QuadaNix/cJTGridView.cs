@@ -428,7 +428,8 @@ namespace QuadaNix
                     }
                     // The row is saved even when the layout insert gave no document id, and then
                     // it has no xml_id.
-                    tmpqry.DSObject.Tables["brukersporringer"].Rows[0]["navn"] = dlg.InputValue;
+                    // WELDEBEX's version of the query names it also in the user's language (as the nodes read it).
+                    ((WELDEBEX.cUserQuery)tmpqry).QueryName = dlg.InputValue;
                     tmpqry.Save();
                 }
                 // The layout stream is not used after this point.

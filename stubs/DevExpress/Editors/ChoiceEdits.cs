@@ -295,7 +295,9 @@ namespace DevExpress.XtraEditors
     /// <summary>A date editor: the value is a DateTime, picked from a calendar or typed.</summary>
     public class DateEdit : PopupBaseEdit
     {
-        public DateEdit() { OnPropertiesChanged(); }
+        object kept; // the value given or found on entering: a text typed that is no date leaves the editor with it
+
+        public DateEdit() { OnPropertiesChanged(); MaskBox.Enter += (s, e) => kept = EditValue; }
         protected override RepositoryItem CreateRepositoryItem() { return new RepositoryItemDateEdit(); }
         public new RepositoryItemDateEdit Properties { get { return (RepositoryItemDateEdit)base.Properties; } }
 
@@ -317,6 +319,7 @@ namespace DevExpress.XtraEditors
                     value = s.Length == 0 ? null : DateTime.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out d) ? (object)d : value;
                 }
                 base.EditValue = value;
+                kept = base.EditValue;
             }
         }
 
@@ -324,7 +327,7 @@ namespace DevExpress.XtraEditors
         {
             if (string.IsNullOrEmpty(text)) { SetEditValueCore(null, true); return; }
             DateTime d;
-            if (DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out d)) SetEditValueCore(d, true);
+            SetEditValueCore(DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out d) ? d : kept, true);
         }
 
         protected override Control CreatePopupControl()

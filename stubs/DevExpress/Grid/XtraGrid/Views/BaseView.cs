@@ -24,9 +24,12 @@ namespace DevExpress.XtraGrid.Views.Base
 
         internal void SetGridControl(GridControl grid) { gridControl = grid; }
 
-        /// <summary>A disposed view leaves its grid: no longer its MainView nor in its Views (Views[0] is then the main view set next).</summary>
+        /// <summary>A disposed view leaves its grid: no longer its MainView nor in its Views (Views[0] is then the main view set next);
+        /// an editor open over its cell goes with it, unposted.</summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                CancelInplaceEditor();
             if (disposing && gridControl != null)
             {
                 if (gridControl.MainView == this) gridControl.MainView = null;

@@ -79,7 +79,9 @@ namespace DevExpress.XtraGrid.Views.Base
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
                 || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
                 props = ListBindingHelper.GetListItemProperties(list);
-            if (e.ListChangedType != ListChangedType.ItemChanged) ShowRows();
+            // (The rows follow with the Reset after it: Mono's binding source tells of its new list's properties first,
+            // while its position is still the old list's.)
+            else if (e.ListChangedType != ListChangedType.ItemChanged) ShowRows();
             else if (Table != null) Table.Invalidate();
         }
 
@@ -227,7 +229,8 @@ namespace DevExpress.XtraGrid.Views.Base
             PropertyDescriptor p = Property(column.FieldName);
             if (p != null && !p.IsReadOnly)
             {
-                try { p.SetValue(row, ChangeType(value, p.PropertyType)); }
+                // (A table's row holds no value as DBNull, not as its type's default: a date left empty is none, not 01.01.0001.)
+                try { p.SetValue(row, row is DataRowView && (value == null || value == DBNull.Value) ? DBNull.Value : ChangeType(value, p.PropertyType)); }
                 catch (Exception) { return; }
                 if (row is DataRowView) ((DataRowView)row).EndEdit();
                 // A key of a relation changed: the related lists follow it, as .NET's related views do
@@ -450,8 +453,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public void ClearSelection() { selection.Clear(); if (Table != null) Table.ClearSelection(); }
         public void SelectAll() { for (int i = 0; i < RowCount; i++) SelectRow(i); }
         public void MoveFirst() { FocusedRowHandle = RowCount > 0 ? 0 : GridControl.InvalidRowHandle; }
-        public void MoveNext() { if (focusedRowHandle + 1 < RowCount) FocusedRowHandle = focusedRowHandle + 1; }
-        public void MovePrev() { if (focusedRowHandle > 0) FocusedRowHandle = focusedRowHandle - 1; }
+        // (The selection moves with the focus, as the arrow keys move it.)
+        public void MoveNext() { if (focusedRowHandle + 1 < RowCount) { ClearSelection(); SelectRow(focusedRowHandle + 1); FocusedRowHandle = focusedRowHandle + 1; } }
+        public void MovePrev() { if (focusedRowHandle > 0) { ClearSelection(); SelectRow(focusedRowHandle - 1); FocusedRowHandle = focusedRowHandle - 1; } }
 
         // ---- showing ----
 
@@ -616,7 +620,8 @@ namespace DevExpress.XtraGrid.Views.Base
             // A tick's value is the one its check box (the column's editor) gives.
             if (check != null)
                 using (var box = (DevExpress.XtraEditors.CheckEdit)check.CreateEditor()) { box.EditValue = GetRowCellValue(e.RowIndex, c); box.Checked = true.Equals(e.Value); value = box.EditValue; }
-            if (c != null) SetRowCellValue(e.RowIndex, c, value);
+            // An edit that changed nothing leaves the row as it was (the editor posts a modified value only; Mono's table commits any).
+            if (c != null && (check != null || System.Convert.ToString(e.Value) != GetRowCellDisplayText(e.RowIndex, c))) SetRowCellValue(e.RowIndex, c, value);
         }
 
         private void OnCurrentCellChanged(object sender, EventArgs e)
@@ -637,6 +642,8 @@ namespace DevExpress.XtraGrid.Views.Base
         private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
             GridColumn col = ColumnOf((DataGridView)sender, e.ColumnIndex);
+            // The cell edited is the focused one before the editor's events (the table edits its current cell, which the view may have set).
+            if (col != null && col != focusedColumn) { bool was = syncing; syncing = true; try { FocusedColumn = col; } finally { syncing = was; } }
             if (!IsEditable || (col != null && (!col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly))) { e.Cancel = true; return; }
             CancelEventArgs c = new CancelEventArgs();
             if (ShowingEditor != null) ShowingEditor(this, c);
