@@ -54,6 +54,23 @@ namespace SeldaNex
 			add{ ek = (EventHandler)System.Delegate.Combine(ek, value);}
 			remove{ ek = (EventHandler)System.Delegate.Remove(ek, value);}
 		}
+
+		/// <summary>
+		/// The list shows its next or previous row in this window, whichever window opened last; when it
+		/// shows it in a new window (its windows not reused), the list goes on from there.
+		/// </summary>
+		private void Navigate(string s_event)
+		{
+			cJTEvent.FormWindow = this;
+			if (ek == null)
+				return;
+			ek(this, new cJTEventArgs(s_event));
+			if (cJTEvent.FormWindow != this && cJTEvent.FormWindow is cObjectWindow)
+			{
+				((cObjectWindow)cJTEvent.FormWindow).jtnavigate += ek;
+				ek = null;
+			}
+		}
 		
 		public string FormStatus
 		{
@@ -571,16 +588,7 @@ namespace SeldaNex
 
 					if (s_sc1 != "Cancel")
 					{
-						// The list shows its next row in this window, whichever window opened last.
-						cJTEvent.FormWindow = this;
-						if (ek != null)
-							ek(this, new cJTEventArgs("Next"));
-						// The list showed its row in a new window (its windows not reused): the list goes on from there.
-						if (ek != null && cJTEvent.FormWindow != this && cJTEvent.FormWindow is cObjectWindow)
-						{
-							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += ek;
-							ek = null;
-						}
+						Navigate("Next");
 					}
 					return;
 				case "Previous":
@@ -592,15 +600,7 @@ namespace SeldaNex
 
 					if (s_sc2 != "Cancel")
 					{
-						cJTEvent.FormWindow = this;
-						if (ek != null)
-							ek(this, new cJTEventArgs("Previous"));
-						// The list showed its row in a new window (its windows not reused): the list goes on from there.
-						if (ek != null && cJTEvent.FormWindow != this && cJTEvent.FormWindow is cObjectWindow)
-						{
-							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += ek;
-							ek = null;
-						}
+						Navigate("Previous");
 					}
 					return;
 				case "New_Anmodn":

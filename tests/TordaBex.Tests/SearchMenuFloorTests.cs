@@ -25,11 +25,7 @@ namespace TordaBex.Tests
         public void ASavedSearchIsShownOnHomeAndRemovedAgain()
         {
             string name = DatabaseStandIn.NewKey("MITT SOK ");
-            int index = 100001 + DatabaseStandIn.NewNumber();
-            // (The owner's saved search, there before the start that lists it.)
-            using (var conn = Owner())
-                DatabaseStandIn.Insert(conn, "brukersporringer", "brukerid", "varchar2", DatabaseStandIn.User.ToUpper(), "indeks", "int", index, "kategori", "varchar2", "U", "apptype", "varchar2", "FENRIVIO",
-                    "navn", "varchar2", name, "navn_no", "varchar2", name, "objtabell", "varchar2", "utstyr", "objvariant", "varchar2", "SEARCH", "sql_tekst", "varchar2", "[utstyr;navn;VARCHAR2;" + name + "]");
+            int index = NewSavedSearch(name);
             try
             {
                 foreach (string item in new[] { "ShowAsShortcut", "RemoveFromShortcut", null })
@@ -52,6 +48,16 @@ namespace TordaBex.Tests
             {
                 Owner("delete from brukersporringer where indeks = " + index);
             }
+        }
+
+        // The owner's saved search of equipment by its name, there before the start that lists it; gives its indeks.
+        static int NewSavedSearch(string name)
+        {
+            int index = 100001 + DatabaseStandIn.NewNumber();
+            using (var conn = Owner())
+                DatabaseStandIn.Insert(conn, "brukersporringer", "brukerid", "varchar2", DatabaseStandIn.User.ToUpper(), "indeks", "int", index, "kategori", "varchar2", "U", "apptype", "varchar2", "FENRIVIO",
+                    "navn", "varchar2", name, "navn_no", "varchar2", name, "objtabell", "varchar2", "utstyr", "objvariant", "varchar2", "SEARCH", "sql_tekst", "varchar2", "[utstyr;navn;VARCHAR2;" + name + "]");
+            return index;
         }
 
         static CommonLibraries.DatabaseManager.DatabaseHandler Owner()
@@ -118,10 +124,7 @@ namespace TordaBex.Tests
         public void ASavedSearchIsEditedAndDeleted()
         {
             string name = DatabaseStandIn.NewKey("MITT SOK ");
-            int index = 100001 + DatabaseStandIn.NewNumber();
-            using (var conn = Owner())
-                DatabaseStandIn.Insert(conn, "brukersporringer", "brukerid", "varchar2", DatabaseStandIn.User.ToUpper(), "indeks", "int", index, "kategori", "varchar2", "U", "apptype", "varchar2", "FENRIVIO",
-                    "navn", "varchar2", name, "navn_no", "varchar2", name, "objtabell", "varchar2", "utstyr", "objvariant", "varchar2", "SEARCH", "sql_tekst", "varchar2", "[utstyr;navn;VARCHAR2;" + name + "]");
+            int index = NewSavedSearch(name);
             using (var start = BehindLicence.Open("FENRIVIO"))
             {
                 try

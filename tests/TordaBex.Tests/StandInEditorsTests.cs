@@ -15,16 +15,20 @@ namespace TordaBex.Tests
     /// </summary>
     public class StandInEditorsTests
     {
-        // A monthly contract on a new property (its own type, the seed's status A), shown by the
-        // property card's "Vis kontrakt"; the step runs in its window, which is then closed
-        // (asked to save: Yes), and the rows are removed; gives the contract's payment term as saved.
-        static string InContract(BehindLicence start, Action<QuadaNix.cJTRibbonFormWindow> step)
+        // A monthly contract on a new property (its own type with a rent, the seed's status A, a paying
+        // tenant), shown by the property card's "Vis kontrakt"; the step runs in its window, which is
+        // then closed (asked to save: Yes), and the rows are removed; gives the answer of
+        // <paramref name="result"/> ({0}: the contract's id), by default its payment term as saved.
+        internal static string InContract(BehindLicence start, Action<QuadaNix.cJTRibbonFormWindow> step, string result = "select leafreq_type from lealease where lealease_id = {0}")
         {
             string pro = NewProperty(), type = DatabaseStandIn.NewKey("T");
-            int lease = DatabaseStandIn.NewNumber();
-            S("insert into leatype (lea_type, description) values ('" + type + "', 'Utleie')");
-            S("insert into lealease (lealease_id, lease_ident, description, lea_type, lea_status, leainv_type, leafreq_type, rent_start_date) values (" + lease + ", 'K" + lease + "', 'Kontrakt " + lease + "', '" + type + "', 'A', 'F', 'M1', to_date('2026-01-01', 'YYYY-MM-DD'))");
+            int lease = DatabaseStandIn.NewNumber(), tenant = DatabaseStandIn.NewNumber(), rent = DatabaseStandIn.NewNumber();
+            S("insert into leaaddtype (leaadd_id, description) values (" + rent + ", 'Husleie " + rent + "')");
+            S("insert into leatype (lea_type, description, leaadd_id) values ('" + type + "', 'Utleie', " + rent + ")");
+            S("insert into ecorep (ecorep_id, rep_ident, name) values (" + tenant + ", 'R" + tenant + "', 'Leietaker " + tenant + "')");
+            S("insert into lealease (lealease_id, lease_ident, description, lea_type, lea_status, leainv_type, leafreq_type, rent_start_date, rent_end_date, day_due) values (" + lease + ", 'K" + lease + "', 'Kontrakt " + lease + "', '" + type + "', 'A', 'F', 'M1', to_date('2026-01-01', 'YYYY-MM-DD'), to_date('2030-12-31', 'YYYY-MM-DD'), 1)");
             S("insert into leasepro (leasepro_id, lealease_id, pro_code, cost_year, pay_flag) values (" + DatabaseStandIn.NewNumber() + ", " + lease + ", '" + pro + "', 120000, -1)");
+            S("insert into leaserep (leaserep_id, lealease_id, ecorep_id, pay_flag, contract_flag) values (" + DatabaseStandIn.NewNumber() + ", " + lease + ", " + tenant + ", -1, -1)");
             try
             {
                 var main = (SeldaNex.ISYMain)start.Form;
@@ -46,13 +50,16 @@ namespace TordaBex.Tests
                 }, () => { User.Press(All<SeldaNex.cJTLinkLabel>(card).First()); return 0; });
                 start.CloseDialogs();
                 Assert.Equal("", string.Join(" | ", start.Prompts));
-                return Q("select leafreq_type from lealease where lealease_id = " + lease);
+                return Q(string.Format(result, lease));
             }
             finally
             {
-                S("delete from leasepro where lealease_id = " + lease);
-                S("delete from lealease where lealease_id = " + lease);
+                S("delete from leaoutdet where leaout_id in (select leaout_id from leaout where lealease_id = " + lease + ")");
+                foreach (string table in new[] { "leaout", "leaserep", "leasepro", "lealease" })
+                    S("delete from " + table + " where lealease_id = " + lease);
                 S("delete from leatype where lea_type = '" + type + "'");
+                S("delete from leaaddtype where leaadd_id = " + rent);
+                S("delete from ecorep where ecorep_id = " + tenant);
                 S("delete from pro where pro_code = '" + pro + "'");
             }
         }

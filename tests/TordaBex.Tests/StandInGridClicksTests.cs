@@ -74,72 +74,33 @@ namespace TordaBex.Tests
         public void TheFirstClickOnANewInvoicesTextCellOpensItsEditor()
         {
             using (var start = BehindLicence.Open("FENRIVIO"))
-            {
-                string pro = RentalClicksTests.NewProperty(), type = DatabaseStandIn.NewKey("T");
-                int lease = DatabaseStandIn.NewNumber(), tenant = DatabaseStandIn.NewNumber(), rent = DatabaseStandIn.NewNumber();
-                RentalClicksTests.S("insert into leaaddtype (leaadd_id, description) values (" + rent + ", 'Husleie " + rent + "')");
-                RentalClicksTests.S("insert into leatype (lea_type, description, leaadd_id) values ('" + type + "', 'Utleie', " + rent + ")");
-                RentalClicksTests.S("insert into ecorep (ecorep_id, rep_ident, name) values (" + tenant + ", 'R" + tenant + "', 'Leietaker " + tenant + "')");
-                RentalClicksTests.S("insert into lealease (lealease_id, lease_ident, description, lea_type, lea_status, leainv_type, leafreq_type, rent_start_date, rent_end_date, day_due) values (" + lease + ", 'K" + lease + "', 'Kontrakt " + lease + "', '" + type + "', 'A', 'F', 'M1', to_date('2026-01-01', 'YYYY-MM-DD'), to_date('2030-12-31', 'YYYY-MM-DD'), 1)");
-                RentalClicksTests.S("insert into leasepro (leasepro_id, lealease_id, pro_code, cost_year, pay_flag) values (" + DatabaseStandIn.NewNumber() + ", " + lease + ", '" + pro + "', 120000, -1)");
-                RentalClicksTests.S("insert into leaserep (leaserep_id, lealease_id, ecorep_id, pay_flag, contract_flag) values (" + DatabaseStandIn.NewNumber() + ", " + lease + ", " + tenant + ", -1, -1)");
-                try
+                Assert.Equal("2", StandInEditorsTests.InContract(start, g =>
                 {
-                    var main = (SeldaNex.ISYMain)start.Form;
-                    main.Show();
-                    User.Module(main, "Eiendommer");
-                    User.Node(main, "Alle eiendommer", pro);
-                    var card = All<QuadaNix.EiendomUI>(User.Explorer(main)).First(f => !f.IsDisposed);
-                    start.Answering<QuadaNix.cJTRibbonFormWindow, int>(f => All<QuadaNix.EiendomUI>(f).Any(), f =>
+                    var tabs = (DevExpress.XtraTab.XtraTabControl)Field<QuadaNix.cDetPanel>(All<QuadaNix.LeiekontraktUI>(g).First(), "pan_detpanel").PanTabControl;
+                    tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().First(p => p.Name == "FAKTURAHISTORIKK");
+                    var invoices = All<QuadaNix.Egenskapsbilder.FakturaHistorikk>(g).Single();
+                    var basis = (RentalModule.View.InvoiceList)invoices.GetType().GetProperty("InvoiceListOut", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(invoices);
+                    var view = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(basis, "gridControl1").MainView;
+                    Assert.Equal(0, view.DataRowCount);
+                    start.Answering<Form, int>(d => All<DevExpress.XtraEditors.SimpleButton>(d).Any(b => b.Text == "OK"), d =>
                     {
-                        var grid = Field<QuadaNix.cJTDetailGridControl>(All<QuadaNix.EiendomUI>(f).First(), "gridlease");
-                        User.Row(grid, "K" + lease);
-                        start.Answering<QuadaNix.cJTRibbonFormWindow, int>(g => All<QuadaNix.LeiekontraktUI>(g).Any(), g =>
-                        {
-                            var tabs = (DevExpress.XtraTab.XtraTabControl)Field<QuadaNix.cDetPanel>(All<QuadaNix.LeiekontraktUI>(g).First(), "pan_detpanel").PanTabControl;
-                            tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().First(p => p.Name == "FAKTURAHISTORIKK");
-                            var invoices = All<QuadaNix.Egenskapsbilder.FakturaHistorikk>(g).Single();
-                            var basis = (RentalModule.View.InvoiceList)invoices.GetType().GetProperty("InvoiceListOut", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(invoices);
-                            var view = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(basis, "gridControl1").MainView;
-                            Assert.Equal(0, view.DataRowCount);
-                            start.Answering<Form, int>(d => All<DevExpress.XtraEditors.SimpleButton>(d).Any(b => b.Text == "OK"), d =>
-                            {
-                                // (January to February.)
-                                if (d is QuadaNix.Dialogbilder.ChooseInvPeriod)
-                                    foreach (string period in new[] { "from", "to" })
-                                        Field<SeldaNex.cJTLookUpEdit>(d, "com_period_" + period).EditValue = period == "from" ? 1 : 2;
-                                User.Press(All<DevExpress.XtraEditors.SimpleButton>(d).First(b => b.Text == "OK"));
-                            }, () => { User.Tool(invoices.Controls.OfType<QuadaNix.cJTDevExToolStrip>().Single(), "GenerateInvoicingData"); return 0; });
-                            Assert.Equal(2, view.DataRowCount);
-                            var table = All<DataGridView>(basis).First(t => t.Parent is DevExpress.XtraGrid.GridControl);
-                            ClickCell(table, table.CurrentCell.RowIndex, table.CurrentCell.OwningColumn.HeaderText);
-                            Assert.True(table.IsCurrentCellInEditMode, "the cell's editor is not open");
-                            Assert.Same(table.CurrentCell.OwningColumn.Tag, view.FocusedColumn);
-                            table.CancelEdit();
-                            table.EndEdit();
-                            for (int row = 0; row < view.DataRowCount; row++)
-                                view.SetRowCellValue(row, "IsChecked", true);
-                            User.Tool(invoices.Controls.OfType<QuadaNix.cJTDevExToolStrip>().Single(), "Save");
-                            g.Close();
-                        }, () => start.Answering<Form, int>(h => h.GetType().Name == "MessageBoxForm", h => All<Button>(h).First(b => b.Text.Replace("&", "") == "Yes").PerformClick(),
-                            () => { User.Tool(grid, "Get"); return 0; }));
-                        f.Close();
-                    }, () => { User.Press(All<SeldaNex.cJTLinkLabel>(card).First()); return 0; });
-                    start.CloseDialogs();
-                    Assert.Equal("", string.Join(" | ", start.Prompts));
-                    Assert.Equal("2", RentalClicksTests.Q("select count(*) from leaout where lealease_id = " + lease + " and check_flag <> 0 and check_id is not null"));
-                }
-                finally
-                {
-                    RentalClicksTests.S("delete from leaoutdet where leaout_id in (select leaout_id from leaout where lealease_id = " + lease + ")");
-                    foreach (string table in new[] { "leaout", "leaserep", "leasepro", "lealease" })
-                        RentalClicksTests.S("delete from " + table + " where lealease_id = " + lease);
-                    RentalClicksTests.S("delete from leatype where lea_type = '" + type + "'");
-                    RentalClicksTests.S("delete from leaaddtype where leaadd_id = " + rent);
-                    RentalClicksTests.S("delete from ecorep where ecorep_id = " + tenant);
-                    RentalClicksTests.S("delete from pro where pro_code = '" + pro + "'");
-                }
-            }
+                        // (January to February.)
+                        if (d is QuadaNix.Dialogbilder.ChooseInvPeriod)
+                            foreach (string period in new[] { "from", "to" })
+                                Field<SeldaNex.cJTLookUpEdit>(d, "com_period_" + period).EditValue = period == "from" ? 1 : 2;
+                        User.Press(All<DevExpress.XtraEditors.SimpleButton>(d).First(b => b.Text == "OK"));
+                    }, () => { User.Tool(invoices.Controls.OfType<QuadaNix.cJTDevExToolStrip>().Single(), "GenerateInvoicingData"); return 0; });
+                    Assert.Equal(2, view.DataRowCount);
+                    var table = All<DataGridView>(basis).First(t => t.Parent is DevExpress.XtraGrid.GridControl);
+                    ClickCell(table, table.CurrentCell.RowIndex, table.CurrentCell.OwningColumn.HeaderText);
+                    Assert.True(table.IsCurrentCellInEditMode, "the cell's editor is not open");
+                    Assert.Same(table.CurrentCell.OwningColumn.Tag, view.FocusedColumn);
+                    table.CancelEdit();
+                    table.EndEdit();
+                    for (int row = 0; row < view.DataRowCount; row++)
+                        view.SetRowCellValue(row, "IsChecked", true);
+                    User.Tool(invoices.Controls.OfType<QuadaNix.cJTDevExToolStrip>().Single(), "Save");
+                }, "select count(*) from leaout where lealease_id = {0} and check_flag <> 0 and check_id is not null"));
         }
 
         /// <summary>
