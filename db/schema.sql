@@ -51,6 +51,12 @@ $$
 
 DELIMITER ;
 
+-- Oracle's own, which every user may call: the program's users (JT_HJELP, which each has) execute them.
+GRANT EXECUTE ON FUNCTION to_date TO JT_HJELP;
+GRANT EXECUTE ON FUNCTION to_number TO JT_HJELP;
+GRANT EXECUTE ON FUNCTION trunc TO JT_HJELP;
+GRANT EXECUTE ON PACKAGE BODY dbms_lob TO JT_HJELP;
+
 -- The primary keys of the tables (table_name in capitals, column_name in small letters, in key
 -- order), which the HelpClasses' InsertIntoTable/UpdateTable/DeleteFromTable read when the
 -- DataTable has none.

@@ -178,10 +178,10 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   # DatabaseProvider's TranslateCreateUser turns it).
   err=$(mariadb -N "$DB" -e "SELECT CONCAT('GRANT ', rettighet, CASE WHEN felt_navn = 'NULL' THEN '' ELSE CONCAT(' (', felt_navn, ')') END, ' ON ', CASE rettighet WHEN 'EXECUTE' THEN CONCAT(COALESCE((SELECT MAX(routine_type) FROM information_schema.routines WHERE routine_schema = DATABASE() AND routine_name = tabell_navn), 'PACKAGE BODY'), ' ') ELSE '' END, tabell_navn, ' TO ', rolle_navn, ';') FROM isy_roller_tabeller" | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
   [ -z "$err" ] || sed "s|^|db/start.sh: isy_roller_tabeller: |" <<<"$err" >&2
-  # The update job's grants on the sequences (UpdateSequences' OBJID_SEQ, CreateIDSequences'
-  # TABLE__TABLE_ID of isye_seq.txt) to JT_HJELP, select as DatabaseProvider's TranslateCreateUser
+  # The update job's grants on the sequences (jt_seq's, which UpdateSequences and CreateIDSequences
+  # give again as they make them) to JT_HJELP, select as DatabaseProvider's TranslateCreateUser
   # turns it: select, insert (MariaDB's next value of a sequence).
-  err=$(for s in OBJID_SEQ $(sed 's/.*/&__&_ID/' "$SCRIPTS/isye_seq.txt"); do echo "GRANT SELECT, INSERT ON $s TO JT_HJELP;"; done | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
+  err=$(for s in $(sed -n 's/^GRANT SELECT ON \(.*\) TO JT_HJELP;$/\1/p' "$SCRIPTS/jt_seq.sql"); do echo "GRANT SELECT, INSERT ON $s TO JT_HJELP;"; done | mariadb --force -u "$DB" -p"$DB" "$DB" 2>&1 >/dev/null) || true
   [ -z "$err" ] || sed "s|^|db/start.sh: sequences: |" <<<"$err" >&2
   # The stored files are named by the ids, which start again with the new database.
   find /var/lib/dravoria -mindepth 2 -delete

@@ -12,6 +12,10 @@ namespace CommonLibraries.DatabaseManager
         // Local variables
         protected bool isInTransaction = false;
         protected bool needsCommit = false;
+        // The rows sent in the open transaction, each with its state and (but a new row) its values
+        // before: the adapter takes a row as saved once its statement ran, also when the
+        // transaction is rolled back later (UnacceptSentRows).
+        private readonly System.Collections.Generic.List<object[]> sentRows = new System.Collections.Generic.List<object[]>();
 
         public DatabaseHandler DatabaseHandler { get; set; }
 
@@ -646,6 +650,7 @@ namespace CommonLibraries.DatabaseManager
                 {
                     transaction.Commit();
                     isInTransaction = false;
+                    sentRows.Clear();
                 }
                 needsCommit = false;
             }
@@ -711,6 +716,7 @@ namespace CommonLibraries.DatabaseManager
                     // If Rollback throws, the flag stays set and the connection is left open.
                     transaction.Rollback();
                     isInTransaction = false;
+                    UnacceptSentRows();
                 }
                 needsCommit = false;
             }
@@ -724,6 +730,63 @@ namespace CommonLibraries.DatabaseManager
                     conn.Close();
             }
             return databaseMessage;
+        }
+
+        /// <summary>
+        /// Send the rows through the adapter; inside a transaction each is noted first.
+        /// </summary>
+        private void SendRows(DataRow[] dataRows)
+        {
+            if (isInTransaction)
+            {
+                foreach (DataRow row in dataRows)
+                {
+                    object[] before = null;
+                    if (row.RowState != DataRowState.Added)
+                    {
+                        before = new object[row.Table.Columns.Count];
+                        for (int i = 0; i < before.Length; i++)
+                            before[i] = row[i, DataRowVersion.Original];
+                    }
+                    sentRows.Add(new object[] { row, row.RowState, before });
+                }
+            }
+            UpdateDataAdapter(dataRows);
+        }
+
+        /// <summary>
+        /// Put back as unsaved the rows the adapter took as saved in the transaction just rolled
+        /// back, the last sent first: a new row is new again, a changed row changed from its values
+        /// before, a deleted row deleted again. A row the adapter refused is left as it is.
+        /// </summary>
+        private void UnacceptSentRows()
+        {
+            for (int i = sentRows.Count - 1; i >= 0; i--)
+            {
+                DataRow row = (DataRow)sentRows[i][0];
+                DataRowState state = (DataRowState)sentRows[i][1];
+                object[] before = (object[])sentRows[i][2];
+                if (state == DataRowState.Added && row.RowState == DataRowState.Unchanged)
+                    row.SetAdded();
+                else if (state == DataRowState.Modified && row.RowState == DataRowState.Unchanged)
+                {
+                    object[] after = row.ItemArray;
+                    for (int c = 0; c < after.Length; c++)
+                        if (!Equals(after[c], before[c])) row[c] = before[c];
+                    row.AcceptChanges();
+                    for (int c = 0; c < after.Length; c++)
+                        if (!Equals(after[c], before[c])) row[c] = after[c];
+                    if (row.RowState == DataRowState.Unchanged)
+                        row.SetModified();
+                }
+                else if (state == DataRowState.Deleted && row.RowState == DataRowState.Detached)
+                {
+                    DataRow deleted = row.Table.Rows.Add(before);
+                    deleted.AcceptChanges();
+                    deleted.Delete();
+                }
+            }
+            sentRows.Clear();
         }
 
         /// <summary>
@@ -884,7 +947,7 @@ namespace CommonLibraries.DatabaseManager
             {
                 databaseMessage = "OK";
                 // Update table with changed data.
-                UpdateDataAdapter(dataTable.Select("", "", DataViewRowState.Deleted));
+                SendRows(dataTable.Select("", "", DataViewRowState.Deleted));
 
                 if (isInTransaction)
                     needsCommit = true;
@@ -911,7 +974,7 @@ namespace CommonLibraries.DatabaseManager
             {
                 databaseMessage = "OK";
                 // Update only changed rows
-                UpdateDataAdapter(dataTable.Select("", "", DataViewRowState.Added));
+                SendRows(dataTable.Select("", "", DataViewRowState.Added));
 
                 if (isInTransaction)
                     needsCommit = true;
@@ -938,7 +1001,7 @@ namespace CommonLibraries.DatabaseManager
             {
                 databaseMessage = "OK";
                 // Update only changed rows
-                UpdateDataAdapter(dataTable.Select("", "", DataViewRowState.ModifiedCurrent));
+                SendRows(dataTable.Select("", "", DataViewRowState.ModifiedCurrent));
 
                 if (isInTransaction)
                     needsCommit = true;
@@ -1950,7 +2013,7 @@ namespace CommonLibraries.DatabaseManager
             try
             {
                 // Update only inserted rows from the datatable
-                UpdateDataAdapter(dt.Select("", "", DataViewRowState.Added));
+                SendRows(dt.Select("", "", DataViewRowState.Added));
 
                 if (isInTransaction)
                     needsCommit = true;
@@ -1980,7 +2043,7 @@ namespace CommonLibraries.DatabaseManager
             try
             {
                 // Update only updated rows from the datatable
-                UpdateDataAdapter(dt.Select("", "", DataViewRowState.ModifiedCurrent));
+                SendRows(dt.Select("", "", DataViewRowState.ModifiedCurrent));
 
                 if (isInTransaction)
                     needsCommit = true;
@@ -2008,7 +2071,7 @@ namespace CommonLibraries.DatabaseManager
             try
             {
                 // Update only deleted rows from the datatable
-                UpdateDataAdapter(dt.Select("", "", DataViewRowState.Deleted));
+                SendRows(dt.Select("", "", DataViewRowState.Deleted));
 
                 if (isInTransaction)
                     needsCommit = true;

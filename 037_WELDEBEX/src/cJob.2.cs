@@ -508,7 +508,7 @@ namespace WELDEBEX
 					if (s_ret != "OK")
 						throw new cDBException(s_ret);
 					if (jtnode.NodeDate > DateTime.MinValue)
-						job.ds_object.Tables[s_table].Rows[0]["plan_dato"] = jtnode.NodeDate;
+						job.ds_object.Tables[s_table].Rows[0]["forf_dato"] = job.ds_object.Tables[s_table].Rows[0]["plan_dato"] = jtnode.NodeDate;
 				}
 				else
 				{
@@ -557,8 +557,7 @@ namespace WELDEBEX
 					throw new cDBException(s_ret);
 				if (b_newjob)
 				{
-					// As AutoPlanning: the new job's own plan row, in place of the plan row it was made from.
-					cJobPlan.GenerateJobPlanJob(conn, job.ObjectID);
+					// As AutoPlanning: the new job's own plan row (made by its Save), in place of the plan row it was made from.
 					int i_rows = 0;
 					conn.NewDeleteCommand("delete from t100jobbplan where (status_k = 'B' or status_k = 'F') and js_objectid = ? and js_teller = ?");
 					conn.NewParameterValue("Delete", "js_objectid", "int", 0, cFunctions.ObjectIdToInt(dr["js_objectid"]));

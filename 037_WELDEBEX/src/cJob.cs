@@ -437,6 +437,8 @@ namespace WELDEBEX
 				s_ret = new cRelTables(activeconn).Save_t161tilstander_verdi_update(ref ds_object, JobDate());
 			if (s_ret == "OK" && b_changed && cStartData.NORLALIXAgresso)
 				s_ret = SendToAgresso(b_new ? "nyordre" : "endreordre");
+			if (s_ret == "OK" && b_changed)
+				cJobPlan.GenerateJobPlanJob(activeconn, ObjectID);
 			return s_ret;
 		}
 

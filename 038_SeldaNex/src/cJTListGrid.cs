@@ -2165,8 +2165,9 @@ namespace SeldaNex
                             b_deleteseveral = false;
                         }
 						// The navigate handler is attached once per item window, and
-						// b_navigateadded guards against adding it twice.
-						if (cJTEvent.FormWindow != null && !b_navigateadded)
+						// b_navigateadded guards against adding it twice. A window that is no
+						// longer shown (closed, or a dialog done) would never send its "Exit".
+						if (cJTEvent.FormWindow != null && cJTEvent.FormWindow.Visible && !b_navigateadded)
 						{
 							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += new EventHandler(cJTListGrid_jtnavigate);
 							b_navigateadded = true;

@@ -18,7 +18,7 @@ namespace TordaBex.Tests
 
         // Konfigurasjon → Kvalifikasjoner clicked, the question to save the form left answered Yes
         // (refused again), then the ribbon's Lagre there (which commits): the prompts of that Lagre.
-        static string LaterSaveInCourses(BehindLicence start)
+        internal static string LaterSaveInCourses(BehindLicence start)
         {
             var main = (SeldaNex.ISYMain)start.Form;
             start.Answering<Form, object>(f => f.GetType().Name == "MessageBoxForm" && All<Button>(f).Any(b => b.Text.Replace("&", "") == "Yes"), f => All<Button>(f).First(b => b.Text.Replace("&", "") == "Yes").PerformClick(),

@@ -23,7 +23,7 @@ namespace TordaBex.Tests
         }
 
         // The grid's Slett on its focused row, its question answered Yes.
-        static void Delete(BehindLicence start, QuadaNix.cJTDetailGridControl grid)
+        internal static void Delete(BehindLicence start, QuadaNix.cJTDetailGridControl grid)
         {
             start.Answering<Form, object>(f => f.GetType().Name == "MessageBoxForm", f => All<Button>(f).First(b => b.DialogResult == DialogResult.Yes || b.DialogResult == DialogResult.OK).PerformClick(),
                 () => { User.Tool(grid, "Delete"); return null; });

@@ -105,7 +105,9 @@ namespace TordaBex.Tests
                     Assert.Equal("", string.Join(" | ", start.Prompts));
                     window.Close();
                     User.Click(main, "Get");
-                    Assert.Equal("Les", Convert.ToString(All<DevExpress.XtraEditors.BaseEdit>(User.Window()).Single(c => c.Name == "combo_utstyr").EditValue));
+                    window = User.Window();
+                    Assert.Equal("Les", Convert.ToString(All<DevExpress.XtraEditors.BaseEdit>(window).Single(c => c.Name == "combo_utstyr").EditValue));
+                    window.Close();
                 }
                 Assert.Equal("Les", Text("select utstyr from t11bruker where brukerid = '" + user + "'"));
                 Assert.Equal("JT_HJELP JT_TAB_KODER_S JT_TAB_UTSTYR_S", Text("select group_concat(granted_role order by granted_role separator ' ') from dba_role_privs where grantee = '" + user + "'"));

@@ -1040,6 +1040,7 @@ namespace QuadaNix
                     }
                     if (s_status != "OK")
                     {
+                        activeconn.Rollback();
                         b_ok = false;
                         cUserMessage.ShowMessage(s_status);
                     }

@@ -2136,8 +2136,9 @@ namespace QuadaNix
 						}
 
 						// The navigate handler is added only once, and b_navigateadded tracks
-						// that. "Exit" and RemoveNavigateHandler reset it.
-						if (cJTEvent.FormWindow != null && !b_navigateadded)
+						// that. "Exit" and RemoveNavigateHandler reset it, so it goes only to a
+						// window still shown (a closed one, or a dialog done, sends no "Exit").
+						if (cJTEvent.FormWindow != null && cJTEvent.FormWindow.Visible && !b_navigateadded)
 						{
 							((cObjectWindow)cJTEvent.FormWindow).jtnavigate += new EventHandler(this.cJTListGrid_jtnavigate);
 							b_navigateadded = true;

@@ -159,6 +159,7 @@ namespace QuadaNix
                 // dbval_object.Save returns "OK" on success and a message for the user otherwise.
                 if (s_backmess != "OK")
                 {
+                    formactiveconn.Rollback();
                     bret = false;
                     cUserMessage.ShowMessage(s_backmess);
                 }

@@ -560,7 +560,7 @@ namespace QuadaNix
             {
                 this.Close();
             }
-            else if (eargs.EventType == "Print")
+            else if (eargs.EventType == "Print" && eargs.EventParameter == null)
             {
                 if (listrep != null)
                 {                    

@@ -71,7 +71,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         private void OnEditorLeave(object sender, EventArgs e) { CloseInplaceEditor(true); }
 
-        /// <summary>Closes the editor; with post, validates its value and writes it to the row.</summary>
+        /// <summary>Closes the editor; with post, validates its value and writes it to the row when it changed.</summary>
         private bool CloseInplaceEditor(bool post)
         {
             BaseEdit editor = activeEditor;
@@ -90,7 +90,8 @@ namespace DevExpress.XtraGrid.Views.Base
                         if (ie.ExceptionMode == ExceptionMode.DisplayError || ie.ExceptionMode == ExceptionMode.ThrowException) return false;
                         post = false;
                     }
-                    else SetRowCellValue(editRow, editColumn, v.Value);
+                    // (A value left as it was is not posted: the row stays unchanged.)
+                    else if (!Equals(v.Value, GetRowCellValue(editRow, editColumn))) SetRowCellValue(editRow, editColumn, v.Value);
                 }
                 activeEditor = null;
                 editor.KeyDown -= OnEditorKeyDown;
