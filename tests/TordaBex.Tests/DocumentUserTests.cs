@@ -32,7 +32,9 @@ namespace TordaBex.Tests
                 RoleGrantsTests.NewUser(user, null, "dokument", "Skriv", "lookup_media", "Skriv");
                 RoleGrantsTests.AsUser(user, (start, main) =>
                 {
-                    JTLib.cStartData.ImageDBPath = FDVLib.cStartData.ImageDBPath = JTLib.cStartData.DocumentDBPath = FDVLib.cStartData.DocumentDBPath = folder + "/";
+                    // (Apart, as the setup's: both stores name their files by their own sequence.)
+                    JTLib.cStartData.ImageDBPath = FDVLib.cStartData.ImageDBPath = Directory.CreateDirectory(Path.Combine(folder, "images")).FullName + "/";
+                    JTLib.cStartData.DocumentDBPath = FDVLib.cStartData.DocumentDBPath = Directory.CreateDirectory(Path.Combine(folder, "documents")).FullName + "/";
                     for (int i = 0; i < commands.Length; i++)
                     {
                         string file = Path.Combine(folder, titles[i] + ".png");

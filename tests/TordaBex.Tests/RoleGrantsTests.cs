@@ -62,12 +62,12 @@ namespace TordaBex.Tests
             }
         }
 
-        /// <summary>Logged on as <paramref name="user"/>: runs <paramref name="work"/>; the tree's SQL of its log-on forgotten after.</summary>
-        internal static void AsUser(string user, Action<BehindLicence, SeldaNex.ISYMain> work)
+        /// <summary>Logged on as <paramref name="user"/> (in <paramref name="appType"/>): runs <paramref name="work"/>; the tree's SQL of its log-on forgotten after.</summary>
+        internal static void AsUser(string user, Action<BehindLicence, SeldaNex.ISYMain> work, string appType = "FENRIVIO")
         {
             try
             {
-                using (var start = BehindLicence.Open("FENRIVIO", "Username=" + user, "Password=" + Password))
+                using (var start = BehindLicence.Open(appType, "Username=" + user, "Password=" + Password))
                     work(start, (SeldaNex.ISYMain)start.Form);
             }
             finally
@@ -78,7 +78,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>Equipment of its own (level 1 of the plant, area code <paramref name="code"/>), the area given to <paramref name="user"/> with <paramref name="privilege"/>, and a work order on it.</summary>
-        static int NewArea(string user, string privilege, string code, string name, string order)
+        internal static int NewArea(string user, string privilege, string code, string name, string order)
         {
             int objid = DatabaseStandIn.NewNumber();
             Root("insert into utstyr (objid, parent_objid, navn, kategori, nivaa, k1, k2, k3, k4, k5, k6, k7, k8, k9, k10, individoppf, timestamp) values (" + objid + ", 50, '" + name + "', 'U', 1, '" + code + "', '.', '.', '.', '.', '.', '.', '.', '.', '.', 'N', 1);" +
@@ -87,7 +87,7 @@ namespace TordaBex.Tests
             return objid;
         }
 
-        static void Remove(string user, string code)
+        internal static void Remove(string user, string code)
         {
             Root("delete from t24jobb_historikk where objid in (select objid from utstyr where k1 = '" + code + "'); delete from t243individ where funksjon_objectid in (select objid from utstyr where k1 = '" + code + "'); delete from utstyr where k1 = '" + code + "'; delete from t122bruk_o where brukerid = '" + user + "'; delete from t11bruker where brukerid = '" + user + "'; drop user if exists '" + user + "'@'%'; drop role if exists '" + user + "';");
         }

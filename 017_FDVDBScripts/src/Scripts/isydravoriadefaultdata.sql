@@ -1116,6 +1116,13 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T160TILSTANDER', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T161TILSTANDER_VERDI', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T246JS_TILSTANDER', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T100JOBBPLAN', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'JTPRIORITET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T123OMSTENDIGHET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'NOOFHOURSJOB', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T124ARSAK', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'T112DOK_PROSJEKT', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_S', 'ISY_UTIL', 'NULL', 'EXECUTE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T24JOBB_HISTORIKK', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T121FEILJOB', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T264KVITTSKJEMA', 'NULL', 'SELECT', 'J');
@@ -1129,16 +1136,31 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T160TILSTANDER', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T161TILSTANDER_VERDI', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T246JS_TILSTANDER', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T100JOBBPLAN', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'JTPRIORITET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T123OMSTENDIGHET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'NOOFHOURSJOB', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T124ARSAK', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T112DOK_PROSJEKT', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'JOBBPLAN_VIEW_T', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'JOBBPLAN_VIEW_JT', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'ISY_UTIL', 'NULL', 'EXECUTE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T24JOBB_HISTORIKK', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T264KVITTSKJEMA', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T262KVITTSKJEMA_VERDI', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T219PERSON_TIMER', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T161TILSTANDER_VERDI', 'NULL', 'INSERT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T100JOBBPLAN', 'NULL', 'INSERT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'JOBBPLANDATOER', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T24JOBB_HISTORIKK', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T264KVITTSKJEMA', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T262KVITTSKJEMA_VERDI', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T219PERSON_TIMER', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T161TILSTANDER_VERDI', 'NULL', 'UPDATE', 'J');
+-- (The work-order roles' _IU deletes too: an order's save makes its row of the job plan again, through
+-- jobbplandatoer: GenJobbPlan.GenererForJobb.)
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'T100JOBBPLAN', 'NULL', 'DELETE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_IU', 'JOBBPLANDATOER', 'NULL', 'DELETE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T24JOBB_HISTORIKK', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T121FEILJOB', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T264KVITTSKJEMA', 'NULL', 'SELECT', 'J');
@@ -1152,11 +1174,22 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T160TILSTANDER', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T161TILSTANDER_VERDI', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T246JS_TILSTANDER', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T100JOBBPLAN', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'JTPRIORITET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T123OMSTENDIGHET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'NOOFHOURSJOB', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T124ARSAK', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T112DOK_PROSJEKT', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'JOBBPLAN_VIEW_T', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'JOBBPLAN_VIEW_JT', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'ISY_UTIL', 'NULL', 'EXECUTE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T24JOBB_HISTORIKK', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T264KVITTSKJEMA', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T262KVITTSKJEMA_VERDI', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T219PERSON_TIMER', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T161TILSTANDER_VERDI', 'NULL', 'INSERT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T100JOBBPLAN', 'NULL', 'INSERT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'JOBBPLANDATOER', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T24JOBB_HISTORIKK', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T264KVITTSKJEMA', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T262KVITTSKJEMA_VERDI', 'NULL', 'UPDATE', 'J');
@@ -1167,6 +1200,8 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T262KVITTSKJEMA_VERDI', 'NULL', 'DELETE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T219PERSON_TIMER', 'NULL', 'DELETE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T161TILSTANDER_VERDI', 'NULL', 'DELETE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'T100JOBBPLAN', 'NULL', 'DELETE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBORDRE_D', 'JOBBPLANDATOER', 'NULL', 'DELETE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBSPES_S', 'T29JOBB_SPESIFIKASJON', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBSPES_S', 'T100JOBBPLAN', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_TAB_JOBBSPES_S', 'T24JOBB_HISTORIKK', 'NULL', 'SELECT', 'J');
@@ -1861,6 +1896,11 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'T181RCM_RISIKOKAR', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'T182RCM_BESLTRE', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'T233ANALYSEKATEGORI', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'JTPRIORITET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'T123OMSTENDIGHET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'NOOFHOURSJOB', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'T124ARSAK', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_INNSYN', 'ISY_UTIL', 'NULL', 'EXECUTE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'UTSTYR', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T243INDIVID', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T137UTS_TEKN', 'NULL', 'SELECT', 'J');
@@ -2147,6 +2187,13 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T181RCM_RISIKOKAR', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T182RCM_BESLTRE', 'NULL', 'SELECT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T233ANALYSEKATEGORI', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'JTPRIORITET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T123OMSTENDIGHET', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'NOOFHOURSJOB', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T124ARSAK', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'JOBBPLAN_VIEW_T', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'JOBBPLAN_VIEW_JT', 'NULL', 'SELECT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'ISY_UTIL', 'NULL', 'EXECUTE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'OBJGRP', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'OBJGRPTYPE', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T23JOBB_KATEGORI', 'NULL', 'INSERT', 'J');
@@ -2155,6 +2202,7 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T158MALETYPE_VERDI', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T159TILSTANDSPARAM', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T146PERSON', 'NULL', 'INSERT', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'JOBBPLANDATOER', 'NULL', 'INSERT', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'OBJGRP', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'OBJGRPTYPE', 'NULL', 'UPDATE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T23JOBB_KATEGORI', 'NULL', 'UPDATE', 'J');
@@ -2171,6 +2219,7 @@ insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, 
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T158MALETYPE_VERDI', 'NULL', 'DELETE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T159TILSTANDSPARAM', 'NULL', 'DELETE', 'J');
 insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'T146PERSON', 'NULL', 'DELETE', 'J');
+insert into isy_roller_tabeller (rolle_navn, tabell_navn, felt_navn, rettighet, standard) values ('JT_SUPER_ADM', 'JOBBPLANDATOER', 'NULL', 'DELETE', 'J');
 -- Issue 58: the captions and columns of the lists that still fell back to the raw column names: Kunder's lists (FOLDER) of
 -- the customer types (ECOREPTYPEROOT) and of a type's customers (ECOREPTYPE), an order's article pick (Legg til artikkel, ART_U)
 -- and the voucher search's result (Bilag, Avansert søk: BILAG).
