@@ -41,8 +41,10 @@ namespace TordaBex.Tests
                     var header = table.GetCellDisplayRectangle(table.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, -1, false);
                     typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(table, new object[] { new MouseEventArgs(MouseButtons.Right, 1, header.X + 5, header.Y + 5, 0) });
                     var save = menu.Items.Cast<DevExpress.Utils.Menu.DXMenuItem>().Single(i => i.Caption == FDVLib.cJTApplicationText.GetUserMessage("SAVEQRY"));
+                    // (The item of the menu shown, the one that takes the keys, which its click closes.)
+                    var shown = (ToolStripDropDown)typeof(Application).GetField("keyboard_capture", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
                     start.Answering<QuadaNix.cJTInputBox, object>(b => true, b => { b.InputValue = name; WindowParts.Field<Button>(b, "btn_ok").PerformClick(); },
-                        () => typeof(DevExpress.Utils.Menu.DXMenuItem).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(save, null));
+                        () => { shown.Items.Cast<ToolStripItem>().Single(i => i.Text == save.Caption).PerformClick(); return null; });
 
                     var saved = WindowParts.All<SeldaNex.cJTListGrid>(User.Module(main, "Lagrede søk").ControlContainer).First();
                     User.Link(saved, name, "navn");
