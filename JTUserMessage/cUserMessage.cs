@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using JTDBConn;
 using Microsoft.VisualBasic;
@@ -82,7 +83,10 @@ namespace JTUserMessage
             {
                 return;
             }
-            MessageBox.Show(s_message, s_caption, MessageBoxButtons.OK, icon);
+            // Windows gives a message box without owner the active window, so one shown while a
+            // window stays on top (the "Henter data ..." box of a window's loading) stands above it;
+            // Mono gives it the main window, under that box: it is given the window on top.
+            MessageBox.Show(Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.TopMost), s_message, s_caption, MessageBoxButtons.OK, icon);
         }
     }
 }

@@ -1217,6 +1217,8 @@ namespace WELDEBEX
 		/// child rows are gone before their parent. Updates and inserts then run main table first,
 		/// so detail rows can reference it. Errors come back as message text. AcceptChanges runs
 		/// only at the end of a save that went through; a failed one keeps its pending changes.
+		/// Afterwards the property objects written take their place in the object hierarchy
+		/// (FDVSQL's ObjektHierarki), as FDVSQL's save does.
 		/// </summary>
 		public override string Save()
 		{
@@ -1225,6 +1227,7 @@ namespace WELDEBEX
 			{
 				DataTable dt_main = ds_object.Tables[s_isy_dstablename];
                 List<string> al_maintabpkfields = FindPKFields(dt_main.TableName);
+				object cDVobjects = null;
 
 				if (dt_main.Rows.Count > 0)
 				{
@@ -1244,6 +1247,7 @@ namespace WELDEBEX
 							{
 								DataTable dt_del_local = ds_object.Tables[o_keys.ToString()];
                                 List<string> l_keylocal = FindPKFields(dt_del_local.TableName);
+                                FDVSQL.ObjektHierarki.AddChangedDVObjects(ref cDVobjects, dt_del_local.TableName, ds_object, "D");
 
                                 s_return = JTLib.HelpClasses.DeleteFromTable(ds_object, dt_del_local.TableName,
                                     ((ISYTableDef)ht_tables[o_keys]).s_table_dbname, 
@@ -1256,6 +1260,7 @@ namespace WELDEBEX
 						}	
 					}
 	
+					FDVSQL.ObjektHierarki.AddChangedDVObjects(ref cDVobjects, s_isy_dstablename, ds_object, "D");
 					s_return =  JTLib.HelpClasses.DeleteFromTable(ds_object, s_isy_dstablename, s_isytablename,
 						al_maintabpkfields,
 						((ISYTableDef)this.ht_tables[s_isy_dstablename]).l_dsp_felter);
@@ -1292,6 +1297,7 @@ namespace WELDEBEX
 							}
 						}
 
+						FDVSQL.ObjektHierarki.AddChangedDVObjects(ref cDVobjects, s_isy_dstablename, ds_object, "U");
 						s_return =  JTLib.HelpClasses.UpdateTable(ds_object, s_isy_dstablename, s_isytablename, 
 							al_maintabpkfields, 
 							((ISYTableDef)this.ht_tables[s_isy_dstablename]).l_dsp_felter);
@@ -1324,6 +1330,7 @@ namespace WELDEBEX
 									}
 								}
 
+                                FDVSQL.ObjektHierarki.AddChangedDVObjects(ref cDVobjects, dt_loc.TableName, ds_object, "U");
                                 s_return = JTLib.HelpClasses.UpdateTable(
 									ds_object, dt_loc.TableName,
                                     ((ISYTableDef)this.ht_tables[o_keys]).s_table_dbname, 
@@ -1360,6 +1367,7 @@ namespace WELDEBEX
                         }
                     }
 
+					FDVSQL.ObjektHierarki.AddChangedDVObjects(ref cDVobjects, s_isy_dstablename, ds_object, "I");
 					s_return = JTLib.HelpClasses.InsertIntoTable(ds_object, s_isy_dstablename, s_isytablename, 
 						al_maintabpkfields, 
 						((ISYTableDef)this.ht_tables[s_isy_dstablename]).l_dsp_felter);
@@ -1391,6 +1399,7 @@ namespace WELDEBEX
 								}
 
                                 List<string> l_keylocal = FindPKFields(dt_loc.TableName);
+                                FDVSQL.ObjektHierarki.AddChangedDVObjects(ref cDVobjects, dt_loc.TableName, ds_object, "I");
 
                                 s_return = JTLib.HelpClasses.InsertIntoTable(ds_object, dt_loc.TableName,
                                     ((ISYTableDef)this.ht_tables[o_keys]).s_table_dbname, 
@@ -1413,6 +1422,8 @@ namespace WELDEBEX
                     }
 				}
 				ds_object.AcceptChanges();
+				if (cDVobjects != null)
+					new FDVSQL.ObjektHierarki().UpdateChangedObjects(cDVobjects);
             }
 			catch(cDBException dbex)
 			{

@@ -184,7 +184,7 @@ namespace WELDEBEX
                 }
                 s_nodecode = objectid.ToString(CultureInfo.InvariantCulture);
 
-                res = activeconn.GetDataSet(ref ds_object, "t146person", "select firma_k, person_k, person_t, fodt_dato, ansatt_dato, sluttet_dato, adr_t1, adr_t2, adr_t3, adr_t4, stilling, paaror1_navn, paaror1_rel, paaror1_adr_t1,  paaror1_adr_t2, paaror1_adr_t3, paaror1_adr_t4, paaror1_telefon, paaror1_mobil, paaror2_navn, paaror2_rel, paaror2_adr_t1, paaror2_adr_t2, paaror2_adr_t3, paaror2_adr_t4, paaror2_telefon, paaror2_mobil, merknad, objectid, mailbox from t146person where objectid = " + s_nodecode);
+                res = activeconn.GetDataSet(ref ds_object, "t146person", "select firma_k, person_k, person_t, fodt_dato, ansatt_dato, sluttet_dato, dir_tlf, mobil_tlf, adr_t1, adr_t2, adr_t3, adr_t4, stilling, paaror1_navn, paaror1_rel, paaror1_adr_t1,  paaror1_adr_t2, paaror1_adr_t3, paaror1_adr_t4, paaror1_telefon, paaror1_mobil, paaror2_navn, paaror2_rel, paaror2_adr_t1, paaror2_adr_t2, paaror2_adr_t3, paaror2_adr_t4, paaror2_telefon, paaror2_mobil, merknad, objectid, mailbox from t146person where objectid = " + s_nodecode);
                 // The connection reports errors as message text rather than throwing, so every
                 // call compares against "OK" and converts the text to cDBException.
                 if ((res != "OK"))

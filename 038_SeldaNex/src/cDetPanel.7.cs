@@ -328,8 +328,9 @@ namespace SeldaNex
 		protected override void Dispose( bool disposing )
 		{
 			// Panels held in the cache skip all cleanup here, including base.Dispose, so their
-			// controls and data stay usable for reuse.
-			if (!this.b_keep)
+			// controls and data stay usable for reuse; so does one on the finalizer's thread
+			// (disposing false), whose grids and editors are left to their own finalizers.
+			if (disposing && !this.b_keep)
 		   {
 			   this.ReleaseSubForms();
 			   if (this.a_detgrids != null && this.a_detgrids.Count > 0)

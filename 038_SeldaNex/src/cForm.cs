@@ -2730,14 +2730,15 @@ namespace SeldaNex
 		/// <summary>
 		/// Must run before base.Dispose. The panel is cached or disposed first so it is not
 		/// disposed together with this control's children. dbval_object is kept when b_reusedbval
-		/// marks it as shared.
+		/// marks it as shared. On the finalizer's thread (disposing false) the panel, the data
+		/// object, the menu and the node are left to their own finalizers.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (txb_lov != null)
 				txb_lov.ButtonClick -= new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(txb_lov_ButtonClick);
 
-			if (pan_detpanel != null && pan_detpanel.ListGrids != null)
+			if (disposing && pan_detpanel != null && pan_detpanel.ListGrids != null)
 			{
 				for (int ii = 0; ii < pan_detpanel.ListGrids.Count; ii++)
 				{
@@ -2749,12 +2750,12 @@ namespace SeldaNex
 				}
 			}
 
-			if (pan_detpanel != null)
+			if (disposing && pan_detpanel != null)
 			{
 				SaveToCache();
 			}
 			
-			if (!b_reusedbval)
+			if (disposing && !b_reusedbval)
 			{
 				if (dbval_object != null)
 				{
@@ -2765,13 +2766,13 @@ namespace SeldaNex
 			formactiveconn = null;
 
 			mainctl = null;
-			if (mnu_rtf != null)
+			if (disposing && mnu_rtf != null)
 			{
 				mnu_rtf.Dispose();
 				mnu_rtf = null;
 			}
 
-			if (callingnode != null)
+			if (disposing && callingnode != null)
 			{
 				callingnode.Dispose();
 				callingnode = null;

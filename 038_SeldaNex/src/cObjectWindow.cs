@@ -675,14 +675,15 @@ namespace SeldaNex
 
         /// <summary>
         /// The handlers are removed before disposing so the toolbar and form no longer hold a
-        /// reference back to this window.
+        /// reference back to this window. On the finalizer's thread (disposing false) the form is
+        /// left to its own finalizer.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (det_tstr != null)
                 det_tstr.ItemClicked -= new System.EventHandler(this.det_tstr_ItemClicked);
 
-            if (ctl_form != null)
+            if (disposing && ctl_form != null)
             {
                 ctl_form.jtformupdated -= new System.EventHandler(this.ctl_form_jtformupdated);
                 ctl_form.Dispose();

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.Linq;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
 using Xunit;
 
 using static TordaBex.Tests.ReportAdminClicksTests;
@@ -9,7 +11,8 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// Issue 63: a user made in Administrasjon → Brukere with Skrive on Jobbspesifikasjon (and Lese
-    /// on Arbeidsordre) sets itself as a job specification's Ansvarlig in its window, generates
+    /// on Arbeidsordre), tied to its person in Koder → Personell (issue 67: the column Bruker),
+    /// sets itself as a job specification's Ansvarlig in its window, generates
     /// the specification's job plan (Jobbplan, Jobbspesifikasjoner, Generer jobbplan) and finds its
     /// rows in Mine arbeidsordre (ShowMyWorkOrders): the generation goes through jobbplandatoer
     /// and the plan's views by the specification roles' grants.
@@ -25,11 +28,25 @@ namespace TordaBex.Tests
             try
             {
                 int objid = RoleGrantsTests.NewArea(user, "Skriv", code, DatabaseStandIn.NewKey("PUMPE ").ToUpper(), DatabaseStandIn.NewKey("AO ").ToUpper());
-                // (The user's person, whose name is the user's in the plan, as the log-on reads it; a weekly specification on the area's equipment.)
-                DatabaseStandIn.Insert(WorkOrderClicksTests.Conn, "t146person", "firma_k", "varchar2", "INTERN", "person_k", "varchar2", user, "person_t", "varchar2", person, "brukerid", "varchar2", user, "objectid", "int", DatabaseStandIn.NewNumber());
+                RoleGrantsTests.NewUser(user, null, "jobspes", "Skriv", "jobordre", "Les");
+                // (The user's person made in Koder → Personell, the user chosen in its column Bruker:
+                // its name is the user's in the plan, as the log-on reads it.)
+                using (var admin = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)admin.Form;
+                    User.Module(main, "Administrasjon");
+                    User.Node(main, "Koder", "Personell");
+                    var persons = WindowParts.All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).First(g => g.MainView is ColumnView && ((ColumnView)g.MainView).Columns["epost"] != null);
+                    var view = (ColumnView)persons.MainView;
+                    Assert.Contains("brukerid", view.Columns.Cast<GridColumn>().Where(c => c.Visible).Select(c => c.FieldName));
+                    User.Tool(persons, "New");
+                    TypeInRow(persons, view.FocusedRowHandle, "person_k", user, "person_t", person, "brukerid", user);
+                    User.Click(main, "Save");
+                    Assert.True(admin.Prompts.Count == 0, string.Join(" | ", admin.Prompts));
+                }
+                // (A weekly specification on the area's equipment.)
                 DatabaseStandIn.Insert(WorkOrderClicksTests.Conn, "t29jobb_spesifikasjon", "objectid", "int", spec, "objid", "int", objid, "jobbspes_k", "varchar2", heading.Substring(heading.Length - 6),
                     "ovskrift", "varchar2", heading, "styringstype", "varchar2", "1", "tidant_forf", "int", 1, "hvatid_forf", "varchar2", "UKE", "forfdato", "date", DateTime.Today.AddDays(4), "varighet", "int", 1);
-                RoleGrantsTests.NewUser(user, null, "jobspes", "Skriv", "jobordre", "Les");
                 RoleGrantsTests.AsUser(user, (start, main) =>
                 {
                     User.Module(main, "Jobbplan");

@@ -296,7 +296,7 @@ namespace TordaBex.Tests
         /// </summary>
         [Theory]
         [InlineData("ShowWO", "insert into t100jobbplan (objectid, objid, jobbnavn, forfdato, systemstatus, status_k, k1, k2, k3) select ?, objid, navn, sysdate, 'P', 'A', k1, k2, k3 from utstyr where objid = ?")]
-        [InlineData("ShowHist", "insert into t24jobb_historikk (objectid, objid, kategori, navn, status_k, utfort_dato) select ?, objid, 'J', navn, 'U', sysdate from utstyr where objid = ?")]
+        [InlineData("ShowHist", "insert into t24jobb_historikk (objectid, objid, kategori, navn, status_k, ferdig_dato) select ?, objid, 'J', navn, 'U', sysdate from utstyr where objid = ?")]
         [InlineData("ShowDefectList", "insert into t119feil (objectid, objid, navn, status, dato) select ?, objid, navn, 'R', sysdate from utstyr where objid = ?")]
         [InlineData("ShowAOSList", "insert into t29jobb_spesifikasjon (objectid, objid, jobbspes_k, ovskrift, status) select ?, objid, navn, navn, 'A' from utstyr where objid = ?")]
         public void ShowListsListTheEquipmentsRows(string mode, string insert)
