@@ -4,6 +4,7 @@ using Xunit;
 
 using static TordaBex.Tests.WindowParts;
 using static TordaBex.Tests.WorkOrderClicksTests;
+using static TordaBex.Tests.ReportAdminClicksTests;
 
 namespace TordaBex.Tests
 {
@@ -13,10 +14,6 @@ namespace TordaBex.Tests
     /// </summary>
     public class ChecklistFormTests
     {
-        static void Root(string sql) => ReportAdminClicksTests.Root(sql);
-
-        static string Text(string sql) => ReportAdminClicksTests.Text(sql);
-
         /// <summary>
         /// Koder → Sjekklister: a form added with the forms' grid's Ny, typed and saved, and a
         /// point added under it with the points' grid's Ny and saved; the equipment's Ny sjekkliste
@@ -37,11 +34,11 @@ namespace TordaBex.Tests
                     var form = Field<Control>(All<QuadaNix.cJTAdminPanel>(User.Explorer(main)).Single(), "pan_detail").Controls.Cast<Control>().Single(c => c.GetType().Name == "cCodeForm" && !c.IsDisposed);
                     QuadaNix.cJTDetailGridControl forms = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master"), points = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_detail");
                     User.Tool(forms, "NewRel");
-                    ReportAdminClicksTests.TypeInRow(forms, ((DevExpress.XtraGrid.Views.Base.ColumnView)forms.MainView).FocusedRowHandle, "kategori", category, "ledetekst_no", "Sjekkliste " + category, "skjematype", "REP");
+                    TypeInRow(forms, ((DevExpress.XtraGrid.Views.Base.ColumnView)forms.MainView).FocusedRowHandle, "kategori", category, "ledetekst_no", "Sjekkliste " + category, "skjematype", "REP");
                     User.Click(main, "Save");
                     User.Row(forms, category);
                     User.Tool(points, "NewRel");
-                    ReportAdminClicksTests.TypeInRow(points, ((DevExpress.XtraGrid.Views.Base.ColumnView)points.MainView).FocusedRowHandle, "indeks", "1", "kvittype", "Tekst", "ledetekst_no", "Punkt " + category);
+                    TypeInRow(points, ((DevExpress.XtraGrid.Views.Base.ColumnView)points.MainView).FocusedRowHandle, "indeks", "1", "kvittype", "Tekst", "ledetekst_no", "Punkt " + category);
                     User.Click(main, "Save");
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
 

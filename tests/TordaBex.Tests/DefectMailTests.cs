@@ -12,6 +12,13 @@ namespace TordaBex.Tests
     /// </summary>
     public class DefectMailTests
     {
+        /// <summary>Koder → Personell (in Administrasjon): its grid of persons.</summary>
+        internal static QuadaNix.cJTDetailGridControl Persons(SeldaNex.ISYMain main)
+        {
+            User.Node(main, "Koder", "Personell");
+            return All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).First(g => g.MainView is DevExpress.XtraGrid.Views.Base.ColumnView && ((DevExpress.XtraGrid.Views.Base.ColumnView)g.MainView).Columns["epost"] != null);
+        }
+
         [Fact]
         public void AUserSetsUpTheDefectMailAndSendsIt()
         {
@@ -37,8 +44,7 @@ namespace TordaBex.Tests
                 User.Click(main, "Save");
                 Assert.Empty(start.Prompts);
 
-                User.Node(main, "Koder", "Personell");
-                var persons = All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).First(g => g.MainView is DevExpress.XtraGrid.Views.Base.ColumnView && ((DevExpress.XtraGrid.Views.Base.ColumnView)g.MainView).Columns["epost"] != null);
+                var persons = Persons(main);
                 var rows = (DevExpress.XtraGrid.Views.Base.ColumnView)persons.MainView;
                 ReportAdminClicksTests.TypeInRow(persons, Enumerable.Range(0, rows.RowCount).Single(r => rows.GetDataRow(r)["person_t"].ToString() == person), "epost", "feil@dravoria.test");
                 User.Click(main, "Save");

@@ -15,15 +15,6 @@ namespace TordaBex.Tests
     /// </summary>
     public class HistoryAndExitTests
     {
-        static void Delete(string sql, int objid)
-        {
-            var conn = WorkOrderClicksTests.Conn;
-            conn.NewDeleteCommand(sql);
-            conn.NewParameterValue("Delete", "objid", "int", 0, objid);
-            int rows = 0;
-            Assert.Equal("OK", conn.ExecuteDeleteSQL(ref rows));
-        }
-
         [Fact]
         public void AnOrderExecutedInTheJobPlanShowsItsDateInTheHistoryList()
         {
@@ -52,9 +43,7 @@ namespace TordaBex.Tests
             }
             finally
             {
-                Delete("delete from t100jobbplan where objid = ?", objid);
-                Delete("delete from t24jobb_historikk where objid = ?", objid);
-                Delete("delete from utstyr where objid = ?", objid);
+                ReportAdminClicksTests.Root("delete from t100jobbplan where objid = " + objid + "; delete from t24jobb_historikk where objid = " + objid + "; delete from utstyr where objid = " + objid + ";");
             }
         }
 
@@ -89,7 +78,7 @@ namespace TordaBex.Tests
             }
             finally
             {
-                Delete("delete from utstyr where objid = ?", objid);
+                ReportAdminClicksTests.Root("delete from utstyr where objid = " + objid + ";");
             }
         }
     }

@@ -35,8 +35,7 @@ namespace TordaBex.Tests
                 {
                     var main = (SeldaNex.ISYMain)admin.Form;
                     User.Module(main, "Administrasjon");
-                    User.Node(main, "Koder", "Personell");
-                    var persons = WindowParts.All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).First(g => g.MainView is ColumnView && ((ColumnView)g.MainView).Columns["epost"] != null);
+                    var persons = DefectMailTests.Persons(main);
                     var view = (ColumnView)persons.MainView;
                     Assert.Contains("brukerid", view.Columns.Cast<GridColumn>().Where(c => c.Visible).Select(c => c.FieldName));
                     User.Tool(persons, "New");

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraGrid.Views.Base;
 using Xunit;
 
 using static TordaBex.Tests.ReportAdminClicksTests;
@@ -24,8 +23,7 @@ namespace TordaBex.Tests
                 {
                     var main = (SeldaNex.ISYMain)start.Form;
                     User.Module(main, "Administrasjon");
-                    User.Node(main, "Koder", "Personell");
-                    var persons = WindowParts.All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).First(g => g.MainView is ColumnView && ((ColumnView)g.MainView).Columns["epost"] != null);
+                    var persons = DefectMailTests.Persons(main);
                     User.Row(persons, person);
                     User.Tool(persons, "ShowObject");
                     var window = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().LastOrDefault(w => !w.IsDisposed);
