@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using CommonLibraries.DatabaseManager;
 using Microsoft.VisualBasic;
@@ -106,7 +107,9 @@ namespace FDVUserMessage
             {
                 return;
             }
-            MessageBox.Show(s_message, s_caption, MessageBoxButtons.OK, icon);
+            // Given the window on top (the "Lagrer ..." box of a save), as JTUserMessage's box:
+            // Mono gives a box without owner the main window, under that box.
+            MessageBox.Show(Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.TopMost), s_message, s_caption, MessageBoxButtons.OK, icon);
         }
     }
 }

@@ -588,16 +588,16 @@ namespace WELDEBEX
                         "kategori, nivaa, objid, parent_objid, timestamp) values " +
                         "(?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?)";
                 conn.NewInsertCommand(s_sql);
-                conn.NewParameterValue("Insert", "k1", "varchar2", 10, k1);
-                conn.NewParameterValue("Insert", "k2", "varchar2", 10, k2);
-                conn.NewParameterValue("Insert", "k3", "varchar2", 10, k3);
-                conn.NewParameterValue("Insert", "k4", "varchar2", 10, k4);
-                conn.NewParameterValue("Insert", "k5", "varchar2", 10, k5);
-                conn.NewParameterValue("Insert", "k6", "varchar2", 10, k6);
-                conn.NewParameterValue("Insert", "k7", "varchar2", 10, k7);
-                conn.NewParameterValue("Insert", "k8", "varchar2", 10, k8);
-                conn.NewParameterValue("Insert", "k9", "varchar2", 10, k9);
-                conn.NewParameterValue("Insert", "k10", "varchar2", 10, k10);
+                conn.NewParameterValue("Insert", "k1", "varchar2", 255, k1);
+                conn.NewParameterValue("Insert", "k2", "varchar2", 255, k2);
+                conn.NewParameterValue("Insert", "k3", "varchar2", 255, k3);
+                conn.NewParameterValue("Insert", "k4", "varchar2", 255, k4);
+                conn.NewParameterValue("Insert", "k5", "varchar2", 255, k5);
+                conn.NewParameterValue("Insert", "k6", "varchar2", 255, k6);
+                conn.NewParameterValue("Insert", "k7", "varchar2", 255, k7);
+                conn.NewParameterValue("Insert", "k8", "varchar2", 255, k8);
+                conn.NewParameterValue("Insert", "k9", "varchar2", 255, k9);
+                conn.NewParameterValue("Insert", "k10", "varchar2", 255, k10);
                 conn.NewParameterValue("Insert", "navn", "varchar2", 255, s_name);
                 conn.NewParameterValue("Insert", "kategori", "varchar2", 10, s_cat);
                 conn.NewParameterValue("Insert", "nivaa", "int", 0, iparent + 1);

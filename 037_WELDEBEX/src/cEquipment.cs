@@ -157,16 +157,16 @@ namespace WELDEBEX
                 activeconn.NewInsertCommand(sins);
                 // The varchar2 sizes here must stay the same as those in the update command, so a
                 // value that can be inserted can also be updated.
-                activeconn.NewParameter("Insert", "k1", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k2", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k3", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k4", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k5", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k6", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k7", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k8", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k9", "varchar2", 10);
-                activeconn.NewParameter("Insert", "k10", "varchar2", 10);
+                activeconn.NewParameter("Insert", "k1", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k2", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k3", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k4", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k5", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k6", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k7", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k8", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k9", "varchar2", 255);
+                activeconn.NewParameter("Insert", "k10", "varchar2", 255);
                 activeconn.NewParameter("Insert", "km_from", "double", 0);
                 activeconn.NewParameter("Insert", "km_to", "double", 0);
                 activeconn.NewParameter("Insert", "geotag1", "varchar2", 255);
@@ -285,16 +285,16 @@ namespace WELDEBEX
                 // The order below follows the statement exactly: all 87 set parameters first, then
                 // the two where parameters.
                 activeconn.NewUpdateCommand(supd);
-                activeconn.NewParameter("Update", "k1", "varchar2", 10);
-                activeconn.NewParameter("Update", "k2", "varchar2", 10);
-                activeconn.NewParameter("Update", "k3", "varchar2", 10);
-                activeconn.NewParameter("Update", "k4", "varchar2", 10);
-                activeconn.NewParameter("Update", "k5", "varchar2", 10);
-                activeconn.NewParameter("Update", "k6", "varchar2", 10);
-                activeconn.NewParameter("Update", "k7", "varchar2", 10);
-                activeconn.NewParameter("Update", "k8", "varchar2", 10);
-                activeconn.NewParameter("Update", "k9", "varchar2", 10);
-                activeconn.NewParameter("Update", "k10", "varchar2", 10);
+                activeconn.NewParameter("Update", "k1", "varchar2", 255);
+                activeconn.NewParameter("Update", "k2", "varchar2", 255);
+                activeconn.NewParameter("Update", "k3", "varchar2", 255);
+                activeconn.NewParameter("Update", "k4", "varchar2", 255);
+                activeconn.NewParameter("Update", "k5", "varchar2", 255);
+                activeconn.NewParameter("Update", "k6", "varchar2", 255);
+                activeconn.NewParameter("Update", "k7", "varchar2", 255);
+                activeconn.NewParameter("Update", "k8", "varchar2", 255);
+                activeconn.NewParameter("Update", "k9", "varchar2", 255);
+                activeconn.NewParameter("Update", "k10", "varchar2", 255);
                 activeconn.NewParameter("Update", "km_from", "double", 0);
                 activeconn.NewParameter("Update", "km_to", "double", 0);
                 activeconn.NewParameter("Update", "geotag1", "varchar2", 255);

@@ -163,8 +163,9 @@ namespace WELDEBEX
                     // The label column is chosen by the user's language suffix, for example
                     // ledetekst_en.
                     this.s_skjemanavn = ds.Tables["t265kvittskjemaer"].Rows[0]["ledetekst_" + cStartData.LangSuffix].ToString();
+                    // Only a form that exists gets its checklist row; the window refuses one without.
+                    this.AddSkjemaRow();
                 }
-                this.AddSkjemaRow();
             }
             catch (cDBException exception)
             {

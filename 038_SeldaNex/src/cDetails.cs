@@ -333,7 +333,7 @@ namespace SeldaNex
 				scat = "K";
 				s_var = "STD";
 			}
-			else if (s_event == "New_RepForm")
+			else if (s_event == "New_RepForm" || s_event == "New_WOForm")
 			{
 				scat = "KVSKJ";
 			}

@@ -83,7 +83,9 @@ namespace SeldaNex
 				// matrix are built with FormObjectVariant.
 				this.FormObjectVariant = ((cKvittSkjema)dbval_object).SkjemaKategori;
 
-				if ( !this.SetDetPanel() )
+				// A form code that no form has gets no checklist row (CreateSkjema), and is no
+				// valid form even though the STD layout would lay it out.
+				if ( dbval_object.DSObject.Tables["kvittskjema"].Rows.Count == 0 || !this.SetDetPanel() )
 				{
 					cUserMessage.ShowMessage( cJTApplicationText.GetUserMessage("NOTVALIDSKJEMA") );
 					this.Dispose();

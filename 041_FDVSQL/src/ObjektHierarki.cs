@@ -939,8 +939,8 @@ namespace FDVSQL
                 SetParkedStatus(dr, drcn);
                 dr["utstyr_k"] = "PROBLDFLAT";
                 if (dr["k4"].ToString() != drcn["probldflat_code"].ToString()) { dr["k4"] = drcn["probldflat_code"]; cnchanged = true; }
-                if (dr["k4_n"].ToString() != drcn["flat_ident"].ToString()) { dr["k4_n"] = drcn["flat_ident"]; cnchanged = true; }
-                if (dr["navn"].ToString() != drcn["flat_ident"].ToString()) { dr["navn"] = drcn["flat_ident"]; cnchanged = true; }
+                if (dr["k4_n"].ToString() != drcn["name"].ToString()) { dr["k4_n"] = drcn["name"]; cnchanged = true; }
+                if (dr["navn"].ToString() != drcn["name"].ToString()) { dr["navn"] = drcn["name"]; cnchanged = true; }
             }
             return retval;
         }
@@ -994,7 +994,7 @@ namespace FDVSQL
             if (dtcn.Rows.Count == 1)
             {
                 DataRow drcn = dtcn.Rows[0];
-                string parent = "44";
+                string parent = "";
                 if (drcn["probldfloor_code"].ToString().Length > 0)
                 {
                     parent = HelpClasses.GetDBText(isyeconn, "select objid from probldfloor where probld_code = '" + cDBFunctions.EscapeApostrophs(drcn["probld_code"].ToString()) + "' and probldfloor_code = '" + cDBFunctions.EscapeApostrophs(drcn["probldfloor_code"].ToString()) + "'").ToString();

@@ -388,6 +388,10 @@ namespace FDVSQL
                                 // Update Command for t265kvittskjemaer
                                 Set_t265kvittskjemaer_UpdateCommand();
                                 sStatus = activeconn.UpdateTable(dt);
+                                if (sStatus != "OK")
+                                {
+                                    throw new DatabaseException(sStatus);
+                                }
 
                                 // Kvitteringspunkter.
                                 DataTable dtKvittPunkter = ds_object.Tables["t263kvittpunkter"];
@@ -989,6 +993,10 @@ namespace FDVSQL
                                 // Insert Command
                                 Set_t265kvittskjemaer_InsertCommand();
                                 sStatus = activeconn.InsertIntoTable(dt);
+                                if (sStatus != "OK")
+                                {
+                                    throw new DatabaseException(sStatus);
+                                }
 
                                 // Kvitteringspunkter.
                                 DataTable dtKvittPunkter = ds_object.Tables["t263kvittpunkter"];

@@ -350,8 +350,7 @@ namespace FDVSQL
     {
       try
       {
-        // Only kategori is used here, so every row of t265kvittskjemaer sharing that category is
-        // removed by one execution.
+        // kategori is the form's key (t265kvittskjemaer_pk).
         string sql = "delete from t265kvittskjemaer where kategori = ?";
         activeconn.NewDeleteCommand(sql);
         activeconn.NewParameterOld("Delete", "kategori", "varchar2", 10);

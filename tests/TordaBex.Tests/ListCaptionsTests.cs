@@ -34,7 +34,7 @@ namespace TordaBex.Tests
                 new[] { "Administrasjon", "RCMAREAS", "Anlegg|RCM-status|Diskonteringsrente|Levetid", "Koder", "Områder" },
                 new[] { "Administrasjon", "KODE_TELL", "Kode|Beskrivelse|Enhet", "Koder", "Telleverk" },
                 new[] { "Administrasjon", "KODE_TILS", "Nr|Beskrivelse|Utstyrstype|Enhet|Måletype", "Koder", "Tilstandsparametere" },
-                new[] { "Administrasjon", "KONFIG_OBJEKTLEDETEKSTER", "Kategori|Nivå|Variant|Felt|Felttype|Ledetekst|Ledetekst engelsk|Vis", "Konfigurasjon", "Ledetekster" },
+                new[] { "Administrasjon", "KONFIG_OBJEKTLEDETEKSTER", "Kategori|Nivå|Variant|Felt|Felttype|Ledetekst|Ledetekst engelsk|Vis|Skjermoppløsning|Bruker|Fane|Skjema/rapport|X|Y|Bredde|X ledetekst|Bredde ledetekst", "Konfigurasjon", "Ledetekster" },
                 new[] { "Administrasjon", "KONFIG_OBJEKTKONFIG", "Kategori|Nivå|Type|Navn|Beskrivelse|Objekttabell", "Konfigurasjon", "Objektkonfigurasjon" },
             };
             using (var start = BehindLicence.Open("FENRIVIO"))

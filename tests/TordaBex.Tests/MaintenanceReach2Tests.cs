@@ -51,7 +51,7 @@ namespace TordaBex.Tests
         [Fact]
         public void ChecklistsAreMadeInAWorkOrdersWindowTiedToIt()
         {
-            string category = MaintenanceReachTests.NewChecklistForm();
+            string category = MaintenanceReachTests.NewChecklistForm("WO");
             var orders = new[] { DatabaseStandIn.NewKey("AO "), DatabaseStandIn.NewKey("AO ") };
             var expected = orders.Select(order =>
             {

@@ -48,12 +48,12 @@ namespace TordaBex.Tests
                 .Select(r => r["verdinr"] + " " + Convert.ToDouble(r["verdi"]).ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray());
         }
 
-        // A report form (t265kvittskjemaer REP) with its layout (a text point), as the checklist's owner sets it up.
-        internal static string NewChecklistForm()
+        // A form (t265kvittskjemaer: REP for equipment, WO for a work order) with its layout (a text point), as the checklist's owner sets it up.
+        internal static string NewChecklistForm(string type = "REP")
         {
             string category = DatabaseStandIn.NewKey("KS").Substring(0, 10);
             DatabaseStandIn.Insert(Conn, "t265kvittskjemaer", "kategori", "varchar2", category, "ledetekst_no", "varchar2", "Sjekkliste " + category, "ledetekst_en", "varchar2", "Checklist " + category,
-                "skjematype", "varchar2", "REP", "opprett_feil", "varchar2", "N");
+                "skjematype", "varchar2", type, "opprett_feil", "varchar2", "N");
             DatabaseStandIn.Insert(Conn, "t263kvittpunkter", "kategori", "varchar2", category, "indeks", "int", 1, "kvittype", "varchar2", "Tekst", "ledetekst_no", "varchar2", "Punkt", "ledetekst_en", "varchar2", "Point");
             foreach (var field in new[] { Tuple.Create("MAIN", "MAIN", (string)null), Tuple.Create(category + 1, "TEKST", "MAIN") })
                 DatabaseStandIn.Insert(Conn, "objektledetekster", "kategori", "varchar2", "KVSKJ", "nivaa", "int", 1, "variant", "varchar2", category, "feltnavn", "varchar2", field.Item1,

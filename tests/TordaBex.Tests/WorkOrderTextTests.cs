@@ -18,7 +18,7 @@ namespace TordaBex.Tests
         [Fact]
         public void TheWizardsOrderWindowMakesAChecklistAboveIt()
         {
-            string category = MaintenanceReachTests.NewChecklistForm();
+            string category = MaintenanceReachTests.NewChecklistForm("WO");
             string equipment = DatabaseStandIn.NewKey("Pumpe "), order = DatabaseStandIn.NewKey("AO ");
             NewEquipment(equipment);
             bool checklist = false;

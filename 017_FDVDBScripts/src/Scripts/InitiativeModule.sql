@@ -305,3 +305,8 @@ CREATE TABLE mvndinvplan (
 -- Issue 32: the initiatives' statuses: the initiative navigator's roots list those of status A (Aktive) and L (Avsluttet).
 insert into initiativestatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('A', 1, 'Aktiv', 'Active', 'Aktiv', 'Active', 'Active', 'Active');
 insert into initiativestatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('L', 2, 'Avsluttet', 'Closed', 'Avslutad', 'Closed', 'Closed', 'Closed');
+-- The procurements' statuses (the Anskaffelse window's Status list, by sorting): those that ProcurementController names, GODKJENT (stamps the approval),
+-- AVVIST (stamps the rejection) and FORNGODKJ (an approved one whose requested amount is changed); no status is one not yet decided.
+insert into procurementstatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('GODKJENT', 1, 'Godkjent', 'Approved', 'Godkänd', 'Approved', 'Approved', 'Approved');
+insert into procurementstatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('AVVIST', 2, 'Avvist', 'Rejected', 'Avvisad', 'Rejected', 'Rejected', 'Rejected');
+insert into procurementstatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('FORNGODKJ', 3, 'Til fornyet godkjenning', 'For renewed approval', 'För förnyat godkännande', 'For renewed approval', 'For renewed approval', 'For renewed approval');

@@ -2000,7 +2000,8 @@ CREATE TABLE t263kvittpunkter (
   ledetekst_se VARCHAR2(2000),
   ledetekst_de VARCHAR2(2000),
   ledetekst_es VARCHAR2(2000),
-  ledetekst_fr VARCHAR2(2000));
+  ledetekst_fr VARCHAR2(2000),
+  CONSTRAINT t263kvittpunkter_pk PRIMARY KEY (kategori, indeks));
 CREATE TABLE t265kvittskjemaer (
   def_objectid NUMBER(12),
   godkjenn_lukk VARCHAR2(255),
@@ -2013,7 +2014,8 @@ CREATE TABLE t265kvittskjemaer (
   ledetekst_es VARCHAR2(2000),
   ledetekst_fr VARCHAR2(2000),
   opprett_feil VARCHAR2(255),
-  skjematype VARCHAR2(50));
+  skjematype VARCHAR2(50),
+  CONSTRAINT t265kvittskjemaer_pk PRIMARY KEY (kategori));
 CREATE TABLE park_rel_det_skj (
   dyn_knytning VARCHAR2(255),
   objectid NUMBER(12),

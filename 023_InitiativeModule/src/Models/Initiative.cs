@@ -158,7 +158,7 @@ namespace InitiativeModule.Models
             {
                 if (MaintenanceObject != null)
                 {
-                    if (MaintenanceObject.Type == MaintenanceObjectType.Delomrade)
+                    if (MaintenanceObject.Type == MaintenanceObjectType.Property)
                     {
                         return MaintenanceObject.Name;
                     }
@@ -186,7 +186,7 @@ namespace InitiativeModule.Models
             {
                 if (MaintenanceObject != null)
                 {
-                    if (MaintenanceObject.Type == MaintenanceObjectType.Delomrade)
+                    if (MaintenanceObject.Type == MaintenanceObjectType.Property)
                     {
                         return MaintenanceObject.Code;
                     }

@@ -505,7 +505,8 @@ namespace QuadaNix
 								jadvevent15.jteventfinished += new EventHandler(nyskjema_jteventfinished);
 								ArrayList thenewlist15 = new ArrayList();
 								thenewlist15.Add(nodemoved15);
-								jadvevent15.PerformEvent("New_KVSKJ", thenewlist15);
+								// A work order's checklist is chosen among the WO forms (an event with "WO", cJTGetSkjemaType).
+								jadvevent15.PerformEvent(this.DBValObject.ObjectCategory == "J" ? "New_WOForm" : "New_KVSKJ", thenewlist15);
 
 								break;
 

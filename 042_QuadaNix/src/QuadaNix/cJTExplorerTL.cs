@@ -3310,7 +3310,9 @@ namespace QuadaNix
                             switch (cje.EventType)
                             {
                                 case "Save":
-                                    if (this.Save())
+                                    // An object window's save told through the tree or the list is done: the
+                                    // explorer's own detail form (the list's row, for a new user the owner) is not saved with it.
+                                    if (s_eventcontrol == "ctl_tree" || s_eventcontrol == "ctl_list" || this.Save())
                                     {
                                         if (this.jtcurrentdetailviewsaved != null)
                                         {

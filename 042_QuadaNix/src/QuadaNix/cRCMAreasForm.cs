@@ -53,12 +53,11 @@ namespace QuadaNix
                 gridC_master.MainView.CloseEditor();
                 gridC_master.MainView.UpdateCurrentRow();
 
-                formactiveconn.BeginTransaction();
-
-                // When nothing is modified, no transaction commands run and nothing is committed
-                // or rolled back.
+                // When nothing is modified, no transaction is begun: one left open on the shared
+                // connection would hold the writes of other windows (an absence) uncommitted.
                 if (ds_object.HasChanges(DataRowState.Modified))
                 {
+                    formactiveconn.BeginTransaction();
                     foreach (DataRow dr_modified in ds_object.Tables[0].Rows)
                     {
                         if (dr_modified.RowState == DataRowState.Modified)

@@ -253,12 +253,13 @@ namespace DevExpress.XtraEditors
         protected override void OnValidating(CancelEventArgs e)
         {
             // .NET's binding writes the value back when the field is left only if it changed;
-            // Mono's writes it always, which counts the row changed: a value the data holds is left alone.
+            // Mono's writes it always, which counts the row changed: a value the data holds is left alone
+            // (bound as EditValue or as Text, as the program's text fields are).
             var same = new List<Binding>();
             foreach (Binding b in DataBindings)
             {
                 var m = b.BindingManagerBase;
-                var p = b.PropertyName != "EditValue" || !b.IsBinding || b.DataSourceUpdateMode != DataSourceUpdateMode.OnValidation || m == null || m.Count == 0 ? null : m.GetItemProperties().Find(b.BindingMemberInfo.BindingField, true);
+                var p = b.PropertyName != "EditValue" && b.PropertyName != "Text" || !b.IsBinding || b.DataSourceUpdateMode != DataSourceUpdateMode.OnValidation || m == null || m.Count == 0 ? null : m.GetItemProperties().Find(b.BindingMemberInfo.BindingField, true);
                 if (p != null && SameValue(p.GetValue(m.Current), editValue)) { same.Add(b); b.DataSourceUpdateMode = DataSourceUpdateMode.Never; }
             }
             try { base.OnValidating(e); }

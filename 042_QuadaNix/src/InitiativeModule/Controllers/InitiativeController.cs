@@ -45,12 +45,12 @@ namespace InitiativeModule.Controllers
             }
             switch (CurrentInitiative.MaintenanceObject.Type)
             {
-                case MaintenanceObjectType.Group:
+                case MaintenanceObjectType.Property:
                     initiativeView.PropertyName = CurrentInitiative.MaintenanceObject.Name;
                     break;
-                case MaintenanceObjectType.Element:
-                    // An element's parent is shown as the property and the element itself as the
-                    // building; a group supplies only the property name.
+                case MaintenanceObjectType.Building:
+                    // A building's parent is shown as the property and the building itself as the
+                    // building; a property supplies only the property name.
                     initiativeView.PropertyName = CurrentInitiative.MaintenanceObject.Parent.Name;
                     initiativeView.BuildingName = CurrentInitiative.MaintenanceObject.Name;
                     break;

@@ -6,6 +6,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using InitiativeModule.Controllers;
+using InitiativeModule.Localization;
 using InitiativeModule.Models;
 using InitiativeModule.Views;
 
@@ -36,6 +37,7 @@ namespace InitiativeModule.NavigatorItems
             contractGridControl.ViewCollection.Add(gridView1);
             contractGridControl.Dock = DockStyle.Fill;
             contractGridControl.DataSource = new List<MainContract>();
+            FieldInfo.SetGridColumnsForCategory(gridView1, "CONTRACT");
             contractGridControl.DoubleClick += contractGridControl_DoubleClick;
 
             newSubContractButton.Caption = "Ny endringsmelding";

@@ -1,0 +1,85 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+using static TordaBex.Tests.WindowParts;
+using static TordaBex.Tests.WorkOrderClicksTests;
+using static TordaBex.Tests.ReportAdminClicksTests;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// Issue 70: an absence entered after an unchanged Lagre in Koder → Områder, and Måletyper's
+    /// refusal of a duplicate rank shown above the "Lagrer ..." box.
+    /// </summary>
+    public class AreasAbsenceTests
+    {
+        /// <summary>
+        /// Koder → Områder saved with nothing changed, then an absence registered in Min kalender:
+        /// the absence is stored (seen from another session after the program is closed).
+        /// </summary>
+        [Fact]
+        public void AnAbsenceIsSavedAfterAnUnchangedLagreInAreas()
+        {
+            string text = DatabaseStandIn.NewKey("Ferie ");
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, "Administrasjon");
+                User.Node(main, "Koder", "Områder");
+                User.Click(main, "Save");
+                User.Module(main, T("Min kalender", "My calendar"));
+                start.Answering<SeldaNex.cObjectWindow, int>(w => true, window =>
+                {
+                    var form = (SeldaNex.cStaticForm)window.ObjectForm;
+                    var reasons = (SeldaNex.cJTLookUpEdit)form.GetControl("FRAVARTYPE");
+                    reasons.EditValue = ((DataTable)reasons.Properties.DataSource).Rows[0][0];
+                    ((DevExpress.XtraEditors.MemoEdit)form.GetControl("DESC")).EditValue = text;
+                    User.Press((SeldaNex.cJTButton)form.GetControl("OKBTN"));
+                }, () => { User.Click(main, "ResourcePlan_RegMyResUse"); return 0; });
+                Assert.Empty(start.Prompts);
+            }
+            Assert.Equal(text, Text("select description from t219person_timer where description = '" + text + "'"));
+        }
+
+        /// <summary>
+        /// Koder → Måletyper: a new type with two values of the same rank; Lagre's refusal stands
+        /// above the "Lagrer ..." box still shown (owned by it).
+        /// </summary>
+        [Fact]
+        public void TheRefusalOfADuplicateRankIsAboveTheWaitBox()
+        {
+            string type = DatabaseStandIn.NewKey("M").Substring(0, 10);
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Module(main, "Administrasjon");
+                    User.Node(main, "Koder", "Måletyper");
+                    var form = All<QuadaNix.cConditionList>(User.Explorer(main)).Single(f => !f.IsDisposed);
+                    QuadaNix.cJTDetailGridControl grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master"), values = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_detail");
+                    User.Tool(grid, "NewRel");
+                    TypeInRow(grid, ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).FocusedRowHandle, "maletype", type, "beskrivelse_no", "Type " + type, "verditype", "N");
+                    foreach (string value in new[] { "A", "B" })
+                    {
+                        User.Tool(values, "NewRel");
+                        TypeInRow(values, ((DevExpress.XtraGrid.Views.Base.ColumnView)values.MainView).FocusedRowHandle, "rang", "1", "beskrivelse_no", "Verdi " + value + type);
+                    }
+                    bool above = false;
+                    start.Answering<Form, int>(f => f.GetType().Name == "MessageBoxForm", box =>
+                    {
+                        above = box.Owner is QuadaNix.JTWaitForm && box.TopMost;
+                        box.Close();
+                    }, () => { User.Click(main, "Save"); return 0; });
+                    Assert.True(above);
+                }
+            }
+            finally
+            {
+                Root("delete from t158maletype_verdi where maletype = '" + type + "'; delete from t157maletype where maletype = '" + type + "';");
+            }
+        }
+    }
+}
