@@ -62,7 +62,7 @@ namespace TordaBex.Tests
             {
                 var main = (SeldaNex.ISYMain)start.Form;
                 main.Show();
-                var navigator = (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)User.Module(main, "Tiltak og anskaffelser").ControlContainer;
+                var navigator = InitiativeSearchTests.Initiatives(start);
                 var tree = All<TreeView>(navigator).Single();
                 tree.SelectedNode = Node(tree, key);
                 Application.DoEvents();
@@ -113,8 +113,7 @@ namespace TordaBex.Tests
             Objects(key);
             using (var start = BehindLicence.Open("FENRIVIO"))
             {
-                var main = (SeldaNex.ISYMain)start.Form;
-                var navigator = (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)User.Module(main, "Tiltak og anskaffelser").ControlContainer;
+                var navigator = InitiativeSearchTests.Initiatives(start);
                 var tree = All<TreeView>(navigator).Single();
                 Assert.NotEqual(IntPtr.Zero, tree.Handle);
                 var shown = new System.Collections.Generic.List<string>();

@@ -17,7 +17,7 @@ namespace TordaBex.Tests
     /// </summary>
     public class InitiativeSearchTests
     {
-        static InitiativeModule.NavigatorItems.NavigatorControlContainerBase Initiatives(BehindLicence start)
+        internal static InitiativeModule.NavigatorItems.NavigatorControlContainerBase Initiatives(BehindLicence start)
         {
             return (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)User.Module((SeldaNex.ISYMain)start.Form, "Tiltak og anskaffelser").ControlContainer;
         }
