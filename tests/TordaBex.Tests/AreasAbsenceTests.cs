@@ -67,13 +67,7 @@ namespace TordaBex.Tests
                         User.Tool(values, "NewRel");
                         TypeInRow(values, ((DevExpress.XtraGrid.Views.Base.ColumnView)values.MainView).FocusedRowHandle, "rang", "1", "beskrivelse_no", "Verdi " + value + type);
                     }
-                    bool above = false;
-                    start.Answering<Form, int>(f => f.GetType().Name == "MessageBoxForm", box =>
-                    {
-                        above = box.Owner is QuadaNix.JTWaitForm && box.TopMost;
-                        box.Close();
-                    }, () => { User.Click(main, "Save"); return 0; });
-                    Assert.True(above);
+                    Assert.True(ChecklistFormTests.AboveTheWaitBox(start, () => { User.Click(main, "Save"); return 0; }));
                 }
             }
             finally

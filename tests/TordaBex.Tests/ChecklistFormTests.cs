@@ -62,6 +62,18 @@ namespace TordaBex.Tests
             }
         }
 
+        // Whether the message box that click brings is owned by the "Henter data"/"Lagrer" wait box and stays on top.
+        internal static bool AboveTheWaitBox(BehindLicence start, System.Func<int> click)
+        {
+            bool above = false;
+            start.Answering<Form, int>(f => f.GetType().Name == "MessageBoxForm", box =>
+            {
+                above = box.Owner is QuadaNix.JTWaitForm && box.TopMost;
+                box.Close();
+            }, click);
+            return above;
+        }
+
         /// <summary>
         /// The equipment's Ny sjekkliste, the chooser closed unchosen: the message box that tells so
         /// stands above the "Henter data ..." box still shown (owned by it, as the active window).
@@ -77,14 +89,8 @@ namespace TordaBex.Tests
                 {
                     var main = (SeldaNex.ISYMain)start.Form;
                     FindEquipment(main, equipment);
-                    bool above = false;
-                    start.Answering<Form, int>(f => f.GetType().Name == "MessageBoxForm", box =>
-                    {
-                        above = box.Owner is QuadaNix.JTWaitForm && box.TopMost;
-                        box.Close();
-                    }, () => start.Answering<SeldaNex.cJTGetSkjemaType, int>(w => true, chooser => chooser.Close(),
-                        () => { User.Menu(User.List(main), "NyttKvittSkjema"); return 0; }));
-                    Assert.True(above);
+                    Assert.True(AboveTheWaitBox(start, () => start.Answering<SeldaNex.cJTGetSkjemaType, int>(w => true, chooser => chooser.Close(),
+                        () => { User.Menu(User.List(main), "NyttKvittSkjema"); return 0; })));
                 }
             }
             finally

@@ -19,28 +19,10 @@ namespace TordaBex.Tests
                 try
                 {
                     var main = (SeldaNex.ISYMain)start.Form;
-                    User.Module(main, "Eiendommer");
-                    User.Node(main, "Alle eiendommer");
-                    User.Menu(User.Tree(main), "New_PRO");
-                    var window = User.Window();
-                    User.Type(window, "pro_code", pro);
-                    User.Type(window, "name", "EIENDOM " + pro);
-                    User.Click(window, "Save");
-                    window.Close();
-                    string proid = RegisterReachTests.Text("select objid from pro where pro_code = '" + pro + "'");
-
-                    User.Node(main, "Alle eiendommer", pro);
-                    User.Menu(User.Tree(main), "New_PROBLD");
-                    window = User.Window();
-                    User.Type(window, "probld_code", bld);
-                    User.Type(window, "name", "BYGG " + bld);
-                    User.Click(window, "Save");
-                    window.Close();
-                    string bldid = RegisterReachTests.Text("select objid from probld where probld_code = '" + bld + "'");
-
-                    User.Node(main, "Alle eiendommer", pro, bld);
+                    string[] ids = PropertyEquipmentTests.PropertyAndBuilding(main, pro, bld);
+                    string proid = ids[0], bldid = ids[1];
                     User.Menu(User.Tree(main), "New_PROBLDFLOOR");
-                    window = User.Window();
+                    var window = User.Window();
                     User.Type(window, "probldfloor_code", "E1");
                     User.Type(window, "description", "ETASJE 1");
                     User.Click(window, "Save");

@@ -111,7 +111,7 @@ namespace TordaBex.Tests
         }
 
         // Eiendommer → Alle eiendommer → Ny eiendom, then its Nytt bygg, each saved; the building's node left selected. Gives their objids.
-        static string[] PropertyAndBuilding(SeldaNex.ISYMain main, string pro, string bld)
+        internal static string[] PropertyAndBuilding(SeldaNex.ISYMain main, string pro, string bld)
         {
             User.Module(main, "Eiendommer");
             User.Node(main, "Alle eiendommer");
