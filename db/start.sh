@@ -71,6 +71,11 @@ GRANT ALL PRIVILEGES ON $UPD.* TO '${DB^^}'@'localhost' WITH GRANT OPTION;
 CREATE ROLE IF NOT EXISTS JT_HJELP;
 -- The owner grants the roles to the users (UpdateDBPriv), as the roles' maker does in Oracle.
 GRANT JT_HJELP TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION;
+-- The owner's own row in Brukere revokes its roles by its name and grants them again
+-- (UpdatePrivileges), which MariaDB takes for the role of that name, as the users that the program
+-- makes hold their roles (grant_create_session): the owner holds the roles so as well (below) and
+-- keeps its own, with the admin option.
+CREATE ROLE IF NOT EXISTS ${DB^^};
 -- The owner makes the program's users (the admin's new user), as the install lets it in Oracle.
 GRANT CREATE USER ON *.* TO '$DB'@'localhost', '${DB^^}'@'localhost';
 SQL
@@ -155,7 +160,7 @@ if [ "$(mariadb -N -e "SELECT schema_comment FROM information_schema.schemata WH
   load_setup "${DB}_new" "$SCRIPTS/$SETUP"
   # The roles that the update job's roles script (jt_rle) makes, and those that the setup data grants to.
   for r in $(sed -n 's/^create role \([a-z_0-9]*\);$/\1/Ip' "$SCRIPTS/jt_rle.sql") $(mariadb -N -e "SELECT DISTINCT rolle_navn FROM ${DB}_new.isy_roller_tabeller" 2>/dev/null || true); do
-    mariadb -e "CREATE ROLE IF NOT EXISTS \`$r\`; GRANT \`$r\` TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION"
+    mariadb -e "CREATE ROLE IF NOT EXISTS \`$r\`; GRANT \`$r\` TO '$DB'@'localhost', '${DB^^}'@'localhost' WITH ADMIN OPTION; GRANT \`$r\` TO ${DB^^}"
   done
   old=$(moves "$DB" "${DB}_old"); new=$(moves "${DB}_new" "$DB")
   for v in $(mariadb -N -e "SELECT table_name FROM information_schema.views WHERE table_schema = '$DB'"); do

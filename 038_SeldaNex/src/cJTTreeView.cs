@@ -523,15 +523,17 @@ namespace SeldaNex
         }
 
         /// <summary>
-        /// Only when there are subscribers: stores the event type for later refreshes, fills in the
-        /// selected node when the event has none, and raises jttreeupdated.
+        /// Only when there are subscribers: stores a list event (a selection, a "ShowList...") for
+        /// later refreshes (not a window's Close, which would leave RefreshTree's list as it was),
+        /// fills in the selected node when the event has none, and raises jttreeupdated.
         /// </summary>
         private void TreeUpdated(EventArgs e)
         {
             if (jttreeupdated != null)
             {
                 cJTEventArgs ea = (cJTEventArgs)e;
-                s_prev_event = ea.EventType;
+                if (ea.EventType == "TreeNodeSelectedFromTree" || ea.EventType.StartsWith("ShowList"))
+                    s_prev_event = ea.EventType;
                 if (ea.EventNode == null && SelectedNode != null)
                 {
                     ea.EventNode = SelectedNode.Tag as cNodeType;

@@ -2241,7 +2241,8 @@ namespace SeldaNex
 				if ( b_newuser && ! b_OSauthent )
 				{
 					// If this check fails, the user is asked for a new id, which InsertUserID
-					// writes into ds_object. Cancelling keeps the current id.
+					// writes into ds_object. Cancelling keeps the current id; cancelling the
+					// password saves nothing.
 					if ( ! cUser.ValidatePassword( this.s_currentDBID ) )
 					{
 						using ( cJTInputBox inputbox = new cJTInputBox( cJTApplicationText.GetUserMessage( "INPUSERID"), 10 ) )
@@ -2260,7 +2261,7 @@ namespace SeldaNex
 							inputbox.ShowDialog();
 							if ( inputbox.DialogResult == DialogResult.OK ) 
 							{ s_password = inputbox.InputValue; b_save = cUser.InsertPassword( activeconn, s_password, ref ds_object); }
-							else { b_password = false; }
+							else { b_save = false; }
 						}
 					}
 					else if ( this.FormCategory == "P" ) { b_save = cUser.InsertPassword( activeconn, "UKJENT", ref ds_object); }

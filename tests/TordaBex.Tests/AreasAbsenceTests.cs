@@ -11,7 +11,7 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// Issue 70: an absence entered after an unchanged Lagre in Koder → Områder, and Måletyper's
-    /// refusal of a duplicate rank shown above the "Lagrer ..." box.
+    /// refusal of a duplicate rank shown above the "Lagrer ..." box; issue 74: that refused save undone.
     /// </summary>
     public class AreasAbsenceTests
     {
@@ -43,12 +43,19 @@ namespace TordaBex.Tests
             Assert.Equal(text, Text("select description from t219person_timer where description = '" + text + "'"));
         }
 
+        // The type's rows in t157maletype and t158maletype_verdi.
+        static string Counts(string type)
+        {
+            return Text("select count(*) from t157maletype where maletype = '" + type + "'") + " " + Text("select count(*) from t158maletype_verdi where maletype = '" + type + "'");
+        }
+
         /// <summary>
         /// Koder → Måletyper: a new type with two values of the same rank; Lagre's refusal stands
-        /// above the "Lagrer ..." box still shown (owned by it).
+        /// above the "Lagrer ..." box still shown (owned by it) and leaves none of the save's rows;
+        /// the rank corrected, Lagre stores the type and both values.
         /// </summary>
         [Fact]
-        public void TheRefusalOfADuplicateRankIsAboveTheWaitBox()
+        public void TheRefusalOfADuplicateRankIsAboveTheWaitBoxAndUndoesTheSave()
         {
             string type = DatabaseStandIn.NewKey("M").Substring(0, 10);
             try
@@ -62,13 +69,21 @@ namespace TordaBex.Tests
                     QuadaNix.cJTDetailGridControl grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_master"), values = Field<QuadaNix.cJTDetailGridControl>(form, "gridC_detail");
                     User.Tool(grid, "NewRel");
                     TypeInRow(grid, ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).FocusedRowHandle, "maletype", type, "beskrivelse_no", "Type " + type, "verditype", "N");
+                    int row = 0;
                     foreach (string value in new[] { "A", "B" })
                     {
                         User.Tool(values, "NewRel");
-                        TypeInRow(values, ((DevExpress.XtraGrid.Views.Base.ColumnView)values.MainView).FocusedRowHandle, "rang", "1", "beskrivelse_no", "Verdi " + value + type);
+                        row = ((DevExpress.XtraGrid.Views.Base.ColumnView)values.MainView).FocusedRowHandle;
+                        TypeInRow(values, row, "rang", "1", "beskrivelse_no", "Verdi " + value + type);
                     }
                     Assert.True(ChecklistFormTests.AboveTheWaitBox(start, () => { User.Click(main, "Save"); return 0; }));
+                    Assert.Equal("0 0", Counts(type));
+                    start.Prompts.Clear();
+                    TypeInRow(values, row, "rang", "2");
+                    User.Click(main, "Save");
+                    Assert.Empty(start.Prompts);
                 }
+                Assert.Equal("1 2", Counts(type));
             }
             finally
             {

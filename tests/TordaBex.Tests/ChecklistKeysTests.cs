@@ -10,13 +10,15 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// Issue 70: a work order's new checklist is chosen among the WO forms; Koder → Sjekklister
-    /// refuses a form without its Kode and a point without its Nr (the tables' keys).
+    /// refuses a form without its Kode and a point without its Nr (the tables' keys); issue 74: the
+    /// saved checklist's row opened by "Vis kvitteringsskjema".
     /// </summary>
     public class ChecklistKeysTests
     {
         /// <summary>
         /// A work order's window, its checklists' grid's Ny: the chooser offers a form of type WO;
-        /// chosen, typed and saved, the checklist is the order's.
+        /// chosen, typed and saved, the checklist is the order's; its row (the grid's first, none
+        /// before) clicked, "Vis kvitteringsskjema" opens it in a window of its own.
         /// </summary>
         [Fact]
         public void AWorkOrdersNewChecklistOffersItsWOForms()
@@ -40,6 +42,12 @@ namespace TordaBex.Tests
                 User.Type(checklist, category + 1, "Tett");
                 User.Tool(checklist, "Save");
                 checklist.Close();
+                StandInGridClicksTests.ClickCell(All<System.Windows.Forms.DataGridView>(grid).First(), 0, "Sjekkliste");
+                User.Tool(grid, "ShowObject");
+                var shown = User.Window();
+                Assert.NotSame(window, shown);
+                Assert.Equal("TETT", All<System.Windows.Forms.Control>(shown).First(c => c.Name == category + 1).Text);
+                shown.Close();
                 window.Close();
                 Assert.Empty(start.Prompts);
             }

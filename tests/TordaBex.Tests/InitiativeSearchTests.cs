@@ -22,7 +22,7 @@ namespace TordaBex.Tests
             return (InitiativeModule.NavigatorItems.NavigatorControlContainerBase)User.Module((SeldaNex.ISYMain)start.Form, "Tiltak og anskaffelser").ControlContainer;
         }
 
-        static int NewInitiative(string name)
+        internal static int NewInitiative(string name)
         {
             int id = DatabaseStandIn.NewNumber();
             RentalClicksTests.S("insert into initiative (initiative_id, name, status_code) values (" + id + ", '" + name + "', 'A')");
@@ -79,8 +79,7 @@ namespace TordaBex.Tests
                         status.EditValue = status.Properties.Items.Cast<ProcurementStatus>().SingleOrDefault(s => s.Code == "GODKJENT");
                         User.Type(p, "procurementNameTextEdit", "Anbud " + key);
                         Field<DevExpress.XtraBars.BarItem>(p, "saveButtonItem").PerformClick();
-                        // (Closed, it asks to save once more: the amounts read back as 0,00 against the window's 0.)
-                        start.Answering<Form, int>(h => h.GetType().Name == "MessageBoxForm", h => All<Button>(h).First(b => b.Text.Replace("&", "") == "No").PerformClick(), () => { p.Close(); return 0; });
+                        p.Close();
                     }, () => { Field<DevExpress.XtraBars.BarItem>(procurements, "newProcurementButton").PerformClick(); return 0; });
                     f.Close();
                 }, () => { typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { EventArgs.Empty }); return 0; });

@@ -23,7 +23,7 @@ namespace TordaBex.Tests
             return Text("select group_concat(role order by role) from mysql.roles_mapping where user = '" + user + "'");
         }
 
-        static void NewUser(string user, Action<BehindLicence, Form> then)
+        internal static void NewUser(string user, Action<BehindLicence, Form> then)
         {
             using (var start = BehindLicence.Open("FENRIVIO"))
             {

@@ -38,6 +38,8 @@ namespace TordaBex.Tests
 
                     string before = ReportAdminClicksTests.Text(parents);
                     main.Show();
+                    // (The building clicked anew, its list read again: the node still selected raises no selection.)
+                    User.Node(main, "50", "47", ids[0]);
                     User.Node(main, "50", "47", ids[0], ids[1]);
                     User.Row(User.List(main), name);
                     User.Type(User.Explorer(main), "navn", name + " X");
@@ -132,7 +134,7 @@ namespace TordaBex.Tests
             return new[] { ReportAdminClicksTests.Text("select objid from pro where pro_code = '" + pro + "'"), ReportAdminClicksTests.Text("select objid from probld where probld_code = '" + bld + "'") };
         }
 
-        static void Delete(string pro, string bld)
+        internal static void Delete(string pro, string bld)
         {
             ReportAdminClicksTests.Root("delete from utstyr where k3 = '" + bld + "' or k2 = '" + pro + "' or objid in (select objid from probldrom where probld_code = '" + bld + "');"
                 + "delete from probldrom where probld_code = '" + bld + "'; delete from probldflat where probld_code = '" + bld + "';"

@@ -289,5 +289,31 @@ namespace TordaBex.Tests
                 Root("delete from t11bruker where brukerid = '" + user + "'; drop user if exists '" + user + "'@'%'; drop role if exists '" + user + "';");
             }
         }
+
+        /// <summary>
+        /// A user with Lese on Utstyrsregister and Skrive on Media (no Dokument right) finds the
+        /// equipment of its area and opens it (Egenskaper): no message.
+        /// </summary>
+        [Fact]
+        public void AMediaUserOpensItsEquipmentWithNoMessage()
+        {
+            string user = DatabaseStandIn.NewKey("M").ToUpper().Substring(0, 10), code = DatabaseStandIn.NewKey("K").Substring(0, 10), name = DatabaseStandIn.NewKey("PUMPE ").ToUpper();
+            try
+            {
+                NewArea(user, "Les", code, name, DatabaseStandIn.NewKey("AO "));
+                NewUser(user, null, "utstyr", "Les", "lookup_media", "Skriv");
+                AsUser(user, (start, main) =>
+                {
+                    WorkOrderClicksTests.FindEquipment(main, name);
+                    User.Click(main, "Get");
+                    User.Window().Close();
+                    Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
+                });
+            }
+            finally
+            {
+                Remove(user, code);
+            }
+        }
     }
 }

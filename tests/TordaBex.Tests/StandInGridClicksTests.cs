@@ -18,7 +18,7 @@ namespace TordaBex.Tests
         static void Root(string sql) => ReportAdminClicksTests.Root(sql);
 
         // A click of the left button in the middle of a cell of the grid's table.
-        static void ClickCell(DataGridView table, int row, string caption)
+        internal static void ClickCell(DataGridView table, int row, string caption)
         {
             var at = table.GetCellDisplayRectangle(table.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == caption).Index, row, false);
             User.MouseClick(table, at.X + at.Width / 2, at.Y + at.Height / 2);

@@ -36,7 +36,7 @@ namespace InitiativeModule.Models
             return IsObjectChanged<T>(source, target, false);
         }
         /// <summary>
-        /// Reports whether any writable property differs by its ToString text. A null source counts
+        /// Reports whether any writable property differs in value and by its ToString text. A null source counts
         /// as changed only when the target holds real data.
         /// </summary>
         public static bool IsObjectChanged<T>(T source, T target, bool checkForNullDifference)
@@ -74,8 +74,9 @@ namespace InitiativeModule.Models
                         {
                             // Comparing by ToString means lists and other types that keep the
                             // default ToString compare by type name only, so changes inside them
-                            // go unseen.
-                            if (sValue.ToString() != tValue.ToString())
+                            // go unseen. Equal values are the same whatever their text: an amount
+                            // read back as 1250,00 is the 1250 saved.
+                            if (!Equals(sValue, tValue) && sValue.ToString() != tValue.ToString())
                             {
                                 return true;
                             }

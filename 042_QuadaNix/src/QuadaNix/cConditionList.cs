@@ -139,6 +139,8 @@ namespace QuadaNix
                 }
             }
 
+            // The base save commits, or rolls back when a row is refused, this transaction.
+            formactiveconn.BeginTransaction();
             return base.Save();
         }
 

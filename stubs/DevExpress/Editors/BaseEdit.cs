@@ -50,6 +50,58 @@ namespace DevExpress.XtraEditors
             if (!string.IsNullOrEmpty(toolTip) || superTip != null) ApplyToolTip();
         }
 
+        static readonly System.Reflection.MethodInfo ResetList = typeof(BindingSource).GetMethod("ResetList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<BindingSource, object> followed = new System.Runtime.CompilerServices.ConditionalWeakTable<BindingSource, object>();
+
+        /// <summary>
+        /// The list that Mono's binding source made for a binding to a path (Initiative.Name) of
+        /// another binding source; null for any other binding.
+        /// </summary>
+        internal static BindingSource Related(Binding b)
+        {
+            var related = (b.BindingManagerBase as CurrencyManager)?.List as BindingSource;
+            return b.DataSource is BindingSource && related != b.DataSource ? related : null;
+        }
+
+        /// <summary>
+        /// Makes the list of a path follow the source's current item (Mono's keeps the item the source
+        /// held when the binding was made: none, before a form's Load adds its item), as .NET's does;
+        /// not while the source has items but no position yet (it follows when it gets one).
+        /// </summary>
+        internal static void Follow(BindingSource source, BindingSource related)
+        {
+            if (source.Position >= 0 || source.Count == 0) ResetList.Invoke(related, null);
+        }
+
+        /// <summary>
+        /// Makes the list of a path follow the source's current item when it holds another one (the
+        /// source's item changed it untold, as the program's save does its "by" persons); true then.
+        /// </summary>
+        internal static bool Refollowed(Binding b)
+        {
+            var related = Related(b);
+            if (related == null) return false;
+            var source = (BindingSource)b.DataSource;
+            object item = source.Position < 0 ? null : source.GetItemProperties(null).Find(related.DataMember, true)?.GetValue(source.Current);
+            if (related.Current == item) return false;
+            Follow(source, related);
+            return true;
+        }
+
+        protected override void OnBindingContextChanged(EventArgs e)
+        {
+            base.OnBindingContextChanged(e);
+            foreach (Binding b in DataBindings)
+            {
+                var related = Related(b);
+                if (related == null || followed.TryGetValue(related, out _)) continue;
+                followed.Add(related, null);
+                var source = (BindingSource)b.DataSource;
+                source.ListChanged += (s, a) => Follow(source, related);
+                source.PositionChanged += (s, a) => Follow(source, related);
+            }
+        }
+
         /// <summary>Raises this control's input events for a control it holds.</summary>
         protected void ForwardEvents(Control inner)
         {
@@ -88,6 +140,7 @@ namespace DevExpress.XtraEditors
         {
             SetStyle(ControlStyles.Selectable | ControlStyles.ResizeRedraw, true);
             AttachProperties(CreateRepositoryItem());
+            DataBindings.CollectionChanged += (s, e) => FollowBoundItems();
         }
 
         public event EventHandler EditValueChanged;
@@ -183,7 +236,8 @@ namespace DevExpress.XtraEditors
                 var m = b.BindingManagerBase;
                 if (b.PropertyName != "EditValue" && b.PropertyName != "Text" || !b.IsBinding || b.DataSourceUpdateMode == DataSourceUpdateMode.Never || m == null || m.Count == 0) continue;
                 var p = m.GetItemProperties().Find(b.BindingMemberInfo.BindingField, true);
-                if (p == null || p.IsReadOnly) continue;
+                // (A path's item that the source no longer has is followed, not written: the list shows the one it has.)
+                if (p == null || p.IsReadOnly || Refollowed(b)) continue;
                 object data = p.GetValue(m.Current);
                 if (SameValue(data, given) || SameValue(data, editValue)) continue;
                 writing = true;
@@ -191,6 +245,31 @@ namespace DevExpress.XtraEditors
                 catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException) { }
                 finally { writing = false; }
             }
+        }
+
+        /// <summary>
+        /// Shows a value set in the bound item (the program's row) when the item tells its change, as
+        /// .NET's CurrencyManager pushes it to the bound controls; Mono's does only while it edits the
+        /// item, not after EndCurrentEdit (followed once the binding has its manager: bound before or after
+        /// the editor is placed).
+        /// </summary>
+        protected override void OnBindingContextChanged(EventArgs e)
+        {
+            base.OnBindingContextChanged(e);
+            FollowBoundItems();
+        }
+
+        void FollowBoundItems()
+        {
+            foreach (Binding b in DataBindings)
+                if (b.BindingManagerBase is CurrencyManager m) { m.ListChanged -= BoundItemChanged; m.ListChanged += BoundItemChanged; }
+        }
+
+        void BoundItemChanged(object sender, ListChangedEventArgs e)
+        {
+            var m = (CurrencyManager)sender;
+            if (e.ListChangedType == ListChangedType.ItemChanged && e.NewIndex == m.Position && !writing)
+                foreach (Binding b in DataBindings) if (b.BindingManagerBase == m && b.IsBinding) b.ReadValue();
         }
 
         /// <summary>Lets subclasses keep their own state in step before the event is raised.</summary>

@@ -59,8 +59,9 @@ namespace InitiativeModule.Localization
 
         public static List<FieldInfo> GetFieldInfosForCategory(string category)
         {
-            // Try to fetch field infos from cache
-            if (fieldInfoDictionary.ContainsKey(category) && !ShouldRefreshCache())
+            // Try to fetch field infos from cache (emptied first when the session changed, so that a
+            // category read now is kept as this session's)
+            if (!ShouldRefreshCache() && fieldInfoDictionary.ContainsKey(category))
             {
                 return fieldInfoDictionary[category];
             }

@@ -216,7 +216,13 @@ namespace DevExpress.XtraBars
             edit.Width = Width > 0 ? Width : 100;
             edit.EditValue = value;
             edit.EditValueChanged += (s, e) => EditValue = edit.EditValue;
-            return new ToolStripControlHost(edit);
+            return new EditorHost(edit);
+        }
+        // A host the bar lets go (rebuilt) is finalized: Mono's host disposes its editor also there (Dispose(false)), off the editor's thread.
+        sealed class EditorHost : ToolStripControlHost
+        {
+            internal EditorHost(Control editor) : base(editor) { }
+            protected override void Dispose(bool disposing) { if (disposing) base.Dispose(disposing); }
         }
         internal override void UpdateStripItem(ToolStripItem t)
         {

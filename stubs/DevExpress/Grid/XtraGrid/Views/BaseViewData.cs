@@ -553,6 +553,8 @@ namespace DevExpress.XtraGrid.Views.Base
                     if (col >= 0 && (t.CurrentCell == null || t.CurrentCell.RowIndex != focusedRowHandle))
                         try { t.CurrentCell = t.Rows[focusedRowHandle].Cells[col]; } catch (Exception) { }
                 }
+                // No row focused, none current (the table makes its first new row current, and a click there would then focus nothing).
+                else if (t.CurrentCell != null) try { t.CurrentCell = null; } catch (Exception) { }
                 t.Invalidate();
             }
             finally { syncing = false; }

@@ -1,0 +1,71 @@
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>Issue 74: a building's second new child in its list at once; Avslutt leaves the ribbon's editors to their window's thread.</summary>
+    public class ListRefreshExitTests
+    {
+        /// <summary>Anlegg → a new building → Komponent twice, each saved and closed: each is a row of the building's list at once.</summary>
+        [Fact]
+        public void ASecondNewEquipmentIsInItsBuildingsListAtOnce()
+        {
+            string pro = DatabaseStandIn.NewKey("P").ToUpper(), bld = DatabaseStandIn.NewKey("B").ToUpper(), name = DatabaseStandIn.NewKey("PUMPE ").ToUpper();
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                try
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    string[] ids = PropertyEquipmentTests.PropertyAndBuilding(main, pro, bld);
+                    User.Module(main, "Anlegg");
+                    User.Node(main, "50", "47", ids[0], ids[1]);
+                    foreach (string code in new[] { "P1", "P2" })
+                    {
+                        User.Menu(User.Tree(main), "New_Equip");
+                        var window = User.Window();
+                        User.Type(window, "navn", name + code);
+                        User.Type(window, "uts_kode", code);
+                        User.Click(window, "Save");
+                        window.Close();
+                        User.Row(User.List(main), name + code);
+                    }
+                }
+                finally
+                {
+                    PropertyEquipmentTests.Delete(pro, bld);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The Vis page's drop-downs shown, the ribbon rebuilt (another module), Avslutt: the hosts
+        /// of the drop-downs the ribbon let go, finalized, leave their editors (Mono's host disposed
+        /// them on the finalizer's thread: FATAL UNHANDLED EXCEPTION when the program ends).
+        /// </summary>
+        [Fact]
+        public void AvsluttLeavesTheRibbonsLetGoEditorsToTheirWindowsThread()
+        {
+            using (var start = BehindLicence.Open("ISYEiendom"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                // (Avslutt closes this window, not the test's application, as MainWindowTests' Exit.)
+                typeof(SeldaNex.ISYMain).GetField("b_ismainwindow", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(main, false);
+                main.Show();
+                main.Ribbon.SelectedPage = main.Ribbon.Pages.Cast<DevExpress.XtraBars.Ribbon.RibbonPage>().First(p => p.Text == "Vis");
+                Application.DoEvents();
+                var hosts = WindowParts.All<ToolStrip>(main.Ribbon).SelectMany(s => s.Items.OfType<ToolStripControlHost>()).ToList();
+                User.Module(main, "Eiendommer");
+                Application.DoEvents();
+                User.Click(main, "Exit");
+                MethodInfo finalizing = typeof(Component).GetMethod("Dispose", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null);
+                foreach (var host in hosts)
+                    finalizing.Invoke(host, new object[] { false });
+                Assert.NotEmpty(hosts);
+                Assert.DoesNotContain(hosts, h => h.Control.IsDisposed);
+            }
+        }
+    }
+}
