@@ -2363,11 +2363,13 @@ namespace SeldaNex
 					catch ( System.Exception ee ) { b_save = false; cUserMessage.ExceptionHandling( ee ); }
 				}
 				// After a new record is first saved, the id is locked and the bind controls
-				// enabled. Listeners get "New" with the object id so they can add the node.
+				// enabled. Listeners get "New" with the object id so they can add the node; a
+				// window's tree and list are told as by cForm's save (NodeAdded).
 				if ( b_save && this.b_newuser )
 				{
 					this.MakeWritable();
 					this.b_newuser = false;
+					SendEventFormUpdated( "Save");
 					if ( this.jtuserprofilechanged != null ) 
 					{	this.jtuserprofilechanged( this, new cJTEventArgs( "New", "", cFunctions.ObjectIdToString( this.ds_object.Tables["t11bruker"].Rows[0]["objectid"] ) )); }
 				}

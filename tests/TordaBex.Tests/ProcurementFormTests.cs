@@ -10,7 +10,7 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// Tiltak og anskaffelser (issue 74): an initiative found by Søk, its Tiltak window and its
-    /// Anskaffelse opened by double-clicks.
+    /// Anskaffelse opened by double-clicks; the object and the initiative its grids show by name.
     /// </summary>
     public class ProcurementFormTests
     {
@@ -19,30 +19,43 @@ namespace TordaBex.Tests
             typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { EventArgs.Empty });
         }
 
+        static string Shown(Control grid, string field)
+        {
+            var view = (DevExpress.XtraGrid.Views.Base.ColumnView)((DevExpress.XtraGrid.GridControl)grid).MainView;
+            return view.GetRowCellDisplayText(0, view.Columns.ColumnByFieldName(field));
+        }
+
         /// <summary>
         /// The Anskaffelse window shows its initiative's name and the names of who made, approved
         /// and last changed the status of the procurement; an amount typed and saved with Lagre,
-        /// the window closes without asking to save.
+        /// the window closes without asking to save. The search list's Objekt shows the initiative's
+        /// property and building, the Tiltak window's Anskaffelser the initiative's name.
         /// </summary>
         [Fact]
         public void ProcurementShowsItsInitiativeAndByNamesAndClosesUnaskedAfterSave()
         {
             string key = DatabaseStandIn.NewKey("F");
-            string shown = null, asked = "";
+            string shown = null, asked = "", objekt = null, tiltak = null;
             using (var start = BehindLicence.Open("FENRIVIO"))
             {
-                int id = InitiativeSearchTests.NewInitiative("Tak " + key);
+                int id = InitiativeSearchTests.NewInitiative("Tak " + key), property = DatabaseStandIn.NewNumber(), building = DatabaseStandIn.NewNumber();
+                RentalClicksTests.S("insert into utstyr (objid, parent_objid, nivaa, utstyr_k, kategori, k1, k1_n, navn) values (" + property + ", 50, 1, 'PRO', 'U', 'E" + key + "', 'Eiendom " + key + "', 'Eiendom " + key + "')");
+                RentalClicksTests.S("insert into utstyr (objid, parent_objid, nivaa, utstyr_k, kategori, k1, k1_n, k2, k2_n, navn) values (" + building + ", " + property + ", 2, 'PROBLD', 'U', 'E" + key + "', 'Eiendom " + key + "', 'B" + key + "', 'Bygg " + key + "', 'Bygg " + key + "')");
+                RentalClicksTests.S("update initiative set objid = " + building + " where initiative_id = " + id);
                 RentalClicksTests.S("insert into procurement (procurement_id, name, initiative_id, status_code, request_amount, vat_percent, created_by, created_date, approved_by, approved_date, status_modified_by, status_modified_date) values ("
                     + DatabaseStandIn.NewNumber() + ", 'Anbud " + key + "', " + id + ", 'GODKJENT', 1000, 25, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate)");
                 var navigator = InitiativeSearchTests.Initiatives(start);
                 var grid = Field<DevExpress.XtraGrid.GridControl>(navigator.BelongingGridControl, "initiativegridControl");
                 User.Type(navigator, "searchtext", key);
                 User.Press(All<DevExpress.XtraEditors.SimpleButton>(navigator).Single(b => b.Name == "SearchButton"));
+                objekt = Shown(grid, "MaintenanceObject");
                 ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).SelectRow(0);
                 start.Answering<InitiativeModule.Views.InitiativeForm, int>(f => true, f =>
                 {
                     Field<DevExpress.XtraTab.XtraTabControl>(f, "tabControl").SelectedTabPage = Field<DevExpress.XtraTab.XtraTabPage>(f, "procurementTabPage");
+                    Application.DoEvents();
                     var procurements = Field<Control>(Field<Control>(f, "procurementGridUserControl1"), "ProcurementGridControl");
+                    tiltak = Shown(procurements, "Initiative");
                     start.Answering<InitiativeModule.Views.ProcurementForm, int>(p => true, p =>
                     {
                         shown = string.Join("|", new[] { "initiativeNameTextEdit", "createdByTextEdit", "approvedByTextEdit", "statusModifiedByTextEdit" }.Select(n => Field<Control>(p, n).Text));
@@ -56,6 +69,8 @@ namespace TordaBex.Tests
             }
             Assert.Equal("Tak " + key + "|Databasens eier|Databasens eier|Databasens eier", shown);
             Assert.Equal("", asked);
+            Assert.Equal("Eiendom " + key + " - Bygg " + key, objekt);
+            Assert.Equal("Tak " + key, tiltak);
         }
     }
 }

@@ -206,6 +206,14 @@ namespace InitiativeModule.Models
             }
         }
 
+        /// <summary>
+        /// A grid column of the initiative (a procurement's Tiltak) shows its name.
+        /// </summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+
         #region Methods
 
         public bool Save()

@@ -47,6 +47,14 @@ namespace InitiativeModule.Models
             }
         }
 
+        /// <summary>
+        /// A grid column of the object (the list's Objekt) shows it as PropertyBuilding.
+        /// </summary>
+        public override string ToString()
+        {
+            return PropertyBuilding;
+        }
+
         public MaintenanceObject Parent
         {
             get 
