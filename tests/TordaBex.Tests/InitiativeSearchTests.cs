@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using InitiativeModule.Models;
 using Xunit;
@@ -82,7 +81,7 @@ namespace TordaBex.Tests
                         p.Close();
                     }, () => { Field<DevExpress.XtraBars.BarItem>(procurements, "newProcurementButton").PerformClick(); return 0; });
                     f.Close();
-                }, () => { typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { EventArgs.Empty }); return 0; });
+                }, () => { User.Raise(grid, "OnDoubleClick"); return 0; });
                 Assert.Equal("GODKJENT", RentalClicksTests.Q("select status_code from procurement where initiative_id = " + id));
                 Assert.Equal("", string.Join(" | ", start.Prompts));
             }

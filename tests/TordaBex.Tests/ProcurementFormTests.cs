@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -14,11 +12,6 @@ namespace TordaBex.Tests
     /// </summary>
     public class ProcurementFormTests
     {
-        static void DoubleClick(Control grid)
-        {
-            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { EventArgs.Empty });
-        }
-
         static string Shown(Control grid, string field)
         {
             var view = (DevExpress.XtraGrid.Views.Base.ColumnView)((DevExpress.XtraGrid.GridControl)grid).MainView;
@@ -62,9 +55,9 @@ namespace TordaBex.Tests
                         User.Type(p, "requestAmountTextEdit", "1250");
                         Field<DevExpress.XtraBars.BarItem>(p, "saveButtonItem").PerformClick();
                         start.Answering<Form, int>(h => h.GetType().Name == "MessageBoxForm", h => { asked = "asked to save"; All<Button>(h).First(b => b.Text.Replace("&", "") == "No").PerformClick(); }, () => { p.Close(); return 0; });
-                    }, () => { DoubleClick(procurements); return 0; });
+                    }, () => { User.Raise(procurements, "OnDoubleClick"); return 0; });
                     f.Close();
-                }, () => { DoubleClick(grid); return 0; });
+                }, () => { User.Raise(grid, "OnDoubleClick"); return 0; });
                 Assert.Equal("", string.Join(" | ", start.Prompts));
             }
             Assert.Equal("Tak " + key + "|Databasens eier|Databasens eier|Databasens eier", shown);

@@ -286,7 +286,7 @@ namespace TordaBex.Tests
             }
         }
 
-        static void Raise(Control control, string method)
+        internal static void Raise(Control control, string method)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
         }

@@ -57,7 +57,7 @@ namespace DevExpress.XtraEditors
         /// The list that Mono's binding source made for a binding to a path (Initiative.Name) of
         /// another binding source; null for any other binding.
         /// </summary>
-        internal static BindingSource Related(Binding b)
+        static BindingSource Related(Binding b)
         {
             var related = (b.BindingManagerBase as CurrencyManager)?.List as BindingSource;
             return b.DataSource is BindingSource && related != b.DataSource ? related : null;
@@ -68,7 +68,7 @@ namespace DevExpress.XtraEditors
         /// held when the binding was made: none, before a form's Load adds its item), as .NET's does;
         /// not while the source has items but no position yet (it follows when it gets one).
         /// </summary>
-        internal static void Follow(BindingSource source, BindingSource related)
+        static void Follow(BindingSource source, BindingSource related)
         {
             if (source.Position >= 0 || source.Count == 0) ResetList.Invoke(related, null);
         }
