@@ -386,11 +386,18 @@ namespace SeldaNex
         /// <summary>
         /// Runs a menu or tree event on the selected node through cJTEvent; its finish raises
         /// jttreeupdated. A "ShowList..." event is remembered, so that RefreshTree replays it.
+        /// "NodeAdded", a window's first save that the explorer hands on (a window that the
+        /// ribbon's New opened), is followed as that of a window opened here.
         /// </summary>
         public void ViewJTItem(string s_event)
         {
             if (SelectedNode == null || !(SelectedNode.Tag is cNodeType))
             {
+                return;
+            }
+            if (s_event == "NodeAdded")
+            {
+                RefreshTree();
                 return;
             }
             ArrayList objects = new ArrayList();

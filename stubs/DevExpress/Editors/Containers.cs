@@ -52,6 +52,24 @@ namespace DevExpress.XtraEditors
             if (StartPosition == FormStartPosition.WindowsDefaultLocation && WindowState == FormWindowState.Normal && !area.Contains(Bounds)) Location = area.Location;
             base.OnLoad(e);
         }
+
+        /// <summary>
+        /// .NET's Close closes a form shown beside a modal dialog (the "Lagrer ..." box of a save in
+        /// the dialog); Mono's ignores it while the dialog is the active window, as it stays until the
+        /// window manager has activated the form just shown (a quick save closes it before that).
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            Form active = m.Msg == 0x10 && !Modal && Enabled ? ActiveForm : null;
+            if (active == null || active == this || !active.Modal || active.Contains(this)) { base.WndProc(ref m); return; }
+            var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+            OnClosing(closing);
+            OnFormClosing(closing);
+            if (closing.Cancel) return;
+            OnClosed(closing);
+            OnFormClosed(new FormClosedEventArgs(CloseReason.UserClosing));
+            Dispose();
+        }
     }
 
     /// <summary>A user control with look-and-feel settings.</summary>
