@@ -11,7 +11,8 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// Issue 70: an absence entered after an unchanged Lagre in Koder → Områder, and Måletyper's
-    /// refusal of a duplicate rank shown above the "Lagrer ..." box; issue 74: that refused save undone.
+    /// refusal of a duplicate rank shown above the "Lagrer ..." box; issue 74: that refused save undone;
+    /// an absence registered with Min kalender's work orders listed.
     /// </summary>
     public class AreasAbsenceTests
     {
@@ -30,17 +31,41 @@ namespace TordaBex.Tests
                 User.Node(main, "Koder", "Områder");
                 User.Click(main, "Save");
                 User.Module(main, T("Min kalender", "My calendar"));
-                start.Answering<SeldaNex.cObjectWindow, int>(w => true, window =>
-                {
-                    var form = (SeldaNex.cStaticForm)window.ObjectForm;
-                    var reasons = (SeldaNex.cJTLookUpEdit)form.GetControl("FRAVARTYPE");
-                    reasons.EditValue = ((DataTable)reasons.Properties.DataSource).Rows[0][0];
-                    ((DevExpress.XtraEditors.MemoEdit)form.GetControl("DESC")).EditValue = text;
-                    User.Press((SeldaNex.cJTButton)form.GetControl("OKBTN"));
-                }, () => { User.Click(main, "ResourcePlan_RegMyResUse"); return 0; });
-                Assert.Empty(start.Prompts);
+                RegisterAbsence(start, main, text);
             }
             Assert.Equal(text, Text("select description from t219person_timer where description = '" + text + "'"));
+        }
+
+        /// <summary>
+        /// Min kalender with its tree's Arbeidsordre listed (not the calendar): Registrer fravær
+        /// registers the absence.
+        /// </summary>
+        [Fact]
+        public void AnAbsenceIsRegisteredWithMinKalendersWorkOrdersListed()
+        {
+            string text = DatabaseStandIn.NewKey("Fravær ");
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, T("Min kalender", "My calendar"));
+                User.Node(main, T("Arbeidsordre", "Work orders"));
+                RegisterAbsence(start, main, text);
+            }
+            Assert.Equal(text, Text("select description from t219person_timer where description = '" + text + "'"));
+        }
+
+        // Registrer fravær: the first reason and the text, OK; no message.
+        static void RegisterAbsence(BehindLicence start, SeldaNex.ISYMain main, string text)
+        {
+            start.Answering<SeldaNex.cObjectWindow, int>(w => true, window =>
+            {
+                var form = (SeldaNex.cStaticForm)window.ObjectForm;
+                var reasons = (SeldaNex.cJTLookUpEdit)form.GetControl("FRAVARTYPE");
+                reasons.EditValue = ((DataTable)reasons.Properties.DataSource).Rows[0][0];
+                ((DevExpress.XtraEditors.MemoEdit)form.GetControl("DESC")).EditValue = text;
+                User.Press((SeldaNex.cJTButton)form.GetControl("OKBTN"));
+            }, () => { User.Click(main, "ResourcePlan_RegMyResUse"); return 0; });
+            Assert.Empty(start.Prompts);
         }
 
         // The type's rows in t157maletype and t158maletype_verdi.

@@ -2989,6 +2989,10 @@ namespace QuadaNix
                     {
                         this.pan_viewhome.UpdateHomeData(s_eventname, cje.EventType);
                     }
+                    // Without the calendar in view (Min kalender's Arbeidsordre listed), the
+                    // explorer's own RegMyResUse registers it.
+                    else if (cje.EventType == "RegMyResUse")
+                        ExplorerEvent(sender, cje);
                 }
                 else if (s_eventname == "JobPlan")
                 {
@@ -3319,12 +3323,17 @@ namespace QuadaNix
                                             jtcurrentdetailviewsaved(this, new cJTEventArgs("DetailViewSaved"));
                                         }
                                         // After a save in the three-panel list view, only the
-                                        // edited row is reloaded instead of the whole list.
+                                        // edited row is reloaded instead of the whole list (the
+                                        // ribbon's Save carries no node: the panel's row is the
+                                        // focused one), and its tree node, as after ListNodeUpdated.
                                         if (s_currentview == "Folders" && i_panels == 3)
                                         {
                                             if (ctl_listgrid != null)
                                             {
-                                                this.ctl_listgrid.UpdateOneRow(cje.EventNode);
+                                                cNodeType savednode = cje.EventNode ?? this.ctl_listgrid.FocusedRowNode;
+                                                this.ctl_listgrid.UpdateOneRow(savednode);
+                                                if (savednode != null)
+                                                    this.jtcontain.nav_main.UpdateCurrentTree("ListNodeUpdated", savednode);
                                             }
                                         }
                                         else if (s_currentview == "TreeDetail")
