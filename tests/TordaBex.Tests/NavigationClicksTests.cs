@@ -242,7 +242,8 @@ namespace TordaBex.Tests
         /// Store and purchasing: New store in the context menu of the store root (Lager) saves a
         /// store under its code, which the tree then lists; New article in the store's menu saves
         /// an article; in the orders module (Bestillinger) the ribbon's New opens the order window
-        /// with its lines, and two orders saved in turn get the next order numbers (B and six digits).
+        /// with its lines, and two orders saved in turn get the next order numbers (B and six digits);
+        /// each is listed at once in the list and the tree of the root Bestillinger (issue 77).
         /// </summary>
         [Fact]
         public void StoreArticleAndTwoOrdersAreMadeFromTheTreeAndTheRibbon()
@@ -269,6 +270,7 @@ namespace TordaBex.Tests
                 Assert.Equal("ARTIKKEL " + article, Text("select navn from t45reserve_del where resdel_k = '" + article + "'"));
 
                 User.Module(main, "Bestillinger");
+                TreeNode root = User.Node(main, "Bestillinger");
                 var numbers = new System.Collections.Generic.List<string>();
                 for (int order = 1; order <= 2; order++)
                 {
@@ -280,6 +282,10 @@ namespace TordaBex.Tests
                     User.Click(window, "Save");
                     window.Close();
                     numbers.Add(Text("select bestref_k from t09bestilling where bestinfo_t = 'BESTILLING " + order + " " + article + "'"));
+                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)User.List(main).MainView;
+                    Assert.Contains("BESTILLING " + order + " " + article, Enumerable.Range(0, view.RowCount).SelectMany(r => view.GetDataRow(r).ItemArray.Select(Convert.ToString)));
+                    root.Expand();
+                    Assert.Contains("BESTILLING " + order + " " + article, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 }
                 Assert.Matches("^B[0-9]{6}$", numbers[0]);
                 Assert.Equal(int.Parse(numbers[0].Substring(1)) + 1, int.Parse(numbers[1].Substring(1)));

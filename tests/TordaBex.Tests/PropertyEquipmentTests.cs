@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace TordaBex.Tests
@@ -40,11 +42,14 @@ namespace TordaBex.Tests
                     main.Show();
                     // (The building clicked anew, its list read again: the node still selected raises no selection.)
                     User.Node(main, "50", "47", ids[0]);
-                    User.Node(main, "50", "47", ids[0], ids[1]);
+                    TreeNode building = User.Node(main, "50", "47", ids[0], ids[1]);
                     User.Row(User.List(main), name);
                     User.Type(User.Explorer(main), "navn", name + " X");
                     User.Click(main, "Save");
                     Assert.Equal(name + " X", ReportAdminClicksTests.Text("select navn from utstyr where k4 = 'P1' and parent_objid = " + ids[1]));
+                    // (Issue 77's tries: the list's row and the tree's node take the name saved in the side panel.)
+                    User.Row(User.List(main), name + " X");
+                    Assert.Contains(building.Nodes.Cast<TreeNode>(), n => n.Text.Contains(name + " X"));
                     Assert.Equal(before, ReportAdminClicksTests.Text(parents));
                 }
                 finally
