@@ -855,7 +855,8 @@ namespace WELDEBEX
 				int i = 0;
 
 				string s_quotedUser = QuoteIdentifier(s_userID, true);
-				string s_quotedNewPass = QuoteIdentifier(s_newPass, false);
+				// The stand-in (MariaDB) takes the password as a text, not a name (as 041's ChangePassword).
+				string s_quotedNewPass = (cStartData.DBProviderType == "ODBC") ? "'" + s_newPass.Replace("'", "''") + "'" : QuoteIdentifier(s_newPass, false);
 				string s_quotedOldPass = (s_oldPass == "") ? "" : QuoteIdentifier(s_oldPass, false);
 
 				activeconn.BeginTransaction();

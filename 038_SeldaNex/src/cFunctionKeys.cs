@@ -92,8 +92,9 @@ namespace SeldaNex
             string s_formtype = "";
             Control jtform = GetForm(sender, ref s_formtype);
             // With no tagged ancestor, jtform is null and the key goes to JTKeysControl, which
-            // returns false.
+            // returns false. A dialog that is QuadaNix's window (the log-on) goes to QuadaNix's own.
             if (s_formtype == "JTFormObject") return JTKeysForm(tast, (cForm)jtform);
+            else if (jtform is QuadaNix.cJTRibbonFormWindow) return QuadaNix.cFunctionKeys.JTKeysDialog(tast, (QuadaNix.cJTRibbonFormWindow)jtform);
             else if (s_formtype == "JTDialog") return JTKeysDialog(tast, (cJTRibbonFormWindow)jtform);
             else return JTKeysControl(tast, jtform);
         }

@@ -387,7 +387,8 @@ namespace SeldaNex
         /// Runs a menu or tree event on the selected node through cJTEvent; its finish raises
         /// jttreeupdated. A "ShowList..." event is remembered, so that RefreshTree replays it.
         /// "NodeAdded", a window's first save that the explorer hands on (a window that the
-        /// ribbon's New opened), is followed as that of a window opened here.
+        /// ribbon's New opened), is followed as that of a window opened here; that window was opened
+        /// on no node, so with an object's node selected its siblings are read again (it stays selected).
         /// </summary>
         public void ViewJTItem(string s_event)
         {
@@ -397,7 +398,10 @@ namespace SeldaNex
             }
             if (s_event == "NodeAdded")
             {
-                RefreshTree();
+                if (SelectedNode.Parent != null)
+                    UpdateCurrentNode(cActiveConn.ActiveConn);
+                else
+                    RefreshTree();
                 return;
             }
             ArrayList objects = new ArrayList();

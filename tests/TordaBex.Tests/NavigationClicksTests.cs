@@ -243,7 +243,8 @@ namespace TordaBex.Tests
         /// store under its code, which the tree then lists; New article in the store's menu saves
         /// an article; in the orders module (Bestillinger) the ribbon's New opens the order window
         /// with its lines, and two orders saved in turn get the next order numbers (B and six digits);
-        /// each is listed at once in the list and the tree of the root Bestillinger (issue 77).
+        /// each is listed at once in the list and the tree of the root Bestillinger (issue 77); so is a
+        /// third made with the first order's node selected, which stays selected with its expander (issue 80).
         /// </summary>
         [Fact]
         public void StoreArticleAndTwoOrdersAreMadeFromTheTreeAndTheRibbon()
@@ -289,6 +290,20 @@ namespace TordaBex.Tests
                 }
                 Assert.Matches("^B[0-9]{6}$", numbers[0]);
                 Assert.Equal(int.Parse(numbers[0].Substring(1)) + 1, int.Parse(numbers[1].Substring(1)));
+
+                // Ny with the first order's node selected (issue 80): the new order is listed
+                // under the root, and the selected order keeps its node and its expander.
+                User.Node(main, "Bestillinger", "BESTILLING 1 " + article);
+                User.Click(main, "NewEvent");
+                window = User.Window();
+                User.Type(window, "bestinfo_t", "BESTILLING 3 " + article);
+                User.Click(window, "Save");
+                window.Close();
+                Assert.NotNull(Text("select bestref_k from t09bestilling where bestinfo_t = 'BESTILLING 3 " + article + "'"));
+                Assert.Contains("BESTILLING 3 " + article, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                TreeNode first = User.Tree(main).SelectedNode;
+                Assert.Equal("BESTILLING 1 " + article, first.Text);
+                Assert.Equal(1, first.Nodes.Count);
                 start.CloseDialogs();
                 Assert.Equal("", string.Join("\n", start.Prompts));
             }

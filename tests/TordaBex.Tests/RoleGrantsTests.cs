@@ -62,12 +62,12 @@ namespace TordaBex.Tests
             }
         }
 
-        /// <summary>Logged on as <paramref name="user"/> (in <paramref name="appType"/>): runs <paramref name="work"/>; the tree's SQL of its log-on forgotten after.</summary>
-        internal static void AsUser(string user, Action<BehindLicence, SeldaNex.ISYMain> work, string appType = "FENRIVIO")
+        /// <summary>Logged on as <paramref name="user"/> (in <paramref name="appType"/>, with <paramref name="password"/> or the one NewUser gave): runs <paramref name="work"/>; the tree's SQL of its log-on forgotten after.</summary>
+        internal static void AsUser(string user, Action<BehindLicence, SeldaNex.ISYMain> work, string appType = "FENRIVIO", string password = Password)
         {
             try
             {
-                using (var start = BehindLicence.Open(appType, "Username=" + user, "Password=" + Password))
+                using (var start = BehindLicence.Open(appType, "Username=" + user, "Password=" + password))
                     work(start, (SeldaNex.ISYMain)start.Form);
             }
             finally

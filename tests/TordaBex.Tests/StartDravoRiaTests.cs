@@ -22,9 +22,10 @@ namespace TordaBex.Tests
         /// <summary>
         /// Runs the start and closes every window it opens meanwhile (the licence prompt, the
         /// log-on window) as a user who gives no answer would; prompts names them in turn. The
-        /// start statics it changes are restored.
+        /// start statics it changes are restored. A window <paramref name="answer"/> takes (gives
+        /// true for) is left open to it.
         /// </summary>
-        internal static Form Start(string[] startArgs, out string prompts)
+        internal static Form Start(string[] startArgs, out string prompts, Func<Form, bool> answer = null)
         {
             DatabaseStandIn.EnsureStarted();
             if (Environment.GetEnvironmentVariable("TEMP") == null)
@@ -49,7 +50,8 @@ namespace TordaBex.Tests
                         foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray())
                         {
                             shown += form.GetType().Name + " ";
-                            form.Close();
+                            if (answer == null || !answer(form))
+                                form.Close();
                         }
                     };
                     timer.Start();
@@ -162,6 +164,35 @@ namespace TordaBex.Tests
             string prompted;
             Assert.Null(Start(Args.Take(Args.Length - 1).ToArray(), out prompted));
             Assert.Equal("cLogOnNew ", prompted);
+        }
+
+        /// <summary>
+        /// Issue 80: in the log-on window, Return in Passord while it is empty does nothing (the
+        /// window stays); with the password typed, Return logs on as OK does (the owner gets the
+        /// update window).
+        /// </summary>
+        [Fact]
+        public void ReturnInPassordLogsOnOnceBothFieldsHaveText()
+        {
+            bool answered = false, stayed = false;
+            string prompted;
+            using (Form frm = Start(Args.Take(Args.Length - 1).ToArray(), out prompted, window =>
+            {
+                // Answered once; left open after that (Return did nothing), it is closed.
+                if (!(window is QuadaNix.cLogOnNew) || answered) return false;
+                answered = true;
+                User.Keystrokes(window, "txbUsername", DatabaseStandIn.User);
+                User.Keystrokes(window, "txbPassword", "");
+                User.Key(Keys.Return);
+                stayed = window.Visible && window.DialogResult == DialogResult.None;
+                User.Keystrokes(window, "txbPassword", DatabaseStandIn.Password);
+                User.Key(Keys.Return);
+                return true;
+            }))
+            {
+                Assert.True(stayed);
+                Assert.IsType<SeldaNex.cISYDravoRiaDBUpdateForm>(frm);
+            }
         }
 
         /// <summary>

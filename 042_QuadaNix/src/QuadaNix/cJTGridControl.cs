@@ -745,9 +745,11 @@ namespace QuadaNix
                             {
                                 cNodeType newnode = new cNodeType(activeconn, dr, dr.Table.TableName);
                                 // In node lists the data source is an ArrayList of cNodeType, and
-                                // the row is replaced as a whole.
+                                // the row is replaced as a whole. An ArrayList tells the grid of no
+                                // change, so the grid is refreshed, as AddOneItem does.
                                 ArrayList rows = (ArrayList)((ColumnView)MainView).DataSource;
                                 rows[updatednode.ListIndex] = newnode;
+                                RefreshDataSource();
                             }
                         }
                         else if (s_obj == s_tablename && dr != null)
