@@ -1092,7 +1092,7 @@ namespace WELDEBEX
                 if (CheckIfUserExists(conn, s_user))
                 {
                     int i = 0;
-                    conn.NewNonQueryCommand("DROP USER " + QuoteIdentifier(s_user, true) + " CASCADE");
+                    conn.NewNonQueryCommand("DROP USER " + QuoteIdentifier(s_user, true) + (cStartData.DBProviderType == "ODBC" ? "" : " CASCADE"));
                     s_sqlResult = conn.ExecuteNonQuerySQL(ref i);
                     if (s_sqlResult != "OK")
                         throw new cDBException(s_sqlResult);

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -6,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 80: Administrasjon → Brukere, a user's window, Endre passord.</summary>
+    /// <summary>Issue 80: Administrasjon → Brukere, a user's window, Endre passord; a user's Slett.</summary>
     public class UserPasswordTests
     {
         /// <summary>
@@ -42,6 +44,34 @@ namespace TordaBex.Tests
                 string logon = null;
                 RoleGrantsTests.AsUser(user, (start, main) => logon = JTLib.cStartData.JTUser, password: password);
                 Assert.Equal(user, logon.ToUpper());
+            }
+            finally
+            {
+                RoleGrantsTests.Remove(user, "-");
+            }
+        }
+
+        /// <summary>Slett in a user's row of Brukere, answered Yes: the user's row and its database user are gone, with no message.</summary>
+        [Fact]
+        public void SlettInTheUsersListRemovesTheUserAndItsDatabaseUser()
+        {
+            string user = DatabaseStandIn.NewKey("S").ToUpper().Substring(0, 10);
+            try
+            {
+                RoleGrantsTests.NewUser(user, null);
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Module(main, "Administrasjon");
+                    User.Node(main, "Brukere");
+                    User.Row(User.List(main), user);
+                    Func<Button, bool> yes = b => b.Text.Replace("&", "") == "Yes";
+                    start.Answering<Form, object>(f => All<Button>(f).Any(yes), f => All<Button>(f).First(yes).PerformClick(),
+                        () => { User.Menu(User.List(main), "Delete"); return null; });
+                    start.CloseDialogs();
+                    Assert.Equal("", string.Join("\n", start.Prompts));
+                }
+                Assert.Equal("0|0", Text("select (select count(*) from t11bruker where brukerid = '" + user + "') || '|' || (select count(*) from mysql.user where user = '" + user + "' and host = '%') from dual"));
             }
             finally
             {
