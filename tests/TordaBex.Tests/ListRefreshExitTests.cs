@@ -9,7 +9,7 @@ namespace TordaBex.Tests
     /// <summary>Issue 74: a building's second new child in its list at once; Avslutt leaves the ribbon's editors to their window's thread.</summary>
     public class ListRefreshExitTests
     {
-        /// <summary>Anlegg → a new building → Komponent twice, each saved and closed: each is a row of the building's list at once.</summary>
+        /// <summary>Anlegg → a new building → Komponent twice, each saved and closed: each is a row of the building's list at once, and is named there after Eiendommer and Anlegg again.</summary>
         [Fact]
         public void ASecondNewEquipmentIsInItsBuildingsListAtOnce()
         {
@@ -32,6 +32,12 @@ namespace TordaBex.Tests
                         window.Close();
                         User.Row(User.List(main), name + code);
                     }
+                    // (Seen on issue 80's tries: its module left and shown again, the building's list names its rows as its tree node does.)
+                    User.Module(main, "Eiendommer");
+                    User.Module(main, "Anlegg");
+                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)User.List(main).MainView;
+                    var navn = view.VisibleColumns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().First(c => c.Caption == JTLib.cJTApplicationText.GetUserMessage("NAME"));
+                    Assert.Equal(new[] { name + "P1", name + "P2" }, Enumerable.Range(0, view.RowCount).Select(i => view.GetRowCellDisplayText(i, navn)).OrderBy(n => n));
                 }
                 finally
                 {

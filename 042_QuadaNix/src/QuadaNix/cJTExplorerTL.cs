@@ -2475,8 +2475,9 @@ namespace QuadaNix
                                 // node, and its return value is ignored.
                                 NewViewType(startNode);
                                 ShowList();
-                                // A tree query lists the rows of its stored user query, as when it is selected.
-                                ctl_listgrid.UpdateFromNode(startNode.NodeType == "TREEQUERY" ? GetUserQueryNode(startNode.NodeCode) ?? startNode : startNode);
+                                // A tree query lists the rows of its stored user query, as when it is selected;
+                                // the node is the tree's, so its rows show their names as then.
+                                ctl_listgrid.UpdateFromNode(startNode.NodeType == "TREEQUERY" ? GetUserQueryNode(startNode.NodeCode) ?? startNode : startNode, true, false);
                             }
                             else
                             {
