@@ -83,7 +83,8 @@ SQL
 # default role, which only the writers of the mysql database set for another user. The owner's
 # "grant create session to X" (a new user's privilege to log on) calls this (DatabaseProvider's
 # TranslateCreateUser): X gets a role of its own name as its default role, and the roles granted
-# to X by name then go to that role.
+# to X by name then go to that role. The owner's "drop user X" (Slett of a user) calls
+# sys.drop_user, which drops X's role with it, as Oracle's drop user leaves nothing of X behind.
 mariadb <<'SQL'
 SET sql_mode = 'ORACLE';
 DELIMITER $$
@@ -96,8 +97,17 @@ BEGIN
   EXECUTE IMMEDIATE 'SET DEFAULT ROLE ' || s_user || ' FOR ' || s_user || '@''%''';
 END;
 $$
+CREATE OR REPLACE PROCEDURE sys.drop_user(p_user VARCHAR2) SQL SECURITY DEFINER
+AS
+  s_user VARCHAR2(200) := '"' || REPLACE(p_user, '"', '""') || '"';
+BEGIN
+  EXECUTE IMMEDIATE 'DROP USER ' || s_user || '@''%''';
+  EXECUTE IMMEDIATE 'DROP ROLE IF EXISTS ' || s_user;
+END;
+$$
 DELIMITER ;
 GRANT EXECUTE ON PROCEDURE sys.grant_create_session TO 'dravoria'@'localhost', 'DRAVORIA'@'localhost';
+GRANT EXECUTE ON PROCEDURE sys.drop_user TO 'dravoria'@'localhost', 'DRAVORIA'@'localhost';
 SQL
 # MariaDB grants execute on a package body, a function or a procedure by its kind, Oracle on the
 # name: the owner's "grant execute on P to R" (isy_roller_tabeller's) calls this (DatabaseProvider's

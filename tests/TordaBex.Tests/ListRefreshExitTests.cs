@@ -6,10 +6,10 @@ using Xunit;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 74: a building's second new child in its list at once; Avslutt leaves the ribbon's editors to their window's thread.</summary>
+    /// <summary>Issue 74: a building's second new child in its list at once (issue 83: the focused row's card saves after it); Avslutt leaves the ribbon's editors to their window's thread.</summary>
     public class ListRefreshExitTests
     {
-        /// <summary>Anlegg → a new building → Komponent twice, each saved and closed: each is a row of the building's list at once, and is named there after Eiendommer and Anlegg again.</summary>
+        /// <summary>Anlegg → a new building → Komponent twice, each saved and closed: each is a row of the building's list at once, the row still focused takes a name changed in its card, and they are named there after Eiendommer and Anlegg again.</summary>
         [Fact]
         public void ASecondNewEquipmentIsInItsBuildingsListAtOnce()
         {
@@ -22,6 +22,7 @@ namespace TordaBex.Tests
                     string[] ids = PropertyEquipmentTests.PropertyAndBuilding(main, pro, bld);
                     User.Module(main, "Anlegg");
                     User.Node(main, "50", "47", ids[0], ids[1]);
+                    System.Func<DevExpress.XtraGrid.Views.Base.ColumnView> view = () => (DevExpress.XtraGrid.Views.Base.ColumnView)User.List(main).MainView;
                     foreach (string code in new[] { "P1", "P2" })
                     {
                         User.Menu(User.Tree(main), "New_Equip");
@@ -30,14 +31,17 @@ namespace TordaBex.Tests
                         User.Type(window, "uts_kode", code);
                         User.Click(window, "Save");
                         window.Close();
-                        User.Row(User.List(main), name + code);
+                        Assert.Contains(name + code, Enumerable.Range(0, view().RowCount).Select(i => System.Convert.ToString(view().GetRow(i))));
                     }
+                    // (Issue 83: the row still focused, its card kept after the window's save, takes a name changed there.)
+                    main.Show();
+                    string row = System.Convert.ToString(view().GetRow(view().FocusedRowHandle));
+                    SidePanelRenameTests.Renamed(main, row, "navn");
                     // (Seen on issue 80's tries: its module left and shown again, the building's list names its rows as its tree node does.)
                     User.Module(main, "Eiendommer");
                     User.Module(main, "Anlegg");
-                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)User.List(main).MainView;
-                    var navn = view.VisibleColumns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().First(c => c.Caption == JTLib.cJTApplicationText.GetUserMessage("NAME"));
-                    Assert.Equal(new[] { name + "P1", name + "P2" }, Enumerable.Range(0, view.RowCount).Select(i => view.GetRowCellDisplayText(i, navn)).OrderBy(n => n));
+                    var navn = view().VisibleColumns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().First(c => c.Caption == JTLib.cJTApplicationText.GetUserMessage("NAME"));
+                    Assert.Equal(new[] { name + "P1", name + "P2" }.Select(n => n == row ? n + " X" : n).OrderBy(n => n), Enumerable.Range(0, view().RowCount).Select(i => view().GetRowCellDisplayText(i, navn)).OrderBy(n => n));
                 }
                 finally
                 {

@@ -262,6 +262,11 @@ namespace TordaBex.Tests
                 User.Click(window, "Save");
                 window.Close();
                 Assert.Equal(store + " - LAGER " + store, User.Node(main, "75", store).Text);
+                // (Issue 83: renamed in the side panel of the stores' list, its row shows the name at once.)
+                User.Node(main, "75");
+                main.Show();
+                SidePanelRenameTests.Renamed(main, "LAGER " + store, "navn");
+                User.Node(main, "75", store);
                 User.Menu(User.Tree(main), "New_Art");
                 window = User.Window();
                 User.Type(window, "resdel_k", article);

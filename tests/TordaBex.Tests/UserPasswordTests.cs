@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 80: Administrasjon → Brukere, a user's window, Endre passord; a user's Slett.</summary>
+    /// <summary>Issue 80: Administrasjon → Brukere, a user's window, Endre passord; a user's Slett (and issue 83: its name made again).</summary>
     public class UserPasswordTests
     {
         /// <summary>
@@ -51,14 +51,19 @@ namespace TordaBex.Tests
             }
         }
 
-        /// <summary>Slett in a user's row of Brukere, answered Yes: the user's row and its database user are gone, with no message.</summary>
+        /// <summary>
+        /// Slett in a user's row of Brukere (a user with Lese on Utstyrsregister), answered Yes: the
+        /// user's row, its database user and the role of its name are gone, with no message. Issue
+        /// 83: Ny bruker with the same name is then saved with no message, holds just its new roles
+        /// and logs on.
+        /// </summary>
         [Fact]
-        public void SlettInTheUsersListRemovesTheUserAndItsDatabaseUser()
+        public void SlettInTheUsersListRemovesTheUserAndItsDatabaseUserAndTheNameIsMadeAgain()
         {
             string user = DatabaseStandIn.NewKey("S").ToUpper().Substring(0, 10);
             try
             {
-                RoleGrantsTests.NewUser(user, null);
+                RoleGrantsTests.NewUser(user, null, "utstyr", "Les");
                 using (var start = BehindLicence.Open("FENRIVIO"))
                 {
                     var main = (SeldaNex.ISYMain)start.Form;
@@ -71,7 +76,12 @@ namespace TordaBex.Tests
                     start.CloseDialogs();
                     Assert.Equal("", string.Join("\n", start.Prompts));
                 }
-                Assert.Equal("0|0", Text("select (select count(*) from t11bruker where brukerid = '" + user + "') || '|' || (select count(*) from mysql.user where user = '" + user + "' and host = '%') from dual"));
+                Assert.Equal("0|0|0", Text("select (select count(*) from t11bruker where brukerid = '" + user + "') || '|' || (select count(*) from mysql.user where user = '" + user + "' and host = '%') || '|' || (select count(*) from mysql.user where user = '" + user + "' and is_role = 'Y') from dual"));
+                RoleGrantsTests.NewUser(user, null);
+                Assert.Equal("JT_HJELP," + user, Text("select group_concat(role order by role) from mysql.roles_mapping where user = '" + user + "'"));
+                string logon = null;
+                RoleGrantsTests.AsUser(user, (start, main) => logon = JTLib.cStartData.JTUser);
+                Assert.Equal(user, logon.ToUpper());
             }
             finally
             {

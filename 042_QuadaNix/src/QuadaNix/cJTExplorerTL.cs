@@ -810,7 +810,8 @@ namespace QuadaNix
                         else
                         {
                             // The detail form is rebuilt only when code, counter or type differ.
-                            // This avoids reloading when the same row stays selected.
+                            // This avoids reloading when the same row stays selected (a tree
+                            // selection, which empties the form, leaves no active_list_node).
                             if (active_list_node.NodeCode != receiveNode.NodeCode || active_list_node.JSCounter != receiveNode.JSCounter || active_list_node.NodeType != receiveNode.NodeType)
                             {
                                 UpdateDetailForm(receiveNode);
@@ -950,6 +951,9 @@ namespace QuadaNix
                         }
 
                         active_tree_node = thisnode;
+                        // CheckDetailForm saved or discarded the detail form's data set, so the
+                        // list's row (the same one after a window's save reads the list again) is shown anew.
+                        active_list_node = null;
                         string s_newview = NewViewType(thisnode);
                         if (s_currentview != s_newview)
                         {
