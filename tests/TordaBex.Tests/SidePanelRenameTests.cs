@@ -9,7 +9,7 @@ namespace TordaBex.Tests
     public class SidePanelRenameTests
     {
         /// <summary>
-        /// Kunder → Leietakere (a tenant) and Eiendommer → a building (its floor; a store: NavigationClicksTests): a
+        /// Kunder → Leietakere (a tenant) and Eiendommer → a building (its floors, one also after its own window's save, a room and a flat; a store: NavigationClicksTests): a
         /// row clicked, its name changed in the card docked beside the list and saved with the ribbon's
         /// Lagre; the list's table is told to draw the row again and the row shows the new name, before
         /// the node is selected again (the row read anew by its category's select, as a property's is).
@@ -43,6 +43,26 @@ namespace TordaBex.Tests
                         window.Close();
                     }
                     Renamed(main, "ETASJE " + bld + "E1", "description");
+                    // The second floor's window opened by its row's double-click, renamed there and saved: the
+                    // card shows the row still focused (the save hands on its node made anew) and takes a name too.
+                    User.Row(User.List(main), "ETASJE " + bld + "E2", true);
+                    var floor = User.Window();
+                    User.Type(floor, "description", "ETASJE " + bld + "E2 W");
+                    User.Click(floor, "Save");
+                    floor.Close();
+                    Renamed(main, "ETASJE " + bld + "E2 W", "description");
+
+                    // A room (Nytt rom) and a flat (Ny leilighet) the same way, in the building's list.
+                    foreach (string[] item in new[] { new[] { "New_PROBLDROM", "probldrom_code", "description", "ROM " }, new[] { "New_PROBLDFLAT", "probldflat_code", "name", "LEILIGHET " } })
+                    {
+                        User.Menu(User.Tree(main), item[0]);
+                        var window = User.Window();
+                        User.Type(window, item[1], "R1");
+                        User.Type(window, item[2], item[3] + bld);
+                        User.Click(window, "Save");
+                        window.Close();
+                        Renamed(main, item[3] + bld, item[2]);
+                    }
                     Assert.True(start.Prompts.Count == 0, string.Join(" | ", start.Prompts));
                 }
                 finally

@@ -52,7 +52,8 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Slett in a user's row of Brukere (a user with Lese on Utstyrsregister), answered Yes: the
+        /// Vis detaljer in the card of a user's row of Brukere (a user with Lese on Utstyrsregister) lists
+        /// its roles; Slett in the row, answered Yes: the
         /// user's row, its database user and the role of its name are gone, with no message. Issue
         /// 83: Ny bruker with the same name is then saved with no message, holds just its new roles
         /// and logs on.
@@ -70,6 +71,11 @@ namespace TordaBex.Tests
                     User.Module(main, "Administrasjon");
                     User.Node(main, "Brukere");
                     User.Row(User.List(main), user);
+                    // Vis detaljer in the row's card's "Rettigheter til tabeller" lists the roles the user holds.
+                    var roles = All<QuadaNix.cJTDetailGridControl>(User.Explorer(main)).Single(g => g.Name == "gridpriv");
+                    User.Tool(roles, "ShowPriv");
+                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)roles.MainView;
+                    Assert.Equal("JT_HJELP JT_TAB_KODER_S JT_TAB_UTSTYR_S", string.Join(" ", Enumerable.Range(0, view.RowCount).Select(r => Convert.ToString(view.GetRowCellValue(r, "rolle_navn"))).OrderBy(r => r, StringComparer.Ordinal)));
                     Func<Button, bool> yes = b => b.Text.Replace("&", "") == "Yes";
                     start.Answering<Form, object>(f => All<Button>(f).Any(yes), f => All<Button>(f).First(yes).PerformClick(),
                         () => { User.Menu(User.List(main), "Delete"); return null; });

@@ -883,8 +883,10 @@ namespace QuadaNix
                             else
                             {
                                 // Outside TreeDetail, a node that is not the grid's current row
-                                // gives an empty form.
-                                if (node != ctl_listgrid.CurrentNewNode)
+                                // gives an empty form. The row is known by its code, as
+                                // UpdateOneRow knows it: a window's save hands on its row's node
+                                // made anew from the saved row.
+                                if (node == null || ctl_listgrid.CurrentNewNode == null || node.NodeCode != ctl_listgrid.CurrentNewNode.NodeCode)
                                 {
                                     node = null;
                                 }
