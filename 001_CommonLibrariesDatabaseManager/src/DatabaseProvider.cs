@@ -433,12 +433,13 @@ namespace CommonLibraries.DatabaseManager
 		/// <summary>
 		/// Rewrites Oracle's making of a database user for MariaDB, which has no tablespaces of a user and
 		/// takes the password as text: create user X identified by "pw" default tablespace A temporary
-		/// tablespace B becomes create user X identified by 'pw'; the privilege to log on, grant create
+		/// tablespace B becomes create user X identified by 'pw', and a new password, alter user X
+		/// identified by "pw", alter user X identified by 'pw'; the privilege to log on, grant create
 		/// session to X, is the stand-in's sys.grant_create_session (db/start.sh), which gives X a role
 		/// of its own name as its default role: the roles then granted to X go to that role (MariaDB takes
 		/// a grantee without host for the role of that name), and all are active at X's log-on as in
-		/// Oracle (MariaDB makes only the default role active); the dropping of X, drop user X, is the
-		/// stand-in's sys.drop_user (db/start.sh), which drops X's role with it. A grant of execute on the program's
+		/// Oracle (MariaDB makes only the default role active); the dropping of X, drop user X (cascade or not), is
+		/// the stand-in's sys.drop_user (db/start.sh), which drops X's role with it. A grant of execute on the program's
 		/// package or function, grant execute on P to R (isy_roller_tabeller's), names in MariaDB what it
 		/// checks when P is called, package body P, function P or procedure P: the stand-in's
 		/// sys.grant_execute (db/start.sh) looks P up in the database and grants on that (both layers' ODBC branch). A
@@ -448,12 +449,12 @@ namespace CommonLibraries.DatabaseManager
 		internal static string TranslateCreateUser(string sql)
 		{
 			System.Text.RegularExpressions.RegexOptions ic = System.Text.RegularExpressions.RegexOptions.IgnoreCase;
-			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(sql, @"^\s*create\s+user\s+(\S+)\s+identified\s+by\s+""([^""]*)""(?:\s+(?:default|temporary)\s+tablespace\s+\S*)*\s*$", ic);
+			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(sql, @"^\s*(create|alter)\s+user\s+(\S+)\s+identified\s+by\s+""([^""]*)""(?:\s+(?:default|temporary)\s+tablespace\s+\S*)*\s*$", ic);
 			if (m.Success)
-				return "create user " + m.Groups[1].Value + " identified by '" + m.Groups[2].Value.Replace("'", "''") + "'";
+				return m.Groups[1].Value + " user " + m.Groups[2].Value + " identified by '" + m.Groups[3].Value.Replace("'", "''") + "'";
 			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+execute\s+on\s+(?!package\b|procedure\b|function\b)(\S+)\s+to\s+(\S+)\s*$", g => "call sys.grant_execute(database(), '" + g.Groups[1].Value.Replace("'", "''") + "', '" + g.Groups[2].Value.Replace("'", "''") + "')", ic);
 			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+select\s+on\s+(?=(?:\w+\.)?(?:\w+_seq|\w+__\w+)\s+to\s)", "grant select, insert on ", ic);
-			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*drop\s+user\s+""?([^""\s]+)""?\s*$", g => "call sys.drop_user('" + g.Groups[1].Value.Replace("'", "''") + "')", ic);
+			sql = System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*drop\s+user\s+""?([^""\s]+)""?(?:\s+cascade)?\s*$", g => "call sys.drop_user('" + g.Groups[1].Value.Replace("'", "''") + "')", ic);
 			return System.Text.RegularExpressions.Regex.Replace(sql, @"^\s*grant\s+create\s+session\s+to\s+""?([^""\s]+)""?\s*$", g => "call sys.grant_create_session('" + g.Groups[1].Value.Replace("'", "''") + "')", ic);
 		}
 

@@ -855,8 +855,7 @@ namespace WELDEBEX
 				int i = 0;
 
 				string s_quotedUser = QuoteIdentifier(s_userID, true);
-				// The stand-in (MariaDB) takes the password as a text, not a name (as 041's ChangePassword).
-				string s_quotedNewPass = (cStartData.DBProviderType == "ODBC") ? "'" + s_newPass.Replace("'", "''") + "'" : QuoteIdentifier(s_newPass, false);
+				string s_quotedNewPass = QuoteIdentifier(s_newPass, false);
 				string s_quotedOldPass = (s_oldPass == "") ? "" : QuoteIdentifier(s_oldPass, false);
 
 				activeconn.BeginTransaction();
@@ -1092,7 +1091,7 @@ namespace WELDEBEX
                 if (CheckIfUserExists(conn, s_user))
                 {
                     int i = 0;
-                    conn.NewNonQueryCommand("DROP USER " + QuoteIdentifier(s_user, true) + (cStartData.DBProviderType == "ODBC" ? "" : " CASCADE"));
+                    conn.NewNonQueryCommand("DROP USER " + QuoteIdentifier(s_user, true) + " CASCADE");
                     s_sqlResult = conn.ExecuteNonQuerySQL(ref i);
                     if (s_sqlResult != "OK")
                         throw new cDBException(s_sqlResult);

@@ -43,19 +43,11 @@ namespace TordaBex.Tests
                     // (The building clicked anew, its list read again: the node still selected raises no selection.)
                     User.Node(main, "50", "47", ids[0]);
                     TreeNode building = User.Node(main, "50", "47", ids[0], ids[1]);
-                    int row = User.Row(User.List(main), name);
-                    User.Type(User.Explorer(main), "navn", name + " X");
-                    // (The list's table told to draw the row again from the save on; a box shown over the list
-                    // repaints what it covered without that.)
-                    var table = User.List(main).Controls.OfType<DataGridView>().First();
-                    bool redrawn = false;
-                    table.Invalidated += (s, e) => redrawn |= e.InvalidRect.Contains(table.GetRowDisplayRectangle(row, true));
-                    User.Click(main, "Save");
-                    Assert.Equal(name + " X", ReportAdminClicksTests.Text("select navn from utstyr where k4 = 'P1' and parent_objid = " + ids[1]));
                     // (Issue 77's tries: the list's row and the tree's node take the name saved in the side panel;
-                    // issue 80: the row shows it at once, before another row is focused.)
-                    Assert.True(redrawn);
-                    User.Row(User.List(main), name + " X");
+                    // issue 80: the row shows it at once, before another row is focused: the list's table told to
+                    // draw the row again from the save on; a box shown over the list repaints what it covered without that.)
+                    SidePanelRenameTests.Renamed(main, name, "navn");
+                    Assert.Equal(name + " X", ReportAdminClicksTests.Text("select navn from utstyr where k4 = 'P1' and parent_objid = " + ids[1]));
                     Assert.Contains(building.Nodes.Cast<TreeNode>(), n => n.Text.Contains(name + " X"));
                     Assert.Equal(before, ReportAdminClicksTests.Text(parents));
                 }
