@@ -109,12 +109,12 @@ namespace CommonLibraries.DatabaseManager
 			{// no constant message specified: try to find a parallel constant message defined in the messages file
 				// Any text not tagged "DBE" is itself tried as a resource key. For example, a
 				// message equal to a key such as "DBE_DBFULL" becomes its localized text.
-				message = GetDatabaseMessage(message);
-				if (message == null)
+				string lookedUp = GetDatabaseMessage(message);
+				if (lookedUp != null)
 				{
-					// No resource matched, so the raw text is restored, not the ORA translation
-					// computed above.
-					message = messageLocal;
+					// A resource matched, so its text is used; otherwise the message, including any
+					// ORA translation computed above, is kept.
+					message = lookedUp;
 				}
 			}
 		}// end constructor
