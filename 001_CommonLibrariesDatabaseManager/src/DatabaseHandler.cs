@@ -67,6 +67,8 @@ namespace CommonLibraries.DatabaseManager
                //Try it with the connection id and password
                string userId = appSettings.DefaultUser;
                string pwd = appSettings.DefaultPwd;
+               user = userId;
+               password = pwd;
                connection = null;
                connection = new DatabaseConnection(userId, database, pwd, providerType, provider);
            }
