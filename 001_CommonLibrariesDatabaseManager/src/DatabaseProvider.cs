@@ -78,6 +78,7 @@ namespace CommonLibraries.DatabaseManager
 				if (localSql.IndexOf("substr(") > -1)
 				{
 					localSql = localSql.Replace("substr(", "substring(");
+					localSql = localSql.Replace("dbms_lob.substring(", "dbms_lob.substr(");
 				}
 				// LENGTH -> LEN
 				if (localSql.IndexOf(" length(") > -1)
@@ -683,9 +684,8 @@ namespace CommonLibraries.DatabaseManager
 				// no database provided - connect to server level
 			else
 			{
-				// An empty database gives "OSAuthent=1" as the whole connection string, with no
-				// server and no provider.
-				conn.ConnectionString = "OSAuthent=1";
+				// An empty database gives integrated security with no catalog, at server level.
+				conn.ConnectionString = "Persist Security Info=False;Integrated Security=true";
 			}
 		}
 
@@ -840,8 +840,8 @@ namespace CommonLibraries.DatabaseManager
 				// no database provided - connect to server level
 			else
 			{
-				// An empty database drops the user and password entirely.
-				conn.ConnectionString = "OSAuthent=1";
+				// An empty database keeps the user and password with no catalog.
+				conn.ConnectionString = "Persist Security Info=False;User ID=" + user + ";Password=" + password;
 			}
 		}
 
