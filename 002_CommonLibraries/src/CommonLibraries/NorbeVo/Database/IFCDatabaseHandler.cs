@@ -292,7 +292,7 @@ namespace CommonLibraries.NorbeVo.Database
                 // the key-field table, read in position order.
                 foreach (DataColumn dc in dt.PrimaryKey)
                 {
-                    isyepkfields.Add(dc.ColumnName);
+                    isyepkfields.Add(dc.ColumnName.ToLower());
                 }
                 if (isyepkfields == null || isyepkfields.Count == 0)
                 {
@@ -448,7 +448,7 @@ namespace CommonLibraries.NorbeVo.Database
                 isyepkfields = new List<string>();
                 foreach (DataColumn dc in ds.Tables[s_tablename].PrimaryKey)
                 {
-                    isyepkfields.Add(dc.ColumnName);
+                    isyepkfields.Add(dc.ColumnName.ToLower());
                 }
                 if (isyepkfields == null || isyepkfields.Count == 0)
                 {
