@@ -161,6 +161,10 @@ namespace TordaBex.Tests
             Assert.Equal("23.1", copied.Data.NSkode);
             Assert.Equal(20.0, copied.Quantity.GetQuantity());
             Assert.Equal("FromStream", copy.Path);
+
+            // A post imported into the read-back document gets the next id, after the stored ones.
+            copy.ImportData(Generate(model, Node("2 Bygning", Group("Vindu", new[] { Item("v1", new[] { ("stk", 1.0) }) }))), model, false);
+            Assert.Equal(copied.PostID + 1, copy.RootKonto.Children[0].Posts[0].PostID);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using DravaVo;
 using System.Diagnostics;
@@ -22,6 +23,23 @@ namespace CommonLibraries.NorbeVo.IFCModel
 
         public IFCDocument()
         {
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            i_isyid = NextId(RootKonto);
+        }
+
+        private static int NextId(IFCKonto konto)
+        {
+            if (konto == null) return 0;
+            int next = (int)konto.KontoID + 1;
+            foreach (IFCPost p in konto.Posts)
+                if ((int)p.PostID + 1 > next) next = (int)p.PostID + 1;
+            foreach (IFCKonto k in konto.Children)
+                next = Math.Max(next, NextId(k));
+            return next;
         }
 
         public void ClearData()
