@@ -178,12 +178,12 @@ namespace CommonLibraries.NorbeVo.IFCModel
             if (f != null)
             {
                 int result;
-                if ((result = Name.CompareTo(f.Name)) == 0)
-                    if ((result = Text.CompareTo(f.Text)) == 0)
-                        if ((result = NSkode.CompareTo(f.NSkode)) == 0)
-                            if ((result = IFCtype.CompareTo(f.IFCtype)) == 0)
-                                if ((result = Element.CompareTo(f.Element)) == 0)
-                                    if ((result = ElementName.CompareTo(f.ElementName)) == 0)
+                if ((result = string.Compare(Name, f.Name)) == 0)
+                    if ((result = string.Compare(Text, f.Text)) == 0)
+                        if ((result = string.Compare(NSkode, f.NSkode)) == 0)
+                            if ((result = string.Compare(IFCtype, f.IFCtype)) == 0)
+                                if ((result = string.Compare(Element, f.Element)) == 0)
+                                    if ((result = string.Compare(ElementName, f.ElementName)) == 0)
                                     {
                                         if (NSVersion > f.NSVersion)
                                             result = 1;
