@@ -18,7 +18,7 @@ namespace CommonLibraries.NorbeVo.Import
         /// </summary>
         public List<BuildingFromIfc> Buildings { get; set; }
         /// <summary>
-        /// Cached between reads; the getter appends to this list on every read.
+        /// Rebuilt by the getter on every read.
         /// </summary>
         private List<RoomFromIfc> _AllRooms;
 
@@ -27,12 +27,10 @@ namespace CommonLibraries.NorbeVo.Import
         /// </summary>
         public List<RoomFromIfc> AllRooms
         {
-            // Each read appends all rooms again, so repeated reads return the same rooms several
-            // times over.
+            // Each read rebuilds the list from the current buildings.
             get
             {
-                if (_AllRooms == null)
-                    _AllRooms = new List<RoomFromIfc>();
+                _AllRooms = new List<RoomFromIfc>();
                 if (Buildings != null)
                 {
                     foreach (BuildingFromIfc building in Buildings)
@@ -276,6 +274,7 @@ namespace CommonLibraries.NorbeVo.Import
                 if (child.IfcType == "IfcBuilding")
                 {
                     currentBuilding = null;
+                    currentFloor = null;
                 }
                 else if (child.IfcType == "IfcBuildingStorey")
                 {
@@ -397,7 +396,7 @@ namespace CommonLibraries.NorbeVo.Import
         public string Code { get { if (_Code != null && _Code.Length > 8) return _Code.Substring(0, 8); else return _Code; } set { _Code = value; } }
 
         /// <summary>
-        /// Swaps '.' and ',' to the current UI culture's decimal separator before parsing, so
+        /// Swaps '.' and ',' to the current culture's decimal separator before parsing, so
         /// "12.5" and "12,5" both give 12.5. Grouping separators break the parse, and any failure
         /// gives 0.
         /// </summary>
@@ -405,7 +404,7 @@ namespace CommonLibraries.NorbeVo.Import
         {
             try
             {
-                string decimalSeperator = System.Globalization.CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
+                string decimalSeperator = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                 if (decimalSeperator == ",")
                 {
                     return Convert.ToDouble(propValue.ToString().Replace(".", ","));
