@@ -34,8 +34,8 @@ namespace CommonLibraries.NorbeVo.Import
 
         /// <summary>
         /// Built lazily on first read and never rebuilt, so items added after that are not
-        /// reflected unless CreateAccumulatedProperties is called again, and a second call adds the
-        /// items' values onto the existing totals once more.
+        /// reflected unless CreateAccumulatedProperties is called again, which rebuilds the totals
+        /// from the current items.
         /// </summary>
         public List<IFCProperty> IFCProperties
         {
@@ -58,13 +58,15 @@ namespace CommonLibraries.NorbeVo.Import
         {
 			if (_IFCProperties == null)
 				_IFCProperties = new List<IFCProperty>();
+			else
+				_IFCProperties.Clear();
 
 			string ifcType = "";
 			bool equalTypes = true;
 
-            // Reads the backing field, not Items, so it throws if no item list was ever created or
-            // assigned.
-            foreach (FDVObjectItem child in _Items)
+            // Reads through Items, so an object whose item list was never created yields no
+            // properties.
+            foreach (FDVObjectItem child in Items)
             {
 				if (equalTypes)
 				{
