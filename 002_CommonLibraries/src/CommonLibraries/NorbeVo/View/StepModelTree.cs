@@ -143,7 +143,7 @@ namespace CommonLibraries.NorbeVo.View
                 throw new Exception("Unable too load model: " + args.ModelPath + "\r\n\r\n" + model.ErrorMsg);
             }
 
-            IfcFileName = fileName;
+            IfcFileName = args.ModelPath;
 
             Cursor.Current = oldCursor;
         }
