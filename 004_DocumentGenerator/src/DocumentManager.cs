@@ -99,7 +99,7 @@ namespace DocumentGenerator
                 File.Copy(sourceFile, destinationFile, true);
 
                 // Load the file from disk.
-                document = new WordDocument(destinationFile, FormatType.Word2013);
+                document = new WordDocument(destinationFile, FormatType.Automatic);
                 
                 // Iterate through the dictionary of tags and find/replace them
                 foreach (var key in keyList)
@@ -124,14 +124,13 @@ namespace DocumentGenerator
                 {
                     if (document != null)
                     {
-                        document.Save(destinationFile, Syncfusion.DocIO.FormatType.Word2013);
+                        document.Save(destinationFile, destinationFile.EndsWith(".doc", StringComparison.OrdinalIgnoreCase) ? Syncfusion.DocIO.FormatType.Doc : Syncfusion.DocIO.FormatType.Word2013);
                         document.Close();
                     }
                 }
                 catch (Exception)
                 {
-                    
-                    
+                    throw;
                 }
             }
         }
@@ -263,7 +262,7 @@ namespace DocumentGenerator
             string find = string.Format("{0}{1}{2}", tagStartChar, tag, tagEndChar);
             string findWithIndex = string.Format("{0}{1}.", tagStartChar, tag);
             Regex tagRegex = new Regex(find);
-            Regex tagWithIndexRegex = new Regex(findWithIndex);
+            Regex tagWithIndexRegex = new Regex(Regex.Escape(findWithIndex));
             TextSelection result = null;
             TextSelection resultWithIndex = null;
             result = table.Find(tagRegex);

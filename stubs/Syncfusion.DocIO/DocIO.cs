@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace Syncfusion.DocIO
 {
-    public enum FormatType { Word2013 }
+    public enum FormatType { Doc, Automatic, Word2013 }
 }
 
 namespace Syncfusion.DocIO.DLS
