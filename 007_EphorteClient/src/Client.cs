@@ -58,7 +58,7 @@ namespace EphorteClient
             {
                 // Null when GetServiceClient itself threw, so there is nothing to close.
                 if (serviceClient != null)
-                    serviceClient.Close();
+                    CloseClient(serviceClient);
             }
         }
 
@@ -119,10 +119,10 @@ namespace EphorteClient
             }
             finally
             {
-                // Close can itself throw on a faulted channel, and that exception is not caught
-                // here.
+                // Close can itself throw on a faulted channel; the channel is then aborted
+                // instead.
                 if (serviceClient != null)
-                    serviceClient.Close();
+                    CloseClient(serviceClient);
             }
         }
 
@@ -157,6 +157,28 @@ namespace EphorteClient
             BasicHttpBinding myBinding = new BasicHttpBinding();
             EndpointAddress endpoint = new EndpointAddress(serviceURL);
             return new isyEiendom2EphorteServiceClient(myBinding, endpoint);
+        }
+
+        private static void CloseClient(isyEiendom2EphorteServiceClient serviceClient)
+        {
+            if (serviceClient.State == CommunicationState.Faulted)
+            {
+                serviceClient.Abort();
+                return;
+            }
+
+            try
+            {
+                serviceClient.Close();
+            }
+            catch (CommunicationException)
+            {
+                serviceClient.Abort();
+            }
+            catch (TimeoutException)
+            {
+                serviceClient.Abort();
+            }
         }
 
         private Leieobjekt[] CreateRentalObjectArray(List<RentalObject> rentalObjects)
