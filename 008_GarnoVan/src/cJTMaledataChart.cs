@@ -828,7 +828,18 @@ namespace GarnoVan
                 {
                     d_max = 0; d_min = 0; d_max_acctual = 0.0;
 
-                    s_stat = activeconn.GetText("select max(y_axe) from chartdata", ref s_serieno);
+                    // Curves drawn on the secondary axis are left out of the primary range.
+                    string s_ywhere = string.Empty;
+                    if (b_setvisualsekY == true)
+                    {
+                        for (int i = 0; i < this.Series.Count; i++)
+                        {
+                            if ((this.Series[i].View as DevExpress.XtraCharts.XYDiagramSeriesViewBase).AxisY is DevExpress.XtraCharts.SecondaryAxisY && this.Series[i].Points.Count > 0)
+                                s_ywhere = s_ywhere + " and curvename <> '" + this.Series[i].LegendText.Replace("'", "''") + "'";
+                        }
+                    }
+
+                    s_stat = activeconn.GetText("select max(y_axe) from chartdata where 1 = 1" + s_ywhere, ref s_serieno);
                     if (s_stat != "OK") throw new DatabaseException(s_stat);
                     
                     if (Y_AXEMAX != null && Y_AXEMAX.Trim() != string.Empty)
@@ -847,7 +858,7 @@ namespace GarnoVan
                     d_max = System.Convert.ToDouble(s_serieno);
 
                     // ------------------------------------------------------------
-                    s_stat = activeconn.GetText("select min(y_axe) from chartdata", ref s_serieno);
+                    s_stat = activeconn.GetText("select min(y_axe) from chartdata where 1 = 1" + s_ywhere, ref s_serieno);
                     if (s_stat != "OK") throw new DatabaseException(s_stat);
 
                     if (Y_AXEMIN != null && Y_AXEMIN.Trim() != string.Empty)
@@ -1084,9 +1095,9 @@ namespace GarnoVan
                         int i_year = dt_enddate.Year - i_lastyear;
                         // The start date takes today's month and day in the year given by the end
                         // year minus the span. Example: end 2020-06-30, span 10, today 3 March
-                        // gives a start of 2010-03-03. On 29 February this throws in a non-leap
-                        // start year, and the message is returned.
-                        DateTime dt_startdate = new DateTime(i_year, DateTime.Today.Month, DateTime.Today.Day);
+                        // gives a start of 2010-03-03. On 29 February a non-leap start year gets
+                        // 28 February.
+                        DateTime dt_startdate = DateTime.Today.AddYears(i_year - DateTime.Today.Year);
 
                         // -- Update diagram X axe
                         if (b_setvisualXTrendDate == true)
@@ -1228,6 +1239,13 @@ namespace GarnoVan
 
                 if (diagram != null)
                 {
+                    // A line of the same name from an earlier build is removed first.
+                    for (int i = diagram.AxisY.ConstantLines.Count - 1; i >= 0; i--)
+                    {
+                        if (diagram.AxisY.ConstantLines[i].Name == s_constantname)
+                            diagram.AxisY.ConstantLines.RemoveAt(i);
+                    }
+
                     // Create the constant line 'myConstantLine'
                     DevExpress.XtraCharts.ConstantLine myConstantLine = new DevExpress.XtraCharts.ConstantLine(s_constantname);
 
@@ -1321,6 +1339,13 @@ namespace GarnoVan
            
            int i_antall_serier    = 1;
 
+           // The legend of an earlier build is removed, so only the new one stays.
+           for (int i = this.AnnotationRepository.Count - 1; i >= 0; i--)
+           {
+               if (this.AnnotationRepository[i].Name == "Legend")
+                   this.AnnotationRepository.RemoveAt(i);
+           }
+
            for (int s_serie = 0; s_serie < this.Series.Count; s_serie++)
            {
                // For VMOL and SMOV every series is forced into the legend before measuring, and
@@ -1365,8 +1390,10 @@ namespace GarnoVan
                i_image_height   = i_width * i_number_series;
 
 
-           // With no series in the legend the height is 0 and Bitmap throws. The calling method
-           // then returns that message.
+           // With no series in the legend there is nothing to draw, and no legend is added.
+           if (i_number_series == 0)
+               return;
+
            System.Drawing.Bitmap image = new System.Drawing.Bitmap(i_image_width, i_image_height);
 
            // ------------------------------------------------------------------------------
@@ -1504,16 +1531,14 @@ namespace GarnoVan
                         // ------------------------------------------------------------------------------
                         ((DevExpress.XtraCharts.XYDiagram)(this.Diagram)).SecondaryAxesY.Clear();
 
-                        // VOGP adds series2 on the primary axis but still asks SetPrimaryAxesName
-                        // to title a secondary axis. With none present, that call returns an index
-                        // error.
+                        // VOGP adds series2 on the primary axis and has no secondary axis to title.
                         if (s_charttype == "LOGN" || s_charttype == "VOGL")
                         {
                             CreateAndAttachSecondaryAxisY((DevExpress.XtraCharts.XYDiagram)this.Diagram, series2, s_sec_axe_name, true);
                             b_OpenDiagram       = true;
                         }
 
-                        if (s_charttype == "LOGN" || s_charttype == "VOGL" || s_charttype == "VOGP")
+                        if (s_charttype == "LOGN" || s_charttype == "VOGL")
                             s_stat = SetPrimaryAxesName(true, true, true, s_prim_axe_name, "", s_sec_axe_name);
                         else
                             s_stat = SetPrimaryAxesName(true, true, false, s_prim_axe_name, "", s_sec_axe_name);
@@ -1599,8 +1624,8 @@ namespace GarnoVan
 
                     }// if (dt.Rows.Count > 0)
 
-                    // InitAnnotation and SetMarkersKind run even on empty data. With no series the
-                    // bitmap height is 0, and the annotation step ends in an error.
+                    // InitAnnotation and SetMarkersKind run even on empty data. With no series no
+                    // legend is added.
                     InitAnnotation(s_charttype);
                     SetMarkersKind(s_charttype);
 

@@ -271,5 +271,22 @@ namespace TordaBex.Tests
             var series = plotted.Series.Cast<DevExpress.XtraCharts.Series>().Single();
             Assert.Equal(new[] { 3.0, 4.5 }, series.Points.Cast<DevExpress.XtraCharts.SeriesPoint>().Select(p => p.Values[0]).ToArray());
         }
+
+        [Fact]
+        public void WaterLevelAndPorePressureChartDrawsBothSeries()
+        {
+            int level = NewCondition("Vannstand"), pressure = NewCondition("Poretrykk");
+            NewReading(level, 1, new DateTime(2026, 10, 1), 3.0);
+            NewReading(pressure, 1, new DateTime(2026, 10, 1), 7.5);
+            int chart = DatabaseStandIn.NewNumber();
+            Insert("t256kurve_maler", "objectid", "int", chart, "type", "varchar2", "VOGP", "kurvenavn", "varchar2", "Vannstand og poretrykk");
+            Insert("t257malepkt_i_kurve", "objectid", "int", DatabaseStandIn.NewNumber(), "kurve_objectid", "int", chart, "tilst_objectid", "int", level, "serienr", "int", 1, "akse", "varchar2", "Y");
+            Insert("t257malepkt_i_kurve", "objectid", "int", DatabaseStandIn.NewNumber(), "kurve_objectid", "int", chart, "tilst_objectid", "int", pressure, "serienr", "int", 2, "akse", "varchar2", "Y");
+
+            var form = Select<QuadaNix.cMaleDChartForm>(Node("MDCHART", chart.ToString()));
+            NoPrompts();
+            // VOGP draws both series on the primary axis and has no secondary axis.
+            Assert.Equal(2, WindowParts.All<GarnoVan.cJTMaledataChart>(form).Single().Series.Count);
+        }
     }
 }
