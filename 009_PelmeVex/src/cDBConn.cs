@@ -194,6 +194,8 @@ namespace PelmeVex
 					string s_defpwd = "";
 					s_defuser = appsettings.DefaultUser;
 					s_defpwd = appsettings.DefaultPwd;
+					s_user = s_defuser;
+					s_pass = s_defpwd;
 					conn = null;
 					conn = new cPelmeVexection(s_defuser, jtdb, s_defpwd, s_providertype, s_provider);
 				}
@@ -540,7 +542,7 @@ namespace PelmeVex
 			if(s_providertype == "WebService")
 			{
 				ws.CookieContainer = jtcookie;
-				s = ws.ExecuteInsertSQL(ref i_rows_affected);
+				s = ws.ExecuteNonQuerySQL(ref i_rows_affected);
 			}
 			else
 			{
@@ -556,7 +558,7 @@ namespace PelmeVex
 			if(s_providertype == "WebService")
 			{
 				ws.CookieContainer = jtcookie;
-				s = ws.ExecuteInsertSQL(ref i_rows_affected);
+				s = ws.ExecuteStoredProcedureSQL(ref i_rows_affected);
 			}
 			else
 			{
@@ -707,6 +709,10 @@ namespace PelmeVex
 				if(ds != null)
 				{
 					s = ws.GetDataTable(ref ds, dt.TableName, sSQL);
+					if(ds != null && ds.Tables.Contains(dt.TableName))
+					{
+						dt = ds.Tables[dt.TableName];
+					}
 				}
 				else
 				{
