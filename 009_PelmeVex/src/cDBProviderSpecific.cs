@@ -136,6 +136,7 @@ namespace JTDBConn
 				
 				if (s_ret.IndexOf("dbms_lob.substr") > -1)
 				{
+					s_ret = s_ret.Replace("dbms_lob.substring(", "dbms_lob.substr(");
 					s_ret = s_ret.Replace("dbms_lob.substr", "dbo.dbms_lob_substr");
 				}
 				
@@ -366,11 +367,11 @@ namespace JTDBConn
 					conn = new OracleConnection();
 					if (jtdb != "")
 					{
-						conn.ConnectionString = "Data Source=" + jtdb + ";OSAuthent=1;MultipleActiveResultSets=True";
+						conn.ConnectionString = "Data Source=" + jtdb + ";Integrated Security=yes";
 					}
 					else
 					{
-						conn.ConnectionString = "OSAuthent=1";
+						conn.ConnectionString = "Integrated Security=yes";
 					}
 				}
 				else if(s_providertype == "SQLServer")
@@ -384,7 +385,7 @@ namespace JTDBConn
 					}
 					else
 					{
-						conn.ConnectionString = "OSAuthent=1";
+						conn.ConnectionString = "Persist Security Info=False;Integrated Security=true";
 					}
 				}
 				else if(s_providertype == "ODBC")
@@ -458,7 +459,6 @@ namespace JTDBConn
 				else if(s_providertype == "SQLServer")
 				{
 					conn = new SqlConnection();
-					// With an empty jtdb, user and password are ignored.
 					if (jtdb != "")
 					{
 						conn.ConnectionString = "Persist Security Info=False;User ID=" + jtuser +
@@ -466,7 +466,8 @@ namespace JTDBConn
 					}
 					else
 					{
-						conn.ConnectionString = "OSAuthent=1";
+						conn.ConnectionString = "Persist Security Info=False;User ID=" + jtuser +
+							";Password=" + jtpassword;
 					}
 				}
 				else if(s_providertype == "ODBC")
@@ -765,9 +766,7 @@ namespace JTDBConn
 			}
 			else if (s_type == "bigint")
 			{
-				// "bigint" maps to Int32 here, so values outside the 32-bit range do not fit,
-				// unlike the OLE DB and SQL Server mappings.
-				ptype = OracleType.Int32;
+				ptype = OracleType.Number;
 			}
 			else if (s_type == "blob")
 			{
