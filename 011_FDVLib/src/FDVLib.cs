@@ -74,6 +74,14 @@ namespace FDVLib
 					s_long = s_short.Substring(p_p + 1);
 					s_short = s_short.Substring(0, p_p);
 				}
+				if (s_short.Length > 0 && !s_short.EndsWith(";"))
+				{
+					s_short += ";";
+					if (s_long.Length > 0 && !s_long.EndsWith(";"))
+					{
+						s_long += ";";
+					}
+				}
 				int p_sp = s_short.IndexOf(";");
 				int p_lsp = s_long.IndexOf(";");
 				// Short and long lists are walked in step. Each pass consumes one entry from both,
@@ -109,6 +117,10 @@ namespace FDVLib
 										s_temp = s_temp2;
 									}
 								}
+								else
+								{
+									s_temp = s_temp2;
+								}
 							}
 						}
 						catch{}
@@ -127,8 +139,8 @@ namespace FDVLib
 					p_sp = s_short.IndexOf(";");
 					p_lsp = s_long.IndexOf(";");
 				}
-				// The last entry has no trailing ";" and is added here. A trailing ";" leaves
-				// s_short empty, so no blank item is added.
+				// A last entry without trailing ";" is given one above, so the loop decodes it.
+				// A trailing ";" leaves s_short empty, so no blank item is added.
 				if (s_short.Length > 0)
 				{
 					if (s_long.Length > 0)
@@ -492,7 +504,7 @@ namespace FDVLib
                     }
 					else if (cStartData.GetJTParameter("UseDocumentPath") == "J" || s_doc_id == null || s_doc_id.Length == 0 || s_doc_id == "0" || !string.IsNullOrEmpty(s_externalurl))
 					{
-						if (s_prosj_ref != null && s_prosj_ref.Length > 0)
+						if (string.IsNullOrEmpty(s_externalurl) && s_prosj_ref != null && s_prosj_ref.Length > 0)
 						{
 							ds_temp = new DataSet();
 							es = conn.GetDataSet(ds_temp, "t112dok_prosjekt", "select prosj_path from t112dok_prosjekt where prosj_ref = '" + s_prosj_ref.Replace("'", "''") + "'");

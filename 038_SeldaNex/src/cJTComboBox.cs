@@ -91,6 +91,14 @@ namespace SeldaNex
 				s_part2 = s_part1.Substring(iPos1 + 1);
 				s_part1 = s_part1.Substring(0, iPos1);
 			}
+			if (s_part1.Length > 0 && !s_part1.EndsWith(";"))
+			{ // Sidste valgmulighed uden semicolon får en, så den også dekodes i løkken
+				s_part1 += ";";
+				if (s_part2.Length > 0 && !s_part2.EndsWith(";"))
+				{
+					s_part2 += ";";
+				}
+			}
 			int i1 = s_part1.IndexOf(";");
 			int i2 = s_part2.IndexOf(";");
 			while (i1 > -1)
@@ -122,7 +130,10 @@ namespace SeldaNex
 									s_tmp = ss_longname;
 								}
 							}
-
+							else
+							{
+								s_tmp = ss_longname;
+							}
 						}
 					}
 					catch { }
