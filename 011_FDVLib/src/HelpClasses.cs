@@ -243,9 +243,9 @@ namespace FDVLib {
     }
 
     public static System.Data.DataTable CreateDataTable(DatabaseHandler conn, string tablename, string table_dbname) {
-      // This overload passes the database name as the in-memory table name too, so the tablename
-      // argument is not used.
-      return CreateDataTable(conn, table_dbname, table_dbname, false);
+      // The in-memory table is named after the tablename argument, and the columns are read for
+      // the database table name.
+      return CreateDataTable(conn, tablename, table_dbname, false);
     }
     /// <summary>
     /// Returns null when the metadata query fails or throws, because the catch swallows the error;
