@@ -503,11 +503,12 @@ namespace FDVLib
 
         /// <summary>
         /// Days are counted on the overlap of the area row and the addition row; a null area date
-        /// takes the addition row's date, and a null addition date becomes DateTime.MinValue.
+        /// takes the addition row's date, a null addition end date takes the area row's end date, and
+        /// any other null addition date becomes DateTime.MinValue.
         /// </summary>
         public static int GetInvoiceableDaysInPeriod(DataRow areaRow, DataRow additionSubtractionRow)
         {
-            DateTime lst_date_to = additionSubtractionRow["date_to"] == System.DBNull.Value ? new DateTime() : System.Convert.ToDateTime(additionSubtractionRow["date_to"]);
+            DateTime lst_date_to = additionSubtractionRow["date_to"] == System.DBNull.Value ? (areaRow["date_to"] == System.DBNull.Value ? new DateTime() : System.Convert.ToDateTime(areaRow["date_to"])) : System.Convert.ToDateTime(additionSubtractionRow["date_to"]);
             DateTime lst_date_from = additionSubtractionRow["date_from"] == System.DBNull.Value ? new DateTime() : System.Convert.ToDateTime(additionSubtractionRow["date_from"]);
             DateTime rec_date_to = areaRow["date_to"] != System.DBNull.Value ? System.Convert.ToDateTime(areaRow["date_to"]) : lst_date_to;
             DateTime rec_date_from = areaRow["date_from"] != System.DBNull.Value ? System.Convert.ToDateTime(areaRow["date_from"]) : lst_date_from;
