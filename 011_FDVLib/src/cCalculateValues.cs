@@ -178,6 +178,7 @@ namespace FDVLib
       }
       catch (Exception e)
       {
+        s_isyResult = e.Message;
         FDVUserMessage.cUserMessage.ShowMessage(e.Message, cStartData.JTFormTitle);
       }
       // Returns "OK" or the error text, even after the message has been shown.
@@ -1208,7 +1209,7 @@ namespace FDVLib
         if (dbl_Vinkelx == 0)
         {
           a2 = e2;
-          a1 = e1;
+          b2 = e1;
         }
         else
         {
