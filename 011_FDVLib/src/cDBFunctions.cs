@@ -278,7 +278,7 @@ namespace FDVLib
         else
             if (s_format.ToUpper() == "'MM'")
         {
-          return "convert(varchar,datepart(month," + s_field + "))";
+          return "right('0' + convert(varchar(2),datepart(month," + s_field + ")),2)";
         }
         else
               if (s_format.ToUpper() == "'DD.MM.YYYY HH24:MI:SS'")
@@ -315,8 +315,8 @@ namespace FDVLib
         else
                           if (s_format.ToUpper() == "''YYYY.MM.DD''")
         {
-          // Only the month is padded to two digits, so 5 March 1999 gives '1999.03.5'.
-          return "convert(varchar,datepart(year," + s_field + ")) + ''.'' + right(''0''+convert(varchar(2),datepart(month," + s_field + ")),2) + ''.'' + convert(varchar,datepart(day," + s_field + "))";
+          // Month and day are padded to two digits, so 5 March 1999 gives '1999.03.05'.
+          return "convert(varchar,datepart(year," + s_field + ")) + ''.'' + right(''0''+convert(varchar(2),datepart(month," + s_field + ")),2) + ''.'' + right(''0''+convert(varchar(2),datepart(day," + s_field + ")),2)";
         }
         else
                             if (s_format.ToUpper() == "''DD.MM.YYYY''")
@@ -370,19 +370,8 @@ namespace FDVLib
         else
           if (s_format == "Integer")
         {
-          // The SQL text built here is "convert(varchar, field)". The cuts at '.' or ',' change
-          // that SQL text, not the value it produces, so a field name containing a dot, e.g.
-          // "t.col", is truncated to "convert(varchar, t".
-          string f = "convert(varchar, " + s_field + ")";
-          if (f.Contains("."))
-          {
-            f = f.Substring(0, f.IndexOf("."));
-          }
-          if (f.Contains(","))
-          {
-            f = f.Substring(0, f.IndexOf(","));
-          }
-          return f;
+          // The value, not the SQL text, is cut to a whole number before it becomes text.
+          return "convert(varchar, convert(bigint, " + s_field + "))";
         }
         else
         {

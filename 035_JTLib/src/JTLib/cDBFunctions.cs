@@ -127,7 +127,7 @@ namespace JTLib
 				}
 				else if (s_format.ToUpper() == "'MM'")
 				{
-					s_ret = "convert(varchar,datepart(month," + s_field + "))";
+					s_ret = "right('0' + convert(varchar(2),datepart(month," + s_field + ")),2)";
 				}
 				else
 				{
