@@ -683,7 +683,7 @@ namespace FDVLib
                             {
                                 if (!s_val.Contains("SEARCHPARAM"))
                                 {
-                                    d_date = Convert.ToDateTime(s_val);
+                                    d_date = Convert.ToDateTime(find_returnV);
                                 }
                             }
                             catch
@@ -754,6 +754,11 @@ namespace FDVLib
             }
             else if (s_fieldtype.ToLower() == "number")
             {
+                decimal d_num;
+                if (!decimal.TryParse(s_val, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d_num))
+                {
+                    s_val = "'" + SqlText(s_val) + "'";
+                }
                 if (s_validatetype == "SQL" && s_searchsql != null && s_searchsql.Length > 0)
                 {
                     s_where = s_searchsql.Replace("p_value_p", s_Operator + s_val.ToUpper());
@@ -767,7 +772,7 @@ namespace FDVLib
             {
                 if (s_validatetype == "SQL" && s_searchsql != null && s_searchsql.Length > 0)
                 {
-                    s_where = s_searchsql.Replace("p_value_p", s_val.ToUpper());
+                    s_where = s_searchsql.Replace("p_value_p", SqlText(s_val.ToUpper()));
                 }
                 else if (s_validatetype == "EQSUBTREE" && s_searchsql != null && s_searchsql.Length > 0)
                 {
@@ -4516,18 +4521,27 @@ namespace FDVLib
                 {
                     string s_objid = row["objid"].ToString();
                     int i_indeks = Convert.ToInt32(row["indeks"]);
-                    i_indeks++;
-                    s_stmt = "insert into t85budsjett "
-                        + "(objid, indeks, aar, periode, rev, konto, bsum, valuta, kostnadssted, merknad, firma_k , person_k , prosj_ref) "
-                        + "select " + s_objid + ", " + i_indeks + ", " + i_aar + ", " + i_periode + ", " + i_rev + ", konto, bsum, valuta, kostnadssted, merknad, firma_k , person_k , prosj_ref "
-                        + "from t85budsjett where objid = " + s_objid + " and aar = " + i_aar + " and periode = " + i_periode + " and rev = " + (i_rev - 1);
-                    conn.NewInsertCommand(s_stmt);
-                    s_returnV = conn.ExecuteInsertSQL(ref i_row);
+                    System.Data.DataTable dt_old = new System.Data.DataTable();
+                    s_returnV = conn.GetDataTable(dt_old, "select indeks from t85budsjett where objid = " + s_objid + " and aar = " + i_aar + " and periode = " + i_periode + " and rev = " + (i_rev - 1));
                     if (s_returnV != "OK")
                     {
                         throw new DatabaseException(s_returnV);
                     }
-                    i_row = -1;
+                    foreach (DataRow oldrow in dt_old.Rows)
+                    {
+                        i_indeks++;
+                        s_stmt = "insert into t85budsjett "
+                            + "(objid, indeks, aar, periode, rev, konto, bsum, valuta, kostnadssted, merknad, firma_k , person_k , prosj_ref) "
+                            + "select " + s_objid + ", " + i_indeks + ", " + i_aar + ", " + i_periode + ", " + i_rev + ", konto, " + (b_transferold ? "bsum" : "null") + ", valuta, kostnadssted, merknad, firma_k , person_k , prosj_ref "
+                            + "from t85budsjett where objid = " + s_objid + " and aar = " + i_aar + " and periode = " + i_periode + " and rev = " + (i_rev - 1) + " and indeks = " + oldrow["indeks"].ToString();
+                        conn.NewInsertCommand(s_stmt);
+                        s_returnV = conn.ExecuteInsertSQL(ref i_row);
+                        if (s_returnV != "OK")
+                        {
+                            throw new DatabaseException(s_returnV);
+                        }
+                        i_row = -1;
+                    }
                 }
             }
             catch (DatabaseException e)
@@ -4656,7 +4670,7 @@ namespace FDVLib
                                 s_prefix + "k10 = '" + SqlText(row["k10"].ToString()) + "')";
                             break;
                         case "-99": // workplace
-                            s_delta = "%";
+                            s_delta = "(1 = 1)";
                             break;
                         default:
                             break;

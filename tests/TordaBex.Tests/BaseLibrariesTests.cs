@@ -146,6 +146,10 @@ namespace TordaBex.Tests
             calc.ConvertCoordinates(0, 2, ref x, ref y, 90);
             Assert.Equal(-2, x, 6);
             Assert.Equal(0, y, 6);
+            // With no angle the point keeps its coordinates.
+            calc.ConvertCoordinates(3, 4, ref x, ref y, 0);
+            Assert.Equal(3, x, 6);
+            Assert.Equal(4, y, 6);
         }
 
         // ---- FDVLib: building search conditions ----
@@ -188,6 +192,15 @@ namespace TordaBex.Tests
         {
             Assert.Equal("a = b", FDVLib.cFunctions.BuildCondition("felt", "varchar", ":a = b"));
             Assert.Equal("upper(navn) like 'OS%'", FDVLib.cFunctions.BuildCondition("upper(navn) like 'p_value_p%'", "sql", "os"));
+        }
+
+        [Fact]
+        public void ADateRangeSearchComparesBothDates()
+        {
+            string where = FDVLib.cFunctions.BuildCondition("dato", "date", "01.01.2024 AND 12.12.2024");
+            Assert.DoesNotContain(" like ", where);
+            Assert.Contains("'01.01.2024'", where);
+            Assert.Contains("'12.12.2024'", where);
         }
 
         [Fact]
