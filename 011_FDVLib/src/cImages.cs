@@ -74,9 +74,9 @@ namespace FDVLib
         static public byte[] GetThumbnailToByte(DatabaseHandler conn, string s_imageid, out string s_message)
         {
             byte[] bytes;
-            // Same call as GetImageToByte; only the "IMAGE_THB" kind differs, so the thumbnail
-            // bytes are returned.
-            bytes = LanviVan.cLobEvents.GetBlobToByte(conn, cStartData.ImageInDB, cStartData.ImageFilePathInDB, s_imageid, "IMAGE_THB", out s_message);
+            // Same call as GetImageToByte, but with the thumbnail storage flag and the "IMAGE_THB"
+            // kind, so the thumbnail bytes are returned.
+            bytes = LanviVan.cLobEvents.GetBlobToByte(conn, cStartData.THBInDB, cStartData.ImageFilePathInDB, s_imageid, "IMAGE_THB", out s_message);
             return bytes;
         }
 
