@@ -822,6 +822,8 @@ namespace FDVLib
                     // the payroll file ("lonn").
                     oFile2 = new StreamWriter(filename, true, System.Text.Encoding.Default);
                     oFile  = new StreamWriter(filename2, true, System.Text.Encoding.Default);
+                    try
+                    {
 
 
                     #region ---------- Writing files  ----------
@@ -843,8 +845,8 @@ namespace FDVLib
                                 if (restyp == "P" || restyp == "R" || restyp == "D")
                                 {
                                     // return_value is overwritten by each call, but the helpers
-                                    // only ever return "OK" or throw. A throw propagates out with
-                                    // both writers left open.
+                                    // only ever return "OK" or throw. A throw propagates out after
+                                    // both writers are closed.
                                     return_value = sendCostData(dRow, s_activity, s_project, s_department,
                                                                s_workorder, s_workname, restyp, ref oFile2);
                                 }
@@ -917,9 +919,12 @@ namespace FDVLib
                         }
                     }
                     #endregion
-
-                    oFile2.Close();
-                    oFile.Close();
+                    }
+                    finally
+                    {
+                        oFile2.Close();
+                        oFile.Close();
+                    }
                 }
                 else
                 {
