@@ -88,6 +88,15 @@ summary);
             return AlternateView.CreateAlternateViewFromString(s_body_text, new ContentType("text/plain"));
         }
 
+        private static string EscapeCalendarText(string s_text)
+        {
+            if (s_text == null)
+            {
+                return "";
+            }
+            return s_text.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\r", "\\n").Replace("\n", "\\n");
+        }
+
 
         /// <summary>
         /// Builds the text/calendar view that makes a mail client show the message as a meeting
@@ -105,6 +114,7 @@ summary);
             calendarType.Parameters.Add("name", "meeting.ics");
 
             // add the calendar data
+            s_body = EscapeCalendarText(s_body);
             string date_format = "yyyyMMddTHHmmssZ";
             // Placeholders {0}..{10} follow the string.Format argument order below; {9} is the
             // attendee list and fills both the CN and the MAILTO of the ATTENDEE line, so a
@@ -155,12 +165,21 @@ END:VCALENDAR
 
 
             // Every call overwrites the same file under c:\temp; if that folder is missing or not
-            // writable, the StreamWriter constructor throws and no view is added.
+            // writable, the file is skipped and the view is still added.
             StreamWriter testMessage;
             // write the file to check if it passes an RL file integrity check
-            testMessage = new StreamWriter(@"c:\temp\test.ics");
-            testMessage.Write(content);
-            testMessage.Close();
+            try
+            {
+                testMessage = new StreamWriter(@"c:\temp\test.ics");
+                testMessage.Write(content);
+                testMessage.Close();
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
 
             AlternateView av = AlternateView.CreateAlternateViewFromString(content, calendarType);
             av.TransferEncoding = System.Net.Mime.TransferEncoding.SevenBit;
@@ -734,7 +753,7 @@ END:VCALENDAR
                            "<p style=\"font-family:tahoma; font-size:12px;\">" +
                            "<p>Disse arbeidsordrene er du ansvarlig for utførelsen av</p>" +
                            "<p></p>" +
-                           "<p><table border=\"1\"" +
+                           "<p><table border=\"1\">" +
                            "#WorkOrderLinks#" +
                            "</table></p>" +
                            "<p>(Dette er en automatisk generert e-post fra GARDETO DravoRia)</p>" +
