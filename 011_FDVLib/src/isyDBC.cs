@@ -169,8 +169,8 @@ namespace FDVLib
         /// </summary>
         public static string isyNumberToString(string fieldname)
         {
-            // Only DBProvider decides the branch here; databasetype is not consulted.
-            if (cStartData.DBProvider == "MSAccess" || cStartData.DBProvider == "SQLServer")
+            // DBProvider and databasetype decide the branch, as in the other static helpers.
+            if (cStartData.DBProvider == "MSAccess" || cStartData.DBProvider == "SQLServer" || databasetype == "SQLServer")
             {
                 return cDBFunctions.to_char(fieldname); 
             }
@@ -555,7 +555,7 @@ namespace FDVLib
             }
             else
             {
-                return "add_month(" + datestring + ", " + numberOfMonths + ")";
+                return "add_months(" + datestring + ", " + numberOfMonths + ")";
             }
         }
         public string isyQuote(string orasql)
