@@ -213,6 +213,7 @@ namespace ElneRel
 
             // The customer name is looked up per row from ecorep by the row's ecorep_id.
             string extracolummnsfromout = ", (select name from ecorep where ecorep_id = " + table + ".ecorep_id) customername ";
+            where = where.Replace("#leaout#", table);
 
             // lealog already carries the batch columns. The other tables get null columns under
             // the same names, so their rows can be loaded into the same master table.
@@ -474,7 +475,9 @@ namespace ElneRel
                     if (row != null)
                     {
                         string pk = "0";
-                        if (IsDetailReport)
+                        if (row is DataRowView)
+                            pk = ((DataRowView)row)["lealease_id"].ToString();
+                        else if (IsDetailReport)
                             pk = (row as InvoiceCostRow).ContractID.ToString();
                         else
                             pk = (row as InvoiceRow).ContractID.ToString();
@@ -772,6 +775,8 @@ namespace ElneRel
         /// </summary>
         private void updateforecast_ItemClick(object sender, ItemClickEventArgs e)
         {
+            if (LealeaseId == 0)
+                return;
             RaldaFen.Fakturering.UpdateOneContract(LealeaseId, null, false, true);
             this.gridControl1.DataSource = GetInvoiceOverview(LealeaseId)
                                                     .OrderBy(invrow => invrow.ContractNumber)
