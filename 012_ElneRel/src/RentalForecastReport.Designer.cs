@@ -173,7 +173,7 @@ namespace ElneRel
             List<InvoiceCostRow> clist = new List<InvoiceCostRow>();
             InvoiceRow.FetchLeaseInvoicesForReportFromDatabase(ShowInvoicesInLog, ShowInvoicesInOut, ShowInvoicesInProg, false, where, "0", false, ilist, clist);
 
-            return ilist.Where(inv => inv.InvoicingYear >= this.FromYear && inv.InvoicingYear <= this.ToYear && inv.InvoicingPeriod >= this.FromMonth && inv.InvoicingPeriod <= this.ToMonth).ToList();
+            return ilist.Where(inv => inv.InvoicingYear * 100 + inv.InvoicingPeriod >= this.FromYear * 100 + this.FromMonth && inv.InvoicingYear * 100 + inv.InvoicingPeriod <= this.ToYear * 100 + this.ToMonth).ToList();
         }
 
         public List<InvoiceCostRow> GetInvoiceDetails()
@@ -187,7 +187,7 @@ namespace ElneRel
             List<InvoiceCostRow> clist = new List<InvoiceCostRow>();
             InvoiceRow.FetchLeaseInvoicesForReportFromDatabase(ShowInvoicesInLog, ShowInvoicesInOut, ShowInvoicesInProg, false, where, "0", true, ilist, clist);
 
-            return clist.Where(inv => inv.InvoicingYear >= this.FromYear && inv.InvoicingYear <= this.ToYear && inv.InvoicingPeriod >= this.FromMonth && inv.InvoicingPeriod <= this.ToMonth).ToList(); ;
+            return clist.Where(inv => inv.InvoicingYear * 100 + inv.InvoicingPeriod >= this.FromYear * 100 + this.FromMonth && inv.InvoicingYear * 100 + inv.InvoicingPeriod <= this.ToYear * 100 + this.ToMonth).ToList(); ;
         }
 
         public DataSet GetInvoiceDetailsDatabase()
@@ -265,7 +265,11 @@ namespace ElneRel
                 if (sel != null)
                 {
                     string id = "0";
-                    if (this.IsDetailReport)
+                    if (sel is DataRowView)
+                    {
+                        id = ((DataRowView)sel)["lealease_id"].ToString();
+                    }
+                    else if (this.IsDetailReport)
                     {
                         id = ((InvoiceCostRow)sel).ContractID.ToString();
                     }
