@@ -31,6 +31,7 @@ namespace ElneRel
             string sqlstr;
             string qryExtra = ", null as batch_id, null as batch_ident, null as date_run ";
             string qryExtra2 = ", (select name from ecorep where ecorep_id = " + table + ".ecorep_id) customername ";
+            where = where.Replace("#leaout#", table);
             // The log table gets no qryExtra. Each other table adds null batch_id, batch_ident and
             // date_run columns, so all three sources fill the same master DataTable with the same
             // column set.
@@ -597,9 +598,8 @@ namespace ElneRel
             // Grouping is cleared first so the column set-up and best fit below act on a flat
             // grid.
             gridView.ClearGrouping();
-            // Deletes the saved layout for this report name for every user, not only the current
-            // one.
-            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_" + SqlQuote(ReportName) + "'");
+            // Deletes the saved layout for this report name for the current user only.
+            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_" + SqlQuote(ReportName) + "' and brukerid = '" + SqlQuote(FDVLib.cStartData.JTUser) + "'");
 
             if (localizationInfo != null)
             {
