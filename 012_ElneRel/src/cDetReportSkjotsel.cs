@@ -44,9 +44,9 @@ namespace ElneRel
             {
             ds_data = new System.Data.DataSet();
 
-            // Default area condition, kept when no node supplies an area code. It compares with
-            // '=' against the literal text, not with LIKE.
-            string s_proland_code = " = '%'";
+            // Default area condition, kept when no node supplies an area code. It uses LIKE with
+            // a wildcard, so every area matches.
+            string s_proland_code = " like '%'";
 
             if(s_reptype == "plantobjects")
                 {
