@@ -225,9 +225,11 @@ namespace ElneRel
                     if ((s_omr_fra != "%") || (s_omr_til != "%"))
                     {
                             // When only one of the two bounds is given, the other is still "%" and
-                            // is compared as text. That makes the range depend on how "%" sorts
-                            // against the stored codes.
-                            s_utssqlgroup = " and u.k" + i_omrlevel.ToString() + " >= '" + SqlText(s_omr_fra) + "' and u.k" + i_omrlevel.ToString() + " <= '" + SqlText(s_omr_til) + "'";
+                            // is left out, so only the supplied bound limits the range.
+                            if (s_omr_fra != "%")
+                                s_utssqlgroup = " and u.k" + i_omrlevel.ToString() + " >= '" + SqlText(s_omr_fra) + "'";
+                            if (s_omr_til != "%")
+                                s_utssqlgroup = s_utssqlgroup + " and u.k" + i_omrlevel.ToString() + " <= '" + SqlText(s_omr_til) + "'";
                     }
 
                     // Runs i from 1 to 5, matching the five keys set above. A level is filtered
