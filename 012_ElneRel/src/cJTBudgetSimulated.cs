@@ -119,7 +119,6 @@ namespace ElneRel
                 AddObjekterTable(); 
                 AddRelations();
                 GetJobs();
-                ds_data.WriteXml(@"c:\temp\dataset.xml");
                 detrep = new DetailReportBand();
                 detrep.DataSource = ds_data;
                 detrep.DataMember = "objekter";
@@ -181,7 +180,7 @@ namespace ElneRel
             txtOmradeTotCost.Width = 100;
             txtOmradeTotCost.Summary = new XRSummary();
             txtOmradeTotCost.Summary.Func = SummaryFunc.Sum;
-            txtOmradeTotCost.Summary.Running = SummaryRunning.Report;
+            txtOmradeTotCost.Summary.Running = SummaryRunning.Group;
             txtOmradeTotCost.Summary.FormatString = "{0:#,##.00}";
 
             cJTXRLabel labOmradePersCost = new cJTXRLabel();
@@ -197,7 +196,7 @@ namespace ElneRel
             txtOmradePersCost.Width = 100;
             txtOmradePersCost.Summary = new XRSummary();
             txtOmradePersCost.Summary.Func = SummaryFunc.Sum;
-            txtOmradePersCost.Summary.Running = SummaryRunning.Report;
+            txtOmradePersCost.Summary.Running = SummaryRunning.Group;
             txtOmradePersCost.Summary.FormatString = "{0:#,##.00}";
 
             cJTXRLabel labOmradeResCost = new cJTXRLabel();
@@ -213,7 +212,7 @@ namespace ElneRel
             txtOmradeResCost.Width = 100;
             txtOmradeResCost.Summary = new XRSummary();
             txtOmradeResCost.Summary.Func = SummaryFunc.Sum;
-            txtOmradeResCost.Summary.Running = SummaryRunning.Report;
+            txtOmradeResCost.Summary.Running = SummaryRunning.Group;
             txtOmradeResCost.Summary.FormatString = "{0:#,##.00}";
 
             cJTXRLabel labOmradeDivCost = new cJTXRLabel();
@@ -229,7 +228,7 @@ namespace ElneRel
             txtOmradeDivCost.Width = 100;
             txtOmradeDivCost.Summary = new XRSummary();
             txtOmradeDivCost.Summary.Func = SummaryFunc.Sum;
-            txtOmradeDivCost.Summary.Running = SummaryRunning.Report;
+            txtOmradeDivCost.Summary.Running = SummaryRunning.Group;
             txtOmradeDivCost.Summary.FormatString = "{0:#,##.00}";
 
             GroupHeaderBand header1 = new GroupHeaderBand();
@@ -289,7 +288,7 @@ namespace ElneRel
             txtGroupTotCost.Width = 100;
             txtGroupTotCost.Summary = new XRSummary();
             txtGroupTotCost.Summary.Func = SummaryFunc.Sum;
-            txtGroupTotCost.Summary.Running = SummaryRunning.Report;
+            txtGroupTotCost.Summary.Running = SummaryRunning.Group;
             txtGroupTotCost.Summary.FormatString = "{0:#,##.00}";
 
             cJTXRLabel labGroupPersCost = new cJTXRLabel();
@@ -305,7 +304,7 @@ namespace ElneRel
             txtGroupPersCost.Width = 100;
             txtGroupPersCost.Summary = new XRSummary();
             txtGroupPersCost.Summary.Func = SummaryFunc.Sum;
-            txtGroupPersCost.Summary.Running = SummaryRunning.Report;
+            txtGroupPersCost.Summary.Running = SummaryRunning.Group;
             txtGroupPersCost.Summary.FormatString = "{0:#,##.00}";
 
             cJTXRLabel labGroupResCost = new cJTXRLabel();
@@ -321,7 +320,7 @@ namespace ElneRel
             txtGroupResCost.Width = 100;
             txtGroupResCost.Summary = new XRSummary();
             txtGroupResCost.Summary.Func = SummaryFunc.Sum;
-            txtGroupResCost.Summary.Running = SummaryRunning.Report;
+            txtGroupResCost.Summary.Running = SummaryRunning.Group;
             txtGroupResCost.Summary.FormatString = "{0:#,##.00}";
 
             cJTXRLabel labGroupDivCost = new cJTXRLabel();
@@ -337,7 +336,7 @@ namespace ElneRel
             txtGroupDivCost.Width = 100;
             txtGroupDivCost.Summary = new XRSummary();
             txtGroupDivCost.Summary.Func = SummaryFunc.Sum;
-            txtGroupDivCost.Summary.Running = SummaryRunning.Report;
+            txtGroupDivCost.Summary.Running = SummaryRunning.Group;
             txtGroupDivCost.Summary.FormatString = "{0:#,##.00}";
 
             GroupHeaderBand header2 = new GroupHeaderBand();
@@ -400,7 +399,7 @@ namespace ElneRel
                 txtUnitTotCost.Width = 100;
                 txtUnitTotCost.Summary = new XRSummary();
                 txtUnitTotCost.Summary.Func = SummaryFunc.Sum;
-                txtUnitTotCost.Summary.Running = SummaryRunning.Report;
+                txtUnitTotCost.Summary.Running = SummaryRunning.Group;
                 txtUnitTotCost.Summary.FormatString = "{0:#,##.00}";
 
 
@@ -418,7 +417,7 @@ namespace ElneRel
                 txtUnitPersCost.Width = 100;
                 txtUnitPersCost.Summary = new XRSummary();
                 txtUnitPersCost.Summary.Func = SummaryFunc.Sum;
-                txtUnitPersCost.Summary.Running = SummaryRunning.Report;
+                txtUnitPersCost.Summary.Running = SummaryRunning.Group;
                 txtUnitPersCost.Summary.FormatString = "{0:#,##.00}";
 
                 cJTXRLabel labUnitResCost = new cJTXRLabel();
@@ -434,7 +433,7 @@ namespace ElneRel
                 txtUnitResCost.Width = 100;
                 txtUnitResCost.Summary = new XRSummary();
                 txtUnitResCost.Summary.Func = SummaryFunc.Sum;
-                txtUnitResCost.Summary.Running = SummaryRunning.Report;
+                txtUnitResCost.Summary.Running = SummaryRunning.Group;
                 txtUnitResCost.Summary.FormatString = "{0:#,##.00}";
 
                 cJTXRLabel labUnitDivCost = new cJTXRLabel();
@@ -450,7 +449,7 @@ namespace ElneRel
                 txtUnitDivCost.Width = 100;
                 txtUnitDivCost.Summary = new XRSummary();
                 txtUnitDivCost.Summary.Func = SummaryFunc.Sum;
-                txtUnitDivCost.Summary.Running = SummaryRunning.Report;
+                txtUnitDivCost.Summary.Running = SummaryRunning.Group;
                 txtUnitDivCost.Summary.FormatString = "{0:#,##.00}";
 
                 GroupHeaderBand header3 = new GroupHeaderBand();
@@ -531,7 +530,7 @@ namespace ElneRel
                     txtJobbTotCost1.Width = 100;
                     txtJobbTotCost1.Summary = new XRSummary();
                     txtJobbTotCost1.Summary.Func = SummaryFunc.Sum;
-                    txtJobbTotCost1.Summary.Running = SummaryRunning.Report;
+                    txtJobbTotCost1.Summary.Running = SummaryRunning.Group;
                     txtJobbTotCost1.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbTotCost2 = new cJTXRText();
@@ -542,7 +541,7 @@ namespace ElneRel
                     txtJobbTotCost2.Width = 100;
                     txtJobbTotCost2.Summary = new XRSummary();
                     txtJobbTotCost2.Summary.Func = SummaryFunc.Sum;
-                    txtJobbTotCost2.Summary.Running = SummaryRunning.Report;
+                    txtJobbTotCost2.Summary.Running = SummaryRunning.Group;
                     txtJobbTotCost2.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbTotCost3 = new cJTXRText();
@@ -553,7 +552,7 @@ namespace ElneRel
                     txtJobbTotCost3.Width = 100;
                     txtJobbTotCost3.Summary = new XRSummary();
                     txtJobbTotCost3.Summary.Func = SummaryFunc.Sum;
-                    txtJobbTotCost3.Summary.Running = SummaryRunning.Report;
+                    txtJobbTotCost3.Summary.Running = SummaryRunning.Group;
                     txtJobbTotCost3.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbTotCost4 = new cJTXRText();
@@ -564,7 +563,7 @@ namespace ElneRel
                     txtJobbTotCost4.Width = 100;
                     txtJobbTotCost4.Summary = new XRSummary();
                     txtJobbTotCost4.Summary.Func = SummaryFunc.Sum;
-                    txtJobbTotCost4.Summary.Running = SummaryRunning.Report;
+                    txtJobbTotCost4.Summary.Running = SummaryRunning.Group;
                     txtJobbTotCost4.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbPersCost1 = new cJTXRText();
@@ -575,7 +574,7 @@ namespace ElneRel
                     txtJobbPersCost1.Width = 100;
                     txtJobbPersCost1.Summary = new XRSummary();
                     txtJobbPersCost1.Summary.Func = SummaryFunc.Sum;
-                    txtJobbPersCost1.Summary.Running = SummaryRunning.Report;
+                    txtJobbPersCost1.Summary.Running = SummaryRunning.Group;
                     txtJobbPersCost1.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbPersCost2 = new cJTXRText();
@@ -586,7 +585,7 @@ namespace ElneRel
                     txtJobbPersCost2.Width = 100;
                     txtJobbPersCost2.Summary = new XRSummary();
                     txtJobbPersCost2.Summary.Func = SummaryFunc.Sum;
-                    txtJobbPersCost2.Summary.Running = SummaryRunning.Report;
+                    txtJobbPersCost2.Summary.Running = SummaryRunning.Group;
                     txtJobbPersCost2.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbPersCost3 = new cJTXRText();
@@ -597,7 +596,7 @@ namespace ElneRel
                     txtJobbPersCost3.Width = 100;
                     txtJobbPersCost3.Summary = new XRSummary();
                     txtJobbPersCost3.Summary.Func = SummaryFunc.Sum;
-                    txtJobbPersCost3.Summary.Running = SummaryRunning.Report;
+                    txtJobbPersCost3.Summary.Running = SummaryRunning.Group;
                     txtJobbPersCost3.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRLabel labJobbPersCost = new cJTXRLabel();
@@ -613,7 +612,7 @@ namespace ElneRel
                     txtJobbPersCost4.Width = 100;
                     txtJobbPersCost4.Summary = new XRSummary();
                     txtJobbPersCost4.Summary.Func = SummaryFunc.Sum;
-                    txtJobbPersCost4.Summary.Running = SummaryRunning.Report;
+                    txtJobbPersCost4.Summary.Running = SummaryRunning.Group;
                     txtJobbPersCost4.Summary.FormatString = "{0:#,##.00}";
 
 
@@ -625,7 +624,7 @@ namespace ElneRel
                     txtJobbResCost1.Width = 100;
                     txtJobbResCost1.Summary = new XRSummary();
                     txtJobbResCost1.Summary.Func = SummaryFunc.Sum;
-                    txtJobbResCost1.Summary.Running = SummaryRunning.Report;
+                    txtJobbResCost1.Summary.Running = SummaryRunning.Group;
                     txtJobbResCost1.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbResCost2 = new cJTXRText();
@@ -636,7 +635,7 @@ namespace ElneRel
                     txtJobbResCost2.Width = 100;
                     txtJobbResCost2.Summary = new XRSummary();
                     txtJobbResCost2.Summary.Func = SummaryFunc.Sum;
-                    txtJobbResCost2.Summary.Running = SummaryRunning.Report;
+                    txtJobbResCost2.Summary.Running = SummaryRunning.Group;
                     txtJobbResCost2.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbResCost3 = new cJTXRText();
@@ -647,7 +646,7 @@ namespace ElneRel
                     txtJobbResCost3.Width = 100;
                     txtJobbResCost3.Summary = new XRSummary();
                     txtJobbResCost3.Summary.Func = SummaryFunc.Sum;
-                    txtJobbResCost3.Summary.Running = SummaryRunning.Report;
+                    txtJobbResCost3.Summary.Running = SummaryRunning.Group;
                     txtJobbResCost3.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRLabel labJobbResCost = new cJTXRLabel();
@@ -663,7 +662,7 @@ namespace ElneRel
                     txtJobbResCost4.Width = 100;
                     txtJobbResCost4.Summary = new XRSummary();
                     txtJobbResCost4.Summary.Func = SummaryFunc.Sum;
-                    txtJobbResCost4.Summary.Running = SummaryRunning.Report;
+                    txtJobbResCost4.Summary.Running = SummaryRunning.Group;
                     txtJobbResCost4.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbDivCost1 = new cJTXRText();
@@ -674,7 +673,7 @@ namespace ElneRel
                     txtJobbDivCost1.Width = 100;
                     txtJobbDivCost1.Summary = new XRSummary();
                     txtJobbDivCost1.Summary.Func = SummaryFunc.Sum;
-                    txtJobbDivCost1.Summary.Running = SummaryRunning.Report;
+                    txtJobbDivCost1.Summary.Running = SummaryRunning.Group;
                     txtJobbDivCost1.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbDivCost2 = new cJTXRText();
@@ -685,7 +684,7 @@ namespace ElneRel
                     txtJobbDivCost2.Width = 100;
                     txtJobbDivCost2.Summary = new XRSummary();
                     txtJobbDivCost2.Summary.Func = SummaryFunc.Sum;
-                    txtJobbDivCost2.Summary.Running = SummaryRunning.Report;
+                    txtJobbDivCost2.Summary.Running = SummaryRunning.Group;
                     txtJobbDivCost2.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRText txtJobbDivCost3 = new cJTXRText();
@@ -696,7 +695,7 @@ namespace ElneRel
                     txtJobbDivCost3.Width = 100;
                     txtJobbDivCost3.Summary = new XRSummary();
                     txtJobbDivCost3.Summary.Func = SummaryFunc.Sum;
-                    txtJobbDivCost3.Summary.Running = SummaryRunning.Report;
+                    txtJobbDivCost3.Summary.Running = SummaryRunning.Group;
                     txtJobbDivCost3.Summary.FormatString = "{0:#,##.00}";
 
                     cJTXRLabel labJobbDivCost = new cJTXRLabel();
@@ -712,7 +711,7 @@ namespace ElneRel
                     txtJobbDivCost4.Width = 100;
                     txtJobbDivCost4.Summary = new XRSummary();
                     txtJobbDivCost4.Summary.Func = SummaryFunc.Sum;
-                    txtJobbDivCost4.Summary.Running = SummaryRunning.Report;
+                    txtJobbDivCost4.Summary.Running = SummaryRunning.Group;
                     txtJobbDivCost4.Summary.FormatString = "{0:#,##.00}";
 
 
@@ -992,7 +991,7 @@ namespace ElneRel
                 {
                     string s_where1 = reppar.K2;
                     string s_where1_oper = cFunctions.GetWhereOperator(ref s_where1);
-                    s_sqlu = " and " + cFunctions.AddAnd(s_sqlu, " u.k2 " + s_where1_oper + " '" + s_where1.Replace("'", "''") + "'");
+                    s_sqlu = s_sqlu + " and u.k2 " + s_where1_oper + " '" + s_where1.Replace("'", "''") + "'";
                 }
 
                 if (reppar.Omrade.Length > 0 && reppar.Omrade != "%")
