@@ -84,7 +84,7 @@ namespace ElneRel
             val12.Left = 0;
             val12.Width = 100;
             val12.Height = 25;
-            val12.Text = cJTApplicationText.GetUserMessage("TOTKOST");
+            val12.Text = cJTApplicationText.GetUserMessage("TOTANT");
             val12.StylePriority.UseTextAlignment = false;
             val12.TextAlignment = TextAlignment.MiddleRight;
 

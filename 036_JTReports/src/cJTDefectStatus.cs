@@ -61,7 +61,7 @@ namespace JTReports
          th4.Left = 0;
          th4.Width = 100;
          th4.Height = 25;
-         th4.Text = cJTApplicationText.GetUserMessage("TOTKOST");
+         th4.Text = cJTApplicationText.GetUserMessage("TOTANT");
          th4.StylePriority.UseTextAlignment = false;
          th4.TextAlignment = TextAlignment.TopRight;
          theaderrow.Cells.AddRange(new XRTableCell[] { th1, th2, th3, th4});
