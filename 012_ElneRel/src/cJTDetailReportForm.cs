@@ -257,7 +257,7 @@ namespace ElneRel
                         }
                         if (dt.TableName.ToLower().StartsWith("objekt_rel"))
                         {
-                            if (dt.Columns.Contains("rel_type"))
+                            if (dt.Columns.Contains("reltype"))
                             {
                                 foreach (DataRow dwrel in dt.Rows)
                                 {

@@ -353,7 +353,7 @@ namespace SeldaNex
                         }
                         else if (dtable.TableName.ToLower().StartsWith("objekt_rel"))
                         {
-                            if (dtable.Columns.Contains("rel_type"))
+                            if (dtable.Columns.Contains("reltype"))
                             {
                                 foreach (object obj in dtable.Rows)
                                 {
