@@ -387,7 +387,7 @@ namespace ElneRel
                 xrlt.DataBindings.Add(new DevExpress.XtraReports.UI.XRBinding("Text", ds_bldata, s_table + ".nedetid"));
                 xrlt.Summary = new DevExpress.XtraReports.UI.XRSummary();
                 xrlt.Summary.Func = DevExpress.XtraReports.UI.SummaryFunc.Sum;
-                xrlt.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+                xrlt.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
                 xrlt.Location = new Point(320, 70);
                 xrlt.Width = 270;
 
