@@ -218,7 +218,7 @@ namespace ElneRel {
             txb_unfor.DataBindings.Add(new DevExpress.XtraReports.UI.XRBinding("Text", ds_bldata, "utstyr.ant_ufor"));
             txb_unfor.Summary = new DevExpress.XtraReports.UI.XRSummary();
             txb_unfor.Summary.Func = DevExpress.XtraReports.UI.SummaryFunc.Sum;
-            txb_unfor.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            txb_unfor.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
             txb_unfor.Location = new Point(220, 70);
             txb_unfor.Width = 370;
             footer.Controls.Add(txb_unfor);
@@ -233,7 +233,7 @@ namespace ElneRel {
             txb_utf.DataBindings.Add(new DevExpress.XtraReports.UI.XRBinding("Text", ds_bldata, "utstyr.ant_utf"));
             txb_utf.Summary = new DevExpress.XtraReports.UI.XRSummary();
             txb_utf.Summary.Func = DevExpress.XtraReports.UI.SummaryFunc.Sum;
-            txb_utf.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Page;
+            txb_utf.Summary.Running = DevExpress.XtraReports.UI.SummaryRunning.Report;
             txb_utf.Location = new Point(220, 100);
             txb_utf.Width = 370;
             footer.Controls.Add(txb_utf);
