@@ -172,7 +172,10 @@ namespace ElneRel
                     DevExpress.XtraReports.UI.XRPictureBox bi = new DevExpress.XtraReports.UI.XRPictureBox();
                     // The image has to be decoded from the stream before the stream is closed on
                     // the next line.
-                    im = new Bitmap(memoryStream);
+                    using (Bitmap src = new Bitmap(memoryStream))
+                    {
+                        im = new Bitmap(src);
+                    }
                     memoryStream.Close();
                     bi.Image = im;
                     bi.Location = new Point(10, 20);
@@ -284,7 +287,10 @@ namespace ElneRel
             this.EvenReportLayoutRow});
 
             // The title is taken from the constructor argument, not from the ReportName property.
-            lbTitle.Text = s_repname;
+            if (lbTitle != null)
+            {
+                lbTitle.Text = s_repname;
+            }
 
         }
 
