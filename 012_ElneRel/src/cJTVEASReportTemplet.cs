@@ -177,7 +177,7 @@ namespace ElneRel
                     DevExpress.XtraReports.UI.XRPictureBox bi = new DevExpress.XtraReports.UI.XRPictureBox();
                     // The Bitmap is built before the stream is closed on the next line; if the two
                     // steps are swapped, reading the image fails.
-                    im = new Bitmap(memoryStream);
+                    using (Bitmap tmp = new Bitmap(memoryStream)) { im = new Bitmap(tmp); }
                     memoryStream.Close();
                     bi.Image = im;
                     bi.Location = new Point(10, 20);
@@ -327,8 +327,10 @@ namespace ElneRel
             // 
             // XtraReport
             // 
+            this.ReportHeader.Controls.Add(this.lbTitle);
             this.Bands.AddRange(new DevExpress.XtraReports.UI.Band[] {
-            this.topMarginBand5,
+            this.TopMargin,
+            this.ReportHeader,
             this.detailBand5,
             this.bottomMarginBand5});
             this.Version = "12.1";
