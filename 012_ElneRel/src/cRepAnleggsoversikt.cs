@@ -262,6 +262,10 @@ namespace ElneRel
                     s_reportstdgrp = s_reportstdgrp + ", p.protown_code protown_code ";
                     s_reportstdgrpunion = s_reportstdgrpunion + ", p.protown_code ";
                 }
+                // The second job-specification query has no utstyr, so it keeps only the proland
+                // columns and returns null for the object group and type columns.
+                string s_reportnowygrp = s_reportstdgrp;
+                string s_reportnowygrpunion = s_reportstdgrpunion;
                 if (s_elemgroup.Length > 0)
                 {
                     // The object group column is only selected when that grouping is chosen.
@@ -269,6 +273,7 @@ namespace ElneRel
                     // nothing to bind to.
                     s_reportstdgrp = s_reportstdgrp + ", u.objgrp_code objgrp_code ";
                     s_reportstdgrpunion = s_reportstdgrpunion + ", u.objgrp_code ";
+                    s_reportnowygrp = s_reportnowygrp + ", null objgrp_code ";
                 }
                 if (s_elemtype.Length > 0)
                 {
@@ -277,6 +282,7 @@ namespace ElneRel
                     // the same joined text, so both places must change together.
                     s_reportstdgrp = s_reportstdgrp + ", u.objgrp_code || '->' || u.objgrp_type objgrp_type ";
                     s_reportstdgrpunion = s_reportstdgrpunion + ", u.objgrp_code || '->' || u.objgrp_type ";
+                    s_reportnowygrp = s_reportnowygrp + ", null objgrp_type ";
                 }
 
                 // The combined amount takes the column that fits each row's unit, compared in
@@ -368,14 +374,14 @@ namespace ElneRel
                                 + "'' enhet, "
                                 + "t.taskproc_code kode, "
                                 + "t.description_" + cStartData.LangSuffix + " beskrivelse "
-                                + s_reportstdgrp
+                                + s_reportnowygrp
                                 + "from proland p, t29jobb_spesifikasjon js, std_taskproc t "
                                 + "where p.objectid = js.objid "
                                 + "and js.taskproc_code = t.taskproc_code "
                                 + s_wherenowy
                                 + "group by t.taskproc_code, t.description_"
                                 + cStartData.LangSuffix + " "
-                                + s_reportstdgrpunion
+                                + s_reportnowygrpunion
                                 + "order by t.taskproc_code";
                         s_err = ActiveDatabase.DatabaseHandler.GetDataSet(ds_data, "uteobjekter", s_sql);
                     }
@@ -815,10 +821,14 @@ namespace ElneRel
 
             GroupField gfld = new GroupField();
             gfld.FieldName = s_grpfieldname;
-            // The sort direction of every group band comes from the value stored for the plant
-            // group choice. Only "ASC" gives ascending, and any other value, including an empty
+            // The sort direction of each group band comes from the value stored for its own
+            // grouping choice. Only "ASC" gives ascending, and any other value, including an empty
             // one, gives descending.
-            if (this.s_anlgroup == "ASC")
+            string s_order = s_grpfieldname == "protown_code" ? this.s_town
+                : s_grpfieldname == "objgrp_code" ? this.s_elemgroup
+                : s_grpfieldname == "objgrp_type" ? this.s_elemtype
+                : this.s_anlgroup;
+            if (s_order == "ASC")
             {
                 gfld.SortOrder = XRColumnSortOrder.Ascending;
             }
