@@ -1044,7 +1044,7 @@ namespace ElneRel
             if (relation != null)
                 value_cell.DataBindings.Add(new XRBinding("Text", null, relation.RelationName + ".TEKN_VERDI", ""));
             else
-                value_cell.DataBindings.Add(new XRBinding("Text", null, t_table + ".tekn_verdi    ", ""));
+                value_cell.DataBindings.Add(new XRBinding("Text", null, t_table + ".tekn_verdi", ""));
             
             value_cell.BeforePrint += new System.Drawing.Printing.PrintEventHandler(this.valuecell_BeforePrint);
             // The value cell reads the raw property number from this prompt cell's Tag.
@@ -1844,7 +1844,7 @@ namespace ElneRel
                             CreateGrid(fieldpos, fieldpos.ListType, submode, true);
                     }
                 }
-                else if (fieldpos.FieldType.IndexOf("GRID") > -1)
+                else if (fieldpos.FieldType.IndexOf("GRID") > -1 && !fieldpos.FieldType.ToUpper().StartsWith("LISTGRID"))
                 {
                     CreateGrid(fieldpos, fieldpos.ListType, null, false);
                 }
@@ -2572,7 +2572,7 @@ namespace ElneRel
                                                     varFields.Add(s_fldname);
                                                 }
                                                 parDataStart = s_listsql.IndexOf("{", parDataEnd + 1);
-                                                parDataEnd = s_listsql.IndexOf("}", parDataEnd + 2);
+                                                parDataEnd = parDataStart > -1 ? s_listsql.IndexOf("}", parDataStart + 1) : -1;
                                             }
 
                                             string s_internal_lovsql = s_listsql;
@@ -3424,7 +3424,7 @@ namespace ElneRel
                                             varFields.Add(s_fldname);
                                         }
                                         parDataStart = s_listsql.IndexOf("{", parDataEnd + 1);
-                                        parDataEnd = s_listsql.IndexOf("}", parDataEnd + 2);
+                                        parDataEnd = parDataStart > -1 ? s_listsql.IndexOf("}", parDataStart + 1) : -1;
                                     }
 
                                     string s_internal_lovsql = s_listsql;

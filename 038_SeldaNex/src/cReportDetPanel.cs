@@ -1076,7 +1076,7 @@ public class cReportDetPanel : DetailBand
         }
         else
         {
-            cell.DataBindings.Add("Text", null, s_tab + ".tekn_verdi    ");
+            cell.DataBindings.Add("Text", null, s_tab + ".tekn_verdi");
         }
 
         cell.BeforePrint += new System.Drawing.Printing.PrintEventHandler(this.valuecell_BeforePrint);
@@ -1888,7 +1888,7 @@ public class cReportDetPanel : DetailBand
                     }
                 }
             }
-            else if (fieldpos.FieldType.IndexOf("GRID") > -1)
+            else if (fieldpos.FieldType.IndexOf("GRID") > -1 && !fieldpos.FieldType.ToUpper().StartsWith("LISTGRID"))
             {
                 CreateGrid(fieldpos, fieldpos.ListType, null, false);
             }
@@ -2657,7 +2657,7 @@ public class cReportDetPanel : DetailBand
                                                 arrfield.Add((string)s_sqlfield);
                                             }
                                             i_pos = s_lovsql.IndexOf("{", i_pos2 + 1);
-                                            i_pos2 = s_lovsql.IndexOf("}", i_pos2 + 2);
+                                            i_pos2 = i_pos > -1 ? s_lovsql.IndexOf("}", i_pos + 1) : -1;
                                         }
 
                                         string s_lovfilter = s_lovsql;
@@ -3464,7 +3464,7 @@ public class cReportDetPanel : DetailBand
                                         arrfield.Add((string)s_sqlfield);
                                     }
                                     i_pos = s_lovsql.IndexOf("{", i_pos2 + 1);
-                                    i_pos2 = s_lovsql.IndexOf("}", i_pos2 + 2);
+                                    i_pos2 = i_pos > -1 ? s_lovsql.IndexOf("}", i_pos + 1) : -1;
                                 }
 
 
