@@ -67,19 +67,19 @@ namespace ElneRel
 				{
 					kat_avd = repParams.AnsvAvd;
 					string opps_avd = cFunctions.GetWhereOperator(ref kat_avd);
-					sql_where = cFunctions.AddAnd(sql_where, " jobbkat_k " + opps_avd + " '" + SqlText(kat_avd) + "'");
+					sql_where += " and jobbkat_k " + opps_avd + " '" + SqlText(kat_avd) + "'";
 				}
 				if (repParams.UtfAvd.Length > 0 && repParams.UtfAvd != "%")
 				{
 					utf_avd = repParams.UtfAvd;
 					string opps_utf = cFunctions.GetWhereOperator(ref utf_avd);
-					sql_where = cFunctions.AddAnd(sql_where, " utf_avd " + opps_utf + " '" + SqlText(utf_avd) + "'");
+					sql_where += " and utf_avd " + opps_utf + " '" + SqlText(utf_avd) + "'";
 				}
 				if (repParams.Arsak.Length > 0 && repParams.Arsak != "%")
 				{
 					arsak = repParams.Arsak;
 					string opps_arsak = cFunctions.GetWhereOperator(ref arsak);
-					sql_where = cFunctions.AddAnd(sql_where, " arsak_k " + opps_arsak + " '" + SqlText(arsak) + "'");
+					sql_where += " and arsak_k " + opps_arsak + " '" + SqlText(arsak) + "'";
 				}
 				string sql_select = cJob.JobSelect;
 				if (where_exp.Length > 0)
