@@ -21,8 +21,8 @@ namespace ElneRel
         /// <param name="al_sort">sorterings arraylist</param>
         public cReportNextWeek(DatabaseHandler conn, ArrayList al_where, ArrayList al_sort)
         {
-            // Any failure is swallowed by the catches below, so the caller cannot tell an error
-            // apart from an empty ds_object, or from a ds_object that was never fully set up.
+            // Any failure is passed on to the caller by the catches below, so an error is never
+            // mistaken for an empty ds_object, or for a ds_object that was never fully set up.
             String sRet = "OK";
             try
             {
@@ -51,8 +51,8 @@ namespace ElneRel
                 this.ObjectLevel = 1;
                 this.ObjectID = "0";
             }
-            catch (DatabaseException) { }
-            catch (Exception) { }
+            catch (DatabaseException) { throw; }
+            catch (Exception) { throw; }
         }
     }
 }

@@ -37,8 +37,7 @@ namespace JTReports
 
 	strResponse = activeconn.GetDataSet(ref ds_object,"t100jobbplan",sSelect);
 
-	// Any reply other than "OK" is a failure, and the catch below swallows it, leaving the dataset
-	// empty.
+	// Any reply other than "OK" is a failure, and the catch below passes it on to the caller.
 	if (strResponse != "OK") {
 	  throw new cDBException(strResponse);
 	}
@@ -53,8 +52,10 @@ namespace JTReports
 
       }
       catch(cDBException) { 
+	throw;
       }
       catch(Exception) {
+	throw;
       }
 
     }
