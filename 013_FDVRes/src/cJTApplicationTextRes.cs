@@ -33,7 +33,7 @@ namespace FDVRes
         public static string LangDateFormat { get { return s_langdateformat; } }
 
         /// <summary>
-        /// Only "no" and "en" refresh LangDateFormat; the other codes keep the previous pattern,
+        /// Only "no", "en" and "es" refresh LangDateFormat; the other codes keep the previous pattern,
         /// which is null if none was set yet.
         /// </summary>
         public static void SetCulture(string s_cult)
@@ -69,6 +69,8 @@ namespace FDVRes
             {
                 jtcurrentculture = new CultureInfo(s_cult);
                 System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("es-ES");
+                s_langdateformat =
+                 System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern;
             }
             else if (s_cult == "fr")
             {

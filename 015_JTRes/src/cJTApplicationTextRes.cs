@@ -61,9 +61,8 @@ namespace JTRes
         /// <param name="s_cult"> String med Culture </param>
         public static void SetCulture(string s_cult)
         {
-            // Only "no" and "en" refresh s_langdateformat; other codes leave the previous pattern,
-            // or null if neither was ever chosen, and "es" changes CurrentCulture without updating
-            // it.
+            // Only "no", "en" and "es" refresh s_langdateformat; other codes leave the previous
+            // pattern, or null if none of them was ever chosen.
             if (s_cult == "no")
             {
                 jtcurrentculture = new CultureInfo(s_cult);
@@ -90,6 +89,7 @@ namespace JTRes
                 jtcurrentculture = new CultureInfo(s_cult);
                 CultureInfo ci = new CultureInfo("es-ES");
                 Thread.CurrentThread.CurrentCulture = ci;
+                s_langdateformat = Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern;
             }
             else if (s_cult == "fr")
             {
