@@ -67,6 +67,7 @@ namespace CommonLibraries.ApplicationResources
                 case "es":
                     applicationCurrentCulture = new CultureInfo(languageSuffix);
                     Thread.CurrentThread.CurrentCulture = new CultureInfo("es-ES");
+                    languageDateFormat = Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern;
                     break;
                 case "fr":
                     applicationCurrentCulture = new CultureInfo(languageSuffix);
