@@ -567,7 +567,7 @@ namespace LanviVan
             {
                 // The loaded image is discarded. The thumbnail is built from the static img set
                 // during the insert.
-                Image.FromFile(s_fullpath);
+                Image.FromFile(s_fullpath).Dispose();
                 Image Thb = cTHBEvents.createTHB(img);
                 if (Thb != null)
                 {
@@ -575,7 +575,14 @@ namespace LanviVan
                     // directly to the name. For "C:\p\a.jpg" this gives
                     // "C:\p\Thumbnailsa_THB.jpg".
                     s_filename = Path.GetDirectoryName(s_fullpath) + "\\Thumbnails" + Path.GetFileNameWithoutExtension(s_fullpath) + "_THB.jpg";
-                    Thb.Save(s_filename);
+                    try
+                    {
+                        Thb.Save(s_filename);
+                    }
+                    finally
+                    {
+                        Thb.Dispose();
+                    }
                 }
                 else
                     throw new DatabaseException("LOBERROR5");
@@ -672,10 +679,10 @@ namespace LanviVan
 
                     // Sett opp metode og parametrene til insertkommandoen
                     conn.NewUpdateCommand(sql);
-                    // These parameters are added key first, while the SQL has data first.
+                    // These parameters are added data first, matching the SQL.
                     // Positional binding follows the order they are added.
-                    conn.NewParameterValue("Update", ImageFieldName(conn), "int", 20, i_id);
                     conn.NewParameterValue("Update", "data", "blob", b_file.Length, b_file);
+                    conn.NewParameterValue("Update", ImageFieldName(conn), "int", 20, i_id);
 
                     // Utfor sql kommandoen i dbobjektet
                     result = conn.ExecuteUpdateSQL(ref antrows);
@@ -930,10 +937,9 @@ namespace LanviVan
                     else
                         s_sql = "select dok_filnavn from t110dok_dokument where image_id = " + sqlInt(s_id);
 
-                    // This fills a table named after s_tablename, but the row check reads the
-                    // table "t110dok_dokument". The fallback name is set only when that table
-                    // exists in the DataSet.
-                    result = conn.GetDataSet(ds, s_tablename, s_sql);
+                    // This fills the table "t110dok_dokument", which the row check reads. The
+                    // fallback name is set only when that table has a row.
+                    result = conn.GetDataSet(ds, "t110dok_dokument", s_sql);
                     if (result != "OK") throw new DatabaseException(result);
 
                     if (ds.Tables["t110dok_dokument"].Rows.Count > 0)
@@ -1215,8 +1221,11 @@ namespace LanviVan
                 if (ms != null)
                 {
                     // Bitmap over a stream generally needs that stream to stay open while the
-                    // image is used. Here ms is closed right after construction.
-                    img = new Bitmap(ms);
+                    // image is used. Here the image is copied, so ms can be closed.
+                    using (Bitmap tmp = new Bitmap(ms))
+                    {
+                        img = new Bitmap(tmp);
+                    }
                     ms.Close();
                 }
             }
@@ -1256,7 +1265,6 @@ namespace LanviVan
                 if (ms != null)
                 {
                     img = Image.FromStream(ms);
-                    ms.Close();
 
                     //Vi har et 4:3 forhold, hvilket gir (100X75), derfor kan vi trenge Ã¥ fylle inn i dette bildet for Ã¥ beholde aspectratio
                     Bitmap bmp = new Bitmap(100, 75, img.PixelFormat);
@@ -1269,9 +1277,9 @@ namespace LanviVan
                     // regn ut hÃ¸yden/bredden
                     int iteqHb, iteqHh;
                     double iteqH, iteqH1;
-                    // Scales the longer side to 100 and keeps the ratio. A 400x300 image gives 100
-                    // by 100/(400/100) = 75. A 300x400 image gives a height of 100 and a width of
-                    // 75.
+                    // Scales a wider image to width 100 and any other to height 75, keeping the ratio.
+                    // A 400x300 image gives 100 by 100/(400/100) = 75. A 300x400 image gives a height
+                    // of 75 and a width of 56.
                     if (img.Width > img.Height)
                     {
                         // Dividing by the double iteqH keeps the fraction. Convert.ToInt32 then
@@ -1281,8 +1289,8 @@ namespace LanviVan
                     }
                     else
                     {
-                        iteqH1 = 100; iteqH = img.Width / (img.Height / iteqH1);
-                        iteqHh = 100; iteqHb = Convert.ToInt32(iteqH);
+                        iteqH1 = 75; iteqH = img.Width / (img.Height / iteqH1);
+                        iteqHh = 75; iteqHb = Convert.ToInt32(iteqH);
                     }
 
                     Rectangle rectDest;
@@ -1293,6 +1301,7 @@ namespace LanviVan
                     // Drawing is finished at this point, so the source image can be disposed and
                     // the padded bitmap returned in its place.
                     img.Dispose();
+                    ms.Close();
                     img = bmp;
                 }
             }

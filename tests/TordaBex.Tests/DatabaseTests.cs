@@ -148,6 +148,31 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void UpdatingAnImageRefreshesItsThumbnail()
+        {
+            DatabaseHandler handler = Logon();
+            int image = DatabaseStandIn.NewNumber();
+            int rows = 0;
+            foreach (string table in new[] { "image_org", "image_thb" })
+            {
+                handler.NewInsertCommand("insert into " + table + " (image,format,filename,data) Values(?,?,?,?)");
+                handler.NewParameterValue("Insert", "image", "int", 20, image);
+                handler.NewParameterValue("Insert", "format", "varchar2", 255, "png");
+                handler.NewParameterValue("Insert", "filename", "varchar2", 500, "bilde.png");
+                handler.NewParameterValue("Insert", "data", "blob", 3, new byte[] { 1, 2, 3 });
+                Assert.Equal("OK", handler.ExecuteInsertSQL(ref rows));
+            }
+            var ms = new MemoryStream();
+            using (var bmp = new System.Drawing.Bitmap(40, 30))
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+
+            Assert.Equal("OK", LanviVan.cLobEvents.UpdateBlob(handler, ref ms, new[] { image.ToString() }, "IMAGE_ORG", null, "png"));
+            MemoryStream stream = null;
+            Assert.Equal("OK", handler.ReadBlob("select data from image_thb where image = " + image, ref stream));
+            Assert.True(stream.Length > 3);
+        }
+
+        [Fact]
         public void BadStatementGivesBackTheErrorText()
         {
             DatabaseHandler handler = Logon();
