@@ -413,6 +413,7 @@ namespace GalbeLor
 
             string tempfolder = FDVLib.cStartData.JTTempPath;
             int j = 1;
+            var usedPaths = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (var o in selection)
             {
                 // Every selected item is cast to MailItem; selecting anything else throws here.
@@ -432,8 +433,12 @@ namespace GalbeLor
                     fn = fn.Replace(invalidChars[i], rc);
                 }
                 string f = System.IO.Path.Combine(tempfolder, fn + ".msg");
-                // Mails with the same subject get the same path, so a later one overwrites an
-                // earlier one.
+                for (int k = 1; !usedPaths.Add(f); k++)
+                {
+                    f = System.IO.Path.Combine(tempfolder, fn + "_" + k + ".msg");
+                }
+                // Mails with the same subject get a numbered suffix, so each one keeps its own
+                // file.
                 mailItem.SaveAs(f, Microsoft.Office.Interop.Outlook.OlSaveAsType.olMSG);
                 sb.Add(new ISYFileList(mailItem.Subject, f, mailItem.Subject));
                 j++;
