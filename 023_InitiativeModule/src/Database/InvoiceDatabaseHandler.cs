@@ -186,7 +186,7 @@ namespace InitiativeModule.Database {
             }
 
             RefreshInvoiceFromDataRow(invoiceRow, invoice);
-            invoice.SubContract = invoice.MainContract.SubContracts.FirstOrDefault(
+            invoice.SubContract = invoice.MainContract == null ? null : invoice.MainContract.SubContracts.FirstOrDefault(
                 s => s.ContractId == invoiceRow["subcontract_id"].ToString().ToInt());
         }
 
