@@ -134,9 +134,11 @@ namespace InitiativeModule.Database
                     }
 
                     var successful = InsertContract();
-                    // The procurement keeps the new contract's id after the insert returns,
-                    // whatever the result.
-                    procurement.MainContractId = procurement.MainContract.ContractId.ToString();
+                    // The procurement keeps the new contract's id only when the insert succeeds.
+                    if (successful)
+                    {
+                        procurement.MainContractId = procurement.MainContract.ContractId.ToString();
+                    }
                     return successful;
                 }
 
