@@ -35,8 +35,8 @@ namespace TordaBex.Tests
                 RentalClicksTests.S("insert into utstyr (objid, parent_objid, nivaa, utstyr_k, kategori, k1, k1_n, navn) values (" + property + ", 50, 1, 'PRO', 'U', 'E" + key + "', 'Eiendom " + key + "', 'Eiendom " + key + "')");
                 RentalClicksTests.S("insert into utstyr (objid, parent_objid, nivaa, utstyr_k, kategori, k1, k1_n, k2, k2_n, navn) values (" + building + ", " + property + ", 2, 'PROBLD', 'U', 'E" + key + "', 'Eiendom " + key + "', 'B" + key + "', 'Bygg " + key + "', 'Bygg " + key + "')");
                 RentalClicksTests.S("update initiative set objid = " + building + " where initiative_id = " + id);
-                RentalClicksTests.S("insert into procurement (procurement_id, name, initiative_id, status_code, request_amount, vat_percent, created_by, created_date, approved_by, approved_date, status_modified_by, status_modified_date) values ("
-                    + DatabaseStandIn.NewNumber() + ", 'Anbud " + key + "', " + id + ", 'GODKJENT', 1000, 25, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate)");
+                RentalClicksTests.S("insert into procurement (procurement_id, name, initiative_id, status_code, request_amount, budget_this_year, vat_percent, created_by, created_date, approved_by, approved_date, status_modified_by, status_modified_date) values ("
+                    + DatabaseStandIn.NewNumber() + ", 'Anbud " + key + "', " + id + ", 'GODKJENT', 1000, 300, 25, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate)");
                 var navigator = InitiativeSearchTests.Initiatives(start);
                 var grid = Field<DevExpress.XtraGrid.GridControl>(navigator.BelongingGridControl, "initiativegridControl");
                 User.Type(navigator, "searchtext", key);
@@ -59,6 +59,8 @@ namespace TordaBex.Tests
                     f.Close();
                 }, () => { User.Raise(grid, "OnDoubleClick"); return 0; });
                 Assert.Equal("", string.Join(" | ", start.Prompts));
+                // The stored budget for this year is read with the procurement, so saving keeps it.
+                Assert.Equal("1", RentalClicksTests.Q("select count(*) from procurement where name = 'Anbud " + key + "' and budget_this_year = 300"));
             }
             Assert.Equal("Tak " + key + "|Databasens eier|Databasens eier|Databasens eier", shown);
             Assert.Equal("", asked);

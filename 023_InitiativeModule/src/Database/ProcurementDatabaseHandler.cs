@@ -243,11 +243,13 @@ namespace InitiativeModule.Database
                 else
                 {
                     ActiveDatabase.DatabaseHandler.Rollback();
+                    procurement.Id = 0;
                 }
             }
             catch (Exception)
             {
                 ActiveDatabase.DatabaseHandler.Rollback();
+                procurement.Id = 0;
                 throw;
             }
 
@@ -475,6 +477,7 @@ namespace InitiativeModule.Database
             procurement.Status = Procurement.GetProcurementStatus(procurementDataRow["status_code"].ToString());
             procurement.Dicipline = Procurement.GetDicipline(procurementDataRow["dicipline_code"].ToString());
             procurement.TotalBudget = procurementDataRow["budget_total"].ToString().ToDecimal();
+            procurement.BudgetThisYear = procurementDataRow["budget_this_year"].ToString().ToDecimal();
             procurement.BudgetYear = procurementDataRow["budget_year"].ToString().ToInt();
             procurement.TotalPrognosis = procurementDataRow["prognosis_total"].ToString().ToDecimal();
             procurement.PrognosisThisYear = procurementDataRow["prognosis_this_year"].ToString().ToDecimal();
