@@ -89,7 +89,7 @@ namespace InitiativeModule.Models.NavigatorModels
                     childNavigator.NavigatorLevel = navigatorLevel;
                     // Depth-first and eager: the whole subtree is built here. The data must not
                     // contain a parent_objid cycle, or this recursion never ends.
-                    childNavigator.ChildNodes = this.GetEquipmentChilds(equipments, childNavigator.NodeCode, navigatorLevel + 1);
+                    childNavigator.ChildNodes = childNavigator.GetEquipmentChilds(equipments, childNavigator.NodeCode, navigatorLevel + 1);
                     childNavigator.MaintenanceObject = new MaintenanceObjectForNavigator(row);
                     // Types missing from the map keep ImageIndex 0, the index also used by the
                     // Status roots.
