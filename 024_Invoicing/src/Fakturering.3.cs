@@ -462,7 +462,7 @@ namespace Invoicing
                 int day_due = rec_lealease["day_due"].ToString().Length == 0 ? 0 : Convert.ToInt32(rec_lealease["day_due"]);
                 if (day_due >= 1 && day_due <= 31)
                     if (rec_lealease["month_due"].ToString().Length != 0)
-                        o_date_due = new DateTime(invoiceyear, Convert.ToInt32(rec_lealease["month_due"]), day_due);
+                        o_date_due = new DateTime(invoiceyear, Convert.ToInt32(rec_lealease["month_due"]), Math.Min(day_due, DateTime.DaysInMonth(invoiceyear, Convert.ToInt32(rec_lealease["month_due"]))));
             }
             if (o_date_due != null)
                 f_date_due = ((DateTime)o_date_due).Date;
