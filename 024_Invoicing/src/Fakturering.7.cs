@@ -84,7 +84,8 @@ namespace Invoicing
                                 // Deduction lines (leasesub) are compared as negative amounts
                                 // whatever sign they were stored with. For example, a stored 500
                                 // becomes -500.
-                                if (dr_p["leasedet_type"].ToString() == "leasesub" && v_prev_amount > 0)
+                                if (dr_p["leasedet_type"].ToString() == "leasesub" && v_prev_amount > 0
+                                    && (dr_p["det_amount_correction"].ToString().Length == 0 || Convert.ToDouble(dr_p["det_amount_correction"]) == 0))
                                 {
                                     v_prev_amount = -v_prev_amount;
                                 }
@@ -200,8 +201,13 @@ namespace Invoicing
 
                             if (v_prev_amount != 0)
                             {
-                                // The sign flip for leasesub is not applied in this pass; the
-                                // stored amount is reversed as it is.
+                                // Deduction lines (leasesub) are reversed as negative amounts,
+                                // as in the first pass.
+                                if (dr_prev["leasedet_type"].ToString() == "leasesub" && v_prev_amount > 0
+                                    && (dr_prev["det_amount_correction"].ToString().Length == 0 || Convert.ToDouble(dr_prev["det_amount_correction"]) == 0))
+                                {
+                                    v_prev_amount = -v_prev_amount;
+                                }
                                 prev_amount_previous += v_prev_amount;
 
                                 s_filter = "leasedet_type = '" + dr_prev["leasedet_type"].ToString() + "' and leasedet_id = " + dr_prev["leasedet_id"].ToString();
