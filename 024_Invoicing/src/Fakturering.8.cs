@@ -482,7 +482,11 @@ namespace Invoicing
             {
                 foreach (var drleases in dt.Rows)
                 {
-                    UpdateOneContract(((DataRow)drleases)[0], null, false, true);
+                    string resstr = UpdateOneContract(((DataRow)drleases)[0], null, false, true);
+                    if (resstr != "OK")
+                    {
+                        throw new DatabaseException(resstr);
+                    }
                 }
             }
         }
