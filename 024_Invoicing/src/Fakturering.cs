@@ -60,19 +60,19 @@ namespace Invoicing
         corrected = false;
 
         string safeId = SqlId(leaoutId);
-        // The union looks in both the log and the output table, but only the first row returned is
-        // checked, so a flag set only on a second row is not seen.
+        // The union looks in both the log and the output table, and every row returned is
+        // checked, so a flag set on any of them is seen.
         DataTable tbl = HelpClasses.GetDataTable("select credit_flag, correction_flag from lealog where leaout_id = " + safeId + " union select credit_flag, correction_flag from leaout where leaout_id = " + safeId);
         
-        if (tbl.Rows.Count > 0)
+        foreach (DataRow row in tbl.Rows)
         {
             // The flags count as set only when their value is -1; null or any other value counts
             // as not set.
-            if (tbl.Rows[0]["credit_flag"].ToString().Length > 0 && Convert.ToString(tbl.Rows[0]["credit_flag"]) == "-1")
+            if (row["credit_flag"].ToString().Length > 0 && Convert.ToString(row["credit_flag"]) == "-1")
 
                 credited = true;
 
-            if (tbl.Rows[0]["correction_flag"].ToString().Length > 0 && Convert.ToString(tbl.Rows[0]["correction_flag"]) == "-1")
+            if (row["correction_flag"].ToString().Length > 0 && Convert.ToString(row["correction_flag"]) == "-1")
 
                 corrected = true;
 
@@ -343,9 +343,13 @@ namespace Invoicing
                                 outdet_dr["leaout_id"] = newCorrectionInvoiceIdInLocalScope;
                                 outdet_dr["leaoutdet_id"] = HelpClasses.NextSequenceId("leaoutdet__leaoutdet_id");
 
-                                // The copied lines keep their amounts, but this running total
-                                // stays 0, so the correction header's total is 0.
+                                // The copied lines keep their amounts; a corrected amount takes
+                                // precedence over the original amount in the header's total.
                                 double det_amount = 0;
+                                if (outdet_dr["det_amount_correction"].ToString().Length > 0)
+                                    det_amount = Convert.ToDouble(outdet_dr["det_amount_correction"]);
+                                else if (outdet_dr["det_amount"].ToString().Length > 0)
+                                    det_amount = Convert.ToDouble(outdet_dr["det_amount"]);
                                 ds_log.Tables["leaoutdet"].Rows.Add(outdet_dr);
 
                                 totalAmount += det_amount;
@@ -376,6 +380,7 @@ namespace Invoicing
                         errTxt = ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref numRows);
                         if (errTxt != "OK")
                             cUserMessage.ShowMessage(errTxt);
+                        errTxt = "OK";
 
                         if (lealease_id.Length > 0)
                             UpdateOneContract(lealease_id, null, false, true);
@@ -641,7 +646,7 @@ namespace Invoicing
     /// </summary>
     private int FirstMonthInPeriod(int i_leasemonth)
     {
-      if (months_in_period == 0)
+      if (months_in_period <= 0)
         return 1;
 
       int firstmonthinperiod = 1;
@@ -660,8 +665,8 @@ namespace Invoicing
 
     /// <summary>
     /// Maps an invoice month to its period number; monthly periods use the month itself. The test
-    /// uses the first month of each period, so only a month at or before a period start matches:
-    /// with 3 months a period, month 4 gives 2, but month 5 gives 3.
+    /// uses the last month of each period, so a month matches the period that contains it:
+    /// with 3 months a period, months 4 and 5 both give 2.
     /// </summary>
     private int InvoicePeriod(int invmonth)
     {
@@ -674,11 +679,11 @@ namespace Invoicing
       {
         for (int q = 0; q < 12 / months_in_period; q++)
         {
-          if (months_in_period * q + 1 >= invmonth)
+          if (months_in_period * (q + 1) >= invmonth)
             return q + 1;
         }
       }
-      // Reached when the month lies after the last period start, or when months_in_period is
+      // Reached when the month lies after the last period, or when months_in_period is
       // negative (W1).
       return 0;
     }

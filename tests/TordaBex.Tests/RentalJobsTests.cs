@@ -375,6 +375,10 @@ namespace TordaBex.Tests
             var view = Select<ZenriVel.View.RentalPriceListView>(node);
             var row = Field<List<ZenriVel.Model.PriceLists.PriceList>>(view, "priceList").Single(p => p.PriceListId == price);
             Assert.Equal(pro + " 1200", row.AreaCode + " " + row.CostYear.ToString("0"));
+            // The row's building look-up offers (as a list) the buildings of the row's own property.
+            var edit = new DevExpress.XtraGrid.Views.Grid.CustomRowCellEditEventArgs(Field<DevExpress.XtraGrid.Views.Grid.GridView>(view, "gridView1").GetRowHandle(Field<List<ZenriVel.Model.PriceLists.PriceList>>(view, "priceList").IndexOf(row)), Field<DevExpress.XtraGrid.Columns.GridColumn>(view, "colBuildingCode"), null);
+            typeof(ZenriVel.View.RentalPriceListView).GetMethod("gridView1_CustomRowCellEdit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, edit });
+            Assert.True(((IList)((DevExpress.XtraEditors.Repository.RepositoryItemLookUpEdit)edit.RepositoryItem).DataSource).Cast<ZenriVel.Model.Areas.ProBldLookUp>().All(b => b.ProCode == pro));
             row.CostYear = 1500;
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<DevExpress.XtraEditors.SimpleButton>(view, "saveButton"), new object[] { EventArgs.Empty });
 
@@ -524,6 +528,7 @@ namespace TordaBex.Tests
             Assert.Equal(credit + "|-1|-12000.00", Text("select leaout_id || '|' || correction_flag || '|' || total_amount from leaout where credit_leaout_id = " + corrected));
             Assert.Equal(correction + "|C|-1", Text("select leaout_id || '|' || inv_type || '|' || check_flag from leaout where correction_flag = -1 and correction_leaout_id = " + corrected));
             Assert.Equal("12000.00", Text("select det_amount from leaoutdet where leaout_id = " + correction));
+            Assert.Equal("12000.00", Text("select total_amount from leaout where leaout_id = " + correction));
         }
 
         // ---- Economy ----
