@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Data;
 using FDVLib;
 using System.IO;
+using System.Globalization;
 
 namespace Invoicing
 {
@@ -148,8 +149,8 @@ namespace Invoicing
             foreach (DataRow view_fil_dataRecord in view_fil_dataArray.Rows)
             {
                 double tmp = GetIncludeAmount(view_fil_dataRecord["leaout_id"].ToString(), view_fil_dataRecord["article"].ToString());
-                // v_amount is a running total over all rows processed so far in the loop.
-                v_amount = v_amount + tmp;
+                // v_amount is this row's base sum plus the amounts of its included articles.
+                v_amount = (view_fil_dataRecord.IsNull(7) ? 0 : Convert.ToDouble(view_fil_dataRecord[7])) + tmp;
 
                 string text1 = GetDescription(view_fil_dataRecord["leaout_id"].ToString(), view_fil_dataRecord["article"].ToString()).ToString();
 
@@ -182,26 +183,25 @@ namespace Invoicing
                     // and -3 becomes "0000000300-".
                     if (v_amount >= 0)
                     {
-                        amount_tmp = String.Format("{0}+", (v_amount * 100).ToString().PadLeft(10, '0'));
+                        amount_tmp = String.Format("{0}+", ((long)Math.Round(v_amount * 100)).ToString(CultureInfo.InvariantCulture).PadLeft(10, '0'));
                     }
                     else
                     {
-                        amount_tmp = String.Format("{0}-", System.Math.Abs(v_amount * 100).ToString().PadLeft(10, '0'));
+                        amount_tmp = String.Format("{0}-", ((long)Math.Round(System.Math.Abs(v_amount * 100))).ToString(CultureInfo.InvariantCulture).PadLeft(10, '0'));
                     }//End if
 
                     v_fil_data = gL_AddArticleRecords;
-                    // Empty values are written as a single character instead of the full width, so
-                    // the fields after them shift left on that record. PadLeft never shortens a
-                    // value, so longer values widen the record.
-                    v_fil_data += view_fil_dataRecord["rep_ident"].ToString().Length == 0 ? "0"
+                    // Empty customer and address values are written at the full width. PadLeft
+                    // never shortens a value, so longer values widen the record.
+                    v_fil_data += view_fil_dataRecord["rep_ident"].ToString().Length == 0 ? "".PadLeft(11, '0')
                             : view_fil_dataRecord["rep_ident"].ToString().PadLeft(11, '0');
-                    v_fil_data += view_fil_dataRecord["name"].ToString().Length == 0 ? " "
+                    v_fil_data += view_fil_dataRecord["name"].ToString().Length == 0 ? "".PadLeft(30, ' ')
                             : (view_fil_dataRecord["name"].ToString().PadLeft(30, ' '));
-                    v_fil_data += view_fil_dataRecord["address_1"].ToString().Length == 0 ? " "
+                    v_fil_data += view_fil_dataRecord["address_1"].ToString().Length == 0 ? "".PadLeft(30, ' ')
                             : (view_fil_dataRecord["address_1"].ToString().PadLeft(30, ' '));
-                    v_fil_data += view_fil_dataRecord["address_2"].ToString().Length == 0 ? " "
+                    v_fil_data += view_fil_dataRecord["address_2"].ToString().Length == 0 ? "".PadLeft(30, ' ')
                             : (view_fil_dataRecord["address_2"].ToString().PadLeft(30, ' '));
-                    v_fil_data += view_fil_dataRecord["prozip_code"].ToString().Length == 0 ? " "
+                    v_fil_data += view_fil_dataRecord["prozip_code"].ToString().Length == 0 ? "".PadLeft(4, ' ')
                             : (view_fil_dataRecord["prozip_code"].ToString().PadLeft(4, ' '));
                     v_fil_data += gL_AddGroupRecords;
                     v_fil_data += gL_AddArticleContractnumber;
@@ -316,7 +316,8 @@ namespace Invoicing
 
         }
         /// <summary>
-        /// Writes one fixed-layout document line for each leaout_id in the batch into leaexport.
+        /// Writes one fixed-layout document line for each leaout_id in the batch, followed by its
+        /// detail lines, into leaexport.
         /// </summary>
         private void create_lg4(int v_batch_id, string v_batch_source)
         {
@@ -334,12 +335,13 @@ namespace Invoicing
 
             /* join with ecorep */
             string view_fil_data = "select distinct(lealog.leaout_id) leaout_id, ecorep.rep_ident rep_ident, lealog.batch_ident batch_ident, " +
-                                   isyDBC.isyDateToString("lealog.date_run") + " date_run, lealogdet.credit_ecoorg_code credit_ecoorg_code, " +
+                                   isyDBC.isyDateToString("lealog.date_run") + " date_run, min(lealogdet.credit_ecoorg_code) credit_ecoorg_code, " +
                                    "lealog.your_ref your_ref " +
                                    "from lealog, lealogdet, ecorep " +
                                    "where lealog.leaout_id      = lealogdet.leaout_id " +
                                    "and ecorep.ecorep_id = lealog.ecorep_id " +
                                    "and lealog.batch_id  = v_batch_id " +
+                                   "group by lealog.leaout_id, ecorep.rep_ident, lealog.batch_ident, lealog.date_run, lealog.your_ref " +
                                    "order by lealog.leaout_id";
             string det_data = "select sum(" + isyDBC.isyNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") det_amount, " +
                               "substr(lealogdet.description,1,35), " +
@@ -426,20 +428,20 @@ namespace Invoicing
                         if (v_sum >= 0)
                         {
                             double v_det_amount_v2 = v_sum * 100;
-                            v_det_amount = v_det_amount_v2.ToString().PadLeft(17, '0');
+                            v_det_amount = ((long)Math.Round(v_det_amount_v2)).ToString(CultureInfo.InvariantCulture).PadLeft(17, '0');
                         }
                         else
                         {
                             string sign = "-";
-                            v_det_amount = sign + (v_sum * -100).ToString().PadLeft(16, '0');
+                            v_det_amount = sign + ((long)Math.Round(v_sum * -100)).ToString(CultureInfo.InvariantCulture).PadLeft(16, '0');
                         }//End if
                     }//End if
 
                     det_line = det_line + 1;
 
-                    // The detail fields are appended to v_fil_data after its insert above, so they
-                    // are not stored by this method.
-                    v_fil_data += AddBlank(191);
+                    // The detail fields start a new line for each detail row, which is inserted
+                    // after its fields are added.
+                    v_fil_data = AddBlank(191);
                     v_fil_data += FormattedLineElementPadLeft(v_det_amount, 17, ' ');
                     v_fil_data += FormattedLineElementPadLeft(gL_addBatch, 1, ' ');
                     v_fil_data += AddBlank(38);
@@ -478,6 +480,8 @@ namespace Invoicing
                     
                     v_fil_data += FormattedLineElementPadLeft(gL_addBatch, 1, ' ');
                     v_fil_data += AddBlank(191);
+                    HelpClasses.RunInsertCommand("insert into leaexport (leaexport_id, batch_id, batch_source, data) values (leaexport__leaexport_id.nextval, "
+                                           + v_batch_id + " , '" + SqlText(v_batch_source) + "', '" + SqlText(v_fil_data) + "')");
                 }//End foreach
             }//End foreach
         }
@@ -975,9 +979,9 @@ namespace Invoicing
                 }
             }
             lineNumber++;
-            // The "endpost" text comes from the first result row and is written after every row
-            // processed here, not only once per query.
-            if (content.Rows.Count > 0 && content.Columns.Contains("endpost"))
+            // The "endpost" text comes from the first result row and is written once per query,
+            // after its last row.
+            if (content.Rows.Count > 0 && content.Columns.Contains("endpost") && row == content.Rows[content.Rows.Count - 1])
             {
                 line = content.Rows[0]["endpost"].ToString();
                 if (line.Contains("{nooflines,"))
