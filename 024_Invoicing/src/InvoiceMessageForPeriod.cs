@@ -147,7 +147,7 @@ namespace Invoicing
                     row["message_category"] = "OK";
                 }
 
-                row["timeused"] = (DateTime.Now - starttime).Milliseconds;
+                row["timeused"] = (int)(DateTime.Now - starttime).TotalMilliseconds;
 
 
                 row["created_by"] = cStartData.JTUser;
