@@ -97,7 +97,7 @@ namespace Invoicing
                 // then largest oppgittareal. The first row of each key gets 'N' and the rest get
                 // 'J', so the largest parcel per key is the one used everywhere below.
                 string s_sql = "declare cursor matr is " +
-                " select duplikat, proground_code from matrikkel_grunn order by proground_code, eiendomflate_m2 desc, oppgittareal desc for update; " +
+                " select duplikat, proground_code from matrikkel_grunn order by proground_code, eiendomflate_m2 desc nulls last, oppgittareal desc nulls last for update; " +
                 "key varchar2(100) := ''; first boolean := true; " +
                 "Begin for c in matr loop " +
                 "if c.proground_code <> key or first then update matrikkel_grunn set duplikat = 'N' where current of matr; else " +
@@ -277,7 +277,7 @@ namespace Invoicing
                 // Same duplicate rule as for parcels, keyed on bygningsnr. The row with the
                 // largest b_areal_brutto wins, then the one with the largest bygg_2d_flate.
                 string s_sql = "declare cursor matr is " +
-                " select duplikat, bygningsnr from matrikkel_bygg order by bygningsnr, b_areal_brutto desc, bygg_2d_flate desc for update; " +
+                " select duplikat, bygningsnr from matrikkel_bygg order by bygningsnr, b_areal_brutto desc nulls last, bygg_2d_flate desc nulls last for update; " +
                 "key varchar2(100) := ''; first boolean := true; " +
                 "Begin for c in matr loop " +
                 "if c.bygningsnr <> key or first then update matrikkel_bygg set duplikat = 'N' where current of matr; else " +
