@@ -261,7 +261,12 @@ namespace Invoicing
             }
             catch
             {
-                // Any database or conversion failure counts as no change (0 %), not as an error.
+                // In a saving run a database or conversion failure is raised as an error. In a
+                // forecast run it counts as no change (0 %).
+                if (dataShouldBeSaved)
+                {
+                    throw;
+                }
                 return 0.0;
             }
         }
@@ -423,13 +428,13 @@ namespace Invoicing
                 retVal = Math.Round(oldValue + (oldValue * cpiPct / 100.0), 0);
             }
 
-            // Only a decrease is limited here. When neg_regulation_allowed is -1, a drop is
+            // Only a decrease is limited here. Unless neg_regulation_allowed is -1, a drop is
             // replaced by the unchanged old value. Otherwise, when regulation_lower_original is
-            // -1, the amount may fall but never below the earliest logged amount. With neither
-            // flag set, the decrease stands.
+            // -1, the amount may fall but never below the earliest logged amount. With only
+            // neg_regulation_allowed set, the decrease stands.
             if (retVal < oldValue)
             {
-                if (kanBliNegativ)
+                if (!kanBliNegativ)
                 {
                     retVal = oldValue;
                 }
@@ -998,10 +1003,10 @@ namespace Invoicing
                 {
                     //Hvis monn ikke har den, så tas reguleringstidsintervallet med til første revisjonsdato
                     DateTime startDate = Convert.ToDateTime(this.contractDataRow["rent_start_date"]);
-                    // Without sch_date_from, the first regulation is one interval after rent
-                    // start, with 0 treated as 1. If that falls after the contract's regulation
-                    // month, it moves to that month of the next year.
-                    nextRegDate = startDate.AddYears((regulationInterval == 0 ? 1 : regulationInterval));
+                    // Without sch_date_from, the first regulation is one interval after the first
+                    // of the rent start month, with 0 treated as 1. If that falls after the
+                    // contract's regulation month, it moves to that month of the next year.
+                    nextRegDate = new DateTime(startDate.Year, startDate.Month, 1).AddYears((regulationInterval == 0 ? 1 : regulationInterval));
 
                     if (nextRegDate.Month > this.regulationMonthFromContract)
                     {
@@ -1126,9 +1131,8 @@ namespace Invoicing
                     {
                         // A first regulation derives its start from rent_start_date, moved forward
                         // to sch_date_from (first of month) when that is later. Without
-                        // sch_date_from it uses the regulation month itself. rent_start_date must
-                        // be set, or the conversion fails and its message is returned.
-                        DateTime contractStartDate = Convert.ToDateTime(this.contractDataRow["rent_start_date"]);
+                        // sch_date_from it uses the regulation month itself.
+                        DateTime contractStartDate = this.contractDataRow["rent_start_date"].ToString().Length > 0 ? Convert.ToDateTime(this.contractDataRow["rent_start_date"]) : DateTime.MinValue;
                         if (this.contractDataRow["sch_date_from"].ToString().Length > 0)
                         {
                             DateTime nextRegDate = Convert.ToDateTime(this.contractDataRow["sch_date_from"]);
