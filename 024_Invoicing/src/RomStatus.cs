@@ -34,6 +34,7 @@ namespace Invoicing
                             + (probldflat_code != null ? "and leasepro.probldflat_code = '" + EscapeSql(probldflat_code) + "'" : "and leasepro.probldrom_code = '" + EscapeSql(probldrom_code) + "'");
             DateTime firstcontractdate = DateTime.MinValue;
             DateTime lastcontractdate = DateTime.MaxValue;
+            bool lastcontract_open = false;
             DataTable dt = FDVLib.HelpClasses.GetDataTable(sql);
             string strRomStatus = "";
             foreach (DataRow dr in dt.Rows)
@@ -77,7 +78,11 @@ namespace Invoicing
                     {
                         firstcontractdate = local_date_from;
                     }
-                    if (local_date_to.Date != DateTime.MaxValue.Date && lastcontractdate.Date == DateTime.MaxValue.Date)
+                    if (local_date_to.Date == DateTime.MaxValue.Date)
+                    {
+                        lastcontract_open = true;
+                    }
+                    if (local_date_to.Date != DateTime.MaxValue.Date && lastcontractdate.Date == DateTime.MaxValue.Date && !lastcontract_open)
                     {
                         lastcontractdate = local_date_to;
                     }
@@ -90,16 +95,16 @@ namespace Invoicing
                         lastcontractdate = local_date_to;
                     }
                     // Once a row makes the unit "O" it stays occupied. "R" only comes from a later
-                    // row when none has yet made it "O", and it is judged on the first and last
-                    // dates gathered so far, not on this row alone.
+                    // row when none has yet made it "O", and it is judged on this row's own
+                    // period.
                     if (strRomStatus != "O")
                     {
-                        if (firstcontractdate.Date <= DateTime.Now.Date && lastcontractdate.Date >= DateTime.Now.Date)
+                        if (local_date_from.Date <= DateTime.Now.Date && local_date_to.Date >= DateTime.Now.Date)
                         {
                             strRomStatus = "O";
                             continue;
                         }
-                        if (firstcontractdate.Date >= DateTime.Now.Date)
+                        if (local_date_from.Date >= DateTime.Now.Date)
                         {
                             strRomStatus = "R";
                             continue;
