@@ -623,18 +623,21 @@ namespace Invoicing
             foreach (DataRow drFrom in dtFrom.Rows)
             {
                 DataRow drTo = dtTo.NewRow();
+                DataRowVersion version = drFrom.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
                 foreach (DataColumn dc in dtFrom.Columns)
                 {
-                    drTo[dc.ColumnName] = drFrom[dc.ColumnName];
+                    drTo[dc.ColumnName] = drFrom[dc.ColumnName, version];
                 }
                 dtTo.Rows.Add(drTo);
 
                 if (drFrom.RowState == DataRowState.Modified)
                 {
+                    drTo.AcceptChanges();
                     drTo.SetModified();
                 }
                 if (drFrom.RowState == DataRowState.Deleted)
                 {
+                    drTo.AcceptChanges();
                     drTo.Delete();
                 }
 
