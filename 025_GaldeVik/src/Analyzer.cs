@@ -242,7 +242,7 @@ namespace GaldeVik
     /// Returns null, not an empty list, when no key is found. After a matching application name,
     /// strings are skipped up to the first "Key" (case-insensitive). The strings after it are
     /// joined with '-'. Example: "Key", "12", "A" gives "12-A". The scan ends when the brace depth
-    /// falls to zero or below.
+    /// falls to zero or below, or at the next application's data.
     /// </summary>
     private List<CadEntityKey> GetLegacyXDataKeys(Teigha.DatabaseServices.TypedValue[] xdatas)
     {
@@ -266,6 +266,13 @@ namespace GaldeVik
             i++;
             for (; i < j; i++)
             {
+              if (xdatas[i].TypeCode == _xdataAppObjHandle)
+              {
+                // Next application's data starts here; let the outer loop read it.
+                i--;
+                break;
+              }
+
               if (xdatas[i].TypeCode == _xdataString)
               {
                 // Hver tekststrengtype i XDATA vil bestå av en nøkkel og en verdi.
