@@ -19,9 +19,9 @@ namespace GaldeVik
        (BlockTableRecord)database.CurrentSpaceId.GetObject(OpenMode.ForRead))
       {
         ObjectId layoutId = bTableRecord.LayoutId;
-        Layout layout =
-          (Layout)layoutId.GetObject(OpenMode.ForRead);
-        return layout.CurrentViewportId;
+        using (Layout layout =
+          (Layout)layoutId.GetObject(OpenMode.ForRead))
+          return layout.CurrentViewportId;
       }
     }
 
