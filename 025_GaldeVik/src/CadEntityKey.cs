@@ -36,6 +36,8 @@ namespace GaldeVik
     /// <param name="key">Nøkkelverdi.</param>
     public CadEntityKey(string hand, string file, string appName, string key)
     {
+      this.Handle = hand;
+      this.FileId = file;
       this.ApplicationName = appName;
       this.Key = key;
     }
