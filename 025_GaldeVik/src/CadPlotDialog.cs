@@ -1005,7 +1005,7 @@ namespace GaldeVik
 				Teigha.DatabaseServices.StdScaleType stdScaleType2 = this.StringToStdScaleType(this.comboBoxEditPlotScale.SelectedItem.ToString());
 				// Returning when nothing changed stops the loop this handler would form with
 				// FillPlotScaleValues, which sets SelectedItem.
-				if (stdScaleType == stdScaleType2)
+				if (this._teighaPlotSettings.UseStandardScale && stdScaleType == stdScaleType2)
 				{
 					return;
 				}
