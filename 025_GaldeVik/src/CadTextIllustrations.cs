@@ -1580,7 +1580,7 @@ namespace GaldeVik
         /// <summary>
         /// Labels the key's own objinf handle with its OBJ_TAG, reaching a land record through
         /// objrel from the key object (objinf_id_1) to a related object (objinf_id_2) and that
-        /// object's proland. probld_code and probldfloor_code are selected as NULL in this query.
+        /// object's proland. probld_code and probldfloor_code come from the key's own objinf row.
         /// </summary>
         public static DataTable KEYINFO_OBJ_TAG2(string probld_code, string probldfloor_code)
         { 
@@ -1590,8 +1590,8 @@ namespace GaldeVik
             "SELECT o.CAD_OBJECT_HANDLE, ctf.field_desc, 'AREATXT', " +
             "ct.pre_text||o.OBJ_TAG||ct.post_text as line_txt, ct.sort_order as sorting, " +
             "pu.fs_hatch, pu.fs_bstyle, pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale, " +
-            "pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, null as probld_code, " +
-            "null as probldfloor_code, l.proland_code " +
+            "pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, o.probld_code, " +
+            "o.probldfloor_code, l.proland_code " +
             "FROM keyinfo k " +
             "INNER JOIN objinf o ON k.objinf_id = o.objinf_id " +
             "INNER JOIN objrel obr ON obr.objinf_id_1 = o.objinf_id " +
@@ -2245,14 +2245,14 @@ ct.cadtable_field = ctf.cadtable_field
         {
             // For each row this builds a SQL text with the room's codes spliced in and passes it,
             // with ' / ' as the second argument, to fs_util.post2string. For probld_code 10 and
-            // probldrom_code 2 the text ends in "where fsemploc.probld_code=10 and
-            // fsemploc.probldrom_code=2". The driving join is fsemploc to probldrom, so a room
+            // probldrom_code 2 the text ends in "where fsemploc.probld_code='10' and
+            // fsemploc.probldrom_code='2'". The driving join is fsemploc to probldrom, so a room
             // with three employee locations yields three rows with identical line_txt.
             return FDVLib.HelpClasses.GetDataTable("select * from (" +
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select fsemp.last_name from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select fsemp.last_name from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2283,7 +2283,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select email_address from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select email_address from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2313,7 +2313,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select work_phone from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select work_phone from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2343,7 +2343,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select mobile_phone from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select mobile_phone from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2373,7 +2373,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select emp_work_pct from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select emp_work_pct from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2402,7 +2402,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select fsemp_status from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select fsemp_status from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2432,7 +2432,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select ecocompany_code from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select ecocompany_code from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2463,7 +2463,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select company_name from ecocompany inner join fsemp on ecocompany.ecocompany_code = fsemp.ecocompany_code inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select company_name from ecocompany inner join fsemp on ecocompany.ecocompany_code = fsemp.ecocompany_code inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2493,7 +2493,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select ecoorg_code from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select ecoorg_code from fsemp inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2523,7 +2523,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select name from ecoorg inner join fsemp on ecoorg.ecoorg_code = fsemp.ecoorg_code inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='||r.probld_code||' and fsemploc.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select name from ecoorg inner join fsemp on ecoorg.ecoorg_code = fsemp.ecoorg_code inner join fsemploc on fsemp.fsemp_id=fsemploc.fsemp_id where fsemploc.probld_code='''||replace(r.probld_code,'''','''''')||''' and fsemploc.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2554,7 +2554,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select ecoorg_code from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='||r.probld_code||' and proorg.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select ecoorg_code from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='''||replace(r.probld_code,'''','''''')||''' and proorg.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2584,7 +2584,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select name from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='||r.probld_code||' and proorg.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select name from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='''||replace(r.probld_code,'''','''''')||''' and proorg.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2614,7 +2614,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select parent_ecoorg_code from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='||r.probld_code||' and proorg.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select parent_ecoorg_code from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='''||replace(r.probld_code,'''','''''')||''' and proorg.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
@@ -2644,7 +2644,7 @@ ct.cadtable_field = ctf.cadtable_field
             
 
             @"SELECT r.cad_object_handle, ctf.field_desc, 'AREATXT',
-   ct.pre_text||fs_util.post2string ('select coordinator from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='||r.probld_code||' and proorg.probldrom_code='||r.probldrom_code, ' / ')||ct.post_text as line_txt, 
+   ct.pre_text||fs_util.post2string ('select coordinator from ecoorg inner join proorg on ecoorg.ecoorg_code=proorg.ecoorg_code where proorg.probld_code='''||replace(r.probld_code,'''','''''')||''' and proorg.probldrom_code='''||replace(r.probldrom_code,'''','''''')||'''', ' / ')||ct.post_text as line_txt, 
    ct.sort_order AS sorting, pu.fs_hatch, pu.fs_bstyle,
    pu.fs_bcolor, pu.fs_pcolor, pu.fs_layer, pu.fs_scale,
    pu.fs_pstyle, pu.fs_pwidth, pu.fs_alpha, r.probld_code,
