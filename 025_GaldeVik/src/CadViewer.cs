@@ -117,9 +117,8 @@ namespace GaldeVik
         }
         ~CadViewer()
         {
-            // Releases the model from the finalizer path as well, since Dispose(false) skips the
-            // model cleanup.
-            CloseDrawing();
+            // The finalizer thread must not touch the toolbar or the model, so only Dispose(false)
+            // runs here.
             Dispose(false);
         }
 
@@ -278,7 +277,14 @@ namespace GaldeVik
             }
             else if (cadMessageType == "SaveCadSetting")
             {
-                SaveCadSetting(cadMessageParameter);
+                try
+                {
+                    SaveCadSetting(cadMessageParameter);
+                }
+                catch (Exception exp)
+                {
+                    cUserMessage.ShowMessage(exp.Message);
+                }
             }
             else if (cadMessageType == "DeleteCadSetting")
             {
@@ -1149,6 +1155,7 @@ namespace GaldeVik
             string retval = "OK";
             try
             {
+                _isyeimportedobjects = null;
                 if (jtnode.ObjectCategory.StartsWith("CADPLAN") || jtnode.ObjectCategory.StartsWith("CPROCADPLAN") || jtnode.ObjectCategory == "PROBLDFLOOR" || jtnode.ObjectCategory == "PRO")
                 {
                     // Check if any records exist
