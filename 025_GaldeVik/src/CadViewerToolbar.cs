@@ -835,7 +835,7 @@ namespace GaldeVik
 		public string LayersName
 		{
 
-            get { return this.layers.EditValue.ToString(); }
+            get { return Convert.ToString(this.layers.EditValue); }
 			set {this.layers.EditValue = value;}
 		}
 
