@@ -579,6 +579,7 @@ namespace GaldeVik
             if (!first)
             {
               Viewport vport = (Viewport)viewId.GetObject(OpenMode.ForRead);
+              extents.AddExtents(vport.GeometricExtents);
             }
             else
               first = false;

@@ -33,6 +33,11 @@ namespace Teigha.DatabaseServices
         public Point3d MinPoint { get; set; }
         public Point3d MaxPoint { get; set; }
         public void TransformBy(Matrix3d matrix) { }
+        public void AddExtents(Extents3d src)
+        {
+            MinPoint = new Point3d(Math.Min(MinPoint.X, src.MinPoint.X), Math.Min(MinPoint.Y, src.MinPoint.Y), Math.Min(MinPoint.Z, src.MinPoint.Z));
+            MaxPoint = new Point3d(Math.Max(MaxPoint.X, src.MaxPoint.X), Math.Max(MaxPoint.Y, src.MaxPoint.Y), Math.Max(MaxPoint.Z, src.MaxPoint.Z));
+        }
     }
 
     public struct Handle
@@ -142,14 +147,14 @@ namespace Teigha.DatabaseServices
     {
         public readonly List<Vertex2d> Vertices = new List<Vertex2d>();
         public bool Closed { get; set; }
-        public IEnumerator GetEnumerator() { return Vertices.GetEnumerator(); }
+        public IEnumerator GetEnumerator() { foreach (Vertex2d v in Vertices) { yield return v.ObjectId; } }
     }
 
     public class Polyline3d : Entity, IEnumerable
     {
         public readonly List<PolylineVertex3d> Vertices = new List<PolylineVertex3d>();
         public bool Closed { get; set; }
-        public IEnumerator GetEnumerator() { return Vertices.GetEnumerator(); }
+        public IEnumerator GetEnumerator() { foreach (PolylineVertex3d v in Vertices) { yield return v.ObjectId; } }
     }
 
     public class Mline : Entity
