@@ -1087,7 +1087,10 @@ namespace GaldeVik
                                         // Legends are mapped from screen pixels through world
                                         // coordinates onto the print device, so they keep their
                                         // position relative to the drawing.
-                                        PrintCadLegends(e.Graphics, _helperDevice, helper);
+                                        if (IncludeCadLegendsInPlot)
+                                        {
+                                            PrintCadLegends(e.Graphics, _helperDevice, helper);
+                                        }
 
                                         if (layout.ModelType)
                                         {
