@@ -55,9 +55,9 @@ namespace GaldeVik
         GetPoints(Polyline2d pline)
         {
             List<Point3d> points = new List<Point3d>();
-            foreach (var c_obj in pline)
+            foreach (ObjectId c_obj in pline)
             {
-                Vertex2d v = c_obj as Vertex2d;
+                Vertex2d v = c_obj.GetObject(OpenMode.ForRead) as Vertex2d;
                 if (v != null)
                     points.Add(v.Position);
             }
@@ -68,9 +68,9 @@ namespace GaldeVik
         GetPoints(Polyline3d pline)
         {
             List<Point3d> points = new List<Point3d>();
-            foreach (var c_obj in pline)
+            foreach (ObjectId c_obj in pline)
             {
-                PolylineVertex3d v = c_obj as PolylineVertex3d;
+                PolylineVertex3d v = c_obj.GetObject(OpenMode.ForRead) as PolylineVertex3d;
                 if (v != null)
                     points.Add(v.Position);
             }
