@@ -207,7 +207,7 @@ namespace GaldeVik.Import
                     DataTable areals = HelpClasses.GetDataTable("select proland_code from proland where cad_object_handle is not null and pro_code = '" + SqlText(pro) + "'");
                     foreach (DataRow dr in areals.Rows)
                     {
-                        Eiendom.DeleteEBAObject(new cNodeType { NodeCode = probld + "->" + dr[0] });
+                        Eiendom.DeleteEBAObject(new cNodeType { NodeCode = pro + "->" + dr[0] });
                     }
                 }
                 // The proland rows with a CAD handle are deleted after the per-object calls above,
@@ -218,6 +218,7 @@ namespace GaldeVik.Import
                 }
 
                 HelpClasses.RunUpdateCommand("update probldfloor set fm_fsdraw_id = null where fm_fsdraw_id = " + SqlId(drawingid));
+                HelpClasses.RunUpdateCommand("update pro set fm_fsdraw_id = null where fm_fsdraw_id = " + SqlId(drawingid));
                 HelpClasses.RunDeleteCommand("delete from fsdraw where fsdraw_id = " + SqlId(drawingid));
             }
             // Setting OK closes the modal dialog and tells the caller that deletion ran.
