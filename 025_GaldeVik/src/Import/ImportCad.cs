@@ -587,13 +587,13 @@ namespace GaldeVik.Import
                     sInsert = "insert into cadimport (fsdraw_id, cad_object_handle, cad_entity_type, cad_entity_layer, blockname, cad_entity_text, cad_entity_area, cad_entity_length, link_dwg_app, link_key, action_flag, date_run, fsuser_code" +
                         ((cad_entity_shape.Length > 0) ? ", geometry" : "") + ") values (" +
                         dr2["fsdraw_id"].ToString() + ", '" +
-                        dr2["cad_object_handle"].ToString() + "', '" +
-                        dr2["cad_entity_type"].ToString() + "', '" +
-                        dr2["cad_entity_layer"].ToString() + "', '" +
-                        blockname + "', '" +
-                        cad_entity_text + "', ?, ?, '" +
-                        dr2["link_dwg_app"].ToString() + "', '" +
-                        dr2["link_key"].ToString() + "', 0, getdate(), '" + cStartData.JTUser + "'" +
+                        dr2["cad_object_handle"].ToString().Replace("'", "''") + "', '" +
+                        dr2["cad_entity_type"].ToString().Replace("'", "''") + "', '" +
+                        dr2["cad_entity_layer"].ToString().Replace("'", "''") + "', '" +
+                        blockname.Replace("'", "''") + "', '" +
+                        cad_entity_text.Replace("'", "''") + "', ?, ?, '" +
+                        dr2["link_dwg_app"].ToString().Replace("'", "''") + "', '" +
+                        dr2["link_key"].ToString().Replace("'", "''") + "', 0, getdate(), '" + cStartData.JTUser + "'" +
                         ((cad_entity_shape.Length > 0) ? ", " + cad_entity_shape : "") + ")";
 
                     // areal og lengde må skaleres med factor (i databasen må benyttet default areal være målestokk 1:1)
@@ -618,6 +618,7 @@ namespace GaldeVik.Import
                     if (sMessage != "OK")
                     {
                         errorlist.Add(sMessage);
+                        throw new DatabaseException(sMessage);
                     }
 
                     // hvis blokk, hent relevant blockdata og lagre i blocktabellen
@@ -632,15 +633,15 @@ namespace GaldeVik.Import
                         {
                             HelpClasses.RunInsertCommand("insert into cadblock (fsdraw_id, cad_object_handle, cad_entity_attrib, cad_entity_text)" +
                                 "values (" + dr2["fsdraw_id"].ToString() + ", '" +
-                                dr2["cad_object_handle"].ToString() + "', '" +
-                                blt["cad_entity_attrib"].ToString() + "', '" +
-                                blt["cad_entity_text"].ToString() + "')");
+                                dr2["cad_object_handle"].ToString().Replace("'", "''") + "', '" +
+                                blt["cad_entity_attrib"].ToString().Replace("'", "''") + "', '" +
+                                blt["cad_entity_text"].ToString().Replace("'", "''") + "')");
                             // romblock med romnummer kan kobles direkte mot romnumre
                             if (dr2["cad_entity_text"].ToString() == rec_cadrule["room_block_name"].ToString() &&
                                 blt["cad_entity_attrib"].ToString() == rec_cadrule["room_code_blatt"].ToString())
                             {
-                                HelpClasses.RunUpdateCommand("update cadimport set cad_entity_text = '" + blt["cad_entity_text"].ToString() +
-                                    "' where cad_object_handle = '" + dr2["cad_object_handle"].ToString() +
+                                HelpClasses.RunUpdateCommand("update cadimport set cad_entity_text = '" + blt["cad_entity_text"].ToString().Replace("'", "''") +
+                                    "' where cad_object_handle = '" + dr2["cad_object_handle"].ToString().Replace("'", "''") +
                                     "' and fsdraw_id = " + dr2["fsdraw_id"].ToString());
                             }
                         }
@@ -1430,8 +1431,8 @@ namespace GaldeVik.Import
                         }
                         else // jokertegn
                         {
-                            bld = txt.Substring(0, x);
-                            txt = txt.Substring(x);
+                            bld = txt.Substring(0, Math.Min(x, txt.Length));
+                            txt = txt.Substring(Math.Min(x, txt.Length));
                         }
                     }
                     if (element2 != null)
@@ -1447,8 +1448,8 @@ namespace GaldeVik.Import
                         }
                         else // jokertegn
                         {
-                            floor = txt.Substring(0, z);
-                            txt = txt.Substring(z);
+                            floor = txt.Substring(0, Math.Min(z, txt.Length));
+                            txt = txt.Substring(Math.Min(z, txt.Length));
                         }
                     }
                     room = txt;
@@ -1535,7 +1536,7 @@ namespace GaldeVik.Import
                             status_code = "";
                             message_txt = "Feil, flere uteareal tilhørende samme tema med lik identitet";
                         }
-                        HelpClasses.RunUpdateCommand("update cadimport set cad_entity_text = '" + dt3.Rows[0]["cad_entity_text"].ToString() + "', ref_object_handle = '" + dt3.Rows[0]["cad_object_handle"].ToString() + "', action_flag = " + action_flag + ", message_txt = '" + message_txt + "', status_code = '" + status_code + "' where cad_object_handle = '" + dr2["cad_object_handle"].ToString() + "' and fsdraw_id = " + v_fsdraw_id);
+                        HelpClasses.RunUpdateCommand("update cadimport set cad_entity_text = '" + dt3.Rows[0]["cad_entity_text"].ToString().Replace("'", "''") + "', ref_object_handle = '" + dt3.Rows[0]["cad_object_handle"].ToString().Replace("'", "''") + "', action_flag = " + action_flag + ", message_txt = '" + message_txt + "', status_code = '" + status_code + "' where cad_object_handle = '" + dr2["cad_object_handle"].ToString().Replace("'", "''") + "' and fsdraw_id = " + v_fsdraw_id);
                         HelpClasses.RunUpdateCommand("update cadimport set ref_object_handle = '" + dr2["cad_object_handle"].ToString() + "' where cad_object_handle = '" + dt3.Rows[0]["cad_object_handle"].ToString() + "' and fsdraw_id = " + v_fsdraw_id);
                         if (dt4.Rows.Count > 0)
                         {
@@ -1595,7 +1596,7 @@ namespace GaldeVik.Import
                             status_code = "";
                             message_txt = "Feil, flere bygninger med samme identitet";
                         }
-                        HelpClasses.RunUpdateCommand("update cadimport set cad_entity_text = '" + dt3.Rows[0]["cad_entity_text"].ToString() + "', ref_object_handle = '" + dt3.Rows[0]["cad_object_handle"].ToString() + "', action_flag = " + action_flag + ", message_txt = '" + message_txt + "', status_code = '" + status_code + "' where cad_object_handle = '" + dr2["cad_object_handle"].ToString() + "' and fsdraw_id = " + v_fsdraw_id);
+                        HelpClasses.RunUpdateCommand("update cadimport set cad_entity_text = '" + dt3.Rows[0]["cad_entity_text"].ToString().Replace("'", "''") + "', ref_object_handle = '" + dt3.Rows[0]["cad_object_handle"].ToString().Replace("'", "''") + "', action_flag = " + action_flag + ", message_txt = '" + message_txt + "', status_code = '" + status_code + "' where cad_object_handle = '" + dr2["cad_object_handle"].ToString().Replace("'", "''") + "' and fsdraw_id = " + v_fsdraw_id);
                         HelpClasses.RunUpdateCommand("update cadimport set ref_object_handle = '" + dr2["cad_object_handle"].ToString() + "' where cad_object_handle = '" + dt3.Rows[0]["cad_object_handle"].ToString() + "' and fsdraw_id = " + v_fsdraw_id);
                         if (dt4.Rows.Count > 0)
                         {
@@ -2301,6 +2302,10 @@ namespace GaldeVik.Import
                             }
                             int nact = 0;
                             sMessage = ActiveDatabase.DatabaseHandler.ExecuteUpdateSQL(ref nact);
+                            if (sMessage != "OK")
+                            {
+                                throw new DatabaseException(sMessage);
+                            }
 
                         }
                         else if (dr["status_code"].ToString() == "I")
@@ -2337,7 +2342,11 @@ namespace GaldeVik.Import
                                 ActiveDatabase.DatabaseHandler.NewParameterValue("Insert", "bta", "double", 0, leaseArea);
                             }
                             int inscom = 0;
-                            ActiveDatabase.DatabaseHandler.ExecuteInsertSQL(ref inscom);
+                            sMessage = ActiveDatabase.DatabaseHandler.ExecuteInsertSQL(ref inscom);
+                            if (sMessage != "OK")
+                            {
+                                throw new DatabaseException(sMessage);
+                            }
                             objectID = strObjid32;
                         }
                         if (status_code.Length > 0)
