@@ -74,6 +74,7 @@ namespace GaldeVik
 				fromrow = dr;
 				PreviewStyle = new FSMarkStyle(dr);
 			} else {
+				fromrow = null;
 				PreviewStyle = FSMarkStyle.DefaultStyle;
 			}
 			UpdateStyle();
