@@ -34,12 +34,12 @@ namespace GaldeVik.View
         {
             get
             {
-                return this.fontSizeComboBox.SelectedText;
+                return this.fontSizeComboBox.Text;
             }
             set
             {
                 this.updateFont = false;
-                this.fontSizeComboBox.SelectedText = value;
+                this.fontSizeComboBox.Text = value;
                 this.updateFont = true;
             }
         }
