@@ -134,10 +134,9 @@ namespace RaldaFen.CustomerSpecific.VALVIZA
         #endregion
 
         /// <summary>
-        /// Returns the customer's invoices whose month range covers the period and whose start year
-        /// equals the year. TilMMYYYY's year is not compared. E.g. 01-2015 to 03-2015 matches
-        /// period 2 and year 2015. A range from 11 to 02 matches no period, because the month must
-        /// be both &gt;= 11 and &lt;= 2.
+        /// Returns the customer's invoices whose range from FraMMYYYY to TilMMYYYY covers the period
+        /// in the year. E.g. 01-2015 to 03-2015 matches period 2 and year 2015, and 11-2015 to
+        /// 02-2016 matches period 1 and year 2016.
         /// </summary>
         public static List<CalletorInvoice> FetchCalletorInvoices(int fdvCustomerId, int period, int year)
         {
@@ -159,7 +158,7 @@ namespace RaldaFen.CustomerSpecific.VALVIZA
 
                         foreach (var item in dataRows.ToList<CalletorInvoice>(mappedFields))
                         {
-                            if (period >= item.MonthFrom && period <= item.MonthTo && year == item.YearFrom)
+                            if (year * 12 + period >= item.YearFrom * 12 + item.MonthFrom && year * 12 + period <= item.YearTo * 12 + item.MonthTo)
                                 invoices.Add(item);
                         }
 
@@ -175,7 +174,7 @@ namespace RaldaFen.CustomerSpecific.VALVIZA
 
                         foreach (var item in dataTable.ToList<CalletorInvoice>(mappedFields))
                         {
-                            if (period >= item.MonthFrom && period <= item.MonthTo && year == item.YearFrom)
+                            if (year * 12 + period >= item.YearFrom * 12 + item.MonthFrom && year * 12 + period <= item.YearTo * 12 + item.MonthTo)
                                 invoices.Add(item);
                         }
                     }
