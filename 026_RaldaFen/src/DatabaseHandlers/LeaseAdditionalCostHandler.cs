@@ -18,16 +18,16 @@ namespace RaldaFen.DatabaseHandlers
 
         public static void ClearCache()
         {
-            cachedDataTableLeaseAdd.Clear();
-            cachedDataTableLeaseAdd.Dispose();
+            cachedDataTableLeaseAdd?.Clear();
+            cachedDataTableLeaseAdd?.Dispose();
             cachedDataTableLeaseAdd = null;
 
-            cachedDataTableLeaseAddLog.Clear();
-            cachedDataTableLeaseAddLog.Dispose();
+            cachedDataTableLeaseAddLog?.Clear();
+            cachedDataTableLeaseAddLog?.Dispose();
             cachedDataTableLeaseAddLog = null;
 
-            cachedDataTableExpiredLeaseAddLog.Clear();
-            cachedDataTableExpiredLeaseAddLog.Dispose();
+            cachedDataTableExpiredLeaseAddLog?.Clear();
+            cachedDataTableExpiredLeaseAddLog?.Dispose();
             cachedDataTableExpiredLeaseAddLog = null;
         }
 

@@ -22,7 +22,6 @@ namespace RaldaFen.DatabaseHandlers
 
         /// <summary>
         /// Same rule as the contract cache: when these are non-null, fetches answer only from them.
-        /// ClearCache requires all three to be populated.
         /// </summary>
         static DataTable cachedDataTableLeaseSub;
         static DataTable cachedDataTableLeaseSubLog;
@@ -32,14 +31,14 @@ namespace RaldaFen.DatabaseHandlers
         #region Public Methods
         public static void ClearCache()
         {
-            cachedDataTableLeaseSub.Clear();
-            cachedDataTableLeaseSub.Dispose();
+            cachedDataTableLeaseSub?.Clear();
+            cachedDataTableLeaseSub?.Dispose();
             cachedDataTableLeaseSub = null;
-            cachedDataTableLeaseSubLog.Clear();
-            cachedDataTableLeaseSubLog.Dispose();
+            cachedDataTableLeaseSubLog?.Clear();
+            cachedDataTableLeaseSubLog?.Dispose();
             cachedDataTableLeaseSubLog = null;
-            cachedDataTableExpiredLeaseSubLog.Clear();
-            cachedDataTableExpiredLeaseSubLog.Dispose();
+            cachedDataTableExpiredLeaseSubLog?.Clear();
+            cachedDataTableExpiredLeaseSubLog?.Dispose();
             cachedDataTableExpiredLeaseSubLog = null;
         }
         /// <summary>
