@@ -14,6 +14,11 @@ namespace RaldaFen.DatabaseHandlers
     {
         static DataTable cachedDataTableLeaseCust;
 
+        public static void ClearCache()
+        {
+            cachedDataTableLeaseCust = null;
+        }
+
         /// <summary>
         /// When the cache has been filled, only cached rows are used, so customers added after the
         /// fill are not seen. No match returns null.
@@ -93,11 +98,12 @@ namespace RaldaFen.DatabaseHandlers
             {
                 cachedDataTableLeaseCust = HelpClasses.CreateDataTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "leaserep", 
                                                                                 "leaserep", true);
-                // "name" comes from ecorep and is not part of the leaserep schema, so it is added
-                // here before the fill. Without it the joined value would not land in this column.
-                // The column is added only when the table is first created, and later refills
+                // "name" and "rep_ident" come from ecorep and are not part of the leaserep schema, so they are added
+                // here before the fill. Without them the joined values would not land in these columns.
+                // The columns are added only when the table is first created, and later refills
                 // reuse the same schema.
                 cachedDataTableLeaseCust.Columns.Add(new DataColumn("name", typeof(string)));
+                cachedDataTableLeaseCust.Columns.Add(new DataColumn("rep_ident", typeof(string)));
             }
             else
                 cachedDataTableLeaseCust.Clear();
