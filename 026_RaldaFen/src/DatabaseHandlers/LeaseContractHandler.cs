@@ -54,24 +54,19 @@ namespace RaldaFen.DatabaseHandlers
         }
         #endregion
         #region Public Methods
-        /// <summary>
-        /// Both tables must be non-null here, otherwise Clear throws NullReferenceException. Call
-        /// this only after both PopulateCacheTableLeaseContract and
-        /// PopulateCacheTableLeaseContractLog have run. The dependent handlers' ClearCache has the
-        /// same requirement for their own tables.
-        /// </summary>
         public static void ClearCache()
         {
-            cachedDataTableLeaseContract.Clear();
-            cachedDataTableLeaseContract.Dispose();
+            cachedDataTableLeaseContract?.Clear();
+            cachedDataTableLeaseContract?.Dispose();
             cachedDataTableLeaseContract = null;
-            cachedDataTableLeaseContractLog.Clear();
-            cachedDataTableLeaseContractLog.Dispose();
+            cachedDataTableLeaseContractLog?.Clear();
+            cachedDataTableLeaseContractLog?.Dispose();
             cachedDataTableLeaseContractLog = null;
 
             LeasePropertyObjectHandler.ClearCache();
             LeaseAdditionalCostHandler.ClearCache();
             LeaseDeductionHandler.ClearCache();
+            LeaseContractCustomerHandler.ClearCache();
         }
         /// <summary>
         /// Saves only estimated data
@@ -119,6 +114,10 @@ namespace RaldaFen.DatabaseHandlers
 
                 // The in-memory LeaseContract is already changed above. If UpdateTable fails, the
                 // object and the database disagree.
+                if (_dtone.DataSet != null)
+                {
+                    _dtone.DataSet.Tables.Remove(_dtone);
+                }
                 FDVLib.HelpClasses.UpdateTable(new DataSet { Tables = { _dtone } }, "lealease");
             }
         }
