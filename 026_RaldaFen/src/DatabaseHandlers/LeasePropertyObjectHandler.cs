@@ -18,16 +18,16 @@ namespace RaldaFen.DatabaseHandlers
 
         public static void ClearCache()
         {
-            cachedDataTableLeasePro.Clear();
-            cachedDataTableLeasePro.Dispose();
+            cachedDataTableLeasePro?.Clear();
+            cachedDataTableLeasePro?.Dispose();
             cachedDataTableLeasePro = null;
 
-            cachedDataTableLeaseProLog.Clear();
-            cachedDataTableLeaseProLog.Dispose();
+            cachedDataTableLeaseProLog?.Clear();
+            cachedDataTableLeaseProLog?.Dispose();
             cachedDataTableLeaseProLog = null;
 
-            cachedDataTableExpiredLeaseProLog.Clear();
-            cachedDataTableExpiredLeaseProLog.Dispose();
+            cachedDataTableExpiredLeaseProLog?.Clear();
+            cachedDataTableExpiredLeaseProLog?.Dispose();
             cachedDataTableExpiredLeaseProLog = null;
         }
 
