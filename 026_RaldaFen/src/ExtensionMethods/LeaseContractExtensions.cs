@@ -123,7 +123,7 @@ namespace RaldaFen.ExtensionMethods
             { return true; }
             if (variance.valA != null && variance.valB != null)
             { 
-                if (property.GetType() == typeof(DateTime) || property.GetType() == typeof(DateTime?))
+                if (property.PropertyType == typeof(DateTime) || property.PropertyType == typeof(DateTime?))
                 {
                     if (((DateTime)variance.valA).Date != ((DateTime)variance.valB).Date)
                     {
