@@ -35,8 +35,8 @@ namespace Invoicing
             // Real run only. Before the extra invoice lines for the window are rebuilt, the
             // existing detail rows of non-rejected extra invoices (rejected_flag not -1) whose due
             // date falls in the window are deleted. Without this, a rerun would add the same lines
-            // a second time. The contract id used here is whatever v_lealease_id holds at this
-            // point; in_lealease_id is only assigned further down.
+            // a second time.
+            v_lealease_id = in_lealease_id;
             if (b_generateinvoice && v_lealease_id.ToString().Length > 0)
             {
                 #region Delete existing leaoutdet for simple invoice
@@ -447,9 +447,7 @@ namespace Invoicing
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "lealease_id", "number", 0, in_lealease_id, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_year", "number", 0, iYear, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_month", "number", 0, iMonth, "In");
-                // The forecast flag is taken from the incoming b_generated, not from
-                // b_generateinvoice.
-                ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_forecast", "number", 0, b_generated ? 0 : 1, "In");
+                ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_forecast", "number", 0, b_generateinvoice ? 0 : 1, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_onetimeinv", "number", 0, 1, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_checked", "number", 0, 0, "In");
                 sMessage = ActiveDatabase.DatabaseHandler.ExecuteStoredProcedureSQL(ref iProcStatus);
@@ -460,6 +458,7 @@ namespace Invoicing
                 if (HelpClasses.GetDBInt("select count(*) from leaout") > count_before)
                 {
                     sMessage = "Fakturagrunnlag generert";
+                    b_generated = true;
                 }
                 else
                 {

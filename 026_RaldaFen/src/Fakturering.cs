@@ -119,7 +119,7 @@ namespace RaldaFen
                     dstemp.Tables.Add(HelpClasses.CreateDataTable("leaoutdet"));
                     ds_lea.Tables.Add(HelpClasses.CreateDataTable("lealogdet"));
 
-                    ActiveDatabase.DatabaseHandler.GetDataSet(ds_lea, "lealog", "select * from lealog where leaout_id = " + leaoutid);
+                    ActiveDatabase.DatabaseHandler.GetDataSet(ds_lea, "lealog", "select * from lealog where leaout_id = " + leaoutid + " and " + isyDBC.isyNvl("credit_flag", "0") + " = 0");
                     ActiveDatabase.DatabaseHandler.GetDataSet(ds_lea, "lealogdet", "select * from lealogdet where leaout_id = " + leaoutid);
 
                     if (ds_lea.Tables["lealog"].Rows.Count > 0 &&
@@ -346,7 +346,11 @@ namespace RaldaFen
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    Fakturering.UpdateOneContract(dr[0], null, false, true);
+                    String s_message = Fakturering.UpdateOneContract(dr[0], null, false, true);
+                    if (s_message != "OK")
+                    {
+                        throw new DatabaseException(s_message);
+                    }
                 }
             }
         }
@@ -614,8 +618,8 @@ namespace RaldaFen
 
         private Int32 FirstMonthInPeriod(Int32 i_leasemonth)
         {
-            // Unknown frequency (0) always starts in January.
-            if (this.months_in_period == 0)
+            // Unknown frequency (0) and weekly (W1, -1) always start in January.
+            if (this.months_in_period <= 0)
                 return 1;
 
             Int32 retmonth = 1;
@@ -646,18 +650,18 @@ namespace RaldaFen
 
             if (this.months_in_period > 0)
             {
-                // Returns the first period whose start month is at or after invmonth. With a
-                // quarterly frequency, month 4 gives period 2.
+                // Returns the first period whose last month is at or after invmonth. With a
+                // quarterly frequency, months 4 and 5 give period 2.
                 for (int i_invcount = 0; i_invcount < 12 / this.months_in_period; i_invcount++)
                 {
-                    if (this.months_in_period * i_invcount + 1 >= invmonth)
+                    if (this.months_in_period * (i_invcount + 1) >= invmonth)
                     {
                         return i_invcount + 1;
                     }
                 }
             }
 
-            // Reached when invmonth lies after the last period start.
+            // Reached when invmonth lies after the last period.
             return 0;
         }
 
@@ -1258,7 +1262,7 @@ namespace RaldaFen
                 Int32 i_day_due = rec_lealease["day_due"].ToString().Length == 0 ? 0 : Convert.ToInt32(rec_lealease["day_due"]);
                 if (i_day_due >= 1 && i_day_due <= 31 && rec_lealease["month_due"].ToString().Length != 0)
                 {
-                    dt_payment = new DateTime(this.invoiceyear, Convert.ToInt32(rec_lealease["month_due"]), i_day_due);
+                    dt_payment = new DateTime(this.invoiceyear, Convert.ToInt32(rec_lealease["month_due"]), Math.Min(i_day_due, DateTime.DaysInMonth(this.invoiceyear, Convert.ToInt32(rec_lealease["month_due"]))));
                 }
             }
 
@@ -1416,7 +1420,7 @@ namespace RaldaFen
                                      isyDBC.isyNvl("leaseadd.credit_ecoact_code", isyDBC.isyNvl("leaaddtype.ecoact_code", "lealease.credit_ecoact_code")) + " as credit_ecoact_code , " +
                                      isyDBC.isyNvl("leaseadd.ecoorg_code", "leaaddtype.ecoorg_code") + " as ecoorg_code, " +
                                      isyDBC.isyNvl(isyDBC.isyNvl("leaseadd.credit_invvat_code", "leaaddtype.invvat_code"), "lealease.credit_invvat_code") + " as credit_invvat_code , " +
-                                     "(select invvat_pct from invvat where invvat_code=" + isyDBC.isyNvl("leaseadd.credit_invvat_code", "lealease.credit_invvat_code") + ") as invvat_pct, " +
+                                     "(select invvat_pct from invvat where invvat_code=" + isyDBC.isyNvl(isyDBC.isyNvl("leaseadd.credit_invvat_code", "leaaddtype.invvat_code"), "lealease.credit_invvat_code") + ") as invvat_pct, " +
                                      "leaaddtype.ecoserv_code, leaaddtype.kostnadssted, " +
                                      "leaseadd.leaadd_id, leaaddtype.description as add_description, leaseadd.description, leaseadd.note, " +
                                      "leaseadd.num_units, leaseadd.unit_description, leaseadd.cost_unit, leaseadd.cost_month, leaseadd.cost_year, " +
@@ -1444,7 +1448,7 @@ namespace RaldaFen
                                      isyDBC.isyNvl("leasesub.credit_ecoact_code", isyDBC.isyNvl("leaaddtype.ecoact_code", "lealease.credit_ecoact_code")) + " as credit_ecoact_code , " +
                                      isyDBC.isyNvl("leasesub.ecoorg_code", "leaaddtype.ecoorg_code") + " as ecoorg_code, " +
                                      isyDBC.isyNvl(isyDBC.isyNvl("leasesub.credit_invvat_code", "leaaddtype.invvat_code"), "lealease.credit_invvat_code") + " as credit_invvat_code , " +
-                                     "(select invvat_pct from invvat where invvat_code= " + isyDBC.isyNvl("leasesub.credit_invvat_code", "lealease.credit_invvat_code") + ") as invvat_pct, " +
+                                     "(select invvat_pct from invvat where invvat_code= " + isyDBC.isyNvl(isyDBC.isyNvl("leasesub.credit_invvat_code", "leaaddtype.invvat_code"), "lealease.credit_invvat_code") + ") as invvat_pct, " +
                                      "leaaddtype.ecoserv_code, leaaddtype.kostnadssted, " +
                                      "leasesub.leaadd_id, leaaddtype.description as add_description, leasesub.description, leasesub.note, " +
                                      "leasesub.num_units, leasesub.unit_description, leasesub.cost_unit, leasesub.cost_month, leasesub.cost_year, " +
@@ -1766,11 +1770,15 @@ namespace RaldaFen
             HelpClasses.DeleteFromTable(ds_lea, "leaoutdet");
             HelpClasses.DeleteFromTable(ds_lea, "leaout");
 
-            HelpClasses.UpdateTable(ds_lea, "leaout");
-            HelpClasses.UpdateTable(ds_lea, "leaoutdet");
+            String s_save = HelpClasses.UpdateTable(ds_lea, "leaout");
+            if (s_save != "OK") throw new DatabaseException(s_save);
+            s_save = HelpClasses.UpdateTable(ds_lea, "leaoutdet");
+            if (s_save != "OK") throw new DatabaseException(s_save);
 
-            HelpClasses.InsertIntoTable(ds_lea, "leaout");
-            HelpClasses.InsertIntoTable(ds_lea, "leaoutdet");
+            s_save = HelpClasses.InsertIntoTable(ds_lea, "leaout");
+            if (s_save != "OK") throw new DatabaseException(s_save);
+            s_save = HelpClasses.InsertIntoTable(ds_lea, "leaoutdet");
+            if (s_save != "OK") throw new DatabaseException(s_save);
 
             ds_lea.Clear();
 
@@ -1843,6 +1851,7 @@ namespace RaldaFen
         {
             DateTime datefrom = (DateTime)periodstart;
             DateTime dateto = (DateTime)periodend;
+            v_lealease_id = in_lealease_id;
             // Before regenerating, unsent one-off bases due inside the period are removed. Credit
             // notes have type K and are left for the case handler.
             if (b_generateinvoice && this.v_lealease_id.ToString().Length > 0)
@@ -2030,7 +2039,7 @@ namespace RaldaFen
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "lealease_id", "number", 0, in_lealease_id, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_year", "number", 0, invoiceyear, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_month", "number", 0, invoicemonth, "In");
-                ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_forecast", "number", 0, b_generated ? 0 : 1, "In");
+                ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_forecast", "number", 0, b_generateinvoice ? 0 : 1, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_onetimeinv", "number", 0, 1, "In");
                 ActiveDatabase.DatabaseHandler.NewParameterValueStoredProc("StoredProc", "inv_checked", "number", 0, 0, "In");
 
@@ -2044,6 +2053,7 @@ namespace RaldaFen
                 if (recordsafterinsert > recordsbeforeinsert)
                 {
                     sMessage = "Fakturagrunnlag generert";
+                    b_generated = true;
                 }
                 else
                 {
@@ -2646,7 +2656,8 @@ namespace RaldaFen
                                 if (det_amount_accumulated == 0)
                                     det_amount_accumulated = iiter["det_amount"].ToString().Length > 0 ? Convert.ToDouble(iiter["det_amount"]) : 0;
 
-                                if (iiter["leasedet_type"].ToString() == "leasesub" && det_amount_accumulated > 0)
+                                if (iiter["leasedet_type"].ToString() == "leasesub" && det_amount_accumulated > 0
+                                    && (iiter["det_amount_correction"].ToString().Length == 0 || Convert.ToDouble(iiter["det_amount_correction"]) == 0))
                                     det_amount_accumulated = 0 - det_amount_accumulated;
 
                                 sdetamounttot = sdetamounttot + det_amount_accumulated;
@@ -2728,6 +2739,9 @@ namespace RaldaFen
                             Double det_amount_drde = drde["det_amount_correction"].ToString().Length > 0 ? Convert.ToDouble(drde["det_amount_correction"]) : 0;
                             if (det_amount_drde == 0)
                                 det_amount_drde = drde["det_amount"].ToString().Length > 0 ? Convert.ToDouble(drde["det_amount"]) : 0;
+                            if (drde["leasedet_type"].ToString() == "leasesub" && det_amount_drde > 0
+                                && (drde["det_amount_correction"].ToString().Length == 0 || Convert.ToDouble(drde["det_amount_correction"]) == 0))
+                                det_amount_drde = 0 - det_amount_drde;
 
                             slettebelop = slettebelop + det_amount_drde;
                             String deldelkey = "leasedet_type = '" + drde["leasedet_type"].ToString() + "' and leasedet_id = " + drde["leasedet_id"].ToString();
