@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using System.Data;
 using System.Linq;
 
@@ -172,9 +173,9 @@ namespace RaldaFen
             {
                 Double d_amount_include;
                 d_amount_include = GetIncludeAmount(dr_leaexport["leaout_id"].ToString(), dr_leaexport["article"].ToString());
-                // This is a running sum across all rows read so far, and the amount field below is
-                // built from it.
-                v_amount_incl = v_amount_incl + d_amount_include;
+                // This is the current row's base sum plus its included amounts, and the amount
+                // field below is built from it.
+                v_amount_incl = (dr_leaexport.IsNull(7) ? 0 : Convert.ToDouble(dr_leaexport[7])) + d_amount_include;
 
                 String v_description = GetDescription(dr_leaexport["leaout_id"].ToString(), dr_leaexport["article"].ToString());
                 v_linenumbercount++;
@@ -209,22 +210,21 @@ namespace RaldaFen
                 // "0000000300-".
                 if (v_amount_incl >= 0)
                 {
-                    v_valutabelp = (v_amount_incl * 100).ToString().PadLeft(10, '0') + '+'; // positiv beløp
+                    v_valutabelp = ((long)Math.Round(v_amount_incl * 100)).ToString(CultureInfo.InvariantCulture).PadLeft(10, '0') + '+'; // positiv beløp
 
                 }
                 else
                 {
-                    v_valutabelp = (Math.Abs(v_amount_incl) * 100).ToString().PadLeft(10, '0') + '-'; //negativt beløp
+                    v_valutabelp = ((long)Math.Round(Math.Abs(v_amount_incl) * 100)).ToString(CultureInfo.InvariantCulture).PadLeft(10, '0') + '-'; //negativt beløp
                 }
                 // HEADER linje
                 line = v_kundetype;
-                // Empty fields give a single character instead of a padded one, so the positions
-                // of later fields then shift.
-                line = line + (dr_leaexport["rep_ident"].ToString().Length == 0 ? "0" : dr_leaexport["rep_ident"].ToString().PadLeft(11, '0')); // Kundeorg.nr                        
-                line = line + (dr_leaexport["name"].ToString().Length == 0 ? " " : dr_leaexport["name"].ToString().PadLeft(30, ' ')); // Kundeorg.navn                            
-                line = line + (dr_leaexport["address_1"].ToString().Length == 0 ? " " : dr_leaexport["address_1"].ToString().PadLeft(30, ' ')); // Vegadresse              
-                line = line + (dr_leaexport["address_2"].ToString().Length == 0 ? " " : dr_leaexport["address_2"].ToString().PadLeft(30, ' ')); // Vegadresse 2              
-                line = line + (dr_leaexport["prozip_code"].ToString().Length == 0 ? " " : dr_leaexport["prozip_code"].ToString().PadLeft(4, ' ')); // Postnr
+                // Empty customer and address fields are written at their full width.
+                line = line + (dr_leaexport["rep_ident"].ToString().Length == 0 ? "".PadLeft(11, '0') : dr_leaexport["rep_ident"].ToString().PadLeft(11, '0')); // Kundeorg.nr                        
+                line = line + (dr_leaexport["name"].ToString().Length == 0 ? "".PadLeft(30, ' ') : dr_leaexport["name"].ToString().PadLeft(30, ' ')); // Kundeorg.navn                            
+                line = line + (dr_leaexport["address_1"].ToString().Length == 0 ? "".PadLeft(30, ' ') : dr_leaexport["address_1"].ToString().PadLeft(30, ' ')); // Vegadresse              
+                line = line + (dr_leaexport["address_2"].ToString().Length == 0 ? "".PadLeft(30, ' ') : dr_leaexport["address_2"].ToString().PadLeft(30, ' ')); // Vegadresse 2              
+                line = line + (dr_leaexport["prozip_code"].ToString().Length == 0 ? "".PadLeft(4, ' ') : dr_leaexport["prozip_code"].ToString().PadLeft(4, ' ')); // Postnr
                 line = line + v_ansvkode;
                 line = line + v_bokorg;
                 //isykode slutt
@@ -367,12 +367,13 @@ namespace RaldaFen
                 + "ecorep.rep_ident rep_ident, "
                 + "lealog.batch_ident batch_ident, "
                 + isyDBC.isyDateToString("lealog.date_run") + " date_run, "
-                + "lealogdet.credit_ecoorg_code credit_ecoorg_code, "
+                + "min(lealogdet.credit_ecoorg_code) credit_ecoorg_code, "
                 + "lealog.your_ref your_ref "
                 + "from lealog, lealogdet, ecorep "
                 + "where lealog.leaout_id = lealogdet.leaout_id "
                 + "and ecorep.ecorep_id = lealog.ecorep_id "
                 + "and lealog.batch_id  = " + v_batch_id.ToString() + " "
+                + "group by lealog.leaout_id, ecorep.rep_ident, lealog.batch_ident, lealog.date_run, lealog.your_ref "
                 + "order by lealog.leaout_id";
 
             // v_leaout_id in this text is a placeholder. It is replaced with the current output id
@@ -490,20 +491,21 @@ namespace RaldaFen
                         if (d_amount >= 0)
                         {
                             d_detamountchange = d_amount * 100;
-                            v_detamount = d_detamountchange.ToString().PadLeft(17, '0');
+                            v_detamount = ((long)Math.Round(d_detamountchange)).ToString(CultureInfo.InvariantCulture).PadLeft(17, '0');
                         }
                         // negative amount
                         else
                         {
                             String v_negsign = "-";
                             d_detamountchange = d_amount * (-100);
-                            v_detamount = v_negsign + (d_detamountchange.ToString().PadLeft(16, '0'));
+                            v_detamount = v_negsign + (((long)Math.Round(d_detamountchange)).ToString(CultureInfo.InvariantCulture).PadLeft(16, '0'));
 
                         }
                     }
 
                     v_det_linenrcount++;
 
+                    line = "";
                     //Budgetbelastning
                     line = line + AddBlank(191);
                     line = line + FormattedLineElementPadLeft(v_detamount, 17, ' ');
@@ -539,6 +541,7 @@ namespace RaldaFen
                     line = line + AddBlank(191);
                     line = line + FormattedLineElementPadLeft(v_logic_system, 1, ' ');
                     line = line + AddBlank(191);
+                    HelpClasses.RunInsertCommand("insert into leaexport (leaexport_id, batch_id, batch_source, data) values (leaexport__leaexport_id.nextval, " + v_batch_id.ToString() + " , '" + SqlText(v_batch_source) + "', '" + SqlText(line) + "')");
                 }
             }
         }
@@ -844,10 +847,10 @@ namespace RaldaFen
                     }
                 }
             }
-            // The endpost of the first result row is written after every data line. A
+            // The endpost of the first result row is written once, after the last data line. A
             // {nooflines,width,pad} marker is replaced by the grouped counter plus an optional
             // offset. For example, {nooflines,6,0} with a counter of 42 gives "000042".
-            if (content.Rows.Count > 0 && content.Columns.Contains("endpost"))
+            if (content.Rows.Count > 0 && content.Columns.Contains("endpost") && row == content.Rows[content.Rows.Count - 1])
             {
                 line = content.Rows[0]["endpost"].ToString();
                 if (line.Contains("{nooflines,"))
