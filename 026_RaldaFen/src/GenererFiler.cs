@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using FDVLib;
 using System.IO;
+using System.Globalization;
 using System.Data;
 using System.Linq;
 using System.ComponentModel;
@@ -154,9 +155,9 @@ namespace RaldaFen
 
             foreach (DataRow dr in dt.Rows)
             {
-                // inc_amount is never reset, so each FL amount is the running total of included
-                // amounts over all rows written so far.
-                inc_amount = inc_amount + GetIncludeAmount(dr["leaout_id"].ToString(), dr["article"].ToString());
+                // inc_amount is set for each row, so each FL amount is the base sum plus the
+                // included amount of that lease output and article.
+                inc_amount = (dr.IsNull(7) ? 0 : Convert.ToDouble(dr[7])) + GetIncludeAmount(dr["leaout_id"].ToString(), dr["article"].ToString());
 
                 String desc = GetDescription(dr["leaout_id"].ToString(), dr["article"].ToString());
                 
@@ -188,19 +189,19 @@ namespace RaldaFen
                 {
                     // The amount is in hundredths, with the sign as the last character. For
                     // example, 12.5 gives "0000001250+".
-                    beloeb = (inc_amount * 100).ToString().PadLeft(10, '0') + "+";
+                    beloeb = ((long)Math.Round(inc_amount * 100)).ToString(CultureInfo.InvariantCulture).PadLeft(10, '0') + "+";
                 }
                 else
                 {
-                    beloeb = (Math.Abs(inc_amount * 100)).ToString().PadLeft(10, '0') + "-";
+                    beloeb = ((long)Math.Round(Math.Abs(inc_amount * 100))).ToString(CultureInfo.InvariantCulture).PadLeft(10, '0') + "-";
                 }   
                 //Legg til en ny linje i filen som inneholder detaljer om: 
                 String sline = fl; 
-                sline += dr["rep_ident"].ToString().Length == 0 ? "0" : dr["rep_ident"].ToString().PadLeft(11, '0');   //FAkturerings mottaker repident, 11 nummer
-                sline += dr["name"].ToString().Length == 0 ? " " : dr["name"].ToString().PadLeft(30, ' ');             // Name en 30 char string, padded
-                sline += dr["address_1"].ToString().Length == 0 ? " " : dr["address_1"].ToString().PadLeft(30, ' ');             // Address 1, 30 char string, padded
-                sline += dr["address_2"].ToString().Length == 0 ? " " : dr["address_2"].ToString().PadLeft(30, ' ');             // Address 2, 30 char string, padded
-                sline += dr["prozip_code"].ToString().Length == 0 ? " " : dr["prozip_code"].ToString().PadLeft(4, ' ');             // Zip code, 4 char string, padded
+                sline += dr["rep_ident"].ToString().Length == 0 ? "0".PadLeft(11, '0') : dr["rep_ident"].ToString().PadLeft(11, '0');   //FAkturerings mottaker repident, 11 nummer
+                sline += dr["name"].ToString().Length == 0 ? " ".PadLeft(30, ' ') : dr["name"].ToString().PadLeft(30, ' ');             // Name en 30 char string, padded
+                sline += dr["address_1"].ToString().Length == 0 ? " ".PadLeft(30, ' ') : dr["address_1"].ToString().PadLeft(30, ' ');             // Address 1, 30 char string, padded
+                sline += dr["address_2"].ToString().Length == 0 ? " ".PadLeft(30, ' ') : dr["address_2"].ToString().PadLeft(30, ' ');             // Address 2, 30 char string, padded
+                sline += dr["prozip_code"].ToString().Length == 0 ? " ".PadLeft(4, ' ') : dr["prozip_code"].ToString().PadLeft(4, ' ');             // Zip code, 4 char string, padded
                 sline += gs;                                                                                          // GS - tekst
 
                 sline += s0400;                                                                                          
@@ -363,7 +364,7 @@ namespace RaldaFen
                                ", ecorep.rep_ident rep_ident" +
                                ", lealog.batch_ident batch_ident" +
                                ", " + isyDBC.isyDateToString("lealog.date_run") + " date_run" +
-                               ", lealogdet.credit_ecoorg_code credit_ecoorg_code" +
+                               ", min(lealogdet.credit_ecoorg_code) credit_ecoorg_code" +
                                ", lealog.your_ref your_ref" +
                             " from lealog" +
                                ", lealogdet" +
@@ -371,6 +372,7 @@ namespace RaldaFen
                            " where lealog.leaout_id = lealogdet.leaout_id" +
                              " and ecorep.ecorep_id = lealog.ecorep_id" +
                              " and lealog.batch_id  = v_batch_id" +
+                            " group by lealog.leaout_id, ecorep.rep_ident, lealog.batch_ident, lealog.date_run, lealog.your_ref" +
                             " order by lealog.leaout_id";
 
             String sql3 = "select sum(" + isyDBC.isyNvl("lealogdet.det_amount_correction", "lealogdet.det_amount") + ") det_amount " +
@@ -476,17 +478,17 @@ namespace RaldaFen
                                 // The amount is in hundredths. A negative amount keeps a leading
                                 // minus within 17 characters. For example, -3.2 gives
                                 // "-0000000000000320".
-                                belop = (d_belop * 100).ToString().PadLeft(17, '0');
+                                belop = ((long)Math.Round(d_belop * 100)).ToString(CultureInfo.InvariantCulture).PadLeft(17, '0');
                             }
                             else
                             {
-                                belop = "-" + ((d_belop * -100)).ToString().PadLeft(16, '0');
+                                belop = "-" + ((long)Math.Round(d_belop * -100)).ToString(CultureInfo.InvariantCulture).PadLeft(16, '0');
                             }
                         }
 
-                        // The detail fields are appended to the same header string for each detail
-                        // row, but v_data is not inserted again after this loop.
-                        v_data += AddBlank(191);
+                        // The detail fields start a new line for each detail row, which is
+                        // inserted after its fields are added.
+                        v_data = AddBlank(191);
                         v_data += FormattedLineElementPadLeft(belop, 17, ' ');
                         v_data += FormattedLineElementPadLeft(emptystring, 1, ' ');
                         v_data += AddBlank(38);
@@ -519,6 +521,9 @@ namespace RaldaFen
                         v_data += AddBlank(191); 
                         v_data += FormattedLineElementPadLeft(emptystring, 1, ' '); 
                         v_data += AddBlank(191);
+
+                        HelpClasses.RunInsertCommand("insert into leaexport (leaexport_id, batch_id, batch_source, data) " +
+                                                                "values (leaexport__leaexport_id.nextval, " + v_batch_id.ToString() + " , '" + SqlText(v_batch_source) + "', '" + SqlText(v_data) + "')");
                     }
                 }    
         }
@@ -870,9 +875,9 @@ namespace RaldaFen
 
             DataTable dtdata = HelpClasses.GetDataTable("select * from fakt_data where filtype = '" + SqlText(s_filtype) + "' and linjetype = '" + SqlText(s_linjetype) + "'");
             DataTable dtdef = HelpClasses.GetDataTable("select * from fakt_filformat where filtype = '" + SqlText(s_filtype) + "' and linjetype = '" + SqlText(s_linjetype) + "' order by nr");
-            // When no format rows exist for this exact line type, the rows stored under linjetype
-            // '%' are used as the default layout for the filtype.
-            if (dtdef.Rows.Count == 0)
+            // When no format rows exist for this exact data line type, the rows stored under
+            // linjetype '%' are used as the default layout for the filtype.
+            if (dtdef.Rows.Count == 0 && !s_linjetype.StartsWith("Start") && !s_linjetype.StartsWith("End"))
             {
                 dtdef = HelpClasses.GetDataTable("select * from fakt_filformat where filtype = '" + SqlText(s_filtype) + "' and linjetype = '%' order by nr");
             }
@@ -1015,9 +1020,9 @@ namespace RaldaFen
                         }
                         i_linjenr++;
 
-                        // The endpost text is taken from the first row but written after every row
-                        // of the result, using the current d_linjenr.
-                        if (dt.Rows.Count > 0 && dt.Columns.Contains("endpost"))
+                        // The endpost text is taken from the first row and written once, after the
+                        // last row of the result, using the current d_linjenr.
+                        if (dt.Rows.Count > 0 && dt.Columns.Contains("endpost") && dr == dt.Rows[dt.Rows.Count - 1])
                         {
                             DataRow mdr = dt.Rows[0];
 
