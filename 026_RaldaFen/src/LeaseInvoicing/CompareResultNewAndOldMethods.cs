@@ -86,7 +86,7 @@ namespace RaldaFen.LeaseInvoicing
 
         public static List<InvoiceDifference> Compare(string lealeaseId)
         {
-            return Compare(lealeaseId, "lealog", "lealog");
+            return Compare(lealeaseId, "testregulation", "");
         }
 
         /// <summary>
