@@ -748,7 +748,7 @@ namespace RaldaFen.LeaseInvoicing
                 {
                     isIdenticalInvoice = true;
                 }
-                else if (CorrespondingInvoicesInLog.Sum(inv => inv.TotalInvoiceAmount) == this.TotalInvoiceAmount)
+                else if (this.TotalCorrectedInvoiceAmount == 0 && CorrespondingInvoicesInLog.Sum(inv => inv.TotalInvoiceAmount) == this.TotalInvoiceAmount)
                     isIdenticalInvoice = true;
 
                 if (isIdenticalInvoice)
