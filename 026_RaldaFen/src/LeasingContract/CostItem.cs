@@ -26,8 +26,8 @@ namespace RaldaFen.LeasingContract
         private int? _CostCategory = null;
         /// <summary>
         /// Assigning a category overwrites every derived code and CostCategoryDescription from the
-        /// looked-up add type, so assign it before reading them. A null value throws at
-        /// value.Value.
+        /// looked-up add type, so assign it before reading them. A null value leaves them as
+        /// they are.
         /// </summary>
         public int? CostCategory
         {
@@ -35,6 +35,8 @@ namespace RaldaFen.LeasingContract
             set
             {
                 _CostCategory = value;
+                if (value == null)
+                    return;
                 LeaAddType addType = LeaAddType.GetLeaAddTypeForCode(value.Value);
                 this.CostServiceDerivedFromCostCategory = addType.CostService;
                 this.CostCenterDerivedFromCostCategory = addType.CostCenter;
@@ -261,7 +263,7 @@ namespace RaldaFen.LeasingContract
                 }
                 // Example: 16 Mar to 31 Mar gives 0*30 - 15 + 30 = 15 days, so 15/360 of the
                 // yearly cost.
-                decimal teller = ((toforcalculation.Month - fromforcalculation.Month)*30) - fra + til;
+                decimal teller = (((toforcalculation.Year - fromforcalculation.Year) * 12 + toforcalculation.Month - fromforcalculation.Month)*30) - fra + til;
                 decimal? periodpercentage = percentagefactor * costpryear;
                 decimal costForPeriod = teller/360;           
                 CostForPeriod = costForPeriod*periodpercentage;

@@ -67,6 +67,8 @@ namespace RentalModule.Model.Contracts
                 // description. An unknown code yields a blank type, so those derived values become
                 // null.
                 _CostCategory = value;
+                if (value == null)
+                    return;
                 var category = LeaAddType.GetLeaAddTypeForCode(value.Value);
                 this.CostServiceDerivedFromCostCategory = category.CostService;
                 this.CostCenterDerivedFromCostCategory = category.CostCenter;
