@@ -485,6 +485,7 @@ namespace RaldaFen.LeasingContract
                                             }
 
                                             NewLeaseInvoices.Add(newInvoice);
+                                            updatedForecastInvoice = true;
                                         }
                                         else
                                         {
@@ -630,7 +631,7 @@ namespace RaldaFen.LeasingContract
             }
             else if (DayDue >= 1 && DayDue <= 31 && MonthDue >= 1 && MonthDue <= 12)
             {
-                paydate = new DateTime(invoiceyear, Convert.ToInt32(MonthDue), Convert.ToInt32(DayDue));
+                paydate = new DateTime(invoiceyear, Convert.ToInt32(MonthDue), Math.Min(DayDue, DateTime.DaysInMonth(invoiceyear, MonthDue)));
             }
 
             return paydate;
