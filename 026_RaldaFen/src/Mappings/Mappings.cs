@@ -194,8 +194,8 @@ namespace RaldaFen.Mappings
             mappings.Add("NewCostYear", "new_cost_year");
             mappings.Add("DateOfRegulation", "date_run");
             mappings.Add("RegulatedBy", "user_run");
-            mappings.Add("RegulationPeriodStart", "old_to_date");
-            mappings.Add("RegulationPeriodEnd", "old_from_date");
+            mappings.Add("RegulationPeriodStart", "old_from_date");
+            mappings.Add("RegulationPeriodEnd", "old_to_date");
         }
     }
 
