@@ -112,7 +112,7 @@ namespace RaldaFen
                 // row.
                 string s_sqlPlsql = "declare cursor matr is " +
                 " select duplikat, proground_code from matrikkel_grunn" +
-                " order by proground_code, eiendomflate_m2 desc, oppgittareal desc" +
+                " order by proground_code, eiendomflate_m2 desc nulls last, oppgittareal desc nulls last" +
                 " for update;" +
                 " key varchar2(100) := '';" +
                 " first boolean := true;" +
@@ -269,7 +269,7 @@ namespace RaldaFen
                 // the 'N' row for each bygningsnr. All others become 'J'.
                 string s_sqlPlsql = "declare cursor matr is " +
                 " select duplikat, bygningsnr from matrikkel_bygg" +
-                " order by bygningsnr, b_areal_brutto desc, bygg_2d_flate desc" +
+                " order by bygningsnr, b_areal_brutto desc nulls last, bygg_2d_flate desc nulls last" +
                 " for update;" +
                 " key varchar2(100) := '';" +
                 " first boolean := true;" +
