@@ -166,6 +166,12 @@ namespace RaldaFen
             }
             catch
             {
+                // In a saving run a database or conversion failure is raised as an error; in a
+                // trial run it counts as no change.
+                if (b_save)
+                {
+                    throw;
+                }
                 return 0;
             }
             
@@ -533,7 +539,7 @@ namespace RaldaFen
                 {
                     //Hvis det ikke er satt fom-dato for regulering så settes neste regulering til  index-aret pluss v_schCpidrepeat regulert ihht regulerings - måneden
                     DateTime tfrom = Convert.ToDateTime(rec_lealease["rent_start_date"]);
-                    contract_start_date = tfrom.AddYears(v_sch_cpi_repeat == 0 ? 1 : v_sch_cpi_repeat);
+                    contract_start_date = new DateTime(tfrom.Year, tfrom.Month, 1).AddYears(v_sch_cpi_repeat == 0 ? 1 : v_sch_cpi_repeat);
                     // Example: rent start 15 August 2019, repeat 1, regulation month 5 gives
                     // August 2020, which is after month 5, so 1 May 2021.
                     if (contract_start_date.Month > v_reg_month)
@@ -641,7 +647,7 @@ namespace RaldaFen
                     //sch_base_month kan auto-settes i builder ihht måned i rent_start_date dersom ikke satt
                     //base_year kan settes auto og er rent_start_date.year - sch_cpi_repeat - dersom ikke denne er satt
                     //base_month må settes ihht guiden
-                    DateTime rent_start_reg = Convert.ToDateTime(rec_lealease["rent_start_date"]);
+                    DateTime rent_start_reg = rec_lealease["rent_start_date"].ToString().Length > 0 ? Convert.ToDateTime(rec_lealease["rent_start_date"]) : DateTime.MinValue;
                     if (rec_lealease["sch_date_from"].ToString().Length > 0)
                     {
                         DateTime fromdate = Convert.ToDateTime(rec_lealease["sch_date_from"]);
