@@ -34,6 +34,7 @@ namespace RaldaFen
             // supplies a real date.
             DateTime date_from = DateTime.MinValue;
             DateTime date_to = DateTime.MaxValue;
+            bool date_to_open = false;
 
             DataTable dtr = HelpClasses.GetDataTable(sqlproov);
             string szProovCode = "";
@@ -84,9 +85,13 @@ namespace RaldaFen
                             date_from = dt_rent_start;
                         }
                     }
+                    if (dt_rent_end.Date == DateTime.MaxValue.Date)
+                    {
+                        date_to_open = true;
+                    }
                     if (dt_rent_end.Date != DateTime.MaxValue.Date)
                     {
-                        if (date_to.Date == DateTime.MaxValue.Date)
+                        if (date_to.Date == DateTime.MaxValue.Date && !date_to_open)
                         {
                             date_to = dt_rent_end;
                         }
@@ -103,13 +108,13 @@ namespace RaldaFen
                         date_to = dt_rent_end;
                     }
 
-                    // Once "O" is set it is never changed; the check uses the merged span so far,
-                    // not just this row.
+                    // Once "O" is set it is never changed; the check uses this row's own period,
+                    // not the merged span.
                     if (szProovCode != "O")
                     {
-                        if (date_from.Date <= DateTime.Now.Date)
+                        if (dt_rent_start.Date <= DateTime.Now.Date)
                         {
-                            if (date_to.Date >= DateTime.Now.Date)
+                            if (dt_rent_end.Date >= DateTime.Now.Date)
                             {
                                 szProovCode = "O";
                                 continue;
@@ -117,7 +122,7 @@ namespace RaldaFen
                         }
                         // A span starting today is already caught as occupied above, so "R" is set
                         // here only for spans that start later.
-                        if (date_from.Date >= DateTime.Now.Date)
+                        if (dt_rent_start.Date >= DateTime.Now.Date)
                         {
                             szProovCode = "R"; // rezervovana
                         }
