@@ -27,6 +27,24 @@ namespace NorbeVo
 		{
 		}
 
+		[System.Runtime.Serialization.OnDeserialized]
+		private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+		{
+			i_isyid = RootKonto == null ? 0 : MaxId(RootKonto) + 1;
+		}
+
+		private static int MaxId(IFCKonto konto)
+		{
+			int max = konto.KontoID;
+			if (konto.Posts != null)
+				foreach (IFCPost post in konto.Posts)
+					if (post != null && post.PostID > max) max = post.PostID;
+			if (konto.Children != null)
+				foreach (IFCKonto sub in konto.Children)
+					if (sub != null) max = Math.Max(max, MaxId(sub));
+			return max;
+		}
+
 		public void ClearData()
 		{
 			i_isyid = 0;
