@@ -60,7 +60,7 @@ namespace ZenriVel.DatabaseHandlers
                     cachedDataTableLeaseLog.Clear();
                 }
                 HelpClasses.GetDataForTable(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref cachedDataTableLeaseLog, "select * from " + table + " " + (!string.IsNullOrEmpty(where) ? where : ""));
-                if (where != null)
+                if (where != null || string.IsNullOrEmpty(lealease_id))
                     dataRows = cachedDataTableLeaseLog.Select();
                 else
                     dataRows = cachedDataTableLeaseLog.Select("inv_type = '" + inv_type + "' and lealease_id = " + lealease_id);
