@@ -18,6 +18,11 @@ namespace ZenriVel.DatabaseHandlers
     {
         private static DataTable cachedDataTableLeaseCust;
 
+        public static void ClearCache()
+        {
+            cachedDataTableLeaseCust = null;
+        }
+
         /// <summary>
         /// Returns null when no customer matches; the inner join leaves out links whose ecorep row
         /// is missing.

@@ -23,22 +23,18 @@ namespace ZenriVel.DatabaseHandlers
         private static DataTable invvatCodes;
 
         #region Public Methods
-        /// <summary>
-        /// Every table is cleared unconditionally, so this throws if either cache has not been
-        /// populated yet; call it only after PopulateCacheTableLeaseContract and
-        /// PopulateCacheTableLeaseContractLog.
-        /// </summary>
         public static void ClearCache()
         {
-            cachedDataTableLeaseContract.Clear();
-            cachedDataTableLeaseContract.Dispose();
+            cachedDataTableLeaseContract?.Clear();
+            cachedDataTableLeaseContract?.Dispose();
             cachedDataTableLeaseContract = null;
-            cachedDataTableLeaseContractLog.Clear();
-            cachedDataTableLeaseContractLog.Dispose();
+            cachedDataTableLeaseContractLog?.Clear();
+            cachedDataTableLeaseContractLog?.Dispose();
             cachedDataTableLeaseContractLog = null;
             LeasePropertyObjectHandler.ClearCache();
             LeaseAdditionalCostHandler.ClearCache();
             LeaseDeductionHandler.ClearCache();
+            LeaseContractCustomerHandler.ClearCache();
         }
 
         public static string GetInvVatText(string invvatCode)
