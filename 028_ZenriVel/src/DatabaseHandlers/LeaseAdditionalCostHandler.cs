@@ -20,22 +20,18 @@ namespace ZenriVel.DatabaseHandlers
         private static DataTable cachedDataTableLeaseAddLog;
         private static DataTable cachedDataTableExpiredLeaseAddLog;
 
-        /// <summary>
-        /// Every cache must be populated before this is called, since each table is cleared and
-        /// disposed without a null check.
-        /// </summary>
         public static void ClearCache()
         {
-            cachedDataTableLeaseAdd.Clear();
-            cachedDataTableLeaseAdd.Dispose();
+            cachedDataTableLeaseAdd?.Clear();
+            cachedDataTableLeaseAdd?.Dispose();
             cachedDataTableLeaseAdd = null;
 
-            cachedDataTableLeaseAddLog.Clear();
-            cachedDataTableLeaseAddLog.Dispose();
+            cachedDataTableLeaseAddLog?.Clear();
+            cachedDataTableLeaseAddLog?.Dispose();
             cachedDataTableLeaseAddLog = null;
 
-            cachedDataTableExpiredLeaseAddLog.Clear();
-            cachedDataTableExpiredLeaseAddLog.Dispose();
+            cachedDataTableExpiredLeaseAddLog?.Clear();
+            cachedDataTableExpiredLeaseAddLog?.Dispose();
             cachedDataTableExpiredLeaseAddLog = null;
         }
 

@@ -20,20 +20,16 @@ namespace ZenriVel.DatabaseHandlers
         private static DataTable cachedDataTableLeaseSubLog;
         private static DataTable cachedDataTableExpiredLeaseSubLog;
 
-        /// <summary>
-        /// Throws if any of the three caches has not been populated; all three must be filled
-        /// before clearing.
-        /// </summary>
         public static void ClearCache()
         {
-            cachedDataTableLeaseSub.Clear();
-            cachedDataTableLeaseSub.Dispose();
+            cachedDataTableLeaseSub?.Clear();
+            cachedDataTableLeaseSub?.Dispose();
             cachedDataTableLeaseSub = null;
-            cachedDataTableLeaseSubLog.Clear();
-            cachedDataTableLeaseSubLog.Dispose();
+            cachedDataTableLeaseSubLog?.Clear();
+            cachedDataTableLeaseSubLog?.Dispose();
             cachedDataTableLeaseSubLog = null;
-            cachedDataTableExpiredLeaseSubLog.Clear();
-            cachedDataTableExpiredLeaseSubLog.Dispose();
+            cachedDataTableExpiredLeaseSubLog?.Clear();
+            cachedDataTableExpiredLeaseSubLog?.Dispose();
             cachedDataTableExpiredLeaseSubLog = null;
 
         }

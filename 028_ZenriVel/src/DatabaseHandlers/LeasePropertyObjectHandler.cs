@@ -27,9 +27,9 @@ namespace ZenriVel.DatabaseHandlers
         {
             // Each table is cleared, disposed and set to null, so the Fetch methods fall back to
             // querying the database until the caches are filled again.
-            cachedDataTableLeasePro.Clear(); cachedDataTableLeasePro.Dispose(); cachedDataTableLeasePro = null;
-            cachedDataTableLeaseProLog.Clear(); cachedDataTableLeaseProLog.Dispose(); cachedDataTableLeaseProLog = null;
-            cachedDataTableExpiredLeaseProLog.Clear(); cachedDataTableExpiredLeaseProLog.Dispose(); cachedDataTableExpiredLeaseProLog = null;
+            if (cachedDataTableLeasePro != null) { cachedDataTableLeasePro.Clear(); cachedDataTableLeasePro.Dispose(); cachedDataTableLeasePro = null; }
+            if (cachedDataTableLeaseProLog != null) { cachedDataTableLeaseProLog.Clear(); cachedDataTableLeaseProLog.Dispose(); cachedDataTableLeaseProLog = null; }
+            if (cachedDataTableExpiredLeaseProLog != null) { cachedDataTableExpiredLeaseProLog.Clear(); cachedDataTableExpiredLeaseProLog.Dispose(); cachedDataTableExpiredLeaseProLog = null; }
         }
 
         public static decimal? GetDBDouble(string sql)
