@@ -31,9 +31,10 @@ namespace ZenriVel.DatabaseHandlers
 
                 if (ms != null)
                 {
-                    // A Bitmap needs its stream open for as long as the image lives, so closing it
-                    // here may break later use of the image.
-                    image = new Bitmap(ms);
+                    // A Bitmap needs its stream open for as long as the image lives, so the image
+                    // is copied before the stream is closed.
+                    using (Bitmap tmp = new Bitmap(ms))
+                        image = new Bitmap(tmp);
                     ms.Close();
                 }
             }
