@@ -89,7 +89,7 @@ namespace ZenriVel.Model.Contracts
             {
                 // In compact mode only the first character of the table name is kept, for example
                 // "Leieobjekt" becomes "L".
-                if (CompactReport)
+                if (CompactReport && !string.IsNullOrEmpty(_TableContainingChanges))
                     return _TableContainingChanges.Substring(0, 1);
                 else
                     return _TableContainingChanges;
