@@ -102,6 +102,8 @@ namespace ZenriVel.Model.Contracts
             set
             {
                 _CostCategory = value;
+                if (value == null)
+                    return;
                 LeaAddType leaAddType = LeaAddType.GetLeaAddTypeForCode(value.Value);
                 CostServiceDerivedFromCostCategory = leaAddType.CostService;
                 CostCenterDerivedFromCostCategory = leaAddType.CostCenter;
@@ -296,7 +298,7 @@ namespace ZenriVel.Model.Contracts
                 // Worked example: 15 March to 30 June gives 3 × 30 − 14 + 30 = 106 days. With a
                 // yearly price of 36000 this is 36000 × 106 / 360 = 10600.
                 decimal NoOfDaysForInvoicing =
-                    ((theToDate.Month - theFromDate.Month) * 30) - fromDateDiff + toDateDiff;
+                    ((((theToDate.Year - theFromDate.Year) * 12) + theToDate.Month - theFromDate.Month) * 30) - fromDateDiff + toDateDiff;
                 decimal? priceForPeriod = customerShare * costpryear;
                 CostForPeriod = priceForPeriod
                     * (NoOfDaysForInvoicing / new decimal(360.0));
