@@ -98,9 +98,8 @@ namespace ZenriVel.Model.Contracts
                     {
                         if (item.TimeOfChange.Value.Date <= Convert.ToDateTime(toDate).Date)
                         {
-                            // Each row takes its contract fields from currentContract, so rows
-                            // collected earlier for other contracts are labelled with this
-                            // contract's data.
+                            // Each row takes its contract fields from currentContract, so
+                            // ChangedItems must hold only this contract's changes.
                             ChangedItemsForReport.Add(ConvertChangedItemToReportItem(item, currentContract));
                         }
                     }
@@ -254,6 +253,8 @@ namespace ZenriVel.Model.Contracts
 
                     if (checkContract)
                     {
+                        var previousItems = ChangedItems;
+                        ChangedItems = new List<ChangedLeaseContractItem>();
                         // Log changes on the contract
                         GetLeaseChanges(currentContract.Lealease_id);
                         // Log changes on the properties belonging to the contract
@@ -265,6 +266,8 @@ namespace ZenriVel.Model.Contracts
 
                         // Check changed items against the criterias
                         CheckChangedItemsAgainstCriterias(currentContract, fromDate, toDate);
+                        previousItems.AddRange(ChangedItems);
+                        ChangedItems = previousItems;
                     }
                 }
             }
