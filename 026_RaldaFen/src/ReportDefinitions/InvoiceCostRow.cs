@@ -241,7 +241,7 @@ namespace RaldaFen.ReportDefinitions
                               {"ProGroundCode","proground_code"},
                               {"ProLandCode","proland_code"},
                               {"LeaseDetType","leasedet_type"},
-                              {"LeaseDetID","leasedet_id"},
+                              {"LeaseDetId","leasedet_id"},
                               {"CostPrYear","cost_year"},
                               {"CostPrMonth","cost_month"},
                               {"CostPrUnit","cost_unit"},

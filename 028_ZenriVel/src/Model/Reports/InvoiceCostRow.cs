@@ -409,7 +409,7 @@ namespace ZenriVel.Model.Reports
                 { "ProGroundCode", "proground_code" },
                 { "ProLandCode", "proland_code" },
                 { "LeaseDetType", "leasedet_type" },
-                { "LeaseDetID", "leasedet_id" },
+                { "LeaseDetId", "leasedet_id" },
                 { "CostPrYear", "cost_year" },
                 { "CostPrMonth", "cost_month" },
                 { "CostPrUnit", "cost_unit" },
