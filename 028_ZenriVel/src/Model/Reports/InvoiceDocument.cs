@@ -47,7 +47,7 @@ namespace ZenriVel.Model.Reports
             {
                 // The period lies within one calendar year in month order. The document's month
                 // must fall in the range, and its year must equal the start year.
-                if (CurrentInvoice.InvoiceDateFrom.Month < CurrentInvoice.InvoiceDateTo.Month)
+                if (CurrentInvoice.InvoiceDateFrom.Month < CurrentInvoice.InvoiceDateTo.Month || (CurrentInvoice.InvoiceDateFrom.Month == CurrentInvoice.InvoiceDateTo.Month && CurrentInvoice.InvoiceDateFrom.Year == CurrentInvoice.InvoiceDateTo.Year))
                 {
                     if (CurrentInvoice.InvoiceDateFrom.Month <= MonthFromDocument && CurrentInvoice.InvoiceDateTo.Month >= MonthFromDocument && CurrentInvoice.InvoiceDateFrom.Year == YearFromDocument)
                     {
