@@ -13,6 +13,7 @@ namespace ZenriVel.Reports
 {
     public partial class ChangeLogListReport : DevExpress.XtraEditors.XtraForm
     {
+        private bool layoutReset = false;
         /// <summary>
         /// Binds the given list directly as the grid's data source, then applies any saved layout
         /// on top of the grid's default columns.
@@ -33,11 +34,12 @@ namespace ZenriVel.Reports
 
         /// <summary>
         /// Saving on close means the layout is written every time the form closes, whether or not
-        /// the user changed it.
+        /// the user changed it, unless the saved layout was reset while the form was open.
         /// </summary>
         private void ChangeLogListReport_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
-            SaveGridLayout();
+            if (!layoutReset)
+                SaveGridLayout();
         }
 
         /// <summary>
@@ -228,9 +230,10 @@ namespace ZenriVel.Reports
 
         private void simpleButton1_Click(object sender, EventArgs e)
         {
-            // There is no brukerid filter, so this removes the saved change-log layout for every
-            // user. The grid on screen keeps its current layout until it is reopened.
-            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_ChangeLog'");
+            // This removes the saved change-log layout for the current user only. The grid on
+            // screen keeps its current layout until it is reopened.
+            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_ChangeLog' and brukerid = '" + SqlText(cStartData.JTUser) + "'");
+            layoutReset = true;
             gridControl1.RefreshDataSource();
         }
 
