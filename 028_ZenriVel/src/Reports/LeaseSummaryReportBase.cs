@@ -213,6 +213,10 @@ namespace ZenriVel.Reports
             {
                 str2 = str2 + " and tabellprefiks.ecocost_code = '" + EscapeSql(this.CostCenter) + "'";
             }
+            if (!string.IsNullOrEmpty(this.CostOrg))
+            {
+                str3 = str3 + " and leaaddtype.ecoorg_code = '" + EscapeSql(this.CostOrg) + "'";
+            }
             if (!string.IsNullOrEmpty(this.ProjectCode))
             {
                 str2 = str2 + " and tabellprefiks.prosj_ref = '" + EscapeSql(this.ProjectCode) + "'";
