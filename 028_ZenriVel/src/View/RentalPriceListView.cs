@@ -177,7 +177,7 @@ namespace ZenriVel.View
 
         private void gridView1_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e)
         {
-            PriceList focusedObject = (PriceList)((GridView)priceListGridControl.MainView).GetFocusedRow();
+            PriceList focusedObject = (PriceList)((GridView)priceListGridControl.MainView).GetRow(e.RowHandle);
             RepositoryItemLookUpEdit repItem = null;
             //Create unique key with columnname + priceListId
             if (repositoryItems.ContainsKey(e.Column.Name + "##" + focusedObject.PriceListId.ToString()))
@@ -199,7 +199,7 @@ namespace ZenriVel.View
                 if (!String.IsNullOrEmpty(focusedObject.AreaCode))
                 {
                     repItem.DataSource = ProBldLookUp.AllProBldCodes.Where(p =>
-                    p.ProCode == focusedObject.AreaCode);
+                    p.ProCode == focusedObject.AreaCode).ToList();
                 }
                 else
                 {
@@ -218,7 +218,7 @@ namespace ZenriVel.View
                 if (!String.IsNullOrEmpty(focusedObject.BuildingCode))
                 {
                     repItem.DataSource = ProBldFLoorLookUp.AllProBldFloorCodes.Where(p =>
-                    p.ProBldCode == focusedObject.BuildingCode);
+                    p.ProBldCode == focusedObject.BuildingCode).ToList();
                 }
                 else
                 {
@@ -237,7 +237,7 @@ namespace ZenriVel.View
                 if (!String.IsNullOrEmpty(focusedObject.BuildingCode))
                 {
                     repItem.DataSource = ProBldFlatLookUp.AllProBldFlatCodes.Where(p =>
-                    p.ProBldCode == focusedObject.BuildingCode);
+                    p.ProBldCode == focusedObject.BuildingCode).ToList();
                 }
                 else
                 {
@@ -256,17 +256,17 @@ namespace ZenriVel.View
                 if (!String.IsNullOrEmpty(focusedObject.BuildingCode) && !String.IsNullOrEmpty(focusedObject.FloorCode) && !String.IsNullOrEmpty(focusedObject.FlatCode))
                 {
                     repItem.DataSource = ProBldRoomLookUp.AllProBldRoomCodes.Where(p =>
-                    p.ProBldCode == focusedObject.BuildingCode && p.ProBldFloorCode == focusedObject.FloorCode && p.ProBldFlatCode == focusedObject.FlatCode);
+                    p.ProBldCode == focusedObject.BuildingCode && p.ProBldFloorCode == focusedObject.FloorCode && p.ProBldFlatCode == focusedObject.FlatCode).ToList();
                 }
                 else if (!String.IsNullOrEmpty(focusedObject.BuildingCode) && !String.IsNullOrEmpty(focusedObject.FloorCode))
                 {
                     repItem.DataSource = ProBldRoomLookUp.AllProBldRoomCodes.Where(p =>
-                   p.ProBldCode == focusedObject.BuildingCode && p.ProBldFloorCode == focusedObject.FloorCode);
+                   p.ProBldCode == focusedObject.BuildingCode && p.ProBldFloorCode == focusedObject.FloorCode).ToList();
                 }
                 else if (!String.IsNullOrEmpty(focusedObject.BuildingCode)) 
                 {
                     repItem.DataSource = ProBldRoomLookUp.AllProBldRoomCodes.Where(p =>
-                    p.ProBldCode == focusedObject.BuildingCode);
+                    p.ProBldCode == focusedObject.BuildingCode).ToList();
                 }
                 else
                 {
