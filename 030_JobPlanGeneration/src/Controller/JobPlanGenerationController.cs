@@ -111,6 +111,8 @@ namespace JobPlanGeneration.Controller
             {
                 DatabaseHelp.DatabaseType = conn.ProviderType;
                 DatabaseHelp.DBProvider = conn.Provider;
+                if (DatabaseHelp.CheckUpdatePriv("JOBORDRE") || DatabaseHelp.CheckUpdatePriv("JOBSPES"))
+                {
                     if (DatabaseHelp.GenJobPlanFrom(conn) == "Code")
                     {
                         using (JobPlanGeneration.Model.Generation gen = new JobPlanGeneration.Model.Generation(conn))
@@ -133,6 +135,11 @@ namespace JobPlanGeneration.Controller
                         if (sMessage.IndexOf("SUCESS") == -1)
                             throw new DatabaseException(sMessage);
                     }
+                }
+                else
+                {
+                    sMessage = "Du mangler rettigheter til å utføre denne operasjonen";
+                }
             }
             catch (DatabaseException dbex)
             {
