@@ -130,6 +130,7 @@ namespace JobPlanGeneration.Model
                                    (uts_navn[z] != null ? " - " + uts_navn[z] : "");
                     s_cp = (s_cp.Length > 0 ? s_cp + "." : "") + uts_kode[z];
                }
+               codepath = s_cp;
                if (s_equipmentpathname.Length > 0)
                {
                     s_pathname = (s_pathname.Length > 0 ? s_pathname + " - " : "") + s_equipmentpathname;
