@@ -191,7 +191,7 @@ namespace JobPlanGeneration.Utilities
 				else if (s_format.ToUpper() == "''YYYY''")
 					return "convert(varchar," + "datepart(year," + s_field + "))";
 				else if (s_format.ToUpper() == "'MM'")
-					return "convert(varchar," + "datepart(month," + s_field + "))";
+					return "right('0'+" + "convert(varchar(2),datepart(month," + s_field + ")),2)";
 				else if (s_format.ToUpper() == "'DD.MM.YYYY HH24:MI:SS'")
 					return "convert(varchar(10), " + s_field + ", 104) + ' ' + " + "convert(varchar(8), " + s_field + ", 108)";
 				else if (s_format.ToUpper() == "''DD.MM.YYYY - HH24.MI.SS''")
@@ -207,7 +207,7 @@ namespace JobPlanGeneration.Utilities
 				else if (s_format.ToUpper() == "''YYYY.MM.DD''")
 					return "convert(varchar," + "datepart(year," + s_field + "))" + " + ''.'' + " +
 						"right(''0''+" + "convert(varchar(2),datepart(month," + s_field + ")),2)" + " + ''.'' + " + 
-						"convert(varchar," + "datepart(day," + s_field + "))";
+						"right(''0''+" + "convert(varchar(2),datepart(day," + s_field + ")),2)";
 				else if (s_format.ToUpper() == "''DD.MM.YYYY''")
 					return "convert(varchar(10), " + s_field + ", 104)";
 				else if (s_format.ToUpper() == "'MM.YYYY'")
@@ -228,11 +228,7 @@ namespace JobPlanGeneration.Utilities
 					return "convert(varchar," + "datediff(dd, 0, " + s_field + ") + 2415021" + ")";
 				else if (s_format == "Integer") 
 				{
-					string retv = "convert(varchar, " + s_field + ")";
-					if (retv.IndexOf(".") > 0)
-						retv = retv.Substring(0, retv.IndexOf("."));
-					if (retv.IndexOf(",") > 0)
-						retv = retv.Substring(0, retv.IndexOf(","));
+					string retv = "convert(varchar, convert(bigint, " + s_field + "))";
 					return retv;
 				}
 				else
@@ -509,7 +505,7 @@ namespace JobPlanGeneration.Utilities
 /// </summary>
 		static public DataTable CreateDataTable(DatabaseHandler conn, string tablename, string table_dbname)
 		{
-			return DatabaseHelp.CreateDataTable(conn, table_dbname, table_dbname, false);
+			return DatabaseHelp.CreateDataTable(conn, tablename, table_dbname, false);
 		}
 		static public DataTable CreateDataTable(DatabaseHandler conn, string tablename, string table_dbname, bool usedecimaldatatype)
 		{
