@@ -828,7 +828,18 @@ namespace JTCharts
                     d_axeMax = 0;
                     d_axeMin = 0;
 
-                    s_message = activeconn.GetText("select max(y_axe) from chartdata", ref s_max);
+                    string s_ywhere = string.Empty;
+
+                    if (b_setvisualsekY)
+                    {
+                        for (int i = 0; i < this.Series.Count; i++)
+                        {
+                            if ((((XYDiagramSeriesViewBase)this.Series[i].View).AxisY is SecondaryAxisY) && (this.Series[i].Points.Count > 0))
+                                s_ywhere = s_ywhere + " and curvename <> '" + SqlText(this.Series[i].LegendText) + "'";
+                        }
+                    }
+
+                    s_message = activeconn.GetText("select max(y_axe) from chartdata where 1 = 1" + s_ywhere, ref s_max);
 
                     if (s_message != "OK")
                     {
@@ -852,7 +863,7 @@ namespace JTCharts
 
                     d_max = Convert.ToDouble(s_max);
 
-                    s_message = activeconn.GetText("select min(y_axe) from chartdata", ref s_max);
+                    s_message = activeconn.GetText("select min(y_axe) from chartdata where 1 = 1" + s_ywhere, ref s_max);
 
                     if (s_message != "OK")
                     {
@@ -1106,9 +1117,8 @@ namespace JTCharts
                         // The window start takes its year from the last reading but its month and
                         // day from today. Example: last reading 14.03.2020, DefaultLastYears 5,
                         // today 02.06 gives a window of 02.06.2015 to 14.03.2020. On 29 February
-                        // with a non-leap start year the constructor throws, and that text becomes
-                        // the return value.
-                        DateTime fromDate = new DateTime(fromyear, DateTime.Today.Month, DateTime.Today.Day);
+                        // a non-leap start year gets 28 February.
+                        DateTime fromDate = DateTime.Today.AddYears(fromyear - DateTime.Today.Year);
 
                         if (b_setvisualXTrendDate)
                         {
@@ -1250,6 +1260,12 @@ namespace JTCharts
 
                 if (diagram != null)
                 {
+                    for (int i = diagram.AxisY.ConstantLines.Count - 1; i >= 0; i--)
+                    {
+                        if (diagram.AxisY.ConstantLines[i].Name == s_constantname)
+                            diagram.AxisY.ConstantLines.RemoveAt(i);
+                    }
+
                     DevExpress.XtraCharts.ConstantLine myConstantLine = new DevExpress.XtraCharts.ConstantLine(s_constantname);
                     diagram.AxisY.ConstantLines.Add(myConstantLine);
                     // The line value is the normalized text that parsed, not dval.
@@ -1339,6 +1355,12 @@ namespace JTCharts
             int l_stringsize = 0;
             int sub = 1;
 
+            for (int i = this.AnnotationRepository.Count - 1; i >= 0; i--)
+            {
+                if (this.AnnotationRepository[i].Name == "Legend")
+                    this.AnnotationRepository.RemoveAt(i);
+            }
+
             for (int i = 0; i < this.Series.Count; i++)
             {
                 // For VMOL and SMOV, every series is forced into the legend before measuring. The
@@ -1375,6 +1397,9 @@ namespace JTCharts
             // VMOL and SMOV), at least 5 characters, and 17 px per row. Example: 4 entries,
             // longest 8 characters gives 72 x 68. Above 11 entries, the height is capped at 12
             // rows and the width doubled to make room for a second column.
+            if (c_cnt == 0)
+                return;
+
             int width = c_sizario * c_maxYearStringSize;
             int height = c_width;
             if (c_cnt > 11)
@@ -1515,7 +1540,7 @@ namespace JTCharts
                             b_setvisualsekY = true;
                         }
 
-                        if ((s_charttype == "LOGN") || (s_charttype == "VOGL") || (s_charttype == "VOGP"))
+                        if ((s_charttype == "LOGN") || (s_charttype == "VOGL"))
                         {
                             s_message = SetPrimaryAxesName(true, true, true, s_prim_axe_name, "", s_sec_axe_name);
                         }
