@@ -205,14 +205,13 @@ namespace JTDBConn
                 conn = new cJTDBConnection(jtdb, s_providertype, s_provider);
                 if (conn.DBStatus() != "OK")
                 {
-                    // These locals shadow the fields, so DBJTUser and DBPass remain unset after
-                    // the fallback login.
-                    string s_user = appsettings.DefaultUser;
-                    string s_pwd = appsettings.DefaultPwd;
+                    // The fields keep the fallback login, so DBJTUser and DBPass give it back.
+                    s_user = appsettings.DefaultUser;
+                    s_pass = appsettings.DefaultPwd;
                     conn = null;
                     // If this fallback also fails, the instance still keeps this connection.
                     // Callers find out through DBStatus.
-                    conn = new cJTDBConnection(s_user, jtdb, s_pwd, s_providertype, s_provider);
+                    conn = new cJTDBConnection(s_user, jtdb, s_pass, s_providertype, s_provider);
                 }
                 else
                 { // OS user
@@ -565,7 +564,7 @@ namespace JTDBConn
             if (s_providertype == "WebService")
             {
                 ws.CookieContainer = jtcookie;
-                return ws.ExecuteInsertSQL(ref i_rows_affected);
+                return ws.ExecuteNonQuerySQL(ref i_rows_affected);
             }
             else
             {
@@ -578,7 +577,7 @@ namespace JTDBConn
             if (s_providertype == "WebService")
             {
                 ws.CookieContainer = jtcookie;
-                return ws.ExecuteInsertSQL(ref i_rows_affected);
+                return ws.ExecuteStoredProcedureSQL(ref i_rows_affected);
             }
             else
             {
@@ -702,7 +701,12 @@ namespace JTDBConn
                 ws.CookieContainer = jtcookie;
                 if (ds != null)
                 {
-                    return ws.GetDataTable(ref ds, dt.TableName, sSQL);
+                    string s = ws.GetDataTable(ref ds, dt.TableName, sSQL);
+                    if (ds != null && ds.Tables.Contains(dt.TableName))
+                    {
+                        dt = ds.Tables[dt.TableName];
+                    }
+                    return s;
                 }
                 else
                 {
@@ -840,14 +844,19 @@ namespace JTDBConn
             // wsclient
             if (s_providertype == "WebService")
             {
-                // Returns "OK" unless an exception occurs, in which case the exception message is
-                // returned. The file is created or truncated before any bytes are written.
+                // Returns "OK" unless the service reports another status or an exception occurs, in
+                // which case that status or the exception message is returned. The file is created
+                // or truncated before any bytes are written.
                 string s = "OK";
                 try
                 {
                     byte[] s_bytes = null;
                     ws.CookieContainer = jtcookie;
                     string s_ = ws.ReadBlob(sSQL, ref s_bytes);
+                    if (s_ != "OK")
+                    {
+                        return s_;
+                    }
                     MemoryStream s_ms = new MemoryStream(s_bytes);
                     using (Stream fstream = File.Open(s_path, FileMode.Create, FileAccess.Write))
                     {
@@ -918,7 +927,7 @@ namespace JTDBConn
                 ws.CookieContainer = jtcookie;
                 ws.Dispose();
             }
-            else
+            else if (conn != null)
             {
                 conn.Dispose();
             }

@@ -145,6 +145,22 @@ namespace JTDBConn.cDBWebService
         }
 
         [SoapDocumentMethod]
+        public string ExecuteNonQuerySQL(ref int i_rows_affected)
+        {
+            object[] results = Invoke("ExecuteNonQuerySQL", new object[] { i_rows_affected });
+            i_rows_affected = (int)results[1];
+            return (string)results[0];
+        }
+
+        [SoapDocumentMethod]
+        public string ExecuteStoredProcedureSQL(ref int i_rows_affected)
+        {
+            object[] results = Invoke("ExecuteStoredProcedureSQL", new object[] { i_rows_affected });
+            i_rows_affected = (int)results[1];
+            return (string)results[0];
+        }
+
+        [SoapDocumentMethod]
         public string ExecuteUpdateSQL(ref int i_rows_affected)
         {
             object[] results = Invoke("ExecuteUpdateSQL", new object[] { i_rows_affected });
