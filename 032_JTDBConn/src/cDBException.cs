@@ -155,12 +155,12 @@ namespace JTDBConn
 			}
 			else
 			{
-				// Otherwise the message is tried as a resource key, and the original text is kept
+				// Otherwise the message is tried as a resource key, and the text found above is kept
 				// when no resource matches.
-				s_jtmessage = GetDBMessage(s_jtmessage);
-				if(s_jtmessage == null)
+				string s_keymessage = GetDBMessage(s_orgmessage);
+				if(s_keymessage != null)
 				{
-					s_jtmessage = s_orgmessage;
+					s_jtmessage = s_keymessage;
 				}
 			}
 

@@ -155,6 +155,7 @@ namespace TordaBex.Tests
         {
             Assert.Equal("Fant ikke dataene.", new cDBException("DBE_DATANOTFOUND").JTMessage);
             Assert.Equal("Bildet ble ikke lagret. - Image ID = 0", new cDBException("Image ID = 0", "DBE_SAVEIMAGE").JTMessage);
+            Assert.Equal("Posten finnes fra før (primærnøkkel PK_T).", new cDBException("ORA-00001: unique constraint (JT.PK_T) violated").JTMessage);
         }
 
         [Theory]
