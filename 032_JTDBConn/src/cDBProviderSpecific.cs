@@ -171,11 +171,11 @@ namespace JTDBConn
 					conn=conn1;
 					if(jtdb!="")
 					{
-						 conn.ConnectionString="Data Source="+jtdb+";OSAuthent=1;MultipleActiveResultSets=True";
+						 conn.ConnectionString="Data Source="+jtdb+";Integrated Security=yes";
 					}
 					else
 					{
-						 conn.ConnectionString="OSAuthent=1";
+						 conn.ConnectionString="Integrated Security=yes";
 					}
 				}
 				// Only the first connection created sets the shared active connection string;
@@ -400,7 +400,7 @@ namespace JTDBConn
 			else if(s_type=="number") typ=OracleType.Number;
 			else if(s_type=="double") typ=OracleType.Double;
 			else if(s_type=="date") typ=OracleType.DateTime;
-			else if(s_type=="bigint") typ=OracleType.Int32;
+			else if(s_type=="bigint") typ=OracleType.Number;
 			else if(s_type=="blob") typ=OracleType.Blob;
 			else typ=OracleType.VarChar;
 			return typ;
