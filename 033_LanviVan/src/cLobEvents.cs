@@ -640,8 +640,8 @@ namespace LanviVan
 
                     conn.NewUpdateCommand(s_cmd);
 
-                    conn.NewParameterValue("Update", ImageFieldName(conn), "int", 20, i_id);
                     conn.NewParameterValue("Update", "data", "blob", b_file.Length, b_file);
+                    conn.NewParameterValue("Update", ImageFieldName(conn), "int", 20, i_id);
 
                     s_res = conn.ExecuteUpdateSQL(ref i_res);
 
@@ -1242,8 +1242,10 @@ namespace LanviVan
 
                 if (ms != null)
                 {
-                    // The stream is closed after the Bitmap is built from it.
-                    Bitmap imgbmp = new Bitmap(ms);
+                    // The stream is closed after a copy of the Bitmap built from it is made.
+                    Bitmap imgbmp;
+                    using (Bitmap bmpstream = new Bitmap(ms))
+                        imgbmp = new Bitmap(bmpstream);
                     img = imgbmp;
 
                     ms.Close();
@@ -1264,8 +1266,9 @@ namespace LanviVan
         }
 
         /// <summary>
-        /// Draws the thumbnail on a white 100x75 canvas. The longer side is scaled to 100 and drawn
-        /// from the top-left corner. A 640x480 image becomes 100x75: 480 / (640 / 100) = 75.
+        /// Draws the thumbnail on a white 100x75 canvas. A wider image is scaled to width 100, any
+        /// other to height 75, and drawn from the top-left corner. A 640x480 image becomes 100x75:
+        /// 480 / (640 / 100) = 75.
         /// </summary>
         public static Image GetTHBImagePadded(cDBConn conn, bool b_savetodb, bool b_savetofiledest, string s_id)
         {
@@ -1286,7 +1289,6 @@ namespace LanviVan
                 if (ms != null)
                 {
                     img = Image.FromStream(ms);
-                    ms.Close();
 
                     Bitmap b = new Bitmap(100, 75, img.PixelFormat);
                     Graphics g = Graphics.FromImage(b);
@@ -1309,10 +1311,10 @@ namespace LanviVan
                     }
                     else
                     {
-                        b1 = 100;
+                        b1 = 75;
                         d = img.Width / (img.Height / b1);
 
-                        y = 100;
+                        y = 75;
                         x = Convert.ToInt32(d);
                     }
 
@@ -1321,6 +1323,7 @@ namespace LanviVan
 
                     // The source image is freed, and the caller owns the returned bitmap.
                     img.Dispose();
+                    ms.Close();
                     img = b;
                 }
             }
