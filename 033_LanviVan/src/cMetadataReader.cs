@@ -313,13 +313,14 @@ namespace LanviVan
                 // This means the output is only right when the denominator is 10.
                 string val1 = BitConverter.ToInt16(size.Value, 0).ToString();
                 // A three-digit numerator is cut to two digits, for example 110 becomes "11".
+                bool cut = val1.Length == 3;
                 if (val1.Length == 3)
                     val1 = val1.Substring(0, 2);
 
                 // Other values get a decimal point before their last digit, for example 28 becomes
-                // "2.8". The values 22 and 32, and anything starting with 1, are left alone, so 14
-                // stays "14" rather than "1.4".
-                if (val1 != "22" && val1 != "32" && !val1.StartsWith("1"))
+                // "2.8". The values 22 and 32, and any value cut from three digits, are left alone,
+                // so 110 stays "11" rather than "1.1".
+                if (val1 != "22" && val1 != "32" && !cut)
                     val1 = val1.Substring(0, val1.Length - 1) + "." + val1.Substring(val1.Length - 1, 1);
 
 
@@ -488,10 +489,9 @@ namespace LanviVan
             try
             {
                 size = image.GetPropertyItem(0x9204);
-                // Divides the numerator by 2 and ignores the denominator, so the result is only
-                // correct for half-step values. For example, a numerator of -1 gives "-0.5" and 2
+                // Divides the numerator by the denominator. For example, -1/2 gives "-0.5" and 2/2
                 // gives "+1". The decimal separator follows the current culture.
-                float width = BitConverter.ToInt16(size.Value, 0) / 2f;
+                float width = BitConverter.ToInt16(size.Value, 0) / (float)BitConverter.ToInt32(size.Value, 4);
                 string outwidth = width.ToString();
                 // A "+" is added so that zero and positive biases look like "+0" and "+1".
                 if (!outwidth.StartsWith("-"))
@@ -595,7 +595,7 @@ namespace LanviVan
             try
             {
                 size = image.GetPropertyItem(0x920A);
-                string width = BitConverter.ToInt16(size.Value, 0).ToString();
+                string width = (BitConverter.ToUInt32(size.Value, 0) / (double)BitConverter.ToUInt32(size.Value, 4)).ToString();
                 result = width;
             }
             catch (Exception)
