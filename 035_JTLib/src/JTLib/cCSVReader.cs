@@ -67,7 +67,7 @@ namespace JTLib
 		{ }
 
 		public cCSVReader(string filename, Encoding enc)
-			: this(new FileStream(filename, FileMode.Open), enc)
+			: this(new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), enc)
 		{ }
 
 		/// <summary>Reads one record from the input sequence and parses it.</summary>
