@@ -233,7 +233,7 @@ namespace FDVLib
             set { sdspsql = value; }
         }
         /// <summary>
-        /// Read-only. The tokens YEAR and PERIOD are replaced by fixed strings; every other stored
+        /// Read-only. The token YEAR is replaced by the current year and PERIOD by a fixed string; every other stored
         /// value, null included, is returned as it is.
         /// </summary>
         public string DefaultValue
@@ -242,7 +242,7 @@ namespace FDVLib
             {
                 if (sdefault == "YEAR")
                 {
-                    return "2008";
+                    return DateTime.Now.Year.ToString();
                 }
                 else if (sdefault == "PERIOD")
                 {

@@ -87,7 +87,7 @@ namespace TordaBex.Tests
             JTLib.cControl older = newer;
             Assert.Equal("utstyr", older.FieldTable);
             Assert.Equal("select 3", older.DSPSQL);
-            Assert.Equal("2008", older.DefaultValue);
+            Assert.Equal(DateTime.Now.Year.ToString(), older.DefaultValue);
             Assert.Equal("Navn", older.FieldCaption);
             Assert.Equal(4, older.WebRow);
             Assert.True(older.DataBinded);

@@ -190,12 +190,12 @@ string sValidate=null;
     {
         get
         {
-            // The tokens "YEAR" and "PERIOD" are replaced with fixed strings. Any other value,
+            // The token "YEAR" is replaced with the current year and "PERIOD" with a fixed string. Any other value,
             // null included, is returned as stored. There is no setter, so the value is only set
             // by the constructors.
             if (sdefault == "YEAR")
             {
-                return "2008";
+                return DateTime.Now.Year.ToString();
             }else if(sdefault =="PERIOD")
             {
                 return "3";
