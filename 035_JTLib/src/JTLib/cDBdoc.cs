@@ -174,7 +174,7 @@ namespace JTLib
 
         public static void WriteDocToFile(byte[] doc, string filepath)
         {
-            System.IO.FileStream fileOutStream = new System.IO.FileStream(filepath, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+            System.IO.FileStream fileOutStream = new System.IO.FileStream(filepath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
             System.IO.BinaryWriter writer = new System.IO.BinaryWriter(fileOutStream);
             // doc must not be null, because BinaryWriter.Write throws ArgumentNullException for a
             // null array.
