@@ -688,7 +688,7 @@ namespace JTLib
                                     if (!(s_new.Contains("SEARCHPARAM")))
                                     {
                                         //try to translate the date 
-                                        d_date = System.Convert.ToDateTime(s_new);
+                                        d_date = System.Convert.ToDateTime(s_newDate.Trim());
                                     }
                                 }
                                 catch
@@ -758,6 +758,11 @@ namespace JTLib
                 }
                 else if (s_fieldtype.ToLower() == "number")
                 {
+                    decimal d_num;
+                    if (!decimal.TryParse(s_new, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d_num))
+                    {
+                        s_new = "'" + SqlText(s_new) + "'";
+                    }
                     if (s_validatetype == "SQL" && s_searchsql != null && s_searchsql.Length > 0)
                     {
                         sp = s_searchsql.Replace("p_value_p", s_op + s_new.ToUpper());
@@ -769,7 +774,7 @@ namespace JTLib
                 }
                 else if (s_validatetype == "SQL" && s_searchsql != null && s_searchsql.Length > 0)
                 {
-                    sp = s_searchsql.Replace("p_value_p", s_new.ToUpper());
+                    sp = s_searchsql.Replace("p_value_p", SqlText(s_new.ToUpper()));
                 }
                 else if (s_validatetype == "EQSUBTREE" && s_searchsql != null && s_searchsql.Length > 0)
                 {
@@ -4681,7 +4686,7 @@ namespace JTLib
                     DataTable dt2 = new DataTable();
 
                     s_sql = "insert into t85budsjett (objid, indeks, aar, periode, rev, konto, bsum, valuta, kostnadssted, " +
-                        "merknad, firma_k, person_k, prosj_ref) select " + s_objid + ", " + i_indeks
+                        "merknad, firma_k, person_k, prosj_ref) select " + s_objid + ", " + i_indeks + " + rownum - 1"
                         + ", " + i_aar + ", " + i_periode + ", " + i_rev + ", konto, bsum, valuta, kostnadssted, " +
                         "merknad, firma_k, person_k, prosj_ref from t85budsjett where objid = " + s_objid +
                         " and aar = " + i_aar + " and periode = " + i_periode + " and rev = " + (i_rev - 1);
@@ -4819,7 +4824,7 @@ namespace JTLib
                                 "' and " + s_prefix + "k10 = '" + dr["k10"].ToString() + "')";
                             break;
                         case "-99":
-                            s_delta = "%";
+                            s_delta = "(1 = 1)";
                             break;
                     }
                 }
