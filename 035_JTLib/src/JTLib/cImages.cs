@@ -61,11 +61,10 @@ namespace JTLib
             cLobEvents.GetBlobToByte(conn, cStartData.ImageInDB, cStartData.ImageFilePathInDB, s_imageid, "IMAGE_ORG", out s_message);
 
         /// <summary>
-        /// Reads the thumbnail blob by its "IMAGE_THB" kind but passes the original-image flag, not
-        /// THBInDB.
+        /// Reads the thumbnail blob by its "IMAGE_THB" kind using the thumbnail flag THBInDB.
         /// </summary>
         public static byte[] GetThumbnailToByte(cDBConn conn, string s_imageid, out string s_message) => 
-            cLobEvents.GetBlobToByte(conn, cStartData.ImageInDB, cStartData.ImageFilePathInDB, s_imageid, "IMAGE_THB", out s_message);
+            cLobEvents.GetBlobToByte(conn, cStartData.THBInDB, cStartData.ImageFilePathInDB, s_imageid, "IMAGE_THB", out s_message);
 
         public static byte[] GetByteFromFile(string s_filename) => 
             LanviVan.cUtil.GetByteFromPath(s_filename);
