@@ -358,6 +358,10 @@ namespace JTLib
 				cUserMessage.ShowMessage(e.JTMessage);
 				///////////////////////
 			}
+			catch (IOException e)
+			{
+				cUserMessage.ShowMessage(e.Message);
+			}
 			return s_path;
 		}
 
@@ -441,7 +445,7 @@ namespace JTLib
 		{
 			try
 			{
-				if (s_filename.IndexOf("www.") > -1 || s_filename.IndexOf("http:") > -1)
+				if (s_filename.IndexOf("www.") > -1 || s_filename.IndexOf("http:") > -1 || s_filename.IndexOf("https:") > -1)
 				{
 					Process.Start(s_filename);
 				}
@@ -465,7 +469,7 @@ namespace JTLib
 		{
 			try
 			{
-				if (s_filename.IndexOf("www.") > -1 || s_filename.IndexOf("http:") > -1)
+				if (s_filename.IndexOf("www.") > -1 || s_filename.IndexOf("http:") > -1 || s_filename.IndexOf("https:") > -1)
 				{
 					Process.Start(s_filename);
 				}
