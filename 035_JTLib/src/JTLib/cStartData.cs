@@ -3511,7 +3511,7 @@ namespace JTLib
                         string jt_inifullpath = jtdefaultinifile;
                         try
                         {
-                            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\dravoria7", true);
+                            RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"Software\dravoria7", false);
                             if (rk != null)
                             {
                                 string jt_ini = (string)rk.GetValue("JT7_INI");
@@ -3949,28 +3949,28 @@ namespace JTLib
             else if (s.Length > 13 && s.Substring(0, 12) == "JTReportPath")
             {
                 jtreportpath = s.Substring(13);
-                JTArgs.Add("JTReportPath", jtreportpath);
+                JTArgs["JTReportPath"] = jtreportpath;
 
             }
             else if (s.Length > 11 && s.Substring(0, 10) == "JTTempPath")
             {
                 jttemppath = s.Substring(11);
-                JTArgs.Add("JTTempPath", jttemppath);
+                JTArgs["JTTempPath"] = jttemppath;
             }
             else if (s.Length > 15 && s.Substring(0, 14) == "ExternalDBPath")
             {
                 externaldbpath = s.Substring(15);
-                JTArgs.Add("ExternalDBPath", externaldbpath);
+                JTArgs["ExternalDBPath"] = externaldbpath;
             }
             else if (s.Length > 27 && s.Substring(0, 26) == "WinMapLinkSourceConnection")
             {
                 winMapLinkSourceConnection = s.Substring(27);
-                JTArgs.Add("WinMapLinkSourceConnection", winMapLinkSourceConnection);
+                JTArgs["WinMapLinkSourceConnection"] = winMapLinkSourceConnection;
             }
             else if (s.Length > 25 && s.Substring(0, 24) == "WinMapLinkDestConnection")
             {
                 winMapLinkDestConnection = s.Substring(25);
-                JTArgs.Add("WinMapLinkDestConnection", winMapLinkDestConnection);
+                JTArgs["WinMapLinkDestConnection"] = winMapLinkDestConnection;
             }
             else
             {
