@@ -121,8 +121,8 @@ namespace JTLib
 
         public static string isyNumberToString(string fieldname)
         {
-            // Only DBProvider is checked here, so databasetype does not switch this helper.
-            if (cStartData.DBProvider == "MSAccess" || cStartData.DBProvider == "SQLServer")
+            // Both DBProvider and databasetype switch this helper, as in the other static helpers.
+            if (cStartData.DBProvider == "MSAccess" || cStartData.DBProvider == "SQLServer" || isyDBC.databasetype == "SQLServer")
             {
                 return cDBFunctions.to_char(fieldname);
             }
