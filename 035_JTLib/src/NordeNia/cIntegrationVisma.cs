@@ -652,6 +652,9 @@ namespace JTLib
                 // Both files are opened in append mode before any row is handled, so both exist
                 // even when no line is written to them.
                 oSw = new StreamWriter(s_filenavn, true, System.Text.Encoding.Default);
+                oSw1 = null;
+                try
+                {
                 oSw1 = new StreamWriter(s_filenavn2, true, System.Text.Encoding.Default);
 
                 // In one-list mode, cost lines are written only for restype P, R and D. Every row,
@@ -773,8 +776,13 @@ namespace JTLib
                         }
                     }
                 }
-                oSw.Close();
-                oSw1.Close();
+                }
+                finally
+                {
+                    oSw.Close();
+                    if (oSw1 != null)
+                        oSw1.Close();
+                }
             }
             else
             {
