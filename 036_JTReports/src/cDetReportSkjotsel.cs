@@ -27,7 +27,7 @@ namespace JTReports
             ds_data = new DataSet();
             // Filter used when no nodes narrow the selection; it is appended straight after
             // "p.proland_code" in the where clause.
-            string s_codes = " = '%'";
+            string s_codes = " like '%'";
             int i;
             if (s_reptype == "plantobjects")
             {
