@@ -67,7 +67,7 @@ namespace JTReports
 			DataTable tab_bearbparam = new DataTable("ressursbruk");
 			tab_bearbparam.Columns.Add(new DataColumn("uke", typeof(string)));
 			tab_bearbparam.Columns.Add(new DataColumn("objectid", typeof(int)));
-			tab_bearbparam.Columns.Add(new DataColumn("navn", typeof(double)));
+			tab_bearbparam.Columns.Add(new DataColumn("navn", typeof(string)));
 			tab_bearbparam.Columns.Add(new DataColumn("status_k", typeof(string)));
 			tab_bearbparam.Columns.Add(new DataColumn("arsak_k", typeof(string)));
 			tab_bearbparam.Columns.Add(new DataColumn("perskode", typeof(string)));
@@ -170,7 +170,7 @@ namespace JTReports
 					//Lager sqlen som skal settes på slutten av komment
 					if (s_omr_fra != "%" || s_omr_til != "%") {
 						// The range applies to the area level itself and compares as strings.
-						s_utssqlgroup = " and u.k" + i_omrlevel + " >= '" + SqlText(s_omr_fra) +"' and u.k" + i_omrlevel + " <= '" + SqlText(s_omr_til) + "'";;
+						s_utssqlgroup = (s_omr_fra != "%" ? " and u.k" + i_omrlevel + " >= '" + SqlText(s_omr_fra) + "'" : "") + (s_omr_til != "%" ? " and u.k" + i_omrlevel + " <= '" + SqlText(s_omr_til) + "'" : "");
 					}
 					// Adds a like clause only for sub-levels given a value other than "%".
 					for (i=1; i<6; i++) {
