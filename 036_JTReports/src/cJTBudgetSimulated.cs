@@ -275,7 +275,7 @@ namespace JTReports
 				{
 					utwTmp = reppar.K2;
 					string op1 = cFunctions.GetWhereOperator(ref utwTmp);
-					wtot = " and " + cFunctions.AddAnd(wtot, " u.k2 " + op1 + " '" + utwTmp.Replace("'", "''") + "'");
+					wtot = wtot + " and " + " u.k2 " + op1 + " '" + utwTmp.Replace("'", "''") + "'";
 				}
 				if(reppar.Omrade.Length >0 && reppar.Omrade != "%")
 				{
