@@ -195,7 +195,7 @@ namespace JTReports {
 			line11.DataBindings.Add(new XRBinding("Text", ds_bldata, "utstyr.ant_ufor"));
 			line11.Summary = new XRSummary();
 			line11.Summary.Func = SummaryFunc.Sum;
-			line11.Summary.Running = SummaryRunning.Page;
+			line11.Summary.Running = SummaryRunning.Report;
 			line11.Location = new Point(220, 70);
 			line11.Width = 370;
 			rfb.Controls.Add(line11);
@@ -208,7 +208,7 @@ namespace JTReports {
 			line21.DataBindings.Add(new XRBinding("Text", ds_bldata, "utstyr.ant_utf"));
 			line21.Summary = new XRSummary();
 			line21.Summary.Func = SummaryFunc.Sum;
-			line21.Summary.Running = SummaryRunning.Page;
+			line21.Summary.Running = SummaryRunning.Report;
 			line21.Location = new Point(220, 100);
 			line21.Width = 370;
 			rfb.Controls.Add(line21);
