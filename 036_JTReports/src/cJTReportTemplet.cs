@@ -180,7 +180,11 @@ namespace JTReports
                 {
                     Image img=null;
                     XRPictureBox pic = new XRPictureBox();
-                    Bitmap bitmap = new Bitmap(stream);
+                    Bitmap bitmap;
+                    using (Bitmap tmp = new Bitmap(stream))
+                    {
+                        bitmap = new Bitmap(tmp);
+                    }
                     img=bitmap;
                     stream.Close();
                     pic.Image = img;
