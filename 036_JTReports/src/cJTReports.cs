@@ -345,7 +345,7 @@ namespace JTReports
                 {
                     // henter beregnet differanse nullet pr. periode fram til gitt periode
                     string s_aar = row["dato_aar"].ToString();
-                    string s_per = row["dato_period"].ToString();
+                    string s_per = row["dato_periode"].ToString();
                     string s_konto = row["konto"].ToString();
                     if (s_aar.Length > 0 && s_per.Length > 0)
                     {
