@@ -75,8 +75,8 @@ namespace JTReports
                     {
                         cObject.PanQuery pq_temp;
                         pq_temp = (cObject.PanQuery)al_group[i];
-                        // A grouping takes effect only when its value is non-empty. For the
-                        // facility group, that value is also read as the sort direction in
+                        // A grouping takes effect only when its value is non-empty. That value
+                        // is also read as the group's sort direction in
                         // AddGrouping.
                         if (pq_temp.fieldname.ToUpper() == "PROLANDGROUP")
                         {
@@ -200,6 +200,8 @@ namespace JTReports
                 }
                 string s_strgrpfields = "";
                 string s_gropfieldstring= "";
+                string s_natgrpfields = "";
+                string s_natgropstring = "";
                 string s_firstpart;
                 string str_realonly;
 
@@ -209,16 +211,21 @@ namespace JTReports
                     // s_strgrpfields and s_gropfieldstring grow in step. Each grouping adds the
                     // same expression to the SELECT list and to the GROUP BY list.
                     s_gropfieldstring = ", p.prolandgroup_code ";
+                    s_natgrpfields = ", p.prolandgroup_code prolandgroup_code ";
+                    s_natgropstring = ", p.prolandgroup_code ";
                 }
                 if (s_town.Length > 0)
                 {
                     s_strgrpfields = s_strgrpfields + ", p.protown_code protown_code ";
                     s_gropfieldstring = s_gropfieldstring + ", p.protown_code ";
+                    s_natgrpfields = s_natgrpfields + ", p.protown_code protown_code ";
+                    s_natgropstring = s_natgropstring + ", p.protown_code ";
                 }
                 if (s_elemgroup.Length > 0)
                 {
                     s_strgrpfields = s_strgrpfields + ", u.objgrp_code objgrp_code ";
                     s_gropfieldstring = s_gropfieldstring + ", u.objgrp_code ";
+                    s_natgrpfields = s_natgrpfields + ", null objgrp_code ";
                 }
                 if (s_elemtype.Length > 0)
                 {
@@ -229,6 +236,7 @@ namespace JTReports
                     // Must repeat the SELECT expression above exactly, because every
                     // non-aggregated selected column has to appear in GROUP BY.
                     s_gropfieldstring = s_gropfieldstring + ", u.objgrp_code || '->' || u.objgrp_type ";
+                    s_natgrpfields = s_natgrpfields + ", null objgrp_type ";
                 }
 
                 // decode picks one measure per row by unit: areal for 'm2', lengde for 'm',
@@ -293,10 +301,10 @@ namespace JTReports
                     // naturskog
                     s_SQL =
                         "select " + str_realonly + ", '' enhet," +
-                            " t.taskproc_code kode, t.description_" + cStartData.LangSuffix + " beskrivelse " + s_strgrpfields +
+                            " t.taskproc_code kode, t.description_" + cStartData.LangSuffix + " beskrivelse " + s_natgrpfields +
                         "from proland p, t29jobb_spesifikasjon js, std_taskproc t where p.objectid = js.objid and js.taskproc_code = t.taskproc_code " + s_natwhere +
                             "group by t.taskproc_code, t.description_" +
-                            cStartData.LangSuffix + " " + s_gropfieldstring +
+                            cStartData.LangSuffix + " " + s_natgropstring +
                             "order by t.taskproc_code";
                     // Uses the same table name as the first query, so both results feed the one
                     // data member.
@@ -702,9 +710,13 @@ namespace JTReports
             grpheader.BackColor = System.Drawing.Color.LightBlue;
             GroupField grp1 = new GroupField();
             grp1.FieldName = s_grpfieldname;
-            // The direction comes from the facility-group grouping value for every level; only
+            // The direction comes from the grouping value of this level's own field; only
             // "ASC" gives ascending.
-            if (s_anlgroup == "ASC")
+            string s_order = s_grpfieldname == "protown_code" ? s_town
+                : s_grpfieldname == "objgrp_code" ? s_elemgroup
+                : s_grpfieldname == "objgrp_type" ? s_elemtype
+                : s_anlgroup;
+            if (s_order == "ASC")
             {
                 grp1.SortOrder = XRColumnSortOrder.Ascending;
             }
