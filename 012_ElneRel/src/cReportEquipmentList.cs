@@ -12,8 +12,8 @@ namespace ElneRel
     {
         public cReportEquipmentList(DatabaseHandler conn, ArrayList al_where, ArrayList al_sort)
         {
-            // As in the period report, errors are swallowed and the metadata properties stay unset
-            // when the query fails.
+            // Errors are passed on to the caller, so a failed query never yields a report with the
+            // metadata properties unset.
             string err = "OK";
             try
             {
@@ -70,9 +70,11 @@ namespace ElneRel
             }
             catch (DatabaseException)
             {
+                throw;
             }
             catch (System.Exception)
             {
+                throw;
             }
         }
 

@@ -63,11 +63,11 @@ namespace JTReports
             }
             catch (cDBException)
             {
-                return;
+                throw;
             }
             catch (Exception)
             {
-                return;
+                throw;
             }
         }
 
