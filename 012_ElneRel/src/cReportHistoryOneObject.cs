@@ -21,7 +21,7 @@ namespace ElneRel
         /// <param name="al_sort">sorterings arraylist</param>
         public cReportHistoryOneObject(DatabaseHandler conn, ArrayList al_where, ArrayList al_sort)
         {
-            // All errors are swallowed, so the caller cannot distinguish a failure from an empty
+            // All errors are passed on, so the caller can distinguish a failure from an empty
             // history.
             String sRet = "OK";
             try
@@ -67,8 +67,8 @@ namespace ElneRel
                 this.ObjectLevel = 1;
                 this.ObjectID = "0";
             }
-            catch (DatabaseException) { }
-            catch (Exception) { }
+            catch (DatabaseException) { throw; }
+            catch (Exception) { throw; }
         }
     }
 }

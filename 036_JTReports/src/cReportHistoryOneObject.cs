@@ -73,8 +73,10 @@ namespace JTReports
 
       }
       catch(cDBException) { 
+	throw;
       }
       catch(Exception) {
+	throw;
       }
 
     }
