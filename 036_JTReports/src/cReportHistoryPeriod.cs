@@ -55,7 +55,7 @@ namespace JTReports
                 {
                     avdSql = re.AnsvAvd;
                     oper = cFunctions.GetWhereOperator(ref avdSql);
-                    where = cFunctions.AddAnd(where, " jobbkat_k " + oper + " '" + SqlQuote(avdSql) + "'");
+                    where = where + " and jobbkat_k " + oper + " '" + SqlQuote(avdSql) + "'";
                 }
 
                 // Utførende avdeling
@@ -63,14 +63,14 @@ namespace JTReports
                 {
                     utfSql = re.UtfAvd;
                     oper = cFunctions.GetWhereOperator(ref utfSql);
-                    where = cFunctions.AddAnd(where, " utf_avd " + oper + " '" + SqlQuote(utfSql) + "'");
+                    where = where + " and utf_avd " + oper + " '" + SqlQuote(utfSql) + "'";
                 }
                 // Årsak
                 if (re.Arsak.Length > 0 && re.Arsak != "%")
                 {
                     arsakSql = re.Arsak;
                     oper = cFunctions.GetWhereOperator(ref arsakSql);
-                    where = cFunctions.AddAnd(where, " arsak_k " + oper + " '" + SqlQuote(arsakSql) + "'");
+                    where = where + " and arsak_k " + oper + " '" + SqlQuote(arsakSql) + "'";
                 }
 
                 String sp = cJob.JobSelect;
