@@ -184,7 +184,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProCode.Length > 0;
+				return ProCode != null && ProCode.Length > 0;
 			}
 		}
 
@@ -192,7 +192,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProBldCode.Length > 0;
+				return ProBldCode != null && ProBldCode.Length > 0;
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProBldFlatCode.Length > 0;
+				return ProBldFlatCode != null && ProBldFlatCode.Length > 0;
 			}
 		}
 
@@ -208,7 +208,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProBldFloorCode.Length > 0;
+				return ProBldFloorCode != null && ProBldFloorCode.Length > 0;
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProBldZoneCode.Length > 0;
+				return ProBldZoneCode != null && ProBldZoneCode.Length > 0;
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProBldRomCode.Length > 0;
+				return ProBldRomCode != null && ProBldRomCode.Length > 0;
 			}
 		}
 
@@ -232,7 +232,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProGroundCode.Length > 0;
+				return ProGroundCode != null && ProGroundCode.Length > 0;
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace WELDEBEX
 		{
 			get
 			{
-				return ProLandCode.Length > 0;
+				return ProLandCode != null && ProLandCode.Length > 0;
 			}
 		}
 
