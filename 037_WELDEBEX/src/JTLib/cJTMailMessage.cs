@@ -192,14 +192,27 @@ namespace JTLib
 
             string style = "BEGIN:VCALENDAR\r\nPRODID:-//Microsoft Corporation//Outlook 11.0 MIMEDIR//EN\r\nVERSION:2.0\r\nMETHOD:REQUEST\r\nBEGIN:VEVENT\r\nATTENDEE;ROLE=REQ-PARTICIPANT;PARTSTAT=NEEDS-ACTION;RSVP=TRUE;CN=\"{9}\":MAILTO:{9}\r\nORGANIZER;CN=\"{3}\":mailto:{4}\r\nDTSTART:{0}\r\nDTEND:{1}\r\nLOCATION:{2}\r\nTRANSP:OPAQUE\r\nSEQUENCE:0\r\nUID:{5}\r\nDTSTAMP:{8}\r\nDESCRIPTION:{10}\r\nSUMMARY:{7}\r\nPRIORITY:5\r\nX-MICROSOFT-CDO-IMPORTANCE:1\r\nCLASS:PUBLIC\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
             // Slot 6 (summary) is passed but never referenced; SUMMARY takes the subject from slot
-            // 7.
+            // 7. The body is escaped as iCalendar text, so its line breaks, commas and semicolons
+            // stay inside DESCRIPTION.
+            s_body = (s_body ?? "").Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,").Replace("\r\n", "\\n").Replace("\r", "\\n").Replace("\n", "\\n");
             style = string.Format(style, start.ToUniversalTime().ToString(dateFormat), end.ToUniversalTime().ToString(dateFormat), location, organizerName, organizerEmail, Guid.NewGuid().ToString("N"), summary, subject, DateTime.Now.ToUniversalTime().ToString(dateFormat), attendeeList.ToString(), s_body);
 
-            // Writes a copy of the calendar text to a fixed local path; this throws if the folder
-            // does not exist or cannot be written.
-            StreamWriter s_write_dummy = new StreamWriter("c:\\temp\\test.ics");
-            s_write_dummy.Write(style);
-            s_write_dummy.Close();
+            // Writes a copy of the calendar text to a fixed local path; if the folder does not
+            // exist or cannot be written, the copy is skipped.
+            try
+            {
+                using (StreamWriter s_write_dummy = new StreamWriter("c:\\temp\\test.ics"))
+                {
+                    s_write_dummy.Write(style);
+                    s_write_dummy.Close();
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
 
             AlternateView calendarView = AlternateView.CreateAlternateViewFromString(style, calendarType);
 
@@ -676,7 +689,7 @@ namespace JTLib
             string s_message = "OK";
             try
             {
-             string s_default_body = "<html><body><h3 style=\"font-family:tahoma\">Dine arbeidsordrer</h3><p style=\"font-family:tahoma; font-size:12px;\"><p>Disse arbeidsordrene er du ansvarlig for utførelsen av</p><p></p><p><table border=\"1\"#WorkOrderLinks#</table></p><p>(Dette er en automatisk generert e-post fra GARDETO DravoRia)</p></body></html>";
+             string s_default_body = "<html><body><h3 style=\"font-family:tahoma\">Dine arbeidsordrer</h3><p style=\"font-family:tahoma; font-size:12px;\"><p>Disse arbeidsordrene er du ansvarlig for utførelsen av</p><p></p><p><table border=\"1\">#WorkOrderLinks#</table></p><p>(Dette er en automatisk generert e-post fra GARDETO DravoRia)</p></body></html>";
 
                 
                 if (MailSendingMethod == "AUTOSEND")
