@@ -88,8 +88,8 @@ namespace WELDEBEX
 
                 for (DateTime dt_current = start; dt_current.Date <= slutt.Date; dt_current = dt_current.AddDays(1))
                 {
-                    string s_where = " and (to_number(to_char(plan_dato,'J')) >= to_number(to_char(to_date('" + dt_current.Date.ToString("dd.MM.yyyy") +
-                                     "','dd.mm.yyyy'),'J')) and to_number(to_char(ferdig_dato,'J')) <= to_number(to_char(to_date('" +
+                    string s_where = " and (to_number(to_char(plan_dato,'J')) <= to_number(to_char(to_date('" + dt_current.Date.ToString("dd.MM.yyyy") +
+                                     "','dd.mm.yyyy'),'J')) and to_number(to_char(ferdig_dato,'J')) >= to_number(to_char(to_date('" +
                                      dt_current.Date.ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J')))";
                     string s_where1 = s_where.Replace("plan_dato", "forfdato");
 

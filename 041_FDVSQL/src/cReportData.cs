@@ -97,7 +97,7 @@ namespace FDVSQL
                 {
                     // A job counts on a day only when that day falls between its start and finish
                     // dates, which agrees with the per-day share above.
-                    string s_utfwhere = " and (" + isyDBC.isyDateCompare("plan_dato", dt, ">=") + "  and " + isyDBC.isyDateCompare("ferdig_dato", dt, "<=") + ")";
+                    string s_utfwhere = " and (" + isyDBC.isyDateCompare("plan_dato", dt, "<=") + "  and " + isyDBC.isyDateCompare("ferdig_dato", dt, ">=") + ")";
                     string s_estwhere = s_utfwhere.Replace("plan_dato", "forfdato");
 
 
