@@ -488,7 +488,7 @@ namespace WELDEBEX
                 request.Accept = "application/xml";
 
                 // create bytearray from xml data
-                Byte[] xmlData = System.Text.Encoding.UTF8.GetBytes(s_xml);
+                Byte[] xmlData = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(s_xml);
 
                 // Set length
                 request.ContentLength = xmlData.Length;
@@ -1110,7 +1110,7 @@ namespace WELDEBEX
             try
             {
                 // nvl makes rows with a null flag count as not seen.
-                conn.NewUpdateCommand("update t146person set status = 'I' where nvl(flagged,'N') = 'N'");
+                conn.NewUpdateCommand("update t146person set status = 'I' where nvl(flagged,'N') = 'N' and upper(firma_k) = 'INTERN'");
 
                 int n_Res = 0;
                 s_erMld = conn.ExecuteUpdateSQL(ref n_Res);
