@@ -129,9 +129,9 @@ namespace WELDEBEX
                 this.activeconn.NewParameterNew("Update", "kode", "varchar2", 80);
                 this.activeconn.NewParameter("Update", "ant_pers", "int", 0);
                 this.activeconn.NewParameter("Update", "antall", "double", 0);
-                // antall_enh is declared with size 1 here but size 10 for insert, so longer unit
-                // codes may be cut off on update.
-                this.activeconn.NewParameter("Update", "antall_enh", "varchar2", 1);
+                // antall_enh is declared with size 10 here, the same as for insert, so unit
+                // codes are kept whole on update.
+                this.activeconn.NewParameter("Update", "antall_enh", "varchar2", 10);
                 this.activeconn.NewParameter("Update", "pris", "double", 0);
                 this.activeconn.NewParameterOld("Update", "analyse_id", "int", 0);
                 this.activeconn.NewParameterOld("Update", "vedltype", "varchar2", 10);
@@ -381,13 +381,13 @@ namespace WELDEBEX
                         if (s_kost_felt == "J" && s_costperhem.Length > 0)
                         {
                             double d_time;
-                            // This loop edits every row in the table, including deleted ones. It
+                            // This loop edits every row in the table, skipping deleted ones. It
                             // also needs t165rcm_kost_rader to be present in the DataSet, because
                             // a missing table throws and the message is returned as the error
                             // text.
                             foreach (DataRow r in ds_object.Tables["t165rcm_kost_rader"].Rows)
                             {
-                                if (r["kosttype"].ToString() == "N")
+                                if (r.RowState != DataRowState.Deleted && r["kosttype"].ToString() == "N")
                                 {
                                     // A "KV" line always takes its quantity and unit from the
                                     // analysis's mdt and mdt_enh fields, overwriting any value

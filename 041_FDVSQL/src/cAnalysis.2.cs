@@ -82,7 +82,7 @@ namespace FDVSQL
                 this.activeconn.NewParameterNew("Update", "kode", "varchar2", 80);
                 this.activeconn.NewParameter("Update", "ant_pers", "int", 0);
                 this.activeconn.NewParameter("Update", "antall", "double", 0);
-                this.activeconn.NewParameter("Update", "antall_enh", "varchar2",1);
+                this.activeconn.NewParameter("Update", "antall_enh", "varchar2",10);
                 this.activeconn.NewParameter("Update", "pris", "double", 0);
                 // The WHERE key uses the original values, so these four must stay last and in the
                 // same order as in the WHERE clause.
@@ -328,7 +328,7 @@ namespace FDVSQL
                                     // Every downtime line gets the current gjelder_for code and a
                                     // recomputed price. Only the "KV" lines also take their
                                     // quantity and unit from the header's mdt and mdt_enh.
-                                    if (r_kost["kosttype"].ToString() == "N")
+                                    if (r_kost.RowState != DataRowState.Deleted && r_kost["kosttype"].ToString() == "N")
                                     {
                                         if (r_kost["vedltype"].ToString() == "KV")
                                         {
