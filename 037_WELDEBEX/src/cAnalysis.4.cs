@@ -95,6 +95,7 @@ namespace WELDEBEX
                 DataRelation dr = new DataRelation("RCM_KOST"
                                     , ds_object.Tables["t163rcm_analyse"].Columns["analyse_id"]
                                     , ds_object.Tables["t164rcm_kostnader"].Columns["analyse_id"]);
+                ds_object.EnforceConstraints = false;
                 ds_object.Relations.Add(dr);
 
                 DataColumn[] parentCols;
@@ -306,7 +307,7 @@ namespace WELDEBEX
                     activeconn.BeginTransaction();
                     foreach (DataTable dt in ds_object.Tables)
                     {
-                        foreach (DataRow dr in dt.Rows)
+                        foreach (DataRow dr in dt.Select())
                         {
                             dr.Delete();
                         }

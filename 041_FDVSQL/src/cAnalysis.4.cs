@@ -34,7 +34,7 @@ namespace FDVSQL
 					this.activeconn.BeginTransaction();
 					foreach (DataTable dt in ds_object.Tables)
 					{
-						foreach (DataRow ar in dt.Rows)
+						foreach (DataRow ar in dt.Select())
 						{
 							ar.Delete();
 						}
@@ -138,6 +138,7 @@ namespace FDVSQL
 				DataRelation diRel2 = new DataRelation("RCM_KOST",
 					ds_object.Tables["t163rcm_analyse"].Columns["analyse_id"],
 					ds_object.Tables["t164rcm_kostnader"].Columns["analyse_id"]);
+				ds_object.EnforceConstraints = false;
 				ds_object.Relations.Add(diRel2);
 				
 
