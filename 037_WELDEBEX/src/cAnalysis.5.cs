@@ -990,9 +990,9 @@ namespace WELDEBEX
             }
 
             double ldiff = anllevetid - (ohint - driftstid);
-            // The remainder is taken before ldiff is clamped at zero, so a negative ldiff can
-            // still give a nonzero remainder and a count of 1.
-            double lmod = (int)ldiff % (int)ohint;
+            // The remainder is taken on ldiff clamped at zero, so a negative ldiff gives a
+            // count of 0.
+            double lmod = (int)Math.Max(ldiff, 0) % (int)ohint;
 
             if (ldiff < 0)
                 ldiff = 0;
@@ -1123,7 +1123,7 @@ namespace WELDEBEX
                 eeee = 0;
                 for (int iber = 1; iber <= nanttk; iber++)
                 {
-                    eeee= eeee + tkkost * Math.Pow(diskont, iber * tkint);
+                    eeee= eeee + tkkost * Math.Pow(diskont, iber * tkint * skrittlengde);
                 }
 
                 ffff = (1 - tkgod) * kvkosttot; // kostnaden for korrektiv det eventuelle TK ikke dekker

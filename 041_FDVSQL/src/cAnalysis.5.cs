@@ -1097,10 +1097,9 @@ namespace FDVSQL
             {
                 //Bestemmer antall overhalinger
                 rest = anllevetid - (ohint - driftstid);
-                // The remainder is taken before rest is clamped at zero. A negative rest can
-                // therefore leave a nonzero remainder and count one overhaul even though none
-                // fits.
-                double rest2 = (int)rest % (int)ohint;
+                // The remainder is taken on rest clamped at zero, so a negative rest counts no
+                // overhaul.
+                double rest2 = (int)Math.Max(rest, 0) % (int)ohint;
                 if (rest < 0)
                 {
                     rest = 0;
@@ -1234,9 +1233,7 @@ namespace FDVSQL
                 skritt2 = nanttk;
                 for (skritt = 1; skritt <= skritt2; skritt++)
                 {
-                    // Here discounting uses skritt * tkint with no skrittlengde factor, unlike
-                    // every other discount in this method.
-                    tkk2 = tkk2 + (tkkost * Math.Pow(diskont, skritt * tkint));
+                    tkk2 = tkk2 + (tkkost * Math.Pow(diskont, skritt * tkint * skrittlengde));
                 }
                 // Of the corrective cost, the share 1 - tkgod still occurs. The share tkgod is
                 // replaced by overhaul cost, weighted by the same discounted failure sum.
