@@ -331,7 +331,7 @@ namespace WELDEBEX
                 activeconn.NewParameter("Update","hoyde","int",0);  
                 activeconn.NewParameter("Update","ja_utgang","varchar2",1);  
                 activeconn.NewParameter("Update","nei_utgang","varchar2",1);  
-                activeconn.NewParameter("Update","oversikt","varchar2",10);  
+                activeconn.NewParameter("Update","oversikt","varchar2",30);  
                 activeconn.NewParameter("Update","startboks","varchar2",1);  
                 activeconn.NewParameter("Update","farge","varchar2",30);  
                 // Last "?": the original id for the WHERE clause. If this is moved or dropped, the

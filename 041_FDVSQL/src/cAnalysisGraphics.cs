@@ -160,7 +160,7 @@ namespace FDVSQL
             activeconn.NewParameter("Update","hoyde","int",0);
             activeconn.NewParameter("Update","ja_utgang","varchar2",1);
             activeconn.NewParameter("Update","nei_utgang","varchar2",1);
-            activeconn.NewParameter("Update","oversikt","varchar2",10);
+            activeconn.NewParameter("Update","oversikt","varchar2",30);
             activeconn.NewParameter("Update","startboks","varchar2",1);
             activeconn.NewParameter("Update","farge","varchar2",30);
             // This must remain the last parameter because it fills the single ? in the where
