@@ -133,7 +133,8 @@ namespace TordaBex.Tests
 
         /// <summary>
         /// A quarterly contract's window, tab Fakturering: Lag fakturagrunnlag asks for the period,
-        /// the second quarter is picked from its list, and the invoicing basis is made for it.
+        /// the second quarter is picked from its list, and the invoicing basis is made for it. Made
+        /// again for the quarter, its result row (invoiceresult) is the first's, updated.
         /// </summary>
         [Fact]
         public void TheInvoicingBasisIsMadeForThePeriodPicked()
@@ -144,6 +145,9 @@ namespace TordaBex.Tests
                 int lease = NewContract(pro);
                 InContractWindow(start, pro, lease, (window, invoices) => Generate(start, invoices, 2));
                 Assert.True("2" == Q("select group_concat(period) from leaout where lealease_id = " + lease), string.Join(" | ", start.Prompts));
+                string first = Q("select timestamp from invoiceresult where lealease_id = " + lease);
+                InContractWindow(start, pro, lease, (window, invoices) => Generate(start, invoices, 2));
+                Assert.True("1" == Q("select count(*) from invoiceresult where lealease_id = " + lease + " and first_month_in_period = 4 and timestamp <> '" + first + "'"), string.Join(" | ", start.Prompts));
             }
         }
 

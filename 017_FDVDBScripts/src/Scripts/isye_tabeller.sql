@@ -1949,7 +1949,7 @@ CREATE TABLE invtype (
   inv_type VARCHAR2(50));
 CREATE TABLE invoiceresult (
   period_from_date DATE,
-  lealease_id NUMBER(10),
+  lealease_id NUMBER(10) NOT NULL,
   amount NUMBER(15,2),
   created_by VARCHAR2(50),
   created_date DATE,
@@ -1958,9 +1958,9 @@ CREATE TABLE invoiceresult (
   extraamount NUMBER(15,2),
   extramessage VARCHAR2(2000),
   extrausermessage VARCHAR2(2000),
-  first_month_in_period NUMBER(10),
+  first_month_in_period NUMBER(10) NOT NULL,
   invoice_ids VARCHAR2(2000),
-  lea_status VARCHAR2(100),
+  lea_status VARCHAR2(100) NOT NULL,
   lease_ident VARCHAR2(50),
   message VARCHAR2(2000),
   message_category VARCHAR2(100),
@@ -1969,7 +1969,8 @@ CREATE TABLE invoiceresult (
   timeused NUMBER(15,2),
   total_amount NUMBER(15,2),
   usermessage VARCHAR2(2000),
-  year NUMBER(10));
+  year NUMBER(10) NOT NULL,
+  CONSTRAINT invoiceresult_pk PRIMARY KEY (lealease_id, year, first_month_in_period, lea_status));
 CREATE TABLE invoiceresultyear (
   prev_year_amount NUMBER(15,2),
   current_year_amount NUMBER(15,2),
