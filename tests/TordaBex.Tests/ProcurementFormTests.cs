@@ -67,5 +67,47 @@ namespace TordaBex.Tests
             Assert.Equal("Eiendom " + key + " - Bygg " + key, objekt);
             Assert.Equal("Tak " + key, tiltak);
         }
+
+        /// <summary>
+        /// A new procurement (Ny in the Tiltak window's Anskaffelser), approved with an amount and
+        /// a budget for this year on "Kontrakt og økonomi", saved with Lagre: the window then
+        /// closes without asking to save.
+        /// </summary>
+        [Fact]
+        public void NewProcurementClosesUnaskedAfterSave()
+        {
+            string key = DatabaseStandIn.NewKey("N");
+            string asked = "";
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                InitiativeSearchTests.NewInitiative("Tak " + key);
+                var navigator = InitiativeSearchTests.Initiatives(start);
+                var grid = Field<DevExpress.XtraGrid.GridControl>(navigator.BelongingGridControl, "initiativegridControl");
+                User.Type(navigator, "searchtext", key);
+                User.Press(All<DevExpress.XtraEditors.SimpleButton>(navigator).Single(b => b.Name == "SearchButton"));
+                ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).SelectRow(0);
+                start.Answering<InitiativeModule.Views.InitiativeForm, int>(f => true, f =>
+                {
+                    Field<DevExpress.XtraTab.XtraTabControl>(f, "tabControl").SelectedTabPage = Field<DevExpress.XtraTab.XtraTabPage>(f, "procurementTabPage");
+                    Application.DoEvents();
+                    start.Answering<InitiativeModule.Views.ProcurementForm, int>(p => true, p =>
+                    {
+                        var status = Field<DevExpress.XtraEditors.ComboBoxEdit>(p, "statusComboBoxEdit");
+                        status.EditValue = status.Properties.Items.Cast<InitiativeModule.Models.ProcurementStatus>().Single(s => s.Code == "GODKJENT");
+                        User.Type(p, "procurementNameTextEdit", "Anbud " + key);
+                        User.Type(p, "requestAmountTextEdit", "1000");
+                        Field<DevExpress.XtraTab.XtraTabControl>(p, "procurementTabControl").SelectedTabPage = Field<DevExpress.XtraTab.XtraTabPage>(p, "mainContractTabPage");
+                        Application.DoEvents();
+                        User.Type(p, "budgetThisYearTextEdit", "300");
+                        Field<DevExpress.XtraBars.BarItem>(p, "saveButtonItem").PerformClick();
+                        start.Answering<Form, int>(h => h.GetType().Name == "MessageBoxForm", h => { asked = "asked to save"; All<Button>(h).First(b => b.Text.Replace("&", "") == "No").PerformClick(); }, () => { p.Close(); return 0; });
+                    }, () => { Field<DevExpress.XtraBars.BarItem>(Field<Control>(f, "procurementGridUserControl1"), "newProcurementButton").PerformClick(); return 0; });
+                    f.Close();
+                }, () => { User.Raise(grid, "OnDoubleClick"); return 0; });
+                Assert.Equal("", string.Join(" | ", start.Prompts));
+                Assert.Equal("1", RentalClicksTests.Q("select count(*) from procurement where name = 'Anbud " + key + "' and request_amount = 1000 and budget_this_year = 300"));
+            }
+            Assert.Equal("", asked);
+        }
     }
 }

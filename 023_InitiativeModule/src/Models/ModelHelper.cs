@@ -75,8 +75,9 @@ namespace InitiativeModule.Models
                             // Comparing by ToString means lists and other types that keep the
                             // default ToString compare by type name only, so changes inside them
                             // go unseen. Equal values are the same whatever their text: an amount
-                            // read back as 1250,00 is the 1250 saved.
-                            if (!Equals(sValue, tValue) && sValue.ToString() != tValue.ToString())
+                            // read back as 1250,00 is the 1250 saved; a null text is the empty one
+                            // read back (a contract saved without a name).
+                            if (!Equals(sValue, tValue) && (sValue.ToString() ?? "") != (tValue.ToString() ?? ""))
                             {
                                 return true;
                             }
