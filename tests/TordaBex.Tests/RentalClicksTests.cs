@@ -143,6 +143,29 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Eiendommer → Alle eiendommer, a property's row clicked: the side panel beside the list (the
+        /// generic form of PRO) lists the property's contract in its grid Leiekontrakter (LEALEASEPRO),
+        /// as the property card does.
+        /// </summary>
+        [Fact]
+        public void PropertysSidePanelListsItsContracts()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                string pro = NewProperty();
+                int lease = NewContract(pro, NewLeaseType(), NewLeaseStatus(), NewTenant());
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, "Eiendommer");
+                User.Node(main, "Alle eiendommer");
+                User.Row(User.List(main), pro);
+                var panel = All<QuadaNix.cObjectForm>(User.Explorer(main)).Single(f => !f.IsDisposed);
+                var view = (DevExpress.XtraGrid.Views.Base.ColumnView)All<QuadaNix.cJTDetailGridControl>(panel).Single(g => g.Name == "LEALEASEPRO").MainView;
+                Assert.Equal(new[] { "K" + lease }, Enumerable.Range(0, view.RowCount).Select(r => Convert.ToString(view.GetRowCellValue(r, "lease_ident"))));
+                Assert.Equal("", string.Join(" | ", start.Prompts));
+            }
+        }
+
         // Grants the log-on user the right to generate and invoice while the step runs.
         static void MayInvoice(Action run)
         {

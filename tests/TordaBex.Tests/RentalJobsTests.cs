@@ -369,10 +369,12 @@ namespace TordaBex.Tests
             int price = DatabaseStandIn.NewNumber();
             Sql("insert into proleaadd (proleaadd_id, pro_code, leaadd_id, cost_year) values (" + price + ", '" + pro + "', " + NewCostType("Husleie") + ", 1200)");
 
-            var node = Node("KODE_PRISLISTE", "KODE_PRISLISTE");
-            node.NodeType = "KODER";
-            node.ObjectCatType = "KODE_PRISLISTE";
-            var view = Select<ZenriVel.View.RentalPriceListView>(node);
+            // Administrasjon → Koder → Prisliste (the navigator's module is put back at the end).
+            var module = User.Navigator(start.Form).ActiveGroup;
+            User.Module(start.Form, "Administrasjon");
+            User.Node(start.Form, "Koder", "Prisliste");
+            var view = All<ZenriVel.View.RentalPriceListView>(Explorer).FirstOrDefault(v => !v.IsDisposed);
+            Assert.True(view != null, "Prisliste opened no price list; prompts: " + string.Join(" | ", start.Prompts));
             var row = Field<List<ZenriVel.Model.PriceLists.PriceList>>(view, "priceList").Single(p => p.PriceListId == price);
             Assert.Equal(pro + " 1200", row.AreaCode + " " + row.CostYear.ToString("0"));
             // The row's building look-up offers (as a list) the buildings of the row's own property.
@@ -384,6 +386,7 @@ namespace TordaBex.Tests
 
             NoPrompts();
             Assert.Equal("1500.00", Text("select cost_year from proleaadd where proleaadd_id = " + price));
+            User.Navigator(start.Form).ActiveGroup = module;
         }
 
         /// <summary>
