@@ -19,6 +19,9 @@ namespace WELDEBEX
             return s_value == null ? s_value : s_value.Replace("'", "''");
         }
 
+        // Message from the last GetData failure, or "OK" when every query succeeded.
+        private string s_getdata_error = "OK";
+
         /// <summary>
         /// Builds the empty typed tables that GetData and Save fill by name, so the table names
         /// here must match the names used in those methods. On any failure ds_object is set to null
@@ -65,12 +68,13 @@ namespace WELDEBEX
 
         /// <summary>
         /// Loads one article and all related tables into ds_object. The first failing query stops
-        /// loading, the message is shown, and nothing is returned to the caller, so tables after
-        /// the failure stay empty.
+        /// loading, the message is shown and kept in s_getdata_error, so tables after the failure
+        /// stay empty.
         /// </summary>
         public override void GetData(string s_nodecode)
         {
             string s_error = "OK";
+            s_getdata_error = "OK";
             //utstyr
             try
             {
@@ -133,10 +137,12 @@ namespace WELDEBEX
             }
             catch (cDBException exc)
             {
+                s_getdata_error = exc.JTMessage;
                 cUserMessage.ShowMessage(exc.JTMessage);
             }
             catch (System.Exception exc)
             {
+                s_getdata_error = exc.Message;
                 cUserMessage.ShowMessage(exc.Message);
             }
         }
@@ -187,6 +193,8 @@ namespace WELDEBEX
                 if (oa != null)
                 {
                     oa.GetData(s_object);
+                    if (oa.s_getdata_error != "OK")
+                        throw new Exception(oa.s_getdata_error);
                     s_error = oa.DeleteData();
                     if (s_error != "OK")
                         throw new Exception(s_error);
@@ -320,7 +328,7 @@ namespace WELDEBEX
                             if (i_surfl > 0)
                             {
                                 // Suffix-only case: the digits are taken from position 1.
-                                sqlfinnsistenr = "select nvl(max(to_number(substr(" + s_keycolumn + ", 1, " + i_staerrelse + "))), 0)+ 1 from " + s_table + " where ((substr(" + s_keycolumn + ", " + i_surfstr + ") = '" + SqlText(s_suffix) + "') or (length(" + s_keycolumn + ",1) = " + i_staerrelse + ")) and jobt_dbpk.is_number(substr(" + s_keycolumn + ", 1, " + i_staerrelse + ")) = 1";
+                                sqlfinnsistenr = "select nvl(max(to_number(substr(" + s_keycolumn + ", 1, " + i_staerrelse + "))), 0)+ 1 from " + s_table + " where ((substr(" + s_keycolumn + ", " + i_surfstr + ") = '" + SqlText(s_suffix) + "') or (length(" + s_keycolumn + ") = " + i_staerrelse + ")) and jobt_dbpk.is_number(substr(" + s_keycolumn + ", 1, " + i_staerrelse + ")) = 1";
 
                             }
                             else
@@ -374,15 +382,27 @@ namespace WELDEBEX
         public void AddReceivement(string s_best, string s_store, double d_ant, double d_pris, string s_valuta, string s_besk)
         {
             //lagrer resdelsarrtiklet som finnens før vi går til bestilling
-            Save();
+            string s_err = Save();
+            if (s_err != "OK")
+            {
+                cUserMessage.ShowMessage(s_err);
+                return;
+            }
             cOrder oorder = new cOrder(activeconn);
             oorder.NewObject("0", "MANUAL", null);
             string s_resdel = ds_object.Tables["t45reserve_del"].Rows[0]["resdel_k"].ToString();
             oorder.AddReceivement(s_store, s_best, s_resdel, d_ant, d_pris, s_valuta, s_besk);
-            oorder.Save();
+            s_err = oorder.Save();
+            if (s_err != "OK")
+            {
+                cUserMessage.ShowMessage(s_err);
+                return;
+            }
             //Setter t10bestlinjer tilbake til enddret tilstand
             ds_object.Tables["t10bestillings_linje"].Rows.Clear();
-            activeconn.GetDataSet(ref ds_object, "t10bestillings_linje", cRelTables.Select_t10bestillings_linje + " where resdel_k = '" + SqlText(s_resdel) + "' and status = 'M'");
+            s_err = activeconn.GetDataSet(ref ds_object, "t10bestillings_linje", cRelTables.Select_t10bestillings_linje + " where resdel_k = '" + SqlText(s_resdel) + "' and status = 'M'");
+            if (s_err != "OK")
+                cUserMessage.ShowMessage(s_err);
 
         }
 
@@ -1018,6 +1038,8 @@ namespace WELDEBEX
                                 s_utstyrid = r["resdel_k", DataRowVersion.Original].ToString();
                                 og = new cArticle(activeconn);
                                 og.GetData(s_utstyrid);
+                                if (og.s_getdata_error != "OK")
+                                    throw new cDBException(og.s_getdata_error);
                                 if (og.DSObject.Tables["t45reserve_del"].Rows.Count > 0)
                                 {
                                     s_sm = "D";

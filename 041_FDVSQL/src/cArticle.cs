@@ -63,6 +63,7 @@ namespace FDVSQL {
 		/***********************************************************************/
 		public override void GetData(string s_nodecode) {
 			string res = "OK";
+			s_getdata_error = "OK";
 			try {
 				s_objecttablename = cRelTables.Table_t45reserve_del;
 				// The escaped code is reused in every query below.
@@ -124,12 +125,17 @@ namespace FDVSQL {
 				}
 			}
 			catch (DatabaseException e)  {
+				s_getdata_error = e.DatabaseMessage;
 				cUserMessage.ShowMessage(e.DatabaseMessage);
 			}
 			catch (Exception e)  {
+				s_getdata_error = e.Message;
                 cUserMessage.ShowMessage(e.Message);
 			}
 		}
+
+		// Message from the last GetData failure, or "OK" when every query succeeded.
+		private string s_getdata_error = "OK";
 
 		/***********************************************************************
 		 * Deletes data on client when it should be deleted
@@ -189,6 +195,8 @@ namespace FDVSQL {
 
 					// Get data based on sObject id
 					ar.GetData(s_object);
+					if (ar.s_getdata_error != "OK")
+						throw new Exception(ar.s_getdata_error);
 						
 					res = ar.DeleteData();
 					if (res != "OK")
@@ -299,7 +307,11 @@ namespace FDVSQL {
 			string s_valuta, string s_besk) {
 			
 			// The article is saved first so the order line refers to an existing resdel_k.
-			Save();
+			string s_err = Save();
+			if (s_err != "OK") {
+				cUserMessage.ShowMessage(s_err);
+				return;
+			}
 
 			cOrder co = new cOrder(this.activeconn);
 			co.NewObject("0", "MANUAL", null);
@@ -307,13 +319,19 @@ namespace FDVSQL {
 			co.AddReceivement(s_store, s_best, s_resdelid,
 				d_ant, d_pris, s_valuta, s_besk);
 
-			co.Save();
+			s_err = co.Save();
+			if (s_err != "OK") {
+				cUserMessage.ShowMessage(s_err);
+				return;
+			}
 			// Only lines with status M are read back, so the order lines table holds just those
 			// until the next GetData.
 			ds_object.Tables[cRelTables.Table_t10bestillings_linje].Rows.Clear();
 			// Read new added data
-			activeconn.GetDataSet(ds_object, cRelTables.Table_t10bestillings_linje, cRelTables.Select_t10bestillings_linje +
+			s_err = activeconn.GetDataSet(ds_object, cRelTables.Table_t10bestillings_linje, cRelTables.Select_t10bestillings_linje +
 				" where resdel_k = '" + SqlValue(s_resdelid) + "' and status = 'M'");
+			if (s_err != "OK")
+				cUserMessage.ShowMessage(s_err);
 
 		}
 
@@ -911,6 +929,8 @@ namespace FDVSQL {
 								s_id = row["resdel_k", DataRowVersion.Original].ToString();
 								oArt = new cArticle(activeconn);
 								oArt.GetData(s_id);
+								if (oArt.s_getdata_error != "OK")
+									throw new DatabaseException(oArt.s_getdata_error);
 								if (oArt.DSObject.Tables[cRelTables.Table_t45reserve_del].Rows.Count > 0)
 									s_mode = "D";
 
