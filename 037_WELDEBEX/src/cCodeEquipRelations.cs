@@ -94,10 +94,10 @@ namespace WELDEBEX
 						if (cStartData.CodePlanName == "EBL")
 						{
 							i_level = cStartData.NoOfEquipLevels - 5;
-							v1 = dr["k" + i_level.ToString()].ToString();
-							v2 = dr["k" + (i_level + 2).ToString()].ToString();
-							v3 = dr["k" + (i_level + 3).ToString()].ToString();
-							v4 = dr["k" + (i_level + 4).ToString()].ToString();
+							v1 = dr["k" + (i_level + 1).ToString()].ToString();
+							v2 = dr["k" + (i_level + 3).ToString()].ToString();
+							v3 = dr["k" + (i_level + 4).ToString()].ToString();
+							v4 = dr["k" + (i_level + 5).ToString()].ToString();
 							v5 = ".";
 						}
 						else
@@ -112,7 +112,7 @@ namespace WELDEBEX
 						s_insert = " insert into t171koder_utstyr" + 
 							" (kodetype, kode, rel_kode, rk1, rk2, rk3, rk4, rk5) values ("
 							+ "'" + EscapeSqlText(s_reltype) + "', '" + EscapeSqlText(s_newcode) + "', '" + EscapeSqlText(s_newrelcode) + "', '" +
-							EscapeSqlText(v1) + "', '" + EscapeSqlText(v2) + "', ' " + EscapeSqlText(v3) + "', '" + EscapeSqlText(v4) + "', ' " + EscapeSqlText(v5) + "')";
+							EscapeSqlText(v1) + "', '" + EscapeSqlText(v2) + "', '" + EscapeSqlText(v3) + "', '" + EscapeSqlText(v4) + "', '" + EscapeSqlText(v5) + "')";
 						conn.NewNonQueryCommand(s_insert);
 						int i = 0;
 						s_retur = conn.ExecuteNonQuerySQL(ref i);
@@ -280,7 +280,7 @@ namespace WELDEBEX
 									s_typeid = "XXXXXXX";
                                 s_where = " ('" + s_typeid + "' like p.rk1) ";
 							}
-							else if (s_relsetup.Substring(0, 1) == "T" && s_relsetup.Length > 1)
+							else if (s_relsetup.Length > 1 && s_relsetup.Substring(0, 1) == "T")
 							{
 								if (s_typeid.Length == 0)
 									s_typeid = "XXXXXXX";
@@ -300,7 +300,7 @@ namespace WELDEBEX
 									s_typeid = "XXXXXXX";
 								s_where = " ('" + s_typeid + "' like p.rk1) ";
 							}
-                            else if (s_relsetup.Substring(0, 1) == "T" && s_relsetup.Length > 1)
+                            else if (s_relsetup.Length > 1 && s_relsetup.Substring(0, 1) == "T")
 							{
 								if (s_typeid.Length == 0)
 									s_typeid = "XXXXXXX";

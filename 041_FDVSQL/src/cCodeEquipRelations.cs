@@ -67,15 +67,15 @@ namespace FDVSQL
                         string sk3 = "%";
                         string sk4 = "%";
                         string sk5 = "%";
-                        // For EBL with 8 levels the start is 3, so rk1 to rk4 take k3, k5, k6 and
-                        // k7, skipping k4. This layout must match the one RelCodeWhere reads.
+                        // For EBL with 8 levels the start is 3, so rk1 to rk4 take k4, k6, k7 and
+                        // k8, skipping k5. This layout must match the one RelCodeWhere reads.
                         if (FDVLib.cStartData.CodePlanName == "EBL")
                         {
                             nstartlevel = FDVLib.cStartData.NoOfEquipLevels - 5;
-                            sk1 = drsource["k" + nstartlevel.ToString()].ToString();
-                            sk2 = drsource["k" + (nstartlevel + 2).ToString()].ToString();
-                            sk3 = drsource["k" + (nstartlevel + 3).ToString()].ToString();
-                            sk4 = drsource["k" + (nstartlevel +4).ToString()].ToString();
+                            sk1 = drsource["k" + (nstartlevel + 1).ToString()].ToString();
+                            sk2 = drsource["k" + (nstartlevel + 3).ToString()].ToString();
+                            sk3 = drsource["k" + (nstartlevel + 4).ToString()].ToString();
+                            sk4 = drsource["k" + (nstartlevel + 5).ToString()].ToString();
                             sk5 = ".";
                         }
                         else if (FDVLib.cStartData.CodePlanName == "EBA")
@@ -266,9 +266,8 @@ namespace FDVSQL
                             nstartlevel = 1;
                         }
 
-                        // These read k(start+1), k(start+3), k(start+4) and k(start+5), one level
-                        // higher than the k(start), k(start+2), k(start+3) and k(start+4) that
-                        // NewRelCodes stores. For EBL with 10 levels, k11 does not exist and
+                        // These read k(start+1), k(start+3), k(start+4) and k(start+5), the
+                        // levels that NewRelCodes stores for EBL. For EBL with 10 levels, k11 does not exist and
                         // throws.
                         string s_k1n = drsource["k" + (nstartlevel + 1).ToString()].ToString();
                         string s_k3n = drsource["k" + (nstartlevel + 3).ToString()].ToString();
