@@ -139,8 +139,10 @@ namespace WELDEBEX
 						break;
 					case "KODE_KVSKJ":
 						s_result = activeconn.GetDataSet(ref ds_object ,"t265kvittskjemaer", "select kategori, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr, godkjenn_utf, godkjenn_lukk, skjematype from t265kvittskjemaer order by 1");
-						// The KVSKJ case also loads checkpoint rows next to the forms. Only the
-						// second load's status is checked.
+						// The KVSKJ case also loads checkpoint rows next to the forms. The forms
+						// load is checked before the checkpoint rows are loaded.
+						if( s_result != "OK" )
+							throw new cDBException(s_result);
 						s_result = activeconn.GetDataSet(ref ds_object ,"t263kvittpunkter", "select kategori, indeks, kvittype, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr, godkjenn_utf, godkjenn_lukk from t263kvittpunkter order by 1, 2");
 						break;
 					case "KODE_DOKTYP":
@@ -202,7 +204,9 @@ namespace WELDEBEX
 					case "KODE_FIRMA":
 						s_result = activeconn.GetDataSet(ref ds_object ,"t149firma", "select firma_k, firma_navn, firma_t, telefon, web_adresse, telefax, postnr, poststed, land, besoksadr, kundenr, merknad from t149firma order by 1");
 						// Unlike KODE_PERS, this loads every person with no firma_k filter, and
-						// its result alone decides the final status check.
+						// the company load is checked before it.
+						if( s_result != "OK" )
+							throw new cDBException(s_result);
 						s_result = activeconn.GetDataSet(ref ds_object ,"t146person", "select * from t146person order by 1");
 						break;
 					case "KODE_KPI":

@@ -168,6 +168,7 @@ namespace FDVSQL
 
                     case "KODE_KVSKJ":  //t265kvittskjemaer
                         s_retval = activeconn.GetDataSet(ds_object, "t265kvittskjemaer", "select kategori, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr, godkjenn_utf, godkjenn_lukk, skjematype from t265kvittskjemaer order by 1");
+                        if (s_retval != "OK") throw new DatabaseException(s_retval);
                         // The form list and its checkpoints are loaded together so that each
                         // form's points are available.
                         s_retval = activeconn.GetDataSet(ds_object, "t263kvittpunkter", "select kategori, indeks, kvittype, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr, godkjenn_utf, godkjenn_lukk from t263kvittpunkter order by 1, 2");
@@ -239,6 +240,7 @@ namespace FDVSQL
                         break;
                     case "KODE_FIRMA":
                         s_retval = activeconn.GetDataSet(ds_object, "t149firma", "select firma_k, firma_navn, firma_t, telefon, web_adresse, telefax, postnr, poststed, land, besoksadr, kundenr, merknad from t149firma order by 1");
+                        if (s_retval != "OK") throw new DatabaseException(s_retval);
                         // Unlike KODE_PERS, this loads persons of every company, so that they can
                         // be shown per firm.
                         s_retval = activeconn.GetDataSet(ds_object, "t146person", "select * from t146person order by 1");
