@@ -114,13 +114,15 @@ namespace WELDEBEX
 							break;
 						case "KODE_OART":
 							// The fee relation is adjusted before t151artskode is written, and
-							// t186art_avg is written after it. Only the second UpdateTable result
-							// reaches sMessage, so an error from the first write is overwritten.
+							// t186art_avg is written after it. A failure of the first UpdateTable
+							// stops the case before t186art_avg is written.
 							UpdateAvgiftArtRelation("Update", ds_object);
 							dttemp = ds_object.Tables["t151artskode"];
 							EndRowEdit(ref dttemp, DataRowState.Modified);
 							Set_t151artskode_UpdateCommand();
 							sMessage = activeconn.UpdateTable(ref dttemp);
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
 							DataTable dtt = ds_object.Tables["t186art_avg"];
 							EndRowEdit(ref dtt, DataRowState.Modified);
 							Set_t186art_avg_UpdateCommand();
@@ -271,8 +273,10 @@ namespace WELDEBEX
 							EndRowEdit(ref dttemp, DataRowState.Modified);
 							Set_t149firma_UpdateCommand();
 							sMessage = activeconn.UpdateTable(ref dttemp);
-							// Saving a company also writes its person rows. Only the person write
-							// result ends up in sMessage.
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
+							// Saving a company also writes its person rows, once the company rows
+							// were written.
 							DataTable dtp = ds_object.Tables["t146person"];
 							EndRowEdit(ref dtp, DataRowState.Modified);
 							Set_t146person_UpdateCommand();
@@ -531,6 +535,8 @@ namespace WELDEBEX
 							EndRowEdit(ref dttemp, DataRowState.Added);
 							Set_t265kvittskjemaer_InsertCommand();
 							sMessage = activeconn.InsertIntoTable(ref dttemp);
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
 							DataTable dtt2 = ds_object.Tables["t263kvittpunkter"];
 							EndRowEdit(ref dtt2, DataRowState.Added);
 							Set_t263kvittpunkter_InsertCommand();
@@ -647,6 +653,8 @@ namespace WELDEBEX
 							EndRowEdit(ref dttemp, DataRowState.Added);
 							Set_t149firma_InsertCommand();
 							sMessage = activeconn.InsertIntoTable(ref dttemp);
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
 							DataTable dtp = ds_object.Tables["t146person"];
 							EndRowEdit(ref dtp, DataRowState.Added);
 							Set_t146person_InsertCommand();
@@ -923,6 +931,8 @@ namespace WELDEBEX
 							DataTable dtt2 = ds_object.Tables["t263kvittpunkter"];
 							Set_t263kvittpunkter_DeleteCommand();
 							sMessage = activeconn.DeleteFromTable(ref dtt2);
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
 							dttemp = ds_object.Tables["t265kvittskjemaer"];
 							Set_t265kvittskjemaer_DeleteCommand();
 							sMessage = activeconn.DeleteFromTable(ref dttemp);
@@ -984,6 +994,8 @@ namespace WELDEBEX
 							DataTable dtp = ds_object.Tables["t146person"];
 							Set_t146person_DeleteCommand();
 							sMessage = activeconn.DeleteFromTable(ref dtp);
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
 							dttemp = ds_object.Tables["t149firma"];
 							Set_t149firma_DeleteCommand();
 							sMessage = activeconn.DeleteFromTable(ref dttemp);

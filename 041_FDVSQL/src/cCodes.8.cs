@@ -224,6 +224,10 @@ namespace FDVSQL
 
                                 Set_t151artskode_UpdateCommand();
                                 sStatus = activeconn.UpdateTable(dt);
+                                if (sStatus != "OK")
+                                {
+                                    throw new DatabaseException(sStatus);
+                                }
 
                                 // Based upon CR 2416
                                 DataTable dtAvgifter = ds_object.Tables["t186art_avg"];
@@ -530,6 +534,10 @@ namespace FDVSQL
                                 // Person rows that belong to the company are saved after the
                                 // company itself, so any new FIRMA_K they point to already exists.
                                 sStatus = activeconn.UpdateTable(dt);
+                                if (sStatus != "OK")
+                                {
+                                    throw new DatabaseException(sStatus);
+                                }
 								
 								// Update related person with new connection by setting FIRMA_K. Add or update
 								// Trying to avoid unique key error by updating.
@@ -1178,6 +1186,10 @@ namespace FDVSQL
 							// The company is inserted before its person rows, so those rows can
 							// reference the new FIRMA_K.
 							sStatus = activeconn.InsertIntoTable(dt);
+							if (sStatus != "OK")
+							{
+								throw new DatabaseException(sStatus);
+							}
 							
 							// Update related person with new connection by setting FIRMA_K. Add or update
 							// Trying to avoid unique key error by updating.
@@ -1637,6 +1649,10 @@ namespace FDVSQL
                                 dt = ds_object.Tables["t263kvittpunkter"];
                                 Set_t263kvittpunkter_DeleteCommand();
                                 sStatus = activeconn.DeleteFromTable(dt);
+                                if (sStatus != "OK")
+                                {
+                                    throw new DatabaseException(sStatus);
+                                }
 
                                 dt = ds_object.Tables["t265kvittskjemaer"];
                                 Set_t265kvittskjemaer_DeleteCommand();
@@ -1751,6 +1767,10 @@ namespace FDVSQL
 								DataTable dtT146_2	= ds_object.Tables["t146person"];
 								Set_t146person_DeleteCommand();		// For row status Deleted
 								sStatus = activeconn.DeleteFromTable(dtT146_2);
+								if (sStatus != "OK")
+								{
+									throw new DatabaseException(sStatus);
+								}
 								
 								dt = ds_object.Tables["t149firma"];
                                 Set_t149firma_DeleteCommand();
