@@ -118,8 +118,8 @@ namespace WELDEBEX
       try {
         string s_category = s_cat;
         
-        // Check if element. Everything is treated the same way
-        if (s_category.StartsWith("KODE_UTYP")) {
+        // Check if element. Everything except the D variant is treated the same way
+        if (s_category.StartsWith("KODE_UTYP") && s_category != "KODE_UTYPD") {
           s_category = "KODE_UTYPM";
         }
         
@@ -498,7 +498,7 @@ namespace WELDEBEX
           foreach (DataRow dr in dtart.Rows) {
             if (dr.RowState == DataRowState.Deleted) {
               // Delete all records in art_avg with the art
-              drs = ds_object.Tables["t186art_avg"].Select("art='" + dr["kode"].ToString() + "'");
+              drs = ds_object.Tables["t186art_avg"].Select("art='" + dr["kode", DataRowVersion.Original].ToString() + "'");
               
               if (drs.Length > 0) {
                 // Rows are deleted from the end of the array backwards; drs is a copy, so the

@@ -230,9 +230,10 @@ namespace FDVSQL
             try
             {
                 string s_code_category = s_cat;
-                // Every KODE_UTYP variant is sent to the same t77utstyr_type insert. EndRowEdit
-                // still sees the original category and sets kategori from it.
-                if (s_code_category.StartsWith("KODE_UTYP"))
+                // Every KODE_UTYP variant but the D variant (the types' technical rows) is sent to
+                // the same t77utstyr_type insert. EndRowEdit still sees the original category and
+                // sets kategori from it.
+                if (s_code_category.StartsWith("KODE_UTYP") && s_code_category != "KODE_UTYPD")
                 {
                     s_code_category = "KODE_UTYPM";
                 }
@@ -673,9 +674,9 @@ namespace FDVSQL
                         {
                             // Removes every fee link of a deleted type from ds_object, not from
                             // the ds passed in. The rows are walked backwards so each Delete acts
-                            // on the array in hand. Reading "kode" from a deleted row may need its
+                            // on the array in hand. A deleted row's "kode" is read from its
                             // Original version.
-                            DataRow[] rows = ds_object.Tables["t186art_avg"].Select("art='" + SqlText(row["kode"].ToString()) + "'");
+                            DataRow[] rows = ds_object.Tables["t186art_avg"].Select("art='" + SqlText(row["kode", DataRowVersion.Original].ToString()) + "'");
                             if (rows.Length > 0)
                             {
                                 for (int i = rows.Length - 1; i > -1; i--)
