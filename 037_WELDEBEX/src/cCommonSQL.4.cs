@@ -371,6 +371,8 @@ namespace WELDEBEX
                 s_retval = conn.GetText(@"select objectid from t146person where person_k = '" + SqlText(s_per) + "' and firma_k = '" + SqlText(s_firm) + "'", ref s_val);
                 if (s_retval != "OK")
                     throw new cDBException(s_retval);
+                if (s_val == "NOTVALID")
+                    s_val = "0";
             }
             catch(Exception ex)
             {

@@ -508,6 +508,8 @@ namespace FDVSQL
         s_ret = conn.GetText("select objectid from t146person where person_k = '" + EscapeSqlString(s_per) + "' and firma_k = '" + EscapeSqlString(s_firm) + "'", ref s_id);
         if(s_ret != "OK")
           throw(new DatabaseException(s_ret));
+        if(s_id == "NOTVALID")
+          s_id = "0";
       }
       catch
       {
