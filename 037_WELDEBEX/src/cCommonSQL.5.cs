@@ -176,6 +176,7 @@ namespace WELDEBEX
                                                 // Variants longer than three characters that start
                                                 // with "JS" map to "JS" plus the status; all others
                                                 // map to "STD" plus the status.
+                                                string s_prev_invariant = s_tmp_invariant;
                                                 if (s_tmp_invariant.Substring(0, 2) == "JS" && s_tmp_invariant.Length > 3)
                                                 {
                                                     // JS3A and JS3U will take JS3 instead
@@ -188,12 +189,16 @@ namespace WELDEBEX
                                                 }
                                                 // s_scrres is passed by ref, so a resolution change
                                                 // made inside the recursive call also reaches this
-                                                // method's caller.
-                                                s_message = GetMainSetup(activeconn, b_fromreport, ref ds, s_userid.ToUpper(), ref s_scrres, scategory, s_tmp_invariant, out s_outvariant);
-                                                if (s_message != "OK") { throw new cDBException(s_message); }
-                                                // The variant the recursive call settled on is kept
-                                                // so it becomes this method's output variant.
-                                                s_tmp_invariant = s_outvariant;
+                                                // method's caller. A substitute equal to this call's
+                                                // variant, as given or as mapped, would repeat it.
+                                                if (s_tmp_invariant != s_prev_invariant && s_tmp_invariant != s_invariant)
+                                                {
+                                                    s_message = GetMainSetup(activeconn, b_fromreport, ref ds, s_userid.ToUpper(), ref s_scrres, scategory, s_tmp_invariant, out s_outvariant);
+                                                    if (s_message != "OK") { throw new cDBException(s_message); }
+                                                    // The variant the recursive call settled on is kept
+                                                    // so it becomes this method's output variant.
+                                                    s_tmp_invariant = s_outvariant;
+                                                }
                                             }
                                         }
                                         else

@@ -462,16 +462,21 @@ namespace FDVSQL
                                             //Last hope to have correct texts: If default user and category = jobs, use STD
                                             if (scategory == "J" && s_userid.ToUpper() == cStartData.DBOwner.ToUpper())
                                             {
+                                                string s_prev_invariant = my_invariant;
                                                 if (my_invariant.Substring(0, 2) == "JS" && my_invariant.Length > 3) //JS variants!!!
                                                     my_invariant = "JS" + s_jobstat;
                                                 else
                                                     my_invariant = "STD" + s_jobstat;
-                                                s_res = GetMainSetup(activeconn, b_fromreport, ref ds, s_userid.ToUpper(), ref s_scrres, scategory, my_invariant, out s_outvariant);
-                                                if (s_res != "OK")
+                                                // A substitute equal to this call's variant, as given or as mapped, would repeat it.
+                                                if (my_invariant != s_prev_invariant && my_invariant != s_invariant)
                                                 {
-                                                    throw new DatabaseException(s_res);
+                                                    s_res = GetMainSetup(activeconn, b_fromreport, ref ds, s_userid.ToUpper(), ref s_scrres, scategory, my_invariant, out s_outvariant);
+                                                    if (s_res != "OK")
+                                                    {
+                                                        throw new DatabaseException(s_res);
+                                                    }
+                                                    my_invariant = s_outvariant;
                                                 }
-                                                my_invariant = s_outvariant;
                                             }
                                         }
                                         else
