@@ -412,7 +412,7 @@ namespace WELDEBEX
                                         {
                                             xdone = true;
                                         }
-                                        ssql = ssql.Replace("p_pkfield" + xci.ToString() + "_p", npkval);
+                                        ssql = ssql.Replace("p_pkfield" + xci.ToString() + "_p", EscapeSqlText(npkval));
                                         xi = xst.IndexOf("->");
                                         if (xi < 1)
                                         {
@@ -422,13 +422,13 @@ namespace WELDEBEX
                                     }
                                     if (xst.Length > 0)
                                     {
-                                        ssql = ssql.Replace("p_pkfield" + xci.ToString() + "_p", xst);
+                                        ssql = ssql.Replace("p_pkfield" + xci.ToString() + "_p", EscapeSqlText(xst));
                                     }
                                 }
                             }
-                            string s_sql = ssql.Replace("p_kode_p", arg.ToString());
-                            s_sql = s_sql.Replace("p_param_p", arg.ToString());
-                            s_sql = s_sql.Replace("p_objectid_p", arg.ToString());
+                            string s_sql = ssql.Replace("p_kode_p", EscapeSqlText(arg.ToString()));
+                            s_sql = s_sql.Replace("p_param_p", EscapeSqlText(arg.ToString()));
+                            s_sql = s_sql.Replace("p_objectid_p", EscapeSqlText(arg.ToString()));
                             s_sql = s_sql.Replace("_lang", "_" + JTLib.cStartData.LangSuffix);
                             if (format == "SQL")
                             {
@@ -440,6 +440,8 @@ namespace WELDEBEX
                                 {
                                     string s_datetext = "";
                                     dbError = activeconn.GetText(s_sql, ref s_datetext);
+                                    s_text = s_datetext;
+                                    s_text = Convert.ToDateTime(s_datetext).ToShortDateString();
                                 }
                                 catch
                                 {

@@ -430,7 +430,7 @@ namespace FDVSQL
                                         {
                                             b_break = true;
                                         }
-                                        ssql = ssql.Replace("p_pkfield" + i_parcount.ToString() + "_p", s_pkval);
+                                        ssql = ssql.Replace("p_pkfield" + i_parcount.ToString() + "_p", EscapeSqlLiteral(s_pkval));
                                         iparosi = s_charserie.IndexOf("->");
                                         if (iparosi < 1) b_break = true;
                                         i_parcount ++;
@@ -438,16 +438,16 @@ namespace FDVSQL
                                     }
                                     if (s_charserie.Length > 0)
                                     {
-                                        ssql = ssql.Replace("p_pkfield" + i_parcount.ToString() + "_p", s_charserie);
+                                        ssql = ssql.Replace("p_pkfield" + i_parcount.ToString() + "_p", EscapeSqlLiteral(s_charserie));
                                     }
                                 }
                                 
                                 
                             }
 
-                            string inparam = ssql.Replace("p_kode_p", arg.ToString());
-                            inparam = inparam.Replace("p_param_p", arg.ToString());
-                            inparam = inparam.Replace("p_objectid_p", arg.ToString());
+                            string inparam = ssql.Replace("p_kode_p", EscapeSqlLiteral(arg.ToString()));
+                            inparam = inparam.Replace("p_param_p", EscapeSqlLiteral(arg.ToString()));
+                            inparam = inparam.Replace("p_objectid_p", EscapeSqlLiteral(arg.ToString()));
                             inparam = inparam.Replace("_lang", "_" + cStartData.LangSuffix);
 
                             if (format == "SQL")
@@ -462,6 +462,8 @@ namespace FDVSQL
                                     string s_sqlvalue2 = "";
 
                                     activeconn.GetText(inparam, ref s_sqlvalue2);
+                                    s_sqlvalue = s_sqlvalue2;
+                                    s_sqlvalue = Convert.ToDateTime(s_sqlvalue2).ToShortDateString();
                                 }
                                 catch
                                 { }
