@@ -132,9 +132,10 @@ namespace WELDEBEX
             }
             catch (Exception ex)
             {
-                // Other exceptions go to the user handler, and svar keeps whatever value it held
-                // last, which can still be "OK".
+                // Other exceptions go to the user handler, and svar returns their message in
+                // place of "OK".
                 cUserMessage.ExceptionHandling(ex);
+                svar = ex.Message;
             }
             finally
             {

@@ -142,6 +142,7 @@ namespace FDVSQL
             catch (Exception expt)
             {
                 FDVUserMessage.cUserMessage.ExceptionHandling(expt);
+                s_return = expt.Message;
             }
 
             return s_return;
