@@ -620,7 +620,11 @@ namespace WELDEBEX
                 //Save (commit) added measuring points (row states becomes unchanged)
                 if (b_commit)
                 {
-                    Save();
+                    s_return = Save();
+                    if (s_return != "OK")
+                    {
+                        throw new Exception(s_return);
+                    }
                     b_commit = false;
                 }
                 #endregion Add Measuring points
@@ -728,6 +732,20 @@ namespace WELDEBEX
                         }
                         if (s_tag != null && s_tag.Trim() != string.Empty)
                         {
+                            //Clear datasets.
+                            if (ds_object.Tables["t161tilstander_verdi"] != null)
+                            {
+                                ds_object.Tables["t161tilstander_verdi"].Clear();
+                            }
+                            if (ds_object.Tables["t160tilstander"] != null)
+                            {
+                                ds_object.Tables["t160tilstander"].Clear();
+                            }
+                            if (ds_object.Tables["t246js_tilstander"] != null)
+                            {
+                                ds_object.Tables["t246js_tilstander"].Clear();
+                            }
+                            GetData(i_tilstobjectid.ToString());
                             //Update row into t161.
                             if (s_paramnr == "-5")
                             {
@@ -750,7 +768,11 @@ namespace WELDEBEX
                     //Save measuring value (by condition).
                     if (s_event != "IGNORE")
                     {
-                        Save();
+                        s_return = Save();
+                        if (s_return != "OK")
+                        {
+                            throw new Exception(s_return);
+                        }
                     }
                 }
                 #endregion Add measure values

@@ -675,7 +675,8 @@ namespace FDVSQL
                 }
                 if (b_processError)
                 {
-                    Save();
+                    s_Retur = Save();
+                    if (s_Retur != "OK") { throw new Exception(s_Retur); }
                     b_processError = false;
                 }
 
@@ -773,6 +774,14 @@ namespace FDVSQL
 
                         if (s_msipoint != null && s_msipoint.Trim() != string.Empty)
                         {
+                            // sjekk for å hindre buffer tømming av cond objekt
+                            if (ds_object.Tables["t161tilstander_verdi"] != null) { ds_object.Tables["t161tilstander_verdi"].Clear(); }
+                            if (ds_object.Tables["t160tilstander"] != null) { ds_object.Tables["t160tilstander"].Clear(); }
+                            if (ds_object.Tables["t246js_tilstander"] != null) { ds_object.Tables["t246js_tilstander"].Clear(); }
+
+                            // henter med tilstand data som skal redigeres
+                            GetData(i_tilst_objectid.ToString());
+
                             // setter inn nye data i objektet, dates, values
                             if (s_paramnr == "-5")
                             {
@@ -792,7 +801,11 @@ namespace FDVSQL
                     }
 
                     // lagring til db
-                    if (s_comment != "IGNORE") { Save(); }
+                    if (s_comment != "IGNORE")
+                    {
+                        s_Retur = Save();
+                        if (s_Retur != "OK") { throw new Exception(s_Retur); }
+                    }
                 }
             }
             catch (DatabaseException ex)
