@@ -92,7 +92,7 @@ namespace WELDEBEX
         /// <summary>
         /// Deletes run first, then updates, then inserts, and each step stops the chain on a non-OK
         /// result. The returned text is "OK" or the first error; generic exceptions are shown and
-        /// still return "OK".
+        /// return their message.
         /// </summary>
         public override string Save()
         {
@@ -138,6 +138,7 @@ namespace WELDEBEX
             catch (Exception e)
             {
                 cUserMessage.ExceptionHandling(e);
+                s_err = e.Message;
             }
             finally
             {

@@ -126,6 +126,7 @@ namespace FDVSQL
             catch (Exception e)
             {
                 cUserMessage.ExceptionHandling(e);
+                empty = e.Message;
             }
             return empty;
         }
