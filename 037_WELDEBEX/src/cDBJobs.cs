@@ -277,7 +277,12 @@ namespace WELDEBEX
                             // A deleted row only has its Original version, so reading the Current
                             // value here would throw.
                             int i_jobbid = cFunctions.ObjectIdToInt(row["db_jobb", DataRowVersion.Original]);
-                            DataTable dbjobinfo = GetDBJobInfo(activeconn, i_jobbid.ToString());
+                            DataTable dbjobinfo = new DataTable();
+                            s_errmessage = activeconn.GetDataTable(ref dbjobinfo, sel_dba_jobs + " where job = " + i_jobbid.ToString(CultureInfo.InvariantCulture));
+                            if (s_errmessage != "OK")
+                            {
+                                throw new cDBException(s_errmessage);
+                            }
                             // Deletion is refused while the job still exists in dba_jobs, and the
                             // whole delete batch is dropped, not just that row.
                             if (dbjobinfo.Rows.Count > 0)
@@ -315,6 +320,7 @@ namespace WELDEBEX
             try
             {
                 DataRow dr;
+                int i_lastid = -1;
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     dr = dt.Rows[i];
@@ -326,13 +332,16 @@ namespace WELDEBEX
                             if (iObjId == 0)
                             {
                                 // Only new rows with no jobbid get one, and each call reads the
-                                // current maximum from the database, so rows added in one batch
-                                // may be given the same value.
+                                // current maximum from the database; within one batch each new
+                                // value is kept above the one given before it.
                                 s_errmessage = GetNextJobbID(ref iObjId);
                                 if (s_errmessage != "OK")
                                 {
                                     throw new cDBException(s_errmessage);
                                 }
+                                if (iObjId <= i_lastid)
+                                    iObjId = i_lastid + 1;
+                                i_lastid = iObjId;
                             }
                             // An error from GetNextJobbID is swallowed by the catch below, and the
                             // remaining rows are then left unended.

@@ -307,7 +307,10 @@ namespace FDVSQL
                             // Deleted rows only expose their Original version, so reading Current
                             // here would throw.
                             int db_job_nr = cFunctions.ObjectIdToInt(dr["db_jobb", DataRowVersion.Original]);
-                            if (GetDBJobInfo(activeconn, db_job_nr.ToString()).Rows.Count > 0)
+                            DataTable dt_dbjob = new DataTable();
+                            s_result = activeconn.GetDataTable(dt_dbjob, sel_dba_jobs + " where job = " + db_job_nr.ToString());
+                            if (s_result != "OK") { throw new DatabaseException(s_result); }
+                            if (dt_dbjob.Rows.Count > 0)
                             {
                                 throw new DatabaseException(cJTApplicationText.GetUserMessage("DBJOBRUNNING"));
                             }
@@ -343,6 +346,7 @@ namespace FDVSQL
             string s_result = "OK";
             try
             {
+                int i_lastid = -1;
                 foreach (DataRow dr in dt.Rows)
                 {
                     // Only rows in the requested state are touched, so one call never moves rows
@@ -353,12 +357,14 @@ namespace FDVSQL
                         {
                             int newid = cFunctions.ObjectIdToInt(dr["jobbid"]);
                             // A zero or missing jobbid is replaced with max(jobbid)+1 from the
-                            // database. Ids are read per row without reserving them, so two added
-                            // rows in one save may get the same value.
+                            // database; within one save each new value is kept above the one
+                            // given before it.
                             if (newid==0)
                             {
                                 s_result = GetNextJobbID(ref newid);
                                 if (s_result != "OK") { throw new DatabaseException(s_result); }
+                                if (newid <= i_lastid) newid = i_lastid + 1;
+                                i_lastid = newid;
                             }
                             dr["jobbid"] = newid;
                         }

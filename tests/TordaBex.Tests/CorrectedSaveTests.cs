@@ -139,9 +139,9 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Konfigurasjon → Databasejobber: two new jobs, refused by Lagre (both take the same id);
-        /// the first then deleted with Slett and Lagre again: the second is stored, and nothing is
-        /// asked.
+        /// Konfigurasjon → Databasejobber: two new jobs, refused by Lagre (the first's interval is
+        /// cut at its 30 characters inside an emoji, which the ODBC driver refuses); the first then
+        /// deleted with Slett and Lagre again: the second is stored, and nothing is asked.
         /// </summary>
         [Fact]
         public void ARefusedJobDeletedLeavesTheOtherStored()
@@ -159,7 +159,7 @@ namespace TordaBex.Tests
                     foreach (string name in new[] { first, second })
                     {
                         User.Tool(grid, "NewRel");
-                        ReportAdminClicksTests.TypeInRow(grid, view.FocusedRowHandle, "navn", name, "intervall", "sysdate+1", "kommando", "jobt_dbpk.genmaltall_aostatus", "status", "Stoppet", "jobbtype", "A");
+                        ReportAdminClicksTests.TypeInRow(grid, view.FocusedRowHandle, "navn", name, "intervall", name == first ? "sysdate+1".PadRight(29) + "\U0001F600" : "sysdate+1", "kommando", "jobt_dbpk.genmaltall_aostatus", "status", "Stoppet", "jobbtype", "A");
                     }
                     User.Click(main, "Save");
                     Assert.Contains("t184db_jobber", string.Join(" | ", start.Prompts));

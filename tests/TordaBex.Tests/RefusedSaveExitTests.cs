@@ -29,8 +29,9 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Konfigurasjon → Databasejobber: two new jobs, refused by Lagre (both take the same id);
-        /// a later Lagre in Kvalifikasjoner commits no part of it.
+        /// Konfigurasjon → Databasejobber: two new jobs, refused by Lagre (the second's interval is
+        /// cut at its 30 characters inside an emoji, which the ODBC driver refuses); a later Lagre
+        /// in Kvalifikasjoner commits no part of it (not the first job).
         /// </summary>
         [Fact]
         public void ARefusedJobSaveLeavesNothingToALaterSave()
@@ -47,7 +48,7 @@ namespace TordaBex.Tests
                     foreach (string name in new[] { first, second })
                     {
                         User.Tool(grid, "NewRel");
-                        ReportAdminClicksTests.TypeInRow(grid, ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).FocusedRowHandle, "navn", name, "intervall", "sysdate+1", "kommando", "jobt_dbpk.genmaltall_aostatus", "status", "Stoppet", "jobbtype", "A");
+                        ReportAdminClicksTests.TypeInRow(grid, ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).FocusedRowHandle, "navn", name, "intervall", name == second ? "sysdate+1".PadRight(29) + "\U0001F600" : "sysdate+1", "kommando", "jobt_dbpk.genmaltall_aostatus", "status", "Stoppet", "jobbtype", "A");
                     }
                     User.Click(main, "Save");
                     Assert.Contains("t184db_jobber", string.Join(" | ", start.Prompts));
