@@ -1506,6 +1506,7 @@ namespace WELDEBEX
             DataRow t_objrel = ds_object.Tables[s_reltable].NewRow();
             t_objrel["objectid2"] = s_relobj;
             t_objrel["reltype"] = s_reltype;
+            ds_object.Tables[s_reltable].Rows.Add(t_objrel);
 
 
             return s_retval;
@@ -2040,12 +2041,12 @@ namespace WELDEBEX
                     {
                         // Set the Case with new status.
                         // There should only be one row.
-                        if (ds_object.Tables["t119feil"].Rows.Count > 0 && ds_object.Tables["t119feil"].Rows[0]["objectid"].ToString().Length > 0)
+                        if (ds_object.Tables["t119feil"].Rows.Count == 0 || ds_object.Tables["t119feil"].Rows[0].RowState == System.Data.DataRowState.Deleted || ds_object.Tables["t119feil"].Rows[0]["objectid"].ToString().Length > 0)
                         {
-                            DataRow r_list = ds_object.Tables["t119feil"].Rows[0];
+                            DataRow r_list = ds_object.Tables["t119feil"].Rows.Count > 0 ? ds_object.Tables["t119feil"].Rows[0] : null;
                             string s_status = "";
                             string s_objectid = "";
-                            if (r_list.RowState == System.Data.DataRowState.Deleted)
+                            if (r_list == null || r_list.RowState == System.Data.DataRowState.Deleted)
                             {
                                 s_status = "R";
                                 s_objectid = "null";

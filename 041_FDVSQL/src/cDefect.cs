@@ -1510,6 +1510,7 @@ namespace FDVSQL
 			DataRow dr = ds_object.Tables[s_table].NewRow();
 			dr["objectid2"] = s_relobj;
 			dr["reltype"] = s_reltype;
+			ds_object.Tables[s_table].Rows.Add(dr);
 
 			return "OK";
 		}
@@ -1933,12 +1934,12 @@ namespace FDVSQL
                             JobPlanGenerationController.GenerateJobPlanJob(activeconn, dr["j_objectid"].ToString());
                         }
 					}
-                    if (s_fromcaseid != null && s_fromcaseid.Length > 0 && ds_object.Tables["t119feil"].Rows.Count > 0 && ds_object.Tables["t119feil"].Rows[0]["objectid"].ToString().Length > 0)
+                    if (s_fromcaseid != null && s_fromcaseid.Length > 0 && (ds_object.Tables["t119feil"].Rows.Count == 0 || ds_object.Tables["t119feil"].Rows[0].RowState == DataRowState.Deleted || ds_object.Tables["t119feil"].Rows[0]["objectid"].ToString().Length > 0))
 					{
-						DataRow drDefect = ds_object.Tables["t119feil"].Rows[0];
+						DataRow drDefect = ds_object.Tables["t119feil"].Rows.Count > 0 ? ds_object.Tables["t119feil"].Rows[0] : null;
 						string s_mststatus = "";
 						string s_def_objectid = "";
-						if(drDefect.RowState == DataRowState.Deleted)
+						if(drDefect == null || drDefect.RowState == DataRowState.Deleted)
 						{
 							s_mststatus = "R";
 							s_def_objectid = "null";
