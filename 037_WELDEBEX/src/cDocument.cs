@@ -1423,9 +1423,9 @@ namespace WELDEBEX
                     if (s_ret != "OK") throw new cDBException(s_ret);
 
                     string s_ref = ds_object.Tables["t110dok_dokument"].Rows[0]
-                        ["dok_ref"].ToString();
+                        ["dok_ref"].ToString().Replace("'", "''");
                     string s_rev = ds_object.Tables["t110dok_dokument"].Rows[0]
-                        ["rev"].ToString();
+                        ["rev"].ToString().Replace("'", "''");
 
                     //For equipment relation
                     s_ret = activeconn.GetDataSet(ref ds_object, "t114dok_utstyr",
@@ -1838,7 +1838,7 @@ namespace WELDEBEX
             {
                 if (s_value.Length > 0)
                 {
-                    string s_where = BuildSimpleSearchWhere(s_value, usr_qry, "DOC");
+                    string s_where = usr_qry != null ? BuildSimpleSearchWhere(s_value, usr_qry, "DOC") : "";
 
                     if (s_where.Length > 0)
                     {
@@ -2317,7 +2317,7 @@ namespace WELDEBEX
                             if (s_ret != "OK") throw new cDBException(s_ret);
                             for (int i = 0; i < ds_tmp.Tables["doc_variant"].Rows.Count; i++)
                             {
-                                imgidlist.Add(Convert.ToInt16(ds_tmp.Tables["doc_variant"].Rows[i][0]));
+                                imgidlist.Add(Convert.ToInt32(ds_tmp.Tables["doc_variant"].Rows[i][0]));
                             }
 
                             s_sql = "delete from doc_variant where objectid = " +
@@ -2392,7 +2392,7 @@ namespace WELDEBEX
                                     {
                                         s_ret = DeleteRevisionDocsFromDisk(conn, dt_deletedrev);
                                         if (s_ret != "OK")
-                                            throw new Exception(s_ret);
+                                            throw new cDBException(s_ret);
                                     }
                                 }
                             }
@@ -2463,13 +2463,13 @@ namespace WELDEBEX
                     if (s_rel_img_id != string.Empty)
                     {
                         s_sql = "delete from image_org where " +
-                                            cStartData.ImageFieldName + " = " + Convert.ToInt16(s_rel_img_id);
+                                            cStartData.ImageFieldName + " = " + Convert.ToInt32(s_rel_img_id);
                         conn.NewDeleteCommand(s_sql);
                         s_ret = conn.ExecuteDeleteSQL(ref i_recaffected);
                         if (s_ret != "OK") throw new cDBException(s_ret);
 
                         s_sql = "delete from image_thb where " +
-                                            cStartData.ImageFieldName + " = " + Convert.ToInt16(s_rel_img_id);
+                                            cStartData.ImageFieldName + " = " + Convert.ToInt32(s_rel_img_id);
                         conn.NewDeleteCommand(s_sql);
                         s_ret = conn.ExecuteDeleteSQL(ref i_recaffected);
                         if (s_ret != "OK") throw new cDBException(s_ret);
@@ -2480,11 +2480,14 @@ namespace WELDEBEX
                 //then the whole picture should be deleted. Including the header-data
                 else if (b_deleteFromDB && s_rel_img_id == string.Empty)
                 {
-                    cDocument.DeleteDocument(conn, s_objectid, "No", "No", true);
+                    s_ret = cDocument.DeleteDocument(conn, s_objectid, "No", "No", false);
+                    if (s_ret != "OK") throw new cDBException(s_ret);
+                    conn.Commit();
                 }
             }
             catch (cDBException dbe)
             {
+                conn.Rollback();
                 s_ret = dbe.JTMessage;
             }
             return s_ret;
@@ -2729,7 +2732,7 @@ namespace WELDEBEX
             {
                 ds_ref = new DataSet();
                 sImgMax = "select nvl(max(to_number(substr(dok_ref,5,6))),0) from t110dok_dokument " +
-                    "where substr(dok_ref,1,4) = 'IMG_' order by dok_ref asc";
+                    "where substr(dok_ref,1,4) = 'IMG_'";
                 s_ret = conn.GetDataSet(ref ds_ref, "t110dok_dokument", sImgMax);
                 if (s_ret != "OK") throw new cDBException(s_ret);
                 if (ds_ref.Tables["t110dok_dokument"].Rows.Count > 0)

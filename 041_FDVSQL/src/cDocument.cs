@@ -1741,7 +1741,7 @@ namespace FDVSQL
             {
                 if (s_value.Length > 0)
                 {
-                    string simple_where = BuildSimpleSearchWhere(s_value, usr_qry, "DOC");
+                    string simple_where = usr_qry != null ? BuildSimpleSearchWhere(s_value, usr_qry, "DOC") : "";
                     if (simple_where.Length > 0)
                     {
                         string searchCat = usr_qry.ObjectCategory;
@@ -2139,7 +2139,7 @@ namespace FDVSQL
                             }
                             for (int i = 0; i < ds.Tables["doc_variant"].Rows.Count; i++)
                             {
-                                imageIds.Add(Convert.ToInt16(ds.Tables["doc_variant"].Rows[i][0]));
+                                imageIds.Add(Convert.ToInt32(ds.Tables["doc_variant"].Rows[i][0]));
                             }
                             ssql = "delete from doc_variant where objectid = " + s_objectid;
                             conn.NewDeleteCommand(ssql);
@@ -2198,7 +2198,7 @@ namespace FDVSQL
                                 ret = DeleteRevisionDocsFromDisk(conn, dt_deletedRev);
                                 if (ret != "OK")
                                 {
-                                    throw new Exception(ret);
+                                    throw new DatabaseException(ret);
                                 }
                             }
                         }
@@ -2283,11 +2283,11 @@ namespace FDVSQL
                     }
                     if (image_id != string.Empty)
                     {
-                        ssql = "delete from image_org where " + cStartData.ImageFieldName + " = " + Convert.ToInt16(image_id);
+                        ssql = "delete from image_org where " + cStartData.ImageFieldName + " = " + Convert.ToInt32(image_id);
                         conn.NewDeleteCommand(ssql);
                         ret = conn.ExecuteDeleteSQL(ref idel);
                         if (ret != "OK") { throw new DatabaseException(ret); }
-                        ssql = "delete from image_thb where " + cStartData.ImageFieldName + " = " + Convert.ToInt16(image_id);
+                        ssql = "delete from image_thb where " + cStartData.ImageFieldName + " = " + Convert.ToInt32(image_id);
                         conn.NewDeleteCommand(ssql);
                         ret = conn.ExecuteDeleteSQL(ref idel);
                         if (ret != "OK") { throw new DatabaseException(ret); }
@@ -2297,12 +2297,18 @@ namespace FDVSQL
                 }
                 else if (b_deleteFromDB && image_id == string.Empty)
                 {
-                    DeleteDocument(conn, s_objectid, "No", "No");
+                    ret = DeleteDocument(conn, s_objectid, "No", "No", false);
+                    if (ret != "OK")
+                    {
+                        throw new DatabaseException(ret);
+                    }
+                    conn.Commit();
                 }
 
             }
             catch (DatabaseException E)
             {
+                conn.Rollback();
                 ret = E.DatabaseMessage;
             }
 
@@ -2408,7 +2414,7 @@ namespace FDVSQL
                 }
                 else
                 {
-                    m = "select " + isyDBC.isyNvl("max(" + isyDBC.isyToNum("substr(dok_ref,5,6)") + ")", "0") + " from t110dok_dokument where substr(dok_ref,1,4) = 'IMG_' order by dok_ref asc";
+                    m = "select " + isyDBC.isyNvl("max(" + isyDBC.isyToNum("substr(dok_ref,5,6)") + ")", "0") + " from t110dok_dokument where substr(dok_ref,1,4) = 'IMG_'";
                 }
                 
                 ret = conn.GetDataSet(ds, "t110dok_dokument", m);
