@@ -726,10 +726,9 @@ namespace WELDEBEX
 						}
 						else if(fromnode.NodeType == "ANALYSE")
 						{
-							// A "ROS..." type is caught here first, so the separate ROS branch
-							// below is never reached.
-							if(fromnode.ObjectCatType == "RCM" ||
-								fromnode.ObjectCatType.StartsWith("ROS"))
+							// RCM types are handled here; "ROS..." types use the separate ROS
+							// branch below.
+							if(fromnode.ObjectCatType == "RCM")
 							{
 								if(pastenode.ObjectCategory == "U" ||
 									pastenode.ObjectCategory == "RCMOBJ" ||
@@ -743,7 +742,8 @@ namespace WELDEBEX
 							{
 								if(pastenode.ObjectCategory == "U" ||
 									pastenode.ObjectCategory == "ROSOBJ" ||
-									(pastenode.NodeType == "UTSTYR" && pastenode.ObjectCategory == "RCM"))
+									(pastenode.NodeType == "UTSTYR" &&
+									(pastenode.ObjectCategory == "RCM" || pastenode.ObjectCategory.StartsWith("ROS"))))
 								{
 									allowed = true;
 								}
