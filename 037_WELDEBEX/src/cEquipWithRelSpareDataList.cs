@@ -104,7 +104,7 @@ namespace WELDEBEX
 				// Owner, supplier and type codes are replaced by their descriptions through
 				// subqueries. Outer joins keep equipment that has no spare parts, so each spare
 				// part gives one extra row per equipment item.
-				sSQL = "select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, u.navn"
+				sSQL = "select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, u.k10, u.navn"
 					+ ", case " 
 					+ " when u.eier is not null then (select beskrivelse_lang from t259utstyrseier where kode=u.eier) "
 					+ " end eier, i.type_bet, i.serienr"
@@ -139,8 +139,7 @@ namespace WELDEBEX
 				if(dstemp.Tables.Count > 0 && dstemp.Tables[0].Rows.Count > 0)
 				{
 					// Level columns k6 to k10 depend on NoOfEquipLevels and must match the copy
-					// checks below. The query selects only up to k9, so with 10 levels reading k10
-					// would fail.
+					// checks below. The query selects all levels up to k10.
 					tableT.Columns.Add(new DataColumn("k1",typeof(string)));
 					ht_columns.Add("k1",cCommonSQL.EquipLevelPrompt(conn, "U", "1")); 
 					tableT.Columns.Add(new DataColumn("k2",typeof(string)));
