@@ -168,7 +168,7 @@ namespace WELDEBEX
                 // specification, and such equipment gets one row per linked job specification
                 // otherwise. The interval unit code is replaced by localized text, and unknown
                 // codes pass through unchanged.
-                string sql="select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, " +
+                string sql="select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, u.k10, " +
                     "u.navn, i.serienr, i.type_bet, " +
                     "case when i.lev_k is not null then (select t33.levnavn from t33leverandor t33 where t33.lev_k=i.lev_k) end leverandor, " +
                     "i.fabrikat, " +
@@ -196,8 +196,8 @@ namespace WELDEBEX
                 ht_columns = new Hashtable();
 				DataTable dt=new DataTable("equipwithwos");
                 // The number of equipment levels decides how many k columns, from 6 to 10, are
-                // created and copied. The select lists only k1 to k9, so no above 9 would fail
-                // when reading k10.
+                // created and copied. The select lists k1 to k10, so all of them can be
+                // read.
                 int no = JTLib.cStartData.NoOfEquipLevels;
 				// When there are no rows, no table is added to ds, and ColSetup is left as an
 				// empty hashtable.
