@@ -92,7 +92,11 @@ namespace WELDEBEX
 							drow["k9"].ToString() != mydrow["k9"].ToString() || drow["k10"].ToString() != mydrow["k10"].ToString())
 						{
 							updateparent = "modified";
-							ValidateCodes(ref drow);
+							s_result = ValidateCodes(ref drow);
+							if (s_result != "OK")
+							{
+								throw new cDBException(s_result);
+							}
 						}
 						if (drow["pro_code"].ToString() != mydrow["pro_code"].ToString() || drow["probld_code"].ToString() != mydrow["probld_code"].ToString()
 							|| drow["probldflat_code"].ToString() != mydrow["probldflat_code"].ToString()
@@ -128,7 +132,7 @@ namespace WELDEBEX
 						string s_query = "";
 						string s_parentquery = "";
 						string s_parentwhere = "";
-						int i_level = 0;
+						int i_level = 10;
 						bool b_whereand = false;
 						bool b_whereset = false;
 						for (int i = 10; i > 0; i--)
@@ -816,6 +820,7 @@ namespace WELDEBEX
 			}
 			catch(Exception e)
 			{
+				s_result = e.Message;
 				cUserMessage.ExceptionHandling(e);
 			}
 			finally{}
