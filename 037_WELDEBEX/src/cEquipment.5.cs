@@ -575,7 +575,11 @@ namespace WELDEBEX
                             cEquipment newpar = new cEquipment (conn);
                             newpar.NewObject(parentobj.ToString(), drnew["kategori"].ToString(), null);
                             newpar.DSObject.Tables["utstyr"].Rows[0]["k"+i.ToString()] = drnew["k"+i.ToString()].ToString();
-                            newpar.Save ();
+                            s_stat = newpar.Save ();
+                            if(s_stat != "OK")
+                            {
+                                throw new Exception (s_stat);
+                            }
                             parentobj = Convert.ToInt32(newpar.DSObject.Tables["utstyr"].Rows[0]["objid"]);
                         }
                     }
