@@ -53,7 +53,11 @@ namespace WELDEBEX
                                                    " = '" + EscapeSqlText(dr["k" + dr["nivaa"].ToString()].ToString()) + "'";
                                 string s_new = s_setnewcode.Replace("k" + (i_newlevel + 1).ToString() +
                                                                     " = '.'", s_oldcode);
-                                UpdateEquipmentCodes(conn, dr["objid"].ToString(), i_newlevel + 1, s_new);
+                                s_msg = UpdateEquipmentCodes(conn, dr["objid"].ToString(), i_newlevel + 1, s_new);
+                                if (s_msg != "OK")
+                                {
+                                    return s_msg;
+                                }
                             }
                         }
                     }
@@ -90,6 +94,7 @@ namespace WELDEBEX
             {
                 conn.Rollback();
                 cUserMessage.ExceptionHandling(eexc);
+                s_msg = eexc.Message;
             }
             finally
             {
@@ -142,6 +147,7 @@ namespace WELDEBEX
                     foreach (DataRow dr in ds_now.Tables[0].Rows)
                     {
                         string s_cat = dr["kategori"].ToString();
+                        Hashtable ht_child = new_codes;
                         // U and ADM children keep their own code but move to the level below the
                         // new parent. Other categories keep their full k-code path from their
                         // current level downward.
@@ -155,6 +161,7 @@ namespace WELDEBEX
                         }
                         else
                         {
+                            ht_child = (Hashtable)new_codes.Clone();
                             int i_currentlevel = Convert.ToInt32(dr["nivaa"]);
                             for (i = 1; i < 11; i++)
                             {
@@ -164,13 +171,13 @@ namespace WELDEBEX
                                 }
                                 else if (i == i_currentlevel)
                                 {
-                                    new_codes[i.ToString()] = dr["k" + i.ToString()].ToString();
+                                    ht_child[i.ToString()] = dr["k" + i.ToString()].ToString();
                                 }
                                 else if (i > i_currentlevel)
                                 {
                                     // Levels below the child's own level are reset to the "."
                                     // placeholder.
-                                    new_codes[i.ToString()] = ".";
+                                    ht_child[i.ToString()] = ".";
                                 }
                             }
                         }
@@ -178,7 +185,7 @@ namespace WELDEBEX
                         if (i_newlevel < 10)
                         {
                             s_msg = CopyEquipments(conn, dr["objid"].ToString(), s_newobj,
-                                                   i_newlevel + 1, al_copiedobjects, new_codes);
+                                                   i_newlevel + 1, al_copiedobjects, ht_child);
                             if (s_msg != "OK")
                             {
                                 throw new cDBException(s_msg);
@@ -357,8 +364,12 @@ namespace WELDEBEX
                     {
                         // The SET fragment's placeholder at the new level is replaced by the
                         // node's (possibly renamed) code before the branch is renumbered.
-                        UpdateEquipmentCodes(conn, s_oldobj, i_newlevel + 1, s_setnext.Replace(s_nextlevel +
+                        s_msg = UpdateEquipmentCodes(conn, s_oldobj, i_newlevel + 1, s_setnext.Replace(s_nextlevel +
                                              " = '.'", s_nextlevel + " = '" + EscapeSqlText(s_ecode) + "'"));
+                        if (s_msg != "OK")
+                        {
+                            return s_msg;
+                        }
 
                     }
                     conn.Commit();
@@ -787,7 +798,12 @@ namespace WELDEBEX
                     // removes them from the collection at once, which would shift forward indexes.
                     for(int i = ds_object.Tables["t85budsjett"].Rows.Count - 1; i >= 0; i--)
                     {
-                        ds_object.Tables["t85budsjett"].Rows[i].Delete();
+                        DataRow dr_bud = ds_object.Tables["t85budsjett"].Rows[i];
+                        if (dr_bud.RowState != DataRowState.Deleted && dr_bud["aar"].ToString() == s_aar &&
+                            dr_bud["periode"].ToString() == s_periode && dr_bud["rev"].ToString() == s_rev)
+                        {
+                            dr_bud.Delete();
+                        }
                     }
                 }
             }
