@@ -80,10 +80,11 @@ namespace WELDEBEX
                     // GetChanges gives a separate table holding only the changed rows, so dt and
                     // ds.Tables["utstyr"] are different row sets.
                     DataTable dt = ds.Tables["utstyr"].GetChanges();
+                    DataRow[] changedrows = ds.Tables["utstyr"].Select("", "", DataViewRowState.Added | DataViewRowState.ModifiedCurrent | DataViewRowState.Deleted);
 
-                    for (int i = 0; i < dt.Rows.Count; i++)
+                    for (int i = 0; i < changedrows.Length; i++)
                     {
-                        DataRow dr = dt.Rows[i];
+                        DataRow dr = changedrows[i];
                         if (dr.RowState == DataRowState.Added || dr.RowState == DataRowState.Modified || dr.RowState == DataRowState.Deleted)
                         {
                             cEquipment eq = null;
@@ -311,8 +312,8 @@ namespace WELDEBEX
             {
                 if (ds.Tables[s_tablename] != null && ds.Tables[s_tablename].Rows.Count > 0)
                 {
-                    // Each row overwrites retval, so the result is the outcome for the last row
-                    // visited.
+                    // Each row overwrites retval, and the loop stops at the first row that is
+                    // refused, so one refused row gives false.
                     foreach (DataRow dr in ds.Tables[s_tablename].Rows)
                     {
                         if (dr.RowState == DataRowState.Deleted)
@@ -366,6 +367,10 @@ namespace WELDEBEX
                         {
                             //Table is not added, modified or deleted
                             retval = true;
+                        }
+                        if (!retval)
+                        {
+                            break;
                         }
                     }
                 }
