@@ -362,7 +362,7 @@ namespace FDVLib
             }
             else
             {
-                return "to_char(" + fieldname + ", 'YYYY-IW')";
+                return "to_char(" + fieldname + ", 'IYYY-IW')";
             }
         }
 

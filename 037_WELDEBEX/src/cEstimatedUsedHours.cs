@@ -237,7 +237,7 @@ namespace WELDEBEX
 
                 // get data from database
                 
-                string sql1 = "select " + omradek1k2 + " omrade, j.js_objectid js_objectid, res.kode kode, res.timer timer, to_char(j.forfdato,'YYYY-IW') uke, " +
+                string sql1 = "select " + omradek1k2 + " omrade, j.js_objectid js_objectid, res.kode kode, res.timer timer, to_char(j.forfdato,'IYYY-IW') uke, " +
                     "j.forfdato dato, null jh_objectid from utstyr u, t186ant_js_ressurser res, t100jobbplan j where j.status_k in ('B','F') " +
                     " and u.objid = j.objid and res.objectid = j.js_objectid and res.restype = 'P' ";
                 if (sWhereTot.Length>0)
@@ -269,7 +269,7 @@ namespace WELDEBEX
                     // sql2 after the objid join.
                     sWhereTot = " and " + sWhereTot;
                 }
-                string sql2 = "select " + omradek1k2 + " omrade, j.js_objectid js_objectid, res.kode kode, res.timer_est timer, to_char(nvl(j.plan_dato, j.forf_dato),'YYYY-IW') uke, nvl(j.plan_dato, j.forf_dato) dato, " +
+                string sql2 = "select " + omradek1k2 + " omrade, j.js_objectid js_objectid, res.kode kode, res.timer_est timer, to_char(nvl(j.plan_dato, j.forf_dato),'IYYY-IW') uke, nvl(j.plan_dato, j.forf_dato) dato, " +
                     "j.objectid jh_objectid from utstyr u, t135ressurser res, t24jobb_historikk j where j.systemstatus <> 'L' " +
                     " and u.objid = j.objid " + sWhereTot +
                     "and j.objectid = res.objectid and res.restype = 'P' and nvl(j.plan_dato, j.forf_dato) is not null order by nvl(j.plan_dato, j.forf_dato)";
