@@ -137,7 +137,7 @@ namespace WELDEBEX
                     // in the parent links. A deeper chain is cut off at 100 without any error.
                     if (s_level.Length > 0 && s_level != "0" && al_codes.Count < 100)   // 100 som en sikkerhet for å unngå evig loop
                     {
-                        GetExternalEquipmentCode(tekok, s_level, ref al_codes);
+                        s_retval = GetExternalEquipmentCode(tekok, s_level, ref al_codes);
                     }
                 }
             }
@@ -443,9 +443,13 @@ namespace WELDEBEX
                     string s_sql = "insert into db_job_status (kategori, dato, tekst) values ('UPDEXTPATH', sysdate, '" + s_logtxt + "')";
                     jtconn.NewInsertCommand(s_sql);
                     int rows = 0;
-                    // This overwrites any earlier error with the status of the log insert, so a
-                    // successful log write can hide a failed run.
-                    s_retval = jtconn.ExecuteInsertSQL(ref rows);
+                    // The status of the log insert is returned only when the run itself
+                    // succeeded, so an earlier error is kept.
+                    string s_logretval = jtconn.ExecuteInsertSQL(ref rows);
+                    if (s_retval == "OK")
+                    {
+                        s_retval = s_logretval;
+                    }
                 }
                 catch { }
             }
@@ -453,19 +457,18 @@ namespace WELDEBEX
         }
 
         /// <summary>
-        /// Matches objid as the first element, a middle element, or a suffix of a ';'-separated
-        /// path. The last pattern has no ';' before it, so it also matches a longer code that
-        /// merely ends with objid.
+        /// Matches objid as the whole path, the first element, a middle element, or the last
+        /// element of a ';'-separated path.
         /// </summary>
         public static string MakeSearchSQLAccumulated(string s_objid)
         {
-            string s_search = "extequippath like '" + QuoteSQL(s_objid) + ";%' or extequippath like '%;" + QuoteSQL(s_objid) + ";%' or extequippath like '%" + QuoteSQL(s_objid) + "'";
+            string s_search = "extequippath = '" + QuoteSQL(s_objid) + "' or extequippath like '" + QuoteSQL(s_objid) + ";%' or extequippath like '%;" + QuoteSQL(s_objid) + ";%' or extequippath like '%;" + QuoteSQL(s_objid) + "'";
             return s_search;
         }
 
         /// <summary>
-        /// Adds s_obj and then, depth first, every descendant to dt. This has no cycle guard, so a
-        /// cycle in the parent links recurses until the stack overflows.
+        /// Adds s_obj and then, depth first, every descendant to dt. An object already in dt is
+        /// skipped, so a cycle in the parent links ends the walk.
         /// </summary>
         public static string SaveChildsToTempTable(cJTTekOkData tekok, ref DataTable dt, string s_obj)
         {
@@ -474,6 +477,13 @@ namespace WELDEBEX
             {
                 if (cStartData.CheckModule("TEKOK"))
                 {
+                    foreach (DataRow drx in dt.Rows)
+                    {
+                        if (drx["objid"].ToString() == s_obj)
+                        {
+                            return s_retval;
+                        }
+                    }
                     DataRow dr = dt.NewRow();
                     dr["objid"] = s_obj;
                     // The row is added before the children are fetched, so dt is in pre-order:
@@ -489,10 +499,13 @@ namespace WELDEBEX
                     {
                         foreach(DataRow dri in ds.Tables[0].Rows)
                         {
-                            // An error from a child is returned by the recursive call and then
-                            // ignored, so siblings are still processed.
+                            // An error from a child stops the walk and is returned.
                             string s_newobj = dri["objid"].ToString();
-                            SaveChildsToTempTable(tekok, ref dt, s_newobj);
+                            s_retval = SaveChildsToTempTable(tekok, ref dt, s_newobj);
+                            if (s_retval != "OK")
+                            {
+                                return s_retval;
+                            }
                         }
                     }
                     ds.Dispose();
@@ -526,7 +539,12 @@ namespace WELDEBEX
                     // The column is int, so a non-numeric objid throws when its row is assigned.
                     DataColumn dc = new DataColumn("objid", typeof(int));
                     dt.Columns.Add(dc);
-                    SaveChildsToTempTable(tekok, ref dt, s_obj);
+                    s_retval = SaveChildsToTempTable(tekok, ref dt, s_obj);
+                    tekok.Dispose();
+                    if (s_retval != "OK")
+                    {
+                        throw new cDBException(s_retval);
+                    }
 
                     // insert-statement har samme kolonner som i data-settet (samme rekkefølge)
                     conn.NewInsertCommand("Insert into temp_extobjects (objid) values (?) ");

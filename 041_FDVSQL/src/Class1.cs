@@ -109,7 +109,7 @@ namespace FDVSQL
                     // entries stops the recursion if the parent links ever form a loop.
                     if (s_parid.Length > 0 && s_parid != "0" && al_codes.Count < 100)
                     {
-                        GetExternalEquipmentCode(tekok, s_parid, ref al_codes);
+                        s_status = GetExternalEquipmentCode(tekok, s_parid, ref al_codes);
                     }
                 }
             }
@@ -450,10 +450,9 @@ namespace FDVSQL
         /// <returns></returns>
         public static string MakeSearchSQLAccumulated(string s_objid)
         {
-            // Matches the id as the first entry, as a middle entry, or at the end of a ";"-joined
-            // path. The last pattern has no ";" before the id, so it also matches paths whose
-            // final code only ends with these digits.
-            return "extequippath like '" + SqlText(s_objid) + ";%' or extequippath like '%;" + SqlText(s_objid) + ";%' or extequippath like '%" + SqlText(s_objid) + "'";
+            // Matches the id as the whole path, the first entry, a middle entry or the last entry
+            // of a ";"-joined path.
+            return "extequippath = '" + SqlText(s_objid) + "' or extequippath like '" + SqlText(s_objid) + ";%' or extequippath like '%;" + SqlText(s_objid) + ";%' or extequippath like '%;" + SqlText(s_objid) + "'";
         }
 
         /// <summary>
@@ -470,6 +469,14 @@ namespace FDVSQL
             {
                 if (cStartData.CheckModule("TEKOK"))
                 {
+                    // An object already in dt is skipped, so a cycle in the parent links ends the walk.
+                    foreach (DataRow drx in dt.Rows)
+                    {
+                        if (drx["objid"].ToString() == s_obj)
+                        {
+                            return s_status;
+                        }
+                    }
                     DataRow dr = dt.NewRow();
                     // The column is typed int, so a non-numeric id throws here and is reported as
                     // the status.
@@ -486,7 +493,11 @@ namespace FDVSQL
                         foreach (DataRow dr2 in ds.Tables[0].Rows)
                         {
                             string s_objchild = dr2["objid"].ToString();
-                            SaveChildsToTempTable(tekok, ref dt, s_objchild);
+                            s_status = SaveChildsToTempTable(tekok, ref dt, s_objchild);
+                            if (s_status != "OK")
+                            {
+                                return s_status;
+                            }
                         }
                     }
                     ds.Dispose();
@@ -524,9 +535,12 @@ namespace FDVSQL
                     cJTTekOkData tekok = new cJTTekOkData();
                     DataTable dt = new DataTable("temp_extobjects");
                     dt.Columns.Add(new DataColumn("objid", typeof(int)));
-                    // The status from the tree walk is not checked. Whatever rows were collected
-                    // before an error are still inserted.
-                    SaveChildsToTempTable(tekok, ref dt, s_obj);
+                    s_status = SaveChildsToTempTable(tekok, ref dt, s_obj);
+                    tekok.Dispose();
+                    if (s_status != "OK")
+                    {
+                        throw new DatabaseException(s_status);
+                    }
                     conn.NewInsertCommand("Insert into temp_extobjects (objid) values (?) ");
                     conn.NewParameter("Insert", "objid", "int", 0);
                     s_status = conn.InsertIntoTable(dt);
