@@ -278,12 +278,12 @@ namespace WELDEBEX
 				// get date conditions
 				if (rp.FraDatoTekst.Length > 0 && rp.FraDatoTekst!="%")
 				{
-					s_txt = cFunctions.BuildCondition("jp.dato_fra", "date", rp.FraDatoTekst);
+					s_txt = cFunctions.BuildCondition("jp.dato", "date", rp.FraDatoTekst);
 					s_enhet = cFunctions.AddAnd(s_enhet, s_txt);
 				}
 				if (rp.TilDatoTekst.Length > 0 && rp.TilDatoTekst!="%")
 				{
-					s_txt = cFunctions.BuildCondition("jp.dato_til", "date", rp.TilDatoTekst);
+					s_txt = cFunctions.BuildCondition("jp.dato", "date", rp.TilDatoTekst);
 					s_enhet = cFunctions.AddAnd(s_enhet, s_txt);
 				}
 				if (rp.JobbTyper.Length > 0)

@@ -226,13 +226,13 @@ namespace FDVSQL
 				// Fra dato
 				if(crp.FraDatoTekst.Length > 0 && crp.FraDatoTekst!=cVariable.Percent)
 				{
-					string s_sql = cFunctions.BuildCondition("jp.dato_fra", "date", crp.FraDatoTekst);
+					string s_sql = cFunctions.BuildCondition("jp.dato", "date", crp.FraDatoTekst);
 					s_base = cFunctions.AddAnd(s_base, s_sql);
 				}
 				// To dato
 				if(crp.TilDatoTekst.Length > 0 && crp.TilDatoTekst != cVariable.Percent)
 				{	
-					string s_sql = cFunctions.BuildCondition("jp.dato_til", "date", crp.TilDatoTekst);
+					string s_sql = cFunctions.BuildCondition("jp.dato", "date", crp.TilDatoTekst);
 					s_base = cFunctions.AddAnd(s_base, s_sql);
 				}
 
