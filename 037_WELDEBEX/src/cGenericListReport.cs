@@ -100,9 +100,15 @@ namespace WELDEBEX
 
                             }
 
-                            if (repsel.Contains("{" + qrydef.fieldname + "}"))
+                            string placeholder = "{" + qrydef.fieldname + "}";
+                            bool unquoted = PlaceholderUnquoted(repsel, placeholder);
+                            if (repsel.Contains(placeholder) && !(unquoted && string.IsNullOrEmpty(fieldvalue)))
                             {
-                                repsel = repsel.Replace("{" + qrydef.fieldname + "}", (fieldvalue ?? "").Replace("'", "''"));
+                                if (unquoted && !IsNumberList(fieldvalue))
+                                {
+                                    throw new cDBException("Invalid numeric value for " + qrydef.fieldname + ": " + fieldvalue);
+                                }
+                                repsel = repsel.Replace(placeholder, (fieldvalue ?? "").Replace("'", "''"));
                             }
 
                             
@@ -144,6 +150,30 @@ namespace WELDEBEX
             {
                 cUserMessage.ShowMessage(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// True where the placeholder stands outside a quoted SQL literal at least once: an even
+        /// number of quotes before it (a doubled quote counts two).
+        /// </summary>
+        internal static bool PlaceholderUnquoted(string sql, string placeholder)
+        {
+            for (int pos = sql.IndexOf(placeholder); pos > -1; pos = sql.IndexOf(placeholder, pos + placeholder.Length))
+            {
+                if (sql.Substring(0, pos).Count(c => c == '\'') % 2 == 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// A number or a comma-separated list of numbers, such as "12" or "1, 2.5".
+        /// </summary>
+        internal static bool IsNumberList(string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, @"^\s*-?\d+(\.\d+)?(\s*,\s*-?\d+(\.\d+)?)*\s*$");
         }
     }
 }

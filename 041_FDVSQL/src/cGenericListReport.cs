@@ -39,6 +39,11 @@ namespace FDVSQL
                         cObject.PanQuery pq  = (cObject.PanQuery)reportParameters[i];
                         String fldname = "{" + pq.fieldname + "}";
                         String fldvalue = pq.fieldvalue == null ? null : pq.fieldvalue.Replace("'", "''");
+                        bool unquoted = WELDEBEX.cGenericListReport.PlaceholderUnquoted(repq, fldname);
+                        if (unquoted && String.IsNullOrEmpty(fldvalue))
+                            continue;
+                        if (unquoted && !WELDEBEX.cGenericListReport.IsNumberList(fldvalue))
+                            throw new DatabaseException("Invalid numeric value for " + pq.fieldname + ": " + pq.fieldvalue);
                         repq=repq.Replace(fldname, fldvalue);
                         }
                 }
