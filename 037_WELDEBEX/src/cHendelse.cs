@@ -10,6 +10,8 @@ namespace WELDEBEX
 {
     public class cHendelse : cObject
     {
+        private string s_getdata_out = "OK";
+
         protected override void CreateDataSet()
         {
             try
@@ -30,6 +32,7 @@ namespace WELDEBEX
             
             try
             {
+                s_getdata_out = "OK";
                 s_objecttablename = "t142mottak";
                 s_out = activeconn.GetDataSet(ref ds_object, "t142mottak", cRelTables.Select_t142mottak + " where melding_id = " + s_nodecode);
 
@@ -43,10 +46,12 @@ namespace WELDEBEX
             }
             catch (cDBException ex1) 
             {
+                s_getdata_out = ex1.JTMessage;
                 cUserMessage.ShowMessage(ex1.JTMessage);
             }
             catch (Exception ex1)
             {
+                s_getdata_out = ex1.Message;
                 cUserMessage.ShowMessage(ex1.Message);
             }
         }
@@ -90,6 +95,7 @@ namespace WELDEBEX
                 if (he != null)
                 {
                     he.GetData(s_object);
+                    if (he.s_getdata_out != "OK") { throw new Exception(he.s_getdata_out); }
                     s_out = he.DeleteData();
                     if (s_out != "OK") { throw new Exception(s_out); }
                     s_out = he.Save();
@@ -309,6 +315,7 @@ namespace WELDEBEX
                                 s_mottak_id = row["melding_id"].ToString();
                                 mt = new cHendelse(activeconn);
                                 mt.GetData(s_mottak_id);
+                                if (mt.s_getdata_out != "OK") { throw new cDBException(mt.s_getdata_out); }
                                 if (mt.DSObject.Tables["t142mottak"].Rows.Count > 0) s_changecode = "U";
                             }
                             else if (row.RowState == DataRowState.Deleted)
@@ -316,6 +323,7 @@ namespace WELDEBEX
                                 s_mottak_id = row["melding_id", DataRowVersion.Original].ToString();
                                 mt = new cHendelse(activeconn);
                                 mt.GetData(s_mottak_id);
+                                if (mt.s_getdata_out != "OK") { throw new cDBException(mt.s_getdata_out); }
                                 if (mt.DSObject.Tables["t142mottak"].Rows.Count > 0) s_changecode = "D";
                                 s_out = mt.DeleteData();
                                 if (s_out != "OK")

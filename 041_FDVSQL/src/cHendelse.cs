@@ -13,6 +13,8 @@ namespace FDVSQL
 	/// </summary>
     public class cHendelse : cObject // Klasse for en sak (hendelse/melding)
     {
+        private string s_getdata_out = "OK";
+
         /// <summary>
         /// If building the data set fails, ds_object is left null and later calls on it will fail.
         /// </summary>
@@ -42,6 +44,7 @@ namespace FDVSQL
             string s_ret = "OK";
             try
             {
+                s_getdata_out = "OK";
                 s_objecttablename = "t142mottak";
                 // The id is parsed to a long before it goes into the SQL, so non-numeric input
                 // stops here and is shown as a message.
@@ -62,10 +65,12 @@ namespace FDVSQL
             }
             catch (DatabaseException db_exc)
             {
+                s_getdata_out = db_exc.DatabaseMessage;
                 cUserMessage.ShowMessage(db_exc.DatabaseMessage);
             }
             catch (Exception err)
             {
+                s_getdata_out = err.Message;
                 cUserMessage.ShowMessage(err.Message);
             }
         }
@@ -113,6 +118,8 @@ namespace FDVSQL
                 if (oHendelse != null)
                 {
                     oHendelse.GetData(s_object);
+                    if (oHendelse.s_getdata_out != "OK")
+                        throw new Exception(oHendelse.s_getdata_out);
                     s_ret = oHendelse.DeleteData();
                     if (s_ret != "OK")
                         throw new Exception(s_ret);
@@ -346,6 +353,8 @@ namespace FDVSQL
                                 s_objectid = dr["melding_id"].ToString();
                                 oHendelse = new cHendelse(activeconn);
                                 oHendelse.GetData(s_objectid);
+                                if (oHendelse.s_getdata_out != "OK")
+                                    throw new DatabaseException(oHendelse.s_getdata_out);
                                 if (oHendelse.DSObject.Tables["t142mottak"].Rows.Count > 0)
                                 {
                                     art = "U";
@@ -358,6 +367,8 @@ namespace FDVSQL
                                 s_objectid = dr["melding_id", DataRowVersion.Original].ToString();
                                 oHendelse = new cHendelse(activeconn);
                                 oHendelse.GetData(s_objectid);
+                                if (oHendelse.s_getdata_out != "OK")
+                                    throw new DatabaseException(oHendelse.s_getdata_out);
                                 if (oHendelse.DSObject.Tables["t142mottak"].Rows.Count > 0)
                                 {
                                     art = "D";
