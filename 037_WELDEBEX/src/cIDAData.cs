@@ -221,9 +221,12 @@ namespace WELDEBEX
                                 {
                                     b_setaccept = true;
                                 }
-                                // Unlike the branch above, this assigns without checking for the
-                                // ida_fetched column, so a table without that column throws here.
-                                dr["ida_fetched"] = "J";
+                                // Like the branch above, this marks the row only when the
+                                // ida_fetched column exists.
+                                if (dr.Table.Columns.Contains("ida_fetched"))
+                                {
+                                    dr["ida_fetched"] = "J";
+                                }
                                 if (b_setaccept)
                                 {
                                     dr.AcceptChanges();
@@ -255,8 +258,8 @@ namespace WELDEBEX
                 if (!b_connected_ida)
                 {
                     // Marks drow as fetched even when offline, so repeated calls do not keep
-                    // retrying. drow's table must have an ida_fetched column here.
-                    if (drow["ida_fetched"].ToString() != "J")
+                    // retrying. Tables without an ida_fetched column are left unmarked.
+                    if (drow.Table.Columns.Contains("ida_fetched") && drow["ida_fetched"].ToString() != "J")
                     {
                         bool b_setaccept = false;
                         if (drow.RowState == DataRowState.Unchanged)

@@ -239,7 +239,10 @@ namespace FDVSQL
                                 {
                                     b_acceptchanges = true;
                                 }
-                                r["ida_fetched"] = "J";
+                                if (r.Table.Columns.Contains("ida_fetched"))
+                                {
+                                    r["ida_fetched"] = "J";
+                                }
                                 if (b_acceptchanges)
                                 {
                                     r.AcceptChanges();
@@ -270,7 +273,7 @@ namespace FDVSQL
                 // skip the table scan and go straight to the stored values.
                 if (!b_connected_ida)
                 {
-                    if (drow["ida_fetched"].ToString() != "J")
+                    if (drow.Table.Columns.Contains("ida_fetched") && drow["ida_fetched"].ToString() != "J")
                     {
                         Boolean b_acceptchanges = false;
                         if (drow.RowState == DataRowState.Unchanged)
