@@ -214,6 +214,7 @@ namespace WELDEBEX
             }
             catch (Exception ex)
             {
+                throw new cDBException(ex.Message);
             }           
         }
         protected void SetISYEObj_InsertCommand(string s_tablename)
@@ -463,8 +464,8 @@ namespace WELDEBEX
                                 s_1 = s_1.Substring(0, s_1.IndexOf("->"));
                                 s_2 = s_2.Substring(s_2.IndexOf("->") + 2);
                             }
-                            // d_objrow is set only after a save has run, so this step needs at
-                            // least one earlier Save for the object to have a master row.
+                            // d_objrow is set once the main table has been saved, so this step
+                            // needs the master row to be saved first.
                             if (dr[s_2].ToString().Length == 0)
                             {
                                 if (d_objrow.Table.Columns.Contains(s_1))
@@ -490,9 +491,9 @@ namespace WELDEBEX
                                     int ObjId = 0;
                                     activeconn.NextObjectId(ref ObjId);
 
-                                    // An object id is written only when it is negative. Other
+                                    // An object id is written only when it is positive. Other
                                     // results leave the key as it was.
-                                    if (ObjId < 0)
+                                    if (ObjId > 0)
                                         dr[al_pkfields[i].ToString()] = ObjId;
                                 }
                                 else if (al_pkfields[i].ToString().ToLower().EndsWith("_id"))
@@ -640,6 +641,7 @@ namespace WELDEBEX
                     s_msg = activeconn.InsertIntoTable(ref dt);
                     if (s_msg != "OK")
                         throw new cDBException(s_msg);
+                    d_objrow = dt.Rows[0];
 
                     if (ht_tables != null && ht_tables.Count > 0)
                     {
@@ -861,9 +863,9 @@ namespace WELDEBEX
 			{
 				sobjectid = s_nodecode;
 				ObjectTableName = s_isyetablename;            
-				// Reads only the non-binary columns gathered in CreateDataSet, filtered on the
-				// single key field.
-				s_msg = activeconn.GetDataSet(ref ds_object, s_isyetablename, "select " + s_isyefieldlist + " from " + s_isyetablename + " where " + s_isyepkfield + " = '" + EscapeSqlValue(s_nodecode) + "'");
+				// Reads the non-binary columns gathered in CreateDataSet, or all columns when none
+				// were gathered, filtered on the single key field.
+				s_msg = activeconn.GetDataSet(ref ds_object, s_isyetablename, "select " + (s_isyefieldlist.Length > 0 ? s_isyefieldlist : "*") + " from " + s_isyetablename + " where " + s_isyepkfield + " = '" + EscapeSqlValue(s_nodecode) + "'");
 				if (s_msg != "OK")
 					throw new cDBException(s_msg);
 
@@ -1077,7 +1079,7 @@ namespace WELDEBEX
             // An order by taken from the caption is appended only when the statement has none of
             // its own and has no join, since a bare field list can be ambiguous across joined
             // tables.
-            if (s_caption.Length > 0 && !s_selstmt.Contains("order by") && !s_selstmt.ToLower().Contains(" join "))
+            if (s_caption.Length > 0 && !s_selstmt.ToLower().Contains("order by") && !s_selstmt.ToLower().Contains(" join "))
             {
                 s_selstmt += cISYEObject.GetOrderBy(s_caption);
             }

@@ -75,7 +75,7 @@ namespace FDVSQL
         /// <summary>
         /// Builds the delete statement for one dataset table, with one "= ?" placeholder per key
         /// field. Parameters are then generated from the dataset table, not from the physical name.
-        /// Any failure is swallowed, which leaves the previous command on the connection.
+        /// Any failure is passed on, so no delete runs with the previous command on the connection.
         /// </summary>
         protected void SetISYEObj_DeleteCommand(string s_tablename, string[] isyepkfields)
         {
@@ -98,7 +98,7 @@ namespace FDVSQL
                 activeconn.NewDeleteCommand(s);
                 cGenerateCommands.GenerateParameters(activeconn, ds_object, s_tablename, "Delete", isyepkfields);
             }
-            catch (System.Exception) { }
+            catch (System.Exception ex) { throw new DatabaseException(ex.Message); }
         }
         /// <summary>
         /// Column and parameter lists come from the dataset table schema, so the insert only covers
@@ -372,9 +372,9 @@ namespace FDVSQL
                                 {
                                     int n = 0;
                                     activeconn.NextObjectId(ref n);
-                                    // The generated object id is stored only when it is negative;
+                                    // The generated object id is stored only when it is positive;
                                     // otherwise the key column is left as it was.
-                                    if (n < 0) dr[al_pkfields[i].ToString()] = n;
+                                    if (n > 0) dr[al_pkfields[i].ToString()] = n;
                                 }
                                 else if (al_pkfields[i].ToString().ToLower().EndsWith("_id"))
                                 {
@@ -542,6 +542,7 @@ namespace FDVSQL
                     {
                         throw new DatabaseException(s_status);
                     }
+                    d_objrow = dataTable.Rows[0];
                     if (ht_tables != null && ht_tables.Count > 0)
                     {
                         foreach (string s_tbl in ht_tables.Keys)
@@ -757,7 +758,7 @@ namespace FDVSQL
             {
                 sobjectid = s_nodecode;
                 base.ObjectTableName = s_isyetablename;
-                s_status = activeconn.GetDataSet(ds_object, s_isyetablename, "select " + s_isyefieldlist + " from " + s_isyetablename + " where " + s_isyepkfield + " = '" + SqlText(s_nodecode) + "'");
+                s_status = activeconn.GetDataSet(ds_object, s_isyetablename, "select " + (s_isyefieldlist.Length > 0 ? s_isyefieldlist : "*") + " from " + s_isyetablename + " where " + s_isyepkfield + " = '" + SqlText(s_nodecode) + "'");
                 if (s_status != "OK")
                 {
                     throw new DatabaseException(s_status);
@@ -1020,9 +1021,9 @@ namespace FDVSQL
                 }
                 else b_loop = false;
             }
-            // Caption ordering is added only when the template has no lower-case "order by" and no
+            // Caption ordering is added only when the template has no "order by" in any case and no
             // join.
-            if (s_caption.Length > 0 && !retstmt.Contains("order by") && !retstmt.ToLower().Contains(" join "))
+            if (s_caption.Length > 0 && !retstmt.ToLower().Contains("order by") && !retstmt.ToLower().Contains(" join "))
             {
                 retstmt += GetOrderBy(s_caption);
             }
