@@ -234,6 +234,8 @@ namespace WELDEBEX
                             }
                         }
                     }
+                    isyeconn.CloseDB();
+                    isyeconn.Dispose();
                 }
             }
             catch (cDBException d_ex)
@@ -762,6 +764,8 @@ namespace WELDEBEX
                             s_parent = ds_ptr.Tables[0].Rows[0]["fsnav_node_parent_id"].ToString();
                         }
                     }
+                    isyeconn.CloseDB();
+                    isyeconn.Dispose();
                 }
             }
             catch (cDBException d_ex)
@@ -1003,6 +1007,8 @@ namespace WELDEBEX
 
                         }
                     }
+                    isyeconn.CloseDB();
+                    isyeconn.Dispose();
                 }
             }
             catch (cDBException d_ex)
@@ -1057,6 +1063,8 @@ namespace WELDEBEX
 
                         }
                     }
+                    isyeconn.CloseDB();
+                    isyeconn.Dispose();
                 }
             }
             catch (cDBException d_ex)
@@ -1184,12 +1192,12 @@ namespace WELDEBEX
                                         ht_isyeconfig = new Hashtable();
                                     }
 
-                                    // Hashtable.Add throws on a key already present, so a node id
-                                    // reachable under two fetched parents ends the loop early; the
-                                    // outer catch absorbs it, and the remaining rows of that
-                                    // parent are then not cached and the parent is not marked
-                                    // fetched.
-                                    ht_isyeconfig.Add("isye" + recisyeconfig.fsnav_node_id, recisyeconfig);
+                                    // A node id reachable under two fetched parents keeps the
+                                    // entry cached first; the remaining rows are still cached.
+                                    if (!ht_isyeconfig.ContainsKey("isye" + recisyeconfig.fsnav_node_id))
+                                    {
+                                        ht_isyeconfig.Add("isye" + recisyeconfig.fsnav_node_id, recisyeconfig);
+                                    }
                                 }
                             }                            
 

@@ -245,6 +245,8 @@ namespace FDVSQL
                         }
 
                     }
+                    dbconn.CloseDatabaseConnection();
+                    dbconn.Dispose();
                 }
             }
             catch (DatabaseException Ex)
@@ -559,9 +561,8 @@ namespace FDVSQL
                         }
                     }
 
-                    // This connection is closed, and GetTabsISYE, GetNodeSetup, GetRootNodes and
-                    // FetchConfig do the same. The other methods and GetCaption leave their
-                    // connections open.
+                    // This connection is closed, and the other methods that open one do the same.
+                    // GetCaption leaves the connection it opens itself open.
                     dbconn.CloseDatabaseConnection();
                     dbconn.Dispose();
                 }
@@ -807,6 +808,8 @@ namespace FDVSQL
                             s1 = tempds.Tables[0].Rows[0]["fsnav_node_parent_id"].ToString();
                         }
                     }
+                    dbconn.CloseDatabaseConnection();
+                    dbconn.Dispose();
                 }
             }
             catch (DatabaseException Ex)
@@ -1063,6 +1066,8 @@ namespace FDVSQL
                             AddMenuItems(dbconn, ref dt, tempds, s_isyecat, drows, b_ribbon, s_conf);
                         }
                     }
+                    dbconn.CloseDatabaseConnection();
+                    dbconn.Dispose();
                 }
             }
             catch (DatabaseException Ex)
@@ -1116,6 +1121,8 @@ namespace FDVSQL
 
 
                     }
+                    dbconn.CloseDatabaseConnection();
+                    dbconn.Dispose();
                 }
             }
             catch (DatabaseException Ex)
@@ -1239,8 +1246,10 @@ namespace FDVSQL
                                         ht_isyeconfig = new Hashtable();
                                     }
 
-                                    // Store structure in global var
-                                    ht_isyeconfig.Add("isye" + config.fsnav_node_id, config);
+                                    // Store structure in global var; a node id reachable under two
+                                    // fetched parents keeps the entry cached first.
+                                    if (!ht_isyeconfig.ContainsKey("isye" + config.fsnav_node_id))
+                                        ht_isyeconfig.Add("isye" + config.fsnav_node_id, config);
                                 }
                             }
 
