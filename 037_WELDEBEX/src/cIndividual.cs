@@ -280,7 +280,7 @@ namespace WELDEBEX
 			string s_protp = DSObject.Tables["t243individ"].Rows[0]["utstyr_k"].ToString();
 			if (s_protp == null || s_protp.Length == 0 || s_protp != s_proptype)
 			{
-				DSObject.Tables["utstyr"].Rows[0]["utstyr_k"] = s_proptype;
+				DSObject.Tables["t243individ"].Rows[0]["utstyr_k"] = s_proptype;
 			}
 			oRelTables.InsertNewDetData(ref ds_object, s_proptype, Convert.ToInt32(ObjectID));
 		}
@@ -317,9 +317,9 @@ namespace WELDEBEX
 				}
 				else if (s_event == "MoveToPlant")
 				{
-					// The "from" plant is passed as "0", which the history reader treats as a
-					// store. It does not use the row's current funksjon_objectid.
-					s_ret = oRelTables.InsertNewRow_t244individ_historikk(ref ds_object, sobjectid, "0", s_equip, "0", "0", dmoveddate);
+					// The "from" plant is the row's current funksjon_objectid, read here before
+					// it is set to s_equip below.
+					s_ret = oRelTables.InsertNewRow_t244individ_historikk(ref ds_object, sobjectid, cFunctions.ObjectIdToString(ds_object.Tables["t243individ"].Rows[0]["funksjon_objectid"]), s_equip, "0", "0", dmoveddate);
 					if (s_ret != "OK")
 					{
 						throw new cDBException(s_ret);
@@ -569,7 +569,7 @@ namespace WELDEBEX
 						{
 							throw new cDBException(returnstring);
 						}
-						// Child rows are tied to the first row's objectid. This assumes the table
+						// Child rows that have no id yet are tied to the first row's objectid. This assumes the table
 						// holds only the newly added individual. With several added rows, every
 						// child row would point to row 0.
 						string newInd = ind2derTable.Rows[0]["objectid"].ToString();
@@ -582,7 +582,7 @@ namespace WELDEBEX
 						for (int i = 0; i < indTeknTable.Rows.Count; i++)
 						{
 							dr = indTeknTable.Rows[i];
-							if (dr.RowState == DataRowState.Added)
+							if (dr.RowState == DataRowState.Added && dr["objid"].ToString().Length == 0)
 							{
 								dr["objid"] = newInd;
 							}
@@ -700,10 +700,10 @@ namespace WELDEBEX
 					{
                         // For customer "2001" with department limits, ValidDepartments is inserted
                         // into the SQL as it stands, as a condition. This branch filters on
-                        // s_nodecode rather than on the resolved individual id.
+                        // the resolved individual id.
                         if (cStartData.CustomerID == "2001" && cStartData.ValidDepartments.Length > 0)
                         {
-                            returnstring = activeconn.GetDataSet(ref ds_object, "t114dok_utstyr_d", oRelTables.Select_t114dok_utstyr + " where objid = " + SqlObjectId(s_nodecode) + " and (dok_ref) in (select dok_ref from t110dok_dokument where (nvl(image_id,0) = 0 and nvl(reg_som,'DOKUMENT') not in ('BILDE', 'BILDESERIE')) and (" + cStartData.ValidDepartments + " or (jobbkat_k is null)))");
+                            returnstring = activeconn.GetDataSet(ref ds_object, "t114dok_utstyr_d", oRelTables.Select_t114dok_utstyr + " where objid = " + s_objid + " and (dok_ref) in (select dok_ref from t110dok_dokument where (nvl(image_id,0) = 0 and nvl(reg_som,'DOKUMENT') not in ('BILDE', 'BILDESERIE')) and (" + cStartData.ValidDepartments + " or (jobbkat_k is null)))");
                             if (returnstring != "OK")
                             {
                                 throw new cDBException(returnstring);

@@ -354,7 +354,7 @@ namespace FDVSQL
       string temp = DSObject.Tables["t243individ"].Rows[0]["utstyr_k"].ToString();
       if (temp == null || temp.Length == 0 || temp != s_proptype)
       {
-        DSObject.Tables["utstyr"].Rows[0]["utstyr_k"] = s_proptype;
+        DSObject.Tables["t243individ"].Rows[0]["utstyr_k"] = s_proptype;
       }
       // ObjectID must already hold a numeric id, which NewObject sets.
       this.oRelTables.InsertNewDetData(ref this.ds_object, s_proptype, System.Convert.ToInt32(this.ObjectID));
@@ -402,7 +402,8 @@ namespace FDVSQL
           case "MoveToPlant":
             // When the individ is to be moved to another plant
             // 1. Update history
-            return_string = this.oRelTables.InsertNewRow_t244individ_historikk(ref this.ds_object, this.sobjectid, "0",
+            return_string = this.oRelTables.InsertNewRow_t244individ_historikk(ref this.ds_object, this.sobjectid,
+              cFunctions.ObjectIdToString(this.ds_object.Tables["t243individ"].Rows[0]["funksjon_objectid"]),
               s_equip, "0", "0", dmoveddate);
             if (return_string != "OK")
             {
@@ -722,8 +723,9 @@ namespace FDVSQL
           for (int i = 0; i < t137uts_tekn.Rows.Count; i++)
           {
             rowtoSave = t137uts_tekn.Rows[i];
-            // Only added child rows get the new id; rows that are already stored keep their objid.
-            if (rowtoSave.RowState == DataRowState.Added)
+            // Only added child rows without an id get the new id; rows that are already stored,
+            // and copied rows that carry their copy's id, keep their objid.
+            if (rowtoSave.RowState == DataRowState.Added && rowtoSave["objid"].ToString().Length == 0)
             {
               rowtoSave["objid"] = main_row_id;
             }

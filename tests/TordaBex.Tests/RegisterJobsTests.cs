@@ -429,6 +429,27 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// MoveIndivid_MoveToPlant on an individual that sits on a function puts it on the function
+        /// picked, and its history row names the function it left (cIndividual.Move).
+        /// </summary>
+        [Fact]
+        public void IndividualIsMovedFromAFunctionToAnother()
+        {
+            int from = NewEquipment("Pumpefunksjon 6");
+            int function = NewEquipment("Pumpefunksjon 7");
+            int individual = DatabaseStandIn.NewNumber();
+            Insert("t243individ", "objectid", "int", individual, "funksjon_objectid", "int", from, "navn", "varchar2", "Pumpe SN" + individual, "status_k", "varchar2", "A", "timestamp", "int", 1);
+            string result = Answer("Yes", () => Answer<SeldaNex.cLOV, string>(l => true, l =>
+            {
+                typeof(SeldaNex.cLOV).GetField("chosennodes", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l, new ArrayList { OldNode("U", function.ToString()) });
+                l.DialogResult = DialogResult.OK;
+            }, () => Answer<QuadaNix.cJTChooseDate, string>(d => true, d => d.DialogResult = DialogResult.OK,
+                () => Event("MoveIndivid_MoveToPlant", OldNode("C", individual.ToString())))));
+            Assert.True("MoveIndivid_MoveToPlant" == result, result + "; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal(from + "|" + function, Text("select fra_funksjon_objectid || '|' || til_funksjon_objectid from t244individ_historikk where objectid = " + individual));
+        }
+
+        /// <summary>
         /// New_Individ on an equipment function opens a new individual on it in the object window
         /// (cObjectWindow with cEquipForm, category C); its name filled in and saved, it is read
         /// back on the function.
