@@ -485,7 +485,7 @@ namespace WELDEBEX {
 		/// </summary>
 		private void SetInvoiceStatus()
 		{
-			if (ds_object.Tables[TableNames.t155konteringsbilag].Rows[0]["kategori"].ToString() == "KOSTNAD" || ds_object.Tables[TableNames.t155konteringsbilag].Rows[0]["kategori"].ToString() == "KOSTNAD_V") {
+			if (ds_object.Tables[TableNames.t155konteringsbilag].Rows[0].RowState == DataRowState.Deleted || ds_object.Tables[TableNames.t155konteringsbilag].Rows[0]["kategori"].ToString() == "KOSTNAD" || ds_object.Tables[TableNames.t155konteringsbilag].Rows[0]["kategori"].ToString() == "KOSTNAD_V") {
 			}
 			else {
 				if (ds_object.Tables[TableNames.t155konteringsbilag].Rows[0]["status"].ToString() == "REG") {
@@ -876,7 +876,7 @@ namespace WELDEBEX {
 					// Status is recomputed after lines are removed, because the line sum changed.
 					// The status date is stamped only when the status actually differs.
 					SetInvoiceStatus();						
-					if (ds_object.Tables[TableNames.t155konteringsbilag].Rows[0][Field.status].ToString() != ds_object.Tables[TableNames.t155konteringsbilag].Rows[0][Field.status, DataRowVersion.Original].ToString()) {
+					if (ds_object.Tables[TableNames.t155konteringsbilag].Rows[0].RowState != DataRowState.Deleted && ds_object.Tables[TableNames.t155konteringsbilag].Rows[0][Field.status].ToString() != ds_object.Tables[TableNames.t155konteringsbilag].Rows[0][Field.status, DataRowVersion.Original].ToString()) {
 						ds_object.Tables[TableNames.t155konteringsbilag].Rows[0][Field.dato_for_status] = DateTime.Now;
 						ds_object.Tables[TableNames.t155konteringsbilag].Rows[0].EndEdit();
 					}	
@@ -1364,8 +1364,8 @@ namespace WELDEBEX {
 
 				if (s_yesno == "Yes") {
 					foreach (DataTable dt in ds_object.Tables) {
-						foreach (DataRow dr in dt.Rows) {
-							dr.Delete();
+						for (int i = dt.Rows.Count - 1; i >= 0; i--) {
+							dt.Rows[i].Delete();
 						}
 					}
 				}
@@ -1961,18 +1961,18 @@ namespace WELDEBEX {
 						int i_contrmax = 0;
 						try {
 							i_contrmax = System.Convert.ToInt32(s_contrmax);
-							string s_sql = "select nvl(sum(nvl(" + Field.fakturabelop + ",0)),0) from " + TableNames.t155konteringsbilag + " where " + Field.avtale_objectid + " = " + SqlNumber(s_equipobj);
+							string s_sql = "select nvl(sum(nvl(" + Field.fakturabelop + ",0)),0) from " + TableNames.t155konteringsbilag + " where " + Field.avtale_objectid + " = " + SqlNumber(s_equipobj) + " and " + Field.objectid + " <> " + SqlNumber(cFunctions.ObjectIdToString(dt_det.Rows[0][Field.objectid]));
 							int i_sum = 0;
-							// The sum read from the database may already include this invoice if
-							// it was saved before, so it can be counted twice.
+							// The sum read from the database excludes this invoice, whose current
+							// amount is added separately below.
 							s_res = activeconn.GetInteger(s_sql, ref i_sum);
 							if (s_res != "OK") {
 								throw new cDBException(s_res);
 							}
 
-							// ToInt32 of a decimal amount string throws FormatException, and that
-							// catch skips the whole check.
-							int i_actual = System.Convert.ToInt32(dt_det.Rows[0][Field.fakturabelop].ToString());
+							// An empty amount string throws FormatException, and that catch skips
+							// the whole check.
+							double i_actual = System.Convert.ToDouble(dt_det.Rows[0][Field.fakturabelop].ToString());
 	
 							// Example: max 100000, stored 90000, this invoice 10000 gives 100000
 							// >= 100000, so the warning is shown.

@@ -480,7 +480,7 @@ namespace FDVSQL
         /// </summary>
         private void SetInvoiceStatus()
         {
-            if (ds_object.Tables["t155konteringsbilag"].Rows[0]["kategori"].ToString() != "KOSTNAD" && ds_object.Tables["t155konteringsbilag"].Rows[0]["kategori"].ToString() != "KOSTNAD_V")
+            if (ds_object.Tables["t155konteringsbilag"].Rows[0].RowState != DataRowState.Deleted && ds_object.Tables["t155konteringsbilag"].Rows[0]["kategori"].ToString() != "KOSTNAD" && ds_object.Tables["t155konteringsbilag"].Rows[0]["kategori"].ToString() != "KOSTNAD_V")
             {
 
                 if (ds_object.Tables["t155konteringsbilag"].Rows[0]["status"].ToString() == "REG" && ds_object.Tables["t155konteringsbilag"].Rows[0]["person_k_saksbeh"].ToString().Length > 0)
@@ -970,7 +970,7 @@ namespace FDVSQL
                     SetInvoiceStatus();
                     // Only a real change of status moves the status date, so saving without a
                     // status change keeps the old date.
-                    if (ds_object.Tables["t155konteringsbilag"].Rows[0]["status"].ToString() != ds_object.Tables["t155konteringsbilag"].Rows[0]["status", DataRowVersion.Original].ToString())
+                    if (ds_object.Tables["t155konteringsbilag"].Rows[0].RowState != DataRowState.Deleted && ds_object.Tables["t155konteringsbilag"].Rows[0]["status"].ToString() != ds_object.Tables["t155konteringsbilag"].Rows[0]["status", DataRowVersion.Original].ToString())
                     {
                         ds_object.Tables["t155konteringsbilag"].Rows[0]["dato_for_status"] = DateTime.Now;
                         ds_object.Tables["t155konteringsbilag"].Rows[0].EndEdit();
@@ -1523,9 +1523,9 @@ namespace FDVSQL
             {
                 foreach (DataTable dtable in ds_object.Tables)
                 {
-                    foreach (DataRow drow in dtable.Rows)
+                    for (int i = dtable.Rows.Count - 1; i >= 0; i--)
                     {
-                        drow.Delete();
+                        dtable.Rows[i].Delete();
                     }
                 }
             }
@@ -2216,11 +2216,12 @@ namespace FDVSQL
 
                         try
                         {
-                            // A limit or amount that is not a whole number, or that overflows int,
-                            // skips the check silently.
+                            // A limit that is not a whole number, or that overflows int, skips the
+                            // check silently. The stored sum leaves this voucher out; its own
+                            // amount is added below.
                             i_max = Convert.ToInt32(s_max);
 
-                            string s_sql = "select " + isyDBC.isyNvl("sum(" + isyDBC.isyNvl("fakturabelop","0") + ")","0") + " from t155konteringsbilag where avtale_objectid = " + s_objid;
+                            string s_sql = "select " + isyDBC.isyNvl("sum(" + isyDBC.isyNvl("fakturabelop","0") + ")","0") + " from t155konteringsbilag where avtale_objectid = " + s_objid + " and objectid <> " + cFunctions.ObjectIdToString(dt_det.Rows[0]["objectid"]);
 
                             int i_used = 0;
                             s_err = activeconn.GetInteger(s_sql, ref i_used);
@@ -2228,7 +2229,7 @@ namespace FDVSQL
                             {
                                 throw new DatabaseException(s_err);
                             }
-                            if (Convert.ToInt32(dt_det.Rows[0]["fakturabelop"].ToString()) + i_used >= i_max)
+                            if (Convert.ToDouble(dt_det.Rows[0]["fakturabelop"].ToString()) + i_used >= i_max)
                             {
                                 if (cUserMessage.AskMessageYesNo(cJTApplicationText.GetUserMessage("MAXEXCEEDEDSTILLSAVEINVOICE"), cStartData.JTAppMainName).ToLower() == "yes")
                                 {
