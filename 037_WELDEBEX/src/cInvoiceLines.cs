@@ -65,7 +65,7 @@ namespace WELDEBEX
 				}
 				if (rp.Avd.Length > 0 && rp.Avd!="%")						// ansvarlig avd (intern person)
 				{
-					s_where = cFunctions.AddAnd(s_where, " kost.person_k in (select person_k from t146person where firma_k = 'INTERN' and avd in ('" + rp.Avd + "')) ");
+					s_where = cFunctions.AddAnd(s_where, " kost.person_k in (select person_k from t146person where firma_k = 'INTERN' and avd in ('" + rp.Avd.Replace("'", "''") + "')) ");
 				}
 				if (rp.SKAktvKode.Length > 0 && rp.SKAktvKode!="%")			// aktivitetskode
 				{

@@ -67,7 +67,7 @@ namespace FDVSQL
 				// Koplingsavdeling
 				if(crp.Avd.Length > 0 && crp.Avd != cVariable.Percent)
 				{
-					s_sqlextra = cFunctions.AddAnd(s_sqlextra, " kost.person_k in (select person_k from t146person where firma_k = 'INTERN' and avd in ('" + crp.Avd + "')) ");
+					s_sqlextra = cFunctions.AddAnd(s_sqlextra, " kost.person_k in (select person_k from t146person where firma_k = 'INTERN' and avd in ('" + crp.Avd.Replace("'", "''") + "')) ");
 				}
 
 				if(crp.SKAktvKode.Length > 0 && crp.SKAktvKode != cVariable.Percent)
