@@ -107,6 +107,7 @@ namespace WELDEBEX
             }
             catch (Exception e)
             {
+                s_err = e.Message;
                 cUserMessage.ExceptionHandling(e);
             }
             finally

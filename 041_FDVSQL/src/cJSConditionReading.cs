@@ -103,6 +103,7 @@ namespace FDVSQL
             }
             catch (Exception e)
             {
+                empty = e.Message;
                 cUserMessage.ExceptionHandling(e);
             }
             return empty;
