@@ -280,8 +280,8 @@ namespace WELDEBEX
         /// <summary>
         /// This method replaces the setup tables with the embedded reference data and keeps the
         /// texts users have changed. The steps run in this order: copy the user-changed texts
-        /// aside, delete the old setup rows, insert the reference rows, write the saved texts back,
-        /// and finally move system rows to the configured owner.
+        /// aside, delete the old setup rows, insert the reference rows, move system rows to the
+        /// configured owner, and finally write the saved texts back.
         /// </summary>
         private void UpdateSetup()
         {
@@ -522,25 +522,7 @@ namespace WELDEBEX
                 s_status = this.objconfig.SaveSetupData(updateconn, ref setupdata, ref dt_status, ref dt_errors);
                 if (s_status != "OK") throw new cDBException(s_status);
 
-                // The outer WHERE limits the update to rows that have a saved copy. Without it,
-                // the subquery would set the texts of every other row to null.
-                string sql = "update objektledetekster obj set " +
-                    "(obj.ledetekst_no, obj.ledetekst_en, obj.ledetekst_se, obj.ledetekst_de, obj.ledetekst_es, obj.ledetekst_fr, obj.tooltip_no, obj.tooltip_en, obj.tooltip_se, obj.tooltip_de, obj.tooltip_es, obj.tooltip_fr) = " +
-                    " (select temp.ledetekst_no, temp.ledetekst_en, temp.ledetekst_se, temp.ledetekst_de, temp.ledetekst_es, temp.ledetekst_fr, temp.tooltip_no, temp.tooltip_en, temp.tooltip_se, temp.tooltip_de, temp.tooltip_es, temp.tooltip_fr from temp_brukertekster_obj temp " +
-                    "where obj.kategori = temp.kategori and obj.nivaa = temp.nivaa and obj.variant = temp.variant and obj.skjermopplosning = temp.skjermopplosning and obj.brukerid = temp.brukerid and obj.feltnavn = temp.feltnavn) " +
-                    "where (obj.kategori, obj.nivaa, obj.variant, obj.skjermopplosning, obj.brukerid, obj.feltnavn) in (select temp2.kategori, temp2.nivaa, temp2.variant, temp2.skjermopplosning, temp2.brukerid, temp2.feltnavn from temp_brukertekster_obj temp2)";
-                s_status = this.ExecuteDDL(sql, "UpdateUserChangedTexts");
-                if (s_status != "OK") throw new cDBException(s_status);
-                
-                sql = "update listledetekster obj set " +
-                    "(obj.overskrift_no, obj.overskrift_en, obj.overskrift_se, obj.overskrift_de, obj.overskrift_es, obj.overskrift_fr, obj.tooltip_no, obj.tooltip_en, obj.tooltip_se, obj.tooltip_de, obj.tooltip_es, obj.tooltip_fr) = " +
-                    " (select temp.overskrift_no, temp.overskrift_en, temp.overskrift_se, temp.overskrift_de, temp.overskrift_es, temp.overskrift_fr, temp.tooltip_no, temp.tooltip_en, temp.tooltip_se, temp.tooltip_de, temp.tooltip_es, temp.tooltip_fr from temp_brukertekster_list temp " +
-                    "where obj.listtype = temp.listtype and obj.listnavn = temp.listnavn and obj.indeks = temp.indeks and obj.brukerid = temp.brukerid and obj.brukerprofil = temp.brukerprofil) " +
-                    "where (obj.listtype, obj.listnavn, obj.indeks, obj.brukerid, obj.brukerprofil) in (select temp2.listtype, temp2.listnavn, temp2.indeks, temp2.brukerid, temp2.brukerprofil from temp_brukertekster_list temp2)";
-                s_status = this.ExecuteDDL(sql, "UpdateUserChangedTexts");
-                if (s_status != "OK") throw new cDBException(s_status);
-                
-
+                string sql;
                 // System rows owned by DRAVORIA are handed to the configured owner. For
                 // brukersporringer only rows with indeks above 0 are moved.
                 if (cStartData.DBOwner.ToUpper() != "DRAVORIA")
@@ -565,6 +547,26 @@ namespace WELDEBEX
                     s_status = this.ExecuteDDL(sql, "UpdateSystemOwner-objektledetekster");
                     if (s_status != "OK") throw new cDBException(s_status);
                 }
+
+                // The outer WHERE limits the update to rows that have a saved copy. Without it,
+                // the subquery would set the texts of every other row to null.
+                sql = "update objektledetekster obj set " +
+                    "(obj.ledetekst_no, obj.ledetekst_en, obj.ledetekst_se, obj.ledetekst_de, obj.ledetekst_es, obj.ledetekst_fr, obj.tooltip_no, obj.tooltip_en, obj.tooltip_se, obj.tooltip_de, obj.tooltip_es, obj.tooltip_fr) = " +
+                    " (select temp.ledetekst_no, temp.ledetekst_en, temp.ledetekst_se, temp.ledetekst_de, temp.ledetekst_es, temp.ledetekst_fr, temp.tooltip_no, temp.tooltip_en, temp.tooltip_se, temp.tooltip_de, temp.tooltip_es, temp.tooltip_fr from temp_brukertekster_obj temp " +
+                    "where obj.kategori = temp.kategori and obj.nivaa = temp.nivaa and obj.variant = temp.variant and obj.skjermopplosning = temp.skjermopplosning and obj.brukerid = temp.brukerid and obj.feltnavn = temp.feltnavn) " +
+                    "where (obj.kategori, obj.nivaa, obj.variant, obj.skjermopplosning, obj.brukerid, obj.feltnavn) in (select temp2.kategori, temp2.nivaa, temp2.variant, temp2.skjermopplosning, temp2.brukerid, temp2.feltnavn from temp_brukertekster_obj temp2)";
+                s_status = this.ExecuteDDL(sql, "UpdateUserChangedTexts");
+                if (s_status != "OK") throw new cDBException(s_status);
+                
+                sql = "update listledetekster obj set " +
+                    "(obj.overskrift_no, obj.overskrift_en, obj.overskrift_se, obj.overskrift_de, obj.overskrift_es, obj.overskrift_fr, obj.tooltip_no, obj.tooltip_en, obj.tooltip_se, obj.tooltip_de, obj.tooltip_es, obj.tooltip_fr) = " +
+                    " (select temp.overskrift_no, temp.overskrift_en, temp.overskrift_se, temp.overskrift_de, temp.overskrift_es, temp.overskrift_fr, temp.tooltip_no, temp.tooltip_en, temp.tooltip_se, temp.tooltip_de, temp.tooltip_es, temp.tooltip_fr from temp_brukertekster_list temp " +
+                    "where obj.listtype = temp.listtype and obj.listnavn = temp.listnavn and obj.indeks = temp.indeks and obj.brukerid = temp.brukerid and obj.brukerprofil = temp.brukerprofil) " +
+                    "where (obj.listtype, obj.listnavn, obj.indeks, obj.brukerid, obj.brukerprofil) in (select temp2.listtype, temp2.listnavn, temp2.indeks, temp2.brukerid, temp2.brukerprofil from temp_brukertekster_list temp2)";
+                s_status = this.ExecuteDDL(sql, "UpdateUserChangedTexts");
+                if (s_status != "OK") throw new cDBException(s_status);
+                
+
             }
             catch (Exception ex)
             {
@@ -2075,7 +2077,7 @@ namespace WELDEBEX
                     // The text after the first nine characters is passed on as the code name.
                     if (s_ddl.ToLower().IndexOf("runjtcode") > -1)
                     {
-                        this.RunDravoRiaUpdateCode(s_ddl.Substring(9));
+                        this.RunDravoRiaUpdateCode(s_ddl_in.Trim().Substring(9));
                     }
                     else
                     {

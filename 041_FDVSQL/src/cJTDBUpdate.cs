@@ -417,9 +417,9 @@ namespace FDVSQL
         /// <summary>
         /// Refreshes the standard setup from the isydravoriasetup resource and keeps what users have
         /// changed. The steps are: copy labels with brukerendret = 'J' into temp tables and an XML
-        /// backup; delete the current standard rows; insert the resource rows; copy the saved
-        /// labels back; then change DRAVORIA owner ids to the configured owner. Restoring must
-        /// happen after the reinsert, or the reinsert would overwrite the user texts.
+        /// backup; delete the current standard rows; insert the resource rows; change DRAVORIA
+        /// owner ids to the configured owner; then copy the saved labels back. Restoring must
+        /// happen after the reinsert and the owner change, or it matches no rows.
         /// </summary>
         private void UpdateltaRen()
         {
@@ -729,6 +729,46 @@ namespace FDVSQL
 
                 #endregion
 
+                #region update brukersporringer and listledetekster with correct owner
+                // Runs only when the configured owner is not DRAVORIA. Rows delivered under DRAVORIA
+                // are moved to that owner.
+                if (cStartData.DBOwner.ToUpper() != "DRAVORIA")
+                {
+                    // Only brukersporringer rows with indeks above 0 are moved to the new owner.
+                    s_ddl_in = "update brukersporringer set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA' and indeks > 0";
+
+                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-brukersporringer");
+                    if (errormsg != "OK")
+                    {
+                        throw new DatabaseException(errormsg);
+                    }
+
+                    s_ddl_in = "update jtmenyelementer set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA'";
+
+                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-jtmenyelementer");
+                    if (errormsg != "OK")
+                    {
+                        throw new DatabaseException(errormsg);
+                    }
+
+                    s_ddl_in = "update listledetekster set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA'";
+                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-listledetekster");
+                    if (errormsg != "OK")
+                    {
+                        throw new DatabaseException(errormsg);
+                    }
+
+                    s_ddl_in = "update objektledetekster set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA'";
+                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-objektledetekster");
+                    if (errormsg != "OK")
+                    {
+                        throw new DatabaseException(errormsg);
+                    }
+                }
+
+
+                #endregion
+
                 #region set user changed texts
 
                 s_ddl_in = "";
@@ -776,45 +816,6 @@ namespace FDVSQL
 
                 #endregion
 
-                #region update brukersporringer and listledetekster with correct owner
-                // Runs only when the configured owner is not DRAVORIA. Rows delivered under DRAVORIA
-                // are moved to that owner.
-                if (cStartData.DBOwner.ToUpper() != "DRAVORIA")
-                {
-                    // Only brukersporringer rows with indeks above 0 are moved to the new owner.
-                    s_ddl_in = "update brukersporringer set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA' and indeks > 0";
-
-                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-brukersporringer");
-                    if (errormsg != "OK")
-                    {
-                        throw new DatabaseException(errormsg);
-                    }
-
-                    s_ddl_in = "update jtmenyelementer set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA'";
-
-                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-jtmenyelementer");
-                    if (errormsg != "OK")
-                    {
-                        throw new DatabaseException(errormsg);
-                    }
-
-                    s_ddl_in = "update listledetekster set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA'";
-                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-listledetekster");
-                    if (errormsg != "OK")
-                    {
-                        throw new DatabaseException(errormsg);
-                    }
-
-                    s_ddl_in = "update objektledetekster set brukerid = '" + cStartData.DBOwner.ToUpper() + "' where brukerid = 'DRAVORIA'";
-                    errormsg = ExecuteDDL(s_ddl_in, "UpdateSystemOwner-objektledetekster");
-                    if (errormsg != "OK")
-                    {
-                        throw new DatabaseException(errormsg);
-                    }
-                }
-
-
-                #endregion
 
             }
             catch (DatabaseException ex)
