@@ -462,6 +462,10 @@ namespace WELDEBEX
             {
                 // Get list sql from config file, fall through to get list.
             }
+            else if (SelectedNode.NodeEvent == null)
+            {
+                // No event, no list.
+            }
             else if (SelectedNode.NodeEvent.Length > 8 && SelectedNode.NodeEvent.Substring(0, 8) == "ShowList")
             {
                 //Get list sql from form config file.
@@ -1029,7 +1033,7 @@ namespace WELDEBEX
 
             // This must match the EQUIP rule in GetConfigIndex, or lookups will miss the cached
             // entry and build duplicates.
-            if (jtnode.ObjectCategory == "U" && s_cattype.IndexOf("LOV") != 0 && jtnode.NodeLevel >= i_eqlevel)
+            if (jtnode.ObjectCategory == "U" && s_cattype.Length > 0 && s_cattype.IndexOf("LOV") != 0 && jtnode.NodeLevel >= i_eqlevel)
             {
                 s_cattype = "EQUIP";
             }
@@ -1216,7 +1220,7 @@ namespace WELDEBEX
 
                             //Get child objects for node.
                             //Modify nodeobject for list if necessary. Folders must be handled differently and subcategories also.
-                            if (jtn_tmp.ObjectCategory == "U" && SelectedNode.NodeEvent.Length > 8 && SelectedNode.NodeEvent.Substring(0, 8) == "ShowList")
+                            if (jtn_tmp.ObjectCategory == "U" && SelectedNode.NodeEvent != null && SelectedNode.NodeEvent.Length > 8 && SelectedNode.NodeEvent.Substring(0, 8) == "ShowList")
                             {
                                 jtn_tmp.ObjectCategory = SelectedNode.NodeEvent.Substring(9);
                                 jtn_tmp.NodeType = "OBJFOLDERS";

@@ -417,7 +417,7 @@ namespace FDVSQL
             if (SelectedNode.NodeEvent == "ShowList_JS") // treeview jobspes mapper
             {
             }
-            else
+            else if (SelectedNode.NodeEvent != null)
             {
                 if (SelectedNode.NodeEvent.Length > 8 && SelectedNode.NodeEvent.Substring(0, 8) == "ShowList")
                 {
@@ -1028,7 +1028,7 @@ namespace FDVSQL
                         else
                         {
                             cNodeType usenode = cNodeType.CopyNode(SelectedNode);
-                            if (usenode.ObjectCategory == "U" && SelectedNode.NodeEvent.Length > 8 && SelectedNode.NodeEvent.Substring(0, 8) == "ShowList")
+                            if (usenode.ObjectCategory == "U" && SelectedNode.NodeEvent != null && SelectedNode.NodeEvent.Length > 8 && SelectedNode.NodeEvent.Substring(0, 8) == "ShowList")
                             {
                                 usenode.ObjectCategory = SelectedNode.NodeEvent.Substring(9);
                                 usenode.NodeType = "OBJFOLDERS";
@@ -1731,7 +1731,7 @@ namespace FDVSQL
             string s_catType = jtnode.ObjectCatType;
             if (s_catType == null) s_catType = "";
 
-            if (jtnode.ObjectCategory == "U" && s_catType.IndexOf("LOV") != 0 && jtnode.NodeLevel >= cJTGetDataLists.i_eqlevel)
+            if (jtnode.ObjectCategory == "U" && s_catType.Length > 0 && s_catType.IndexOf("LOV") != 0 && jtnode.NodeLevel >= cJTGetDataLists.i_eqlevel)
             {
                 s_catType = "EQUIP";
             }
