@@ -90,6 +90,7 @@ namespace WELDEBEX
                         }
                         // Read after Save so the objectid the defect got on saving can be used.
                         this.s_skjemaobjectid = defect.DSObject.Tables["t119feil"].Rows[0]["objectid"].ToString();
+                        this.s_relobjcat = "F";
                         defect.Dispose();
                     }
                     else
@@ -854,7 +855,11 @@ namespace WELDEBEX
                     // defect. The new defect's objectid then replaces the header's.
                     if (flag && (this.s_relobjcat == ""))
                     {
-                        this.AddDefect(flag2);
+                        jTMessage = this.AddDefect(flag2);
+                        if (jTMessage != "OK")
+                        {
+                            throw new cDBException(jTMessage);
+                        }
                         if ((this.s_skjemaobjectid.Length > 0) && (row["objectid"].ToString() != this.s_skjemaobjectid))
                         {
                             row["objectid"] = this.s_skjemaobjectid;
@@ -895,7 +900,11 @@ namespace WELDEBEX
                 {
                     if (flag && (this.s_relobjcat == ""))
                     {
-                        this.AddDefect(flag2);
+                        jTMessage = this.AddDefect(flag2);
+                        if (jTMessage != "OK")
+                        {
+                            throw new cDBException(jTMessage);
+                        }
                         if ((this.s_skjemaobjectid.Length > 0) && (row["objectid"].ToString() != this.s_skjemaobjectid))
                         {
                             row["objectid"] = this.s_skjemaobjectid;

@@ -118,6 +118,7 @@ using FDVLib;
 							// Read after Save so the objectid reflects what Save stored on the
 							// row.
 							s_skjemaobjectid = oDefect.DSObject.Tables["t119feil"].Rows[0]["objectid"].ToString();
+							s_relobjcat = "F";
 							int n_noof = oDefect.DSObject.Tables["t121feiljob"].Rows.Count;
 							oDefect.Dispose();
 							oDefect = null;
@@ -709,7 +710,10 @@ using FDVLib;
 					// related object yet.
 					if (ds_object.HasChanges(DataRowState.Modified)) {
 						if (b_opfeil && s_relobjcat == "") {
-							AddDefect(b_feilrettet);
+							s_ret = AddDefect(b_feilrettet);
+							if (s_ret != "OK") {
+								throw new DatabaseException(s_ret);
+							}
 							if (s_skjemaobjectid.Length > 0 && dr["objectid"].ToString() != s_skjemaobjectid) {
 								dr["objectid"] = s_skjemaobjectid;
 							}
@@ -742,7 +746,10 @@ using FDVLib;
 					// id so they are inserted after, and linked to, the form row.
 					if (ds_object.HasChanges(DataRowState.Added)) {
 						if (b_opfeil && s_relobjcat == "") {
-							AddDefect(b_feilrettet);
+							s_ret = AddDefect(b_feilrettet);
+							if (s_ret != "OK") {
+								throw new DatabaseException(s_ret);
+							}
 							if (s_skjemaobjectid.Length > 0 && dr["objectid"].ToString() != s_skjemaobjectid) {
 								dr["objectid"] = s_skjemaobjectid;
 							}
