@@ -342,7 +342,7 @@ namespace WELDEBEX
         }
         /// <summary>
         /// Fills display defaults into every template row still in the Added state, then adds one
-        /// measuring-point link per template row. Each default is written only where the column is
+        /// measuring-point link per such row. Each default is written only where the column is
         /// empty, so values the user already set are kept.
         /// </summary>
         public void InsertOneNewDetail(int i_tilst_objectid, int i_serienr,
@@ -352,9 +352,8 @@ namespace WELDEBEX
             try
             {
                 DataTable table1 = ds_object.Tables["t256kurve_maler"];
-                // The link call sits outside the Added check, so it runs for every row in the
-                // table. For rows that are not Added, i_kurve_objectid stays 0 when passed to the
-                // link.
+                // The link call sits inside the Added check, so it runs only for rows in the
+                // Added state, each with its own i_kurve_objectid.
                 for (int i = 0; i < table1.Rows.Count; i++)
                 {
                     int i_kurve_objectid = 0;
@@ -470,19 +469,23 @@ namespace WELDEBEX
                             }
                         }
 
+                        retur = oRelTables.InsertNewRow_t257malepkt_i_kurve(ref ds_object, i_kurve_objectid, 
+                                                    i_tilst_objectid, i_serienr, s_akse);
+                        if (retur != "OK")
+                            throw new Exception(retur);
                     }
-                    retur = oRelTables.InsertNewRow_t257malepkt_i_kurve(ref ds_object, i_kurve_objectid, 
-                                                i_tilst_objectid, i_serienr, s_akse);
                 }
 
             }
             catch (cDBException dbex)
             {
                 retur = dbex.JTMessage;
+                JTUserMessage.cUserMessage.ShowMessage(retur);
             }
             catch (Exception ex)
             {
                 retur = ex.Message;
+                JTUserMessage.cUserMessage.ShowMessage(retur);
             }
         }
         /// <summary>

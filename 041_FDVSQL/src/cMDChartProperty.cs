@@ -378,14 +378,12 @@ namespace FDVSQL
 
         /// <summary>
         /// This runs over every chart row in the table, not just one. New rows get an id and
-        /// defaults first, and then a measurement point row is added for each chart row, with i_id
-        /// left at 0 for rows that are not new.
+        /// defaults first, and then a measurement point row is added for each new chart row with
+        /// that row's id. A failure is shown to the user.
         /// </summary>
         public void InsertOneNewDetail(int i_tilst_objectid, int i_serienr, string s_akse, double dbl_vinkel,
                                                 string s_type, string s_chartname)
         {
-            // Errors are stored in returnvalue but never returned, so a caller cannot see that
-            // this method failed.
             string returnvalue = "OK";
             try
             {
@@ -506,19 +504,21 @@ namespace FDVSQL
                             }
                         }
 
+                        returnvalue = oRelTables.InsertNewRow_t257malepkt_i_kurve(ref ds_object, i_id, i_tilst_objectid, i_serienr, s_akse);
+                        if (returnvalue != "OK")
+                            throw new Exception(returnvalue);
                     }
-                    // The return value is overwritten on every pass, so only the last row's result
-                    // is kept.
-                    returnvalue = oRelTables.InsertNewRow_t257malepkt_i_kurve(ref ds_object, i_id, i_tilst_objectid, i_serienr, s_akse);
                 }
             }
             catch (DatabaseException dbex)
             {
                 returnvalue = dbex.DatabaseMessage;
+                cUserMessage.ShowMessage(returnvalue);
             }
             catch (Exception ex)
             {
                 returnvalue = ex.Message;
+                cUserMessage.ShowMessage(returnvalue);
             }
         }//InsertOneNewDetail()
 
