@@ -951,6 +951,8 @@ namespace WELDEBEX
                     {
                         pRow = dt.Rows[i];
                         s_tilst = pRow["tilst_objectid"].ToString();
+                        if (ds_coord.Tables["t160_initcoord"] != null)
+                            ds_coord.Tables["t160_initcoord"].Clear();
                         message = activeconn.GetDataSet(ref ds_coord, "t160_initcoord", "select nvl(init_x,0) init_x, nvl(init_y,0) init_y, nvl(init_z,0) init_z, paramnr from t160tilstander where objectid = " + Convert.ToInt32(s_tilst));
                         if (message != "OK")
                             throw new Exception(message);

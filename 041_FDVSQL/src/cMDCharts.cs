@@ -1297,6 +1297,8 @@ namespace FDVSQL
                     {
                         s_tilst = dt.Rows[i]["tilst_objectid"].ToString();
 
+                        if (dsTemp.Tables["t160_initcoord"] != null)
+                            dsTemp.Tables["t160_initcoord"].Clear();
                         s_msg = activeconn.GetDataSet(dsTemp, "t160_initcoord", "select " +
                             FDVLib.isyDBC.isyNvl("init_x", "0") + " init_x, " +
                             FDVLib.isyDBC.isyNvl("init_y", "0") + " init_y, " +
@@ -1309,7 +1311,7 @@ namespace FDVSQL
                         }
 
                         // dbl_vinkel is not reset here, so the caller must pass in 0 for a true
-                        // average. dsTemp is refilled for each point without being cleared first.
+                        // average. dsTemp's coordinate table is cleared before each point's fill.
                         dbl_vinkel = dbl_vinkel + calc.vinkel(ref dsTemp, i_objid, s_tilst);
 
                         t_pos += 1;
