@@ -206,8 +206,8 @@ namespace WELDEBEX
 
             // Event rows are split by their type column into executed jobs or defects. Without a
             // type column the row stays "hendelser" and is resolved through the configured class
-            // definitions. rowtype must not be null here, or ToLower throws.
-            if( rowtype.ToLower() == "hendelser" || rowtype.ToLower() == "history_u") // hendelser er utført jobb as defect
+            // definitions. A null rowtype skips this step.
+            if( rowtype != null && (rowtype.ToLower() == "hendelser" || rowtype.ToLower() == "history_u")) // hendelser er utført jobb as defect
             {
                 if (dr.Table.Columns.Contains("type"))
                 {
@@ -1095,9 +1095,8 @@ namespace WELDEBEX
                         this.sNodetype = "NONCONF";
                         this.sObjectCatType = "NONCONF"; 
                     }
-                    // This reads status without the column check used above, so a row without a
-                    // status column throws here.
-                    this.sObjectCatType2 = dr["status"].ToString(); // status is set to A if refused
+                    // A row without a status column gets an empty status here.
+                    this.sObjectCatType2 = dr.Table.Columns.Contains("status") ? dr["status"].ToString() : ""; // status is set to A if refused
                 }
 
 

@@ -1545,7 +1545,7 @@ namespace FDVSQL
 
 			// A mixed event list becomes a job history or a defect, depending on "type". Without a
 			// "type" column the row type is normalised to lower-case "hendelser".
-			if (rowtype.ToLower() == "hendelser" || rowtype.ToLower() == "history_u")
+			if (rowtype != null && (rowtype.ToLower() == "hendelser" || rowtype.ToLower() == "history_u"))
 			{
 				if (row.Table.Columns.Contains("type"))
 				{
@@ -2432,7 +2432,7 @@ namespace FDVSQL
 							sNodetype = "NONCONF";
 							sObjectCatType = "NONCONF";
 						}
-						sObjectCatType2 = row["status"].ToString();
+						sObjectCatType2 = row.Table.Columns.Contains("status") ? row["status"].ToString() : "";
 					}
 
 					// Viser Individer eller ressurser
