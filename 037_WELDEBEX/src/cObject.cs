@@ -394,7 +394,7 @@ namespace WELDEBEX
                 DataTable o_objekter = ObjectTable();
                 ds_newparent.Tables.Add(o_objekter);
 
-                sreturn = activeconn.GetDataSet(ref ds_newparent, "objekter", ObjectSQL(sobjectid));
+                sreturn = activeconn.GetDataSet(ref ds_newparent, "objekter", "select objectid, parent_objectid, kategori, navn, navn_no, navn_en, navn_se, navn_de, navn_es, navn_fr, kode, bilde, brukerid, avdeling, merk, url, standard, timestamp from objekter where objectid = " + sobjectid);
                 if (sreturn != "OK")
                     throw new cDBException(sreturn);
 
@@ -458,10 +458,12 @@ namespace WELDEBEX
             }
             catch (cDBException e1)
             {
+                sreturn = e1.JTMessage;
                 cUserMessage.ShowMessage(e1.JTMessage);
             }
             catch (System.Exception e)
             {
+                sreturn = e.Message;
                 cUserMessage.ExceptionHandling(e);
             }
             finally { }
@@ -811,6 +813,8 @@ namespace WELDEBEX
                 string s_nm = s_newtext;
                 if (thisnode.ShowCode)
                 {
+                    if (pos < 0)
+                        return cJTApplicationText.GetUserMessage("NOTVALIDOBJCODE");
                     if (pos > 30)
                         throw new System.Exception(cJTApplicationText.GetUserMessage("NOTVALIDOBJCODE"));
 
@@ -1036,6 +1040,8 @@ namespace WELDEBEX
                 string SQL = "";
                 activeconn.BeginTransaction();
                 sreturn = JTLib.cDBDoc.InsertUserQuery(activeconn, ref i_txtobj, ds_object);
+                if (sreturn != "OK")
+                    throw new cDBException(sreturn);
 
                 SQL = "insert into brukersporringer (brukerid, indeks, kategori, navn, xml_id, parent_objectid, sql_tekst, objvariant, objtabell) values (?,?,?,?,?,?,?,?,?)";
                 activeconn.NewInsertCommand(SQL);
@@ -1254,6 +1260,7 @@ namespace WELDEBEX
                 {
                     if ((s_oldhistory + "\r\n" + s_newhistory).Length > 3999)
                     {
+                        bool b_archived = false;
                         try
                         {
                             int ra = 0;
@@ -1262,9 +1269,11 @@ namespace WELDEBEX
                             string sreturn = activeconn.ExecuteNonQuerySQL(ref ra);
                             if (sreturn != "OK")
                                 throw new cDBException(sreturn);
+                            b_archived = true;
                         }
                         catch { }
-                        dr["historikk"] = s_newhistory + "\r\nOlder history stored in archive";
+                        if (b_archived)
+                            dr["historikk"] = s_newhistory + "\r\nOlder history stored in archive";
                     }
                     else
                     {
@@ -1913,7 +1922,7 @@ namespace WELDEBEX
                     s_name_field = "";
                     s_objid_field = "objectid";
                     s_parentobjid_field = "funksjon_objectid";
-                    if (jtnode != null)
+                    if (jtnode != null && dbval_object != null)
                         dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
                 else if (snewcategory == "T")
@@ -1930,7 +1939,7 @@ namespace WELDEBEX
                     s_name_field = "";
                     s_objid_field = "objectid";
                     s_parentobjid_field = "uts_objectid";
-                    if (jtnode != null)
+                    if (jtnode != null && dbval_object != null)
                         dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
                 else if (snewcategory == "TR")
@@ -1944,7 +1953,7 @@ namespace WELDEBEX
                     s_name_field = "";
                     s_objid_field = "tilst_objectid";
                     s_parentobjid_field = "tilst_objectid";
-                    if (jtnode != null)
+                    if (jtnode != null && dbval_object != null)
                         dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
                 else if (snewcategory == "CONC")
@@ -1958,7 +1967,7 @@ namespace WELDEBEX
                     s_name_field = "";
                     s_objid_field = "objectid";
                     s_parentobjid_field = "objectid";
-                    if (jtnode != null)
+                    if (jtnode != null && dbval_object != null)
                         dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
                 else if (snewcategory == "TRJS")
@@ -1972,7 +1981,7 @@ namespace WELDEBEX
                     s_name_field = "";
                     s_objid_field = "tilst_objectid";
                     s_parentobjid_field = "tilst_objectid";
-                    if (jtnode != null)
+                    if (jtnode != null && dbval_object != null)
                         dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
                 else if (snewcategory == "JP")
@@ -3414,7 +3423,7 @@ namespace WELDEBEX
                                         if (ht_fields.ContainsKey(query.fieldname.ToLower()))
                                         {
                                             s = JTLib.cFunctions.BuildCondition(tabprefix + query.fieldname.ToLower(),
-                                                ht_fields[query.fieldname].ToString(), psearchval, query.validatetype, query.validatesql);
+                                                ht_fields[query.fieldname.ToLower()].ToString(), psearchval, query.validatetype, query.validatesql);
                                         }
                                     }
                                     else
@@ -3493,11 +3502,11 @@ namespace WELDEBEX
                 {
                     if (sreturn.Length > 0)
                     {
-                        sreturn = sreturn + " and " + sqlstr_simple.Replace("P_SEARCHPARAM_P", ((string)sl[j]).ToUpper());
+                        sreturn = sreturn + " and " + sqlstr_simple.Replace("P_SEARCHPARAM_P", ((string)sl[j]).ToUpper().Replace("'", "''"));
                     }
                     else
                     {
-                        sreturn = sqlstr_simple.Replace("P_SEARCHPARAM_P", ((string)sl[j]).ToUpper());
+                        sreturn = sqlstr_simple.Replace("P_SEARCHPARAM_P", ((string)sl[j]).ToUpper().Replace("'", "''"));
                     }
                 }
             }

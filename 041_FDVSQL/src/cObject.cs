@@ -505,7 +505,7 @@ namespace FDVSQL
                 DataRow dr;
                 DataTable objtable = ObjectTable();
                 ds_temp.Tables.Add(objtable);
-                retmessage = activeconn.GetDataSet(ds_temp, "objekter", ObjectSQL(sobjectid));
+                retmessage = activeconn.GetDataSet(ds_temp, "objekter", "select objectid, parent_objectid, kategori, navn, navn_no, navn_en, navn_se, navn_de, navn_es, navn_fr, modul, kode, bilde, brukerid, avdeling, merk, url, standard, " + cStartData.timestampfieldname + " from objekter where objectid = " + sobjectid);
                 if (retmessage != "OK") { throw new DatabaseException(retmessage); }
                 if (ds_temp.Tables[0].Rows.Count > 0)
                 {
@@ -559,10 +559,12 @@ namespace FDVSQL
             }
             catch (DatabaseException dbex)
             {
+                retmessage = dbex.DatabaseMessage;
                 cUserMessage.ShowMessage(dbex.DatabaseMessage);
             }
             catch (Exception ex)
             {
+                retmessage = ex.Message;
                 cUserMessage.ExceptionHandling(ex);
             }
             return retmessage;
@@ -961,6 +963,8 @@ namespace FDVSQL
                 string s_newname = s_newtext;
                 if (thisnode.ShowCode)
                 {
+                    if (i_pos < 0)
+                        return cJTApplicationText.GetUserMessage("NOTVALIDOBJCODE");
                     if (i_pos > 30)
                     {
                         throw new Exception(cJTApplicationText.GetUserMessage("NOTVALIDOBJCODE"));
@@ -1191,6 +1195,7 @@ namespace FDVSQL
                 string mySQL;
                 activeconn.BeginTransaction();
                 retmessage = cDBDoc.InsertUserQuery(activeconn, ref i_txtobj, ds_object);
+                if (retmessage != "OK") { throw new DatabaseException(retmessage); }
                 mySQL = "insert into brukersporringer (brukerid, indeks, kategori, navn, xml_id, parent_objectid, sql_tekst, objvariant, objtabell) values (?,?,?,?,?,?,?,?,?)";
                 activeconn.NewInsertCommand(mySQL);
                 activeconn.NewParameterValue("Insert", "brukerid", "varchar2", 30, cStartData.JTUser);
@@ -1508,6 +1513,7 @@ namespace FDVSQL
                         if ((s_state + "\r\n" + s_history).Length> 3999)
                         {
                             string ret = "OK";
+                            bool b_archived = false;
                             try
                             {
                                 int ievents = 0;
@@ -1519,11 +1525,13 @@ namespace FDVSQL
                                 activeconn.NewParameterValue("Insert", "historikk", "varchar2", 4000, s_state);
                                 ret = activeconn.ExecuteInsertSQL(ref ievents);
                                 if (ret != "OK") { throw new DatabaseException(ret); }
+                                b_archived = true;
                             }
                             catch
                             {
                             }
-                            dr["historikk"] = s_history + "\r\nOlder history stored in archive";
+                            if (b_archived)
+                                dr["historikk"] = s_history + "\r\nOlder history stored in archive";
                         }
                         else
                         {
@@ -2380,7 +2388,7 @@ namespace FDVSQL
                 s_name_field = "";
                 s_objid_field = "objectid";
                 s_parentobjid_field = "funksjon_objectid";
-                if (jtnode != null)
+                if (jtnode != null && dbval_object != null)
                 {
                     dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
@@ -2403,7 +2411,7 @@ namespace FDVSQL
                 s_name_field = "";
                 s_objid_field = "objectid";
                 s_parentobjid_field = "uts_objectid";
-                if (jtnode != null)
+                if (jtnode != null && dbval_object != null)
                 {
                     dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
@@ -2419,7 +2427,7 @@ namespace FDVSQL
                 s_name_field = "";
                 s_objid_field = "tilst_objectid";
                 s_parentobjid_field = "tilst_objectid";
-                if (jtnode != null)
+                if (jtnode != null && dbval_object != null)
                 {
                     dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
@@ -2435,7 +2443,7 @@ namespace FDVSQL
                 s_name_field = "";
                 s_objid_field = "objectid";
                 s_parentobjid_field = "objectid";
-                if (jtnode != null)
+                if (jtnode != null && dbval_object != null)
                 {
                     dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
@@ -2451,7 +2459,7 @@ namespace FDVSQL
                 s_name_field = "";
                 s_objid_field = "tilst_objectid";
                 s_parentobjid_field = "tilst_objectid";
-                if (jtnode != null)
+                if (jtnode != null && dbval_object != null)
                 {
                     dbval_object.ObjectVariant = jtnode.ObjectCatType;
                 }
@@ -4443,11 +4451,11 @@ namespace FDVSQL
                 {
                     if (retstring.Length > 0)
                     {
-                        retstring = retstring + " and " + mywhere.Replace("P_SEARCHPARAM_P", ((string)sparam_list[i]).ToUpper());
+                        retstring = retstring + " and " + mywhere.Replace("P_SEARCHPARAM_P", ((string)sparam_list[i]).ToUpper().Replace("'", "''"));
                     }
                     else
                     {
-                        retstring = mywhere.Replace("P_SEARCHPARAM_P", ((string)sparam_list[i]).ToUpper());
+                        retstring = mywhere.Replace("P_SEARCHPARAM_P", ((string)sparam_list[i]).ToUpper().Replace("'", "''"));
                     }
                 }
             }
