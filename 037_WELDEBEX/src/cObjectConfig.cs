@@ -537,11 +537,11 @@ namespace WELDEBEX
 
             // These three bind the WHERE clause and must stay last, in the order kategori, nivaa,
             // type.
-            conn.NewParameterOld("Update", "kategori", "varchar2", 10);
+            conn.NewParameterOld("Update", "kategori", "varchar2", 60);
 
             conn.NewParameterOld("Update", "nivaa", "int", 0);
 
-            conn.NewParameterOld("Update", "type", "varchar2", 10);
+            conn.NewParameterOld("Update", "type", "varchar2", 60);
           }
           catch (Exception ex) {
              ;
@@ -2333,7 +2333,7 @@ namespace WELDEBEX
 
             conn.NewParameter("Delete", "modul", "varchar2", 30);
 
-            conn.NewParameter("Delete", "rotnodekode", "varchar2", 10);
+            conn.NewParameter("Delete", "rotnodekode", "varchar2", 100);
 
             conn.NewParameter("Delete", "rotnodekategori", "varchar2", 60);
 
@@ -2413,7 +2413,7 @@ namespace WELDEBEX
 
             conn.NewParameterNew("Update", "modul", "varchar2", 30);
 
-            conn.NewParameterNew("Update", "rotnodekode", "varchar2", 10);
+            conn.NewParameterNew("Update", "rotnodekode", "varchar2", 100);
 
             conn.NewParameterNew("Update", "rotnodekategori", "varchar2", 60);
 
@@ -2453,11 +2453,11 @@ namespace WELDEBEX
            
             conn.NewParameterOld("Update", "modul", "varchar2", 30);
 
-            conn.NewParameterOld("Update", "rotnodekode", "varchar2", 10);
+            conn.NewParameterOld("Update", "rotnodekode", "varchar2", 100);
 
-            conn.NewParameterOld("Update", "rotnodekategori", "varchar2", 10);
+            conn.NewParameterOld("Update", "rotnodekategori", "varchar2", 60);
 
-            conn.NewParameterOld("Update", "rotnodetype", "varchar2", 30);
+            conn.NewParameterOld("Update", "rotnodetype", "varchar2", 60);
           }
           catch (Exception ex) {
              ;
@@ -3156,13 +3156,13 @@ namespace WELDEBEX
             
               conn.NewParameter("Update", "kommando", "varchar2", 4000);
 
-              conn.NewParameterOld("Update", "kategori", "varchar2", 50);
+              conn.NewParameterOld("Update", "kategori", "varchar2", 60);
 
               conn.NewParameterOld("Update", "nivaa", "int", 0);
             
-              conn.NewParameterOld("Update", "variant", "varchar2", 10);
+              conn.NewParameterOld("Update", "variant", "varchar2", 60);
             
-              conn.NewParameterOld("Update", "navn", "varchar2", 30);
+              conn.NewParameterOld("Update", "navn", "varchar2", 60);
            }
            catch (Exception ex) {
               ;
@@ -3684,7 +3684,7 @@ namespace WELDEBEX
 
               if (b_status) {
                 // Logging is optional; a null dt_status skips it.
-                if (dt_status != null) {
+                if (dt_status != null && setupTable.Columns.Contains("nokkel")) {
                   for (int i = 0; i < setupTable.Rows.Count; i++) { 
                     dr = setupTable.Rows[i];
 
@@ -3692,8 +3692,8 @@ namespace WELDEBEX
                       dr_status = dt_status.NewRow();
 
                       dr_status["ScriptName"] = s_tablename;
-                      // Every table that reaches this point needs a nokkel column, built by its
-                      // sel_ query.
+                      // Only tables with a nokkel column, built by their sel_ query, reach this
+                      // point.
                       dr_status["ScriptCommand"] = "Update row " + dr["nokkel"].ToString();
                       dr_status["ErrorText"] = "Update";
                       dt_status.Rows.Add(dr_status);

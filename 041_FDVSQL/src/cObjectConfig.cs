@@ -445,12 +445,9 @@ namespace FDVSQL
 				conn.NewParameter("Update", "listsql", "varchar2", 2000);
 				conn.NewParameter("Update", "parent_kategori", "varchar2", 60);
 				conn.NewParameter("Update", "isytype", "varchar2", 30);
-				// The old-key parameters for kategori and type are registered with size 10, while
-				// the new-key ones use 60. The registered size is what the handler receives for
-				// the WHERE binding.
-				conn.NewParameterOld("Update", "kategori", "varchar2", 10);
+				conn.NewParameterOld("Update", "kategori", "varchar2", 60);
 				conn.NewParameterOld("Update", "nivaa", "int", 0);
-				conn.NewParameterOld("Update", "type", "varchar2", 10);
+				conn.NewParameterOld("Update", "type", "varchar2", 60);
 			}
 			catch(Exception /*e*/)
 			{
@@ -1943,7 +1940,7 @@ namespace FDVSQL
 
 				conn.NewUpdateCommand(s_sql);
 				conn.NewParameterNew("Update", "modul", "varchar2", 30);
-				conn.NewParameterNew("Update", "rotnodekode", "varchar2", 10);
+				conn.NewParameterNew("Update", "rotnodekode", "varchar2", 100);
 				conn.NewParameterNew("Update", "rotnodekategori", "varchar2", 60);
 				conn.NewParameter("Update", "rotnodenivaa", "int", 0);
 				conn.NewParameterNew("Update", "rotnodetype", "varchar2", 60);
@@ -1963,11 +1960,9 @@ namespace FDVSQL
 				conn.NewParameter("Update", "modulrettighet", "varchar2", 30);
 				conn.NewParameter("Update", "show_detail_form", "varchar2", 1);
 				conn.NewParameterOld("Update", "modul", "varchar2", 30);
-				conn.NewParameterOld("Update", "rotnodekode", "varchar2", 10);
-				// The old-key sizes here are 10 for rotnodekategori and 30 for rotnodetype, while
-				// the new-key registrations use 60 for both.
-				conn.NewParameterOld("Update", "rotnodekategori", "varchar2", 10);
-				conn.NewParameterOld("Update", "rotnodetype", "varchar2", 30);
+				conn.NewParameterOld("Update", "rotnodekode", "varchar2", 100);
+				conn.NewParameterOld("Update", "rotnodekategori", "varchar2", 60);
+				conn.NewParameterOld("Update", "rotnodetype", "varchar2", 60);
 			}
 			catch(Exception /*e*/)
 			{
@@ -2470,8 +2465,8 @@ namespace FDVSQL
 				// kategori, variant and navn.
 				conn.NewParameterOld("Update", "kategori", "varchar2", 50);
 				conn.NewParameterOld("Update", "nivaa", "int", 0);
-				conn.NewParameterOld("Update", "variant", "varchar2", 10);
-				conn.NewParameterOld("Update", "navn", "varchar2", 30);
+				conn.NewParameterOld("Update", "variant", "varchar2", 60);
+				conn.NewParameterOld("Update", "navn", "varchar2", 60);
 			}
 			catch(Exception /*e*/)
 			{
@@ -3140,7 +3135,7 @@ namespace FDVSQL
 						// Status rows are written before UpdateTable runs. They therefore record
 						// what was about to be updated, not what succeeded. dt_status must have
 						// the columns ScriptName, ScriptCommand and ErrorText.
-						if(dt_status != null)
+						if(dt_status != null && dt_mytable.Columns.Contains("nokkel"))
 						{
 							for (int i = 0; i < dt_mytable.Rows.Count; i++)
 							{
@@ -3153,9 +3148,9 @@ namespace FDVSQL
 									DataRow dr = dt_status.NewRow();
 									dr["ScriptName"] = s_tablename;
 									// The row is identified by its "nokkel" column, the
-									// concatenated key built by this table's sel_ statement. A
-									// table loaded without a nokkel column has no such value to
-									// read here. For example, an objektkonfig row with kategori
+									// concatenated key built by this table's sel_ statement; a
+									// table loaded without a nokkel column is not logged. For
+									// example, an objektkonfig row with kategori
 									// "BYGG", nivaa 2 and type "ROM" is logged as "Update row
 									// BYGG2ROM", if the number conversion renders 2 as "2".
 									dr["ScriptCommand"] = "Update row " + dr_mydata["nokkel"].ToString();

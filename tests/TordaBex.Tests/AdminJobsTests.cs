@@ -130,7 +130,6 @@ namespace TordaBex.Tests
         [Fact]
         public void ObjectConfigurationSavesAChangedRow()
         {
-            // (The key's old value binds with at most 10 characters: cObjectConfig's update command.)
             string category = "K" + DatabaseStandIn.NewNumber() % 100000000;
             Insert("objektkonfig", "kategori", "varchar2", category, "nivaa", "int", 1, "type", "varchar2", "U", "navn", "varchar2", "Klasse " + category);
             try
