@@ -721,10 +721,9 @@ namespace WELDEBEX
 
                                             if (drl["returant"].ToString() != drl["levant"].ToString())
                                             {
-                                                // returant is set to antall, not to levant; when the
-                                                // two differ, the re-read below takes the antall
-                                                // value.
-                                                drl["returant"] = drl["antall"];
+                                                // returant is set to levant, so only what was
+                                                // delivered is returned.
+                                                drl["returant"] = drl["levant"];
                                                 d_returant_nye = d_levant_nye;
                                             }
                                         }
@@ -1550,8 +1549,9 @@ namespace WELDEBEX
                             {
                                 foreach (DataRow drl in ds_object.Tables["t10bestillings_linje"].Rows)
                                 {
-                                    // This loop also reaches rows marked for deletion, since it
-                                    // does not check RowState.
+                                    // Rows marked for deletion are skipped.
+                                    if (drl.RowState == DataRowState.Deleted)
+                                        continue;
                                     drl["status"] = "AVVIST";
                                 }
                             }
@@ -1589,6 +1589,8 @@ namespace WELDEBEX
                             ds_object.Tables["t09bestilling"].Rows[0]["status"] = "F";
                             foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
                             {
+                                if (dr.RowState == DataRowState.Deleted)
+                                    continue;
                                 string s_linestat = dr["status"].ToString();
                                 if (s_linestat != "FAKT" && s_linestat != "F")
                                 {
@@ -1607,6 +1609,8 @@ namespace WELDEBEX
                             ds_object.Tables["t09bestilling"].Rows[0]["status"] = "B";
                             foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
                             {
+                                if (dr.RowState == DataRowState.Deleted)
+                                    continue;
                                 string s_linestat = dr["status"].ToString();
                                 if (s_linestat != "FAKT" && s_linestat != "B")
                                 {
@@ -1638,6 +1642,8 @@ namespace WELDEBEX
                         ds_object.Tables["t09bestilling"].Rows[0]["status"] = "B";
                         foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
                         {
+                            if (dr.RowState == DataRowState.Deleted)
+                                continue;
                             string s_linestat = dr["status"].ToString();
                             if (s_linestat != "FAKT" && s_linestat != "B")
                             {
@@ -1671,6 +1677,8 @@ namespace WELDEBEX
                         ds_object.Tables["t09bestilling"].Rows[0]["status"] = "M";
                         foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
                         {
+                            if (dr.RowState == DataRowState.Deleted)
+                                continue;
                             string s_linestat = dr["status"].ToString();
                             if (s_linestat != "FAKT" && s_linestat != "M")
                             {
@@ -1694,6 +1702,8 @@ namespace WELDEBEX
                         ds_object.Tables["t09bestilling"].Rows[0]["status"] = "R";
                         foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
                         {
+                            if (dr.RowState == DataRowState.Deleted)
+                                continue;
                             string s_linestat = dr["status"].ToString();
                             if (s_linestat != "FAKT" && (s_linestat == "M" || s_linestat == "D"))
                             {

@@ -579,7 +579,7 @@ namespace FDVSQL
 											}
 											if (dr["returant"].ToString() != dr["levant"].ToString())
 											{
-												dr["returant"] = dr["antall"];
+												dr["returant"] = dr["levant"];
 												d_retant = d_levlager;
 											}
 										}
@@ -1280,6 +1280,8 @@ namespace FDVSQL
 							{
 								foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
 								{
+									if (dr.RowState == DataRowState.Deleted)
+										continue;
 									dr["status"] = "AVVIST";
 								}
 							}
@@ -1315,6 +1317,8 @@ namespace FDVSQL
 							ds_object.Tables["t09bestilling"].Rows[0]["status"] = "F";
 							foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
 							{
+								if (dr.RowState == DataRowState.Deleted)
+									continue;
 								string s_old;
 								s_old = dr["status"].ToString();
 								if (s_old != "FAKT" && s_old != "F")
@@ -1332,6 +1336,8 @@ namespace FDVSQL
 							ds_object.Tables["t09bestilling"].Rows[0]["status"] = "B";
 							foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
 							{
+								if (dr.RowState == DataRowState.Deleted)
+									continue;
 								string s_old;
 								s_old = dr["status"].ToString();
 								if (s_old != "FAKT" && s_old != "B")
@@ -1363,6 +1369,8 @@ namespace FDVSQL
 						ds_object.Tables["t09bestilling"].Rows[0]["status"] = "B";
 						foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
 						{
+							if (dr.RowState == DataRowState.Deleted)
+								continue;
 							string s_old;
 							s_old = dr["status"].ToString();
 							if (s_old != "FAKT" && s_old != "B")
@@ -1399,6 +1407,8 @@ namespace FDVSQL
 						ds_object.Tables["t09bestilling"].Rows[0]["status"] = "M";
 						foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
 						{
+							if (dr.RowState == DataRowState.Deleted)
+								continue;
 							string s_old;
 							s_old = dr["status"].ToString();
 							if (s_old != "FAKT" && s_old != "M")
@@ -1418,6 +1428,8 @@ namespace FDVSQL
 						ds_object.Tables["t09bestilling"].Rows[0]["status"] = "R";
 						foreach (DataRow dr in ds_object.Tables["t10bestillings_linje"].Rows)
 						{
+							if (dr.RowState == DataRowState.Deleted)
+								continue;
 							string s_old;
 							s_old = dr["status"].ToString();
 							if (s_old != "FAKT")
