@@ -58,9 +58,9 @@ namespace WELDEBEX
             // Update
             try
             {
-                // The statement names dyn_knytning, yet only six parameters are declared for its
-                // seven placeholders, so the two key values take the place of the new-values slot.
-                string s_update = "Update park_rel_det_skj set objectid = ?, skjid = ?, opprettet_av = ?, opprettet_dato = ?, dyn_knytning = ? where objectid = ? and skjid = ?";
+                // The statement has six placeholders, one for each parameter declared below, in
+                // the same order.
+                string s_update = "Update park_rel_det_skj set objectid = ?, skjid = ?, opprettet_av = ?, opprettet_dato = ? where objectid = ? and skjid = ?";
                 activeconn.NewUpdateCommand(s_update);
                 // New-value parameters bind the row's current values; the Old ones below bind the
                 // original key values, so a row whose key was edited is still found by its old

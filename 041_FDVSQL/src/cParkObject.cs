@@ -55,7 +55,7 @@ namespace FDVSQL
 		{
 			try
 			{
-				string s_txt = "Update park_rel_det_skj set objectid = ?, skjid = ?, opprettet_av = ?, opprettet_dato = ?, dyn_knytning = ? where objectid = ? and skjid = ?";
+				string s_txt = "Update park_rel_det_skj set objectid = ?, skjid = ?, opprettet_av = ?, opprettet_dato = ? where objectid = ? and skjid = ?";
 				activeconn.NewUpdateCommand(s_txt);
 
 				activeconn.NewParameterNew("Update", "objectid", "int", 0);
