@@ -216,6 +216,9 @@ namespace WELDEBEX
 			try
 			{
 				DataTable dt;
+
+				dt = ds_object.Tables["t226kurs"];
+				EndRowEdit(ref dt, DataRowState.Unchanged);
 				
 				// Updates and inserts write the course before its person rows; deletes later go
 				// the other way round.

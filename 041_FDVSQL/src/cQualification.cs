@@ -224,6 +224,9 @@ namespace FDVSQL
 			try 
 			{
 				DataTable dtable;				
+
+				dtable = ds_object.Tables["t226kurs"];
+				EndRowEdit(ref dtable, DataRowState.Unchanged);
 				
 				// Handle Updates
 				if (ds_object.HasChanges(DataRowState.Modified)) 
