@@ -222,9 +222,9 @@ namespace WELDEBEX
                         {
                             selparam = "select nvl(max(to_number(substr(" + s_rekvisisjon + ", 1, " + selint.ToString() +
                                 "))), 0)+ 1 from "
-                                + s_t135ressurser + " where ((substr(" + s_rekvisisjon + ", 1, " +
-                                i_64_2.ToString() +
-                                ") = '" + reqsuffix.Replace("'", "''") + "') or (length(" + s_rekvisisjon + ",1) = " +
+                                + s_t135ressurser + " where ((substr(" + s_rekvisisjon + ", " +
+                                i_64_2.ToString() + ", " + i_length_suf.ToString() +
+                                ") = '" + reqsuffix.Replace("'", "''") + "') or (length(" + s_rekvisisjon + ") = " +
                                 selint.ToString() + "))" +
                                 " and jobt_dbpk.is_number(substr(" + s_rekvisisjon + ", 1, " + selint.ToString() +
                                 ")) = 1";
@@ -553,7 +553,7 @@ namespace WELDEBEX
                                 {   // When not stated, antall = antall_est
                                     // When no quantity is given, the estimated quantity is used as
                                     // the actual quantity.
-                                    if (Row["antall_est"] != DBNull.Value) 
+                                    if (Row["antall"] == DBNull.Value && Row["antall_est"] != DBNull.Value) 
                                         Row["antall"] = Row["antall_est"];
                                 }
                                 if (s_objcat == "LAGER")

@@ -308,12 +308,11 @@ namespace FDVSQL
                                         dr["status"] = "U";
 
 
-                                    // For restype R, the estimated amount becomes the actual
-                                    // amount when an estimate is given. A null antall_est leaves
-                                    // antall unchanged.
+                                    // For restype R with no actual amount, the estimated amount
+                                    // becomes the actual amount when an estimate is given.
                                     if (dr["restype"].ToString() == "R")
                                     {
-                                        if (dr["antall_est"] != System.DBNull.Value)
+                                        if (dr["antall"] == System.DBNull.Value && dr["antall_est"] != System.DBNull.Value)
                                         {
                                             dr["antall"] = dr["antall_est"];
                                         }
