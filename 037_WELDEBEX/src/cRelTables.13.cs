@@ -262,6 +262,7 @@ namespace WELDEBEX {
                     DataTable dt_res = ds_object.Tables[f];
                     // Same 13-character prefix match as in the update path.
                     if (dt_res.TableName.Length > 12 && dt_res.TableName.Substring(0, 13).ToLower() == "t135ressurser") {
+                        bool b_deleted = false;
                         for (int i = 0; i < dt_res.Rows.Count; i++) {
                             DataRow dRow = dt_res.Rows[i];
                             if (dRow.RowState == DataRowState.Deleted) {
@@ -278,13 +279,16 @@ namespace WELDEBEX {
                                         }
                                     }
                                 }
-                                Set_t135ressurser_DeleteCommand();
-                                // DeleteFromTable runs once per deleted row found, over the whole
-                                // table each time.
-                                s_retval = activeconn.DeleteFromTable(ref dt_res);
-                                if (s_retval != "OK") {
-                                    throw new cDBException(s_retval);
-                                }
+                                b_deleted = true;
+                            }
+                        }
+                        if (b_deleted) {
+                            Set_t135ressurser_DeleteCommand();
+                            // DeleteFromTable runs once per table, after stock was given back for
+                            // every deleted row.
+                            s_retval = activeconn.DeleteFromTable(ref dt_res);
+                            if (s_retval != "OK") {
+                                throw new cDBException(s_retval);
                             }
                         }
                     }

@@ -808,6 +808,7 @@ namespace FDVSQL
                     {
                         if (dt.TableName.Substring(0, 13).ToLower() == "t135ressurser")
                         {
+                            bool b_deleted = false;
                             for (int i = 0; i < dt.Rows.Count; i++)
                             {
                                 System.Data.DataRow dr = dt.Rows[i];
@@ -822,15 +823,17 @@ namespace FDVSQL
                                         if (s_err != "OK")
                                             throw new DatabaseException(s_err);
                                     }
-                                    
-                                    Set_t135ressurser_DeleteCommand();
-                                    // DeleteFromTable works on the whole table, and it is called
-                                    // once for each deleted row found. Accepting the changes can
-                                    // change the row count and indexes that this loop depends on.
-                                    s_err = activeconn.DeleteFromTable(dt);
-                                    if (s_err != "OK")
-                                        throw new DatabaseException(s_err);
+                                    b_deleted = true;
                                 }
+                            }
+                            if (b_deleted)
+                            {
+                                Set_t135ressurser_DeleteCommand();
+                                // DeleteFromTable runs once per table, after stock was given
+                                // back for every deleted row.
+                                s_err = activeconn.DeleteFromTable(dt);
+                                if (s_err != "OK")
+                                    throw new DatabaseException(s_err);
                             }
                         }
                     }
