@@ -104,10 +104,10 @@ namespace WELDEBEX
                                     vardata = "0";
                                 // This positional array must match the column order built in
                                 // t114dok_utstyr_DataSet: objid, uts_kode, dok_ref, rev,
-                                // dyn_knytning. In that order s_obj, s_dok_obj, vardata and "N"
-                                // land in objid, uts_kode, dok_ref and rev, and dyn_knytning stays
-                                // null. Reordering the columns changes where each value goes.
-                                object[] items = { s_obj, s_dok_obj, vardata, "N" };
+                                // dyn_knytning. In that order s_obj, DBNull, s_dok_obj, vardata and
+                                // "N" land in objid, uts_kode, dok_ref, rev and dyn_knytning.
+                                // Reordering the columns changes where each value goes.
+                                object[] items = { s_obj, DBNull.Value, s_dok_obj, vardata, "N" };
                                 ds.Tables[s_tablename].Rows.Add(items);
                             }
                         }

@@ -677,8 +677,12 @@ namespace FDVSQL
                                 if (s_rev_code.Length == 0)
                                     s_rev_code = "0";
 
-                                object[] objects = new object[4] { s_obj, s_doc_ref, s_rev_code, "N" };
-                                ds.Tables[s_tablename].Rows.Add(objects);
+                                DataRow revrow = ds.Tables[s_tablename].NewRow();
+                                revrow["objid"] = s_obj;
+                                revrow["dok_ref"] = s_doc_ref;
+                                revrow["rev"] = s_rev_code;
+                                revrow["dyn_knytning"] = "N";
+                                ds.Tables[s_tablename].Rows.Add(revrow);
                             }
                         }
 
