@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Collections.Generic;
 using JTDBConn;
 using JTLib;
 
@@ -539,10 +540,11 @@ namespace WELDEBEX
                 {
                     DataRow dtr;
                     string s_nextno = "";
-                    // This is shared across rows. After the first generated number is read from
-                    // the database, later rows in the same batch count up in memory without
-                    // querying again.
+                    // This is kept per category across rows. After the first generated number of a
+                    // category is read from the database, later rows of that category in the same
+                    // batch count up in memory without querying again.
                     int i_nextno = 0;
+                    Dictionary<string, int> d_catno = new Dictionary<string, int>();
 
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
@@ -561,12 +563,14 @@ namespace WELDEBEX
                             // Update default no
                             if (dtr["bestref_k"].ToString().Length == 0)
                             {
-                                // The number is picked per row's kategori, but i_nextno carries
-                                // across rows, so rows of mixed categories in one batch keep
-                                // counting from the first category's number.
-                                s_result = GetNextOrderCode(ref s_nextno, ref i_nextno, "t09bestilling", "bestref_k", dtr["kategori"].ToString());
+                                // The number is picked per row's kategori, and each category
+                                // keeps its own counter across rows in the batch.
+                                string s_rowcat = dtr["kategori"].ToString();
+                                d_catno.TryGetValue(s_rowcat, out i_nextno);
+                                s_result = GetNextOrderCode(ref s_nextno, ref i_nextno, "t09bestilling", "bestref_k", s_rowcat);
                                 if (s_result != "OK")
                                 { throw new cDBException(s_result); }
+                                d_catno[s_rowcat] = i_nextno;
 
                                 dtr["bestref_k"] = s_nextno;
                             }
