@@ -206,6 +206,9 @@ namespace WELDEBEX {
 					// from the deleted rows afterwards.
 					Set_t10bestillings_linje_DeleteCommand();
 					ret = activeconn.DeleteFromTable(ref table);
+					if (ret != "OK") {
+						throw (new JTDBConn.cDBException(ret));
+					}
 					for (int i=0; i<al.Count; i++) {
 						int numberrows = -1;
 						cRelTables.movedlines mv = (cRelTables.movedlines)al[i];
@@ -367,15 +370,16 @@ namespace WELDEBEX {
 					// when the linked lines are pointed at them.
 					Set_t10bestillings_linje_InsertCommand();
 					ret = activeconn.InsertIntoTable(ref table);
+					if (ret != "OK") {
+						throw (new JTDBConn.cDBException(ret));
+					}
 					for (int i=0; i<al.Count; i++) {
 						int numberrows = -1;
 						cRelTables.movedlines mv = (cRelTables.movedlines)al[i];
 						int lineindeks = int.Parse(mv.indeks);
 						int relindeks = int.Parse(mv.relindeks);
 						// The linked line now points back at the new line and is set to LUKKET.
-						// The update runs even if the insert above did not return "OK". Its result
-						// replaces the insert result, so an insert failure is lost when any linked
-						// line exists.
+						// The update runs only if the insert above returned "OK".
 						string sql = "update t10bestillings_linje set rel_bestref_k = '" + mv.bestref.Replace("'", "''") + "', " +
 							         "rel_indeks = " + lineindeks + ", status = 'LUKKET' " +
 							         "where bestref_k = '" + mv.relbestref.Replace("'", "''") + "' and indeks = " + relindeks;

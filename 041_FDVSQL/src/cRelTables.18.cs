@@ -682,6 +682,10 @@ namespace FDVSQL
                     // list.
                     Set_t10bestillings_linje_DeleteCommand();
                     s_message = activeconn.DeleteFromTable(table_obj);
+                    if (s_message != "OK")
+                    {
+                        throw new DatabaseException(s_message);
+                    }
                     for (int i = 0; i < al_lines.Count; i++)
                     {
                         int i_records = -1;
@@ -891,6 +895,10 @@ namespace FDVSQL
                     // are only written by the InsertIntoTable call that follows.
                     Set_t10bestillings_linje_InsertCommand();
                     s_message = activeconn.InsertIntoTable(table_obj);
+                    if (s_message != "OK")
+                    {
+                        throw new DatabaseException(s_message);
+                    }
                     for (int i = 0; i < al_lines.Count; i++)
                     {
                         int i_records = -1;
