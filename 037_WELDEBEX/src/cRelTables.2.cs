@@ -1280,6 +1280,7 @@ namespace WELDEBEX
 				// writes indeks, so the table used at save time needs that column as well.
 				DataTable t = new DataTable("t204prosj_budsjett");
 				t.Columns.Add(new DataColumn("prosjekt_k", typeof(System.String)));
+				t.Columns.Add(new DataColumn("indeks", typeof(System.Int32)));
 				t.Columns.Add(new DataColumn("aar", typeof(System.String)));
 				t.Columns.Add(new DataColumn("periode", typeof(System.String)));
 				t.Columns.Add(new DataColumn("maaned", typeof(System.String)));

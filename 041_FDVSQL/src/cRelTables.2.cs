@@ -953,8 +953,7 @@ namespace FDVSQL
 
 
         /// <summary>
-        /// This table has no indeks column; it is expected to come from a loaded result, since the
-        /// insert writes dr["indeks"].
+        /// The insert writes dr["indeks"], so the table has an indeks column.
         /// </summary>
         public void t204prosj_budsjett_DataSet(ref DataSet ds_object)
         {
@@ -962,6 +961,7 @@ namespace FDVSQL
             {
                 DataTable table = new DataTable("t204prosj_budsjett");
                 table.Columns.Add(new DataColumn("prosjekt_k", typeof(string)));
+                table.Columns.Add(new DataColumn("indeks", typeof(int)));
                 table.Columns.Add(new DataColumn("aar", typeof(string)));
                 table.Columns.Add(new DataColumn("periode", typeof(string)));
                 table.Columns.Add(new DataColumn("maaned", typeof(string)));
