@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using JTDBConn;
 
@@ -111,7 +112,7 @@ namespace WELDEBEX
                     newrow["analyse_id"] = s_analyse;
                     // This stays null when the code has no dash, which leaves the row linked to
                     // the analysis only.
-                    newrow["vedltilt_id"] = s_vedltilt;
+                    newrow["vedltilt_id"] = (object)s_vedltilt ?? DBNull.Value;
                 }
                 
                 
@@ -457,24 +458,26 @@ namespace WELDEBEX
                 {
                     DataRow myDataRow;
                     int i_next = -1;
+                    Dictionary<string, int> d_next = new Dictionary<string, int>();
                     for (int i = 0; i < dt_save.Rows.Count; i++)
                     {
                         myDataRow = dt_save.Rows[i];
                         if (myDataRow.RowState == System.Data.DataRowState.Added)
                         {
-                            // The next free number is read once, from the database, for the first
-                            // added row's rel_object. Later added rows just count up from it. For
-                            // example, if the database returns 5, three new rows get 5, 6 and 7.
-                            // The numbers are only distinct within one call, and only when the
-                            // added rows share that rel_object.
-                            if (i_next == -1)
+                            // The next free number is read once per rel_object, from the database,
+                            // for the first added row of that object. Later added rows of the same
+                            // object just count up from it. For example, if the database returns 5,
+                            // three new rows of one object get 5, 6 and 7.
+                            string s_relobj = myDataRow["rel_object"].ToString();
+                            if (!d_next.TryGetValue(s_relobj, out i_next))
                             {
-                                i_next = JTLib.cFunctions.GetNextVarsl_nr(activeconn, myDataRow["rel_object"].ToString());
+                                i_next = JTLib.cFunctions.GetNextVarsl_nr(activeconn, s_relobj);
                             }
                             else
                             {
                                 i_next++;
                             }
+                            d_next[s_relobj] = i_next;
 
                             myDataRow["varsl_nr"] = i_next;
                             

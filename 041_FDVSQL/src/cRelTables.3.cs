@@ -632,7 +632,7 @@ namespace FDVSQL
           }
 
           newRow["analyse_id"]      = s_anidx;
-          newRow["vedltilt_id"]     = s_vedidx;
+          newRow["vedltilt_id"]     = (object)s_vedidx ?? DBNull.Value;
         }
         ds.Tables["t168rcm_jobb"].Rows.Add(newRow);
       }

@@ -628,10 +628,10 @@ namespace FDVSQL
                 DataTable table = ds.Tables["t247varsel"];
                 if (table != null)
                 {
-                    // The value -1 marks that no number has been fetched yet. Only the first added
-                    // row queries the database, and the following rows count up from that value.
-                    // Every added row is numbered from the rel_object of the first added row.
+                    // Only the first added row of each rel_object queries the database, and the
+                    // following rows of that object count up from that value.
                     int i_vs = -1;
+                    System.Collections.Generic.Dictionary<string, int> d_vs = new System.Collections.Generic.Dictionary<string, int>();
 
                     for (int i = 0; i < table.Rows.Count; i++)
                     {
@@ -639,10 +639,12 @@ namespace FDVSQL
 
                         if (row.RowState == DataRowState.Added)
                         {
-                            if (i_vs == -1)
-                                i_vs = cFunctions.GetNextVarsl_nr(activeconn, row["rel_object"].ToString());
+                            string s_relobj = row["rel_object"].ToString();
+                            if (!d_vs.TryGetValue(s_relobj, out i_vs))
+                                i_vs = cFunctions.GetNextVarsl_nr(activeconn, s_relobj);
                             else
                                 i_vs++;
+                            d_vs[s_relobj] = i_vs;
 
                             row["varsl_nr"] = i_vs;
 
