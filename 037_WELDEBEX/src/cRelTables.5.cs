@@ -534,7 +534,8 @@ namespace WELDEBEX
 							row.EndEdit();
 							// Advances once for every Added row, including rows that kept their
 							// own paramnr, so the sequence leaves a gap for each of them.
-							intParamnr++;
+							// KODE_TMS numbers count downward, the others upward.
+							if (sobjcategory == "KODE_TMS") intParamnr--; else intParamnr++;
 						}
 					}
 					// Built just before InsertIntoTable so that call uses the t159 insert

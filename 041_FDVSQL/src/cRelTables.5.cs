@@ -716,7 +716,7 @@ namespace FDVSQL
                     int iparam_nr = this.GetNextParamNr(sobjcategory);
 
                     // GetNextParamNr is called once, before the loop. Each later Added row takes
-                    // the next number up from that value.
+                    // the next number from that value (down for KODE_TMS, up for the others).
                     for (int i = 0; i < tempGridTable.Rows.Count; i++)
                     {
                         DataRow row = tempGridTable.Rows[i];
@@ -788,7 +788,11 @@ namespace FDVSQL
                                                                             // this error appears when you call EndEdit on a DataRow that 
                                                                             // has not been inserted into a table. 
 
-                            iparam_nr = iparam_nr + 1;
+                            // KODE_TMS numbers count downward, the others upward.
+                            if (sobjcategory == "KODE_TMS")
+                                iparam_nr = iparam_nr - 1;
+                            else
+                                iparam_nr = iparam_nr + 1;
                         }
                     }
 
