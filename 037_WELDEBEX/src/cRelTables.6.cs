@@ -19,6 +19,21 @@ namespace WELDEBEX {
 			// 'O''Hara'. A null value becomes ''.
 			return "'" + (s_value ?? string.Empty).Replace("'", "''") + "'";
 		}//
+
+		/// <summary>
+		/// Returns true if link, drawing, location and photo rows are deleted through this table
+		/// </summary>
+		/// <param name="s_table">dataset table name</param>
+		/// <returns>true if deleted here</returns>
+		private bool DeletesDPRows(string s_table)
+		{
+			string s_tablename = s_table.ToUpper();
+			if (DeleteDPFromEquipment)
+				return s_tablename != "T160TILSTANDER_D" && s_tablename != "T160TILSTANDER_V"
+					&& s_tablename != "T160TILSTANDER_L" && s_tablename != "T160TILSTANDER_N"
+					&& s_tablename != "T160TILSTANDER_P";
+			return s_tablename != "T160TILSTANDER";
+		}//
 		
 		/// <summary>
 		/// Sets update command
@@ -353,7 +368,7 @@ namespace WELDEBEX {
                     s_verid[0] = ((tempadded)al_addcond[row]).Verdi;
 
                     s_ret = cDBDoc.TransferOneBLOB(activeconn, s_verid, "t159tilstandsparam", 
-                        "aksjon_tekst", s_objids, s_tablename, "aksjon_tekst", "rtf");
+                        "aksjon_tekst", s_objids, "t160tilstander", "aksjon_tekst", "rtf");
                     if (s_ret != "OK")
                         throw new cDBException(s_ret);		// Exception
                 }
@@ -594,6 +609,8 @@ namespace WELDEBEX {
 					{
 						if(dt_resjob != null)
 						{
+							bool b_dponly = true;
+							ArrayList al_dprows = new ArrayList();
 							for(int row=0;row<dt_resjob.Rows.Count;row++)
 							{
                                 DataRow dr_condobj = dt_resjob.Rows[row];
@@ -630,12 +647,21 @@ namespace WELDEBEX {
 										else
 											throw new cDBException("");
 									}//
+									if (i_paramnr > -9 && i_paramnr < -3)
+										al_dprows.Add(dr_condobj);
+									else
+										b_dponly = false;
 								}
 							}//
+							// When other rows are deleted too, the whole table is deleted, so the link,
+							// drawing, location and photo rows not deleted through this table are taken out first
+							if (!b_dponly && !DeletesDPRows(dt_resjob.TableName))
+								foreach (DataRow dr_dp in al_dprows)
+									dr_dp.AcceptChanges();
 
 
-                            // If paramnr is Link, drawing, location or photo, just delete from table
-                            if (i_paramnr > -9 && i_paramnr < -3)
+                            // If only Link, drawing, location or photo rows are deleted, just delete from table
+                            if (b_dponly)
                             {
                                 string s_tablename = dt_resjob.TableName.ToString().ToUpper();
 

@@ -243,13 +243,8 @@ namespace FDVSQL
 
         private string SaveNewEquipCond(ref DataTable dt_resjob, String s_objid)
         {
-            // The BLOB copy targets the DataTable's own name, which may be a suffixed list such as
-            // "t160tilstander_s". An empty name falls back to the base table.
-            string s_tablename = dt_resjob.TableName;
-            if (s_tablename == null || s_tablename.Trim() == string.Empty)
-            {
-                s_tablename = "t160tilstander";
-            }
+            // The DataTable's own name may be a suffixed list such as "t160tilstander_l"; the BLOB
+            // copy targets the database table t160tilstander.
             string s_message;
             try
             {
@@ -302,9 +297,9 @@ namespace FDVSQL
                     string[] s_tilstver1_objectid = new string[1] { ((tempadded)a_tempadd[j]).Tilst };
                     string[] s_tilstver1_verdinr = new string[1] { ((tempadded)a_tempadd[j]).Verdi };
                     // For each new row, aksjon_tekst is copied from the t159tilstandsparam row
-                    // whose id equals the paramnr into the new row in s_tablename. The first
+                    // whose id equals the paramnr into the new row in t160tilstander. The first
                     // failure stops the loop, and the rows already inserted stay.
-                    s_message = cDBDoc.TransferOneBLOB(activeconn, s_tilstver1_verdinr, "t159tilstandsparam", "aksjon_tekst", s_tilstver1_objectid, s_tablename, "aksjon_tekst", "rtf");
+                    s_message = cDBDoc.TransferOneBLOB(activeconn, s_tilstver1_verdinr, "t159tilstandsparam", "aksjon_tekst", s_tilstver1_objectid, "t160tilstander", "aksjon_tekst", "rtf");
                     if (s_message != "OK")
                         throw new DatabaseException(s_message);
                 }
@@ -461,15 +456,16 @@ namespace FDVSQL
                     // the t160tilstander lists.
                     if (dt_resjob.TableName.Length > 13 && dt_resjob.TableName.Length < 17 && dt_resjob.TableName.Substring(0, 14).ToLower() == "t160tilstander" && dt_resjob != null)
                     {
+                        bool b_dponly = true;
+                        ArrayList al_dprows = new ArrayList();
                         for (int j = 0; j < dt_resjob.Rows.Count; j++)
                         {
                             // change the row
                             DataRow dr_row = dt_resjob.Rows[j];
                             // paramnr is read from the database by the row's original objectid, so
                             // it works for deleted rows too, whose current values can no longer be
-                            // read. It runs for every row, not only deleted ones, so i_paramnr
-                            // after the loop holds the value of the last row in the table. That
-                            // value decides the delete branch below.
+                            // read. Each deleted row's own paramnr decides whether it is a link,
+                            // drawing, location or photo row.
                             s_message = activeconn.GetInteger("select paramnr from t160tilstander where objectid =  " + dr_row["objectid", DataRowVersion.Original].ToString(), ref i_paramnr);
                             if (s_message != "OK")
                                 throw new DatabaseException(s_message);
@@ -499,43 +495,46 @@ namespace FDVSQL
                                 else
                                     throw new DatabaseException("");
                             }
+                            if (dr_row.RowState == DataRowState.Deleted)
+                            {
+                                if (i_paramnr > -9 && i_paramnr < -3)
+                                    al_dprows.Add(dr_row);
+                                else
+                                    b_dponly = false;
+                            }
                         }
-                        // The last row's paramnr, in the range -8 to -4, marks a table that holds
-                        // special parameter lists. Whether the delete is sent then depends on
-                        // which table name is being processed.
-                        if (i_paramnr > -9 && i_paramnr < -3)
+                        string s_tablename = dt_resjob.TableName.ToString().ToUpper();
+                        bool b_dptable = DeleteDPFromEquipment
+                            ? s_tablename != "T160TILSTANDER_D" && s_tablename != "T160TILSTANDER_V" && s_tablename != "T160TILSTANDER_L" && s_tablename != "T160TILSTANDER_N" && s_tablename != "T160TILSTANDER_P"
+                            : s_tablename != "T160TILSTANDER";
+                        // When other rows are deleted too, the whole table is deleted, so the link,
+                        // drawing, location and photo rows that another table deletes are taken out first.
+                        if (!b_dponly && !b_dptable)
                         {
-                            string s_tablename = dt_resjob.TableName.ToString().ToUpper();
+                            foreach (DataRow dr_dp in al_dprows)
+                                dr_dp.AcceptChanges();
+                        }
+                        // When only link, drawing, location or photo rows are deleted, whether the
+                        // delete is sent depends on which table name is being processed.
+                        if (b_dponly)
+                        {
                             // When DeleteDPFromEquipment is set, the _d, _v, _l, _n and _p lists
                             // are skipped and deletes are sent only through the other tables.
                             // Otherwise only the plain T160TILSTANDER table is skipped. This keeps
                             // one row from being deleted twice when it appears in more than one
                             // list.
-                            if (DeleteDPFromEquipment)
+                            if (b_dptable)
                             {
-                                if (s_tablename != "T160TILSTANDER_D" && s_tablename != "T160TILSTANDER_V" && s_tablename != "T160TILSTANDER_L" && s_tablename != "T160TILSTANDER_N" && s_tablename != "T160TILSTANDER_P")
-                                {
-                                    Set_t160tilstander_DeleteCommand();
-                                    s_message = activeconn.DeleteFromTable(dt_resjob);
-                                    if (s_message != "OK")
-                                        throw new DatabaseException(s_message);
-                                }
-                            }
-                            else
-                            {
-                                if (s_tablename != "T160TILSTANDER")
-                                {
-                                    Set_t160tilstander_DeleteCommand();
-                                    s_message = activeconn.DeleteFromTable(dt_resjob);
-                                    if (s_message != "OK")
-                                        throw new DatabaseException(s_message);
-                                }
+                                Set_t160tilstander_DeleteCommand();
+                                s_message = activeconn.DeleteFromTable(dt_resjob);
+                                if (s_message != "OK")
+                                    throw new DatabaseException(s_message);
                             }
                         }
                         else
                         {
-                            // Ordinary conditions, where the last paramnr is outside -8 to -4, are
-                            // always deleted from whatever list table they came from.
+                            // Ordinary conditions, with a paramnr outside -8 to -4, are always
+                            // deleted from whatever list table they came from.
                             Set_t160tilstander_DeleteCommand();
                             s_message = activeconn.DeleteFromTable(dt_resjob);
                             if (s_message != "OK")
