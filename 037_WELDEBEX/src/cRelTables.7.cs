@@ -211,6 +211,7 @@ namespace WELDEBEX
                                 // either the given key on the same equipment or a matching one on
                                 // this equipment.
                                 i_key = i_1;
+                                b_ok = true;
                             }
                         }
                         if (b_ok)

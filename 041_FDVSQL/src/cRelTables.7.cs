@@ -232,6 +232,7 @@ namespace FDVSQL
                             else
                             {
                                 i_condid = i_newid;
+                                b_new = true;
                             }
                         }
                         if (b_new)
