@@ -69,7 +69,7 @@ namespace WELDEBEX
                         // the BLOB copy runs only after the insert, when the rows are no longer
                         // identified by RowState.
                         item.Tilst = cFunctions.ObjectIdToString(row["tilst_objectid"]);
-                        item.Verdi = s_objid;
+                        item.Verdi = cFunctions.ObjectIdToString(row["js_objectid"]);
                         item.Param1 = row["styring"].ToString();
                         ar_aksjonsmaler.Add(item);
 
@@ -475,16 +475,23 @@ namespace WELDEBEX
                 ArrayList ar_jobjectid = new ArrayList();
                 DataTable dt;
                 dt = ds.Tables["t121feiljob"];
+                if (dt == null)
+                {
+                    return s_ret;
+                }
 
                 DataRow row;
-                // With b_upddefect every row's original defect id is taken, not just deleted ones,
-                // so every defect in the table gets its status rechecked.
+                // With b_upddefect every row that has an original version gives its defect id, not
+                // just deleted ones, so every stored defect in the table gets its status rechecked.
                 if (b_upddefect)
                 {
                     foreach (DataRow row_loopVariable in dt.Rows)
                     {
                         row = row_loopVariable;
-                        ar_fobjectid.Add(row["f_objectid", System.Data.DataRowVersion.Original].ToString());
+                        if (row.RowState != DataRowState.Added)
+                        {
+                            ar_fobjectid.Add(row["f_objectid", System.Data.DataRowVersion.Original].ToString());
+                        }
                     }
                 }
                 else

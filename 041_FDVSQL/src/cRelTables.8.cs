@@ -45,7 +45,7 @@ namespace FDVSQL {
                   // can find each new row by condition, object and styring.
                   tempadded structItem = new tempadded();
                   structItem.Tilst = cFunctions.ObjectIdToString(dr["tilst_objectid"]);
-                  structItem.Verdi = s_objid;
+                  structItem.Verdi = cFunctions.ObjectIdToString(dr["js_objectid"]);
                   structItem.Param1 = dr["styring"].ToString();
                   al_addedrows.Add(structItem);
                }
@@ -340,19 +340,20 @@ namespace FDVSQL {
          try {
             ArrayList al_removedj = new ArrayList();
             ArrayList al_removedf = new ArrayList();
-            // The row loops run before the null check further down, so a data set without a
-            // "t121feiljob" table fails here and the message of the resulting exception becomes
-            // the return value.
             DataTable dt = ds.Tables["t121feiljob"];
+            if (dt == null) {
+               return s_res;
+            }
             // The flag selects which parent gets refreshed after the delete: true refreshes each
             // touched defect, false may remove jobs left without any defect link.
             if (b_upddefect) {
                //This is called from the Defect class and we need to update the Defect.
                foreach (DataRow dr in dt.Rows) {
-                  // Every row is read through its Original version because deleted rows throw on
-                  // the Current version; the defect path reads the Original version even for
-                  // unchanged rows.
-                  al_removedf.Add(dr["f_objectid", DataRowVersion.Original].ToString());
+                  // Every stored row is read through its Original version because deleted rows
+                  // throw on the Current version; added rows have no Original version.
+                  if (dr.RowState != DataRowState.Added) {
+                     al_removedf.Add(dr["f_objectid", DataRowVersion.Original].ToString());
+                  }
                }
             } else {
                // On the job path only rows marked Deleted are collected, so unchanged or added
