@@ -131,7 +131,7 @@ namespace WELDEBEX
                     j.jobbkat_k as jobbkat_k,
                     j.utf_avd as utf_avd, j.arsak_k as arsak_k,
                     j.omstendig_k as omstendighet, j.kategori kategori,
-                    status_k as status,
+                    status_k as status_k,
                     systemstatus as systemstatus, null as antall
                     from t168rcm_jobb r, t24jobb_historikk j
                     where r.objectid = j.objectid";
@@ -160,7 +160,7 @@ namespace WELDEBEX
         /// </summary>
 		public const string sel_t262kvittskjema_verdi = 
 				@"SELECT skjemaid,indeks,ledetekst_no,ledetekst_en,ledetekst_se,
-					ledetekst_de,ledetekst_es,ledetekst_fr verdi_dato,verdi,reg_dato,
+					ledetekst_de,ledetekst_es,ledetekst_fr,verdi_dato,verdi,reg_dato,
 					reg_av,kommentar from t262kvittskjema_verdi";
 
         /// <summary>
