@@ -134,7 +134,9 @@ namespace WELDEBEX
                         // DayOfWeek counts Sunday as 0 and Monday as 1. Subtracting (day - 1)
                         // therefore moves to Monday. For example, a Wednesday (3) is moved back 2
                         // days.
+                        // Sunday is then treated as 7, so it is moved back 6 days.
                         i_noofday = Convert.ToInt32(newdate.DayOfWeek);
+                        if (i_noofday == 0) i_noofday = 7;
                         fradato = newdate.AddDays(-(i_noofday - 1));
                         fradatotekst = fradato.ToShortDateString();
                     }
@@ -164,8 +166,9 @@ namespace WELDEBEX
                     i_noofday = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(newdate, cStartData.CalendarWeekRule, cStartData.DayOfWeek);
                     newdate = newdate.AddDays((si_uke - i_noofday) * 7);
                     i_noofday = Convert.ToInt32(newdate.DayOfWeek);
+                    if (i_noofday == 0) i_noofday = 7;
                     // Adding 7 - day moves to the end of the week. For example, a Wednesday (3) is
-                    // moved forward 4 days to Sunday.
+                    // moved forward 4 days to Sunday, and a Sunday stays where it is.
                     tildato = newdate.AddDays(7 - i_noofday);
                     tildatotekst = tildato.ToShortDateString();
                 }
@@ -1250,7 +1253,7 @@ namespace WELDEBEX
                 // Each level that was set adds a LIKE filter, so "%" inside a value still acts as
                 // a wildcard. The unprefixed area fragment only receives levels up to the area
                 // level.
-                for (int i = 1; i < 10; i++)
+                for (int i = 1; i <= 10; i++)
                 {
                     if (ht_k["k" + i.ToString()].ToString() != "%")
                     {

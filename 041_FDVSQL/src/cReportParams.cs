@@ -807,7 +807,7 @@ namespace FDVSQL
                     s_omrsqlgroup += " and k" + i_omrlevel.ToString() + " in ('" + SqlText(s_omradeliste).Replace(",", "','") + "')";
                 }
 
-                for (int i = 1; i < 10; i++)
+                for (int i = 1; i <= 10; i++)
                 {
                     if (ht_k["k" + i.ToString()].ToString() != "%")
                     {
@@ -868,6 +868,7 @@ namespace FDVSQL
                         int findweek = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(nowtme, cStartData.CalendarWeekRule, cStartData.DayOfWeek);
                         nowtme = nowtme.AddDays((uke - findweek) * 7);
                         int newday = Convert.ToInt32(nowtme.DayOfWeek);
+                        if (newday == 0) newday = 7;
                         fradato = nowtme.AddDays(-(newday - 1));
                         fradatotekst = fradato.ToShortDateString();
                     }
@@ -895,6 +896,7 @@ namespace FDVSQL
                     int findweek = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(nowtme, cStartData.CalendarWeekRule, cStartData.DayOfWeek);
                     nowtme = nowtme.AddDays((uke - findweek) * 7);
                     int newday = Convert.ToInt32(nowtme.DayOfWeek);
+                    if (newday == 0) newday = 7;
                     tildato = nowtme.AddDays(7 - newday);
                     tildatotekst = tildato.ToShortDateString();
                 }
