@@ -331,11 +331,11 @@ public class cStore : cObject
                           // which treats the stored price as a line total. Example: 100 / (10
                           // delivered - 2 returned) = 12.5.
                           if (d_fiforest != 0)
-                            d_pris_ny = Convert.ToDouble(drow["fifo_pris"]) / d_fiforest;
+                            d_pris_ny = Convert.ToDouble(drow_tmp["pris"]) / d_fiforest;
 
                           pris = d_pris_ny;
                           
-                          s_valuta = drow["fifo_valuta"].ToString();
+                          s_valuta = drow_tmp["valuta_k"].ToString();
                         }
                         else
                         {
@@ -456,6 +456,14 @@ public class cStore : cObject
                             }
                           }
                         }
+
+                        if (ds_bestlinje.HasChanges())
+                        {
+                          cRelTables oT3 = new cRelTables(conn);
+                          s_mess = oT3.Save_t10bestillings_linje_update(ref ds_bestlinje, "t10bestillings_linje");
+                          if (s_mess != "OK")
+                            throw new cDBException(s_mess);
+                        }
                       }
                     }
                     // Writes the FIFO pointer chosen above. An empty order reference clears all
@@ -486,8 +494,7 @@ public class cStore : cObject
     			  
                   cRelTables oT2=new cRelTables(conn);
 	
-                  // Only the stock row is saved here. The resource row and the order line marks
-                  // made in the loop are saved by their own owners.
+                  // Only the stock row is saved here. The resource row is saved by its own owner.
                   s_mess=oT2.Save_t45reserve_del_pa_lager_update(ref dscheck);
 	  
                   if(s_mess!="OK")
@@ -889,12 +896,12 @@ public class cStore : cObject
         if (temptable != null && temptable.Rows.Count > 0)
           throw new Exception(cJTApplicationText.GetUserMessage("CANNOTDELSTOREWITHDATA"));
 
-        temptable = ds_object.Tables["t135ressurser_planned"];
+        temptable = ds_object.Tables["resdelbruk_planlagt"];
 
         if (temptable != null && temptable.Rows.Count > 0)
           throw new Exception(cJTApplicationText.GetUserMessage("CANNOTDELSTOREWITHDATA"));
 
-        temptable = ds_object.Tables["t135ressurser_used"];
+        temptable = ds_object.Tables["resdelbruk_brukt"];
 
         if (temptable != null && temptable.Rows.Count > 0)
           throw new Exception(cJTApplicationText.GetUserMessage("CANNOTDELSTOREWITHDATA"));

@@ -255,14 +255,13 @@ namespace FDVSQL {
                                                 // The unit price comes from the line's total price
                                                 // divided by its quantity; a zero quantity gives
                                                 // price 0 and avoids division by zero. Example: 500
-                                                // for 20 gives 25. Here the dividend is the stored
-                                                // fifo_pris.
+                                                // for 20 gives 25.
                                                 if (d_dan != 0) {
-                                                    d_totalprice = Convert.ToDouble(drow_res_del_pa_lager["fifo_pris"]) / d_dan;
+                                                    d_totalprice = Convert.ToDouble(drow_best["pris"]) / d_dan;
                                                 }
 
                                                 d_pris = d_totalprice;
-                                                s_valkod = drow_res_del_pa_lager["fifo_valuta"].ToString();
+                                                s_valkod = drow_best["valuta_k"].ToString();
 
                                             } else {
                                                 s_bestid_k = "";
@@ -325,8 +324,8 @@ namespace FDVSQL {
 
                                                     d_rest = d_rest - d_an;
                                                     // A line is marked as withdrawn only when it is
-                                                    // fully used. These marks are made in ds_best, which
-                                                    // this method never saves.
+                                                    // fully used. The marks in ds_best are saved after
+                                                    // the loop.
                                                     if (d_rest >= 0) {
                                                         drow_best["uttatt_lager"] = "J";
                                                         drow_best["uttatt_lager_dato"] = DateTime.Now;
@@ -358,6 +357,13 @@ namespace FDVSQL {
                                                         drow_new.EndEdit();
                                                         al_newrows.Add(drow_new);
                                                     }
+                                                }
+                                            }
+                                            if (ds_best.HasChanges()) {
+                                                cRelTables oRelTablesMarks = new cRelTables(conn);
+                                                s_Return = oRelTablesMarks.Save_t10bestillings_linje_update(ref ds_best, "t10bestillings_linje");
+                                                if (s_Return != "OK") {
+                                                    throw new DatabaseException(s_Return);
                                                 }
                                             }
                                         }
@@ -651,8 +657,8 @@ namespace FDVSQL {
             try {
                 DataTable dtbl_tools = ds_object.Tables["t51spesial_verktoy"];
                 DataTable dtbl_store_used = ds_object.Tables["t45reserve_del_pa_lager"];
-                DataTable dtbl_resplan = ds_object.Tables["t135ressurser_planned"];
-                DataTable dtbl_resbruk = ds_object.Tables["t135ressurser_used"];
+                DataTable dtbl_resplan = ds_object.Tables["resdelbruk_planlagt"];
+                DataTable dtbl_resbruk = ds_object.Tables["resdelbruk_brukt"];
                 DataTable dtbl_resstor = ds_object.Tables["t135ressurser_used_store"];
 
                 if ((dtbl_tools != null && dtbl_tools.Rows.Count > 0) ||
