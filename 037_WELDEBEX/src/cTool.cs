@@ -98,6 +98,8 @@ namespace WELDEBEX
 				if(oTool != null)
 				{
 					oTool.GetData(s_object);
+					if(oTool.sLoadError.Length > 0)
+						throw new Exception(oTool.sLoadError);
 					sResult = oTool.DeleteData();
 
 					if(sResult != "OK")
@@ -271,9 +273,12 @@ namespace WELDEBEX
 			}
 		}
 
+		private string sLoadError = "";
+
 		public override void GetData(string s_nodecode)
 		{
 			string sResult = "OK";
+			sLoadError = "";
 
 			try
 			{
@@ -306,10 +311,12 @@ namespace WELDEBEX
 			}
 			catch(cDBException ex)
 			{
+				sLoadError = ex.JTMessage;
 				cUserMessage.ShowMessage(ex.JTMessage);
 			}
 			catch (Exception ex)
 			{
+				sLoadError = ex.Message;
 				cUserMessage.ShowMessage(ex.Message);
 			}
 		}

@@ -102,6 +102,8 @@ namespace FDVSQL
                 if (otool != null)
                 {
                     otool.GetData(s_object);
+                    if (otool.s_loaderror.Length > 0)
+                        throw new Exception(otool.s_loaderror);
                     s_ret = otool.DeleteData();
                     // DeleteData and Save report errors as text instead of throwing, so a result
                     // other than "OK" is turned into an exception here to reach the rollback.
@@ -261,9 +263,12 @@ namespace FDVSQL
         }
         #endregion
         #region GetData
+        private string s_loaderror = "";
+
         public override void GetData(string s_nodecode)
         {
             string s_ret = "OK";
+            s_loaderror = "";
             try
             {
                 // Doubling single quotes keeps the code inside its SQL literal; a null code
@@ -306,11 +311,13 @@ namespace FDVSQL
             }
             catch (DatabaseException e)
             {
+                s_loaderror = e.DatabaseMessage;
                 cUserMessage.ShowMessage(e.DatabaseMessage);
 
             }
             catch (Exception ex)
             {
+                s_loaderror = ex.Message;
                 cUserMessage.ShowMessage(ex.Message);
             }
         }
