@@ -750,7 +750,7 @@ namespace WELDEBEX
 		{
 			foreach(DataTable dt in ds_object.Tables) 
 			{
-				foreach(DataRow dr in dt.Rows) 
+				foreach(DataRow dr in dt.Select()) 
 				{
 					dr.Delete();
 				}
@@ -1211,10 +1211,12 @@ namespace WELDEBEX
 			catch (cDBException e)
 			{
 				sqlResult = e.JTMessage;
+				cUserMessage.ShowMessage(sqlResult);
 			}
 			catch (Exception e)
 			{
 				sqlResult = e.Message;
+				cUserMessage.ShowMessage(sqlResult);
 			}
 		}
 

@@ -845,7 +845,7 @@ namespace FDVSQL
 		{
 			foreach(DataTable dt in ds_object.Tables)
 			{
-				foreach(DataRow dr in dt.Rows)
+				foreach(DataRow dr in dt.Select())
 				{
 					dr.Delete();
 				}
@@ -1916,10 +1916,12 @@ namespace FDVSQL
 			catch(DatabaseException db)
 			{
 				s_ReturnMessage = db.DatabaseMessage;
+				FDVUserMessage.cUserMessage.ShowMessage(s_ReturnMessage);
 			}
 			catch(Exception e)
 			{
 				s_ReturnMessage = e.Message;
+				FDVUserMessage.cUserMessage.ShowMessage(s_ReturnMessage);
 			}
 		}
 
