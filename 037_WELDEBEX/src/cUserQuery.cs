@@ -698,7 +698,7 @@ namespace WELDEBEX
                 {
                     AddFieldsTable(ref ds_usr);
                     cUserQuery uq = new cUserQuery(conn, dr["indeks"].ToString());
-                    if (uq.QryList.Count > 0)
+                    if (uq.QryList != null && uq.QryList.Count > 0)
                     {
                         for (int i = 0; i < uq.QryList.Count; i++)
                         {
@@ -731,6 +731,13 @@ namespace WELDEBEX
 
                     foreach (DataRow d in ds_usr.Tables["fields"].Rows)
                     {
+                        if (d.RowState == DataRowState.Deleted)
+                        {
+                            if (d["indeks", DataRowVersion.Original].ToString() == dr["indeks"].ToString() && d["brukerid", DataRowVersion.Original].ToString() == dr["brukerid"].ToString() && d["kategori", DataRowVersion.Original].ToString() == dr["kategori"].ToString())
+                                bChanged = true;
+                            continue;
+                        }
+
                         if (d["indeks"].ToString() == dr["indeks"].ToString() && d["brukerid"].ToString() == dr["brukerid"].ToString() && d["kategori"].ToString() == dr["kategori"].ToString())
                         {
                             if (sTmpSql.Length > 0)

@@ -798,7 +798,7 @@ namespace FDVSQL
                     AddFieldsTable(ref ds_usr);
                     cUserQuery cq = new cUserQuery(conn, dr_curr["indeks"].ToString());
                     //Finnes det parameterfelt??
-                    if (cq.QryList.Count > 0)
+                    if (cq.QryList != null && cq.QryList.Count > 0)
                     {//Det finnes parameterfelt
                         for (int i = 0; i < cq.QryList.Count; i++)
                         {//Legg de som detaljradseter i dataset
@@ -833,6 +833,15 @@ namespace FDVSQL
                     bool b_upd = false;
                     foreach (DataRow dr2 in ds_usr.Tables["fields"].Rows)
                     {
+                        if (dr2.RowState == DataRowState.Deleted)
+                        {
+                            if (dr2["indeks", DataRowVersion.Original].ToString() == dr["indeks"].ToString() && dr2["brukerid", DataRowVersion.Original].ToString() == dr["brukerid"].ToString()
+                                && dr2["kategori", DataRowVersion.Original].ToString() == dr["kategori"].ToString())
+                            {
+                                b_upd = true;
+                            }
+                            continue;
+                        }
                         if (dr2["indeks"].ToString() == dr["indeks"].ToString() && dr2["brukerid"].ToString() == dr["brukerid"].ToString()
                             && dr2["kategori"].ToString() == dr["kategori"].ToString())
                         {
