@@ -86,8 +86,8 @@ namespace SeldaNex
 		/// </summary>
 		private void btn_Click(object sender, EventArgs e)
 		{
-			// This assumes EditValue is not null; a field that was never set would throw here.
-			if (this.newcode.EditValue.ToString().Length > 0)
+			// A field that was never set is treated as having no code.
+			if (this.newcode.EditValue != null && this.newcode.EditValue.ToString().Length > 0)
 			{
 				if (this.newcode.EditValue.ToString().Length > 10)
 				{
