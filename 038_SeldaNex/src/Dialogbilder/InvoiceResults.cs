@@ -95,6 +95,10 @@ namespace SeldaNex.Dialogbilder
             DataRow focusedDataRow;
             gridView = (GridView)gridinvres.MainView;
             focusedDataRow = gridView.GetFocusedDataRow();
+            if (focusedDataRow == null)
+            {
+                return false;
+            }
             // A leaout_id of "0" means the row has no invoice; nothing is opened and false is
             // returned.
             if (focusedDataRow["leaout_id"].ToString() != "0")
@@ -115,9 +119,12 @@ namespace SeldaNex.Dialogbilder
             GridView gridView;
             DataRow focusedDataRow;
             gridView = (GridView)gridinvres.MainView;
-            // With no focused row GetFocusedDataRow returns null, and reading the column then
-            // throws.
+            // With no focused row GetFocusedDataRow returns null, and nothing is opened.
             focusedDataRow = gridView.GetFocusedDataRow();
+            if (focusedDataRow == null)
+            {
+                return false;
+            }
             cNodeType NodeType = new cNodeType();
             NodeType.ObjectCategory = "LEALEASE";
             NodeType.NodeCode = focusedDataRow["lealease_id"].ToString();
