@@ -135,8 +135,13 @@ namespace SeldaNex.Dialogbilder
                         }
                     }
                     cRelTables jttab = new cRelTables(cActiveConn.ActiveConn);
-                    // The returned status is not shown to the user; the list reloads either way.
+                    // A failed save is shown to the user and the edited rows are kept in the grid.
                     string ss = jttab.Save_t135ressurser_insert(ref ressds, "TELLING", "U", "0", DateTime.Now, DateTime.Now);
+                    if (ss != "OK")
+                    {
+                        cUserMessage.ShowMessage(ss);
+                        return;
+                    }
                 }
                 // Clearing before the reload drops the edited rows and their change state, so a
                 // second Save without new edits does nothing.

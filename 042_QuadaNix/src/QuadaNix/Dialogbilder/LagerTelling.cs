@@ -107,9 +107,13 @@ namespace QuadaNix.Dialogbilder {
                         }
                     }
                     cRelTables relprod = new cRelTables(DatabaseManager.ActiveDatabase.DatabaseHandler);
-                    relprod.Save_t135ressurser_insert(ref ds, "TELLING", "U", "0", DateTime.Now, DateTime.Now);
+                    String s_saveMessage = relprod.Save_t135ressurser_insert(ref ds, "TELLING", "U", "0", DateTime.Now, DateTime.Now);
+                    if (s_saveMessage != "OK") {
+                        cUserMessage.ShowMessage(s_saveMessage);
+                        return;
+                    }
                 }
-                // Reloaded after every save, even when nothing changed, so edits are cleared and
+                // Reloaded after every saved count, even when nothing changed, so edits are cleared and
                 // the grid shows the stored stock.
                 _DataModel.Clear();
                 // dttelling here is the field holding the stock table, not the movement table
