@@ -112,9 +112,14 @@ namespace SeldaNex.Dialogbilder
                         }
                     }
                     cRelTables jttab = new cRelTables(cActiveConn.ActiveConn);
-                    // The save result is ignored; the reload below runs whether or not the insert
+                    // The reload below runs only when the insert
                     // succeeded.
                     string ss = jttab.Save_t135ressurser_insert(ref ressds, "TELLING", "U", "0", DateTime.Now, DateTime.Now);
+                    if (ss != "OK")
+                    {
+                        cUserMessage.ShowMessage(ss);
+                        return;
+                    }
                 }
                 // Clear empties the table before reloading so stale edited rows cannot be saved
                 // again.
