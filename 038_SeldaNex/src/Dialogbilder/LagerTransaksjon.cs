@@ -142,7 +142,7 @@ namespace SeldaNex.Dialogbilder
         private void finnresdel_EditValueChanged(object sender, EventArgs e)
         {
             dtlager = JTLib.HelpClasses.GetDataTable("select l.reslager_k, l.navn, l.reslager_k || ' - ' || l.navn dsp, to_char(r.nuant) nuant from t90lager l, t45reserve_del_pa_lager r " 
-				+ "where l.reslager_k = r.reslager_k and r.resdel_k = '" + finnresdel.EditValue.ToString().Replace("'", "''") + "'");
+				+ "where l.reslager_k = r.reslager_k and r.resdel_k = '" + Convert.ToString(finnresdel.EditValue).Replace("'", "''") + "'");
             lager.Properties.DataSource = dtlager;
             // Stock column is shown now that NUANT holds real values.
             lager.Properties.Columns[2].Visible = true;
