@@ -486,8 +486,8 @@ namespace SeldaNex
 			if (e2.EventType == "NewRel")
 			{
 				DataRow NyRad = this._DataModel.Tables["isy_bruker_rettigheter"].NewRow();
-				// The new row's brukerid is the logged-in user, not the user shown in the form.
-				NyRad["brukerid"] = cStartData.JTUser;
+				// The new row's brukerid is the user shown in the form.
+				NyRad["brukerid"] = this._DataModel.Tables["t11bruker"].Rows[0]["brukerid"];
 				this._DataModel.Tables["isy_bruker_rettigheter"].Rows.Add(NyRad);
 			}
 			else if (e2.EventType == "Delete")

@@ -736,7 +736,7 @@ namespace SeldaNex.Egenskapsbilder
             if (jte.EventType == "NewRel")
             {
                 DataRow dr = _DataModel.Tables["isy_bruker_rettigheter"].NewRow();
-                dr["brukerid"] = cStartData.JTUser;
+                dr["brukerid"] = _DataModel.Tables["t11bruker"].Rows[0]["brukerid"];
                 _DataModel.Tables["isy_bruker_rettigheter"].Rows.Add(dr);
             }
             else if (jte.EventType == "Delete")

@@ -907,7 +907,7 @@ namespace QuadaNix.Egenskapsbilder
               // The new right row is added to the DataSet only; it reaches the database through
               // the Added branch of Save.
               DataRow dr = this._DataModel.Tables["isy_bruker_rettigheter"].NewRow();
-              dr["brukerid"] = cStartData.JTUser;
+              dr["brukerid"] = this._DataModel.Tables["t11bruker"].Rows[0]["brukerid"];
               this._DataModel.Tables["isy_bruker_rettigheter"].Rows.Add(dr);
            }
            else if (evt.EventType == "Delete")
