@@ -60,27 +60,24 @@ namespace SeldaNex
                              && (oNodeType.ObjectCategory == "JS" || oNodeType.NodeType == "ESTIMATEDJOB"))
                         {
                             // Estimated or JS nodes keep their conditions in t246js_tilstander,
-                            // while ordinary jobs keep them in t161tilstander_verdi. The loop
-                            // stops at the first node with any condition, because one hit is
-                            // enough to show the condition checkboxes.
-                            if (HelpClasses.GetDBInt("select count(*) from t246js_tilstander where js_objectid = " + SqlNumber(oNodeType.NodeCode)) > 0)
+                            // while ordinary jobs keep them in t161tilstander_verdi. The lookup
+                            // is skipped once a node with any condition is found, because one hit
+                            // is enough to show the condition checkboxes.
+                            if (!bHasTstChis && HelpClasses.GetDBInt("select count(*) from t246js_tilstander where js_objectid = " + SqlNumber(oNodeType.NodeCode)) > 0)
                             {
                                 bHasTstChis = true;
-                                break;
                             }
                         }
                         else
                         {
-                            if (HelpClasses.GetDBInt("select count(*) from t161tilstander_verdi where job_objectid = " + SqlNumber(oNodeType.NodeCode)) > 0)
+                            if (!bHasTstChis && HelpClasses.GetDBInt("select count(*) from t161tilstander_verdi where job_objectid = " + SqlNumber(oNodeType.NodeCode)) > 0)
                             {
                                 bHasTstChis = true;
-                                break;
                             }
                         }
 
-                        // This count is reached only by nodes checked before the loop stopped.
-                        // After a break, iJsJobber can therefore be lower than the true number of
-                        // JS nodes flagged "J".
+                        // This count is reached by every node, so iJsJobber is the number of JS
+                        // nodes flagged "J".
                         if (oNodeType.ObjectCategory == "JS"
                              && oNodeType.NodeRow != null
                              && oNodeType.NodeRow.Table.Columns.Contains("ikke_gen_jobber")
@@ -234,82 +231,103 @@ namespace SeldaNex
                                 // One transaction per job, so a failure or cancel on one job does
                                 // not undo jobs that were already committed.
                                 cActiveConn.ActiveConn.BeginTransaction();
+                                bool bTransOpen = true;
 
-                                string sReturVal = cJob.DecodeJobEvent(cActiveConn.ActiveConn, ref oNodeType,
-                                    sOldJobEvent, false, false, null);
-
-                                // A cancel from the decoder rolls back only this job and moves on
-                                // to the next one.
-                                if (sReturVal == "Cancel")
+                                try
                                 {
-                                    cActiveConn.ActiveConn.Rollback();
-                                    sReturVal = "Finished";
-                                }
-                                else if (sReturVal.IndexOf("NodeUpdated") > -1)
-                                {
-                                    string sSubReturVal = "";
+                                    // Unread conditions don't stop the event here (no "Get"): they are
+                                    // signed or shown below, as for every updated job.
+                                    string sReturVal = cJob.DecodeJobEvent(cActiveConn.ActiveConn, ref oNodeType,
+                                        sOldJobEvent, false, false, null, false, true);
 
-                                    // These two results are kept so that the job-package dialog
-                                    // can be opened after the commit.
-                                    if (sReturVal == "NodeUpdated_JobRelNotAdded" || sReturVal == "NodeUpdated_JobRelExists")
+                                    // A cancel from the decoder rolls back only this job and moves on
+                                    // to the next one.
+                                    if (sReturVal == "Cancel")
                                     {
-                                        sSubReturVal = sReturVal;
+                                        cActiveConn.ActiveConn.Rollback();
+                                        bTransOpen = false;
+                                        sReturVal = "Finished";
                                     }
-
-                                    // Only jobs that were actually updated are collected. This
-                                    // list limits which conditions are loaded into the condition
-                                    // window later.
-                                    lstJobCodes.Add(oNodeType.NodeCode);
-                                
-                                    // Conditions and checkpoints are signed off inside the same
-                                    // transaction as the history update.
-                                    if (bHasTstChis && chkKvittTilst != null && chkKvittTilst.Checked)
+                                    else if (sReturVal.IndexOf("NodeUpdated") > -1)
                                     {
-                                        //-------- Kvitter tilstander og sjekkpunkt ------------
-                                        cJob oJob = new cJob(cActiveConn.ActiveConn, oNodeType.NodeCode);
-                                        oJob.SignCondParams();
-                                        oJob.Save();
-                                    }
+                                        string sSubReturVal = "";
 
-                                    //--- Oppdateres med nye verdier ----
-                                    string sqlUpd = "update t24jobb_historikk set kvittert_tekst = ?, utfor_id = ?, pabegynt_dato = ? where objectid = " + SqlNumber(oNodeType.NodeCode);
-                                    cActiveConn.ActiveConn.NewUpdateCommand(sqlUpd);
-
-                                    cActiveConn.ActiveConn.NewParameterValue("Update", "kvittert_tekst", "varchar2", 4000, sMemo);
-                                    cActiveConn.ActiveConn.NewParameterValue("Update", "utfor_id", "varchar2", 255, sCheckVals);
-                                    cActiveConn.ActiveConn.NewParameterValue("Update", "pabegynt_dato", "date", 70, dtDate);
-
-                                    int chgRows = -1;
-                                    cActiveConn.ActiveConn.ExecuteUpdateSQL(ref chgRows);
-
-                                    // Committed before the job-package dialog is shown, so that
-                                    // the dialog works on saved data.
-                                    cActiveConn.ActiveConn.Commit();
-                                    sReturVal = "NodeUpdated";
-
-                                    if (sSubReturVal.Length > 0)
-                                    {
-                                        cJobPackage jobPack = new cJobPackage(cActiveConn.ActiveConn,
-                                                    oNodeType.NodeCode, oNodeType.JSCode, oNodeType.NodeDate, sSubReturVal, sOldJobEvent);
-                                        jobPack.ShowDialog();
-                                        jobPack.Dispose(); jobPack = null;
-                                    }
-
-                                    if (sReturVal == "NodeUpdated")
-                                    {
-                                        int iParCode;
-                                        // A parent code that is missing or not numeric parses as
-                                        // 0, and then no work order is updated.
-                                        int.TryParse(oNodeType.ParentNodeCode, out iParCode);
-                                        if (iParCode > 0)
+                                        // These two results are kept so that the job-package dialog
+                                        // can be opened after the commit.
+                                        if (sReturVal == "NodeUpdated_JobRelNotAdded" || sReturVal == "NodeUpdated_JobRelExists")
                                         {
-                                            cISYWinMap.UpdateWorkOrder(iParCode);
+                                            sSubReturVal = sReturVal;
                                         }
 
-                                        // The e-mail check runs once per updated job, with that
-                                        // job freshly loaded after the commit.
-                                        cObjectForm.CheckAutoSendEMail(new cJob(cActiveConn.ActiveConn, oNodeType.NodeCode));
+                                        // Only jobs that were actually updated are collected. This
+                                        // list limits which conditions are loaded into the condition
+                                        // window later.
+                                        lstJobCodes.Add(oNodeType.NodeCode);
+                                
+                                        // Conditions and checkpoints are signed off inside the same
+                                        // transaction as the history update.
+                                        if (bHasTstChis && chkKvittTilst != null && chkKvittTilst.Checked)
+                                        {
+                                            //-------- Kvitter tilstander og sjekkpunkt ------------
+                                            cJob oJob = new cJob(cActiveConn.ActiveConn, oNodeType.NodeCode);
+                                            oJob.SignCondParams();
+                                            oJob.Save();
+                                        }
+
+                                        //--- Oppdateres med nye verdier ----
+                                        string sqlUpd = "update t24jobb_historikk set kvittert_tekst = ?, utfor_id = ?, pabegynt_dato = ? where objectid = " + SqlNumber(oNodeType.NodeCode);
+                                        cActiveConn.ActiveConn.NewUpdateCommand(sqlUpd);
+
+                                        cActiveConn.ActiveConn.NewParameterValue("Update", "kvittert_tekst", "varchar2", 4000, sMemo);
+                                        cActiveConn.ActiveConn.NewParameterValue("Update", "utfor_id", "varchar2", 255, sCheckVals);
+                                        cActiveConn.ActiveConn.NewParameterValue("Update", "pabegynt_dato", "date", 70, dtDate);
+
+                                        int chgRows = -1;
+                                        cActiveConn.ActiveConn.ExecuteUpdateSQL(ref chgRows);
+
+                                        // Committed before the job-package dialog is shown, so that
+                                        // the dialog works on saved data.
+                                        cActiveConn.ActiveConn.Commit();
+                                        bTransOpen = false;
+                                        sReturVal = "NodeUpdated";
+
+                                        if (sSubReturVal.Length > 0)
+                                        {
+                                            cJobPackage jobPack = new cJobPackage(cActiveConn.ActiveConn,
+                                                        oNodeType.NodeCode, oNodeType.JSCode, oNodeType.NodeDate, sSubReturVal, sOldJobEvent);
+                                            jobPack.ShowDialog();
+                                            jobPack.Dispose(); jobPack = null;
+                                        }
+
+                                        if (sReturVal == "NodeUpdated")
+                                        {
+                                            int iParCode;
+                                            // A parent code that is missing or not numeric parses as
+                                            // 0, and then no work order is updated.
+                                            int.TryParse(oNodeType.ParentNodeCode, out iParCode);
+                                            if (iParCode > 0)
+                                            {
+                                                cISYWinMap.UpdateWorkOrder(iParCode);
+                                            }
+
+                                            // The e-mail check runs once per updated job, with that
+                                            // job freshly loaded after the commit.
+                                            cObjectForm.CheckAutoSendEMail(new cJob(cActiveConn.ActiveConn, oNodeType.NodeCode));
+                                        }
                                     }
+                                    else
+                                    {
+                                        cActiveConn.ActiveConn.Rollback();
+                                        bTransOpen = false;
+                                    }
+                                }
+                                catch
+                                {
+                                    if (bTransOpen)
+                                    {
+                                        cActiveConn.ActiveConn.Rollback();
+                                    }
+                                    throw;
                                 }
                             }
                         }
