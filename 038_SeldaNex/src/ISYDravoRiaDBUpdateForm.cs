@@ -778,6 +778,11 @@ namespace SeldaNex
                                 throw new cDBException(s_retval);
                             }
                         }
+                        else
+                        {
+                            MessageBox.Show(cJTApplicationText.GetJTText("MISSINGDATA"));
+                            return false;
+                        }
                     }
                     b_retval = true;
                 }
