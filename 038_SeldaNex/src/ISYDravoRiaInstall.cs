@@ -177,10 +177,10 @@ namespace SeldaNex
                     // The installer runs silently (/s), with answers from the .iss response file
                     // (/f1) and its result written to setup.log (/f2), which CheckLogFile reads
                     // afterwards. Paths are quoted because the source folder may contain spaces.
-                    string s_cmd = s_sourcepath + "\\Oracle10gXE\\OracleXEUniv.exe /s /f1\"" + s_sourcepath + "\\Oracle10gXE\\OracleXE-Install.iss\" /f2\"" + s_sourcepath + "\\Oracle10gXE\\setup.log\"";
+                    string s_cmd = "\"" + s_sourcepath + "\\Oracle10gXE\\OracleXEUniv.exe\" /s /f1\"" + s_sourcepath + "\\Oracle10gXE\\OracleXE-Install.iss\" /f2\"" + s_sourcepath + "\\Oracle10gXE\\setup.log\"";
                     ProcessStartInfo startInfo = new ProcessStartInfo();
                     startInfo.FileName = "cmd.exe";
-                    startInfo.Arguments = "/c " + s_cmd;
+                    startInfo.Arguments = "/c \"" + s_cmd + "\"";
                     startInfo.WindowStyle = ProcessWindowStyle.Minimized;
                     Process mypros = new Process();
                     mypros.StartInfo = startInfo;
@@ -254,11 +254,19 @@ namespace SeldaNex
             // The wait dialog for the Oracle installer is released either by the process Exited
             // event or by this worker, so this sleep of 300000 ms (five minutes) is the longest
             // the user waits when the installer never reports its exit. The timeout only counts as
-            // elapsed if C:\oraclexe was never created; if the folder exists, the dialog stays
-            // open until Exited arrives.
+            // elapsed at once if C:\oraclexe was never created; if the folder exists, the dialog
+            // stays open until Exited arrives or the installer has written setup.log.
             Thread.Sleep(300000);
             if (!System.IO.Directory.Exists("C:\\oraclexe"))
             {
+                b_timedbelapsed = true;
+            }
+            else
+            {
+                while (!File.Exists(Path.Combine(s_sourcepath + "\\Oracle10gXE", "setup.log")))
+                {
+                    Thread.Sleep(5000);
+                }
                 b_timedbelapsed = true;
             }
         }
