@@ -270,13 +270,13 @@ namespace SeldaNex
                     else
                     {
                         cStartData startdata = new cStartData(cActiveConn.ActiveConn, cStartData.JTUser);
-                        // If the start data fails, Close is called but execution continues into
-                        // the rebuild below.
+                        // If the start data fails, Close is called and the rebuild below is
+                        // skipped.
                         if (startdata.StartDataOK != "OK")
                         {
                             this.Close();
                         }
-                        if (cStartData.JTAppType != "ISYDravoRiaDBUpdate")
+                        else if (cStartData.JTAppType != "ISYDravoRiaDBUpdate")
                         {
                             cStartData.JTReadOnly = startdata.CheckReadOnlyAccess();
                             cJTWinLayout.SetControlSizes();
@@ -453,11 +453,29 @@ namespace SeldaNex
 
             TimerCallback timercallback = new TimerCallback(HideSaveConfirmIcon);
             // This is a one-shot timer: it hides the icon after 1250 ms and is never repeated.
-            timer = new System.Threading.Timer(timercallback, null, 1250, Timeout.Infinite);
+            System.Threading.Timer[] firedtimer = new System.Threading.Timer[1];
+            timer = new System.Threading.Timer(timercallback, firedtimer, 1250, Timeout.Infinite);
+            firedtimer[0] = timer;
         }
         private void HideSaveConfirmIcon(Object stateInfo)
         {
-            // This runs on a thread-pool thread when called by the timer, not on the UI thread.
+            // Timer calls arrive on a thread-pool thread and are passed on to the UI thread.
+            if (this.InvokeRequired)
+            {
+                try
+                {
+                    this.BeginInvoke(new Action<Object>(HideSaveConfirmIcon), stateInfo);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                return;
+            }
+            System.Threading.Timer[] firedtimer = stateInfo as System.Threading.Timer[];
+            if (firedtimer != null && firedtimer[0] != timer)
+            {
+                return;
+            }
             jtdetailviewsaved.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
             b_confirmSaveIconIsVisible = false;
             if (timer != null)
