@@ -262,7 +262,7 @@ namespace SeldaNex
 		/// <summary>
 		/// Turns the ticked boxes into a code: no defect gives "I", defect only gives "A", defect
 		/// with job gives "J". It then creates and saves a defect, or a defect with a job. Errors
-		/// are swallowed, and the returned text holds the save result.
+		/// are shown, and the returned text holds the save result or the error.
 		/// </summary>
 		private string AddAction()
 		{
@@ -377,19 +377,27 @@ namespace SeldaNex
 					}
 				}
 			}
-			catch (cDBException)
-			{ }
-			catch (Exception)
-			{ }
+			catch (cDBException e1)
+			{
+				if (ok == "OK")
+					ok = e1.Message;
+				cUserMessage.ShowMessage(e1.JTMessage);
+			}
+			catch (Exception e)
+			{
+				ok = e.Message;
+				cUserMessage.ExceptionHandling(e);
+			}
 			return ok;
 		}
 		/// <summary>
 		/// Creates the defect or job before saving the form, so the new ids are on the row when it
-		/// is saved. The "OK" event is raised even if creation failed.
+		/// is saved. If creation fails, the form is not saved and no event is raised.
 		/// </summary>
 		private void savebtn_Click(object sender, System.EventArgs e)
 		{
-			AddAction();
+			if (AddAction() != "OK")
+				return;
 
 			Save();
 

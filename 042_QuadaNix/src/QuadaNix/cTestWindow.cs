@@ -304,9 +304,9 @@ namespace QuadaNix
 						cDefect.AddJob("DefectJob", null, 0, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]), flag, flag, text4);
 						cDefect.DSObject.Tables["t119feil"].Rows[0]["feiljobb"] = "J";
 					}
-					// Save returns a status string. Anything other than "OK" is raised and then
-					// swallowed by the catch blocks below, so the method returns the failing text
-					// instead of "OK".
+					// Save returns a status string. Anything other than "OK" is raised and shown
+					// by the catch blocks below, so the method returns the failing text instead of
+					// "OK".
 					text = cDefect.Save();
 					if (text != "OK")
 					{
@@ -361,11 +361,18 @@ namespace QuadaNix
 					cDefect2 = null;
 				}
 			}
-			catch (DatabaseException)
+			catch (DatabaseException ex)
 			{
+				if (text == "OK")
+				{
+					text = ex.Message;
+				}
+				cUserMessage.ShowMessage(ex.DatabaseMessage);
 			}
-			catch (Exception)
+			catch (Exception ex2)
 			{
+				text = ex2.Message;
+				cUserMessage.ExceptionHandling(ex2);
 			}
 			return text;
 		}
@@ -373,8 +380,11 @@ namespace QuadaNix
 		private void savebtn_Click(object sender, EventArgs e)
 		{
 			// AddAction runs before Save, so the defect and job ids it writes onto the row are
-			// saved with the reading. The status AddAction returns is ignored here.
-			AddAction();
+			// saved with the reading. If AddAction fails, the form is not saved and no event is raised.
+			if (AddAction() != "OK")
+			{
+				return;
+			}
 			Save();
 			if (this.jtconddefectfinished != null)
 			{
