@@ -251,6 +251,7 @@ namespace SeldaNex
         {
             // xml_id values are compared as strings, since SelectedValue is the list box's
             // ValueMember (xml_id) as an object.
+            if (listbox.SelectedValue == null) return;
             string s_id = listbox.SelectedValue.ToString();
             // Only one layout may carry the STD mark. The chosen row gets it and every other row
             // is cleared in the same pass, so an earlier default is replaced, not added to.
@@ -272,6 +273,7 @@ namespace SeldaNex
 
         void btn_delete_Click(object sender, EventArgs e)
         {
+            if (listbox.SelectedValue == null) return;
             string s_id = listbox.SelectedValue.ToString();
             // Delete only marks the row as deleted, so the loop can go on over the same Rows
             // collection. Save then removes the layout from the store. Every row whose xml_id

@@ -49,7 +49,8 @@ namespace QuadaNix
         /// </summary>
         private void btn_std_Click(object sender, EventArgs e)
         {
-            // This throws if no item is selected, because SelectedValue is then null.
+            // Nothing is done if no item is selected, because SelectedValue is then null.
+            if (this.listbox.SelectedValue == null) return;
             string s_id = this.listbox.SelectedValue.ToString();
             foreach (DataRow dr in this.usr_qry.DSObject.Tables["brukersporringer"].Rows)
             {
@@ -69,6 +70,7 @@ namespace QuadaNix
 
         private void btn_delete_Click(object sender, EventArgs e)
         {
+            if (this.listbox.SelectedValue == null) return;
             string s_id = this.listbox.SelectedValue.ToString();
             foreach (DataRow dr in this.usr_qry.DSObject.Tables["brukersporringer"].Rows)
             {
