@@ -260,8 +260,8 @@ namespace SeldaNex
         DateTime d = Convert.ToDateTime(ee.EventObject);
         // Both sides are turned into Julian day numbers so only the calendar day is compared and
         // times of day are ignored. The date is written as dd.MM.yyyy to match the to_date mask.
-        string s_where = " (to_number(to_char(plan_dato,'J')) >= to_number(to_char(to_date('" + d.Date.ToString("dd.MM.yyyy") + 
-          "','dd.mm.yyyy'),'J')) and to_number(to_char(ferdig_dato,'J')) <= to_number(to_char(to_date('" + d.Date.ToString("dd.MM.yyyy") + 
+        string s_where = " (to_number(to_char(plan_dato,'J')) <= to_number(to_char(to_date('" + d.Date.ToString("dd.MM.yyyy") + 
+          "','dd.mm.yyyy'),'J')) and to_number(to_char(ferdig_dato,'J')) >= to_number(to_char(to_date('" + d.Date.ToString("dd.MM.yyyy") + 
           "','dd.mm.yyyy'),'J'))) ";
         // The plan table has no plan_dato column, so its filter uses forfdato with the same date
         // bounds.

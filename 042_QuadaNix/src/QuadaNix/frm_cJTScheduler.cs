@@ -361,8 +361,8 @@ namespace QuadaNix
 
         // The job is included when the selected day lies between its start and finish dates. For
         // planned jobs the due date stands in for the start.
-        string s_addSql1 = " (" + isyDBC.isyDateCompare("plan_dato", d_sel, ">=")
-                                + "  and " + isyDBC.isyDateCompare("ferdig_dato", d_sel, "<=")
+        string s_addSql1 = " (" + isyDBC.isyDateCompare("plan_dato", d_sel, "<=")
+                                + "  and " + isyDBC.isyDateCompare("ferdig_dato", d_sel, ">=")
                           + ") ";
         string s_addSql0 = s_addSql1.Replace("plan_dato", "forfdato");
 
