@@ -188,13 +188,21 @@ namespace SeldaNex
                 }
             }
             #region "catch"
-            catch (cDBException)
+            catch (cDBException ex)
             {
-                activeconn.Rollback();
+                if (errmsg == "OK")
+                {
+                    activeconn.Rollback();
+                }
+                cUserMessage.ShowMessage(ex.JTMessage);
             }
-            catch (Exception )
+            catch (Exception ex)
             {
-                activeconn.Rollback();
+                if (errmsg == "OK")
+                {
+                    activeconn.Rollback();
+                }
+                cUserMessage.ShowMessage(ex.Message);
             }
             #endregion
 
@@ -308,7 +316,7 @@ namespace SeldaNex
                                                     // "R1", so the first copy becomes "R11". A
                                                     // single-character code is tested on itself, so "5"
                                                     // gives an empty stem and the first copy is "1".
-                                                    if (s_thiscode.Length == 0)
+                                                    if (i == 0)
                                                     {
                                                         s_thiscode = parentlevelcodes[j];
                                                         if (s_thiscode.Length > 0)
@@ -494,8 +502,12 @@ namespace SeldaNex
                                                 DataRow newparent = dt.Rows[0];
                                                 // This recursion returns an error message rather
                                                 // than throwing. Errors further down are rolled back
-                                                // inside it, and the loop here goes on.
-                                                TraverseTreeAndSaveToDB(node.Nodes, newparent, ref i_skipped, ref i_inserted, ref i_jsskipped, ref i_jsinserted);
+                                                // inside it, and the message is passed straight up.
+                                                errmsg = TraverseTreeAndSaveToDB(node.Nodes, newparent, ref i_skipped, ref i_inserted, ref i_jsskipped, ref i_jsinserted);
+                                                if (errmsg != "OK")
+                                                {
+                                                    return errmsg;
+                                                }
                                             }
                                         }
                                       

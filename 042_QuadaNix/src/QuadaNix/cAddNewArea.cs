@@ -177,8 +177,8 @@ namespace QuadaNix
 
         /// <summary>
         /// Save handler. It opens a transaction, walks the checked tree under the calling node's
-        /// row, and commits only if every step returned "OK". On any failure it rolls back without
-        /// showing a message.
+        /// row, and commits only if every step returned "OK". On any failure it rolls back and
+        /// shows the message.
         /// </summary>
         private void btn_lagretildb_Click(object sender, System.EventArgs e)
         {
@@ -212,13 +212,22 @@ namespace QuadaNix
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("MASTERBINSERTED", i_inserted.ToString(), i_skipped.ToString(), i_jsinserted.ToString(), i_jsskipped.ToString()));
                 }
             }
-            catch (DatabaseException)
+            catch (DatabaseException dbex)
             {
-                activeconn.Rollback();
+                // A failed traversal has rolled back already.
+                if (ret == "OK")
+                {
+                    activeconn.Rollback();
+                }
+                cUserMessage.ShowMessage(dbex.DatabaseMessage);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                activeconn.Rollback();
+                if (ret == "OK")
+                {
+                    activeconn.Rollback();
+                }
+                cUserMessage.ShowMessage(ex.Message);
             }
         }
 
@@ -337,7 +346,7 @@ namespace QuadaNix
                                                     // for example "A01" gives the base "A0" and the
                                                     // first copy "A01". Later copies only increment the
                                                     // index.
-                                                    if (firstpart.Length == 0)
+                                                    if (i == 0)
                                                     {
                                                         firstpart = k_array[j];
                                                         if (firstpart.Length > 0)
@@ -505,8 +514,8 @@ namespace QuadaNix
                                             i_skipped = i_skipped + 1;
                                         }
                                         // The recursion goes one level down with the stored row as
-                                        // parent, so children take its codes. Its return value is
-                                        // not checked here.
+                                        // parent, so children take its codes. An error comes back
+                                        // rolled back already and is passed straight up.
                                         if (objectexist.Length > 0)
                                         {
                                             //traverse children
@@ -519,7 +528,11 @@ namespace QuadaNix
                                             if (dt.Rows.Count > 0)
                                             {
                                                 DataRow dr = dt.Rows[0];
-                                                TraverseTreeAndSaveToDB(nodc.Nodes, dr, ref i_skipped, ref i_inserted, ref i_jsskipped, ref i_jsinserted);
+                                                ret = TraverseTreeAndSaveToDB(nodc.Nodes, dr, ref i_skipped, ref i_inserted, ref i_jsskipped, ref i_jsinserted);
+                                                if (ret != "OK")
+                                                {
+                                                    return ret;
+                                                }
                                             }
                                         }
                                     }
