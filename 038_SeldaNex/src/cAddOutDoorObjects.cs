@@ -213,8 +213,7 @@ namespace SeldaNex
 
         /// <summary>
         /// Writes every staged object and its tasks inside one transaction. On any failure the
-        /// transaction is rolled back without a message, and the form still closes with
-        /// DialogResult.OK.
+        /// transaction is rolled back, the error is shown and the form stays open.
         /// </summary>
         private void btn_lagretildb_Click(object sender, System.EventArgs e)  {
              string result = "OK";
@@ -320,10 +319,14 @@ namespace SeldaNex
             catch (cDBException dbexc)
             {
                 activeconn.Rollback();      
+                cUserMessage.ShowMessage(dbexc.JTMessage);
+                return;
             }
             catch (Exception exc)
             {
                 activeconn.Rollback();      
+                cUserMessage.ShowMessage(exc.Message);
+                return;
             }
             this.DialogResult = DialogResult.OK;
         }

@@ -300,13 +300,17 @@ namespace QuadaNix
          catch (DatabaseException e1)
          {
             this.activeconn.Rollback();
+            cUserMessage.ShowMessage(e1.DatabaseMessage);
+            return;
          }
          catch (System.Exception e1)
          {
             this.activeconn.Rollback();
+            cUserMessage.ShowMessage(e1.Message);
+            return;
          }
 
-         // The dialog closes with OK after a commit and also after a rollback.
+         // The dialog closes with OK after a commit; after a rollback it stays open.
          this.DialogResult = System.Windows.Forms.DialogResult.OK;
       }
 
