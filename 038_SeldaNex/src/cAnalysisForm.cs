@@ -658,7 +658,9 @@ namespace SeldaNex
                 else
                 {
                     // When the user declines, the previous category is restored.
+                    com_kategori.EditValueChanged -= new EventHandler(com_kategori_EditValueChanged);
                     com_kategori.EditValue = com_kategori.OldEditValue;
+                    com_kategori.EditValueChanged += new EventHandler(com_kategori_EditValueChanged);
                 }
 
             }
@@ -667,7 +669,7 @@ namespace SeldaNex
 
         private void det_js_DoubleClick(object sender, EventArgs e)
         {
-            DataRow row_sel = ((ColumnView)det_js.MainView).GetDataRow(((ColumnView)det_js.MainView).GetFocusedDataSourceRowIndex());
+            DataRow row_sel = ((ColumnView)det_js.MainView).GetDataRow(((ColumnView)det_js.MainView).FocusedRowHandle);
             if (row_sel != null)
             {
                 cNodeType jtnode = new cNodeType();
@@ -783,7 +785,8 @@ namespace SeldaNex
                             int i_point;
                             // Rows from rcm_vedltilt carry both IDs as columns. Other nodes encode
                             // them as "analyse-vedltilt" in NodeCode, for example "123-4" gives
-                            // analysis 123 and vedltilt 4. Without a dash, vedltilt_id stays null.
+                            // analysis 123 and vedltilt 4. Without a dash, vedltilt_id stays null
+                            // and the job is related to the analysis itself (vedltilt_id -1).
                             if(jtnode.NodeRow.Table.TableName.ToLower() == "rcm_vedltilt")
                             {
                                 analyse_id = jtnode.NodeRow["analyse_id"].ToString();
@@ -832,7 +835,7 @@ namespace SeldaNex
                                         // categories in the selection are skipped.
                                         if (jobspecnode.ObjectCategory == "JS") //js
                                         {
-                                            string s_sql = "insert into t168rcm_jobb (objectid, analyse_id, vedltilt_id) values (" + jobspecnode.NodeCode + "," + analyse_id + "," + vedltilt_id + ")";
+                                            string s_sql = "insert into t168rcm_jobb (objectid, analyse_id, vedltilt_id) values (" + jobspecnode.NodeCode + "," + analyse_id + "," + (string.IsNullOrEmpty(vedltilt_id) ? "-1" : vedltilt_id) + ")";
                                             formactiveconn.NewNonQueryCommand(s_sql);
                                             int i_rows = 0;
                                             string EV = formactiveconn.ExecuteNonQuerySQL(ref i_rows);
@@ -961,7 +964,7 @@ namespace SeldaNex
                 }
                 else if (eva.EventType == "ShowJob")
                 {
-                    DataRow dr_job = ((ColumnView)det_js.MainView).GetDataRow(((ColumnView)det_js.MainView).GetFocusedDataSourceRowIndex());
+                    DataRow dr_job = ((ColumnView)det_js.MainView).GetDataRow(((ColumnView)det_js.MainView).FocusedRowHandle);
                     if (dr_job != null)
                     {
                         cNodeType jtnode = new cNodeType();
@@ -1010,13 +1013,25 @@ namespace SeldaNex
                             }
                         }
 
+                        int[] delHandles = view.GetSelectedRows();
+                        List<DataRow> dr_deleted = new List<DataRow>();
+                        for (int i = 0; i < delHandles.Length; i++)
+                        {
+                            DataRow dr_del = view.GetDataRow(delHandles[i]);
+                            if (dr_del != null)
+                                dr_deleted.Add(dr_del);
+                        }
                         view.DeleteSelectedRows();
                         EV = dbval_object.Save();
                         if (EV != "OK")
                         {
                             // When the save fails, the pending grid deletions are rolled back in
                             // the dataset.
-                            dbval_object.DSObject.RejectChanges();
+                            foreach (DataRow dr_del in dr_deleted)
+                            {
+                                if (dr_del.RowState == DataRowState.Deleted)
+                                    dr_del.RejectChanges();
+                            }
                             throw new cDBException(EV);
                         }
                         dbval_object.DSObject.AcceptChanges();
@@ -1101,7 +1116,7 @@ namespace SeldaNex
             }
             else if (eva.EventType == "ShowOtherForCode")
             {
-                using (ISYMain ListWindow = new ISYMain("ListDetail"))
+                ISYMain ListWindow = new ISYMain("ListDetail");
                 {
                     ListWindow.WindowState = FormWindowState.Normal;
                     ListWindow.StartPosition = FormStartPosition.CenterScreen;
@@ -1135,16 +1150,20 @@ namespace SeldaNex
                     {
                         ListWindow.UpdateList(jtnode);
                         // ShowAllWindowsAsDialog "J" opens the window modally. Otherwise it opens
-                        // modeless, while the using block still disposes ListWindow as soon as it
-                        // exits.
+                        // modeless and stays open after this method returns.
                         if (cStartData.ShowAllWindowsAsDialog == "J")
                         {
                             ListWindow.ShowDialog();
+                            ListWindow.Dispose();
                         }
                         else
                         {
                             ListWindow.Show();
                         }
+                    }
+                    else
+                    {
+                        ListWindow.Dispose();
                     }
                 }
             }

@@ -556,7 +556,7 @@ namespace QuadaNix
         {
 
             // GetDataRow returns null when no row is focused, and then nothing is opened.
-            DataRow row = det_js.MainView.GetDataRow(det_js.MainView.GetFocusedDataSourceRowIndex());
+            DataRow row = det_js.MainView.GetDataRow(det_js.MainView.FocusedRowHandle);
 
             if (row != null)
             {
@@ -916,7 +916,8 @@ namespace QuadaNix
                             {
                                 // "12-3" gives analyse_id 12 and vedltilt_id 3. Without a dash, or
                                 // with a dash in the first position, the whole code is taken as
-                                // the analyse id and vedltilt_id stays null.
+                                // the analyse id and the job is related to the analysis itself
+                                // (vedltilt_id -1).
                                 int i_mark = vedlnode.NodeCode.IndexOf("-");
                                 if (i_mark > 0)
                                 {
@@ -961,7 +962,7 @@ namespace QuadaNix
                                             if (jtnode.ObjectCategory == "JS")
                                             {
                                                 string sql = "insert into t168rcm_jobb (objectid, analyse_id, vedltilt_id) values (" +
-                                                             jtnode.NodeCode + "," + analyse_id + "," + vedltilt_id + ")";
+                                                             jtnode.NodeCode + "," + analyse_id + "," + (string.IsNullOrEmpty(vedltilt_id) ? "-1" : vedltilt_id) + ")";
                                                 formactiveconn.NewNonQueryCommand(sql);
                                                 int rc = 0;
                                                 string s_status = formactiveconn.ExecuteNonQuerySQL(ref rc);
@@ -1194,7 +1195,7 @@ namespace QuadaNix
                 }
                 else if (jteq.EventType == ObjectEvent.ShowJob)
                 {
-                    DataRow row = det_js.MainView.GetDataRow(det_js.MainView.GetFocusedDataSourceRowIndex());
+                    DataRow row = det_js.MainView.GetDataRow(det_js.MainView.FocusedRowHandle);
 
                     if (row != null)
                     {
@@ -1261,6 +1262,12 @@ namespace QuadaNix
                         }
                         // Removes the selected relation rows from the bound DataSet.
                         // dbval_object.Save then writes these deletions.
+                        List<DataRow> deletedrows = new List<DataRow>();
+                        foreach (int handle in gv.GetSelectedRows())
+                        {
+                            if (gv.GetDataRow(handle) != null)
+                                deletedrows.Add(gv.GetDataRow(handle));
+                        }
                         gv.DeleteSelectedRows();
 
                         s_status = dbval_object.Save();
@@ -1269,7 +1276,11 @@ namespace QuadaNix
                         {
                             // If the save fails, the rows removed from the grid are restored in
                             // the DataSet before the error is shown.
-                            dbval_object.DSObject.RejectChanges();
+                            foreach (DataRow deleted in deletedrows)
+                            {
+                                if (deleted.RowState == DataRowState.Deleted)
+                                    deleted.RejectChanges();
+                            }
                             throw new DatabaseException(s_status);
                         }
                         dbval_object.DSObject.AcceptChanges();
@@ -1601,7 +1612,7 @@ namespace QuadaNix
             {
                 // The list is shown only when the chosen lookup has a value. An empty LevelCode,
                 // or a parameter matching no branch, opens nothing.
-                using (ISYMain isymain = new ISYMain("ListDetail"))
+                ISYMain isymain = new ISYMain("ListDetail");
                 {
                     isymain.WindowState = FormWindowState.Normal;
                     isymain.StartPosition = FormStartPosition.CenterScreen;
@@ -1638,11 +1649,16 @@ namespace QuadaNix
                         if (cStartData.ShowAllWindowsAsDialog == "J")
                         {
                             isymain.ShowDialog();
+                            isymain.Dispose();
                         }
                         else
                         {
                             isymain.Show();
                         }
+                    }
+                    else
+                    {
+                        isymain.Dispose();
                     }
                 }
             }
