@@ -180,6 +180,7 @@ namespace SeldaNex
             catch (cDBException edb)
             {
                 cUserMessage.ShowMessage(edb.JTMessage);
+                this.Dispose();
             }
             catch (Exception e)
             {
@@ -664,11 +665,15 @@ namespace SeldaNex
             UpdateMatrixControl();
         }
         /// <summary>
-        /// Assumes a focused data row exists. If GetDataRow returns null, reading risikopar throws.
+        /// Does nothing when no focused data row exists.
         /// </summary>
         private void UpdateMatrixControl()
         {
             DataRow dr = dgr_view.GetDataRow(dgr_view.FocusedRowHandle);
+            if (dr == null)
+            {
+                return;
+            }
             // s_currentparam must be updated before subscribers are told, because they later call
             // InsertChosenRiskCombination, which writes to this parameter.
             string s_param = dr["risikopar"].ToString();
@@ -783,7 +788,7 @@ namespace SeldaNex
                         {
 
                             int i_accepted=cFunctions.ObjectIdToInt(cAnalysis.UnAcceptedRisk(formactiveconn, s_analysekategori));
-                            string s_unacceptableflag = "J";
+                            string s_unacceptableflag = "N";
                             int i_riskvalue = -1;
                             try
                             {
@@ -796,7 +801,7 @@ namespace SeldaNex
                             }
                             if (i_riskvalue >= i_accepted)
                             {
-                                s_unacceptableflag = "N";
+                                s_unacceptableflag = "J";
                             }
                             // The form field holds one string with four parts:
                             // consequence;probability;risk;flag, for example "3;2;6;N". It is

@@ -153,6 +153,7 @@ namespace QuadaNix {
                 }
             } catch (DatabaseException dbe) {
                 cUserMessage.ShowMessage(dbe.DatabaseMessage);
+                base.Dispose();
             } catch (Exception ex) {
                 if (ex.Message == "DataNotFound") {
                     base.Dispose();
@@ -536,7 +537,11 @@ namespace QuadaNix {
         /// row.
         /// </summary>
         private void UpdateMatrixControl() {
-            String s_param = dgr_view.GetDataRow(dgr_view.FocusedRowHandle)["risikopar"].ToString();
+            DataRow rad = dgr_view.GetDataRow(dgr_view.FocusedRowHandle);
+            if (rad == null) {
+                return;
+            }
+            String s_param = rad["risikopar"].ToString();
             this.s_currentparam = s_param;
             FillCommentEdit();
             FillDescriptionEdit();
@@ -607,20 +612,20 @@ namespace QuadaNix {
                     }
                 } else if (FormObjectTableName == "kvittskjema") {
                     // Only a complete combination is written, as
-                    // "consequence;probability;risk;flag", e.g. "3;2;6;J". The flag is "N" when
+                    // "consequence;probability;risk;flag", e.g. "3;2;6;J". The flag is "J" when
                     // risk is at or above the unaccepted limit; a non-numeric risk counts as -1
-                    // and so gets "J".
+                    // and so gets "N".
                     if (dbval_object.DSObject.Tables["kvittskjema"].Columns.Contains(s_skjemakategori + s_currentparam) && 
                         s_kons.Length > 0 && s_sanns.Length > 0 && s_risk.Length > 0) {
 
                         int i_grense = cFunctions.ObjectIdToInt(cAnalysis.UnAcceptedRisk(formactiveconn, this.s_analysekategori));
-                        string s_grense = "J";
+                        string s_grense = "N";
                         int i_risk = -1;
                         try {
                             i_risk = System.Convert.ToInt32(s_risk);
                         } catch { }
                         if (i_risk >= i_grense) {
-                            s_grense = "N";
+                            s_grense = "J";
                         }
 
                         dbval_object.DSObject.Tables["kvittskjema"].Rows[0][s_skjemakategori + s_currentparam] = s_kons + ";" + s_sanns + ";" + s_risk + ";" + s_grense;
