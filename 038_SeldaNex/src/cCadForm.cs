@@ -66,11 +66,9 @@ namespace SeldaNex
                         DevExpress.XtraEditors.XtraUserControl uctl_Detalj_CAD01 = new DevExpress.XtraEditors.XtraUserControl();
                         uctl_Detalj_CAD01.Dock = System.Windows.Forms.DockStyle.Fill;
 
-                        // jtnode.NodeCode is dereferenced here even though jtnode was null-checked
-                        // above, so a null node throws and the form is disposed.
                         cJTDetailGridControl cntGrDet_CAD01 = new cJTDetailGridControl(conn,
                                                     ref ds_objcat,
-                                                    jtnode.NodeCode,
+                                                    jtnode != null ? jtnode.NodeCode : null,
                                                     "PROP010101_CAD01",
                                                     "STD",
                                                     "ISYEPROP010101_CAD01",
@@ -88,7 +86,7 @@ namespace SeldaNex
 
                     cJTDetailGridControl cntGrDet_CAD06 = new cJTDetailGridControl(conn,
                                                 ref ds_objcat,
-                                                jtnode.NodeCode,
+                                                jtnode != null ? jtnode.NodeCode : null,
                                                 "PROP010101_CAD06",
                                                 "STD",
                                                 "ISYEPROP010101_CAD06",

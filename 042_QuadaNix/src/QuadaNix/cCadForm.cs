@@ -40,8 +40,7 @@ namespace QuadaNix
                     cJTXtraTabControl tb = new cJTXtraTabControl();
                     tb.Dock = DockStyle.Fill;
 
-                    // Default area when no node is given. The tab controls further down still use
-                    // jtnode.NodeCode, so a null node fails there and goes to the catch.
+                    // Default area when no node is given.
                     string Area = "EBA";
                     if ((object)jtnode != null)
                     {
@@ -67,7 +66,7 @@ namespace QuadaNix
                         DevExpress.XtraEditors.XtraUserControl u_cad01;
                         u_cad01 = new DevExpress.XtraEditors.XtraUserControl();
                         u_cad01.Dock = DockStyle.Fill;
-                        gcCAD01 = new cJTDetailGridControl(conn, ref dsData, jtnode.NodeCode, "PROP010101_CAD01", "STD", "ISYEPROP010101_CAD01", false, 1000, false, ref u_cad01);
+                        gcCAD01 = new cJTDetailGridControl(conn, ref dsData, (object)jtnode != null ? jtnode.NodeCode : null, "PROP010101_CAD01", "STD", "ISYEPROP010101_CAD01", false, 1000, false, ref u_cad01);
                         tb.TabPages[0].Controls.Add(u_cad01);
                     }
                     
@@ -78,7 +77,7 @@ namespace QuadaNix
 
                     cJTDetailGridControl gcCAD06;
 
-                    gcCAD06 = new cJTDetailGridControl(conn, ref dsData, jtnode.NodeCode, "PROP010101_CAD06", "STD", "ISYEPROP010101_CAD06", false, 1000, false, ref u_cad06);
+                    gcCAD06 = new cJTDetailGridControl(conn, ref dsData, (object)jtnode != null ? jtnode.NodeCode : null, "PROP010101_CAD06", "STD", "ISYEPROP010101_CAD06", false, 1000, false, ref u_cad06);
                     tb.TabPages[tb.TabPages.Count - 1].Controls.Add(u_cad06);
 
                     splitContainerControl1.Panel2.Controls.Add(tb);
