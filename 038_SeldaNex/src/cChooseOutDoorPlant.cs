@@ -206,9 +206,11 @@ namespace SeldaNex
             }
             catch (cDBException)
             {
+                throw;
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -220,9 +220,11 @@ namespace QuadaNix
             }
             catch (DatabaseException)
             {
+                throw;
             }
             catch (Exception)
             {
+                throw;
             }
 
         }
