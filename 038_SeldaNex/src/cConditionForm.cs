@@ -337,9 +337,19 @@ namespace SeldaNex
                                 {
                                     throw new Exception(s_message);
                                 }
+                                // chartdata is emptied before the three series are calculated
+                                // into it. Without this, rows from an earlier point would be
+                                // mixed into the chart.
+                                string sqls = "delete from chartdata";
+                                formactiveconn.NewDeleteCommand(sqls);
+                                int sqlstatus = 0;
+                                s_message = formactiveconn.ExecuteDeleteSQL(ref sqlstatus);
+                                if (s_message != "OK")
+                                {
+                                    throw new cDBException(s_message);
+                                }
                                 // When there are no readings, max() returns nothing, the parse
-                                // fails, and the chart is built from whatever the chartdata table
-                                // already holds.
+                                // fails, and the chart is built from the emptied chartdata table.
                                 if (DateTime.TryParse(sTidspunkt, out dTilDato))
                                 {
                                     if (sDefaultAntall != null && sDefaultAntall.Trim() != string.Empty)
@@ -369,17 +379,7 @@ namespace SeldaNex
                                     dtFra = ds.Tables["t161tilstander_verdi_chart"];
 
 
-                                    // chartdata is emptied before the three series are calculated
-                                    // into it. Without this, rows from an earlier point would be
-                                    // mixed into the chart.
-                                    string sqls = "delete from chartdata";
-                                    formactiveconn.NewDeleteCommand(sqls);
-                                    int sqlstatus = 0;
-                                    s_message = formactiveconn.ExecuteDeleteSQL(ref sqlstatus);
-                                    if (s_message != "OK")
-                                    {
-                                        throw new cDBException(s_message);
-                                    }
+
 
                                     cCalculateValues cv = new cCalculateValues(formactiveconn);
 
@@ -900,6 +900,11 @@ namespace SeldaNex
                 DataSet ds = new DataSet();
                 cCalculateValues cv = new cCalculateValues(formactiveconn);
                 string s_status =  cv.DeformationReportForOneBolt(FormObjectID, FormParent.ToString(), ref ds);
+                if (s_status != "OK")
+                {
+                    cUserMessage.ShowMessage(s_status);
+                    return;
+                }
                 grid.DataSource = ds;
                 // The report columns are renamed to display captions before binding, so the
                 // exported header shows these texts and units.
@@ -1148,6 +1153,7 @@ namespace SeldaNex
         {
             bool b_status = true;
             string s_status = "OK";
+            bool b_transaction = false;
 
             try
             {
@@ -1160,6 +1166,7 @@ namespace SeldaNex
                     // window all run inside one transaction. Commit happens only when base.Save
                     // reported success and the limit check did not throw.
                     formactiveconn.BeginTransaction();
+                    b_transaction = true;
                     b_status = base.Save(false);
 
                     if (dbval_object.DSObject.Tables["t161tilstander_verdi"] != null)
@@ -1193,6 +1200,7 @@ namespace SeldaNex
                     if (b_status)
                     {
                         formactiveconn.Commit();
+                        b_transaction = false;
                         // AcceptChanges runs only after Commit, so a failed save leaves the rows
                         // marked as changed and they can be saved again.
                         dbval_object.DSObject.AcceptChanges();
@@ -1220,6 +1228,13 @@ namespace SeldaNex
             {
                 b_status = false;
                 cUserMessage.ExceptionHandling(e);
+            }
+            finally
+            {
+                if (b_transaction)
+                {
+                    formactiveconn.Rollback();
+                }
             }
             return b_status;
         }

@@ -350,13 +350,24 @@ namespace QuadaNix
 
                                 // The window ends at the newest reading, not today. If there are
                                 // no readings, s_date does not parse, no deformation series are
-                                // calculated, and the chart is still built below from whatever
-                                // chartdata already holds.
+                                // calculated, and the chart is built below from the emptied
+                                // chartdata.
                                 s_ret = formactiveconn.GetText("select " + isyDBC.isyDateToString("max(avlest_dato)") + 
                                     " from t161tilstander_verdi where tilst_objectid = " + FormObjectID, ref s_date);
                                     if (s_ret != "OK")
                                     {
                                         throw new Exception(s_ret);
+                                    }
+
+                                    // Tidsserien slettes først hvis trendkurven skal rekalkuleres.
+                                    string s_sql = "delete from chartdata";
+                                    formactiveconn.NewDeleteCommand(s_sql);
+                                    int i_recseff = 0;
+                                    s_ret = formactiveconn.ExecuteDeleteSQL(ref i_recseff);
+
+                                    if (s_ret != "OK")
+                                    {
+                                        throw new DatabaseManager.DatabaseException(s_ret);
                                     }
 
                                     if (DateTime.TryParse(s_date, out dt_max))
@@ -386,17 +397,6 @@ namespace QuadaNix
                                         GetMeasurePointDataForChart(formactiveconn, ref ds, FormObjectID, dt_min, dt_max);
 
                                         mtable = ds.Tables["t161tilstander_verdi_chart"];
-
-                                        // Tidsserien slettes først hvis trendkurven skal rekalkuleres.
-                                        string s_sql = "delete from chartdata";
-                                        formactiveconn.NewDeleteCommand(s_sql);
-                                        int i_recseff = 0;
-                                        s_ret = formactiveconn.ExecuteDeleteSQL(ref i_recseff);
-
-                                        if (s_ret != "OK")
-                                        {
-                                            throw new DatabaseManager.DatabaseException(s_ret);
-                                        }
 
                                         //Beregner måleserier for deformasjoner (normal, parallell og setning).
                                         cCalculateValues calculateValues = new FDVLib.cCalculateValues(formactiveconn);
@@ -924,7 +924,12 @@ namespace QuadaNix
 
                 DataSet dsToClientCalcced = new DataSet();
                 cCalculateValues calculateValues = new FDVLib.cCalculateValues(formactiveconn);
-                calculateValues.DeformationReportForOneBolt(FormObjectID, FormParent.ToString(), ref dsToClientCalcced);
+                string s_reportstatus = calculateValues.DeformationReportForOneBolt(FormObjectID, FormParent.ToString(), ref dsToClientCalcced);
+                if (s_reportstatus != "OK")
+                {
+                    cUserMessage.ShowMessage(s_reportstatus);
+                    return;
+                }
 
                 grid.DataSource = dsToClientCalcced;
 
@@ -1189,6 +1194,7 @@ namespace QuadaNix
         {
             bool b_return = true;
             string s_return = "OK";
+            bool b_transaction = false;
 
             try
             {
@@ -1199,6 +1205,7 @@ namespace QuadaNix
                 {
                     // Open transaction
                     formactiveconn.BeginTransaction();
+                    b_transaction = true;
                     b_return = base.Save(false);
                     if ( dbval_object.DSObject.Tables["t161tilstander_verdi"] != null )
                     {
@@ -1228,11 +1235,11 @@ namespace QuadaNix
                     }
 
                     // Commit and AcceptChanges happen only when base.Save reported success. When
-                    // it fails, the transaction opened above is neither committed nor rolled back
-                    // in this method.
+                    // it fails, the transaction opened above is rolled back below.
                     if (b_return)
                     {                        
                         formactiveconn.Commit();
+                        b_transaction = false;
                         // AcceptChanges comes after Commit so the dataset rows stay marked as
                         // changed if the commit throws.
                         dbval_object.DSObject.AcceptChanges();                                                
@@ -1262,6 +1269,13 @@ namespace QuadaNix
             {
                 b_return = false;
                 cUserMessage.ExceptionHandling(exc);
+            }
+            finally
+            {
+                if (b_transaction)
+                {
+                    formactiveconn.Rollback();
+                }
             }
 
             return b_return;
