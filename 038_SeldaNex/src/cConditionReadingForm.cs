@@ -227,6 +227,7 @@ namespace SeldaNex
 		public override bool Save()
 		{
 			bool retval = true;
+			bool intrans = false;
 			string ok = "OK";
 			try
 			{
@@ -237,6 +238,7 @@ namespace SeldaNex
 					|| (cStartData.CheckUpdatePriv("jobordre") && cStartData.CheckUpdatePriv("utstyr")))
 				{
 					formactiveconn.BeginTransaction();
+					intrans = true;
 					retval = base.Save(false);
 					// Starter på å sjekke limits.............
 					if (dbval_object.DSObject.Tables.Contains("t161tilstander_verdi"))
@@ -251,6 +253,7 @@ namespace SeldaNex
 					if (retval)
 					{
 						formactiveconn.Commit();
+						intrans = false;
 						this.dbval_object.DSObject.AcceptChanges();
 						if (retval)
 							SendEventFormUpdated("Save");
@@ -273,6 +276,11 @@ namespace SeldaNex
 			{
 				retval = false;
 				cUserMessage.ExceptionHandling(e1);
+			}
+			finally
+			{
+				if (intrans)
+					formactiveconn.Rollback();
 			}
 			return retval;
 		}

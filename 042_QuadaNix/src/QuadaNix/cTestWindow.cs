@@ -656,6 +656,7 @@ namespace QuadaNix
 		public override bool Save()
 		{
 			bool result = true;
+			bool intrans = false;
 			string text = "OK";
 			try
 			{
@@ -666,6 +667,7 @@ namespace QuadaNix
 					// The reading save and the limit check share one transaction, so a limit
 					// failure throws before anything is committed.
 					formactiveconn.BeginTransaction();
+					intrans = true;
 					result = base.Save(false);
 					if (dbval_object.DSObject.Tables["t161tilstander_verdi"] != null)
 					{
@@ -679,6 +681,7 @@ namespace QuadaNix
 					if (result)
 					{
 						formactiveconn.Commit();
+						intrans = false;
 						dbval_object.DSObject.AcceptChanges();
 						if (result)
 						{
@@ -705,6 +708,13 @@ namespace QuadaNix
 			{
 				result = false;
 				cUserMessage.ExceptionHandling(ex2);
+			}
+			finally
+			{
+				if (intrans)
+				{
+					formactiveconn.Rollback();
+				}
 			}
 			return result;
 		}
