@@ -289,6 +289,7 @@ namespace SeldaNex
                         if ((stream != null) && (this.rtf_text != null))
                         {
                             this.rtf_text.LoadFile(stream, DevExpress.XtraRichEdit.DocumentFormat.Rtf);
+                            stream.Position = 0L;
                             this.rtf_text_plain.LoadFile(stream, DevExpress.XtraRichEdit.DocumentFormat.PlainText);
                             // Marks the upper editor as holding loaded content.
                             this.rtf_text.RTFStatus = "Loaded";

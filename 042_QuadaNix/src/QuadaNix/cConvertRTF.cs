@@ -348,6 +348,7 @@ namespace QuadaNix
                         {
                             // rtf brutto
                             rtf_text.LoadFile(msout, DevExpress.XtraRichEdit.DocumentFormat.Rtf);
+                            msout.Position = 0;
 
                             // plain rtf
                             rtf_text_plain.LoadFile(msout, DevExpress.XtraRichEdit.DocumentFormat.PlainText);
