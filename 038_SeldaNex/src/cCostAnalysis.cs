@@ -496,13 +496,13 @@ namespace SeldaNex {
     public void SetData(bool b_first) {
       // Show wait form
       JTWaitForm waitform = new JTWaitForm(JTLib.cJTApplicationText.GetUserMessage("CALCCOST"));
-      // Every exception in the refresh is swallowed, and the wait form is always closed. A failure
-      // can therefore leave fields partly updated with no message shown.
+      // Any exception in the refresh is reported to the user, and the wait form is always closed.
+      // A failure can still leave fields partly updated.
       try {
         waitform.Show();
         waitform.Refresh();
         // The DSObject null check only guards AddCostRel. The code after it still uses DSObject
-        // and will throw into the empty catch if it is null.
+        // and will throw into the catch if it is null.
         if (dbval_object != null) {
           if (dbval_object.DSObject != null) {
             // 20150223 - Add cost relations if needed
@@ -528,8 +528,8 @@ namespace SeldaNex {
               if (nedetid_enh_tk != null) nedetid_enh_tk.EditValue = foundrows[i]["antall_enh"];
             }
           }
-          // There is no handler for KV downtime, so edits to nedetid_kv are not written back to
-          // the cost rows.
+          // There is no handler for KV downtime: its cost row takes mdt and mdt_enh from the
+          // analysis when the analysis is saved (cAnalysis.SaveDownTimeCosts).
           if (b_first) {
             // Add event handlers for bindings
             if (nedetid_pv != null) nedetid_pv.EditValueChanged += new EventHandler(nedetid_pv_EditValueChanged);
@@ -652,7 +652,8 @@ namespace SeldaNex {
 
         }
 
-      } catch {
+      } catch (Exception ex) {
+        JTUserMessage.cUserMessage.ExceptionHandling(ex);
       } finally {
         waitform.Close();
       }
