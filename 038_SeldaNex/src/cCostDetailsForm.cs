@@ -114,11 +114,12 @@ namespace SeldaNex
             }
             else if (s_tag == "Save")
             {
-                // Closing the editor commits any pending cell edit into the DataRow before
-                // listeners save.
+                // Closing the editor and ending the row edit commits any pending cell edit into
+                // the DataRow before listeners save.
                 if (det_grid.MainView != null)
                 {
                     ((BaseView)det_grid.MainView).CloseEditor();
+                    ((ColumnView)det_grid.MainView).UpdateCurrentRow();
                 }
 
                 // Saving is left to subscribers; with none attached the Save button does nothing.

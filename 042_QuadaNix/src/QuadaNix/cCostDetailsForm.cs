@@ -130,6 +130,7 @@ namespace QuadaNix
                 if (det_grid.MainView != null)
                 {
                     ((GridView)det_grid.MainView).CloseEditor();
+                    ((GridView)det_grid.MainView).UpdateCurrentRow();
                 }
 
                 if (jtsavecosts != null)
