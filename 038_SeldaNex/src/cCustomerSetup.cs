@@ -307,7 +307,7 @@ namespace SeldaNex
       }
       catch (Exception ex1)
       {
-
+        cUserMessage.ExceptionHandling(ex1);
       }
     }
 
@@ -541,9 +541,14 @@ namespace SeldaNex
           }
         }
 
-        // The footnote is saved even when the table had no changes, and its own return code is not
-        // shown to the user; only table errors reach the message box.
-        this.SaveRTFText();
+        // The footnote is saved even when the table had no changes, and a failure to save it is
+        // shown to the user in the same message box as table errors.
+        rc = this.SaveRTFText();
+
+        if (rc != "OK")
+        {
+          throw new cDBException(rc);
+        }
 
       }
       catch (cDBException ex)
@@ -591,10 +596,11 @@ namespace SeldaNex
           // including an unreadable image, is swallowed and the logo is left unchanged.
           Bitmap bmp = new Bitmap(memStrm);
 
-          img = bmp;
+          img = new Bitmap(bmp);
 
+          bmp.Dispose();
 
-          // The stream is closed while the bitmap built from it is still shown on screen.
+          // The image shown is a copy, so the stream and the bitmap read from it can be closed.
           memStrm.Close();
 
           //Logoen skal være maksimalt  200 høyde og 400 bred.
@@ -662,8 +668,9 @@ namespace SeldaNex
 
           Bitmap bmp = new Bitmap(memStrm);
 
-          img = bmp;
+          img = new Bitmap(bmp);
 
+          bmp.Dispose();
 
           memStrm.Close();
 
