@@ -402,6 +402,11 @@ namespace SeldaNex
 
                         if (s_typedatyp == "A")
                         {
+                            // A row whose job id is still running on the database is left as it is.
+                            if (dr_tmp["db_jobb"] != DBNull.Value && cDBJobs.GetDBJobInfo(formactiveconn, dr_tmp["db_jobb"].ToString()).Rows.Count > 0)
+                            {
+                                return;
+                            }
                             String s_status = dr_tmp["status"].ToString();
                             String s_next_date = "";
                             String s_interval = "";
@@ -560,6 +565,7 @@ namespace SeldaNex
 
                 if (s_ret != "OK")
                 {
+                    formactiveconn.Rollback();
                     b_retur = false;
                     cUserMessage.ShowMessage(s_ret);
                 }

@@ -417,6 +417,11 @@ namespace QuadaNix
                        DataRow dr = ((ColumnView)grid_jobs.MainView).GetDataRow(i_row);
                        if (dr["jobbtype"].ToString() == "A")
                        {
+                           // A row whose job id is still running on the database is left as it is.
+                           if (dr["db_jobb"] != System.DBNull.Value && cDBJobs.GetDBJobInfo(formactiveconn, dr["db_jobb"].ToString()).Rows.Count > 0)
+                           {
+                               return;
+                           }
                            dr["status"].ToString();
                            string s_start = "";
                            string s_interval = "";
