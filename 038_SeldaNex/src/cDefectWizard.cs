@@ -32,6 +32,8 @@ namespace SeldaNex
         private string s_reg_by;
         private string s_def_text;
         private string s_type;
+        private cDefect defObj;
+        private string s_defparent;
         private Wizard historyWizard;
         private WizardPage pageAddHeaderInfo;
         private cJTLabel label4;
@@ -92,12 +94,12 @@ namespace SeldaNex
                 {
                     s_name = tb_WOname.Text;
                     d_reg_date = Convert.ToDateTime(dtp_ExeDate.EditValue);
-                    // Throws if the MRU editor has no value, because EditValue is null then.
-                    s_reg_by = mru_utfort.EditValue.ToString();
+                    // Gives an empty string if the MRU editor has no value, because EditValue is null then.
+                    s_reg_by = Convert.ToString(mru_utfort.EditValue);
                 }
 
             }
-            else if (currentPage == pageAddDesc)
+            else if (currentPage == pageAddDesc && e.NewIndex > e.OldIndex)
             {
                 // Whitespace-only text is not stored, so s_def_text keeps its earlier value, which
                 // is null on the first pass.
@@ -105,11 +107,20 @@ namespace SeldaNex
                 {
                     s_def_text = tb_kvittertTekst.Text;
                 }
-                cDefect defObj = new cDefect(conn);
-                defObj.DefType = s_type;
-                // NewObject must run before the row assignments below, because they write into row
-                // 0 of t119feil.
-                defObj.NewObject(s_objectid, s_type, null);
+                if (defObj == null)
+                {
+                    defObj = new cDefect(conn);
+                    defObj.DefType = s_type;
+                    // NewObject must run before the row assignments below, because they write into row
+                    // 0 of t119feil.
+                    defObj.NewObject(s_objectid, s_type, null);
+                }
+                else if (s_defparent != s_objectid && defObj.DSObject.Tables["t119feil"].Rows[0]["objid"].ToString() == s_defparent)
+                {
+                    // The equipment was chosen again after the defect was saved, so the defect follows it.
+                    defObj.DSObject.Tables["t119feil"].Rows[0]["objid"] = s_objectid;
+                }
+                s_defparent = s_objectid;
                 defObj.DSObject.Tables["t119feil"].Rows[0]["navn"] = s_name;
                 defObj.DSObject.Tables["t119feil"].Rows[0]["dato"] = d_reg_date;
                 defObj.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = s_def_text;

@@ -28,6 +28,8 @@ namespace QuadaNix
     DataRow parentrow;
     string s_objectid = "0";
     string s_newdefobjectid = "0";
+    FDVSQL.cDefect defnew;
+    string s_defparent;
     /// <summary>
     /// Required designer variable.
     /// </summary>
@@ -74,8 +76,8 @@ namespace QuadaNix
 
     /// <summary>
     /// Header fields are captured only when moving forward off the header page, so going back never
-    /// saves. Leaving the description page saves a new fault, so each pass over that page stores
-    /// another record.
+    /// saves. Leaving the description page forward saves the fault, made on the first pass and
+    /// updated on each later one.
     /// </summary>
     private void historyWizard_BeforeSwitchPages(object sender,  LanmeVia.Controls.Wizard.BeforeSwitchPagesEventArgs e)
     {
@@ -103,11 +105,11 @@ namespace QuadaNix
         // Convert.ToDateTime returns DateTime.MinValue when EditValue is null, so an empty date
         // field is stored as that value.
         d_reg_date = Convert.ToDateTime(dtp_ExeDate.EditValue);
-        // Throws if the reporter field has no value, since ToString is called on EditValue
-        // directly.
-        s_reg_by = mru_utfort.EditValue.ToString();
+        // Gives an empty string if the reporter field has no value, because EditValue is null
+        // then.
+        s_reg_by = Convert.ToString(mru_utfort.EditValue);
       }
-      else if (oldpage == pageAddDesc)
+      else if (oldpage == pageAddDesc && e.NewIndex > e.OldIndex)
       {            
         // Blank or whitespace-only text leaves s_def_text as it was, which is null on the first
         // pass.
@@ -115,11 +117,20 @@ namespace QuadaNix
         {
           s_def_text = tb_kvittertTekst.Text;
         }
-        FDVSQL.cDefect defnew = new FDVSQL.cDefect(conn);
-        defnew.DefType = s_type;
-        // s_objectid is "0" until the picker sets it, so the fault hangs under that code if
-        // nothing was picked.
-        defnew.NewObject(s_objectid, s_type, null);
+        if (defnew == null)
+        {
+          defnew = new FDVSQL.cDefect(conn);
+          defnew.DefType = s_type;
+          // s_objectid is "0" until the picker sets it, so the fault hangs under that code if
+          // nothing was picked.
+          defnew.NewObject(s_objectid, s_type, null);
+        }
+        else if (s_defparent != s_objectid && defnew.DSObject.Tables["t119feil"].Rows[0]["objid"].ToString() == s_defparent)
+        {
+          // The equipment was chosen again after the fault was saved, so the fault follows it.
+          defnew.DSObject.Tables["t119feil"].Rows[0]["objid"] = s_objectid;
+        }
+        s_defparent = s_objectid;
         defnew.DSObject.Tables["t119feil"].Rows[0]["navn"] = s_name;
         defnew.DSObject.Tables["t119feil"].Rows[0]["dato"] = d_reg_date;
         defnew.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = s_def_text;
