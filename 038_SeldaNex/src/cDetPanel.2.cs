@@ -344,6 +344,8 @@ namespace SeldaNex
                 a_txb_tags.Remove(control);
                 a_lookupedits.Remove(control);
                 a_mruedits.Remove(control);
+                a_checkedits.Remove(control);
+                a_memoedits.Remove(control);
                 control.Dispose();
             }
             // This clears whatever is still left in the collection after the loop.

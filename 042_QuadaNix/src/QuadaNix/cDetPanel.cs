@@ -1063,6 +1063,8 @@ namespace QuadaNix
                 a_txb_tags.Remove(ctl);
                 a_lookupedits.Remove(ctl);
                 a_mruedits.Remove(ctl);
+                a_checkedits.Remove(ctl);
+                a_memoedits.Remove(ctl);
                 ctl.Dispose();
             }
             pan_properties.Controls.Clear();
