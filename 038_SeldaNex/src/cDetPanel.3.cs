@@ -242,6 +242,10 @@ namespace SeldaNex {
             for (int ind = 0; ind < a_dateedits.Count; ind++) {
                 ((BaseEdit)a_dateedits[ind]).EditValue = null;
             }
+
+            for (int ind = 0; ind < a_memoedits.Count; ind++) {
+                ((BaseEdit)a_memoedits[ind]).EditValue = null;
+            }
         }
 
         /// <summary>
@@ -546,6 +550,9 @@ namespace SeldaNex {
             }
             if (subform != null) {
                 subform.ValidateForm("Get");
+                if (subform != a_subforms[i_subformindex]) {
+                    subform.Dispose();
+                }
             }
         }
 

@@ -276,6 +276,10 @@ namespace QuadaNix
 			{
 				((DevExpress.XtraEditors.BaseEdit)a_dateedits[i]).EditValue=null;
 			}
+			for (int i=0;i<a_memoedits.Count;i++)
+			{
+				((DevExpress.XtraEditors.BaseEdit)a_memoedits[i]).EditValue=null;
+			}
 		}
 		#region Utility functions for post of panel objects
 
@@ -619,6 +623,10 @@ namespace QuadaNix
 			if (or_curform!=null)
 			{	//Validerer formet 1.7.2010 pga egne Lagerform som dt_knytn til lagerb, deadline er bare satt hvis dt_knytn>'G'
 				or_curform.ValidateForm("Get");
+				if (or_curform != a_subforms[i_subformindex])
+				{
+					or_curform.Dispose();
+				}
 			}
 		}
 		/// <summary>
