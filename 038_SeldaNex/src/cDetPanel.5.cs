@@ -549,10 +549,14 @@ namespace SeldaNex
                             Image image = null;
 
                             DevExpress.XtraEditors.PictureEdit pedit = new DevExpress.XtraEditors.PictureEdit();
-                            Bitmap bt = new Bitmap(p_image_file);
+                            Bitmap bt;
+                            using (Bitmap src = new Bitmap(p_image_file))
+                            {
+                                bt = new Bitmap(src);
+                            }
                             image = bt;
-                            // The stream is closed while the Bitmap still refers to it. The same
-                            // Bitmap object is then used as the image.
+                            // The Bitmap is a copy independent of the stream, so the stream can be
+                            // closed. The copied Bitmap is then used as the image.
                             p_image_file.Close();
 
                             pedit.Image = image;
@@ -1225,7 +1229,8 @@ namespace SeldaNex
                             label = null;
                             checkbox = null;
                         }
-                        else if (fieldpos.FieldType.Length > 7 && fieldpos.FieldType.ToUpper().Substring(0, 8) == "COMBOBOX")
+                        else if (fieldpos.FieldType.Length > 7 && fieldpos.FieldType.ToUpper().Substring(0, 8) == "COMBOBOX"
+                            && !fieldpos.FieldType.ToUpper().StartsWith("COMBOBOXSPECIAL"))
                         {
                             // 
                             // COMBOBOX

@@ -28,9 +28,9 @@ namespace QuadaNix
         /// Builds one control, with its label where the definition has text, from a single field
         /// definition and adds it to det_contr. The branch is picked by prefix tests on FieldType,
         /// in the order written, and the first match wins. A new type whose name starts with an
-        /// earlier prefix is caught by that earlier branch. For example, a type beginning
-        /// "COMBOBOXSPECIAL" also begins "COMBOBOX", so it lands in the COMBOBOX branch. The final
-        /// else treats every unmatched type as a plain text field.
+        /// earlier prefix is caught by that earlier branch; the COMBOBOX branch leaves a type
+        /// beginning "COMBOBOXSPECIAL" to its own branch. The final else treats every unmatched
+        /// type as a plain text field.
         /// </summary>
         private void CreateOneField(cJTFormObjectProperties fieldpos, Control det_contr, ref int i_heighttab, ref int i_widthtab, bool b_readonly, string s_specificVar)
         {
@@ -509,7 +509,10 @@ namespace QuadaNix
                         {
                             Image image = null;
                             DevExpress.XtraEditors.PictureEdit newpicture = new PictureEdit();
-                            image = new Bitmap(image_stream);
+                            using (Bitmap bmp_stream = new Bitmap(image_stream))
+                            {
+                                image = new Bitmap(bmp_stream);
+                            }
                             image_stream.Close();
                             newpicture.Image = image;
                             newpicture.Location = new Point(10, 20);
@@ -1116,7 +1119,8 @@ namespace QuadaNix
                     chb_checkbox = null;
 
                 }
-                else if (fieldpos.FieldType.Length > 7 && fieldpos.FieldType.ToUpper().Substring(0, 8) == "COMBOBOX")
+                else if (fieldpos.FieldType.Length > 7 && fieldpos.FieldType.ToUpper().Substring(0, 8) == "COMBOBOX"
+                    && !fieldpos.FieldType.ToUpper().StartsWith("COMBOBOXSPECIAL"))
                 {
                     cJTLabel lab_lkp = null;
                     cJTLookUpEdit lkp_editor = null;
