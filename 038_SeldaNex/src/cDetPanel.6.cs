@@ -486,13 +486,17 @@ namespace SeldaNex
                                     // "_FJ", checked in that order. For example, a variant "BXFJ"
                                     // gives "UTF_BESTA".
                                     string s_listvariant = row["listtype"].ToString();
+                                    if (s_invariant == null)
+                                    {
+                                        s_invariant = "";
+                                    }
                                     if ((s_listvariant == "UTF") || (s_listvariant == "PLAN"))
                                     {
                                         if (s_invariant.IndexOf("JS") > -1)
                                         {
                                             s_listvariant = s_listvariant + "_JS";
                                         }
-                                        else if (s_invariant.Substring(0, 1) == "B")
+                                        else if (s_invariant.StartsWith("B", StringComparison.Ordinal))
                                         {
                                             s_listvariant = s_listvariant + "_BESTA";
                                         }
@@ -511,7 +515,7 @@ namespace SeldaNex
                                     }
                                     else if (s_listvariant == "KVITT")
                                     {
-                                        if (s_invariant.Substring(s_invariant.Length - 1, 1) == "D")
+                                        if (s_invariant.EndsWith("D", StringComparison.Ordinal))
                                         {
                                             if (s_invariant.IndexOf("FJ") > -1)
                                             {
@@ -522,7 +526,7 @@ namespace SeldaNex
                                                 s_listvariant = s_listvariant + "_DELV";
                                             }
                                         }
-                                        else if (s_invariant.Substring(s_invariant.Length - 1, 1) == "I")
+                                        else if (s_invariant.EndsWith("I", StringComparison.Ordinal))
                                         {
                                             s_listvariant = s_listvariant + "_IKKE";
                                         }

@@ -550,15 +550,16 @@ namespace QuadaNix
                                 else if (dr_tabpage["felttype"].ToString().ToUpper() == "STDTABPAGE_J")
                                 {
                                     string s_listtype = dr_tabpage["listtype"].ToString();
+                                    if (s_invariant == null)
+                                        s_invariant = "";
                                     if (s_listtype == "UTF" || s_listtype == "PLAN")
                                     {
                                         // The variant text picks a suffix for the list type, e.g.
                                         // variant "xJS" with list type "UTF" gives "UTF_JS". The
                                         // checks run in order, so the first match wins.
-                                        // Substring(0, 1) requires a non-empty variant.
                                         if (s_invariant.IndexOf("JS") > -1)
                                             s_listtype += "_JS";
-                                        else if (s_invariant.Substring(0, 1) == "B")
+                                        else if (s_invariant.StartsWith("B", StringComparison.Ordinal))
                                             s_listtype += "_BESTA";
                                         else if (s_invariant.IndexOf("FJ") > -1)       // Hack - need a better way to handle E-handel variations
                                             s_listtype += "_FJ";
@@ -571,16 +572,15 @@ namespace QuadaNix
                                     {
                                         // The last character of the variant picks the receipt list
                                         // type: "D" gives "_DELV", or "_DFJ" when "FJ" also
-                                        // occurs; "I" gives "_IKKE". A non-empty variant is
-                                        // required here as well.
-                                        if (s_invariant.Substring(s_invariant.Length - 1, 1) == "D")
+                                        // occurs; "I" gives "_IKKE".
+                                        if (s_invariant.EndsWith("D", StringComparison.Ordinal))
                                         {
                                             if (s_invariant.IndexOf("FJ") > -1)
                                                 s_listtype += "_DFJ";
                                             else
                                                 s_listtype += "_DELV";
                                         }
-                                        else if (s_invariant.Substring(s_invariant.Length - 1, 1) == "I")
+                                        else if (s_invariant.EndsWith("I", StringComparison.Ordinal))
                                             s_listtype += "_IKKE";
                                         else if (s_invariant.IndexOf("FJ") > -1)
                                             s_listtype += "_FJ";
