@@ -301,8 +301,12 @@ namespace SeldaNex
 					cDetPanel dpa_tmp=(cDetPanel) cDetPanel.ht_detforms[cDetPanel.al_forms[0]];
 					cDetPanel.ht_detforms.Remove(cDetPanel.al_forms[0]);
 					cDetPanel.al_forms.RemoveAt(0);
-					if (dpa_tmp != null)
+					// A panel still shown on an open window is left to that window.
+					if (dpa_tmp != null && (dpa_tmp.Parent == null || dpa_tmp.Parent.IsDisposed))
+					{
+						dpa_tmp.b_keep=false;
 						dpa_tmp.Dispose();
+					}
 				}
 				cDetPanel.ht_detforms.Add(this.s_pantype,this);
 				// A cached panel is marked to keep, so Dispose does nothing to it while it sits in

@@ -440,8 +440,10 @@ namespace QuadaNix
                     cDetPanel tmpdetpan = (cDetPanel)ht_detforms[al_forms[0]];
                     ht_detforms.Remove(al_forms[0]);
                     al_forms.RemoveAt(0);
-                    if (tmpdetpan != null)
+                    // A panel still shown on an open window is left to that window.
+                    if (tmpdetpan != null && (tmpdetpan.Parent == null || tmpdetpan.Parent.IsDisposed))
                     {
+                        tmpdetpan.b_keep = false;
                         tmpdetpan.Dispose();
                     }
                 }
