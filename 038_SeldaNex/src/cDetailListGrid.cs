@@ -312,11 +312,14 @@ namespace SeldaNex
                 {
                     // The focused grid row maps to a dataset row through FocusedRowDSIndex. The
                     // row is only marked deleted if the job exists and allows deletion.
-                    string s_job_objectid = ds_colvaluesobj.Tables[s_tablename].Rows[det_list.FocusedRowDSIndex]
-                        ["j_objectid"].ToString();
-                    cJob job = new cJob(activeconn, s_job_objectid);
-                    if (job.ObjectFound && job.DeleteAllowed(true))
-                        ds_colvaluesobj.Tables[s_tablename].Rows[det_list.FocusedRowDSIndex].Delete();
+                    if (det_list.FocusedRowDSIndex > -1)
+                    {
+                        string s_job_objectid = ds_colvaluesobj.Tables[s_tablename].Rows[det_list.FocusedRowDSIndex]
+                            ["j_objectid"].ToString();
+                        cJob job = new cJob(activeconn, s_job_objectid);
+                        if (job.ObjectFound && job.DeleteAllowed(true))
+                            ds_colvaluesobj.Tables[s_tablename].Rows[det_list.FocusedRowDSIndex].Delete();
+                    }
                 }
                 else
                 {
