@@ -535,10 +535,10 @@ namespace SeldaNex
 				(s_cat == "RCM" && trenode != null && trenode.NodeType == "UTSTYR"))
 			{
 				// Categories R and K at tree levels 0 to 2 are grouping levels. They get an
-				// equipment form only when creating, and an empty form otherwise. trenode must be
-				// non-null here.
+				// equipment form only when creating, and an empty form otherwise. A missing node
+				// counts as level 0.
 				if ((s_cat == "R" || s_cat == "K") &&
-					trenode.NodeLevel < 3)
+					(trenode == null || trenode.NodeLevel < 3))
 				{
 					if (s_event.Length > 2 && 
 						s_event.Substring(0, 3) == "New")

@@ -606,8 +606,8 @@ namespace QuadaNix
 				  if (s_cat == "R" || s_cat == "K")
 				  {
 				    // Warrant and contract nodes above level 3 are folders. Only a "New" event
-				    // opens an editor there. This assumes trenode is not null.
-				    if (trenode.NodeLevel < 3)
+				    // opens an editor there. A missing node counts as level 0.
+				    if (trenode == null || trenode.NodeLevel < 3)
 				    {
 				      if (s_event.Length > 2 && s_event.Substring(0, 3) == "New")
 				      {
