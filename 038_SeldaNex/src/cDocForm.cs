@@ -267,11 +267,11 @@ namespace SeldaNex {
                                 // against the doc_variant rows of matching metatype.
                                 if (oc.Controls[0].Controls[i_k].DataBindings.Count == 0) {
                                     if (oc.Controls[0].Controls[i_k].Tag != null) {
-                                        ar_rows.Clear();
                                         // A control with the same metatype as the one before skips
-                                        // the scan, and because ar_rows was just cleared it is
-                                        // then not synced.
+                                        // the scan and reuses the rows found for that metatype.
                                         if (s_metadatavar != ((cControl)oc.Controls[0].Controls[i_k].Tag).DetValue.ToString()) {
+                                            ar_rows.Clear();
+                                            s_metadatavar = ((cControl)oc.Controls[0].Controls[i_k].Tag).DetValue.ToString();
                                             int i_index = 0;
                                             foreach (System.Data.DataRow dr in FormDataSet.Tables["doc_variant"].Rows) {
                                                 if (dr["metatype"].ToString() == ((cControl)oc.Controls[0].Controls[i_k].Tag).DetValue.ToString()) {
@@ -357,7 +357,7 @@ namespace SeldaNex {
                 // For a document made from a template, the first save is followed by checkout of
                 // the template content. s_docevent is set to "Finished" first because
                 // CheckOutDocument calls Save again, and this branch must not run a second time.
-                if (s_docevent == "New_DocFromTemplate" && s_fromtempobj.Length > 0) {
+                if (b_result && s_docevent == "New_DocFromTemplate" && s_fromtempobj.Length > 0) {
                     System.Data.DataRow dr_current = null;
                     if (dbval_object.DSObject.Tables["t110dok_dokument"].Rows.Count > 0) {
                         dr_current = dbval_object.DSObject.Tables["t110dok_dokument"].Rows[0];
@@ -780,7 +780,7 @@ namespace SeldaNex {
             // deleted rows are skipped in the add pass below, so a person chosen again gets a
             // fresh row.
             if (dtc.Rows.Count > 0) {
-                foreach (object o in dtc.Rows) {
+                foreach (object o in dtc.Select()) {
                     DataRow dr = (DataRow)o;
                     b_find = false;
                     if (dr.RowState != DataRowState.Deleted) {
@@ -893,8 +893,8 @@ namespace SeldaNex {
 
         private void comboboxStatus_EditValueChanged(object sender, EventArgs e) {
             LookUpEdit comboBoxEdit = (LookUpEdit)sender;
-            string currValue = comboBoxEdit.EditValue.ToString();
-            string oldValue = comboBoxEdit.OldEditValue.ToString();
+            string currValue = Convert.ToString(comboBoxEdit.EditValue);
+            string oldValue = Convert.ToString(comboBoxEdit.OldEditValue);
             if (currValue != oldValue) {
                 b_revisionHasChanged = true;
             }
@@ -1166,7 +1166,7 @@ namespace SeldaNex {
             // Same two-pass sync as SaveCopyTo: links missing from the selection are deleted, new
             // ones are added, and the field shows codes joined with ";".
             if (dtlink.Rows.Count > 0) {
-                foreach (object o in dtlink.Rows) {
+                foreach (object o in dtlink.Select()) {
                     DataRow dr = (DataRow)o;
                     b_find = false;
                     if (dr.RowState != DataRowState.Deleted) {
@@ -1379,6 +1379,7 @@ namespace SeldaNex {
         private void AddNewVariant() {
             bool b_result = false;
             string s_result = "OK";
+            bool b_intrans = false;
             try {
                 //sjekk om det har vært lagret en endring på formen. Hvis ikke vis melding og be bruker lagre i headerformen
                 if (!b_newobjectNotSaved) {
@@ -1390,6 +1391,7 @@ namespace SeldaNex {
                         cJTInputBox inpforvar = new cJTInputBox(cJTApplicationText.GetUserMessage("LabelNewImageVariant"));
                         if (inpforvar.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
                             formactiveconn.BeginTransaction();
+                            b_intrans = true;
                             //lagre til image-katalog
                             int i_docid = 0;
                             // Image storage and variant link share one transaction, and a zero
@@ -1410,6 +1412,7 @@ namespace SeldaNex {
                             } else {
                                 formactiveconn.Rollback();
                             }
+                            b_intrans = false;
                         }
                         inpforvar.Dispose();
                         inpforvar = null;
@@ -1423,6 +1426,9 @@ namespace SeldaNex {
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("SAVEIMGVAR"));
                 }
             } catch (Exception errexp) {
+                if (b_intrans) {
+                    formactiveconn.Rollback();
+                }
                 cUserMessage.ExceptionHandling(errexp);
             }
         }
