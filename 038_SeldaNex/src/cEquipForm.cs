@@ -206,7 +206,7 @@ namespace SeldaNex
 						{
 							formactiveconn.Commit();
 						}
-						b_ownerchanged = false;
+						b_statuschanged = false;
 					}
 					else
 					{
@@ -229,6 +229,7 @@ namespace SeldaNex
 							{
 								formactiveconn.Commit();
 							}
+							b_statuschanged = false;
 						}
 
 					}
@@ -246,7 +247,7 @@ namespace SeldaNex
 						{
 							formactiveconn.Commit();
 						}
-						b_ownerchanged = false;
+						b_approvedchanged = false;
 					}
 				}
 				return b_save;
@@ -521,7 +522,7 @@ namespace SeldaNex
 					{
 						FormDataSet.Tables[FormObjectTableName].Rows[0]["fysiskutstyr"] = "J";
 					}
-					else if (s_objevent.Length > 9 && s_objevent.Substring(0, 9) == "New_Equip")
+					else if (s_objevent.Length > 9 && s_objevent.Substring(0, 9) == "New_Equip" && s_objevent != "New_EquipArea")
 					{
 						FormDataSet.Tables[FormObjectTableName].Rows[0]["utstyr_k"] = FormObjectVariant;
 						((cEquipment)dbval_object).NewProperties(FormObjectVariant);						
@@ -641,12 +642,12 @@ namespace SeldaNex
 								}
 								txb_equipcode.DataBindings.Clear();
 								txb_equipcode.DataBindings.Add("EditValue", dbval_object.DSObject, "utstyr." + s_colcode);
-								s_labeltext = lab_equipcode.Text;
+								s_labeltext = (lab_equipcode != null) ? lab_equipcode.Text : String.Empty;
 								if (lab_equipcode != null)
 								{
 									lab_equipcode.PromptText = cCommonSQL.EquipLevelPrompt(formactiveconn, s_category, i_level.ToString());
 								}
-								if (s_category == "DP")
+								if (s_category == "DP" && lab_equipcode != null)
 								{
 									lab_equipcode.Text = s_labeltext;
 								}
@@ -1292,6 +1293,7 @@ namespace SeldaNex
 						}
 						else
 						{
+							d_totBud = 0;
 							txb_totBudget.Text = "";
 						}
 					}
