@@ -1340,6 +1340,7 @@ namespace SeldaNex
 								pic_txt.Image = cLanviZo.GetJTImage(cDocument.GetFileIcon(s_rtfformat));
 								s_params = new string[] {s_txt, s_rtfformat};
 								pic_txt.Tag = s_params;
+								pic_txt.MouseDoubleClick += new MouseEventHandler(pic_txt_MouseDoubleClick);
 								rtf_text.Parent.Controls.Add(pic_txt);
 							}
 						}
@@ -1462,7 +1463,7 @@ namespace SeldaNex
 
 		/// <summary>
 		/// Wraps raw text bytes in a minimal RTF document set in 10 pt Courier New (\fs20 is
-		/// half-points). The header and trailer are encoded as UTF-16, so they join to the raw
+		/// half-points). The header and trailer are encoded as ASCII, so they join to the raw
 		/// bytes unchanged. The returned stream is rewound to position 0.
 		/// </summary>
 		public static MemoryStream CleanMemoryStream(MemoryStream rtf_stream)
@@ -1471,10 +1472,10 @@ namespace SeldaNex
 			string s_leader = @"{\rtf1\deff0{\fonttbl{\f0 Courier New;}}{\pard{\f0\fs20 ";
 			string s_trailer = @"}\par}}";
 
-			var params_header = System.Text.Encoding.Unicode.GetBytes(s_leader);
+			var params_header = System.Text.Encoding.ASCII.GetBytes(s_leader);
 			byte[] rtfData = new byte[rtf_stream.Length];
 			rtfData = rtf_stream.ToArray();
-			var params_trailer = System.Text.Encoding.Unicode.GetBytes(s_trailer);
+			var params_trailer = System.Text.Encoding.ASCII.GetBytes(s_trailer);
 			MemoryStream new_rtf_stream = new MemoryStream(params_header.Length + rtfData.Length + params_trailer.Length);
 			new_rtf_stream.Write(params_header, 0, params_header.Length);
 			new_rtf_stream.Write(rtfData, 0, rtfData.Length);
@@ -2677,13 +2678,16 @@ namespace SeldaNex
 		}
 
 		/// <summary>
-		/// With caching on, the panel goes into the cache still subscribed to this form's handlers.
+		/// With caching on, the handlers are removed and the panel goes into the cache.
 		/// Without caching the handlers are removed and the panel is disposed.
 		/// </summary>
 		public void SaveToCache()
 		{
 			if (cStartData.UseCache)
 			{
+				pan_detpanel.jtpanelfocuseddetailchanged -= new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
+				pan_detpanel.jtrtfeditorchanged -= new EventHandler(pan_detpanel_jtrtfeditorchanged);
+				pan_detpanel.jtrtfeditadded -= new EventHandler(pan_detpanel_jtrtfeditadded);
 				pan_detpanel.AddDetPanelToCache();
 				pan_detpanel = null;
 			}

@@ -2159,6 +2159,7 @@ namespace QuadaNix
                                 pic_txt.Image = WelriLix.cFDVImageRes.GetJTImage(cDocument.GetFileIcon(s_format));
                                 string[] s_fileinfo = new string[] { s_textobjid, s_format };
                                 pic_txt.Tag = s_fileinfo;
+                                pic_txt.MouseDoubleClick += new MouseEventHandler(pic_txt_MouseDoubleClick);
                                 rtf_text.Parent.Controls.Add(pic_txt);
                             }
                         }
@@ -2177,18 +2178,18 @@ namespace QuadaNix
 
         /// <summary>
         /// Wraps plain stored text in a minimal RTF document with a Courier New 10 point paragraph.
-        /// The prefix and suffix are UTF-16 bytes from Encoding.Unicode, and the content bytes are
-        /// copied unchanged. The returned stream is positioned at 0.
+        /// The prefix and suffix are ASCII bytes, and the content bytes are copied unchanged. The
+        /// returned stream is positioned at 0.
         /// </summary>
         public static MemoryStream CleanMemoryStream(MemoryStream rtf_stream)
         {
             string rtf_prefix = "{\\rtf1\\deff0{\\fonttbl{\\f0 Courier New;}}{\\pard{\\f0\\fs20 ";
             string rtf_postfix = "}\\par}}";
 
-            byte[] mBuffer_prefix = System.Text.Encoding.Unicode.GetBytes(rtf_prefix);
+            byte[] mBuffer_prefix = System.Text.Encoding.ASCII.GetBytes(rtf_prefix);
             byte[] mBuffer_content = new byte[rtf_stream.Length];
             mBuffer_content = rtf_stream.ToArray();
-            byte[] mBuffer_postfix = System.Text.Encoding.Unicode.GetBytes(rtf_postfix);
+            byte[] mBuffer_postfix = System.Text.Encoding.ASCII.GetBytes(rtf_postfix);
             MemoryStream rtf_stream_new = new MemoryStream(mBuffer_prefix.Length + mBuffer_content.Length + mBuffer_postfix.Length);
 
             rtf_stream_new.Write(mBuffer_prefix, 0, mBuffer_prefix.Length);
@@ -3321,14 +3322,17 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// With caching on, the panel is handed to the cache and the reference is dropped, so this
-        /// form's Dispose does not destroy a panel another form may reuse. Without caching, the
-        /// handlers are detached and the panel is disposed.
+        /// The handlers are detached. With caching on, the panel is handed to the cache and the
+        /// reference is dropped, so this form's Dispose does not destroy a panel another form may
+        /// reuse. Without caching, the panel is disposed.
         /// </summary>
         public void SaveToCache()
         {
             if (cStartData.UseCache)
             {
+                this.pan_detpanel.jtpanelfocuseddetailchanged -=new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
+                this.pan_detpanel.jtrtfeditorchanged -=new EventHandler(pan_detpanel_jtrtfeditorchanged);
+                this.pan_detpanel.jtrtfeditadded -=new EventHandler(pan_detpanel_jtrtfeditadded);
                 this.pan_detpanel.AddDetPanelToCache();
                 this.pan_detpanel = null;
             }
