@@ -102,7 +102,7 @@ namespace SeldaNex
                         dtJob.Rows[0]["utfor_id"] = chkcombo_utfort.EditValue;
                     }
             }
-            else if (oldPage == this.pageAddDesc)
+            else if (oldPage == this.pageAddDesc && e.NewIndex > e.OldIndex)
             {
                 // Whitespace-only text is not stored.
                 if (tb_kvittertTekst.Text.Trim().Length > 0)

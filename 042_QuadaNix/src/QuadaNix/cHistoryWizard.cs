@@ -84,7 +84,7 @@ namespace QuadaNix
                 this.dtJob.Rows[0]["utfor_id"] = this.chkcombo_utfort.EditValue;
                 return;
             };
-            if (currentPage == pageAddDesc)
+            if (currentPage == pageAddDesc && e.NewIndex > e.OldIndex)
             {
                 // A description that is blank or only whitespace leaves the column unset rather
                 // than storing empty text.
