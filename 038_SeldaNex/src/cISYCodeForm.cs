@@ -22,6 +22,7 @@
           private cJTGroupControl grp;
           private Hashtable ht_insertedtypes;
           private bool b_gridviewisdirty = false;
+          private bool b_taskgenerated = false;
 
           public cISYCodeForm(cDBConn conn, cNodeType jtnode, string s_category_in, string s_jobevent)
               : base(conn, jtnode, s_category_in, s_jobevent)
@@ -159,8 +160,8 @@
                   {
                       // The deletes below and the generated inserts run in one transaction on
                       // formactiveconn. Exceptions raised here roll it back in the catch blocks.
-                      // GenerateTaskFromStandard catches its own errors, though, so a failure
-                      // inside it still reaches the Commit.
+                      // GenerateTaskFromStandard catches its own errors, so the Commit only runs
+                      // when it reports a finished import; otherwise the deletes are rolled back.
                       formactiveconn.BeginTransaction();
                       // remove current STD_TASKPROC and STD_TAKSTYPE
                       foreach (System.Data.DataTable dt in dbval_object.DSObject.Tables)
@@ -192,7 +193,14 @@
                       s_ret = formactiveconn.ExecuteNonQuerySQL(ref i_ret);
                       if (s_ret != "OK") { throw new cDBException(s_ret); }
                       GenerateTaskFromStandard();
-                      formactiveconn.Commit();
+                      if (b_taskgenerated)
+                      {
+                          formactiveconn.Commit();
+                      }
+                      else
+                      {
+                          formactiveconn.Rollback();
+                      }
                   }
                   else if (jte.EventType.IndexOf("GenObjectGroupsFromStd") > -1)
                   {
@@ -652,6 +660,7 @@
           private void GenerateTaskFromStandard()
           {
               string s_ret = "";
+              b_taskgenerated = false;
               try
               {                  
                   OpenFileDialog ofd = new OpenFileDialog();
@@ -838,7 +847,12 @@
                                               dr_new["value_code"] = s_matv.i_row.ToString();
                                               dr_new["value_text"] = s_matv.s_value;
                                               dr_new["fieldtype"] = "TEKST";
-                                              if (s_matv.s_text.ToUpper().StartsWith("KVALITETSKLASSE"))
+                                              if (s_matv.s_text == null)
+                                              {
+                                                  dr_new["description_no"] = "";
+                                                  dr_new["description_en"] = "en:";
+                                              }
+                                              else if (s_matv.s_text.ToUpper().StartsWith("KVALITETSKLASSE"))
                                               {
                                                   // Substring(1, 16) needs at least 17 characters in
                                                   // the text; a shorter text starting with
@@ -990,6 +1004,7 @@
                           dt = ds.Tables["std_taskproc_det_values"];
                           s_ret = formactiveconn.InsertIntoTable(ref dt);
                           if (s_ret != "OK") { throw new cDBException(s_ret); }
+                          b_taskgenerated = true;
 
                           newconn.CloseDB();
                       }

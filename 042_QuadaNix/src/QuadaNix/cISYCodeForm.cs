@@ -27,6 +27,7 @@ namespace QuadaNix
     private DataSet ds_object;
     private ArrayList a_detgrids;
     private bool b_gridviewisdirty;
+    private bool b_taskgenerated;
     private string s_codetype;
     private string s_category;
     private cJTDetailGridControl gridC_master;
@@ -381,8 +382,12 @@ namespace QuadaNix
               GenerateTaskFromStandard();
 
               // The commit comes before the restore updates, so those updates run outside this
-              // transaction and a failure there does not undo the import.
-              formactiveconn.Commit();
+              // transaction and a failure there does not undo the import. An import that did not
+              // finish rolls the deletes back.
+              if (b_taskgenerated)
+                formactiveconn.Commit();
+              else
+                formactiveconn.Rollback();
 
               // oppdater beskrivelser og lovsql og lignende som er endret
               HelpClasses.RunUpdateCommand("update std_taskproc_det s set def_value = (select def_value from std_taskproc_det_temp t where t.taskproc_code = s.taskproc_code and t.isyindex = s.isyindex)");
@@ -1428,6 +1433,7 @@ namespace QuadaNix
         private void GenerateTaskFromStandard()
         {
             string s_return = "OK";
+            b_taskgenerated = false;
             try
             {
                 OpenFileDialog odlg = new OpenFileDialog();
@@ -1616,7 +1622,12 @@ namespace QuadaNix
                                             // least 17 characters and throws on shorter text. The
                                             // result is "K" plus characters 2 to 17, lowercased,
                                             // and the full text is kept in std_text.
-                                            if (s_cur.s_text.ToUpper().StartsWith("KVALITETSKLASSE"))
+                                            if (s_cur.s_text == null)
+                                            {
+                                                drval["description_no"] = "";
+                                                drval["description_en"] = "en:";
+                                            }
+                                            else if (s_cur.s_text.ToUpper().StartsWith("KVALITETSKLASSE"))
                                             {
                                                 drval["description_no"] = "K" + s_cur.s_text.Substring(1, 16).ToLower();
                                                 drval["description_en"] = "en:" + "K" + s_cur.s_text.Substring(1, 16).ToLower();
@@ -1624,9 +1635,7 @@ namespace QuadaNix
                                             }
                                             else
                                             {
-                                                // A matrix row with no column-2 cell leaves s_text
-                                                // null, and this line would then throw. An empty
-                                                // text throws on Substring(1).
+                                                // An empty text throws on Substring(1).
                                                 drval["description_no"] = s_cur.s_text.Substring(0, 1).ToUpper() + s_cur.s_text.Substring(1).ToLower();
                                                 drval["description_en"] = "en:" + drval["description_no"].ToString();
                                             }
@@ -1746,6 +1755,7 @@ namespace QuadaNix
                         s_return = this.formactiveconn.InsertIntoTable(dt);
                         if (s_return != "OK")
                             throw new DatabaseException(s_return);
+                        b_taskgenerated = true;
                         // On a successful import the source is closed before being disposed. If
                         // the file could not be opened, only Dispose runs.
                         dh_ns3420.CloseDatabaseConnection();
