@@ -735,7 +735,7 @@ namespace WELDEBEX
 						    s_sql = 
 							    "select nvl(max(to_number(substr(" + s_fieldname + ", 1, " + i_siffer + "))), 0)+ 1 from " +
 							    s_tablename + " where ((substr(" + s_fieldname + ", " + 
-							    subst_suffix.ToString() +") = '" + s_suffix + "') or (length(" + s_fieldname + ",1) = " + i_siffer.ToString() + ")) and jobt_dbpk.is_number(substr(" + s_fieldname + ", " + 
+							    subst_suffix.ToString() +") = '" + s_suffix + "') or (length(" + s_fieldname + ") = " + i_siffer.ToString() + ")) and jobt_dbpk.is_number(substr(" + s_fieldname + ", " + 
 							    "1, " + i_siffer.ToString() + ")) = 1";
 					}
 					//Kun numerisk sekvens
