@@ -403,5 +403,46 @@ namespace TordaBex.Tests
             Assert.Equal("OK", handler.GetInteger("select count(*) from utstyr where objid = " + equipment, ref count));
             Assert.Equal(0, count);
         }
+
+        [Fact]
+        public void FieldReplacedInAUserQueryIsTheOnlyOneLeftInItsText()
+        {
+            DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+            DataTable user = ((DataSet)StartData.GetValue(null)).Tables.Add("t11bruker");
+            user.Columns.Add("brukerrolle");
+            user.Rows.Add("");
+            string olduser = cStartData.JTUser;
+            cStartData.JTUser = "HJT";
+            try
+            {
+                // The code form of the user queries: query 900's one field, replaced by another.
+                var ds = new DataSet();
+                Assert.Equal("OK", handler.GetDataSet(ds, "brukersporringer", "select brukerid, indeks, kategori, sql_tekst from brukersporringer where brukerid = '%' and indeks = 900"));
+                cUserQuery.MakeDetailTableForSQLField(handler, ref ds);
+                DataTable fields = ds.Tables["fields"];
+                Assert.Equal(1, fields.Rows.Count);
+                DataRow field = fields.Rows[0];
+                fields.Rows.Add(field["indeks"], field["brukerid"], field["kategori"], "utstyr", "k1", "VARCHAR2", "P_SEARCHPARAM_P");
+                field.Delete();
+
+                cUserQuery.UpdateSQLFieldFromDetailTable(handler, ref ds);
+                Assert.Equal("[utstyr;k1;VARCHAR2;P_SEARCHPARAM_P]", ds.Tables["brukersporringer"].Rows[0]["sql_tekst"].ToString());
+            }
+            finally
+            {
+                cStartData.JTUser = olduser;
+            }
+        }
+
+        [Fact]
+        public void WorkOrderLayoutOfAStatusWithoutOneEndsEmpty()
+        {
+            var ds = new DataSet();
+            string resolution = "DEFAULT";
+            string variant;
+            // The setup has no J layout STDP or STDU; the owner's fallback ends there.
+            Assert.Equal("OK", cCommonSQL.GetMainSetup(ActiveDatabase.DatabaseHandler, false, ref ds, cStartData.DBOwner, ref resolution, "J", "STDP", out variant));
+            Assert.Equal(0, ds.Tables["objektledetekster"].Rows.Count);
+        }
     }
 }

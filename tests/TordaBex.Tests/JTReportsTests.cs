@@ -67,6 +67,29 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void WeekRangeOfAYearBeginningOnASundayRunsFromMondayToSunday()
+        {
+            // 1 January 2023 is a Sunday; week 10 of 2023 runs from Monday 6 to Sunday 12 March.
+            var where = new ArrayList { Pan("aar_fra", "TEXT", "TEXT", "2023"), Pan("uke_fra", "TEXT", "TEXT", "10"),
+                Pan("aar_til", "TEXT", "TEXT", "2023"), Pan("uke_til", "TEXT", "TEXT", "10") };
+            var report = new cReportParams(where, new ArrayList());
+            Assert.Equal(new System.DateTime(2023, 3, 6), report.FraDato.Date);
+            Assert.Equal(new System.DateTime(2023, 3, 12), report.TilDato.Date);
+
+            var newer = new FDVSQL.cReportParams(new ArrayList { NewPan("aar_fra", "TEXT", "TEXT", "2023"), NewPan("uke_fra", "TEXT", "TEXT", "10"),
+                NewPan("aar_til", "TEXT", "TEXT", "2023"), NewPan("uke_til", "TEXT", "TEXT", "10") }, new ArrayList());
+            Assert.Equal(new System.DateTime(2023, 3, 6), newer.FraDato.Date);
+            Assert.Equal(new System.DateTime(2023, 3, 12), newer.TilDato.Date);
+        }
+
+        [Fact]
+        public void TenthLevelFiltersTheEquipment()
+        {
+            Assert.Contains(" and u.k10 like 'B1'", new cReportParams(new ArrayList { Pan("k10", "TEXT", "TEXT", "B1") }, new ArrayList()).UstyrsWhere);
+            Assert.Contains(" and u.k10 like 'B1'", new FDVSQL.cReportParams(new ArrayList { NewPan("k10", "TEXT", "TEXT", "B1") }, new ArrayList()).UstyrsWhere);
+        }
+
+        [Fact]
         public void QRCodeReportPrintsTheObjectsCodeUnderItsName()
         {
             JTUserMessage.cUserMessage.SuppressMessages = true;

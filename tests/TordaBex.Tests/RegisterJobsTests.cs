@@ -542,6 +542,37 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// LagerTelling: a count whose save the store refuses (10 in stock, 5 of them reserved,
+        /// counted 4) tells the user why, and the counted quantity stays in the list.
+        /// </summary>
+        [Fact]
+        public void StoreCountThatCannotBeSavedIsToldAndKept()
+        {
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
+            string article = DatabaseStandIn.NewKey("A");
+            Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
+            Insert("t45reserve_del", "resdel_k", "varchar2", article, "navn", "varchar2", "Rem " + article, "enhet", "varchar2", "STK", "timestamp", "int", 1);
+            Insert("t45reserve_del_pa_lager", "resdel_k", "varchar2", article, "reslager_k", "varchar2", store, "nuant", "double", 10.0);
+            Insert("t135ressurser", "objectid", "int", DatabaseStandIn.NewNumber(), "ressnr", "int", 1, "restype", "varchar2", "R", "kode", "varchar2", article,
+                "lager", "varchar2", store, "antall", "double", 5.0, "reservert", "varchar2", "J", "status", "varchar2", "A");
+            object kept = null;
+            bool answered = false;
+            Answer<SeldaNex.Dialogbilder.LagerTelling, string>(d => !answered, d =>
+            {
+                answered = true;
+                var grid = Field<QuadaNix.cJTDetailGridControl>(d, "gridtelling");
+                ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).SetRowCellValue(0, "nyttantall", 4.0);
+                User.Tool(grid, "Save");
+                kept = Field<DataTable>(d, "dttelling").Rows[0]["nyttantall"];
+                d.Close();
+            }, () => Event("LagerTelling", OldNode("LAGER", store)));
+            Assert.True(answered, "LagerTelling not opened; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.Equal(4.0, kept);
+            Assert.Contains(JTLib.cJTApplicationText.GetUserMessage("NOTARTONSTORE"), string.Join(" | ", start.Prompts));
+            Assert.Equal(10m, Number("select nuant from t45reserve_del_pa_lager where resdel_k = '" + article + "' and reslager_k = '" + store + "'"));
+        }
+
+        /// <summary>
         /// SetReceivedStatus_Received on an approved order that is ordered (status B) marks the
         /// order and its open lines received into the store (M), each line delivered in full at
         /// its estimated price (cOrder.SetReceivedStatus).

@@ -132,6 +132,46 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// The update window of a database without its customer, connected, and its create button
+        /// with the new customer left empty: the window says that data is missing and stays open; it does
+        /// not say that the database is updated.
+        /// </summary>
+        [Fact]
+        public void UpdateWithoutTheNewCustomerSaysDataIsMissing()
+        {
+            string prompted;
+            var shown = new System.Collections.Generic.List<string>();
+            var closer = new System.Windows.Forms.Timer { Interval = 300 };
+            closer.Tick += (o, e) =>
+            {
+                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    shown.Add(Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box)));
+                    box.Close();
+                }
+            };
+            using (Form frm = Start(Args, out prompted))
+            {
+                frm.Show();
+                WindowParts.Field<DevExpress.XtraEditors.TextEdit>(frm, "dbpass").EditValue = DatabaseStandIn.Password;
+                WindowParts.Field<DevExpress.XtraEditors.TextEdit>(frm, "db").EditValue = DatabaseStandIn.Database;
+                JTUserMessage.cUserMessage.SuppressMessages = false;
+                closer.Start();
+                try
+                {
+                    WindowParts.Field<DevExpress.XtraEditors.SimpleButton>(frm, "btnconnect").PerformClick();
+                    WindowParts.All<DevExpress.XtraEditors.SimpleButton>(frm).Single(b => b.Text == JTLib.cJTApplicationText.GetJTText("BtnCreateDB")).PerformClick();
+                }
+                finally
+                {
+                    closer.Stop();
+                }
+                Assert.False(frm.IsDisposed);
+                Assert.Equal(new[] { JTLib.cJTApplicationText.GetJTText("MISSINGDATA") }, shown);
+            }
+        }
+
         static System.Collections.Generic.List<DevExpress.XtraEditors.TextEdit> Edits(Control parent)
         {
             var list = new System.Collections.Generic.List<DevExpress.XtraEditors.TextEdit>();

@@ -253,6 +253,127 @@ namespace TordaBex.Tests
             Assert.Equal(1, Count(conn, "select count(*) from t124arsak where arsak_k = '" + code + "' and beskrivelse_no = 'Slitasje'"));
         }
 
+        private static void Insert(cDBConn conn, string sql, params object[] values)
+        {
+            int rows = 0;
+            conn.NewInsertCommand(sql);
+            for (int i = 0; i < values.Length; i++)
+                conn.NewParameterValue("Insert", "p" + i, values[i] is int ? "int" : values[i] is double ? "double" : "varchar2", 255, values[i]);
+            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
+        }
+
+        [Fact]
+        public void MovedFolderKeepsItsNames()
+        {
+            cDBConn conn = Logon();
+            JTLib.cStartData.UserLanguage = "Norsk";
+            int folder = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into objekter (objectid, parent_objectid, kategori, navn, navn_no, navn_en, kode, timestamp) values (?, ?, ?, ?, ?, ?, ?, ?)",
+                folder, 1, "M", "Mappe", "Mappe", "Folder", "F" + folder, "1");
+
+            Assert.Equal("OK", new cObject(conn).UpdateParent(folder.ToString(), "0"));
+            Assert.Equal(1, Count(conn, "select count(*) from objekter where objectid = " + folder + " and parent_objectid = 0 and navn = 'Mappe' and navn_en = 'Folder'"));
+        }
+
+        [Fact]
+        public void SetupRowWithALongCategoryIsUpdated()
+        {
+            cDBConn conn = Logon();
+            string category = "KATEGORI" + DatabaseStandIn.NewNumber() % 100000000;
+            Insert(conn, "insert into objektkonfig (kategori, nivaa, type, navn) values (?, ?, ?, ?)", category, 1, "U", "Klasse");
+            try
+            {
+                var ds = new DataSet();
+                Assert.Equal("OK", conn.GetDataSet(ref ds, "objektkonfig", "select * from objektkonfig where kategori = '" + category + "'"));
+                ds.Tables["objektkonfig"].Rows[0]["navn"] = "Endret";
+                DataTable status = null, errors = null;
+
+                Assert.Equal("OK", new cObjectConfig().SaveSetupData(conn, ref ds, ref status, ref errors));
+                Assert.Equal(1, Count(conn, "select count(*) from objektkonfig where kategori = '" + category + "' and navn = 'Endret'"));
+            }
+            finally
+            {
+                int rows = 0;
+                conn.NewNonQueryCommand("delete from objektkonfig where kategori = '" + category + "'");
+                conn.ExecuteNonQuerySQL(ref rows);
+            }
+        }
+
+        [Fact]
+        public void OrderWithADeletedLineIsRequested()
+        {
+            cDBConn conn = Logon();
+            string order = "B" + DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into t09bestilling (bestref_k, status, bestilling_godkjent, timestamp) values (?, ?, ?, ?)", order, "O", "J", 1);
+            Insert(conn, "insert into t10bestillings_linje (bestref_k, indeks, antall, status) values (?, ?, ?, ?)", order, 1, 2.0, "O");
+            Insert(conn, "insert into t10bestillings_linje (bestref_k, indeks, antall, status) values (?, ?, ?, ?)", order, 2, 5.0, "O");
+            var read = new cOrder(conn, order);
+            DataTable lines = read.DSObject.Tables["t10bestillings_linje"];
+            Assert.Equal(2, lines.Rows.Count);
+            lines.Select("indeks = 2")[0].Delete();
+
+            read.SetReceivedStatus("Requested");
+            Assert.Equal("F", read.DSObject.Tables["t09bestilling"].Rows[0]["status"]);
+            Assert.Equal("F", lines.Select("indeks = 1")[0]["status"]);
+        }
+
+        [Fact]
+        public void CourseTextStillBeingTypedIsSaved()
+        {
+            cDBConn conn = Logon();
+            string course = "K" + DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into t226kurs (kurs_k, kategori, beskrivelse_no) values (?, ?, ?)", course, "KURS", "Førstehjelp");
+            var courses = new cQualification(conn);
+            courses.GetData("");
+            DataRow row = courses.DSObject.Tables["t226kurs"].Select("kurs_k = '" + course + "'")[0];
+            row.BeginEdit();
+            row["beskrivelse_no"] = "Hjertestarter";
+
+            Assert.Equal("OK", courses.Save());
+            Assert.Equal(1, Count(conn, "select count(*) from t226kurs where kurs_k = '" + course + "' and beskrivelse_no = 'Hjertestarter'"));
+        }
+
+        [Fact]
+        public void WorkOrderLayoutOfAStatusWithoutOneEndsEmpty()
+        {
+            cDBConn conn = Logon();
+            var ds = new DataSet();
+            string resolution = "DEFAULT";
+            string variant;
+            // The setup has no J layout STDP or STDU; the owner's fallback ends there.
+            Assert.Equal("OK", cCommonSQL.GetMainSetup(conn, false, ref ds, JTLib.cStartData.DBOwner, ref resolution, "J", "STDP", out variant));
+            Assert.Equal(0, ds.Tables["objektledetekster"].Rows.Count);
+        }
+
+        [Fact]
+        public void TwoDatabaseJobsAddedTogetherGetTheirOwnIds()
+        {
+            cDBConn conn = Logon();
+            string name = DatabaseStandIn.NewKey("J");
+            var jobs = new cDBJobs(conn);
+            jobs.GetData("");
+            DataTable table = jobs.DSObject.Tables["t184db_jobber"];
+            foreach (string suffix in new[] { "1", "2" })
+            {
+                DataRow row = table.NewRow();
+                row["navn"] = name + suffix;
+                row["intervall"] = "sysdate+1";
+                row["status"] = "Stoppet";
+                table.Rows.Add(row);
+            }
+            try
+            {
+                Assert.Equal("OK", jobs.Save());
+                Assert.Equal(2, Count(conn, "select count(distinct jobbid) from t184db_jobber where navn like '" + name + "_'"));
+            }
+            finally
+            {
+                int rows = 0;
+                conn.NewNonQueryCommand("delete from t184db_jobber where navn like '" + name + "_'");
+                conn.ExecuteNonQuerySQL(ref rows);
+            }
+        }
+
         [Theory]
         [InlineData("P", 2, "T", 2)]
         [InlineData("P", 2, "D", 15)]

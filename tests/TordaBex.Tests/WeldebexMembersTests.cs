@@ -328,6 +328,138 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void DeletedDefectSetsItsCaseBackToReceived()
+        {
+            cDBConn conn = Logon();
+            int defect = DatabaseStandIn.NewNumber(), message = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into t119feil (objectid, type, status, navn) values (?, ?, ?, ?)", defect, "F", "A", "Lekkasje");
+            Insert(conn, "insert into t142mottak (melding_id, status, feil_objectid) values (?, ?, ?)", message, "F", defect);
+
+            Assert.Equal("OK", cDefect.DeleteDefect(conn, new cNodeType(conn) { NodeCode = defect.ToString() }));
+            int n = -1;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from t142mottak where melding_id = " + message + " and status = 'R' and feil_objectid is null", ref n));
+            Assert.Equal(1, n);
+        }
+
+        [Fact]
+        public void DeletedImageTakesItsVariantOfAHighImageNumberWithIt()
+        {
+            cDBConn conn = Logon();
+            int image = DatabaseStandIn.NewNumber(), variant = 40000 + DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into t110dok_dokument (objectid, dok_ref, rev, reg_som, image_id) values (?, ?, ?, ?, ?)", image, "IMG_" + image, "0", "BILDE", image);
+            Insert(conn, "insert into doc_variant (objectid, image_id, versjon) values (?, ?, ?)", image, variant, "1");
+            Insert(conn, "insert into image_org (image) values (?)", variant);
+
+            Assert.Equal("OK", cDocument.DeleteDocument(conn, image.ToString(), "No", "No"));
+            int n = -1;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from doc_variant where objectid = " + image, ref n));
+            Assert.Equal(0, n);
+            Assert.Equal("OK", conn.GetInteger("select count(*) from image_org where image = " + variant, ref n));
+            Assert.Equal(0, n);
+        }
+
+        /// <summary>A list of ten equipment levels, run as the database owner: the tenth code of an item.</summary>
+        private static void AssertTenthCodeListed(Func<cDBConn, DataTable> list)
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            string k1 = "T" + equipment % 100000;
+            Insert(conn, "insert into utstyr (objid, kategori, nivaa, k1, k2, k3, k4, k5, k6, k7, k8, k9, k10, navn) values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+                equipment, "U", 10, k1, "2", "3", "4", "5", "6", "7", "8", "9", "10", "Pumpe");
+            Insert(conn, "insert into t243individ (objectid, funksjon_objectid) values (?, ?)", DatabaseStandIn.NewNumber(), equipment);
+            FieldInfo levels = typeof(JTLib.cStartData).GetField("i_noofequiplevels", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo owner = typeof(JTLib.cStartData).GetField("jtdbowner", BindingFlags.NonPublic | BindingFlags.Static);
+            object oldlevels = levels.GetValue(null), oldowner = owner.GetValue(null);
+            levels.SetValue(null, 10);
+            owner.SetValue(null, JTLib.cStartData.JTUser);
+            try
+            {
+                DataTable table = list(conn);
+                Assert.NotNull(table);
+                Assert.Equal("10", table.Select("k1 = '" + k1 + "'")[0]["k10"]);
+            }
+            finally
+            {
+                levels.SetValue(null, oldlevels);
+                owner.SetValue(null, oldowner);
+            }
+        }
+
+        [Fact]
+        public void RiskAnalysisMayBeCopiedOntoItsRiskObject()
+        {
+            cDBConn conn = Logon();
+            var analysis = new cNodeType(conn) { NodeCode = "1", NodeType = "ANALYSE", ObjectCatType = "ROS" };
+            var target = new cNodeType(conn) { NodeCode = "2", NodeType = "ANALYSEOBJ", ObjectCategory = "ROSOBJ" };
+            Assert.True(cClipBoard.PasteAllowed(analysis, target, "Copy"));
+        }
+
+        [Fact]
+        public void NewEquipmentOfTenCodesGoesToLevelTenUnderItsParent()
+        {
+            cDBConn conn = Logon();
+            int parent = DatabaseStandIn.NewNumber();
+            string k1 = "N" + parent % 100000;
+            Insert(conn, "insert into utstyr (objid, kategori, nivaa, k1, k2, k3, k4, k5, k6, k7, k8, k9, navn) values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
+                parent, "U", 9, k1, "2", "3", "4", "5", "6", "7", "8", "9", "Pumpe");
+            FieldInfo owner = typeof(JTLib.cStartData).GetField("jtdbowner", BindingFlags.NonPublic | BindingFlags.Static);
+            object oldowner = owner.GetValue(null);
+            owner.SetValue(null, JTLib.cStartData.JTUser);
+            try
+            {
+                var eq = new cEquipment(conn, "U", 0);
+                eq.NewObject("0", "U", null);
+                DataRow row = eq.DSObject.Tables["utstyr"].Rows[0];
+                string[] codes = { k1, "2", "3", "4", "5", "6", "7", "8", "9", "10" };
+                for (int i = 0; i < 10; i++)
+                    row["k" + (i + 1)] = codes[i];
+                row["navn"] = "Lager";
+                eq.ObjectMode = "List";
+                Assert.Equal("OK", eq.Save());
+                int n = -1;
+                Assert.Equal("OK", conn.GetInteger("select count(*) from utstyr where k1 = '" + k1 + "' and k10 = '10' and nivaa = 10 and parent_objid = " + parent, ref n));
+                Assert.Equal(1, n);
+            }
+            finally
+            {
+                owner.SetValue(null, oldowner);
+            }
+        }
+
+        [Fact]
+        public void SparePartListOfTenLevelsShowsTheTenthCode()
+        {
+            AssertTenthCodeListed(conn => new cEquipWithRelSpareDataList(conn, new ArrayList(), new ArrayList()).DSEquipWithSpare.Tables["equipwithspare"]);
+        }
+
+        [Fact]
+        public void JobSpecificationListOfTenLevelsShowsTheTenthCode()
+        {
+            AssertTenthCodeListed(conn => new cEquipWithRelWOSDataList(conn, new ArrayList(), new ArrayList()).DSEquipWithWOS.Tables["equipwithwos"]);
+        }
+
+        [Fact]
+        public void GenericListReportTakesTextInALiteralAndZeroForAnEmptyNumber()
+        {
+            cDBConn conn = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into utstyr (objid, kategori, nivaa, k1, navn) values (?, ?, ?, ?, ?)", equipment, "U", 1, "G" + equipment % 100000, "Pumpe " + equipment);
+            string report = "GEN" + equipment + "{_}utstyrsliste";
+            Insert(conn, "insert into objekter (objectid, kategori, kode, merk) values (?, ?, ?, ?)", DatabaseStandIn.NewNumber(), "RAPPORTER", report,
+                "select navn from utstyr where navn like '%{navn}%' and objid = {objid} and nivaa >= {nivaa}");
+            var where = new ArrayList
+            {
+                new cObject.PanQuery { fieldname = "navn", fieldvalue = "Pumpe" },
+                new cObject.PanQuery { fieldname = "objid", fieldvalue = equipment.ToString() },
+                new cObject.PanQuery { fieldname = "nivaa", fieldvalue = "" },
+            };
+
+            DataTable table = new cGenericListReport(conn, report, where, new ArrayList()).DSData.Tables["utstyrsliste"];
+            Assert.NotNull(table);
+            Assert.Equal("Pumpe " + equipment, table.Rows[0]["navn"]);
+        }
+
+        [Fact]
         public void LevelNameIsTheCodeAndNameOfTheEquipmentAtThatLevel()
         {
             cDBConn conn = Logon();
@@ -346,6 +478,56 @@ namespace TordaBex.Tests
             FDVLib.cStartData.UseCodeAndName = "2";
             Assert.Equal("Rom", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "2"));
             Assert.Equal("", cCommonSQL.EquipmentLevelNameFromCode(conn, row, null, "3"));
+        }
+
+        [Fact]
+        public void NewMeasuringParametersCountDownFromTheLowestNumber()
+        {
+            cDBConn conn = Logon();
+            int lowest = -1500000000 - DatabaseStandIn.NewNumber() % 100000;
+            Insert(conn, "insert into t159tilstandsparam (paramnr, beskrivelse_no) values (?, ?)", lowest, "Temperatur");
+            try
+            {
+                var rel = new cRelTables(conn);
+                var ds = new DataSet();
+                rel.t159tilstandsparam_DataSet(ref ds);
+                DataTable table = ds.Tables["t159tilstandsparam"];
+                DataRow first = table.Rows.Add();
+                first["beskrivelse_no"] = "Trykk";
+                DataRow second = table.Rows.Add();
+                second["beskrivelse_no"] = "Fuktighet";
+
+                Assert.Equal("OK", rel.Save_t159tilstandsparam_insert(ref ds, "KODE_TMS"));
+                Assert.Equal(lowest - 1, Convert.ToInt32(first["paramnr"]));
+                Assert.Equal(lowest - 2, Convert.ToInt32(second["paramnr"]));
+            }
+            finally
+            {
+                int rows = 0;
+                conn.NewNonQueryCommand("delete from t159tilstandsparam where paramnr <= " + lowest);
+                conn.ExecuteNonQuerySQL(ref rows);
+            }
+        }
+
+        [Fact]
+        public void ArticleLineKeepsItsTypedQuantity()
+        {
+            cDBConn conn = Logon();
+            int job = DatabaseStandIn.NewNumber();
+            var ds = new DataSet();
+            DataTable lines = JTLib.HelpClasses.CreateDataTable("t135ressurser");
+            ds.Tables.Add(lines);
+            DataRow line = lines.NewRow();
+            line["restype"] = "R";
+            line["kode"] = "A" + job;
+            line["antall_est"] = 1.0;
+            line["antall"] = 3.0;
+            lines.Rows.Add(line);
+
+            Assert.Equal("OK", new cRelTables(conn).Save_t135ressurser_insert(ref ds, "J", "P", job.ToString(), DateTime.Now, DateTime.Now));
+            int n = -1;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from t135ressurser where objectid = " + job + " and antall = 3 and antall_est = 1", ref n));
+            Assert.Equal(1, n);
         }
     }
 }

@@ -261,6 +261,51 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Executing several orders, the last of which has a condition not yet read: that order is
+        /// executed and committed too (seen from another connection), with the dialog's start date.
+        /// </summary>
+        [Fact]
+        public void ExecuteSeveralCommitsAnOrderWithAnUnreadCondition()
+        {
+            int n = 0;
+            Assert.Equal("OK", conn.GetInteger("select count(*) from objektledetekster where kategori = 'SEVERALJOBS' and variant = 'KVITT' and feltnavn = 'pabegynt_dato'", ref n));
+            if (n == 0)
+                Insert("objektledetekster", "kategori", "varchar2", "SEVERALJOBS", "nivaa", "int", 1, "variant", "varchar2", "KVITT", "feltnavn", "varchar2", "pabegynt_dato",
+                    "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", "DATO", "tabellnavn", "varchar2", "t24jobb_historikk",
+                    "tabpage", "varchar2", "GRP_KVITT", "ledetekst_no", "varchar2", "Påbegynt", "ledetekst_en", "varchar2", "Started", "xpos", "int", 120, "ypos", "int", 10,
+                    "bredde", "int", 150, "hoyde", "int", 20, "xpos_l", "int", 10, "ypos_l", "int", 10, "bredde_l", "int", 100, "hoyde_l", "int", 20,
+                    "vis", "varchar2", "J", "visformreport", "varchar2", "B", "obligatorisk", "varchar2", "N", "oppdaterbart", "varchar2", "J", "sortering", "int", 1, "isytype", "varchar2", "ISYJT");
+            int equipment = NewEquipment("Vifte 3");
+            WELDEBEX.cJob first = NewJob(NewEquipment("Vifte 2"), DatabaseStandIn.NewKey("AO ")), second = NewJob(equipment, DatabaseStandIn.NewKey("AO "));
+            int condition = DatabaseStandIn.NewNumber();
+            Insert("t160tilstander", "objectid", "int", condition, "uts_objectid", "int", equipment, "paramnr", "int", 1, "beskrivelse", "varchar2", "Temperatur");
+            Insert("t161tilstander_verdi", "tilst_objectid", "int", condition, "verdinr", "int", 1, "job_objectid", "int", int.Parse(second.ObjectID));
+
+            var other = new cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+            try
+            {
+                using (new Setting("AllowMultiExecution", "J"))
+                    Answer<DevExpress.XtraEditors.XtraForm>(dialog =>
+                    {
+                        Control[] all = Descendants(dialog).ToArray();
+                        all.OfType<SeldaNex.cJTDateEdit>().Single(d => d.Name.ToUpper() == "PABEGYNT_DATO").EditValue = new DateTime(2026, 12, 2);
+                        all.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+                    }, () => new SeldaNex.cJTEvent(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler)
+                        .PerformEvent("JobEvent_Execute", new ArrayList { Node("J", first.ObjectID), Node("J", second.ObjectID) }));
+
+                var dt = new DataTable();
+                Assert.Equal("OK", other.GetDataTable(ref dt, "select status_k, pabegynt_dato from t24jobb_historikk where objectid = " + second.ObjectID));
+                Assert.Equal("U", dt.Rows[0]["status_k"]);
+                Assert.Equal(new DateTime(2026, 12, 2), Convert.ToDateTime(dt.Rows[0]["pabegynt_dato"]).Date);
+            }
+            finally
+            {
+                other.Dispose();
+                conn.Rollback();
+            }
+        }
+
         static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
         {
             foreach (Control child in parent.Controls)
