@@ -159,8 +159,9 @@ namespace SeldaNex
 			activeconn = conn;
 			ds_data = ds;
 			s_repname = s_listtype;
-			// This constructor takes ready data, so it skips GetData; s_listname, s_repheader and
-			// col_names stay null here.
+			s_listname = s_listtype;
+			// This constructor takes ready data, so it skips GetData; s_repheader and col_names stay
+			// null here.
 			ShowList();
 		}
 		

@@ -58,5 +58,44 @@ namespace TordaBex.Tests
             Assert.Equal(new[] { "DRAVORIA 3.5" }, Rows("select person_k, timer from t219person_timer where objectid = " + objectid).Rows.Cast<DataRow>()
                 .Select(r => r["person_k"] + " " + Convert.ToDouble(r["timer"]).ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray());
         }
+
+        [Fact]
+        public void ADayClickedInThePersonnelCategoryChartListsTheJobsOfThatDay()
+        {
+            // A category of its own, and a work order from yesterday to tomorrow with 6 estimated hours in it.
+            string category = DatabaseStandIn.NewKey("PK");
+            DatabaseStandIn.Insert(Conn, "t41personell_kategori", "perskat_k", "varchar2", category, "beskrivelse_no", "varchar2", category, "beskrivelse_en", "varchar2", category);
+            string order = DatabaseStandIn.NewKey("AO ");
+            int objectid = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", objectid, "objid", "int", NewEquipment(DatabaseStandIn.NewKey("Pumpe ")), "navn", "varchar2", order,
+                "plan_dato", "date", DateTime.Today.AddDays(-1), "ferdig_dato", "date", DateTime.Today.AddDays(1));
+            DatabaseStandIn.Insert(Conn, "t135ressurser", "ressnr", "int", DatabaseStandIn.NewNumber(), "objectid", "int", objectid, "restype", "varchar2", "P", "kode", "varchar2", category, "timer_est", "int", 6);
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                // The chart as its event (VisPersKatBruk, cJTEvent) opens it.
+                new SeldaNex.cJTEvent(JTDBConn.cActiveConn.ActiveConn).PerformEvent("VisPersKatBruk");
+                var form = Application.OpenForms.OfType<SeldaNex.cPersKatUseForm>().Single(f => !f.IsDisposed);
+                var chart = WindowParts.All<SeldaNex.cJTShowResourceUse>(form).Single();
+                // Today's bar of the category double-clicked (the chart stand-in's CalcHitInfo finds no
+                // point, so the chart's event is raised as its double-click raises it on the bar).
+                var bar = chart.Series[category].Points.Cast<DevExpress.XtraCharts.SeriesPoint>().First();
+                Assert.True(bar.Values[0] > 0, "no hours today in " + category);
+                string[] listed = null;
+                start.Answering<SeldaNex.cJTRibbonFormWindow, int>(w => true, list =>
+                {
+                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)WindowParts.All<SeldaNex.cJTListGrid>(list).Single().MainView;
+                    listed = Enumerable.Range(0, view.RowCount).Select(i => Convert.ToString(view.GetRowCellValue(i, "overskrift"))).ToArray();
+                    list.Close();
+                }, () =>
+                {
+                    WindowParts.Field<EventHandler>(chart, "jtchartclicked")(chart, new WELDEBEX.cJTEventArgs { EventObject = bar.Argument, EventParameter = bar.Series.Name });
+                    return 0;
+                });
+                form.Close();
+                Assert.True(listed != null, "no list of the day's jobs: " + string.Join(" | ", start.Prompts));
+                Assert.Equal(new[] { order }, listed);
+                Assert.Empty(start.Prompts);
+            }
+        }
     }
 }

@@ -3346,14 +3346,16 @@ namespace QuadaNix
                 bool b_begingrouping = false;
                 foreach (GridColumn gc in ((ColumnView)this.MainView).Columns)
                 {
-                    if (gc.SortIndex > -1 || (gc.Tag != null && ((cControl)gc.Tag).SortIndex > -1))
+                    // SeldaNex's lists (cJTListGrid) tag the columns they make with JTLib's cControl.
+                    cControl tag = gc.Tag as cControl ?? (JTLib.cControl)gc.Tag;
+                    if (gc.SortIndex > -1 || (tag != null && tag.SortIndex > -1))
                     {
-                        if (gc.SortOrder == ColumnSortOrder.Descending || (gc.Tag != null && ((cControl)gc.Tag).Sorting == "DESC"))
+                        if (gc.SortOrder == ColumnSortOrder.Descending || (tag != null && tag.Sorting == "DESC"))
                             gc.SortOrder = ColumnSortOrder.Descending;
                         else
                             gc.SortOrder = ColumnSortOrder.Ascending;
                     }
-                    if (gc.Tag != null && ((cControl)gc.Tag).FieldCalculate == "Group")
+                    if (tag != null && tag.FieldCalculate == "Group")
                     {
                         // The EndGrouping handler is added once per call, so repeated calls add it
                         // again.
