@@ -542,6 +542,37 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// LagerUttak of more than the store holds (2 in stock, 5 taken): the user is told why, the
+        /// window stays open, and the stock is as it was.
+        /// </summary>
+        [Fact]
+        public void StoreWithdrawalThatCannotBeSavedIsToldAndStaysOpen()
+        {
+            string store = DatabaseStandIn.NewKey("L").Substring(0, 10);
+            string article = DatabaseStandIn.NewKey("A");
+            Insert("t90lager", "reslager_k", "varchar2", store, "navn", "varchar2", "Lager " + store);
+            Insert("t45reserve_del", "resdel_k", "varchar2", article, "navn", "varchar2", "Filter " + article, "enhet", "varchar2", "STK", "timestamp", "int", 1);
+            Insert("t45reserve_del_pa_lager", "resdel_k", "varchar2", article, "reslager_k", "varchar2", store, "nuant", "double", 2.0);
+            DialogResult result = DialogResult.None;
+            bool answered = false;
+            Answer<SeldaNex.Dialogbilder.LagerTransaksjon, string>(d => !answered, d =>
+            {
+                answered = true;
+                Field<Control>(d, "finnresdel").GetType().GetProperty("EditValue").SetValue(Field<Control>(d, "finnresdel"), article, null);
+                Field<DevExpress.XtraEditors.LookUpEdit>(d, "lager").EditValue = store;
+                Field<DevExpress.XtraEditors.TextEdit>(d, "antall").EditValue = 5.0;
+                Field<DevExpress.XtraEditors.DateEdit>(d, "dato").EditValue = DateTime.Today;
+                Field<DevExpress.XtraEditors.SimpleButton>(d, "btn_ok").PerformClick();
+                result = d.DialogResult;
+                d.Close();
+            }, () => Event("LagerUttak", OldNode("LAGER", store)));
+            Assert.True(answered, "LagerTransaksjon not opened; prompts: " + string.Join(" | ", start.Prompts));
+            Assert.NotEqual(DialogResult.OK, result);
+            Assert.NotEmpty(start.Prompts);
+            Assert.Equal(2m, Number("select nuant from t45reserve_del_pa_lager where resdel_k = '" + article + "' and reslager_k = '" + store + "'"));
+        }
+
+        /// <summary>
         /// LagerTelling: a count whose save the store refuses (10 in stock, 5 of them reserved,
         /// counted 4) tells the user why, and the counted quantity stays in the list.
         /// </summary>

@@ -208,6 +208,8 @@ namespace SeldaNex.Dialogbilder
                     dtressurs.Rows.Add(drressurs);
                     WELDEBEX.cRelTables tab = new WELDEBEX.cRelTables(JTDBConn.cActiveConn.ActiveConn);
                     string ss = tab.Save_t135ressurser_insert(ref dsressurs, "RESDEL", "U", finnresdel.EditValue.ToString(), DateTime.Now, DateTime.Now);
+                    if (ss != "OK")
+                        throw new JTDBConn.cDBException(ss);
 
                 }
 
