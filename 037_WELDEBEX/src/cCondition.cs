@@ -566,6 +566,27 @@ namespace WELDEBEX
             return s_return;
         }
 
+        /// <summary>
+        /// Clear the condition datasets and get the data for one measuring point.
+        /// </summary>
+        /// <param name="s_tilst_objectid">T160tilstander.objectid for the measuring point</param>
+        private void ReloadMeasurePointData(string s_tilst_objectid)
+        {
+            if (ds_object.Tables["t161tilstander_verdi"] != null)
+            {
+                ds_object.Tables["t161tilstander_verdi"].Clear();
+            }
+            if (ds_object.Tables["t160tilstander"] != null)
+            {
+                ds_object.Tables["t160tilstander"].Clear();
+            }
+            if (ds_object.Tables["t246js_tilstander"] != null)
+            {
+                ds_object.Tables["t246js_tilstander"].Clear();
+            }
+            GetData(s_tilst_objectid);
+        }
+
         //24.11.2017 - Import Measuring data (readings).
         /// <summary>
         /// Import Measuring data (readings).
@@ -673,20 +694,8 @@ namespace WELDEBEX
                             {
                                 i_verdinr = i_verdinr + 1;
                             }
-                            //Clear datasets.
-                            if (ds_object.Tables["t161tilstander_verdi"] != null)
-                            {
-                                ds_object.Tables["t161tilstander_verdi"].Clear();
-                            }
-                            if (ds_object.Tables["t160tilstander"] != null)
-                            {
-                                ds_object.Tables["t160tilstander"].Clear();
-                            }
-                            if (ds_object.Tables["t246js_tilstander"] != null)
-                            {
-                                ds_object.Tables["t246js_tilstander"].Clear();
-                            }
-                            GetData(i_tilstobjectid.ToString());
+                            //Clear datasets and get the data for the measuring point.
+                            ReloadMeasurePointData(i_tilstobjectid.ToString());
                             //Insert row into t161.
                             if (s_paramnr == "-5")
                             {
@@ -732,20 +741,8 @@ namespace WELDEBEX
                         }
                         if (s_tag != null && s_tag.Trim() != string.Empty)
                         {
-                            //Clear datasets.
-                            if (ds_object.Tables["t161tilstander_verdi"] != null)
-                            {
-                                ds_object.Tables["t161tilstander_verdi"].Clear();
-                            }
-                            if (ds_object.Tables["t160tilstander"] != null)
-                            {
-                                ds_object.Tables["t160tilstander"].Clear();
-                            }
-                            if (ds_object.Tables["t246js_tilstander"] != null)
-                            {
-                                ds_object.Tables["t246js_tilstander"].Clear();
-                            }
-                            GetData(i_tilstobjectid.ToString());
+                            //Clear datasets and get the data for the measuring point.
+                            ReloadMeasurePointData(i_tilstobjectid.ToString());
                             //Update row into t161.
                             if (s_paramnr == "-5")
                             {

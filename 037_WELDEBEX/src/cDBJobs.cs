@@ -277,8 +277,7 @@ namespace WELDEBEX
                             // A deleted row only has its Original version, so reading the Current
                             // value here would throw.
                             int i_jobbid = cFunctions.ObjectIdToInt(row["db_jobb", DataRowVersion.Original]);
-                            DataTable dbjobinfo = new DataTable();
-                            s_errmessage = activeconn.GetDataTable(ref dbjobinfo, sel_dba_jobs + " where job = " + i_jobbid.ToString(CultureInfo.InvariantCulture));
+                            DataTable dbjobinfo = GetDBJobInfo(activeconn, i_jobbid.ToString(CultureInfo.InvariantCulture), out s_errmessage);
                             if (s_errmessage != "OK")
                             {
                                 throw new cDBException(s_errmessage);
@@ -377,27 +376,40 @@ namespace WELDEBEX
 
         public static DataTable GetDBJobInfo(cDBConn activeconn, string s_dbjob)
         {
-            string s_errmessage = "OK";
             DataTable dt = new DataTable();
             try
             {
-                int i_dbjob;
-                // Empty or non-numeric input gives an empty table, not an error; parsing to int
-                // also keeps the number spliced into the SQL numeric.
-                if (s_dbjob.Length > 0 && int.TryParse(s_dbjob, NumberStyles.Integer, CultureInfo.InvariantCulture, out i_dbjob))
-                {
-                    string sql = sel_dba_jobs + " where job = " + i_dbjob.ToString(CultureInfo.InvariantCulture);
-                    s_errmessage = activeconn.GetDataTable(ref dt, sql);
-                    if (s_errmessage != "OK")
-                    {
-                        // A failed query also gives an empty table, and callers read that as "no
-                        // such job".
-                        dt = new DataTable();
-                    }
-                }
+                string s_status;
+                dt = GetDBJobInfo(activeconn, s_dbjob, out s_status);
             }
             catch
             {
+            }
+            return dt;
+        }
+
+        /// <summary>
+        /// As GetDBJobInfo(activeconn, s_dbjob), but s_status gives the query's result ("OK" on
+        /// success, and also when no query is made), so a failed query can be told apart from a
+        /// job that does not exist. Exceptions are not caught here.
+        /// </summary>
+        public static DataTable GetDBJobInfo(cDBConn activeconn, string s_dbjob, out string s_status)
+        {
+            s_status = "OK";
+            DataTable dt = new DataTable();
+            int i_dbjob;
+            // Empty or non-numeric input gives an empty table, not an error; parsing to int
+            // also keeps the number spliced into the SQL numeric.
+            if (s_dbjob.Length > 0 && int.TryParse(s_dbjob, NumberStyles.Integer, CultureInfo.InvariantCulture, out i_dbjob))
+            {
+                string sql = sel_dba_jobs + " where job = " + i_dbjob.ToString(CultureInfo.InvariantCulture);
+                s_status = activeconn.GetDataTable(ref dt, sql);
+                if (s_status != "OK")
+                {
+                    // A failed query also gives an empty table, and callers of the two-argument
+                    // overload read that as "no such job".
+                    dt = new DataTable();
+                }
             }
             return dt;
         }

@@ -663,37 +663,18 @@ namespace WELDEBEX {
                             // If only Link, drawing, location or photo rows are deleted, just delete from table
                             if (b_dponly)
                             {
-                                string s_tablename = dt_resjob.TableName.ToString().ToUpper();
-
                                 // When DeleteDPFromEquipment is set, these rows are deleted only
                                 // through the main table. Otherwise they are deleted only through
                                 // the split tables. Either way the same rows are not deleted
                                 // twice.
-                                if (DeleteDPFromEquipment)
+                                if (DeletesDPRows(dt_resjob.TableName))
                                 {
-                                    if (s_tablename != "T160TILSTANDER_D" && s_tablename != "T160TILSTANDER_V"
-                                    && s_tablename != "T160TILSTANDER_L" && s_tablename != "T160TILSTANDER_N"
-                                    && s_tablename != "T160TILSTANDER_P")
-                                    {
-                                        // Delete from t160tilstander
-                                        Set_t160tilstander_DeleteCommand();
-                                        s_ret = activeconn.DeleteFromTable(ref dt_resjob);
-                                        if (s_ret != "OK")
-                                            throw new cDBException(s_ret);
-                                    }
+                                    // Delete from t160tilstander
+                                    Set_t160tilstander_DeleteCommand();
+                                    s_ret = activeconn.DeleteFromTable(ref dt_resjob);
+                                    if (s_ret != "OK")
+                                        throw new cDBException(s_ret);
                                 }
-                                else
-                                {
-                                    if (s_tablename != "T160TILSTANDER")
-                                    {
-                                        // Delete from t160tilstander
-                                        Set_t160tilstander_DeleteCommand();
-                                        s_ret = activeconn.DeleteFromTable(ref dt_resjob);
-                                        if (s_ret != "OK")
-                                            throw new cDBException(s_ret);
-                                    }
-                                }
-
                             }
                             else
                             {

@@ -190,18 +190,12 @@ namespace SeldaNex
             #region "catch"
             catch (cDBException ex)
             {
-                if (errmsg == "OK")
-                {
-                    activeconn.Rollback();
-                }
+                activeconn.Rollback();
                 cUserMessage.ShowMessage(ex.JTMessage);
             }
             catch (Exception ex)
             {
-                if (errmsg == "OK")
-                {
-                    activeconn.Rollback();
-                }
+                activeconn.Rollback();
                 cUserMessage.ShowMessage(ex.Message);
             }
             #endregion

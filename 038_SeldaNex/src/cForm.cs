@@ -2683,19 +2683,16 @@ namespace SeldaNex
 		/// </summary>
 		public void SaveToCache()
 		{
+			pan_detpanel.jtpanelfocuseddetailchanged -= new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
+			pan_detpanel.jtrtfeditorchanged -= new EventHandler(pan_detpanel_jtrtfeditorchanged);
+			pan_detpanel.jtrtfeditadded -= new EventHandler(pan_detpanel_jtrtfeditadded);
 			if (cStartData.UseCache)
 			{
-				pan_detpanel.jtpanelfocuseddetailchanged -= new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
-				pan_detpanel.jtrtfeditorchanged -= new EventHandler(pan_detpanel_jtrtfeditorchanged);
-				pan_detpanel.jtrtfeditadded -= new EventHandler(pan_detpanel_jtrtfeditadded);
 				pan_detpanel.AddDetPanelToCache();
 				pan_detpanel = null;
 			}
 			else
 			{
-				pan_detpanel.jtpanelfocuseddetailchanged -= new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
-				pan_detpanel.jtrtfeditorchanged -= new EventHandler(pan_detpanel_jtrtfeditorchanged);
-				pan_detpanel.jtrtfeditadded -= new EventHandler(pan_detpanel_jtrtfeditadded);
 				pan_detpanel.Dispose();
 				pan_detpanel = null;
 			}

@@ -630,6 +630,20 @@ namespace FDVSQL
         }
 
         /// <summary>
+        /// Tømmer tilstand datasettene og henter data for ett målepunkt
+        /// </summary>
+        /// <param name="s_tilst_objectid">Objectid til målepunktet (t160tilstander)</param>
+        private void ReloadMeasurePointData(string s_tilst_objectid)
+        {
+            // sjekk for å hindre buffer tømming av cond objekt
+            if (ds_object.Tables["t161tilstander_verdi"] != null) { ds_object.Tables["t161tilstander_verdi"].Clear(); }
+            if (ds_object.Tables["t160tilstander"] != null) { ds_object.Tables["t160tilstander"].Clear(); }
+            if (ds_object.Tables["t246js_tilstander"] != null) { ds_object.Tables["t246js_tilstander"].Clear(); }
+
+            GetData(s_tilst_objectid);
+        }
+
+        /// <summary>
         /// Funksjon som fører importerte data fra importdataview til buffer
         /// </summary>
         /// <param name="jtnode">Bestemt element av typen cNodeType</param>
@@ -722,13 +736,8 @@ namespace FDVSQL
                                 c_NewVerdinr = c_NewVerdinr + 1; // inkrementere med 1, de følgende gang i hver ny iterasjon av tag.
                             }
 
-                            // sjekk for å hindre buffer tømming av cond objekt
-                            if (ds_object.Tables["t161tilstander_verdi"] != null) { ds_object.Tables["t161tilstander_verdi"].Clear(); }
-                            if (ds_object.Tables["t160tilstander"] != null) { ds_object.Tables["t160tilstander"].Clear(); }
-                            if (ds_object.Tables["t246js_tilstander"] != null) { ds_object.Tables["t246js_tilstander"].Clear(); }
-
-                            // henter med tilstand data som skal redigeres/legges til på
-                            GetData(i_tilst_objectid.ToString());
+                            // tømmer datasettene og henter med tilstand data som skal redigeres/legges til på
+                            ReloadMeasurePointData(i_tilst_objectid.ToString());
 
                             // setter inn nye data i objektet, dates, values
                             if (s_paramnr == "-5")
@@ -774,13 +783,8 @@ namespace FDVSQL
 
                         if (s_msipoint != null && s_msipoint.Trim() != string.Empty)
                         {
-                            // sjekk for å hindre buffer tømming av cond objekt
-                            if (ds_object.Tables["t161tilstander_verdi"] != null) { ds_object.Tables["t161tilstander_verdi"].Clear(); }
-                            if (ds_object.Tables["t160tilstander"] != null) { ds_object.Tables["t160tilstander"].Clear(); }
-                            if (ds_object.Tables["t246js_tilstander"] != null) { ds_object.Tables["t246js_tilstander"].Clear(); }
-
-                            // henter med tilstand data som skal redigeres
-                            GetData(i_tilst_objectid.ToString());
+                            // tømmer datasettene og henter med tilstand data som skal redigeres
+                            ReloadMeasurePointData(i_tilst_objectid.ToString());
 
                             // setter inn nye data i objektet, dates, values
                             if (s_paramnr == "-5")

@@ -307,8 +307,7 @@ namespace FDVSQL
                             // Deleted rows only expose their Original version, so reading Current
                             // here would throw.
                             int db_job_nr = cFunctions.ObjectIdToInt(dr["db_jobb", DataRowVersion.Original]);
-                            DataTable dt_dbjob = new DataTable();
-                            s_result = activeconn.GetDataTable(dt_dbjob, sel_dba_jobs + " where job = " + db_job_nr.ToString());
+                            DataTable dt_dbjob = GetDBJobInfo(activeconn, db_job_nr.ToString(), out s_result);
                             if (s_result != "OK") { throw new DatabaseException(s_result); }
                             if (dt_dbjob.Rows.Count > 0)
                             {
@@ -407,20 +406,37 @@ namespace FDVSQL
             DataTable dt_temp = new DataTable();
             try
             {
-                int i_dbjob;
-                // The number is parsed to an int before being joined into the SQL. Empty or
-                // non-numeric input returns an empty table without querying.
-                if (s_dbjob.Length > 0 && int.TryParse(s_dbjob.Trim(), out i_dbjob))
-                {
-                    if (activeconn.GetDataTable(dt_temp, sel_dba_jobs + " where job = " + i_dbjob.ToString()) != "OK")
-                    {
-                        // A failed query also yields an empty table, so callers cannot tell a
-                        // failure apart from a job that does not exist.
-                        dt_temp = new DataTable();
-                    }
-                }
+                string s_status;
+                dt_temp = GetDBJobInfo(activeconn, s_dbjob, out s_status);
             }
             catch { }
+            return dt_temp;
+        }
+        /// <summary>
+        /// henter informasjon fra dba_jobs for et gitt job nummer, og gir resultatet av spørringen
+        /// </summary>
+        /// <param name="activeconn"></param>
+        /// <param name="s_dbjob"></param>
+        /// <param name="s_status">The query's result: "OK" on success, and also when no query is
+        /// made. Exceptions are not caught here.</param>
+        /// <returns></returns>
+        public static DataTable GetDBJobInfo(DatabaseHandler activeconn, string s_dbjob, out string s_status)
+        {
+            s_status = "OK";
+            DataTable dt_temp = new DataTable();
+            int i_dbjob;
+            // The number is parsed to an int before being joined into the SQL. Empty or
+            // non-numeric input returns an empty table without querying.
+            if (s_dbjob.Length > 0 && int.TryParse(s_dbjob.Trim(), out i_dbjob))
+            {
+                s_status = activeconn.GetDataTable(dt_temp, sel_dba_jobs + " where job = " + i_dbjob.ToString());
+                if (s_status != "OK")
+                {
+                    // A failed query also yields an empty table, so callers of the two-argument
+                    // overload cannot tell a failure apart from a job that does not exist.
+                    dt_temp = new DataTable();
+                }
+            }
             return dt_temp;
         }
         #endregion

@@ -253,22 +253,13 @@ namespace TordaBex.Tests
             Assert.Equal(1, Count(conn, "select count(*) from t124arsak where arsak_k = '" + code + "' and beskrivelse_no = 'Slitasje'"));
         }
 
-        private static void Insert(cDBConn conn, string sql, params object[] values)
-        {
-            int rows = 0;
-            conn.NewInsertCommand(sql);
-            for (int i = 0; i < values.Length; i++)
-                conn.NewParameterValue("Insert", "p" + i, values[i] is int ? "int" : values[i] is double ? "double" : "varchar2", 255, values[i]);
-            Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
-        }
-
         [Fact]
         public void MovedFolderKeepsItsNames()
         {
             cDBConn conn = Logon();
             JTLib.cStartData.UserLanguage = "Norsk";
             int folder = DatabaseStandIn.NewNumber();
-            Insert(conn, "insert into objekter (objectid, parent_objectid, kategori, navn, navn_no, navn_en, kode, timestamp) values (?, ?, ?, ?, ?, ?, ?, ?)",
+            WeldebexMembersTests.Insert(conn, "insert into objekter (objectid, parent_objectid, kategori, navn, navn_no, navn_en, kode, timestamp) values (?, ?, ?, ?, ?, ?, ?, ?)",
                 folder, 1, "M", "Mappe", "Mappe", "Folder", "F" + folder, "1");
 
             Assert.Equal("OK", new cObject(conn).UpdateParent(folder.ToString(), "0"));
@@ -280,7 +271,7 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             string category = "KATEGORI" + DatabaseStandIn.NewNumber() % 100000000;
-            Insert(conn, "insert into objektkonfig (kategori, nivaa, type, navn) values (?, ?, ?, ?)", category, 1, "U", "Klasse");
+            WeldebexMembersTests.Insert(conn, "insert into objektkonfig (kategori, nivaa, type, navn) values (?, ?, ?, ?)", category, 1, "U", "Klasse");
             try
             {
                 var ds = new DataSet();
@@ -304,9 +295,9 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             string order = "B" + DatabaseStandIn.NewNumber();
-            Insert(conn, "insert into t09bestilling (bestref_k, status, bestilling_godkjent, timestamp) values (?, ?, ?, ?)", order, "O", "J", 1);
-            Insert(conn, "insert into t10bestillings_linje (bestref_k, indeks, antall, status) values (?, ?, ?, ?)", order, 1, 2.0, "O");
-            Insert(conn, "insert into t10bestillings_linje (bestref_k, indeks, antall, status) values (?, ?, ?, ?)", order, 2, 5.0, "O");
+            WeldebexMembersTests.Insert(conn, "insert into t09bestilling (bestref_k, status, bestilling_godkjent, timestamp) values (?, ?, ?, ?)", order, "O", "J", 1);
+            WeldebexMembersTests.Insert(conn, "insert into t10bestillings_linje (bestref_k, indeks, antall, status) values (?, ?, ?, ?)", order, 1, 2.0, "O");
+            WeldebexMembersTests.Insert(conn, "insert into t10bestillings_linje (bestref_k, indeks, antall, status) values (?, ?, ?, ?)", order, 2, 5.0, "O");
             var read = new cOrder(conn, order);
             DataTable lines = read.DSObject.Tables["t10bestillings_linje"];
             Assert.Equal(2, lines.Rows.Count);
@@ -322,7 +313,7 @@ namespace TordaBex.Tests
         {
             cDBConn conn = Logon();
             string course = "K" + DatabaseStandIn.NewNumber();
-            Insert(conn, "insert into t226kurs (kurs_k, kategori, beskrivelse_no) values (?, ?, ?)", course, "KURS", "Førstehjelp");
+            WeldebexMembersTests.Insert(conn, "insert into t226kurs (kurs_k, kategori, beskrivelse_no) values (?, ?, ?)", course, "KURS", "Førstehjelp");
             var courses = new cQualification(conn);
             courses.GetData("");
             DataRow row = courses.DSObject.Tables["t226kurs"].Select("kurs_k = '" + course + "'")[0];

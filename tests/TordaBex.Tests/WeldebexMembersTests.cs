@@ -54,12 +54,12 @@ namespace TordaBex.Tests
             return conn;
         }
 
-        private static void Insert(cDBConn conn, string sql, params object[] values)
+        internal static void Insert(cDBConn conn, string sql, params object[] values)
         {
             int rows = 0;
             conn.NewInsertCommand(sql);
             for (int i = 0; i < values.Length; i++)
-                conn.NewParameterValue("Insert", "p" + i, values[i] is int ? "int" : "varchar2", 255, values[i]);
+                conn.NewParameterValue("Insert", "p" + i, values[i] is int ? "int" : values[i] is double ? "double" : "varchar2", 255, values[i]);
             Assert.Equal("OK", conn.ExecuteInsertSQL(ref rows));
         }
 

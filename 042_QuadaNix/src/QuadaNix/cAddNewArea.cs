@@ -214,19 +214,12 @@ namespace QuadaNix
             }
             catch (DatabaseException dbex)
             {
-                // A failed traversal has rolled back already.
-                if (ret == "OK")
-                {
-                    activeconn.Rollback();
-                }
+                activeconn.Rollback();
                 cUserMessage.ShowMessage(dbex.DatabaseMessage);
             }
             catch (Exception ex)
             {
-                if (ret == "OK")
-                {
-                    activeconn.Rollback();
-                }
+                activeconn.Rollback();
                 cUserMessage.ShowMessage(ex.Message);
             }
         }

@@ -3328,19 +3328,16 @@ namespace QuadaNix
         /// </summary>
         public void SaveToCache()
         {
+            this.pan_detpanel.jtpanelfocuseddetailchanged -=new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
+            this.pan_detpanel.jtrtfeditorchanged -=new EventHandler(pan_detpanel_jtrtfeditorchanged);
+            this.pan_detpanel.jtrtfeditadded -=new EventHandler(pan_detpanel_jtrtfeditadded);
             if (cStartData.UseCache)
             {
-                this.pan_detpanel.jtpanelfocuseddetailchanged -=new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
-                this.pan_detpanel.jtrtfeditorchanged -=new EventHandler(pan_detpanel_jtrtfeditorchanged);
-                this.pan_detpanel.jtrtfeditadded -=new EventHandler(pan_detpanel_jtrtfeditadded);
                 this.pan_detpanel.AddDetPanelToCache();
                 this.pan_detpanel = null;
             }
             else
             {
-                this.pan_detpanel.jtpanelfocuseddetailchanged -=new EventHandler(pan_detpanel_jtpanelfocuseddetailchanged);
-                this.pan_detpanel.jtrtfeditorchanged -=new EventHandler(pan_detpanel_jtrtfeditorchanged);
-                this.pan_detpanel.jtrtfeditadded -=new EventHandler(pan_detpanel_jtrtfeditadded);
                 this.pan_detpanel.Dispose();
                 this.pan_detpanel = null;
             }
