@@ -211,6 +211,7 @@ namespace SeldaNex
         // Saving changed data
         {
             bool b_ret = true;  // Return value
+            bool b_intrans = false;
 
             try
             {
@@ -220,10 +221,12 @@ namespace SeldaNex
                     // The base save runs inside this transaction and is called with false. Commit
                     // and AcceptChanges happen only when it returns true.
                     formactiveconn.BeginTransaction();
+                    b_intrans = true;
                     b_ret = base.Save(false);
                     if (b_ret)
                     {
                         formactiveconn.Commit();
+                        b_intrans = false;
                         dbval_object.DSObject.AcceptChanges();
 
                         if (b_ret)
@@ -251,6 +254,10 @@ namespace SeldaNex
             {
                 b_ret = false;
                 cUserMessage.ExceptionHandling(e);
+            }
+            if (b_intrans)
+            {
+                formactiveconn.Rollback();
             }
             return b_ret;
         }

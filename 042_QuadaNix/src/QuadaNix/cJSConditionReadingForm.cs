@@ -238,6 +238,10 @@ namespace QuadaNix
                             SendEventFormUpdated("Save");
                         }
                     }
+                    else
+                    {
+                        formactiveconn.Rollback();
+                    }
                 }
                 else
                 {
