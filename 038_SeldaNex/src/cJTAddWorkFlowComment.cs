@@ -115,9 +115,10 @@ namespace SeldaNex
 					{
 						utf.Properties.ReadOnly = true;
 						// Setting Checked raises CheckedChanged, so b_datachanged is set during
-						// loading. As a result, OK will rewrite the comment even if nothing was
-						// edited.
+						// loading. It is cleared again afterwards so that OK does not rewrite the
+						// comment when nothing was edited.
 						utf.Checked = true;
+						b_datachanged = false;
 					}
 					memo.EditValue = ds_wf.Tables[0].Rows[0]["merknad"].ToString();
 					txb_performed2name.EditValue= ds_wf.Tables[0].Rows[0]["endret_av"].ToString();
@@ -189,9 +190,9 @@ namespace SeldaNex
 					string s_user = ("" + cStartData.JTUser).Replace("'", "''");
 					string s_wfid = NumericId(s_workflow_id);
 					string s_nr = NumericId(s_boxid);
-					// Status is set to 'O' only when the step is not already done. Otherwise only
-					// the comment, user and date are updated.
-					if (s_instatus != "O")
+					// Status is set to 'O' only when the step is not already done and the done box
+					// is checked. Otherwise only the comment, user and date are updated.
+					if (s_instatus != "O" && utf.Checked)
 					{
 						s_SQL = "update t272workflow_data set status = 'O', merknad = '" + s_memo + "', endret_av = '" + s_user + "', endret_dato = sysdate where workflow_id = " + s_wfid + " and nr = " + s_nr ;
 					}
@@ -215,11 +216,13 @@ namespace SeldaNex
 				this.DialogResult = DialogResult.OK;
 				this.Close();
 			}
-			catch (cDBException)
+			catch (cDBException ex)
 			{
+				JTUserMessage.cUserMessage.ShowMessage(ex.JTMessage);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				JTUserMessage.cUserMessage.ExceptionHandling(ex);
 			}
 		}
 

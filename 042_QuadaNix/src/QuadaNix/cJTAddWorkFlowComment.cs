@@ -156,6 +156,7 @@ namespace QuadaNix
                     {
                         utf.Properties.ReadOnly = true;
                         utf.Checked = true;
+                        b_datachanged = false;
                     }
 
                     memo.EditValue = dsdata.Tables[0].Rows[0]["merknad"].ToString();
@@ -233,7 +234,7 @@ namespace QuadaNix
 
                     // Status is set to "O" only on the first completion; later edits change just
                     // the comment, user and timestamp.
-                    if (s_instatus != "O")
+                    if (s_instatus != "O" && utf.Checked)
                     {
                         s_sql = "update t272workflow_data set status = 'O', merknad = '" + s_memo + "', endret_av = '" + s_user +
                                 "', endret_dato = sysdate where workflow_id = '" + s_wfid + "' and nr = '" + s_bid + "'";
@@ -261,11 +262,13 @@ namespace QuadaNix
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
-            catch (CommonLibraries.DatabaseManager.DatabaseException)
+            catch (CommonLibraries.DatabaseManager.DatabaseException ex)
             {
+                cUserMessage.ShowMessage(ex.DatabaseMessage);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                cUserMessage.ExceptionHandling(ex);
             }
 
         }
