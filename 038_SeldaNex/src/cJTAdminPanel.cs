@@ -503,7 +503,7 @@ namespace SeldaNex
                         {
                             codeForm.Save();
                         }
-                        else
+                        else if (ssave == "Reset")
                         {
                             activeconn.Rollback();
                             codeForm.FormDataSet.Clear();
@@ -569,7 +569,8 @@ namespace SeldaNex
             }
             else if (nodeLast.NodeType == "KODER" || nodeLast.NodeType == "ISYKODER")
             {
-                b_ok = codeForm.Save();
+                if (codeForm != null)
+                    b_ok = codeForm.Save();
             }
             else if (nodeLast.NodeType == "KONFIG")
             {
@@ -935,13 +936,14 @@ namespace SeldaNex
                     if (ss != "OK")
                     {
                         b_ok = false;
+                        activeconn.Rollback();
                         cUserMessage.ShowMessage(ss);
                     }
                     else
                     {
                         // Commit and clearing the dirty flag happen only when the data object
                         // reports "OK". Any other result is shown to the user and the transaction
-                        // is left open.
+                        // is rolled back.
                         activeconn.Commit();
                         this.b_gridviewisdirty = false;
                     }
@@ -1024,6 +1026,7 @@ namespace SeldaNex
                 catch (Exception e)
                 {
                     savechanges = e.Message;
+                    cUserMessage.ExceptionHandling(e);
                 }
                 return savechanges;
             }

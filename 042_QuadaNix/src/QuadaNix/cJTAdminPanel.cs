@@ -564,11 +564,12 @@ namespace QuadaNix
                         // SaveChanges. The cast depends on the Name set when the form was built.
                         if (codeForm.Name == "cCodeForm")
                         {
-                            if (((cCodeForm)codeForm).AskSaveChanges(true) == "Save")
+                            string s_answer = ((cCodeForm)codeForm).AskSaveChanges(true);
+                            if (s_answer == "Save")
                             {
                                 codeForm.Save();
                             }
-                            else
+                            else if (s_answer == "Reset")
                             {
                                 activeconn.Rollback();
                                 codeForm.FormDataSet.Clear();
@@ -635,7 +636,8 @@ namespace QuadaNix
             }
             else if (nodeLast.NodeType == "KODER" || nodeLast.NodeType == "ISYKODER")
             {
-                b_ok = codeForm.Save();
+                if (codeForm != null)
+                    b_ok = codeForm.Save();
             }
             else if (nodeLast.NodeType == "KONFIG")
             {
@@ -1130,6 +1132,7 @@ namespace QuadaNix
                 catch (Exception e)
                 {
                     s_status = e.Message;
+                    cUserMessage.ExceptionHandling(e);
                 }
                 return s_status;
             }
