@@ -66,6 +66,7 @@ namespace SeldaNex
                 ArrayList al_rows = new ArrayList();
                 foreach (DataRow dr in dt_new.Rows)
                 {
+                    if (dr.RowState == DataRowState.Deleted) { continue; }
                     bool b_keepRow = false;
                     foreach (DataRow dr_old in dt_old.Rows)
                     {
@@ -214,14 +215,15 @@ namespace SeldaNex
                 // user's moves.
                 ds.AcceptChanges();
 
-                // The constructor shows the dialog modally itself and saves on OK. The return
-                // value of Save is ignored here, so a save error is not shown to the user.
+                // The constructor shows the dialog modally itself and saves on OK. A save error
+                // returned by Save is shown to the user.
                 this.ShowDialog(); 
                 if (DialogResult == DialogResult.OK)
                 {
                     if (ds.HasChanges())
                     {
-                        Save();
+                        s_msg = Save();
+                        if (s_msg != "OK") { JTUserMessage.cUserMessage.ShowMessage(s_msg); }
                     }
                 }
             }

@@ -76,6 +76,7 @@ namespace QuadaNix
 				ArrayList rows_added = new ArrayList();
 				foreach (DataRow dr in dt_modified.Rows)
 				{
+					if (dr.RowState == DataRowState.Deleted) { continue; }
 					bool b_found = false;
 					foreach (DataRow odr in dt_orig.Rows)
 					{
@@ -283,7 +284,8 @@ namespace QuadaNix
 
 				if (DialogResult == DialogResult.OK && ds.HasChanges())
 				{
-					Save();
+					s_res = Save();
+					if (s_res != "OK") { cUserMessage.ShowMessage(s_res); }
 				}
 
 			}
