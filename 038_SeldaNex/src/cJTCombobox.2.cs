@@ -40,6 +40,7 @@ namespace SeldaNex
         private cDBConn activeconn;
         private string slistnavn;
         private string s_combosql;
+        internal string ComboSQL { get { return s_combosql; } }
         private string scolheader;
         private int icolwidth;
         private bool b_showAllCols;
@@ -586,7 +587,7 @@ namespace SeldaNex
                 s_objid = "0";
             }
 
-            string s_sql = s_listsql;
+            string s_sql = thiseditor.ComboSQL ?? s_listsql;
             s_sql = s_sql.Replace("{objectid}", s_objid.Replace("'", "''"));
             s_sql = s_sql.Replace("{code}", s_objid.Replace("'", "''"));
             if (s_objcat != null)

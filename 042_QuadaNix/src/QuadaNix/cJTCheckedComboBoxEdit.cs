@@ -26,6 +26,7 @@ namespace QuadaNix
         private DatabaseHandler activeconn;
         private string slistnavn;
         private string s_combosql;
+        internal string ComboSQL { get { return s_combosql; } }
         private string scolheader;
         private int icolwidth;
         private bool b_showAllCols = false;
@@ -539,7 +540,7 @@ namespace QuadaNix
             {
                 s_code = "0";
             }
-            string s_LkUpListSql = s_listsql;
+            string s_LkUpListSql = thiseditor.ComboSQL ?? s_listsql;
 
             s_LkUpListSql = s_LkUpListSql.Replace("{objectid}", s_code.Replace("'", "''"));
             s_LkUpListSql = s_LkUpListSql.Replace("{code}", s_code.Replace("'", "''"));
