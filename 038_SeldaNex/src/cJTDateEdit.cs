@@ -13,6 +13,7 @@ namespace SeldaNex
 	{
 		bool b_mand = false;
 		string s_ask = "Null";
+		DateTime d_ask = DateTime.MinValue;
 
 		public bool Mandatory
 		{
@@ -54,9 +55,10 @@ namespace SeldaNex
 						{
 							if (this.DateTime.Date > DateTime.Now.Date)
 							{
-								if (s_ask == "Null")
+								if ((s_ask == "Null") || (d_ask != this.DateTime.Date))
 								{
 									s_ask = JTUserMessage.cUserMessage.AskMessageYesNo(cJTApplicationText.GetUserMessage("ASKDATEFUT"), cStartData.JTAppMainName);
+									d_ask = this.DateTime.Date;
 								}
 								if (s_ask == "Yes")
 								{ // Ok, men kun denne gang...

@@ -51,8 +51,11 @@ namespace QuadaNix
                     {
                         if (this.DateTime.Date > DateTime.Now.Date)
                         {
-                            if (s_ask == "Null")
+                            if ((s_ask == "Null") || (d_ask != this.DateTime.Date))
+                            {
                                 s_ask = cUserMessage.AskMessageYesNo(cJTApplicationText.GetUserMessage("ASKDATEFUT"), cStartData.JTAppMainName);
+                                d_ask = this.DateTime.Date;
+                            }
                             if (s_ask != "Yes")
                             {
                                 this.ErrorText = cJTApplicationText.GetUserMessage("DATENOTFUT"); //Dato må ikke ligge i fremtiden!
@@ -67,6 +70,7 @@ namespace QuadaNix
             return s_validate;
         }
         string s_ask = "Null";
+        DateTime d_ask = DateTime.MinValue;
         public cJTDateEdit()
         {
 		    this.ToolTipController = new ToolTipController();
