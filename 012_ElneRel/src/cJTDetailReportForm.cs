@@ -459,7 +459,7 @@ namespace ElneRel
 
             if (jtnode != null && jtnode.NodeProperty1 == "SHOWREPORT")
             {
-                if (jtnode.ObjectCatType.Length > 0)
+                if (jtnode.ObjectCatType != null && jtnode.ObjectCatType.Length > 0)
                     s_rep_variant = jtnode.ObjectCatType;
                 if (s_rep_variant != "REPORT")
                     s_msg = "";

@@ -608,7 +608,7 @@ namespace SeldaNex
             //  by the object category type of the node
             if (jtnode != null && jtnode.NodeProperty1 == "SHOWREPORT")
             {
-                if (jtnode.ObjectCatType.Length > 0)
+                if (jtnode.ObjectCatType != null && jtnode.ObjectCatType.Length > 0)
                 {
                     s_rep_variant = jtnode.ObjectCatType;
                 }
