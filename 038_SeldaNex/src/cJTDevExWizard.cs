@@ -987,10 +987,10 @@ namespace SeldaNex
       bool b_show = true;
 
       // Condition pages are left out when this wizard is not itself TILST_FEIL and the condition
-      // table is one of the _t or _s tables.
+      // table is not one of the _t or _s tables.
       if ((s_fieldname == "TILST_AVL" || s_fieldname == "TILST_FEIL") && s_wizardtype != "TILST_FEIL")
       {
-        if (s_condtable == "t161tilstander_verdi_t" || s_condtable == "t161tilstander_verdi_s")
+        if (s_condtable != "t161tilstander_verdi_t" && s_condtable != "t161tilstander_verdi_s")
         {
           b_show = false;
         }
@@ -1602,10 +1602,10 @@ namespace SeldaNex
                 if (s_prevname == "TILST_AVL" || s_prevname == "TILST_FEIL")
                 {
 
-                  // Forward from a condition page never leaves the page directly. While more rows
+                  // Forward from a condition page leaves the page only after the last row. While more rows
                   // remain, the index moves to the next row and the page change is cancelled, so
                   // the same page is shown again for the next reading. On the last row the change
-                  // is also cancelled.
+                  // goes ahead.
                   if (i_cond_ind < dbval_object.DSObject.Tables[s_condtable].Rows.Count - 1)
                   {
                     i_cond_ind += 1;
@@ -1613,7 +1613,7 @@ namespace SeldaNex
                   }
                   else
                   {
-                    e.Cancel = true;
+                    e.Cancel = false;
                   }
                 }
               }
@@ -1681,8 +1681,8 @@ namespace SeldaNex
             }
 
             // The per-row condition pages are swapped in and out only for the two
-            // t161tilstander_verdi_t and _s tables, the same tables for which AddOnePage leaves
-            // out TILST_AVL and TILST_FEIL.
+            // t161tilstander_verdi_t and _s tables, the only tables for which AddOnePage keeps
+            // TILST_AVL and TILST_FEIL.
             if (s_condtable == "t161tilstander_verdi_t" || s_condtable == "t161tilstander_verdi_s")
             {
               if (s_fieldname == "TILST_AVL")
@@ -2109,13 +2109,13 @@ namespace SeldaNex
           }
         }
       }
-      catch (cDBException er)
+      catch (cDBException)
       {
-        cUserMessage.ShowMessage(er.JTMessage, cStartData.JTFormTitle);
+        throw;
       }
-      catch (Exception er)
+      catch (Exception)
       {
-        cUserMessage.ShowMessage(er.Message, cStartData.JTFormTitle);
+        throw;
       }
     }
 
@@ -2127,6 +2127,7 @@ namespace SeldaNex
     private void wizardControl1_FinishClick(object sender, System.ComponentModel.CancelEventArgs e)
     {
       string s_result = "OK";
+      bool b_committed = false;
 
       try
       {
@@ -2224,6 +2225,7 @@ namespace SeldaNex
             }
 
             activeconn.Commit();
+            b_committed = true;
 
             cObjectForm.CheckAutoSendEMail(dbval_object);
 
@@ -2306,11 +2308,15 @@ namespace SeldaNex
       }
       catch (cDBException er)
       {
+        if (!b_committed) { activeconn.Rollback(); }
         cUserMessage.ShowMessage(er.JTMessage, cStartData.JTFormTitle);
+        e.Cancel = !b_committed;
       }
       catch (Exception er)
       {
+        if (!b_committed) { activeconn.Rollback(); }
         cUserMessage.ShowMessage(er.Message, cStartData.JTFormTitle);
+        e.Cancel = !b_committed;
       }
     }
     #endregion

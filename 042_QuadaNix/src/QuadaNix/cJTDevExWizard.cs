@@ -68,7 +68,7 @@ namespace QuadaNix
         private cNodeType wiznode;
         private int i_cond_ind = 0;
         /// <summary>
-        /// Builds one wizard page from a configuration row. Reading and defect pages are left out
+        /// Builds one wizard page from a configuration row. Reading and defect pages are kept only
         /// for the _t and _s condition tables unless the wizard itself is TILST_FEIL. Controls that
         /// later steps depend on are picked out of the generated panel by their configured names
         /// and kept in fields.
@@ -80,8 +80,8 @@ namespace QuadaNix
             {
                 if (s_wizardtype != "TILST_FEIL")
                 {
-                    if (s_condtable == "t161tilstander_verdi_t" ||
-                        s_condtable == "t161tilstander_verdi_s")
+                    if (s_condtable != "t161tilstander_verdi_t" &&
+                        s_condtable != "t161tilstander_verdi_s")
                     {
                         // Skipped pages do not move the page indexes, so i_cond_page and
                         // i_conddef_page only refer to pages that were really added.
@@ -1369,9 +1369,7 @@ namespace QuadaNix
                                 {
                                     // While more condition rows remain, forward navigation stays
                                     // on the same page and moves to the next row instead of
-                                    // leaving; on the last row the page change is also cancelled,
-                                    // so the user leaves the condition loop only through other
-                                    // pages or Finish.
+                                    // leaving; on the last row the page change goes ahead.
                                     if (this.i_cond_ind < this.dbval_object.DSObject.Tables[this.s_condtable].Rows.Count - 1)
                                     {
                                         this.i_cond_ind++;
@@ -1379,7 +1377,7 @@ namespace QuadaNix
                                     }
                                     else
                                     {
-                                        e.Cancel = true;
+                                        e.Cancel = false;
                                     }
                                 }
                             }
@@ -1825,13 +1823,13 @@ namespace QuadaNix
                     }
                 }
             }
-            catch (DatabaseException exp)
+            catch (DatabaseException)
             {
-                FDVUserMessage.cUserMessage.ShowMessage(exp.DatabaseMessage, cStartData.JTFormTitle);
+                throw;
             }
-            catch (Exception exp)
+            catch (Exception)
             {
-                FDVUserMessage.cUserMessage.ShowMessage(exp.Message, cStartData.JTFormTitle);
+                throw;
             }
         }
         /// <summary>
@@ -1842,6 +1840,7 @@ namespace QuadaNix
         private void wizardControl1_FinishClick(object sender, CancelEventArgs e)
         {
             string s_result = "OK";
+            bool b_committed = false;
             try
             {
                 if (this.s_wizardtype == "PLANTCARD")
@@ -1925,6 +1924,7 @@ namespace QuadaNix
                         throw new DatabaseException(s_result);
                     }
                     this.activeconn.Commit();
+                    b_committed = true;
                     cObjectForm.CheckAutoSendEMail(this.dbval_object);
                     if (this.wizardControl1.Pages[this.wizardControl1.Pages.Count - 1].Controls.Count == 1)
                     {
@@ -1986,11 +1986,15 @@ namespace QuadaNix
             }
             catch (DatabaseException exp)
             {
+                if (!b_committed) { this.activeconn.Rollback(); }
                 FDVUserMessage.cUserMessage.ShowMessage(exp.DatabaseMessage, cStartData.JTFormTitle);
+                e.Cancel = !b_committed;
             }
             catch (Exception exp)
             {
+                if (!b_committed) { this.activeconn.Rollback(); }
                 FDVUserMessage.cUserMessage.ShowMessage(exp.Message, cStartData.JTFormTitle);
+                e.Cancel = !b_committed;
             }
 
         }
