@@ -271,6 +271,13 @@ namespace SeldaNex
                         s_tab = "t136tekn_type_values";
                     }
                     DataTable table = this.ds_object.Tables[s_tab];
+                    for (int i = 0; i < table.Rows.Count; i++)
+                    {
+                        if (table.Rows[i].RowState != DataRowState.Deleted)
+                        {
+                            table.Rows[i].EndEdit();
+                        }
+                    }
 
 
                     // Checked on the data set, but only this table is in it, so it reflects this
@@ -344,7 +351,11 @@ namespace SeldaNex
 
         private void btn_save_Click(object sender, EventArgs e)
         {
-            Save();
+            string s_Message = Save();
+            if (s_Message != "OK")
+            {
+                JTUserMessage.cUserMessage.ShowMessage(s_Message);
+            }
         }
 
         
@@ -399,11 +410,11 @@ namespace SeldaNex
                     s_newValuecode = iverdi.ToString();
                     if (ds_object.Tables[isytable].Rows.Count > 0)
                     {
-                        if (ds_object.Tables[isytable].Select("value_code='" + s_newValuecode + "'").Length > 0)
+                        while (ds_object.Tables[isytable].Select("value_code='" + s_newValuecode + "'").Length > 0)
                         {
-                            // Only one "-2" suffix is tried, and that code is not checked again
-                            // for a clash.
-                            s_newValuecode = s_newValuecode + "-2";
+                            // The number is raised until it gives a code that is not in use.
+                            iverdi = iverdi + 1;
+                            s_newValuecode = iverdi.ToString();
                         }
                     }
                 }

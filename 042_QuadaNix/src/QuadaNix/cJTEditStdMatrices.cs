@@ -209,6 +209,13 @@ namespace QuadaNix
                     s_tab = "t136tekn_type_values";
                 }
                 DataTable ldt_table = this.ds_object.Tables[s_tab];
+                for (int i = 0; i < ldt_table.Rows.Count; i++)
+                {
+                    if (ldt_table.Rows[i].RowState != DataRowState.Deleted)
+                    {
+                        ldt_table.Rows[i].EndEdit();
+                    }
+                }
 
                 if (this.ds_object.HasChanges(DataRowState.Deleted))
                 {
@@ -266,8 +273,11 @@ namespace QuadaNix
 
         private void btn_save_Click(object sender, EventArgs e)
         {
-            // The status is discarded; a failed save gives no message from this button.
-            this.Save();
+            string ls_savestatus = this.Save();
+            if (ls_savestatus != "OK")
+            {
+                cUserMessage.ShowMessage(ls_savestatus);
+            }
         }
 
 
@@ -291,8 +301,8 @@ namespace QuadaNix
                 if (this.ds_object.Tables[ls_tab].Rows.Count > 0)
                 {
                     // Compute on a string column takes the text maximum, so "9" beats "10"; the +1
-                    // below can then hit an existing code, which the duplicate check turns into
-                    // e.g. "10-2".
+                    // below can then hit an existing code, which the duplicate check raises past,
+                    // e.g. to "11".
                     ledata = this.ds_object.Tables[ls_tab].Compute("max(value_code)", "");
                 }
                 int ln_tekverdi = 0;
@@ -315,11 +325,11 @@ namespace QuadaNix
                     s_typeverdi = ln_tekverdi.ToString();
                     if (this.ds_object.Tables[ls_tab].Rows.Count > 0)
                     {
-                        if (this.ds_object.Tables[ls_tab].Select("value_code='" + s_typeverdi + "'").Length > 0)
+                        while (this.ds_object.Tables[ls_tab].Select("value_code='" + s_typeverdi + "'").Length > 0)
                         {
-                            // Only one suffix is tried; if "10-2" already exists, a duplicate code
-                            // is still produced.
-                            s_typeverdi = s_typeverdi + "-2";
+                            // The number is raised until it gives a code that is not in use.
+                            ln_tekverdi = ln_tekverdi + 1;
+                            s_typeverdi = ln_tekverdi.ToString();
                         }
                     }
                 }
