@@ -56,6 +56,12 @@ namespace SeldaNex
         /// </summary>
         private bool b_init = false;
 
+        /// <summary>
+        /// The maximum shown level last applied by SetCombos. Level n is shown when it is greater
+        /// than n-1.
+        /// </summary>
+        private int i_shownlevels;
+
         private string s_objcat = "U";
         /// <summary>
         /// Holds "combo", "text" or "checked" and is set at the end of each SwitchTo method. It
@@ -165,10 +171,11 @@ namespace SeldaNex
                     // Registering the control with the panel lets panel-wide code find it
                     // alongside the panel's other checked combos.
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k1);
+                    che_k1.Visible = i_shownlevels > 0;
                 }
                 else
                 {
-                    che_k1.Visible = true;
+                    che_k1.Visible = i_shownlevels > 0;
                 }
                 // The lookup combo is hidden and emptied so it no longer contributes a search
                 // value while checked mode is active.
@@ -193,10 +200,11 @@ namespace SeldaNex
                     che_k2.EditValueChanged += che_k1_EditValueChanged;
                     com_k2.Parent.Controls.Add(che_k2);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k2);
+                    che_k2.Visible = i_shownlevels > 1;
                 }
                 else
                 {
-                    che_k2.Visible = true;
+                    che_k2.Visible = i_shownlevels > 1;
                 }
                 com_k2.Visible = false;
                 com_k2.EditValue = null;
@@ -219,10 +227,11 @@ namespace SeldaNex
                     che_k3.EditValueChanged += che_k1_EditValueChanged;
                     com_k3.Parent.Controls.Add(che_k3);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k3);
+                    che_k3.Visible = i_shownlevels > 2;
                 }
                 else
                 {
-                    che_k3.Visible = true;
+                    che_k3.Visible = i_shownlevels > 2;
                 }
                 com_k3.Visible = false;
                 com_k3.EditValue = null;
@@ -245,10 +254,11 @@ namespace SeldaNex
                     che_k4.EditValueChanged += che_k1_EditValueChanged;
                     com_k4.Parent.Controls.Add(che_k4);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k4);
+                    che_k4.Visible = i_shownlevels > 3;
                 }
                 else
                 {
-                    che_k4.Visible = true;
+                    che_k4.Visible = i_shownlevels > 3;
                 }
                 com_k4.Visible = false;
                 com_k4.EditValue = null;
@@ -271,10 +281,11 @@ namespace SeldaNex
                     che_k5.EditValueChanged += che_k1_EditValueChanged;
                     com_k5.Parent.Controls.Add(che_k5);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k5);
+                    che_k5.Visible = i_shownlevels > 4;
                 }
                 else
                 {
-                    che_k5.Visible = true;
+                    che_k5.Visible = i_shownlevels > 4;
                 }
                 com_k5.Visible = false;
                 com_k5.EditValue = null;
@@ -297,10 +308,11 @@ namespace SeldaNex
                     che_k6.EditValueChanged += che_k1_EditValueChanged;
                     com_k6.Parent.Controls.Add(che_k6);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k6);
+                    che_k6.Visible = i_shownlevels > 5;
                 }
                 else
                 {
-                    che_k6.Visible = true;
+                    che_k6.Visible = i_shownlevels > 5;
                 }
                 com_k6.Visible = false;
                 com_k6.EditValue = null;
@@ -323,10 +335,11 @@ namespace SeldaNex
                     che_k7.EditValueChanged += che_k1_EditValueChanged;
                     com_k7.Parent.Controls.Add(che_k7);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k7);
+                    che_k7.Visible = i_shownlevels > 6;
                 }
                 else
                 {
-                    che_k7.Visible = true;
+                    che_k7.Visible = i_shownlevels > 6;
                 }
                 com_k7.Visible = false;
                 com_k7.EditValue = null;
@@ -350,10 +363,11 @@ namespace SeldaNex
                     che_k8.EditValueChanged += che_k1_EditValueChanged;
                     com_k8.Parent.Controls.Add(che_k8);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k8);
+                    che_k8.Visible = i_shownlevels > 7;
                 }
                 else
                 {
-                    che_k8.Visible = true;
+                    che_k8.Visible = i_shownlevels > 7;
                 }
                 com_k8.Visible = false;
                 com_k8.EditValue = null;
@@ -376,10 +390,11 @@ namespace SeldaNex
                     che_k9.EditValueChanged += che_k1_EditValueChanged;
                     com_k9.Parent.Controls.Add(che_k9);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k9);
+                    che_k9.Visible = i_shownlevels > 8;
                 }
                 else
                 {
-                    che_k9.Visible = true;
+                    che_k9.Visible = i_shownlevels > 8;
                 }
                 com_k9.Visible = false;
                 com_k9.EditValue = null;
@@ -403,10 +418,11 @@ namespace SeldaNex
                     che_k10.EditValueChanged += che_k1_EditValueChanged;
                     com_k10.Parent.Controls.Add(che_k10);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k10);
+                    che_k10.Visible = i_shownlevels > 9;
                 }
                 else
                 {
-                    che_k10.Visible = true;
+                    che_k10.Visible = i_shownlevels > 9;
                 }
                 com_k10.Visible = false;
                 com_k10.EditValue = null;
@@ -522,10 +538,11 @@ namespace SeldaNex
                     // Text boxes are registered in the panel's TextControlsVal list, which is
                     // separate from the lookup and checked lists.
                     pan_fieldpanel.TextControlsVal.Add(txb_k1);
+                    txb_k1.Visible = i_shownlevels > 0;
                 }
                 else
                 {
-                    txb_k1.Visible = true;
+                    txb_k1.Visible = i_shownlevels > 0;
                 }
                 com_k1.Visible = false;
                 com_k1.EditValue = null;
@@ -546,10 +563,11 @@ namespace SeldaNex
                     txb_k2.Tag = com_k2.Tag;
                     com_k2.Parent.Controls.Add(txb_k2);
                     pan_fieldpanel.TextControlsVal.Add(txb_k2);
+                    txb_k2.Visible = i_shownlevels > 1;
                 }
                 else
                 {
-                    txb_k2.Visible = true;
+                    txb_k2.Visible = i_shownlevels > 1;
                 }
                 com_k2.Visible = false;
                 com_k2.EditValue = null;
@@ -570,10 +588,11 @@ namespace SeldaNex
                     txb_k3.Tag = com_k3.Tag;
                     com_k3.Parent.Controls.Add(txb_k3);
                     pan_fieldpanel.TextControlsVal.Add(txb_k3);
+                    txb_k3.Visible = i_shownlevels > 2;
                 }
                 else
                 {
-                    txb_k3.Visible = true;
+                    txb_k3.Visible = i_shownlevels > 2;
                 }
                 com_k3.Visible = false;
                 com_k3.EditValue = null;
@@ -594,10 +613,11 @@ namespace SeldaNex
                     txb_k4.Tag = com_k4.Tag;
                     com_k4.Parent.Controls.Add(txb_k4);
                     pan_fieldpanel.TextControlsVal.Add(txb_k4);
+                    txb_k4.Visible = i_shownlevels > 3;
                 }
                 else
                 {
-                    txb_k4.Visible = true;
+                    txb_k4.Visible = i_shownlevels > 3;
                 }
                 com_k4.Visible = false;
                 com_k4.EditValue = null;
@@ -618,10 +638,11 @@ namespace SeldaNex
                     txb_k5.Tag = com_k5.Tag;
                     com_k5.Parent.Controls.Add(txb_k5);
                     pan_fieldpanel.TextControlsVal.Add(txb_k5);
+                    txb_k5.Visible = i_shownlevels > 4;
                 }
                 else
                 {
-                    txb_k5.Visible = true;
+                    txb_k5.Visible = i_shownlevels > 4;
                 }
                 com_k5.Visible = false;
                 com_k5.EditValue = null;
@@ -642,10 +663,11 @@ namespace SeldaNex
                     txb_k6.Tag = com_k6.Tag;
                     com_k6.Parent.Controls.Add(txb_k6);
                     pan_fieldpanel.TextControlsVal.Add(txb_k6);
+                    txb_k6.Visible = i_shownlevels > 5;
                 }
                 else
                 {
-                    txb_k6.Visible = true;
+                    txb_k6.Visible = i_shownlevels > 5;
                 }
                 com_k6.Visible = false;
                 com_k6.EditValue = null;
@@ -666,10 +688,11 @@ namespace SeldaNex
                     txb_k7.Tag = com_k7.Tag;
                     com_k7.Parent.Controls.Add(txb_k7);
                     pan_fieldpanel.TextControlsVal.Add(txb_k7);
+                    txb_k7.Visible = i_shownlevels > 6;
                 }
                 else
                 {
-                    txb_k7.Visible = true;
+                    txb_k7.Visible = i_shownlevels > 6;
                 }
                 com_k7.Visible = false;
                 com_k7.EditValue = null;
@@ -690,10 +713,11 @@ namespace SeldaNex
                     txb_k8.Tag = com_k8.Tag;
                     com_k8.Parent.Controls.Add(txb_k8);
                     pan_fieldpanel.TextControlsVal.Add(txb_k8);
+                    txb_k8.Visible = i_shownlevels > 7;
                 }
                 else
                 {
-                    txb_k8.Visible = true;
+                    txb_k8.Visible = i_shownlevels > 7;
                 }
                 com_k8.Visible = false;
                 com_k8.EditValue = null;
@@ -714,10 +738,11 @@ namespace SeldaNex
                     txb_k9.Tag = com_k9.Tag;
                     com_k9.Parent.Controls.Add(txb_k9);
                     pan_fieldpanel.TextControlsVal.Add(txb_k9);
+                    txb_k9.Visible = i_shownlevels > 8;
                 }
                 else
                 {
-                    txb_k9.Visible = true;
+                    txb_k9.Visible = i_shownlevels > 8;
                 }
                 com_k9.Visible = false;
                 com_k9.EditValue = null;
@@ -738,10 +763,11 @@ namespace SeldaNex
                     txb_k10.Tag = com_k10.Tag;
                     com_k10.Parent.Controls.Add(txb_k10);
                     pan_fieldpanel.TextControlsVal.Add(txb_k10);
+                    txb_k10.Visible = i_shownlevels > 9;
                 }
                 else
                 {
-                    txb_k10.Visible = true;
+                    txb_k10.Visible = i_shownlevels > 9;
                 }
                 com_k10.Visible = false;
                 com_k10.EditValue = null;
@@ -765,7 +791,7 @@ namespace SeldaNex
             b_init = true;
             if (com_k1 != null)
             {
-                com_k1.Visible = true;
+                com_k1.Visible = i_shownlevels > 0;
                 if (che_k1 != null)
                 {
                     che_k1.Visible = false;
@@ -779,7 +805,7 @@ namespace SeldaNex
             }
             if (com_k2 != null)
             {
-                com_k2.Visible = true;
+                com_k2.Visible = i_shownlevels > 1;
                 if (che_k2 != null)
                 {
                     che_k2.Visible = false;
@@ -793,7 +819,7 @@ namespace SeldaNex
             }
             if (com_k3 != null)
             {
-                com_k3.Visible = true;
+                com_k3.Visible = i_shownlevels > 2;
                 if (che_k3 != null)
                 {
                     che_k3.Visible = false;
@@ -807,7 +833,7 @@ namespace SeldaNex
             }
             if (com_k4 != null)
             {
-                com_k4.Visible = true;
+                com_k4.Visible = i_shownlevels > 3;
                 if (che_k4 != null)
                 {
                     che_k4.Visible = false;
@@ -821,7 +847,7 @@ namespace SeldaNex
             }
             if (com_k5 != null)
             {
-                com_k5.Visible = true;
+                com_k5.Visible = i_shownlevels > 4;
                 if (che_k5 != null)
                 {
                     che_k5.Visible = false;
@@ -835,7 +861,7 @@ namespace SeldaNex
             }
             if (com_k6 != null)
             {
-                com_k6.Visible = true;
+                com_k6.Visible = i_shownlevels > 5;
                 if (che_k6 != null)
                 {
                     che_k6.Visible = false;
@@ -849,7 +875,7 @@ namespace SeldaNex
             }
             if (com_k7 != null)
             {
-                com_k7.Visible = true;
+                com_k7.Visible = i_shownlevels > 6;
                 if (che_k7 != null)
                 {
                     che_k7.Visible = false;
@@ -863,7 +889,7 @@ namespace SeldaNex
             }
             if (com_k8 != null)
             {
-                com_k8.Visible = true;
+                com_k8.Visible = i_shownlevels > 7;
                 if (che_k8 != null)
                 {
                     che_k8.Visible = false;
@@ -877,7 +903,7 @@ namespace SeldaNex
             }
             if (com_k9 != null)
             {
-                com_k9.Visible = true;
+                com_k9.Visible = i_shownlevels > 8;
                 if (che_k9 != null)
                 {
                     che_k9.Visible = false;
@@ -891,7 +917,7 @@ namespace SeldaNex
             }
             if (com_k10 != null)
             {
-                com_k10.Visible = true;
+                com_k10.Visible = i_shownlevels > 9;
                 if (che_k10 != null)
                 {
                     che_k10.Visible = false;
@@ -927,6 +953,7 @@ namespace SeldaNex
                 {
                     i_maxlevel = JTLib.cStartData.MaxShownLevelAdmin;
                 }
+                i_shownlevels = i_maxlevel;
 
                 for (int li = 0; li < pan_fieldpanel.LookupEdits.Count; li++)
                 {
@@ -946,9 +973,9 @@ namespace SeldaNex
                         if (i_maxlevel > 0)
                         {
                             com_k1.Visible = true;
-                            label_k1.Visible = true;
                             if (label_k1 != null)
                             {
+                                label_k1.Visible = true;
                                 // The caption for each level is read from the database for this
                                 // category and level number, with a colon appended.
                                 label_k1.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "1") + ":";
@@ -957,7 +984,10 @@ namespace SeldaNex
                         else
                         {
                             com_k1.Visible = false;
-                            label_k1.Visible = false;
+                            if (label_k1 != null)
+                            {
+                                label_k1.Visible = false;
+                            }
                         }
 
                         // The mode menu is attached only to K1's parent container, so it applies
@@ -992,16 +1022,19 @@ namespace SeldaNex
                         if (i_maxlevel > 1)
                         {
                             com_k2.Visible = true;
-                            label_k2.Visible = true;
                             if (label_k2 != null)
                             {
+                                label_k2.Visible = true;
                                 label_k2.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "2") + ":";
                             }
                         }
                         else
                         {
                             com_k2.Visible = false;
-                            label_k2.Visible = false;
+                            if (label_k2 != null)
+                            {
+                                label_k2.Visible = false;
+                            }
                         }
                     }
 
@@ -1016,16 +1049,19 @@ namespace SeldaNex
                         if (i_maxlevel > 2)
                         {
                             com_k3.Visible = true;
-                            label_k3.Visible = true;
                             if (label_k3 != null)
                             {
+                                label_k3.Visible = true;
                                 label_k3.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "3") + ":";
                             }
                         }
                         else
                         {
                             com_k3.Visible = false;
-                            label_k3.Visible = false;
+                            if (label_k3 != null)
+                            {
+                                label_k3.Visible = false;
+                            }
                         }
                     }
 
@@ -1040,16 +1076,19 @@ namespace SeldaNex
                         if (i_maxlevel > 3)
                         {
                             com_k4.Visible = true;
-                            label_k4.Visible = true;
                             if (label_k4 != null)
                             {
+                                label_k4.Visible = true;
                                 label_k4.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "4") + ":";
                             }
                         }
                         else
                         {
                             com_k4.Visible = false;
-                            label_k4.Visible = false;
+                            if (label_k4 != null)
+                            {
+                                label_k4.Visible = false;
+                            }
                         }
                     }
 
@@ -1064,16 +1103,19 @@ namespace SeldaNex
                         if (i_maxlevel > 4)
                         {
                             com_k5.Visible = true;
-                            label_k5.Visible = true;
                             if (label_k5 != null)
                             {
+                                label_k5.Visible = true;
                                 label_k5.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "5") + ":";
                             }
                         }
                         else
                         {
                             com_k5.Visible = false;
-                            label_k5.Visible = false;
+                            if (label_k5 != null)
+                            {
+                                label_k5.Visible = false;
+                            }
 
                         }
                     }
@@ -1089,16 +1131,19 @@ namespace SeldaNex
                         if (i_maxlevel > 5)
                         {
                             com_k6.Visible = true;
-                            label_k6.Visible = true;
                             if (label_k6 != null)
                             {
+                                label_k6.Visible = true;
                                 label_k6.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "6") + ":";
                             }
                         }
                         else
                         {
                             com_k6.Visible = false;
-                            label_k6.Visible = false;
+                            if (label_k6 != null)
+                            {
+                                label_k6.Visible = false;
+                            }
 
                         }
                     }
@@ -1114,16 +1159,19 @@ namespace SeldaNex
                         if (i_maxlevel > 6)
                         {
                             com_k7.Visible = true;
-                            label_k7.Visible = true;
                             if (label_k7 != null)
                             {
+                                label_k7.Visible = true;
                                 label_k7.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "7") + ":";
                             }
                         }
                         else
                         {
                             com_k7.Visible = false;
-                            label_k7.Visible = false;
+                            if (label_k7 != null)
+                            {
+                                label_k7.Visible = false;
+                            }
 
                         }
                     }
@@ -1138,16 +1186,19 @@ namespace SeldaNex
                         if (i_maxlevel > 7)
                         {
                             com_k8.Visible = true;
-                            label_k8.Visible = true;
                             if (label_k8 != null)
                             {
+                                label_k8.Visible = true;
                                 label_k8.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "8") + ":";
                             }
                         }
                         else
                         {
                             com_k8.Visible = false;
-                            label_k8.Visible = false;
+                            if (label_k8 != null)
+                            {
+                                label_k8.Visible = false;
+                            }
                         }
                     }
 
@@ -1162,16 +1213,19 @@ namespace SeldaNex
                         if (i_maxlevel > 8)
                         {
                             com_k9.Visible = true;
-                            label_k9.Visible = true;
                             if (label_k9 != null)
                             {
+                                label_k9.Visible = true;
                                 label_k9.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "9") + ":";
                             }
                         }
                         else
                         {
                             com_k9.Visible = false;
-                            label_k9.Visible = false;
+                            if (label_k9 != null)
+                            {
+                                label_k9.Visible = false;
+                            }
                         }
                     }
 
@@ -1186,16 +1240,19 @@ namespace SeldaNex
                         if (i_maxlevel > 9)
                         {
                             com_k10.Visible = true;
-                            label_k10.Visible = true;
                             if (label_k10 != null)
                             {
+                                label_k10.Visible = true;
                                 label_k10.Text = WELDEBEX.cCommonSQL.EquipLevelPrompt(activeconn, s_category, "10") + ":";
                             }
                         }
                         else
                         {
                             com_k10.Visible = false;
-                            label_k10.Visible = false;
+                            if (label_k10 != null)
+                            {
+                                label_k10.Visible = false;
+                            }
                         }
                     }
                 }

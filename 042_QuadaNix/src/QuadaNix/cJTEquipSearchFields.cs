@@ -256,10 +256,11 @@ namespace QuadaNix
                     // collection keeps growing only on the first switch.
                     com_k1.Parent.Controls.Add(che_k1);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k1);
+                    che_k1.Visible = i_shownlevels > 0;
                 }
                 else
                 {
-                    che_k1.Visible = true;
+                    che_k1.Visible = i_shownlevels > 0;
                 }
                 com_k1.Visible = false;
                 com_k1.EditValue = null;
@@ -283,10 +284,11 @@ namespace QuadaNix
                     che_k2.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k2.Parent.Controls.Add(che_k2);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k2);
+                    che_k2.Visible = i_shownlevels > 1;
                 }
                 else
                 {
-                    che_k2.Visible = true;
+                    che_k2.Visible = i_shownlevels > 1;
                 }
                 com_k2.Visible = false;
                 com_k2.EditValue = null;
@@ -310,10 +312,11 @@ namespace QuadaNix
                     che_k3.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k3.Parent.Controls.Add(che_k3);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k3);
+                    che_k3.Visible = i_shownlevels > 2;
                 }
                 else
                 {
-                    che_k3.Visible = true;
+                    che_k3.Visible = i_shownlevels > 2;
                 }
                 com_k3.Visible = false;
                 com_k3.EditValue = null;
@@ -337,10 +340,11 @@ namespace QuadaNix
                     che_k4.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k4.Parent.Controls.Add(che_k4);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k4);
+                    che_k4.Visible = i_shownlevels > 3;
                 }
                 else
                 {
-                    che_k4.Visible = true;
+                    che_k4.Visible = i_shownlevels > 3;
                 }
                 com_k4.Visible = false;
                 com_k4.EditValue = null;
@@ -364,10 +368,11 @@ namespace QuadaNix
                     che_k5.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k5.Parent.Controls.Add(che_k5);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k5);
+                    che_k5.Visible = i_shownlevels > 4;
                 }
                 else
                 {
-                    che_k5.Visible = true;
+                    che_k5.Visible = i_shownlevels > 4;
                 }
                 com_k5.Visible = false;
                 com_k5.EditValue = null;
@@ -391,10 +396,11 @@ namespace QuadaNix
                     che_k6.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k6.Parent.Controls.Add(che_k6);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k6);
+                    che_k6.Visible = i_shownlevels > 5;
                 }
                 else
                 {
-                    che_k6.Visible = true;
+                    che_k6.Visible = i_shownlevels > 5;
                 }
                 com_k6.Visible = false;
                 com_k6.EditValue = null;
@@ -418,10 +424,11 @@ namespace QuadaNix
                     che_k7.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k7.Parent.Controls.Add(che_k7);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k7);
+                    che_k7.Visible = i_shownlevels > 6;
                 }
                 else
                 {
-                    che_k7.Visible = true;
+                    che_k7.Visible = i_shownlevels > 6;
                 }
                 com_k7.Visible = false;
                 com_k7.EditValue = null;
@@ -445,10 +452,11 @@ namespace QuadaNix
                     che_k8.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k8.Parent.Controls.Add(che_k8);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k8);
+                    che_k8.Visible = i_shownlevels > 7;
                 }
                 else
                 {
-                    che_k8.Visible = true;
+                    che_k8.Visible = i_shownlevels > 7;
                 }
                 com_k8.Visible = false;
                 com_k8.EditValue = null;
@@ -472,10 +480,11 @@ namespace QuadaNix
                     che_k9.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k9.Parent.Controls.Add(che_k9);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k9);
+                    che_k9.Visible = i_shownlevels > 8;
                 }
                 else
                 {
-                    che_k9.Visible = true;
+                    che_k9.Visible = i_shownlevels > 8;
                 }
                 com_k9.Visible = false;
                 com_k9.EditValue = null;
@@ -499,10 +508,11 @@ namespace QuadaNix
                     che_k10.EditValueChanged += new EventHandler(che_k1_EditValueChanged);
                     com_k10.Parent.Controls.Add(che_k10);
                     pan_fieldpanel.CheckedComboBoxes.Add(che_k10);
+                    che_k10.Visible = i_shownlevels > 9;
                 }
                 else
                 {
-                    che_k10.Visible = true;
+                    che_k10.Visible = i_shownlevels > 9;
                 }
                 com_k10.Visible = false;
                 com_k10.EditValue = null;
@@ -608,10 +618,11 @@ namespace QuadaNix
                     txb_k1.Tag = com_k1.Tag;
                     com_k1.Parent.Controls.Add(txb_k1);
                     pan_fieldpanel.TextControlsVal.Add(txb_k1);
+                    txb_k1.Visible = i_shownlevels > 0;
                 }
                 else
                 {
-                    txb_k1.Visible = true;
+                    txb_k1.Visible = i_shownlevels > 0;
                 }
                 com_k1.Visible = false;
                 com_k1.EditValue = null;
@@ -633,10 +644,11 @@ namespace QuadaNix
                     txb_k2.Tag = com_k2.Tag;
                     com_k2.Parent.Controls.Add(txb_k2);
                     pan_fieldpanel.TextControlsVal.Add(txb_k2);
+                    txb_k2.Visible = i_shownlevels > 1;
                 }
                 else
                 {
-                    txb_k2.Visible = true;
+                    txb_k2.Visible = i_shownlevels > 1;
                 }
                 com_k2.Visible = false;
                 com_k2.EditValue = null;
@@ -658,10 +670,11 @@ namespace QuadaNix
                     txb_k3.Tag = com_k3.Tag;
                     com_k3.Parent.Controls.Add(txb_k3);
                     pan_fieldpanel.TextControlsVal.Add(txb_k3);
+                    txb_k3.Visible = i_shownlevels > 2;
                 }
                 else
                 {
-                    txb_k3.Visible = true;
+                    txb_k3.Visible = i_shownlevels > 2;
                 }
                 com_k3.Visible = false;
                 com_k3.EditValue = null;
@@ -683,10 +696,11 @@ namespace QuadaNix
                     txb_k4.Tag = com_k4.Tag;
                     com_k4.Parent.Controls.Add(txb_k4);
                     pan_fieldpanel.TextControlsVal.Add(txb_k4);
+                    txb_k4.Visible = i_shownlevels > 3;
                 }
                 else
                 {
-                    txb_k4.Visible = true;
+                    txb_k4.Visible = i_shownlevels > 3;
                 }
                 com_k4.Visible = false;
                 com_k4.EditValue = null;
@@ -708,10 +722,11 @@ namespace QuadaNix
                     txb_k5.Tag = com_k5.Tag;
                     com_k5.Parent.Controls.Add(txb_k5);
                     pan_fieldpanel.TextControlsVal.Add(txb_k5);
+                    txb_k5.Visible = i_shownlevels > 4;
                 }
                 else
                 {
-                    txb_k5.Visible = true;
+                    txb_k5.Visible = i_shownlevels > 4;
                 }
                 com_k5.Visible = false;
                 com_k5.EditValue = null;
@@ -733,10 +748,11 @@ namespace QuadaNix
                     txb_k6.Tag = com_k6.Tag;
                     com_k6.Parent.Controls.Add(txb_k6);
                     pan_fieldpanel.TextControlsVal.Add(txb_k6);
+                    txb_k6.Visible = i_shownlevels > 5;
                 }
                 else
                 {
-                    txb_k6.Visible = true;
+                    txb_k6.Visible = i_shownlevels > 5;
                 }
                 com_k6.Visible = false;
                 com_k6.EditValue = null;
@@ -758,10 +774,11 @@ namespace QuadaNix
                     txb_k7.Tag = com_k7.Tag;
                     com_k7.Parent.Controls.Add(txb_k7);
                     pan_fieldpanel.TextControlsVal.Add(txb_k7);
+                    txb_k7.Visible = i_shownlevels > 6;
                 }
                 else
                 {
-                    txb_k7.Visible = true;
+                    txb_k7.Visible = i_shownlevels > 6;
                 }
                 com_k7.Visible = false;
                 com_k7.EditValue = null;
@@ -783,10 +800,11 @@ namespace QuadaNix
                     txb_k8.Tag = com_k8.Tag;
                     com_k8.Parent.Controls.Add(txb_k8);
                     pan_fieldpanel.TextControlsVal.Add(txb_k8);
+                    txb_k8.Visible = i_shownlevels > 7;
                 }
                 else
                 {
-                    txb_k8.Visible = true;
+                    txb_k8.Visible = i_shownlevels > 7;
                 }
                 com_k8.Visible = false;
                 com_k8.EditValue = null;
@@ -808,10 +826,11 @@ namespace QuadaNix
                     txb_k9.Tag = com_k9.Tag;
                     com_k9.Parent.Controls.Add(txb_k9);
                     pan_fieldpanel.TextControlsVal.Add(txb_k9);
+                    txb_k9.Visible = i_shownlevels > 8;
                 }
                 else
                 {
-                    txb_k9.Visible = true;
+                    txb_k9.Visible = i_shownlevels > 8;
                 }
                 com_k9.Visible = false;
                 com_k9.EditValue = null;
@@ -833,10 +852,11 @@ namespace QuadaNix
                     txb_k10.Tag = com_k10.Tag;
                     com_k10.Parent.Controls.Add(txb_k10);
                     pan_fieldpanel.TextControlsVal.Add(txb_k10);
+                    txb_k10.Visible = i_shownlevels > 9;
                 }
                 else
                 {
-                    txb_k10.Visible = true;
+                    txb_k10.Visible = i_shownlevels > 9;
                 }
                 com_k10.Visible = false;
                 com_k10.EditValue = null;
@@ -863,7 +883,7 @@ namespace QuadaNix
 
             if (com_k1 != null)
             {
-                com_k1.Visible = true;
+                com_k1.Visible = i_shownlevels > 0;
                 if (che_k1 != null)
                 {
                     che_k1.Visible = false;
@@ -878,7 +898,7 @@ namespace QuadaNix
 
             if (com_k2 != null)
             {
-                com_k2.Visible = true;
+                com_k2.Visible = i_shownlevels > 1;
                 if (che_k2 != null)
                 {
                     che_k2.Visible = false;
@@ -893,7 +913,7 @@ namespace QuadaNix
 
             if (com_k3 != null)
             {
-                com_k3.Visible = true;
+                com_k3.Visible = i_shownlevels > 2;
                 if (che_k3 != null)
                 {
                     che_k3.Visible = false;
@@ -908,7 +928,7 @@ namespace QuadaNix
 
             if (com_k4 != null)
             {
-                com_k4.Visible = true;
+                com_k4.Visible = i_shownlevels > 3;
                 if (che_k4 != null)
                 {
                     che_k4.Visible = false;
@@ -923,7 +943,7 @@ namespace QuadaNix
 
             if (com_k5 != null)
             {
-                com_k5.Visible = true;
+                com_k5.Visible = i_shownlevels > 4;
                 if (che_k5 != null)
                 {
                     che_k5.Visible = false;
@@ -938,7 +958,7 @@ namespace QuadaNix
 
             if (com_k6 != null)
             {
-                com_k6.Visible = true;
+                com_k6.Visible = i_shownlevels > 5;
                 if (che_k6 != null)
                 {
                     che_k6.Visible = false;
@@ -953,7 +973,7 @@ namespace QuadaNix
 
             if (com_k7 != null)
             {
-                com_k7.Visible = true;
+                com_k7.Visible = i_shownlevels > 6;
                 if (che_k7 != null)
                 {
                     che_k7.Visible = false;
@@ -968,7 +988,7 @@ namespace QuadaNix
 
             if (com_k8 != null)
             {
-                com_k8.Visible = true;
+                com_k8.Visible = i_shownlevels > 7;
                 if (che_k8 != null)
                 {
                     che_k8.Visible = false;
@@ -983,7 +1003,7 @@ namespace QuadaNix
 
             if (com_k9 != null)
             {
-                com_k9.Visible = true;
+                com_k9.Visible = i_shownlevels > 8;
                 if (che_k9 != null)
                 {
                     che_k9.Visible = false;
@@ -998,7 +1018,7 @@ namespace QuadaNix
 
             if (com_k10 != null)
             {
-                com_k10.Visible = true;
+                com_k10.Visible = i_shownlevels > 9;
                 if (che_k10 != null)
                 {
                     che_k10.Visible = false;
@@ -1095,6 +1115,7 @@ namespace QuadaNix
                 {
                     i_maxshownlevel = cStartData.MaxShownLevelAdmin;
                 }
+                i_shownlevels = i_maxshownlevel;
 
                 for (int i = 0; i < pan_fieldpanel.LookupEdits.Count; i++)
                 {
@@ -1118,16 +1139,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 0)
                         {
                             com_k1.Visible = true;
-                            jtlabelK1.Visible = true;
                             if (jtlabelK1 != null)
                             {
+                                jtlabelK1.Visible = true;
                                 jtlabelK1.Text = GetCommonPrompt("1", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k1.Visible = false;
-                            jtlabelK1.Visible = false;
+                            if (jtlabelK1 != null)
+                            {
+                                jtlabelK1.Visible = false;
+                            }
                         }
 
                         // The menu for switching between text, checked and combo fields is
@@ -1168,16 +1192,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 1)
                         {
                             com_k2.Visible = true;
-                            jtlabelK2.Visible = true;
                             if (jtlabelK2 != null)
                             {
+                                jtlabelK2.Visible = true;
                                 jtlabelK2.Text = GetCommonPrompt("2", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k2.Visible = false;
-                            jtlabelK2.Visible = false;
+                            if (jtlabelK2 != null)
+                            {
+                                jtlabelK2.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K3")
@@ -1196,16 +1223,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 2)
                         {
                             com_k3.Visible = true;
-                            jtlabelK3.Visible = true;
                             if (jtlabelK3 != null)
                             {
+                                jtlabelK3.Visible = true;
                                 jtlabelK3.Text = GetCommonPrompt("3", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k3.Visible = false;
-                            jtlabelK3.Visible = false;
+                            if (jtlabelK3 != null)
+                            {
+                                jtlabelK3.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K4")
@@ -1224,16 +1254,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 3)
                         {
                             com_k4.Visible = true;
-                            jtlabelK4.Visible = true;
                             if (jtlabelK4 != null)
                             {
+                                jtlabelK4.Visible = true;
                                 jtlabelK4.Text = GetCommonPrompt("4", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k4.Visible = false;
-                            jtlabelK4.Visible = false;
+                            if (jtlabelK4 != null)
+                            {
+                                jtlabelK4.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K5")
@@ -1252,16 +1285,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 4)
                         {
                             com_k5.Visible = true;
-                            jtlabelK5.Visible = true;
                             if (jtlabelK5 != null)
                             {
+                                jtlabelK5.Visible = true;
                                 jtlabelK5.Text = GetCommonPrompt("5", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k5.Visible = false;
-                            jtlabelK5.Visible = false;
+                            if (jtlabelK5 != null)
+                            {
+                                jtlabelK5.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K6")
@@ -1280,16 +1316,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 5)
                         {
                             com_k6.Visible = true;
-                            jtlabelK6.Visible = true;
                             if (jtlabelK6 != null)
                             {
+                                jtlabelK6.Visible = true;
                                 jtlabelK6.Text = GetCommonPrompt("6", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k6.Visible = false;
-                            jtlabelK6.Visible = false;
+                            if (jtlabelK6 != null)
+                            {
+                                jtlabelK6.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K7")
@@ -1308,16 +1347,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 6)
                         {
                             com_k7.Visible = true;
-                            jtlabelK7.Visible = true;
                             if (jtlabelK7 != null)
                             {
+                                jtlabelK7.Visible = true;
                                 jtlabelK7.Text = GetCommonPrompt("7", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k7.Visible = false;
-                            jtlabelK7.Visible = false;
+                            if (jtlabelK7 != null)
+                            {
+                                jtlabelK7.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K8")
@@ -1336,16 +1378,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 7)
                         {
                             com_k8.Visible = true;
-                            jtlabelK8.Visible = true;
                             if (jtlabelK8 != null)
                             {
+                                jtlabelK8.Visible = true;
                                 jtlabelK8.Text = GetCommonPrompt("8", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k8.Visible = false;
-                            jtlabelK8.Visible = false;
+                            if (jtlabelK8 != null)
+                            {
+                                jtlabelK8.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K9")
@@ -1364,16 +1409,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 8)
                         {
                             com_k9.Visible = true;
-                            jtlabelK9.Visible = true;
                             if (jtlabelK9 != null)
                             {
+                                jtlabelK9.Visible = true;
                                 jtlabelK9.Text = GetCommonPrompt("9", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k9.Visible = false;
-                            jtlabelK9.Visible = false;
+                            if (jtlabelK9 != null)
+                            {
+                                jtlabelK9.Visible = false;
+                            }
                         }
                     }
                     else if (ctl_combined.Name == "K10")
@@ -1391,16 +1439,19 @@ namespace QuadaNix
                         if (i_maxshownlevel > 9)
                         {
                             com_k10.Visible = true;
-                            jtlabelK10.Visible = true;
                             if (jtlabelK10 != null)
                             {
+                                jtlabelK10.Visible = true;
                                 jtlabelK10.Text = GetCommonPrompt("10", s_parentcolumns, s_category);
                             }
                         }
                         else
                         {
                             com_k10.Visible = false;
-                            jtlabelK10.Visible = false;
+                            if (jtlabelK10 != null)
+                            {
+                                jtlabelK10.Visible = false;
+                            }
                         }
                     }
                 }
@@ -1559,6 +1610,12 @@ namespace QuadaNix
         /// through a switch.
         /// </summary>
         private bool b_init = false;
+
+        /// <summary>
+        /// The maximum shown level last applied by SetCombos. Level n is shown when it is greater
+        /// than n-1.
+        /// </summary>
+        private int i_shownlevels;
 
         /// <summary>
         /// Handles a selection change in any of the K1 to K9 lookups; K10 never subscribes, so a
