@@ -832,8 +832,8 @@ namespace SeldaNex
 
 		/// <summary>
 		/// Creates a child object under the node after asking for code and name. An empty category
-		/// falls back to the node's own, which dereferences jtnode before its null check, so a null
-		/// node throws here. Returns "AddNewTreeObject_&lt;id&gt;" so the tree can insert the node.
+		/// falls back to the node's own when there is a node. Returns "AddNewTreeObject_&lt;id&gt;"
+		/// so the tree can insert the node.
 		/// </summary>
 		private string AddNewObject(string s_newcat, WELDEBEX.cNodeType jtnode)
 		{
@@ -841,7 +841,7 @@ namespace SeldaNex
 			int i_newid = 0;
 			string s_extra = "";
 			string s_category = s_newcat;
-			if (s_category == null || s_category.Length == 0)
+			if ((s_category == null || s_category.Length == 0) && jtnode != null)
 			{
 				s_category = jtnode.ObjectCategory;
 			}
@@ -1043,14 +1043,25 @@ namespace SeldaNex
 						if (ds_masterb.Tables.Count > 0 && ds_masterb.Tables["utstyr"].Rows.Count > 0)
 						{
 							DataTable dt_masterb = ds_masterb.Tables["utstyr"];
-							// The next number follows the last "MB" code in text order. For
-							// example "MB9" gives 10. Text ordering puts "MB10" before "MB9", so
-							// after MB9 the next number stays 10. A code that does not parse gives
-							// 99.
-							string s_lastno = dt_masterb.Rows[dt_masterb.Rows.Count - 1]["k1"].ToString().Replace("MB", "");
-							if (int.TryParse(s_lastno, out i_nextno))
+							// The next number follows the highest numeric "MB" code. For example
+							// "MB9" and "MB10" give 11. When no code parses, the number is 99.
+							int i_maxno = 0;
+							bool b_parsed = false;
+							foreach (DataRow dr_masterb in dt_masterb.Rows)
 							{
-								i_nextno++;
+								int i_no;
+								if (int.TryParse(dr_masterb["k1"].ToString().Replace("MB", ""), out i_no))
+								{
+									if (!b_parsed || i_no > i_maxno)
+									{
+										i_maxno = i_no;
+									}
+									b_parsed = true;
+								}
+							}
+							if (b_parsed)
+							{
+								i_nextno = i_maxno + 1;
 							}
 							else
 							{
@@ -2527,6 +2538,7 @@ namespace SeldaNex
 						b_background = true;
 						bgw_genreport = new BackgroundWorker();
 						bgw_genreport.WorkerReportsProgress = true;
+						bgw_genreport.WorkerSupportsCancellation = true;
 						bgw_genreport.DoWork += new DoWorkEventHandler(bgw_genreport_DoWork);
 						bgw_genreport.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_genreport_RunWorkerCompleted);
 						bgw_genreport.ProgressChanged += new ProgressChangedEventHandler(bgw_genreport_ProgressChanged);
@@ -2693,11 +2705,11 @@ namespace SeldaNex
 		{
 			object[] o_params = (object[])e.Argument;
 			string s_repname = o_params[0].ToString();
-			string s_repheader = o_params[1].ToString();
-			string s_output = o_params[2].ToString();
+			string s_repheader = Convert.ToString(o_params[1]);
+			string s_output = Convert.ToString(o_params[2]);
 			bool b_landscape = (bool)o_params[3];
-			string s_exportformat = o_params[4].ToString();
-			string s_exportpath = o_params[5].ToString();
+			string s_exportformat = Convert.ToString(o_params[4]);
+			string s_exportpath = Convert.ToString(o_params[5]);
 			ArrayList a_wherepanquery = (ArrayList)o_params[6];
 			ArrayList a_sortincludepanquery = (ArrayList)o_params[7];
 			Hashtable ht_params = new Hashtable();
@@ -3284,7 +3296,7 @@ namespace SeldaNex
 								list_node.SQLText = user_query.SQLText;
 								list_node.ObjTable = user_query.ObjectTypeName;
 							}
-							list_node.NodeEvent = jtnode.NodeEvent;
+							list_node.NodeEvent = s_event;
 							list_node.ShownIn = "ctl_list";
 							list_node.ObjectCategory = "EXTERNAL";
 							list_node.ObjectCatType = "EXTERNAL";
@@ -3306,10 +3318,12 @@ namespace SeldaNex
 							frm_main.Show();
 							frm_main.Focus();
 						}
-						// jtnode is dereferenced here without a null check, even though the
-						// condition above allows a null node when the window setting or the job
-						// plan param applies.
-						jtnode.NodeEvent = "";
+						// The condition above allows a null node when the window setting or the
+						// job plan param applies.
+						if (jtnode != null)
+						{
+							jtnode.NodeEvent = "";
+						}
 						s_return = "Finished";
 					}
 					else
@@ -3543,13 +3557,21 @@ namespace SeldaNex
 				{
 					WELDEBEX.cOrder order = new WELDEBEX.cOrder(activeconn, jtnode.NodeCode);
 					activeconn.BeginTransaction();
-					order.SetReceivedStatus(s_param);
-					s_result = order.Save();
-					if (s_result != "OK")
+					try
 					{
-						throw new JTDBConn.cDBException(s_result);
+						order.SetReceivedStatus(s_param);
+						s_result = order.Save();
+						if (s_result != "OK")
+						{
+							throw new JTDBConn.cDBException(s_result);
+						}
+						activeconn.Commit();
 					}
-					activeconn.Commit();
+					catch
+					{
+						activeconn.Rollback();
+						throw;
+					}
 					s_return = "NodeUpdated";
 				}
 				else if (s_action == "UpdateDBPriv")
@@ -4010,7 +4032,7 @@ namespace SeldaNex
 			WELDEBEX.cJTEventArgs ev_args = (WELDEBEX.cJTEventArgs)e;
 			if (ev_args.EventType == "Close")
 			{
-				if (usesameform && last_frmwindow != null)
+				if (usesameform && last_frmwindow != null && object.ReferenceEquals(sender, last_frmwindow))
 				{
 					last_frmwindow.jtwindowupdated -= new EventHandler(last_frmwindow_jtwindowupdated);
 					last_frmwindow.Dispose();
