@@ -210,7 +210,7 @@ namespace SeldaNex
                             return arg.ToString();
                     }
                     else
-                        return arg.ToString();
+                        return "";
                 }
             }
             catch (cDBException)
