@@ -119,6 +119,17 @@ namespace SeldaNex
                                         s_col_i = "to_date('" + System.Convert.ToDateTime(dr[dc.ColumnName]).ToString("dd.MM.yyyy") + "','dd.mm.yyyy')";
                                     }
                                 }
+                                else if (dc.DataType == typeof(byte[]))
+                                {
+                                    if (dr[dc.ColumnName] == DBNull.Value)
+                                    {
+                                        s_col_i = "null";
+                                    }
+                                    else
+                                    {
+                                        s_col_i = "hextoraw('" + BitConverter.ToString((byte[])dr[dc.ColumnName]).Replace("-", "") + "')";
+                                    }
+                                }
                                 else
                                 {
                                     s_col_i = dr[dc.ColumnName].ToString();

@@ -186,6 +186,14 @@ namespace QuadaNix
 										val = "to_date('" + Convert.ToDateTime(rw[col.ColumnName]).ToString("dd.MM.yyyy") + "','dd.mm.yyyy')";
 									}
 								}
+								else if (col.DataType == typeof(byte[])) {
+									if (rw[col.ColumnName] == DBNull.Value) {
+										val = "null";
+									}
+									else {
+										val = "hextoraw('" + BitConverter.ToString((byte[])rw[col.ColumnName]).Replace("-", "") + "')";
+									}
+								}
 								else {
 									val = rw[col.ColumnName].ToString();
 									if (val.Length == 0) {
