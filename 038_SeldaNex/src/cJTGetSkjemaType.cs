@@ -142,7 +142,11 @@ namespace SeldaNex
                     Image drawimage = null;
                     DevExpress.XtraEditors.PictureEdit picturetn = new DevExpress.XtraEditors.PictureEdit();
 
-                    System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(memstr);
+                    System.Drawing.Bitmap bmp;
+                    using (System.Drawing.Bitmap bmpsrc = new System.Drawing.Bitmap(memstr))
+                    {
+                        bmp = new System.Drawing.Bitmap(bmpsrc);
+                    }
                     drawimage = bmp;
                     memstr.Close();
                     picturetn.Image = drawimage;

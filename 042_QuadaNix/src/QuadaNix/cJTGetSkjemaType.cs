@@ -119,7 +119,10 @@ namespace QuadaNix
 #pragma warning disable CC0022 // Should dispose object
                     // The bitmap is built before the stream is closed. GDI+ images may need their
                     // stream kept open, so the order here matters.
-                    image = new Bitmap(lobStream);
+                    using (Bitmap imagesrc = new Bitmap(lobStream))
+                    {
+                        image = new Bitmap(imagesrc);
+                    }
 #pragma warning restore CC0022 // Should dispose object
                     lobStream.Close();
                     logoimg.Image = image;
