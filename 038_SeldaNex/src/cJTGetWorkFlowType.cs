@@ -119,7 +119,10 @@ namespace SeldaNex
 					System.Drawing.Image img_logo = null;
 
 					DevExpress.XtraEditors.PictureEdit peFile = new DevExpress.XtraEditors.PictureEdit();
-					img_logo = new System.Drawing.Bitmap(ms_logo);
+					using (System.Drawing.Bitmap bmp_stream = new System.Drawing.Bitmap(ms_logo))
+					{
+						img_logo = new System.Drawing.Bitmap(bmp_stream);
+					}
 					ms_logo.Close();
 
 					peFile.Image = img_logo;

@@ -144,7 +144,10 @@ namespace QuadaNix
                     DevExpress.XtraEditors.PictureEdit pic_greitlogo = new DevExpress.XtraEditors.PictureEdit();
 
                     // The bitmap is built before the stream is closed.
-                    pic_image = new System.Drawing.Bitmap(t_logo);
+                    using (System.Drawing.Bitmap bmp_stream = new System.Drawing.Bitmap(t_logo))
+                    {
+                        pic_image = new System.Drawing.Bitmap(bmp_stream);
+                    }
                     t_logo.Close();
 
                     pic_greitlogo.Image = pic_image;
