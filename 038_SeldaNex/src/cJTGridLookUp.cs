@@ -161,6 +161,14 @@ namespace SeldaNex
             s_listsql = fieldtag.ControlLOV;
             this.Properties.NullText = string.Empty;
             thisrepository = new cJTRepositoryItemGridLookUpEditor(conn, fieldtag, this.Properties);
+            this.Properties.View.OptionsBehavior.AutoPopulateColumns = false;
+            foreach (DevExpress.XtraGrid.Columns.GridColumn src_column in thisrepository.View.Columns)
+            {
+                DevExpress.XtraGrid.Columns.GridColumn jt_column = this.Properties.View.Columns.AddField(src_column.FieldName);
+                jt_column.Caption = src_column.Caption;
+                jt_column.Width = src_column.Width;
+                jt_column.Visible = src_column.Visible;
+            }
         }
 
         event EventHandler comboChanged;

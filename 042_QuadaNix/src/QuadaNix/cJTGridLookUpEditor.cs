@@ -140,6 +140,14 @@ namespace QuadaNix
 
             this.Properties.NullText = string.Empty;
             thisrepository = new cJTRepositoryItemGridLookUpEditor(conn, fieldtag, this.Properties);
+            this.Properties.View.OptionsBehavior.AutoPopulateColumns = false;
+            foreach (GridColumn src_column in thisrepository.View.Columns)
+            {
+                GridColumn gc_new = this.Properties.View.Columns.AddField(src_column.FieldName);
+                gc_new.Caption = src_column.Caption;
+                gc_new.Width = src_column.Width;
+                gc_new.Visible = src_column.Visible;
+            }
         }
     }
 }
