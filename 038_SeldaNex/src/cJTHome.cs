@@ -687,7 +687,7 @@ namespace SeldaNex
                     }
 
                     i_index = s_params_in.IndexOf("?User=");
-                    i_end = s_params_in.IndexOf("?", i_index + 6);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 6) : -1;
 
                     if (i_index > -1)
                     {
@@ -701,7 +701,7 @@ namespace SeldaNex
                         }
                     }
                     i_index = s_params_in.IndexOf("?Apptype=");
-                    i_end = s_params_in.IndexOf("?", i_index + 9);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 9) : -1;
                     if (i_index > -1)
                     {
                         if (i_end > -1)
@@ -714,7 +714,7 @@ namespace SeldaNex
                         }
                     }
                     i_index = s_params_in.IndexOf("?Modul=");
-                    i_end = s_params_in.IndexOf("?", i_index + 7);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 7) : -1;
                     if (i_index > -1)
                     {
                         if (i_end > -1)
@@ -727,7 +727,7 @@ namespace SeldaNex
                         }
                     }
                     i_index = s_params_in.IndexOf("?Splitt=");
-                    i_end = s_params_in.IndexOf("?", i_index + 8);
+                    i_end = i_index > -1 ? s_params_in.IndexOf("?", i_index + 8) : -1;
                     if (i_index > -1)
                     {
                         if (i_end > -1)
