@@ -144,6 +144,9 @@ namespace SeldaNex
             this.Text = cStartData.JTFormTitle;
             
             lab_input.Text =  slabel + ":";
+   txb_input.Text = sdefvalue;
+   if (cb_input != null)
+    cb_input.EditValue = sdefvalue;
    if (sdefvalue != null)
    {
     txb_input.SelectAll();
@@ -300,7 +303,7 @@ namespace SeldaNex
    {
     if (btn_browse != null)
     {
-     return ((object)btn_browse.EditValue).ToString();
+     return Convert.ToString(btn_browse.EditValue);
     }
     else
     {

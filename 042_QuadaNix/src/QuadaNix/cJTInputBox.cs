@@ -95,9 +95,10 @@ namespace QuadaNix
 			bInputIsCombobox = true;
 			InitializeComponent(sSQL);
 			this.Text = cStartData.JTFormTitle;
-			// In this mode txb_input is hidden and never gets the default value, so sdefvalue only
-			// matters as a null check here.
+			// In this mode txb_input is hidden; the default value goes to it and to the lookup.
 			lab_input.Text = slabel + ":";
+			this.txb_input.Text = sdefvalue;
+			if(cb_input!=null)	cb_input.EditValue = sdefvalue;
 			if(sdefvalue!=null)
 			{
 				txb_input.SelectAll();
@@ -209,9 +210,8 @@ namespace QuadaNix
 		//	PROPERTIES
 		/*#####################################################*/
 		public string InputValue{get{
-									  // Throws if the editor's EditValue is null, for example
-									  // before a value is set.
-									  if(this.btn_browse!=null)				return this.btn_browse.EditValue.ToString();
+									  // A null EditValue, for example before a value is set, reads as empty.
+									  if(this.btn_browse!=null)				return Convert.ToString(this.btn_browse.EditValue);
                                       return txb_input.Text;
 								}
 								set	{
