@@ -46,8 +46,8 @@ namespace SeldaNex
 					if ( jtnode != null )
 					{
 						// A node with no form type (null, empty or "0") makes the user choose one.
-						// Closing the chooser without a choice throws "Cancel", which disposes the
-						// form without a message.
+						// Closing the chooser without a choice throws "Cancel", whose message is shown
+						// before the form is disposed.
 						if ( jtnode.ObjectCatType == null || jtnode.ObjectCatType == "" || jtnode.ObjectCatType == "0" )
 						{
 							cJTGetSkjemaType skjematype = new cJTGetSkjemaType( formactiveconn, s_event );
@@ -94,6 +94,10 @@ namespace SeldaNex
 			catch ( cDBException dbe )
 			{
 				cUserMessage.ShowMessage( dbe.JTMessage );
+				if ( dbe.JTMessage == "Cancel" )
+				{
+					this.Dispose();
+				}
 			}
 			catch ( Exception exc )
 			{
@@ -176,12 +180,14 @@ namespace SeldaNex
 				if ( ((Control) pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST" )
 				{
 					grp_besl = (cJTGroupControl) ((cJTTextEdit) pan_detpanel.TextControlsVal[i]).Parent;
-					this.AddDecisionTree();
+					if ( decisiontree == null )
+						this.AddDecisionTree();
 				}
 				else if ( ((Control) pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST2" )
 				{
 					grp_risiko = (cJTGroupControl) ((cJTTextEdit) pan_detpanel.TextControlsVal[i]).Parent;
-					this.AddRiskMatrix();
+					if ( riskmatrix == null )
+						this.AddRiskMatrix();
 				}
 			}
 

@@ -84,8 +84,11 @@ namespace QuadaNix
             catch (DatabaseException ex)
             {
 #pragma warning disable CC0004 // Catch block cannot be empty
-                // The form is not disposed on a database error, so it may still be shown.
+                // The form is not disposed on a database error, so it may still be shown; a
+                // cancelled template choice disposes it after the message.
                 cUserMessage.ShowMessage(ex.DatabaseMessage);
+                if (ex.DatabaseMessage == "Cancel")
+                    this.Dispose();
 #pragma warning restore CC0004 // Catch block cannot be empty
             }
             catch (Exception ex)
@@ -172,12 +175,14 @@ namespace QuadaNix
                     // Placeholder text fields named DUMMYTEKST and DUMMYTEKST2 mark where the tree
                     // and the matrix go; their parent group becomes the host.
                     grp_besl = (cJTGroupControl)((cJTTextEdit)pan_detpanel.TextControlsVal[i]).Parent;
-                    this.AddDecisionTree();
+                    if (this.decisiontree == null)
+                        this.AddDecisionTree();
                 }
                 else if (((Control)pan_detpanel.TextControlsVal[i]).Name.ToUpper() == "DUMMYTEKST2")
                 {
                     grp_risiko = (cJTGroupControl)((cJTTextEdit)pan_detpanel.TextControlsVal[i]).Parent;
-                    this.AddRiskMatrix();
+                    if (this.riskmatrix == null)
+                        this.AddRiskMatrix();
                 }
             }
             if (pan_detpanel.ButtonEdits != null)
