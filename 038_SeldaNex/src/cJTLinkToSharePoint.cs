@@ -99,11 +99,13 @@ namespace SeldaNex
 				// On failure the whole transaction is rolled back and the dialog stays open.
 				activeconn.Rollback();
 				s_protext = dbx.JTMessage;
+				JTUserMessage.cUserMessage.ShowMessage(s_protext);
 			}
 			catch(Exception ex)
 			{
 				activeconn.Rollback();
 				s_protext = ex.Message;
+				JTUserMessage.cUserMessage.ShowMessage(s_protext);
 			}
 		}
     }
