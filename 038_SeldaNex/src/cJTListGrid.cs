@@ -961,7 +961,7 @@ namespace SeldaNex
                         int i_bredde = 0;
                         // An empty width defaults to 50 pixels, and a width of "0" hides the
                         // column. A non-numeric width makes Convert.ToInt32 throw.
-                        if (widths[gc.FieldName.ToLower()].Length > 0)
+                        if (widths[gc.FieldName.ToLower()] != null && widths[gc.FieldName.ToLower()].Length > 0)
                         {
                             i_bredde = Convert.ToInt32(widths[gc.FieldName.ToLower()]);
                         }
@@ -1086,7 +1086,7 @@ namespace SeldaNex
                 }
             }
 
-            if (i_layoutxmlid != 0)
+            if (i_layoutxmlid != 0 && MainView is GridView)
             {
                 MemoryStream ms = new System.IO.MemoryStream();
                 cDBDoc.GetTextFromDB(activeconn, ref ms, i_layoutxmlid, "BRUKER_XML");
@@ -2095,7 +2095,7 @@ namespace SeldaNex
 							// RCM events act on the ticked rows, not the highlighted ones, when
 							// any box has been ticked. The first highlighted node's code is passed
 							// as the parent category.
-							if (chosen_nodes != null)
+							if (chosen_nodes != null && chosen_nodes.Count > 0)
 							{
 								al_tempnodes.Clear();
 								foreach (object obj in chosen_nodes.Keys)

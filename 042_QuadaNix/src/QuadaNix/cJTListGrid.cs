@@ -962,7 +962,7 @@ namespace QuadaNix
 						// An empty width falls back to 50. The query returns '0' for rows with vis
 						// = 'N', which hides the column here and also blocks the extra caption
 						// lookup below.
-						int i_width = fieldwidths[col.FieldName.ToLower()].Length > 0 ? Convert.ToInt32(fieldwidths[col.FieldName.ToLower()]) : 50;
+						int i_width = fieldwidths[col.FieldName.ToLower()] != null && fieldwidths[col.FieldName.ToLower()].Length > 0 ? Convert.ToInt32(fieldwidths[col.FieldName.ToLower()]) : 50;
 						col.Width = i_width;
 						if (i_width == 0)
 						{
@@ -1099,7 +1099,7 @@ namespace QuadaNix
 				}
 			}
 
-			if (pagelayoutid != 0)
+			if (pagelayoutid != 0 && MainView is GridView)
 			{
 				MemoryStream str = new MemoryStream();
 				cDBDoc.GetTextFromDB(activeconn, ref str, pagelayoutid, "BRUKER_XML");
@@ -2061,7 +2061,7 @@ namespace QuadaNix
 
 							if (oneitem != null && oneitem.Count > 0)
 								s_nodecode = ((cNodeType)oneitem[0]).NodeCode;
-							if (chosen_nodes != null)
+							if (chosen_nodes != null && chosen_nodes.Count > 0)
 							{
 								nodeitems.Clear();
 								foreach (object key in chosen_nodes.Keys)
