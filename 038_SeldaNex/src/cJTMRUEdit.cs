@@ -118,6 +118,7 @@ namespace SeldaNex
 				{   // Almindelig liste -- ikke fra opslag i tabelfelt
 					b_dynamic = false;
 					System.Collections.ArrayList vallist = cJTComboBox.DecodeComboValues(s_listsql);
+					((ComboBoxItemCollection)this.Properties.Items).AddRange(vallist);
 				}
 				else
 				{   // dynamisk liste

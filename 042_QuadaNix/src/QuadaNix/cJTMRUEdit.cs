@@ -81,6 +81,7 @@ namespace QuadaNix
                     b_dynamic = false;
                     //Combo indeholder værdier (korte beskrivelser).
                     System.Collections.ArrayList cv_list = cComboValues.DecodeComboValues(this.s_listsql);
+                    this.Properties.Items.AddRange(cv_list);
                 }
                 else
                 {                   
