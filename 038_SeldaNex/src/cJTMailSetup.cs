@@ -629,8 +629,8 @@ namespace SeldaNex
                     {
                         dr_rec.EndEdit();
                     }
-                    // b_setupdataexists is set only by GetData, so it decides between update and
-                    // insert for the lifetime of this control.
+                    // b_setupdataexists is set by GetData and after a successful insert here, so it
+                    // decides between update and insert.
                     if (b_setupdataexists)
                     {
                         for (int i = 0; i < dt_jtsetup.Rows.Count; i++)
@@ -667,6 +667,7 @@ namespace SeldaNex
                         {
                             throw (new cDBException(s_result));
                         }
+                        b_setupdataexists = true;
                     }
                 }
                 bool b_modified_record = false;

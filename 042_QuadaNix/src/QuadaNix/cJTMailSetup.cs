@@ -723,8 +723,8 @@ namespace QuadaNix
                         row.EndEdit();
                     }
 
-                        // The choice is made from the state at load time. After a first insert,
-                        // later saves in the same session still take this branch.
+                        // The choice is made from the state at load time, and set after a
+                        // first insert here.
                         if (b_setupdataexists)
                         {
                     //Update changes ONLY in this table
@@ -762,6 +762,7 @@ namespace QuadaNix
                     {
                         throw new DatabaseException(retur);
                     }
+                    b_setupdataexists = true;
                 }
                 }
                 //Update for work orders
