@@ -46,7 +46,7 @@ namespace SeldaNex
 
         private void GetMyAlerts()
         {
-            // s_result is never reassigned, so the status check after GetDataSet never throws.
+            // s_result holds the status returned by GetDataSet and is checked right after it.
             string s_result = "OK";
             string s_parentobject = usr_qry.ObjectID;
             try
@@ -65,7 +65,7 @@ namespace SeldaNex
                 // Oracle mask, e.g. 05.03.2024 with 'dd.mm.yyyy'.
                 s_alertsql = s_alertsql + dt_today.ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J')))";
                 s_alertsql = s_alertsql + " order by dato_varsel, varsl_nr";
-                activeconn.GetDataSet(ref myDataSet, "t247varsel", s_alertsql);
+                s_result = activeconn.GetDataSet(ref myDataSet, "t247varsel", s_alertsql);
                 if (s_result != "OK")
                 {
                     throw new JTDBConn.cDBException(s_result);

@@ -63,9 +63,8 @@ namespace QuadaNix
                 string s_sql = "select rel_object, varsl_nr, navn, tekst, dato_varsel, reg_av, status, type, intervall, intervall_enh from t247varsel where " +  
                     "status = 'D' or (status in ('A') and " +
                     isyDBC.isyDateCompare("dato_varsel", DateTime.Now, "<=") + ") order by dato_varsel, varsl_nr";
-				// The return value of GetDataSet is not assigned, so ret is still "OK" and this
-				// check never throws.
-				activeconn.GetDataSet(ds_local, "t247varsel", s_sql);
+				// ret holds the status returned by GetDataSet and is checked right after it.
+				ret = activeconn.GetDataSet(ds_local, "t247varsel", s_sql);
 				if (ret != "OK") 
 				{
 					throw new CommonLibraries.DatabaseManager.DatabaseException(ret);
