@@ -83,7 +83,7 @@ namespace SeldaNex
             {
                 // The Tag must hold an ArrayList of PanQuery items. Any other type raises a cast
                 // error here, which the general catch turns into a message.
-                al_ind = ((System.Collections.ArrayList)this.Tag);
+                al_ind = ((System.Collections.ArrayList)this.homeitempanel.Tag);
                 if (this.homeitempanel.Controls.Count > 0)
                 {
                     this.homeitempanel.Controls.Clear();
