@@ -217,10 +217,9 @@ namespace SeldaNex
                 {
                     if (pan_middlepanel != null && pan_middlepanel.Controls.Count > 0)
                     {
-                        // Controls are removed from the collection being enumerated; with one
-                        // control per panel this moves that control, but with more some may be
-                        // skipped.
-                        foreach (Control c in pan_middlepanel.Controls)
+                        // A copy of the collection is enumerated, so every control in the panel,
+                        // the header label included, is moved.
+                        foreach (Control c in new System.Collections.ArrayList(pan_middlepanel.Controls))
                         {
                             ctl = c;
                             pan_middlepanel.Controls.Remove(ctl);
@@ -233,7 +232,7 @@ namespace SeldaNex
                 {
                     if (pan_leftpanel != null && pan_leftpanel.Controls.Count > 0)
                     {
-                        foreach (Control c in pan_leftpanel.Controls)
+                        foreach (Control c in new System.Collections.ArrayList(pan_leftpanel.Controls))
                         {
                             ctl = c;
                             pan_leftpanel.Controls.Remove(ctl);
@@ -264,7 +263,7 @@ namespace SeldaNex
                 {
                     if (pan_middlepanel != null && pan_middlepanel.Controls.Count > 0)
                     {
-                        foreach (Control c in pan_middlepanel.Controls)
+                        foreach (Control c in new System.Collections.ArrayList(pan_middlepanel.Controls))
                         {
                             ctl = c;
                             pan_middlepanel.Controls.Remove(ctl);
@@ -277,7 +276,7 @@ namespace SeldaNex
                 {
                     if (pan_rightpanel != null && pan_rightpanel.Controls.Count > 0)
                     {
-                        foreach (Control c in pan_rightpanel.Controls)
+                        foreach (Control c in new System.Collections.ArrayList(pan_rightpanel.Controls))
                         {
                             ctl = c;
                             pan_rightpanel.Controls.Remove(ctl);

@@ -156,9 +156,9 @@ namespace QuadaNix
                 // never merged.
                 if (pan_rightpanel.Controls.Count == 0 && pan_middlepanel != null && pan_middlepanel.Controls.Count > 0)
                 {
-                    // Removing from the collection being enumerated changes it during the loop;
-                    // with more than one child this is not guaranteed to move them all.
-                    foreach (Control ctl in pan_middlepanel.Controls)
+                    // A copy of the collection is enumerated, so every child, the header label
+                    // included, is moved.
+                    foreach (Control ctl in new System.Collections.ArrayList(pan_middlepanel.Controls))
                     {
                         pan_middlepanel.Controls.Remove(ctl);
                         pan_rightpanel.Controls.Add(ctl);
@@ -166,7 +166,7 @@ namespace QuadaNix
                 }
                 if (pan_middlepanel.Controls.Count == 0 && pan_leftpanel != null && pan_leftpanel.Controls.Count > 0)
                 {
-                    foreach (Control ctl in pan_leftpanel.Controls)
+                    foreach (Control ctl in new System.Collections.ArrayList(pan_leftpanel.Controls))
                     {
                         pan_leftpanel.Controls.Remove(ctl);
                         pan_middlepanel.Controls.Add(ctl);
@@ -191,7 +191,7 @@ namespace QuadaNix
                 // middle.
                 if (pan_leftpanel.Controls.Count == 0 && pan_middlepanel != null && pan_middlepanel.Controls.Count > 0)
                 {
-                    foreach (Control ctl in pan_middlepanel.Controls)
+                    foreach (Control ctl in new System.Collections.ArrayList(pan_middlepanel.Controls))
                     {
                         pan_middlepanel.Controls.Remove(ctl);
                         pan_leftpanel.Controls.Add(ctl);
@@ -199,7 +199,7 @@ namespace QuadaNix
                 }
                 if (pan_middlepanel.Controls.Count == 0 && pan_rightpanel != null && pan_rightpanel.Controls.Count > 0)
                 {
-                    foreach (Control ctl in pan_rightpanel.Controls)
+                    foreach (Control ctl in new System.Collections.ArrayList(pan_rightpanel.Controls))
                     {
                         pan_rightpanel.Controls.Remove(ctl);
                         pan_middlepanel.Controls.Add(ctl);
