@@ -198,7 +198,7 @@ namespace SeldaNex
             // Layout rule mirrored from AddOneButton: index 1 is the top element, index 2 the
             // second, index 3 the bottom of a three-way nested split. Index 0 means the group has
             // no such element, and the result is null. An index above 3 also returns null.
-            containertag ctag = (containertag)cont.Tag;
+            containertag ctag = cont.Tag is containertag ? (containertag)cont.Tag : new containertag();
             if (i_index > 0)
             {
                 if (i_index == 1)
@@ -247,7 +247,7 @@ namespace SeldaNex
                 Control ctl;
                 foreach (NavBarGroup grp in Groups)
                 {
-                    if (grp.ControlContainer.Controls.Count > 0)
+                    if (grp.ControlContainer.Controls.Count > 0 && grp.ControlContainer.Tag is containertag)
                     {
                         ctag = (containertag)grp.ControlContainer.Tag;
                         ctl_tree = null;
@@ -334,8 +334,8 @@ namespace SeldaNex
             searchpanel.Dock = DockStyle.Top;
             searchpanel.Height = 60;
             // txb_sok and btn_sok are fields, so when several groups get a search panel only the
-            // last one built is kept. Enter in any search box therefore runs Sok with that last
-            // button's tag list.
+            // last one built is kept. Enter in a search box runs Sok with the tag list of the
+            // buttons in its own search row.
             txb_sok = new cJTTextEdit();
             txb_sok.EnterMoveNextControl = true;
             txb_sok.Location = new Point(10, 10);
@@ -384,7 +384,12 @@ namespace SeldaNex
         void txb_sok_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
-                Sok(btn_sok, new EventArgs());
+                foreach (Control c in ((Control)sender).Parent.Controls)
+                    if (c.Tag is ArrayList)
+                    {
+                        Sok(c, new EventArgs());
+                        break;
+                    }
         }
         void btn_forrige_Click(object sender, EventArgs e)
         {
@@ -432,9 +437,11 @@ namespace SeldaNex
             if (((Control)sender).Tag != null)
             {
                 Control ctl_tree = (Control)((ArrayList)((Control)sender).Tag)[0];
-                // The module type travels in the text box Tag set by AddSearchPanel. A null
-                // EditValue on the text box throws in the ToString calls below.
+                // The module type travels in the text box Tag set by AddSearchPanel. An empty
+                // text box, whose EditValue is null, runs no search.
                 string s_type = ((Control)((ArrayList)((Control)sender).Tag)[1]).Tag.ToString();
+                if (((cJTTextEdit)((ArrayList)((Control)sender).Tag)[1]).EditValue == null)
+                    return;
                 if (ctl_tree.GetType() == typeof(cJTTreeList))
                 {
                     cJTTreeList jttree = (cJTTreeList)ctl_tree;
@@ -580,7 +587,7 @@ namespace SeldaNex
             {
                 Control ctl_tree = this.ActiveGroup.ControlContainer.Controls[0];
                 cJTTreeView jttree = null;
-                if (ctl_tree.Name == "ctl_tree")
+                if (ctl_tree.Name == "ctl_tree" && ctl_tree is cJTTreeView)
                     jttree = (cJTTreeView)ctl_tree;
                 if (jttree != null)
                     jttree.UpdateUserTree(s_event, s_param, s_param2);
@@ -745,10 +752,9 @@ namespace SeldaNex
             if (ck != null)
             {
                 cNodeType ActiveNode = null;
-                // This assumes every group container carries a containertag. The list module group
-                // created in AddListModule has no container Tag, so activating it would fail this
-                // unboxing cast.
-                containertag ctag = (containertag)e.Group.ControlContainer.Tag;
+                // The list module group created in AddListModule has no container Tag, so an
+                // empty containertag is used for it.
+                containertag ctag = e.Group.ControlContainer.Tag is containertag ? (containertag)e.Group.ControlContainer.Tag : new containertag();
                 cJTTreeView jttree = null;
                 Control ctl = FindControlInContainer(e.Group.ControlContainer, ctag.TreeIndex, ctag.NoElements);
                 if (ctl != null)
@@ -802,11 +808,11 @@ namespace SeldaNex
             // Hvis aktiv modul er RCM og resultatet er treelist så vises søkeresultatet her
             if ((this.ActiveGroup.Name == "RCM" || this.ActiveGroup.Name == "Grovanalyse") && ((cJTEventArgs)e).EventType == "ShowSearchResult")
             {
-                // This compares the container Tag text to names, but AddOneButton stores a
-                // containertag struct there, whose ToString returns the type name. The same
-                // applies to "LinkChart" in lla_search_Click and btn_Click.
-                if (this.ActiveGroup.ControlContainer.Tag.ToString() == "ListGridAsTreeSearch"
-                    || this.ActiveGroup.ControlContainer.Tag.ToString() == "ListGridAsTreeLink")
+                // AddOneButton stores a containertag in the container Tag, and its Name holds the
+                // start type. lla_search_Click and btn_Click compare the Tag text with "LinkChart".
+                if (this.ActiveGroup.ControlContainer.Tag is containertag
+                    && (((containertag)this.ActiveGroup.ControlContainer.Tag).Name == "ListGridAsTreeSearch"
+                    || ((containertag)this.ActiveGroup.ControlContainer.Tag).Name == "ListGridAsTreeLink"))
                 {
                     cJTTreeList jttreelist = (cJTTreeList)((cJTSplitContainerControl)this.ActiveGroup.ControlContainer.Controls[0]).Panel1.Controls[0];
                     jttreelist.PopuLateList(((cJTSearchEventArgs)e).SearchDS, "RCM", true, false);
@@ -1367,7 +1373,7 @@ namespace SeldaNex
                     else if (jtnode.NodeType != "USERQUERY")
                     {
                         // This replaces the active group's content with a search and a cancel row.
-                        // btn_Click restores only the saved chart and links panel.
+                        // btn_Click restores the controls that were shown before.
                         if (jtnode.NodeType.Length > 5 && jtnode.NodeType.Substring(0, 6) == "Search")
                         {
 
@@ -1391,6 +1397,8 @@ namespace SeldaNex
                             }
 
                             // Ta bort igjen alle kontroller
+                            Control[] savedcontrols = new Control[jtgrpcont.Controls.Count];
+                            jtgrpcont.Controls.CopyTo(savedcontrols, 0);
                             jtgrpcont.Controls.Clear();
 
 
@@ -1414,6 +1422,7 @@ namespace SeldaNex
                                 cbut.Click += new EventHandler(btn_Click);
                                 cbut.Location = new Point(10, 10);
                                 cbut.Width = 100;
+                                cbut.Tag = savedcontrols;
                                 cpanel.Controls.Add(cbut);
                                 jtgrpcont.Controls.Add(cpanel);
                             }
@@ -1489,6 +1498,7 @@ namespace SeldaNex
             else
             { 
             }
+            jtcont.Controls.AddRange((Control[])((Control)sender).Tag);
             activepanel = null;
             activechart = null;
 

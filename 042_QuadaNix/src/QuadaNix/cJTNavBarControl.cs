@@ -273,7 +273,7 @@ namespace QuadaNix {
 		private Control FindControlInContainer(NavBarGroupControlContainer cont, int i_index, int i_no_of_elements)
 		{
 			Control ctl = null;
-			containertag ctag = (containertag)cont.Tag;
+			containertag ctag = cont.Tag is containertag ? (containertag)cont.Tag : new containertag();
 			if (i_index > 0) 
 			{
 				if (i_index == 1) 
@@ -341,7 +341,7 @@ namespace QuadaNix {
 				{
 					if (item.Tag == null || item.Tag.ToString().StartsWith("ObjectModelGroup") == false)
 					{
-						containertag ctag = (containertag)item.ControlContainer.Tag;
+						containertag ctag = item.ControlContainer.Tag is containertag ? (containertag)item.ControlContainer.Tag : new containertag();
 						cJTTreeView ctl_tree = null;
 						// A tree wrapped by CreateSearchPanel arrives as a cJTPanelControl whose
 						// first child is the tree, so the panel's child order matters.
@@ -697,7 +697,7 @@ namespace QuadaNix {
 			{
 				Control ctl = ActiveGroup.ControlContainer.Controls[0];
 				cJTTreeView ctl_tree = null;
-				if (ctl.Name == "ctl_tree") 
+				if (ctl.Name == "ctl_tree" && ctl is cJTTreeView) 
 				{
 					ctl_tree = (cJTTreeView)ctl;
 				}
@@ -932,7 +932,7 @@ namespace QuadaNix {
 				if (jtnavtreechanged != null) 
 				{
 					cNodeType nodetoselect = null;
-					containertag ctag = (containertag)e.Group.ControlContainer.Tag;
+					containertag ctag = e.Group.ControlContainer.Tag is containertag ? (containertag)e.Group.ControlContainer.Tag : new containertag();
 					cJTTreeView ctl_tree = null;
 					Control ctl = FindControlInContainer(e.Group.ControlContainer, ctag.TreeIndex, ctag.NoElements);
 					if (ctl != null) 
@@ -1009,8 +1009,9 @@ namespace QuadaNix {
 			{
 				if (((cJTEventArgs)e).EventType == "ShowSearchResult") 
 				{
-					if(this.ActiveGroup.ControlContainer.Tag.ToString() != "ListGridAsTreeSearch" && 
-						!(this.ActiveGroup.ControlContainer.Tag.ToString() == "ListGridAsTreeLink"))
+					if(!(this.ActiveGroup.ControlContainer.Tag is containertag) ||
+						(((containertag)this.ActiveGroup.ControlContainer.Tag).Name != "ListGridAsTreeSearch" && 
+						!(((containertag)this.ActiveGroup.ControlContainer.Tag).Name == "ListGridAsTreeLink")))
 					{
 						return;
 					}
@@ -1604,6 +1605,8 @@ namespace QuadaNix {
 								this.activepanel = null;
 								this.activechart = null;
 							}
+							Control[] savedcontrols = new Control[groupcontainer.Controls.Count];
+							groupcontainer.Controls.CopyTo(savedcontrols, 0);
 							groupcontainer.Controls.Clear();
 							ArrayList ll_ussys = new ArrayList();
 							ll_ussys.Add(ll_node.NodeCode);
@@ -1624,6 +1627,7 @@ namespace QuadaNix {
 							ctl_button.Click += new EventHandler(this.btn_Click);
 							ctl_button.Location = new System.Drawing.Point(10,10);
 							ctl_button.Width = 100;
+							ctl_button.Tag = savedcontrols;
 							ctl_panel.Controls.Add(ctl_button);
 							groupcontainer.Controls.Add(ctl_panel);
 						}
@@ -1706,6 +1710,7 @@ namespace QuadaNix {
 					groupcontainer.Controls.Add(this.activepanel);
 				}
 			}
+			groupcontainer.Controls.AddRange((Control[])((Control)sender).Tag);
 			this.activepanel = null;
 			this.activechart = null;
 		}
