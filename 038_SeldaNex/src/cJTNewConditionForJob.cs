@@ -126,8 +126,8 @@ namespace SeldaNex
                         foreach (DataRow dr in dt.Rows)
                         {
                             b_found = false;
-                            // Rows already marked Deleted are never matched, so b_found stays
-                            // false and they fall through to the delete branch below.
+                            // Rows already marked Deleted are never matched, and they are left
+                            // as they are below.
                             if (dr.RowState != DataRowState.Deleted)
                             {
                                 foreach (DataRow drnew in dtnew.Rows)
@@ -141,7 +141,7 @@ namespace SeldaNex
                                         b_found = true;
                                 }
                             }
-                            if (!b_found)
+                            if (!b_found && dr.RowState != DataRowState.Deleted)
                             {
                                 // In tables that have a paramnr column, a row is deleted only when
                                 // paramnr is filled in and above zero. Rows with an empty, zero or
@@ -249,7 +249,7 @@ namespace SeldaNex
                                             // This compares tilst_objectid as text with the id
                                             // string, so the formatting of both must agree for a
                                             // duplicate to be found.
-                                            if (dr["tilst_objectid"].ToString() == id)  // dette elementet finnes fra før
+                                            if (dr.RowState != DataRowState.Deleted && dr["tilst_objectid"].ToString() == id)  // dette elementet finnes fra før
                                                 b_exists = true;
                                         }
                                     }
@@ -286,7 +286,7 @@ namespace SeldaNex
                                 {
                                     foreach (DataRow dr in dt.Rows)
                                     {
-                                        if (dr["paramnr"].ToString() == id)  // dette elementet finnes fra før
+                                        if (dr.RowState != DataRowState.Deleted && dr["paramnr"].ToString() == id)  // dette elementet finnes fra før
                                             b_exists = true;
                                     }
                                 }

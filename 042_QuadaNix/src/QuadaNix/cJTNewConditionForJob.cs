@@ -1184,7 +1184,7 @@ namespace QuadaNix
                             }
                         }
 
-                        if (!b_found)
+                        if (!b_found && r.RowState != DataRowState.Deleted)
                         {
                             if (r.Table.Columns.Contains("paramnr"))
                             {
@@ -1285,7 +1285,7 @@ namespace QuadaNix
                                     {
                                         foreach (DataRow drjob in dt.Rows)
                                         {
-                                            if (drjob["tilst_objectid"].ToString() == s_condobjid)
+                                            if (drjob.RowState != DataRowState.Deleted && drjob["tilst_objectid"].ToString() == s_condobjid)
                                             {
                                                 b_exists = true;
                                             }
@@ -1330,7 +1330,7 @@ namespace QuadaNix
                                 {
                                     foreach (DataRow drjob in dt.Rows)
                                     {
-                                        if (drjob["paramnr"].ToString() == s_param2)
+                                        if (drjob.RowState != DataRowState.Deleted && drjob["paramnr"].ToString() == s_param2)
                                         {
                                             b_exists = true;
                                         }
