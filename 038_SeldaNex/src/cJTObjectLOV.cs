@@ -455,9 +455,11 @@ namespace SeldaNex
             if (i.EventNode != null)
             {
                 addednode = i.EventNode;
-                // ctl_search is dereferenced without a check here, so this path needs a search
-                // control to exist.
-                ctl_search.PerformSimpleSearchFormCode(i.EventNode.NodeCode);
+                // The simple search runs only when a search control exists.
+                if (ctl_search != null)
+                {
+                    ctl_search.PerformSimpleSearchFormCode(i.EventNode.NodeCode);
+                }
             }
         }
 

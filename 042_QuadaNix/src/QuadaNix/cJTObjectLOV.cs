@@ -438,8 +438,11 @@ namespace QuadaNix
                 // The node created by the event is kept in addednode and then searched for by its
                 // form code, so a newly added object shows up in the list. ctl_search is only
                 // created when the user query returns rows and the type is not BESTLINELOV;
-                // otherwise this call has no search control to run against.
-                ctl_search.PerformSimpleSearchFormCode(evt_args.EventNode.NodeCode);
+                // otherwise there is no search control to run against and the search is left out.
+                if (ctl_search != null)
+                {
+                    ctl_search.PerformSimpleSearchFormCode(evt_args.EventNode.NodeCode);
+                }
             }
         }
 
