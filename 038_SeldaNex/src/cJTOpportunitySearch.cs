@@ -341,9 +341,9 @@ namespace SeldaNex
             // update and staying DBNull on insert.
             if ((txb_event.EditValue != null) && (txb_event.EditValue.ToString().Length > 0) && (txb_downtime.EditValue != null) && (txb_downtime.EditValue.ToString().Length > 0) && (txb_desc.EditValue != null) && (txb_desc.EditValue.ToString().Length > 0))
             {
-                // The event table starts empty, so the first save takes the insert branch. That
-                // branch adds the one row the table ever holds, so every later click takes the
-                // update branch and rewrites that same row rather than logging a second event.
+                // The event table starts empty, so a save takes the insert branch. That branch
+                // clears the table after writing, so every later click also takes the insert
+                // branch and logs a new event.
                 if (ds_oppdata.Tables[("t261planteventlog")].Rows.Count == 1)
                 {
                     DataRow row = ds_oppdata.Tables["t261planteventlog"].Rows[0];
@@ -356,7 +356,11 @@ namespace SeldaNex
                         row["omstendighet"] = com_omst.EditValue.ToString();
                     }
                     
-                    Save_t261planteventlog_update(ref ds_oppdata);
+                    string s_updstatus = Save_t261planteventlog_update(ref ds_oppdata);
+                    if (s_updstatus != "OK")
+                    {
+                        cUserMessage.ShowMessage(s_updstatus);
+                    }
                 }
                 else if (ds_oppdata.Tables[("t261planteventlog")].Rows.Count== 0)
                 {
@@ -372,7 +376,12 @@ namespace SeldaNex
 
                     ds_oppdata.Tables[("t261planteventlog")].Rows.Add(row);
 
-                    Save_t261planteventlog_insert(ref ds_oppdata);
+                    string s_insstatus = Save_t261planteventlog_insert(ref ds_oppdata);
+                    ds_oppdata.Tables[("t261planteventlog")].Clear();
+                    if (s_insstatus != "OK")
+                    {
+                        cUserMessage.ShowMessage(s_insstatus);
+                    }
                 }
             }
             else
@@ -792,8 +801,8 @@ namespace SeldaNex
                     }
 
                     Set_t261planteventlog_InsertCommand();
-                    // The insert status is returned as is. The caller in btn_save_Click does not
-                    // read it.
+                    // The insert status is returned as is. The caller in btn_save_Click shows it
+                    // when it is not OK.
                     s_recordstatus = activeconn.InsertIntoTable(ref table);
                 }
             }
