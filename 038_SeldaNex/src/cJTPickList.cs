@@ -237,14 +237,15 @@ namespace SeldaNex
             for (int i = 0; i <  lb_source.SelectedIndices.Count; i++)
             {
                 int i_rem = lb_source.SelectedIndices[i];
-                al_remove.Add(i_rem);
-                object[] obj = new object[((DataTable)lb_source.DataSource).Rows[i_rem].ItemArray.Length];
-                obj = ((DataTable)lb_source.DataSource).Rows[i_rem].ItemArray;
+                DataRow dr_rem = ((DataTable)lb_source.DataSource).DefaultView[i_rem].Row;
+                al_remove.Add(dr_rem);
+                object[] obj = new object[dr_rem.ItemArray.Length];
+                obj = dr_rem.ItemArray;
                 ((DataTable)lb_destination.DataSource).Rows.Add(obj);
             }
             for (int i = al_remove.Count - 1; i > -1; i--)
             {
-                ((DataTable)lb_source.DataSource).Rows[Convert.ToInt32(al_remove[i])].Delete();
+                ((DataRow)al_remove[i]).Delete();
             }
             if (b_acceptchanges) { ((DataTable)lb_source.DataSource).AcceptChanges(); }
         }
@@ -252,6 +253,7 @@ namespace SeldaNex
         {
             for (int i = 0; i < ((DataTable)lb_source.DataSource).Rows.Count; i++)
             {
+                if (((DataTable)lb_source.DataSource).Rows[i].RowState == DataRowState.Deleted) { continue; }
                 object[] obj = new object[((DataTable)lb_source.DataSource).Rows[i].ItemArray.Length];
                 obj = ((DataTable)lb_source.DataSource).Rows[i].ItemArray;
                 ((DataTable)lb_destination.DataSource).Rows.Add(obj);
@@ -267,6 +269,7 @@ namespace SeldaNex
         {
             for (int i = 0; i < ((DataTable)lb_destination.DataSource).Rows.Count; i++)
             {
+                if (((DataTable)lb_destination.DataSource).Rows[i].RowState == DataRowState.Deleted) { continue; }
                 object[] obj = new object[((DataTable)lb_destination.DataSource).Rows[i].ItemArray.Length];
                 obj = ((DataTable)lb_destination.DataSource).Rows[i].ItemArray;
                 ((DataTable)lb_source.DataSource).Rows.Add(obj);
@@ -283,14 +286,15 @@ namespace SeldaNex
             for (int i = 0; i < lb_destination.SelectedIndices.Count; i++)
             {
                 int i_rem = lb_destination.SelectedIndices[i];
-                al_remove.Add(i_rem);
-                object[] obj = new object[((DataTable)lb_destination.DataSource).Rows[i_rem].ItemArray.Length];
-                obj = ((DataTable)lb_destination.DataSource).Rows[i_rem].ItemArray;
+                DataRow dr_rem = ((DataTable)lb_destination.DataSource).DefaultView[i_rem].Row;
+                al_remove.Add(dr_rem);
+                object[] obj = new object[dr_rem.ItemArray.Length];
+                obj = dr_rem.ItemArray;
                 ((DataTable)lb_source.DataSource).Rows.Add(obj);
             }
             for (int i = al_remove.Count - 1; i > -1; i--)
             {
-                ((DataTable)lb_destination.DataSource).Rows[Convert.ToInt32(al_remove[i])].Delete();
+                ((DataRow)al_remove[i]).Delete();
             }
             if (b_acceptchanges) { ((DataTable)lb_destination.DataSource).AcceptChanges(); }
         }

@@ -245,16 +245,17 @@ namespace QuadaNix
 			for (int i = 0;i<lb_source.SelectedIndices.Count;i++)
 			{
 				int b_sel = lb_source.SelectedIndices[i];
-				ar_index.Add(b_sel);
+				DataRow dr_sel = ((DataTable)lb_source.DataSource).DefaultView[b_sel].Row;
+				ar_index.Add(dr_sel);
 
-				object[] o_dr = ((DataTable)lb_source.DataSource).Rows[b_sel].ItemArray;
+				object[] o_dr = dr_sel.ItemArray;
 
 				((DataTable)lb_destination.DataSource).Rows.Add(o_dr);
 			}
 
 			for (int i = ar_index.Count-1;i>-1;i--)
 			{
-				((DataTable)lb_source.DataSource).Rows[Convert.ToInt32(ar_index[i])].Delete();
+				((DataRow)ar_index[i]).Delete();
 			}
 
 			if (b_acceptchanges)
@@ -266,14 +267,15 @@ namespace QuadaNix
 		{
 			for (int i = 0;i<((DataTable)lb_source.DataSource).Rows.Count;i++)
 			{
+				if (((DataTable)lb_source.DataSource).Rows[i].RowState == DataRowState.Deleted) { continue; }
 				object[] o_dr = ((DataTable)lb_source.DataSource).Rows[i].ItemArray;
 
 				((DataTable)lb_destination.DataSource).Rows.Add(o_dr);
 			}
 
-			// Delete only marks rows that are not newly added, so Count stays the same until
-			// AcceptChanges.
-			for (int i = 0;i<((DataTable)lb_source.DataSource).Rows.Count;i++)
+			// Delete only marks rows that are not newly added; a newly added row is removed at
+			// once, so the rows are deleted from the end.
+			for (int i = ((DataTable)lb_source.DataSource).Rows.Count-1;i>-1;i--)
 			{
 				((DataTable)lb_source.DataSource).Rows[i].Delete();
 			}
@@ -288,12 +290,13 @@ namespace QuadaNix
 		{
 			for (int i = 0;i<((DataTable)lb_destination.DataSource).Rows.Count;i++)
 			{
+				if (((DataTable)lb_destination.DataSource).Rows[i].RowState == DataRowState.Deleted) { continue; }
 				object[] o_dr = ((DataTable)lb_destination.DataSource).Rows[i].ItemArray;
 
 				((DataTable)lb_source.DataSource).Rows.Add(o_dr);
 			}
 
-			for (int i = 0;i<((DataTable)lb_destination.DataSource).Rows.Count;i++)
+			for (int i = ((DataTable)lb_destination.DataSource).Rows.Count-1;i>-1;i--)
 			{
 				((DataTable)lb_destination.DataSource).Rows[i].Delete();
 			}
@@ -310,16 +313,17 @@ namespace QuadaNix
 			for (int i = 0;i<lb_destination.SelectedIndices.Count;i++)
 			{
 				int b_sel = lb_destination.SelectedIndices[i];
-				ar_index.Add(b_sel);
+				DataRow dr_sel = ((DataTable)lb_destination.DataSource).DefaultView[b_sel].Row;
+				ar_index.Add(dr_sel);
 
-				object[] o_dr = ((DataTable)lb_destination.DataSource).Rows[b_sel].ItemArray;
+				object[] o_dr = dr_sel.ItemArray;
 
 				((DataTable)lb_source.DataSource).Rows.Add(o_dr);
 			}
 
 			for (int i = ar_index.Count-1;i>-1;i--)
 			{
-				((DataTable)lb_destination.DataSource).Rows[Convert.ToInt32(ar_index[i])].Delete();
+				((DataRow)ar_index[i]).Delete();
 			}
 
 			if (b_acceptchanges)
