@@ -70,24 +70,23 @@ namespace SeldaNex
 					{   // Almindelig liste -- ikke fra opslag i tabelfelt
 						b_dynamic = false;
 						System.Collections.ArrayList vallist = cJTComboBox.DecodeComboValues(s_listsql);
+						((ComboBoxItemCollection)this.Items).AddRange(vallist);
 					}
 					else
 					{   // dynamisk liste
+						b_dynamic = true;
 						if (!b_wait)
 						{
-							b_dynamic = true;
 							UpdateData(null);
-							b_dynamic = false;
 						}
 					}
 				}
 				else
 				{   // dynamisk liste
+					b_dynamic = true;
 					if (!b_wait)
 					{
-						b_dynamic = true;
 						UpdateData(null);
-						b_dynamic = false;
 					}
 				}
 			}

@@ -40,25 +40,24 @@ namespace QuadaNix
                         b_dynamic = false;
                         //Combo indeholder værdier (korte beskrivelser).
                         System.Collections.ArrayList cv_list = cComboValues.DecodeComboValues(this.s_listsql);
+                        this.Items.AddRange(cv_list);
                     }
                     else
                     {
+                        b_dynamic = true;
                         if (!b_wait)
                         {
-                            b_dynamic = true;
                             //Populere Combo'en
                             UpdateData(null);
-                            b_dynamic = false;
                         }
                     }
                 }
                 else
                 {
+                    b_dynamic = true;
                     if (!b_wait)
                     {
-                        b_dynamic = true;
                         UpdateData(null);
-                        b_dynamic = false;
                     }
                 }
             }
