@@ -354,7 +354,7 @@ namespace SeldaNex
 
         private void lis_values_MouseClick(object sender, MouseEventArgs e)
         {
-            if (jtpopupreturn != null)
+            if (jtpopupreturn != null && lis_values.SelectedValue != null)
                 jtpopupreturn(this, new WELDEBEX.cJTEventArgs("ClosePopup", lis_values.SelectedValue.ToString()));
         }
 
@@ -362,7 +362,7 @@ namespace SeldaNex
         {
             if (e.KeyCode == Keys.Enter)
             {
-                if (jtpopupreturn != null)
+                if (jtpopupreturn != null && lis_values.SelectedValue != null)
                     jtpopupreturn(this, new WELDEBEX.cJTEventArgs("ClosePopup", lis_values.SelectedValue.ToString()));
             }
         }
