@@ -261,9 +261,9 @@ namespace SeldaNex
                     DateTime dato = nyttaar.AddDays(7 * ukeNr);
                     int ukenr1 = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(dato, cStartData.CalendarWeekRule, cStartData.DayOfWeek);
                     dato = dato.AddDays((ukeNr - ukenr1) * 7);
-                    int intdag = Convert.ToInt32(dato.DayOfWeek);
-                    // DayOfWeek counts Sunday as 0, so this steps back to Monday for Monday to
-                    // Saturday, but a Sunday moves forward one day.
+                    int intdag = dato.DayOfWeek == DayOfWeek.Sunday ? 7 : Convert.ToInt32(dato.DayOfWeek);
+                    // DayOfWeek counts Sunday as 0, so Sunday is taken as 7 and every day steps
+                    // back to the Monday of its week.
                     startDag = dato.AddDays(-(intdag - 1));
                 }
                 catch

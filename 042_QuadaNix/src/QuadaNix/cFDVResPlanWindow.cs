@@ -260,9 +260,9 @@ namespace QuadaNix
                     DateTime l_forf_dato = l_jandato.AddDays(7 * (l_uke));
                     int l_l_ukedag = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(l_forf_dato, FDVLib.cStartData.CalendarWeekRule,FDVLib.cStartData.DayOfWeek); 
                     l_forf_dato = l_forf_dato.AddDays((l_uke - l_l_ukedag) * 7);
-                    // Sunday is 0 here, so for a Sunday this lands on the following Monday, not
-                    // the preceding one.
-                    int l_forf_dag = Convert.ToInt32(l_forf_dato.DayOfWeek);
+                    // Sunday is 0 here, so it is taken as 7 and every day lands on the Monday of
+                    // its week.
+                    int l_forf_dag = l_forf_dato.DayOfWeek == DayOfWeek.Sunday ? 7 : Convert.ToInt32(l_forf_dato.DayOfWeek);
                     dato = l_forf_dato.AddDays(-(l_forf_dag - 1)); //Avstanden til mandag
                 
                 }catch{}
