@@ -103,9 +103,9 @@ namespace SeldaNex
             {
                 grid = new DevExpress.XtraGrid.GridControl();
                 GridView gridview = new GridView();
-                // With no table in the data set, an empty grid is created but never added to the
-                // form.
-                if (ds_data.Tables.Count > 0)
+                // With no data set or no table in it, an empty grid is created but never added to
+                // the form.
+                if (ds_data != null && ds_data.Tables.Count > 0)
                 {
                     foreach (DataColumn datacol in ds_data.Tables[0].Columns)
                     {

@@ -119,9 +119,9 @@ namespace QuadaNix
 
                 DevExpress.XtraGrid.Views.Grid.GridView grid_view = new DevExpress.XtraGrid.Views.Grid.GridView();
 
-                // With no tables, the grid is created but never given a view, a data source, or
-                // added to the form.
-                if (ds_data.Tables.Count > 0)
+                // With no data set or no tables, the grid is created but never given a view, a
+                // data source, or added to the form.
+                if (ds_data != null && ds_data.Tables.Count > 0)
                 {
                     if (col_names != null)
                     {
