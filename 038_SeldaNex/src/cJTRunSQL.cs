@@ -258,26 +258,27 @@ namespace SeldaNex
                             MemoryStream ms = new MemoryStream(b_text);
 
                             // When the report was loaded from BRUKER_XML, the existing blob is
-                            // overwritten and merk already holds its marker, so merk is left as it
-                            // is. When the short text was in merk, a new BRUKER_XML row is created
+                            // overwritten and merk is set to its marker again. When the short text
+                            // was in merk, a new BRUKER_XML row is created
                             // and merk is rewritten to point at it.
                             if (i_xmlidlongtext > -1)
                             {
                                 cDBDoc.UpdateBlobText(JTDBConn.cActiveConn.ActiveConn, ref ms, i_xmlidlongtext, "BRUKER_XML", "DOCUMENT", null);
+                                s_sql = "SavedInBrukerXML:" + i_xmlidlongtext;
                             }
                             else
                             {
                                 int i_xmlid = -1;
                                 cDBDoc.InsertUserXML(JTDBConn.cActiveConn.ActiveConn, ref i_xmlid, ms, "xml", "");
                                 s_sql = "SavedInBrukerXML:" + i_xmlid;
+                            }
 
-                                string st_sql = "update objekter set merk = '" + s_sql.Replace("'", "''") + "'" +
-                                    " where objectid = " + jtnode.NodeCode;
-                                string s_err = HelpClasses.RunUpdateCommand(st_sql);
-                                if (s_err != "OK")
-                                {
-                                    throw (new JTDBConn.cDBException(s_err));
-                                }
+                            string st_sql = "update objekter set merk = '" + s_sql.Replace("'", "''") + "'" +
+                                " where objectid = " + jtnode.NodeCode;
+                            string s_err = HelpClasses.RunUpdateCommand(st_sql);
+                            if (s_err != "OK")
+                            {
+                                throw (new JTDBConn.cDBException(s_err));
                             }
                         }
                         else
@@ -409,20 +410,21 @@ namespace SeldaNex
                             if (i_xmlidlongtext > -1)
                             {
                                 cDBDoc.UpdateBlobText(JTDBConn.cActiveConn.ActiveConn, ref ms, i_xmlidlongtext, "BRUKER_XML", "DOCUMENT", null);
+                                s_sql = "SavedInBrukerXML:" + i_xmlidlongtext;
                             }
                             else
                             {
                                 int i_xmlid = -1;
                                 cDBDoc.InsertUserXML(JTDBConn.cActiveConn.ActiveConn, ref i_xmlid, ms, "xml", "");
                                 s_sql = "SavedInBrukerXML:" + i_xmlid;
+                            }
 
-                                string st_sql = "update brukersporringer set sql_tekst = '" + s_sql.Replace("'", "''") + "'" +
-                                    " where indeks = " + jtnode.NodeCode;
-                                string s_err = HelpClasses.RunUpdateCommand(st_sql);
-                                if (s_err != "OK")
-                                {
-                                    throw (new JTDBConn.cDBException(s_err));
-                                }
+                            string st_sql = "update brukersporringer set sql_tekst = '" + s_sql.Replace("'", "''") + "'" +
+                                " where indeks = " + jtnode.NodeCode;
+                            string s_err = HelpClasses.RunUpdateCommand(st_sql);
+                            if (s_err != "OK")
+                            {
+                                throw (new JTDBConn.cDBException(s_err));
                             }
                         }
                         else

@@ -196,24 +196,25 @@ namespace QuadaNix
 
 							MemoryStream ms = new MemoryStream(dataArray);
 							// A query that was already stored externally gets its existing record
-							// rewritten, so the column keeps pointing at the same id. Only a
-							// first-time overflow inserts a new record and repoints the column.
+							// rewritten and the column pointed at its id again (it may hold a short
+							// text saved since). A first-time overflow inserts a new record.
 							if(this.i_xmlidlongtext > -1)
 								{
 								FDVLib.cDBDoc.UpdateBlobText(ActiveDatabase.DatabaseHandler, ref ms, this.i_xmlidlongtext, "BRUKER_XML", "DOCUMENT", null);
+								s_sql = "SavedInBrukerXML:" + this.i_xmlidlongtext.ToString();
 								}
 							else
 								{
 								int i_xmlid = -1;
 								FDVLib.cDBDoc.InsertUserXML(ActiveDatabase.DatabaseHandler,ref i_xmlid, ms, "xml", "");
 								s_sql = "SavedInBrukerXML:" + i_xmlid.ToString();
+								}
 
-								string s_res = FDVLib.HelpClasses.RunUpdateCommand("update objekter set merk = '" + s_sql.Replace("'", "''") + "' where objectid = " + jtnode.NodeCode);
+							string s_res = FDVLib.HelpClasses.RunUpdateCommand("update objekter set merk = '" + s_sql.Replace("'", "''") + "' where objectid = " + jtnode.NodeCode);
                             
-								if(s_res != "OK")
-									{
-									throw new DatabaseException(s_res);
-									}
+							if(s_res != "OK")
+								{
+								throw new DatabaseException(s_res);
 								}
 							}
 						else
@@ -332,19 +333,20 @@ namespace QuadaNix
 							if(this.i_xmlidlongtext > -1)
 								{
 								FDVLib.cDBDoc.UpdateBlobText(ActiveDatabase.DatabaseHandler, ref ms, this.i_xmlidlongtext, "BRUKER_XML", "DOCUMENT", null);
+								s_sql = "SavedInBrukerXML:" + this.i_xmlidlongtext.ToString();
 								}
 							else
 								{
 								int i_xmlid = -1;
 								FDVLib.cDBDoc.InsertUserXML(ActiveDatabase.DatabaseHandler,ref i_xmlid, ms, "xml", "");
 								s_sql = "SavedInBrukerXML:" + i_xmlid.ToString();
+								}
 
-								string s_res = FDVLib.HelpClasses.RunUpdateCommand("update brukersporringer set sql_tekst = '" + s_sql.Replace("'", "''") + "' where indeks = " + jtnode.NodeCode);
+							string s_res = FDVLib.HelpClasses.RunUpdateCommand("update brukersporringer set sql_tekst = '" + s_sql.Replace("'", "''") + "' where indeks = " + jtnode.NodeCode);
                             
-								if(s_res != "OK")
-									{
-									throw new DatabaseException(s_res);
-									}
+							if(s_res != "OK")
+								{
+								throw new DatabaseException(s_res);
 								}
 							}
 						else
