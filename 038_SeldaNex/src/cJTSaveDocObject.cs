@@ -372,6 +372,10 @@ namespace SeldaNex
 			try
 			{
 				i_docobjid = 0;
+				// The list keeps the objects of earlier calls (AddedDocuments reads them all), so a
+				// series links only the members added from here on.
+				int i_firstmember = chosen_docobjects.Count;
+				s_seriename = "";
 				s_prosj_ref = "";
 				b_dochasrows = false;
 				no_of_files = 0;
@@ -561,7 +565,7 @@ namespace SeldaNex
 					res = this.SaveOneObject(pic_type, "BILDESERIE", i_objid, null, "");
 					if (res != "OK")
 						throw new cDBException(res);
-					for (int i = 0; i < chosen_docobjects.Count; i++)
+					for (int i = i_firstmember; i < chosen_docobjects.Count; i++)
 					{
 						res = cObject.InsertNewObjectRelation(activeconn, inewObjid.ToString(), chosen_docobjects[i].ToString(), "DOCFOLDER");
 						if (res != "OK")
