@@ -1299,12 +1299,13 @@ namespace SeldaNex
                                 // replaced.
                                 this.ctl_paramform.SetQuery(edit.QryList);
                                 
-                                // The sort form only exists after Next has been clicked once;
-                                // until then the criteria are parked in editinprogress and applied
-                                // when the sort form is built.
+                                // The sort form is rebuilt on every Next, so the criteria are
+                                // always parked in editinprogress and applied when the sort form
+                                // is built.
                                 if (this.ctl_sort != null)
                                 {
                                     this.ctl_sort.SetQuery(edit.QryList);
+                                    editinprogress = edit.QryList;
                                 }
                                 else
                                 {

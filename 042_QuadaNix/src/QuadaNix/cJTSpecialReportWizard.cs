@@ -663,12 +663,11 @@ namespace QuadaNix
                             cTree.Select();
                             this.ctl_paramform.SetQuery(q.QryList);
 
-                            // Before any Next there is no sort form, so the sort criteria wait in
-                            // editinprogress until NextClick builds one.
+                            // NextClick rebuilds the sort form, so the sort criteria wait in
+                            // editinprogress until NextClick builds it.
                             if (this.ctl_sort != null)
                                 this.ctl_sort.SetQuery(q.QryList);
-                            else
-                                this.editinprogress = q.QryList;
+                            this.editinprogress = q.QryList;
                         }
                         this.editreport = (cJTLabel)m.SourceControl;
 
