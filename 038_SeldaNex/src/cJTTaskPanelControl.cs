@@ -308,10 +308,11 @@ namespace SeldaNex
         /// </summary>
         private void GetMyWorkOrders(string s_mytasktype)
         {
-            // Unlike the other loaders, the panel is not cleared here, so an older grid may stay
-            // among the panel's controls.
+            // The old grid's layout is saved and the panel is cleared before the new grid is
+            // added.
             if (task_grid != null)
                 task_grid.SaveLayout();
+            this.homeitempanel.Controls.Clear();
 
             task_grid = new cJTListGrid(this.activeconn);
             task_grid.jtlistgridperformevent += new EventHandler(this.task_grid_jtlistgridperformevent);
@@ -379,11 +380,11 @@ namespace SeldaNex
                         if (ce.EventType == "EditHomeItem")
                         {
                             ChooseDataList d_list = new ChooseDataList();
-                            d_list.ShowDialog();
+                            DialogResult d_res = d_list.ShowDialog();
 
-                            string s_newval = d_list.ChosenValue;
-                            // ChosenValue is empty when the dialog closes with nothing chosen, so
-                            // cancelling changes nothing.
+                            string s_newval = d_res == DialogResult.OK ? d_list.ChosenValue : "";
+                            // s_newval is empty when the dialog is cancelled or closes with nothing
+                            // chosen, so nothing changes then.
                             if (s_newval.Length > 0)
                             {
 

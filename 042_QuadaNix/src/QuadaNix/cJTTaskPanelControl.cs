@@ -177,8 +177,8 @@ namespace QuadaNix
                 if (ce.EventType == "EditHomeItem")
                 {
                     ChooseDataList d_list = new ChooseDataList();
-                    d_list.ShowDialog();
-                    string s_newval = d_list.ChosenValue;
+                    DialogResult d_res = d_list.ShowDialog();
+                    string s_newval = d_res == DialogResult.OK ? d_list.ChosenValue : "";
                     if (s_newval.Length == 0)
                         return;
 
@@ -321,11 +321,13 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// Unlike GetMyTasks, this adds the new grid without clearing the panel or the old grid.
+        /// Like GetMyTasks, this saves the old grid's layout and clears the panel before adding the
+        /// new grid.
         /// </summary>
         private void GetMyWorkOrders(string s_mytasktype) {
             if (this.task_grid != null)
                 this.task_grid.SaveLayout(null);
+            homeitempanel.Controls.Clear();
             this.task_grid = new cJTListGrid(activeconn);
             this.task_grid.jtlistgridperformevent += new System.EventHandler(task_grid_jtlistgridperformevent);
             this.task_grid.ParentFormType = "Home";
