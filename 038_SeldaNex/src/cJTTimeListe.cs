@@ -134,9 +134,9 @@ namespace SeldaNex
 					int actcalweek = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(xdato,  cStartData.CalendarWeekRule, cStartData.DayOfWeek);
 					xdato = xdato.AddDays((i_week- actcalweek)*7);
 					int i_dow = Convert.ToInt32(xdato.DayOfWeek);
-					// DayOfWeek counts Sunday as 0, so this moves to Monday, except that a Sunday
-					// moves forward six days, to the next Monday.
-					fradato = xdato.AddDays(-(i_dow-1));
+					// DayOfWeek counts Sunday as 0, so this moves back to the Monday of the week,
+					// with Sunday treated as its last day.
+					fradato = xdato.AddDays(-((i_dow + 6) % 7));
 				}
 				catch
 				{
@@ -157,9 +157,8 @@ namespace SeldaNex
 					int actcalweek = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(xdato, cStartData.CalendarWeekRule, cStartData.DayOfWeek);
 					xdato = xdato.AddDays((i_week- actcalweek)*7);
 					int i_dow = Convert.ToInt32(xdato.DayOfWeek);
-					// Moves forward to the Sunday ending the week; a Sunday already in place moves
-					// forward another seven days.
-					tildato = xdato.AddDays(7-i_dow);
+					// Moves forward to the Sunday ending the week; a Sunday already in place stays.
+					tildato = xdato.AddDays((7-i_dow) % 7);
 				}
 				catch
 				{
@@ -218,10 +217,10 @@ namespace SeldaNex
 
                         // Dates are compared as Julian day numbers, so the time of day is ignored.
                         // A row is taken if it starts or ends on or after fradato and starts
-                        // before tildato.
+                        // on or before tildato.
                         string esql = "select 'HOUR' as fratype, resid, firma_k, person_k, startdate, enddate, remdate, allday, status, cost_type, objectid, 0 as teller, 0 as objid, subject, description, private, reg_av, reg_dato, timer_est, timer, type, statusid, labelid, resourceid, resourceids, recurrenceinfo, reminderinfo, outlookentryid from t219person_timer where (to_number(to_char(startdate,'J')) >= to_number(to_char(to_date('" +
                         fradato.Date.ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J')) or to_number(to_char(enddate,'J')) >= to_number(to_char(to_date('" +
-                        fradato.Date.ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J'))) and to_number(to_char(startdate,'J')) < to_number(to_char(to_date('" +
+                        fradato.Date.ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J'))) and to_number(to_char(startdate,'J')) <= to_number(to_char(to_date('" +
                         tildato.Date.ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J')) and resourceid = " + cStartData.MyResourceID;
 
                         ret = activeconn.GetDataSet(ref ds_hours, "t219person_timer", esql);

@@ -173,9 +173,9 @@ namespace QuadaNix
                     d_looper = d_looper.AddDays((i_fromweek - i_weekofyear) * 7);
 
                     int i_dayofweek = Convert.ToInt32(d_looper.DayOfWeek);
-                    // DayOfWeek puts Sunday at 0 and Monday at 1, so this lands on Monday; for a
-                    // Sunday it moves forward one day to the next Monday.
-                    fradato = d_looper.AddDays(-(i_dayofweek - 1));
+                    // DayOfWeek puts Sunday at 0 and Monday at 1, so this lands on the Monday of
+                    // the week, with Sunday taken as its last day.
+                    fradato = d_looper.AddDays(-((i_dayofweek + 6) % 7));
 
                 }
                 catch
@@ -201,9 +201,8 @@ namespace QuadaNix
                     d_looper = d_looper.AddDays((i_toweek - i_weekofyear) * 7);
                     int dayofdate = Convert.ToInt32(d_looper.DayOfWeek);
 
-                    // Lands on the Sunday that ends the week; from a Sunday (0) it moves 7 days
-                    // forward to the next Sunday.
-                    tildato = d_looper.AddDays(7 - dayofdate);
+                    // Lands on the Sunday that ends the week; a Sunday (0) already in place stays.
+                    tildato = d_looper.AddDays((7 - dayofdate) % 7);
                 }
                 catch
                 {
@@ -237,12 +236,12 @@ namespace QuadaNix
                     if (tildato > fradato)
                     {
                         // A record is picked when it starts or ends on or after fradato and starts
-                        // before tildato, and only for the logged-in user's resource.
+                        // on or before tildato, and only for the logged-in user's resource.
                         string sqltimer = "select 'HOUR' as fratype, resid, firma_k, person_k, startdate, enddate, remdate, allday, status, cost_type, objectid, 0 as teller, 0 as objid," +
                             "subject, description, private, reg_av, reg_dato, timer_est, timer, type, statusid, labelid, resourceid, resourceids, recurrenceinfo, reminderinfo, outlookentryid " +
                             " from t219person_timer where (" +
                             isyDBC.isyDateCompare("startdate", fradato, ">=") + "  or " +
-                            isyDBC.isyDateCompare("enddate", fradato, ">=") + ") and " + isyDBC.isyDateCompare("startdate", tildato, "<") + "  and resourceid = " + cStartData.MyResourceID;
+                            isyDBC.isyDateCompare("enddate", fradato, ">=") + ") and " + isyDBC.isyDateCompare("startdate", tildato, "<=") + "  and resourceid = " + cStartData.MyResourceID;
 
                         s_return = activeconn.GetDataSet(ds_hours, "t219person_timer", sqltimer);
                         if (s_return != "OK")
