@@ -139,7 +139,7 @@ namespace SeldaNex
         {
             object s_mer;
             s_mer = e.Value;
-            if (e.Value.ToString().Length > 0)
+            if (e.Value != null && e.Value.ToString().Length > 0)
             {
                 if (e.Node.Checked == false)
                 {
@@ -270,7 +270,7 @@ namespace SeldaNex
         }
 
         /// <summary>
-        /// Inserts s_obj, then every descendant Id depth first, into temp_extobjects. Returns "OK",
+        /// Inserts s_obj, then every descendant's NodeCode depth first, into temp_extobjects. Returns "OK",
         /// or the message of a failure at this level. Only nodes that are already loaded are
         /// visited, so unexpanded subtrees add nothing.
         /// </summary>
@@ -290,7 +290,7 @@ namespace SeldaNex
                 {
                     foreach (TreeListNode nd in activenode.Nodes)
                     {
-                        string s_newobjectid = nd.Id.ToString();
+                        string s_newobjectid = ((WELDEBEX.cNodeType)nd.Tag).NodeCode;
                         SaveChildsToTempTable(nd, s_newobjectid);
                     }
                 }
@@ -317,7 +317,7 @@ namespace SeldaNex
                 if (nodetype != null)
                 {
                     DevExpress.XtraTreeList.Nodes.TreeListNode ACTIVENODE = this.Selection[0];
-                    string EXTOBJECTID = ACTIVENODE.Id.ToString();
+                    string EXTOBJECTID = nodetype.NodeCode;
                     int rows = 0;
                     cActiveConn.ActiveConn.NewDeleteCommand("delete from temp_extobjects");
                     s_feil = cActiveConn.ActiveConn.ExecuteDeleteSQL(ref rows);
@@ -1227,9 +1227,9 @@ namespace SeldaNex
                         // A checked template row with a value in column 0 gets count "1" when its
                         // count is empty or "0". The node is opened, which loads its children, and
                         // the first child is checked.
-                        if (e.Node.GetValue(0).ToString().Length > 0)
+                        if (e.Node.GetValue(0) != null && e.Node.GetValue(0).ToString().Length > 0)
                         {
-                            string s_fl = e.Node.GetValue(1).ToString();
+                            string s_fl = Convert.ToString(e.Node.GetValue(1));
                             if (s_fl.Length == 0 || s_fl == "0")
                             {
                                 e.Node.SetValue(1, "1");
@@ -1301,6 +1301,7 @@ namespace SeldaNex
         internal ArrayList GetColumnSetup(string s_listtype, string s_listnavn, bool b_uppercase)
         {
             ArrayList cols = new ArrayList();
+            this.b_usecheckedit = false;
             try
             {
                 string s_msg = "OK";

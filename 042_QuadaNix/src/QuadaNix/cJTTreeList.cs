@@ -112,7 +112,7 @@ namespace QuadaNix
         #region treeselect
 
         /// <summary>
-        /// Writes s_obj, then recurses depth-first using each child's node Id as the object id.
+        /// Writes s_obj, then recurses depth-first using each child's NodeCode as the object id.
         /// Returns "OK" or the message of the first exception.
         /// </summary>
         public static string SaveChildsToTempTable(TreeListNode activenode, string s_obj)
@@ -133,7 +133,7 @@ namespace QuadaNix
                 {
                     foreach (TreeListNode n in activenode.Nodes)
                     {
-                        string s_nextobj = n.Id.ToString();
+                        string s_nextobj = ((cNodeType)n.Tag).NodeCode;
                         SaveChildsToTempTable(n, s_nextobj);
                     }
                 }
@@ -159,7 +159,7 @@ namespace QuadaNix
                 {
                     // insert parent node in childnodes table
                     TreeListNode node = Selection[0];
-                    string s_parentobj = node.Id.ToString();
+                    string s_parentobj = SelectedNode.NodeCode;
                     int i_rows = 0;
                     ActiveDatabase.DatabaseHandler.NewDeleteCommand("delete from temp_extobjects");
                     res = ActiveDatabase.DatabaseHandler.ExecuteDeleteSQL(ref i_rows);
@@ -308,7 +308,7 @@ namespace QuadaNix
         private void cJTTreeList_CellValueChanging(object sender, CellValueChangedEventArgs e)
         {
             object val = e.Value;
-            if (e.Value.ToString().Length > 0 && !e.Node.Checked)
+            if (e.Value != null && e.Value.ToString().Length > 0 && !e.Node.Checked)
             {
                 e.Node.Checked = true;
             }
@@ -346,9 +346,9 @@ namespace QuadaNix
                 {
                     if (e.Node.Checked)
                     {
-                        if (e.Node.GetValue(0).ToString().Length > 0)
+                        if (e.Node.GetValue(0) != null && e.Node.GetValue(0).ToString().Length > 0)
                         {
-                            string s_val = e.Node.GetValue(1).ToString();
+                            string s_val = Convert.ToString(e.Node.GetValue(1));
                             if (s_val.Length == 0 || s_val == "0")
                             {
                                 e.Node.SetValue(1, "1");
@@ -458,6 +458,7 @@ namespace QuadaNix
         internal ArrayList GetColumnSetup(string s_listtype, string s_listnavn, bool b_uppercase)
         {
             ArrayList listcols = new ArrayList();
+            this.b_usecheckedit = false;
             try
             {
                 string res = "OK";
