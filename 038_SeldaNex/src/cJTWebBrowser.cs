@@ -114,7 +114,7 @@ namespace SeldaNex
 					{
 						if(s_newurl.StartsWith("www") || s_newurl.StartsWith("http"))
 						{
-							Url = new Uri(s_newurl);
+							Url = new Uri(s_newurl.StartsWith("www") ? "http://" + s_newurl : s_newurl);
 						}
 						else if(s_newurl.StartsWith("<"))
 						{
@@ -160,11 +160,10 @@ namespace SeldaNex
 					int i_firstpart = old_url.IndexOf("DravoRiaTitleIs");
 					if(i_firstpart> -1)
 					{
-						// 14 is one short of the 15 characters in "DravoRiaTitleIs", so the name
-						// keeps the trailing "s" of the marker.
+						// The name starts after the 15 characters in "DravoRiaTitleIs".
 						if(old_url.Length > i_firstpart + 14)
 						{
-							url.name = new_url.Substring(new_url.IndexOf("DravoRiaTitleIs") + 14);
+							url.name = new_url.Substring(new_url.IndexOf("DravoRiaTitleIs") + 15);
 							if(url.name.IndexOf("<") > -1)
 							{
 								// Anything from the first "<" onward is dropped from the title.
@@ -208,7 +207,7 @@ namespace SeldaNex
 					{
 						if(old_url.Length > i_firstpart + 14)
 						{
-							url.name = new_url.Substring(new_url.IndexOf("DravoRiaTitleIs") + 14);
+							url.name = new_url.Substring(new_url.IndexOf("DravoRiaTitleIs") + 15);
 							if(url.name.IndexOf("<") > -1)
 							{
 								url.name = url.name.Substring(0, url.name.IndexOf("<"));

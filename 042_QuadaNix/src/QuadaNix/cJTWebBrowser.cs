@@ -90,14 +90,13 @@ namespace QuadaNix
                     int i_title = s.IndexOf("DravoRiaTitleIs");
                     if (i_title > -1)
                     {
-                        // 14 is one less than the length of "DravoRiaTitleIs", so the extracted
-                        // name keeps that marker's final "s" as its first character.
+                        // The name starts after the 15 characters of "DravoRiaTitleIs".
                         if (s.Length > i_title + 14)
                         {
                             // The title is read from the unescaped string, but i_title was found
                             // in OriginalString; the two positions differ if escaping changes the
                             // text length before the marker.
-                            j_cur.name = s1.Substring(s1.IndexOf("DravoRiaTitleIs")+14);
+                            j_cur.name = s1.Substring(s1.IndexOf("DravoRiaTitleIs")+15);
                             if (j_cur.name.IndexOf("<") > -1)
                             {
                                 // Anything from the first "<" on is dropped from the title, so a
@@ -149,7 +148,7 @@ namespace QuadaNix
                     {
                         if (s.Length > i_title + 14)
                         {
-                            j_cur.name = s1.Substring(s1.IndexOf("DravoRiaTitleIs") + 14);
+                            j_cur.name = s1.Substring(s1.IndexOf("DravoRiaTitleIs") + 15);
                             if (j_cur.name.IndexOf("<") > -1)
                             {
                                 j_cur.name = j_cur.name.Substring(0, j_cur.name.IndexOf("<"));
@@ -278,7 +277,7 @@ namespace QuadaNix
                         if (s_newurl.StartsWith("www")
                             || s_newurl.StartsWith("http"))
                         {
-                            this.Url = new Uri(s_newurl);
+                            this.Url = new Uri(s_newurl.StartsWith("www") ? "http://" + s_newurl : s_newurl);
                         }
                         else if (s_newurl.StartsWith("<"))
                         {
