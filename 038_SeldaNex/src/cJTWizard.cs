@@ -80,6 +80,8 @@ namespace SeldaNex
         
         private string s_status = "OK";
 
+        private bool b_chartdetails_ok = true;
+
         private string s_charttype = string.Empty;
         private string s_chartname = string.Empty;
         private string s_importfile = string.Empty;
@@ -114,7 +116,7 @@ namespace SeldaNex
             // condition registration page is only used on conditions of numeric or chararacter type
             if ((s_fieldname == "TILST_AVL" || s_fieldname == "TILST_FEIL") && s_wizardtype != "TILST_FEIL")
             {
-                if (s_condtable == "t161tilstander_verdi_t" || s_condtable == "t161tilstander_verdi_s")
+                if (s_condtable != "t161tilstander_verdi_t" && s_condtable != "t161tilstander_verdi_s")
                 {
                     b_add = false;
                 }
@@ -1680,6 +1682,7 @@ namespace SeldaNex
         private void InsertAllChartDetails(string s_chart_type, string s_chartname)
         {
             string s_RetMsg = "OK";
+            b_chartdetails_ok = true;
             try
             {
                 int dtfilter = 0;
@@ -1810,10 +1813,12 @@ namespace SeldaNex
             }
             catch (cDBException dbe)
             {
+                b_chartdetails_ok = false;
                 cUserMessage.ShowMessage(dbe.JTMessage, cStartData.JTFormTitle);
             }
             catch (Exception err)
             {
+                b_chartdetails_ok = false;
                 cUserMessage.ShowMessage(err.Message, cStartData.JTFormTitle);
             }
         }
@@ -1852,6 +1857,10 @@ namespace SeldaNex
                 if (s_wizardtype == "CHARTDP" || s_wizardtype == "CHARTDPMIN")
                 {
                     InsertAllChartDetails(s_charttype, s_chartname);
+                    if (!b_chartdetails_ok)
+                    {
+                        return;
+                    }
                 }
                 if (s_wizardtype == "IMPORTONE" || s_wizardtype == "IMPMINSIDE")
                 {

@@ -62,6 +62,7 @@ namespace QuadaNix
 		private string s_wizardtype;
 		private string s_status = "OK";
 
+		private bool b_chartdetails_ok = true;
 		private string s_charttype = string.Empty;
 		private string s_chartname = string.Empty;
 		private string s_importfile = string.Empty;
@@ -100,13 +101,13 @@ namespace QuadaNix
 		{
 			bool showthispage = true;
                   
-			// When the condition table is one of the two suffixed variants and the wizard is not
-			// itself a TILST_FEIL wizard, the reading and defect pages are left out.
+			// Unless the condition table is one of the two suffixed variants or the wizard is itself
+			// a TILST_FEIL wizard, the reading and defect pages are left out.
 			if (s_fieldname == "TILST_AVL" || s_fieldname == "TILST_FEIL")
 			{
 				if (s_wizardtype != "TILST_FEIL")
 				{
-					if (this.s_condtable == "t161tilstander_verdi_t" || this.s_condtable == "t161tilstander_verdi_s")
+					if (this.s_condtable != "t161tilstander_verdi_t" && this.s_condtable != "t161tilstander_verdi_s")
 					{
 						showthispage = false;
 					}
@@ -1644,6 +1645,7 @@ namespace QuadaNix
 		private void InsertAllChartDetails(string s_chart_type, string s_chartname)
 		{
 			string status = "OK";
+			b_chartdetails_ok = true;
 
 			try
 			{
@@ -1788,10 +1790,12 @@ namespace QuadaNix
 			}
 			catch (DatabaseException e)
 			{
+				b_chartdetails_ok = false;
 				cUserMessage.ShowMessage(e.DatabaseMessage, cStartData.JTFormTitle);
 			}
 			catch (Exception e)
 			{
+				b_chartdetails_ok = false;
 				cUserMessage.ShowMessage(e.Message, cStartData.JTFormTitle);
 			}
 		}
@@ -1832,6 +1836,10 @@ namespace QuadaNix
 				if (this.s_wizardtype == "CHARTDP" || this.s_wizardtype == "CHARTDPMIN")
 				{
 					InsertAllChartDetails(s_charttype, s_chartname);
+					if (!b_chartdetails_ok)
+					{
+						return;
+					}
 				}
 
 				if (this.s_wizardtype == "IMPORTONE" || this.s_wizardtype == "IMPMINSIDE")
