@@ -158,9 +158,11 @@ namespace SeldaNex
             }
             catch (JTDBConn.cDBException db)
             {
+                JTUserMessage.cUserMessage.ShowMessage(db.JTMessage, JTLib.cStartData.JTAppMainName);
             }
             catch (Exception ex)
             {
+                JTUserMessage.cUserMessage.ShowMessage(ex.Message, JTLib.cStartData.JTAppMainName);
             }
         }
         private void SetFields()

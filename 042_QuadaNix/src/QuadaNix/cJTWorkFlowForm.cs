@@ -152,11 +152,13 @@ namespace QuadaNix
                     }
                 }
             }
-            catch (DatabaseException)
+            catch (DatabaseException db)
             {
+                cUserMessage.ShowMessage(db.DatabaseMessage, cStartData.JTAppMainName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                cUserMessage.ShowMessage(ex.Message, cStartData.JTAppMainName);
             }
         }
 
