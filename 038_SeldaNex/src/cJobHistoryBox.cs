@@ -28,8 +28,8 @@ namespace SeldaNex
             
             cJTMemoEdit ceMem = new cJTMemoEdit();
             ceMem.Properties.ReadOnly = true;
-            // Disabled as well as read-only, so the text cannot be focused or changed.
-            ceMem.Enabled = false;
+            // Read-only but enabled, so the text can be focused and scrolled but not changed.
+            ceMem.Enabled = true;
 
             ceMem.Padding = new Padding(10);
             ceMem.Dock = System.Windows.Forms.DockStyle.Fill;

@@ -25,8 +25,8 @@ namespace QuadaNix
 
             cJTMemoEdit memo = new cJTMemoEdit();
             memo.Properties.ReadOnly = true;
-            // Disabled as well as read-only, so the text cannot be focused or changed.
-            memo.Enabled = false;
+            // Read-only but enabled, so the text can be focused and scrolled but not changed.
+            memo.Enabled = true;
             memo.Padding = new Padding(10);
 		    memo.Dock = DockStyle.Fill;
             memo.EditValue = s_text;
