@@ -262,7 +262,8 @@ namespace SeldaNex
                                         {
                                             if (ctl_tree.Columns.Count > 2)
                                             {
-                                                ((cNodeType)cnode.Tag).NodeProperty4 = cnode[2].ToString();
+                                                if (cnode[2] != null)
+                                                    ((cNodeType)cnode.Tag).NodeProperty4 = cnode[2].ToString();
                                             }
                                         }
                                         nodes.Add((cNodeType)cnode.Tag);
@@ -290,21 +291,21 @@ namespace SeldaNex
                         cNodeType node = (cNodeType)nodes[i];
                         node.NodeDate = dt_jobplandate;
                         bool b_finish = false;
+                        string s_jobevent = s_orgevent;
                         if (s_orgevent == "ExecuteAndFinish")
                         {
-                            // The field is overwritten, so only the first job gets b_finish =
-                            // true. Later jobs see "Execute" and are executed but not finished.
-                            s_orgevent = "Execute";
+                            // Each job is executed first and then finished.
+                            s_jobevent = "Execute";
                             b_finish = true;
                         }
                         string s_body = null;
-                        if (s_orgevent == "Execute")
+                        if (s_jobevent == "Execute")
                         {
                             s_body = node.NodeProperty4;
                         }
                         // A return of "Cancel" rolls back this job only; any other value counts as
                         // success.
-                        s_return = cJob.DecodeJobEvent(formactiveconn, ref node, s_orgevent, true, true, s_body);
+                        s_return = cJob.DecodeJobEvent(formactiveconn, ref node, s_jobevent, true, true, s_body);
                         if (s_return == "Cancel")
                         {
                             b_error = true;

@@ -246,7 +246,7 @@ namespace QuadaNix
                                     cNodeType.CopyNode((cNodeType)subnode.Tag);
                                     if (s_orgevent == "Execute" || s_orgevent == "ExecuteAndFinish")
                                     {
-                                        if (ctl_tree.Columns.Count > 2)
+                                        if (ctl_tree.Columns.Count > 2 && subnode[2] != null)
                                         {
                                             ((cNodeType)subnode.Tag).NodeProperty4 = subnode[2].ToString();
                                         }
