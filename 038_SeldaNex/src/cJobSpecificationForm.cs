@@ -809,11 +809,11 @@ namespace SeldaNex
                     {
                         // The property lookup takes precedence over the header lookup as the
                         // source of the quality value.
-                        s_valcode = this.com_kvalitetdet.EditValue.ToString();
+                        s_valcode = Convert.ToString(this.com_kvalitetdet.EditValue);
                     }
                     else if (this.com_kvalitet != null)
                     {
-                        s_valcode = this.com_kvalitet.EditValue.ToString();
+                        s_valcode = Convert.ToString(this.com_kvalitet.EditValue);
                     }
                     if (s_tasktype.Length > 0 && s_valcode.Length > 0)
                     {
@@ -1904,11 +1904,11 @@ namespace SeldaNex
                 WELDEBEX.cNodeType NewNode = new WELDEBEX.cNodeType();
                 NewNode.ObjectCategory = "JSRESSURS";
                 // The event name is "AddJSResource" followed by an optional resource type. Text
-                // after the first 14 characters becomes the category type. For example,
+                // after the first 13 characters becomes the category type. For example,
                 // "AddJSResourceXYZ" gives "XYZ".
-                if (s_type.Length > 14)
+                if (s_type.Length > 13)
                 {
-                    NewNode.ObjectCatType = s_type.Substring(14);
+                    NewNode.ObjectCatType = s_type.Substring(13);
                 }
                 NewNode.ParentNodeCode = this.FormObjectID;
 
@@ -1963,7 +1963,7 @@ namespace SeldaNex
                 // Control type "1" enables the recurrence group and locks the due-date fields when
                 // a recurrence is set. Every other type disables recurrence and unlocks the
                 // due-date fields.
-                if (aCbo.EditValue.ToString() == "1")
+                if (Convert.ToString(aCbo.EditValue) == "1")
                 {
                     this.jt_recurinfo.Parent.Enabled = true;
                     this.EnableDueFields(false);
@@ -2255,6 +2255,7 @@ namespace SeldaNex
                             if (this.dbval_object.DSObject.Tables[this.FormObjectTableName].Rows[0]["mwoprocclass_code", DataRowVersion.Original].ToString() != this.dbval_object.DSObject.Tables[this.FormObjectTableName].Rows[0]["mwoprocclass_code"].ToString() == true)
                             {
                                 editproperties = true;
+                                s_newquality = this.dbval_object.DSObject.Tables[this.FormObjectTableName].Rows[0]["mwoprocclass_code"].ToString();
                             }
                         }
                     }
@@ -2593,6 +2594,7 @@ namespace SeldaNex
             catch (cValidateFormException aVFEx)
             {
                 cUserMessage.ShowMessage(aVFEx.JTMessage);
+                s_fin = aVFEx.Message;
             }
             catch (Exception ex)
             {
