@@ -249,7 +249,7 @@ namespace SeldaNex
 					{
 						// The type must be longer than six characters, so a bare "FOLDER" falls
 						// through to the plain list.
-						if (sLOVType.Length > 6 && sLOVType.Substring(0, 6) == "FOLDER")
+						if (sLOVType != null && sLOVType.Length > 6 && sLOVType.Substring(0, 6) == "FOLDER")
 						{
 							this.InitializeComponent();
 							this.jttreeview = new cLOVTree(conn, sLOVType, true, existing, s_objid);
@@ -543,7 +543,7 @@ namespace SeldaNex
 				this.chosennode.NodeCode = this.jtlist.SelectedValue.ToString();
 				this.chosennode.NodeType = "KODER";
 				this.chosennode.ObjectCategory = "";
-				this.chosennode.NodeName = this.jtlist.SelectedItem.ToString();
+				this.chosennode.NodeName = ((DataRowView)this.jtlist.SelectedItem)[this.jtlist.DisplayMember].ToString();
 				if (this.chosennodes == null)
 				{
 					this.chosennodes = new ArrayList();
