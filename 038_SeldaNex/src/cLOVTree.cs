@@ -432,7 +432,7 @@ namespace SeldaNex
                 ((cNodeType)nfirst.Tag).ObjectCategory = eObjCategory.LAGERROT.ToString();
                 ((cNodeType)nfirst.Tag).ObjectCatType = cObjCatType.STD.ToString();
             }
-            else if (sLOVType.Length > 7 && (sLOVType.Substring(7, 1) == "M"))
+            else if (sLOVType.Length > 7 && (sLOVType.Substring(7, 1) == "M") && !(sLOVType.Length > 8 && sLOVType.Substring(7, 2) == "MD"))
             {   // LOV for new object of certain category; project level will be shown
                     nfirst = new cTreeNode(new cNodeType());
                     nfirst.Text = "Bilder";
@@ -453,7 +453,7 @@ namespace SeldaNex
                 nfirst.Text = s_descrk;
                 ((cNodeType)nfirst.Tag).NodeName = s_descrk;
             }
-            else if (sLOVType.Length > 7 && (sLOVType.Substring(7, 1) == "MD"))
+            else if (sLOVType.Length > 8 && (sLOVType.Substring(7, 2) == "MD") && !(sLOVType.Length > 9 && sLOVType.Substring(7, 3) == "MDM"))
             {
                     nfirst = new cTreeNode(new cNodeType());
                     nfirst.Text = "Dokumenter";
@@ -462,7 +462,7 @@ namespace SeldaNex
                     ((cNodeType)nfirst.Tag).ObjectCatType = "LOV";
              
             }
-            else if (sLOVType.Length > 7 && (sLOVType.Substring(7, 1) == "MDM"))
+            else if (sLOVType.Length > 9 && (sLOVType.Substring(7, 3) == "MDM"))
             {
                     nfirst = new cTreeNode(new cNodeType());
                     nfirst.Text = "Dokumentmaler";
@@ -506,7 +506,7 @@ namespace SeldaNex
                 LOVTree = "LOV_T";
             }
 
-            else if (sLOVType.Length > 7 && sLOVType.Substring(7, 3) == "DAM")
+            else if (sLOVType.Length > 9 && sLOVType.Substring(7, 3) == "DAM")
             {   // LOV for damper
 
                 nfirst = new cTreeNode(new cNodeType());
@@ -523,7 +523,7 @@ namespace SeldaNex
                 ((cNodeType)nfirst.Tag).NodeLevel = 1;
                 LOVTree = "LOV_DAM";
             }
-            else if (sLOVType.Length > 7 && (sLOVType.Substring(7, 3) == "EIE"))
+            else if (sLOVType.Length > 9 && (sLOVType.Substring(7, 3) == "EIE"))
             {   // LOV for new object of certain category; project level will be shown
                 nfirst = new cTreeNode(new cNodeType());
 
