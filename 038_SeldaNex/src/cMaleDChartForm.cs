@@ -123,7 +123,7 @@ namespace SeldaNex
 		/// <summary>
 		/// Builds the chart and its context menu only when the base panel was set up. The size is
 		/// applied either way. The return value is the base result, so a failed chart build does
-		/// not make this return false; that error is only held in s_MessageGraphics.
+		/// not make this return false; that error is shown to the user from s_MessageGraphics.
 		/// </summary>
 		protected override bool SetDetPanel()
 		{
@@ -325,6 +325,7 @@ namespace SeldaNex
 					maledatachart.MouseClick+=new MouseEventHandler(maledatachart_MouseClick);
 					// Errors from drawing come back as text, not as exceptions.
 					s_MessageGraphics=drawGraphics();
+					if (s_MessageGraphics!="OK") cUserMessage.ShowMessage(s_MessageGraphics);
 
 				}
 				this.Height=i_heigth;
@@ -929,6 +930,7 @@ namespace SeldaNex
 			try
 			{
 				s_MalePriority=drawGraphics();
+				if (s_MalePriority!="OK") cUserMessage.ShowMessage(s_MalePriority);
 				// Must reset size
 				this.Height=i_heigth;
 				this.Width=i_width;

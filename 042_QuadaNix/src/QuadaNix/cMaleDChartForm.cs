@@ -284,8 +284,9 @@ namespace QuadaNix
           this.maledatachart.MouseClick += new MouseEventHandler(this.maledatachart_MouseClick);
 
           // drawGraphics catches its own errors and returns them as a status string. Failures
-          // there are not shown to the user, and the chart is then not placed on the panel.
-          this.drawGraphics();
+          // there are shown to the user, and the chart is then not placed on the panel.
+          string s_draw = this.drawGraphics();
+          if (s_draw != "OK") cUserMessage.ShowMessage(s_draw);
         }
         this.Height = this.i_heigth;
         this.Width = this.i_width;
@@ -728,14 +729,14 @@ namespace QuadaNix
 
     /// <summary>
     /// Redraws the chart from the current record and restores the default size. Errors from the
-    /// redraw come back as a status and are not shown. Only exceptions from setting the size are
-    /// shown here.
+    /// redraw come back as a status and are shown.
     /// </summary>
     public override void resetGraphicForm(string s_nodecode)
     {
       try
       {
-        this.drawGraphics();
+        string s_draw = this.drawGraphics();
+        if (s_draw != "OK") cUserMessage.ShowMessage(s_draw);
         this.Height = this.i_heigth;
         this.Width = this.i_width;
 
