@@ -433,7 +433,7 @@ namespace SeldaNex
                 string s_status = "OK";
                 double d_newangle = 0d;
                 string s_prevangle = string.Empty;
-                string s_new = ((cJTLookUpEdit)sender).EditValue.ToString();
+                string s_new = Convert.ToString(((cJTLookUpEdit)sender).EditValue);
                 string s_act = ((cJTTextEdit)txb_angle).EditValue.ToString();
 
                 if (s_new != null && s_new.Trim() != string.Empty && s_prevChosenbolt != s_new)
@@ -441,13 +441,13 @@ namespace SeldaNex
                     s_prevChosenbolt = s_new;
 
                     // SetAngle fills d_newangle by reference and returns "OK" on success. Any
-                    // other status is thrown as the exception message. This handler has no
-                    // try/catch, so that exception leaves the event handler without a message box.
+                    // other status is shown as a message and the handler stops.
                     s_status = ((cMDCharts)dbval_object).SetAngle(ref d_newangle, s_new);
 
                     if (s_status != "OK")
                     {
-                        throw new Exception(s_status);
+                        cUserMessage.ShowMessage(s_status);
+                        return;
                     }
                     s_prevangle = d_newangle.ToString();
                     // The text box is written only when its text differs from the new angle, so an

@@ -395,7 +395,7 @@ namespace QuadaNix {
             {
                 string s_retrn = "OK";
                 double d_anglechange = 0;                                            
-                string s_newchosenbolt = ((cJTLookUpEdit)sender).EditValue.ToString();
+                string s_newchosenbolt = Convert.ToString(((cJTLookUpEdit)sender).EditValue);
                 string s_currangl = this.txb_angle.EditValue.ToString();
                 string s_newangl = string.Empty;
                 if(s_newchosenbolt != null && s_newchosenbolt.Trim() != string.Empty &&
@@ -411,11 +411,10 @@ namespace QuadaNix {
                     // never applies here.
                     s_retrn = ((cMDCharts)this.dbval_object).
                     SetAngle(ref d_anglechange, s_newchosenbolt);
-                    // SetAngle reports failure as a non-"OK" string rather than an exception. This
-                    // handler has no catch of its own, so the exception raised here leaves the
-                    // event handler.
+                    // SetAngle reports failure as a non-"OK" string rather than an exception. It is
+                    // shown as a message and the handler stops.
                     if(s_retrn != "OK")
-                    { throw new Exception(s_retrn); }
+                    { cUserMessage.ShowMessage(s_retrn); return; }
 
                     s_newangl = d_anglechange.ToString();
                     // Writing the angle only when the text differs avoids a needless
