@@ -193,7 +193,10 @@ namespace SeldaNex
                     }
                     if (dummy == "Yes")
                     {
-                        this.SaveFormGraphics(true);
+                        if (!this.SaveFormGraphics(true))
+                        {
+                            s_rstat = "NotSaved";
+                        }
                     }
                     else
                     {

@@ -148,9 +148,8 @@ namespace QuadaNix
         #endregion contructors
         #region database
         /// <summary>
-        /// Returns "OK" after a save is attempted, "NotChanged" when nothing is flagged or the user
-        /// declines, or an exception message. The result of SaveFormGraphics does not change the
-        /// return value.
+        /// Returns "OK" after a save, "NotSaved" when the save failed, "NotChanged" when nothing is
+        /// flagged or the user declines, or an exception message.
         /// </summary>
         public override string SaveChanges(bool b_ask)
         {
@@ -179,7 +178,10 @@ namespace QuadaNix
                     }
                     if (s_answer == "Yes")
                     {
-                        SaveFormGraphics(true);
+                        if (!SaveFormGraphics(true))
+                        {
+                            returnstring = "NotSaved";
+                        }
                     }
                     else
                     {
