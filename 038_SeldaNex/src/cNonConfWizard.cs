@@ -26,6 +26,7 @@ namespace SeldaNex
         private string s_reg_by;
         private string s_def_text;
         private string s_type;
+        private cDefect jtdefect;
         private LanmeVia.Controls.Wizard historyWizard;
         private LanmeVia.Controls.WizardPage pageAddHeaderInfo;
         private cJTLabel label4;
@@ -85,7 +86,7 @@ namespace SeldaNex
                     // Values are copied from the controls when leaving the first page, and the
                     // save later uses these copies.
                     this.d_reg_date = Convert.ToDateTime(this.dtp_ExeDate.EditValue);
-                    this.s_reg_by = this.mru_utfort.EditValue.ToString();
+                    this.s_reg_by = Convert.ToString(this.mru_utfort.EditValue);
                 }
             }
             else if (pagePrevious == this.pageAddDesc && e.NewIndex > e.OldIndex)
@@ -98,10 +99,15 @@ namespace SeldaNex
                 }
 
                 // The record is saved when leaving the description page, not on Finish. Going back
-                // and forward again runs NewObject and Save a second time.
-                cDefect jtobj = new cDefect(this.conn);
-                jtobj.DefType = this.s_type;
-                jtobj.NewObject(this.s_objectid, this.s_type, null);
+                // and forward again saves the same record again.
+                if (this.jtdefect == null)
+                {
+                    this.jtdefect = new cDefect(this.conn);
+                    this.jtdefect.DefType = this.s_type;
+                    this.jtdefect.NewObject(this.s_objectid, this.s_type, null);
+                }
+
+                cDefect jtobj = this.jtdefect;
                 // NewObject is expected to leave exactly one new row in t119feil. These writes
                 // target row 0.
                 jtobj.DSObject.Tables["t119feil"].Rows[0]["navn"] = this.s_name;

@@ -44,6 +44,7 @@ namespace QuadaNix
         private string s_def_text;
         private cJTMRUEdit mru_utfort;
         private string s_type;
+        private cDefect jtdefect;
         private DataRow parentrow;
 
         /// <summary>
@@ -91,9 +92,7 @@ namespace QuadaNix
                     // leaving the description page.
                     s_name = this.tb_WOname.Text;
                     d_reg_date = Convert.ToDateTime(dtp_ExeDate.EditValue);
-                    // EditValue is read without a null check, so an empty "registered by" value
-                    // throws here.
-                    s_reg_by = mru_utfort.EditValue.ToString();
+                    s_reg_by = Convert.ToString(mru_utfort.EditValue);
                 }
             }
             else if (wpage == pageAddDesc)
@@ -104,9 +103,14 @@ namespace QuadaNix
                     // before, which is null on the first pass.
                     s_def_text = this.tb_kvittertTekst.Text;
                 }
-                cDefect def = new cDefect(conn);
-                def.DefType = s_type;
-                def.NewObject(s_objectid, s_type, null);
+                // One defect is created and saved again on later passes, so no duplicate is made.
+                if (jtdefect == null)
+                {
+                    jtdefect = new cDefect(conn);
+                    jtdefect.DefType = s_type;
+                    jtdefect.NewObject(s_objectid, s_type, null);
+                }
+                cDefect def = jtdefect;
                 def.DSObject.Tables["t119feil"].Rows[0]["navn"] = s_name;
                 def.DSObject.Tables["t119feil"].Rows[0]["dato"] = d_reg_date;
                 def.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = s_def_text;
