@@ -346,7 +346,7 @@ namespace SeldaNex
         {
 			// A change of group clears the selected type, because types are listed per group and
 			// the old type may not belong to the new group.
-			if (txb_objgrpcode.EditValue != txb_objgrpcode.OldEditValue)
+			if (txb_objgrptype != null && txb_objgrpcode.EditValue != txb_objgrpcode.OldEditValue)
 			{
 				txb_objgrptype.EditValue = null;
 			}
@@ -971,7 +971,7 @@ namespace SeldaNex
 												// its current value differs from its Original value.
 												// A mismatch that already existed before the edit
 												// does not trigger the question.
-												if(dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_mapfld].ToString()!=
+												if(dbval_object.DSObject.Tables[FormObjectTableName].Rows[0].RowState != DataRowState.Added && dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_mapfld].ToString()!=
 													dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_mapfld,DataRowVersion.Original].ToString())
 													{
 														// The user is asked only once per save. After the
@@ -1031,7 +1031,7 @@ namespace SeldaNex
                         }
                     }
 
-					if(b_question_if_qual_change)
+					if(b_return && b_question_if_qual_change)
 					{
 						string s_proroomcode;
 						string s_objid;
@@ -1640,7 +1640,7 @@ namespace SeldaNex
 					ArrayList arr_tomessagelist = new ArrayList();
                     bool b_found = false;
 
-                    if (s_todepartment.Length == 0 && s_toperson.Length == 0 )
+                    if (s_todepartment.Length == 0 && s_toperson.Length == 0 && s_toarbeidsgruppe.Length == 0)
                     {
                         throw new Exception("CANNOTFINDVALIDADDRESSFORRECIP");
                     }

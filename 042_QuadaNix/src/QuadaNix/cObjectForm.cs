@@ -927,7 +927,7 @@ namespace QuadaNix
                                 string s_fieldname = pan_detpanel.PropertyFieldMapping(dr_standard["tek_nr"].ToString());
                                 if (s_fieldname.Length > 0 && dbval_object.DSObject.Tables[FormObjectTableName].Columns.Contains(s_fieldname) && s_fieldname.ToLower() != "kvalitet" && dr_standard["tekn_verdi"].ToString().Length > 0)
                                 {
-                                    if (dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname].ToString().Length > 0 && dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname].ToString() != dr_standard["tekn_verdi"].ToString() && dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname].ToString() != dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname, DataRowVersion.Original].ToString())
+                                    if (dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname].ToString().Length > 0 && dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname].ToString() != dr_standard["tekn_verdi"].ToString() && dbval_object.DSObject.Tables[FormObjectTableName].Rows[0].RowState != DataRowState.Added && dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname].ToString() != dbval_object.DSObject.Tables[FormObjectTableName].Rows[0][s_fieldname, DataRowVersion.Original].ToString())
                                     {
                                         s_answer = cUserMessage.AskMessageYesNoCancel(cJTApplicationText.GetUserMessage("ASKCHANGESTDVALUES"), cStartData.JTAppMainName);
                                         if (s_answer == "Yes")
@@ -959,7 +959,7 @@ namespace QuadaNix
                         frm_stdmaint.ShowDialog();
                     }
 
-					if (b_execute_qualupdate)
+					if (retVal && b_execute_qualupdate)
 					{
 						string s_proland = "";
 						string s_objectid = "";
