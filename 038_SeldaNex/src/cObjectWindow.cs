@@ -40,7 +40,8 @@ namespace SeldaNex
 
 		/// <summary>
 		/// Count of open detail windows across the process. It goes up in ShowForm and down in
-		/// Closing. When it reaches zero in the JTShowImageProperties app type, the application
+		/// Closing, or in ChangeForm when a form is replaced. When it reaches zero in the
+		/// JTShowImageProperties app type, the application
 		/// exits.
 		/// </summary>
 		private static int i_noforms = 0;
@@ -219,6 +220,7 @@ namespace SeldaNex
 				this.BackColor = System.Drawing.SystemColors.AppWorkspace;
 				this.Font = cJTFonts.JTFont;
 
+				jtribbonclicked -= new EventHandler(cObjectWindow_jtribbonclicked);
 				jtribbonclicked += new EventHandler(cObjectWindow_jtribbonclicked);
 
 				// "GetUnSaved" loads the same way as "Get". The original event is still passed to
@@ -323,11 +325,13 @@ namespace SeldaNex
 
 				// Dialog windows skip the Closing handler. For them the save prompt, the
 				// navigation "Exit" event and the i_noforms decrement never happen.
+				this.Closing -= new CancelEventHandler(cObjectWindow_Closing);
 				if (!b_showasdialog)
 				{
 					this.Closing += new CancelEventHandler(cObjectWindow_Closing);
 				}
 
+				this.Load -= new EventHandler(cObjectWindow_Load);
 				this.Load += new EventHandler(cObjectWindow_Load);
 
 				if (AlwaysOnTop == null || AlwaysOnTop.Length == 0)
@@ -392,6 +396,7 @@ namespace SeldaNex
                         ctl_form.jtformupdated -= new System.EventHandler(ctl_form_jtformupdated);
                         ctl_form.Dispose();
                         ctl_form = null;
+                        i_noforms--;
                     }
 
 					ShowForm(jtnode, s_event, b_dialog);
@@ -646,11 +651,25 @@ namespace SeldaNex
 		}
 
 		/// <summary>
-		/// This runs on a thread-pool thread when the timer fires, and directly from
-		/// ShowSaveIconOnStatusBar.
+		/// When the timer fires this is called on a thread-pool thread and posts itself to the UI
+		/// thread. It is also called directly from ShowSaveIconOnStatusBar.
 		/// </summary>
 		private void HideSaveConfirmIcon(Object stateInfo)
 		{
+			if (this.InvokeRequired)
+			{
+				try
+				{
+					this.BeginInvoke(new System.Threading.TimerCallback(this.HideSaveConfirmIcon), stateInfo);
+				}
+				catch (InvalidOperationException)
+				{
+				}
+				return;
+			}
+
+			if (this.IsDisposed || !this.IsHandleCreated)
+				return;
 			this.SaveIconVisibility = BarItemVisibility.Never;
 			this.b_confirmSaveIconIsVisible = false;
 
@@ -680,6 +699,9 @@ namespace SeldaNex
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (timer != null)
+                timer.Dispose();
+
             if (det_tstr != null)
                 det_tstr.ItemClicked -= new System.EventHandler(this.det_tstr_ItemClicked);
 
@@ -702,13 +724,11 @@ namespace SeldaNex
 		}
 
 		/// <summary>
-		/// Only non-dialog windows reach this handler. i_noforms drops even when the close is then
-		/// cancelled.
+		/// Only non-dialog windows reach this handler. i_noforms drops unless the close is
+		/// cancelled at the save prompt (a window that caching hides is not shown again).
 		/// </summary>
 		private void cObjectWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			i_noforms--;
-
 			string s_action = "Close";
 
 			// In read-only mode no save prompt is shown and the action stays "Close".
@@ -752,6 +772,9 @@ namespace SeldaNex
 					JTWindowUpdated("Close", null, objnode);
 				}
 			}
+
+			if (s_action != "Cancel")
+				i_noforms--;
 
 			if ((s_action == "Close" || s_action == "SaveAndClose"))
 			{
