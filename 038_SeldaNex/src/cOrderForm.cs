@@ -668,11 +668,12 @@ namespace SeldaNex
                     // An existing BES takes priority over FOR.
                     foreach (DataRow drt in dbval_object.DSObject.Tables["t10bestilling_supp"].Rows)
                     {
-                        if (drt["status"].ToString() == "FOR")
+                        string s_drtstatus = drt == dr ? s_newvalue : drt["status"].ToString();
+                        if (s_drtstatus == "FOR")
                         {
                             b_request = true;
                         }
-                        if (drt["status"].ToString() == "BES")
+                        if (s_drtstatus == "BES")
                         {
                             b_order = true;
                         }
@@ -727,7 +728,7 @@ namespace SeldaNex
                 // null. Both paths share CheckStatusValue.
                 string s_newvalue = ce.NewValue.ToString();
                 string s_message = "";
-                if (!CheckStatusValue(jtctr, ref s_newvalue, ce.OldValue.ToString(), ref s_message))
+                if (!CheckStatusValue(jtctr, ref s_newvalue, Convert.ToString(ce.OldValue), ref s_message))
                 {
                     ce.Cancel = true;
                     cUserMessage.ShowMessage(s_message);

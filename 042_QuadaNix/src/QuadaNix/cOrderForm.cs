@@ -583,11 +583,12 @@ namespace QuadaNix
                     bool b_svart = false;
                     foreach (DataRow dr in dbval_object.DSObject.Tables["t10bestilling_supp"].Rows)
                     {
-                        if (dr["status"].ToString() == "FOR")
+                        string s_supstatus = dr == multirow ? s_newvalue : dr["status"].ToString();
+                        if (s_supstatus == "FOR")
                         {
                             b_forespurt = true;
                         }
-                        if (dr["status"].ToString() == "BES")
+                        if (s_supstatus == "BES")
                         {
                             b_svart = true;
                         }
@@ -639,11 +640,10 @@ namespace QuadaNix
             cControl jtcontrol = (cControl)((DevExpress.XtraGrid.Views.Grid.GridView)det_supp.MainView).FocusedColumn.Tag;
             if (jtcontrol.FieldName.ToUpper() == "STATUS")
             {
-                // NewValue and OldValue are cast and dereferenced directly, so a null on either
-                // side throws here.
+                // NewValue is cast and dereferenced directly, so a null there throws here.
                 string s_newstatus = ((object)jtevents.NewValue).ToString();
                 string s_message = "";
-                if (!CheckStatusValue(jtcontrol, ref s_newstatus, ((object)jtevents.OldValue).ToString(), ref s_message))
+                if (!CheckStatusValue(jtcontrol, ref s_newstatus, Convert.ToString(jtevents.OldValue), ref s_message))
                 {
                     jtevents.Cancel = true;
                     cUserMessage.ShowMessage(s_message);
