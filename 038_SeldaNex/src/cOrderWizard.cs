@@ -107,7 +107,8 @@ namespace SeldaNex
 				else
 				{
 					// The planned date goes onto the template node before cJob is built from it.
-					nodeTemplet.NodeDate = (DateTime)dateTimePicker1.EditValue;
+					if(dateTimePicker1.EditValue != null)
+						nodeTemplet.NodeDate = (DateTime)dateTimePicker1.EditValue;
 					// The job is built only on the first forward pass, so going back and forward
 					// again does not build a second job.
 					if(this.newJob == null)
@@ -120,7 +121,7 @@ namespace SeldaNex
 					}
 					// From index 1 the request for 2 becomes 3, so a template order skips the
 					// header page and goes to the text page.
-					e.NewIndex+=2;
+					e.NewIndex+=1;
 				}
 			}
 			else if(page == this.pageWOHeader)

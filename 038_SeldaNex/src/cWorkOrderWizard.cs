@@ -162,7 +162,8 @@ namespace SeldaNex
 				else
 				{
 					//Set date
-					nodeTemplet.NodeDate = (DateTime)dateTimePicker1.EditValue;
+					if (dateTimePicker1.EditValue != null)
+						nodeTemplet.NodeDate = (DateTime)dateTimePicker1.EditValue;
 
 					//Only create the job once (if user hits BACK and changes equipment)
 					if (newJob == null)

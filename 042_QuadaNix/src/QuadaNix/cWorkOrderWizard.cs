@@ -156,7 +156,8 @@ namespace QuadaNix
 				else
 				{
 					//If new job using template, create the job
-					nodeTemplet.NodeDate = (DateTime)this.dateTimePicker1.EditValue;
+					if(this.dateTimePicker1.EditValue != null)
+						nodeTemplet.NodeDate = (DateTime)this.dateTimePicker1.EditValue;
 					// The job is created only once. Going back and forward again reuses it and
 					// does not create a second job.
 					if(this.newJob == null)
