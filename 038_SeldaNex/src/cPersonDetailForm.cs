@@ -140,6 +140,7 @@ namespace SeldaNex
         {
             bool b = true;
             string strem = "OK";
+            bool inTransaction = false;
 
             try
             {
@@ -148,6 +149,7 @@ namespace SeldaNex
                 if (cStartData.CheckUpdatePriv("prosjekt") == true)
                 {
                     this.formactiveconn.BeginTransaction();
+                    inTransaction = true;
                     this.PostData();
                     // dbval_object.Save returns "OK" on success. Any other text is shown to the
                     // user as the error.
@@ -158,16 +160,18 @@ namespace SeldaNex
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NOTPRIV"));
                     b = false;
                 }
-                // A non-OK result is shown but not rolled back here. Only a cDBException rolls
-                // back.
+                // A non-OK result is rolled back and shown here.
                 if (strem != "OK")
                 {
+                    this.formactiveconn.Rollback();
+                    inTransaction = false;
                     b = false;
                     cUserMessage.ShowMessage(strem);
                 } 
                 else
                 {
                     this.formactiveconn.Commit();
+                    inTransaction = false;
                     this.SetFields();
                 }
             }
@@ -179,6 +183,10 @@ namespace SeldaNex
             }
             catch (Exception ex)
             {
+                if (inTransaction)
+                {
+                    this.formactiveconn.Rollback();
+                }
                 b = false;
                 cUserMessage.ExceptionHandling(ex);
             }

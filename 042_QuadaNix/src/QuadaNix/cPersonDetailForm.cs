@@ -134,12 +134,14 @@ namespace QuadaNix
         {
             bool result = true;
             string s_return = "OK";
+            bool b_intransaction = false;
 
             try
             {
                 if (cStartData.CheckUpdatePriv("koder"))
                 {
                     formactiveconn.BeginTransaction();
+                    b_intransaction = true;
                     PostData();
                     s_return = dbval_object.Save();
                 }
@@ -150,25 +152,28 @@ namespace QuadaNix
                 }
                 if (s_return != "OK")
                 {
+                    formactiveconn.Rollback();
+                    b_intransaction = false;
                     result = false;
                     cUserMessage.ShowMessage(s_return);
                 }
                 else
                 {
                     formactiveconn.Commit();
+                    b_intransaction = false;
                     SetFields();
                 }
             }
             catch (DatabaseException e)
             {
-                // Rollback happens only for database errors. Other exceptions are reported with
-                // the transaction left open.
                 formactiveconn.Rollback();
                 result = false;
                 cUserMessage.ShowMessage(e.DatabaseMessage);
             }
             catch (Exception ex)
             {
+                if (b_intransaction)
+                    formactiveconn.Rollback();
                 result = false;
                 cUserMessage.ExceptionHandling(ex);
             }
