@@ -188,7 +188,7 @@ namespace SeldaNex
                 itm.SummaryType = DevExpress.Data.SummaryItemType.Sum;
                 itm.DisplayFormat = "Totalt {0:c2}";
                 itm.ShowInGroupColumnFooter = ((GridView)this.budget.MainView).Columns["bsum"];
-                ((GridView)this.budget.MainView).GroupSummary.Add(itm);
+                if (!HasBsumSummary((GridView)this.budget.MainView)) ((GridView)this.budget.MainView).GroupSummary.Add(itm);
             }
 
             // The MIBEDEX budget is display-only: editing is turned off and columns keep their own
@@ -205,15 +205,24 @@ namespace SeldaNex
                 itm.SummaryType = DevExpress.Data.SummaryItemType.Sum;
                 itm.DisplayFormat = "Totalt {0:c2}";
                 itm.ShowInGroupColumnFooter = ((GridView)this.budgetMIBEDEX.MainView).Columns["bsum"];
-                ((GridView)this.budgetMIBEDEX.MainView).GroupSummary.Add(itm);
+                if (!HasBsumSummary((GridView)this.budgetMIBEDEX.MainView)) ((GridView)this.budgetMIBEDEX.MainView).GroupSummary.Add(itm);
             }
 
         }
 
+        private static bool HasBsumSummary(GridView view)
+        {
+            foreach (GridGroupSummaryItem s in view.GroupSummary)
+            {
+                if (s.FieldName == "bsum") return true;
+            }
+            return false;
+        }
+
 
         /// <summary>
-        /// Each successful save calls SetFields again, which adds one more group summary item to
-        /// each budget grid per save.
+        /// Each successful save calls SetFields again, which adds the group summary item to each
+        /// budget grid only if it is not already there.
         /// </summary>
         public override bool Save()
         {
@@ -255,6 +264,7 @@ namespace SeldaNex
             }
             catch (Exception e)
             {
+                formactiveconn.Rollback();
                 bret = false;
                 cUserMessage.ExceptionHandling(e);
             }

@@ -216,7 +216,7 @@ namespace QuadaNix
         item1.SummaryType = DevExpress.Data.SummaryItemType.Sum;
         item1.DisplayFormat = "Totalt {0:c2}";
         item1.ShowInGroupColumnFooter = ((GridView)budget.MainView).Columns["bsum"];
-        ((GridView)budget.MainView).GroupSummary.Add(item1);
+        if (!HasBsumSummary((GridView)budget.MainView)) ((GridView)budget.MainView).GroupSummary.Add(item1);
       }
 
       if (budgetMIBEDEX != null && budgetMIBEDEX.MainView != null)
@@ -230,8 +230,17 @@ namespace QuadaNix
         item1.SummaryType = DevExpress.Data.SummaryItemType.Sum;
         item1.DisplayFormat = "Totalt {0:c2}";
         item1.ShowInGroupColumnFooter = ((GridView)budgetMIBEDEX.MainView).Columns["bsum"];
-        ((GridView)budgetMIBEDEX.MainView).GroupSummary.Add(item1);
+        if (!HasBsumSummary((GridView)budgetMIBEDEX.MainView)) ((GridView)budgetMIBEDEX.MainView).GroupSummary.Add(item1);
       }
+    }
+
+    private static bool HasBsumSummary(GridView view)
+    {
+      foreach (GridGroupSummaryItem s in view.GroupSummary)
+      {
+        if (s.FieldName == "bsum") return true;
+      }
+      return false;
     }
     
     public override bool Save()
@@ -272,7 +281,7 @@ namespace QuadaNix
       }
       catch(Exception ex)
       {
-        // Unlike the database branch above, this branch does not roll back.
+        formactiveconn.Rollback();
         b_retval = false;
        
         cUserMessage.ExceptionHandling(ex);
