@@ -46,12 +46,12 @@ namespace SeldaNex
       {
         gridC_master.MainView.CloseEditor();
         gridC_master.MainView.UpdateCurrentRow();
-        this.formactiveconn.BeginTransaction();
 
         // Only edited rows are written; added or deleted grid rows are not persisted here, and
-        // with no modified rows the transaction opened above is neither committed nor rolled back.
+        // with no modified rows no transaction is begun.
         if (ds_object.HasChanges(DataRowState.Modified))
         {
+          this.formactiveconn.BeginTransaction();
           foreach (DataRow dr in ds_object.Tables[0].Rows)
           {
             if (dr.RowState == DataRowState.Modified)
@@ -88,14 +88,16 @@ namespace SeldaNex
       catch (cDBException utbex)
       {
         formactiveconn.Rollback();
+        b_result = false;
         cUserMessage.ShowMessage(utbex.JTMessage);
       }
       catch (Exception ex)
       {
         formactiveconn.Rollback();
+        b_result = false;
         cUserMessage.ExceptionHandling(ex);
       }
-      // Always returns true, even after a rollback, so callers cannot tell a failed save from a
+      // Returns false after a rollback, so callers can tell a failed save from a
       // successful one.
       return b_result;
     }

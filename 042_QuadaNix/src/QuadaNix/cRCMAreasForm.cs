@@ -134,17 +134,18 @@ namespace QuadaNix
             catch (DatabaseException db)
             {
                 formactiveconn.Rollback();
+                b_rtn = false;
                 cUserMessage.ShowMessage(db.DatabaseMessage);
             }
 
             catch (Exception ex)
             {
                 formactiveconn.Rollback();
+                b_rtn = false;
                 cUserMessage.ExceptionHandling(ex);
             }
 
-            // Always returns true, even after a rollback; failures reach the user only through the
-            // messages shown.
+            // Returns false after a rollback, so callers can tell a failed save from a successful one.
             return b_rtn;
         }
         #endregion
