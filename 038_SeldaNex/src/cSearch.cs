@@ -235,8 +235,8 @@ namespace SeldaNex
 
         /// <summary>
         /// Any finished advanced-search or edit event switches the panel to advanced mode, even a
-        /// "NodeUpdated" event. The flag goes back to false only on a simple search click or when
-        /// the panel is built.
+        /// "NodeUpdated" event. The flag goes back to false only on a simple search click, on Enter
+        /// in the search box, or when the panel is built.
         /// </summary>
         private void newevent_jteventfinished(object sender, EventArgs e)
         {
@@ -841,6 +841,7 @@ namespace SeldaNex
         {
             if (e.KeyCode == Keys.Return)
             {
+                b_advsearch = false;
                 PerformSearch();
             }
         }
