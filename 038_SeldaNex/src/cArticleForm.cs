@@ -347,7 +347,7 @@ namespace SeldaNex
             if (txt_nybesk.EditValue != null)
             { s_nybesk = txt_nybesk.EditValue.ToString(); }
             if (txt_nyant.EditValue != null)
-            { dbl_nyant = Convert.ToDouble(txt_nyant.EditValue); }
+            { double.TryParse(txt_nyant.EditValue.ToString(), out dbl_nyant); }
             if (txt_nypris.EditValue != null)
             { dbl_nypris = Convert.ToDouble(txt_nypris.EditValue); }
             ((cArticle)(dbval_object)).AddReceivement(s_nybest, s_nylager, dbl_nyant, dbl_nypris, "", s_nybesk);
@@ -413,7 +413,7 @@ namespace SeldaNex
             if (txt_nybesk.EditValue != null)
             { s_nyreqsk = txt_nybesk.EditValue.ToString(); }
             if (txt_nyant.EditValue != null)
-            { dbl_nyant = Convert.ToDouble(txt_nyant.EditValue); }
+            { double.TryParse(txt_nyant.EditValue.ToString(), out dbl_nyant); }
             if (txt_nydato.EditValue != null)
             { dt_nydato = txt_nydato.DateTime; }
             // A withdrawal without a chosen store is rejected with a message rather than recorded.

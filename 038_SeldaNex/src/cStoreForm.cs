@@ -298,7 +298,7 @@ namespace SeldaNex
 						}
 						if (okmaeng.EditValue != null)
 						{
-							 smttxt = Convert.ToDouble(okmaeng.EditValue);
+							 double.TryParse(okmaeng.EditValue.ToString(), out smttxt);
                         }
                         if (pristxt.EditValue != null)
 						{
@@ -412,7 +412,7 @@ namespace SeldaNex
 						}
 						if (okmaeng.EditValue != null)
 						{
-							 smttxt = Convert.ToDouble(okmaeng.EditValue);
+							 double.TryParse(okmaeng.EditValue.ToString(), out smttxt);
 						}
 						if (nydato.EditValue != null)
 						{

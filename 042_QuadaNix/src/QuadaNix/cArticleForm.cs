@@ -299,7 +299,7 @@ namespace QuadaNix
                         }
                         if (ant.EditValue != null)
                         {
-                            f_antall = Convert.ToDouble(ant.EditValue);
+                            double.TryParse(ant.EditValue.ToString(), out f_antall);
                         }
                         if (pris.EditValue != null)
                         {
@@ -390,7 +390,7 @@ namespace QuadaNix
                         }
                         if (ant.EditValue != null)
                         {
-                            f_antall = Convert.ToDouble(ant.EditValue);
+                            double.TryParse(ant.EditValue.ToString(), out f_antall);
                         }
                         if (dat.EditValue != null)
                         {

@@ -214,7 +214,7 @@ namespace QuadaNix
 						if (NyBeskTxt.EditValue!=null)
 							s_beskrivning=NyBeskTxt.EditValue.ToString();
 						if (NyAntTxt.EditValue!=null)
-							s_antall=Convert.ToDouble(NyAntTxt.EditValue);
+							double.TryParse(NyAntTxt.EditValue.ToString(),out s_antall);
 						if (NyPrisTxt.EditValue!=null)
 							s_pris=Convert.ToDouble(NyPrisTxt.EditValue);
 						// Checked again after OK, since the dialog can close without the field
@@ -306,7 +306,7 @@ namespace QuadaNix
 						if (NyBeskTxt.EditValue!=null)
 							s_beskrivning=NyBeskTxt.EditValue.ToString();
 						if (NyAntTxt.EditValue!=null)
-							s_antall=Convert.ToDouble(NyAntTxt.EditValue);
+							double.TryParse(NyAntTxt.EditValue.ToString(),out s_antall);
 						if (NyDatoTxt.EditValue!=null)
 							s_dato=NyDatoTxt.DateTime;
 
