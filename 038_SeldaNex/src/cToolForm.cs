@@ -486,6 +486,10 @@ namespace SeldaNex
                         // was stored.
                         this.SetFields();
                     }
+                    else
+                    {
+                        this.formactiveconn.Rollback();
+                    }
                 }
                 catch (cDBException dbe)
                 {
@@ -495,8 +499,9 @@ namespace SeldaNex
                 }
                 catch (Exception ex)
                 {
-                    // On a general exception and on a failed base.Save there is no rollback here,
-                    // unlike the cDBException path.
+                    // On a general exception and on a failed base.Save the transaction is rolled
+                    // back, as on the cDBException path.
+                    this.formactiveconn.Rollback();
                     b = false;
                     cUserMessage.ExceptionHandling(ex);
                 }

@@ -377,6 +377,10 @@ namespace QuadaNix
                         // lend and return buttons after each dialog.
                         SetFields();
                     }
+                    else
+                    {
+                        formactiveconn.Rollback();
+                    }
                 }
                 catch (DatabaseException e)
                 {
@@ -386,6 +390,7 @@ namespace QuadaNix
                 }
                 catch (Exception ex)
                 {
+                    formactiveconn.Rollback();
                     result = false;
                     cUserMessage.ExceptionHandling(ex);
                 }
