@@ -324,6 +324,11 @@ namespace SeldaNex
             catch (cDBException ex)
             {
                 cUserMessage.ShowMessage(ex.JTMessage);
+
+                this.formactiveconn.Rollback();
+                this.Dispose();
+
+                this.CancelFormShow = true;
             }
             catch (Exception ex)
             {
@@ -1737,6 +1742,7 @@ namespace SeldaNex
             }
             catch (cDBException ex)
             {
+                this.formactiveconn.Rollback();
                 cUserMessage.ShowMessage(ex.JTMessage);
             }
 
