@@ -632,12 +632,12 @@ namespace WELDEBEX
 					d_epostdate = null;
 					if (s_emailstatus.Length > 0)
 					{
-						// Stored as "status;systemstatus", one character each, so character 0 is
-						// the status and character 2 is the system status. Example: "3;G" gives
-						// "3" and "G". A value shorter than three characters makes Substring
-						// throw.
-						s_statusemail = s_emailstatus.Substring(0, 1);
-						s_syststatusemail = s_emailstatus.Substring(2, 1);
+						// Stored as "status;systemstatus": the text before the first ";" is the
+						// status and the text after it is the system status. Example: "3;G" gives
+						// "3" and "G".
+						int i_sep = s_emailstatus.IndexOf(';');
+						s_statusemail = i_sep >= 0 ? s_emailstatus.Substring(0, i_sep) : s_emailstatus;
+						s_syststatusemail = i_sep >= 0 ? s_emailstatus.Substring(i_sep + 1) : "";
 						s_epost_id = dr["epost_id"].ToString();
 						d_epostdate = dr["epost_dato"].ToString().Length>0 ? Convert.ToDateTime(dr["epost_dato"]) : (DateTime?)null;
 					}

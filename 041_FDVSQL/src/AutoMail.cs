@@ -606,12 +606,12 @@ namespace FDVSQL
 
                     if (s_status.Length > 0)
                     {
-                        // The stored work order value is written as "status;systemstatus". Index 0
-                        // is the status and index 2 is the approval, so one-character codes are
-                        // assumed. For example, "3;G" gives status "3" and approval "G". A stored
-                        // value shorter than three characters throws here.
-                        s_stat = s_status.Substring(0, 1);
-                        s_appr = s_status.Substring(2, 1);
+                        // The stored work order value is written as "status;systemstatus". The
+                        // text before the first ";" is the status and the text after it is the
+                        // approval. For example, "3;G" gives status "3" and approval "G".
+                        int i_sep = s_status.IndexOf(';');
+                        s_stat = i_sep >= 0 ? s_status.Substring(0, i_sep) : s_status;
+                        s_appr = i_sep >= 0 ? s_status.Substring(i_sep + 1) : "";
 
                         string s_id = dr_job["epost_id"].ToString();
                         if (dr_job["epost_dato"].ToString().Length > 0)
