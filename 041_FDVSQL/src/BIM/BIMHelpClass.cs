@@ -81,7 +81,7 @@ namespace FDVSQL.BIM
                             // Each path segment is padded to 100 characters, e.g. level 2 plus 3
                             // parent names gives a 500-character path.
                             extequippath = extequippath + dr["k" + i.ToString() + "_n"].ToString().PadRight(100, ' ');
-                            ht_parentcodes.Add(new NameValuePair("k" + (Convert.ToInt32(i) + level).ToString() + "_n", dr["k" + i.ToString() + "_n"].ToString()));
+                            ht_parentcodes.Add(new NameValuePair("k" + i.ToString() + "_n", dr["k" + i.ToString() + "_n"].ToString()));
                         }
                         for (int i = 1; i <= jtnode.ParentNames.Count; i++)
                         {
