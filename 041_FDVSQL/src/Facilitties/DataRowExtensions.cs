@@ -129,7 +129,7 @@ namespace FDVSQL.Facilitties
                         property.SetValue(item, Convert.ToInt32(row[mappings[property.Name]]), null);
                     else if ((property.PropertyType == typeof(double)) || (property.PropertyType == typeof(double?)))
                         property.SetValue(item, Convert.ToDouble(row[mappings[property.Name]]), null);
-                    else if ((property.PropertyType == typeof(bool)) || (property.PropertyType == typeof(bool)))
+                    else if ((property.PropertyType == typeof(bool)) || (property.PropertyType == typeof(bool?)))
                         if ((row[mappings[property.Name]].ToString() == "-1") || (row[mappings[property.Name]].ToString() == "1") || (row[mappings[property.Name]].ToString() == "J"))
                         property.SetValue(item, true, null);
                         else
