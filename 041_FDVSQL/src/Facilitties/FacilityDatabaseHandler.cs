@@ -102,9 +102,9 @@ namespace FDVSQL.Facilitties
             {
                 foreach (FlatFacility ff in facilityList)
                 {
-                    // Only the first row Select returns is applied; with fetchAll that row may
-                    // belong to any flat.
-                    DataRow[] dr = flatFacilityDataSet.Tables["flat_facility"].Select("facility_code = '" + ff.FacilityCode.ToString() + "'");
+                    // Only the first row Select returns is applied; rows are matched on this flat as
+                    // well as the facility.
+                    DataRow[] dr = flatFacilityDataSet.Tables["flat_facility"].Select("facility_code = '" + ff.FacilityCode.ToString() + "' and building_code = '" + (buildingCode ?? string.Empty).Replace("'", "''") + "' and flat_code = '" + (flatCode ?? string.Empty).Replace("'", "''") + "'");
 
                     if (dr.Length > 0)
                     {
@@ -201,9 +201,8 @@ namespace FDVSQL.Facilitties
 
                 foreach (FlatFacility f in flatFacilities)
                 {
-                    // Rows are matched by facility code only, so the table is expected to hold
-                    // just one flat's rows.
-                    DataRow[] facilityDataRows = flatFacilityDataSet.Tables["flat_facility"].Select("facility_code = '" + f.FacilityCode.ToString() + "'");
+                    // Rows are matched by facility code and by this flat's building and flat codes.
+                    DataRow[] facilityDataRows = flatFacilityDataSet.Tables["flat_facility"].Select("facility_code = '" + f.FacilityCode.ToString() + "' and building_code = '" + (buildingCode ?? string.Empty).Replace("'", "''") + "' and flat_code = '" + (flatCode ?? string.Empty).Replace("'", "''") + "'");
 
                     if (facilityDataRows.Length > 0)
                     {
