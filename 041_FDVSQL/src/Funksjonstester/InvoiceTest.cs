@@ -490,7 +490,7 @@ namespace FDVSQL.Funksjonstester
                 HelpClasses.RunDeleteCommand(String.Format
                     ("delete from pro where pro.pro_code like 'P%{0}'", sqlValue));
                 HelpClasses.RunDeleteCommand(String.Format
-                    ("delete from ecorep where ecorep.rep_ident = 'CUST{0}'", sqlValue));
+                    ("delete from ecorep where ecorep.rep_ident like 'CUST%{0}'", sqlValue));
                 HelpClasses.RunDeleteCommand(String.Format
                     ("delete from person_ecoorg where person_ecoorg.ecoorg_code = 'C{0}'", sqlValue));
                 HelpClasses.RunDeleteCommand(String.Format
