@@ -1239,7 +1239,7 @@ namespace SeldaNex
                         }
                         else
                         {
-                            o_retur = currentDataRow["status"].ToString();
+                            o_retur = s_stat;
                         }
                     }
                     else

@@ -50,6 +50,7 @@ namespace FDVSQL
 		public GridSupport( DatabaseHandler conn, string sGridtype, string sGridcategory, string sGridobjectid, bool b_fv)
 		{
             activeconn = conn;
+            b_folderview = b_fv;
             s_gridcategory = sGridcategory;
             s_gridobjectid = sGridobjectid;
 			s_gridtype = sGridtype;
@@ -1142,7 +1143,7 @@ namespace FDVSQL
 							returnblock = cCommonSQL.DefectStatus( activeconn, sStatus) ;
 						}
 						else
-							returnblock = currentDataRow["status"].ToString();
+							returnblock = sStatus;
 					}
 					else
 					{
