@@ -116,9 +116,9 @@ namespace FDVSQL.Installasjon
             RunCommand(sSQL);
 
             // vis utlånt status på verktøy i rapporten
-            sSQL = "update objektledetekster set validatesql = 'select " + FDVLib.cDBFunctions.decode("utldato", "null", "''På lager''", "''Utlånt''") + " from t51spesial_verktoy' " +
+            sSQL = "update objektledetekster set validatesql = 'select " + FDVLib.cDBFunctions.decode("utldato", "null", "''På lager''", "''Utlånt''") + " from t51spesial_verktoy where objectid = p_objectid_p' " +
                     "where kategori = 'TOOL' and nivaa = '1' and variant = 'REPORT' and feltnavn = 'LAGERSTATUS'";
-            // This query has no where clause, so it reads every tool row. Tools with no loan date
+            // This query reads only the row of the current tool (p_objectid_p). Tools with no loan date
             // are shown as in stock, and tools with a loan date as lent out.
             RunCommand(sSQL);
 
