@@ -887,6 +887,7 @@ namespace WELDEBEX.Jobbplangenerering
 
                     SettKalenderFelter(dr, "J");
 
+                    styringstype = dr["js_objectid"].ToString().Length > 0 ? HelpClasses.GetDBText("select styringstype from t29jobb_spesifikasjon where objectid = " + dr["js_objectid"].ToString()).ToString() : "5";
                     // styring
                     styring = StyringTekst(dr["jobbspes_k"].ToString());
                     InsertOneHelpRow(dr);
@@ -1010,6 +1011,7 @@ namespace WELDEBEX.Jobbplangenerering
 
                 SettKalenderFelter(dr, "J");
 
+                varighet = cFunctions.ObjectIdToInt(dr["varighet"]);
                 if (forfdato != null && forfdato.ToString().Length > 0)
                 {
                     DateTime planlagt_dato = Convert.ToDateTime(forfdato);
@@ -1328,7 +1330,7 @@ namespace WELDEBEX.Jobbplangenerering
             {
                 return;
             }
-            else if ((styringstype == "2" || styringstype == "3" || styringstype == "7") && ant_plan > 0)
+            else if ((styringstype == "2" || styringstype == "3" || styringstype == "7") && CountPlanlagt(drjs["objectid"].ToString()) > 0)
             {
                 return;
             }
@@ -1385,7 +1387,7 @@ namespace WELDEBEX.Jobbplangenerering
                         {
                             frist_ferdig_dato = dato.AddDays(frist_ferdig);
                         }
-                        sumfridager = BeregnFridager(dato, varighet);
+                        sumfridager = BeregnFridager(dato, varighetobj);
                         ferdig_dato = dato.AddDays(varighetobj + sumfridager);
                         varighet = varighetobj + sumfridager;
                         
@@ -1394,7 +1396,7 @@ namespace WELDEBEX.Jobbplangenerering
                     }
 
                     DateTime nyforfdato = GetNextDate(dato, intervall, intervall_enh);
-                    if (nyforfdato.Date > maxdate.Date)
+                    if (nyforfdato.Date > maxdate.Date || nyforfdato.Date <= dato.Date)
                         forfdato = null;
                     else
                         forfdato = nyforfdato;
@@ -1588,7 +1590,7 @@ namespace WELDEBEX.Jobbplangenerering
                         {
                             frist_ferdig_dato = dato.AddDays(frist_ferdig);
                         }
-                        sumfridager = BeregnFridager(dato, varighet);
+                        sumfridager = BeregnFridager(dato, varighetobj);
 
                         varighet = varighetobj;
 
@@ -1601,7 +1603,7 @@ namespace WELDEBEX.Jobbplangenerering
                     }
 
                     DateTime nyforfdato = GetNextDate(dato, intervall, intervall_enh);
-                    if (nyforfdato.Date > maxdate.Date)
+                    if (nyforfdato.Date > maxdate.Date || nyforfdato.Date <= dato.Date)
                         forfdato = null;
                     else
                         forfdato = nyforfdato;
@@ -1631,7 +1633,7 @@ namespace WELDEBEX.Jobbplangenerering
                 {
                     GenPlannedDates(s_omr, null, null, null);
                     GenForJobSpesDates(s_omr, null, null);
-                    SaveDates();
+                    retstring = SaveDates();
                 }
                 else
                 {
@@ -1665,7 +1667,7 @@ namespace WELDEBEX.Jobbplangenerering
                 {
                     GenPlannedDates(null, s_js, null, null);
                     GenForJobSpesDates(null, s_js, null);
-                    SaveDates();
+                    retstring = SaveDates();
                 }
                 else
                 {
@@ -1699,7 +1701,7 @@ namespace WELDEBEX.Jobbplangenerering
                 if (useonlydates)
                 {
                     GenPlannedDates(null, null, s_job, null);
-                    SaveDates();
+                    retstring = SaveDates();
                 }
                 else
                 {
@@ -1730,7 +1732,7 @@ namespace WELDEBEX.Jobbplangenerering
                 {
                     GenPlannedDates(null, null, null, s_uts);
                     GenForJobSpesDates(null, null, s_uts);
-                    SaveDates();
+                    retstring = SaveDates();
                 }
                 else
                 {

@@ -794,6 +794,10 @@ namespace FDVSQL.Jobbplangenerering
                     if (dr["forf_dato"].ToString().ToString().Length > 0 && dr["js_objectid"].ToString().Length > 0)
                         plannedjobs.Add(Convert.ToDateTime(dr["forf_dato"]).ToShortDateString() + "#-#" + dr["js_objectid"].ToString());
 
+                    if (dr["js_objectid"].ToString().Length > 0)
+                        styringstype = HelpClasses.GetDBText("select styringstype from t29jobb_spesifikasjon where objectid = " + dr["js_objectid"].ToString()).ToString();
+                    else
+                        styringstype = "5";
                     styring = StyringTekst(dr["jobbspes_k"].ToString());
                     InsertOneHelpRow(dr);
                     if (this.bgw_rep_progress != null)
@@ -927,6 +931,7 @@ namespace FDVSQL.Jobbplangenerering
 
                 SettKalenderFelter(dr, "J");
 
+                varighet = cFunctions.ObjectIdToInt(dr["varighet"]);
                 if (forfdato != null && forfdato.ToString().Length > 0)
                 {
                     // finn antall fridager
@@ -1215,10 +1220,10 @@ namespace FDVSQL.Jobbplangenerering
                     return;
             }
 
-            // Types 2, 3 and 7 produce nothing more while open jobs exist for the spec. ant_plan
-            // is counted only in GenForJobSpes; in the dates path it is still 0 after reset.
+            // Types 2, 3 and 7 produce nothing more while open jobs exist for the spec.
             if (styringstype == "2" || styringstype == "3" || styringstype == "7")
             {
+                ant_plan = CountPlanlagt(drjs["objectid"].ToString());
                 if (ant_plan > 0)
                     return;
             }
@@ -1269,12 +1274,10 @@ namespace FDVSQL.Jobbplangenerering
                     if (fri_ferdig > 0)
                         frist_ferdig_dato = dt.AddDays(fri_ferdig);
 
-                    // The weekend count comes from varighet as it stands from earlier steps, not
-                    // from dager.
-                    sumfridager = BeregnFridager(dt, varighet);
+                    // The weekend count comes from the spec duration in dager.
+                    sumfridager = BeregnFridager(dt, dager);
                     ferdig_dato = dt.AddDays(dager + sumfridager);
-                    // Here varighet carries the weekend days forward, so each later BeregnFridager
-                    // call works on a span that keeps growing.
+                    // Here varighet holds the duration including the weekend days.
                     varighet = dager + sumfridager;
                     InsertOneHelpRow(drjs);
                     js_teller = js_teller + 1;
@@ -1287,9 +1290,9 @@ namespace FDVSQL.Jobbplangenerering
                 else
                 {
                     DateTime forfdatoponter = GetNextDate(dt, intervall, intervall_enh);
-                    // Unlike GenForJobSpes, this loop has no check against the first date. It
-                    // depends on GetNextDate moving the date forward for the units it knows.
-                    if (forfdatoponter.Date > maxdate.Date)
+                    // Stops once the next date passes maxdate, or when the next date does not
+                    // move forward from the current one.
+                    if (forfdatoponter.Date > maxdate.Date || forfdatoponter.Date <= dt.Date)
                         forfdato = null;
                     else
                         forfdato = forfdatoponter;
@@ -1493,10 +1496,10 @@ namespace FDVSQL.Jobbplangenerering
                         if (fri_ferdig > 0)
                             frist_ferdig_dato = dt.AddDays(fri_ferdig);
 
-                        sumfridager = BeregnFridager(dt, varighet);
+                        sumfridager = BeregnFridager(dt, dager);
                         // Resets varighet to the spec duration on every pass, so the weekend days
                         // from the last occurrence do not pile up. BeregnFridager just above runs
-                        // on the value left from the previous pass.
+                        // on the spec duration.
                         varighet = dager;
                         ferdig_dato = dt.AddDays(varighet + sumfridager);
 
@@ -1538,13 +1541,16 @@ namespace FDVSQL.Jobbplangenerering
             string retval = "OK";
             try
             {
-                HelpClasses.RunDeleteCommand("delete from t100jobbplan where k" + cFunctions.GetAreaCodeLevel().ToString() + " = '" + (s_omr ?? "").Replace("'", "''") + "'");
+                if (s_omr == "NOTPLANT")
+                    HelpClasses.RunDeleteCommand("delete from t100jobbplan j where not exists (select 1 from utstyr u where u.objid = j.objid and u.k" + cFunctions.GetAreaCodeLevel().ToString() + "<>'.' and u.kategori = 'U')");
+                else
+                    HelpClasses.RunDeleteCommand("delete from t100jobbplan where k" + cFunctions.GetAreaCodeLevel().ToString() + " = '" + (s_omr ?? "").Replace("'", "''") + "'");
                 if (useonlydates)
                 {
                     HelpClasses.RunDeleteCommand("delete from jobbplandatoer");
                     GenPlannedDates(s_omr, null, null, null);
                     GenForJobSpesDates(s_omr, null, null);
-                    SaveDates();
+                    retval = SaveDates();
                 }
                 else
                 {
@@ -1577,7 +1583,7 @@ namespace FDVSQL.Jobbplangenerering
                     HelpClasses.RunDeleteCommand("delete from jobbplandatoer");
                     GenPlannedDates(null, s_js, null, null);
                     GenForJobSpesDates(null, s_js, null);
-                    SaveDates();
+                    retval = SaveDates();
                 }
                 else
                 {
@@ -1609,7 +1615,7 @@ namespace FDVSQL.Jobbplangenerering
                 {
                     HelpClasses.RunDeleteCommand("delete from jobbplandatoer");
                     GenPlannedDates(null, null, s_job, null);
-                    SaveDates();
+                    retval = SaveDates();
                 }
                 else
                 {
@@ -1639,7 +1645,7 @@ namespace FDVSQL.Jobbplangenerering
                     HelpClasses.RunDeleteCommand("delete from jobbplandatoer");
                     GenPlannedDates(null, null, null, s_uts);
                     GenForJobSpesDates(null, null, s_uts);
-                    SaveDates();
+                    retval = SaveDates();
                 }
                 else
                 {
