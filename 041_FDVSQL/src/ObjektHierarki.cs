@@ -255,7 +255,7 @@ namespace FDVSQL
                 foreach (object o in parents.Keys)
                     newparents.Add(o, parents[o]);
                 newparents.Add(parents.Count + 1, ol);
-                UpdateProBldRom(dr["probld_code"].ToString(), dr["probldflat_code"].ToString(), null, newparents);
+                UpdateProBldRom(dr["probld_code"].ToString(), null, dr["probldflat_code"].ToString(), newparents);
                 UpdateUtstyr(dr["objid"].ToString(), newparents);
             }
         }
@@ -413,6 +413,7 @@ namespace FDVSQL
                 string oldtable = "";
                 DataTable dtold = null;
                 string oldobjid = dr["objid"].ToString();
+                string origobjid = oldobjid;
                 if (oldobjid.Length > 0)
                     oldtable = FindObject(ref dtold, oldobjid);
 
@@ -518,7 +519,7 @@ namespace FDVSQL
                     if (dr.Table.Columns.Contains("probldflat_code") && dr["probldflat_code"].ToString().Length > 0) { ss = ss + "probldflat_code = null, "; dr["probldflat_code"] = DBNull.Value; }
                     if (dr.Table.Columns.Contains("probldzone_code") && dr["probldzone_code"].ToString().Length > 0) { ss = ss + "probldzone_code = null, "; dr["probldzone_code"] = DBNull.Value; }
                     if (dr.Table.Columns.Contains("probldrom_code") && dr["probldrom_code"].ToString().Length > 0) { ss = ss + "probldrom_code = null, "; dr["probldrom_code"] = DBNull.Value; }
-                    if (dr["objid"].ToString() != oldobjid) ss = ss + "objid = " + oldobjid + ", ";
+                    if (origobjid != oldobjid) ss = ss + "objid = " + oldobjid + ", ";
                     if (ss.Length > 0)
                     {
                         ss = "update " + dr.Table.TableName + " set " + ss.Substring(0, ss.Length - 2) + " where objectid = " + dr["objectid"].ToString();
@@ -885,13 +886,13 @@ namespace FDVSQL
                     {
                         InsertGenProBld(dt);
                         retval = true;
-                        dr["k1"] = "ANDREEIENDOMMER";
-                        dr["k1_n"] = "Andre eiendommer";
-                        dr["k2"] = "ANDREBYGNINGER";
-                        dr["k2_n"] = "Bygninger uten eiendomstilknytning";
-                        dr["k3"] = "GENBYGNING";
-                        dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                     }
+                    dr["k1"] = "ANDREEIENDOMMER";
+                    dr["k1_n"] = "Andre eiendommer";
+                    dr["k2"] = "ANDREBYGNINGER";
+                    dr["k2_n"] = "Bygninger uten eiendomstilknytning";
+                    dr["k3"] = "GENBYGNING";
+                    dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                 }
                 dr["objid"] = objid; dr["parent_objid"] = parent; dr["nivaa"] = 4; dr["kopi"] = "J"; dr["kategori"] = "U";
                 SetParkedStatus(dr, drcn);
@@ -927,13 +928,13 @@ namespace FDVSQL
                     {
                         InsertGenProBld(dt);
                         retval = true;
-                        dr["k1"] = "ANDREEIENDOMMER";
-                        dr["k1_n"] = "Andre eiendommer";
-                        dr["k2"] = "ANDREBYGNINGER";
-                        dr["k2_n"] = "Bygninger uten eiendomstilknytning";
-                        dr["k3"] = "GENBYGNING";
-                        dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                     }
+                    dr["k1"] = "ANDREEIENDOMMER";
+                    dr["k1_n"] = "Andre eiendommer";
+                    dr["k2"] = "ANDREBYGNINGER";
+                    dr["k2_n"] = "Bygninger uten eiendomstilknytning";
+                    dr["k3"] = "GENBYGNING";
+                    dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                 }
                 dr["objid"] = objid; dr["parent_objid"] = parent; dr["nivaa"] = 4; dr["kopi"] = "J"; dr["kategori"] = "U";
                 SetParkedStatus(dr, drcn);
@@ -969,13 +970,13 @@ namespace FDVSQL
                     {
                         InsertGenProBld(dt);
                         retval = true;
-                        dr["k1"] = "ANDREEIENDOMMER";
-                        dr["k1_n"] = "Andre eiendommer";
-                        dr["k2"] = "ANDREBYGNINGER";
-                        dr["k2_n"] = "Bygninger uten eiendomstilknytning";
-                        dr["k3"] = "GENBYGNING";
-                        dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                     }
+                    dr["k1"] = "ANDREEIENDOMMER";
+                    dr["k1_n"] = "Andre eiendommer";
+                    dr["k2"] = "ANDREBYGNINGER";
+                    dr["k2_n"] = "Bygninger uten eiendomstilknytning";
+                    dr["k3"] = "GENBYGNING";
+                    dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                 }
                 dr["objid"] = objid; dr["parent_objid"] = parent; dr["nivaa"] = 4; dr["kopi"] = "J"; dr["kategori"] = "U";
                 SetParkedStatus(dr, drcn);
@@ -1017,13 +1018,13 @@ namespace FDVSQL
                         {
                             InsertGenProBld(dt);
                             retval = true;
-                            dr["k1"] = "ANDREEIENDOMMER";
-                            dr["k1_n"] = "Andre eiendommer";
-                            dr["k2"] = "ANDREBYGNINGER";
-                            dr["k2_n"] = "Bygninger uten eiendomstilknytning";
-                            dr["k3"] = "GENBYGNING";
-                            dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                         }
+                        dr["k1"] = "ANDREEIENDOMMER";
+                        dr["k1_n"] = "Andre eiendommer";
+                        dr["k2"] = "ANDREBYGNINGER";
+                        dr["k2_n"] = "Bygninger uten eiendomstilknytning";
+                        dr["k3"] = "GENBYGNING";
+                        dr["k3_n"] = "Samlebygning - underordnede objekter mangler bygningstilknytning";
                     }
                     dr["nivaa"] = 4;
                     if (dr["k4"].ToString() != drcn["probldrom_code"].ToString()) { dr["k4"] = drcn["probldrom_code"]; cnchanged = true; }
