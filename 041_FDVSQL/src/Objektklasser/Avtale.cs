@@ -72,7 +72,10 @@ namespace FDVSQL.Objektklasser
             return cJTApplicationText.GetUserMessage("AGREEMENTERROR");
           }
           // Kontrollerer samtidig at modul ikke er registrert to ganger
-          if (HelpClasses.GetDBInt("select count(*) from mvndcontsbld where mvndcon_code='" + row["mvndcon_code"].ToString().Replace("'", "''") +
+          if ((row.RowState == DataRowState.Added ||
+               row["mvndcon_code"].ToString() != row["mvndcon_code", DataRowVersion.Original].ToString() ||
+               row["fsmodule"].ToString() != row["fsmodule", DataRowVersion.Original].ToString()) &&
+              HelpClasses.GetDBInt("select count(*) from mvndcontsbld where mvndcon_code='" + row["mvndcon_code"].ToString().Replace("'", "''") +
             "' and fsmodule = '"+ row["fsmodule"].ToString().Replace("'", "''") + "' and revision = '0' and pro_code='" + (pro_code == null ? null : pro_code.Replace("'", "''")) + "'") > 0)
           {
             return cJTApplicationText.GetUserMessage("AGREEMENTDUPLICATE");
