@@ -37,7 +37,7 @@ namespace FDVSQL.Objektklasser
                 var height = dr.Field<double?>("winheight");
                 var count = dr.Field<double?>("wincount");
                 var sides = dr.Field<double?>("winsides");
-                dr["show_win_clean_area"] = width * height * count * sides;
+                dr["show_win_clean_area"] = (object)(width * height * count * sides) ?? DBNull.Value;
             }
         }
 
@@ -278,7 +278,7 @@ namespace FDVSQL.Objektklasser
                                "building_drawing.drawing_category_code, " +
                                "probldfloor.probldfloor_code as floor_code, " +
                                "probldfloor.description, " +
-                               "nvl(probldfloor.bta, get_acc_bta_for_floor(building_code, floor_code)) as bta, " +
+                               "nvl(probldfloor.bta, get_acc_bta_for_floor(probldfloor.probld_code, probldfloor.probldfloor_code)) as bta, " +
                                "building_drawing.dwg_drawings_exist, " +
                                "building_drawing.tiff_drawings_exist, " +
                                "building_drawing.ifc_drawings_exist, " +
