@@ -417,6 +417,7 @@ namespace FDVSQL.Objektklasser
                     if (s_log.Length > 0)
                     {
                         DataRow drnew = ds_object.Tables[kDevelopmentLogTableName].NewRow();
+                        drnew[kLogIDColumn] = GetTempLogID();
                         drnew["reg_date"] = DateTime.Now;
                         drnew["reg_by"] = cStartData.JTUser;
                         drnew["note"] = s_log;
@@ -733,6 +734,22 @@ namespace FDVSQL.Objektklasser
                     }
 
                     sql = "delete from objekt_rel where reltype ='DEVCASE_IMAGE' and objectid1 = " + caseID;
+                    connection.NewDeleteCommand(sql);
+                    s_dbret = connection.ExecuteDeleteSQL(ref affectedRows);
+                    if (s_dbret != "OK")
+                    {
+                        throw new DatabaseException(s_dbret);
+                    }
+
+                    sql = "delete from t285utviklingrep where T277UTVIKLINGSSAK_ID= " + caseID;
+                    connection.NewDeleteCommand(sql);
+                    s_dbret = connection.ExecuteDeleteSQL(ref affectedRows);
+                    if (s_dbret != "OK")
+                    {
+                        throw new DatabaseException(s_dbret);
+                    }
+
+                    sql = "delete from t286utviklingkost where T277UTVIKLINGSSAK_ID= " + caseID;
                     connection.NewDeleteCommand(sql);
                     s_dbret = connection.ExecuteDeleteSQL(ref affectedRows);
                     if (s_dbret != "OK")
