@@ -201,7 +201,7 @@ namespace FDVSQL.Objektklasser
             ds_object.Tables.Add(HelpClasses.CreateDataTable("mvndcontsbld"));
             ds_object.Tables["mvndcontsbld"].Columns.Add(new DataColumn("avtalenavn", typeof(String)));
             ds_object.Relations.Add(new DataRelation("pro_mvndcontsbld", ds_object.Tables["pro"].Columns["pro_code"], ds_object.Tables["mvndcontsbld"].Columns["pro_code"]));
-            ds_object.Tables["mvndcontsbld"].PrimaryKey = new DataColumn[] { ds_object.Tables["lealease"].Columns["mvndcontsbld_id"] };
+            ds_object.Tables["mvndcontsbld"].PrimaryKey = new DataColumn[] { ds_object.Tables["mvndcontsbld"].Columns["mvndcontsbld_id"] };
 
             ds_object.Tables.Add(HelpClasses.CreateDataTable("objekt_rel_tekst_i","objekt_rel_tekst"));
             ds_object.Tables["objekt_rel_tekst_i"].Columns.Add(new DataColumn("dok_tittel", typeof(String)));
