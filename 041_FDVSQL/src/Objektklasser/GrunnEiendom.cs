@@ -276,9 +276,9 @@ namespace FDVSQL.Objektklasser
                     }
 
                     // A code is generated only when the new row has none. It needs komm, gnr and
-                    // bnr; without them the save aborts with the message below. The new objid is
-                    // also assigned only here, so a row that arrives with its own code keeps
-                    // whatever objid it already has.
+                    // bnr; without them the save aborts with the message below. A row that arrives
+                    // with its own code keeps its objid, or gets a new one after this block when
+                    // it has none.
                     if (ds_object.Tables["proground"].Rows[0]["proground_code"].ToString().Length == 0)
                     {
                         if (ds_object.Tables["proground"].Rows[0]["komm"].ToString().Length > 0 &&
@@ -318,6 +318,9 @@ namespace FDVSQL.Objektklasser
 
                         ds_object.Tables["proground"].Rows[0]["objid"] = HelpClasses.NextSequenceId("OBJID_SEQ");
                     }
+
+                    if (ds_object.Tables["proground"].Rows[0]["objid"].ToString().Length == 0)
+                        ds_object.Tables["proground"].Rows[0]["objid"] = HelpClasses.NextSequenceId("OBJID_SEQ");
 
                     ObjektHierarki.AddChangedDVObjects(ref b_changeObjectCollection, "proground", ds_object, "I");
                     s_errmessage = HelpClasses.InsertIntoTable(ds_object, "proground", "proground", new List<String> { "proground_code" }, dspfieldsproground);
@@ -972,6 +975,14 @@ namespace FDVSQL.Objektklasser
                                 dr["fnr"].ToString(),
                                 dr["snr"].ToString());
 
+                            if (progroundCode == null)
+                            {
+                                if (cStartData.GetJTParameter("AUT_GRUNNEIENDOM") == "true")
+                                    progroundCode = HelpClasses.NextSequenceId("PROGROUND__PROGROUND_CODE").ToString();
+                                else
+                                    progroundCode = dr["komm"].ToString().Trim() + "-" + dr["gnr"].ToString().Trim() + "/" + dr["bnr"].ToString().Trim() + "/" + dr["snr"].ToString() + "/" + dr["fnr"].ToString();
+                            }
+
                             dr["proground_code"] = progroundCode;
                         }
                     }
@@ -1003,7 +1014,7 @@ namespace FDVSQL.Objektklasser
 
             if (ds.Tables["proground"].Rows.Count > 0)
             {
-                HelpClasses.InsertIntoTable(ds, "proground");
+                sErrmessage = HelpClasses.InsertIntoTable(ds, "proground");
                 ds.Tables["proground"].Clear();
             }
 
@@ -1027,7 +1038,8 @@ namespace FDVSQL.Objektklasser
             {
                 if (dr.RowState == DataRowState.Modified)
                 {
-                    DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "proground", "select * from proground where proground_code = '" + QuoteSql(dr["proground_code"].ToString()) + "'");
+                    String sResult = DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "proground", "select * from proground where proground_code = '" + QuoteSql(dr["proground_code"].ToString()) + "'");
+                    if (sResult != "OK") sErrmessage = sResult;
                     if (ds.Tables["proground"].Rows.Count > 0)
                     {
                         DataRow drNew = ds.Tables["proground"].Rows[0];
@@ -1041,7 +1053,8 @@ namespace FDVSQL.Objektklasser
                         }
 
                         drNew.EndEdit();
-                        HelpClasses.UpdateTable(ds, "proground", "proground", new List<String> { "proground_code" });
+                        sResult = HelpClasses.UpdateTable(ds, "proground", "proground", new List<String> { "proground_code" });
+                        if (sResult != "OK") sErrmessage = sResult;
                         ds.Tables["proground"].Clear();
                     }
                 }
@@ -1115,7 +1128,13 @@ namespace FDVSQL.Objektklasser
                 rootnode.DspName = "Egne grunneiendommer";
                 rootnode.NodeIconName = "MatchHeightSmall";
                 rootnode.UseSQLInTree = true;
-                rootnode.SQLText = progroundfields + " from proground where forvalter is not null order by proground_code";
+                rootnode.SQLText = progroundfields + " from proground left join ground_property_matrikkel on " +
+                                      "to_number(proground.komm) = ground_property_matrikkel.kommune_nr and " +
+                                      "to_number(proground.gnr) = ground_property_matrikkel.gards_nr and " +
+                                      "to_number(proground.bnr) = ground_property_matrikkel.bruks_nr and " +
+                                      "to_number(" + isyDBC.isyNvl("proground.snr", "0") + ") = ground_property_matrikkel.seksjons_nr and " +
+                                      "to_number(" + isyDBC.isyNvl("proground.fnr", "0") + ") = ground_property_matrikkel.feste_nr " +
+                                      "where proground.forvalter is not null order by proground.proground_code";
                 rootnode.ObjTable = "proground";
                 rootnode.IsRoot = true;
                 rootnode.CanExpand = false;
@@ -1138,7 +1157,13 @@ namespace FDVSQL.Objektklasser
                 {
                     rootnode.ObjectCategory = "PROGROUNDROOT";
                     rootnode.NodeType = "PROGROUNDROOT";
-                    rootnode.SQLText = progroundfields + " from proground where forvalter is null order by proground_code";
+                    rootnode.SQLText = progroundfields + " from proground left join ground_property_matrikkel on " +
+                                      "to_number(proground.komm) = ground_property_matrikkel.kommune_nr and " +
+                                      "to_number(proground.gnr) = ground_property_matrikkel.gards_nr and " +
+                                      "to_number(proground.bnr) = ground_property_matrikkel.bruks_nr and " +
+                                      "to_number(" + isyDBC.isyNvl("proground.snr", "0") + ") = ground_property_matrikkel.seksjons_nr and " +
+                                      "to_number(" + isyDBC.isyNvl("proground.fnr", "0") + ") = ground_property_matrikkel.feste_nr " +
+                                      "where proground.forvalter is null order by proground.proground_code";
                 }
                 else
                 {
@@ -1259,38 +1284,42 @@ namespace FDVSQL.Objektklasser
 
                 if (!cStartData.CheckDeletePriv("GRUNNEIENDOMMER"))
                 {
-                    cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("PROGROUNDDELETE"), cStartData.JTAppMainName); return false;
+                    cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("PROGROUNDDELETE"), cStartData.JTAppMainName); DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback(); return false;
                 }
 
                 // Any answer other than "yes", compared in lowercase, cancels the delete.
-                if (cUserMessage.AskMessageYesNo(cJTApplicationText.GetUserMessage("ASKDELETEPROGROUND"), cStartData.JTAppMainName).ToLower() != "yes") return false;
+                if (cUserMessage.AskMessageYesNo(cJTApplicationText.GetUserMessage("ASKDELETEPROGROUND"), cStartData.JTAppMainName).ToLower() != "yes") { DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback(); return false; }
 
                 if (HelpClasses.GetDBInt(string.Format("select count(*) from leasepro where proground_code = '{0}'", s_proground_code)) > 0)
                 {
-                    cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CANNOTDELPROGROUND"), cStartData.JTAppMainName); return false;
+                    cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CANNOTDELPROGROUND"), cStartData.JTAppMainName); DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback(); return false;
                 }
 
                 if (HelpClasses.GetDBInt(string.Format("select count(*) from proproground where proground_code = '{0}'", s_proground_code)) > 0)
                 {
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CannotDeleteGroundPropertyWithProperties"), cStartData.JTAppMainName);
+                    DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
                     return false;
                 }
 
                 if (HelpClasses.GetDBInt(string.Format("select count(*) from probld where proground_code = '{0}'", s_proground_code)) > 0)
                 {
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CannotDeleteGroundPropertyWithBuildings"), cStartData.JTAppMainName);
+                    DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
                     return false;
                 }
 
                 if (HelpClasses.GetDBInt(string.Format("select count(*) from protransrel where proground_code = '{0}'", s_proground_code)) > 0)
                 {
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CannotDeleteGroundPropertyWithTransactions"), cStartData.JTAppMainName);
+                    DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
                     return false;
                 }
 
                 if (HelpClasses.GetDBInt(string.Format("select count(*) from t278utvikling_eiendom where proground_code = '{0}'", s_proground_code)) > 0)
                 {
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CannotDeleteGroundPropertyWithDevelopment"), cStartData.JTAppMainName);
+                    DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
                     return false;
                 }
 
@@ -1300,6 +1329,7 @@ namespace FDVSQL.Objektklasser
                 if (nrOfPrivileges > 0 || nrOfRelPrivileges > 0)
                 {
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CannotDeleteGroundPropertyWithPrivileges"), cStartData.JTAppMainName);
+                    DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
                     return false;
                 }
 
