@@ -123,7 +123,7 @@ namespace FDVSQL.Objektklasser
                     }
                     
                     // Ad created_date and created_by to all added rows. created_date and modified_date are not set from default value, because they should always stay together.
-                    foreach (DataRow dr in ds_object.Tables["ecorep"].Rows)
+                    foreach (DataRow dr in _DataModel.Tables["ecorep"].Rows)
                     {
                         if (dr.RowState == DataRowState.Added)
                         {
