@@ -96,6 +96,25 @@ namespace FDVSQL.Objektklasser
                     }
                 }
 
+                // Cost and deduction lines without a category, and invalid paragraph ids, are
+                // rejected here before any table is written.
+                foreach (string addTable in new string[] { "leaseadd", "leaseadd_enk", "leasesub", "leasesub_enk" })
+                {
+                    foreach (DataRow row in ds_object.Tables[addTable].Rows)
+                    {
+                        if (row.RowState == DataRowState.Added && row["leaadd_id"].ToString().Length == 0)
+                        {
+                            throw new DatabaseException(cStartData.CustomerID == "5337" ? "Kategori må angis" :
+                                "Kostnadstype må angis");
+                        }
+                    }
+                }
+                if (ds_object.HasChanges(System.Data.DataRowState.Added)
+                    && ds_object.Tables["leasepara"].AsEnumerable().Count(r => r.RowState != DataRowState.Deleted && (r.Field<int?>("leaparagraph_id") ?? -1) < 0) > 0)
+                {
+                    throw new DatabaseException(cJTApplicationText.GetUserMessage("INVALIDPARA"));
+                }
+
                 // Changes are logged before any delete, update or insert runs, while the DataSet
                 // still holds the original and current values of every row.
                 HelpClasses.LogChanges(ref ds_object, ht_logtables);
@@ -500,9 +519,8 @@ namespace FDVSQL.Objektklasser
                                 row["leaseadd_id"] = LeaseaddID;
                             }
                             // A cost or deduction line without a category is rejected, and the
-                            // message wording depends on the customer. The exception is raised
-                            // after the earlier tables were already written, so those rows stay in
-                            // the database.
+                            // message wording depends on the customer. The same rule is also
+                            // checked before any table is written.
                             if (row["leaadd_id"].ToString().Length == 0)
                             {
                                 throw new DatabaseException(cStartData.CustomerID == "5337" ? "Kategori må angis" : 
@@ -690,10 +708,12 @@ namespace FDVSQL.Objektklasser
                     Invoicing.RomStatus.UpdateFlatsAndRoomsForLealease(ds_object.Tables["lealease"].Rows[0]["lealease_id"].ToString(),
                         ht_flatstodelete);
                 }
-                // Rows[0] is read even when the earlier Count check failed, so an empty lealease
-                // table throws here and lands in the catch.
-                UpdateLeasePro(ds_object.Tables["lealease"].Rows[0]["lealease_id"].ToString());
-                UpdateLeaseAddAndSub(ds_object.Tables["lealease"].Rows[0]["lealease_id"].ToString());
+                // Rows[0] is read only when the lealease table still holds a row.
+                if (ds_object.Tables["lealease"].Rows.Count > 0)
+                {
+                    UpdateLeasePro(ds_object.Tables["lealease"].Rows[0]["lealease_id"].ToString());
+                    UpdateLeaseAddAndSub(ds_object.Tables["lealease"].Rows[0]["lealease_id"].ToString());
+                }
 
             }//End try
             catch (DatabaseException ex)
