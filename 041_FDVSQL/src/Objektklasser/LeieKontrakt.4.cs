@@ -99,7 +99,7 @@ namespace FDVSQL.Objektklasser
                 if (dbReturn != "OK") throw new DatabaseException(dbReturn);
 
                 dbReturn = ActiveDatabase.DatabaseHandler.GetDataSet(ds_object, "leasepro_log",
-                    "select * from leasepro_log where lealease_id = " + lealease_id);
+                    "select * from leasepro_log where lealease_id = " + lealease_id + " order by date_modified");
                 if (dbReturn != "OK") throw new DatabaseException(dbReturn);
 
                 dbReturn = ActiveDatabase.DatabaseHandler.GetDataSet(ds_object, "leaseadd_log",
