@@ -76,7 +76,7 @@ namespace FDVSQL.Objektklasser
                         else
                         {
                             s_searchresultvalue = cFunctions.GetWhereOperator(ref s_verdi)
-                            + " '" + s_unmodifiedsearchvalue.ToUpper().Replace("'", "''") + "'";
+                            + " '" + s_verdi.ToUpper().Replace("'", "''") + "'";
                         }
 
                         if (qry.fieldname.ToLower() == "internal_repid")
@@ -646,6 +646,7 @@ namespace FDVSQL.Objektklasser
                 }
                 else
                 {
+                    ActiveDatabase.DatabaseHandler.Rollback();
                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("LEALEASEDELETE"));
                 }
             }
