@@ -41,10 +41,11 @@ namespace FDVSQL.Objektklasser
 			}
 
 			DataRowCollection leaseObjects = this.DSObject.Tables["leasepro"].Rows;
-			// && binds tighter than ||. A message is added when there are no object rows at all,
-			// or when the first row has all three of the ProCode, ProGroundCode and ProLandCode
+			// && binds tighter than ||. A message is added when there are no undeleted object rows,
+			// or when the first undeleted row has all three of the ProCode, ProGroundCode and ProLandCode
 			// columns blank. Later rows are not checked.
-			if (leaseObjects.Count == 0 || string.IsNullOrWhiteSpace(leaseObjects[0][ProCode].ToString()) && string.IsNullOrWhiteSpace(leaseObjects[0][ProGroundCode].ToString()) && string.IsNullOrWhiteSpace(leaseObjects[0][ProLandCode].ToString()))
+			DataRow firstObject = leaseObjects.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
+			if (firstObject == null || string.IsNullOrWhiteSpace(firstObject[ProCode].ToString()) && string.IsNullOrWhiteSpace(firstObject[ProGroundCode].ToString()) && string.IsNullOrWhiteSpace(firstObject[ProLandCode].ToString()))
 			{
 				string message = Extensions.NullOrEmptyDefaultString(cJTApplicationText.GetUserMessage("LeaseExportToSESAMMissingProCode"), "LEASEPRO.PRO_CODE");
 				// Every check adds its message and carries on, so a single call reports all the
@@ -66,10 +67,10 @@ namespace FDVSQL.Objektklasser
 					string ecorepId = rep["ECOREP_ID"].ToString();
 					if (!hasCorrectAddress)
 					{
-						// A rep passes when the database holds no 'Fakturaadresse' row for it with
-						// a null external_id. Once one contract rep passes, the remaining reps
+						// A rep passes when the database holds a 'Fakturaadresse' row for it with
+						// a non-null external_id. Once one contract rep passes, the remaining reps
 						// skip this query.
-						hasCorrectAddress = HelpClasses.GetDBInt(String.Format("select count(*) from repaddress where external_id is null and REPADDRESS_Type = 'Fakturaadresse' and ECOREP_ID='{0}'", ecorepId.Replace("'", "''"))) == 0;
+						hasCorrectAddress = HelpClasses.GetDBInt(String.Format("select count(*) from repaddress where external_id is not null and REPADDRESS_Type = 'Fakturaadresse' and ECOREP_ID='{0}'", ecorepId.Replace("'", "''"))) > 0;
 					}
 					hasContractRep = true;
 				}
