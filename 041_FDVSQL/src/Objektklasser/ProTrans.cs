@@ -108,6 +108,7 @@ namespace FDVSQL.Objektklasser
         if (logEntry.Length > 0)
         {
           DataRow dataRow2 = ds_object.Tables["protranslog"].NewRow();
+          dataRow2["protrans_id"] = ds_object.Tables["protrans"].Rows[0]["protrans_id"];
           dataRow2["reg_date"] = System.DateTime.Now;
           dataRow2["reg_by"] = cStartData.JTUser;
           dataRow2["note"] = logEntry;
