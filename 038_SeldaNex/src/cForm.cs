@@ -1424,7 +1424,7 @@ namespace SeldaNex
 						string[] s_params = new string[1];
 						s_params[0] = s_rtfobjid;
 						// For E_MWOTASKPROC the returned key comes from the row's mwotaskproc_id,
-						// while the read itself uses s_rtfobjid.
+						// and the read uses the same key.
 						if (dr != null)
 						{
 							string[] s_params2 = new string[1];
@@ -1437,7 +1437,7 @@ namespace SeldaNex
 						}
 						if (s_paramsrtf[0].Length > 0)
 						{
-							s_return = cDBDoc.GetTextFromDB(formactiveconn, ref text_stream_mem, s_params, "E_MWOTASKPROC", "TEKST");
+							s_return = cDBDoc.GetTextFromDB(formactiveconn, ref text_stream_mem, s_paramsrtf, "E_MWOTASKPROC", "TEKST");
 						}
 						else
 						{

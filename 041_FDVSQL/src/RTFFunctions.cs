@@ -78,8 +78,8 @@ namespace FDVSQL
                     }
                     else if (s_rtftable == "E_MWOTASKPROC")
                     {
-                        // With a row, s_paramsrtf takes the row's id, but the lookup below still
-                        // uses s_rtfobjid; the emptiness test reads s_paramsrtf.
+                        // With a row, s_paramsrtf takes the row's id, and the lookup below
+                        // uses it too; the emptiness test reads s_paramsrtf.
                         string[] parms = { s_rtfobjid };
                         if (dr != null)
                         {
@@ -93,7 +93,7 @@ namespace FDVSQL
                         if (s_paramsrtf[0].Length > 0)
                         {
                             // The field name is fixed to TEKST whatever column the caller named.
-                            s_return = cDBDoc.GetTextFromDB(formactiveconn, ref text_stream_mem, parms, "E_MWOTASKPROC", "TEKST");
+                            s_return = cDBDoc.GetTextFromDB(formactiveconn, ref text_stream_mem, s_paramsrtf, "E_MWOTASKPROC", "TEKST");
                         }
                         else
                         {
