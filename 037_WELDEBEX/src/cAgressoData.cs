@@ -315,12 +315,13 @@ namespace WELDEBEX
                     
                     // Only "endreordre" fetches the stored text when WoText was never set. For
                     // "nyordre" the text must come from the WoText setter.
-                    if (s_WOtext == null && s_metoded == "endreordre")
-                        s_rc = getMissingWOText(d_row["objectid"].ToString(), d_row["js_objectid"].ToString(), ref s_WOtext);
+                    string s_wotextin = s_WOtext;
+                    if (s_wotextin == null && s_metoded == "endreordre")
+                        s_rc = getMissingWOText(d_row["objectid"].ToString(), d_row["js_objectid"].ToString(), ref s_wotextin);
 
                     // The result of getMissingWOText is overwritten here, and the split status is
                     // what ends up being returned together with the XML.
-                    s_rc = splitWOText(s_WOtext, ref s_rc2);
+                    s_rc = splitWOText(s_wotextin, ref s_rc2);
 
 	                // Only the address, the contact person and the description are wrapped in
 	                // CDATA. All other values are inserted as they are, so they must not contain

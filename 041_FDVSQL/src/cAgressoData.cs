@@ -280,11 +280,12 @@ namespace FDVSQL
                     string s_outwotext = "";
                     // Only a change request falls back to the stored description. A new order with
                     // no text set reaches splitWOText with null.
-                    if (s_WOtext == null && s_metoded == "endreordre")
+                    string s_wotextin = s_WOtext;
+                    if (s_wotextin == null && s_metoded == "endreordre")
                     {
-                        s_errortxt = getMissingWOText(d_row["objectid"].ToString(), d_row["js_objectid"].ToString(), ref s_WOtext);
+                        s_errortxt = getMissingWOText(d_row["objectid"].ToString(), d_row["js_objectid"].ToString(), ref s_wotextin);
                     }
-                    s_errortxt = splitWOText(s_WOtext, ref s_outwotext);
+                    s_errortxt = splitWOText(s_wotextin, ref s_outwotext);
                     // The XML is built as a string. Free-text fields go inside CDATA so that
                     // markup characters in them do not break the document. Code fields are
                     // inserted unescaped.
