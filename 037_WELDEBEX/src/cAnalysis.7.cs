@@ -446,7 +446,7 @@ namespace WELDEBEX
 
         #region RelTabIntervalText
         /// <summary>
-        /// The analysis id is used without revision lookup. Only the first action row (vedltilt_id
+        /// A revision other than "0" is resolved to its own analysis id. Only the first action row (vedltilt_id
         /// 0) is read. The value and unit are passed to IntervalText with a null id, so no second
         /// query runs.
         /// </summary>
@@ -460,6 +460,10 @@ namespace WELDEBEX
             string s_sql = "";
             try
             {
+                if (s_rev != null && s_rev != "0")
+                {
+                    SAid = GetRevisionID(conn, s_analysisid, s_rev);
+                }
                 switch (s_field)
                 {
                     case "RELTAB_INTERV":

@@ -459,6 +459,10 @@ namespace FDVSQL
 
             try
             {
+                if (s_rev != null && s_rev != "0")
+                {
+                    s_analysisid_in = GetRevisionID(conn, s_analysisid, s_rev);
+                }
                 switch(s_field)
                 {
                     case "RELTAB_INTERV": 
