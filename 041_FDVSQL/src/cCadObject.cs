@@ -247,8 +247,7 @@ namespace FDVSQL
             string s_db = "OK";
             try
             {
-                // Errors are caught only into s_db, which is not returned, so the caller gets no
-                // failure signal.
+                // Errors are shown to the user; s_db is not returned to the caller.
                 activeconn.BeginTransaction();
                 // Checked once here so the later queries can append the id unquoted.
                 s_fsdraw_id = SqlNumber(s_fsdraw_id);
@@ -408,10 +407,12 @@ namespace FDVSQL
             catch (DatabaseException de)
             {
                 s_db = de.DatabaseMessage;
+                cUserMessage.ShowMessage(de.DatabaseMessage);
             }
             catch (Exception exc)
             {
                 s_db = exc.Message;
+                cUserMessage.ExceptionHandling(exc);
             }
         }
         /// <summary>
