@@ -376,6 +376,11 @@ namespace WELDEBEX
 						conn.Rollback();
 						cUserMessage.ShowMessage(err.JTMessage);
 					}
+					catch(Exception err)
+					{
+						conn.Rollback();
+						cUserMessage.ShowMessage(err.Message);
+					}
 				}
 			}
 			catch(Exception err)

@@ -356,8 +356,8 @@ namespace FDVSQL
                                 }
                             }
                         }
-                        // The commit is reached when at least one node was refused, too. Only a
-                        // DatabaseException rolls back.
+                        // The commit is reached when at least one node was refused, too. Only an
+                        // exception rolls back.
                         conn.Commit();
                         // The cut item is refreshed only after the commit, and only if at least
                         // one node was pasted, so a rolled-back paste leaves it as it was.
@@ -368,10 +368,14 @@ namespace FDVSQL
                     }
                     catch (DatabaseException E)
                     {
-                        // Any other exception type skips this rollback and is caught by the outer
-                        // handler, which only shows the message and leaves the transaction open.
+                        // Any other exception type is rolled back by the handler below.
                         conn.Rollback();
                         cUserMessage.ShowMessage(E.DatabaseMessage);
+                    }
+                    catch (Exception E)
+                    {
+                        conn.Rollback();
+                        cUserMessage.ShowMessage(E.Message);
                     }
                 }
             }
