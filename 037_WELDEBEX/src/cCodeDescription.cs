@@ -382,12 +382,12 @@ namespace WELDEBEX{
                         }
                         else
                         {
-                            sSQL = sSQL2.Replace("p_code_p", EscapeSqlText(svalue)).Replace("p_objectid_p", EscapeSqlText(svalue));
+                            sSQL = sSQL2.Replace("p_code_p", EscapeSqlText(svalue)).Replace("p_objectid_p", EscapeSqlText(sobjid));
                         }
                         ds.Dispose();
 						break;
 					default:
-                        sSQL = sSQL.Replace("p_code_p", EscapeSqlText(svalue)).Replace("p_objectid_p", EscapeSqlText(svalue));
+                        sSQL = sSQL.Replace("p_code_p", EscapeSqlText(svalue)).Replace("p_objectid_p", EscapeSqlText(sobjid));
                         break;
                 }
                 ds = new DataSet();

@@ -206,11 +206,11 @@ namespace FDVSQL
                     if (validate_sql.IndexOf("p_code1_p") > 0)
                         sresult = GetObjectSQL(validate_sql, sobjid, svalue, stableselected);
                     else
-                        sresult = validate_sql.Replace("p_code_p", SqlText(svalue)).Replace("p_objectid_p", SqlText(svalue));
+                        sresult = validate_sql.Replace("p_code_p", SqlText(svalue)).Replace("p_objectid_p", SqlText(sobjid));
                     fieldValidation.Dispose();
                 }
                 else
-                    sresult = sSQL.Replace("p_code_p", SqlText(svalue)).Replace("p_objectid_p", SqlText(svalue));
+                    sresult = sSQL.Replace("p_code_p", SqlText(svalue)).Replace("p_objectid_p", SqlText(sobjid));
                     
                 System.Data.DataSet oDataSet = new System.Data.DataSet();
                 // The check is case-insensitive, but the replace only matches lowercase
