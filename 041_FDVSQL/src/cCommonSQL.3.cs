@@ -747,7 +747,7 @@ namespace FDVSQL
 
 				// The last three characters of s_resv are dropped; shorter values leave the result
 				// empty.
-				if (s_resv.Length > 3)
+				if (s_resv.Length >= 3)
 				{
 					s_full = s_res + " - " +	s_resv.Remove(s_resv.Length - 3);
 				}
