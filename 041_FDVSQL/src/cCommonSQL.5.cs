@@ -970,10 +970,10 @@ namespace FDVSQL
             try
             {
                 System.Data.DataSet dsKomponent = new System.Data.DataSet();
-                // No "_" is placed between ledetekst and the suffix here, unlike the ledetekst_
+                // The label column is ledetekst_ followed by the suffix, as in the ledetekst_
                 // columns selected elsewhere. If that column does not exist, the query fails and
                 // "Komponent" is used.
-                string selvalg = "Select ledetekst" + cStartData.LangSuffix
+                string selvalg = "Select ledetekst_" + cStartData.LangSuffix
                                + " from objektledetekster" + cStartData.KonfTableSuffix;
                 string wherevalg = "  kategori = 'U' and variant = 'STD' and upper(feltnavn) = 'INDIVID'";
                 string orderval = "";
