@@ -2011,7 +2011,7 @@ namespace WELDEBEX
                         // Only the defect-related job kinds still on the previous equipment are
                         // moved. Both the history and the plan tables are updated, so that the two
                         // stay consistent.
-                        string s_sqltext1 = "update t24jobb_historikk set objid = " + ToSqlId(s_curr_objid) + " where (jobbspes_k = '**' or jobbspes_k = '§*' or jobbspes_k = '??' or jobbspes_k = '§?') and objid = " + ToSqlId(s_prev_objid) + " and objectid in (select j_objectid from t121feiljob where f_objectid = " + ToSqlId(s_defobjectid) + ")";
+                        string s_sqltext1 = "update t24jobb_historikk set objid = " + (s_curr_objid.Length > 0 ? ToSqlId(s_curr_objid) : "null") + " where (jobbspes_k = '**' or jobbspes_k = '§*' or jobbspes_k = '??' or jobbspes_k = '§?') and objid = " + ToSqlId(s_prev_objid) + " and objectid in (select j_objectid from t121feiljob where f_objectid = " + ToSqlId(s_defobjectid) + ")";
                         int i_rowid1 = 0;                      
 
                         // Endrer lenke til utstyr for CA
@@ -2023,7 +2023,7 @@ namespace WELDEBEX
                         }
 
 
-                        s_sqltext1 = "update t100jobbplan set objid = " + ToSqlId(s_curr_objid) + " where (jobbspes_k = '**' or jobbspes_k = '§*' or jobbspes_k = '??' or jobbspes_k = '§?') and objid = " + ToSqlId(s_prev_objid) + " and objectid in (select j_objectid from t121feiljob where f_objectid = " + ToSqlId(s_defobjectid) + ")";
+                        s_sqltext1 = "update t100jobbplan set objid = " + (s_curr_objid.Length > 0 ? ToSqlId(s_curr_objid) : "null") + " where (jobbspes_k = '**' or jobbspes_k = '§*' or jobbspes_k = '??' or jobbspes_k = '§?') and objid = " + ToSqlId(s_prev_objid) + " and objectid in (select j_objectid from t121feiljob where f_objectid = " + ToSqlId(s_defobjectid) + ")";
                         i_rowid1 = 0;
 
                         // Endrer lenke til utstyr for CA
@@ -2532,9 +2532,8 @@ namespace WELDEBEX
 
         /// <summary>
         /// Copies matching defects with new equipment code values in place of the listed columns,
-        /// then rewrites the job links. From level 1 up the area column name gets the f_ prefix.
-        /// From level 2 up the remaining code columns get it as well, for example gruppe_k becomes
-        /// f_gruppe_k.
+        /// then rewrites the job links. Each code column up to i_level gets the f_ prefix, for
+        /// example at level 2 omrade_k and gruppe_k become f_omrade_k and f_gruppe_k.
         /// </summary>
         public static string ChangeEquipmentCode(cDBConn conn, string s_newvaluelist, string s_updatesql_in, string s_where_in, int i_level)
         {
@@ -2565,19 +2564,19 @@ namespace WELDEBEX
                     s_sqlext = s_sqlext.Replace("gruppe_k", "f_gruppe_k");
 
                 }
-                if (i_level > 1)
+                if (i_level > 2)
                 {
                     s_updtsql = s_updtsql.Replace("enhet_k", "f_enhet_k");
                     s_sqlext = s_sqlext.Replace("enhet_k", "f_enhet_k");
 
                 }
-                if (i_level > 1)
+                if (i_level > 3)
                 {
                     s_updtsql = s_updtsql.Replace("komp_k", "f_komp_k");
                     s_sqlext = s_sqlext.Replace("komp_k", "f_komp_k");
 
                 }
-                if (i_level > 1)
+                if (i_level > 4)
                 {
                     s_updtsql = s_updtsql.Replace("del_k", "f_del_k");
                     s_sqlext = s_sqlext.Replace("del_k", "f_del_k");
@@ -2699,8 +2698,8 @@ namespace WELDEBEX
                 {
                     
 						DataRow r_def = t_def.Rows[i];
-						// Only rows already in Modified state receive the incoming values.
-						if(r_def.RowState == DataRowState.Modified)
+						// Every row not deleted receives the incoming values.
+						if(r_def.RowState != DataRowState.Deleted)
 						{
                             r_def["navn"] = s_defectname;
                             r_def["objid"] = s_equipid;

@@ -1918,7 +1918,7 @@ namespace FDVSQL
 					
 					if(b_updatejobspes)
 					{
-						string s_updatejobspessql = "update t24jobb_historikk set objid = " + s_newobjid + " where (jobbspes_k = '**' or jobbspes_k = '§*' or jobbspes_k = '??' or jobbspes_k = '§?') and objid = " + s_oldobjid + " and objectid in (select j_objectid from t121feiljob where f_objectid = " + s_objectid + ")";
+						string s_updatejobspessql = "update t24jobb_historikk set objid = " + (s_newobjid.Length > 0 ? s_newobjid : "null") + " where (jobbspes_k = '**' or jobbspes_k = '§*' or jobbspes_k = '??' or jobbspes_k = '§?') and objid = " + s_oldobjid + " and objectid in (select j_objectid from t121feiljob where f_objectid = " + s_objectid + ")";
 						int irowsaffected = 0;
 
 						activeconn.NewUpdateCommand(s_updatejobspessql);
@@ -2358,17 +2358,17 @@ namespace FDVSQL
 					s_updatesql = s_updatesql.Replace("gruppe_k", "f_gruppe_k");
 					s_sql2 = s_sql2.Replace("gruppe_k", "f_gruppe_k");
 				}
-				if(i_level > 1)
+				if(i_level > 2)
 				{
 					s_updatesql = s_updatesql.Replace("enhet_k", "f_enhet_k");
 					s_sql2 = s_sql2.Replace("enhet_k", "f_enhet_k");
 				}
-				if(i_level > 1)
+				if(i_level > 3)
 				{
 					s_updatesql = s_updatesql.Replace("komp_k", "f_komp_k");
 					s_sql2 = s_sql2.Replace("komp_k", "f_komp_k");
 				}
-				if(i_level > 1)
+				if(i_level > 4)
 				{
 					s_updatesql = s_updatesql.Replace("del_k", "f_del_k");
 					s_sql2 = s_sql2.Replace("del_k", "f_del_k");
@@ -2497,7 +2497,7 @@ namespace FDVSQL
 				{
 					DataRow dtrow = dttable.Rows[t1];
 															 
-					if(dtrow.RowState == DataRowState.Modified)
+					if(dtrow.RowState != DataRowState.Deleted)
 					{
 						dtrow["navn"] = s_defectname;
 						dtrow["objid"] = s_equipid;
