@@ -51,7 +51,7 @@ namespace WELDEBEX
 
                 // The extra filter from the report parameters is appended as raw SQL, and the
                 // placeholder text is resolved by ReplaceSQLText afterwards.
-                string sel = "select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, navn, objid from utstyr u where u.kategori = 'U' and u.objid in (select objid from utstyr where valid_areas) " + reportParams.UstyrsWhere;
+                string sel = "select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, u.k10, navn, objid from utstyr u where u.kategori = 'U' and u.objid in (select objid from utstyr where valid_areas) " + reportParams.UstyrsWhere;
                 sel = cJTGetDataLists.ReplaceSQLText(conn, sel, "", "", "", null);
 
 
@@ -101,8 +101,6 @@ namespace WELDEBEX
                         tbl.Columns.Add(new DataColumn("k9", typeof(string)));
                         ht_columns.Add("k9", cCommonSQL.EquipLevelPrompt(conn, "U", "9"));
                     }
-                    // The query selects k1 to k9 only. k10 gets a column here but is never filled
-                    // below, so it stays DBNull.
                     if (iNoEquipLvl > 9)
                     {
                         tbl.Columns.Add(new DataColumn("k10", typeof(string)));
@@ -335,6 +333,10 @@ namespace WELDEBEX
                                     if (iNoEquipLvl > 8)
                                     {
                                         newRow["k9"] = utstyrRow["k9"];
+                                    }
+                                    if (iNoEquipLvl > 9)
+                                    {
+                                        newRow["k10"] = utstyrRow["k10"];
                                     }
                                     newRow["navn"] = utstyrRow["navn"];
                                     newRow["damdel"] = damdelRow["k1"] + " - " + damdelRow["navn"];

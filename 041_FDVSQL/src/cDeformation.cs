@@ -24,7 +24,7 @@ namespace FDVSQL
                 DataSet ds_yesNo = new DataSet();
                 DataSet ds_coordInit = new DataSet();
                 DataSet ds_Equip = new DataSet();
-                string s_sql = "select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, navn, objid from utstyr u where u.kategori = 'U' and (valid_objects) " + c_Report.UstyrsWhere;
+                string s_sql = "select u.k1, u.k2, u.k3, u.k4, u.k5, u.k6, u.k7, u.k8, u.k9, u.k10, navn, objid from utstyr u where u.kategori = 'U' and (valid_objects) " + c_Report.UstyrsWhere;
                 s_sql = cJTGetDataLists.ReplaceSQLText(conn, s_sql, "", "", "", null);
                 s_status = conn.GetDataSet(ds_Equip, "utstyr", s_sql);
                 if (s_status != "OK")
@@ -241,6 +241,14 @@ namespace FDVSQL
                                     if (equipLevels > 7)
                                     {
                                         r_def["k8"] = r_Equip["k8"];
+                                    }
+                                    if (equipLevels > 8)
+                                    {
+                                        r_def["k9"] = r_Equip["k9"];
+                                    }
+                                    if (equipLevels > 9)
+                                    {
+                                        r_def["k10"] = r_Equip["k10"];
                                     }
                                     r_def["navn"] = r_Equip["navn"];
                                     r_def["damdel"] = r_malepkt["k1"] + " - " + r_malepkt["navn"];
