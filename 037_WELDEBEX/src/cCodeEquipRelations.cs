@@ -367,13 +367,13 @@ namespace WELDEBEX
 						string s_where;
                         if (s_table.ToLower() == "t116feilmode")
 						{
-							s_where = RelCodeWhere(conn, s_table, ds_values);
+							s_where = RelCodeWhere(conn, s_objid, null, cStartData.DefectModeRelation);
 							if (s_where.Length > 0)
 							{
                                 s_sql = "select kode, kode || ' - ' || beskrivelse_" + cStartData.LangSuffix +
                                      " beskrivelse from t116feilmode where kode in (select p.kode from " +
                                      "t171koder_utstyr p where p.kodetype = 'FM' and " +
-									 RelCodeWhere(conn, s_table, ds_values) + 
+									 RelCodeWhere(conn, s_objid, null, cStartData.DefectModeRelation) + 
 									") and godkjent in ('J','F')";
 							}
 							else 
@@ -385,13 +385,14 @@ namespace WELDEBEX
 						}
                         else if (s_table.ToLower() == "t117feilaarsak")
 						{
-							s_where = RelCodeWhere(conn, s_table, ds_values);
+							string s_failuremode = (ds_values != null && ds_values.Tables.Count > 0) ? ds_values.Tables[0].Rows[0]["feilmodus"].ToString() : null;
+							s_where = RelCodeWhere(conn, s_objid, s_failuremode, cStartData.DefectCauseRelation);
 							if (s_where.Length > 0)
 							{
                                 s_sql = "select kode, kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " beskrivelse from " +
                                     "t117feilaarsak where kode in (select p.kode from t171koder_utstyr" + 
                                     " p where p.kodetype = 'FA' and " +
-									RelCodeWhere(conn, s_table, ds_values) + 
+									RelCodeWhere(conn, s_objid, s_failuremode, cStartData.DefectCauseRelation) + 
 									") and godkjent in ('J','F')";
 							}
 							else 

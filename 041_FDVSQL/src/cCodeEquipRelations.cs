@@ -320,8 +320,8 @@ namespace FDVSQL
                 else
                 {
                     // Where clause for codes with no equipment
-                    s_where = " (p.rk1 is null or p.rk1 = '%' and p.rk2 is null or p.rk2 = '%' " +
-                        "and p.rk3 is null or p.rk3 = '%' and p.rk4 is null or p.rk4 = '%') ";
+                    s_where = " ((p.rk1 is null or p.rk1 = '%') and (p.rk2 is null or p.rk2 = '%') " +
+                        "and (p.rk3 is null or p.rk3 = '%') and (p.rk4 is null or p.rk4 = '%')) ";
                 }
             }
             catch (DatabaseException error)
@@ -369,10 +369,10 @@ namespace FDVSQL
                             // The fragment is never empty, so the unfiltered branch cannot be
                             // reached. Each fragment is also built twice, which runs the equipment
                             // lookup twice.
-                            if (RelCodeWhere(conn, s_table, ds_values).Length > 0)
+                            if (RelCodeWhere(conn, s_objid, null, FDVLib.cStartData.DefectModeRelation).Length > 0)
                             {
                                 sSQL = "select kode, kode || ' - ' || beskrivelse_" + FDVLib.cStartData.LangSuffix + " beskrivelse from t116feilmode where kode in (" +
-                                "select p.kode from t171koder_utstyr p where p.kodetype = 'FM' and " + RelCodeWhere(conn, s_table, ds_values) +
+                                "select p.kode from t171koder_utstyr p where p.kodetype = 'FM' and " + RelCodeWhere(conn, s_objid, null, FDVLib.cStartData.DefectModeRelation) +
                                 ") and godkjent in ('J','F')";
                             }
                             else
@@ -385,10 +385,11 @@ namespace FDVSQL
                         }
                         else if (s_table.ToLower() == "t117feilaarsak")
                         {
-                            if (RelCodeWhere(conn, s_table, ds_values).Length > 0)
+                            string s_feilmode = (ds_values != null && ds_values.Tables.Count > 0) ? ds_values.Tables[0].Rows[0]["feilmodus"].ToString() : null;
+                            if (RelCodeWhere(conn, s_objid, s_feilmode, FDVLib.cStartData.DefectCauseRelation).Length > 0)
                             {
                                 sSQL = "select kode, kode || ' - ' || beskrivelse_" + FDVLib.cStartData.LangSuffix + " beskrivelse from t117feilaarsak where kode in (" +
-                                "select p.kode from t171koder_utstyr p where p.kodetype = 'FA' and " + RelCodeWhere(conn, s_table, ds_values) +
+                                "select p.kode from t171koder_utstyr p where p.kodetype = 'FA' and " + RelCodeWhere(conn, s_objid, s_feilmode, FDVLib.cStartData.DefectCauseRelation) +
                                 ") and godkjent in ('J','F')";
                             }
                             else
@@ -421,9 +422,6 @@ namespace FDVSQL
                         {
                             foreach (System.Data.DataRow drchild in dschild.Tables[0].Rows)
                             {
-                                // The child is passed as s_objid, but RelCodeWhere filters by the
-                                // defect objid in ds_values, so with a t119feil row every child
-                                // repeats the same filter.
                                 result = GetCodesForEquipment(conn, ref ds, FDVLib.cFunctions.ObjectIdToString(drchild["objid"]), ds_values,
                             s_table, 0);
                                 if (result != "OK")
