@@ -449,12 +449,15 @@ namespace WELDEBEX
           // Matching compares the text of each column with the given strings, so a year or period
           // stored as a number must have the same text form.
           if (dr["aar"].ToString() == s_aar && dr["periode"].ToString() == s_periode && dr["rev"].ToString() == s_rev) {
+            bool b_unchanged = dr.RowState == DataRowState.Unchanged;
             dr["laast"] = "J";
+            // AcceptChanges marks a locked row with no other pending change as unchanged, so a
+            // later save does not send the same change again.
+            if (b_unchanged) {
+              dr.AcceptChanges();
+            }
           }
         }
-        // AcceptChanges marks the locked rows as unchanged so a later save does not send the same
-        // change again; it also accepts every other pending change in this table.
-        ds.Tables["t245budsjettrevisjon"].AcceptChanges();
         
         // Commit comes after the data set change, so an exception there rolls back the DB update,
         // though rows already marked locked in memory stay so.

@@ -40,7 +40,7 @@ namespace FDVSQL
 
                 foreach (string s_ecoorg in as_ecoorg)
                 {
-                    if (!string.IsNullOrEmpty(s_ecoorg))
+                    if (!string.IsNullOrEmpty(s_ecoorg.Trim()))
                     {
                         string s_ret = HelpClasses.RunInsertCommand(string.Format("insert into person_ecoorg (firma_k, person_k, ecoorg_code, created_by, created_date) values ('{0}', '{1}', '{2}', user, sysdate)", SqlText(s_firm_k), SqlText(s_person_k), SqlText(s_ecoorg.Trim())));
 
@@ -78,7 +78,7 @@ namespace FDVSQL
 
                     foreach (string s_ecoorg in as_ecoorg)
                     {
-                        if (!string.IsNullOrEmpty(s_ecoorg))
+                        if (!string.IsNullOrEmpty(s_ecoorg.Trim()))
                         {
                             s_ret = HelpClasses.RunInsertCommand(string.Format("insert into person_ecoorg (firma_k, person_k, ecoorg_code, created_by, created_date) values ('{0}', '{1}', '{2}', user, sysdate)", SqlText(s_firm_k), SqlText(s_person_k), SqlText(s_ecoorg.Trim())));
                             if (s_ret != "OK")
@@ -632,13 +632,16 @@ namespace FDVSQL
                         dr["periode"].ToString() == s_periode &&
                         dr["rev"].ToString() == s_rev)
                     {
+                        bool b_unchanged = dr.RowState == DataRowState.Unchanged;
                         dr["laast"] = "J";
+                        // AcceptChanges keeps the cached "J" from being saved again as a pending
+                        // edit. It is applied only to a row with no other pending change.
+                        if (b_unchanged)
+                        {
+                            dr.AcceptChanges();
+                        }
                     }
                 }
-
-                // AcceptChanges keeps the cached "J" from being saved again as a pending edit. It
-                // also accepts every other pending change in this table.
-                ds.Tables["t245budsjettrevisjon"].AcceptChanges();
 
                 activeconn.Commit();
             }
