@@ -247,6 +247,8 @@ namespace FDVSQL
           newrow["objid"] = DBNull.Value;
         if(newrow != null && newrow.Table.Columns.Contains("parent_objectid"))
           newrow["parent_objectid"] = DBNull.Value;
+        if(newrow != null && newrow.Table.Columns.Contains("parent_objid"))
+          newrow["parent_objid"] = DBNull.Value;
         
         
         // Levels are added from top to bottom: project, building, floor, zone, room, flat, land,
