@@ -660,10 +660,10 @@ namespace ElneRel
                         else if (cell_fld.FieldType.IndexOf("SKJULT") > -1)
                             showcol = false;
 
-                        // ShowColumn is given no parameter here. For RESFORJS_LAY and
-                        // RESFORJOB_LAY that hides every column. For other grids the visibility
-                        // from the type checks stands.
-                        showcol = ShowColumn(s_gridname, null, ref fldname, showcol);
+                        // ShowColumn is given the grid's parameter (P, R, D or S for RESFORJS_LAY
+                        // and RESFORJOB_LAY). For other grids the visibility from the type checks
+                        // stands.
+                        showcol = ShowColumn(s_gridname, s_param, ref fldname, showcol);
 
                         if (showcol)
                         {
@@ -1803,9 +1803,10 @@ namespace ElneRel
                     if (s_image_id != null)
                         UpdatePicture();
                     
-                    // A thumbnail needs a container. Without one, the exception is reported by the
-                    // handler below.
-                    det_contr.Controls.Add(pic_thb);
+                    if (det_contr != null)
+                        det_contr.Controls.Add(pic_thb);
+                    else
+                        AddDetail(pic_thb);
                 }
                 else if (fieldpos.FieldType == "HYPERLINK" || fieldpos.FieldType == "BUTTON")
                 {

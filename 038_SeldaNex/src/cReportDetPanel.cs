@@ -663,7 +663,7 @@ public class cReportDetPanel : DetailBand
                     {
                         //not by default
                     }
-                    b_showcol = ShowColumn(s_gridname, null, ref s_fieldname, b_showcol);
+                    b_showcol = ShowColumn(s_gridname, s_param, ref s_fieldname, b_showcol);
 
                     if (b_showcol)
                     {
@@ -1836,7 +1836,14 @@ public class cReportDetPanel : DetailBand
                 {
                     UpdatePicture();
                 }
-                det_contr.Controls.Add(this.pic_thb);
+                if (det_contr != null)
+                {
+                    det_contr.Controls.Add(this.pic_thb);
+                }
+                else
+                {
+                    this.AddDetail(this.pic_thb);
+                }
             }
             else if (fieldpos.FieldType == "HYPERLINK")
             {
