@@ -198,6 +198,33 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// Issue 90: with no jtexternalsetup row yet, the mail setup saved twice in one visit: the
+        /// first save inserts the row, the second writes the link changed after it.
+        /// </summary>
+        [Fact]
+        public void MailSetupWithoutARowKeepsTheChangeOfItsSecondSave()
+        {
+            string kept = "jtexternalsetup_" + DatabaseStandIn.NewNumber();
+            string first = "http://127.0.0.1:8000/" + DatabaseStandIn.NewKey("a1"), second = "http://127.0.0.1:8000/" + DatabaseStandIn.NewKey("a2");
+            Root("create table " + kept + " as select * from jtexternalsetup; delete from jtexternalsetup;");
+            try
+            {
+                var form = Open<QuadaNix.cJTMailSetup>(AdminNode("KONFIG", "MAILSETUP", "KONFIG_MAILSETUP", "KONFIG_MAILSETUP"));
+                DataRow row = Field<DataSet>(form, "ds_mailsetup").Tables["jtexternalsetup"].Rows[0];
+                row["mail_linkurl"] = first;
+                ExplorerEvent("Save");
+                row["mail_linkurl"] = second;
+                ExplorerEvent("Save");
+                NoPrompts();
+                Assert.Equal(second, Text("select mail_linkurl from jtexternalsetup"));
+            }
+            finally
+            {
+                Root("delete from jtexternalsetup; insert into jtexternalsetup select * from " + kept + "; drop table " + kept + ";");
+            }
+        }
+
+        /// <summary>
         /// The database setup node (KONFIG, DBSETUP) opens cJTDBSetup, which shows the connection
         /// the program runs on: the database, the user and the schema owner.
         /// </summary>
@@ -361,6 +388,34 @@ namespace TordaBex.Tests
                 System.IO.File.Delete(file);
                 Execute("delete from objgrp where objgrp_code = '" + key + "'");
             }
+        }
+
+        /// <summary>
+        /// A task procedure line's values (cJTEditStdMatrices on std_taskproc_det): with codes 1 to
+        /// 10 stored (10 sorts before 9 as text), two values added with NyVerdi and saved get codes
+        /// of their own.
+        /// </summary>
+        [Fact]
+        public void TwoNewMatrixValuesGetCodesOfTheirOwn()
+        {
+            string code = DatabaseStandIn.NewKey("P");
+            for (int i = 1; i <= 10; i++)
+                Insert("std_taskproc_det_values", "taskproc_code", "varchar2", code, "isyindex", "varchar2", "1", "value_code", "varchar2", i.ToString());
+            var line = new DataTable("std_taskproc_det");
+            line.Columns.Add("description_" + FDVLib.cStartData.LangSuffix);
+            line.Columns.Add("taskproc_code");
+            line.Columns.Add("isyindex");
+            line.Rows.Add("Trykk", code, "1");
+            using (var form = new QuadaNix.cJTEditStdMatrices(ActiveDatabase.DatabaseHandler, line.Rows[0]))
+            {
+                MethodInfo add = typeof(QuadaNix.cJTEditStdMatrices).GetMethod("gridC_master_jttoolbarclicked", BindingFlags.Instance | BindingFlags.NonPublic);
+                add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
+                add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
+                Assert.Equal("OK", form.Save());
+            }
+            Assert.Null(Text("select value_code from std_taskproc_det_values where taskproc_code = '" + code + "' group by value_code having count(*) > 1"));
+            Assert.Equal("12", Text("select count(*) from std_taskproc_det_values where taskproc_code = '" + code + "'"));
+            NoPrompts();
         }
     }
 }

@@ -434,6 +434,100 @@ namespace TordaBex.Tests
             }
         }
 
+        private static string Text(DatabaseHandler handler, string sql)
+        {
+            string value = "";
+            Assert.Equal("OK", handler.GetText(sql, ref value));
+            return value;
+        }
+
+        [Fact]
+        public void PersonSaveKeepsItsFiguresAndWritesNoEmptyOrgCode()
+        {
+            DatabaseHandler handler = Logon();
+            string person = "P" + DatabaseStandIn.NewNumber() % 100000000;
+            Execute(handler, "insert into t146person (firma_k, person_k, person_t, objectid, emp_work_pct, paaror1_navn) values (?, ?, ?, ?, ?, ?)",
+                "INTERN", person, "Ola", DatabaseStandIn.NewNumber(), 50.0, "Kari");
+            try
+            {
+                var codes = new FDVSQL.cCodes(handler, "KODE_PERS");
+                codes.GetData("KODE_PERS");
+                DataRow row = codes.DSObject.Tables["t146person"].Select("person_k = '" + person + "'")[0];
+                row["emp_work_pct"] = 80.0;
+                row["ecoorg_codes"] = "E1, ";
+
+                Assert.Equal("OK", codes.Save());
+                Assert.Equal("80", Text(handler, "select emp_work_pct from t146person where person_k = '" + person + "'"));
+                Assert.Equal("Kari", Text(handler, "select paaror1_navn from t146person where person_k = '" + person + "'"));
+                Assert.Equal("1", Text(handler, "select count(*) from person_ecoorg where person_k = '" + person + "'"));
+            }
+            finally
+            {
+                // The voucher's person list (ControlsAndTitlesTests) shows the company's people.
+                Execute(handler, "delete from person_ecoorg where person_k = ?", person);
+                Execute(handler, "delete from t146person where person_k = ?", person);
+            }
+        }
+
+        [Fact]
+        public void LockingABudgetRevisionKeepsAnotherRowsPendingChange()
+        {
+            DatabaseHandler handler = Logon();
+            int year = 3000 + DatabaseStandIn.NewNumber() % 5000;
+            Execute(handler, "insert into t245budsjettrevisjon (aar, periode, rev, navn, laast) values (?, ?, ?, ?, ?)", year, "1", "1", "A", "N");
+            Execute(handler, "insert into t245budsjettrevisjon (aar, periode, rev, navn, laast) values (?, ?, ?, ?, ?)", year, "1", "2", "B", "N");
+            var ds = new DataSet();
+            Assert.Equal("OK", handler.GetDataSet(ds, "t245budsjettrevisjon", "select aar, periode, rev, navn, laast from t245budsjettrevisjon where aar = " + year + " order by rev"));
+            DataTable table = ds.Tables["t245budsjettrevisjon"];
+            table.Rows[1]["navn"] = "Endret";
+
+            Assert.Equal("OK", new FDVSQL.cCodes(handler, "KODE_ANSV").LockRowt245budsjettrevisjon(ref ds, year.ToString(), "1", "1"));
+            Assert.Equal("J", table.Rows[0]["laast"]);
+            Assert.Equal(DataRowState.Unchanged, table.Rows[0].RowState);
+            Assert.Equal(DataRowState.Modified, table.Rows[1].RowState);
+        }
+
+        [Fact]
+        public void CodesWithoutEquipmentAreOnlyThoseWithoutLevels()
+        {
+            DatabaseHandler handler = Logon();
+            string type = "X" + DatabaseStandIn.NewNumber() % 100000000;
+            Execute(handler, "insert into t171koder_utstyr (kodetype, kode, rk1, rk2, rk3, rk4) values (?, ?, ?, ?, ?, ?)", type, "ALLE", "%", "%", "%", "%");
+            Execute(handler, "insert into t171koder_utstyr (kodetype, kode, rk2) values (?, ?, ?)", type, "PUMPE", "P1");
+            var ds = new DataSet();
+            Assert.Equal("OK", handler.GetDataSet(ds, "t171koder_utstyr", "select p.kode from t171koder_utstyr p where p.kodetype = '" + type + "' and" + cCodeEquipRelations.RelCodeWhere(handler, "")));
+
+            Assert.Single(ds.Tables["t171koder_utstyr"].Rows);
+            Assert.Equal("ALLE", ds.Tables["t171koder_utstyr"].Rows[0]["kode"]);
+        }
+
+        [Fact]
+        public void DefectWhoseEquipmentIsClearedIsSaved()
+        {
+            DatabaseHandler handler = Logon();
+            int equipment = DatabaseStandIn.NewNumber();
+            int id = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into utstyr (objid, kategori, navn) values (?, ?, ?)", equipment, "U", "Pumpe");
+            Execute(handler, "insert into t119feil (objectid, objid, type, navn, status, timestamp) values (?, ?, ?, ?, ?, ?)", id, equipment, "F", "Lekkasje", "R", "1");
+            var defect = new FDVSQL.cDefect(handler, id.ToString());
+            defect.DSObject.Tables["t119feil"].Rows[0]["objid"] = DBNull.Value;
+
+            // The save's rights check is WELDEBEX's, on the JT parts' start data: the owner's log-on.
+            FieldInfo owner = typeof(JTLib.cStartData).GetField("jtdbowner", BindingFlags.NonPublic | BindingFlags.Static);
+            object oldowner = owner.GetValue(null);
+            JTLib.cStartData.JTUser = "HJT";
+            owner.SetValue(null, "HJT");
+            try
+            {
+                Assert.Equal("OK", defect.Save());
+            }
+            finally
+            {
+                owner.SetValue(null, oldowner);
+            }
+            Assert.Equal("", Text(handler, "select objid from t119feil where objectid = " + id));
+        }
+
         [Fact]
         public void WorkOrderLayoutOfAStatusWithoutOneEndsEmpty()
         {
@@ -443,6 +537,69 @@ namespace TordaBex.Tests
             // The setup has no J layout STDP or STDU; the owner's fallback ends there.
             Assert.Equal("OK", cCommonSQL.GetMainSetup(ActiveDatabase.DatabaseHandler, false, ref ds, cStartData.DBOwner, ref resolution, "J", "STDP", out variant));
             Assert.Equal(0, ds.Tables["objektledetekster"].Rows.Count);
+        }
+
+        [Fact]
+        public void WorkOrderMailedWithoutApprovalStatusIsNotMailedAgain()
+        {
+            // Mailed when its approval status was empty: the stored "status;systemstatus" is "3;".
+            int job = DatabaseStandIn.NewNumber();
+            Execute(ActiveDatabase.DatabaseHandler, "insert into t24jobb_historikk (objectid, objid, navn, status_k, epost_status) values (?, ?, ?, ?, ?)",
+                job, DatabaseStandIn.NewNumber(), "Smøring", "3", "3;");
+            var mail = new AutoMail(new cJob(ActiveDatabase.DatabaseHandler, job.ToString()));
+            Assert.Null(mail.MailNode);
+        }
+
+        [Fact]
+        public void ParcelMadeFromARegisterNodeIsStoredWithAnObjid()
+        {
+            DataTable user = ((DataSet)StartData.GetValue(null)).Tables.Add("t11bruker");
+            user.Columns.Add("rol_sup");
+            user.Rows.Add("J");
+            string komm = "9" + DatabaseStandIn.NewNumber(), code = komm + "-5/6/0/0";
+            var parcel = new FDVSQL.Objektklasser.GrunnEiendom(new cNodeType(ActiveDatabase.DatabaseHandler) { NodeProperty1 = komm, NodeProperty2 = "5", NodeProperty3 = "6" }, "NewFromMatrikkel");
+            try
+            {
+                Assert.Equal("OK", parcel.Save());
+                var ds = new DataSet();
+                Assert.Equal("OK", ActiveDatabase.DatabaseHandler.GetDataSet(ds, "proground", "select objid from proground where proground_code = '" + code + "'"));
+                Assert.NotEqual("", ds.Tables["proground"].Rows[0]["objid"].ToString());
+            }
+            finally
+            {
+                Execute(ActiveDatabase.DatabaseHandler, "delete from proground where proground_code = ?", code);
+            }
+        }
+
+        /// <summary>
+        /// A field's check query on the window's object (p_objectid_p) reads that object's row,
+        /// whatever code is typed in the field (cCodeDescription.ValidateCode).
+        /// </summary>
+        [Fact]
+        public void CheckQueryReadsTheRowOfTheWindowsObject()
+        {
+            DatabaseHandler handler = Logon();
+            int js = NewJobSpes(handler, DatabaseStandIn.NewNumber(), "Vask");
+            string description = null;
+            Assert.Equal("OK", new cCodeDescription(handler).ValidateCode("DSP", "select ovskrift from t29jobb_spesifikasjon where objectid = p_objectid_p", js.ToString(), "7", ref description));
+            Assert.Equal("Vask", description);
+        }
+
+        /// <summary>
+        /// The list column RELTAB_INTERV of an analysis shows the interval of its last revision's
+        /// analysis, and that of the analysis itself when it has no revision (revision null).
+        /// </summary>
+        [Fact]
+        public void RelTabIntervalIsTheLastRevisionsInterval()
+        {
+            DatabaseHandler handler = Logon();
+            int analysis = DatabaseStandIn.NewNumber(), revised = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into rcm_vedltilt (analyse_id, vedltilt_id, interv, interv_enh) values (?, 0, ?, ?)", analysis, 3, "M");
+            Execute(handler, "insert into rcm_vedltilt (analyse_id, vedltilt_id, interv, interv_enh) values (?, 0, ?, ?)", revised, 6, "M");
+            Execute(handler, "insert into rcm_revisjoner (analyse_id, rev_analyse_id, revisjon) values (?, ?, ?)", analysis, revised, "1");
+
+            Assert.Equal(cAnalysis.IntervalText(handler, null, null, "6", "M", null), cAnalysis.RelTabIntervalText(handler, "RELTAB_INTERV", analysis.ToString(), "1"));
+            Assert.Equal(cAnalysis.IntervalText(handler, null, null, "3", "M", null), cAnalysis.RelTabIntervalText(handler, "RELTAB_INTERV", analysis.ToString(), null));
         }
     }
 }

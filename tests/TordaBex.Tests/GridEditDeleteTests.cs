@@ -94,5 +94,44 @@ namespace TordaBex.Tests
                 ReportAdminClicksTests.Root("delete from jtparameters where parametername in ('" + first + "', '" + second + "');");
             }
         }
+
+        /// <summary>
+        /// Issue 90: Søk's result opened for editing (Rediger data); its rows deleted one after the
+        /// other in the order of the list's table, so that each deleted row stays (as deleted)
+        /// before the next: each delete takes the row chosen, and none is left.
+        /// </summary>
+        [Fact]
+        public void AnEditedSearchResultDeletesTheRowsChosenOneAfterTheOther()
+        {
+            string key = DatabaseStandIn.NewKey("Ventil ");
+            foreach (string n in new[] { "1", "2", "3" })
+                WorkOrderClicksTests.NewEquipment(key + " " + n);
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                User.Module(main, "Søk");
+                var search = All<SeldaNex.cSearch>(User.Navigator(main)).First();
+                Field<Control>(search, "txb_search1").Text = key;
+                User.Press(Field<SeldaNex.cJTButton>(search, "btn_search"));
+                User.Click(main, "Search_EditSearchData");
+                var edit = Application.OpenForms.OfType<SeldaNex.ISYMain>().Last(w => w != main && !w.IsDisposed);
+                try
+                {
+                    var list = User.List(edit);
+                    var view = (DevExpress.XtraGrid.Views.Base.ColumnView)list.MainView;
+                    foreach (string name in ((System.Data.DataTable)list.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["navn"])).ToList())
+                    {
+                        User.Row(list, name);
+                        User.Click(edit, "DeleteRow");
+                    }
+                    Assert.Equal("", string.Join(", ", Enumerable.Range(0, view.RowCount).Select(r => Convert.ToString(view.GetRowCellValue(r, "navn")))));
+                    Assert.Equal("", string.Join(" | ", start.Prompts));
+                }
+                finally
+                {
+                    edit.Dispose();
+                }
+            }
+        }
     }
 }

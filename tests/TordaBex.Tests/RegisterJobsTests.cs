@@ -306,6 +306,24 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// NewFolder_Masterbygg numbers the new master building after the highest MB number: with
+        /// MB9 and MB10 there (MB10 sorts before MB9 as text) no second MB10 is made.
+        /// </summary>
+        [Fact]
+        public void NewMasterBuildingFollowsTheHighestNumber()
+        {
+            foreach (string k1 in new[] { "MB9", "MB10" })
+                if (Text("select k1 from utstyr where parent_objid = 57 and kategori = 'MASTERB' and k1 = '" + k1 + "'") == null)
+                    Insert("utstyr", "objid", "int", DatabaseStandIn.NewNumber(), "parent_objid", "int", 57, "nivaa", "int", 1,
+                        "kategori", "varchar2", "MASTERB", "k1", "varchar2", k1, "navn", "varchar2", k1);
+            string twice = "select count(*) - count(distinct k1) from utstyr where parent_objid = 57 and kategori = 'MASTERB'";
+            string before = Text(twice);
+            Assert.Equal("RefreshTree", Event("NewFolder_Masterbygg", OldNode("MASTERB", "57")));
+            Assert.Equal(before, Text(twice));
+            NoPrompts();
+        }
+
+        /// <summary>
         /// NewFolder_Warrant on a rights folder (category R, level 1) makes a folder under it at
         /// level 2, with its own serial number as its code there (cEquipment.InsertNewEquip), and
         /// gives the tree its new node.
@@ -755,6 +773,25 @@ namespace TordaBex.Tests
                     else
                         row["parametervalue"] = p.Value;
                 }
+            }
+        }
+
+        /// <summary>
+        /// A plain list (cLOV made without a list type): the row picked and confirmed gives its code
+        /// and the name the list shows.
+        /// </summary>
+        [Fact]
+        public void PlainListGivesThePickedRowsCodeAndName()
+        {
+            using (var lov = new SeldaNex.cLOV(conn, "select 'A1' kode, 'Pumper' navn from dual"))
+            {
+                var list = Field<DevExpress.XtraEditors.ListBoxControl>(lov, "jtlist");
+                Assert.NotNull(list);
+                list.BindingContext = new BindingContext();
+                list.SelectedIndex = 0;
+                typeof(SeldaNex.cLOV).GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lov, new object[] { null, EventArgs.Empty });
+                Assert.Equal("A1", lov.ChosenNode.NodeCode);
+                Assert.Equal("Pumper", lov.ChosenNode.NodeName);
             }
         }
     }

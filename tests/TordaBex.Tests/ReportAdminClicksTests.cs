@@ -218,6 +218,40 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// Issue 90: a user data list whose query is stored in BRUKER_XML, saved short and then
+        /// long again in SeldaNex's SQL window, opens again with the long query.
+        /// </summary>
+        [Fact]
+        public void ALongQuerySavedAfterAShortOneOpensAgain()
+        {
+            long indeks = 1000000000L + DatabaseStandIn.NewNumber();
+            string longsql = "select 1 from dual where 1 = 1" + string.Concat(Enumerable.Repeat(" and 1 = 1", 400));
+            Root("insert into brukersporringer (brukerid, indeks, kategori, navn_no, sql_tekst) values ('DRAVORIA', " + indeks + ", 'USERL_LANG', 'Lang', 'select 1 from dual');");
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var node = new WELDEBEX.cNodeType { NodeCode = indeks.ToString(), ObjectCategory = "USERQUERY", NodeType = "USERQUERY" };
+                    foreach (string[] saves in new[] { new[] { longsql }, new[] { "select 2 from dual", longsql + " and 2 = 2" } })
+                        using (var f = new SeldaNex.cJTRunSQL(node))
+                            foreach (string sql in saves)
+                            {
+                                f.Show();
+                                Field<DevExpress.XtraEditors.MemoEdit>(f, "memoEdit1").EditValue = sql;
+                                Field<DevExpress.XtraEditors.SimpleButton>(f, "savedatalist").PerformClick();
+                            }
+                    using (var f = new SeldaNex.cJTRunSQL(node))
+                        Assert.Equal(longsql + " and 2 = 2", Field<DevExpress.XtraEditors.MemoEdit>(f, "memoEdit1").EditValue);
+                    NoPrompts(start);
+                }
+            }
+            finally
+            {
+                Root("delete from bruker_xml where document in (select substring(sql_tekst, 18) from brukersporringer where indeks = " + indeks + " and sql_tekst like 'SavedInBrukerXML:%'); delete from brukersporringer where indeks = " + indeks + ";");
+            }
+        }
+
+        /// <summary>
         /// The ribbon's GenerateKPI (the page of extra buttons) opens the window of the key figures,
         /// whose type (Arbeidsordrer per status) run writes the figures (jtmaltall, by the type's
         /// procedure); the navigator's Måltall then charts them (the program started again: a

@@ -529,5 +529,77 @@ namespace TordaBex.Tests
             Assert.Equal("OK", conn.GetInteger("select count(*) from t135ressurser where objectid = " + job + " and antall = 3 and antall_est = 1", ref n));
             Assert.Equal(1, n);
         }
+
+        [Fact]
+        public void WorkOrderMailedWithoutApprovalStatusIsNotMailedAgain()
+        {
+            cDBConn conn = Logon();
+            // Mailed when its approval status was empty: the stored "status;systemstatus" is "3;".
+            int job = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(conn, "t24jobb_historikk", "objectid", "int", job, "objid", "int", DatabaseStandIn.NewNumber(), "navn", "varchar2", "Smøring",
+                "status_k", "varchar2", "3", "epost_status", "varchar2", "3;");
+            Assert.Null(new AutoMail(new cJob(conn, job.ToString())).MailNode);
+        }
+
+        [Fact]
+        public void OpenWorkOrderOfACalendarSpecificationIsPlannedAsCalendarControlled()
+        {
+            cDBConn conn = Logon();
+            int equipment = RegisterReachTests.NewEquipment(DatabaseStandIn.NewKey("Vifte ")), js = DatabaseStandIn.NewNumber(), job = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(conn, "t29jobb_spesifikasjon", "objectid", "int", js, "objid", "int", equipment, "jobbspes_k", "varchar2", DatabaseStandIn.NewKey("JS"),
+                "ovskrift", "varchar2", "Service", "styringstype", "varchar2", "1", "tidant_forf", "int", 1, "hvatid_forf", "varchar2", "UKE");
+            DatabaseStandIn.Insert(conn, "t24jobb_historikk", "objectid", "int", job, "objid", "int", equipment, "js_objectid", "int", js, "navn", "varchar2", "Service",
+                "status_k", "varchar2", "A", "systemstatus", "varchar2", "P", "plan_dato", "date", DateTime.Today.AddDays(3));
+            try
+            {
+                using (var plan = new WELDEBEX.Jobbplangenerering.GenJobbPlan())
+                    Assert.Equal("OK", plan.GenererForJobb(job.ToString()));
+                var rows = new DataTable();
+                Assert.Equal("OK", conn.GetDataTable(ref rows, "select styring from t100jobbplan where objectid = " + job));
+                Assert.Equal("KALENDER", rows.Rows[0]["styring"].ToString());
+            }
+            finally
+            {
+                int rows = 0;
+                foreach (string sql in new[] { "delete from t100jobbplan where objectid = " + job, "delete from t24jobb_historikk where objectid = " + job,
+                    "delete from t29jobb_spesifikasjon where objectid = " + js, "delete from utstyr where objid = " + equipment })
+                {
+                    conn.NewNonQueryCommand(sql);
+                    conn.ExecuteNonQuerySQL(ref rows);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The older windows' field check query on the window's object (p_objectid_p) reads that
+        /// object's row, whatever code is typed in the field (cCodeDescription.ValidateCode).
+        /// </summary>
+        [Fact]
+        public void CheckQueryReadsTheRowOfTheWindowsObject()
+        {
+            cDBConn conn = Logon();
+            int js = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into t29jobb_spesifikasjon (objectid, objid, ovskrift) values (?, ?, ?)", js, DatabaseStandIn.NewNumber(), "Vask");
+            string description = null;
+            Assert.Equal("OK", new cCodeDescription(conn).ValidateCode("DSP", "select ovskrift from t29jobb_spesifikasjon where objectid = p_objectid_p", js.ToString(), "7", ref description));
+            Assert.Equal("Vask", description);
+        }
+
+        /// <summary>
+        /// The older lists' column RELTAB_INTERV shows the interval of the analysis's last
+        /// revision, and that of the analysis itself when it has no revision (revision null).
+        /// </summary>
+        [Fact]
+        public void RelTabIntervalIsTheLastRevisionsInterval()
+        {
+            cDBConn conn = Logon();
+            int analysis = DatabaseStandIn.NewNumber(), revised = DatabaseStandIn.NewNumber();
+            Insert(conn, "insert into rcm_vedltilt (analyse_id, vedltilt_id, interv, interv_enh) values (?, 0, ?, ?)", analysis, 3, "M");
+            Insert(conn, "insert into rcm_vedltilt (analyse_id, vedltilt_id, interv, interv_enh) values (?, 0, ?, ?)", revised, 6, "M");
+            Insert(conn, "insert into rcm_revisjoner (analyse_id, rev_analyse_id, revisjon) values (?, ?, ?)", analysis, revised, "1");
+
+            Assert.Equal(cAnalysis.IntervalText(conn, null, null, "6", "M", null), cAnalysis.RelTabIntervalText(conn, "RELTAB_INTERV", analysis.ToString(), "1"));
+            Assert.Equal(cAnalysis.IntervalText(conn, null, null, "3", "M", null), cAnalysis.RelTabIntervalText(conn, "RELTAB_INTERV", analysis.ToString(), null));
+        }
     }
 }

@@ -172,6 +172,44 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// A work order's mail whose template names only a work group (to_arbeidsgruppe) goes to
+        /// the group's persons (cObjectForm.SendAsWorkOrderEMail).
+        /// </summary>
+        [Fact]
+        public void AWorkOrderMailToAWorkGroupOnlyGoesToTheGroup()
+        {
+            string equipment = DatabaseStandIn.NewKey("Pumpe ");
+            NewEquipment(equipment);
+            string name = DatabaseStandIn.NewKey("AO "), group = DatabaseStandIn.NewKey("G").Substring(0, 10), subject = DatabaseStandIn.NewKey("Arbeidsordre ");
+            DatabaseStandIn.Insert(Conn, "t146person", "person_k", "varchar2", DatabaseStandIn.NewKey("P"), "person_t", "varchar2", DatabaseStandIn.NewKey("Person "),
+                "arbeidsgruppe", "varchar2", group, "epost", "varchar2", "gruppe@dravoria.test", "objectid", "int", DatabaseStandIn.NewNumber());
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var main = (SeldaNex.ISYMain)start.Form;
+                NewWorkOrder(start, main, equipment, name, DateTime.Today);
+                DataRow order = Rows("select status_k, systemstatus from t24jobb_historikk where navn = '" + name + "'").Rows[0];
+                Conn.NewDeleteCommand("delete from emailnotifications where category = 'WO' and status = ? and nvl(approval, ' ') = ?");
+                Conn.NewParameterValue("Delete", "status", "varchar2", 10, order["status_k"].ToString());
+                Conn.NewParameterValue("Delete", "approval", "varchar2", 10, order["systemstatus"].ToString().Length > 0 ? order["systemstatus"].ToString() : " ");
+                int deleted = 0;
+                Assert.Equal("OK", Conn.ExecuteDeleteSQL(ref deleted));
+                DatabaseStandIn.Insert(Conn, "emailnotifications", "id", "int", DatabaseStandIn.NewNumber(), "category", "varchar2", "WO", "status", "varchar2", order["status_k"].ToString(),
+                    "approval", "varchar2", order["systemstatus"].ToString(), "to_arbeidsgruppe", "varchar2", group, "attachment", "varchar2", "N",
+                    "subject_" + JTLib.cStartData.LangSuffix, "varchar2", subject, "body_" + JTLib.cStartData.LangSuffix, "varchar2", "Se #WorkOrderName#");
+                User.Module(main, T("Jobbplan", "Job plan"));
+                User.Node(main, T("Arbeidsordre", "Work orders"));
+                User.Row(User.List(main), name);
+                using (var server = new MailServer(JTLib.cStartData.SMTPHost, JTLib.cStartData.SMTPPort))
+                {
+                    User.Click(main, "SendWorkOrderEMail");
+                    string mail = server.Mails.SingleOrDefault(m => m.Contains(subject));
+                    Assert.True(mail != null, "no mail; prompts: " + string.Join(" | ", start.Prompts));
+                    Assert.Contains("gruppe@dravoria.test", mail);
+                }
+            }
+        }
+
         // A job specification's window (cObjectWindow over cJobSpecificationForm), from the equipment's context menu: typed and saved.
         static void NewSpecification(BehindLicence start, SeldaNex.ISYMain main, string equipment, string heading, string interval, string unit, DateTime due)
         {

@@ -398,6 +398,73 @@ namespace TordaBex.Tests
             NoPrompts();
         }
 
+        /// <summary>
+        /// A job specification's counter column (SeldaNex.cCounterFormatter) shows an empty cell for
+        /// a row without a counter.
+        /// </summary>
+        [Fact]
+        public void CounterColumnShowsAnEmptyCellForARowWithoutACounter()
+        {
+            Assert.Equal("", new SeldaNex.cCounterFormatter(conn).Format("COUNTER", null, null));
+        }
+
+        /// <summary>
+        /// A workflow step's comment (QuadaNix.cJTAddWorkFlowComment): a comment written on a step
+        /// not yet done, its done box left unchecked, is saved without marking the step done.
+        /// </summary>
+        [Fact]
+        public void WorkflowCommentLeavesAnOpenStepOpen()
+        {
+            int workflow = DatabaseStandIn.NewNumber();
+            Insert("t272workflow_data", "workflow_id", "int", workflow, "nr", "int", 1, "status", "varchar2", "R", "merknad", "varchar2", "Før");
+            using (var dialog = new QuadaNix.cJTAddWorkFlowComment(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, workflow.ToString(), "1", "Steg", new DevExpress.XtraEditors.SimpleButton()))
+            {
+                WindowParts.Field<DevExpress.XtraEditors.MemoEdit>(dialog, "memo").EditValue = "Sjekket";
+                typeof(QuadaNix.cJTAddWorkFlowComment).GetMethod("btn_ok_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Equal("Sjekket|R", Row("select merknad || '|' || status from t272workflow_data where workflow_id = " + workflow)[0].ToString());
+            NoPrompts();
+        }
+
+        /// <summary>
+        /// A work order's areas (QuadaNix.cJTAreaPickList): the stored area taken off the list and
+        /// another put on, confirmed, leave the other one linked.
+        /// </summary>
+        [Fact]
+        public void AreaPickListReplacesAStoredArea()
+        {
+            string plan = FDVLib.cStartData.CodePlanName;
+            int level = plan == "EBL" ? FDVLib.cStartData.NoOfEquipLevels - 5 : plan == "TFM" ? 3 : 1;
+            int first = DatabaseStandIn.NewNumber(), second = DatabaseStandIn.NewNumber();
+            foreach (int area in new[] { first, second })
+                Insert("utstyr", "objid", "int", area, "nivaa", "int", level, "kategori", "varchar2", "U", "utstyr_k", "varchar2", "AREA",
+                    "k1", "varchar2", "A" + area, "k2", "varchar2", "A", "k3", "varchar2", "A", "navn", "varchar2", "Område " + area);
+            string order = DatabaseStandIn.NewKey("AO");
+            Insert("kobl_arbordr_omr", "agresso_arbordrenr", "varchar2", order, "objectid", "int", first);
+            // (The area labels join the level prefixes, which the setup leaves unset.)
+            FieldInfo[] prefixes = Enumerable.Range(1, 5).Select(i => typeof(FDVLib.cStartData).GetField("s_levelprefix" + i, BindingFlags.Static | BindingFlags.NonPublic)).ToArray();
+            object[] old = prefixes.Select(f => f.GetValue(null)).ToArray();
+            try
+            {
+                foreach (FieldInfo prefix in prefixes)
+                    prefix.SetValue(null, prefix.GetValue(null) ?? ".");
+                start.Answering<QuadaNix.cJTAreaPickList, object>(f => true, picker =>
+                {
+                    DataTable chosen = WindowParts.Field<DataSet>(picker, "ds").Tables["new_kobl_arbordr_omr"];
+                    chosen.Rows[0].Delete();
+                    chosen.Rows.Add(second, "Område " + second, order);
+                    picker.DialogResult = DialogResult.OK;
+                }, () => new QuadaNix.cJTAreaPickList(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, order));
+            }
+            finally
+            {
+                for (int i = 0; i < prefixes.Length; i++)
+                    prefixes[i].SetValue(null, old[i]);
+            }
+            Assert.Equal(second.ToString(), Row("select objectid from kobl_arbordr_omr where agresso_arbordrenr = '" + order + "'")[0].ToString());
+            NoPrompts();
+        }
+
         [Fact]
         public void DefectNodeShowsTheDefectForm()
         {
@@ -504,6 +571,39 @@ namespace TordaBex.Tests
                 lov.Close();
             }, () => Event("GenericAnalysisNew", Node("ANALYSE", "0")));
             Assert.Contains(code, offered);
+        }
+
+        /// <summary>
+        /// The job package dialog (cJobPackage) of an order executed and finished, with approval of
+        /// executed jobs on (JOBAPPROV): every ticked related order is executed and finished (L).
+        /// </summary>
+        [Fact]
+        public void JobPackageExecutesAndFinishesEveryTickedRelatedOrder()
+        {
+            WELDEBEX.cJob parent = NewJob(NewEquipment("Pumpe 30"), DatabaseStandIn.NewKey("AO "));
+            WELDEBEX.cJob[] related = { NewJob(NewEquipment("Pumpe 31"), DatabaseStandIn.NewKey("AO ")), NewJob(NewEquipment("Pumpe 32"), DatabaseStandIn.NewKey("AO ")) };
+            foreach (WELDEBEX.cJob job in related)
+                Insert("t231jobb_rel", "a_objectid", "int", int.Parse(parent.ObjectID), "b_objectid", "int", int.Parse(job.ObjectID), "reltype", "varchar2", "R");
+            // The dialog's list columns (listledetekster TREELIST JXPACKAGELIST), where the setup data has none.
+            if (WorkOrderClicksTests.Rows("select 1 from listledetekster where listtype = 'TREELIST' and listnavn = 'JXPACKAGELIST'").Rows.Count == 0)
+            {
+                int index = 0;
+                foreach (var field in new[] { "navn", "plan_dato" })
+                    Insert("listledetekster", "listtype", "varchar2", "TREELIST", "listnavn", "varchar2", "JXPACKAGELIST", "indeks", "int", index++, "brukerprofil", "varchar2", "STD",
+                        "brukerid", "varchar2", "DRAVORIA", "feltnavn", "varchar2", field, "felttype", "varchar2", "VARCHAR2", "tabellnavn", "varchar2", "t24jobb_historikk", "overskrift_no", "varchar2", field,
+                        "overskrift_en", "varchar2", field, "bredde", "int", 120, "vis", "varchar2", "J", "kolonne", "varchar2", "J", "standard", "varchar2", "J", "isytype", "varchar2", "ISYJT");
+            }
+            conn.Commit();
+
+            using (new Setting("JOBAPPROV", "J"))
+            using (var package = new SeldaNex.cJobPackage(conn, parent.ObjectID, "0", DateTime.Today, "NodeUpdated_JobRelExists", "ExecuteAndFinish"))
+            {
+                foreach (DevExpress.XtraTreeList.Nodes.TreeListNode node in Field<SeldaNex.cJTTreeList>(package, "ctl_tree").Nodes)
+                    node.Checked = true;
+                typeof(SeldaNex.cJobPackage).GetMethod("btn_copy_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(package, new object[] { null, EventArgs.Empty });
+            }
+            foreach (WELDEBEX.cJob job in related)
+                Assert.Equal("U/L", Row("select status_k || '/' || systemstatus from t24jobb_historikk where objectid = " + job.ObjectID)[0]);
         }
 
         [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs. Mono ships only WindowsBase, and no Debian or NuGet package served here gives it a PresentationFramework.")]
