@@ -54,9 +54,13 @@ namespace TordaBex.Tests
                 // (in this order the ranges between are empty or one week long)
                 foreach (string box in new[] { "yearto", "yearfrom", "weekto", "weekfrom" })
                     WindowParts.Field<DevExpress.XtraEditors.ComboBoxEdit>(list, box).EditValue = box.StartsWith("year") ? "2012" : "10";
-                var hours = (DataTable)WindowParts.All<DevExpress.XtraGrid.GridControl>(sheet).Single().DataSource;
+                var grid = WindowParts.All<DevExpress.XtraGrid.GridControl>(sheet).Single();
+                var hours = (DataTable)grid.DataSource;
+                var shown = ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).Columns.Select(c => c.FieldName).ToList();
                 sheet.Close();
                 Assert.Equal(Enumerable.Range(5, 7).Select(d => d.ToString("00") + "032012"), hours.Columns.Cast<DataColumn>().Skip(2).Select(c => c.ColumnName));
+                // (the grid shows the week chosen, not the one before it)
+                Assert.Equal(hours.Columns.Cast<DataColumn>().Select(c => c.ColumnName), shown);
                 DataRow mine = hours.Rows.Cast<DataRow>().Single(r => r["objectid"].ToString() == objectid.ToString());
                 Assert.Equal(2.0, Convert.ToDouble(mine["11032012"]));
             }

@@ -21,6 +21,8 @@ namespace DevExpress.XtraGrid.Views.Base
         private GridColumn focusedColumn;
         private bool syncing;
         private readonly List<int> selection = new List<int>();
+        // The columns the view made itself for its data source's fields.
+        private readonly List<GridColumn> populated = new List<GridColumn>();
 
         protected BaseView()
         {
@@ -89,7 +91,20 @@ namespace DevExpress.XtraGrid.Views.Base
         internal virtual void DataSourceChanged()
         {
             Bind();
-            if (list != null && columns.Count == 0 && AutoPopulateColumns) PopulateColumns();
+            // A new data source without some of the fields the view made its columns for gets columns of its own fields
+            // in their place (the time sheet's day columns change with its range).
+            List<GridColumn> stale = list == null ? new List<GridColumn>() : populated.FindAll(c => props.Find(c.FieldName, true) == null);
+            if (stale.Count > 0)
+            {
+                columns.BeginUpdate();
+                foreach (GridColumn c in stale) columns.Remove(c);
+                populated.RemoveAll(c => c.Collection == null);
+                int kept = columns.Count;
+                PopulateColumns();
+                populated.AddRange(columns.Skip(kept));
+                columns.EndUpdate();
+            }
+            if (list != null && columns.Count == 0 && AutoPopulateColumns) { PopulateColumns(); populated.AddRange(columns); }
             ApplySort();
             if (activeFilter != null) ApplyFilter();
             ShowColumns();
