@@ -363,8 +363,8 @@ namespace WELDEBEX
 						if(handled)
 						{
 							// The cast throws if cut_object does not implement ICutCopyPaste; the
-							// outer catch then only shows the message, after the commit has
-							// already happened.
+							// catch below then shows the message (its rollback does nothing after
+							// the commit).
 							if(cut_object != null)
 							{
 								((ICutCopyPaste)cut_object).UpdateCutItem();

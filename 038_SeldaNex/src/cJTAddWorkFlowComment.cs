@@ -184,8 +184,8 @@ namespace SeldaNex
 				{
 					string s_SQL = "";
 					// Single quotes are doubled so the text stays inside the SQL string literal.
-					// If memo.EditValue is null this line throws, the exception is swallowed, and
-					// the dialog stays open.
+					// If memo.EditValue is null this line throws, the exception is shown, and the
+					// dialog stays open.
 					string s_memo = memo.EditValue.ToString().Replace("'", "''");
 					string s_user = ("" + cStartData.JTUser).Replace("'", "''");
 					string s_wfid = NumericId(s_workflow_id);

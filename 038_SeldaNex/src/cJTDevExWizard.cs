@@ -2308,13 +2308,11 @@ namespace SeldaNex
       }
       catch (cDBException er)
       {
-        if (!b_committed) { activeconn.Rollback(); }
         cUserMessage.ShowMessage(er.JTMessage, cStartData.JTFormTitle);
         e.Cancel = !b_committed;
       }
       catch (Exception er)
       {
-        if (!b_committed) { activeconn.Rollback(); }
         cUserMessage.ShowMessage(er.Message, cStartData.JTFormTitle);
         e.Cancel = !b_committed;
       }

@@ -167,7 +167,7 @@ namespace SeldaNex
                 DevExpress.XtraGrid.Columns.GridColumn jt_column = this.Properties.View.Columns.AddField(src_column.FieldName);
                 jt_column.Caption = src_column.Caption;
                 jt_column.Width = src_column.Width;
-                jt_column.Visible = src_column.Visible;
+                jt_column.Visible = true;
             }
         }
 

@@ -118,7 +118,8 @@ namespace SeldaNex
 				{   // Almindelig liste -- ikke fra opslag i tabelfelt
 					b_dynamic = false;
 					System.Collections.ArrayList vallist = cJTComboBox.DecodeComboValues(s_listsql);
-					((ComboBoxItemCollection)this.Properties.Items).AddRange(vallist);
+					foreach (cComboValues cv in vallist)
+						((ComboBoxItemCollection)this.Properties.Items).Add(cv.ShortName);
 				}
 				else
 				{   // dynamisk liste

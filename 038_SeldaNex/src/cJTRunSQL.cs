@@ -406,7 +406,7 @@ namespace SeldaNex
 
                             // This follows the same long-text rule as reports. An existing
                             // BRUKER_XML row is overwritten in place, otherwise a new one is
-                            // created and sql_tekst is pointed at it with the marker.
+                            // created; either way sql_tekst is pointed at it with the marker.
                             if (i_xmlidlongtext > -1)
                             {
                                 cDBDoc.UpdateBlobText(JTDBConn.cActiveConn.ActiveConn, ref ms, i_xmlidlongtext, "BRUKER_XML", "DOCUMENT", null);

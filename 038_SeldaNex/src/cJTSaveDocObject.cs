@@ -180,7 +180,7 @@ namespace SeldaNex
 					if (res != "OK")
 						throw new cDBException(res);
 					// Series objects are left out here, because SaveFile adds the series id itself
-					// after clearing the list of its member images.
+					// after removing its member images from the list.
 					if (s_regsom != "BILDESERIE")
 						chosen_docobjects.Add(inewObjid);
 					string s_meta1 = "";
@@ -555,8 +555,8 @@ namespace SeldaNex
 					activeformwait = null;
 				}
 				// The series object is created after every member exists. Its insert uses the
-				// current time as the date and links each member under DOCFOLDER, and then the
-				// list is replaced by the series id alone.
+				// current time as the date and links each member under DOCFOLDER, and then this
+				// call's members in the list are replaced by the series id alone.
 				if (imageserie)
 				{
 					// Opprette Serieobjekt
@@ -571,7 +571,7 @@ namespace SeldaNex
 						if (res != "OK")
 							throw new cDBException(res);
 					}
-					chosen_docobjects.Clear();
+					chosen_docobjects.RemoveRange(i_firstmember, chosen_docobjects.Count - i_firstmember);
 					chosen_docobjects.Add(inewObjid);
 					if (i_objid != 0)
 					{

@@ -2594,7 +2594,7 @@ namespace SeldaNex
             catch (cValidateFormException aVFEx)
             {
                 cUserMessage.ShowMessage(aVFEx.JTMessage);
-                s_fin = aVFEx.Message;
+                s_fin = aVFEx.JTMessage;
             }
             catch (Exception ex)
             {

@@ -401,21 +401,28 @@ namespace TordaBex.Tests
             string code = DatabaseStandIn.NewKey("P");
             for (int i = 1; i <= 10; i++)
                 Insert("std_taskproc_det_values", "taskproc_code", "varchar2", code, "isyindex", "varchar2", "1", "value_code", "varchar2", i.ToString());
-            var line = new DataTable("std_taskproc_det");
-            line.Columns.Add("description_" + FDVLib.cStartData.LangSuffix);
-            line.Columns.Add("taskproc_code");
-            line.Columns.Add("isyindex");
-            line.Rows.Add("Trykk", code, "1");
-            using (var form = new QuadaNix.cJTEditStdMatrices(ActiveDatabase.DatabaseHandler, line.Rows[0]))
+            try
             {
-                MethodInfo add = typeof(QuadaNix.cJTEditStdMatrices).GetMethod("gridC_master_jttoolbarclicked", BindingFlags.Instance | BindingFlags.NonPublic);
-                add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
-                add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
-                Assert.Equal("OK", form.Save());
+                var line = new DataTable("std_taskproc_det");
+                line.Columns.Add("description_" + FDVLib.cStartData.LangSuffix);
+                line.Columns.Add("taskproc_code");
+                line.Columns.Add("isyindex");
+                line.Rows.Add("Trykk", code, "1");
+                using (var form = new QuadaNix.cJTEditStdMatrices(ActiveDatabase.DatabaseHandler, line.Rows[0]))
+                {
+                    MethodInfo add = typeof(QuadaNix.cJTEditStdMatrices).GetMethod("gridC_master_jttoolbarclicked", BindingFlags.Instance | BindingFlags.NonPublic);
+                    add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
+                    add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
+                    Assert.Equal("OK", form.Save());
+                }
+                Assert.Null(Text("select value_code from std_taskproc_det_values where taskproc_code = '" + code + "' group by value_code having count(*) > 1"));
+                Assert.Equal("12", Text("select count(*) from std_taskproc_det_values where taskproc_code = '" + code + "'"));
+                NoPrompts();
             }
-            Assert.Null(Text("select value_code from std_taskproc_det_values where taskproc_code = '" + code + "' group by value_code having count(*) > 1"));
-            Assert.Equal("12", Text("select count(*) from std_taskproc_det_values where taskproc_code = '" + code + "'"));
-            NoPrompts();
+            finally
+            {
+                Execute("delete from std_taskproc_det_values where taskproc_code = '" + code + "'");
+            }
         }
     }
 }

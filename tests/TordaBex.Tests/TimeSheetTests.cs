@@ -45,24 +45,34 @@ namespace TordaBex.Tests
             DateTime sunday = new DateTime(2012, 3, 11);
             DatabaseStandIn.Insert(Conn, "t219person_timer", "resid", "int", DatabaseStandIn.NewNumber(), "resourceid", "int", 1, "person_k", "varchar2", "DRAVORIA", "objectid", "int", objectid,
                 "cost_type", "varchar2", "J", "startdate", "date", sunday.AddHours(8), "enddate", "date", sunday.AddHours(10), "timer", "int", 2);
-            using (var start = BehindLicence.Open("FENRIVIO"))
+            try
             {
-                var main = (SeldaNex.ISYMain)start.Form;
-                User.Click(main, "VisTimeliste");
-                var sheet = Application.OpenForms.OfType<SeldaNex.cTimeListeForm>().Single(f => !f.IsDisposed);
-                var list = WindowParts.All<SeldaNex.cJTTimeListe>(sheet).Single();
-                // (in this order the ranges between are empty or one week long)
-                foreach (string box in new[] { "yearto", "yearfrom", "weekto", "weekfrom" })
-                    WindowParts.Field<DevExpress.XtraEditors.ComboBoxEdit>(list, box).EditValue = box.StartsWith("year") ? "2012" : "10";
-                var grid = WindowParts.All<DevExpress.XtraGrid.GridControl>(sheet).Single();
-                var hours = (DataTable)grid.DataSource;
-                var shown = ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).Columns.Select(c => c.FieldName).ToList();
-                sheet.Close();
-                Assert.Equal(Enumerable.Range(5, 7).Select(d => d.ToString("00") + "032012"), hours.Columns.Cast<DataColumn>().Skip(2).Select(c => c.ColumnName));
-                // (the grid shows the week chosen, not the one before it)
-                Assert.Equal(hours.Columns.Cast<DataColumn>().Select(c => c.ColumnName), shown);
-                DataRow mine = hours.Rows.Cast<DataRow>().Single(r => r["objectid"].ToString() == objectid.ToString());
-                Assert.Equal(2.0, Convert.ToDouble(mine["11032012"]));
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Click(main, "VisTimeliste");
+                    var sheet = Application.OpenForms.OfType<SeldaNex.cTimeListeForm>().Single(f => !f.IsDisposed);
+                    var list = WindowParts.All<SeldaNex.cJTTimeListe>(sheet).Single();
+                    // (in this order the ranges between are empty or one week long)
+                    foreach (string box in new[] { "yearto", "yearfrom", "weekto", "weekfrom" })
+                        WindowParts.Field<DevExpress.XtraEditors.ComboBoxEdit>(list, box).EditValue = box.StartsWith("year") ? "2012" : "10";
+                    var grid = WindowParts.All<DevExpress.XtraGrid.GridControl>(sheet).Single();
+                    var hours = (DataTable)grid.DataSource;
+                    var shown = ((DevExpress.XtraGrid.Views.Base.ColumnView)grid.MainView).Columns.Select(c => c.FieldName).ToList();
+                    sheet.Close();
+                    Assert.Equal(Enumerable.Range(5, 7).Select(d => d.ToString("00") + "032012"), hours.Columns.Cast<DataColumn>().Skip(2).Select(c => c.ColumnName));
+                    // (the grid shows the week chosen, not the one before it)
+                    Assert.Equal(hours.Columns.Cast<DataColumn>().Select(c => c.ColumnName), shown);
+                    DataRow mine = hours.Rows.Cast<DataRow>().Single(r => r["objectid"].ToString() == objectid.ToString());
+                    Assert.Equal(2.0, Convert.ToDouble(mine["11032012"]));
+                }
+            }
+            finally
+            {
+                Conn.NewDeleteCommand("delete from t219person_timer where objectid = ?");
+                Conn.NewParameterValue("Delete", "objectid", "int", 0, objectid);
+                int deleted = 0;
+                Conn.ExecuteDeleteSQL(ref deleted);
             }
         }
     }

@@ -182,31 +182,47 @@ namespace TordaBex.Tests
             string equipment = DatabaseStandIn.NewKey("Pumpe ");
             NewEquipment(equipment);
             string name = DatabaseStandIn.NewKey("AO "), group = DatabaseStandIn.NewKey("G").Substring(0, 10), subject = DatabaseStandIn.NewKey("Arbeidsordre ");
+            int person = DatabaseStandIn.NewNumber(), template = DatabaseStandIn.NewNumber();
             DatabaseStandIn.Insert(Conn, "t146person", "person_k", "varchar2", DatabaseStandIn.NewKey("P"), "person_t", "varchar2", DatabaseStandIn.NewKey("Person "),
-                "arbeidsgruppe", "varchar2", group, "epost", "varchar2", "gruppe@dravoria.test", "objectid", "int", DatabaseStandIn.NewNumber());
-            using (var start = BehindLicence.Open("FENRIVIO"))
+                "arbeidsgruppe", "varchar2", group, "epost", "varchar2", "gruppe@dravoria.test", "objectid", "int", person);
+            try
             {
-                var main = (SeldaNex.ISYMain)start.Form;
-                NewWorkOrder(start, main, equipment, name, DateTime.Today);
-                DataRow order = Rows("select status_k, systemstatus from t24jobb_historikk where navn = '" + name + "'").Rows[0];
-                Conn.NewDeleteCommand("delete from emailnotifications where category = 'WO' and status = ? and nvl(approval, ' ') = ?");
-                Conn.NewParameterValue("Delete", "status", "varchar2", 10, order["status_k"].ToString());
-                Conn.NewParameterValue("Delete", "approval", "varchar2", 10, order["systemstatus"].ToString().Length > 0 ? order["systemstatus"].ToString() : " ");
-                int deleted = 0;
-                Assert.Equal("OK", Conn.ExecuteDeleteSQL(ref deleted));
-                DatabaseStandIn.Insert(Conn, "emailnotifications", "id", "int", DatabaseStandIn.NewNumber(), "category", "varchar2", "WO", "status", "varchar2", order["status_k"].ToString(),
-                    "approval", "varchar2", order["systemstatus"].ToString(), "to_arbeidsgruppe", "varchar2", group, "attachment", "varchar2", "N",
-                    "subject_" + JTLib.cStartData.LangSuffix, "varchar2", subject, "body_" + JTLib.cStartData.LangSuffix, "varchar2", "Se #WorkOrderName#");
-                User.Module(main, T("Jobbplan", "Job plan"));
-                User.Node(main, T("Arbeidsordre", "Work orders"));
-                User.Row(User.List(main), name);
-                using (var server = new MailServer(JTLib.cStartData.SMTPHost, JTLib.cStartData.SMTPPort))
+                using (var start = BehindLicence.Open("FENRIVIO"))
                 {
-                    User.Click(main, "SendWorkOrderEMail");
-                    string mail = server.Mails.SingleOrDefault(m => m.Contains(subject));
-                    Assert.True(mail != null, "no mail; prompts: " + string.Join(" | ", start.Prompts));
-                    Assert.Contains("gruppe@dravoria.test", mail);
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    NewWorkOrder(start, main, equipment, name, DateTime.Today);
+                    DataRow order = Rows("select status_k, systemstatus from t24jobb_historikk where navn = '" + name + "'").Rows[0];
+                    // (the setup has no work-order templates: the rows taken away are other tests' ones,
+                    // and the mail takes only the first template it finds)
+                    Conn.NewDeleteCommand("delete from emailnotifications where category = 'WO' and status = ? and nvl(approval, ' ') = ?");
+                    Conn.NewParameterValue("Delete", "status", "varchar2", 10, order["status_k"].ToString());
+                    Conn.NewParameterValue("Delete", "approval", "varchar2", 10, order["systemstatus"].ToString().Length > 0 ? order["systemstatus"].ToString() : " ");
+                    int deleted = 0;
+                    Assert.Equal("OK", Conn.ExecuteDeleteSQL(ref deleted));
+                    DatabaseStandIn.Insert(Conn, "emailnotifications", "id", "int", template, "category", "varchar2", "WO", "status", "varchar2", order["status_k"].ToString(),
+                        "approval", "varchar2", order["systemstatus"].ToString(), "to_arbeidsgruppe", "varchar2", group, "attachment", "varchar2", "N",
+                        "subject_" + JTLib.cStartData.LangSuffix, "varchar2", subject, "body_" + JTLib.cStartData.LangSuffix, "varchar2", "Se #WorkOrderName#");
+                    User.Module(main, T("Jobbplan", "Job plan"));
+                    User.Node(main, T("Arbeidsordre", "Work orders"));
+                    User.Row(User.List(main), name);
+                    using (var server = new MailServer(JTLib.cStartData.SMTPHost, JTLib.cStartData.SMTPPort))
+                    {
+                        User.Click(main, "SendWorkOrderEMail");
+                        string mail = server.Mails.SingleOrDefault(m => m.Contains(subject));
+                        Assert.True(mail != null, "no mail; prompts: " + string.Join(" | ", start.Prompts));
+                        Assert.Contains("gruppe@dravoria.test", mail);
+                    }
                 }
+            }
+            finally
+            {
+                int rows = 0;
+                Conn.NewDeleteCommand("delete from emailnotifications where id = ?");
+                Conn.NewParameterValue("Delete", "id", "int", 0, template);
+                Conn.ExecuteDeleteSQL(ref rows);
+                Conn.NewDeleteCommand("delete from t146person where objectid = ?");
+                Conn.NewParameterValue("Delete", "objectid", "int", 0, person);
+                Conn.ExecuteDeleteSQL(ref rows);
             }
         }
 

@@ -887,7 +887,14 @@ namespace WELDEBEX.Jobbplangenerering
 
                     SettKalenderFelter(dr, "J");
 
-                    styringstype = dr["js_objectid"].ToString().Length > 0 ? HelpClasses.GetDBText("select styringstype from t29jobb_spesifikasjon where objectid = " + dr["js_objectid"].ToString()).ToString() : "5";
+                    styringstype = "5";
+                    if (dr["js_objectid"].ToString().Length > 0)
+                    {
+                        DataSet ds_styring = new DataSet();
+                        JTDBConn.cActiveConn.ActiveConn.NewSelectCommand("select styringstype from t29jobb_spesifikasjon where objectid = ?");
+                        JTDBConn.cActiveConn.ActiveConn.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(dr["js_objectid"]));
+                        styringstype = JTDBConn.cActiveConn.ActiveConn.GetDataSetForSelectCommand(ref ds_styring, "t29jobb_spesifikasjon") == "OK" && ds_styring.Tables[0].Rows.Count > 0 ? ds_styring.Tables[0].Rows[0][0].ToString() : "";
+                    }
                     // styring
                     styring = StyringTekst(dr["jobbspes_k"].ToString());
                     InsertOneHelpRow(dr);

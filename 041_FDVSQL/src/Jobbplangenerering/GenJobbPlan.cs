@@ -795,7 +795,12 @@ namespace FDVSQL.Jobbplangenerering
                         plannedjobs.Add(Convert.ToDateTime(dr["forf_dato"]).ToShortDateString() + "#-#" + dr["js_objectid"].ToString());
 
                     if (dr["js_objectid"].ToString().Length > 0)
-                        styringstype = HelpClasses.GetDBText("select styringstype from t29jobb_spesifikasjon where objectid = " + dr["js_objectid"].ToString()).ToString();
+                    {
+                        DataSet ds_styring = new DataSet();
+                        ActiveDatabase.DatabaseHandler.NewSelectCommand("select styringstype from t29jobb_spesifikasjon where objectid = ?");
+                        ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "objectid", "int", 0, cFunctions.ObjectIdToInt(dr["js_objectid"]));
+                        styringstype = ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(ds_styring, "t29jobb_spesifikasjon") == "OK" && ds_styring.Tables[0].Rows.Count > 0 ? ds_styring.Tables[0].Rows[0][0].ToString() : "";
+                    }
                     else
                         styringstype = "5";
                     styring = StyringTekst(dr["jobbspes_k"].ToString());

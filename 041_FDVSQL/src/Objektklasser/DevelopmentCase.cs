@@ -741,16 +741,18 @@ namespace FDVSQL.Objektklasser
                         throw new DatabaseException(s_dbret);
                     }
 
-                    sql = "delete from t285utviklingrep where T277UTVIKLINGSSAK_ID= " + caseID;
+                    sql = "delete from t285utviklingrep where T277UTVIKLINGSSAK_ID = ?";
                     connection.NewDeleteCommand(sql);
+                    connection.NewParameterValue("Delete", "T277UTVIKLINGSSAK_ID", "int", 0, cFunctions.ObjectIdToInt(caseID));
                     s_dbret = connection.ExecuteDeleteSQL(ref affectedRows);
                     if (s_dbret != "OK")
                     {
                         throw new DatabaseException(s_dbret);
                     }
 
-                    sql = "delete from t286utviklingkost where T277UTVIKLINGSSAK_ID= " + caseID;
+                    sql = "delete from t286utviklingkost where T277UTVIKLINGSSAK_ID = ?";
                     connection.NewDeleteCommand(sql);
+                    connection.NewParameterValue("Delete", "T277UTVIKLINGSSAK_ID", "int", 0, cFunctions.ObjectIdToInt(caseID));
                     s_dbret = connection.ExecuteDeleteSQL(ref affectedRows);
                     if (s_dbret != "OK")
                     {

@@ -146,7 +146,7 @@ namespace QuadaNix
                 }
 
                 // With no matching row the fields stay empty and the status stays blank, so OK
-                // will run the update that sets status to "O".
+                // with the done box checked will run the update that sets status to "O".
                 if (dsdata.Tables[0].Rows.Count > 0)
                 {
                     s_instatus = dsdata.Tables[0].Rows[0]["status"].ToString();
@@ -187,8 +187,7 @@ namespace QuadaNix
                 pan_names.Controls.Add(btn_ok);
 
                 // The change handler is attached after the stored comment is loaded, so filling
-                // the memo does not count as a user change; checking the box above, however,
-                // already sets the flag.
+                // the memo does not count as a user change.
                 memo.EditValueChanged += new EventHandler(memo_EditValueChanged);
 
                 this.Size = new System.Drawing.Size(600, 450 + i_ypos);
@@ -226,7 +225,7 @@ namespace QuadaNix
                 {
                     string s_sql = "";
                     // EditValue is null when the memo was never filled and not edited, which makes
-                    // ToString throw; that exception is swallowed and the dialog stays open.
+                    // ToString throw; that exception is shown and the dialog stays open.
                     string s_memo = memo.EditValue.ToString().Replace("'", "''");
                     string s_user = Convert.ToString(cStartData.JTUser).Replace("'", "''");
                     string s_wfid = (s_workflow_id ?? "").Replace("'", "''");

@@ -1986,13 +1986,11 @@ namespace QuadaNix
             }
             catch (DatabaseException exp)
             {
-                if (!b_committed) { this.activeconn.Rollback(); }
                 FDVUserMessage.cUserMessage.ShowMessage(exp.DatabaseMessage, cStartData.JTFormTitle);
                 e.Cancel = !b_committed;
             }
             catch (Exception exp)
             {
-                if (!b_committed) { this.activeconn.Rollback(); }
                 FDVUserMessage.cUserMessage.ShowMessage(exp.Message, cStartData.JTFormTitle);
                 e.Cancel = !b_committed;
             }

@@ -118,7 +118,7 @@ namespace QuadaNix
                     logoimg = new PictureEdit();
 #pragma warning disable CC0022 // Should dispose object
                     // The bitmap is built before the stream is closed. GDI+ images may need their
-                    // stream kept open, so the order here matters.
+                    // stream kept open, so a copy that needs none is kept.
                     using (Bitmap imagesrc = new Bitmap(lobStream))
                     {
                         image = new Bitmap(imagesrc);

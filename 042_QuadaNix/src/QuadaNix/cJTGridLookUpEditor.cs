@@ -146,7 +146,7 @@ namespace QuadaNix
                 GridColumn gc_new = this.Properties.View.Columns.AddField(src_column.FieldName);
                 gc_new.Caption = src_column.Caption;
                 gc_new.Width = src_column.Width;
-                gc_new.Visible = src_column.Visible;
+                gc_new.Visible = true;
             }
         }
     }

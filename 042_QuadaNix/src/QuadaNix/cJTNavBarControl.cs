@@ -1584,8 +1584,8 @@ namespace QuadaNix {
 						{
 							NavBarGroupControlContainer groupcontainer = this.ActiveGroup.ControlContainer;
 							// In a LinkChart container the chart and the link panel are kept by
-							// name, so that cancelling can put them back. For any other container
-							// nothing is kept, and cancelling leaves the group empty.
+							// name; every container's controls are kept on the cancel button, so
+							// that cancelling puts them back.
 							if (groupcontainer.Tag.ToString() == "LinkChart") 
 							{
 								foreach (Control ctl in groupcontainer.Controls)
@@ -1692,8 +1692,9 @@ namespace QuadaNix {
 		}
 
 		/// <summary>
-		/// Undoes a Search link: it clears the group and, for LinkChart, puts back the controls
-		/// saved earlier. The saved references are always dropped afterwards.
+		/// Undoes a Search link: it clears the group and puts back the controls saved on the
+		/// button (for LinkChart, the chart and link panel first). The saved references are always
+		/// dropped afterwards.
 		/// </summary>
 		private void btn_Click(object sender, System.EventArgs e)
 		{

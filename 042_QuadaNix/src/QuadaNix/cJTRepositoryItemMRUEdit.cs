@@ -40,7 +40,8 @@ namespace QuadaNix
                         b_dynamic = false;
                         //Combo indeholder værdier (korte beskrivelser).
                         System.Collections.ArrayList cv_list = cComboValues.DecodeComboValues(this.s_listsql);
-                        this.Items.AddRange(cv_list);
+                        foreach (cComboValues cv in cv_list)
+                            this.Items.Add(cv.ShortName);
                     }
                     else
                     {

@@ -356,8 +356,7 @@ namespace QuadaNix
 
         /// <summary>
         /// Wraps PostData and the base save in one transaction, committed only when the base save
-        /// returns true. A false result leaves the transaction neither committed nor rolled back.
-        /// Non-database exceptions are reported without a rollback.
+        /// returns true. A false result and any exception roll it back.
         /// </summary>
         public override bool Save()
         {
