@@ -188,7 +188,7 @@ namespace SeldaNex
                 itm.SummaryType = DevExpress.Data.SummaryItemType.Sum;
                 itm.DisplayFormat = "Totalt {0:c2}";
                 itm.ShowInGroupColumnFooter = ((GridView)this.budget.MainView).Columns["bsum"];
-                if (!HasBsumSummary((GridView)this.budget.MainView)) ((GridView)this.budget.MainView).GroupSummary.Add(itm);
+                if (!QuadaNix.cProjectForm.HasBsumSummary((GridView)this.budget.MainView)) ((GridView)this.budget.MainView).GroupSummary.Add(itm);
             }
 
             // The MIBEDEX budget is display-only: editing is turned off and columns keep their own
@@ -205,18 +205,9 @@ namespace SeldaNex
                 itm.SummaryType = DevExpress.Data.SummaryItemType.Sum;
                 itm.DisplayFormat = "Totalt {0:c2}";
                 itm.ShowInGroupColumnFooter = ((GridView)this.budgetMIBEDEX.MainView).Columns["bsum"];
-                if (!HasBsumSummary((GridView)this.budgetMIBEDEX.MainView)) ((GridView)this.budgetMIBEDEX.MainView).GroupSummary.Add(itm);
+                if (!QuadaNix.cProjectForm.HasBsumSummary((GridView)this.budgetMIBEDEX.MainView)) ((GridView)this.budgetMIBEDEX.MainView).GroupSummary.Add(itm);
             }
 
-        }
-
-        private static bool HasBsumSummary(GridView view)
-        {
-            foreach (GridGroupSummaryItem s in view.GroupSummary)
-            {
-                if (s.FieldName == "bsum") return true;
-            }
-            return false;
         }
 
 

@@ -234,7 +234,7 @@ namespace QuadaNix
       }
     }
 
-    private static bool HasBsumSummary(GridView view)
+    internal static bool HasBsumSummary(GridView view)
     {
       foreach (GridGroupSummaryItem s in view.GroupSummary)
       {
