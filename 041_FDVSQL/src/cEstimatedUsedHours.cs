@@ -262,7 +262,7 @@ namespace FDVSQL
 
                 // Appends into the same table as the first query, so planned and history rows end
                 // up together, told apart by jh_objectid being set.
-                string query2 = "select " + suomr + " omrade, j.js_objectid js_objectid, res.kode kode, res.timer_est timer, + " + isyDBC.isyYearWeekToString(isyDBC.isyNvl("j.plan_dato", "j.forf_dato")) + " uke, " + isyDBC.isyNvl("j.plan_dato", "j.forf_dato") + " dato, j.objectid jh_objectid from utstyr u, t135ressurser res, t24jobb_historikk j where j.systemstatus <> 'L' and u.objid = j.objid " + squery + "and j.objectid = res.objectid and res.restype = 'P' and " + isyDBC.isyNvl("j.plan_dato", "j.forf_dato") + " is not null order by " + isyDBC.isyNvl("j.plan_dato", "j.forf_dato");
+                string query2 = "select " + suomr + " omrade, j.js_objectid js_objectid, res.kode kode, res.timer_est timer, " + isyDBC.isyYearWeekToString(isyDBC.isyNvl("j.plan_dato", "j.forf_dato")) + " uke, " + isyDBC.isyNvl("j.plan_dato", "j.forf_dato") + " dato, j.objectid jh_objectid from utstyr u, t135ressurser res, t24jobb_historikk j where j.systemstatus <> 'L' and u.objid = j.objid " + squery + "and j.objectid = res.objectid and res.restype = 'P' and " + isyDBC.isyNvl("j.plan_dato", "j.forf_dato") + " is not null order by " + isyDBC.isyNvl("j.plan_dato", "j.forf_dato");
 
                 // An error in the second query still leaves the planned rows from the first query
                 // in the table.
