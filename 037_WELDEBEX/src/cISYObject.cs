@@ -182,7 +182,9 @@ namespace WELDEBEX
 						jsnew.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["kategori"] = "PRKSKJ";
 						jsnew.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["ovskrift"] = cJTApplicationText.GetUserMessage("STDSKJ") + " " + ds_object.Tables[ObjectTableName].Rows[0]["navn"].ToString();
 						jsnew.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0].EndEdit();
-						jsnew.Save();
+						s_return = jsnew.Save();
+						if (s_return != "OK")
+							throw new cDBException(s_return);
 
 						string s_newobjid = jsnew.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["objectid"].ToString();
 
@@ -1204,6 +1206,7 @@ namespace WELDEBEX
 			catch(Exception ex)
 			{
 				cUserMessage.ExceptionHandling(ex);
+				s_return = ex.Message;
 			}
 			finally
 			{
@@ -1432,6 +1435,7 @@ namespace WELDEBEX
 			catch(Exception ex)
 			{
 				cUserMessage.ExceptionHandling(ex);
+				s_return = ex.Message;
 			}
 			return s_return;
 		}

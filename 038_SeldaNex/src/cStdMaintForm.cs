@@ -325,7 +325,11 @@ namespace SeldaNex
                             objjs.DSObject.Tables["t270jobb_det"].Rows.Add(newrow);
 
                         }
-                        objjs.Save();
+                        s_Message = objjs.Save();
+                        if (s_Message != "OK")
+                        {
+                            throw new cDBException(s_Message);
+                        }
                         // Read after Save, when the object id is known.
                         string childid = objjs.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["objectid"].ToString();
                             

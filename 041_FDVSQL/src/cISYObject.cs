@@ -236,7 +236,8 @@ namespace FDVSQL
 
                         jsobj.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0].EndEdit();
 
-                        jsobj.Save();
+                        s_ret = jsobj.Save();
+                        if (s_ret != "OK") throw new DatabaseException(s_ret);
 
                         string objid = jsobj.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["objectid"].ToString();
                         string rtfcontrols = @"{\rtf1" +
@@ -1129,7 +1130,7 @@ namespace FDVSQL
                             }
                         }
                     }
-                    PostSaveEventsInsertDetail(dr);
+                    if (dr.RowState == DataRowState.Added) PostSaveEventsInsertDetail(dr);
                 }
             }
             catch (DatabaseException db_err)
@@ -1209,6 +1210,7 @@ namespace FDVSQL
             catch (Exception error)
             {
                 cUserMessage.ExceptionHandling(error);
+                s_ret = error.Message;
             }
             finally
             {
@@ -1293,6 +1295,8 @@ namespace FDVSQL
                         {
                             s_ret = cJTApplicationText.GetUserMessage("CODEUSED");
                         }
+                        else
+                            s_ret = err.DatabaseMessage;
                         throw new DatabaseException(s_ret);
                     }
                 }
@@ -1565,6 +1569,7 @@ namespace FDVSQL
             catch (Exception error)
             {
                 cUserMessage.ExceptionHandling(error);
+                s_ret = error.Message;
             }
 
             return s_ret;

@@ -277,7 +277,11 @@ namespace QuadaNix
                         lobj_new.DSObject.Tables["t270jobb_det"].Rows.Add(ln_tknjr);
                     }
                     
-                    lobj_new.Save();
+                    ls_FetchStatus = lobj_new.Save();
+                    if (ls_FetchStatus != "OK")
+                    {
+                        throw new DatabaseException(ls_FetchStatus);
+                    }
                     // Read after Save, so it holds the id assigned when saving.
                     string ls_newobj = lobj_new.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0]["objectid"].ToString();
                     conn.Commit();
