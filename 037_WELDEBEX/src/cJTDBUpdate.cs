@@ -890,7 +890,7 @@ namespace WELDEBEX
                             " and aar = " + dr["aar"].ToString() +
                             " and periode = " + dr["periode"].ToString() +
                             " and rev = " + dr["rev"].ToString() +
-                            " and konto = '" + dr["konto"].ToString().Replace("'", "''") + "'";
+                            " and konto = '" + dr["konto"].ToString().Replace("'", "''") + "' and indeks = 0";
                         i_done = 0;
                         updateconn.NewNonQueryCommand(sql);
                         s_status = updateconn.ExecuteNonQuerySQL(ref i_done);
@@ -1769,7 +1769,7 @@ namespace WELDEBEX
         /// <summary>
         /// The first result is cached for the lifetime of the object, failures included. The result
         /// is "OK" only when jt_kunde has exactly one row. If the connection status is not OK, the
-        /// check returns "OK" without reading the table.
+        /// check returns that status without reading the table.
         /// </summary>
         public string CheckNewDB()
         {
@@ -1791,6 +1791,10 @@ namespace WELDEBEX
                         {
                             s_status = cJTApplicationText.GetJTText("MISSINGCUSTINFO");
                         }
+                    }
+                    else
+                    {
+                        s_status = updateconn.DBStatus();
                     }
                 }
                 catch (cDBException ex)

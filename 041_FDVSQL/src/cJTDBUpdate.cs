@@ -63,6 +63,7 @@ namespace FDVSQL
             : this()
         {
             updateconn = conn;
+            objconfig = new cObjectConfig();
         }
         /// <summary>
         /// Constructor - klasse for å oppdatere DravoRia databasen
@@ -1236,7 +1237,7 @@ namespace FDVSQL
                         s_hold = s_objid;
                         i_maxindeks++;
 
-                        string strUpd = "update t85budsjett set indeks = " + i_maxindeks.ToString() + " where objid = " + s_objid + " and aar = " + dr["aar"].ToString() + " and periode = " + dr["periode"].ToString() + " and rev = " + dr["rev"].ToString() + " and konto = '" + dr["konto"].ToString() + "'";
+                        string strUpd = "update t85budsjett set indeks = " + i_maxindeks.ToString() + " where objid = " + s_objid + " and aar = " + dr["aar"].ToString() + " and periode = " + dr["periode"].ToString() + " and rev = " + dr["rev"].ToString() + " and konto = '" + dr["konto"].ToString() + "' and indeks = 0";
                         int i_upd = 0;
 
                         updateconn.NewNonQueryCommand(strUpd);
@@ -2585,6 +2586,10 @@ namespace FDVSQL
                         {
                             errormsg = cJTApplicationText.GetApplicationText("MISSINGCUSTINFO");
                         }
+                    }
+                    else
+                    {
+                        errormsg = updateconn.DatabaseStatus();
                     }
                 }
                 catch (DatabaseException ex)
