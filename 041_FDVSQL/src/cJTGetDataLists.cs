@@ -62,7 +62,7 @@ namespace FDVSQL
                 }
                 else if (s_sql.StartsWith("FromCodeprorettighet"))
                 {
-                    return ProRettighet.SelectSQL() + " " + s_sql.Substring(21);
+                    return ProRettighet.SelectSQL() + " " + s_sql.Substring(20);
                 }
                 return s_sql;
             }
