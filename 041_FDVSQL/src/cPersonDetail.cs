@@ -14,7 +14,7 @@ namespace FDVSQL
         #region Select-Strings
 
         private const string sel_t146person_detail = "select firma_k, person_k, person_t, fodt_dato, " +
-            "ansatt_dato, sluttet_dato, adr_t1, adr_t2, adr_t3, adr_t4, stilling, " +
+            "ansatt_dato, sluttet_dato, dir_tlf, mobil_tlf, adr_t1, adr_t2, adr_t3, adr_t4, stilling, " +
             "paaror1_navn, paaror1_rel, paaror1_adr_t1,  paaror1_adr_t2, paaror1_adr_t3, " +
             "paaror1_adr_t4, paaror1_telefon, paaror1_mobil, paaror2_navn, paaror2_rel, " +
             "paaror2_adr_t1, paaror2_adr_t2, paaror2_adr_t3, paaror2_adr_t4, paaror2_telefon, " +
