@@ -199,9 +199,12 @@ namespace FDVSQL
             catch (Exception) { ds_object = null; }
         }
 
+        private string s_getdata_error = "OK";
+
         public override void GetData(string s_nodecode)
         {
             string retval = "OK";
+            s_getdata_error = "OK";
             try
             {
                 string s_prosj_ref = "";
@@ -271,9 +274,9 @@ namespace FDVSQL
                 }
             }
             catch (DatabaseException dbex)
-            { cUserMessage.ShowMessage(dbex.DatabaseMessage); }
+            { s_getdata_error = dbex.DatabaseMessage; cUserMessage.ShowMessage(dbex.DatabaseMessage); }
             catch (Exception ex)
-            { cUserMessage.ShowMessage(ex.Message); }
+            { s_getdata_error = ex.Message; cUserMessage.ShowMessage(ex.Message); }
         }
 
         public static string DeleteProject(DatabaseHandler conn, string s_object)
@@ -286,6 +289,8 @@ namespace FDVSQL
                 if (oProject != null)
                 {
                     oProject.GetData(s_object);
+                    if (oProject.s_getdata_error != "OK")
+                        throw new Exception(oProject.s_getdata_error);
                     retval = oProject.DeleteData();
                     if (retval != "OK")
                         throw new Exception(retval);
