@@ -408,8 +408,6 @@ namespace WELDEBEX
 				else
 				{
 					// For any other category on a table other than _d or _i, reltype stays empty.
-					// This branch does not create a missing table, so such a table must already be
-					// in the set.
 					s_type = "" ; 
 					if(s_tablename == "objekt_rel_d")
 					{
@@ -418,6 +416,10 @@ namespace WELDEBEX
 					else if(s_tablename == "objekt_rel_i")
 					{
 						s_type = s_cat + "_IMAGE" ; 
+					}
+					if(ds.Tables[s_tablename] == null)
+					{
+						ObjRelDataSet(ref ds, s_tablename);
 					}
 					rowInsert = ds.Tables[s_tablename].NewRow() ; 
 					rowInsert["objectid1"] = s_obj1 ; 

@@ -115,7 +115,7 @@ namespace FDVSQL
 							throw new DatabaseException(s_retmsg);
 						}
 						if(s_rev != "")
-							AddObjRelRow(ds, s_tablename, s_obj1, s_child, s_cat + "_DOC", "N", 0);
+							AddObjRelRow(ds, s_tablename, s_obj1, s_child, s_cat + "_DOC", "N", s_rev);
 					}
 					else
 					{
@@ -133,6 +133,8 @@ namespace FDVSQL
 					else if(s_tablename == "objekt_rel_i")
 						s_reltype = s_cat + "_IMAGE";
 
+					if(ds.Tables[s_tablename] == null)
+						ObjRelDataSet(ref ds, s_tablename);
 					AddObjRelRow(ds, s_tablename, s_obj1, s_child, s_reltype, null, null);
 				}
 			}
