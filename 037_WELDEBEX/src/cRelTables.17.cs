@@ -549,7 +549,7 @@ namespace WELDEBEX
                 dm.Columns.Add(new DataColumn("sverk_k", typeof(string)));
                 dm.Columns.Add(new DataColumn("navn", typeof(string)));
                 dm.Columns.Add(new DataColumn("reslager_k", typeof(string)));
-                dm.Columns.Add(new DataColumn("pris", typeof(float)));
+                dm.Columns.Add(new DataColumn("pris", typeof(double)));
                 dm.Columns.Add(new DataColumn("lev_k", typeof(string)));
                 dm.Columns.Add(new DataColumn("valuta_k", typeof(string)));
                 dm.Columns.Add(new DataColumn("retdato", typeof(DateTime)));

@@ -312,8 +312,8 @@ namespace FDVSQL
                 dt.Columns.Add(new DataColumn("sverk_k", typeof(string)));
                 dt.Columns.Add(new DataColumn("navn", typeof(string)));
                 dt.Columns.Add(new DataColumn("reslager_k", typeof(string)));
-                // This column is float, while the insert and update commands bind it as "double".
-                dt.Columns.Add(new DataColumn("pris", typeof(float)));
+                // This column is double, matching the "double" binding in the insert and update commands.
+                dt.Columns.Add(new DataColumn("pris", typeof(double)));
                 dt.Columns.Add(new DataColumn("lev_k", typeof(string)));
                 dt.Columns.Add(new DataColumn("valuta_k", typeof(string)));
                 dt.Columns.Add(new DataColumn("retdato", typeof(DateTime)));
