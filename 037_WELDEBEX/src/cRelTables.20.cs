@@ -182,7 +182,7 @@ namespace WELDEBEX
 								if (cStartData.GetJTParameter("PersResourceDetailHours") == "No")
 								{
 									System.Data.DataTable tbl1 = ds_object.Tables["t24jobb_historikk"];
-									if (tbl1 != null)
+									if (tbl1 != null && tbl1.Rows.Count > 0 && tbl1.Rows[0]["ferdig_dato"].ToString().Length > 0)
 									{
 										DataRow rad1;
 										rad1 = tbl1.Rows[0];

@@ -550,12 +550,12 @@ namespace FDVSQL
 
 							// With detail hours switched off, the end date comes from the first
 							// row of t24jobb_historikk, overriding any end date already on the
-							// row. That first row must exist, or the exception ends the whole
-							// save.
+							// row. When that first row is missing or has no finish date, the
+							// row keeps its own end date.
 							if (cStartData.GetJTParameter("PersResourceDetailHours") == "No")
 							{
 								DataTable tb_jobstatus = ds_object.Tables["t24jobb_historikk"];
-								if (tb_jobstatus != null)
+								if (tb_jobstatus != null && tb_jobstatus.Rows.Count > 0 && tb_jobstatus.Rows[0]["ferdig_dato"].ToString().Length > 0)
 								{
 									// Avsendingsdato brukes som execution date ved bestemmelse av uke og dag ved hours.
 									DateTime d_execdate = Convert.ToDateTime(tb_jobstatus.Rows[0]["ferdig_dato"]);
