@@ -167,6 +167,8 @@ namespace FDVSQL
 
         #endregion
 
+        private string s_loaderror = "OK";
+
         #region "private and protected procedures"
 
         /// <summary>
@@ -371,6 +373,10 @@ namespace FDVSQL
                 if (clTemp != null)
                 {
                     clTemp.GetData(s_object);
+                    if (clTemp.s_loaderror != "OK")
+                    {
+                        throw new Exception(clTemp.s_loaderror);
+                    }
                     s_return = clTemp.DeleteData();
                     if (s_return != "OK")
                     {
@@ -643,6 +649,7 @@ namespace FDVSQL
         public override void GetData(string s_nodecode)
         {
             string s_return = "OK";
+            s_loaderror = "OK";
 
             try
             {
@@ -706,10 +713,12 @@ namespace FDVSQL
             }
             catch (DatabaseException dbe)
             {
+                s_loaderror = dbe.DatabaseMessage;
                 cUserMessage.ShowMessage(dbe.DatabaseMessage);
             }
             catch (Exception e)
             {
+                s_loaderror = e.Message;
                 cUserMessage.ShowMessage(e.Message);
             }
         }
