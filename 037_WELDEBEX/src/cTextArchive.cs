@@ -335,7 +335,7 @@ namespace WELDEBEX
         {
           foreach (DataTable dt_table in this.ds_object.Tables)
           {
-            foreach (DataRow dr_row in dt_table.Rows)
+            foreach (DataRow dr_row in dt_table.Select())
             {
               dr_row.Delete();
             }

@@ -298,8 +298,8 @@ namespace FDVSQL
         }
 
         /// <summary>
-        /// Turns a key into an SQL literal. A number is given unquoted in invariant form, so "0042"
-        /// becomes 42. Other text is quoted once. A value already in quotes is unwrapped first, so
+        /// Turns a key into an SQL literal. A number is quoted as given, so "0042" stays
+        /// '0042'. Other text is quoted once. A value already in quotes is unwrapped first, so
         /// "'ab'" and "ab" both give 'ab'. Null becomes ''.
         /// </summary>
         private static string TextKeyLiteral(string s_value)
@@ -308,7 +308,7 @@ namespace FDVSQL
             long l_value;
             if (long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out l_value))
             {
-                return l_value.ToString(CultureInfo.InvariantCulture);
+                return "'" + s + "'";
             }
             // Length of at least 2 keeps a single "'" from counting as both the opening and the
             // closing quote.
@@ -331,7 +331,7 @@ namespace FDVSQL
             {
                 foreach (DataTable dtTemp in ds_object.Tables)
                 {
-                    foreach (DataRow drTemp in dtTemp.Rows)
+                    foreach (DataRow drTemp in dtTemp.Select())
                     {
                         drTemp.Delete();
                     }
