@@ -728,13 +728,21 @@ namespace WELDEBEX
                 {
                     string sTmpSql = "";
                     bool bChanged = false;
+                    // A deleted query has no text to rebuild, and its values cannot be read.
+                    if (dr.RowState == DataRowState.Deleted) continue;
+                    cUserQuery cq_old = new cUserQuery(conn);
+                    cq_old.SQLText = dr["sql_tekst"].ToString();
+                    int i_param = 0;
 
                     foreach (DataRow d in ds_usr.Tables["fields"].Rows)
                     {
                         if (d.RowState == DataRowState.Deleted)
                         {
                             if (d["indeks", DataRowVersion.Original].ToString() == dr["indeks"].ToString() && d["brukerid", DataRowVersion.Original].ToString() == dr["brukerid"].ToString() && d["kategori", DataRowVersion.Original].ToString() == dr["kategori"].ToString())
+                            {
                                 bChanged = true;
+                                i_param++;
+                            }
                             continue;
                         }
 
@@ -743,7 +751,14 @@ namespace WELDEBEX
                             if (sTmpSql.Length > 0)
                                 sTmpSql += ",";
 
-                            sTmpSql = sTmpSql + "[" + d["tablename"].ToString() + ";" + d["fieldname"].ToString() + ";" + d["fieldtype"].ToString() + ";" + d["fieldvalue"].ToString() + "]";
+                            sTmpSql = sTmpSql + "[" + d["tablename"].ToString() + ";" + d["fieldname"].ToString() + ";" + d["fieldtype"].ToString() + ";" + d["fieldvalue"].ToString();
+                            if (i_param < cq_old.QryList.Count)
+                            {
+                                PanQuery pq_old = (PanQuery)cq_old.QryList[i_param];
+                                sTmpSql += ";" + pq_old.validatetype + ";" + pq_old.validatesql + ";" + pq_old.smodule + ";" + pq_old.fieldtext;
+                            }
+                            sTmpSql += "]";
+                            i_param++;
 
                             if (d.RowState != DataRowState.Unchanged)
                                 bChanged = true;

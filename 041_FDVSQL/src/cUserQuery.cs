@@ -831,6 +831,11 @@ namespace FDVSQL
                 {
                     string s = "";
                     bool b_upd = false;
+                    // A deleted query has no text to rebuild, and its values cannot be read.
+                    if (dr.RowState == DataRowState.Deleted) continue;
+                    cUserQuery cq_old = new cUserQuery(conn);
+                    cq_old.SQLText = dr["sql_tekst"].ToString();
+                    int i_param = 0;
                     foreach (DataRow dr2 in ds_usr.Tables["fields"].Rows)
                     {
                         if (dr2.RowState == DataRowState.Deleted)
@@ -839,6 +844,7 @@ namespace FDVSQL
                                 && dr2["kategori", DataRowVersion.Original].ToString() == dr["kategori"].ToString())
                             {
                                 b_upd = true;
+                                i_param++;
                             }
                             continue;
                         }
@@ -850,7 +856,14 @@ namespace FDVSQL
                                 s += ",";
                             }
                             s += "[" + dr2["tablename"].ToString() + ";" + dr2["fieldname"].ToString() + ";" +
-                                dr2["fieldtype"].ToString() + ";" + dr2["fieldvalue"].ToString() + "]";
+                                dr2["fieldtype"].ToString() + ";" + dr2["fieldvalue"].ToString();
+                            if (i_param < cq_old.QryList.Count)
+                            {//Behold valideringsdata, modul og ledetekst
+                                PanQuery pq_old = (PanQuery)cq_old.QryList[i_param];
+                                s += ";" + pq_old.validatetype + ";" + pq_old.validatesql + ";" + pq_old.smodule + ";" + pq_old.fieldtext;
+                            }
+                            s += "]";
+                            i_param++;
                             if (dr2.RowState != DataRowState.Unchanged)
                             {
                                 b_upd = true;
