@@ -1929,6 +1929,12 @@ namespace FDVSQL
                     GetExecutedCostsFromJobsIncurred(ref ds, s_costtable, s_budsjettobjekt, s_where, s_whereobj);
                     GetCostsFromOrderLines("Palopt", ref ds, s_costtable, s_budsjettobjekt, s_where, s_whereobj);
                 }
+
+                if (this.b_showinvoiced == true)
+                {
+                    GetExecutedCostsFromJobsInvoiced(ref ds, s_costtable, s_budsjettobjekt, s_where, s_whereobj);
+                    GetCostsFromInvoiceLines(ref ds, s_costtable, s_budsjettobjekt, s_where, s_whereobj);
+                }
             }
             else
             {
