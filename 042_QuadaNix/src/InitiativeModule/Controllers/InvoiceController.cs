@@ -67,11 +67,11 @@ namespace InitiativeModule.Controllers
                 }
                 else if (CurrentInvoice.MainContract != null)
                 {
-                    if (CurrentInvoice.MainContract.Invoices != null && !MainContract.Invoices.Contains(CurrentInvoice))
+                    if (CurrentInvoice.MainContract.Invoices != null && !CurrentInvoice.MainContract.Invoices.Contains(CurrentInvoice))
                     {
-                        MainContract.Invoices.Add(CurrentInvoice);
+                        CurrentInvoice.MainContract.Invoices.Add(CurrentInvoice);
                     }
-                    var subContracts = MainContract.SubContracts;
+                    var subContracts = CurrentInvoice.MainContract.SubContracts;
                     if (subContracts != null) foreach (var c in subContracts)
                     {
                         if (c.Invoices != null)
