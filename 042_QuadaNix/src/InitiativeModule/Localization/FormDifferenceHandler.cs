@@ -155,7 +155,7 @@ namespace InitiativeModule.Localization
             dr["feltnavn"] = c.Name;
             // The label is found by the same name-plus-"Label" convention; if no such label
             // exists, the control's own Text is used.
-            string controlLabelText = GetLabelText(c, c.Name + "Label");
+            string controlLabelText = GetLabelText(c.Parent ?? c, c.Name + "Label");
             dr["ledetekst_no"] = controlLabelText ?? c.Text;
             dr["variant"] = "STD";
             dr["skjermopplosning"] = "DEFAULT";
