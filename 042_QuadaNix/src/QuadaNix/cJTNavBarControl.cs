@@ -1870,7 +1870,6 @@ namespace QuadaNix {
 
         private void ButtonInDocumentsAndImagesIsClicked(object sender, EventArgs e)
         {
-            MessageBox.Show("Heisann, i seldanexs nå");
             DocumentsAndImagesHelper documentsAndImagesHelper = new DocumentsAndImagesHelper();
             DocumentsAndImages.Views.DocumentAndImagesEventArgs args = (DocumentsAndImages.Views.DocumentAndImagesEventArgs)e;
 

@@ -225,9 +225,9 @@ namespace InitiativeModule.NavigatorItems
                 IEntityObject entityObject = cv.GetFocusedRow() as IEntityObject;
                 if (entityObject != null)
                 {
-                    // Rows leave the view only when UserControlHelper.Delete reports success.
+                    // The row leaves the view only when UserControlHelper.Delete reports success.
                     if (UserControlHelper.Delete(entityObject))
-                        cv.DeleteSelectedRows();
+                        cv.DeleteRow(cv.FocusedRowHandle);
                 }
             }
         }
@@ -247,6 +247,8 @@ namespace InitiativeModule.NavigatorItems
                 if (selectedRowHandles.Length != 0)
                 {
                     object selectedRow = (initiativegridControl.FocusedView as ColumnView).GetRow(selectedRowHandles[0]);
+                    if (selectedRow == null)
+                        return;
                     // The types are compared exactly, so a derived type matches no branch and no
                     // form opens.
                     if (selectedRow.GetType() == typeof(Initiative))
@@ -300,7 +302,6 @@ namespace InitiativeModule.NavigatorItems
         /// <param name="e">the event arguments</param>
         private void ButtonInDocumentsAndImagesIsClicked(object sender, EventArgs e)
         {
-            System.Windows.Forms.MessageBox.Show("Heisann, i initiativeDatagridControl nå");
             OnAddDocuments(e);
         }
 
@@ -334,10 +335,10 @@ namespace InitiativeModule.NavigatorItems
         /// <param name="e">the event args</param>
         private void gridView1_MasterRowExpanding(object sender, MasterRowCanExpandEventArgs e)
         {
-            // The row comes from the focused view, not from e. Each procurement's main contract is
+            // The row comes from the sending view at e's row handle. Each procurement's main contract is
             // loaded before the detail rows show.
-            object selectedItem = (initiativegridControl.FocusedView as ColumnView).GetFocusedRow();
-            if (selectedItem.GetType() == typeof(Initiative))
+            object selectedItem = (sender as ColumnView).GetRow(e.RowHandle);
+            if (selectedItem != null && selectedItem.GetType() == typeof(Initiative))
             {
                 foreach(Procurement procurement in (selectedItem as Initiative).Procurements)
                 {

@@ -89,7 +89,6 @@ namespace InitiativeModule.NavigatorItems
 
         private void ButtonInDocumentsAndImagesIsClicked(Object sender, EventArgs e)
         {
-            MessageBox.Show("Heisann, i initiativeNavigatorGroup nå");
             OnAddDocuments(e);
 
         }

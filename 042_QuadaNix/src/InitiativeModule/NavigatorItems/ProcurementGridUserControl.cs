@@ -191,7 +191,7 @@ namespace InitiativeModule.NavigatorItems
             // or a failure leaves it in place.
             if (UserControlHelper.Delete<IEntityObject>(entity))
             {
-                view.DeleteSelectedRows();
+                view.DeleteRow(view.FocusedRowHandle);
             }
         }
         public void EnableOrDisableButtons()

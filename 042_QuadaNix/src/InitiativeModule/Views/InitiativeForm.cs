@@ -363,7 +363,6 @@ namespace InitiativeModule.Views
 
         private void ButtonInDocumentsAndImagesIsClicked(object sender, EventArgs e)
         {
-            MessageBox.Show("Test was successful");
             OnAddDocuments(e);
         }
 
