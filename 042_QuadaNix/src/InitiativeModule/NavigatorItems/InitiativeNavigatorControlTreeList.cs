@@ -19,7 +19,8 @@ namespace InitiativeModule.NavigatorItems
 
             // Nodes whose ParentNodeCode equals "0" become top-level nodes. KeyFieldName and
             // ParentFieldName are set in the designer.
-            this.navigatortree.PopulateColumns();
+            if (this.navigatortree.Columns.Count == 0)
+                this.navigatortree.PopulateColumns();
             this.navigatortree.RootValue = "0";
             this.Dock = System.Windows.Forms.DockStyle.Fill;
             // The navigator data is bound last, after the columns and root value are set.
