@@ -91,7 +91,7 @@ namespace InitiativeModule.NavigatorItems
             DataSet ds = new DataSet();
             // An empty edit value is passed as "%" so the search matches everything instead of
             // nothing.
-            cdbSearch.JTSimpleSearch(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ds, arrayOfCodes, searchtext.EditValue?.ToString() ?? "%");
+            cdbSearch.JTSimpleSearch(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ds, arrayOfCodes, string.IsNullOrEmpty(searchtext.EditValue?.ToString()) ? "%" : searchtext.EditValue.ToString());
             
             //Reading the result of the DS
             DataTable dt = ds.Tables[0];
