@@ -229,6 +229,7 @@ namespace InitiativeModule.Views
                 initiativeBindingSource.EndEdit();
 
                 isDataChanged = false;
+                isNewRecord = false;
             }
             catch (DatabaseException exception)
             {
@@ -290,8 +291,8 @@ namespace InitiativeModule.Views
                 return;
             }
 
-            // After the first save isNewRecord stays true for the life of this form, so later
-            // saves from the same window never update the modified or status stamps.
+            // isNewRecord is cleared after each successful save, so later saves from the same
+            // window update the modified and status stamps.
             if (!isNewRecord)
             {
                 // The originals are captured before the new values are written, so
@@ -413,9 +414,9 @@ namespace InitiativeModule.Views
 
             if (isDataChanged || documentsAndImageRelationControl.HasChanges)
             {
-                // The prompt only appears for changes to the initiative itself; pending document
-                // or image changes alone let the form close without asking.
-                if (isDataChanged)
+                // The prompt appears for changes to the initiative itself and for pending document
+                // or image changes.
+                if (isDataChanged || documentsAndImageRelationControl.HasChanges)
                 {
                     DialogResult answer = DevExpress.XtraEditors.XtraMessageBox.Show(cJTApplicationText.GetUserMessage("ASKSAVE"), "ISY Eiendom", MessageBoxButtons.YesNoCancel);
 
@@ -426,7 +427,10 @@ namespace InitiativeModule.Views
                     }
                     else if (answer == System.Windows.Forms.DialogResult.Yes)
                     {
+                        // Save clears the flag only on success; otherwise the form stays open.
+                        isDataChanged = true;
                         Save();
+                        e.Cancel = isDataChanged;
                     }
                     else
                     {
