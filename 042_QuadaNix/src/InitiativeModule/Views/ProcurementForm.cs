@@ -314,7 +314,7 @@ namespace InitiativeModule.Views
             // A year of 0 means no budget year, so the editor is left empty.
             if (this.procurementController.CurrentProcurement.BudgetYear == 0) { return; }
 
-            budgetYearDateEdit.EditValue = new DateTime(this.procurementController.CurrentProcurement.BudgetYear, DateTime.Now.Month, DateTime.Now.Day);
+            budgetYearDateEdit.EditValue = new DateTime(this.procurementController.CurrentProcurement.BudgetYear, DateTime.Now.Month, Math.Min(DateTime.Now.Day, DateTime.DaysInMonth(this.procurementController.CurrentProcurement.BudgetYear, DateTime.Now.Month)));
         }
 
         #endregion
@@ -521,7 +521,8 @@ namespace InitiativeModule.Views
         }
         /// <summary>
         /// BudgetYear is an int on the model, but the editor is a DateEdit showing "yyyy". A year
-        /// becomes a date in that year with today's month and day. For example, 2024 becomes a 2024
+        /// becomes a date in that year with today's month and day, the day limited to that month's
+        /// length in that year. For example, 2024 becomes a 2024
         /// date. A year of 0 becomes null, so the editor shows empty.
         /// </summary>
         private void BudgetYear_Format(object sender, ConvertEventArgs e)
@@ -532,7 +533,7 @@ namespace InitiativeModule.Views
                 return;
             }
 
-            e.Value = new DateTime((int)e.Value, DateTime.Now.Month, DateTime.Now.Day);
+            e.Value = new DateTime((int)e.Value, DateTime.Now.Month, Math.Min(DateTime.Now.Day, DateTime.DaysInMonth((int)e.Value, DateTime.Now.Month)));
         }
 
         /// <summary>
