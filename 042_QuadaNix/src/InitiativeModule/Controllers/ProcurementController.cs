@@ -132,7 +132,7 @@ namespace InitiativeModule.Controllers {
         /// Order matters: audit stamps are set and snapshotted before saving so either path can use
         /// them, and snapshots move to the saved values only after Save succeeds.
         /// </summary>
-        internal void SaveProcurement() {
+        internal bool SaveProcurement() {
             SetTemporaryValues();
 
             try {
@@ -156,10 +156,13 @@ namespace InitiativeModule.Controllers {
                 // ChangeStatusForModifiedRequestAmount stays on the object.
                 ResetToTemporaryValues();
                 procurementView.PublishErrorMessage(exp.DatabaseMessage, exp);
+                return false;
             } catch (Exception exp) {
                 ResetToTemporaryValues();
                 procurementView.PublishErrorMessage(exp.Message, exp);
+                return false;
             }
+            return true;
         }
 
         private void SetValuesAndFieldsForRequestAmount() {

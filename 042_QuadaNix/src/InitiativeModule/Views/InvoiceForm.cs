@@ -165,7 +165,17 @@ namespace InitiativeModule.Views
 
                 if (result == DialogResult.Yes)
                 {
-                    SaveInvoice();
+                    // The form is already closing, so the save is done here; a failed save keeps
+                    // the form open.
+                    try
+                    {
+                        invoiceController.SaveInvoice();
+                    }
+                    catch (Exception exception)
+                    {
+                        PublishErrorMessage("Det skjedde en feil ved lagringen av fakturaen.", exception);
+                        e.Cancel = true;
+                    }
                     return;
                 }
 

@@ -469,7 +469,8 @@ namespace InitiativeModule.Views
 
                 if (result == DialogResult.Yes)
                 {
-                    procurementController.SaveProcurement();
+                    // A failed save keeps the form open, so the edits are not lost.
+                    e.Cancel = !procurementController.SaveProcurement();
                 }
                 else
                 {

@@ -15,19 +15,19 @@ namespace InitiativeModule.Views
 
         public string ProcurementName
         {
-            get { return deliveryNameTextEdit.EditValue.ToString(); }
+            get { return Convert.ToString(deliveryNameTextEdit.EditValue); }
             set { deliveryNameTextEdit.EditValue = value; }
         }
 
         public string SubContractNumber
         {
-            get { return subContractNumberTextEdit.EditValue.ToString(); }
+            get { return Convert.ToString(subContractNumberTextEdit.EditValue); }
             set { subContractNumberTextEdit.EditValue = value; }
         }
 
         public string Description
         {
-            get { return descriptionMemoEdit.EditValue.ToString(); }
+            get { return Convert.ToString(descriptionMemoEdit.EditValue); }
             set { descriptionMemoEdit.EditValue = value; }
         }
 
@@ -39,15 +39,15 @@ namespace InitiativeModule.Views
 
         public decimal ContractedSum
         {
-            // The unboxing cast throws if the editor holds null, such as after the amount is
+            // An empty editor reads as zero, such as after the amount is
             // cleared.
-            get { return (decimal)contractedSumTextEdit.EditValue; }
+            get { return Convert.ToDecimal(contractedSumTextEdit.EditValue); }
             set { contractedSumTextEdit.EditValue = value; }
         }
 
         public int AddedWorkDays
         {
-            get { return (int)addedWorkDaysTextEdit.EditValue; }
+            get { return Convert.ToInt32(addedWorkDaysTextEdit.EditValue); }
             set { addedWorkDaysTextEdit.EditValue = value; }
         }
 
@@ -90,9 +90,17 @@ namespace InitiativeModule.Views
 
                 if (result == DialogResult.Yes)
                 {
-                    // SaveSubContract calls Close again from inside FormClosing; the return skips
-                    // the reset so the saved values are kept.
-                    SaveSubContract();
+                    // The form is already closing, so the save is done here; a failed save keeps
+                    // the form open. The return skips the reset so the values are kept.
+                    try
+                    {
+                        subContractController.SaveSubContract();
+                    }
+                    catch (Exception exception)
+                    {
+                        PublishErrorMessage("Det skjedde en feil ved lagringen av endringsmeldingen.", exception);
+                        e.Cancel = true;
+                    }
                     return;
                 }
 
