@@ -544,6 +544,7 @@ namespace SeldaNex
             // commits.
             Boolean b_retur = true;
             String s_ret = "OK";
+            Boolean b_intrans = false;
 
             try
             {
@@ -552,6 +553,7 @@ namespace SeldaNex
                     // The transaction opens only when the user has update rights on "koder", so
                     // the rollback in the cDBException catch assumes one is open.
                     formactiveconn.BeginTransaction();
+                    b_intrans = true;
                     // Pending grid and binding edits must be flushed before Save, or the last
                     // typed values would not be written.
                     PostData();
@@ -572,6 +574,7 @@ namespace SeldaNex
                 else
                 {
                     formactiveconn.Commit();
+                    b_intrans = false;
                     grid_jobs_jtgridrowchanged(this, new EventArgs());
                 }
             }
@@ -583,6 +586,10 @@ namespace SeldaNex
             }
             catch (Exception exc)
             {
+                if (b_intrans)
+                {
+                    formactiveconn.Rollback();
+                }
                 b_retur = false;
                 cUserMessage.ExceptionHandling(exc);
             }
