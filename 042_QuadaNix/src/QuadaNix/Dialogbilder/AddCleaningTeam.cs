@@ -414,7 +414,7 @@ namespace QuadaNix.Dialogbilder
       if (dataRow != null)
       {
         // e.Value holds the newly entered value, which is not in the row yet.
-        string cleaningTypeCode = e.Value.ToString();
+        string cleaningTypeCode = Convert.ToString(e.Value);
         Egenskapsbilder.RomUI.UpdateRelatedCodes(dataRow, cleaningTypeCode);
       }
     }
@@ -562,7 +562,9 @@ namespace QuadaNix.Dialogbilder
         this.gridtasksrooms.MainView.CloseEditor();
         this.gridtasksrooms.MainView.UpdateCurrentRow();
         // Closing the editor first makes sure the cell still being edited is included in the save.
-        Save();
+        string saveResult = Save();
+        if (saveResult != "OK")
+          FDVUserMessage.cUserMessage.ShowMessage(saveResult);
       }
     }
 
@@ -582,7 +584,9 @@ namespace QuadaNix.Dialogbilder
       }
 
       // The assignment is saved at once, with no separate Save click.
-      Save();
+      string saveResult = Save();
+      if (saveResult != "OK")
+        FDVUserMessage.cUserMessage.ShowMessage(saveResult);
     }
 
 
