@@ -112,9 +112,9 @@ namespace QuadaNix.Dialogbilder
             btn_ok.Text = cJTApplicationText.GetUserMessage("BtnOK");
             btn_ok.Size = new Size(60, 30);
             btn_ok.Parent = this;
-            // The button's own DialogResult closes the dialog after the click handler, whether or
-            // not validation or the insert succeeded.
-            btn_ok.DialogResult = DialogResult.OK;
+            // The click handler closes the dialog with OK only when validation and the insert
+            // succeeded.
+            btn_ok.DialogResult = DialogResult.None;
             btn_ok.Click += new EventHandler(btn_ok_Click);
             this.Controls.Add(btn_ok);
 
@@ -160,11 +160,12 @@ namespace QuadaNix.Dialogbilder
 
                     int retval = -1;
                     string retur = ActiveDatabase.DatabaseHandler.ExecuteInsertSQL(ref retval);
-                    // The attribute steps still run after a failed insert, for the objid that was
+                    // The attribute steps are skipped after a failed insert, as the objid was
                     // not stored.
                     if (retur != "OK")
                     {
                         MessageBox.Show(retur);
+                        return;
                     }
                     
                     // Copies the attribute template for trees into rows for the new object,
@@ -175,6 +176,7 @@ namespace QuadaNix.Dialogbilder
                     // template rows above exist.
                     HelpClasses.RunUpdateCommand("update t137uts_tekn set tekn_verdi = '" + art.EditValue.ToString().Replace("'", "''") +
                         "' where objid = " + newid.ToString() + " and tek_nr = 1");
+                    this.DialogResult = DialogResult.OK;
                 }
             }
             else
