@@ -184,7 +184,8 @@ namespace QuadaNix.Dialogbilder
 							toberem.Add(selrows[i]);
 						}
 					}
-					for (int i = 0; i < toberem.Count; i++)
+					toberem.Sort();
+					for (int i = toberem.Count - 1; i >= 0; i--)
 					{
 						this.gridcadtext.MainView.DeleteRow((int)toberem[i]);
 					}
