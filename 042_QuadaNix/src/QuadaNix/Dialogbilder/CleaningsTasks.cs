@@ -104,11 +104,15 @@ namespace QuadaNix.Dialogbilder
 
         private void gridtasksrooms_jttoolbarclicked(object sender, System.EventArgs e)
         {
-            // Matched by prefix, so any event type starting with "Save" triggers a save; the
-            // returned status is ignored here.
+            // Matched by prefix, so any event type starting with "Save" triggers a save; a
+            // failed save's message is shown to the user.
             if (((FDVSQL.cJTEventArgs)e).EventType.StartsWith("Save"))
             {
-                this.Save();
+                string s_ret = this.Save();
+                if (s_ret != "OK")
+                {
+                    MessageBox.Show(s_ret);
+                }
             }
         }
 
