@@ -66,11 +66,14 @@ namespace QuadaNix.Dialogbilder
         }
 
         /// <summary>
-        /// Assumes a focused data row with a lealease_id column; the contract is opened by raising
+        /// Uses the focused data row, if any, with a lealease_id column; the contract is opened by raising
         /// a Get event with a single LEALEASE node.
         /// </summary>
         private bool ShowContract() {
             DataRow dr = gridinvres.MainView.GetFocusedDataRow();
+            if (dr == null) {
+                return false;
+            }
             cNodeType node = new cNodeType();
             node.ObjectCategory = "LEALEASE";
             node.NodeCode = dr["lealease_id"].ToString();
