@@ -121,6 +121,7 @@ namespace QuadaNix.Dialogbilder
             // passord
             // 
             this.passord.EditValue = "<password>";
+            this.passord.Properties.PasswordChar = '*';
             this.passord.Location = new System.Drawing.Point(128, 46);
             this.passord.Name = "passord";
             this.passord.Size = new System.Drawing.Size(100, 22);
