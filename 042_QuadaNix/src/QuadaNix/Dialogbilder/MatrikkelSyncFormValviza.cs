@@ -930,7 +930,8 @@ namespace QuadaNix.Dialogbilder
             this.progressCancelButton.Click += this.ProgressCancelButton_Click;
             this.progressForm.Controls.Add(this.progressCancelButton);
 
-            this.progressForm.Show();
+            this.Enabled = false;
+            this.progressForm.Show(this);
         }
 
         /// <summary>
@@ -938,6 +939,7 @@ namespace QuadaNix.Dialogbilder
         /// </summary>
         private void CloseProgressBar()
         {
+            this.Enabled = true;
             this.progressForm.Close();
             this.progressForm.Dispose();
             this.progressForm = null;
