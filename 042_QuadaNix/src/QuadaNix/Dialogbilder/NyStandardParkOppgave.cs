@@ -527,6 +527,13 @@ namespace QuadaNix.Dialogbilder
             }
             else               
             {
+                if (txb_new_std == null || txb_new_std_name == null || com_choosetask == null || com_choosetask.EditValue == null ||
+                    ds.Tables["std_taskproc"].Rows.Count == 0)
+                {
+                    FDVUserMessage.cUserMessage.ShowMessage("Velg en standard først");
+                    return;
+                }
+
                 // kopierer til parkskjøtselsoppgave
                 if (fromobjid == null)
                 {
@@ -575,6 +582,8 @@ namespace QuadaNix.Dialogbilder
                             }
                         }
                     }
+
+                    this.DialogResult = DialogResult.OK;
                 }
             }
         }
