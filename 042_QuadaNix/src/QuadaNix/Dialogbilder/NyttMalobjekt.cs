@@ -120,7 +120,7 @@ namespace QuadaNix.Dialogbilder
                 btncancel.Text = "Avbryt";
                 btncancel.Location = new System.Drawing.Point(250, 30 * inivaa + 60);
                 btncancel.Size = new Size(100, 25);
-                btncancel.DialogResult = System.Windows.Forms.DialogResult.OK;
+                btncancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
                 this.Controls.Add(btncancel);
             }
             else
@@ -153,9 +153,9 @@ namespace QuadaNix.Dialogbilder
                     }
                     rdrnew["parent_objid"] = rdr["objid"];
                     rdrnew["objid"] = HelpClasses.NextSequenceId("OBJID_SEQ");
-                    rdrnew["k" + (inivaa + 1).ToString()] = ((object)txtnewkode.EditValue).ToString();
-                    rdrnew["navn"] = ((object)txtnewnavn.EditValue).ToString();
-                    rdrnew["k" + (inivaa + 1).ToString() + "_n"] = ((object)txtnewnavn.EditValue).ToString();
+                    rdrnew["k" + (inivaa + 1).ToString()] = Convert.ToString(txtnewkode.EditValue);
+                    rdrnew["navn"] = Convert.ToString(txtnewnavn.EditValue);
+                    rdrnew["k" + (inivaa + 1).ToString() + "_n"] = Convert.ToString(txtnewnavn.EditValue);
                     rdrnew["nivaa"] = (inivaa + 1);
                     rdrnew[cStartData.timestampfieldname] = cFunctions.JTTicks().ToString();
                     dt.Rows.Add(rdrnew);
@@ -165,9 +165,9 @@ namespace QuadaNix.Dialogbilder
                     DataRow rdrnew = dt.NewRow();
                     rdrnew["parent_objid"] = "57";
                     rdrnew["objid"] = HelpClasses.NextSequenceId("OBJID_SEQ");
-                    rdrnew["k1"] = ((object)txtnewkode.EditValue).ToString();
-                    rdrnew["navn"] = ((object)txtnewnavn.EditValue).ToString();
-                    rdrnew["k1_n"] = ((object)txtnewnavn.EditValue).ToString();
+                    rdrnew["k1"] = Convert.ToString(txtnewkode.EditValue);
+                    rdrnew["navn"] = Convert.ToString(txtnewnavn.EditValue);
+                    rdrnew["k1_n"] = Convert.ToString(txtnewnavn.EditValue);
                     rdrnew["nivaa"] = 1;
                     rdrnew["kategori"] = "MASTERB";
                     rdrnew["opprettet_av"] = cStartData.JTUser;
