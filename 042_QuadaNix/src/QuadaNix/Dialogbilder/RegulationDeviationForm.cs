@@ -354,6 +354,7 @@ namespace QuadaNix.Dialogbilder
 
     private void UpdateDeviaitionRegulations(ref DataTable dataTable)
     {
+      List<DataRow> insertedRows = new List<DataRow>();
       try
       {
         ActiveDatabase.DatabaseHandler.BeginTransaction();
@@ -393,6 +394,7 @@ namespace QuadaNix.Dialogbilder
               // The new id is written back so that after AcceptChanges the row counts as stored
               // and a later save updates it instead of inserting again.
               dataRow["rent_update_deviation_id"] = (object)rent_update_deviation_id;
+              insertedRows.Add(dataRow);
             }
             else
             {
@@ -452,6 +454,10 @@ namespace QuadaNix.Dialogbilder
         // The rollback covers only DatabaseException; the exception is thrown again so
         // saveButton_Click can show the message.
         ActiveDatabase.DatabaseHandler.Rollback();
+        foreach (DataRow insertedRow in insertedRows)
+        {
+          insertedRow["rent_update_deviation_id"] = DBNull.Value;
+        }
         throw dbEx;
       }
     }
