@@ -53,8 +53,8 @@ namespace QuadaNix.Dialogbilder
 		{
 			if (e.EventObject != null)
 			{
-				// If no object is passed, foundkeys stays null, and both link handlers read
-				// foundkeys.Count.
+				// If no object is passed, foundkeys stays null, and both link handlers then link
+				// nothing.
 				foundkeys = (List<CadEntityKey>)e.EventObject;
 			}
 			
@@ -108,7 +108,7 @@ namespace QuadaNix.Dialogbilder
 		{
 			// Every equipment item picked in the list gets the same CAD handle and drawing id. A
 			// failure is reported for that item and the loop moves on to the next one.
-			if (foundkeys.Count > 0)
+			if (foundkeys != null && foundkeys.Count > 0)
 			{
 				string cadfile_id = foundkeys[0].Handle;
 				string drawingid = foundkeys[0].FileId;
@@ -206,7 +206,7 @@ namespace QuadaNix.Dialogbilder
 
 			if (jte.EventType.StartsWith("RelToRoom"))
 			{
-				if (foundkeys.Count > 0)
+				if (foundkeys != null && foundkeys.Count > 0)
 				{
 					string cadfile_id = foundkeys[0].Handle;
 
@@ -256,6 +256,7 @@ namespace QuadaNix.Dialogbilder
 				_DataModel.Tables[0].Clear();
 				string sql = "select r.* from probldrom r where r.probld_code = '" + SqlText(s_currentbld) + "' and r.probldfloor_code = '" + SqlText(s_currentfloor) + "'";
 				ActiveDatabase.DatabaseHandler.GetDataSet(_DataModel,"probldrom",sql);
+				gridrom.EnableToolbarItem("RelToRoom", _DataModel.Tables["probldrom"].Rows.Count > 0);
 				return;
 			}
 
