@@ -350,8 +350,8 @@ namespace QuadaNix.Dialogbilder
         }
 
         /// <summary>
-        /// Any failure while reading the blob returns null, and the request is then built with no
-        /// content.
+        /// Any failure while reading the blob, or a blob that cannot be found, throws, so no
+        /// request is built without content.
         /// </summary>
         private byte[] GetDocumentContent(string objectId)
         {
@@ -359,11 +359,16 @@ namespace QuadaNix.Dialogbilder
             {
                 string missingFileName;
                 int docId = HelpClasses.GetDBInt($"select doc_id from t110dok_dokument where objectid = {objectId}");
-                return LanviVan.cLobEvents.GetBlobToByte(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, cStartData.DocumentInDB, cStartData.DocumentFilePathInDB, docId.ToString(), "DOCUMENTS", out missingFileName);
+                byte[] content = LanviVan.cLobEvents.GetBlobToByte(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, cStartData.DocumentInDB, cStartData.DocumentFilePathInDB, docId.ToString(), "DOCUMENTS", out missingFileName);
+                if (content == null)
+                {
+                    throw new System.IO.FileNotFoundException(missingFileName, missingFileName);
+                }
+                return content;
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
 
