@@ -3615,11 +3615,18 @@ namespace QuadaNix
 
                     DataRow currentrow = gridControl.MainView.GetFocusedDataRow();
                     // An empty customer cell in the focused row is filled in. Otherwise a new
-                    // representative row is added with the customer's phone and mobile when those
-                    // columns exist.
+                    // representative row is added. Either row gets the customer's phone and mobile
+                    // when those columns exist.
                     if (currentrow != null && currentrow["ecorep_id"].ToString().Length == 0)
                     {
                         currentrow["ecorep_id"] = newcustomerid;
+                        DataSet dsRep = new DataSet();
+                        ActiveDatabase.DatabaseHandler.NewSelectCommand("select phone, mobile from ecorep where ecorep_id = ?");
+                        ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "ecorep_id", "int", 0, FDVLib.cFunctions.ObjectIdToInt(newcustomerid));
+                        if (ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(dsRep, "ecorep") == "OK" && dsRep.Tables[0].Rows.Count > 0)
+                            foreach (string col in new[] { "phone", "mobile" })
+                                if (currentrow.Table.Columns.Contains(col))
+                                    currentrow[col] = dsRep.Tables[0].Rows[0][col].ToString();
                     }
                     else
                     {

@@ -428,6 +428,14 @@ namespace QuadaNix.Egenskapsbilder {
                         if (dataRow != null && dataRow["ecorep_id"].ToString().Length == 0)
                         {
                             dataRow["ecorep_id"] = ecorep_id;
+                            // Setting the row raises no CellValueChanged, so the contact's details
+                            // are filled in here.
+                            DataSet dsRep = new DataSet();
+                            ActiveDatabase.DatabaseHandler.NewSelectCommand("select phone, mobile, ecorep_type, contact from ecorep where ecorep_id = ?");
+                            ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "ecorep_id", "int", 0, FDVLib.cFunctions.ObjectIdToInt(ecorep_id));
+                            if (ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(dsRep, "ecorep") == "OK" && dsRep.Tables[0].Rows.Count > 0)
+                                foreach (string col in new[] { "phone", "mobile", "ecorep_type", "contact" })
+                                    dataRow[col] = dsRep.Tables[0].Rows[0][col].ToString();
                         }
                         else
                         {
@@ -986,7 +994,7 @@ namespace QuadaNix.Egenskapsbilder {
                 switch (answ)
                 {
                     case "Yes":
-                        SaveForm();
+                        fCheckOk = SaveForm();
                         break;
                     case "Cancel":
                         fCheckOk = false;
