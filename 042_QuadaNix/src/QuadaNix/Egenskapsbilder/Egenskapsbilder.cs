@@ -354,6 +354,7 @@ namespace QuadaNix.Egenskapsbilder
     public class ManualRegulation : XtraForm
     {
         private cJTDetailGridControl grid;
+        private cJTDetailGridControl gridpro;
         public ManualRegulation(DataSet _DataModel)
         {
             cJTPanelControl ctlOKCancel = new cJTPanelControl();
@@ -387,7 +388,8 @@ namespace QuadaNix.Egenskapsbilder
                 ctlpro.Dock =DockStyle.Fill;
                 // Each grid is created inside its own host control, and later only the host
                 // control is placed on the form.
-                grid = new cJTDetailGridControl(ref _DataModel, "REGCOSTSPRO", ref ctlpro, null, false);
+                gridpro = new cJTDetailGridControl(ref _DataModel, "REGCOSTSPRO", ref ctlpro, null, false);
+                grid = gridpro;
                 gridcount++;
             }
             if (_DataModel.Tables["regcostsadd"] != null && _DataModel.Tables["regcostsadd"].Rows.Count > 0)
@@ -458,6 +460,11 @@ namespace QuadaNix.Egenskapsbilder
         {
             // Any open cell editor is closed and the current row is committed first, so a value
             // still being typed reaches the DataSet before OK is returned.
+            if (gridpro != null && gridpro != grid)
+            {
+                gridpro.MainView.CloseEditor();
+                gridpro.MainView.UpdateCurrentRow();
+            }
             grid.MainView.CloseEditor();
             grid.MainView.UpdateCurrentRow();
             this.DialogResult = DialogResult.OK;
