@@ -714,7 +714,7 @@ namespace QuadaNix.Egenskapsbilder
             DataRow dr = gridrom.MainView.GetDataRow(e.RowHandle);
             if (dr != null)
             {
-                string s_value = e.Value.ToString();
+                string s_value = Convert.ToString(e.Value);
 
             RomUI.UpdateRelatedCodes(dr, s_value);
         }

@@ -78,7 +78,7 @@ namespace QuadaNix.Egenskapsbilder
                 DataRow row = ((ColumnView)gridRooms.MainView).GetDataRow(e.RowHandle);
                 if (row != null)
                 {
-                    string astclstype_code = e.Value.ToString();
+                    string astclstype_code = Convert.ToString(e.Value);
                     RomUI.UpdateRelatedCodes(row, astclstype_code);
                 }
             }
