@@ -666,6 +666,7 @@ namespace QuadaNix.Egenskapsbilder
 				string s_id = ((ProRettighet)dbval_object).DSObject.Tables["prorettighet"].Rows[0]["prorettighet_id"].ToString();
 				((ProRettighet)dbval_object).DSObject.Clear();
 				((ProRettighet)dbval_object).GetData(s_id);
+				b_res = true;
 				
 			}
 			catch (DatabaseException dbex)
@@ -679,8 +680,7 @@ namespace QuadaNix.Egenskapsbilder
 				b_res = false;
 			}
 
-			// b_res starts false and is never set to true, so Save returns false even when it
-			// succeeds.
+			// b_res starts false and is set to true only when the save and reload succeed.
 			return b_res;
 		}
 
@@ -703,8 +703,8 @@ namespace QuadaNix.Egenskapsbilder
 
 				if (s_res == "Yes")
 				{
-					// The result of SaveForm is ignored: closing goes on even if the save failed.
-					SaveForm();
+					// Closing goes on only if the save succeeded.
+					b_continue = SaveForm();
 				}
 				else if (s_res == "Cancel")
 				{

@@ -1096,7 +1096,7 @@ namespace QuadaNix.Egenskapsbilder
 
         /// <summary>
         /// Asks before closing when there are unsaved changes. "Yes" saves, "No" discards the
-        /// changes, and only "Cancel" returns false and keeps the form open.
+        /// changes, and "Cancel" or a failed save returns false and keeps the form open.
         /// </summary>
         public bool SaveFormChanges()
         {
@@ -1109,7 +1109,7 @@ namespace QuadaNix.Egenskapsbilder
                 result = cUserMessage.AskMessageYesNoCancel(cJTApplicationText.GetUserMessage("ASKSAVE"), cStartData.JTFormTitle);
                 if (result == "Yes")
                 {
-                    SaveForm();
+                    _ok = SaveForm();
                 }
                 else if (result == "Cancel")
                     _ok = false;

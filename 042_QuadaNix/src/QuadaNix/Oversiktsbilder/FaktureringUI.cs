@@ -91,7 +91,7 @@ namespace QuadaNix.Oversiktsbilder
         }
 
         /// <summary>
-        /// Unsaved edits of the list are offered for saving; false only when the user cancels.
+        /// Unsaved edits of the list are offered for saving; false when the user cancels or the save fails.
         /// </summary>
         public bool Close()
         {
@@ -99,7 +99,7 @@ namespace QuadaNix.Oversiktsbilder
                 return true;
             string result = cUserMessage.AskMessageYesNoCancel(cJTApplicationText.GetUserMessage("ASKSAVE"), cStartData.JTFormTitle);
             if (result == "Yes")
-                SaveForm();
+                return SaveForm();
             return result != "Cancel";
         }
 
