@@ -134,6 +134,7 @@ namespace QuadaNix.Egenskapsbilder
                 if (!cStartData.CheckUpdatePriv("kjopsalg"))
                 {
                     gridprotranschecklist.IsAccessible = false;
+                    ((GridView)gridprotranschecklist.MainView).OptionsBehavior.Editable = false;
                 }
 
             }
@@ -1080,6 +1081,7 @@ namespace QuadaNix.Egenskapsbilder
 
                 ActiveDatabase.DatabaseHandler.Commit();
                 NewobjectNotSaved = false;
+                _OK = true;
             }
             catch (DatabaseException dbex)
             {
