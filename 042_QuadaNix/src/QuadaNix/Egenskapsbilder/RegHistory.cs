@@ -319,6 +319,7 @@ namespace QuadaNix.Egenskapsbilder
                     // Accepting here marks the "object" edits as unchanged. GetChanges(Modified)
                     // after the dialog then returns only rows the user edited.
                     temp_regcostspro.AcceptChanges();
+                    temp_regcostsadd.AcceptChanges();
                     regmanual = new ManualRegulation(ds);
                     
                     if (regmanual != null && !regmanual.IsDisposed)
