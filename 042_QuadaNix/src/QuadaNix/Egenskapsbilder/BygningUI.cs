@@ -769,10 +769,10 @@ namespace QuadaNix.Egenskapsbilder
                     e.Page.SuspendLayout();
                     e.Page.Controls.Add(tstrip);
                     e.Page.ResumeLayout();
+                    anleggpainted = true;
                     ParentForm.Width = ParentForm.Width + 1;
 
                 }
-                anleggpainted = true;
             }
             catch { }
         }

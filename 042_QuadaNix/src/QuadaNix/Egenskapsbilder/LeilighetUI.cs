@@ -247,8 +247,8 @@ namespace QuadaNix.Egenskapsbilder
             
             try
             {
-                // The toolstrip is added only the first time TAB_UTS opens; once any page change
-                // has happened, anleggpainted stays true, so later visits add no second strip.
+                // The toolstrip is added only the first time TAB_UTS opens; once it is added,
+                // anleggpainted stays true, so later visits add no second strip.
                 if (!anleggpainted && e.Page.Name == "TAB_UTS")
                 {
                     cJTDevExToolStrip tstrip = new cJTDevExToolStrip(ActiveDatabase.DatabaseHandler, "DETAIL", "");
@@ -263,11 +263,11 @@ namespace QuadaNix.Egenskapsbilder
                     e.Page.SuspendLayout();
                     e.Page.Controls.Add(tstrip);
                     e.Page.ResumeLayout();
+                    anleggpainted = true;
                     // Widening the parent form by one pixel makes it lay out the new toolstrip
                     // again.
                     ParentForm.Width = ParentForm.Width+1;
                 }
-                anleggpainted = true;
             }
             catch
             {

@@ -164,7 +164,7 @@ namespace QuadaNix.Egenskapsbilder
             // or only shows a message.
             bool bConfirm = base.Save();
  
-            if (cStartData.CheckModule("RENHOLD"))
+            if (bConfirm && cStartData.CheckModule("RENHOLD"))
             {
                 // Changes to an existing room trigger a recalculation only after the user answers
                 // Yes, while a new room is always recalculated.
@@ -271,8 +271,7 @@ namespace QuadaNix.Egenskapsbilder
             try
             {
                 // The equipment toolbar is added only the first time the TAB_UTS page is selected.
-                // The flag is set on every page change, so the toolbar appears only if TAB_UTS is
-                // the first page chosen.
+                // The flag is set once the toolbar has been added, so it is added only once.
                 if (anleggpainted == false && e.Page.Name == "TAB_UTS")
                 {
                     cJTDevExToolStrip tool = new cJTDevExToolStrip(ActiveDatabase.DatabaseHandler, "DETAIL", "");
@@ -286,11 +285,11 @@ namespace QuadaNix.Egenskapsbilder
                     e.Page.SuspendLayout();
                     e.Page.Controls.Add(tool);
                     e.Page.ResumeLayout();
+                    anleggpainted = true;
                     // Widening the parent form by one pixel forces a layout pass so the new
                     // toolbar is drawn.
                     this.ParentForm.Width = this.ParentForm.Width + 1;
                 }
-                anleggpainted = true;
             }
             catch
             {
