@@ -734,7 +734,7 @@ namespace QuadaNix
 
         private void gridavtaler_DoubleClick(object sender, EventArgs e)
         {
-            DataRow dr = gridavtaler.FirstSelectedRowNode.NodeRow;
+            DataRow dr = gridavtaler.FirstSelectedRowNode != null ? gridavtaler.FirstSelectedRowNode.NodeRow : null;
             if (dr != null)
             {
                 FDVSQL.cNodeType n = new FDVSQL.cNodeType();
@@ -780,7 +780,7 @@ namespace QuadaNix
                             // The description is looked up by both module and code. On success the
                             // contract name is taken from the first row returned.
                             string sret = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataTable(dt, "select description from mvndcon where fsmodule = '" + SqlEscape(dr["fsmodule"]) + "' and mvndcon_code = '" + SqlEscape(e.Value) + "' order by 1");
-                            if (sret == "OK")
+                            if (sret == "OK" && dt.Rows.Count > 0)
                             {
                                 dr["mvndcon_code"] = e.Value.ToString();
                                 dr["avtalenavn"] = dt.Rows[0][0].ToString();
@@ -999,7 +999,7 @@ namespace QuadaNix
 
         private void gridprotrans_DoubleClick(object sender, EventArgs e)
         {
-            DataRow dr = gridprotrans.FirstSelectedRowNode.NodeRow;
+            DataRow dr = gridprotrans.FirstSelectedRowNode != null ? gridprotrans.FirstSelectedRowNode.NodeRow : null;
             if (dr != null)
             {
                 // The wait form is shown only while the transaction form is being built. It is
@@ -1451,6 +1451,7 @@ namespace QuadaNix
                         {
                             FDVLib.HelpClasses.RunUpdateCommand("update bruker_xml set layouttype = '" + SqlEscape(s_laytype) + "', brukerid = '" + SqlEscape(FDVLib.cStartData.JTUser) + "' where document = " + nid.ToString());
                             layid = nid;
+                            EiendomUI.ht_currentlayoutid[s_laytype] = nid;
                         }
                     }
                 }
@@ -1538,7 +1539,7 @@ namespace QuadaNix
                 // use to stop the window from closing.
                 if (response== "Yes")
                 {
-                    SaveForm();
+                    retval = SaveForm();
                 }
                 else if (response== "Cancel")
                 {
@@ -1636,10 +1637,12 @@ namespace QuadaNix
             catch (CommonLibraries.DatabaseManager.DatabaseException dex)
             {
                 cUserMessage.ShowMessage(dex.DatabaseMessage);
+                return false;
             }
             catch (Exception ex)
             {
                 cUserMessage.ShowMessage(ex.Message);
+                return false;
             }
             return true;
         }
@@ -1810,20 +1813,26 @@ namespace QuadaNix
             {
                 // Pending edits are offered for saving before the dataset is cleared and reloaded
                 // for the new node.
-                SaveFormChanges();
+                if (SaveFormChanges() == false)
+                {
+                    return;
+                }
                 ((FDVSQL.Objektklasser.Eiendom)dbval_object).ClearDataset();
                 if(jtnode != null)
                 {
                     ((FDVSQL.Objektklasser.Eiendom)dbval_object).GetData(jtnode.NodeCode);
                     // The map is refreshed for the new property. This uses the same URL-or-markup
                     // rule as when the view is built.
-                    if (((FDVSQL.Objektklasser.Eiendom)dbval_object).Url.StartsWith("www") || ((FDVSQL.Objektklasser.Eiendom)dbval_object).Url.StartsWith("http"))
+                    if (map != null)
                     {
-                        map.Url = new System.Uri(((FDVSQL.Objektklasser.Eiendom)dbval_object).Url);
-                    }
-                    else
-                    {
-                        map.DocumentText = ((FDVSQL.Objektklasser.Eiendom)dbval_object).Url;
+                        if (((FDVSQL.Objektklasser.Eiendom)dbval_object).Url.StartsWith("www") || ((FDVSQL.Objektklasser.Eiendom)dbval_object).Url.StartsWith("http"))
+                        {
+                            map.Url = new System.Uri(((FDVSQL.Objektklasser.Eiendom)dbval_object).Url);
+                        }
+                        else
+                        {
+                            map.DocumentText = ((FDVSQL.Objektklasser.Eiendom)dbval_object).Url;
+                        }
                     }
                 }
             }
