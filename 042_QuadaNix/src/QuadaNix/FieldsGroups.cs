@@ -51,10 +51,12 @@ namespace QuadaNix
 		{
 			arealabel = new cJTLabel();
 			arealabel.Location = new Point(10,25);
+			this.Controls.Add(arealabel);
 			arealabel.Text = cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 5).ToString());
 
 			areafield = new cJTTextEdit();
 			areafield.Location = new Point(140,25);
+			this.Controls.Add(areafield);
 
 			GroupHeight = 60;
 		}
@@ -68,11 +70,13 @@ namespace QuadaNix
 		public GroupFieldsGroup()
 		{
 			grouplabel = new cJTLabel();
-			grouplabel.Location = new Point(10,25);
+			grouplabel.Location = new Point(10,55);
+			this.Controls.Add(grouplabel);
 			grouplabel.Text = cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 4).ToString());
 
 			groupfield = new cJTTextEdit();
-			groupfield.Location = new Point(140,25);
+			groupfield.Location = new Point(140,55);
+			this.Controls.Add(groupfield);
 
 			GroupHeight = 90;
 		}
@@ -86,11 +90,13 @@ namespace QuadaNix
 		public UnitFieldsGroup()
 		{
 			unitlabel = new cJTLabel();
-			unitlabel.Location = new Point(10,25);
+			unitlabel.Location = new Point(10,85);
+			this.Controls.Add(unitlabel);
 			unitlabel.Text = cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 3).ToString());
 
 			unitfield = new cJTTextEdit();
-			unitfield.Location = new Point(140,25);
+			unitfield.Location = new Point(140,85);
+			this.Controls.Add(unitfield);
 
 			GroupHeight = 120;
 		}
@@ -104,11 +110,13 @@ namespace QuadaNix
 		public ComponentFieldsGroup()
 		{
 			componentlabel = new cJTLabel();
-			componentlabel.Location = new Point(10,25);
+			componentlabel.Location = new Point(10,115);
+			this.Controls.Add(componentlabel);
 			componentlabel.Text = cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 2).ToString());
 
 			componentfield = new cJTTextEdit();
-			componentfield.Location = new Point(140,25);
+			componentfield.Location = new Point(140,115);
+			this.Controls.Add(componentfield);
 
 			GroupHeight = 150;
 		}
@@ -122,11 +130,13 @@ namespace QuadaNix
 		public CompPartFieldsGroup()
 		{
 			comppartlabel = new cJTLabel();
-			comppartlabel.Location = new Point(10,25);
+			comppartlabel.Location = new Point(10,145);
+			this.Controls.Add(comppartlabel);
 			comppartlabel.Text = cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 1).ToString());
 
 			comppartfield = new cJTTextEdit();
-			comppartfield.Location = new Point(140,25);
+			comppartfield.Location = new Point(140,145);
+			this.Controls.Add(comppartfield);
 
 			GroupHeight = 180;
 		}
@@ -140,11 +150,13 @@ namespace QuadaNix
 		public PartFieldsGroup()
 		{
 			partlabel = new cJTLabel();
-			partlabel.Location = new Point(10,25);
+			partlabel.Location = new Point(10,175);
+			this.Controls.Add(partlabel);
 			partlabel.Text = cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 0).ToString());
 
 			partfield = new cJTTextEdit();
-			partfield.Location = new Point(140,25);
+			partfield.Location = new Point(140,175);
+			this.Controls.Add(partfield);
 
 			GroupHeight = 210;
 		}
