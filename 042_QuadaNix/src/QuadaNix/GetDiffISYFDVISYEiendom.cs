@@ -105,6 +105,18 @@ namespace QuadaNix
             return value.Replace("'", "''");
         }
 
+        /// <summary>
+        /// Reads the edit value as text on the UI thread, also when called from the worker.
+        /// </summary>
+        private string EditText(DevExpress.XtraEditors.TextEdit edit)
+        {
+            if (InvokeRequired)
+            {
+                return (string)Invoke(new Func<string>(() => edit.EditValue.ToString()));
+            }
+            return edit.EditValue.ToString();
+        }
+
 
         private System.Collections.Generic.List<string>addedconstraints = new List<string>();
         
@@ -569,7 +581,7 @@ namespace QuadaNix
         /// </summary>
         private string MakeScripts()
         {
-            DatabaseHandler connfdv = new CommonLibraries.DatabaseManager.DatabaseHandler(isyfdvbruker.EditValue.ToString(), isyfdvdb.EditValue.ToString(), isyfdvpwd.EditValue.ToString(), null, null);
+            DatabaseHandler connfdv = new CommonLibraries.DatabaseManager.DatabaseHandler(EditText(isyfdvbruker), EditText(isyfdvdb), EditText(isyfdvpwd), null, null);
 
             UpdateISYEStatus();
             
@@ -582,7 +594,7 @@ namespace QuadaNix
 
             dsresult.WriteXml("c:\\temp\\ManglendeObjekter.xml");
 
-            ShowResults();
+            this.Invoke(new MethodInvoker(ShowResults));
 
             return "OK";
         }
@@ -659,7 +671,7 @@ namespace QuadaNix
                             // Clearing it stops the key's own columns from appearing in the
                             // REFERENCES list.
                             ds.Tables["isye_cons_columns_temp"].Rows.Clear();
-                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name, table_name from isye_cons_columns_temp where constraint_name = '" + SqlText(dr["r_constraint_name"].ToString()) + "' and constraint_name not like 'SYS%' order by position");
+                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name, table_name from isye_cons_columns_temp where constraint_name = '" + SqlText(dr["r_constraint_name"].ToString()) + "' order by position");
                             if (contextstr != "OK")
                             {
                                 throw new CommonLibraries.DatabaseManager.DatabaseException(contextstr);
@@ -897,9 +909,9 @@ namespace QuadaNix
                             {
                                 if (dr["data_type"].ToString() == "VARCHAR2")
                                 {
-                                    // VARCHAR2 defaults are wrapped in quotes as they stand. Any
-                                    // quotes already in the stored default text are kept.
-                                    rowtext = rowtext + " DEFAULT '" + dr["data_default"].ToString().Trim() + "'";
+                                    // VARCHAR2 defaults are written as they stand. The stored
+                                    // default text already holds any quotes it needs.
+                                    rowtext = rowtext + " DEFAULT " + dr["data_default"].ToString().Trim();
                                 }
                                 else
                                 {
@@ -1678,31 +1690,31 @@ namespace QuadaNix
         private void UpdateISYEStatus()
         {
             bgw_konv.ReportProgress(1);
-            DatabaseHandler isyeconn = new CommonLibraries.DatabaseManager.DatabaseHandler(isyebruker.EditValue.ToString(), isyedb.EditValue.ToString(), isyepwd.EditValue.ToString(), null, null);
+            DatabaseHandler isyeconn = new CommonLibraries.DatabaseManager.DatabaseHandler(EditText(isyebruker), EditText(isyedb), EditText(isyepwd), null, null);
 
             HelpClasses.RunSQLCommand(isyeconn, "drop table isye_tables_temp");
-            HelpClasses.RunSQLCommand(isyeconn, "create table isye_tables_temp as select table_name from dba_tables where owner = '" + SqlText(isyebruker.EditValue.ToString().ToUpper()) + "' and table_name not like 'BIN$%'");
+            HelpClasses.RunSQLCommand(isyeconn, "create table isye_tables_temp as select table_name from dba_tables where owner = '" + SqlText(EditText(isyebruker).ToUpper()) + "' and table_name not like 'BIN$%'");
             HelpClasses.RunSQLCommand(isyeconn, "drop table isye_columns_temp");
             // data_default is a LONG in the dictionary, so it is carried over as a LOB. The
             // literal '0' creates a character column that the next updates fill from the LOB, or
             // set to null when the LOB is empty.
-            HelpClasses.RunSQLCommand(isyeconn, "create table isye_columns_temp as (select table_name, column_name, column_id, data_type, data_precision, data_scale, data_length, nullable, to_lob(data_default) as data_default_lob, '0' as data_default from dba_tab_columns where owner = '" + SqlText(isyebruker.EditValue.ToString().ToUpper()) + "' and table_name not like 'BIN$%')");
-            HelpClasses.RunSQLCommand(isyeconn, "update isye_columns_temp set data_default = dbms_lob.substr(data_default_lob, 1, length(data_default_lob))  where data_default_lob is not null");
+            HelpClasses.RunSQLCommand(isyeconn, "create table isye_columns_temp as (select table_name, column_name, column_id, data_type, data_precision, data_scale, data_length, nullable, to_lob(data_default) as data_default_lob, cast('0' as varchar2(4000)) as data_default from dba_tab_columns where owner = '" + SqlText(EditText(isyebruker).ToUpper()) + "' and table_name not like 'BIN$%')");
+            HelpClasses.RunSQLCommand(isyeconn, "update isye_columns_temp set data_default = dbms_lob.substr(data_default_lob, 4000, 1)  where data_default_lob is not null");
             HelpClasses.RunSQLCommand(isyeconn, "update isye_columns_temp set data_default = null where data_default_lob is null");
             HelpClasses.RunSQLCommand(isyeconn, "drop table isye_indexes_temp");
-            HelpClasses.RunSQLCommand(isyeconn, "create table isye_indexes_temp as select index_name, table_name from dba_indexes where owner = '" + SqlText(isyebruker.EditValue.ToString().ToUpper()) + "' and table_name not like 'BIN$%'");
+            HelpClasses.RunSQLCommand(isyeconn, "create table isye_indexes_temp as select index_name, table_name from dba_indexes where owner = '" + SqlText(EditText(isyebruker).ToUpper()) + "' and table_name not like 'BIN$%'");
             HelpClasses.RunSQLCommand(isyeconn, "drop table isye_constraints_temp");
-            HelpClasses.RunSQLCommand(isyeconn, "create table isye_constraints_temp as select constraint_name, constraint_type, delete_rule, status, r_constraint_name, table_name from dba_constraints where owner = '" + SqlText(isyebruker.EditValue.ToString().ToUpper()) + "' and table_name not like 'BIN$%'");
+            HelpClasses.RunSQLCommand(isyeconn, "create table isye_constraints_temp as select constraint_name, constraint_type, delete_rule, status, r_constraint_name, table_name from dba_constraints where owner = '" + SqlText(EditText(isyebruker).ToUpper()) + "' and table_name not like 'BIN$%'");
             HelpClasses.RunSQLCommand(isyeconn, "drop table isye_cons_columns_temp");
-            HelpClasses.RunSQLCommand(isyeconn, "create table isye_cons_columns_temp as select constraint_name, table_name, column_name, position from dba_cons_columns where owner = '" + SqlText(isyebruker.EditValue.ToString().ToUpper()) + "' and table_name not like 'BIN$%'");
+            HelpClasses.RunSQLCommand(isyeconn, "create table isye_cons_columns_temp as select constraint_name, table_name, column_name, position from dba_cons_columns where owner = '" + SqlText(EditText(isyebruker).ToUpper()) + "' and table_name not like 'BIN$%'");
             
             bgw_konv.ReportProgress(2);
-            DatabaseHandler isyfdvconn = new CommonLibraries.DatabaseManager.DatabaseHandler(isyfdvbruker.EditValue.ToString(), isyfdvdb.EditValue.ToString(), isyfdvpwd.EditValue.ToString(), null, null);
+            DatabaseHandler isyfdvconn = new CommonLibraries.DatabaseManager.DatabaseHandler(EditText(isyfdvbruker), EditText(isyfdvdb), EditText(isyfdvpwd), null, null);
             HelpClasses.RunSQLCommand(isyfdvconn, "drop table fenrivio_tables_temp");
             HelpClasses.RunSQLCommand(isyfdvconn, "create table fenrivio_tables_temp as select table_name from dba_tables where owner = 'DRAVORIA' and table_name not like 'BIN$%'");
             HelpClasses.RunSQLCommand(isyfdvconn, "drop table fenrivio_columns_temp");
-            HelpClasses.RunSQLCommand(isyfdvconn, "create table fenrivio_columns_temp as (select table_name, column_name, column_id, data_type, data_precision, data_scale, data_length, nullable, to_lob(data_default) as data_default_lob, '0' as data_default from dba_tab_columns where owner = 'DRAVORIA' and table_name not like 'BIN$%')");
-            HelpClasses.RunSQLCommand(isyfdvconn, "update fenrivio_columns_temp set data_default = dbms_lob.substr(data_default_lob, 1, length(data_default_lob)) where data_default_lob is not null");
+            HelpClasses.RunSQLCommand(isyfdvconn, "create table fenrivio_columns_temp as (select table_name, column_name, column_id, data_type, data_precision, data_scale, data_length, nullable, to_lob(data_default) as data_default_lob, cast('0' as varchar2(4000)) as data_default from dba_tab_columns where owner = 'DRAVORIA' and table_name not like 'BIN$%')");
+            HelpClasses.RunSQLCommand(isyfdvconn, "update fenrivio_columns_temp set data_default = dbms_lob.substr(data_default_lob, 4000, 1) where data_default_lob is not null");
             HelpClasses.RunSQLCommand(isyfdvconn, "update fenrivio_columns_temp set data_default = null where data_default_lob is null");
             HelpClasses.RunSQLCommand(isyfdvconn, "drop table fenrivio_indexes_temp");
             HelpClasses.RunSQLCommand(isyfdvconn, "create table fenrivio_indexes_temp as select index_name, table_name from dba_indexes where owner = 'DRAVORIA' and table_name not like 'BIN$%'");

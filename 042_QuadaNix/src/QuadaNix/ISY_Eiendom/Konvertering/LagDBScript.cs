@@ -1024,7 +1024,7 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                             // The referenced side is read through r_constraint_name, which is the
                             // primary or unique key the foreign key points at. Its table name is
                             // taken from the first row.
-                            s_status = isyeconn.GetDataSet(ds, "dba_cons_columns", "select table_name || constraint_name || column_name as nokkel, table_name, constraint_name, column_name from dba_cons_columns where owner = '" + SqlTekst(s_owner.ToUpper()) + "' and constraint_name = '" + SqlTekst(dr_con["r_constraint_name"].ToString()) + "' and constraint_name not like 'SYS%' order by position");
+                            s_status = isyeconn.GetDataSet(ds, "dba_cons_columns", "select table_name || constraint_name || column_name as nokkel, table_name, constraint_name, column_name from dba_cons_columns where owner = '" + SqlTekst(s_owner.ToUpper()) + "' and constraint_name = '" + SqlTekst(dr_con["r_constraint_name"].ToString()) + "' order by position");
                             if (s_status != "OK")
                             {
                                 throw new DatabaseException(s_status);
