@@ -869,7 +869,7 @@ namespace QuadaNix
 
         private void ShowDevCase()
         {
-            DataRow row = griddevcase.FirstSelectedRowNode.NodeRow;
+            DataRow row = griddevcase.FirstSelectedRowNode?.NodeRow;
             if (row != null)
             {
                 cNodeType devcasenode = new cNodeType();
@@ -884,7 +884,7 @@ namespace QuadaNix
 
         private void gridprobld_DoubleClick(object sender, EventArgs e)
         {
-            DataRow row = gridprobld.FirstSelectedRowNode.NodeRow;
+            DataRow row = gridprobld.FirstSelectedRowNode?.NodeRow;
             if (row != null)
             {
                 // A building row can only be opened when a probld row with that code exists.
@@ -1024,12 +1024,12 @@ namespace QuadaNix
             {
                 string svar = "Yes";
                 // The answer is "Yes", "No" or "Cancel". "No" saves nothing but still reports
-                // true, so the caller goes on. Only "Cancel" returns false.
+                // true, so the caller goes on. Only "Cancel" or a failed save returns false.
                 svar = cUserMessage.AskMessageYesNoCancel(cJTApplicationText.GetUserMessage("ASKSAVE"), cStartData.JTFormTitle);
 
                 if (svar == "Yes")
                 {
-                    SaveForm();
+                    ok = SaveForm();
                 }
                 else if (svar == "Cancel")
                 {
@@ -1121,10 +1121,12 @@ namespace QuadaNix
             catch (DatabaseException dbex)
             {
                 cUserMessage.ShowMessage(dbex.DatabaseMessage);
+                return false;
             }
             catch (Exception ex)
             {
                 cUserMessage.ShowMessage(ex.Message);
+                return false;
             }
             return true;
         }
@@ -1248,7 +1250,10 @@ namespace QuadaNix
             {
                 // Pending changes are offered for saving before the dataset is cleared and
                 // reloaded.
-                SaveFormChanges();
+                if (!SaveFormChanges())
+                {
+                    return;
+                }
 
                 ((GrunnEiendom)dbval_object).ClearDataset();
 
