@@ -16,11 +16,6 @@ namespace QuadaNix
 		CommonLibraries.DatabaseManager.DatabaseHandler activeconn = null;
 		FDVSQL.cNodeType nodeLast;
 		string s_lastForm;
-		/// <summary>
-		/// Starts as a value other than "Les", so the first writable node never calls
-		/// SetReadOnly(false).
-		/// </summary>
-		string s_prevuserpriv = "Slett";
         /// <summary>
         /// Switches caching on. When true, editors taken out of Controls are kept undisposed in
         /// ht_forms so they can be reused. When false, they are disposed on removal.
@@ -304,15 +299,13 @@ namespace QuadaNix
 			}
 			else
 			{
-				// Read-only is lifted only when the previous node was "Les". This undoes the flag,
-				// which otherwise persists on a reused editor.
-				if (s_prevuserpriv == "Les")
+				// Read-only is lifted for every writable node. This undoes the flag, which
+				// otherwise persists on a reused editor.
+				if (propfrm != null)
 				{
 					((IISYPropertyForm)propfrm).SetReadOnly(false);
 				}
 			}
-			// Remembered so the next call knows whether the editor was left read-only.
-			s_prevuserpriv = s2;
 			ResumeLayout();
 		}
 
