@@ -768,11 +768,11 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                             }
                             if (dr["data_default"].ToString().Length > 0)
                             {
-                                // A VARCHAR2 default is wrapped in quotes here. Other defaults are
-                                // copied as written in the dictionary.
+                                // A VARCHAR2 default is copied as written in the dictionary, which
+                                // already quotes literals. Other defaults are copied the same way.
                                 if (dr["data_type"].ToString() == "VARCHAR2")
                                 {
-                                    s_line = s_line + " DEFAULT '" + dr["data_default"].ToString().Trim() + "'";
+                                    s_line = s_line + " DEFAULT " + dr["data_default"].ToString().Trim();
                                 }
                                 else
                                 {
@@ -1772,19 +1772,22 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
 
         /// <summary>
         /// Adds a screen text row at most once per category and field name, compared
-        /// case-insensitively within this form's lifetime. Before the first add, matching rows are
-        /// deleted from the active database, so a later save replaces them instead of duplicating
-        /// them.
+        /// case-insensitively within this form's lifetime. Before the first add, when saving to the
+        /// database is chosen, matching rows are deleted from the active database, so a later save
+        /// replaces them instead of duplicating them.
         /// </summary>
         private void AddRowObjektledetekster(DataTable dt, DataRow drnew)
         {
             string s_key = drnew["kategori"].ToString().ToLower() + "->" + drnew["feltnavn"].ToString().ToLower();
             if (!ht_objledetekster.ContainsKey(s_key))
             {
-                string s_sql = "delete from objektledetekster where lower(kategori) = '" + SqlTekst(drnew["kategori"].ToString().ToLower()) + "' and lower(feltnavn) = '" + SqlTekst(drnew["feltnavn"].ToString().ToLower()) + "'";
-                ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
-                int i_rows = 0;
-                ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                if (cb_savetodb.Checked)
+                {
+                    string s_sql = "delete from objektledetekster where lower(kategori) = '" + SqlTekst(drnew["kategori"].ToString().ToLower()) + "' and lower(feltnavn) = '" + SqlTekst(drnew["feltnavn"].ToString().ToLower()) + "'";
+                    ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
+                    int i_rows = 0;
+                    ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                }
                 dt.Rows.Add(drnew);
                 ht_objledetekster.Add(s_key, "");
             }
@@ -1798,10 +1801,13 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
             string s_key = drnew["listtype"].ToString().ToLower() + "->" + drnew["listnavn"].ToString().ToLower() + "->" + drnew["indeks"].ToString().ToLower();
             if (!ht_listledetekster.ContainsKey(s_key))
             {
-                string s_sql = "delete from listledetekster where lower(listtype) = '" + SqlTekst(drnew["listtype"].ToString().ToLower()) + "' and lower(listnavn) = '" + SqlTekst(drnew["listnavn"].ToString().ToLower()) + "' and indeks = " + drnew["indeks"].ToString();
-                ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
-                int i_rows = 0;
-                ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                if (cb_savetodb.Checked)
+                {
+                    string s_sql = "delete from listledetekster where lower(listtype) = '" + SqlTekst(drnew["listtype"].ToString().ToLower()) + "' and lower(listnavn) = '" + SqlTekst(drnew["listnavn"].ToString().ToLower()) + "' and indeks = " + drnew["indeks"].ToString();
+                    ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
+                    int i_rows = 0;
+                    ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                }
                 dt.Rows.Add(drnew);
                 ht_listledetekster.Add(s_key, "");
             }
@@ -2378,17 +2384,21 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
 
         /// <summary>
         /// Adds a class definition row at most once per category, child category and dataset table
-        /// name, compared case-insensitively, after deleting matching rows in the active database.
+        /// name, compared case-insensitively, after deleting matching rows in the active database
+        /// when saving to the database is chosen.
         /// </summary>
         private void AddRowObjektklasser(DataTable dt, DataRow drnew)
         {
             string s_key = drnew["kategori"].ToString().ToLower() + "->" + drnew["child_kategori"].ToString().ToLower() + "->" + drnew["ds_tabellnavn"].ToString().ToLower();
             if (!ht_objklasser.ContainsKey(s_key))
             {
-                string s_sql = "delete from objektklassedefinisjon where lower(kategori) = '" + SqlTekst(drnew["kategori"].ToString().ToLower()) + "' and lower(child_kategori) = '" + SqlTekst(drnew["child_kategori"].ToString().ToLower()) + "' and lower(ds_tabellnavn) = '" + SqlTekst(drnew["ds_tabellnavn"].ToString().ToLower()) + "'";
-                ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
-                int i_rows = 0;
-                ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                if (cb_savetodb.Checked)
+                {
+                    string s_sql = "delete from objektklassedefinisjon where lower(kategori) = '" + SqlTekst(drnew["kategori"].ToString().ToLower()) + "' and lower(child_kategori) = '" + SqlTekst(drnew["child_kategori"].ToString().ToLower()) + "' and lower(ds_tabellnavn) = '" + SqlTekst(drnew["ds_tabellnavn"].ToString().ToLower()) + "'";
+                    ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
+                    int i_rows = 0;
+                    ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                }
                 dt.Rows.Add(drnew);
                 ht_objklasser.Add(s_key, "");
             }
@@ -2443,7 +2453,7 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                         dr["node"] = "J";
                     }
                     AddRowObjektklasser(dt, dr);
-                    deletefile.WriteLine("delete from objektklassedefinisjon where kategori = '" + SqlTekst(s_isyjtcat) + "' and ds_tabellnavn = '" + SqlTekst(s_table) + "' and child_kategori = '" + SqlTekst(s_nav_node_id_childen) + "';");
+                    deletefile.WriteLine("delete from objektklassedefinisjon where kategori = '" + SqlTekst(s_isyjtcat) + "' and ds_tabellnavn = '" + SqlTekst(s_nav_node_id_childen) + "' and child_kategori = '" + SqlTekst(s_nav_node_id_childen) + "';");
                 }
             }
             catch (DatabaseException ex)
@@ -2514,17 +2524,20 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
 
         /// <summary>
         /// Adds a menu row at most once per category and name, compared case-insensitively, after
-        /// deleting matching rows in the active database.
+        /// deleting matching rows in the active database when saving to the database is chosen.
         /// </summary>
         private void AddRowMenyer(DataTable dt, DataRow drnew)
         {
             string s_key = drnew["kategori"].ToString().ToLower() + "->" + drnew["navn"].ToString().ToLower();
             if (!ht_menyer.ContainsKey(s_key))
             {
-                string s_sql = "delete from jtmenyelementer where lower(kategori) = '" + SqlTekst(drnew["kategori"].ToString().ToLower()) + "' and lower(navn) = '" + SqlTekst(drnew["navn"].ToString().ToLower()) + "'";
-                ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
-                int i_rows = 0;
-                ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                if (cb_savetodb.Checked)
+                {
+                    string s_sql = "delete from jtmenyelementer where lower(kategori) = '" + SqlTekst(drnew["kategori"].ToString().ToLower()) + "' and lower(navn) = '" + SqlTekst(drnew["navn"].ToString().ToLower()) + "'";
+                    ActiveDatabase.DatabaseHandler.NewNonQueryCommand(s_sql);
+                    int i_rows = 0;
+                    ActiveDatabase.DatabaseHandler.ExecuteNonQuerySQL(ref i_rows);
+                }
                 dt.Rows.Add(drnew);
                 ht_menyer.Add(s_key, "");
             }
@@ -2620,8 +2633,8 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
 
         /// <summary>
         /// Builds the menu rows for a node's tools. Top-level items are those with no parent, and
-        /// their children are added beneath them. The delete script line uses the STD variant for
-        /// ribbon menus and the node id as variant for toolbars.
+        /// their children are added beneath them. The delete script line uses the STD variant, with
+        /// the JT category for ribbon menus and the node id as category for toolbars.
         /// </summary>
         public string GetToolsISYE(ref DataSet ds, string s_isyjtcat, string s_nav_node_id, bool b_ribbon, string s_confdb)
         {
@@ -2647,7 +2660,7 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                         }
                         else
                         {
-                            deletefile.WriteLine("delete from jtmenyelementer where kategori = '" + SqlTekst(s_isyjtcat) + "' and nivaa = 1 and variant = '" + SqlTekst(s_nav_node_id) + "';");
+                            deletefile.WriteLine("delete from jtmenyelementer where kategori = '" + SqlTekst(s_nav_node_id) + "' and nivaa = 1 and variant = 'STD';");
                         }
                         int i_sort = 1;
                         AddMenuItems(ref dt, ds_tools, s_isyjtcat, s_nav_node_id, dr_top, b_ribbon, s_confdb, ref i_sort);
@@ -2738,10 +2751,11 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                 b_isygroup = true;
                 GetFieldsISYE(ref ds, "MAIN", s_isyjtcat, s_nav_node_id, b_isygroup, confdb_konv.EditValue.ToString());
                 b_isygroup = false;
+                int i_rows_before = dt.Rows.Count;
                 GetTabsISYE(ref ds, s_isyjtcat, s_nav_node_id, confdb_konv.EditValue.ToString());
-                // Exactly one row in the table is taken to mean that no tab page rows were added,
+                // No new rows from the tab pass is taken to mean that no tab page rows were added,
                 // so a single OBJECTDETAILS row is used instead.
-                if (dt.Rows.Count == 1)
+                if (dt.Rows.Count == i_rows_before)
                 {
                     GetNonTabsISYE(ref ds, s_isyjtcat, s_nav_node_id, confdb_konv.EditValue.ToString());
                 }
@@ -3059,6 +3073,7 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                                 b_done = true;
                                 LagTabellScript(s_isyjtcat, s_nav_node_id);
                                 LagNoklerScript(s_isyjtcat, s_nav_node_id);
+                                LagIndekserScript(s_isyjtcat, s_nav_node_id);
                                 LagSynonymerScript(s_isyjtcat, s_nav_node_id);
                                 LagRettigheterScript(s_isyjtcat, s_nav_node_id);
                                 foreach (object key in ht_tables.Keys)
