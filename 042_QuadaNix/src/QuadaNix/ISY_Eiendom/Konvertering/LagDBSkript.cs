@@ -256,13 +256,13 @@ namespace QuadaNix.ISY_Eiendom.Konvertering
                      }
                   }
 
-                  // Character defaults are trimmed and wrapped in quotes. Other defaults are
+                  // Character defaults are trimmed and keep the quotes stored with them. Other defaults are
                   // written as they stand, so expressions such as SYSDATE stay unquoted.
                   if (dr_dba_tab_columns["data_default"].ToString().Length > 0)
                   {
                      if (dr_dba_tab_columns["data_type"].ToString() == "VARCHAR2")
                      {
-                        ls_text = ls_text + " DEFAULT '" + dr_dba_tab_columns["data_default"].ToString().Trim() + "'";
+                        ls_text = ls_text + " DEFAULT " + dr_dba_tab_columns["data_default"].ToString().Trim();
                      }
                      else
                      {
