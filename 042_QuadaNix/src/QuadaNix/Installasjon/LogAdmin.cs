@@ -329,7 +329,7 @@ namespace QuadaNix.Installasjon
 						}
 						// Only columns that already exist in the log table go into the insert. For
 						// example, if base columns A, B, C exist but the log table has only A and
-						// C, B is left out and reported in the PROMPT line.
+						// C, B is left out and reported in the closing comment line.
 						if(HelpClasses.GetDBInt(DatabaseManager.ActiveDatabase.DatabaseHandler, 
 							"select count(*) from isyfdvtabcolumns where table_name = '" + SqlText(logTableName.ToUpper()) + "_LOG' and column_name = '" + SqlText(dr["column_name"].ToString().ToUpper()) + "'") > 0) {
 							oldValues += dr["column_name"].ToString().ToLower() + ", ";
@@ -354,7 +354,7 @@ namespace QuadaNix.Installasjon
 					if(missingColumns.Length > 0) {
 						// Substring(2) drops the leading ", " that each missing-column entry is
 						// prefixed with.
-						newCommand = AddLine("PROMPT Manglende kolonner: " + missingColumns.Substring(2), newCommand);
+						newCommand = AddLine("-- Manglende kolonner: " + missingColumns.Substring(2), newCommand);
 					}
 					newCommand = AddLine("", newCommand);
 				}	
@@ -415,6 +415,9 @@ namespace QuadaNix.Installasjon
 		{
 			string errorText = "OK";
 			DataRow dr = gridView1.GetFocusedDataRow();
+			if(dr == null) {
+				return;
+			}
 			// A blank log-table name means no log table was found. The generated CREATE TABLE text
 			// always holds at least its header lines, so in practice the first field decides the
 			// branch. When the log table exists, only the ALTER TABLE statements run.
@@ -475,8 +478,12 @@ namespace QuadaNix.Installasjon
 		{
 			DataTable dt = HelpClasses.GetDataTable(GetSqlCommand(dr["tabell"].ToString()));
 			if(dt.Rows.Count > 0) {
+				dr["createtablecommand"] = CreateTableCommand(dr["tabell"].ToString());
+				dr["addmissingcolumnscommands"] = CreateMissingColumnsCommands(dr["tabell"].ToString());
+				dr["createtriggercommand"] = CreateAllTableLogTriggerCommand(dr["tabell"].ToString());
+				dr["createcolumntriggercommand"] = CreateFieldLogTriggerCommand(dr["tabell"].ToString(), true);
 				// Several rows mean several triggers on the table. One grid row cannot hold them,
-				// so the row is left untouched and the user is told to reopen the screen.
+				// so the trigger details are left untouched and the user is told to reopen the screen.
 				if(dt.Rows.Count > 1) {
 					DevExpress.XtraEditors.XtraMessageBox.Show("Du må starte skjermbildet på nytt for å se endringene");
 					return;
@@ -485,10 +492,6 @@ namespace QuadaNix.Installasjon
 				dr["triggernavn"] = dt.Rows[0]["triggernavn"];
 				dr["triggertype"] = dt.Rows[0]["triggertype"];
 				dr["triggerevent"] = dt.Rows[0]["triggerevent"];
-				dr["createtablecommand"] = CreateTableCommand(dr["tabell"].ToString());
-				dr["addmissingcolumnscommands"] = CreateMissingColumnsCommands(dr["tabell"].ToString());
-				dr["createtriggercommand"] = CreateAllTableLogTriggerCommand(dr["tabell"].ToString());
-				dr["createcolumntriggercommand"] = CreateFieldLogTriggerCommand(dr["tabell"].ToString(), true);
 			}
 		}
 		/// <summary>
