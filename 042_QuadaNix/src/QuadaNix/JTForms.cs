@@ -63,9 +63,8 @@ namespace QuadaNix
         public string Validate()
         {
             // EditValue.ToString() needs a non-null value. A mandatory editor whose value has been
-            // cleared to null (by Delete, Backspace or a failed lookup) reaches this line with
-            // nothing to call it on.
-            if (b_mand && this.EditValue.ToString().Length==0)
+            // cleared to null (by Delete, Backspace or a failed lookup) counts as missing a value.
+            if (b_mand && (this.EditValue == null || this.EditValue.ToString().Length==0))
             {
                 ErrorText = FDVLib.cJTApplicationText.GetUserMessage("MISSINGVALUE");
                 return ErrorText;
