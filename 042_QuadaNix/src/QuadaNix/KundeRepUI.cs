@@ -41,7 +41,7 @@ namespace QuadaNix {
       var integrationAddressType = cStartData.GetJTParameter("RepAddressTypeInvoiceAddress");
       // The integration invoice address type can only be set by the integration service. If a user
       // picks it, the type is cleared again. An empty parameter disables this check.
-      if (restrictedMode && e.Column.Name == "repaddress_type" && !String.IsNullOrWhiteSpace(integrationAddressType) && e.Value.ToString() == integrationAddressType) {
+      if (restrictedMode && e.Column.Name == "repaddress_type" && !String.IsNullOrWhiteSpace(integrationAddressType) && Convert.ToString(e.Value) == integrationAddressType) {
         cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("CannotCreateIntegrationAddress"));
         view.SetRowCellValue(e.RowHandle, view.Columns["repaddress_type"], null);
       }
@@ -86,8 +86,8 @@ namespace QuadaNix {
           throw new CommonLibraries.DatabaseManager.DatabaseException(FDVLib.cJTApplicationText.GetUserMessage("CannotCreateNewEcorep"));
         }
 
-        // From here until Commit, every failure must throw DatabaseException so that the catch
-        // rolls the transaction back. Any other exception type escapes without a rollback.
+        // From here until Commit, every failure rolls the transaction back. A DatabaseException is
+        // shown to the user; any other exception type is rethrown after the rollback.
         ActiveDatabase.DatabaseHandler.BeginTransaction();
         // Pending edits are pushed into the dataset before ValidateForm, so validation sees what
         // is on screen.
@@ -104,8 +104,7 @@ namespace QuadaNix {
         // Validate the new customer number from above
         if (customerNumberText != null) {
           // If a duplicate number has no auto-generation to fall back on, this returns false.
-          // Nothing is saved, but the transaction is still committed and the field is locked
-          // below.
+          // Nothing is saved, the transaction is still committed, and the field stays editable.
           isValidCustomerNumber = ValidateCustomerNumber(customerNumberText);
         }
 
@@ -116,9 +115,10 @@ namespace QuadaNix {
             throw new DatabaseException(FDVLib.cJTApplicationText.GetUserMessage(is_ok));
           }
           savedok = true;
+          saveOk = true;
         }
         ActiveDatabase.DatabaseHandler.Commit();
-        if (customerNumberText != null) {
+        if (customerNumberText != null && isValidCustomerNumber) {
           customerNumberText.ReadOnly = true;
         }
       } catch (DatabaseException dbe) {
@@ -127,6 +127,9 @@ namespace QuadaNix {
           cUserMessage.ShowMessage(dbe.DatabaseMessage);
         }
         saveOk = false;
+      } catch (Exception) {
+        ActiveDatabase.DatabaseHandler.Rollback();
+        throw;
       }
       return saveOk;
     }
@@ -184,7 +187,7 @@ namespace QuadaNix {
         // "No" closes without saving. "Cancel" keeps the form open.
         switch (svar) {
         case "Yes":
-          SaveForm();
+          close = SaveForm();
           break;
         case "Cancel":
           close = false;
@@ -289,9 +292,9 @@ namespace QuadaNix {
                 customerTypeCombo.jtcombochanged += CustomerTypeCombo_Changed;
               }
             }
-            // The field is set to customerNumber in every case. That value is empty when nothing
-            // was generated.
-            textControl.EditValue = customerNumber;
+            // The field is set to customerNumber only when a number was generated.
+            if (!string.IsNullOrEmpty(customerNumber))
+              textControl.EditValue = customerNumber;
             break;
           }
         }
