@@ -276,8 +276,12 @@ namespace SeldaNex
                     this.s_currentuser = s_user.ToUpper();
                 }
             }
-            catch
+            catch (Exception exp)
             {
+                // A failed lookup clears the selection, so the delete button cannot use a stale one.
+                this.s_currentindeks = null;
+                this.s_currentuser = null;
+                cUserMessage.ShowMessage(exp.Message);
             }
         }
 

@@ -284,14 +284,17 @@ namespace QuadaNix
                         string par = "MyPageSetupChanged_Setup" + GetParams();
                         jtmypagesetupevent(this, new cJTEventArgs(par));
                     }
-                    // Saved only after the whole lookup succeeds; any exception is swallowed and
-                    // leaves the previous index and user in place for the delete button.
+                    // Saved only after the whole lookup succeeds; any exception is shown and
+                    // clears the index and user so the delete button cannot use a stale selection.
                     s_currentindeks = s_indeks;
                     s_currentuser = s_user.ToUpper();
                 }
             }
-            catch
+            catch (Exception ohno)
             {
+                s_currentindeks = null;
+                s_currentuser = null;
+                cUserMessage.ShowMessage(ohno.Message);
             }
         }
         /// <summary>
