@@ -408,7 +408,7 @@ namespace QuadaNix.Oversiktsbilder
             this.gridtaskssummary_others.RemoveDoubleClickEvent();
             this.gridtaskssummary_others.DoubleClick += new EventHandler(this.gridlealogpart_DoubleClick);
             this.gridtaskssummary_others.HandleToolbarEvent = false;
-            this.gridtaskssummary_others.GroupByColumn("dag", DevExpress.XtraGrid.ColumnGroupInterval.Default, DevExpress.Data.ColumnSortOrder.Ascending);
+            this.gridtaskssummary_others.GroupByColumn("mwoweek_id", DevExpress.XtraGrid.ColumnGroupInterval.Default, DevExpress.Data.ColumnSortOrder.Ascending);
             GridGroupSummaryItem cleanTimeWeekOthers = new GridGroupSummaryItem();
             cleanTimeWeekOthers.DisplayFormat = "Sum timer {0:n2}";
             cleanTimeWeekOthers.FieldName = "cleaning_time";
@@ -429,7 +429,7 @@ namespace QuadaNix.Oversiktsbilder
         /// </summary>
         private void gridcpromanyears_DoubleClick(object sender, System.EventArgs e)
         {
-            DataRow rn = this.gridcpromanyears.FirstSelectedRowNode.NodeRow;
+            DataRow rn = this.gridcpromanyears.FirstSelectedRowNode != null ? this.gridcpromanyears.FirstSelectedRowNode.NodeRow : null;
             if (rn != null)
             {
                 cNodeType objectType = new FDVSQL.cNodeType();
@@ -644,12 +644,12 @@ namespace QuadaNix.Oversiktsbilder
 
         private void gridlealogsum_DoubleClick(object sender, System.EventArgs e)
         {
-            DataRow rn = this.gridmworkshop.FirstSelectedRowNode.NodeRow;
+            DataRow rn = this.gridmworkshop.FirstSelectedRowNode?.NodeRow;
         }
 
         private void gridlealogpart_DoubleClick(object sender, System.EventArgs e)
         {
-            DataRow rn = this.gridtaskssummary.FirstSelectedRowNode.NodeRow;
+            DataRow rn = this.gridtaskssummary.FirstSelectedRowNode?.NodeRow;
         }
 
         private void btn_gen_Click(object sender, System.EventArgs e)
