@@ -312,7 +312,7 @@ namespace QuadaNix.Oversiktsbilder
             gridtaskssummary_others.RemoveDoubleClickEvent();
             this.gridtaskssummary_others.DoubleClick += new EventHandler(this.gridlealogpart_DoubleClick);
             this.gridtaskssummary_others.HandleToolbarEvent = false;
-            gridtaskssummary_others.GroupByColumn("dag", DevExpress.XtraGrid.ColumnGroupInterval.Default,
+            gridtaskssummary_others.GroupByColumn("mwoweek_id", DevExpress.XtraGrid.ColumnGroupInterval.Default,
                 DevExpress.Data.ColumnSortOrder.Ascending);
             DevExpress.XtraGrid.GridGroupSummaryItem gttog = new DevExpress.XtraGrid.GridGroupSummaryItem();
             gttog.DisplayFormat = "Sum timer {0:n2}";
@@ -332,7 +332,7 @@ namespace QuadaNix.Oversiktsbilder
 
         private void gridcpromanyears_DoubleClick(object sender, EventArgs e)
         {
-            var drLea = gridcpromanyears.FirstSelectedRowNode.NodeRow;
+            var drLea = gridcpromanyears.FirstSelectedRowNode?.NodeRow;
             if (drLea != null)
             {
                 // This opens the building by raising the same "Get" event used for navigation,
@@ -354,7 +354,8 @@ namespace QuadaNix.Oversiktsbilder
             {
                 try
                 {
-                    var v = (GridView) gridtaskssummary.MainView;
+                    var others = sender == gridtaskssummary_others.DetToolStrip;
+                    var v = (GridView) (others ? gridtaskssummary_others : gridtaskssummary).MainView;
                     var focusedRowHandle = v.FocusedRowHandle;
                     DataRow drLevel = null;
 
@@ -384,22 +385,24 @@ namespace QuadaNix.Oversiktsbilder
                     }
                     else
                     {
-                        // A data row filters on all five grouping fields, so the dialog shows only
-                        // the tasks behind that single line.
+                        // A data row filters on all its grouping fields (the day only on the weekly grid),
+                        // so the dialog shows only the tasks behind that single line.
                         DataRow currRow = v.GetDataRow(focusedRowHandle);
                         drLevel = currRow;
                         if (currRow != null)
                         {
-                            groupcolumns.Add("dag");
+                            if (!others) groupcolumns.Add("dag");
                             groupcolumns.Add("pro");
                             groupcolumns.Add("probld");
                             groupcolumns.Add("mworkshop");
                             groupcolumns.Add("mwotask");
                         }
                     }
-                    // The filter always starts from weekly tasks, matching the rows the weekday
-                    // summary was built from.
-                    var where = "mwoprocplan_code in (select mwoprocplan_code from mwoprocplan where weeklytask = 'J')";
+                    // The filter starts from weekly or non-weekly tasks, matching the rows the
+                    // clicked summary was built from.
+                    var where = others
+                        ? "mwoprocplan_code in (select mwoprocplan_code from mwoprocplan where " + isyDBC.isyNvl("weeklytask", "'N'") + " <> 'J')"
+                        : "mwoprocplan_code in (select mwoprocplan_code from mwoprocplan where weeklytask = 'J')";
                     // With no focused data row, or a group row without children, no dialog is
                     // opened.
                     if (drLevel != null)
@@ -477,12 +480,12 @@ namespace QuadaNix.Oversiktsbilder
 
         private void gridlealogsum_DoubleClick(object sender, EventArgs e)
         {
-            var drLea = gridmworkshop.FirstSelectedRowNode.NodeRow;
+            var drLea = gridmworkshop.FirstSelectedRowNode?.NodeRow;
         }
 
         private void gridlealogpart_DoubleClick(object sender, EventArgs e)
         {
-            var drLea = gridtaskssummary.FirstSelectedRowNode.NodeRow;
+            var drLea = gridtaskssummary.FirstSelectedRowNode?.NodeRow;
         }
 
         private void btn_gen_Click(object sender, EventArgs e)
@@ -512,7 +515,8 @@ namespace QuadaNix.Oversiktsbilder
             var ea = (cJTEventArgs) e;
             if (ea.EventType.StartsWith("GenCCData"))
             {
-                var drLea = gridcpromanyears.FirstSelectedRowNode.NodeRow;
+                var drLea = gridcpromanyears.FirstSelectedRowNode?.NodeRow;
+                if (drLea == null) return;
                 var cc = new Renholdsberegninger(drLea["probld_code"].ToString(), null, null);
                 // Existing calculations are deleted only when the user answers Yes. Generation
                 // runs whichever way the user answers.
