@@ -628,7 +628,7 @@ namespace QuadaNix
 
                 RepositoryItemTextEdit sortingItemRep = new RepositoryItemTextEdit();
                 sortingItemRep.Name = "sorting";
-                sortingItemRep.Mask.MaskType = MaskType.RegEx;
+                sortingItemRep.Mask.MaskType = MaskType.Numeric;
                 sortingItemRep.Mask.EditMask = @"D";
 
                 sortingItem.Edit = sortingItemRep;
@@ -681,6 +681,8 @@ namespace QuadaNix
             {
                 // Delete marks a stored row as Deleted so Save can remove it. A row that was only
                 // added leaves the table at once.
+                // Pending edits belong to the paragraph being deleted, so they are dropped.
+                _saveButton.Enabled = false;
                 _paragraphs.Tables["leaparagraph"].Rows.Find(this.ParagraphID).Delete();
                 // The tile is removed while ParagraphID still names it. Clearing the id afterwards
                 // disables the editor and the parameters.
@@ -1514,6 +1516,11 @@ namespace QuadaNix
                 // The dialog edits the paragraph that is currently selected.
                 var editPara = new NewParagraph(_leaType);
                 var dataRow = _paragraphs.Tables[kTableName].Rows.Find(this.ParagraphID);
+                if (dataRow == null)
+                {
+                    return;
+                }
+
                 editPara.LoadDataRow(dataRow);
 
                 if (editPara.ShowDialog() == DialogResult.OK)
