@@ -276,6 +276,11 @@ namespace QuadaNix.PeriodicTask.Database
         /// </summary>
         public static void UpdatePersonsForPlannedJobs(String s_mastercode)
         {
+            RunUpdatePersonsForPlannedJobs(s_mastercode);
+        }
+
+        private static string RunUpdatePersonsForPlannedJobs(String s_mastercode)
+        {
             string msg = "OK";
 
             try
@@ -306,6 +311,8 @@ namespace QuadaNix.PeriodicTask.Database
             {
                 msg = ex.Message;
             }
+
+            return msg;
         }
         public String UpdatePersonsForPlannedWO()
         {
@@ -313,7 +320,7 @@ namespace QuadaNix.PeriodicTask.Database
 
             try
             {
-                UpdatePersonsForPlannedJobs("0");
+                msg = RunUpdatePersonsForPlannedJobs("0");
             }
             catch (DatabaseException exDb)
             {
