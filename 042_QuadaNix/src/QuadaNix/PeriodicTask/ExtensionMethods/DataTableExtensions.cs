@@ -96,7 +96,7 @@ namespace QuadaNix.PeriodicTask.ExtensionMethods
                             property.SetValue(item, Convert.ToInt32(row[mappings[property.Name]]), null);
                         else if (property.PropertyType == typeof(double) || property.PropertyType == typeof(double?))
                             property.SetValue(item, Convert.ToDouble(row[mappings[property.Name]]), null);
-                        else if (property.PropertyType == typeof(bool) || property.PropertyType == typeof(bool))
+                        else if (property.PropertyType == typeof(bool) || property.PropertyType == typeof(bool?))
                         {
                             // -1 and J are the true values SetDataCell writes. Anything else reads
                             // as false.
