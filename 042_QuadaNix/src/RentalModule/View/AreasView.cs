@@ -283,9 +283,9 @@ namespace RentalModule.View
 
         private void simpleButton1_Click(object sender, EventArgs e)
         {
-            // Deletes the stored area layout for every user, not only the current one, then
-            // rebinds the data so the grid rebuilds its default columns.
-            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_AreasView'");
+            // Deletes the current user's stored area layout, then rebinds the data so the grid
+            // rebuilds its default columns.
+            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_AreasView' and brukerid = '" + SqlText(cStartData.JTUser) + "'");
             gridControl1.DataSource = null;
             gridView1.Columns.Clear();
             gridControl1.DataSource = this.AreasInList;

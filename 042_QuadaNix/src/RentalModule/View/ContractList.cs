@@ -345,9 +345,8 @@ namespace RentalModule.View
 
         private void simpleButton3_Click(object sender, EventArgs e)
         {
-            // The delete has no user filter, so it removes the saved ContractList layouts of all
-            // users.
-            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_ContractList'");
+            // Removes the current user's saved ContractList layout.
+            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = 'GRIDVIEW_ContractList' and brukerid = '" + EscapeSql(cStartData.JTUser) + "'");
             // Unbinding and clearing the columns makes the grid rebuild its default columns from
             // the data when it is bound again.
             gridControl1.DataSource = null;

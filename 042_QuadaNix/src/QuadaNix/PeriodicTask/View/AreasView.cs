@@ -483,10 +483,9 @@ namespace QuadaNix.PeriodicTask.View
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void simpleButton1_Click(object sender, EventArgs e)
         {           
-            // Removes the stored layout of this grid type for every user, not only the current
-            // one; the grid itself is only refreshed, so the default layout shows on the next
-            // load.
-            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = '" + EscapeSql(GridType) + "'");
+            // Removes the current user's stored layout of this grid type; the grid itself is
+            // only refreshed, so the default layout shows on the next load.
+            HelpClasses.RunDeleteCommand("delete from bruker_xml where layouttype = '" + EscapeSql(GridType) + "' and brukerid = '" + EscapeSql(cStartData.JTUser) + "'");
             this.gridControl1.RefreshDataSource();
         }
 
