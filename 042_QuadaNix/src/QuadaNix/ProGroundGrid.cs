@@ -225,7 +225,7 @@ namespace QuadaNix
                 string fn = ((DevExpress.XtraGrid.Views.Base.ColumnView)gridproground.MainView).FocusedColumn.FieldName.ToLower();
                 // Changing a higher cadastral level clears the levels beneath it, because they are
                 // only valid under their parent.
-                if (fn == "komm" || fn == "gnr" || fn == "bnr" || fn == "snr")
+                if (fn == "komm" || fn == "gnr" || fn == "bnr" || fn == "snr" || fn == "fnr")
                 {
                     if (fn == "komm")
                     {
