@@ -26,6 +26,7 @@ namespace QuadaNix.RentalGUI.View
         DataTable leaseproregTable;
         cJTDetailGridControl priceListGrid;
         string fromContractId;
+        bool saveSucceeded;
         #endregion
 
         #region Constructors
@@ -153,6 +154,10 @@ namespace QuadaNix.RentalGUI.View
                 if (databaseMessage == "Yes")
                 {
                     SaveGrid();
+                    if (!saveSucceeded)
+                    {
+                        e.Cancel = true;
+                    }
                 }
                 else if (databaseMessage == "No")
                 {
@@ -185,6 +190,24 @@ namespace QuadaNix.RentalGUI.View
             {
                 // Populate writes new rows to the database first, and GetData then reloads so they
                 // appear. Swapping these two calls would show the old list.
+                this.priceListGrid.MainView.CloseEditor();
+                this.priceListGrid.MainView.UpdateCurrentRow();
+                if (_DataModel.HasChanges())
+                {
+                    string databaseMessage = cUserMessage.AskMessageYesNoCancel(cJTApplicationText.GetUserMessage("ASKSAVE"), "ISY DravoRia");
+                    if (databaseMessage == "Cancel")
+                    {
+                        return;
+                    }
+                    if (databaseMessage == "Yes")
+                    {
+                        SaveGrid();
+                        if (!saveSucceeded)
+                        {
+                            return;
+                        }
+                    }
+                }
                 this.PopulateMarketPriceList(fromContractId);
                 this.GetData(fromContractId);
             }
@@ -264,6 +287,7 @@ namespace QuadaNix.RentalGUI.View
         private void SaveGrid()
         {
             string databaseResult = "OK";
+            saveSucceeded = false;
             try
             {
                 // Added rows get creation stamps, and modified rows get modification stamps,
@@ -316,10 +340,17 @@ namespace QuadaNix.RentalGUI.View
                 // The commit also covers rows inserted earlier by the fetch, since they share the
                 // open transaction.
                 DatabaseManager.ActiveDatabase.DatabaseHandler.Commit();
+                saveSucceeded = true;
             }
-            catch (Exception)
+            catch (DatabaseException ex)
             {
                 DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
+                cUserMessage.ShowMessage(ex.DatabaseMessage);
+            }
+            catch (Exception ex)
+            {
+                DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
+                cUserMessage.ShowMessage(ex.Message);
             }
         }
         #endregion
