@@ -275,11 +275,10 @@ namespace QuadaNix.RentalGUI.View
                 
             }
             // The grid is refreshed even when nothing was selected, so edits made to rows
-            // elsewhere still show. The summary is recomputed from every settlement of the year,
-            // not from the cost-centre subset shown by UpdateDataSource, so after this click the
-            // counts may differ from the filtered list.
+            // elsewhere still show. The summary is recomputed from the same cost-centre subset
+            // used by UpdateDataSource, so the counts match the filtered list.
             gridControl1.RefreshDataSource();
-            SetSummaryFields(settlementForProperties);
+            SetSummaryFields(settlementForProperties.Where(s => CostPlacesChosen.Count == 0 || CostPlacesChosen.Contains(s.CostOrgCode)).ToList());
         }
 
         private void showSettledCheckEdit_CheckedChanged(object sender, EventArgs e)
