@@ -55,7 +55,7 @@ namespace QuadaNix.Skjermbildekomponenter
 			{
 				if (InvoiceDateTo != null && ContractId != 0)
 				{
-					if(InvoiceDateFrom.Value.Month == InvoiceDateTo.Value.Month)
+					if(InvoiceDateFrom.Value.Month == InvoiceDateTo.Value.Month && InvoiceDateFrom.Value.Year == InvoiceDateTo.Value.Year)
 					{
 						// Example: From and To both in month 4 gives period_number = 4 and the
 						// year of InvoiceDateFrom.
@@ -64,8 +64,8 @@ namespace QuadaNix.Skjermbildekomponenter
 					else
 					{
 						// Example: From in month 3 and To in month 5 gives period_number 3 to 5.
-						// The year always comes from InvoiceDateFrom.
-						wheresql = " or (t110dok_dokument.period_number >= " + InvoiceDateFrom.Value.Month + " and t110dok_dokument.period_number <= " + InvoiceDateTo.Value.Month + " and t110dok_dokument.period_year = " + InvoiceDateFrom.Value.Year + " and objekt_rel.objectid1 = " + ContractId +	" and objekt_rel.reltype = 'LEALEASE_DOC')";
+						// Year and month are compared together, so a period may span a year end.
+						wheresql = " or ((t110dok_dokument.period_year * 100 + t110dok_dokument.period_number) >= " + (InvoiceDateFrom.Value.Year * 100 + InvoiceDateFrom.Value.Month) + " and (t110dok_dokument.period_year * 100 + t110dok_dokument.period_number) <= " + (InvoiceDateTo.Value.Year * 100 + InvoiceDateTo.Value.Month) + " and objekt_rel.objectid1 = " + ContractId +	" and objekt_rel.reltype = 'LEALEASE_DOC')";
 					}
 				}
 			}
