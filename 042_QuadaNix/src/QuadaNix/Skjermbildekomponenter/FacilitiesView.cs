@@ -47,6 +47,17 @@ namespace QuadaNix.Skjermbildekomponenter
             facilLabelColumn2.Location = new System.Drawing.Point(col3X, col1Y);
             commentLabelColumn2.Location = new System.Drawing.Point(col4X + 160, col2Y);
 
+            for (int i = xtraScrollableControl1.Controls.Count - 1; i >= 0; i--)
+            {
+                Control c = xtraScrollableControl1.Controls[i];
+                if (c.Tag is FlatFacility)
+                {
+                    xtraScrollableControl1.Controls.RemoveAt(i);
+                    c.Dispose();
+                }
+            }
+            hasChanges = false;
+
             flatFacilities = FacilityDatabaseHandler.Instance.FetchFacilitiesForFlat(proBldCode, proBldFlatCode, false);
 
             if (flatFacilities != null && flatFacilities.Count > 0)
@@ -83,6 +94,7 @@ namespace QuadaNix.Skjermbildekomponenter
                     LabelControl lc = new LabelControl();
                     lc.Location = new System.Drawing.Point(tempX, tempY);
                     lc.Text = ff.Description;
+                    lc.Tag = ff;
                     xtraScrollableControl1.Controls.Add(lc);
 
                     CheckEdit chb = new CheckEdit();
