@@ -81,7 +81,7 @@ namespace QuadaNix.Skjermbildekomponenter
                     WorkOrderRelationsDataSet.Tables["tilt_ao"].Clear();
                     System.Data.DataSet ds = WorkOrderRelationsDataSet;
                     string sSQL = FDVLib.HelpClasses.GetDBText("select select_kommando from objektklassedefinisjon where kategori = 'TILTAK' and child_kategori = 'TILT_AO'").ToString();
-                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ds.Tables["tiltak"].Rows[0]["objectid"].ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
+                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ObjectID.ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
                 }
             }
             ((DevExpress.XtraGrid.Views.Grid.GridView)gridao.MainView).ExpandAllGroups();
@@ -98,7 +98,7 @@ namespace QuadaNix.Skjermbildekomponenter
                     WorkOrderRelationsDataSet.Tables["tilt_ao"].Clear();
                     System.Data.DataSet ds = WorkOrderRelationsDataSet;
                     string sSQL = FDVLib.HelpClasses.GetDBText("select select_kommando from objektklassedefinisjon where kategori = 'TILTAK' and child_kategori = 'TILT_AO'").ToString();
-                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ds.Tables["tiltak"].Rows[0]["objectid"].ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
+                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ObjectID.ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
                 }
             }
             ((DevExpress.XtraGrid.Views.Grid.GridView)gridao.MainView).ExpandAllGroups();
