@@ -72,8 +72,9 @@ namespace SeldaNex
 
             bool functionReturnValue = true;
 
-            foreach (Control c in this.Controls)
+            for (int i_ctrl = this.Controls.Count - 1; i_ctrl >= 0; i_ctrl--)
             {
+                Control c = this.Controls[i_ctrl];
                 this.Controls.Remove(c);
                 c.Dispose();
             }

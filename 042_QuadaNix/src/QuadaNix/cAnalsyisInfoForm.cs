@@ -73,10 +73,10 @@ namespace QuadaNix
         {
             bool b_ok = true;
 
-            // Removing a control while enumerating the collection can skip every other one or
-            // throw.
-            foreach (Control c in this.Controls)
+            // Controls are removed from the last one back so none is skipped.
+            for (int i_ctrl = this.Controls.Count - 1; i_ctrl >= 0; i_ctrl--)
             {
+                Control c = this.Controls[i_ctrl];
                 this.Controls.Remove(c);
                 c.Dispose();
             }

@@ -3191,8 +3191,9 @@ namespace QuadaNix
         {
             bool b_result = true;
 
-            foreach (Control ctr in this.Controls)
+            for (int i_ctrl = this.Controls.Count - 1; i_ctrl >= 0; i_ctrl--)
             {
+                Control ctr = this.Controls[i_ctrl];
                 this.Controls.Remove(ctr);
                 ctr.Dispose();
             }
