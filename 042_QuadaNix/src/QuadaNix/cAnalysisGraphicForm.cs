@@ -290,7 +290,7 @@ namespace QuadaNix
                 {
                     this.ReadAndSaveCheckEditsHelpForm();
                 }
-
+                b_localretval = true;
             }
             catch (Exception)
             {
@@ -1218,6 +1218,10 @@ namespace QuadaNix
         {
             // The sender is the menu. Its Tag is the button, and the button's Tag is the element.
             cDecisionElement current = (cDecisionElement)((Control)((Control)sender).Tag).Tag;
+            if (this.workflownode == null)
+            {
+                return;
+            }
             string s_nodeno = current.ID;
             string s_nodecode = this.workflownode.NodeCode;
             SimpleButton sim = (SimpleButton)((Control)sender).Tag;
@@ -1719,7 +1723,7 @@ namespace QuadaNix
             }
             catch
             {
-
+                b_datainitializing = false;
             }
         }
 
