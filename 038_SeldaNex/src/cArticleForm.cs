@@ -256,11 +256,11 @@ namespace SeldaNex
     {
       // Typing exactly "1" or "3" in the article code field replaces it with the next free code in
       // that series.
-      if (txb_resdel.EditValue.ToString() == "1")
+      if (Convert.ToString(txb_resdel.EditValue) == "1")
       {
         txb_resdel.EditValue = cArticle.GetNextArticleCode(formactiveconn, "1");
       }
-      else if (txb_resdel.EditValue.ToString() == "3")
+      else if (Convert.ToString(txb_resdel.EditValue) == "3")
       {
         txb_resdel.EditValue = cArticle.GetNextArticleCode(formactiveconn, "3");
       }

@@ -188,11 +188,11 @@ namespace QuadaNix
         /// </summary>
         private void txb_resdel_KeyUp(object sender, KeyEventArgs e)
         {
-            if (txb_resdel.EditValue.ToString() == "1")
+            if (Convert.ToString(txb_resdel.EditValue) == "1")
             {
                 txb_resdel.EditValue = FDVSQL.cArticle.GetNextArticleCode(formactiveconn, "1");
             }
-            else if (txb_resdel.EditValue.ToString() == "3")
+            else if (Convert.ToString(txb_resdel.EditValue) == "3")
             {
                 txb_resdel.EditValue = FDVSQL.cArticle.GetNextArticleCode(formactiveconn, "3");
             }
