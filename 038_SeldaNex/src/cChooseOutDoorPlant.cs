@@ -23,7 +23,7 @@ namespace SeldaNex
         {
             get
             {
-                // With more than one row selected, the codes of all selected rows are returned in
+                // With more than one row selected, the codes of all selected data rows are returned in
                 // selection order. With one or none, the focused row decides instead, so a focused
                 // but unselected row still counts.
                 if (((GridView)this.plantgrid.MainView).SelectedRowsCount > 1)
@@ -34,12 +34,17 @@ namespace SeldaNex
                     foreach (int rowIndex in ((GridView)this.plantgrid.MainView).GetSelectedRows())
                     {
                         rowHandle = rowIndex;
+                        if (((GridView)this.plantgrid.MainView).IsGroupRow(rowHandle))
+                        {
+                            continue;
+                        }
                         // Column 0 is the hidden code column, because both queries select the code
                         // first.
                         s_plants[i] = ((GridView)this.plantgrid.MainView).GetRowCellValue(rowHandle, ((GridView)this.plantgrid.MainView).Columns[0]).ToString();
                         i++;
                     }
 
+                    Array.Resize(ref s_plants, i);
                     return s_plants;
                 }
                 else

@@ -13,7 +13,7 @@ namespace QuadaNix
 {
     /// <summary>
     /// Panel that lists outdoor areas in a grid grouped by their group column, with two lookups
-    /// above it that write a chosen value into the grid's new-item row.
+    /// above it that write a chosen value into a special row of the grid.
     /// </summary>
     public class cChooseOutDoorPlant : cJTPanelControl
     {
@@ -23,7 +23,7 @@ namespace QuadaNix
         public event EventHandler jtrowselected;
 
         /// <summary>
-        /// Returns the first column's value for each selected row when more than one row is
+        /// Returns the first column's value for each selected data row when more than one row is
         /// selected, otherwise for the focused row only, and an empty array when no row has focus.
         /// With multi-select on and three rows selected, the result has three entries.
         /// </summary>
@@ -38,12 +38,16 @@ namespace QuadaNix
                     int i_res = 0;
                     foreach (int i in view.GetSelectedRows())
                     {
+                        if (view.IsGroupRow(i))
+                        {
+                            continue;
+                        }
                         // Column 0 is the code column, which is hidden but still holds the value
                         // the caller needs.
                         s_res[i_res] = (view.GetRowCellValue(i, view.Columns[0])).ToString();
                         i_res++;
                     }
-                    return s_res;
+                    return s_res.Take(i_res).ToArray();
                 }
                 else if (view.FocusedRowHandle > -1)
                 {
@@ -238,7 +242,7 @@ namespace QuadaNix
             if (plantgrid.MainView != null)
             {
                 GridView view = (GridView)plantgrid.MainView;
-                view.SetRowCellValue(DevExpress.XtraGrid.GridControl.NewItemRowHandle, view.Columns[3], ((DevExpress.XtraEditors.BaseEdit)sender).EditValue.ToString());
+                view.SetRowCellValue(DevExpress.XtraGrid.GridControl.AutoFilterRowHandle, view.Columns[3], ((DevExpress.XtraEditors.BaseEdit)sender).EditValue.ToString());
             }
         }
 
@@ -251,7 +255,7 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// Writes the chosen group into column 2 of the new-item row, which is the grouped column
+        /// Writes the chosen group into column 2 of the auto-filter row, which is the grouped column
         /// in both query variants.
         /// </summary>
         private void com_group_jtcombochanged(object sender, EventArgs e)
@@ -259,7 +263,7 @@ namespace QuadaNix
             if (plantgrid.MainView != null)
             {
                 GridView view = (GridView)plantgrid.MainView;
-                view.SetRowCellValue(DevExpress.XtraGrid.GridControl.NewItemRowHandle, view.Columns[2], ((DevExpress.XtraEditors.BaseEdit)sender).EditValue.ToString());
+                view.SetRowCellValue(DevExpress.XtraGrid.GridControl.AutoFilterRowHandle, view.Columns[2], ((DevExpress.XtraEditors.BaseEdit)sender).EditValue.ToString());
             }
         }
     }
