@@ -707,7 +707,14 @@ namespace QuadaNix
 				}
 				for (int i = 0; i < this.a_dateedits.Count; i++)
 				{
-					((System.Windows.Forms.DateTimePicker)this.a_dateedits[i]).Enabled = b_disp;
+					if (this.a_dateedits[i] is System.Windows.Forms.DateTimePicker)
+					{
+						((System.Windows.Forms.DateTimePicker)this.a_dateedits[i]).Enabled = b_disp;
+					}
+					else if (this.a_dateedits[i] is cJTDateEdit)
+					{
+						((cJTDateEdit)this.a_dateedits[i]).ReadOnly = !b_disp;
+					}
 				}
 				for (int i = 0; i < this.a_checkedits.Count; i++)
 				{
