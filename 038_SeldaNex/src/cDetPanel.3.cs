@@ -539,6 +539,8 @@ namespace SeldaNex {
                 subFormType.Dock        = DockStyle.Fill;
                 parent.Controls.Add(subFormType);
                 a_subforms[i_subformindex]  = subFormType;
+                subform.Dispose();
+                subform = subFormType;
             }
             else {
                 if (subform.DetailType != "EMPTY") {
@@ -550,9 +552,6 @@ namespace SeldaNex {
             }
             if (subform != null) {
                 subform.ValidateForm("Get");
-                if (subform != a_subforms[i_subformindex]) {
-                    subform.Dispose();
-                }
             }
         }
 

@@ -614,6 +614,8 @@ namespace QuadaNix
 				tmp_parent.Controls.Add(((Control)or_newform));
 				// The list slot is replaced in place, so indexes held by callers stay valid.
 				a_subforms[i_subformindex]=or_newform;
+				or_curform.Dispose();
+				or_curform=or_newform;
 			}
 			else if (or_curform.DetailType!="EMPTY")
 			{
@@ -623,10 +625,6 @@ namespace QuadaNix
 			if (or_curform!=null)
 			{	//Validerer formet 1.7.2010 pga egne Lagerform som dt_knytn til lagerb, deadline er bare satt hvis dt_knytn>'G'
 				or_curform.ValidateForm("Get");
-				if (or_curform != a_subforms[i_subformindex])
-				{
-					or_curform.Dispose();
-				}
 			}
 		}
 		/// <summary>
