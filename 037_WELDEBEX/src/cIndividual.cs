@@ -458,7 +458,7 @@ namespace WELDEBEX
 		/// t243individ last, so the foreign keys hold. Updates go after that, and inserts go parent
 		/// first, then children. The parent's objectid must exist before child rows can point to
 		/// it. Returns "OK" or the database error text. A non-database exception is shown to the
-		/// user, and whatever returnstring held at that moment is returned.
+		/// user, and its message is returned.
 		/// </summary>
 		public override string Save()
 		{
@@ -630,6 +630,7 @@ namespace WELDEBEX
 				catch (Exception e)
 				{
                     cUserMessage.ExceptionHandling(e);
+                    returnstring = e.Message;
 				}
 			}
 			finally
@@ -803,7 +804,7 @@ namespace WELDEBEX
 					{
 						throw new cDBException(returnstring);
 					}
-					s_newindid = ind.ObjectID;
+					s_newindid = ind.DSObject.Tables["t243individ"].Rows[0]["objectid"].ToString();
 				}
 				catch (cDBException ex)
 				{

@@ -775,6 +775,7 @@ namespace FDVSQL
       catch (Exception e)
       {
         cUserMessage.ExceptionHandling(e);
+        return_string = e.Message;
       }
 
       return return_string;
@@ -964,7 +965,7 @@ namespace FDVSQL
         {
           throw new CommonLibraries.DatabaseManager.DatabaseException(return_string);
         }
-        s_newindid = objind.ObjectID;
+        s_newindid = objind.DSObject.Tables["t243individ"].Rows[0]["objectid"].ToString();
       }
       catch (CommonLibraries.DatabaseManager.DatabaseException db_e)
       {
