@@ -576,8 +576,8 @@ namespace WELDEBEX
 							sreturn = ValidateObject(tempobjectrow);
 							if (sreturn != "OK")
                                 throw new cDBException(sreturn);
+							tempobjectrow["timestamp"] = JTLib.cFunctions.JTTicks().ToString();
 						}
-						tempobjectrow["timestamp"] = JTLib.cFunctions.JTTicks().ToString();
 					}
 					SetObject_InsertCommand(activeconn);
 					sreturn = activeconn.InsertIntoTable(ref td_objekter);

@@ -685,8 +685,8 @@ namespace FDVSQL
                         {
                             s_x = ValidateObject(dr);
                             if (s_x != "OK") { throw new DatabaseException(s_x); }
+                            dr[cStartData.timestampfieldname] = cFunctions.JTTicks().ToString();
                         }
-                        dr[cStartData.timestampfieldname] = cFunctions.JTTicks().ToString();
                     }
                     SetObject_InsertCommand(activeconn);
                     s_x = activeconn.InsertIntoTable(objtable);
@@ -3461,7 +3461,8 @@ namespace FDVSQL
             try
             {
                 DataSet conobj = new DataSet();
-                retString = conn.GetDataSet(conobj, "objekter", "select kode || ' - ' || navn from objekter where kategori = '" + s_cat + "' and kode = '" + s_code + "'");
+                string s_codesql = (s_code ?? "").Replace("'", "''");
+                retString = conn.GetDataSet(conobj, "objekter", "select kode || ' - ' || navn from objekter where kategori = '" + s_cat + "' and kode = '" + s_codesql + "'");
                 if (retString != "OK") { throw new DatabaseException(retString); }
                 if (conobj.Tables[0].Rows.Count > 0)
                 {
@@ -3471,7 +3472,7 @@ namespace FDVSQL
                 {
                     if (s_cat == "RCMFUNK")
                     {
-                        retString = conn.GetDataSet(conobj, "t169funksjoner", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t169funksjoner where kode = '" + s_code + "'");
+                        retString = conn.GetDataSet(conobj, "t169funksjoner", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t169funksjoner where kode = '" + s_codesql + "'");
                         if (retString != "OK") { throw new DatabaseException(retString); }
                         if (conobj.Tables["t169funksjoner"].Rows.Count > 0)
                         {
@@ -3480,7 +3481,7 @@ namespace FDVSQL
                     }
                     else if (s_cat == "RCMFUFEIL")
                     {
-                        retString = conn.GetDataSet(conobj, "t170funksjonsfeil", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t170funksjonsfeil where kode = '" + s_code + "'");
+                        retString = conn.GetDataSet(conobj, "t170funksjonsfeil", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t170funksjonsfeil where kode = '" + s_codesql + "'");
                         if (retString != "OK") { throw new DatabaseException(retString); }
                         if (conobj.Tables["t170funksjonsfeil"].Rows.Count > 0)
                         {
@@ -3489,7 +3490,7 @@ namespace FDVSQL
                     }
                     else if (s_cat == "RCMFMOD")
                     {
-                        retString = conn.GetDataSet(conobj, "t116feilmode", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t116feilmode where kode = '" + s_code + "'");
+                        retString = conn.GetDataSet(conobj, "t116feilmode", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t116feilmode where kode = '" + s_codesql + "'");
                         if (retString != "OK") { throw new DatabaseException(retString); }
                         if (conobj.Tables["t116feilmode"].Rows.Count > 0)
                         {
@@ -3498,7 +3499,7 @@ namespace FDVSQL
                     }
                     else if (s_cat == "RCMFAAR")
                     {
-                        retString = conn.GetDataSet(conobj, "t117feilaarsak", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t117feilaarsak where kode = '" + s_code + "'");
+                        retString = conn.GetDataSet(conobj, "t117feilaarsak", "select kode || ' - ' || beskrivelse_" + cStartData.LangSuffix + " from t117feilaarsak where kode = '" + s_codesql + "'");
                         if (retString != "OK") { throw new DatabaseException(retString); }
                         if (conobj.Tables["t117feilaarsak"].Rows.Count > 0)
                         {
