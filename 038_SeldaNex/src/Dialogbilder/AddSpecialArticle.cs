@@ -147,7 +147,7 @@ namespace SeldaNex.Dialogbilder
                 // gives ["Ann", "Bo"]; an empty value gives an empty list and no rows are
                 // inserted.
                 List<string> li = new List<string>();
-                string strpers = chb_pers.EditValue == null ? "" : chb_pers.EditValue.ToString();
+                string strpers = chb_pers == null || chb_pers.EditValue == null ? "" : chb_pers.EditValue.ToString();
 
                 bool done = false;
                 while (!done)

@@ -112,7 +112,7 @@ namespace QuadaNix.Dialogbilder
             {
                 List<String> list = new List<String>();
 
-                String s = this.chb_pers.EditValue == null ? "" : this.chb_pers.EditValue.ToString();
+                String s = this.chb_pers == null || this.chb_pers.EditValue == null ? "" : this.chb_pers.EditValue.ToString();
                 Boolean done = false;
                 while (!done)
                 {
