@@ -516,8 +516,9 @@ namespace WELDEBEX
             {
                 s_result = ex.JTMessage;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                s_result = ex.Message;
             }
             finally
             {

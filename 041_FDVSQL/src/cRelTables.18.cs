@@ -135,7 +135,7 @@ namespace FDVSQL
         /// <summary>
         /// Builds the next order code from the configured prefix, digit setting and suffix for the
         /// given category. The result goes back through s_newaltcode. The return value is "OK" or
-        /// the database error text, and that text is the only failure signal callers check.
+        /// the error text, and that text is the only failure signal callers check.
         /// </summary>
         public string GetNextOrderCode (ref string s_newaltcode, ref int i_newno, string s_tablename, string s_fieldname, string s_cat)
         {
@@ -275,7 +275,7 @@ namespace FDVSQL
             }
             catch (Exception e_error)
             {
-
+                s_message = e_error.Message;
             }
 
             return s_message;
