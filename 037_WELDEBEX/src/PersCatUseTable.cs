@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using JTDBConn;
 using JTLib;
 using JTUserMessage;
@@ -126,8 +127,8 @@ namespace WELDEBEX
 
                         if (rows.Length > 0)
                         {
-                            newrow["timer"] = rows[0]["timer_est"];
-                            newrow1["timer"] = rows[0]["timer"];
+                            newrow["timer"] = rows.Sum(r => r["timer_est"] == DBNull.Value ? 0.0 : Convert.ToDouble(r["timer_est"]));
+                            newrow1["timer"] = rows.Sum(r => r["timer"] == DBNull.Value ? 0.0 : Convert.ToDouble(r["timer"]));
                         }
                         else
                         {

@@ -123,8 +123,8 @@ namespace FDVSQL
                     }
                     foreach (DataRow dr in dt_perskat.Rows) // Vis esimert og brukt timer for denne dagen for alle personellkategorier
                     {
-                        // Only the first matching row is read. When estimates are shown, a
-                        // category found in both queries takes its values from the used-hours row.
+                        // All matching rows are summed. When estimates are shown, a category found
+                        // in both queries combines the values of the used and estimate rows.
                         DataRow[] arr_row_estused = ds_estused.Tables["ressursbruk"].Select("kode = '" + dr["perskat_k"].ToString() + "'");
                         DataRow drnew = this.NewRow();
                         drnew["dato"] = dt;
@@ -136,8 +136,8 @@ namespace FDVSQL
 
                         if (arr_row_estused.Length != 0)
                         {
-                            drnew["timer"] = arr_row_estused[0]["timer_est"];
-                            drused["timer"] = arr_row_estused[0]["timer"];
+                            drnew["timer"] = arr_row_estused.Sum(r => r["timer_est"] == DBNull.Value ? 0.0 : Convert.ToDouble(r["timer_est"]));
+                            drused["timer"] = arr_row_estused.Sum(r => r["timer"] == DBNull.Value ? 0.0 : Convert.ToDouble(r["timer"]));
                         }
                         else
                         {
