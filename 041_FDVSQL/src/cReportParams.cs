@@ -606,7 +606,7 @@ namespace FDVSQL
                     }
                     else if (qry.fieldname.ToLower() == "kostnadssted")
                     {
-                        s_kontoansv = qry.fieldvalue;
+                        s_koststed = qry.fieldvalue;
                     }
                     else if (qry.fieldname.ToLower() == "kontoansv")
                     {
@@ -920,7 +920,7 @@ namespace FDVSQL
 
         public string SetParams(string s_sql)
         {
-            return s_sql.Replace("p_lager_p", Lager).Replace("p_resdel_p", Resdel).Replace("p_sverk_p", SVerk);
+            return s_sql.Replace("p_lager_p", SqlText(Lager)).Replace("p_resdel_p", SqlText(Resdel)).Replace("p_sverk_p", SqlText(SVerk));
         }
     }
 }
