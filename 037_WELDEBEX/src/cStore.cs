@@ -12,6 +12,7 @@ namespace WELDEBEX
 public class cStore : cObject
 {
   private string s_thisreslager;
+  private string s_loaderror = "OK";
 
 
     //***************************************************************************************************************
@@ -812,6 +813,7 @@ public class cStore : cObject
     public override void GetData(string s_nodecode)
     {
       string s_mess="OK";
+      s_loaderror = "OK";
 
       try
       {
@@ -868,10 +870,12 @@ public class cStore : cObject
       }
       catch (cDBException e)
       {
+        s_loaderror = e.JTMessage;
         cUserMessage.ShowMessage(e.JTMessage);
       }
       catch (Exception e)
       {
+        s_loaderror = e.Message;
         cUserMessage.ShowMessage(e.Message);
       }
 
@@ -946,6 +950,8 @@ public class cStore : cObject
         if(store!=null)
         {
           store.GetData(s_object);
+          if(store.s_loaderror!="OK")
+            throw(new Exception(store.s_loaderror));
           s_mess=store.DeleteData();
 
           if(s_mess!="OK")
@@ -1005,7 +1011,12 @@ public class cStore : cObject
     public void AddReceivement(string s_best, string s_art, double d_ant, double d_pris,  string s_valuta, string s_besk)
     {
 
-      this.Save();
+      string s_mess=this.Save();
+      if(s_mess!="OK")
+      {
+        cUserMessage.ShowMessage(s_mess);
+        return;
+      }
 
       cOrder ord=new cOrder(activeconn);
         
@@ -1014,7 +1025,12 @@ public class cStore : cObject
         
       ord.AddReceivement(s_thisreslager, s_best, s_art, d_ant, d_pris, s_valuta, s_besk);
        
-      ord.Save();
+      s_mess=ord.Save();
+      if(s_mess!="OK")
+      {
+        cUserMessage.ShowMessage(s_mess);
+        return;
+      }
     
       ds_object.Tables["t10bestillings_linje"].Rows.Clear();
 

@@ -9,6 +9,7 @@ using FDVUserMessage;
 namespace FDVSQL {
     public class cStore : cObject {
         string s_thisreslager;
+        string s_loaderror = "OK";
 
         public cStore(DatabaseHandler conn) {
             activeconn = conn;
@@ -589,11 +590,12 @@ namespace FDVSQL {
         }
         /// <summary>
         /// Loads one store and all its dependent tables by reslager_k. Errors are shown, not
-        /// returned, so the caller cannot tell a failed load from an empty store.
+        /// returned, so an outside caller cannot tell a failed load from an empty store.
         /// </summary>
         public override void GetData(string s_nodecode) {
 
             string s_Return = "OK";
+            s_loaderror = "OK";
             s_nodecode = SqlText(s_nodecode);
             try {
                 s_Return = activeconn.GetDataSet(ds_object, "t90lager", cRelTables.Select_t90lager + " where reslager_k = '" + s_nodecode + "'");
@@ -642,8 +644,10 @@ namespace FDVSQL {
                     throw new DatabaseException(s_Return);
                 }
             } catch (DatabaseException e1) {
+                s_loaderror = e1.DatabaseMessage;
                 cUserMessage.ShowMessage(e1.DatabaseMessage);
             } catch (Exception e2) {
+                s_loaderror = e2.Message;
                 cUserMessage.ShowMessage(e2.Message);
             }
         }
@@ -692,6 +696,9 @@ namespace FDVSQL {
                 conn.BeginTransaction();
                 cStore oStore = new cStore(conn);
                 oStore.GetData(s_object);
+                if (oStore.s_loaderror != "OK") {
+                    throw new Exception(oStore.s_loaderror);
+                }
                 s_Return = oStore.DeleteData();
                 if (s_Return != "OK") {
                     throw new Exception(s_Return);
@@ -810,15 +817,23 @@ namespace FDVSQL {
         }
         /// <summary>
         /// Saves pending store changes first, then books the receipt as a new manual order, then
-        /// reloads only the received (status M) order lines for this store. Save results are not
-        /// checked here.
+        /// reloads only the received (status M) order lines for this store. A failed save is
+        /// shown to the user and stops the method.
         /// </summary>
         public void AddReceivement(string s_best, string s_art, double d_ant, double d_pris, string s_valuta, string s_besk) {
-            Save();
+            string s_Return = Save();
+            if (s_Return != "OK") {
+                cUserMessage.ShowMessage(s_Return);
+                return;
+            }
             cOrder oOrd = new cOrder(activeconn);
             oOrd.NewObject("0", "MANUAL", null);
             oOrd.AddReceivement(s_thisreslager, s_best, s_art, d_ant, d_pris, s_valuta, s_besk);
-            oOrd.Save();
+            s_Return = oOrd.Save();
+            if (s_Return != "OK") {
+                cUserMessage.ShowMessage(s_Return);
+                return;
+            }
             ds_object.Tables["t10bestillings_linje"].Rows.Clear();
             activeconn.GetDataSet(ds_object, "t10bestillings_linje", cRelTables.Select_t10bestillings_linje + " where reslager_k = '" + SqlText(s_thisreslager) + "' and status = 'M'");
         }
