@@ -878,7 +878,8 @@ namespace WELDEBEX
 
 				activeconn.Commit();
 				//Update the centralized password...
-				cStartData.JTPwd = s_newPass;
+				if (s_userID == cStartData.JTUser)
+					cStartData.JTPwd = s_newPass;
 			}
 			catch (cDBException d)  
 			{

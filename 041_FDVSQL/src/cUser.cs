@@ -1006,7 +1006,8 @@ namespace FDVSQL
 				}
 
 				// Update new password to startdata so user does not need to login again
-				FDVLib.cStartData.JTPwd = s_newPass;
+				if (s_userID == FDVLib.cStartData.JTUser)
+					FDVLib.cStartData.JTPwd = s_newPass;
 
 				// !!Uses DatabaseIniFile function!!
 				//
@@ -1832,6 +1833,11 @@ namespace FDVSQL
 					string s_schema = s_prefix + s_newID;
 					activeconn.NewNonQueryCommand("CREATE LOGIN [" + s_schema + "] FROM WINDOWS WITH DEFAULT_DATABASE = " + s_db_name);
 				}
+				else
+				{
+					activeconn.NewNonQueryCommand(@"CREATE USER """ + s_prefix + s_newID + @""" IDENTIFIED EXTERNALLY " + 
+						"DEFAULT TABLESPACE " + s_db_tablespace + " TEMPORARY TABLESPACE " + s_db_temp_tablespace);
+				}
 				s_ReturnMessage = activeconn.ExecuteNonQuerySQL(ref ic);
 				if(s_ReturnMessage != "OK") 
 				{
@@ -1851,6 +1857,10 @@ namespace FDVSQL
 				if(FDVLib.cStartData.DBProvider == "MSAccess" || FDVLib.cStartData.DBProvider == "SQLServer") 
 				{
 					activeconn.NewNonQueryCommand(@"USE " + s_db_name + @"; CREATE USER [" + s_prefix + s_newID + @"] FOR LOGIN [" + s_prefix + s_newID + @"]");
+				}
+				else
+				{
+					activeconn.NewNonQueryCommand(@"GRANT CREATE SESSION TO """ + s_prefix + s_newID + @"""");
 				}
 				s_ReturnMessage = activeconn.ExecuteNonQuerySQL(ref ic);
 				if(s_ReturnMessage != "OK") throw new DatabaseException(s_ReturnMessage + 
