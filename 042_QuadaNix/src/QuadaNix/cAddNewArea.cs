@@ -449,6 +449,10 @@ namespace QuadaNix
                                                 utstyrkextraname = ", utstyr_k";
                                                 oldway = false;
                                             }
+                                            else
+                                            {
+                                                objtypepart = "";
+                                            }
 
                                             string ins_command = "insert into utstyr (kategori, nivaa, objid, parent_objid, k1, k2, k3, k4, k5, k6, k7, k8, k9, k10, navn" + utstyrkextraname + ") ";
                                            string ins_values = " values ('U'," + neweqlevel.ToString() + "," + newobjid.ToString()
