@@ -44,6 +44,7 @@ namespace SeldaNex
         private cJTMemoEdit memo_innf;
         private cJTMemoEdit memo_spm;
         private cJTMemoEdit memo_kommentar;
+        private cJTMemoEdit memo_analobj = null;
         private cJTLabel lab_otherequip;
         private cJTTextEdit txb_mdt;
         private cJTTextEdit high_risk;
@@ -1712,6 +1713,14 @@ namespace SeldaNex
                         lab_uts.Text = cJTApplicationText.GetUserMessage("ANALYSISOBJ") + ":";
                     }
                     txb_uts.Visible = false;
+                    // The memo of an earlier run is replaced, so no stale name stays on top.
+                    if (memo_analobj != null)
+                    {
+                        txb_analyse.Bounds = memo_analobj.Bounds;
+                        txb_uts.Parent.Controls.Remove(memo_analobj);
+                        memo_analobj.Dispose();
+                    }
+                    memo_analobj = txb_analyse;
                     txb_uts.Parent.Controls.Add(txb_analyse);
                     string s_un = cAnalysis.AnalysisObjectName(formactiveconn,s_objid);
                     txb_analyse.EditValue = s_un;
@@ -1918,7 +1927,7 @@ namespace SeldaNex
                 pan_detpanel.UpdatePanelData(FormObjectID, FormCategory, FormObjectPropType);
             }
 
-            if (b_vedltype)
+            if (b_vedltype && i_com)
             {
                 // update t30utstyr rcmstatus
                 string s_rcmstatus = dbval_object.DSObject.Tables["t163rcm_analyse"].Rows[0]["anb_vedltype"].ToString();

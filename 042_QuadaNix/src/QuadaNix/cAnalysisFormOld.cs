@@ -32,6 +32,7 @@ namespace QuadaNix
         private cJTMemoEdit memo_innf;
         private cJTMemoEdit memo_spm;
         private cJTMemoEdit memo_kommentar;
+        private cJTMemoEdit memo_analobj = null;
         private cJTLabel lab_otherequip;
         private cJTTextEdit txb_mdt;
         private cJTTextEdit high_risk;
@@ -2026,8 +2027,15 @@ namespace QuadaNix
                     }
 
                     txb_uts.Visible = false;
-                    // A new memo is added each time this runs, and the original field is only
-                    // hidden.
+                    // A new memo replaces any earlier one each time this runs, and the original
+                    // field is only hidden.
+                    if (memo_analobj != null)
+                    {
+                        memo_uts.Bounds = memo_analobj.Bounds;
+                        txb_uts.Parent.Controls.Remove(memo_analobj);
+                        memo_analobj.Dispose();
+                    }
+                    memo_analobj = memo_uts;
                     txb_uts.Parent.Controls.Add(memo_uts);
 
 
@@ -2203,7 +2211,7 @@ namespace QuadaNix
                 // data.
                 pan_detpanel.UpdatePanelData(FormObjectID, FormCategory, FormObjectPropType);
             }
-            if (change_obj)
+            if (change_obj && ok)
             {
                 string s_objid = dbval_object.DSObject.Tables["t163rcm_analyse"].Rows[0]["objid"].ToString();
 
@@ -2212,7 +2220,7 @@ namespace QuadaNix
 
                     // In coarse mode the equipment's rcmstatus follows the analysis's
                     // anb_vedltype, with quotes doubled for the SQL literal. It is only written
-                    // when the analysis had modified rows and objid is set.
+                    // when the analysis had modified rows, saved, and objid is set.
                     string sql = "update utstyr set rcmstatus = '" + dbval_object.DSObject.Tables["t163rcm_analyse"].Rows[0]["anb_vedltype"].ToString().Replace("'", "''") + "' where objid = " + s_objid;
 
                     formactiveconn.NewNonQueryCommand(sql);
