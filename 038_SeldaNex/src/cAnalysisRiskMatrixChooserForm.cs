@@ -799,7 +799,7 @@ namespace SeldaNex
                             catch
                             {
                             }
-                            if (i_riskvalue >= i_accepted)
+                            if (i_accepted > 0 && i_riskvalue >= i_accepted)
                             {
                                 s_unacceptableflag = "J";
                             }

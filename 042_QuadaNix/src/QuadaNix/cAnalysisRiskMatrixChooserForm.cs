@@ -469,12 +469,13 @@ namespace QuadaNix {
                                 if (Concrows.Length != 0) {
                                     Concrows[0]["kommentar"] = mem_comment.Text;
                                 } else {
-                                    // A new t166 row gets only the id and parameter, without
+                                    // A new t166 row gets only the id, parameter and comment, without
                                     // consequence or probability, since no combination has been
                                     // chosen for it yet.
                                     DataRow newrow = dbval_object.DSObject.Tables["t166rcm_risiko"].NewRow();
                                     newrow["analyse_id"] = this.FormObjectID;
                                     newrow["risikopar"] = s_currentparam;
+                                    newrow["kommentar"] = mem_comment.Text;
                                     // Ikke mulig å sette konsekvens og sannsynlighet her, fordi vi ikke vet om risikoforeningen er reell
                                     dbval_object.DSObject.Tables["t166rcm_risiko"].Rows.Add(newrow);
                                 }
@@ -613,8 +614,8 @@ namespace QuadaNix {
                 } else if (FormObjectTableName == "kvittskjema") {
                     // Only a complete combination is written, as
                     // "consequence;probability;risk;flag", e.g. "3;2;6;J". The flag is "J" when
-                    // risk is at or above the unaccepted limit; a non-numeric risk counts as -1
-                    // and so gets "N".
+                    // risk is at or above the unaccepted limit (none when it is 0); a non-numeric
+                    // risk counts as -1 and so gets "N".
                     if (dbval_object.DSObject.Tables["kvittskjema"].Columns.Contains(s_skjemakategori + s_currentparam) && 
                         s_kons.Length > 0 && s_sanns.Length > 0 && s_risk.Length > 0) {
 
@@ -624,7 +625,7 @@ namespace QuadaNix {
                         try {
                             i_risk = System.Convert.ToInt32(s_risk);
                         } catch { }
-                        if (i_risk >= i_grense) {
+                        if (i_grense > 0 && i_risk >= i_grense) {
                             s_grense = "J";
                         }
 
