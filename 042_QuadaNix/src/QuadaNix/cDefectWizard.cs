@@ -178,7 +178,6 @@ namespace QuadaNix
       if (nodeArray != null)
       {
         FDVSQL.cNodeType nt = (FDVSQL.cNodeType) nodeArray[0];
-        s_objectid = nt.NodeCode;
         // Category "U" is looked up as equipment; any other category is shown by its full parent
         // path.
         if (nt.ObjectCategory == "U")
@@ -189,8 +188,8 @@ namespace QuadaNix
           // skips the lookup and eqtype stays empty.
           if (long.TryParse(nt.NodeCode, NumberStyles.Integer, CultureInfo.InvariantCulture, out eqobjid))
             conn.GetText("select utstyr_k from utstyr where objid = " + eqobjid.ToString(CultureInfo.InvariantCulture), ref eqtype);
-          // Areas and equipment groups are refused under these two setups. s_objectid is already
-          // set by then, so the earlier choice is replaced even though the field text is not.
+          // Areas and equipment groups are refused under these two setups. s_objectid is set only
+          // after this check, so a refused pick keeps the earlier choice.
           if(eqtype == "AREA" || eqtype == "EQUIPGROUP")
           {
             if(FDVLib.cStartData.NORLALIXAgresso || FDVLib.cStartData.GetJTParameter("Bilagsoppsett") == "SK")
@@ -209,6 +208,7 @@ namespace QuadaNix
           FDVSQL.ISYParentObject iso = new FDVSQL.ISYParentObject(parentrow, false);
           tb_Eq.Text = iso.FullPathName;
         }
+        s_objectid = nt.NodeCode;
       }
     }
 
