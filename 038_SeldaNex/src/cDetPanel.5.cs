@@ -1106,14 +1106,18 @@ namespace SeldaNex
                                     }
                                     b_fieldbound = true;
                                 }
-                                // For time edits, "_RO" and the panel flag are honoured only when
-                                // data binding is on. The global and inherited read-only flags are
-                                // not applied here.
+                                // With data binding on, "_RO" and the panel flag also take the time
+                                // edit out of the tab order; the read-only check below applies in
+                                // every case.
                                 if (fieldpos.FieldType.Substring(fieldpos.FieldType.Length - 3, 3) == "_RO" || b_panelreadonly)
                                 {
                                     tidsedit.Properties.ReadOnly = true;
                                     tidsedit.TabStop = false;
                                 }
+                            }
+                            if (fieldpos.FieldType.Substring(fieldpos.FieldType.Length - 3) == "_RO" || cStartData.JTReadOnly || b_readonly || b_panelreadonly)
+                            {
+                                tidsedit.Properties.ReadOnly = true;
                             }
                             if (fieldpos.MandatoryField == "J")
                             {

@@ -991,9 +991,9 @@ namespace QuadaNix
                     time_timeedit.Width = fieldpos.CellWidth;
                     time_timeedit.Height = fieldpos.CellHeight;
 
-                    // Read-only for time fields is checked only when the panel binds data. It uses
-                    // the "_RO" suffix and the panel flag only, not the global or caller read-only
-                    // flags.
+                    // When the panel binds data, the "_RO" suffix and the panel flag also take the
+                    // time field out of the tab order. The general read-only check below applies
+                    // in every case.
                     if (this.b_databind)
                     {
                         if (fieldpos.FieldType.ToUpper().IndexOf("_NODB") == -1)
@@ -1010,6 +1010,11 @@ namespace QuadaNix
                             time_timeedit.Properties.ReadOnly = true;
                             time_timeedit.TabStop = false;
                         }
+                    }
+
+                    if ((fieldpos.FieldType.Substring(fieldpos.FieldType.Length - 3) == "_RO" || cStartData.JTReadOnly) | b_readonly | b_panelreadonly)
+                    {
+                        time_timeedit.Properties.ReadOnly = true;
                     }
 
                     if (fieldpos.MandatoryField == "J")
