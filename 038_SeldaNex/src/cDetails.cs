@@ -1373,7 +1373,7 @@ namespace SeldaNex
 				{
 					// With no node, a Get event leaves the category empty. This is the only path
 					// that reaches form selection without a category check.
-					if (s_event.Substring(0, 3) != "Get")
+					if (s_event.Substring(0, 3) != "Get" && s_event != "ShowEmpty")
 					{
 						s_obj = null;
 						GetNewCategory(s_event, ref s_cat, ref s_cattype);

@@ -1466,7 +1466,7 @@ namespace QuadaNix
 						throw new cExplorerException();
 					}
 				}
-				else if (s_event.Substring(0, 3) != "Get")
+				else if (s_event.Substring(0, 3) != "Get" && s_event != "ShowEmpty")
 				{
 					GetNewCategory(s_event, ref s_cat, ref s_objecttype);
 					if (s_cat == null || s_cat.Length == 0)
@@ -1491,8 +1491,8 @@ namespace QuadaNix
 				}
 				else
 				{
-					// A "Get" event with no node has no category. GetDetailForm then falls through
-					// to its generic branch.
+					// A "Get" or "ShowEmpty" event with no node has no category. For "Get",
+					// GetDetailForm then falls through to its generic branch.
 					s_cat = "";
 				}
 
