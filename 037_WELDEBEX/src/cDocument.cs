@@ -2221,7 +2221,7 @@ namespace WELDEBEX
                                     if (s_deleteRelIndependentPics == "No")
                                     {
                                         string forfather = "No";
-                                        s_ret = cDocument.CheckForRelation(conn, s_objectid, ref forfather);
+                                        s_ret = cDocument.DocumentRelation(conn, s_objectid, drow2[0].ToString(), ref forfather);
                                         //if no further relation, delete only the relation,
                                         //not the picture.
                                         if (s_ret != "OK") throw new cDBException(s_ret);

@@ -1098,7 +1098,10 @@ namespace FDVSQL
 							{
 								if (row.RowState == DataRowState.Deleted)
 								{
-									deletedRevs = revtable.Clone();
+									if (deletedRevs.Columns.Count == 0)
+									{
+										deletedRevs = revtable.Clone();
+									}
 									DataRow newrow = deletedRevs.NewRow();
 									newrow["doc_id"] = row["doc_id", DataRowVersion.Original];
 									newrow["dok_filnavn"] = row["dok_filnavn", DataRowVersion.Original];
@@ -2048,7 +2051,7 @@ namespace FDVSQL
                                     {
 
                                         string sfoundrelation = "No";
-                                        ret = CheckForRelation(conn, s_objectid, ref sfoundrelation);
+                                        ret = DocumentRelation(conn, s_objectid, row[0].ToString(), ref sfoundrelation);
                                         if (ret != "OK")
                                         {
                                             throw new DatabaseException(ret);
