@@ -67,7 +67,7 @@ namespace WELDEBEX
 				+ cDBFunctions.to_number(cDBFunctions.to_char(cDBFunctions.nvl("res.dato", "jp." + s_dato), "'YYYY'")) + " aar, jp.jobbkat_k jobbkat_k, jp.utf_avd utf_avd, res." 
 				+ s_antall + " antall, res." + s_timer + " timer, "
 				+ "res.antall_est antall_est, res.timer_est timer_est, '' lager, " 
-				+ cDBFunctions.nvl("perskat.pris", "0") + " * " + cDBFunctions.nvl("res.timer", "0") + " pris, res.valuta_k valuta_k, res.merknad merknad ";
+				+ cDBFunctions.nvl("perskat.pris", "0") + " * " + cDBFunctions.nvl("res." + s_timer, "0") + " pris, res.valuta_k valuta_k, res.merknad merknad ";
 
 			if (b_groupby)
 			{
