@@ -660,10 +660,8 @@ namespace WELDEBEX
                                             dri["opprettet_av"] = cStartData.JTUser;
                                         if (dri.Table.Columns.Contains("opprettet_dato"))
                                             dri["opprettet_dato"] = DateTime.Now;
-                                        // This tests the main table's name, not dti's, so child
-                                        // text rows are only filled when the main table is itself
-                                        // a text relation table.
-                                        if (dt.TableName.StartsWith("objekt_rel_tekst"))
+                                        // Text relation rows whose kode_1 is empty get the current object id.
+                                        if (dti.TableName.StartsWith("objekt_rel_tekst"))
                                         {
                                             if (dri["kode_1"].ToString().Length == 0)
                                                 dri["kode_1"] = sobjectid;

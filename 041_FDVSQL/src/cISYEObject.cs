@@ -84,7 +84,7 @@ namespace FDVSQL
                 string s, s2 = "";
                 for (int i = 0; i < isyepkfields.Length; i++)
                 {
-                    s2 = " and " + isyepkfields[i] + " = ?";
+                    s2 = s2 + " and " + isyepkfields[i] + " = ?";
                 }
                 // Strips the leading " and " (five characters) so the condition starts with the
                 // first field.
@@ -564,7 +564,7 @@ namespace FDVSQL
                                         {
                                             dr["opprettet_dato"] = DateTime.Now;
                                         }
-                                        if (dataTable.TableName.StartsWith("objekt_rel_tekst") && dr["kode_1"].ToString().Length == 0)
+                                        if (dt.TableName.StartsWith("objekt_rel_tekst") && dr["kode_1"].ToString().Length == 0)
                                         {
                                             dr["kode_1"] = sobjectid;
                                         }
