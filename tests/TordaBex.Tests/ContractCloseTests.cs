@@ -62,6 +62,48 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// The property's full card: its code (a field that must be filled in) emptied, the window
+        /// closed and the question to save answered Yes: the save is refused and the window stays
+        /// open; closed again and answered No, it closes, and the property keeps its code.
+        /// </summary>
+        [Fact]
+        public void PropertyCardWhoseSaveIsRefusedStaysOpen()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                string pro = NewProperty();
+                try
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Module(main, "Eiendommer");
+                    User.Node(main, "Alle eiendommer", pro);
+                    var card = All<QuadaNix.EiendomUI>(User.Explorer(main)).First(f => !f.IsDisposed);
+                    bool openAfterYes = false, closedAfterNo = false;
+                    start.Answering<QuadaNix.cJTRibbonFormWindow, int>(f => All<QuadaNix.EiendomUI>(f).Any(), f =>
+                    {
+                        ReportAdminClicksTests.Leave(f, "pro_code", "");
+                        foreach (string answer in new[] { "Yes", "No" })
+                        {
+                            start.Answering<Form, int>(h => All<Button>(h).Any(b => b.Text.Replace("&", "") == answer), h => All<Button>(h).First(b => b.Text.Replace("&", "") == answer).PerformClick(),
+                                () => { f.Close(); return 0; });
+                            if (answer == "Yes")
+                                openAfterYes = !f.IsDisposed && f.Visible;
+                            else
+                                closedAfterNo = f.IsDisposed || !f.Visible;
+                        }
+                    }, () => { User.Press(All<SeldaNex.cJTLinkLabel>(card).First()); return 0; });
+                    start.CloseDialogs();
+                    Assert.True(openAfterYes && closedAfterNo, string.Join(" | ", start.Prompts));
+                    Assert.Equal("1", Q("select count(*) from pro where pro_code = '" + pro + "'"));
+                }
+                finally
+                {
+                    S("delete from pro where pro_code = '" + pro + "'");
+                }
+            }
+        }
+
+        /// <summary>
         /// "Nytt bygg" on a property with a code that exists is refused; the code corrected in the
         /// same window and saved again adds the new building and leaves the existing one (and its
         /// floor) as it was.

@@ -434,6 +434,39 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Issue 92: the code form of the user queries, a field's value edited: the field keeps its
+        /// validation (type, SQL), module and label text in the query's text.
+        /// </summary>
+        [Fact]
+        public void ValueEditedInAUserQueryKeepsItsFieldsValidation()
+        {
+            DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+            DataTable user = ((DataSet)StartData.GetValue(null)).Tables.Add("t11bruker");
+            user.Columns.Add("brukerrolle");
+            user.Rows.Add("");
+            string olduser = cStartData.JTUser;
+            cStartData.JTUser = "HJT";
+            int index = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into brukersporringer (brukerid, indeks, kategori, navn, sql_tekst) values (?, ?, ?, ?, ?)",
+                "%", index, "U", "Utstyr", "[utstyr;utst_k;VARCHAR2;P_SEARCHPARAM_P;KODE;select utst_k from utstyr;FDV;Utstyrskode]");
+            try
+            {
+                var ds = new DataSet();
+                Assert.Equal("OK", handler.GetDataSet(ds, "brukersporringer", "select brukerid, indeks, kategori, sql_tekst from brukersporringer where brukerid = '%' and indeks = " + index));
+                cUserQuery.MakeDetailTableForSQLField(handler, ref ds);
+                ds.Tables["fields"].Rows[0]["fieldvalue"] = "P_KODE_P";
+
+                cUserQuery.UpdateSQLFieldFromDetailTable(handler, ref ds);
+                Assert.Equal("[utstyr;utst_k;VARCHAR2;P_KODE_P;KODE;select utst_k from utstyr;FDV;Utstyrskode]", ds.Tables["brukersporringer"].Rows[0]["sql_tekst"].ToString());
+            }
+            finally
+            {
+                Execute(handler, "delete from brukersporringer where brukerid = ? and indeks = ?", "%", index);
+                cStartData.JTUser = olduser;
+            }
+        }
+
         private static string Text(DatabaseHandler handler, string sql)
         {
             string value = "";
@@ -466,6 +499,50 @@ namespace TordaBex.Tests
                 // The voucher's person list (ControlsAndTitlesTests) shows the company's people.
                 Execute(handler, "delete from person_ecoorg where person_k = ?", person);
                 Execute(handler, "delete from t146person where person_k = ?", person);
+            }
+        }
+
+        [Fact]
+        public void PersonsOwnWindowSavesItsJobTitleAndKeepsThePhoneNumbers()
+        {
+            DatabaseHandler handler = Logon();
+            string person = "P" + DatabaseStandIn.NewNumber() % 100000000;
+            int objectid = DatabaseStandIn.NewNumber();
+            Execute(handler, "insert into t146person (firma_k, person_k, person_t, objectid, dir_tlf, mobil_tlf) values (?, ?, ?, ?, ?, ?)",
+                "INTERN", person, "Ola", objectid, "55512345", "99887766");
+            try
+            {
+                var detail = new cPersonDetail(handler);
+                detail.GetData(objectid.ToString());
+                detail.DSObject.Tables["t146person"].Rows[0]["stilling"] = "Tekniker";
+
+                Assert.Equal("OK", detail.Save());
+                Assert.Equal("Tekniker 55512345 99887766", Text(handler, "select stilling || ' ' || dir_tlf || ' ' || mobil_tlf from t146person where person_k = '" + person + "'"));
+            }
+            finally
+            {
+                Execute(handler, "delete from t146person where person_k = ?", person);
+            }
+        }
+
+        [Fact]
+        public void ToolSavedWithANewNameKeepsItsPrice()
+        {
+            DatabaseHandler handler = Logon();
+            string tool = DatabaseStandIn.NewKey("V");
+            Execute(handler, "insert into t51spesial_verktoy (sverk_k, navn, pris) values (?, ?, ?)", tool, "Jekk", 1234567.89);
+            try
+            {
+                var saved = new cTool(handler);
+                saved.GetData(tool);
+                saved.DSObject.Tables["t51spesial_verktoy"].Rows[0]["navn"] = "Jekk 2";
+
+                Assert.Equal("OK", saved.Save());
+                Assert.Equal("1", Text(handler, "select count(*) from t51spesial_verktoy where sverk_k = '" + tool + "' and navn = 'Jekk 2' and pris = 1234567.89"));
+            }
+            finally
+            {
+                Execute(handler, "delete from t51spesial_verktoy where sverk_k = ?", tool);
             }
         }
 

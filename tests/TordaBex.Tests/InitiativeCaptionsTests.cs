@@ -140,5 +140,44 @@ namespace TordaBex.Tests
                 Assert.Equal("", string.Join(" | ", start.Prompts));
             }
         }
+
+        /// <summary>
+        /// A new initiative on a property saved, then changed and saved again from the same Tiltak
+        /// window, is stamped as modified by that second save (issue 92).
+        /// </summary>
+        [Fact]
+        public void ASecondSaveFromTheSameWindowStampsTheInitiativeAsModified()
+        {
+            string key = DatabaseStandIn.NewKey("M");
+            Objects(key);
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                try
+                {
+                    var navigator = InitiativeSearchTests.Initiatives(start);
+                    var tree = All<TreeView>(navigator).Single();
+                    Assert.NotEqual(IntPtr.Zero, tree.Handle);
+                    tree.SelectedNode = Node(tree, key);
+                    start.Answering<InitiativeModule.Views.InitiativeForm, int>(f => true, f =>
+                    {
+                        User.Type(f, "initiativeNameTextEdit", "Tak " + key);
+                        var status = All<DevExpress.XtraEditors.ComboBoxEdit>(f).Single(c => c.Name == "statusComboBoxEdit");
+                        status.EditValue = status.Properties.Items.Cast<InitiativeModule.Models.InitiativeStatus>().Single(i => i.Code == "A");
+                        Field<DevExpress.XtraBars.BarItem>(f, "saveButtonItem").PerformClick();
+                        User.Type(f, "initiativeNameTextEdit", "Tak 2 " + key);
+                        Field<DevExpress.XtraBars.BarItem>(f, "saveButtonItem").PerformClick();
+                        f.Close();
+                    }, () => { User.Menu(tree, "tilakToolStripMenuItem"); return 0; });
+                    Assert.Equal("1", RentalClicksTests.Q("select count(*) from initiative where name = 'Tak 2 " + key + "' and modified_date is not null and modified_by is not null"));
+                    Assert.Equal("", string.Join(" | ", start.Prompts));
+                }
+                finally
+                {
+                    RentalClicksTests.S("delete from initiative where name like 'Tak %" + key + "'");
+                    RentalClicksTests.S("delete from utstyr where k1 = '" + key + "'");
+                    typeof(InitiativeModule.Models.NavigatorModels.InitiativeNavigator).GetField("equipments", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+                }
+            }
+        }
     }
 }

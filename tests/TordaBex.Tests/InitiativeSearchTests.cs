@@ -50,6 +50,34 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// Søk with the text typed and cleared again (an empty text, not none) searches for
+        /// everything (issue 92): the initiatives are listed, not an error.
+        /// </summary>
+        [Fact]
+        public void SearchWithTheTextClearedListsEveryInitiative()
+        {
+            string key = DatabaseStandIn.NewKey("S");
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                try
+                {
+                    NewInitiative("Tak " + key);
+                    var navigator = Initiatives(start);
+                    var grid = Field<DevExpress.XtraGrid.GridControl>(navigator.BelongingGridControl, "initiativegridControl");
+                    User.Type(navigator, "searchtext", key);
+                    User.Type(navigator, "searchtext", "");
+                    User.Press(All<DevExpress.XtraEditors.SimpleButton>(navigator).Single(b => b.Name == "SearchButton"));
+                    Assert.Contains("Tak " + key, ((List<Initiative>)grid.DataSource).Select(i => i.Name));
+                    Assert.Equal("", string.Join(" | ", start.Prompts));
+                }
+                finally
+                {
+                    RentalClicksTests.S("delete from initiative where name = 'Tak " + key + "'");
+                }
+            }
+        }
+
         [Fact]
         public void ProcurementIsSavedWithAStatusPickedFromItsList()
         {

@@ -97,5 +97,66 @@ namespace TordaBex.Tests
                 Assert.Empty(start.Prompts);
             }
         }
+
+        [Fact]
+        public void TheCategoryChartAddsAPlannedJobsEstimateToTheWorkOrdersOfThatDay()
+        {
+            // A category of its own: a work order from yesterday to tomorrow with 6 estimated hours in it
+            // (2 a day), and a planned job of today only with 3.
+            string category = DatabaseStandIn.NewKey("PK");
+            DatabaseStandIn.Insert(Conn, "t41personell_kategori", "perskat_k", "varchar2", category, "beskrivelse_no", "varchar2", category, "beskrivelse_en", "varchar2", category);
+            int equipment = NewEquipment(DatabaseStandIn.NewKey("Pumpe ")), order = DatabaseStandIn.NewNumber(), plan = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", order, "objid", "int", equipment, "navn", "varchar2", DatabaseStandIn.NewKey("AO "),
+                "plan_dato", "date", DateTime.Today.AddDays(-1), "ferdig_dato", "date", DateTime.Today.AddDays(1));
+            DatabaseStandIn.Insert(Conn, "t135ressurser", "ressnr", "int", DatabaseStandIn.NewNumber(), "objectid", "int", order, "restype", "varchar2", "P", "kode", "varchar2", category, "timer_est", "int", 6);
+            DatabaseStandIn.Insert(Conn, "t100jobbplan", "objectid", "int", plan, "objid", "int", equipment, "status_k", "varchar2", "B", "forfdato", "date", DateTime.Today, "ferdig_dato", "date", DateTime.Today);
+            DatabaseStandIn.Insert(Conn, "t186ant_js_ressurser", "objectid", "int", plan, "resnr", "int", 1, "restype", "varchar2", "P", "kode", "varchar2", category, "timer", "int", 3);
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    new SeldaNex.cJTEvent(JTDBConn.cActiveConn.ActiveConn).PerformEvent("VisPersKatBruk");
+                    var form = Application.OpenForms.OfType<SeldaNex.cPersKatUseForm>().Single(f => !f.IsDisposed);
+                    var today = WindowParts.All<SeldaNex.cJTShowResourceUse>(form).Single().Series[category].Points.Cast<DevExpress.XtraCharts.SeriesPoint>().First();
+                    form.Close();
+                    Assert.Equal(5.0, today.Values[0], 6);
+                    Assert.Empty(start.Prompts);
+                }
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t186ant_js_ressurser where objectid = " + plan + "; delete from t100jobbplan where objectid = " + plan + "; delete from t135ressurser where objectid = " + order
+                    + "; delete from t24jobb_historikk where objectid = " + order + "; delete from utstyr where objid = " + equipment + "; delete from t41personell_kategori where perskat_k = '" + category + "';");
+            }
+        }
+
+        [Fact]
+        public void PlannedHoursOfAWorkOrderArePricedByTheirEstimateInTheFutureResourcesReport()
+        {
+            // A category of its own at 100 an hour, and a planned work order with 2 estimated hours in it (none executed).
+            string category = DatabaseStandIn.NewKey("PK");
+            DatabaseStandIn.Insert(Conn, "t41personell_kategori", "perskat_k", "varchar2", category, "beskrivelse_no", "varchar2", category, "beskrivelse_en", "varchar2", category, "pris", "int", 100);
+            int equipment = NewEquipment(DatabaseStandIn.NewKey("Pumpe ")), order = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", order, "objid", "int", equipment, "navn", "varchar2", DatabaseStandIn.NewKey("AO "),
+                "systemstatus", "varchar2", "P", "plan_dato", "date", DateTime.Today);
+            DatabaseStandIn.Insert(Conn, "t135ressurser", "ressnr", "int", DatabaseStandIn.NewNumber(), "objectid", "int", order, "restype", "varchar2", "P", "kode", "varchar2", category, "timer_est", "int", 2);
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    // The data of the list report LRAP_FUTRE, as cJTListReports gets it.
+                    var report = new FDVSQL.cFutureResources(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, true, new System.Collections.ArrayList(), new System.Collections.ArrayList(), false, false);
+                    DataRow[] rows = report.DSData.Tables["ressurser"].Select("objectid = " + order);
+                    Assert.Single(rows);
+                    Assert.Equal(200.0, Convert.ToDouble(rows[0]["pris"]));
+                    Assert.Empty(start.Prompts);
+                }
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t135ressurser where objectid = " + order + "; delete from t24jobb_historikk where objectid = " + order
+                    + "; delete from utstyr where objid = " + equipment + "; delete from t41personell_kategori where perskat_k = '" + category + "';");
+            }
+        }
     }
 }

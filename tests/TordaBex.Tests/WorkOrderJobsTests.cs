@@ -538,6 +538,49 @@ namespace TordaBex.Tests
             NoPrompts();
         }
 
+        /// <summary>
+        /// The risk matrix of an analysis (QuadaNix's cAnalysisRiskMatrixTabForm, made as the
+        /// analysis window's AddRiskMatrix makes it): a comment typed for a risk parameter that has
+        /// no risk row yet goes into the new t166rcm_risiko row when the comment field is left.
+        /// </summary>
+        [Fact]
+        public void RiskCommentOfAParameterWithoutARiskRowGoesIntoTheNewRow()
+        {
+            string category = DatabaseStandIn.NewKey("").Substring(0, 10);
+            int parameter = DatabaseStandIn.NewNumber();
+            Insert("t178rcm_risikokonf", "par_nr", "int", parameter, "kategori", "varchar2", category, "ledetekst_no", "varchar2", "Fare", "ledetekst_en", "varchar2", "Hazard");
+            int equipment = NewEquipment("Turbin 17");
+            int analysis = DatabaseStandIn.NewNumber();
+            Insert("t163rcm_analyse", "analyse_id", "int", analysis, "kategori", "varchar2", "RCM", "revisjon", "varchar2", "0", "objid", "int", equipment);
+            try
+            {
+                WELDEBEX.cNodeType node = Node("ANALYSE", analysis.ToString());
+                node.ObjectCatType = "RCM";
+                Shown<SeldaNex.cObjectWindow>(() => Event("Get", node), window =>
+                {
+                    var form = Assert.IsType<SeldaNex.cAnalysisForm>(window.ObjectForm);
+                    using (var matrix = new QuadaNix.cAnalysisRiskMatrixTabForm(WindowParts.Field<cDBConn>(form, "formactiveconn"), WindowParts.Field<WELDEBEX.cObject>(form, "dbval_object"), "t163rcm_analyse", category, "A", false))
+                    {
+                        var comment = Field<DevExpress.XtraEditors.MemoEdit>(Field<QuadaNix.cAnalysisRiskMatrixChooserForm>(matrix, "form_chooser"), "mem_comment");
+                        comment.Text = "Sjekk lager";
+                        typeof(Control).GetMethod("OnValidating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(comment, new object[] { new System.ComponentModel.CancelEventArgs() });
+                    }
+                    DataRow risk = Assert.Single(form.FormDataSet.Tables["t166rcm_risiko"].Select("risikopar = " + parameter));
+                    Assert.Equal("Sjekk lager", risk["kommentar"].ToString());
+                });
+                NoPrompts();
+            }
+            finally
+            {
+                foreach (string sql in new[] { "delete from t178rcm_risikokonf where par_nr = " + parameter, "delete from t163rcm_analyse where analyse_id = " + analysis, "delete from utstyr where objid = " + equipment })
+                {
+                    conn.NewNonQueryCommand(sql);
+                    int rows = 0;
+                    Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref rows));
+                }
+            }
+        }
+
         [Fact]
         public void CopyAnalysisCopiesTheTickedAnalysisAsANewRevisionZero()
         {
