@@ -181,7 +181,7 @@ namespace SeldaNex
                                     {
                                         if ((((DevExpress.XtraEditors.BaseEdit)(object)ctl).EditValue != null))
                                         {
-                                            s_paramval = ((DevExpress.XtraEditors.BaseEdit)(object)ctl).EditValue.ToString().Replace("'", "''");
+                                            s_paramval = ((DevExpress.XtraEditors.BaseEdit)(object)ctl).EditValue.ToString();
                                         }
                                     }
                                     catch
@@ -193,7 +193,7 @@ namespace SeldaNex
                         }
                         if (s_paramval.Length > 0 && s_paramval != "%")
                         {
-                            s_temp = ReplaceSearchParam(s_temp, "{" + this.al_param[i].ToString() + "}", s_paramval);
+                            s_temp = QuadaNix.cJTRepositoryItemLookUpEditor.SubstituteParam(s_temp, this.al_param[i].ToString(), s_paramval);
                         }
                         else
                         {
@@ -509,35 +509,6 @@ namespace SeldaNex
                 fixedSQL = fixedSQL.Replace("equiprel", cCodeEquipRelations.CodesRelWhere(this.sfieldname, dr));
             }
             return fixedSQL;
-        }
-
-        private static string ReplaceSearchParam(string s_sql, string s_key, string s_value)
-        {
-            decimal d_num;
-            // A comma separated list of numbers is kept as well, as in QuadaNix's editor.
-            bool b_numeric = true;
-            foreach (string s_part in s_value.Split(','))
-            {
-                if (!decimal.TryParse(s_part.Trim(), System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out d_num))
-                    b_numeric = false;
-            }
-            int i_pos = s_sql.IndexOf(s_key);
-            while (i_pos > -1)
-            {
-                int i_quotes = 0;
-                for (int j = 0; j < i_pos; j++)
-                {
-                    if (s_sql[j] == '\'')
-                    {
-                        i_quotes++;
-                    }
-                }
-                // Inside a string literal the doubled-quote value is safe; otherwise only a number is allowed
-                string s_repl = (i_quotes % 2 == 1 || b_numeric) ? s_value : "0";
-                s_sql = s_sql.Substring(0, i_pos) + s_repl + s_sql.Substring(i_pos + s_key.Length);
-                i_pos = s_sql.IndexOf(s_key, i_pos + s_repl.Length);
-            }
-            return s_sql;
         }
 
         public void InitializeLookUp(cDBConn conn, string slist, string scolh, int icolw, cControl jt_ctl)

@@ -1305,12 +1305,8 @@ namespace SeldaNex
                                 if (this.ctl_sort != null)
                                 {
                                     this.ctl_sort.SetQuery(edit.QryList);
-                                    editinprogress = edit.QryList;
                                 }
-                                else
-                                {
-                                    editinprogress = edit.QryList;
-                                }
+                                editinprogress = edit.QryList;
                             }
 
                             // Set even when the report node was not found in the tree, so the save

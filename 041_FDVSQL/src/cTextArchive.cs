@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Globalization;
 using System.Windows.Forms;
 
 using CommonLibraries.DatabaseManager;
@@ -305,11 +304,6 @@ namespace FDVSQL
         private static string TextKeyLiteral(string s_value)
         {
             string s = (s_value ?? "").Trim();
-            long l_value;
-            if (long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out l_value))
-            {
-                return "'" + s + "'";
-            }
             // Length of at least 2 keeps a single "'" from counting as both the opening and the
             // closing quote.
             if (s.Length >= 2 && s.StartsWith("'") && s.EndsWith("'"))

@@ -561,7 +561,6 @@ namespace QuadaNix
        {
            bool b_ok2 = true;
            string s_dbreturn = "OK";
-           bool b_intrans = false;
 
            try
            {
@@ -572,7 +571,6 @@ namespace QuadaNix
                    // PostData runs inside the transaction so that the pending grid edits reach the
                    // data set before Save writes it.
                    formactiveconn.BeginTransaction();
-                   b_intrans = true;
                    this.PostData();
                    s_dbreturn = dbval_object.Save();
                }
@@ -596,7 +594,6 @@ namespace QuadaNix
                    // After commit, the detail fields are reloaded so they show the job state as
                    // stored.
                    formactiveconn.Commit();
-                   b_intrans = false;
                    grid_jobs_jtgridrowchanged(this, new System.EventArgs());
 
                }
@@ -604,19 +601,16 @@ namespace QuadaNix
            }
            catch (DatabaseException dbe)
            {
-               // Database errors roll back here. Other exceptions go to the general handler, which
-               // rolls back an open transaction, and the method returns false in both cases.
+               // Database errors roll back here. Other exceptions roll back too (Rollback does
+               // nothing without an open transaction) and go to the general handler; the method
+               // returns false in both cases.
                formactiveconn.Rollback();
                b_ok2 = false;
                cUserMessage.ShowMessage(dbe.DatabaseMessage);
            }
            catch (Exception e)
            {
-               if (b_intrans)
-               {
-                   b_intrans = false;
-                   formactiveconn.Rollback();
-               }
+               formactiveconn.Rollback();
                b_ok2 = false;
                cUserMessage.ExceptionHandling(e);
            }

@@ -155,7 +155,6 @@ namespace QuadaNix {
                 // condition editor can only open with empty tables.
                 if (xf.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
                     JTWaitForm waitform = new JTWaitForm(cJTApplicationText.GetUserMessage("SAVINGDATA")); 
-                    bool b_in_trans = false;
                     try {
                         waitform.Show();
                         waitform.Refresh();
@@ -182,13 +181,11 @@ namespace QuadaNix {
                                  // Each job runs in its own transaction, so a failure later in the
                                  // list leaves earlier jobs committed.
                                  CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.BeginTransaction();
-                                 b_in_trans = true;
                                  String s_ret = FDVSQL.cJob.DecodeJobEvent(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref sJob, s_cond, false, false, null, false, false);
                                  // A cancelled event rolls back only this job and the loop goes on
                                  // with the next one.
                                  if (s_ret == "Cancel") {
                                     CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
-                                    b_in_trans = false;
                                     s_ret = "Finished";
                                  } else if (s_ret.IndexOf("NodeUpdated") > -1) {
                                     String s_eve = "";
@@ -222,7 +219,6 @@ namespace QuadaNix {
                                       // Commits before the job package dialog opens, so that
                                       // dialog sees the saved history values.
                                       CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Commit();
-                                      b_in_trans = false;
                                       s_ret = "NodeUpdated";
                                      if (s_eve.Length > 0) {      //Hvis utføre jobb, skal det kjøres JobPackage på nytt...
                                         cJobPackage jodias = new cJobPackage(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, sJob.NodeCode, sJob.JSCode, sJob.NodeDate, s_eve, s_cond);
@@ -238,7 +234,6 @@ namespace QuadaNix {
 
                                  } else {
                                     CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
-                                    b_in_trans = false;
                                  }
                             }
                         }
@@ -250,9 +245,9 @@ namespace QuadaNix {
                         // The wait form is closed even after a failure, but any jobs already
                         // committed stay saved.
                         waitform.Close();
-                        if (b_in_trans) {
-                            CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
-                        }
+                        // A job's transaction still open after a failure is rolled back;
+                        // Rollback does nothing when none is open.
+                        CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.Rollback();
                     }
                 }
                 //Må sjekke om det er tilstander/kontrollpunkter å vise og Vis tilstand/kontrollpunkter er checket

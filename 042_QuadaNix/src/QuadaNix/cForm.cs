@@ -3618,27 +3618,14 @@ namespace QuadaNix
                     // An empty customer cell in the focused row is filled in. Otherwise a new
                     // representative row is added. Either row gets the customer's phone and mobile
                     // when those columns exist.
-                    if (currentrow != null && currentrow["ecorep_id"].ToString().Length == 0)
-                    {
-                        currentrow["ecorep_id"] = newcustomerid;
-                        DataSet dsRep = new DataSet();
-                        ActiveDatabase.DatabaseHandler.NewSelectCommand("select phone, mobile from ecorep where ecorep_id = ?");
-                        ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "ecorep_id", "int", 0, FDVLib.cFunctions.ObjectIdToInt(newcustomerid));
-                        if (ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(dsRep, "ecorep") == "OK" && dsRep.Tables[0].Rows.Count > 0)
-                            foreach (string col in new[] { "phone", "mobile" })
-                                if (currentrow.Table.Columns.Contains(col))
-                                    currentrow[col] = dsRep.Tables[0].Rows[0][col].ToString();
-                    }
-                    else
-                    {
-                        DataRow newRepRow = this.FormDataSet.Tables[s_reptable].NewRow();
-                        newRepRow["ecorep_id"] = newcustomerid;
-                        if(newRepRow.Table.Columns.Contains("phone"))
-                            newRepRow["phone"] = HelpClasses.GetDBText("select phone from ecorep where ecorep.ecorep_id = " + SqlNumber(newcustomerid)).ToString();
-                        if (newRepRow.Table.Columns.Contains("mobile"))
-                            newRepRow["mobile"] = HelpClasses.GetDBText("select mobile from ecorep where ecorep.ecorep_id = " + SqlNumber(newcustomerid)).ToString();
+                    DataRow newRepRow = currentrow != null && currentrow["ecorep_id"].ToString().Length == 0 ? currentrow : this.FormDataSet.Tables[s_reptable].NewRow();
+                    newRepRow["ecorep_id"] = newcustomerid;
+                    if(newRepRow.Table.Columns.Contains("phone"))
+                        newRepRow["phone"] = HelpClasses.GetDBText("select phone from ecorep where ecorep.ecorep_id = " + SqlNumber(newcustomerid)).ToString();
+                    if (newRepRow.Table.Columns.Contains("mobile"))
+                        newRepRow["mobile"] = HelpClasses.GetDBText("select mobile from ecorep where ecorep.ecorep_id = " + SqlNumber(newcustomerid)).ToString();
+                    if (newRepRow != currentrow)
                         this.FormDataSet.Tables[s_reptable].Rows.Add(newRepRow);
-                    }
                 }
             }
         }

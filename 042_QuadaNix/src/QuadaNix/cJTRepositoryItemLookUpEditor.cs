@@ -570,7 +570,7 @@ namespace QuadaNix
 
         //Replaces {name} in the statement: inside a string literal the value is quote-escaped,
         //outside a literal it must be a number (or a comma separated list of numbers), otherwise 0 is used
-        private static string SubstituteParam(string sql, string name, string value)
+        internal static string SubstituteParam(string sql, string name, string value)
         {
             string tag = "{" + name + "}";
             StringBuilder sb = new StringBuilder();

@@ -165,17 +165,9 @@ namespace InitiativeModule.Views
 
                 if (result == DialogResult.Yes)
                 {
-                    // The form is already closing, so the save is done here; a failed save keeps
-                    // the form open.
-                    try
-                    {
-                        invoiceController.SaveInvoice();
-                    }
-                    catch (Exception exception)
-                    {
-                        PublishErrorMessage("Det skjedde en feil ved lagringen av fakturaen.", exception);
-                        e.Cancel = true;
-                    }
+                    // The form is already closing, so the save does not close it again; a failed
+                    // save keeps the form open.
+                    e.Cancel = !SaveInvoice(false);
                     return;
                 }
 
@@ -194,20 +186,22 @@ namespace InitiativeModule.Views
             saveButtonItem.ItemClick += saveButtonItem_ItemClick;
         }
 
-        private void SaveInvoice()
+        private bool SaveInvoice(bool close = true)
         {
             try
             {
                 if (!(Validate()))
                 {
-                    return;
+                    return false;
                 }
                 invoiceController.SaveInvoice();
-                Close();
+                if (close) Close();
+                return true;
             }
             catch (Exception exception)
             {
                 PublishErrorMessage("Det skjedde en feil ved lagringen av fakturaen.", exception);
+                return false;
             }
         }
 

@@ -90,17 +90,9 @@ namespace InitiativeModule.Views
 
                 if (result == DialogResult.Yes)
                 {
-                    // The form is already closing, so the save is done here; a failed save keeps
-                    // the form open. The return skips the reset so the values are kept.
-                    try
-                    {
-                        subContractController.SaveSubContract();
-                    }
-                    catch (Exception exception)
-                    {
-                        PublishErrorMessage("Det skjedde en feil ved lagringen av endringsmeldingen.", exception);
-                        e.Cancel = true;
-                    }
+                    // The form is already closing, so the save does not close it again; a failed
+                    // save keeps the form open. The return skips the reset so the values are kept.
+                    e.Cancel = !SaveSubContract(false);
                     return;
                 }
 
@@ -120,7 +112,7 @@ namespace InitiativeModule.Views
             saveButtonItem.ItemClick += saveButtonItem_ItemClick;
         }
 
-        private void SaveSubContract()
+        private bool SaveSubContract(bool close = true)
         {
             try
             {
@@ -128,14 +120,16 @@ namespace InitiativeModule.Views
                 // own error marks the field.
                 if (!(Validate()))
                 {
-                    return;
+                    return false;
                 }
                 subContractController.SaveSubContract();
-                Close();
+                if (close) Close();
+                return true;
             }
             catch (Exception exception)
             {
                 PublishErrorMessage("Det skjedde en feil ved lagringen av endringsmeldingen.", exception);
+                return false;
             }
         }
 

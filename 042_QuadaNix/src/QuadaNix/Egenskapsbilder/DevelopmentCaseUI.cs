@@ -425,30 +425,17 @@ namespace QuadaNix.Egenskapsbilder {
 
                         // The focused row is reused only when it has no contact yet. Otherwise a
                         // new row is added, so an existing link is never overwritten.
-                        if (dataRow != null && dataRow["ecorep_id"].ToString().Length == 0)
-                        {
-                            dataRow["ecorep_id"] = ecorep_id;
-                            // Setting the row raises no CellValueChanged, so the contact's details
-                            // are filled in here.
-                            DataSet dsRep = new DataSet();
-                            ActiveDatabase.DatabaseHandler.NewSelectCommand("select phone, mobile, ecorep_type, contact from ecorep where ecorep_id = ?");
-                            ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "ecorep_id", "int", 0, FDVLib.cFunctions.ObjectIdToInt(ecorep_id));
-                            if (ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(dsRep, "ecorep") == "OK" && dsRep.Tables[0].Rows.Count > 0)
-                                foreach (string col in new[] { "phone", "mobile", "ecorep_type", "contact" })
-                                    dataRow[col] = dsRep.Tables[0].Rows[0][col].ToString();
-                        }
-                        else
-                        {
-                            DataRow new_row2 = FormDataSet.Tables["t285utviklingrep"].NewRow();
-                            new_row2["ecorep_id"] = ecorep_id;
-                            // Each field is fetched with its own query keyed on the same contact
-                            // id.
-                            new_row2["phone"] = FDVLib.HelpClasses.GetDBText("select phone from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
-                            new_row2["mobile"] = FDVLib.HelpClasses.GetDBText("select mobile from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
-                            new_row2["ecorep_type"] = FDVLib.HelpClasses.GetDBText("select ecorep_type from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
-                            new_row2["contact"] = FDVLib.HelpClasses.GetDBText("select contact from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
+                        bool b_newrow = dataRow == null || dataRow["ecorep_id"].ToString().Length > 0;
+                        DataRow new_row2 = b_newrow ? FormDataSet.Tables["t285utviklingrep"].NewRow() : dataRow;
+                        new_row2["ecorep_id"] = ecorep_id;
+                        // Each field is fetched with its own query keyed on the same contact
+                        // id; setting a reused row raises no CellValueChanged, so it is filled here too.
+                        new_row2["phone"] = FDVLib.HelpClasses.GetDBText("select phone from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
+                        new_row2["mobile"] = FDVLib.HelpClasses.GetDBText("select mobile from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
+                        new_row2["ecorep_type"] = FDVLib.HelpClasses.GetDBText("select ecorep_type from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
+                        new_row2["contact"] = FDVLib.HelpClasses.GetDBText("select contact from ecorep where ecorep.ecorep_id = " + SqlQuote(ecorep_id)).ToString();
+                        if (b_newrow)
                             FormDataSet.Tables["t285utviklingrep"].Rows.Add(new_row2);
-                        }
                     }
                 }
             }

@@ -274,12 +274,7 @@ namespace QuadaNix.PeriodicTask.Database
         /// runs with s_mastercode as i_objectid. A non-numeric code throws in Convert.ToInt32.
         /// Every failure is caught here and does not reach the caller.
         /// </summary>
-        public static void UpdatePersonsForPlannedJobs(String s_mastercode)
-        {
-            RunUpdatePersonsForPlannedJobs(s_mastercode);
-        }
-
-        private static string RunUpdatePersonsForPlannedJobs(String s_mastercode)
+        public static string UpdatePersonsForPlannedJobs(String s_mastercode)
         {
             string msg = "OK";
 
@@ -320,7 +315,7 @@ namespace QuadaNix.PeriodicTask.Database
 
             try
             {
-                msg = RunUpdatePersonsForPlannedJobs("0");
+                msg = UpdatePersonsForPlannedJobs("0");
             }
             catch (DatabaseException exDb)
             {

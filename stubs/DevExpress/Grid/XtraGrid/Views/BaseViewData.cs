@@ -93,7 +93,7 @@ namespace DevExpress.XtraGrid.Views.Base
             Bind();
             // A new data source without some of the fields the view made its columns for gets columns of its own fields
             // in their place (the time sheet's day columns change with its range).
-            List<GridColumn> stale = list == null ? new List<GridColumn>() : populated.FindAll(c => props.Find(c.FieldName, true) == null);
+            List<GridColumn> stale = list == null ? new List<GridColumn>() : populated.FindAll(c => Property(c.FieldName) == null);
             if (stale.Count > 0)
             {
                 columns.BeginUpdate();
