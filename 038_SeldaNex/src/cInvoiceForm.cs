@@ -383,9 +383,11 @@ namespace SeldaNex
                     }
                     // Every kept entry ends in "; ", so dropping only the last character leaves a
                     // trailing space, for example "ABC; DEF; " becomes "ABC; DEF;". If every row
-                    // is deleted, the string stays empty before the cut and Substring(0, -1)
-                    // throws.
-                    s_persons = s_persons.Substring(0, s_persons.Length - 1);
+                    // is deleted, the string stays empty.
+                    if (s_persons.Length > 0)
+                    {
+                        s_persons = s_persons.Substring(0, s_persons.Length - 1);
+                    }
                 }
                 chb_kopi_til.SetEditValue(s_persons);
      
@@ -410,9 +412,15 @@ namespace SeldaNex
                 {
                     foreach (DataRow dr in dt_copies.Rows)
                     {
-                        s_persons = s_persons + dr["person_k"].ToString() + ";";
+                        if (dr.RowState != DataRowState.Deleted)
+                        {
+                            s_persons = s_persons + dr["person_k"].ToString() + ";";
+                        }
                     }
-                    s_persons = s_persons.Substring(0, s_persons.Length - 1);
+                    if (s_persons.Length > 0)
+                    {
+                        s_persons = s_persons.Substring(0, s_persons.Length - 1);
+                    }
                 }
                 txb_kopi_til.Text = s_persons;
                 
@@ -1148,7 +1156,7 @@ namespace SeldaNex
                                             dbval_object.DSObject.Tables["t155konteringsbilag"].Rows[0]["person_k_saksbeh"] = cStartData.JTUser;
                                             dbval_object.DSObject.Tables["t155konteringsbilag"].Rows[0]["status"] = s_currstatus;
                                             ((cInvoice)dbval_object).TranserCostsOnSave = true;
-                                            this.codetxb_jobt_objectid.Properties.ReadOnly = true;
+                                            if (this.codetxb_jobt_objectid != null) this.codetxb_jobt_objectid.Properties.ReadOnly = true;
                                             if (date_status != null) (date_status).EditValue = System.DateTime.Today;
                                         }
                                         else

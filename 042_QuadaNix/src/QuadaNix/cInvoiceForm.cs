@@ -318,9 +318,10 @@ namespace QuadaNix
                             s_values = s_values + rw["person_k"].ToString().Trim() + "; ";
                     }
                     // Removes only the trailing space, so the text keeps a final ';'. Example:
-                    // "AB; CD; " becomes "AB; CD;". If every row is deleted, the string is empty
-                    // and Substring throws.
-                    s_values = s_values.Substring(0, s_values.Length - 1);
+                    // "AB; CD; " becomes "AB; CD;". If every row is deleted, the string stays
+                    // empty.
+                    if (s_values.Length > 0)
+                        s_values = s_values.Substring(0, s_values.Length - 1);
                 }
                 chb_kopi_til.SetEditValue(s_values);
                 if (this.dbval_object.DSObject.Tables["t155konteringsbilag"].Rows[0]["status"].ToString() == "GOD")
@@ -344,11 +345,13 @@ namespace QuadaNix
                 {
                     foreach (DataRow rw in dt_copyPersonsKopiTil.Rows)
                     {
-                        // Unlike the check list above, deleted rows are not skipped here; reading
-                        // person_k on one throws, and that is not caught.
-                        s_values = s_values + rw["person_k"].ToString() + ";";
+                        // As in the check list above, deleted rows are skipped because reading
+                        // person_k on one throws.
+                        if (rw.RowState != DataRowState.Deleted)
+                            s_values = s_values + rw["person_k"].ToString() + ";";
                     }
-                    s_values = s_values.Substring(0, s_values.Length - 1);
+                    if (s_values.Length > 0)
+                        s_values = s_values.Substring(0, s_values.Length - 1);
                 }
                 txb_kopi_til.Text = s_values;
                 if (this.dbval_object.DSObject.Tables["t155konteringsbilag"].Rows[0]["status"].ToString() == "GOD")
@@ -1079,10 +1082,10 @@ namespace QuadaNix
                                                 this.dbval_object.DSObject.Tables["t155konteringsbilag"].Rows[0]["person_k_saksbeh"] = FDVLib.cStartData.JTUser;
                                                 this.dbval_object.DSObject.Tables["t155konteringsbilag"].Rows[0]["status"] = "GOD";
                                                 this.dbval_object.TranserCostsOnSave = true;
-                                                // Assumes the object code box exists on the panel;
-                                                // if it is null, the resulting exception is caught
-                                                // below and the status is reset.
-                                                this.codetxb_jobt_objectid.Properties.ReadOnly = true;
+                                                // The object code box is locked only when it
+                                                // exists on the panel.
+                                                if (this.codetxb_jobt_objectid != null)
+                                                    this.codetxb_jobt_objectid.Properties.ReadOnly = true;
                                                 if (date_status != null)
                                                 {
                                                     date_status.EditValue = DateTime.Today;
@@ -1117,11 +1120,13 @@ namespace QuadaNix
                             {
                                 cUserMessage.ShowMessage(err.DatabaseMessage);
                                 error = true;
+                                return;
                             }
                             catch (Exception err)
                             {
                                 cUserMessage.ShowMessage(err.Message);
                                 error=true;
+                                return;
                             }
                             finally 
                             {
