@@ -164,8 +164,8 @@ namespace QuadaNix
                     }
 
                     // A "TEXT" variant gets the suffix "_S" when paramnr is negative, e.g. "TEXT"
-                    // with paramnr -1 becomes "TEXT_S". The suffix is added again on every load.
-                    if (FormObjectVariant.Length > 3 && FormObjectVariant.Substring(0, 4) == "TEXT" && Convert.ToInt32(FormDataSet.Tables[FormObjectTableName].Rows[0]["paramnr"]) < 0)
+                    // with paramnr -1 becomes "TEXT_S". The suffix is added only once.
+                    if (FormObjectVariant.Length > 3 && FormObjectVariant.Substring(0, 4) == "TEXT" && !FormObjectVariant.EndsWith("_S") && Convert.ToInt32(FormDataSet.Tables[FormObjectTableName].Rows[0]["paramnr"]) < 0)
                         FormObjectVariant = FormObjectVariant + "_S";
 
                     // Equipment visibility is refreshed here as well, because SetDetPanel only
