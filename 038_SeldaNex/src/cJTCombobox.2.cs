@@ -579,6 +579,10 @@ namespace SeldaNex
         /// </summary>
         public void UpdateData(string s_newobj, string s_objcat, bool b_update)
         {
+            if (s_listsql == null)
+            {
+                return;
+            }
             // Turn off event handling while changing
             b_comboupdating = true;
             string s_objid = s_newobj;

@@ -242,7 +242,7 @@ namespace QuadaNix
 
                 // Substring(9) drops the "RESOURCE_" prefix; if no text is found, the query
                 // becomes null.
-                if (((s_combosql.Length > 8) && s_combosql.Substring(0, 9) == "RESOURCE_"))
+                if ((s_combosql != null) && ((s_combosql.Length > 8) && s_combosql.Substring(0, 9) == "RESOURCE_"))
                 {
                     s_combosql = cJTApplicationText.GetUserMessage(s_combosql.Substring(9));
                     if (s_combosql == null)
@@ -250,7 +250,7 @@ namespace QuadaNix
                         throw new Exception(cJTApplicationText.GetUserMessage("COMBOCONTENTSNOTDEF") + " (" + s_combosql + ")");
                     }
                 }
-                else if (s_combosql.StartsWith("STDLOV"))
+                else if ((s_combosql != null) && s_combosql.StartsWith("STDLOV"))
                 {
                     // Substring(7) skips "STDLOV" plus one separator character; for example
                     // "STDLOV:ROOMS" looks up isylov code "ROOMS". If there is no setup row, the
@@ -534,6 +534,10 @@ namespace QuadaNix
         /// </summary>
         public void UpdateData(string s_newobj, string s_objcat, bool b_update)
         {
+            if (s_listsql == null)
+            {
+                return;
+            }
             b_comboupdating = true;
             string s_code = s_newobj;
             if ((s_code == null) || (s_code.Length == 0))
