@@ -525,7 +525,7 @@ namespace QuadaNix
             jTBarMenuItemZoomIn.PaintStyle = BarItemPaintStyle.CaptionGlyph;
             jTBarMenuItemZoomIn.Hint = cJTApplicationText.GetMenuText("ToolTipZoomIn");
             AddImage("ZoomIn");
-            jTBarMenuItemZoomIn.ImageIndex = 3;
+            jTBarMenuItemZoomIn.ImageIndex = 2;
             jTBarMenuItemZoomIn.Tag = "ZoomIn";
             bar.LinksPersistInfo.Add(new LinkPersistInfo(BarLinkUserDefines.PaintStyle, jTBarMenuItemZoomIn, BarItemPaintStyle.CaptionGlyph));
             barMan.Items.Add(jTBarMenuItemZoomIn);
@@ -534,7 +534,7 @@ namespace QuadaNix
             jTBarMenuItemZoomOut.PaintStyle = BarItemPaintStyle.CaptionGlyph;
             jTBarMenuItemZoomOut.Hint = cJTApplicationText.GetMenuText("ToolTipZoomOut");
             AddImage("ZoomOut");
-            jTBarMenuItemZoomOut.ImageIndex = 4;
+            jTBarMenuItemZoomOut.ImageIndex = 3;
             jTBarMenuItemZoomOut.Tag = "ZoomOut";
             bar.LinksPersistInfo.Add(new LinkPersistInfo(BarLinkUserDefines.PaintStyle, jTBarMenuItemZoomOut, BarItemPaintStyle.CaptionGlyph));
             barMan.Items.Add(jTBarMenuItemZoomOut);
@@ -543,7 +543,7 @@ namespace QuadaNix
             jTBarMenuItemRotateRight.PaintStyle = BarItemPaintStyle.CaptionGlyph;
             jTBarMenuItemRotateRight.Hint = cJTApplicationText.GetMenuText("ToolTipRotateR");
             AddImage("RotateLeft");
-            jTBarMenuItemRotateRight.ImageIndex = 5;
+            jTBarMenuItemRotateRight.ImageIndex = 4;
             jTBarMenuItemRotateRight.Tag = "RotateRight";
             bar.LinksPersistInfo.Add(new LinkPersistInfo(BarLinkUserDefines.PaintStyle, jTBarMenuItemRotateRight, BarItemPaintStyle.CaptionGlyph));
             barMan.Items.Add(jTBarMenuItemRotateRight);
@@ -552,7 +552,7 @@ namespace QuadaNix
             jTBarMenuItemRotateLeft.PaintStyle = BarItemPaintStyle.CaptionGlyph;
             jTBarMenuItemRotateLeft.Hint = cJTApplicationText.GetMenuText("ToolTipRotateL");
             AddImage("RotateRight");
-            jTBarMenuItemRotateLeft.ImageIndex = 6;
+            jTBarMenuItemRotateLeft.ImageIndex = 5;
             jTBarMenuItemRotateLeft.Tag = "RotateLeft";
             bar.LinksPersistInfo.Add(new LinkPersistInfo(BarLinkUserDefines.PaintStyle, jTBarMenuItemRotateLeft, BarItemPaintStyle.CaptionGlyph));
             barMan.Items.Add(jTBarMenuItemRotateLeft);
@@ -561,7 +561,7 @@ namespace QuadaNix
             jTBarMenuItemCopyIMG.PaintStyle = BarItemPaintStyle.CaptionGlyph;
             jTBarMenuItemCopyIMG.Hint = cJTApplicationText.GetMenuText("ToolTipCopyIMG");
             AddImage("Copy");
-            jTBarMenuItemCopyIMG.ImageIndex = 7;
+            jTBarMenuItemCopyIMG.ImageIndex = 6;
             jTBarMenuItemCopyIMG.Tag = "Copy";
             bar.LinksPersistInfo.Add(new LinkPersistInfo(BarLinkUserDefines.PaintStyle, jTBarMenuItemCopyIMG, BarItemPaintStyle.CaptionGlyph));
             barMan.Items.Add(jTBarMenuItemCopyIMG);
