@@ -70,11 +70,13 @@ namespace SeldaNex
 					}
 				}
 			}
-            catch (cDBException)
+            catch (cDBException ex)
             {
+                cUserMessage.ShowMessage(ex.JTMessage);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                cUserMessage.ShowMessage(ex.Message);
             }
 		}
 		

@@ -62,13 +62,13 @@ namespace QuadaNix
                     }
                 }
             }
-            catch (CommonLibraries.DatabaseManager.DatabaseException)
+            catch (CommonLibraries.DatabaseManager.DatabaseException ex)
             {
-
+                cUserMessage.ShowMessage(ex.DatabaseMessage);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
-
+                cUserMessage.ShowMessage(ex.Message);
             }
         }
 
