@@ -1900,10 +1900,10 @@ namespace QuadaNix
                 case "CadView":
                     if (s_paraval != null)
                     {
-                        // The CAD and BIM toggles set b_showweb, just like the web toggle does.
+                        // The CAD and BIM toggles set their own mark flags.
                         if (s_paraval == "false" || s_paraval == "Off")
                         {
-                            b_showweb = false;
+                            b_markcadobject = false;
                             if (s_currentview == "CadView")
                             {
                                 this.s_currentview = "Folders";
@@ -1914,7 +1914,7 @@ namespace QuadaNix
                         }
                         else
                         {
-                            b_showweb = true;
+                            b_markcadobject = true;
                             if (s_currentview == "Folders")
                             {
                                 s_currentview = "CadView";
@@ -1930,7 +1930,7 @@ namespace QuadaNix
                     {
                         if (s_paraval == "false" || s_paraval == "Off")
                         {
-                            b_showweb = false;
+                            b_markbimobject = false;
                             if (s_currentview == "BIMView")
                             {
                                 this.s_currentview = "Folders";
@@ -1941,7 +1941,7 @@ namespace QuadaNix
                         }
                         else
                         {
-                            b_showweb = true;
+                            b_markbimobject = true;
                             if (s_currentview == "Folders")
                             {
                                 s_currentview = "BIMView";
@@ -2052,7 +2052,7 @@ namespace QuadaNix
         /// </summary>
         void bgw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            string result = e.Result?.ToString();
+            string result = e.Error != null ? e.Error.Message : e.Result?.ToString();
             if (result != "OK")
             {
                 string errorMessage;
