@@ -114,9 +114,8 @@ namespace SeldaNex
                                     }
                                     else
                                     {
-                                        // Only the day is kept; the time part of a DateTime is
-                                        // dropped by the dd.MM.yyyy format.
-                                        s_col_i = "to_date('" + System.Convert.ToDateTime(dr[dc.ColumnName]).ToString("dd.MM.yyyy") + "','dd.mm.yyyy')";
+                                        // The day and the time of day are both kept.
+                                        s_col_i = "to_date('" + System.Convert.ToDateTime(dr[dc.ColumnName]).ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "','dd.mm.yyyy hh24:mi:ss')";
                                     }
                                 }
                                 else if (dc.DataType == typeof(byte[]))

@@ -181,9 +181,9 @@ namespace QuadaNix
 										val = "null";
 									}
 									else {
-										// Only the date part is kept; any time of day is lost in
-										// the script.
-										val = "to_date('" + Convert.ToDateTime(rw[col.ColumnName]).ToString("dd.MM.yyyy") + "','dd.mm.yyyy')";
+										// The date and the time of day are both kept in the
+										// script.
+										val = "to_date('" + Convert.ToDateTime(rw[col.ColumnName]).ToString("dd.MM.yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "','dd.mm.yyyy hh24:mi:ss')";
 									}
 								}
 								else if (col.DataType == typeof(byte[])) {
