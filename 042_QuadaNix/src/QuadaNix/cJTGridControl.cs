@@ -748,7 +748,7 @@ namespace QuadaNix
                                 // the row is replaced as a whole. An ArrayList tells the grid of no
                                 // change, so the grid is refreshed, as AddOneItem does.
                                 ArrayList rows = (ArrayList)((ColumnView)MainView).DataSource;
-                                rows[updatednode.ListIndex] = newnode;
+                                rows[((ColumnView)MainView).GetDataSourceRowIndex(updatednode.ListIndex)] = newnode;
                                 RefreshDataSource();
                             }
                         }
@@ -907,9 +907,8 @@ namespace QuadaNix
                     string s_controllovtype = ctl_tag.ControlLOVType;
                     string s_controllov = ctl_tag.ControlLOV;
                     string s_fieldtype = ctl_tag.FieldType;
-                    // Column names are expected to carry a three character prefix before the field
-                    // name.
-                    string s_fieldname = cview.FocusedColumn.Name.Substring(3);
+                    // The field written to is the focused column's bound field name.
+                    string s_fieldname = cview.FocusedColumn.FieldName;
 
                     #region "lov types"
                     // Covers every type starting with "LOV" and any FOLDER_U type. The IndexOf
@@ -1239,10 +1238,13 @@ namespace QuadaNix
                         this.activeconn.BeginTransaction();
                         ColumnView cview = (ColumnView)this.FocusedView;
 
-                        // A failed post or row validation returns false with the transaction still
-                        // open.
+                        // A failed post or row validation rolls the transaction back and returns
+                        // false.
                         if (!cview.PostEditor() || !cview.UpdateCurrentRow())
+                        {
+                            this.activeconn.Rollback();
                             return false;
+                        }
 
                         // Table names are matched in lower case; each special table routes to its
                         // own list save.
@@ -1312,8 +1314,8 @@ namespace QuadaNix
                                 DataSet ds = ((DataTable)this.DataSource).DataSet;
                                 cObject iobj = new cISYObject (activeconn, this.s_gridtype);
                                 iobj.DSObject = ds;
-                                // This opens a nested transaction. Its commit or rollback is
-                                // followed by the outer Commit below.
+                                // This joins the open transaction. Its commit is followed by the
+                                // outer Commit below; a failed save rolls it back.
                                 activeconn.BeginTransaction();
                                 if (iobj.Save() == "OK")
                                     activeconn.Commit();
@@ -1321,13 +1323,13 @@ namespace QuadaNix
                                 {
                                     activeconn.Rollback();
                                     cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NOTVALIDSAVE"));
+                                    return false;
                                 }
                             }
                             else
                                 cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("SAVENOTVALID"));
                         }
-                        // Reached even after a failed generic save, and AcceptChanges then clears
-                        // the pending changes from the grid.
+                        // AcceptChanges clears the pending changes from the grid after the commit.
                         this.activeconn.Commit();
                         ((DataTable)this.DataSource).AcceptChanges();
                     }
@@ -1335,14 +1337,16 @@ namespace QuadaNix
             }
             catch (DatabaseException dbex)
             {
-                // Any error rolls back, but b_ret stays true, so callers see success either way.
+                // Any error rolls back and makes Save return false.
                 this.activeconn.Rollback();
                 cUserMessage.ShowMessage(dbex.DatabaseMessage);
+                b_ret = false;
             }
             catch (Exception ex)
             {
                 this.activeconn.Rollback();
                 cUserMessage.ExceptionHandling(ex);
+                b_ret = false;
             }
 
             return b_ret;
