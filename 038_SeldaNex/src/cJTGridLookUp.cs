@@ -48,9 +48,9 @@ namespace SeldaNex
             conn.GetDataTable(ref dtdetail, "select * from listledetekster where listtype = 'DETAIL' and listnavn = '" + (s_listname ?? "").Replace("'", "''") + "' order by indeks");
 
             DataTable dtcombo = new DataTable("listsource");
-            // This fills a local table and its result is not checked. The table is not bound as
-            // the data source here.
+            // This fills the list table; its result is not checked.
             conn.GetDataTable(ref dtcombo, s_listsql);
+            this.DataSource = dtcombo;
 
             int itotwidth = 0;
             // Fill all detailcolumns
@@ -161,6 +161,7 @@ namespace SeldaNex
             s_listsql = fieldtag.ControlLOV;
             this.Properties.NullText = string.Empty;
             thisrepository = new cJTRepositoryItemGridLookUpEditor(conn, fieldtag, this.Properties);
+            this.Properties.DataSource = thisrepository.DataSource;
             this.Properties.View.OptionsBehavior.AutoPopulateColumns = false;
             foreach (DevExpress.XtraGrid.Columns.GridColumn src_column in thisrepository.View.Columns)
             {

@@ -54,6 +54,7 @@ namespace QuadaNix
             conn.GetDataTable(dt_Setup, "select * from listledetekster where listtype = 'DETAIL' and listnavn = '" + (s_listname ?? "").Replace("'", "''") + "' order by indeks");
             DataTable dt_List = new DataTable("listsource");
             conn.GetDataTable(dt_List, s_listsql);
+            DataSource = dt_List;
 
             int i_width = 0;
             View.OptionsBehavior.AutoPopulateColumns = false;
@@ -140,6 +141,7 @@ namespace QuadaNix
 
             this.Properties.NullText = string.Empty;
             thisrepository = new cJTRepositoryItemGridLookUpEditor(conn, fieldtag, this.Properties);
+            this.Properties.DataSource = thisrepository.DataSource;
             this.Properties.View.OptionsBehavior.AutoPopulateColumns = false;
             foreach (GridColumn src_column in thisrepository.View.Columns)
             {
