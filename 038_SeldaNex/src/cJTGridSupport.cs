@@ -913,8 +913,8 @@ namespace SeldaNex
                     s_objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                     string s_konto = currentDataRow["konto"].ToString();
 
-                    // Without a year the lookup is skipped, and the last computed value is shown
-                    // again.
+                    // Without a year the lookup is skipped and the cost shows as zero.
+                    d_inccuredCons = 0;
                     if (s_aar != null && s_aar.Length > 0)
                     {
                         d_inccuredCons = cFunctions.GetResourceUseIncurredForObject(activeconn, s_aar, s_objid, s_konto, b_includePers, b_includeArt, b_includeDiv, b_includeExtOper, b_includeMat, b_actual, b_plan);
@@ -949,6 +949,7 @@ namespace SeldaNex
                     s_objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                     string s_konto = currentDataRow["konto"].ToString();
 
+                    d_plannedCons = 0;
                     if (s_aar != null && s_aar.Length > 0)
                     {
                         d_plannedCons = cFunctions.GetResourceUsePlannedForObject(activeconn, s_aar, s_objid, s_konto, b_includePers, b_includeArt, b_includeDiv, b_includeExtOper, b_includeMat, b_actual, b_plan);
@@ -981,6 +982,7 @@ namespace SeldaNex
                     s_objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                     string s_konto = currentDataRow["konto"].ToString();
 
+                    d_ordredCons = 0;
                     if (s_aar != null && s_aar.Length > 0)
                     {
                         d_ordredCons = cFunctions.GetResourceUseOrderedForObject(activeconn, s_aar, s_objid, s_konto, b_includePers, b_includeArt, b_includeDiv, b_includeExtOper, b_includeMat, b_actual, b_plan);
@@ -1081,6 +1083,7 @@ namespace SeldaNex
                     s_objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                     string s_konto = currentDataRow["konto"].ToString();
 
+                    d_accConsumed = 0;
                     if (s_aar != null && s_aar.Length > 0)
                     {
                         d_accConsumed = cFunctions.GetAccResourceUsePlannedForObject(activeconn, s_aar, s_objid, s_konto, b_includePers, b_includeArt, b_includeDiv, b_includeExtOper, b_includeMat, b_actual, b_plan);
@@ -2308,7 +2311,7 @@ namespace SeldaNex
                         // typed something non-empty that differs from the current value, or when
                         // the current value is empty. In every other case newvalue stays null and
                         // the cell is cleared.
-                        if (((tt.ToString() == string.Empty) || (tt.ToString() != e.Value.ToString())) && (e.Value.ToString().Length > 0))
+                        if (((tt.ToString() == string.Empty) || (tt.ToString() != Convert.ToString(e.Value))) && (Convert.ToString(e.Value).Length > 0))
                         {
                             newvalue = GetDSPValue(cell_tag, currentDataRow, cur_node, true, e.Value);
                         }

@@ -71,8 +71,8 @@ namespace QuadaNix
                 string objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                 string konto = currentDataRow["konto"].ToString();
 
-                // With an empty "aar" the lookup is skipped, and the field left from an earlier
-                // call is formatted instead. A fresh object starts at zero in that case.
+                // With an empty "aar" the lookup is skipped and the cost shows as zero.
+                d_plannedCons = 0;
                 if (component != null && component.Length > 0)
                 {
                     d_plannedCons = FDVLib.cFunctions.GetResourceUsePlannedForObject(activeconn, component, objid, konto, b_persCost, b_ArtCost, b_DivCost, b_persCostRemoved, b_ArtCostRemoved, b_persCostFinal, b_ArtCostFinal);
@@ -116,6 +116,7 @@ namespace QuadaNix
                 string objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                 string konto = currentDataRow["konto"].ToString();
 
+                d_ordredCons = 0;
                 if (component != null && component.Length > 0)
                 {
                     d_ordredCons = FDVLib.cFunctions.GetResourceUseOrderedForObject(activeconn, component, objid, konto, b_persCost, b_ArtCost, b_DivCost, b_persCostRemoved, b_ArtCostRemoved, b_persCostFinal, b_ArtCostFinal);
@@ -155,6 +156,7 @@ namespace QuadaNix
                 string objid = cFunctions.ObjectIdToString(currentDataRow["objid"]);
                 string konto = currentDataRow["konto"].ToString();
 
+                d_accConsumed = 0;
                 if (component != null && component.Length > 0)
                 {
                     // Accumulated cost keeps final costs, unlike the planned and ordered columns.
@@ -282,9 +284,9 @@ namespace QuadaNix
                         // The edited value is sent back for storing only when it differs from the
                         // current display text or that text is empty. An empty edit is never sent,
                         // so ret stays null and the cell is set to null.
-                        if (currentDSPval.ToString() == string.Empty || currentDSPval.ToString() != e.Value.ToString())
+                        if (Convert.ToString(currentDSPval) == string.Empty || Convert.ToString(currentDSPval) != Convert.ToString(e.Value))
                         {
-                            if (e.Value.ToString().Length > 0)
+                            if (Convert.ToString(e.Value).Length > 0)
                             {
                                 ret = GetFormDSPValue(c, currentDataRow, currentnode, true, e.Value);
                             }
