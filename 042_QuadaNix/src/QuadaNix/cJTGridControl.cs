@@ -3587,7 +3587,7 @@ namespace QuadaNix
             {
                 // Takes the layout saved for this grid type for the current user or for all users
                 // ('%').
-                int layoutdocid = HelpClasses.GetDBInt("select document from bruker_xml where layouttype = 'GRIDVIEW_" + this.s_gridtype + "' and (brukerid = '%' or brukerid = '" + ("" + cStartData.JTUser).Replace("'", "''") + "')");
+                int layoutdocid = HelpClasses.GetDBInt("select document from bruker_xml where layouttype = 'GRIDVIEW_" + this.s_gridtype + "' and (brukerid = '%' or brukerid = '" + ("" + cStartData.JTUser).Replace("'", "''") + "') and not exists (select 1 from brukersporringer where xml_id = bruker_xml.document)");
                 if (layoutdocid > 0)
                 {
                     MemoryStream memory = new MemoryStream();

@@ -314,7 +314,7 @@ namespace QuadaNix
 
                 if (ms.Length > 0)
                 {
-                    docid = FDVLib.HelpClasses.GetDBInt("select document from bruker_xml where layouttype = 'GRIDVIEW_" + SqlText(in_s_listtype) + "' and brukerid = '" + SqlText(FDVLib.cStartData.JTUser) + "'");
+                    docid = FDVLib.HelpClasses.GetDBInt("select document from bruker_xml where layouttype = 'GRIDVIEW_" + SqlText(in_s_listtype) + "' and brukerid = '" + SqlText(FDVLib.cStartData.JTUser) + "' and not exists (select 1 from brukersporringer where xml_id = bruker_xml.document)");
 
                     // A new blob row is inserted first. Its key, type and owner are then set by a
                     // separate update, and only when the insert returned a document id.

@@ -1095,7 +1095,7 @@ namespace QuadaNix
 						s_lastlayoutid = selectedTreeNode.NodeCode;
 						s_layout = "USRQRY_" + selectedTreeNode.NodeCode;
 					}
-					pagelayoutid = HelpClasses.GetDBInt("select document from bruker_xml where layouttype = 'GRIDVIEW_" + SqlText(s_layout) + "' and brukerid = '" + SqlText(cStartData.JTUser) + "'");
+					pagelayoutid = HelpClasses.GetDBInt("select document from bruker_xml where layouttype = 'GRIDVIEW_" + SqlText(s_layout) + "' and brukerid = '" + SqlText(cStartData.JTUser) + "' and not exists (select 1 from brukersporringer where xml_id = bruker_xml.document)");
 				}
 			}
 
