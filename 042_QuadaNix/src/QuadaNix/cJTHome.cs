@@ -627,9 +627,9 @@ namespace QuadaNix
         }
         public void UpdateHomeData(string s_event, cNodeType jtnode)
         {
-            // A contract type node switches this home into paragraph editor mode before the update
-            // is dispatched.
-            if (jtnode.ObjectCategory == "PARA_LEATYPE")
+            // A contract type node switches a home that holds a paragraph editor into paragraph
+            // editor mode before the update is dispatched.
+            if ((jtnode.ObjectCategory == "PARA_LEATYPE") && (this.Controls.Count > 0) && (this.Controls[0] is ParagraphEditor))
                 s_specialhome = "Paragrafeditor";
             this.UpdateHomeData(s_event, jtnode.NodeCode, this.activeconn);
         }
