@@ -100,13 +100,14 @@ namespace QuadaNix
             if (b_init)
             {
                 AdjustPositions(true);
+                le_database_EditValueChanged(le_database, EventArgs.Empty);
                 b_init = false;
             }
         }
 
         void le_database_EditValueChanged(object sender, EventArgs e)
         {
-            if (ds != null)
+            if (ds != null && le_database.EditValue != null)
             {
                 foreach (DataRow row in ds.Tables["databaser"].Rows)
                 {
