@@ -982,8 +982,8 @@ namespace SeldaNex
                         b_deleted = true;
                     }
                     
-                    // Sort indexes are given in the order the grid columns are listed, so that
-                    // order sets the sort priority. A null direction counts as ascending.
+                    // A null direction counts as ascending. The sort priority is set after the
+                    // loop, in sorteringsindeks order.
                     if (sorting.ContainsKey(gc.FieldName.ToLower())) // Define sorting
                     {
                         gc.SortIndex = i_sortindex;
@@ -1043,6 +1043,17 @@ namespace SeldaNex
                             gc.Visible = true;
                         }
                     }                    
+                }
+                int i_sortpos = 0;
+                foreach (DataRow dr_sort in dt_sortsetup.Rows)
+                {
+                    foreach (GridColumn gc in ((ColumnView)MainView).Columns)
+                    {
+                        if (gc.FieldName.ToLower() == dr_sort.Field<string>("feltnavn"))
+                        {
+                            gc.SortIndex = i_sortpos++;
+                        }
+                    }
                 }
                 this.ResumeLayout();
 
@@ -2234,7 +2245,7 @@ namespace SeldaNex
                     else
                     {
                         System.Drawing.Image img = LanviZo.cLanviZo.GetJTImage(s_node_image_name);
-                        e.Value = new System.Drawing.Bitmap(img, new Size(16, 16));
+                        e.Value = img == null ? null : new System.Drawing.Bitmap(img, new Size(16, 16));
                     }                    
                 }
             }

@@ -258,6 +258,7 @@ namespace QuadaNix
 				SaveLayout(lastpop.S_type);
 
 			layoutsaved = false;
+			s_lastlayoutid = null;
 
 			s_listtype = s_type;
 
@@ -866,7 +867,7 @@ namespace QuadaNix
                 DataTable dt2 = new System.Data.DataTable();
 
                 // Sort fields come in sorteringsindeks order, and that order becomes SortIndex 0,
-                // 1, 2 and so on in the column loop below.
+                // 1, 2 and so on after the column loop below.
                 ActiveDatabase.DatabaseHandler.GetDataTable(dt2, "select feltnavn, sorteringsretning from listledetekster where listtype = 'FOLDER' and listnavn = '" + SqlText(s_listtype) + "' and sorteringsindeks is not null order by sorteringsindeks");
 
                 var fieldsorting = (from listledetekster in dt2.AsEnumerable()
@@ -1064,6 +1065,21 @@ namespace QuadaNix
 							// when the zone type is not "P".
 							col.Visible = (colcap.Visible && ((s_sortsonetype == "E" && colcap.ObjectType == "E") | (s_sortsonetype == "U" && colcap.ObjectType == "U") | (s_sortsonetype == "P" && colcap.ObjectType == "P") | (s_sortsonetype != "P" && colcap.Component)));
 						}
+					}
+				}
+				int isortpos = 0;
+				foreach (DataRow sortrow in dt2.Rows)
+				{
+					GridColumn sortcol = null;
+					foreach (GridColumn scol in ((ColumnView)MainView).Columns)
+					{
+						if (scol.FieldName.ToLower() == sortrow.Field<string>("feltnavn"))
+							sortcol = scol;
+					}
+					if (sortcol != null)
+					{
+						sortcol.SortIndex = isortpos;
+						isortpos++;
 					}
 				}
 				this.ResumeLayout();
@@ -2272,7 +2288,7 @@ namespace QuadaNix
 					else
 					{
 						int i = GetNodeIndex(sicon);
-						e.Value = listImages.Images[i];
+						e.Value = i < listImages.Images.Count ? listImages.Images[i] : null;
 					}
 				}
 			} 
