@@ -327,10 +327,12 @@ namespace QuadaNix
             }
             catch (DatabaseException ex)
             {
+                conn.Rollback();
                 s_ret = ex.DatabaseMessage;
             }
             catch (Exception ex)
             {
+                conn.Rollback();
                 s_ret = ex.Message;
             }
 
@@ -633,10 +635,12 @@ namespace QuadaNix
             }
             catch (DatabaseException ex)
             {
+                conn.Rollback();
                 s_ret = ex.DatabaseMessage;
             }
             catch (Exception ex)
             {
+                conn.Rollback();
                 s_ret = ex.Message;
             }
 
@@ -1000,6 +1004,7 @@ namespace QuadaNix
                                     if (dr["avlest_dato"].ToString().Length > 0)
                                     {
                                         conn.BeginTransaction();
+                                        s_ret = "OK";
 
                                         if (cCondition.CheckValue(conn, cFunctions.ObjectIdToString(dr["tilst_objectid"]),
                                             cFunctions.ObjectIdToString(dr["verdi"])) == "OVERLIMIT")
@@ -1977,13 +1982,17 @@ namespace QuadaNix
                         string s_req2 = cStartData.ValidObjects("U");
 
                         string s_where = "";
-                        if (s_req2 != "")
+                        if (s_req2 != "" && s_req.Length > 0)
                         {
                             s_where = "((" + s_req + ") or (" + s_req2 + ")) ";
                         }
                         else if (s_req.Length > 0)
                         {
                             s_where = "(" + s_req + ") ";
+                        }
+                        else if (s_req2 != "")
+                        {
+                            s_where = "(" + s_req2 + ") ";
                         }
 
 
