@@ -190,6 +190,8 @@ namespace SeldaNex
         {
             // The menu is cancelled unless the pointer is over an alert label, so it never opens
             // for empty space.
+            Control ctl_hit = this.homeitempanel.GetChildAtPoint(this.homeitempanel.PointToClient(Control.MousePosition));
+            this.activenode = (ctl_hit != null) ? ctl_hit.Tag as WELDEBEX.cNodeType : null;
             if (this.activenode == null)
             {
                 e.Cancel = true;

@@ -172,8 +172,10 @@ namespace QuadaNix
 
 		private void ContextMenuStrip_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// The menu opens only while the mouse rests on an alert label, since activenode is set
-			// on mouse enter.
+			// The menu opens only while the mouse rests on an alert label, since activenode is taken
+			// from the label under the mouse.
+			Control ctl_hit = this.homeitempanel.GetChildAtPoint(this.homeitempanel.PointToClient(Control.MousePosition));
+			this.activenode = (ctl_hit != null) ? ctl_hit.Tag as cNodeType : null;
 			if (this.activenode == null) 
 			{
 				e.Cancel = true;
