@@ -448,7 +448,13 @@ namespace QuadaNix
                     dr_wo["begrunnelse"] = txb_desc.EditValue.ToString();
                     if (com_omst.EditValue != null)
                         dr_wo["omstendighet"] = com_omst.EditValue.ToString();
-                    Save_t261planteventlog_update(ref ds_oppdata);
+                    string s_result;
+                    if (dr_wo.RowState == DataRowState.Added)
+                        s_result = Save_t261planteventlog_insert(ref ds_oppdata);
+                    else
+                        s_result = Save_t261planteventlog_update(ref ds_oppdata);
+                    if (s_result != "OK")
+                        cUserMessage.ShowMessage(s_result);
                 }
                 else if (ds_oppdata.Tables["t261planteventlog"].Rows.Count == 0)
                 {
@@ -460,7 +466,9 @@ namespace QuadaNix
                     if (com_omst.EditValue != null)
                         dr_wo["omstendighet"] = com_omst.EditValue.ToString();
                     ds_oppdata.Tables["t261planteventlog"].Rows.Add(dr_wo);
-                    Save_t261planteventlog_insert(ref ds_oppdata);
+                    string s_result = Save_t261planteventlog_insert(ref ds_oppdata);
+                    if (s_result != "OK")
+                        cUserMessage.ShowMessage(s_result);
                 }
             }
             else
