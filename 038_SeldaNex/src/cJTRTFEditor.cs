@@ -42,6 +42,11 @@ namespace SeldaNex
         {
             InitializeRibbonForm("EDITOR");
             editor = new cJTRTFForm(fromobj, conn, dbval, s_fie, s_rtftext);
+            if (editor.IsDisposed)
+            {
+                this.Load += delegate { this.Close(); };
+                return;
+            }
             editor.Dock = DockStyle.Fill;
             this.Controls.Add(editor);
             this.jtdialogenter += new EventHandler(cJTRTFEditor_jtdialogenter);

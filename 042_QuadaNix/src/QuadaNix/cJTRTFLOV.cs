@@ -302,6 +302,11 @@ namespace QuadaNix
 		{
             this.InitializeRibbonForm("EDITOR");
             editor = new cJTRTFForm(fromobj, conn, dbval, s_fie, s_rtftext);
+            if (editor.IsDisposed)
+            {
+                this.Load += delegate { this.Close(); };
+                return;
+            }
 
             editor.Dock = System.Windows.Forms.DockStyle.Fill;
 
