@@ -75,8 +75,7 @@ namespace SeldaNex
                     if (obj_form.ShowDialog() == DialogResult.OK)
                     {
                         string s_ansvarlig = "";
-                        // Reads EditValue without a null check, unlike the MERKNAD field below.
-                        if (ansvarlig != null) s_ansvarlig = ansvarlig.EditValue.ToString();
+                        if (ansvarlig != null && ansvarlig.EditValue != null) s_ansvarlig = ansvarlig.EditValue.ToString();
                         string s_merknad = "";
                         if (merknad != null && merknad.EditValue != null) s_merknad = merknad.EditValue.ToString();
 

@@ -93,7 +93,7 @@ namespace QuadaNix
 
                         
 
-                        if (hourid != null)
+                        if (hourid != null && hourid.EditValue != null)
                         {
                             ansvarlig = hourid.EditValue.ToString();
                         }
