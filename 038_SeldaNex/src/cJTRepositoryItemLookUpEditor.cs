@@ -637,6 +637,8 @@ namespace SeldaNex
 
         public cJTRepositoryItemLookUpEditor(cDBConn conn, string scolh, cControl jt_ctl)
         {
+            this.activeconn = conn;
+            this.scolheader = scolh;
             this.sfieldname = jt_ctl.FieldName;
 
             b_showAllCols = true;

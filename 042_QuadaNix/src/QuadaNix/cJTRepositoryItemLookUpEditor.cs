@@ -393,6 +393,7 @@ namespace QuadaNix
                         // configured width or 200. When vistekolonner lists columns, any column
                         // not in the list is hidden. Columns named "disp" and "objectid" are
                         // hidden, and "disp" becomes the display member.
+                        thiseditor.Columns.Clear();
                         if (b_showAllCols && dt_list.Columns.Count > 1)
                         {
                             int maxwidth = 0;
@@ -807,6 +808,8 @@ namespace QuadaNix
         {
             // This constructor does not call InitializeLookUp. With no source and b_dynamic false,
             // PopulateCombo does nothing unless b_update is true.
+            activeconn = conn;
+            scolheader = scolh;
             sfieldname = jt_ctl.FieldName;
             b_showAllCols = true;
         }
