@@ -11,8 +11,8 @@ namespace QuadaNix
     {
         public override string GetDisplayText(FormatInfo format, object editValue)
         {
-            // This throws if editValue is null, for example from a DBNull-free null cell.
-            if (editValue.GetType() == typeof(System.Byte[]))
+            // A null editValue, for example from a DBNull-free null cell, is passed to the base class.
+            if (editValue != null && editValue.GetType() == typeof(System.Byte[]))
             {
                 // Bytes are decoded with the system's default ANSI code page, so the result
                 // depends on the machine's regional settings.
@@ -27,7 +27,7 @@ namespace QuadaNix
 
         public override string GetDisplayText(object editValue)
         {
-            if (editValue.GetType() == typeof(System.Byte[]))
+            if (editValue != null && editValue.GetType() == typeof(System.Byte[]))
             {
                 string s_convert = System.Text.Encoding.Default.GetString((Byte[])editValue);
                 return base.GetDisplayText(s_convert);
