@@ -263,7 +263,7 @@ namespace SeldaNex {
             AddButtonToDropDown(ctl_parent, s_event, s_text, i_icon, i_largeicon, s_tooltip, -1);
         }
         private void AddButtonToDropDown(BarSubItem ctl_parent, string s_event, string s_text, int i_icon, int i_largeicon, string s_tooltip, int i_barid) {
-            AddButtonToDropDown(ctl_parent, s_event, s_text, i_icon, i_largeicon, s_tooltip, -1, null);
+            AddButtonToDropDown(ctl_parent, s_event, s_text, i_icon, i_largeicon, s_tooltip, i_barid, null);
         }
         private void AddButtonToDropDown(BarSubItem ctl_parent, string s_event, string s_text, int i_icon, int i_largeicon, string s_tooltip, int i_barid, cJTMenuEvent o_mev) {
             BarButtonItem btn_item = new BarButtonItem();
@@ -309,7 +309,7 @@ namespace SeldaNex {
         }
 
         private void AddButtonToGroup(cJTRibbonPageGroup ctl_parent, string s_event, string s_text, int i_icon, bool b_enabled, bool b_vis, bool b_startgroup, int i_largeicon, string s_tooltip, int i_barid) {
-            AddButtonToGroup(ctl_parent, s_event, s_text, i_icon, b_enabled, b_vis, b_startgroup, i_largeicon, s_tooltip, -1, null);
+            AddButtonToGroup(ctl_parent, s_event, s_text, i_icon, b_enabled, b_vis, b_startgroup, i_largeicon, s_tooltip, i_barid, null);
         }
         /// <summary>
         /// Every ribbon button is built here. The "NewEvent" button is kept in btn_new and always

@@ -339,11 +339,11 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// i_barid is not passed on. The overload is always called with -1.
+        /// i_barid is passed on as the item id.
         /// </summary>
         private void AddButtonToDropDown(DevExpress.XtraBars.BarSubItem ctl_parent, string s_event, string s_text, int i_icon, int i_largeicon, string s_tooltip, int i_barid)
         {
-            AddButtonToDropDown(ctl_parent, s_event, s_text, i_icon, i_largeicon, s_tooltip, -1, null);
+            AddButtonToDropDown(ctl_parent, s_event, s_text, i_icon, i_largeicon, s_tooltip, i_barid, null);
         }
 
         private void AddButtonToDropDown(DevExpress.XtraBars.BarSubItem ctl_parent, string s_event, string s_text, int i_icon, int i_largeicon, string s_tooltip, int i_barid,cJTMenuEvent o_mev)
@@ -415,12 +415,12 @@ namespace QuadaNix
 
         private void AddButtonToGroup(cJTRibbonPageGroup ctl_parent, string s_event, string s_text, int i_icon, bool b_enabled, bool b_vis, bool b_startgroup, int i_largeicon, string s_tooltip, int i_barid)
         {
-            AddButtonToGroup(ctl_parent, s_event, s_text, i_icon, b_enabled, b_vis, b_startgroup, i_largeicon, s_tooltip, -1, null);
+            AddButtonToGroup(ctl_parent, s_event, s_text, i_icon, b_enabled, b_vis, b_startgroup, i_largeicon, s_tooltip, i_barid, null);
         }
 
         /// <summary>
-        /// Bottom overload of AddButtonToGroup. i_barid is ignored by the overloads above it, which
-        /// always pass -1.
+        /// Bottom overload of AddButtonToGroup. i_barid is passed down by the overloads above it
+        /// and becomes the item id.
         /// </summary>
         private void AddButtonToGroup(cJTRibbonPageGroup ctl_parent, string s_event, string s_text, int i_icon, bool b_enabled, bool b_vis, bool b_startgroup, int i_largeicon, string s_tooltip, int i_barid, cJTMenuEvent o_mev)
         {
