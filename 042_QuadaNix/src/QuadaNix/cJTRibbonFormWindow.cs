@@ -172,6 +172,8 @@ namespace QuadaNix
                                         new_grid_col.FieldName = col.ColumnName;
                                         new_grid_col.Name = col.ColumnName;
                                         new_grid_col.Caption = col_names_detailview[col.ColumnName].ToString();
+                                        grid_viewdetail.Columns.Add(new_grid_col);
+                                        new_grid_col.Visible = true;
                                     }
                                 }
                             }
