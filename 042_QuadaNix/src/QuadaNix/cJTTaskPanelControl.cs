@@ -398,9 +398,7 @@ namespace QuadaNix
 		#region properties
 		public override string Name {
 			get {
-				// Compared with "Calendar" here but "calendar" elsewhere, so case matters for
-				// which name is returned.
-				if (this.s_paneltype == "Calendar")
+				if (this.s_paneltype == "calendar")
 					return "Calendar";
 				else
                     return "Tasks" + usr_qry.ObjectID.ToString();
