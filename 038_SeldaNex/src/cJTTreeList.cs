@@ -451,7 +451,7 @@ namespace SeldaNex
             {
                 // This is a DataTable expression, not SQL. Quotes are doubled so the text stays
                 // inside the literal.
-                this.searchresults = this.dt_boundeddata.Select("navn like '%" + EscapeSQLText(s_search) + "%'", "navn");
+                this.searchresults = this.dt_boundeddata.Select("navn like '%" + System.Text.RegularExpressions.Regex.Replace(EscapeSQLText(s_search), @"[*%\[\]]", "[$0]") + "%'", "navn");
                 retval = this.searchresults.Length;
                 MessageBox.Show(this.searchresults.Length.ToString() + " " + cJTApplicationText.GetUserMessage("RECORDSFOUND"));
 

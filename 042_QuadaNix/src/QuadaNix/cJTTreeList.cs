@@ -742,6 +742,23 @@ namespace QuadaNix
         }
         #region search engine
 
+        private static string EscapeLikeValue(string s)
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            foreach (char c in s)
+            {
+                if (c == '*' || c == '%' || c == '[' || c == ']')
+                {
+                    sb.Append('[').Append(c).Append(']');
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
         /// <summary>
         /// Works only when the preloaded table exists, which is the case for "TEKOKOBJ" trees. The
         /// hit count is shown even when it is zero. The loop moves to the first hit that can be
@@ -755,7 +772,7 @@ namespace QuadaNix
             {
                 // Single quotes are doubled so the text can be embedded in the DataTable filter.
                 // Hits are ordered by navn.
-                searchresults = dt_boundeddata.Select("navn like '%" + (s_search ?? "").Replace("'", "''") + "%'", "navn");
+                searchresults = dt_boundeddata.Select("navn like '%" + EscapeLikeValue(s_search ?? "").Replace("'", "''") + "%'", "navn");
                 i_numberfound = searchresults.Length;
                 MessageBox.Show(searchresults.Length.ToString() + " " + cJTApplicationText.GetUserMessage("RECORDSFOUND"));
                 if (i_numberfound > 0)
