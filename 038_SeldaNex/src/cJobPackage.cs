@@ -220,7 +220,7 @@ namespace SeldaNex
                     // With a VELG column, selection comes from the text of the first cell;
                     // otherwise it comes from the node's check box.
                     if (ctl_tree.Columns["VELG"] != null)
-                        b_selected = node[0].ToString() == "True" ? true : false;
+                        b_selected = node[0] != null && node[0].ToString() == "True" ? true : false;
                     else
                         b_selected = node.Checked;
                     if (b_selected)

@@ -198,7 +198,7 @@ namespace QuadaNix
                     // counts as ticked.
                     if (ctl_tree.Columns["VELG"] != null)
                     {
-                        b_checked = node[0].ToString() == "True";
+                        b_checked = node[0] != null && node[0].ToString() == "True";
                     }
                     else
                     {
