@@ -52,8 +52,7 @@ namespace QuadaNix
                 return;
             }
 
-            // With no rows the memo stays empty, and the convert buttons would then fail on
-            // Rows[0].
+            // With no rows the memo stays empty.
             if (ds_std.Tables["std_taskproc"] != null && ds_std.Tables["std_taskproc"].Rows.Count> 0)
             {
                 memoEdit1.EditValue = ds_std.Tables["std_taskproc"].Rows[i_dsindex]["stdtekst"].ToString();
@@ -102,6 +101,11 @@ namespace QuadaNix
                 dt_labels.Columns.Add("verdi", typeof(System.String));
             }
 
+            if (ds_std.Tables["std_taskproc"] == null || i_tabindex >= ds_std.Tables["std_taskproc"].Rows.Count)
+            {
+                return;
+            }
+
             string s_text = ds_std.Tables["std_taskproc"].Rows[i_tabindex]["stdtekst"].ToString();
 
             // Text without any LF gives no rows at all, so nothing is saved for it either.
@@ -135,7 +139,7 @@ namespace QuadaNix
                     // Moves the cut to the last line break before the next colon, so lines without
                     // a colon stay with the value above. Example: "A: x\ny\nB: z" gives A =
                     // "x\r\ny" and B = "z".
-                    if (i_splitt_tmp > -1 && i_colon_tmp > -1 && i_splitt_tmp < i_colon_tmp)
+                    if (i_colon > -1 && i_colon < i_splitt && i_splitt_tmp > -1 && i_colon_tmp > -1 && i_splitt_tmp < i_colon_tmp)
                     {
                         bool b_inloop = true;
                         i_splitt = i_splitt_tmp;
@@ -224,6 +228,10 @@ namespace QuadaNix
                             {
                                 FDVUserMessage.cUserMessage.ShowMessage(RetStatus);
                             }
+                            else
+                            {
+                                dt_det.Rows.Remove(dra_det[i]);
+                            }
                         }
                     }
 
@@ -265,6 +273,13 @@ namespace QuadaNix
                         if (s_status != "OK")
                         {
                             FDVUserMessage.cUserMessage.ShowMessage(s_status);
+                        }
+                        else
+                        {
+                            System.Data.DataRow dr_det = dt_det.NewRow();
+                            dr_det["taskproc_code"] = s_taskproc_code;
+                            dr_det["isyindex"] = i_index;
+                            dt_det.Rows.Add(dr_det);
                         }
 
                         i_index++;
@@ -321,6 +336,10 @@ namespace QuadaNix
         {
             // Converts and saves every loaded record with no confirmation, leaving the grid and
             // memo showing the last text handled.
+            if (ds_std.Tables["std_taskproc"] == null)
+            {
+                return;
+            }
             for (int i = 0; i < ds_std.Tables["std_taskproc"].Rows.Count; i++)
             {
                 Konverter(i, true);
