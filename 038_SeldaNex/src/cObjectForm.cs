@@ -1128,7 +1128,7 @@ namespace SeldaNex
 							}
 							catch (cDBException jte_dbe)
 							{
-
+								cUserMessage.ShowMessage(jte_dbe.JTMessage);
 							}
 							catch (Exception exc0)
 							{
@@ -1211,7 +1211,8 @@ namespace SeldaNex
 
 		/// <summary>
 		/// This is the same propagation as the tail of Save(), but it runs on the connection passed
-		/// in. It always returns false, since b_changed is never set, and any errors are swallowed.
+		/// in. It always returns false, since b_changed is never set. Database errors are shown;
+		/// other errors are swallowed.
 		/// </summary>
 		public static bool UpdateQuality(cDBConn conn, ref DataSet ds_obj, string s_objtablename, cDetPanel pan_detpanel)
 		{
@@ -1296,7 +1297,7 @@ namespace SeldaNex
 			}
 			catch (cDBException jte_dbe)
 			{
-
+				cUserMessage.ShowMessage(jte_dbe.JTMessage);
 			}
 			catch (Exception exc0)
 			{

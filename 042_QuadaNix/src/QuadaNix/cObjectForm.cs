@@ -793,7 +793,7 @@ namespace QuadaNix
 				if (dbval_object.ObjectFound)
 				{
 					SetEquipmentFields(s_db_event);
-					if (dbval_object.DSObject.Tables["uteobj"] != null)
+					if (dbval_object.DSObject.Tables["uteobj"] != null && dbval_object.DSObject.Tables["uteobj"].Rows.Count > 0)
 					{
 						UpdateObjGrpTypeList(dbval_object.DSObject.Tables["uteobj"].Rows[0]["objgrp_code"].ToString());
 					}
@@ -1025,8 +1025,9 @@ namespace QuadaNix
 							}
 						}
 
-						catch (DatabaseException)
+						catch (DatabaseException dbexcep)
 						{
+							cUserMessage.ShowMessage(dbexcep.DatabaseMessage);
 						}
 						catch (Exception)
 						{
@@ -1151,8 +1152,9 @@ namespace QuadaNix
 				}
 			}
 
-			catch (DatabaseException)
+			catch (DatabaseException dbexcep)
 			{
+				cUserMessage.ShowMessage(dbexcep.DatabaseMessage);
 			}
 			catch (Exception)
 			{
