@@ -622,10 +622,11 @@ namespace SeldaNex
 
       // The fields are updated only when the list of values actually changed the value. The hidden
       // field keeps the id, and the button shows the equipment name.
-      if (j != i)
+      if (j != i && txb_objectid != null)
       {
         txb_objectid.EditValue = btn_lov.EditValue;
-        btn_lov.EditValue = cFunctions.EquipmentName(formactiveconn, txb_objectid.EditValue.ToString(), false);
+        if (txb_objectid.EditValue != null)
+          btn_lov.EditValue = cFunctions.EquipmentName(formactiveconn, txb_objectid.EditValue.ToString(), false);
       }
 
     }

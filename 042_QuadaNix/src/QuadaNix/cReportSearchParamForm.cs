@@ -772,10 +772,13 @@ namespace QuadaNix
             {
                 s_newvalue = btn_lov.EditValue.ToString();
             }
-            if (s_newvalue != s_oldvalue)
+            if (s_newvalue != s_oldvalue && this.txb_objectid != null)
             {
                 this.txb_objectid.EditValue = btn_lov.EditValue;
-                btn_lov.EditValue = cFunctions.EquipmentName(formactiveconn, txb_objectid.EditValue.ToString(), false);
+                if (txb_objectid.EditValue != null)
+                {
+                    btn_lov.EditValue = cFunctions.EquipmentName(formactiveconn, txb_objectid.EditValue.ToString(), false);
+                }
             }
         }
 
