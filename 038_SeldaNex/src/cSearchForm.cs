@@ -269,10 +269,9 @@ namespace SeldaNex
 				
 				}
 			}
-			catch(System.Exception)
+			catch(System.Exception ex)
 			{
-				// Any failure, including one from the dialog, is reported only as false and is not
-				// shown to the user.
+				JTUserMessage.cUserMessage.ExceptionHandling(ex);
 				b_saved=false;
 			}
 			return b_saved;

@@ -69,7 +69,7 @@ namespace QuadaNix
 					// The stored mode is applied before the stored query, so SetQuery fills the
 					// field set that is already switched on. Without a stored entry the panel
 					// keeps its default fields.
-					if (prev_equipfieldstype!=null)
+					if ((prev_equipfieldstype!=null) && (eq_search!=null))
 					{
 						string prevstate = "";
 
@@ -251,8 +251,9 @@ namespace QuadaNix
 					}
 				}
 			}
-			catch (System.Exception)
+			catch (System.Exception e)
 			{
+				FDVUserMessage.cUserMessage.ExceptionHandling(e);
 				retOk = false;
 			}
 
