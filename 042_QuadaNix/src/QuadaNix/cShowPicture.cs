@@ -512,18 +512,21 @@ namespace QuadaNix
   { 
     // RotateFlip changes the Image object itself, so clipboard copies and later displays are
     // rotated too. The ratio is worked out again after rotating.
+    if (cur_image == null) return;
     cur_image.RotateFlip(RotateFlipType.Rotate90FlipNone);
     ShowJTImage();
   }
 
   private void tbb_rotateminus_Click()
   { 
+    if (cur_image == null) return;
     cur_image.RotateFlip(RotateFlipType.Rotate270FlipNone);
     ShowJTImage();
   }
 
   private void tbb_copy_Click()
   {
+    if (cur_image == null) return;
     Clipboard.SetDataObject(cur_image);
   }
 
