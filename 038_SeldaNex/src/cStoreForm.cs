@@ -43,7 +43,7 @@ namespace SeldaNex
 					}
 					else
 					{
-						throw (new Exception(cJTApplicationText.GetUserMessage("NOTPRIV")));
+						throw (new Exception("NoPrivilegies"));
 					}
 				}
 				else if (s_objevent.Substring(0, 3) == "Get")
@@ -64,7 +64,7 @@ namespace SeldaNex
 					}
 					else
 					{
-						throw (new Exception(cJTApplicationText.GetUserMessage("NOTPRIV")));
+						throw (new Exception("NoPrivilegies"));
 					}
 				}
 				// Runs for every event, including ones that are neither "New" nor "Get"; a failed
@@ -89,9 +89,8 @@ namespace SeldaNex
 				}
 				else if (Ex.Message == "NoPrivilegies")
 				{
-					// CancelFormShow is set only for the "NoPrivilegies" message. The NOTPRIV
-					// throws above carry the translated user message, so they reach this branch
-					// only if that text equals "NoPrivilegies".
+					// CancelFormShow is set only for the "NoPrivilegies" message.
+					cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NOTPRIV"));
 					this.Dispose();
 					CancelFormShow = true;
 				}

@@ -412,7 +412,7 @@ namespace QuadaNix
 					if (cStartData.CheckUpdatePriv("lager"))
 						NewData(FormCategory, FormObjectID);
 					else
-						throw(new Exception(cJTApplicationText.GetUserMessage("NOTPRIV")));
+						throw(new Exception("NoPrivilegies"));
 
 				}
 				else if ( s_objevent.Substring(0,3)=="Get") 
@@ -427,7 +427,7 @@ namespace QuadaNix
 							throw(new Exception("DataNotFound"));
 					}
 					else
-						throw(new Exception(cJTApplicationText.GetUserMessage("NOTPRIV")));
+						throw(new Exception("NoPrivilegies"));
 				}
 				if (!SetDetPanel())
 					base.Dispose();
@@ -444,6 +444,7 @@ namespace QuadaNix
 					base.Dispose();
 				else if (ex.Message=="NoPrivilegies") 
 				{
+					cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NOTPRIV"));
 					base.Dispose();
 					// Besides disposing, tells the caller not to show the form.
 					CancelFormShow=true;
