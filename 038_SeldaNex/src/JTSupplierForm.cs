@@ -68,6 +68,7 @@ namespace SeldaNex
             catch(cDBException jte)
             {
                 cUserMessage.ShowMessage(jte.JTMessage);
+                base.Dispose();
             }
             catch(Exception jtex)
             {

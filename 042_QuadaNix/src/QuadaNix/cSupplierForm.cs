@@ -64,6 +64,7 @@ namespace QuadaNix
             catch (DatabaseException exc)
             {
                 cUserMessage.ShowMessage(exc.DatabaseMessage);
+                base.Dispose();
             }
             catch (Exception excp)
             {
