@@ -317,6 +317,7 @@ namespace SeldaNex
             catch(cDBException jte)
             {
                 cUserMessage.ShowMessage(jte.JTMessage);
+                this.Dispose();
             }
             catch(Exception jtex)
             {

@@ -142,6 +142,7 @@ namespace QuadaNix
 			catch(DatabaseException eDatabase)
 			{
 				cUserMessage.ShowMessage(eDatabase.DatabaseMessage);
+				base.Dispose();
 			}
 			catch(Exception e)
 			{
