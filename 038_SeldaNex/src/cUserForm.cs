@@ -2228,7 +2228,7 @@ namespace SeldaNex
 				bool b_OSauthent = false;
 				// Re-read from the row because a new record's id may have been typed since the
 				// form opened.
-				this.s_currentDBID = this.FormDataSet.Tables["t11bruker"].Rows[0]["brukerid"].ToString();
+				this.s_currentDBID = this.FormDataSet.Tables["t11bruker"].Rows[0]["brukerid", b_dop ? DataRowVersion.Original : DataRowVersion.Default].ToString();
 				// A missing osauthent column is treated as not OS-authenticated.
 				try { b_OSauthent = this.FormDataSet.Tables["t11bruker"].Rows[0]["osauthent"].ToString() == "J"; }
 				catch {}
@@ -2282,7 +2282,7 @@ namespace SeldaNex
 							// stays empty, so saving a new inactive user still runs the
 							// deactivation below.
 							if(dbval_object.DSObject.Tables["t11bruker"].Rows[0].RowState ==  DataRowState.Modified)s_original = dbval_object.DSObject.Tables["t11bruker"].Rows[0]["status", DataRowVersion.Original].ToString();
-							s_user = dbval_object.DSObject.Tables["t11bruker"].Rows[0]["status"].ToString();
+							s_user = b_dop ? s_original : dbval_object.DSObject.Tables["t11bruker"].Rows[0]["status"].ToString();
 							// Everything from here to Commit runs in one transaction, so a failing
 							// CreateUser, DeleteUser or UpdatePrivileges rolls back the row save
 							// too.

@@ -897,7 +897,8 @@ namespace QuadaNix
 
                 // The ID is read again after PostData, because a new user may just have typed it
                 // into the grid.
-                s_currentDBID = FormDataSet.Tables["t11bruker"].Rows[0]["brukerid"].ToString();
+                DataRowVersion rowVersion = FormDataSet.Tables["t11bruker"].Rows[0].RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+                s_currentDBID = FormDataSet.Tables["t11bruker"].Rows[0]["brukerid", rowVersion].ToString();
 
                 if (!FDVSQL.cUser.ValidateUsername(s_currentDBID))
                 {
@@ -905,7 +906,7 @@ namespace QuadaNix
                     return false;
                 }
 
-                if (FormDataSet.Tables["t11bruker"].Rows[0]["navn"].ToString().Length == 0)
+                if (FormDataSet.Tables["t11bruker"].Rows[0]["navn", rowVersion].ToString().Length == 0)
                 {
                     cUserMessage.ShowMessage(FDVLib.cJTApplicationText.GetUserMessage("MANGLERNAVN"));
                     return false;
@@ -918,7 +919,7 @@ namespace QuadaNix
                 bool b_delete = s_event == "Delete";
                 bool b_update = !b_create & !b_delete;
 
-                bool b_osauthent = FormDataSet.Tables["t11bruker"].Rows[0]["osauthent"].ToString() == "J";
+                bool b_osauthent = FormDataSet.Tables["t11bruker"].Rows[0]["osauthent", rowVersion].ToString() == "J";
 
                 if (FormCategory == "B")
                 {
@@ -1042,7 +1043,7 @@ namespace QuadaNix
                     {
                         s_orgstatus = dbval_object.DSObject.Tables["t11bruker"].Rows[0]["status", DataRowVersion.Original].ToString();
                     }
-                    string s_newstatus = dbval_object.DSObject.Tables["t11bruker"].Rows[0]["status"].ToString();
+                    string s_newstatus = dbval_object.DSObject.Tables["t11bruker"].Rows[0]["status", rowVersion].ToString();
 
                     activeconn.BeginTransaction();
                     returnstatus = dbval_object.Save();
@@ -1071,20 +1072,24 @@ namespace QuadaNix
                         }
                     }
                 }
-                else if (FormCategory == "P" && (b_create || b_update))
+                else if (FormCategory == "P")
                 {
                     //Profile object needs a empty password (because of objectrelation and the datatype)
-                    FDVSQL.cUser.InsertPassword(activeconn, "NOT_IN_USE", ref ds_object);
+                    if (!b_delete)
+                        FDVSQL.cUser.InsertPassword(activeconn, "NOT_IN_USE", ref ds_object);
                     activeconn.BeginTransaction();
                     returnstatus = dbval_object.Save();
                     if (returnstatus != "OK")
                     {
                         throw new DatabaseException(returnstatus);
                     }
-                    returnstatus = UpdateAssociatedUsers(s_currentDBID);
-                    if (returnstatus != "OK")
+                    if (!b_delete)
                     {
-                        throw new DatabaseException(returnstatus);
+                        returnstatus = UpdateAssociatedUsers(s_currentDBID);
+                        if (returnstatus != "OK")
+                        {
+                            throw new DatabaseException(returnstatus);
+                        }
                     }
                     returnstatus = activeconn.Commit();
                     if (returnstatus != "OK")
