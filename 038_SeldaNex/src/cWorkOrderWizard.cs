@@ -176,8 +176,8 @@ namespace SeldaNex
 						dtJob = newJob.DSObject.Tables["t24jobb_historikk"];
 					}
 
-					//Skip basic order pages
-					e.NewIndex += 2;
+					//Skip the header page
+					e.NewIndex += 1;
 				}
 			}
 

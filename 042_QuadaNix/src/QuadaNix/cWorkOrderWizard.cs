@@ -170,7 +170,7 @@ namespace QuadaNix
 					}
 					// The index goes from 1 to 3. The header page is skipped because the template
 					// already supplies those values.
-					e.NewIndex += 2;
+					e.NewIndex += 1;
 				}
 			}
 			else if(currentPage == pageWOHeader)
