@@ -796,6 +796,7 @@ namespace SeldaNex
                 longestFetchedInterval = new DevExpress.XtraScheduler.TimeInterval();
                 longestFetchedInterval.Start = visintervals.Start;
                 longestFetchedInterval.End = visintervals.End;
+                this.SetSearchWhere();
                 this.GetResources(visintervals.Start.Date, visintervals.End.Date, null, true);
             }
             else if (s_eventtype == "RegMyResUse")
@@ -1165,7 +1166,10 @@ namespace SeldaNex
                                 }
                                 b_done = true;
                             }
-                            catch { }
+                            catch (Exception exc)
+                            {
+                                if (s_res == "OK") { s_res = exc.Message; }
+                            }
                             if (s_res != "OK") { throw new cDBException(s_res); }
                         }
                         s_res = o_rel.Save_t219person_timer_delete(ref ds_sch);
@@ -1239,7 +1243,10 @@ namespace SeldaNex
                                 }
                                 b_done = true;
                             }
-                            catch { }
+                            catch (Exception exc)
+                            {
+                                if (s_res == "OK") { s_res = exc.Message; }
+                            }
                             if (s_res != "OK") { throw new cDBException(s_res); }
                         }
                     }
@@ -1420,9 +1427,16 @@ namespace SeldaNex
         {
             if (b_savechanges && b_updatedata)
             {
-                this.SaveResources();
-                this.ds_sch.AcceptChanges();
-                this.activeconn.Commit();
+                string s_res = this.SaveResources();
+                if (s_res != "OK")
+                {
+                    cUserMessage.ShowMessage(s_res);
+                }
+                else
+                {
+                    this.ds_sch.AcceptChanges();
+                    this.activeconn.Commit();
+                }
             }
         }
 
@@ -3375,9 +3389,16 @@ namespace SeldaNex
         {
             if (b_savechanges && b_updatedata)
             {
-                this.SaveResources();
-                this.ds_sch.AcceptChanges();
-                this.activeconn.Commit();
+                string s_res = this.SaveResources();
+                if (s_res != "OK")
+                {
+                    cUserMessage.ShowMessage(s_res);
+                }
+                else
+                {
+                    this.ds_sch.AcceptChanges();
+                    this.activeconn.Commit();
+                }
             }
         }
 

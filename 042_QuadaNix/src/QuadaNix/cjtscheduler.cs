@@ -888,6 +888,7 @@ namespace QuadaNix
         this.longestFetchedInterval.Start = visible_interval.Start;
         this.longestFetchedInterval.End = visible_interval.End;
 
+        SetSearchWhere();
         GetResources(visible_interval.Start.Date, visible_interval.End.Date, null, true);
       }
       else if (s_ev == "RegMyResUse")
@@ -1260,7 +1261,11 @@ namespace QuadaNix
                 }
                 b_retry = true;
               }
-              catch { }
+              catch (System.Exception exc)
+              {
+                if (s_stat == "OK")
+                  s_stat = exc.Message;
+              }
               if (s_stat != "OK")
                 throw new DatabaseException(s_stat);
             }
@@ -1338,7 +1343,11 @@ namespace QuadaNix
                 }
                 b_retry = true;
               }
-              catch { }
+              catch (System.Exception exc)
+              {
+                if (s_stat == "OK")
+                  s_stat = exc.Message;
+              }
               if (s_stat != "OK")
                 throw new DatabaseException(s_stat);
             }
@@ -1527,9 +1536,14 @@ namespace QuadaNix
     {
       if ((this.b_savechanges) && (b_updatedata))
       {
-        SaveResources();
-        this.ds_sch.AcceptChanges();
-        activeconn.Commit();
+        string s_stat = SaveResources();
+        if (s_stat != "OK")
+          cUserMessage.ShowMessage(s_stat);
+        else
+        {
+          this.ds_sch.AcceptChanges();
+          activeconn.Commit();
+        }
       }
     }
 
@@ -3209,9 +3223,14 @@ namespace QuadaNix
     {
       if ((this.b_savechanges) && (b_updatedata))
       {
-        SaveResources();
-        this.ds_sch.AcceptChanges();
-        activeconn.Commit();
+        string s_stat = SaveResources();
+        if (s_stat != "OK")
+          cUserMessage.ShowMessage(s_stat);
+        else
+        {
+          this.ds_sch.AcceptChanges();
+          activeconn.Commit();
+        }
       }
     }
 
