@@ -599,6 +599,10 @@ namespace SeldaNex
 				// The two event parameters are joined with an underscore, e.g. "A" and "B" give
 				// "A_B". The new scheduler starts at the current time.
 				AddScheduler("ShowResources", jte.EventParameter + "_" + jte.EventParameter2, DateTime.Now, null);
+				if (this.IsDisposed)
+				{
+					return;
+				}
 				sch.CurrentView = svt;
 				this.ResumeLayout();
 				this.Visible = true;

@@ -133,6 +133,8 @@ namespace QuadaNix
         sch = null;
         
         AddScheduler("ShowResources", jevent.EventParameter + "_" + jevent.EventParameter2, DateTime.Now, null);
+        if (this.IsDisposed)
+          return;
         sch.CurrentView = sv;
         this.ResumeLayout();
         this.Visible = true;
