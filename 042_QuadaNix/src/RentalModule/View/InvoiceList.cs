@@ -1692,7 +1692,7 @@ namespace RentalModule.View
         private void TransferToLog(BackgroundWorker bgwInvoicing = null)
         {
             // Get a list of all the invoices to be prosessed.
-            List<Invoice> shownInvoices = InvoicesShown;
+            List<Invoice> shownInvoices = InvokeRequired ? (List<Invoice>)Invoke(new Func<List<Invoice>>(() => InvoicesShown)) : InvoicesShown;
 
             // Execute invoice 
             Invoicing.Fakturering.TransferToLog(
