@@ -398,8 +398,8 @@ namespace RentalModule.View
         private void gridView_CellValueChanged(object sender, DevExpress.XtraGrid.Views.Base.CellValueChangedEventArgs e)
         {
             // Changing the property invalidates everything beneath it, so the building, its
-            // sub-codes and the building cost code are blanked. This keeps a line from pointing at
-            // a building of another property.
+            // sub-codes, the land, the ground and the building cost code are blanked. This keeps a
+            // line from pointing at a building or land of another property.
             if (e.Column == colProCode)
             {
                 // The focused row is taken to be the edited row and is cast to InvoiceLine. The
@@ -412,6 +412,8 @@ namespace RentalModule.View
                     ((InvoiceLine)currentInvoiceLineObj).ProFloorCode = "";
                     ((InvoiceLine)currentInvoiceLineObj).ProZoneCode = "";
                     ((InvoiceLine)currentInvoiceLineObj).ProRoomCode = "";
+                    ((InvoiceLine)currentInvoiceLineObj).ProLandCode = "";
+                    ((InvoiceLine)currentInvoiceLineObj).ProGroundCode = "";
                     ((InvoiceLine)currentInvoiceLineObj).BuildingCostCode = "";
                 }
             }
