@@ -88,7 +88,9 @@ namespace RentalModule.Database {
         public void RefreshInvoiceFromDatabase(Invoice invoice) {
 
             Invoice contextttractfromdb = FetchInvoiceAndDetails(0, invoice.InvoiceID,invoice.IsInInvoiceLog);
-            CopyProperties(invoice,contextttractfromdb);
+            if (contextttractfromdb != null) {
+                CopyProperties(invoice,contextttractfromdb);
+            }
             
         }
 
@@ -498,8 +500,8 @@ namespace RentalModule.Database {
 
         DataRow GenerateDataRowFromInvoiceLine(InvoiceLine contractobject) {
             DataRow dt = InvoiceDataSet.Tables["lealogdet"].NewRow();
-            if (contractobject.LealeaseId == 0) {
-                contractobject.LealeaseId = DatabaseHandlerBase.GetNextSequenceId("leaoutdet__leaoutdet_id");
+            if (contractobject.InvoiceLineId == 0) {
+                contractobject.InvoiceLineId = DatabaseHandlerBase.GetNextSequenceId("leaoutdet__leaoutdet_id");
             }
 
             RefreshDataRowfromInvoiceLine(dt, contractobject);
