@@ -233,7 +233,7 @@ namespace RentalModule.Database
 
         public List<PropertySettlement> SettlementsForProperties(int year)
         {
-            if (yearFetched != year || allManagementCosts == null && allManagementCosts.Count > 0)
+            if (yearFetched != year || allManagementCosts == null || allManagementCosts.Count == 0)
             {
                 // RefreshData resets yearFetched to 0, so the year must be stored after it and
                 // before the three fetches, which all put yearFetched into their queries.
@@ -389,6 +389,9 @@ namespace RentalModule.Database
 
                 var selectCommand =
                     "select * from leasettlement_managementcost where leasettlement_id = " + leasettlementId;
+
+                // Cleared so the loop below sees only the links fetched for this settlement.
+                settlementsRelationTable.Clear();
 
                 HelpClasses.GetDataForTable(ActiveDatabase.DatabaseHandler, ref settlementsRelationTable, selectCommand);
 
