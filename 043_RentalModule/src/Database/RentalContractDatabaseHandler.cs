@@ -574,7 +574,7 @@ namespace RentalModule.Database
             DataRow[] contractRow = _contractDataSet.Tables["lealease"].Select("lealease_id = " + contract.Lealease_id.ToString());
             if (contractRow.Length > 0)
             {
-                RefreshContractFromDataRow(contractRow[0], contract);
+                SetDataRow(RentalContractMappings.RentalContractMapping(), contract, contractRow[0]);
             }
             else
             {
@@ -587,7 +587,7 @@ namespace RentalModule.Database
                 DataRow[] customerRow = _contractDataSet.Tables["leaserep"].Select("leaserep_id = " + customer.LeaseRepId.ToString());
                 if (customerRow.Length > 0)
                 {
-                    RefreshContractCustomerromDataRow(customerRow[0], customer);
+                    SetDataRow(RentalContractMappings.RentalCustomersMapping(), customer, customerRow[0]);
                 }
                 else
                 {
@@ -601,7 +601,7 @@ namespace RentalModule.Database
                 DataRow[] rentalObjectRow = _contractDataSet.Tables["leasepro"].Select("leasepro_id = " + rentalObject.LeaseProID.ToString());
                 if (rentalObjectRow.Length > 0)
                 {
-                    RefreshRentalPropertyObjectromDataRow(rentalObjectRow[0], rentalObject);
+                    SetDataRow(RentalContractMappings.RentalContractObjectsMapping(), rentalObject, rentalObjectRow[0]);
                 }
                 else
                 {
@@ -610,8 +610,7 @@ namespace RentalModule.Database
             }
 
             // Save to database
-            SaveToDatabase();
-            return "OK";
+            return SaveToDatabase();
         }
 
         public string SaveToDatabase()
