@@ -229,6 +229,7 @@ namespace RentalModule.Database
                     if (tmpdt.Rows.Count > 0)
                     {
                         omsattdetrow = tmpdt.Rows[0];
+                        omsattdetrow["leaturn_id"] = tu.TurnoverId;
                         omsattdetrow["modified_by"] = cStartData.JTUser;
                         omsattdetrow["modified_date"] = DateTime.Now;
                     } else
