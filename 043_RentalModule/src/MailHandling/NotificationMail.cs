@@ -31,7 +31,7 @@ namespace RentalModule.MailHandling
             string notifyStatus = FindAreasNeededToNotify();
             if (notifyStatus.Length > 0)
             {
-                CreateAndSendEmail("Nye eiendomer siste 30 dager", notifyStatus, false, "Ola Hansen", "ola.hansen@mail.example");
+                CreateAndSendEmail("Nye eiendomer siste 30 dager", notifyStatus, false, toName, toAddress);
             }
 
   
