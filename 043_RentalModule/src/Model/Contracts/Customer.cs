@@ -43,7 +43,7 @@ namespace RentalModule.Model.Contracts
                 {
                     // Falls back to the cached customer list by EcoRepID. First() throws
                     // InvalidOperationException if no customer has that ID.
-                    this._Name = ExistingCustomers.Where(c => c.EcoRepID == this.EcoRepID).First().CustomerName;
+                    this._Name = ExistingCustomers.Where(c => c.EcoRepID == this.EcoRepID).First()._Name;
                 }
 
                 return this._Name;
