@@ -71,7 +71,7 @@ namespace RentalModule.Model.Contracts
                 else if (CostPrMonth != null)
                     totokostnad = (CostPrMonth ?? 0) * monthsInYear;
                 else if (CostPrUnit != null)
-                    totokostnad = (CostPrUnit ?? 0) * (decimal)(this.GetNoOfUnits().Value);
+                    totokostnad = (CostPrUnit ?? 0) * (decimal)(this.GetNoOfUnits() ?? 0);
 
                 CalculatePeriodCost(InvoiceDateFrom, InvoiceDateTo, percentageshareforcustomer, totokostnad, monthsInPeriod);
             }
