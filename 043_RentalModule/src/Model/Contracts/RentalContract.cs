@@ -320,12 +320,16 @@ namespace RentalModule.Model.Contracts
         }
 
         /// <summary>
-        /// The fetched contract is discarded, so this constructor leaves every property at its
-        /// default.
+        /// Loads the contract with the given id and copies its stored values into this object.
         /// </summary>
         public RentalContract(int contractId)
         {
-            Get(contractId);
+            RentalContract fetched = Get(contractId);
+            if (fetched != null)
+            {
+                foreach (FieldInfo fi in typeof(RentalContract).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    fi.SetValue(this, fi.GetValue(fetched));
+            }
         }
 
         /// <summary>
