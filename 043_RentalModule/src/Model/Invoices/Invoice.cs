@@ -469,13 +469,13 @@ namespace RentalModule.Model.Invoices
                 if (_TotalAmountToPeriods == null)
                 {
                     // Lines with PeriodRule "I" are left out of the amount that is spread over
-                    // periods. When every line is "I", the whole sum is used here instead.
+                    // periods. When every line is "I", nothing is spread.
                     if (Fakturalinjer == null)
                         _TotalAmountToPeriods = (decimal)0;
                     else if (Fakturalinjer.Any(i => string.IsNullOrEmpty(i.PeriodRule) || i.PeriodRule != "I"))
                         _TotalAmountToPeriods = Fakturalinjer.Where(i => string.IsNullOrEmpty(i.PeriodRule) || i.PeriodRule != "I").Sum(i => { return i.CostForPeriodInvoiceViewRounded.HasValue ? i.CostForPeriodInvoiceViewRounded.Value : decimal.Zero; });
                     else
-                        _TotalAmountToPeriods = Fakturalinjer.Sum(i => { return i.CostForPeriodInvoiceViewRounded.HasValue ? i.CostForPeriodInvoiceViewRounded.Value : decimal.Zero; });
+                        _TotalAmountToPeriods = (decimal)0;
                 }
                 return (decimal)_TotalAmountToPeriods;
             }
@@ -879,7 +879,10 @@ namespace RentalModule.Model.Invoices
 
         public Invoice(int contractId, bool showlog)
         {
-            Get(contractId, showlog);
+            Invoice loaded = Get(contractId, showlog);
+            if (loaded != null)
+                foreach (System.Reflection.FieldInfo f in typeof(Invoice).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                    f.SetValue(this, f.GetValue(loaded));
         }
 
         /// <summary>
