@@ -10,7 +10,7 @@ namespace RentalModule.Model.LookupValues
     /// database once and kept for the process.
     /// </summary>
     [Serializable]
-    public class CostCategory
+    public class CostCategory : IComparable
     {
         private static List<CostCategory> costCategoryItems;
         private int _Code;
