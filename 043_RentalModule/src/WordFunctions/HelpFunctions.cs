@@ -92,7 +92,7 @@ namespace RentalModule.WordFunctions
                     // Keys are applied in dictionary order on the growing result, so a replacement
                     // value containing another key would be replaced again. A null value acts like
                     // an empty string.
-                    docText = docText.Replace(key, replacelist[key]);
+                    docText = docText.Replace(key, System.Security.SecurityElement.Escape(replacelist[key]));
                 }
                 using (StreamWriter sw = new StreamWriter(doc.MainDocumentPart.GetStream(FileMode.Create)))
                 {
