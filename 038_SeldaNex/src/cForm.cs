@@ -959,11 +959,16 @@ namespace SeldaNex
 				
 				DisableGridUpdate();
 
-				dbval_object.GetData(s_nodecode);
+				try
+				{
+					dbval_object.GetData(s_nodecode);
 
-				this.resetGraphicForm(s_nodecode);
-				
-				EnableGridUpdate();
+					this.resetGraphicForm(s_nodecode);
+				}
+				finally
+				{
+					EnableGridUpdate();
+				}
 
 				FormDSIndex = 0;
 				if ((FormDataSet.Tables[FormObjectTableName] != null && FormDataSet.Tables[FormObjectTableName].Rows.Count == 1) || s_nodecode == "KODER")
@@ -1529,7 +1534,8 @@ namespace SeldaNex
 
 		/// <summary>
 		/// Reloads rich-text fields from index i_startindex onward and clears their changed flag,
-		/// so freshly loaded text does not count as unsaved.
+		/// so freshly loaded text does not count as unsaved. Job text copied into a new order stays
+		/// marked changed.
 		/// </summary>
 		protected void GetRTFData(int thisds_index, string s_rtfobjid, int i_startindex)
 		{
@@ -1543,7 +1549,7 @@ namespace SeldaNex
 						{
 							cJTRichEditControlRibbon rtf_text = (cJTRichEditControlRibbon) pan_detpanel.RTFEditRibbonFields[ii];
 							GetOneRTFFieldData(rtf_text, thisds_index, s_rtfobjid);
-							rtf_text.RTFTextChanged = false;
+							rtf_text.RTFTextChanged = IsCopiedJobSpesText(rtf_text);
 						}
 					}
 				}
@@ -1552,6 +1558,15 @@ namespace SeldaNex
 			{
 				cUserMessage.ExceptionHandling(c_e);
 			}
+		}
+
+		private bool IsCopiedJobSpesText(cJTRichEditControlRibbon rtf_text)
+		{
+			string s_field = rtf_text.DataFieldName == null ? "" : rtf_text.DataFieldName.ToUpper();
+			return s_db_event != null &&
+				((s_db_event.Length > 19 && s_db_event.Substring(0, 20) == "New_OrderFromJobSpes") ||
+				(s_db_event.Length > 23 && s_db_event.Substring(0, 24) == "New_WorkOrderFromJobSpes")) &&
+				(s_field == "JOBSPES_T" || s_field == "HMS_TEKST");
 		}
 
 		protected void ClearRTFData()
@@ -2408,7 +2423,7 @@ namespace SeldaNex
 				{
 					// Equipment nodes opened in a form of another category print the form's own
 					// first row, not the calling node.
-					if (callingnode.NodeType == "UTSTYR" && FormCategory != "U")
+					if (callingnode != null && callingnode.NodeType == "UTSTYR" && FormCategory != "U")
 					{
 						if (dbval_object.DSObject.Tables[FormObjectTableName] != null)
 						{

@@ -1785,9 +1785,15 @@ namespace QuadaNix
                 // Grid updates are paused around the load and resumed afterwards, so the grids
                 // repaint once.
                 DisableGridUpdate();
-                dbval_object.GetData(s_nodecode);
-                resetGraphicForm(s_nodecode);
-                this.EnableGridUpdate();
+                try
+                {
+                    dbval_object.GetData(s_nodecode);
+                    resetGraphicForm(s_nodecode);
+                }
+                finally
+                {
+                    this.EnableGridUpdate();
+                }
                 
                 this.FormDSIndex = 0;
 
@@ -2244,7 +2250,7 @@ namespace QuadaNix
 
         /// <summary>
         /// Loads the editors from i_startindex onwards and marks them unchanged, so loading alone
-        /// does not count as an edit.
+        /// does not count as an edit. Job text copied into a new work order stays marked changed.
         /// </summary>
         protected void GetRTFData(int thisds_index, string s_rtfobjid, int i_startindex)
         {
@@ -2258,7 +2264,7 @@ namespace QuadaNix
                         {
                             cJTRichEditControlRibbon rtf_text = (cJTRichEditControlRibbon)pan_detpanel.RTFEditRibbonFields[i];
                             this.GetOneRTFFieldData(rtf_text, thisds_index, s_rtfobjid);
-                            rtf_text.RTFTextChanged = false;
+                            rtf_text.RTFTextChanged = IsCopiedJobSpesText(rtf_text);
                         }
                     }
                 }
@@ -2267,6 +2273,15 @@ namespace QuadaNix
             {
                 cUserMessage.ExceptionHandling(g_e);
             }
+        }
+
+        private bool IsCopiedJobSpesText(cJTRichEditControlRibbon rtf_text)
+        {
+            string s_field = rtf_text.DataFieldName == null ? "" : rtf_text.DataFieldName.ToUpper();
+            return s_db_event != null &&
+                ((s_db_event.Length > 19 && s_db_event.Substring(0, 20) == "New_OrderFromJobSpes") ||
+                (s_db_event.Length > 23 && s_db_event.Substring(0, 24) == "New_WorkOrderFromJobSpes")) &&
+                (s_field == "JOBSPES_T" || s_field == "HMS_TEKST");
         }
 
         protected void ClearRTFData()
@@ -3071,7 +3086,7 @@ namespace QuadaNix
                 {
                     al_jtnode.Add(printnode);
                 }
-                else if (this.callingnode.NodeType == "UTSTYR" && this.FormCategory != "U")
+                else if (this.callingnode != null && this.callingnode.NodeType == "UTSTYR" && this.FormCategory != "U")
                 {
                     if (this.dbval_object.DSObject.Tables[this.FormObjectTableName] != null &&
                         this.dbval_object.DSObject.Tables[this.FormObjectTableName].Rows.Count > 0)
