@@ -408,17 +408,15 @@
 
           /// <summary>
           /// Writes one object group at level "1" (objgrp), "2" (objgrptype) or "3" (objsubgrp).
-          /// The key is level plus both codes in lower case, so a repeat within this form's
-          /// lifetime is skipped before it reaches the database.
+          /// The key is level plus both codes in lower case, so a repeat within one generation is
+          /// skipped before it reaches the database.
           /// </summary>
           private void InsertOneObjType(string s_level, string s_code1, string s_code2, string s_desc, string s_unit)
           {
               string s_ret = "OK";
               try
               {
-                  // The set of inserted keys lives as long as the form, so running the generation
-                  // a second time skips every key already inserted once, even though the rows were
-                  // deleted in between.
+                  // The set of inserted keys is reset at the start of each generation.
                   if (ht_insertedtypes == null) { ht_insertedtypes = new Hashtable(); }
                   string s_key = s_level + "#" + s_code1.ToLower() + "#" + s_code2.ToLower();
                   if (!ht_insertedtypes.ContainsKey(s_key))
@@ -487,6 +485,7 @@
           private void GenerateObjectGroupsFromStandard()
           {
               string s_ret = "OK";
+              ht_insertedtypes = new Hashtable();
               try
               {
                   int i_ret = 0;

@@ -533,6 +533,8 @@ namespace QuadaNix
     private void UpdateTablePriv(bool b_missing)
     {
       b_updateonlymissing = b_missing;
+      b_revoke = false;
+      b_otherdb = false;
       if (!b_updateonlymissing)
         b_revoke = (cUserMessage.AskMessageYesNo("Vil du først fjerne alle nåværende rettigheter for tabeller?", "ISY DravoRia") == "Yes");
       if (WindowsIdentity.GetCurrent().Name.ToLower().Contains("fendarenad"))
@@ -548,6 +550,7 @@ namespace QuadaNix
             otheruser = logon.Brukernavn;
             otherpwd = logon.Passord;
             otherdb = logon.Database;
+            b_otherdb = true;
           }
         }
       }
@@ -1136,9 +1139,8 @@ namespace QuadaNix
             string s_return = "OK";
             try
             {
-                // ht_insertedtypes lives for the form's lifetime and is never reset. A key
-                // inserted in an earlier run on the same form is skipped, even if that run's rows
-                // have since been deleted.
+                // ht_insertedtypes is reset at the start of each group generation, so only keys
+                // inserted earlier in the same run are skipped.
                 if (ht_insertedtypes == null)
                     ht_insertedtypes = new Hashtable();
 
@@ -1213,6 +1215,7 @@ namespace QuadaNix
         private void GenerateObjectGroupsFromStandard()
         {
             string s_return = "OK";
+            ht_insertedtypes = new Hashtable();
             try
             {
                 int i_rows = 0;
@@ -1426,9 +1429,9 @@ namespace QuadaNix
         /// Imports maintenance tasks from a building-standard database file (opened through OLEDB
         /// as MS Access) that the user picks. It builds four in-memory tables (task types, tasks,
         /// task details and detail values) and inserts them in that order through formactiveconn.
-        /// The caller opens the transaction and commits afterwards. Errors are shown here and not
-        /// rethrown, so the caller still commits whatever was inserted before the failure. If the
-        /// dialog is cancelled nothing is inserted.
+        /// The caller opens the transaction and commits afterwards only if the import completed
+        /// (b_taskgenerated); otherwise it rolls back. Errors are shown here and not rethrown. If
+        /// the dialog is cancelled nothing is inserted.
         /// </summary>
         private void GenerateTaskFromStandard()
         {
