@@ -31,7 +31,7 @@ namespace SeldaNex
 
 		/// <summary>
 		/// The caller's button is moved into this dialog, and every other control is placed below
-		/// it using i_top. Any exception here is swallowed, so the form can open partly built or
+		/// it using i_top. An exception here is shown, and the form can open partly built or
 		/// with empty fields.
 		/// </summary>
 		public cJTAddWorkFlowComment(cDBConn conn, string s_wfid, string s_bid, string s_boxtext,DevExpress.XtraEditors.SimpleButton btn)
@@ -98,7 +98,7 @@ namespace SeldaNex
 
 				DataSet ds_wf = new DataSet();
 				// Both ids go through NumericId before they are put into the SQL. A value that is
-				// not a number throws, and that exception is caught by the empty handler below.
+				// not a number throws, and that exception is caught and shown below.
 				s_retval = activeconn.GetDataSet(ref ds_wf, "t272workflow_data", "select status, merknad, endret_av, endret_dato from t272workflow_data where workflow_id = " + NumericId(s_workflow_id) + " and nr = " + NumericId(s_boxid));
 
 				if (s_retval != "OK")
@@ -154,11 +154,13 @@ namespace SeldaNex
 
 				this.AddRibbon();
 			}
-			catch (cDBException)
+			catch (cDBException ex)
 			{
+				JTUserMessage.cUserMessage.ShowMessage(ex.JTMessage);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				JTUserMessage.cUserMessage.ExceptionHandling(ex);
 			}
 		}
 

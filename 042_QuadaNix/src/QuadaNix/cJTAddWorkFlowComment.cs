@@ -196,11 +196,13 @@ namespace QuadaNix
                 this.AddRibbon();
 
             }
-            catch (CommonLibraries.DatabaseManager.DatabaseException)
+            catch (CommonLibraries.DatabaseManager.DatabaseException ex)
             {
+                cUserMessage.ShowMessage(ex.DatabaseMessage);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                cUserMessage.ExceptionHandling(ex);
             }
         }
 
