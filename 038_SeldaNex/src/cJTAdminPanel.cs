@@ -153,11 +153,16 @@ namespace SeldaNex
                      (node.NodeType == "ISYKODER" && node.ObjectCatType.StartsWith("KODE")))
             {
                 // These code types use a condition list instead of the generic code grid and are
-                // rebuilt on every selection.
+                // rebuilt on every selection, unless the same node is picked again while its list
+                // is shown.
                 if (node.ObjectCatType == "KODE_TELL" || node.ObjectCatType == "KODE_MAL" || node.ObjectCatType == "KODE_MT" ||
                     node.ObjectCatType == "KODE_TILS" || node.ObjectCatType == "KODE_KONSEPT" || node.ObjectCatType == "KODE_TMS")
                 {
-                    codeForm = new cConditionList(activeconn, node);
+                    if (codeForm == null || !pan_detail.Controls.Contains(codeForm) ||
+                        node.NodeCode != nodeLast.NodeCode || node.ObjectCatType != nodeLast.ObjectCatType)
+                    {
+                        codeForm = new cConditionList(activeconn, node);
+                    }
                     if (codeForm != null)
                     {
                         pan_detail.Controls.Clear();

@@ -157,13 +157,17 @@ namespace QuadaNix
             else if (((node.NodeType == "KODER") && !node.ObjectCatType.StartsWith("ISYKODE")) ||
                         ((node.NodeType == "ISYKODER") && node.ObjectCatType.StartsWith("KODE")))
             {
-                // These condition-style code types get a fresh cConditionList each time, and
-                // codeForm is replaced. A later AskSaveChanges therefore sees only this new
-                // instance.
+                // These condition-style code types get a fresh cConditionList, and codeForm is
+                // replaced; a later AskSaveChanges therefore sees only this new instance. The same
+                // node picked again while its list is shown keeps the list and its pending edits.
                 if (node.ObjectCatType == "KODE_TELL" || node.ObjectCatType == "KODE_MAL" || node.ObjectCatType == "KODE_MT" ||
                     node.ObjectCatType == "KODE_TILS" || node.ObjectCatType == "KODE_KONSEPT" || node.ObjectCatType == "KODE_TMS")
                 {
-                    codeForm = new cConditionList(activeconn, node);
+                    if (codeForm == null || !pan_detail.Controls.Contains(codeForm) ||
+                        node.NodeCode != nodeLast.NodeCode || node.ObjectCatType != nodeLast.ObjectCatType)
+                    {
+                        codeForm = new cConditionList(activeconn, node);
+                    }
                     if (codeForm != null)
                     {
                         pan_detail.Controls.Clear();
