@@ -446,7 +446,7 @@ namespace SeldaNex
             else if (ev_args.EventType.IndexOf("SlettVerdi") > -1)
             {
                 // slettverdi
-                if (gridC_master.FocusedRowNode.NodeRow != null)
+                if (gridC_master.FocusedRowNode != null && gridC_master.FocusedRowNode.NodeRow != null)
                 {
                     // Only marks the row Deleted; nothing is removed from the database until Save.
                     gridC_master.FocusedRowNode.NodeRow.Delete();

@@ -349,14 +349,14 @@ namespace QuadaNix
                     ldr["utstyr_k"] = this.s_utstyr_k;
                     ldr["kategori"] = this.s_kategori;
                     ldr["tek_nr"] = this.s_tek_nr;
+                    ldr["value_code"] = s_typeverdi;
                 }
                 this.ds_object.Tables[ls_tab].Rows.Add(ldr);
             }
             else if (myCustomArgs.EventType.IndexOf("SlettVerdi") > -1)
             {
-                // With no focused node this line throws before the null check on NodeRow is
-                // reached.
-                if (this.gridC_master.FocusedRowNode.NodeRow != null)
+                // Nothing is deleted when no row is focused.
+                if (this.gridC_master.FocusedRowNode != null && this.gridC_master.FocusedRowNode.NodeRow != null)
                 {
                     this.gridC_master.FocusedRowNode.NodeRow.Delete();
                 }
