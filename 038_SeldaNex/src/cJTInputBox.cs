@@ -386,8 +386,8 @@ namespace SeldaNex
    {
                 bool bOK = true;
                 // Going through InputValue means the browse editor is checked too, if one is
-                // present.
-                if (!b_nullvalueallowed && InputValue.Length == 0)
+                // present; in memo mode the memo is checked.
+                if (!b_nullvalueallowed && (txtMemo_input.Visible ? MemoInputValue : InputValue).Length == 0)
                 {
                     bOK = false;
                     JTUserMessage.cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NULLVALUEENTERED"));

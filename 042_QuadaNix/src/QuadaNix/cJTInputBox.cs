@@ -254,7 +254,7 @@ namespace QuadaNix
 				bool fail = true;
 				// Empty input is rejected only when NullValueAllowed has been set to false, and
 				// the dialog stays open.
-				if(!b_nullvalueallowed && InputValue.Length == 0)
+				if(!b_nullvalueallowed && (txtMemo_input.Visible ? MemoInputValue : InputValue).Length == 0)
 				{
 					fail = false;
 					cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NULLVALUEENTERED"));
@@ -413,14 +413,13 @@ namespace QuadaNix
 		}
 
         /// <summary>
-        /// Pressing Enter sets DialogResult directly, which closes a modal dialog without the null
-        /// and password checks in btn_ok_Click.
+        /// Pressing Enter runs the same null and password checks as the OK button.
         /// </summary>
         private void txb_input_KeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
-                DialogResult = DialogResult.OK;
+                btn_ok_Click(sender, EventArgs.Empty);
             }
         }
 
