@@ -172,7 +172,7 @@ namespace QuadaNix
             // This is the free-text recipient list. It is wider (512) than the single person or
             // department fields (60).
             conn.NewParameter("Insert", "to_addresses", "varchar2", 512);
-            conn.NewParameter("Insert", "to_deparment", "varchar2", 60);
+            conn.NewParameter("Insert", "to_department", "varchar2", 60);
             conn.NewParameter("Insert", "to_arbeidsgruppe", "varchar2", 10);
             conn.NewParameter("Insert", "cc_person", "varchar2", 60);
             conn.NewParameter("Insert", "cc_department", "varchar2", 60);
