@@ -1609,11 +1609,10 @@ namespace QuadaNix
 						this.num_cond.Location = this.txb_condreading.Location;
 						this.num_cond.Size = this.txb_condreading.Size;
 						this.num_cond.DataBindings.Add("EditValue", this.dbval_object.DSObject, this.s_condtable + ".verdi");
-						if (this.num_cond != null && !pan_det.Controls.Contains(this.num_cond))
-						{
-							pan_det.Controls.Add(this.num_cond);
-						}
-
+					}
+					if (this.num_cond != null && !pan_det.Controls.Contains(this.num_cond))
+					{
+						pan_det.Controls.Add(this.num_cond);
 					}
 				}
 				else if (s_condtype == "C")
@@ -1626,10 +1625,10 @@ namespace QuadaNix
 						this.chr_cond.Size = this.txb_condreading.Size;
 						this.chr_cond.Height = 60;
 						this.chr_cond.DataBindings.Add("EditValue", this.dbval_object.DSObject, this.s_condtable + ".verdi_tekst");
-						if (this.chr_cond != null && !pan_det.Controls.Contains(this.chr_cond))
-						{
-							pan_det.Controls.Add(this.chr_cond);
-						}
+					}
+					if (this.chr_cond != null && !pan_det.Controls.Contains(this.chr_cond))
+					{
+						pan_det.Controls.Add(this.chr_cond);
 					}
 				}
                                
