@@ -402,7 +402,7 @@ namespace QuadaNix {
                     s_prevChosenbolt != s_newchosenbolt) 
                 {
                     // The previous choice is remembered before SetAngle runs, so choosing the same
-                    // reference point again does nothing even if the call below throws.
+                    // reference point again does nothing even if the call below fails.
                     s_prevChosenbolt = s_newchosenbolt;
                     if(s_newchosenbolt == null || s_newchosenbolt.Trim() == string.Empty) 
                         { s_newchosenbolt = "0"; }
