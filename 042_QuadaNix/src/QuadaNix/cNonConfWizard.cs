@@ -95,7 +95,7 @@ namespace QuadaNix
                     s_reg_by = Convert.ToString(mru_utfort.EditValue);
                 }
             }
-            else if (wpage == pageAddDesc)
+            else if (wpage == pageAddDesc && e.NewIndex > e.OldIndex)
             {
                 if (this.tb_kvittertTekst.Text.Trim().Length > 0)
                 {
@@ -144,14 +144,12 @@ namespace QuadaNix
             {
                 // Only the first selected node is used.
                 cNodeType node = (cNodeType)nodes[0];
-                s_objectid = node.NodeCode;
                 if (node.ObjectCategory == "U")
                 {
                     string s_equipmenttype = "";
                     conn.GetText("select utstyr_k from utstyr where objid = " + node.NodeCode, ref s_equipmenttype);
                     // Areas and equipment groups are rejected only under the listed voucher
-                    // setups; in that case s_objectid has already been changed to the rejected
-                    // node.
+                    // setups; in that case s_objectid keeps its earlier value.
                     if (s_equipmenttype == "AREA" || s_equipmenttype == "EQUIPGROUP")
                     {
                         if (cStartData.NORLALIXAgresso || cStartData.GetJTParameter("Bilagsoppsett") == "SK")
@@ -173,6 +171,7 @@ namespace QuadaNix
                     ISYParentObject parent = new ISYParentObject(parentrow, false);
                     tb_Eq.Text = parent.FullPathName;
                 }
+                s_objectid = node.NodeCode;
             }
         }
 
