@@ -144,8 +144,6 @@ namespace SeldaNex
 
             try
             {
-                // Without rights, strem stays "OK", so the else branch below still calls Commit
-                // even though no transaction was begun here.
                 if (cStartData.CheckUpdatePriv("prosjekt") == true)
                 {
                     this.formactiveconn.BeginTransaction();
@@ -168,7 +166,7 @@ namespace SeldaNex
                     b = false;
                     cUserMessage.ShowMessage(strem);
                 } 
-                else
+                else if (b)
                 {
                     this.formactiveconn.Commit();
                     inTransaction = false;

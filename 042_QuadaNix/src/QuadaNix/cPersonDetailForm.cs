@@ -127,8 +127,7 @@ namespace QuadaNix
  
         /// <summary>
         /// Commits only when dbval_object.Save returns "OK", and any other string is shown as the
-        /// message. Without rights, s_return stays "OK", so Commit still runs even though no
-        /// transaction was begun.
+        /// message. Without rights nothing is committed.
         /// </summary>
         public override bool Save()
         {
@@ -157,7 +156,7 @@ namespace QuadaNix
                     result = false;
                     cUserMessage.ShowMessage(s_return);
                 }
-                else
+                else if (result)
                 {
                     formactiveconn.Commit();
                     b_intransaction = false;
