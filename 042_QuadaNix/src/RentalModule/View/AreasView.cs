@@ -111,12 +111,7 @@ namespace RentalModule.View
                         else
                         {
                             cDBDoc.UpdateBlobText(ActiveDatabase.DatabaseHandler, ref mStream, DocumentID, "BRUKER_XML", "DOCUMENT", null);
-                            // Only a non-empty summary string overwrites grpsum, so saving with no
-                            // group summaries keeps the ones already stored.
-                            if (sums.Length > 0)
-                            {
-                                HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(sums) + "' where document = " + DocumentID.ToString());
-                            }
+                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(sums) + "' where document = " + DocumentID.ToString());
                         }
                     }
                 }

@@ -136,12 +136,7 @@ namespace RentalModule.View
                     else
                     {
                         cDBDoc.UpdateBlobText(ActiveDatabase.DatabaseHandler, ref ms2, id, "BRUKER_XML");
-                        // An empty summary string leaves the stored grpsum as it was. Removing
-                        // every group summary therefore does not clear the ones saved earlier.
-                        if (grSum.Length > 0)
-                        {
-                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + EscapeSql(grSum) + "' where document = " + id.ToString());
-                        }
+                        HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + EscapeSql(grSum) + "' where document = " + id.ToString());
                     }
                 }
             }

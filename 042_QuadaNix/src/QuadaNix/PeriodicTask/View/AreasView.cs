@@ -209,12 +209,7 @@ namespace QuadaNix.PeriodicTask.View
                     {
                         cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ms, documentNumber, "BRUKER_XML", "DOCUMENT");
                         
-                        // On an update, an empty summary string leaves the previously stored
-                        // summaries in place instead of clearing them.
-                        if (grpSummary.Length > 0)
-                        {
-                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + EscapeSql(grpSummary) + "' where document = " + documentNumber.ToString());
-                        }
+                        HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + EscapeSql(grpSummary) + "' where document = " + documentNumber.ToString());
                     }
                 }
             }
