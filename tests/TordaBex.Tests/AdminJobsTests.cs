@@ -176,24 +176,34 @@ namespace TordaBex.Tests
         /// <summary>
         /// The mail setup node (KONFIG, MAILSETUP) opens cJTMailSetup over jtexternalsetup and the
         /// notifications; the link that the mails give, changed there and saved through the
-        /// explorer's Save, is read back.
+        /// explorer's Save, is read back, and so is the department of a work order notification
+        /// added in its grid in the same save.
         /// </summary>
         [Fact]
         public void MailSetupSavesTheMailsLink()
         {
             string before = Text("select mail_linkurl from jtexternalsetup");
-            string link = "http://127.0.0.1:8000/" + DatabaseStandIn.NewKey("ao");
+            string link = "http://127.0.0.1:8000/" + DatabaseStandIn.NewKey("ao"), department = DatabaseStandIn.NewKey("D");
+            object id = null;
             try
             {
                 var form = Open<QuadaNix.cJTMailSetup>(AdminNode("KONFIG", "MAILSETUP", "KONFIG_MAILSETUP", "KONFIG_MAILSETUP"));
-                Field<DataSet>(form, "ds_mailsetup").Tables["jtexternalsetup"].Rows[0]["mail_linkurl"] = link;
+                DataSet ds = Field<DataSet>(form, "ds_mailsetup");
+                ds.Tables["jtexternalsetup"].Rows[0]["mail_linkurl"] = link;
+                Tool(Field<QuadaNix.cJTDetailGridControl>(form, "gridWOemails"), "NewRel");
+                DataRow added = ds.Tables["emailnotifications_wo"].Select("", "", DataViewRowState.Added).Single();
+                id = added["id"];
+                added["to_department"] = department;
                 ExplorerEvent("Save");
                 NoPrompts();
                 Assert.Equal(link, Text("select mail_linkurl from jtexternalsetup"));
+                Assert.Equal(department, Text("select to_department from emailnotifications where id = " + id));
             }
             finally
             {
                 Execute("update jtexternalsetup set mail_linkurl = " + (string.IsNullOrEmpty(before) ? "null" : "'" + before + "'"));
+                if (id != null)
+                    Execute("delete from emailnotifications where id = " + id);
             }
         }
 
@@ -393,12 +403,14 @@ namespace TordaBex.Tests
         /// <summary>
         /// A task procedure line's values (cJTEditStdMatrices on std_taskproc_det): with codes 1 to
         /// 10 stored (10 sorts before 9 as text), two values added with NyVerdi and saved get codes
-        /// of their own.
+        /// of their own. A technical property's values (t136tekn_type, none stored): SlettVerdi with
+        /// no row chosen does nothing, and two new values are saved with the codes 1 and 2.
         /// </summary>
         [Fact]
         public void TwoNewMatrixValuesGetCodesOfTheirOwn()
         {
-            string code = DatabaseStandIn.NewKey("P");
+            string code = DatabaseStandIn.NewKey("P"), unit = DatabaseStandIn.NewKey("U");
+            MethodInfo add = typeof(QuadaNix.cJTEditStdMatrices).GetMethod("gridC_master_jttoolbarclicked", BindingFlags.Instance | BindingFlags.NonPublic);
             for (int i = 1; i <= 10; i++)
                 Insert("std_taskproc_det_values", "taskproc_code", "varchar2", code, "isyindex", "varchar2", "1", "value_code", "varchar2", i.ToString());
             try
@@ -410,18 +422,33 @@ namespace TordaBex.Tests
                 line.Rows.Add("Trykk", code, "1");
                 using (var form = new QuadaNix.cJTEditStdMatrices(ActiveDatabase.DatabaseHandler, line.Rows[0]))
                 {
-                    MethodInfo add = typeof(QuadaNix.cJTEditStdMatrices).GetMethod("gridC_master_jttoolbarclicked", BindingFlags.Instance | BindingFlags.NonPublic);
                     add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
                     add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
                     Assert.Equal("OK", form.Save());
                 }
                 Assert.Null(Text("select value_code from std_taskproc_det_values where taskproc_code = '" + code + "' group by value_code having count(*) > 1"));
                 Assert.Equal("12", Text("select count(*) from std_taskproc_det_values where taskproc_code = '" + code + "'"));
+
+                var property = new DataTable("t136tekn_type");
+                property.Columns.Add("ledetekst_" + FDVLib.cStartData.LangSuffix);
+                property.Columns.Add("utstyr_k");
+                property.Columns.Add("kategori");
+                property.Columns.Add("tek_nr");
+                property.Rows.Add("Trykk", unit, "K", "1");
+                using (var form = new QuadaNix.cJTEditStdMatrices(ActiveDatabase.DatabaseHandler, property.Rows[0]))
+                {
+                    add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("SlettVerdi") });
+                    add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
+                    add.Invoke(form, new object[] { null, new FDVSQL.cJTEventArgs("NyVerdi") });
+                    Assert.Equal("OK", form.Save());
+                }
+                Assert.Equal("2", Text("select count(*) from t136tekn_type_values where utstyr_k = '" + unit + "' and value_code in ('1', '2')"));
                 NoPrompts();
             }
             finally
             {
                 Execute("delete from std_taskproc_det_values where taskproc_code = '" + code + "'");
+                Execute("delete from t136tekn_type_values where utstyr_k = '" + unit + "'");
             }
         }
     }

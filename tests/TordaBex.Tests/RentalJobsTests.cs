@@ -393,7 +393,8 @@ namespace TordaBex.Tests
         /// SettlementMainView (an explorer event of the setup data's menu) lists last year's
         /// management costs (managementcost) for settlement, one row per property and account:
         /// the property's own costs and its buildings' costs summed apart, none settled yet; a row
-        /// settled (SettlementForm, approved and saved) is written to leasettlement with its costs.
+        /// settled (SettlementForm, approved and saved) is written to leasettlement with its costs,
+        /// and keeps them when another property's row is settled next in the same view.
         /// </summary>
         [Fact]
         public void SettlementListsLastYearsCostsAndSavesTheApprovedSettlement()
@@ -405,6 +406,9 @@ namespace TordaBex.Tests
             foreach (var cost in new[] { Tuple.Create("null", 1000), Tuple.Create("null", 500), Tuple.Create("'B1'", 300) })
                 Sql("insert into managementcost (managementcost_id, ecoact_code, accounting_year, accounting_month, property_code, building_code, amount) values (" +
                     DatabaseStandIn.NewNumber() + ", '" + account + "', " + year + ", 3, '" + pro + "', " + cost.Item1 + ", " + cost.Item2 + ")");
+            string next = NewProperty();
+            Sql("insert into managementcost (managementcost_id, ecoact_code, accounting_year, accounting_month, property_code, amount) values (" +
+                DatabaseStandIn.NewNumber() + ", '" + account + "', " + year + ", 3, '" + next + "', 200)");
 
             Explorer.ExplorerEvent(Explorer, new FDVSQL.cJTEventArgs("SettlementMainView"));
             var view = Application.OpenForms.OfType<QuadaNix.RentalGUI.View.SettlementMainView>().SingleOrDefault();
@@ -419,18 +423,28 @@ namespace TordaBex.Tests
 
                 // The row settled (its settlement form approved and saved) is written with its costs.
                 var grid = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(view, "gridControl1").MainView;
-                int handle = Enumerable.Range(0, grid.DataRowCount).Single(i => grid.GetRow(i) == row);
-                grid.ClearSelection();
-                grid.FocusedRowHandle = handle;
-                grid.SelectRow(handle);
-                Answer<QuadaNix.RentalGUI.View.SettlementForm>(form =>
+                Action<RentalModule.Model.Settlement.PropertySettlement> settle = settled =>
                 {
-                    Field<DevExpress.XtraEditors.CheckEdit>(form, "approvedCheckEdit").Checked = true;
-                    Field<DevExpress.XtraEditors.SimpleButton>(form, "saveButton").PerformClick();
-                }, () => { typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<DevExpress.XtraEditors.SimpleButton>(view, "settlementButton"), new object[] { EventArgs.Empty }); return ""; });
-                NoPrompts();
+                    int handle = Enumerable.Range(0, grid.DataRowCount).Single(i => grid.GetRow(i) == settled);
+                    grid.ClearSelection();
+                    grid.FocusedRowHandle = handle;
+                    grid.SelectRow(handle);
+                    Answer<QuadaNix.RentalGUI.View.SettlementForm>(form =>
+                    {
+                        Field<DevExpress.XtraEditors.CheckEdit>(form, "approvedCheckEdit").Checked = true;
+                        Field<DevExpress.XtraEditors.SimpleButton>(form, "saveButton").PerformClick();
+                    }, () => { typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field<DevExpress.XtraEditors.SimpleButton>(view, "settlementButton"), new object[] { EventArgs.Empty }); return ""; });
+                    NoPrompts();
+                };
+                settle(row);
                 Assert.True(row.SettlementApproved);
                 Assert.Equal(account + "|" + year + "|" + FDVLib.cStartData.JTUser, Text("select ecoact_code || '|' || accounting_year || '|' || settlement_approved_by from leasettlement where property_code = '" + pro + "'"));
+                Assert.Equal("3", Text("select count(*) from leasettlement_managementcost where leasettlement_id = " + row.SettlementId));
+
+                // The next property's row settled in the same view: the first settlement keeps its costs.
+                var second = shown.Single(s => s.ProCode == next);
+                settle(second);
+                Assert.Equal("1", Text("select count(*) from leasettlement_managementcost where leasettlement_id = " + second.SettlementId));
                 Assert.Equal("3", Text("select count(*) from leasettlement_managementcost where leasettlement_id = " + row.SettlementId));
             }
             finally
@@ -532,6 +546,28 @@ namespace TordaBex.Tests
             Assert.Equal(correction + "|C|-1", Text("select leaout_id || '|' || inv_type || '|' || check_flag from leaout where correction_flag = -1 and correction_leaout_id = " + corrected));
             Assert.Equal("12000.00", Text("select det_amount from leaoutdet where leaout_id = " + correction));
             Assert.Equal("12000.00", Text("select total_amount from leaout where leaout_id = " + correction));
+        }
+
+        /// <summary>
+        /// The invoice log (FAKTLOGG) lists each invoice's periods below its row (the grid's
+        /// relation Perioder, captioned InvoicePeriods; the DevExpress stand-in builds no detail
+        /// views, so the row's list is read as that relation reads it): a quarterly invoice whose
+        /// lines are all lump sums (period rule I) has periods that add up to its total.
+        /// </summary>
+        [Fact]
+        public void InvoiceLogsPeriodsOfALumpSumInvoiceAddUpToItsTotal()
+        {
+            int invoice = NewInvoice("log", NewLeaseRow(NewLeaseType(NewCostType("Husleie")), NewLeaseStatus(true)), NewTenant("Leietaker AS"));
+            Sql("update lealog set leafreq_type = 'M3', gen_month = 1 where leaout_id = " + invoice);
+            Sql("update lealogdet set periodrule = 'I' where leaout_id = " + invoice);
+
+            var list = Field<RentalModule.View.InvoiceList>(Select<QuadaNix.Oversiktsbilder.FaktureringUI>(Node("FAKTLOGG", "FAKTLOGG", true)), "invoiceList");
+            var view = (DevExpress.XtraGrid.Views.Grid.GridView)Field<DevExpress.XtraGrid.GridControl>(list, "gridControl1").MainView;
+            var row = Enumerable.Range(0, view.DataRowCount).Select(i => (RentalModule.Model.Invoices.Invoice)view.GetRow(i)).Single(r => r.InvoiceID == invoice);
+            Assert.Equal(12000m, row.TotalAmount);
+            Assert.Equal(3, row.Perioder.Count);
+            Assert.Equal(12000m, row.Perioder.Sum(p => p.AmoutInPeriod));
+            NoPrompts();
         }
 
         // ---- Economy ----

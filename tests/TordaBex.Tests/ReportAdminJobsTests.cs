@@ -387,6 +387,41 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// A profile's node (t11bruker of type P) opens the user form in the admin view; the
+        /// explorer's Delete, its question answered Yes, deletes the profile from t11bruker.
+        /// </summary>
+        [Fact]
+        public void AdminUserFormDeletesAProfile()
+        {
+            string profile = DatabaseStandIn.NewKey("R").ToUpper().Substring(0, 10);
+            int objectid = DatabaseStandIn.NewNumber();
+            Insert("t11bruker", "objectid", "int", objectid, "brukerid", "varchar2", profile, "navn", "varchar2", "Profil " + profile, "type", "varchar2", "P");
+            try
+            {
+                ExplorerEvent("TreeNodeSelectedFromTree", AdminNode("BRUKERE", "P", objectid.ToString()));
+                var form = All<QuadaNix.cUserForm>(Explorer).FirstOrDefault(f => !f.IsDisposed && f.FormCategory == "P");
+                Assert.True(form != null, "no profile form; prompts: " + string.Join(" | ", start.Prompts));
+                Assert.Equal(profile, form.FormDataSet.Tables["t11bruker"].Rows[0]["brukerid"].ToString());
+                bool asked = false;
+                Answering(dialog =>
+                {
+                    Button yes = All<Button>(dialog).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+                    if (yes == null) return false;
+                    asked = true;
+                    yes.PerformClick();
+                    return true;
+                }, () => ExplorerEvent("Delete"));
+                NoPrompts();
+                Assert.True(asked, "no question before the delete");
+                Assert.Equal("0", Text("select count(*) from t11bruker where objectid = " + objectid));
+            }
+            finally
+            {
+                Execute("delete from t11bruker where objectid = " + objectid);
+            }
+        }
+
+        /// <summary>
         /// The KPI setup node (KONFIG, JTMT) opens cJTMaltallSetup over jtmaltallstyper; a type's
         /// description changed there and saved is read back.
         /// </summary>

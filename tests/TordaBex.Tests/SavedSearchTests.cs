@@ -43,8 +43,21 @@ namespace TordaBex.Tests
                     var save = menu.Items.Cast<DevExpress.Utils.Menu.DXMenuItem>().Single(i => i.Caption == FDVLib.cJTApplicationText.GetUserMessage("SAVEQRY"));
                     // (The item of the menu shown, the one that takes the keys, which its click closes.)
                     var shown = (ToolStripDropDown)typeof(Application).GetField("keyboard_capture", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-                    start.Answering<QuadaNix.cJTInputBox, object>(b => true, b => { b.InputValue = name; WindowParts.Field<Button>(b, "btn_ok").PerformClick(); },
+                    // Return in the empty name box keeps it open with "no value" (a search needs a name); then it is named.
+                    // (The keys come from the box's own loop, where the message they bring is closed.)
+                    bool stayed = false;
+                    start.Answering<QuadaNix.cJTInputBox, object>(b => true, b => b.BeginInvoke((Action)(() =>
+                        {
+                            User.Keystrokes(b, "txb_input", "");
+                            User.Key(Keys.Return);
+                            stayed = b.Visible && b.DialogResult == DialogResult.None;
+                            b.InputValue = name;
+                            WindowParts.Field<Button>(b, "btn_ok").PerformClick();
+                        })),
                         () => { shown.Items.Cast<ToolStripItem>().Single(i => i.Text == save.Caption).PerformClick(); return null; });
+                    Assert.True(stayed, "closed on Return with no name; prompts: " + string.Join(" | ", start.Prompts));
+                    Assert.Contains(FDVLib.cJTApplicationText.GetUserMessage("NULLVALUEENTERED"), string.Join(" | ", start.Prompts));
+                    start.Prompts.Clear();
 
                     var saved = WindowParts.All<SeldaNex.cJTListGrid>(User.Module(main, "Lagrede søk").ControlContainer).First();
                     User.Link(saved, name, "navn");

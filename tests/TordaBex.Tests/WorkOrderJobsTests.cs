@@ -399,6 +399,49 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
+        /// A new work order made from a job specification that has a text (New_WorkOrderFromJobSpes),
+        /// saved without touching the text, stores the specification's text as its job text (jobspes_t).
+        /// </summary>
+        [Fact]
+        public void NewWorkOrderFromAJobSpecificationStoresTheSpecificationsText()
+        {
+            int equipment = NewEquipment("Kjele 22");
+            var js = new WELDEBEX.cJobSpes(conn);
+            js.NewObject(equipment.ToString(), "JS", null);
+            DataRow spec = js.DSObject.Tables["t29jobb_spesifikasjon"].Rows[0];
+            spec["ovskrift"] = "Ettersyn";
+            spec["tekst"] = @"{\rtf1\ansi Smor lagrene\par}";
+            spec["tekst_format"] = "rtf";
+            Assert.Equal("OK", js.Save());
+            // The order's field of the copied text (objektledetekster J STD jobspes_t), which the setup data leaves out.
+            Insert("objektledetekster", "kategori", "varchar2", "J", "nivaa", "int", 1, "variant", "varchar2", "STD", "feltnavn", "varchar2", "jobspes_t",
+                "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", "RTFEDIT", "tabellnavn", "varchar2", "t24jobb_historikk",
+                "tabpage", "varchar2", "TEKSTSIDE", "ledetekst_no", "varchar2", "Jobbtekst", "ledetekst_en", "varchar2", "Job text", "xpos", "int", 10, "ypos", "int", 320,
+                "bredde", "int", 580, "hoyde", "int", 100, "xpos_l", "int", 10, "ypos_l", "int", 300, "bredde_l", "int", 100, "hoyde_l", "int", 20,
+                "vis", "varchar2", "J", "visformreport", "varchar2", "B", "obligatorisk", "varchar2", "N", "oppdaterbart", "varchar2", "J", "sortering", "int", 8, "isytype", "varchar2", "ISYJT");
+            try
+            {
+                Shown<SeldaNex.cObjectWindow>(() => Event("New_WorkOrderFromJobSpes", Node("JS", js.ObjectID)), window =>
+                {
+                    Assert.IsType<SeldaNex.cWorkOrderForm>(window.ObjectForm);
+                    User.Tool(window, "Save");
+                });
+                NoPrompts();
+                Assert.Contains("Smor lagrene", Row("select jobspes_t from t24jobb_historikk where js_objectid = " + js.ObjectID)[0].ToString());
+            }
+            finally
+            {
+                foreach (string sql in new[] { "delete from objektledetekster where kategori = 'J' and variant = 'STD' and feltnavn = 'jobspes_t'",
+                    "delete from t24jobb_historikk where js_objectid = " + js.ObjectID, "delete from t29jobb_spesifikasjon where objectid = " + js.ObjectID, "delete from utstyr where objid = " + equipment })
+                {
+                    conn.NewNonQueryCommand(sql);
+                    int rows = 0;
+                    Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref rows));
+                }
+            }
+        }
+
+        /// <summary>
         /// A job specification's counter column (SeldaNex.cCounterFormatter) shows an empty cell for
         /// a row without a counter.
         /// </summary>
