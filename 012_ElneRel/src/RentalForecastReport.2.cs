@@ -741,14 +741,8 @@ namespace ElneRel
                     else
                     {
                         FDVLib.cDBDoc.UpdateBlobText(ActiveDatabase.DatabaseHandler, ref ms, id, "BRUKER_XML", "DOCUMENT", null);
-                        // For an existing row, grpsum is only overwritten when there are
-                        // summaries. Removing all summaries therefore leaves the earlier stored
-                        // string in place.
-                        if (grpsumm.Length > 0)
-                        {
-                            string upd = "update bruker_xml set grpsum = '" + EscapeSql(grpsumm) + "' where document = " + id;
-                            FDVLib.HelpClasses.RunUpdateCommand(upd);
-                        }
+                        string upd = "update bruker_xml set grpsum = '" + EscapeSql(grpsumm) + "' where document = " + id;
+                        FDVLib.HelpClasses.RunUpdateCommand(upd);
                     }
 
 

@@ -555,13 +555,7 @@ namespace ElneRel
                     {
                         cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref stream, id, "BRUKER_XML", "DOCUMENT", null);
 
-                        // Here grpsum is only overwritten when summaries exist. Removing all
-                        // summaries therefore keeps the old grpsum text, and restore will add
-                        // those summaries back.
-                        if (grpsums.Length > 0)
-                        {
-                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlQuote(grpsums) + "' where document = " + id.ToString());
-                        }
+                        HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlQuote(grpsums) + "' where document = " + id.ToString());
 
                     }
                 }

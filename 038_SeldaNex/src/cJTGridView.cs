@@ -417,12 +417,7 @@ namespace SeldaNex
                     else
                     {
                         cDBDoc.UpdateBlobText(cActiveConn.ActiveConn, ref mem, id, "BRUKER_XML", "DOCUMENT", null);
-                        // An empty summary string leaves the stored grpsum as it was, so removing
-                        // every group summary does not clear it.
-                        if (grpsum.Length > 0)
-                        {
-                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(grpsum) + "' where document = " + id.ToString());
-                        }
+                        HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(grpsum) + "' where document = " + id.ToString());
                     }
                 }
             }

@@ -94,10 +94,7 @@ namespace ZenriVel.Reports
                     else
                     {
                         cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ms, doc, "BRUKER_XML", "DOCUMENT", null);
-                        // On update, an empty summary string leaves the stored grpsum unchanged,
-                        // so removing all summaries does not clear the earlier ones.
-                        if (gsum.Length > 0)
-                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(gsum) + "' where document = " + doc.ToString());
+                        HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(gsum) + "' where document = " + doc.ToString());
                     }
                 }
             }

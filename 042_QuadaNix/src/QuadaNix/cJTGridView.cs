@@ -332,13 +332,8 @@ namespace QuadaNix
                     {
                         FDVLib.cDBDoc.UpdateBlobText(ActiveDatabase.DatabaseHandler, ref ms, docid, "BRUKER_XML", "DOCUMENT", null);
 
-                        // An existing grpsum is kept when the view now has no summaries, because
-                        // an empty string is never written here.
-                        if (grpsum.Length > 0)
-                        {
-                            FDVLib.HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(grpsum) + "' where " +
-                                "document = " + docid.ToString());
-                        }
+                        FDVLib.HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(grpsum) + "' where " +
+                            "document = " + docid.ToString());
                     }
                 }
             }

@@ -725,12 +725,7 @@ namespace QuadaNix
                    else
                    {
                        FDVLib.cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ms, i_blob, @"BRUKER_XML", "DOCUMENT", null);
-                       // An empty summary string leaves the stored grpsum alone. Removing every
-                       // group summary therefore does not clear summaries that were saved before.
-                       if (s_grpsum.Length > 0)
-                       {
-                           FDVLib.HelpClasses.RunUpdateCommand(@"update bruker_xml set grpsum = '" + SqlText(s_grpsum) + "' where document = " + i_blob.ToString());
-                       }
+                       FDVLib.HelpClasses.RunUpdateCommand(@"update bruker_xml set grpsum = '" + SqlText(s_grpsum) + "' where document = " + i_blob.ToString());
                    }
                }
            }

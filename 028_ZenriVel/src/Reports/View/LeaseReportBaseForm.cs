@@ -263,12 +263,7 @@ namespace ZenriVel.Reports.View
                     else
                     {
                         cDBDoc.UpdateBlobText(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, ref ms, userdoc, "BRUKER_XML", "DOCUMENT", null);
-                        // An empty summary string leaves the stored grpsum untouched, so summaries
-                        // saved earlier are not cleared.
-                        if (grpsuminfo.Length > 0)
-                        {
-                            HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(grpsuminfo) + "' where document = " + userdoc.ToString());
-                        }
+                        HelpClasses.RunUpdateCommand("update bruker_xml set grpsum = '" + SqlText(grpsuminfo) + "' where document = " + userdoc.ToString());
                     }
                 }
             }
