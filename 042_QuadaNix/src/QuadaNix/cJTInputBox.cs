@@ -319,7 +319,7 @@ namespace QuadaNix
 				this.cb_input.Properties.Columns[0].Caption = "";
 			}
 			this.txb_input = new cJTTextEdit();
-			this.txb_input.KeyUp += new System.Windows.Forms.KeyEventHandler(this.txb_input_KeyUp);
+			this.txb_input.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txb_input_KeyUp);
 			this.txtMemo_input = new cJTMemoEdit();
 			this.SuspendLayout();
 			// 
