@@ -176,14 +176,12 @@ namespace SeldaNex
                     bret = false;
                 }
 
-                // Without the update privilege s_msg is still "OK", so Commit is called even
-                // though no transaction was begun.
                 if (s_msg != "OK")
                 {
                     bret = false;
                     cUserMessage.ShowMessage(s_msg);
                 }
-                else
+                else if (bret)
                 {
                     // Commit runs only when the object's Save returned exactly "OK"; any other
                     // text is shown to the user as the error.

@@ -168,7 +168,7 @@ namespace QuadaNix
           b_retval = false;
           cUserMessage.ShowMessage(s_resp);
         }
-        else
+        else if(b_retval)
         {
           // This form commits directly instead of going through base.Save.
           formactiveconn.Commit();
