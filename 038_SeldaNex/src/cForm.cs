@@ -1548,8 +1548,8 @@ namespace SeldaNex
 						if (ii >= i_startindex)
 						{
 							cJTRichEditControlRibbon rtf_text = (cJTRichEditControlRibbon) pan_detpanel.RTFEditRibbonFields[ii];
+							rtf_text.RTFTextChanged = false;
 							GetOneRTFFieldData(rtf_text, thisds_index, s_rtfobjid);
-							rtf_text.RTFTextChanged = IsCopiedJobSpesText(rtf_text);
 						}
 					}
 				}
@@ -1558,15 +1558,6 @@ namespace SeldaNex
 			{
 				cUserMessage.ExceptionHandling(c_e);
 			}
-		}
-
-		private bool IsCopiedJobSpesText(cJTRichEditControlRibbon rtf_text)
-		{
-			string s_field = rtf_text.DataFieldName == null ? "" : rtf_text.DataFieldName.ToUpper();
-			return s_db_event != null &&
-				((s_db_event.Length > 19 && s_db_event.Substring(0, 20) == "New_OrderFromJobSpes") ||
-				(s_db_event.Length > 23 && s_db_event.Substring(0, 24) == "New_WorkOrderFromJobSpes")) &&
-				(s_field == "JOBSPES_T" || s_field == "HMS_TEKST");
 		}
 
 		protected void ClearRTFData()

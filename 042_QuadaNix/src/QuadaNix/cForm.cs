@@ -2263,8 +2263,8 @@ namespace QuadaNix
                         if (i >= i_startindex)
                         {
                             cJTRichEditControlRibbon rtf_text = (cJTRichEditControlRibbon)pan_detpanel.RTFEditRibbonFields[i];
+                            rtf_text.RTFTextChanged = false;
                             this.GetOneRTFFieldData(rtf_text, thisds_index, s_rtfobjid);
-                            rtf_text.RTFTextChanged = IsCopiedJobSpesText(rtf_text);
                         }
                     }
                 }
@@ -2273,15 +2273,6 @@ namespace QuadaNix
             {
                 cUserMessage.ExceptionHandling(g_e);
             }
-        }
-
-        private bool IsCopiedJobSpesText(cJTRichEditControlRibbon rtf_text)
-        {
-            string s_field = rtf_text.DataFieldName == null ? "" : rtf_text.DataFieldName.ToUpper();
-            return s_db_event != null &&
-                ((s_db_event.Length > 19 && s_db_event.Substring(0, 20) == "New_OrderFromJobSpes") ||
-                (s_db_event.Length > 23 && s_db_event.Substring(0, 24) == "New_WorkOrderFromJobSpes")) &&
-                (s_field == "JOBSPES_T" || s_field == "HMS_TEKST");
         }
 
         protected void ClearRTFData()
