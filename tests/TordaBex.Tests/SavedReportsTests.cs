@@ -84,8 +84,9 @@ namespace TordaBex.Tests
                                 Application.DoEvents();
                                 System.Threading.Thread.Sleep(20);
                             }
+                            // (Mono closes no window while another, the wizard, is the active modal one.)
                             foreach (Form preview in Application.OpenForms.Cast<Form>().Where(p => p.Controls.Count == 1 && p.Controls[0] is TextBox).ToArray())
-                                preview.Close();
+                                preview.Dispose();
                         }
                         f.Close();
                     }, () => { User.Click(main, "JTReports_Wizard"); return null; });

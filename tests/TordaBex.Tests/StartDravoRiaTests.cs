@@ -142,13 +142,22 @@ namespace TordaBex.Tests
         {
             string prompted;
             var shown = new System.Collections.Generic.List<string>();
+            var closed = new System.Collections.Generic.HashSet<Form>();
             var closer = new System.Windows.Forms.Timer { Interval = 300 };
             closer.Tick += (o, e) =>
             {
-                foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                // The create button's message comes from the install's worker thread while this
+                // thread waits in the modal install box: the message is read once and answered OK
+                // on its own thread (a close would be refused while another modal window is the
+                // active one); the worker adds it to the open forms while this thread reads them,
+                // which a later tick reads again.
+                Form[] open;
+                try { open = Application.OpenForms.Cast<Form>().ToArray(); }
+                catch (InvalidOperationException) { return; }
+                foreach (var box in open.Where(f => f.GetType().Name == "MessageBoxForm" && closed.Add(f)))
                 {
                     shown.Add(Convert.ToString(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box)));
-                    box.Close();
+                    box.BeginInvoke(new Action(() => box.DialogResult = DialogResult.OK));
                 }
             };
             using (Form frm = Start(Args, out prompted))
