@@ -28,7 +28,7 @@ namespace TordaBex.Tests
     }
 
     /// <summary>
-    /// The admin tab's jobs of the database owner (issue 21) that ReportAdminJobsTests leaves:
+    /// The admin tab's jobs of the database owner that ReportAdminJobsTests leaves:
     /// each node of the admin tree opens its form in the explorer's admin view (cJTAdminPanel) as
     /// the program does; a change is saved through the form's own save and read back.
     /// </summary>
@@ -208,7 +208,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Issue 90: with no jtexternalsetup row yet, the mail setup saved twice in one visit: the
+        /// With no jtexternalsetup row yet, the mail setup saved twice in one visit: the
         /// first save inserts the row, the second writes the link changed after it.
         /// </summary>
         [Fact]

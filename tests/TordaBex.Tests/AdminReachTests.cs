@@ -10,7 +10,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 42's administration, KPI and BIM items, each from BehindLicence.Open("FENRIVIO") by
+    /// The administration, KPI and BIM items, each from BehindLicence.Open("FENRIVIO") by
     /// what a user clicks: the admin tree's nodes (Administrasjon), their forms' toolbars.
     /// </summary>
     public class AdminReachTests

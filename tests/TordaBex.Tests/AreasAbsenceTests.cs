@@ -10,8 +10,8 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 70: an absence entered after an unchanged Lagre in Koder → Områder, and Måletyper's
-    /// refusal of a duplicate rank shown above the "Lagrer ..." box; issue 74: that refused save undone;
+    /// An absence entered after an unchanged Lagre in Koder → Områder, and Måletyper's
+    /// refusal of a duplicate rank shown above the "Lagrer ..." box; that refused save undone;
     /// an absence registered with Min kalender's work orders listed.
     /// </summary>
     public class AreasAbsenceTests

@@ -10,7 +10,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 47's casts and joins in the windows' grids, from the main window behind the licence
+    /// The casts and joins in the windows' grids, from the main window behind the licence
     /// check: a toolbar button of a grid (QuadaNix's, raising FDVSQL's event arguments) in an
     /// order, an analysis and the areas' code list.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 39: an object window counts itself changed only when the user changed it (the
+    /// An object window counts itself changed only when the user changed it (the
     /// stand-in's editors write no value back while the binding shows the data).
     /// </summary>
     public class ChangedAndUpdateTests

@@ -9,7 +9,7 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 67's checklists on a fresh database: a checklist form made with its point under
+    /// Checklists on a fresh database: a checklist form made with its point under
     /// Administrasjon → Koder → Sjekklister, then chosen in the equipment's Ny sjekkliste.
     /// </summary>
     public class ChecklistFormTests

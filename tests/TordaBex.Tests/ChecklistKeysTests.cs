@@ -9,8 +9,8 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 70: a work order's new checklist is chosen among the WO forms; Koder → Sjekklister
-    /// refuses a form without its Kode and a point without its Nr (the tables' keys); issue 74: the
+    /// A work order's new checklist is chosen among the WO forms; Koder → Sjekklister
+    /// refuses a form without its Kode and a point without its Nr (the tables' keys); the
     /// saved checklist's row opened by "Vis kvitteringsskjema".
     /// </summary>
     public class ChecklistKeysTests

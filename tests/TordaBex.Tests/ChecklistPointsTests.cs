@@ -9,7 +9,7 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 70's checklists: a form's points given their fields in Administrasjon → Konfigurasjon →
+    /// Checklists: a form's points given their fields in Administrasjon → Konfigurasjon →
     /// Ledetekster (the form's layout, KVSKJ with the form's code as its variant), and a form code
     /// that no form has.
     /// </summary>

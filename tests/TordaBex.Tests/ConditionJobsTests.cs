@@ -25,7 +25,7 @@ namespace TordaBex.Tests
     }
 
     /// <summary>
-    /// The main window's jobs of conditions, their readings and the measurement chart (issue 18), on
+    /// The main window's jobs of conditions, their readings and the measurement chart, on
     /// rows the test makes: a reading's row (TR, TRJS: the reading under its condition) opens its
     /// window through the event the list hands it to (SeldaNex.cJTEvent "Get" → cObjectWindow) and, selected
     /// in the explorer, its form in the detail panel (QuadaNix.cDetails), as a condition its form with its readings; a

@@ -9,7 +9,7 @@ using static TordaBex.Tests.RentalClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 47: a contract shown from the property card and a new building whose code exists,
+    /// A contract shown from the property card and a new building whose code exists,
     /// each reached from BehindLicence.Open("FENRIVIO") by what a user clicks.
     /// </summary>
     public class ContractCloseTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The stand-in's controls as a user meets them, and the windows' titles (issue 43).
+    /// The stand-in's controls as a user meets them, and the windows' titles.
     /// </summary>
     public class ControlsAndTitlesTests
     {

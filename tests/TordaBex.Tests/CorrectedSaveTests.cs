@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 63: after a Lagre the database refuses, the corrected Lagre stores every row the
+    /// After a Lagre the database refuses, the corrected Lagre stores every row the
     /// window shows as saved, and a refused Lagre leaves nothing for another window's Lagre to
     /// commit.
     /// </summary>

@@ -6,7 +6,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 42's DBJOBS: Administrasjon → Konfigurasjon → Databasejobber opens the database jobs'
+    /// The DBJOBS node: Administrasjon → Konfigurasjon → Databasejobber opens the database jobs'
     /// form (cDBJobsForm) in the admin panel.
     /// </summary>
     public class DbJobsAdminTests

@@ -6,7 +6,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Defects' mail set up by clicking (issue 41): the defect template in Administrasjon's
+    /// Defects' mail set up by clicking: the defect template in Administrasjon's
     /// E-post, the responsible person's address in Koder → Personell, then the Feil module's Send
     /// e-mail.
     /// </summary>

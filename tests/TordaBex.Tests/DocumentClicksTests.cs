@@ -11,7 +11,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The document and image jobs as a user reaches them (issue 31): from the main window
+    /// The document and image jobs as a user reaches them: from the main window
     /// (FENRIVIO) by the navigator's modules (Anlegg, Eiendommer, Dokumenter), their trees, lists,
     /// context menus, the ribbon and the cards' toolbars; and the document start modes by their
     /// arguments. The document and image folders point at a folder of each test's own.

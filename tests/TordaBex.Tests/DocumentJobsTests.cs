@@ -14,8 +14,8 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The document and image jobs (issue 19), behind the licence check: from the main window
-    /// (job 10: the ribbon's commands reach the explorer, which hands them to SeldaNex.cJTEvent)
+    /// The document and image jobs, behind the licence check: from the main window
+    /// (the ribbon's commands reach the explorer, which hands them to SeldaNex.cJTEvent)
     /// and from the start modes (GetFormType run again in the open session, as StartDravoRia
     /// calls it), on files and rows that each test makes. The document and image folders (the
     /// parameters DocumentDBPath and ImageDBPath) and the temporary folder point at a folder of

@@ -8,7 +8,7 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 64: a user made in Administrasjon → Brukere with Skrive on Dokumentregistrering (and
+    /// A user made in Administrasjon → Brukere with Skrive on Dokumentregistrering (and
     /// Media, for the image) saves documents and an image: their numbers are taken from the
     /// sequences (document_seq, image_seq, objid_seq) and their statements call the stand-in's
     /// functions (to_number ...), which every user's JT_HJELP is granted.

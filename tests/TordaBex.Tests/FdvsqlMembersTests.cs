@@ -435,7 +435,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Issue 92: the code form of the user queries, a field's value edited: the field keeps its
+        /// The code form of the user queries, a field's value edited: the field keeps its
         /// validation (type, SQL), module and label text in the query's text.
         /// </summary>
         [Fact]

@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 49's fields and grids as a user meets them, by mouse and keyboard (the display's
+    /// Fields and grids as a user meets them, by mouse and keyboard (the display's
     /// clicks and keys, through User.MouseClick and User.Key): a look-up's list picked by its keys,
     /// the grid's F6 from a cell's editor and after Escape, a value typed last and saved.
     /// </summary>

@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 52: a saved search's name open for editing in Lagrede søk when a navigator button is
+    /// A saved search's name open for editing in Lagrede søk when a navigator button is
     /// clicked, and the setup grids' Slett (Konfigurasjon → Parametere).
     /// </summary>
     public class GridEditDeleteTests
@@ -96,7 +96,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Issue 90: Søk's result opened for editing (Rediger data); its rows deleted one after the
+        /// Søk's result opened for editing (Rediger data); its rows deleted one after the
         /// other in the order of the list's table, so that each deleted row stays (as deleted)
         /// before the next: each delete takes the row chosen, and none is left.
         /// </summary>

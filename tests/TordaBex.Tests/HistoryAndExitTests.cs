@@ -9,7 +9,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 67: an order executed in Jobbplan shows its date in the history list's Utført
+    /// An order executed in Jobbplan shows its date in the history list's Utført
     /// (ShowHist); a window left open when the program ends (start mode Get) is finalized
     /// without touching its form and panel on the finalizer's thread.
     /// </summary>

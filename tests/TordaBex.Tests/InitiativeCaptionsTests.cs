@@ -11,7 +11,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Tiltak og anskaffelser (issue 71): the captions of the module's list and of the Tiltak and
+    /// Tiltak og anskaffelser: the captions of the module's list and of the Tiltak and
     /// Anskaffelse windows' grids (objektledetekster INITIATIVE, PROCUREMENT, CONTRACT, LOG_ENTRY),
     /// and the property and building that the Tiltak window and the list show for an initiative
     /// made on each.
@@ -143,7 +143,7 @@ namespace TordaBex.Tests
 
         /// <summary>
         /// A new initiative on a property saved, then changed and saved again from the same Tiltak
-        /// window, is stamped as modified by that second save (issue 92).
+        /// window, is stamped as modified by that second save.
         /// </summary>
         [Fact]
         public void ASecondSaveFromTheSameWindowStampsTheInitiativeAsModified()

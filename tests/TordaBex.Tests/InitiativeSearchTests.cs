@@ -10,7 +10,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Tiltak og anskaffelser (issue 71): its "Søk etter data" (a text typed, Søk) lists the
+    /// Tiltak og anskaffelser: its "Søk etter data" (a text typed, Søk) lists the
     /// initiatives that match; a procurement made in an initiative's window is saved with a status
     /// picked from its list.
     /// </summary>
@@ -52,7 +52,7 @@ namespace TordaBex.Tests
 
         /// <summary>
         /// Søk with the text typed and cleared again (an empty text, not none) searches for
-        /// everything (issue 92): the initiatives are listed, not an error.
+        /// everything: the initiatives are listed, not an error.
         /// </summary>
         [Fact]
         public void SearchWithTheTextClearedListsEveryInitiative()

@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Joins of the two versions and slips seen in use (issue 35), from the main window behind the
+    /// Joins of the two versions and slips seen in use, from the main window behind the
     /// licence check.
     /// </summary>
     public class JoinsAndSlipsTests

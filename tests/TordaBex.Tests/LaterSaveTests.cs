@@ -9,7 +9,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 58: what is saved beside a window's row is kept through a later save: a work order's
+    /// What is saved beside a window's row is kept through a later save: a work order's
     /// text (tab Tekst) through a save of its name, a condition's readings (its Tilstand window)
     /// through the equipment window's Neste.
     /// </summary>

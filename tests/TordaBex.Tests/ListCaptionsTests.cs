@@ -6,7 +6,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 48: the lists that a new user meets show the captions and the chosen columns of their
+    /// The lists that a new user meets show the captions and the chosen columns of their
     /// list setup (listledetekster), not every column of the table under its raw name.
     /// </summary>
     public class ListCaptionsTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 40: the lists that a user reads in the main window and the list start modes show
+    /// The lists that a user reads in the main window and the list start modes show
     /// their objects by the columns of the program's list setup (listledetekster, the node
     /// list's name and type), filled, in the query's order.
     /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 74: a building's second new child in its list at once (issue 83: the focused row's card saves after it); Avslutt leaves the ribbon's editors to their window's thread.</summary>
+    /// <summary>A building's second new child in its list at once (the focused row's card saves after it); Avslutt leaves the ribbon's editors to their window's thread.</summary>
     public class ListRefreshExitTests
     {
         /// <summary>Anlegg → a new building → Komponent twice, each saved and closed: each is a row of the building's list at once, the row still focused takes a name changed in its card, and they are named there after Eiendommer and Anlegg again.</summary>
@@ -33,11 +33,11 @@ namespace TordaBex.Tests
                         window.Close();
                         Assert.Contains(name + code, Enumerable.Range(0, view().RowCount).Select(i => System.Convert.ToString(view().GetRow(i))));
                     }
-                    // (Issue 83: the row still focused, its card kept after the window's save, takes a name changed there.)
+                    // (The row still focused, its card kept after the window's save, takes a name changed there.)
                     main.Show();
                     string row = System.Convert.ToString(view().GetRow(view().FocusedRowHandle));
                     SidePanelRenameTests.Renamed(main, row, "navn");
-                    // (Seen on issue 80's tries: its module left and shown again, the building's list names its rows as its tree node does.)
+                    // (Its module left and shown again, the building's list names its rows as its tree node does.)
                     User.Module(main, "Eiendommer");
                     User.Module(main, "Anlegg");
                     var navn = view().VisibleColumns.Cast<DevExpress.XtraGrid.Columns.GridColumn>().First(c => c.Caption == JTLib.cJTApplicationText.GetUserMessage("NAME"));

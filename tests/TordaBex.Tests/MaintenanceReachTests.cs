@@ -10,7 +10,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 41's registers and maintenance reached by clicking from the main window, with items of
+    /// Registers and maintenance reached by clicking from the main window, with items of
     /// one's own: a condition's new reading, checklists and RCM analyses (with their maintenance tasks)
     /// made from the equipment's menu, the absence reasons of my calendar and the rows entered in
     /// AddToJTDiary's list.

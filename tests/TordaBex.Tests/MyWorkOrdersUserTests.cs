@@ -8,7 +8,7 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 63: a user made in Administrasjon → Brukere with Skrive on Arbeidsordre sets itself as
+    /// A user made in Administrasjon → Brukere with Skrive on Arbeidsordre sets itself as
     /// an order's Ansvarlig in the order's window and finds the order in Mine arbeidsordre
     /// (ShowMyWorkOrders): the save makes the order's row of the job plan (t100jobbplan, through
     /// jobbplandatoer and the plan's views) and the list reads it, by the work-order roles' grants.

@@ -6,7 +6,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 29: the jobs that a user reaches by clicking in the main window (FENRIVIO behind the
+    /// The jobs that a user reaches by clicking in the main window (FENRIVIO behind the
     /// licence check): the navigator's modules and trees, their context menus, Mine mapper, My
     /// page, the property and equipment registers, the store and orders, and the map.
     /// </summary>
@@ -243,8 +243,8 @@ namespace TordaBex.Tests
         /// store under its code, which the tree then lists; New article in the store's menu saves
         /// an article; in the orders module (Bestillinger) the ribbon's New opens the order window
         /// with its lines, and two orders saved in turn get the next order numbers (B and six digits);
-        /// each is listed at once in the list and the tree of the root Bestillinger (issue 77); so is a
-        /// third made with the first order's node selected, which stays selected with its expander (issue 80).
+        /// each is listed at once in the list and the tree of the root Bestillinger; so is a
+        /// third made with the first order's node selected, which stays selected with its expander.
         /// </summary>
         [Fact]
         public void StoreArticleAndTwoOrdersAreMadeFromTheTreeAndTheRibbon()
@@ -262,7 +262,7 @@ namespace TordaBex.Tests
                 User.Click(window, "Save");
                 window.Close();
                 Assert.Equal(store + " - LAGER " + store, User.Node(main, "75", store).Text);
-                // (Issue 83: renamed in the side panel of the stores' list, its row shows the name at once.)
+                // (Renamed in the side panel of the stores' list, its row shows the name at once.)
                 User.Node(main, "75");
                 main.Show();
                 SidePanelRenameTests.Renamed(main, "LAGER " + store, "navn");
@@ -296,7 +296,7 @@ namespace TordaBex.Tests
                 Assert.Matches("^B[0-9]{6}$", numbers[0]);
                 Assert.Equal(int.Parse(numbers[0].Substring(1)) + 1, int.Parse(numbers[1].Substring(1)));
 
-                // Ny with the first order's node selected (issue 80): the new order is listed
+                // Ny with the first order's node selected: the new order is listed
                 // under the root, and the selected order keeps its node and its expander.
                 User.Node(main, "Bestillinger", "BESTILLING 1 " + article);
                 User.Click(main, "NewEvent");

@@ -9,7 +9,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 63: a condition made in the equipment window keeps the readings saved in its own
+    /// A condition made in the equipment window keeps the readings saved in its own
     /// window through the equipment window's Neste; Neste and Forrige still move after the list's
     /// wizard has made an order.
     /// </summary>

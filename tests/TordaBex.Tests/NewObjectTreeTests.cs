@@ -3,7 +3,7 @@ using Xunit;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 67: a property, a building and a floor made in their windows stand in the object hierarchy (utstyr) at their first save.</summary>
+    /// <summary>A property, a building and a floor made in their windows stand in the object hierarchy (utstyr) at their first save.</summary>
     public class NewObjectTreeTests
     {
         /// <summary>

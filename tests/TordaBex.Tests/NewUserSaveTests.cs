@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 70: a new user's second save. Administrasjon → Brukere with the owner's row chosen in
+    /// A new user's second save. Administrasjon → Brukere with the owner's row chosen in
     /// the list (its card beside it), New_User on the tree: the user's id (with a space, which the
     /// window asks again for), its name and Lese on Utstyrsregister typed, Lagre with the id and
     /// password asked for.

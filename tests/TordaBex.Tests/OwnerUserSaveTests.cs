@@ -7,7 +7,7 @@ using static TordaBex.Tests.WindowParts;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 74: Administrasjon → Brukere, the owner's own row and a new user's re-asked name.</summary>
+    /// <summary>Administrasjon → Brukere, the owner's own row and a new user's re-asked name.</summary>
     public class OwnerUserSaveTests
     {
         const string Roles = "select group_concat(concat(host, ':', role, admin_option) order by host, role) from mysql.roles_mapping where user = 'DRAVORIA'";

@@ -7,7 +7,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Orders of the job plan (issue 63): a generated row planned in Mine arbeidsordre
+    /// Orders of the job plan: a generated row planned in Mine arbeidsordre
     /// (ShowMyWorkOrders) is due on the row's date; the responsible set in a job specification's
     /// window, or as an order's Ansvarlig, finds its rows there.
     /// </summary>

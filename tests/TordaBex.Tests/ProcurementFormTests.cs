@@ -7,7 +7,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Tiltak og anskaffelser (issue 74): an initiative found by Søk, its Tiltak window and its
+    /// Tiltak og anskaffelser: an initiative found by Søk, its Tiltak window and its
     /// Anskaffelse opened by double-clicks; the object and the initiative its grids show by name.
     /// </summary>
     public class ProcurementFormTests

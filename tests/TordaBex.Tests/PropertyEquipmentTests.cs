@@ -4,7 +4,7 @@ using Xunit;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 71: equipment, a room and a flat under a new property's building, in the object hierarchy (utstyr) and the Anlegg tree.</summary>
+    /// <summary>Equipment, a room and a flat under a new property's building, in the object hierarchy (utstyr) and the Anlegg tree.</summary>
     public class PropertyEquipmentTests
     {
         /// <summary>
@@ -43,8 +43,8 @@ namespace TordaBex.Tests
                     // (The building clicked anew, its list read again: the node still selected raises no selection.)
                     User.Node(main, "50", "47", ids[0]);
                     TreeNode building = User.Node(main, "50", "47", ids[0], ids[1]);
-                    // (Issue 77's tries: the list's row and the tree's node take the name saved in the side panel;
-                    // issue 80: the row shows it at once, before another row is focused: the list's table told to
+                    // (The list's row and the tree's node take the name saved in the side panel;
+                    // the row shows it at once, before another row is focused: the list's table told to
                     // draw the row again from the save on; a box shown over the list repaints what it covered without that.)
                     SidePanelRenameTests.Renamed(main, name, "navn");
                     Assert.Equal(name + " X", ReportAdminClicksTests.Text("select navn from utstyr where k4 = 'P1' and parent_objid = " + ids[1]));

@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 58: a save refused in Databasejobber or Tekstarkiv leaves nothing for a later save to
+    /// A save refused in Databasejobber or Tekstarkiv leaves nothing for a later save to
     /// commit; Avslutt with the vouchers' search window open asks to save the changed equipment.
     /// </summary>
     public class RefusedSaveExitTests

@@ -30,7 +30,7 @@ namespace TordaBex.Tests
 
     /// <summary>
     /// The main window's jobs of the property and equipment registers, search and saved queries,
-    /// store and purchasing and map links (issue 17), from the main window behind the licence
+    /// store and purchasing and map links, from the main window behind the licence
     /// check: a node selected in the explorer opens its form, and the events the explorer hands on
     /// (SeldaNex.cJTEvent) run on rows that each test makes.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 41 (registers and maintenance reached by clicking): the equipment window's individual
+    /// Registers and maintenance reached by clicking: the equipment window's individual
     /// follow-up and the tree after its Save, rename and Delete; the ribbon's Save on a property;
     /// an order's lines; the work-order window's fields, hours and own orders; the defect window's
     /// responsible person and its mail.

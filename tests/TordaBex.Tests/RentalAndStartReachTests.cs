@@ -11,7 +11,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 42's rental, start-mode and document bullets, each reached by clicking (or by
+    /// The rental, start-mode and document jobs, each reached by clicking (or by
     /// starting the start mode) with items of the test's own.
     /// </summary>
     public class RentalAndStartReachTests

@@ -11,7 +11,7 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// Rental contracts, invoicing, rent regulation by the index, initiatives, vouchers, the
-    /// regulation warning, the SESAM export, the ISY Eiendom transfer (issue 32), each reached
+    /// regulation warning, the SESAM export, the ISY Eiendom transfer, each reached
     /// from BehindLicence.Open("FENRIVIO") by
     /// what a user clicks: a navigator group, a tree node, a ribbon, toolbar or menu item.
     /// </summary>

@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 42's rental codes: the contract types, invoice types and cost types that a contract
+    /// Rental codes: the contract types, invoice types and cost types that a contract
     /// of one's own takes, made by clicking in the admin tree's code forms (cISYCodeForm), and
     /// its tenant, made in the customers' module (Kunder).
     /// </summary>

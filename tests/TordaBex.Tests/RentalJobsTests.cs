@@ -219,8 +219,8 @@ namespace TordaBex.Tests
 
     /// <summary>
     /// Rental contracts, the invoicing run, the price index update, economy vouchers and the
-    /// depreciation export, initiatives and procurement and the land register synchronisation
-    /// (issue 20), from the main window behind the licence check, on rows that each test makes.
+    /// depreciation export, initiatives and procurement and the land register synchronisation,
+    /// from the main window behind the licence check, on rows that each test makes.
     /// </summary>
     public class RentalJobsTests : RentalWindowTests, IClassFixture<RentalMainWindow>
     {

@@ -10,7 +10,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The reports, KPI charts and admin jobs (issue 33), each from BehindLicence.Open("FENRIVIO")
+    /// The reports, KPI charts and admin jobs, each from BehindLicence.Open("FENRIVIO")
     /// by what a user clicks: the ribbon's items, the navigator's modules of the setup data
     /// (Administrasjon, Måltall), their tree nodes and context menus, the forms' toolbars.
     /// </summary>
@@ -218,7 +218,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Issue 90: a user data list whose query is stored in BRUKER_XML, saved short and then
+        /// A user data list whose query is stored in BRUKER_XML, saved short and then
         /// long again in SeldaNex's SQL window, opens again with the long query.
         /// </summary>
         [Fact]

@@ -58,7 +58,7 @@ namespace TordaBex.Tests
     }
 
     /// <summary>
-    /// The main window's jobs of reports, KPI charts, my page, admin, CAD and BIM views (issue 21),
+    /// The main window's jobs of reports, KPI charts, my page, admin, CAD and BIM views,
     /// from the main window behind the licence check, on rows that each test makes: the explorer's
     /// events and the events it hands on (SeldaNex.cJTEvent) run through the program's own
     /// classes; a report's preview is the DevExpress stand-in's plain window, whose text the test

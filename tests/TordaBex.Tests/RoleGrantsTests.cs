@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 59: users made in Administrasjon → Brukere, each given an area, work by the roles that
+    /// Users made in Administrasjon → Brukere, each given an area, work by the roles that
     /// the user's window grants for a register (isy_roller_tabeller's grants): Lese searches and
     /// opens, Skrive adds and changes, in Utstyr, Arbeidsordre and Dokument.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The program keeps running in normal use (issue 38): an executed work order is printed, the
+    /// The program keeps running in normal use: an executed work order is printed, the
     /// map window closes to an enabled main window, a saved search is listed and run, and the
     /// report wizard saves a report.
     /// </summary>

@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issues 52 and 54: a save the database refuses leaves the next saves as they would be
+    /// A save the database refuses leaves the next saves as they would be
     /// without it (committed, seen from another session), and a value added under a new
     /// measurement type is saved with it.
     /// </summary>

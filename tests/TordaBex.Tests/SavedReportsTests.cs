@@ -11,7 +11,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 47's saved special report (issue 77: no "Lagrer ..." box left after it) and a user's
+    /// A saved special report (no "Lagrer ..." box left after it) and a user's
     /// privileges, each from BehindLicence.Open("FENRIVIO") by what a user clicks.
     /// </summary>
     public class SavedReportsTests

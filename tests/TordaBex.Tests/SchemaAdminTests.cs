@@ -6,7 +6,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 42's MDSKJEMA node: Administrasjon → Konfigurasjon → Måleskjema opens the
+    /// The MDSKJEMA node: Administrasjon → Konfigurasjon → Måleskjema opens the
     /// measurement-data forms (cMaleDSchemaForm over t253skjema and its buttons t254skjemaknapper).
     /// </summary>
     public class SchemaAdminTests

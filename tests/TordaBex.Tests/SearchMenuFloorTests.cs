@@ -13,7 +13,7 @@ using static TordaBex.Tests.RentalClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 58: Lagrede søk's row menu, a floor's docked card and the lists that showed raw column names.
+    /// Lagrede søk's row menu, a floor's docked card and the lists that showed raw column names.
     /// </summary>
     public class SearchMenuFloorTests
     {

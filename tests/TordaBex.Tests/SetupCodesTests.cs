@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 48's setup data as a new user meets it: the measurement types' code form, the
+    /// Setup data as a new user meets it: the measurement types' code form, the
     /// customers listed under their type, a key-figure chart on my page, and a key-figure type made
     /// with its procedure and generated.
     /// </summary>

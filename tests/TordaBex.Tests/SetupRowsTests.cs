@@ -10,7 +10,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Setup rows that a user meets (issue 53): the invoice list's and the regulation lists'
+    /// Setup rows that a user meets: the invoice list's and the regulation lists'
     /// column captions (objektledetekster), the key figures that a my-page panel offers
     /// (brukersporringer 301-399).
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 63: the start mode ShowWO's ribbon item "Skriv ut arbeidsordre", and Søk's "Rediger data".
+    /// The start mode ShowWO's ribbon item "Skriv ut arbeidsordre", and Søk's "Rediger data".
     /// </summary>
     public class ShowWOAndEditDataTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 83: a name saved in the side panel shows in its list row at once.</summary>
+    /// <summary>A name saved in the side panel shows in its list row at once.</summary>
     public class SidePanelRenameTests
     {
         /// <summary>
@@ -30,7 +30,7 @@ namespace TordaBex.Tests
                     Renamed(main, "KUNDE " + key, "name");
 
                     // Two floors by Ny etasje, each saved and closed: the list is read again and the
-                    // first floor's row, still focused, is renamed in its card (issue 83's card save, as
+                    // first floor's row, still focused, is renamed in its card (the card's save, as
                     // ListRefreshExitTests' equipment).
                     PropertyEquipmentTests.PropertyAndBuilding(main, pro, bld);
                     foreach (string code in new[] { "E1", "E2" })

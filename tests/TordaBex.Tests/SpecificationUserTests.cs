@@ -10,8 +10,8 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 63: a user made in Administrasjon → Brukere with Skrive on Jobbspesifikasjon (and Lese
-    /// on Arbeidsordre), tied to its person in Koder → Personell (issue 67: the column Bruker),
+    /// A user made in Administrasjon → Brukere with Skrive on Jobbspesifikasjon (and Lese
+    /// on Arbeidsordre), tied to its person in Koder → Personell (the column Bruker),
     /// sets itself as a job specification's Ansvarlig in its window, generates
     /// the specification's job plan (Jobbplan, Jobbspesifikasjoner, Generer jobbplan) and finds its
     /// rows in Mine arbeidsordre (ShowMyWorkOrders): the generation goes through jobbplandatoer

@@ -9,7 +9,7 @@ using static TordaBex.Tests.RentalClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 54: the DevExpress stand-in's drop-down lists and rich text as a user meets them, by
+    /// The DevExpress stand-in's drop-down lists and rich text as a user meets them, by
     /// the display's keys and clicks (User.Key, User.MouseClick): a look-up's list moved by the
     /// arrows, the invoicing period's list of months, the text archive's text after a cell's edit.
     /// </summary>

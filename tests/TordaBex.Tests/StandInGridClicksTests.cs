@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 60: the DevExpress stand-in's grids as a user clicks them: a detail grid whose rows
+    /// The DevExpress stand-in's grids as a user clicks them: a detail grid whose rows
     /// change under its focused row, the first click on a cell that opens its editor, a date cell
     /// left with a text that is no date.
     /// </summary>

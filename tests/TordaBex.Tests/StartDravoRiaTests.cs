@@ -216,7 +216,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Issue 80: in the log-on window, Return in Passord while it is empty does nothing (the
+        /// In the log-on window, Return in Passord while it is empty does nothing (the
         /// window stays); with the password typed, Return logs on as OK does (the owner gets the
         /// update window).
         /// </summary>

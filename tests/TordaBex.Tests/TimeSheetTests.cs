@@ -8,7 +8,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 41's time sheet: "Vis timeliste" in the main window's ribbon.</summary>
+    /// <summary>The time sheet: "Vis timeliste" in the main window's ribbon.</summary>
     public class TimeSheetTests
     {
         [Fact]
@@ -35,7 +35,7 @@ namespace TordaBex.Tests
         }
 
         /// <summary>
-        /// Issue 90: week 10 of 2012 (a year begun on a Sunday) is 5 to 11 March; the sheet shows
+        /// Week 10 of 2012 (a year begun on a Sunday) is 5 to 11 March; the sheet shows
         /// those seven days, with the hours of its Sunday.
         /// </summary>
         [Fact]

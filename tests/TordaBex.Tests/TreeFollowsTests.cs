@@ -4,7 +4,7 @@ using Xunit;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 41: the tree follows an equipment window's Save of a new equipment and a rename from a list row.</summary>
+    /// <summary>The tree follows an equipment window's Save of a new equipment and a rename from a list row.</summary>
     public class TreeFollowsTests
     {
         /// <summary>

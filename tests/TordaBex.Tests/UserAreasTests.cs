@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 59: a user made in Administrasjon → Brukere is given an area in its window's tab
+    /// A user made in Administrasjon → Brukere is given an area in its window's tab
     /// "Rettigheter til områder" and sees the equipment of that area.
     /// </summary>
     public class UserAreasTests

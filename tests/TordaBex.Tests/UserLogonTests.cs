@@ -9,7 +9,7 @@ using static TordaBex.Tests.WindowParts;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 55: a user made in Administrasjon → Brukere logs on with its password and works by
+    /// A user made in Administrasjon → Brukere logs on with its password and works by
     /// the privilege on Utstyrsregister that the user's window gave it.
     /// </summary>
     public class UserLogonTests

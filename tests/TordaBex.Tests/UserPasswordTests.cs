@@ -8,7 +8,7 @@ using static TordaBex.Tests.WindowParts;
 
 namespace TordaBex.Tests
 {
-    /// <summary>Issue 80: Administrasjon → Brukere, a user's window, Endre passord; a user's Slett (and issue 83: its name made again).</summary>
+    /// <summary>Administrasjon → Brukere, a user's window, Endre passord; a user's Slett (and its name made again).</summary>
     public class UserPasswordTests
     {
         /// <summary>
@@ -54,8 +54,8 @@ namespace TordaBex.Tests
         /// <summary>
         /// Vis detaljer in the card of a user's row of Brukere (a user with Lese on Utstyrsregister) lists
         /// its roles; Slett in the row, answered Yes: the
-        /// user's row, its database user and the role of its name are gone, with no message. Issue
-        /// 83: Ny bruker with the same name is then saved with no message, holds just its new roles
+        /// user's row, its database user and the role of its name are gone, with no message.
+        /// Ny bruker with the same name is then saved with no message, holds just its new roles
         /// and logs on.
         /// </summary>
         [Fact]

@@ -7,7 +7,7 @@ using static TordaBex.Tests.ReportAdminClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 67: Koder → Personell's "Vis detaljer" opens the person's own window (PERS,
+    /// Koder → Personell's "Vis detaljer" opens the person's own window (PERS,
     /// cPersonDetailForm), whose Stilling is saved with its Lagre; the phone it doesn't show is kept.
     /// </summary>
     public class UserPersonTests

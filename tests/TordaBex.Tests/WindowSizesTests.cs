@@ -10,8 +10,8 @@ using static TordaBex.Tests.RentalClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The stand-in's windows, fields and grids as a user meets them on a 1280x900 screen (issue
-    /// 49), from BehindLicence.Open("FENRIVIO") by what a user clicks.
+    /// The stand-in's windows, fields and grids as a user meets them on a 1280x900 screen,
+    /// from BehindLicence.Open("FENRIVIO") by what a user clicks.
     /// </summary>
     public class WindowSizesTests
     {

@@ -10,7 +10,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 41's hours on a work order, reached by clicking from the main window: the order's window,
+    /// Hours on a work order, reached by clicking from the main window: the order's window,
     /// its grid of persons (PERSON_JOBB) and its Ressurser, the resource calendar of the order, where a
     /// person's row is double-clicked and the person's hours typed in the order's hours grid and saved.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The work-order jobs as a user reaches them in the main window (issue 30): the navigator's
+    /// The work-order jobs as a user reaches them in the main window: the navigator's
     /// modules Jobbplan, RCM, Min kalender and Tilstand, their trees' stored queries, the list's rows
     /// and the ribbon items of the selected row, and the context menu of equipment found in Søk.
     /// </summary>

@@ -103,7 +103,7 @@ namespace TordaBex.Tests
 
     /// <summary>
     /// The main window's jobs of work orders, job specifications, job plans, defects, conditions,
-    /// RCM and resources (issue 18), from the main window behind the licence check: each runs the
+    /// RCM and resources, from the main window behind the licence check: each runs the
     /// event that the explorer hands the selected node to (SeldaNex.cJTEvent), on rows the test makes.
     /// </summary>
     public class WorkOrderJobsTests : IClassFixture<WorkOrderMainWindow>

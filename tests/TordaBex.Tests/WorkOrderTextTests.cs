@@ -8,7 +8,7 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 41: a work order made in the wizard (equipment's menu, New work order) with "Vis
+    /// A work order made in the wizard (equipment's menu, New work order) with "Vis
     /// arbeidsordren" ticked opens in its own modal window; its Sjekklister' Ny opens the
     /// checklist's window above it (modal too), and the checklist is tied to the order; its text
     /// (RTF) shows and saves in its rich-text field.

@@ -10,11 +10,11 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 41's rest, reached by clicking from the main window with items of one's own: a
+    /// Maintenance reached by clicking from the main window with items of one's own: a
     /// condition made on the equipment card (its grid of conditions) and a checklist made in a work
     /// order's window (its grid of checklists).
     /// </summary>
-    public class MaintenanceReach2Tests
+    public class MaintenanceGridsReachTests
     {
         [Fact]
         public void ConditionsAreMadeOnTheEquipmentCard()

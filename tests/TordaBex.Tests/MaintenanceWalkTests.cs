@@ -7,10 +7,10 @@ using static TordaBex.Tests.WorkOrderClicksTests;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// Issue 41 walked through on screen as a new user: what the setup data alone gives, with
+    /// Registers and maintenance walked through on screen as a new user: what the setup data alone gives, with
     /// items of one's own made in the program.
     /// </summary>
-    public class Issue41WalkTests
+    public class MaintenanceWalkTests
     {
         /// <summary>
         /// A condition made on the equipment card with the setup's condition type opens in the
