@@ -302,7 +302,7 @@ CREATE TABLE mvndcontype (
 CREATE TABLE mvndinvplan (
   mvndinvplan_code VARCHAR2(50) NOT NULL,
   CONSTRAINT mvndinvplan_pk PRIMARY KEY (mvndinvplan_code));
--- Issue 32: the initiatives' statuses: the initiative navigator's roots list those of status A (Aktive) and L (Avsluttet).
+-- The initiatives' statuses: the initiative navigator's roots list those of status A (Aktive) and L (Avsluttet).
 insert into initiativestatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('A', 1, 'Aktiv', 'Active', 'Aktiv', 'Active', 'Active', 'Active');
 insert into initiativestatus (code, sorting, description_no, description_en, description_se, description_de, description_es, description_fr) values ('L', 2, 'Avsluttet', 'Closed', 'Avslutad', 'Closed', 'Closed', 'Closed');
 -- The procurements' statuses (the Anskaffelse window's Status list, by sorting): those that ProcurementController names, GODKJENT (stamps the approval),
