@@ -112,8 +112,7 @@ namespace DevExpress.XtraEditors.Repository
 
         public virtual RepositoryItem Clone()
         {
-            var r = (RepositoryItem)MemberwiseClone();
-            return r;
+            return (RepositoryItem)MemberwiseClone();
         }
 
         public virtual void Assign(RepositoryItem item)

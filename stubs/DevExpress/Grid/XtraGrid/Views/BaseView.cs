@@ -136,8 +136,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected virtual BaseHitInfo CalcHitInfoCore(Point pt)
         {
-            BaseHitInfo h = new BaseHitInfo();
-            return h;
+            return new BaseHitInfo();
         }
     }
 
