@@ -668,39 +668,39 @@ namespace FDVSQL
 
             try
             {
-                DataTable dt2 = ds_object.Tables["t161tilstander_verdi_m"];
-                if (dt2 != null)
+                DataTable dt = ds_object.Tables["t161tilstander_verdi_m"];
+                if (dt != null)
                 {
-                    s_ret = SaveUpdatedJobCond(ref dt2,d_jobdate);
+                    s_ret = SaveUpdatedJobCond(ref dt,d_jobdate);
                     if (s_ret != "OK")
                         throw new DatabaseException(s_ret);
                 }
-                dt2 = ds_object.Tables["t161tilstander_verdi_e"];
-                if (dt2 != null)
+                dt = ds_object.Tables["t161tilstander_verdi_e"];
+                if (dt != null)
                 {
-                    s_ret = SaveUpdatedJobCond(ref dt2, d_jobdate);
+                    s_ret = SaveUpdatedJobCond(ref dt, d_jobdate);
                     if (s_ret != "OK")
                         throw new DatabaseException(s_ret);
                 }
-                dt2 = ds_object.Tables["t161tilstander_verdi_t"];
-                if (dt2 != null)
+                dt = ds_object.Tables["t161tilstander_verdi_t"];
+                if (dt != null)
                 {
-                    s_ret = SaveUpdatedJobCond(ref dt2, d_jobdate);
+                    s_ret = SaveUpdatedJobCond(ref dt, d_jobdate);
                     if (s_ret != "OK")
                         throw new DatabaseException(s_ret);
                 }
 
-                dt2 = ds_object.Tables["t161tilstander_verdi_s"];
-                if (dt2 != null)
+                dt = ds_object.Tables["t161tilstander_verdi_s"];
+                if (dt != null)
                 {
-                    s_ret = SaveUpdatedJobCond(ref dt2, d_jobdate);
+                    s_ret = SaveUpdatedJobCond(ref dt, d_jobdate);
                     if (s_ret != "OK")
                         throw new DatabaseException(s_ret);
                 }
-                dt2 = ds_object.Tables["t161tilstander_verdi"];
-                if (dt2 != null)
+                dt = ds_object.Tables["t161tilstander_verdi"];
+                if (dt != null)
                 {
-                    s_ret = SaveUpdatedJobCond(ref dt2,d_jobdate);
+                    s_ret = SaveUpdatedJobCond(ref dt,d_jobdate);
                     if (s_ret != "OK")
                         throw new DatabaseException(s_ret);
                 }

@@ -474,8 +474,7 @@ namespace WELDEBEX {
                     }
                 }
                 Set_t186ant_js_ressurser_InsertCommand();
-                string s_retval = activeconn.InsertIntoTable(ref dt_resjob);
-                return s_retval;
+                return activeconn.InsertIntoTable(ref dt_resjob);
             }
 
             public string Save_t186ant_js_ressurser_insert(ref DataSet ds_object, string s_objid) {

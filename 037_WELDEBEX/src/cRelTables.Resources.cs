@@ -179,10 +179,10 @@ namespace WELDEBEX
                     int i_length_pre = reqprefix.Length;
                     int i_length_suf = reqsuffix.Length;
                     selparam = "";
-                    int i_64 = i_length_pre + 1;
-                    int i_65 = i_length_pre + selint + 1;
-                    int i_66 = i_length_pre + selint;
-                    int i_64_2 = selint + 1;
+                    int i_counterstart = i_length_pre + 1;
+                    int i_suffixstart = i_length_pre + selint + 1;
+                    int i_prefixedlength = i_length_pre + selint;
+                    int i_suffixstart_noprefix = selint + 1;
                     string s_rekvisisjon = "rekvisisjon";
                     string s_t135ressurser = "t135ressurser";
                     // The query differs by whether a prefix and a suffix are set, so that only
@@ -196,23 +196,23 @@ namespace WELDEBEX
                             // exactly. Rows whose counter part is not numeric are left out by
                             // jobt_dbpk.is_number, so to_number cannot fail on them.
                             selparam =
-                                "select nvl(max(to_number(substr(" + s_rekvisisjon + ", " + i_64.ToString() + ", "
+                                "select nvl(max(to_number(substr(" + s_rekvisisjon + ", " + i_counterstart.ToString() + ", "
                                 + selint.ToString() + "))), 0)+ 1 from "
                                 + s_t135ressurser + " where substr(" + s_rekvisisjon + ", 1, " + i_length_pre.ToString() +
-                                ") = '" + reqprefix.Replace("'", "''") + "' and substr(" + s_rekvisisjon + ", " + i_65.ToString() + ", "
+                                ") = '" + reqprefix.Replace("'", "''") + "' and substr(" + s_rekvisisjon + ", " + i_suffixstart.ToString() + ", "
                                 + i_length_suf.ToString() + ") = '" + reqsuffix.Replace("'", "''")
-                                + "' and jobt_dbpk.is_number(substr(" + s_rekvisisjon + ", " + i_64.ToString()
+                                + "' and jobt_dbpk.is_number(substr(" + s_rekvisisjon + ", " + i_counterstart.ToString()
                                 + ", " + selint.ToString() + ")) = 1";
                         }
                         else
                         {
                             // With no suffix, the total length must equal prefix plus width, so
                             // longer values that share the prefix are not counted.
-                            selparam = "select nvl(max(to_number(substr(" + s_rekvisisjon + ", " + i_64.ToString()
+                            selparam = "select nvl(max(to_number(substr(" + s_rekvisisjon + ", " + i_counterstart.ToString()
                                 + ", " + selint.ToString() + "))), 0)+ 1 from " + s_t135ressurser +
                                 " where substr(" + s_rekvisisjon + ", 1, " + i_length_pre.ToString() + ") = '"
-                                + reqprefix.Replace("'", "''") + "' and length(" + s_rekvisisjon + ") = " + i_66.ToString()
-                                + " and jobt_dbpk.is_number(substr(" + s_rekvisisjon + ", " + i_64.ToString()
+                                + reqprefix.Replace("'", "''") + "' and length(" + s_rekvisisjon + ") = " + i_prefixedlength.ToString()
+                                + " and jobt_dbpk.is_number(substr(" + s_rekvisisjon + ", " + i_counterstart.ToString()
                                 + ", " + selint.ToString() + ")) = 1";
                         }
                     }
@@ -223,7 +223,7 @@ namespace WELDEBEX
                             selparam = "select nvl(max(to_number(substr(" + s_rekvisisjon + ", 1, " + selint.ToString() +
                                 "))), 0)+ 1 from "
                                 + s_t135ressurser + " where ((substr(" + s_rekvisisjon + ", " +
-                                i_64_2.ToString() + ", " + i_length_suf.ToString() +
+                                i_suffixstart_noprefix.ToString() + ", " + i_length_suf.ToString() +
                                 ") = '" + reqsuffix.Replace("'", "''") + "') or (length(" + s_rekvisisjon + ") = " +
                                 selint.ToString() + "))" +
                                 " and jobt_dbpk.is_number(substr(" + s_rekvisisjon + ", 1, " + selint.ToString() +
@@ -708,7 +708,7 @@ namespace WELDEBEX
                                 {
                                     // Every article line is also linked to the equipment through
                                     // its objectid.
-                                    cJob.AddArticleRelationToEquip(activeconn, (string)(Row["kode"].ToString()),
+                                    cJob.AddArticleRelationToEquip(activeconn, Row["kode"].ToString(),
                                         Row["objectid"].ToString(), "J");
                                     if (Row["status"].ToString() == "U")
                                     {

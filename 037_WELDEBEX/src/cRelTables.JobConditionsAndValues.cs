@@ -123,32 +123,32 @@ namespace WELDEBEX
                     if (d_row["tilst_objectid"].ToString().Length == 0 && d_row["tilst_objectid_tekst"].ToString().Length > 0)
                     {
                         // Check if condition PK is known (and table is valid)
-                        Int32 i_1 = 0;
+                        Int32 i_newid = 0;
                         object i_key = 0;
-                        bool b_1 = true;
+                        bool b_valid = true;
                         try
                         {
-                            // Non-numeric text is not an error here. b_1 stays false, so the row
+                            // Non-numeric text is not an error here. b_valid stays false, so the row
                             // falls through to creating a described condition below.
-                            i_1 = Convert.ToInt32(d_row["tilst_objectid_tekst"]);
+                            i_newid = Convert.ToInt32(d_row["tilst_objectid_tekst"]);
                         }
                         catch
                         {
-                            b_1 = false;
+                            b_valid = false;
                         }
-                        if (b_1)
+                        if (b_valid)
                         {   // OK conversion on condition PK
                             // Negative numbers are read as existing condition keys, and
                             // non-negative ones as parameter numbers. Example: "-42" looks up
                             // condition -42, while "7" creates a new condition from parameter 7.
-                            if (i_1 < 0)
+                            if (i_newid < 0)
                             {   // Check if exist
-                                cCondition cond = new cCondition(activeconn, i_1.ToString());
+                                cCondition cond = new cCondition(activeconn, i_newid.ToString());
                                 if (cond.DSObject.Tables["t160tilstander"].Rows.Count > 0)
                                 {
                                     // The condition belongs to other equipment. It is reused only
                                     // if this equipment already has one with the same paramnr;
-                                    // otherwise i_1 becomes that paramnr, so a new condition is
+                                    // otherwise i_newid becomes that paramnr, so a new condition is
                                     // created below.
                                     if (cond.DSObject.Tables["t160tilstander"].Rows[0]["uts_objectid"].ToString() != s_utsobjid)
                                     {
@@ -157,7 +157,7 @@ namespace WELDEBEX
                                         string s_cond = cCondition.GetCondFromEqPar(activeconn, s_utsobjid, s_parnr);
                                         if (s_cond.Length > 0)
                                         {
-                                            i_1 = Convert.ToInt32(s_cond);
+                                            i_newid = Convert.ToInt32(s_cond);
                                             b_ok = true;
                                         }
                                         else
@@ -165,7 +165,7 @@ namespace WELDEBEX
                                             // If paramnr is empty or non-numeric, this conversion
                                             // throws, and the row fails with the exception
                                             // message.
-                                            i_1 = Convert.ToInt32(s_parnr);
+                                            i_newid = Convert.ToInt32(s_parnr);
                                         }
                                     }
                                 }
@@ -178,15 +178,15 @@ namespace WELDEBEX
                             }
                             // This is reached for a non-negative parameter number, or for a
                             // foreign condition with no match here. It also covers a negative key
-                            // on the same equipment; then b_ok is false and i_1 stays negative, so
+                            // on the same equipment; then b_ok is false and i_newid stays negative, so
                             // the else branch keeps that key as is.
-                            if (!b_ok && i_1 >= 0)
+                            if (!b_ok && i_newid >= 0)
                             {
                                 cCondition cond = new cCondition(activeconn);
                                 cond.DetailsUsed = false;
-                                // NewObject takes i_1 as a parameter number here, not a condition
+                                // NewObject takes i_newid as a parameter number here, not a condition
                                 // key.
-                                cond.NewObject(i_1.ToString(), "", null);
+                                cond.NewObject(i_newid.ToString(), "", null);
                                 cond.DSObject.Tables["t160tilstander"].Rows[0]["uts_objectid"] = s_utsobjid;
                                 // Fill in paramnr for new condition
                                 if (cond.DSObject.Tables["t160tilstander"].Rows[0]["paramnr"].ToString().Length > 0)
@@ -210,7 +210,7 @@ namespace WELDEBEX
                                 // This is reached when the key was found as an existing condition,
                                 // either the given key on the same equipment or a matching one on
                                 // this equipment.
-                                i_key = i_1;
+                                i_key = i_newid;
                                 b_ok = true;
                             }
                         }

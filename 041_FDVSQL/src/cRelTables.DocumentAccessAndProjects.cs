@@ -24,11 +24,11 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Update t268dok_tilgang " +
+                string sql = "Update t268dok_tilgang " +
                   "set objectid = ?, tilgangsnivaa = ?, kode = ?, rettighet = ? " +
                   "where objectid = ? and tilgangsnivaa = ? and kode = ?";
 
-                activeconn.NewUpdateCommand(str1);
+                activeconn.NewUpdateCommand(sql);
 
                 activeconn.NewParameterNew("Update", "objectid", "int",0);
                 activeconn.NewParameterNew("Update", "tilgangsnivaa", "varchar2",10);
@@ -245,9 +245,9 @@ namespace FDVSQL
             {
                 // All three columns form the key, so a recipient row is identified only by the
                 // full object, person and company triple.
-                string str1 = "Delete from t153dok_mottaker where " +
+                string sql = "Delete from t153dok_mottaker where " +
                             "objectid = ? and person_k = ? and firma_k = ?";
-                activeconn.NewDeleteCommand(str1);
+                activeconn.NewDeleteCommand(sql);
 
                 activeconn.NewParameter("Delete", "objectid", "int",0);
                 activeconn.NewParameter("Delete", "person_k", "varchar2",10);
@@ -262,9 +262,9 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "insert into t153dok_mottaker (objectid, person_k, firma_k) " +
+                string sql = "insert into t153dok_mottaker (objectid, person_k, firma_k) " +
                          "values (?, ?, ?)";
-                activeconn.NewInsertCommand(str1);
+                activeconn.NewInsertCommand(sql);
 
                 activeconn.NewParameter("Insert", "objectid", "int",0);
                 activeconn.NewParameter("Insert", "person_k", "varchar2",10);
@@ -283,11 +283,11 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Update t153dok_mottaker " +
+                string sql = "Update t153dok_mottaker " +
                   "set objectid = ?, person_k = ?, firma_k = ? " +
                   "where objectid = ? and person_k = ? and firma_k = ?";
 
-                activeconn.NewUpdateCommand(str1);
+                activeconn.NewUpdateCommand(sql);
 
                 activeconn.NewParameterNew("Update", "objectid", "int",0);
                 activeconn.NewParameterNew("Update", "person_k", "varchar2",10);
@@ -480,9 +480,9 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Delete from t201dagbok where " +
+                string sql = "Delete from t201dagbok where " +
                             "prosjekt_k = ? and seq = ?";
-                activeconn.NewDeleteCommand(str1);
+                activeconn.NewDeleteCommand(sql);
 
                 activeconn.NewParameterOld("Delete", "prosjekt_k", "varchar2",30);
                 activeconn.NewParameterOld("Delete", "seq", "int",0);
@@ -496,10 +496,10 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Insert into t201dagbok (prosjekt_k, seq, reg_dato, prognose, framdrift, reg_av, " +
+                string sql = "Insert into t201dagbok (prosjekt_k, seq, reg_dato, prognose, framdrift, reg_av, " +
                             "prosj_info, kategori) " +
                          "values (?, ?, ?, ?, ?, ?, ?, ?)";
-                activeconn.NewInsertCommand(str1);
+                activeconn.NewInsertCommand(sql);
 
                 activeconn.NewParameter("Insert", "prosjekt_k", "varchar2",30);
                 activeconn.NewParameter("Insert", "seq", "int",0);
@@ -522,12 +522,12 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Update t201dagbok " +
+                string sql = "Update t201dagbok " +
                   "set prosjekt_k = ?, seq = ?, reg_dato = ?, prognose = ?, framdrift = ?, reg_av = ?, " +
                             "prosj_info = ?, kategori = ? " +
                   "where prosjekt_k = ? and seq = ?";
 
-                activeconn.NewUpdateCommand(str1);
+                activeconn.NewUpdateCommand(sql);
 
                 activeconn.NewParameterNew("Update", "prosjekt_k", "varchar2",30);
                 activeconn.NewParameterNew("Update", "seq", "int",0);
@@ -724,9 +724,9 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Delete from t204prosj_budsjett where " +
+                string sql = "Delete from t204prosj_budsjett where " +
                             "prosjekt_k = ? and indeks = ? ";
-                activeconn.NewDeleteCommand(str1);
+                activeconn.NewDeleteCommand(sql);
 
                 activeconn.NewParameterOld("Delete", "prosjekt_k", "varchar2",30);
                 activeconn.NewParameterOld("Delete", "indeks", "number",0);
@@ -740,9 +740,9 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Insert into t204prosj_budsjett (prosjekt_k, indeks, aar, periode, maaned, rev, konto, kostnadssted, firma_k, person_k, bsum) " +
+                string sql = "Insert into t204prosj_budsjett (prosjekt_k, indeks, aar, periode, maaned, rev, konto, kostnadssted, firma_k, person_k, bsum) " +
                          "values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
-                activeconn.NewInsertCommand(str1);
+                activeconn.NewInsertCommand(sql);
 
                 activeconn.NewParameter("Insert", "prosjekt_k", "varchar2",30);
                 activeconn.NewParameter("Insert", "indeks", "int",0);
@@ -765,11 +765,11 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Update t204prosj_budsjett " +
+                string sql = "Update t204prosj_budsjett " +
                   "set prosjekt_k = ?, indeks = ?, aar = ?, periode = ?, maaned = ?, rev = ?, konto = ?, kostnadssted = ?, firma_k = ?, person_k = ?, bsum = ? " +
                   "where prosjekt_k = ? and indeks = ?";
 
-                activeconn.NewUpdateCommand(str1);
+                activeconn.NewUpdateCommand(sql);
 
                 activeconn.NewParameterNew("Update", "prosjekt_k", "varchar2",30);
                 activeconn.NewParameterNew("Update", "indeks", "int",0);
@@ -1003,9 +1003,9 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Delete from t227person_kurs where " +
+                string sql = "Delete from t227person_kurs where " +
                             "firma_k = ? and person_k = ? and kurs_k = ? and kategori = ?";
-                activeconn.NewDeleteCommand(str1);
+                activeconn.NewDeleteCommand(sql);
 
                 activeconn.NewParameterOld("Delete", "firma_k", "varchar2",30);
                 activeconn.NewParameterOld("Delete", "person_k", "varchar2",10);
@@ -1021,9 +1021,9 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Insert into t227person_kurs (firma_k, person_k, kurs_k, kategori, kurs_dato) " +
+                string sql = "Insert into t227person_kurs (firma_k, person_k, kurs_k, kategori, kurs_dato) " +
                          "values (?, ?, ?, ?, ?)";
-                activeconn.NewInsertCommand(str1);
+                activeconn.NewInsertCommand(sql);
 
                 activeconn.NewParameter("Insert", "firma_k", "varchar2",30);
                 activeconn.NewParameter("Insert", "person_k", "varchar2",10);
@@ -1040,11 +1040,11 @@ namespace FDVSQL
         {
             try
             {
-                string str1 = "Update t227person_kurs " +
+                string sql = "Update t227person_kurs " +
                   "set firma_k = ?, person_k = ?, kurs_k = ?, kategori = ?, kurs_dato = ? " +
                   "where firma_k = ? and person_k = ? and kurs_k = ? and kategori = ?";
 
-                activeconn.NewUpdateCommand(str1);
+                activeconn.NewUpdateCommand(sql);
 
                 activeconn.NewParameterNew("Update", "firma_k", "varchar2",30);
                 activeconn.NewParameterNew("Update", "person_k", "varchar2",10);
@@ -1251,9 +1251,9 @@ public void Set_t257malepkt_i_kurve_InsertCommand()
 {
     try
     {
-        string str1 = "Insert into t257malepkt_i_kurve (objectid, kurve_objectid, serienr, serienavn, tilst_objectid, akse, markerkind) " +
+        string sql = "Insert into t257malepkt_i_kurve (objectid, kurve_objectid, serienr, serienavn, tilst_objectid, akse, markerkind) " +
                  "values (?, ?, ?, ?, ?, ?, ?)";
-        activeconn.NewInsertCommand(str1);
+        activeconn.NewInsertCommand(sql);
 
         activeconn.NewParameter("Insert", "objectid", "int",0);
         activeconn.NewParameter("Insert", "kurve_objectid", "int",0);

@@ -627,8 +627,8 @@ namespace WELDEBEX
 		{
 			try
 			{
-				string s2 = "Delete from  t85budsjett where objid = ? and indeks = ?";
-				activeconn.NewDeleteCommand(s2);
+				string sql = "Delete from  t85budsjett where objid = ? and indeks = ?";
+				activeconn.NewDeleteCommand(sql);
 				activeconn.NewParameterOld("Delete", "objid", "int", 0) ; 
 				activeconn.NewParameterOld("Delete","indeks", "int", 0);
 			}
@@ -639,8 +639,8 @@ namespace WELDEBEX
 		{
 			try
 			{
-				string s1 = "Insert into t85budsjett (objid, aar, periode, rev, indeks, konto, kostnadssted, firma_k, person_k, bsum, valuta, forbrukt, merknad, prosj_ref) values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
-				activeconn.NewInsertCommand(s1);
+				string sql = "Insert into t85budsjett (objid, aar, periode, rev, indeks, konto, kostnadssted, firma_k, person_k, bsum, valuta, forbrukt, merknad, prosj_ref) values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
+				activeconn.NewInsertCommand(sql);
 				activeconn.NewParameter("Insert", "objid", "int", 0) ; 
 				activeconn.NewParameter("Insert","aar", "int", 0);
 				activeconn.NewParameter("Insert","periode", "int", 0);
@@ -666,8 +666,8 @@ namespace WELDEBEX
 				// Budget lines are keyed by objid plus indeks. The NewParameterNew /
 				// NewParameterOld pairs let the update change the key while matching the row on
 				// its original values.
-				string s3 = "Update t85budsjett set objid = ?, aar = ?, periode = ?, rev = ?, indeks = ?, konto = ?, kostnadssted = ?, firma_k = ?, person_k = ?, bsum = ?, valuta = ?, forbrukt = ?, merknad = ?, prosj_ref = ? where objid = ? and indeks = ?";
-				activeconn.NewUpdateCommand(s3);
+				string sql = "Update t85budsjett set objid = ?, aar = ?, periode = ?, rev = ?, indeks = ?, konto = ?, kostnadssted = ?, firma_k = ?, person_k = ?, bsum = ?, valuta = ?, forbrukt = ?, merknad = ?, prosj_ref = ? where objid = ? and indeks = ?";
+				activeconn.NewUpdateCommand(sql);
 				activeconn.NewParameterNew("Update", "objid", "int", 0) ; 
 				activeconn.NewParameter("Update","aar", "int", 0);
 				activeconn.NewParameter("Update","periode", "int", 0);
@@ -769,8 +769,8 @@ namespace WELDEBEX
 		{
 			try
 			{
-				string s2 = "Delete from t15erstatnings_del where objid = ? and resdel_k = ?";
-				activeconn.NewDeleteCommand(s2);
+				string sql = "Delete from t15erstatnings_del where objid = ? and resdel_k = ?";
+				activeconn.NewDeleteCommand(sql);
 				activeconn.NewParameterOld("Delete", "objid", "int", 0) ; 
 				activeconn.NewParameterOld("Delete","resdel_k", "varchar2", 255);
 			}
@@ -781,8 +781,8 @@ namespace WELDEBEX
 		{
 			try
 			{
-				string s1 = "Insert into t15erstatnings_del (objid, resdel_k, antall) values (?, ?, ?)";
-				activeconn.NewInsertCommand(s1);
+				string sql = "Insert into t15erstatnings_del (objid, resdel_k, antall) values (?, ?, ?)";
+				activeconn.NewInsertCommand(sql);
 				activeconn.NewParameter("Insert", "objid", "int", 0) ; 
 				activeconn.NewParameter("Insert","resdel_k", "varchar2", 255);
 				activeconn.NewParameter("Insert","antall", "int", 0);
@@ -796,8 +796,8 @@ namespace WELDEBEX
 			{
 				// The key is objid plus resdel_k, so both can change. Their original values locate
 				// the row.
-				string s3 = "Update t15erstatnings_del set objid = ?, resdel_k = ?, antall = ? where objid = ? and resdel_k = ?";
-				activeconn.NewUpdateCommand(s3);
+				string sql = "Update t15erstatnings_del set objid = ?, resdel_k = ?, antall = ? where objid = ? and resdel_k = ?";
+				activeconn.NewUpdateCommand(sql);
 				activeconn.NewParameterNew("Update", "objid", "int", 0) ; 
 				activeconn.NewParameterNew("Update","resdel_k", "varchar2", 255);
 				activeconn.NewParameter("Update","antall", "int", 0);
