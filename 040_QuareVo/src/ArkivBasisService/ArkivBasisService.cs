@@ -91,7 +91,7 @@ namespace QuareVo.ArkivBasisService {
         
         private QuareVo.ArkivBasisService.Tilgangsgruppe[] TilgangsgrupperField;
         
-        private QuareVo.ArkivBasisService.TilgTilgangerSakang TilgangField;
+        private QuareVo.ArkivBasisService.TilgangerSak TilgangField;
         
         [global::System.ComponentModel.BrowsableAttribute(false)]
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
@@ -481,7 +481,7 @@ namespace QuareVo.ArkivBasisService {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute(IsRequired=true, Order=29)]
-        public QuareVo.ArkivBasisService.TilgTilgangerSakang Tilgang {
+        public QuareVo.ArkivBasisService.TilgangerSak Tilgang {
             get {
                 return this.TilgangField;
             }

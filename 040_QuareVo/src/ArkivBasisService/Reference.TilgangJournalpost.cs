@@ -218,7 +218,7 @@ namespace QuareVo.ArkivBasisService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="TilgTilgangerSakang", Namespace="http://zalvario.no/websak/appservices/contracts/entities/tilgang/2011/04")]
     [System.SerializableAttribute()]
-    public partial class TilgTilgangerSakang : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public partial class TilgangerSak : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
