@@ -297,7 +297,7 @@ namespace ElneRel
         private void AddSavedSummaries(DevExpress.XtraGrid.Views.Grid.GridView gw, int id)
         {
             // Add summary regions if not already defined
-            string grpsum = ((object)HelpClasses.GetDBText("select grpsum from bruker_xml where document = " + id.ToString())).ToString();
+            string grpsum = HelpClasses.GetDBText("select grpsum from bruker_xml where document = " + id.ToString()).ToString();
 
             if (grpsum.Length > 0)
             {

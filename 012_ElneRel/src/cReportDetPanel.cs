@@ -2316,9 +2316,7 @@ namespace ElneRel
 
         private void rtf_eq_BeforePrint(Object sender, System.Drawing.Printing.PrintEventArgs e)
         {
-             string str2 = SetEquipmentFields();
-
-             ((cJTXRRichText)sender).Rtf = str2;
+             ((cJTXRRichText)sender).Rtf = SetEquipmentFields();
         }
 
         /// <summary>

@@ -35,8 +35,7 @@ namespace Invoicing
 
         private string GetDescription(string v_leaout_id, string v_article)
         {
-            string s = HelpClasses.GetDBText("select description from lealogdet where leaout_id = " + v_leaout_id + " and article = '" + SqlText(v_article) + "'").ToString();
-            return s;
+            return HelpClasses.GetDBText("select description from lealogdet where leaout_id = " + v_leaout_id + " and article = '" + SqlText(v_article) + "'").ToString();
         }
 
         private string GetSaksbehandler(string v_leaout_id)
@@ -152,7 +151,7 @@ namespace Invoicing
                 // v_amount is this row's base sum plus the amounts of its included articles.
                 v_amount = (view_fil_dataRecord.IsNull(7) ? 0 : Convert.ToDouble(view_fil_dataRecord[7])) + tmp;
 
-                string text1 = GetDescription(view_fil_dataRecord["leaout_id"].ToString(), view_fil_dataRecord["article"].ToString()).ToString();
+                string description = GetDescription(view_fil_dataRecord["leaout_id"].ToString(), view_fil_dataRecord["article"].ToString());
 
                     v_test = v_test + 1;
 
@@ -224,7 +223,7 @@ namespace Invoicing
                             : (v_No_of_contract.ToString().PadLeft(2, '0'));
                     v_fil_data += i_tetxline.ToString().Length == 0 ? "0" : i_tetxline.ToString().PadLeft(2, '0');
                     // The description is cut or padded to exactly 50 characters.
-                    v_fil_data += text1.PadRight(50).Substring(0, 50);  // initielt en kommentarlinje basert på includebeløpet
+                    v_fil_data += description.PadRight(50).Substring(0, 50);  // initielt en kommentarlinje basert på includebeløpet
                     HelpClasses.RunInsertCommand("insert into leaexport (leaexport_id, batch_id, batch_source, data) values (leaexport__leaexport_id.nextval, "
                                            + v_batch_id + " , '" + SqlText(v_batch_source) + "', '" + SqlText(v_fil_data) + "')");
             }//End foreach 
@@ -379,7 +378,7 @@ namespace Invoicing
                 DataTable ebaData = GetEbaData(view_fil_dataRecord["leaout_id"].ToString());
                 // GetEbaData must return at least one row for the leaout_id. Only the first row's
                 // lease ident and description are used.
-                string text1 = "Kontrakt: " + ebaData.Rows[0][0].ToString() + ", " + ebaData.Rows[0][1].ToString();
+                string contractText = "Kontrakt: " + ebaData.Rows[0][0].ToString() + ", " + ebaData.Rows[0][1].ToString();
 
                 v_fil_data = gL_addDocument;
                 v_fil_data += AddBlank(208);
@@ -398,7 +397,7 @@ namespace Invoicing
                 v_fil_data += AddBlank(6);
                 v_fil_data += FormattedLineElementPadLeft(tetx_line.ToString(), 4, '0');
                 v_fil_data += AddBlank(4);
-                v_fil_data += FormattedLineElementPadRight(text1.ToString(), 120, ' ');
+                v_fil_data += FormattedLineElementPadRight(contractText, 120, ' ');
                 v_fil_data += AddBlank(345);
                 v_fil_data += AddBlank(18);
 

@@ -453,29 +453,29 @@ namespace GaldeVik
 		{
 			Teigha.DatabaseServices.PlotRotation plotRotation = this._teighaPlotSettings.PlotRotation;
 			Teigha.Geometry.Point2d plotOrigin = this._teighaPlotSettings.PlotOrigin;
-			double num;
-			double num2;
+			double offsetX;
+			double offsetY;
 			if (plotRotation == Teigha.DatabaseServices.PlotRotation.k90degrees || plotRotation == Teigha.DatabaseServices.PlotRotation.k270degrees)
 			{
-				num = plotOrigin.Y;
-				num2 = plotOrigin.X;
+				offsetX = plotOrigin.Y;
+				offsetY = plotOrigin.X;
 			}
 			else
 			{
-				num = plotOrigin.X;
-				num2 = plotOrigin.Y;
+				offsetX = plotOrigin.X;
+				offsetY = plotOrigin.Y;
 			}
 			Teigha.DatabaseServices.PlotPaperUnit plotPaperUnits = this._teighaPlotSettings.PlotPaperUnits;
 			// PlotOrigin is stored in millimetres. The factor is 1/25.4, so an origin of 25.4
 			// shows as 1 inch.
 			if (plotPaperUnits == Teigha.DatabaseServices.PlotPaperUnit.kInches)
 			{
-				double num3 = 0.03937007874015748;
-				num *= num3;
-				num2 *= num3;
+				double mmToInches = 0.03937007874015748;
+				offsetX *= mmToInches;
+				offsetY *= mmToInches;
 			}
-			this.textEditPlotOffsetX.EditValue = num;
-			this.textEditPlotOffsetY.EditValue = num2;
+			this.textEditPlotOffsetX.EditValue = offsetX;
+			this.textEditPlotOffsetY.EditValue = offsetY;
 			// The unit label depends on the value, so a value such as 1 can show the singular
 			// form.
 			this.labelControlPlotOffsetXUnit.Text = unitsInfo.getTextByValue((double)this.textEditPlotOffsetX.EditValue, CadPlotDialog.unitsScale[(int)plotPaperUnits]);
@@ -496,41 +496,39 @@ namespace GaldeVik
 		/// </summary>
 		private void FillPlotScaleValues()
 		{
-			bool flag = this._teighaPlotSettings.UseStandardScale && this._teighaPlotSettings.StdScaleType == Teigha.DatabaseServices.StdScaleType.kScaleToFit;
-			this.checkEditFitToPaper.Checked = flag;
-			string text;
-			double num;
-			double num2;
+			this.checkEditFitToPaper.Checked = this._teighaPlotSettings.UseStandardScale && this._teighaPlotSettings.StdScaleType == Teigha.DatabaseServices.StdScaleType.kScaleToFit;
+			string scaleItem;
+			double paperScale;
+			double drawingScale;
 			if (this._teighaPlotSettings.UseStandardScale && this._teighaPlotSettings.StdScaleType != Teigha.DatabaseServices.StdScaleType.kScaleToFit)
 			{
-				text = this.StdScaleTypeToString(this._teighaPlotSettings.StdScaleType);
+				scaleItem = this.StdScaleTypeToString(this._teighaPlotSettings.StdScaleType);
 				if (this._teighaPlotSettings.StdScale < 1.0)
 				{
-					num = 1.0;
-					num2 = 1.0 / this._teighaPlotSettings.StdScale;
+					paperScale = 1.0;
+					drawingScale = 1.0 / this._teighaPlotSettings.StdScale;
 				}
 				else
 				{
-					num = this._teighaPlotSettings.StdScale;
-					num2 = 1.0;
+					paperScale = this._teighaPlotSettings.StdScale;
+					drawingScale = 1.0;
 				}
 			}
 			else
 			{
-				text = "Custom";
-				num = this._teighaPlotSettings.CustomPrintScale.Numerator;
-				num2 = this._teighaPlotSettings.CustomPrintScale.Denominator;
+				scaleItem = "Custom";
+				paperScale = this._teighaPlotSettings.CustomPrintScale.Numerator;
+				drawingScale = this._teighaPlotSettings.CustomPrintScale.Denominator;
 			}
 			// Setting SelectedItem can fire comboBoxEditPlotScale_SelectedIndexChanged. That
 			// handler returns early when the scale type already matches, which stops a refill
 			// loop.
-			this.comboBoxEditPlotScale.SelectedItem = text;
-			this.textEditPlotScalePaper.EditValue = num;
-			this.textEditPlotScaleDrawing.EditValue = num2;
+			this.comboBoxEditPlotScale.SelectedItem = scaleItem;
+			this.textEditPlotScalePaper.EditValue = paperScale;
+			this.textEditPlotScaleDrawing.EditValue = drawingScale;
 			// Index 0 is "mm" and index 1 is "inches", matching the order in
 			// PopulateStaticComboBoxes.
-			int num3 = (this._teighaPlotSettings.PlotPaperUnits == Teigha.DatabaseServices.PlotPaperUnit.kMillimeters) ? 0 : 1;
-			this.comboBoxEditPlotScalePaperUnit.SelectedIndex = num3;
+			this.comboBoxEditPlotScalePaperUnit.SelectedIndex = (this._teighaPlotSettings.PlotPaperUnits == Teigha.DatabaseServices.PlotPaperUnit.kMillimeters) ? 0 : 1;
 			// Parsed from the displayed text, which uses the "0.##" format, so the label follows
 			// the value the user sees.
 			this.labelControlPlotScaleDrawingUnit.Text = unitsInfo.getTextByValue(double.Parse(this.textEditPlotScaleDrawing.Text), CadPlotDialog.unitsScale[3]);
@@ -948,10 +946,10 @@ namespace GaldeVik
 		private void comboBoxEditDevices_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-			string text = this.comboBoxEditDevices.SelectedItem.ToString();
-			this._printDocument.PrinterSettings.PrinterName = text;
-			this.SetPlotConfigurationName(text);
-			this.DisplayPrinterStatus(text);
+			string printerName = this.comboBoxEditDevices.SelectedItem.ToString();
+			this._printDocument.PrinterSettings.PrinterName = printerName;
+			this.SetPlotConfigurationName(printerName);
+			this.DisplayPrinterStatus(printerName);
 			this.comboBoxEditPaperSize.Properties.Items.Clear();
 			foreach (System.Drawing.Printing.PaperSize paperSize in this._printDocument.PrinterSettings.PaperSizes)
 			{
@@ -977,16 +975,16 @@ namespace GaldeVik
 		private void comboBoxEditPaperSize_SelectedValueChanged(object sender, EventArgs e)
 		{
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-			string text = this.comboBoxEditPaperSize.SelectedItem.ToString();
+			string paperName = this.comboBoxEditPaperSize.SelectedItem.ToString();
 			foreach (System.Drawing.Printing.PaperSize paperSize in this._printDocument.PrinterSettings.PaperSizes)
 			{
-				if (paperSize.PaperName.Equals(text))
+				if (paperSize.PaperName.Equals(paperName))
 				{
 					this._printDocument.PrinterSettings.DefaultPageSettings.PaperSize = paperSize;
 					break;
 				}
 			}
-			string canonicalByLocaleMediaName = this.GetCanonicalByLocaleMediaName(text);
+			string canonicalByLocaleMediaName = this.GetCanonicalByLocaleMediaName(paperName);
 			this._teighaPlotSettingsValidator.SetCanonicalMediaName(this._teighaPlotSettings, canonicalByLocaleMediaName);
 			// Offsets and scale are refilled because a new paper can change the origin and
 			// fit-to-paper values.
@@ -1024,16 +1022,16 @@ namespace GaldeVik
 		{
 			Teigha.DatabaseServices.PlotPaperUnit plotPaperUnits = this._teighaPlotSettings.PlotPaperUnits;
 			Teigha.DatabaseServices.PlotPaperUnit plotPaperUnit;
-			double num;
+			double unitFactor;
 			if (this.comboBoxEditPlotScalePaperUnit.SelectedItem.ToString() == "mm")
 			{
 				plotPaperUnit = Teigha.DatabaseServices.PlotPaperUnit.kMillimeters;
-				num = 25.4;
+				unitFactor = 25.4;
 			}
 			else
 			{
 				plotPaperUnit = Teigha.DatabaseServices.PlotPaperUnit.kInches;
-				num = 0.03937007874015748;
+				unitFactor = 0.03937007874015748;
 			}
 			// Also returns when FillPlotScaleValues sets the index to the unit already in use.
 			if (plotPaperUnits == plotPaperUnit)
@@ -1044,24 +1042,22 @@ namespace GaldeVik
 			// With fit-to-paper on there is no stored ratio to convert.
 			if (!(this._teighaPlotSettings.UseStandardScale && this._teighaPlotSettings.StdScaleType == Teigha.DatabaseServices.StdScaleType.kScaleToFit))
 			{
-				double num2 = this._teighaPlotSettings.CustomPrintScale.Numerator * num;
+				double numerator = this._teighaPlotSettings.CustomPrintScale.Numerator * unitFactor;
 				double denominator = this._teighaPlotSettings.CustomPrintScale.Denominator;
-				double num3 = num2;
-				double num4 = denominator;
 				// Normalises so the smaller side becomes 1. Example: 1 mm = 100 units becomes
 				// 0.03937 in = 100 units, which is stored as 1 in = 2540 units. Going back, 1 in =
 				// 2540 units becomes 25.4 mm = 2540 units, stored as 1 mm = 100 units.
-				if (num3 < num4)
+				if (numerator < denominator)
 				{
-					num4 /= num3;
-					num3 /= num3;
+					denominator /= numerator;
+					numerator /= numerator;
 				}
 				else
 				{
-					num3 /= num4;
-					num4 /= num4;
+					numerator /= denominator;
+					denominator /= denominator;
 				}
-				Teigha.DatabaseServices.CustomScale customPrintScale = new Teigha.DatabaseServices.CustomScale(num3, num4);
+				Teigha.DatabaseServices.CustomScale customPrintScale = new Teigha.DatabaseServices.CustomScale(numerator, denominator);
 				this._teighaPlotSettingsValidator.SetCustomPrintScale(this._teighaPlotSettings, customPrintScale);
 			}
 			this.FillPlotScaleValues();
@@ -1154,23 +1150,23 @@ namespace GaldeVik
 		/// </summary>
 		private void textEditPlotOffsetXOrY_Validated(object sender, EventArgs e)
 		{
-			double num = (double)this.textEditPlotOffsetX.EditValue;
-			double num2 = (double)this.textEditPlotOffsetY.EditValue;
+			double offsetX = (double)this.textEditPlotOffsetX.EditValue;
+			double offsetY = (double)this.textEditPlotOffsetY.EditValue;
 			if (this._teighaPlotSettings.PlotPaperUnits == Teigha.DatabaseServices.PlotPaperUnit.kInches)
 			{
-				double num3 = 25.4;
-				num *= num3;
-				num2 *= num3;
+				double inchesToMm = 25.4;
+				offsetX *= inchesToMm;
+				offsetY *= inchesToMm;
 			}
 			Teigha.DatabaseServices.PlotRotation plotRotation = this._teighaPlotSettings.PlotRotation;
 			Teigha.Geometry.Point2d origin;
 			if (plotRotation == Teigha.DatabaseServices.PlotRotation.k90degrees || plotRotation == Teigha.DatabaseServices.PlotRotation.k270degrees)
 			{
-				origin = new Teigha.Geometry.Point2d(num2, num);
+				origin = new Teigha.Geometry.Point2d(offsetY, offsetX);
 			}
 			else
 			{
-				origin = new Teigha.Geometry.Point2d(num, num2);
+				origin = new Teigha.Geometry.Point2d(offsetX, offsetY);
 			}
 			this._teighaPlotSettingsValidator.SetPlotOrigin(this._teighaPlotSettings, origin);
 			this.FillPlotOffsetValues();

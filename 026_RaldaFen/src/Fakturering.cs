@@ -3062,7 +3062,7 @@ namespace RaldaFen
             List<DataRow> additions = new List<DataRow>();
             List<DataRow> additionsdet = new List<DataRow>();
 
-            Int32 num = 1;
+            Int32 nextLocalId = 1;
             Hashtable ht = new Hashtable();
 
             foreach (DataRow dr in dtforecast.Rows)
@@ -3105,8 +3105,8 @@ namespace RaldaFen
                             {
                                 // Outside leaout_prog the ids are a local counter shared by
                                 // headers and details, not sequence values.
-                                newlat_id = num;
-                                num++;
+                                newlat_id = nextLocalId;
+                                nextLocalId++;
                             }
                             newrow["leaout_id"] = newlat_id;
                             // The key "header id###n" ties the n-th copy of a header to the n-th
@@ -3162,8 +3162,8 @@ namespace RaldaFen
                                 newlat_id = HelpClasses.NextSequenceId("leaoutdet_prog__leaoutdet_id");
                             else
                             {
-                                newlat_id = num;
-                                num++;
+                                newlat_id = nextLocalId;
+                                nextLocalId++;
                             }
                             newrow["leaoutdet_id"] = newlat_id;
                         }

@@ -1509,7 +1509,7 @@ namespace JTCharts
                     {
                         for (int i = 0; i < dt.Rows.Count; ++i)
                         {
-                            DataRow dr = (DataRow)dt.Rows[i];
+                            DataRow dr = dt.Rows[i];
                             string s_serieno = dr["serieno"].ToString();
 
                             if (s_serieno == "1")
@@ -1685,7 +1685,7 @@ namespace JTCharts
                     {
                         for (int i = 0; i < dt.Rows.Count; ++i)
                         {
-                            DataRow dr = (DataRow)dt.Rows[i];
+                            DataRow dr = dt.Rows[i];
                             string s_serieno = dr["serieno"].ToString();
 
                             if (s_serieno == "1")
@@ -1794,7 +1794,7 @@ namespace JTCharts
 
                         for (int i = 0; i < dt.Rows.Count; ++i)
                         {
-                            DataRow dr = (DataRow)dt.Rows[i];
+                            DataRow dr = dt.Rows[i];
                             double xaxe = Convert.ToDouble(dr["x_axe"].ToString());
                             double yaxe = Convert.ToDouble(dr["y_axe"].ToString());
                             DateTime dt_Xtimeaxe = Convert.ToDateTime(dr["x_timeaxe"].ToString());
@@ -1884,7 +1884,7 @@ namespace JTCharts
 
                                 for (int i = 0; i < dt1.Rows.Count; ++i)
                                 {
-                                    DataRow dr = (DataRow)dt1.Rows[i];
+                                    DataRow dr = dt1.Rows[i];
                                     s_curvename = dr["curvename"].ToString();
                                     double yaxe = Convert.ToDouble(dr["y_axe"].ToString());
 
@@ -1960,7 +1960,7 @@ namespace JTCharts
                             {
                                 for (int i = 0; i < dt1.Rows.Count; ++i)
                                 {
-                                    DataRow dr = (DataRow)dt1.Rows[i];
+                                    DataRow dr = dt1.Rows[i];
 
                                     DateTime curentDateFromN = Convert.ToDateTime(dr["x_timeaxe"]);
 
@@ -1987,7 +1987,7 @@ namespace JTCharts
 
                                         for (int i2 = 0; i2 < dt2.Rows.Count; ++i2)
                                         {
-                                            DataRow dr2 = (DataRow)dt2.Rows[i2];
+                                            DataRow dr2 = dt2.Rows[i2];
                                             double yaxe = Convert.ToDouble(dr2["y_axe"].ToString());
 
                                             damprofileserie.ValueScaleType = DevExpress.XtraCharts.ScaleType.Numerical;
@@ -2246,7 +2246,7 @@ namespace JTCharts
 
                         for (int i = 0; i < dt.Rows.Count; ++i)
                         {
-                            DataRow dr = (DataRow)dt.Rows[i];
+                            DataRow dr = dt.Rows[i];
                             double xaxe = Convert.ToDouble(dr["x_axe"].ToString());
                             double yaxe = Convert.ToDouble(dr["y_axe"].ToString());
                             DateTime x_timeaxe = Convert.ToDateTime(dr["x_timeaxe"].ToString());

@@ -54,9 +54,9 @@ namespace KpiIntegration
                 var kpiData = this.ParseKpiResponse(response);
                 this.SaveKpiValues(kpiData);
             }
-            catch (DatabaseException ex1)
+            catch (DatabaseException dbException)
             {
-                errorMessage = ex1.DatabaseMessage;
+                errorMessage = dbException.DatabaseMessage;
             }
             catch (Exception ex)
             {

@@ -85,18 +85,18 @@ namespace ElneRel.FlatReports
 					{
 						// Drops the first three characters of the lower-cased column name before
 						// matching feltnavn; for example "colArea" matches "area".
-						DataRow[] array = dataTable.Select("feltnavn = '" + gridColumn.Name.ToLower().Substring(3) + "'");
-						if (array.Length != 0)
+						DataRow[] fieldRows = dataTable.Select("feltnavn = '" + gridColumn.Name.ToLower().Substring(3) + "'");
+						if (fieldRows.Length != 0)
 						{
-							gridColumn.Caption = array[0]["ledetekst_" + cStartData.LangSuffix].ToString();
+							gridColumn.Caption = fieldRows[0]["ledetekst_" + cStartData.LangSuffix].ToString();
 							// An empty bredde keeps the current width.
-							if (array[0]["bredde"].ToString().Length > 0)
+							if (fieldRows[0]["bredde"].ToString().Length > 0)
 							{
-								gridColumn.Width = Convert.ToInt32(array[0]["bredde"]);
+								gridColumn.Width = Convert.ToInt32(fieldRows[0]["bredde"]);
 							}
 							// Only "N" hides a column; any other value leaves visibility
 							// unchanged.
-							if (array[0]["vis"].ToString() == "N")
+							if (fieldRows[0]["vis"].ToString() == "N")
 							{
 								gridColumn.Visible = false;
 							}
@@ -120,46 +120,44 @@ namespace ElneRel.FlatReports
 		{
 			using (SaveFileDialog saveFileDialog = new SaveFileDialog())
 			{
-				string a = cStartData.ExcelExtension.ToLower();
-				if (a == "xls")
+				string excelExtension = cStartData.ExcelExtension.ToLower();
+				if (excelExtension == "xls")
 				{
 					saveFileDialog.Filter = "Excel files (*.xls)|*.xls|All files (*.*)|*.*";
 				}
-				else if (a == "xlsx")
+				else if (excelExtension == "xlsx")
 				{
 					saveFileDialog.Filter = "Excel files (*.xlsx)|*.xlsx|All files (*.*)|*.*";
 				}
 				if (saveFileDialog.ShowDialog() == DialogResult.OK)
 				{
-					string text = saveFileDialog.FileName;
-					string a2 = Path.GetExtension(text).ToLower();
+					string fileName = saveFileDialog.FileName;
+					string extension = Path.GetExtension(fileName).ToLower();
 					// Only .xls and .xlsx are exported; any other extension writes nothing.
-					if (a2 == ".xls")
+					if (extension == ".xls")
 					{
 						DevExpress.XtraPrinting.XlsExportOptions xlsExportOptions = new DevExpress.XtraPrinting.XlsExportOptions();
 						xlsExportOptions.ShowGridLines = true;
 						// Value mode exports the underlying cell values instead of their displayed
 						// text.
 						xlsExportOptions.TextExportMode = DevExpress.XtraPrinting.TextExportMode.Value;
-						DevExpress.XtraPrinting.XlsExportOptions options = xlsExportOptions;
-						this.gridControl1.ExportToXls(text, options);
+						this.gridControl1.ExportToXls(fileName, xlsExportOptions);
 					}
-					else if (a2 == ".xlsx")
+					else if (extension == ".xlsx")
 					{
 						DevExpress.XtraPrinting.XlsxExportOptions xlsxExportOptions = new DevExpress.XtraPrinting.XlsxExportOptions();
 						xlsxExportOptions.ShowGridLines = true;
 						xlsxExportOptions.TextExportMode = DevExpress.XtraPrinting.TextExportMode.Value;
-						DevExpress.XtraPrinting.XlsxExportOptions options2 = xlsxExportOptions;
-						this.gridControl1.ExportToXlsx(text, options2);
+						this.gridControl1.ExportToXlsx(fileName, xlsxExportOptions);
 					}
-					if (File.Exists(text))
+					if (File.Exists(fileName))
 					{
 						// Opens the file with its associated program; a failure to start is
 						// ignored.
 						Process process = new Process();
 						try
 						{
-							process.StartInfo.FileName = text;
+							process.StartInfo.FileName = fileName;
 							process.Start();
 						}
 						catch
@@ -168,7 +166,7 @@ namespace ElneRel.FlatReports
 					}
 					else
 					{
-						cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("DOCNOTFOUNDONDISK") + " (" + text + ")");
+						cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("DOCNOTFOUNDONDISK") + " (" + fileName + ")");
 					}
 				}
 			}
@@ -184,15 +182,15 @@ namespace ElneRel.FlatReports
 			DataRow focusedDataRow = ((DevExpress.XtraGrid.Views.Base.ColumnView)this.gridControl1.MainView).GetFocusedDataRow();
 			if (focusedDataRow != null)
 			{
-				string text = focusedDataRow["probldflat_code"].ToString();
-				string text2 = focusedDataRow["probld_code"].ToString();
+				string flatCode = focusedDataRow["probldflat_code"].ToString();
+				string buildingCode = focusedDataRow["probld_code"].ToString();
 				// Both codes are required; the parameter joins building and flat, as in "B1->F2".
-				if (!string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(text2) && this.facilitiesReportEvent != null)
+				if (!string.IsNullOrEmpty(flatCode) && !string.IsNullOrEmpty(buildingCode) && this.facilitiesReportEvent != null)
 				{
 					cJTEventArgs cJTEventArgs = new cJTEventArgs();
 					cJTEventArgs.EventType = "Get";
 					cJTEventArgs.EventObjectType = "PROBLDFLAT";
-					cJTEventArgs.EventParameter = text2 + "->" + text;
+					cJTEventArgs.EventParameter = buildingCode + "->" + flatCode;
 					this.facilitiesReportEvent(this, cJTEventArgs);
 				}
 			}

@@ -240,8 +240,8 @@ namespace RaldaFen.DatabaseHandlers
 
                 if (leaseLogObjects != null)
                 {
-                    var bleh = leaseLogObjects.ToList<LeasePropertyObject>(logPropertyMapping);
-                    var theseObjects = bleh.Distinct().ToList();
+                    var logEntries = leaseLogObjects.ToList<LeasePropertyObject>(logPropertyMapping);
+                    var theseObjects = logEntries.Distinct().ToList();
 
                     return theseObjects;
                 }

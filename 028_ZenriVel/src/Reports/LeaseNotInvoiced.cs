@@ -25,7 +25,7 @@ namespace ZenriVel.Reports
             try
             {
                 this.SetTexts();
-                string str = "";
+                string periodWhere = "";
                 System.Data.DataTable dataTable = null;
                 // All four bounds must be nonzero, otherwise no query runs and ds stays null.
                 if ((((base.FromPeriod != 0) && (base.ToPeriod != 0)) && (base.FromYear != 0)) && (base.ToYear != 0))
@@ -39,14 +39,14 @@ namespace ZenriVel.Reports
                             // Builds the first day of the period as an Oracle date, so period 3 of
                             // 2021 becomes to_date('01.03.2021', 'dd.mm.yyyy'); the period number
                             // is used as the month.
-                            string str2 = "to_date('01." + j.ToString().PadLeft(2, '0') + "." + i.ToString() + "', 'dd.mm.yyyy')";
+                            string periodStartDate = "to_date('01." + j.ToString().PadLeft(2, '0') + "." + i.ToString() + "', 'dd.mm.yyyy')";
                             // Applied inside each not exists subquery, so a lease counts as
                             // uninvoiced only for this exact period and year.
-                            str = " and period = " + j.ToString() + " and year = " + i.ToString();
+                            periodWhere = " and period = " + j.ToString() + " and year = " + i.ToString();
                             // Each reason ends with ", " except the last, so a row can list
                             // several reasons; the period's date is compared with the rent start
                             // and end dates.
-                            string command = string.Concat(new object[] { "select ", j, " period, ", this.PeriodTextSQL(j), i, " year, lease_ident, description, (select description from leatype where lea_type = lealease.lea_type) lea_type_text, (select min(ecorep.rep_ident || ' - '  || ecorep.name) from ecorep inner join leaserep on ecorep.ecorep_id = leaserep.ecorep_id where leaserep.contract_flag = -1 and leaserep.lealease_id = lealease.lealease_id) kunde, rent_start_date, rent_end_date, (select description from leafreqtype where leafreq_type = lealease.leafreq_type) leafreq_type_text, case when nvl(approved,'N') <> 'J' then 'Ikke godkjent, ' else '' end || case when nvl(nothingtopay, 0) = -1  then 'Vederlagsfri, ' else '' end || case when rent_start_date > ", str2, " then 'Ikke påbegynt, ' else '' end || case when rent_end_date < ", str2, " then 'Leie til og med er overskredet' else '' end beskrivelse from lealease where not exists (select 1 from leaout where leaout.lealease_id = lealease.lealease_id ", str, ") and not exists (select 1 from leaout_prog where leaout_prog.lealease_id = lealease.lealease_id ", str, ") and not exists (select 1 from lealog where lealog.lealease_id = lealease.lealease_id ", str, ") " });
+                            string command = string.Concat(new object[] { "select ", j, " period, ", this.PeriodTextSQL(j), i, " year, lease_ident, description, (select description from leatype where lea_type = lealease.lea_type) lea_type_text, (select min(ecorep.rep_ident || ' - '  || ecorep.name) from ecorep inner join leaserep on ecorep.ecorep_id = leaserep.ecorep_id where leaserep.contract_flag = -1 and leaserep.lealease_id = lealease.lealease_id) kunde, rent_start_date, rent_end_date, (select description from leafreqtype where leafreq_type = lealease.leafreq_type) leafreq_type_text, case when nvl(approved,'N') <> 'J' then 'Ikke godkjent, ' else '' end || case when nvl(nothingtopay, 0) = -1  then 'Vederlagsfri, ' else '' end || case when rent_start_date > ", periodStartDate, " then 'Ikke påbegynt, ' else '' end || case when rent_end_date < ", periodStartDate, " then 'Leie til og med er overskredet' else '' end beskrivelse from lealease where not exists (select 1 from leaout where leaout.lealease_id = lealease.lealease_id ", periodWhere, ") and not exists (select 1 from leaout_prog where leaout_prog.lealease_id = lealease.lealease_id ", periodWhere, ") and not exists (select 1 from lealog where lealog.lealease_id = lealease.lealease_id ", periodWhere, ") " });
                             // whereForContractTable begins with " and", so it can only follow the
                             // where clause built above.
                             if (!string.IsNullOrEmpty(base.whereForContractTable))

@@ -147,99 +147,99 @@ namespace ZenriVel.Reports
         }
 
         /// <summary>
-        /// str filters lealease directly, str2 filters the cost-line tables through the
-        /// tabellprefiks placeholder, and str3 filters leaaddtype.
+        /// leaseWhere filters lealease directly, costLineWhere filters the cost-line tables through the
+        /// tabellprefiks placeholder, and costTypeWhere filters leaaddtype.
         /// </summary>
         private void SetWhere()
         {
             this.whereForDetailTables = "";
-            string str = "";
-            string str2 = "";
-            string str3 = "";
+            string leaseWhere = "";
+            string costLineWhere = "";
+            string costTypeWhere = "";
             // useDatesForDetails is always false here, so the year and month limits never reach
             // SQL from this method.
             if (this.useDatesForDetails)
             {
                 if (this.FromYear > 0)
                 {
-                    str = str + " and (lealease.rent_start_date is null or " + isyDBC.isyYearToInt("lealease.rent_start_date") + " >= " + this.FromYear.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_from is null or " + isyDBC.isyYearToInt("tabellprefiks.date_from") + " >= " + this.FromYear.ToString() + ") ";
+                    leaseWhere = leaseWhere + " and (lealease.rent_start_date is null or " + isyDBC.isyYearToInt("lealease.rent_start_date") + " >= " + this.FromYear.ToString() + ") ";
+                    costLineWhere = costLineWhere + " and (tabellprefiks.date_from is null or " + isyDBC.isyYearToInt("tabellprefiks.date_from") + " >= " + this.FromYear.ToString() + ") ";
                 }
                 if (this.ToYear > 0)
                 {
-                    str = str + " and (lealease.rent_end_date is null or " + isyDBC.isyYearToInt("lealease.rent_end_date") + " <= " + this.ToYear.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_to is null or " + isyDBC.isyYearToInt("tabellprefiks.date_to") + " <= " + this.ToYear.ToString() + ") ";
+                    leaseWhere = leaseWhere + " and (lealease.rent_end_date is null or " + isyDBC.isyYearToInt("lealease.rent_end_date") + " <= " + this.ToYear.ToString() + ") ";
+                    costLineWhere = costLineWhere + " and (tabellprefiks.date_to is null or " + isyDBC.isyYearToInt("tabellprefiks.date_to") + " <= " + this.ToYear.ToString() + ") ";
                 }
                 if (this.FromMonth > 0)
                 {
-                    str = str + " and (lealease.rent_start_date is null or " + isyDBC.isyMonthToInt("lealease.rent_start_date") + " >= " + this.FromMonth.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_from is null or " + isyDBC.isyMonthToInt("tabellprefiks.date_from") + " >= " + this.FromMonth.ToString() + ") ";
+                    leaseWhere = leaseWhere + " and (lealease.rent_start_date is null or " + isyDBC.isyMonthToInt("lealease.rent_start_date") + " >= " + this.FromMonth.ToString() + ") ";
+                    costLineWhere = costLineWhere + " and (tabellprefiks.date_from is null or " + isyDBC.isyMonthToInt("tabellprefiks.date_from") + " >= " + this.FromMonth.ToString() + ") ";
                 }
                 if (this.ToMonth > 0)
                 {
-                    str = str + " and (lealease.rent_end_date is null or " + isyDBC.isyMonthToInt("lealease.rent_end_date") + " <= " + this.ToMonth.ToString() + ") ";
-                    str2 = str2 + " and (tabellprefiks.date_to is null or " + isyDBC.isyMonthToInt("tabellprefiks.date_to") + " <= " + this.ToMonth.ToString() + ") ";
+                    leaseWhere = leaseWhere + " and (lealease.rent_end_date is null or " + isyDBC.isyMonthToInt("lealease.rent_end_date") + " <= " + this.ToMonth.ToString() + ") ";
+                    costLineWhere = costLineWhere + " and (tabellprefiks.date_to is null or " + isyDBC.isyMonthToInt("tabellprefiks.date_to") + " <= " + this.ToMonth.ToString() + ") ";
                 }
             }
             if (!string.IsNullOrEmpty(this.BillingType))
             {
-                str = str + " and lealease.leainv_type = '" + EscapeSql(this.BillingType) + "'";
+                leaseWhere = leaseWhere + " and lealease.leainv_type = '" + EscapeSql(this.BillingType) + "'";
             }
             if (!string.IsNullOrEmpty(this.ContractType))
             {
-                str = str + " and lealease.lea_type = '" + EscapeSql(this.ContractType) + "'";
+                leaseWhere = leaseWhere + " and lealease.lea_type = '" + EscapeSql(this.ContractType) + "'";
             }
             if (!string.IsNullOrEmpty(this.CaseWorker))
             {
-                str = str + " and lealease.contr_fsuser_code = '" + EscapeSql(this.CaseWorker) + "'";
+                leaseWhere = leaseWhere + " and lealease.contr_fsuser_code = '" + EscapeSql(this.CaseWorker) + "'";
             }
             if (!string.IsNullOrEmpty(this.CostService))
             {
-                str3 = str3 + " and leaaddtype.ecoserv_code = '" + EscapeSql(this.CostService) + "'";
+                costTypeWhere = costTypeWhere + " and leaaddtype.ecoserv_code = '" + EscapeSql(this.CostService) + "'";
             }
             if (!string.IsNullOrEmpty(this.CostCategory))
             {
-                str2 = str2 + " and tabellprefiks.leaadd_id = '" + EscapeSql(this.CostCategory) + "'";
+                costLineWhere = costLineWhere + " and tabellprefiks.leaadd_id = '" + EscapeSql(this.CostCategory) + "'";
             }
             if (!string.IsNullOrEmpty(this.CostArticle))
             {
-                str2 = str2 + " and tabellprefiks.article = '" + EscapeSql(this.CostArticle) + "'";
+                costLineWhere = costLineWhere + " and tabellprefiks.article = '" + EscapeSql(this.CostArticle) + "'";
             }
             if (!string.IsNullOrEmpty(this.CostAccount))
             {
-                str2 = str2 + " and tabellprefiks.credit_ecoact_code = '" + EscapeSql(this.CostAccount) + "'";
+                costLineWhere = costLineWhere + " and tabellprefiks.credit_ecoact_code = '" + EscapeSql(this.CostAccount) + "'";
             }
             if (!string.IsNullOrEmpty(this.CostCenter))
             {
-                str2 = str2 + " and tabellprefiks.ecocost_code = '" + EscapeSql(this.CostCenter) + "'";
+                costLineWhere = costLineWhere + " and tabellprefiks.ecocost_code = '" + EscapeSql(this.CostCenter) + "'";
             }
             if (!string.IsNullOrEmpty(this.CostOrg))
             {
-                str3 = str3 + " and leaaddtype.ecoorg_code = '" + EscapeSql(this.CostOrg) + "'";
+                costTypeWhere = costTypeWhere + " and leaaddtype.ecoorg_code = '" + EscapeSql(this.CostOrg) + "'";
             }
             if (!string.IsNullOrEmpty(this.ProjectCode))
             {
-                str2 = str2 + " and tabellprefiks.prosj_ref = '" + EscapeSql(this.ProjectCode) + "'";
+                costLineWhere = costLineWhere + " and tabellprefiks.prosj_ref = '" + EscapeSql(this.ProjectCode) + "'";
             }
             // Service codes live on leaaddtype, so they are matched through the cost line's
             // leaadd_id.
-            if (!string.IsNullOrEmpty(str3))
+            if (!string.IsNullOrEmpty(costTypeWhere))
             {
-                str2 = str2 + " and exists (select 1 from leaaddtype where leaaddtype.leaadd_id = tabellprefiks.leaadd_id " + str3 + ")";
+                costLineWhere = costLineWhere + " and exists (select 1 from leaaddtype where leaaddtype.leaadd_id = tabellprefiks.leaadd_id " + costTypeWhere + ")";
             }
             // The placeholder is replaced once per table, so a lease matches when any leasepro,
             // leaseadd or leasesub line meets every cost filter.
-            if (str2.Length > 0)
+            if (costLineWhere.Length > 0)
             {
-                str = str + " and exists ( select 1 from leasepro where leasepro.lealease_id = lealease.lealease_id " + str2.Replace("tabellprefiks", "leasepro") + " union select 1 from leaseadd where leaseadd.lealease_id = lealease.lealease_id " + str2.Replace("tabellprefiks", "leaseadd") + " union select 1 from leasesub where leasesub.lealease_id = lealease.lealease_id " + str2.Replace("tabellprefiks", "leasesub") + ")";
+                leaseWhere = leaseWhere + " and exists ( select 1 from leasepro where leasepro.lealease_id = lealease.lealease_id " + costLineWhere.Replace("tabellprefiks", "leasepro") + " union select 1 from leaseadd where leaseadd.lealease_id = lealease.lealease_id " + costLineWhere.Replace("tabellprefiks", "leaseadd") + " union select 1 from leasesub where leasesub.lealease_id = lealease.lealease_id " + costLineWhere.Replace("tabellprefiks", "leasesub") + ")";
             }
             // With no filters whereForContractTable stays null and whereForDetailTables stays
             // empty, so both can be appended without a check.
-            if (str.Length > 0)
+            if (leaseWhere.Length > 0)
             {
                 // Expects the outer query to expose the lease id as c.lealease_id.
-                this.whereForDetailTables = " where exists (select 1 from lealease where lealease.lealease_id = c.lealease_id " + str + ")";
-                this.whereForContractTable = str;
+                this.whereForDetailTables = " where exists (select 1 from lealease where lealease.lealease_id = c.lealease_id " + leaseWhere + ")";
+                this.whereForContractTable = leaseWhere;
             }
         }
 

@@ -333,17 +333,17 @@ namespace JobPlanGeneration.Model
 		private int BeregnFridager(DateTime dato, int antalldager)
 		{
 			int ret = 0;
-			bool flag;
+			bool reachedEnd;
 
 			
 			DateTime slutt = dato.AddDays(antalldager);
 			DateTime dato1 = dato;
-			flag = false;
-			while (! flag)
+			reachedEnd = false;
+			while (! reachedEnd)
 			{
 				if (dato1.Date >= slutt.Date)
 				{
-					flag = true;
+					reachedEnd = true;
 				}
 				else if (dato1.DayOfWeek == DayOfWeek.Saturday)
 				{
@@ -870,7 +870,7 @@ namespace JobPlanGeneration.Model
 			dr["jobb_unik_id"] = jobb_unik_id;
 			dr["allday"] = allday;
 			dr["labelid"] = labelid;
-			dr["reminderinfo"] = (object)reminderinfo;
+			dr["reminderinfo"] = reminderinfo;
 			dr["resourceid"] = resourceid;
 			dr["restype"] = restype;
 			dr["statusid"] = statusid;

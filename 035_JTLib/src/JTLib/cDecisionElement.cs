@@ -163,7 +163,7 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if (this.s_neiutgang == "V")
                 {
                     return (this.i_y_koordinat + this.i_hoyde);
@@ -171,9 +171,9 @@ namespace JTLib
                 if (this.s_neiutgang == "H")
                 {
                     // Y 100 and height 41 give 100 + 20 = 120.
-                    num = this.i_y_koordinat + ((int)Math.Floor((double)(((double)this.i_hoyde) / 2.0)));
+                    coordinate = this.i_y_koordinat + ((int)Math.Floor(this.i_hoyde / 2.0));
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -181,16 +181,16 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if (this.s_neiutgang == "V")
                 {
-                    return (this.i_x_koordinat + ((int)Math.Floor((double)(((double)this.i_bredde) / 2.0))));
+                    return (this.i_x_koordinat + ((int)Math.Floor(this.i_bredde / 2.0)));
                 }
                 if (this.s_neiutgang == "H")
                 {
-                    num = this.i_x_koordinat + this.i_bredde;
+                    coordinate = this.i_x_koordinat + this.i_bredde;
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -201,16 +201,16 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if (this.s_jautgang == "V")
                 {
                     return (this.i_y_koordinat + this.i_hoyde);
                 }
                 if (this.s_jautgang == "H")
                 {
-                    num = this.i_y_koordinat + ((int)Math.Floor((double)(((double)this.i_hoyde) / 2.0)));
+                    coordinate = this.i_y_koordinat + ((int)Math.Floor(this.i_hoyde / 2.0));
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -218,16 +218,16 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if (this.s_jautgang == "V")
                 {
-                    return (this.i_x_koordinat + ((int)Math.Floor((double)(((double)this.i_bredde) / 2.0))));
+                    return (this.i_x_koordinat + ((int)Math.Floor(this.i_bredde / 2.0)));
                 }
                 if (this.s_jautgang == "H")
                 {
-                    num = this.i_x_koordinat + this.i_bredde;
+                    coordinate = this.i_x_koordinat + this.i_bredde;
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -240,24 +240,24 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if ((this.NoElement != null) && (this.NoElement.Type == "KONK"))
                 {
-                    return (this.NoElement.YCoordinate + ((int)Math.Floor((double)(((double)this.NoElement.i_hoyde) / 2.0))));
+                    return (this.NoElement.YCoordinate + ((int)Math.Floor(this.NoElement.i_hoyde / 2.0)));
                 }
                 if (this.NoElement != null)
                 {
                     if (this.s_neiutgang == "H")
                     {
-                        return (this.NoElement.YCoordinate + ((int)Math.Floor((double)(Convert.ToDouble((int)this.NoElement.i_hoyde) / 2.0))));
+                        return (this.NoElement.YCoordinate + ((int)Math.Floor(Convert.ToDouble(this.NoElement.i_hoyde) / 2.0)));
                     }
                     if (this.s_neiutgang == "V")
                     {
                         // A vertical exit enters the target at its top edge.
-                        num = this.NoElement.YCoordinate;
+                        coordinate = this.NoElement.YCoordinate;
                     }
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -268,23 +268,23 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if ((this.YesElement != null) && (this.YesElement.Type == "KONK"))
                 {
-                    return (this.YesElement.YCoordinate + ((int)Math.Floor((double)(((double)this.YesElement.i_hoyde) / 2.0))));
+                    return (this.YesElement.YCoordinate + ((int)Math.Floor(this.YesElement.i_hoyde / 2.0)));
                 }
                 if (this.YesElement != null)
                 {
                     if (this.s_jautgang == "H")
                     {
-                        return (this.YesElement.YCoordinate + ((int)Math.Floor((double)(((double)this.YesElement.i_hoyde) / 2.0))));
+                        return (this.YesElement.YCoordinate + ((int)Math.Floor(this.YesElement.i_hoyde / 2.0)));
                     }
                     if (this.s_jautgang == "V")
                     {
-                        num = this.YesElement.YCoordinate;
+                        coordinate = this.YesElement.YCoordinate;
                     }
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -296,7 +296,7 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if ((this.YesElement != null) && (this.YesElement.Type == "KONK"))
                 {
                     return this.YesElement.XCoordinate;
@@ -309,10 +309,10 @@ namespace JTLib
                     }
                     if (this.s_jautgang == "V")
                     {
-                        num = this.YesElement.XCoordinate + ((int)Math.Floor((double)(Convert.ToDouble((int)this.YesElement.i_bredde) / 2.0)));
+                        coordinate = this.YesElement.XCoordinate + ((int)Math.Floor(Convert.ToDouble(this.YesElement.i_bredde) / 2.0));
                     }
                 }
-                return num;
+                return coordinate;
             }
         }
 
@@ -323,7 +323,7 @@ namespace JTLib
         {
             get
             {
-                int num = -1;
+                int coordinate = -1;
                 if ((this.NoElement != null) && (this.NoElement.Type == "KONK"))
                 {
                     return this.NoElement.XCoordinate;
@@ -336,10 +336,10 @@ namespace JTLib
                     }
                     if (this.s_neiutgang == "V")
                     {
-                        num = this.NoElement.XCoordinate + ((int)Math.Floor((double)(Convert.ToDouble((int)this.NoElement.i_bredde) / 2.0)));
+                        coordinate = this.NoElement.XCoordinate + ((int)Math.Floor(Convert.ToDouble(this.NoElement.i_bredde) / 2.0));
                     }
                 }
-                return num;
+                return coordinate;
             }
         }
 

@@ -171,8 +171,7 @@ namespace RentalModule.Model.Settlement
         {
             get
             {
-                string text = (RentalStartDate != null ? RentalStartDate.Value.ToShortDateString() : "") + " - " + (RentalEndDate != null ? RentalEndDate.Value.ToShortDateString() : "");
-                return text;
+                return (RentalStartDate != null ? RentalStartDate.Value.ToShortDateString() : "") + " - " + (RentalEndDate != null ? RentalEndDate.Value.ToShortDateString() : "");
             }
         }
 
@@ -189,11 +188,11 @@ namespace RentalModule.Model.Settlement
                 if (RentalStartDate != null && RentalEndDate != null)
                 {
                     DateTime firstOfYear = new DateTime(this.PropertySettlement.AccountingYear, 1, 1);
-                    double num1 =
+                    double daysInYear =
                         (new DateTime(this.PropertySettlement.AccountingYear, 12, 31) - firstOfYear).TotalDays + 1;
                     // No clamping is done; a period reaching outside the accounting year gives
                     // more than 1, and an end before the start gives a negative share.
-                    return ((RentalEndDate.Value - RentalStartDate.Value).TotalDays + 1) / num1;
+                    return ((RentalEndDate.Value - RentalStartDate.Value).TotalDays + 1) / daysInYear;
                 }
                 else
                 {
