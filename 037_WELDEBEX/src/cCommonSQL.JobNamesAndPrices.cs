@@ -516,7 +516,7 @@ namespace WELDEBEX {
           throw new JTDBConn.cDBException(ret_val);
         if (dtObjId.Rows != null) {
           if (dtObjId.Rows.Count > 0) {
-            s_jobaltcode = (string) dtObjId.Rows[0]["altjobb_k"].ToString();
+            s_jobaltcode = dtObjId.Rows[0]["altjobb_k"].ToString();
           }
         }
       } catch (JTDBConn.cDBException ex1) { 

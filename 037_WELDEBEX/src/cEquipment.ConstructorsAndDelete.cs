@@ -948,7 +948,7 @@ namespace WELDEBEX
 
         public static string MoveEquipment(cDBConn conn, string s_newobj, string s_oldobj)
         {
-            return MoveEquipment(conn, s_newobj, s_oldobj, (string)null);
+            return MoveEquipment(conn, s_newobj, s_oldobj, null);
         }
 
         private static string MoveEquipment(cDBConn conn, string s_newobj, string s_oldobj, string s_newequipmentcode)
