@@ -55,26 +55,26 @@ namespace WELDEBEX
         /// </summary>
         private string AddDefect(bool b_corr)
         {
-            string str = "OK";
+            string s_ret = "OK";
             try
             {
                 if (((this.s_callingcat == null) || (this.s_callingcat == "")) || (this.s_callingcat == "U"))
                 {
                     cDefect defect = new cDefect(this.activeconn);
-                    int result = 0;
+                    int n_eqid = 0;
                     try
                     {
                         // A non-numeric objid is treated as 0, which is then rejected as invalid
                         // equipment.
-                        result = Convert.ToInt32(this.s_skjemaobjid);
+                        n_eqid = Convert.ToInt32(this.s_skjemaobjid);
                     }
                     catch
                     {
-                        result = 0;
+                        n_eqid = 0;
                     }
-                    if (result != 0)
+                    if (n_eqid != 0)
                     {
-                        defect.NewObject(result.ToString(), "F", null);
+                        defect.NewObject(n_eqid.ToString(), "F", null);
                         defect.DSObject.Tables["t119feil"].Rows[0]["navn"] = KvittSkjemaNavn(this.activeconn, this.s_cat);
                         defect.DSObject.Tables["t119feil"].Rows[0]["avd"] = cStartData.UserDepartment;
                         defect.DSObject.Tables["t119feil"].Rows[0]["dato"] = DateTime.Now;
@@ -83,10 +83,10 @@ namespace WELDEBEX
                             defect.AddJob("DefectJob", null, 0, "0", true, true, null);
                             defect.DSObject.Tables["t119feil"].Rows[0]["feiljobb"] = "J";
                         }
-                        str = defect.Save();
-                        if (str != "OK")
+                        s_ret = defect.Save();
+                        if (s_ret != "OK")
                         {
-                            throw new cDBException(str);
+                            throw new cDBException(s_ret);
                         }
                         // Read after Save so the objectid the defect got on saving can be used.
                         this.s_skjemaobjectid = defect.DSObject.Tables["t119feil"].Rows[0]["objectid"].ToString();
@@ -101,13 +101,13 @@ namespace WELDEBEX
             }
             catch (cDBException exception)
             {
-                str = exception.JTMessage;
+                s_ret = exception.JTMessage;
             }
             catch (Exception exception2)
             {
-                str = exception2.Message;
+                s_ret = exception2.Message;
             }
-            return str;
+            return s_ret;
         }
 
         /// <summary>
@@ -116,22 +116,22 @@ namespace WELDEBEX
         /// </summary>
         private void AddSkjemaRow()
         {
-            DataRow row = this.ds_object.Tables["t264kvittskjema"].NewRow();
-            row["kategori"] = this.s_cat;
+            DataRow dr = this.ds_object.Tables["t264kvittskjema"].NewRow();
+            dr["kategori"] = this.s_cat;
             if (this.s_skjemaobjid.Length > 0)
             {
-                row["objid"] = this.s_skjemaobjid;
+                dr["objid"] = this.s_skjemaobjid;
             }
             if (this.s_skjemaobjectid.Length > 0)
             {
-                row["objectid"] = this.s_skjemaobjectid;
+                dr["objectid"] = this.s_skjemaobjectid;
             }
-            this.ds_object.Tables["t264kvittskjema"].Rows.Add(row);
-            DataRow row2 = this.ds_object.Tables["kvittskjema"].NewRow();
-            row2["objid"] = row["objid"];
-            row2["objectid"] = row["objectid"];
-            row2["kategori"] = row["kategori"];
-            this.ds_object.Tables["kvittskjema"].Rows.Add(row2);
+            this.ds_object.Tables["t264kvittskjema"].Rows.Add(dr);
+            DataRow drSingle = this.ds_object.Tables["kvittskjema"].NewRow();
+            drSingle["objid"] = dr["objid"];
+            drSingle["objectid"] = dr["objectid"];
+            drSingle["kategori"] = dr["kategori"];
+            this.ds_object.Tables["kvittskjema"].Rows.Add(drSingle);
         }
 
         public void CreateSkjema(string s_c, string s_objid, string s_objectid, string s_ccat)
@@ -144,14 +144,14 @@ namespace WELDEBEX
             {
                 this.CreateSkjemaDataSet();
             }
-            string jTMessage = "OK";
+            string s_ret = "OK";
             try
             {
                 DataSet ds = new DataSet();
-                jTMessage = activeconn.GetDataSet(ref ds, "t265kvittskjemaer", "select kategori, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr, def_objectid, opprett_feil from t265kvittskjemaer where kategori = '" + SqlText(s_cat) + "'");
-                if (jTMessage != "OK")
+                s_ret = activeconn.GetDataSet(ref ds, "t265kvittskjemaer", "select kategori, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr, def_objectid, opprett_feil from t265kvittskjemaer where kategori = '" + SqlText(s_cat) + "'");
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
                 if (ds.Tables["t265kvittskjemaer"].Rows.Count > 0)
                 {
@@ -185,7 +185,7 @@ namespace WELDEBEX
         /// </summary>
         private void CreateSkjemaDataSet()
         {
-            string jTMessage = "OK";
+            string s_ret = "OK";
             try
             {
                 this.ds_object = new DataSet();
@@ -193,10 +193,10 @@ namespace WELDEBEX
                 this.oRelTables.t264kvittskjema_DataSet(ref this.ds_object);
                 this.oRelTables.t262kvittskjema_verdi_DataSet(ref this.ds_object);
                 DataSet ds = new DataSet();
-                jTMessage = this.activeconn.GetDataSet(ref ds, "t263kvittpunkter", "select indeks, kvittype from t263kvittpunkter where kategori = '" + SqlText(this.s_cat) + "'");
-                if (jTMessage != "OK")
+                s_ret = this.activeconn.GetDataSet(ref ds, "t263kvittpunkter", "select indeks, kvittype from t263kvittpunkter where kategori = '" + SqlText(this.s_cat) + "'");
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
                 DataTable dt = new DataTable("kvittskjema");
                 Type type = typeof(string);
@@ -268,7 +268,7 @@ namespace WELDEBEX
 
         public static string CheckKvittFormStatus(cDBConn conn, string s_skjid, string s_checktype)
         {
-            string jTMessage = "OK";
+            string s_ret = "OK";
             try
             {
                 // Only "utf" and "lukk" are accepted, because the value is spliced into the column
@@ -280,45 +280,45 @@ namespace WELDEBEX
                 // Throws for a non-integer id. The catch below turns that into the returned
                 // message, so no query runs.
                 string s_id = SqlInteger(s_skjid);
-                string str2 = "Sign_PSTR";
+                string s_signtype = "Sign_PSTR";
                 if (s_checktype == "lukk")
                 {
-                    str2 = "Sign_PEND";
+                    s_signtype = "Sign_PEND";
                 }
                 DataSet ds = new DataSet();
                 // Lists the sign-off points of the kind this check needs (Sign_PSTR for "utf",
                 // Sign_PEND for "lukk") that are flagged as required for it and are not signed. A
                 // missing value counts as unsigned because of nvl(...,'N').
-                jTMessage = conn.GetDataSet(ref ds, "check", "select k.ledetekst_" + cStartData.LangSuffix + ", kp.ledetekst_" + cStartData.LangSuffix + ", kvittype from t262kvittskjema_verdi kv, t264kvittskjema ks, t263kvittpunkter kp, t265kvittskjemaer k where ks.skjemaid = kv.skjemaid and ks.kategori = k.kategori and kp.kategori = k.kategori and kv.indeks = kp.indeks and ks.skjemaid = " + s_id + " and kp.kvittype = '" + str2 + "' and kp.godkjenn_" + s_checktype + " = 'J'" + "and nvl(kv.verdi,'N') <> 'J'");
-                if (jTMessage != "OK")
+                s_ret = conn.GetDataSet(ref ds, "check", "select k.ledetekst_" + cStartData.LangSuffix + ", kp.ledetekst_" + cStartData.LangSuffix + ", kvittype from t262kvittskjema_verdi kv, t264kvittskjema ks, t263kvittpunkter kp, t265kvittskjemaer k where ks.skjemaid = kv.skjemaid and ks.kategori = k.kategori and kp.kategori = k.kategori and kv.indeks = kp.indeks and ks.skjemaid = " + s_id + " and kp.kvittype = '" + s_signtype + "' and kp.godkjenn_" + s_checktype + " = 'J'" + "and nvl(kv.verdi,'N') <> 'J'");
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
                 if (ds.Tables["check"].Rows.Count > 0)
                 {
                     string userMessage = "";
                     foreach (DataRow row in ds.Tables["check"].Rows)
                     {
-                        // jTMessage is still "OK" only for the first row, so that row gives the
+                        // s_ret is still "OK" only for the first row, so that row gives the
                         // form label, and later rows add their point labels after a comma. For
                         // example, points "A", "B" and "C" give "A,B,C".
-                        if (jTMessage == "OK")
+                        if (s_ret == "OK")
                         {
                             userMessage = row[0].ToString();
-                            jTMessage = row[1].ToString();
+                            s_ret = row[1].ToString();
                         }
                         else
                         {
-                            jTMessage = jTMessage + "," + row[1].ToString();
+                            s_ret = s_ret + "," + row[1].ToString();
                         }
                     }
                     if (s_checktype == "utf")
                     {
-                        jTMessage = cJTApplicationText.GetUserMessage("KVSKJNOTREADYUTF", userMessage, jTMessage);
+                        s_ret = cJTApplicationText.GetUserMessage("KVSKJNOTREADYUTF", userMessage, s_ret);
                     }
                     else
                     {
-                        jTMessage = cJTApplicationText.GetUserMessage("KVSKJNOTREADYLUKK", userMessage, jTMessage);
+                        s_ret = cJTApplicationText.GetUserMessage("KVSKJNOTREADYLUKK", userMessage, s_ret);
                     }
                 }
                 else
@@ -327,10 +327,10 @@ namespace WELDEBEX
                     // form itself must then be approved if its category demands approval for this
                     // check type.
                     ds.Tables.Clear();
-                    jTMessage = conn.GetDataSet(ref ds, "t265kvittskjemaer", "select ks.ledetekst_" + cStartData.LangSuffix + ", ks.godkjenn_utf, ks.godkjenn_lukk from t265kvittskjemaer ks, t264kvittskjema k where k.kategori = ks.kategori and k.skjemaid = " + s_id + " and nvl(k.godkjent, 'N') <> 'J'");
-                    if (jTMessage != "OK")
+                    s_ret = conn.GetDataSet(ref ds, "t265kvittskjemaer", "select ks.ledetekst_" + cStartData.LangSuffix + ", ks.godkjenn_utf, ks.godkjenn_lukk from t265kvittskjemaer ks, t264kvittskjema k where k.kategori = ks.kategori and k.skjemaid = " + s_id + " and nvl(k.godkjent, 'N') <> 'J'");
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                     if (ds.Tables["t265kvittskjemaer"].Rows.Count > 0)
                     {
@@ -339,33 +339,33 @@ namespace WELDEBEX
                         string sGodklukk = ds.Tables["t265kvittskjemaer"].Rows[0][2].ToString();
                         if ((s_checktype == "utf") && (sGodkutf == "J"))
                         {
-                            jTMessage = cJTApplicationText.GetUserMessage("KVSKJNOTREADYGODKJUTF", skjemaLabel);
+                            s_ret = cJTApplicationText.GetUserMessage("KVSKJNOTREADYGODKJUTF", skjemaLabel);
                         }
                         else if ((s_checktype == "lukk") && (sGodklukk == "J"))
                         {
-                            jTMessage = cJTApplicationText.GetUserMessage("KVSKJNOTREADYGODKJLUKK", skjemaLabel);
+                            s_ret = cJTApplicationText.GetUserMessage("KVSKJNOTREADYGODKJLUKK", skjemaLabel);
                         }
                     }
                     // Risk forms (category "RISK...") are checked last. Any answer ending in "N"
                     // marks high risk, and any empty answer marks the form incomplete. Both block
                     // only "utf", and high risk is reported ahead of incompleteness.
-                    if (jTMessage == "OK")
+                    if (s_ret == "OK")
                     {
-                        jTMessage = conn.GetDataSet(ref ds, "check", "select k.ledetekst_" + cStartData.LangSuffix + ", kp.ledetekst_" + cStartData.LangSuffix + ", kv.verdi from t262kvittskjema_verdi kv, t264kvittskjema ks, t263kvittpunkter kp, t265kvittskjemaer k where ks.skjemaid = kv.skjemaid and ks.kategori = k.kategori and kp.kategori = k.kategori and kv.indeks = kp.indeks and ks.skjemaid = " + s_id + " and k.kategori like 'RISK%'");
-                        if (jTMessage != "OK")
+                        s_ret = conn.GetDataSet(ref ds, "check", "select k.ledetekst_" + cStartData.LangSuffix + ", kp.ledetekst_" + cStartData.LangSuffix + ", kv.verdi from t262kvittskjema_verdi kv, t264kvittskjema ks, t263kvittpunkter kp, t265kvittskjemaer k where ks.skjemaid = kv.skjemaid and ks.kategori = k.kategori and kp.kategori = k.kategori and kv.indeks = kp.indeks and ks.skjemaid = " + s_id + " and k.kategori like 'RISK%'");
+                        if (s_ret != "OK")
                         {
-                            throw new cDBException(jTMessage);
+                            throw new cDBException(s_ret);
                         }
                         if (ds.Tables["check"].Rows.Count > 0)
                         {
                             string skjemaLabel = ds.Tables["check"].Rows[0][0].ToString();
                             bool b_high = false;
                             bool b_notcompl = false;
-                            foreach (DataRow row2 in ds.Tables["check"].Rows)
+                            foreach (DataRow dr in ds.Tables["check"].Rows)
                             {
-                                if (row2[2].ToString().Length > 0)
+                                if (dr[2].ToString().Length > 0)
                                 {
-                                    if (row2[2].ToString().EndsWith("N"))
+                                    if (dr[2].ToString().EndsWith("N"))
                                     {
                                         b_high = true;
                                     }
@@ -379,11 +379,11 @@ namespace WELDEBEX
                             {
                                 if (b_high)
                                 {
-                                    jTMessage = cJTApplicationText.GetUserMessage("KVSKJNOTREADYHIGHRISK", skjemaLabel);
+                                    s_ret = cJTApplicationText.GetUserMessage("KVSKJNOTREADYHIGHRISK", skjemaLabel);
                                 }
                                 else if (b_notcompl)
                                 {
-                                    jTMessage = cJTApplicationText.GetUserMessage("KVSKJNOTREADYNOTCOMPL", skjemaLabel);
+                                    s_ret = cJTApplicationText.GetUserMessage("KVSKJNOTREADYNOTCOMPL", skjemaLabel);
                                 }
                             }
                         }
@@ -392,13 +392,13 @@ namespace WELDEBEX
             }
             catch (cDBException exception)
             {
-                jTMessage = exception.JTMessage;
+                s_ret = exception.JTMessage;
             }
             catch (Exception exception2)
             {
-                jTMessage = exception2.Message;
+                s_ret = exception2.Message;
             }
-            return jTMessage;
+            return s_ret;
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace WELDEBEX
         /// </summary>
         private bool CheckSignType(string s_signtype)
         {
-            bool flag = true;
+            bool b_ret = true;
             if (s_signtype == "Sign_PSTR")
             {
                 if (!cStartData.UserPermitStart)
@@ -419,9 +419,9 @@ namespace WELDEBEX
             else if ((s_signtype == "Sign_PEND") && !cStartData.UserPermitEnd)
             {
                 cUserMessage.ShowMessage(cJTApplicationText.GetUserMessage("NOTPRIV"));
-                flag = false;
+                b_ret = false;
             }
-            return flag;
+            return b_ret;
         }
 
         /// <summary>
@@ -430,14 +430,14 @@ namespace WELDEBEX
         /// </summary>
         public int GetNextSkjemaNumber()
         {
-            string jTMessage = "OK";
-            int result = 0;
+            string s_ret = "OK";
+            int n_ret = 0;
             try
             {
-                jTMessage = this.activeconn.GetInteger("select max(skjemaid) from t264kvittskjema", ref result);
-                if (jTMessage != "OK")
+                s_ret = this.activeconn.GetInteger("select max(skjemaid) from t264kvittskjema", ref n_ret);
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
             }
             catch (cDBException exception)
@@ -449,9 +449,9 @@ namespace WELDEBEX
             }
             finally
             {
-                result++;
+                n_ret++;
             }
-            return result;
+            return n_ret;
         }
 
         /// <summary>
@@ -462,22 +462,22 @@ namespace WELDEBEX
         /// </summary>
         public void HentSkjema(string s_skj, string s_c)
         {
-            string jTMessage = "OK";
+            string s_ret = "OK";
             try
             {
                 this.s_skjemaid = s_skj;
                 this.s_cat = s_c;
                 string s_id = SqlInteger(this.s_skjemaid);
                 this.CreateSkjemaDataSet();
-                jTMessage = this.activeconn.GetDataSet(ref this.ds_object, "t264kvittskjema", this.oRelTables.Select_t264kvittskjema + " where skjemaid = " + s_id);
-                if (jTMessage != "OK")
+                s_ret = this.activeconn.GetDataSet(ref this.ds_object, "t264kvittskjema", this.oRelTables.Select_t264kvittskjema + " where skjemaid = " + s_id);
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
-                jTMessage = this.activeconn.GetDataSet(ref this.ds_object, "t262kvittskjema_verdi", this.oRelTables.Select_t262kvittskjema_verdi + " where skjemaid = " + s_id);
-                if (jTMessage != "OK")
+                s_ret = this.activeconn.GetDataSet(ref this.ds_object, "t262kvittskjema_verdi", this.oRelTables.Select_t262kvittskjema_verdi + " where skjemaid = " + s_id);
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
                 if (this.ds_object.Tables["t264kvittskjema"].Rows.Count > 0)
                 {
@@ -487,7 +487,7 @@ namespace WELDEBEX
                     {
                         DataSet ds = new DataSet();
                         this.activeconn.GetDataSet(ref ds, "t24jobb_historikk", sSql);
-                        if (jTMessage != "OK")
+                        if (s_ret != "OK")
                         {
                             throw new Exception();
                         }
@@ -508,16 +508,16 @@ namespace WELDEBEX
                         sSql = "select status from t119feil where objectid = " + objectid;
                         try
                         {
-                            DataSet set2 = new DataSet();
-                            this.activeconn.GetDataSet(ref set2, "t119feil", sSql);
-                            if (jTMessage != "OK")
+                            DataSet ds_defect = new DataSet();
+                            this.activeconn.GetDataSet(ref ds_defect, "t119feil", sSql);
+                            if (s_ret != "OK")
                             {
                                 throw new Exception();
                             }
-                            if ((set2.Tables.Count > 0) && (set2.Tables[0].Rows.Count > 0))
+                            if ((ds_defect.Tables.Count > 0) && (ds_defect.Tables[0].Rows.Count > 0))
                             {
                                 this.s_relobjcat = "F";
-                                if (set2.Tables[0].Rows[0]["status"].ToString() == "L")
+                                if (ds_defect.Tables[0].Rows[0]["status"].ToString() == "L")
                                 {
                                     this.b_relobjclosed = true;
                                 }
@@ -544,19 +544,19 @@ namespace WELDEBEX
 
         public static string KvittSkjemaNavn(cDBConn conn, string s_skjcat)
         {
-            string jTMessage = "OK";
-            string str2 = "";
+            string s_ret = "OK";
+            string s_skjnavn = "";
             try
             {
                 DataSet ds = new DataSet();
-                jTMessage = conn.GetDataSet(ref ds, "t265kvittskjemaer", "select ledetekst_" + cStartData.LangSuffix + " from t265kvittskjemaer where kategori = '" + SqlText(s_skjcat) + "'");
-                if (jTMessage != "OK")
+                s_ret = conn.GetDataSet(ref ds, "t265kvittskjemaer", "select ledetekst_" + cStartData.LangSuffix + " from t265kvittskjemaer where kategori = '" + SqlText(s_skjcat) + "'");
+                if (s_ret != "OK")
                 {
-                    throw new cDBException(jTMessage);
+                    throw new cDBException(s_ret);
                 }
                 if (ds.Tables["t265kvittskjemaer"].Rows.Count > 0)
                 {
-                    str2 = ds.Tables["t265kvittskjemaer"].Rows[0][0].ToString();
+                    s_skjnavn = ds.Tables["t265kvittskjemaer"].Rows[0][0].ToString();
                 }
             }
             catch (cDBException exception)
@@ -567,7 +567,7 @@ namespace WELDEBEX
             {
                 cUserMessage.ShowMessage(exception2.Message);
             }
-            return str2;
+            return s_skjnavn;
         }
 
         /// <summary>
@@ -578,185 +578,185 @@ namespace WELDEBEX
         /// </summary>
         public string LagreSkjema()
         {
-            string jTMessage = "OK";
+            string s_ret = "OK";
             try
             {
                 string str5;
-                bool flag = false;
-                bool flag2 = false;
-                string str = "";
-                bool flag3 = false;
-                DataTable table = this.ds_object.Tables["t264kvittskjema"];
-                DataTable dt = this.ds_object.Tables["t262kvittskjema_verdi"];
-                DataRow row = table.Rows[0];
+                bool b_opfeil = false;
+                bool b_feilrettet = false;
+                string s_godkjent = "";
+                bool b_godkjent = false;
+                DataTable dt = this.ds_object.Tables["t264kvittskjema"];
+                DataTable dt_sign = this.ds_object.Tables["t262kvittskjema_verdi"];
+                DataRow dr = dt.Rows[0];
                 if (this.ds_object.Tables["kvittskjema"].Rows.Count > 0)
                 {
-                    DataTable table2 = this.ds_object.Tables["kvittskjema"];
-                    DataRow row2 = this.ds_object.Tables["kvittskjema"].Rows[0];
+                    DataTable dtSingle = this.ds_object.Tables["kvittskjema"];
+                    DataRow drSingle = this.ds_object.Tables["kvittskjema"].Rows[0];
                     DataSet ds = new DataSet();
-                    jTMessage = this.activeconn.GetDataSet(ref ds, "t263kvittpunkter", "select indeks, kvittype, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr from t263kvittpunkter where kategori = '" + SqlText(this.s_cat) + "'");
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.GetDataSet(ref ds, "t263kvittpunkter", "select indeks, kvittype, ledetekst_no, ledetekst_en, ledetekst_se, ledetekst_de, ledetekst_es, ledetekst_fr from t263kvittpunkter where kategori = '" + SqlText(this.s_cat) + "'");
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                     // Values are copied only if the edit row was touched; an unchanged row leaves
                     // the value rows as loaded.
-                    if (row2.RowState != DataRowState.Unchanged)
+                    if (drSingle.RowState != DataRowState.Unchanged)
                     {
-                        foreach (DataRow row3 in ds.Tables["t263kvittpunkter"].Rows)
+                        foreach (DataRow dr1 in ds.Tables["t263kvittpunkter"].Rows)
                         {
-                            string columnName = this.s_cat + row3["indeks"].ToString();
-                            bool flag4 = false;
+                            string columnName = this.s_cat + dr1["indeks"].ToString();
+                            bool b_sign = false;
                             str5 = "";
-                            if (row3["kvittype"].ToString().Contains("Sign"))
+                            if (dr1["kvittype"].ToString().Contains("Sign"))
                             {
-                                columnName = this.s_cat + "SIGN" + row3["indeks"].ToString();
-                                flag4 = true;
-                                str5 = row3["kvittype"].ToString();
+                                columnName = this.s_cat + "SIGN" + dr1["indeks"].ToString();
+                                b_sign = true;
+                                str5 = dr1["kvittype"].ToString();
                             }
-                            if (table2.Columns.Contains(columnName))
+                            if (dtSingle.Columns.Contains(columnName))
                             {
-                                DataRow row4;
+                                DataRow kvdr;
                                 // At most one value row per index is expected; the first match is
                                 // used.
-                                DataRow[] rowArray = this.ds_object.Tables["t262kvittskjema_verdi"].Select("indeks=" + row3["indeks"].ToString());
-                                DataRow row5 = null;
-                                if (rowArray.Length > 0)
+                                DataRow[] drFindArr = this.ds_object.Tables["t262kvittskjema_verdi"].Select("indeks=" + dr1["indeks"].ToString());
+                                DataRow dsr = null;
+                                if (drFindArr.Length > 0)
                                 {
-                                    row5 = rowArray[0];
-                                    if (table2.Columns.Contains(columnName + "_rem") && (row5["kommentar"].ToString() != row2[columnName + "_rem"].ToString()))
+                                    dsr = drFindArr[0];
+                                    if (dtSingle.Columns.Contains(columnName + "_rem") && (dsr["kommentar"].ToString() != drSingle[columnName + "_rem"].ToString()))
                                     {
-                                        if (row2[columnName + "_rem"].ToString().Length == 0)
+                                        if (drSingle[columnName + "_rem"].ToString().Length == 0)
                                         {
-                                            row5["kommentar"] = DBNull.Value;
+                                            dsr["kommentar"] = DBNull.Value;
                                         }
                                         else
                                         {
-                                            row5["kommentar"] = row2[columnName + "_rem"].ToString();
+                                            dsr["kommentar"] = drSingle[columnName + "_rem"].ToString();
                                         }
-                                        row5.EndEdit();
+                                        dsr.EndEdit();
                                     }
                                     // An empty edit clears both the value and its date. A
                                     // non-empty edit stamps verdi_dato with the current time.
-                                    if (row5["verdi"].ToString() != row2[columnName].ToString())
+                                    if (dsr["verdi"].ToString() != drSingle[columnName].ToString())
                                     {
-                                        if (row2[columnName].ToString().Length == 0)
+                                        if (drSingle[columnName].ToString().Length == 0)
                                         {
-                                            row5["verdi"] = DBNull.Value;
-                                            row5["verdi_dato"] = DBNull.Value;
+                                            dsr["verdi"] = DBNull.Value;
+                                            dsr["verdi_dato"] = DBNull.Value;
                                         }
                                         else
                                         {
-                                            row5["verdi"] = row2[columnName].ToString();
-                                            row5["verdi_dato"] = DateTime.Now;
+                                            dsr["verdi"] = drSingle[columnName].ToString();
+                                            dsr["verdi_dato"] = DateTime.Now;
                                         }
                                         // Sign points get reg_av and reg_dato in the signature
                                         // step below, not here, so a refused signature can clear
                                         // them.
-                                        if (!flag4)
+                                        if (!b_sign)
                                         {
-                                            row5["reg_av"] = cStartData.JTUser;
-                                            row5["reg_dato"] = DateTime.Now;
+                                            dsr["reg_av"] = cStartData.JTUser;
+                                            dsr["reg_dato"] = DateTime.Now;
                                         }
-                                        row5.EndEdit();
+                                        dsr.EndEdit();
                                     }
                                 }
                                 else
                                 {
-                                    row4 = this.ds_object.Tables["t262kvittskjema_verdi"].NewRow();
-                                    if (row2[columnName].ToString().Length > 0)
+                                    kvdr = this.ds_object.Tables["t262kvittskjema_verdi"].NewRow();
+                                    if (drSingle[columnName].ToString().Length > 0)
                                     {
-                                        row4["verdi"] = row2[columnName].ToString();
-                                        row4["verdi_dato"] = DateTime.Now;
-                                        if (!flag4)
+                                        kvdr["verdi"] = drSingle[columnName].ToString();
+                                        kvdr["verdi_dato"] = DateTime.Now;
+                                        if (!b_sign)
                                         {
-                                            row4["reg_av"] = cStartData.JTUser;
-                                            row4["reg_dato"] = DateTime.Now;
+                                            kvdr["reg_av"] = cStartData.JTUser;
+                                            kvdr["reg_dato"] = DateTime.Now;
                                         }
                                     }
                                     else
                                     {
-                                        row4["verdi"] = DBNull.Value;
-                                        row4["verdi_dato"] = DBNull.Value;
-                                        if (!flag4)
+                                        kvdr["verdi"] = DBNull.Value;
+                                        kvdr["verdi_dato"] = DBNull.Value;
+                                        if (!b_sign)
                                         {
-                                            row4["reg_av"] = DBNull.Value;
-                                            row4["reg_dato"] = DBNull.Value;
+                                            kvdr["reg_av"] = DBNull.Value;
+                                            kvdr["reg_dato"] = DBNull.Value;
                                         }
                                     }
-                                    if (table2.Columns.Contains(columnName + "_rem"))
+                                    if (dtSingle.Columns.Contains(columnName + "_rem"))
                                     {
-                                        if (row2[columnName + "_rem"].ToString().Length > 0)
+                                        if (drSingle[columnName + "_rem"].ToString().Length > 0)
                                         {
-                                            row4["kommentar"] = row2[columnName + "_rem"].ToString();
+                                            kvdr["kommentar"] = drSingle[columnName + "_rem"].ToString();
                                         }
                                         else
                                         {
-                                            row4["kommentar"] = DBNull.Value;
+                                            kvdr["kommentar"] = DBNull.Value;
                                         }
                                     }
-                                    row4["indeks"] = row3["indeks"];
-                                    row4["ledetekst_no"] = row3["ledetekst_no"];
-                                    row4["ledetekst_en"] = row3["ledetekst_en"];
-                                    row4["ledetekst_se"] = row3["ledetekst_se"];
-                                    row4["ledetekst_de"] = row3["ledetekst_de"];
-                                    row4["ledetekst_es"] = row3["ledetekst_es"];
-                                    row4["ledetekst_fr"] = row3["ledetekst_fr"];
-                                    row4.EndEdit();
-                                    this.ds_object.Tables["t262kvittskjema_verdi"].Rows.Add(row4);
-                                    row5 = row4;
+                                    kvdr["indeks"] = dr1["indeks"];
+                                    kvdr["ledetekst_no"] = dr1["ledetekst_no"];
+                                    kvdr["ledetekst_en"] = dr1["ledetekst_en"];
+                                    kvdr["ledetekst_se"] = dr1["ledetekst_se"];
+                                    kvdr["ledetekst_de"] = dr1["ledetekst_de"];
+                                    kvdr["ledetekst_es"] = dr1["ledetekst_es"];
+                                    kvdr["ledetekst_fr"] = dr1["ledetekst_fr"];
+                                    kvdr.EndEdit();
+                                    this.ds_object.Tables["t262kvittskjema_verdi"].Rows.Add(kvdr);
+                                    dsr = kvdr;
                                 }
                                 // Acts only on a signature that is new or whose value changed
                                 // since loading. Setting "J" needs permission; without it the
                                 // value, signer and date are wiped in both rows. Any other value
                                 // clears signer and date.
-                                if (flag4)
+                                if (b_sign)
                                 {
-                                    if ((row5 != null) && ((row5.RowState == DataRowState.Added) || ((row5.RowState == DataRowState.Modified) && (row5["verdi", DataRowVersion.Original].ToString() != row5["verdi"].ToString()))))
+                                    if ((dsr != null) && ((dsr.RowState == DataRowState.Added) || ((dsr.RowState == DataRowState.Modified) && (dsr["verdi", DataRowVersion.Original].ToString() != dsr["verdi"].ToString()))))
                                     {
-                                        if (row5["verdi"].ToString() == "J")
+                                        if (dsr["verdi"].ToString() == "J")
                                         {
                                             if (!this.CheckSignType(str5))
                                             {
-                                                row5["verdi"] = DBNull.Value;
-                                                row5["reg_av"] = DBNull.Value;
-                                                row5["reg_dato"] = DBNull.Value;
-                                                row2[columnName] = DBNull.Value;
-                                                row2[columnName.Replace("SIGN", "SIGNAV")] = DBNull.Value;
-                                                row2[columnName.Replace("SIGN", "SIGNDATO")] = DBNull.Value;
+                                                dsr["verdi"] = DBNull.Value;
+                                                dsr["reg_av"] = DBNull.Value;
+                                                dsr["reg_dato"] = DBNull.Value;
+                                                drSingle[columnName] = DBNull.Value;
+                                                drSingle[columnName.Replace("SIGN", "SIGNAV")] = DBNull.Value;
+                                                drSingle[columnName.Replace("SIGN", "SIGNDATO")] = DBNull.Value;
                                             }
                                             else
                                             {
-                                                row5["reg_av"] = cStartData.JTUser;
-                                                row5["reg_dato"] = DateTime.Now;
-                                                row2[columnName.Replace("SIGN", "SIGNAV")] = cStartData.JTUser;
-                                                row2[columnName.Replace("SIGN", "SIGNDATO")] = DateTime.Now;
+                                                dsr["reg_av"] = cStartData.JTUser;
+                                                dsr["reg_dato"] = DateTime.Now;
+                                                drSingle[columnName.Replace("SIGN", "SIGNAV")] = cStartData.JTUser;
+                                                drSingle[columnName.Replace("SIGN", "SIGNDATO")] = DateTime.Now;
                                             }
                                         }
                                         else
                                         {
-                                            row5["reg_av"] = DBNull.Value;
-                                            row5["reg_dato"] = DBNull.Value;
-                                            row2[columnName.Replace("SIGN", "SIGNAV")] = DBNull.Value;
-                                            row2[columnName.Replace("SIGN", "SIGNDATO")] = DBNull.Value;
+                                            dsr["reg_av"] = DBNull.Value;
+                                            dsr["reg_dato"] = DBNull.Value;
+                                            drSingle[columnName.Replace("SIGN", "SIGNAV")] = DBNull.Value;
+                                            drSingle[columnName.Replace("SIGN", "SIGNDATO")] = DBNull.Value;
                                         }
                                     }
                                 }
                                 // Index 0 is the overall verdict. "JA" sets godkjent to "J", "NEI"
                                 // sets it to "N", and anything else sets it to "", which then
                                 // overrides the copied godkjent below.
-                                if (row3["indeks"].ToString() == "0")
+                                if (dr1["indeks"].ToString() == "0")
                                 {
-                                    flag3 = true;
-                                    if (row5 != null)
+                                    b_godkjent = true;
+                                    if (dsr != null)
                                     {
-                                        if (row5["verdi"].ToString() == "JA")
+                                        if (dsr["verdi"].ToString() == "JA")
                                         {
-                                            str = "J";
+                                            s_godkjent = "J";
                                         }
-                                        else if (row5["verdi"].ToString() == "NEI")
+                                        else if (dsr["verdi"].ToString() == "NEI")
                                         {
-                                            str = "N";
+                                            s_godkjent = "N";
                                         }
                                     }
                                 }
@@ -765,132 +765,132 @@ namespace WELDEBEX
                         // Defect and correction flags trigger only when newly set to "J": on an
                         // edited row the value must differ from the original, while on a new row
                         // "J" alone is enough.
-                        if (row2.RowState != DataRowState.Added)
+                        if (drSingle.RowState != DataRowState.Added)
                         {
-                            if ((row2["opprett_feil"].ToString() == "J") && (row2["opprett_feil"].ToString() != row2["opprett_feil", DataRowVersion.Original].ToString()))
+                            if ((drSingle["opprett_feil"].ToString() == "J") && (drSingle["opprett_feil"].ToString() != drSingle["opprett_feil", DataRowVersion.Original].ToString()))
                             {
-                                flag = true;
+                                b_opfeil = true;
                             }
-                            if ((row2["feil_rettet"].ToString() == "J") && (row2["feil_rettet"].ToString() != row2["feil_rettet", DataRowVersion.Original].ToString()))
+                            if ((drSingle["feil_rettet"].ToString() == "J") && (drSingle["feil_rettet"].ToString() != drSingle["feil_rettet", DataRowVersion.Original].ToString()))
                             {
-                                flag2 = true;
+                                b_feilrettet = true;
                             }
                         }
                         else
                         {
-                            if (row2["opprett_feil"].ToString() == "J")
+                            if (drSingle["opprett_feil"].ToString() == "J")
                             {
-                                flag = true;
+                                b_opfeil = true;
                             }
-                            if (row2["feil_rettet"].ToString() == "J")
+                            if (drSingle["feil_rettet"].ToString() == "J")
                             {
-                                flag2 = true;
+                                b_feilrettet = true;
                             }
                         }
                     }
                     if (this.ds_object.Tables["t264kvittskjema"].Rows.Count > 0)
                     {
-                        if (row2["objectid"].ToString() != row["objectid"].ToString())
+                        if (drSingle["objectid"].ToString() != dr["objectid"].ToString())
                         {
-                            row["objectid"] = row2["objectid"];
-                            this.s_skjemaobjectid = row2["objectid"].ToString();
+                            dr["objectid"] = drSingle["objectid"];
+                            this.s_skjemaobjectid = drSingle["objectid"].ToString();
                         }
-                        if (row2["objid"].ToString() != row["objid"].ToString())
+                        if (drSingle["objid"].ToString() != dr["objid"].ToString())
                         {
-                            row["objid"] = row2["objid"];
-                            this.s_skjemaobjid = row2["objid"].ToString();
+                            dr["objid"] = drSingle["objid"];
+                            this.s_skjemaobjid = drSingle["objid"].ToString();
                         }
-                        if (row2["kommentar"].ToString() != row["kommentar"].ToString())
+                        if (drSingle["kommentar"].ToString() != dr["kommentar"].ToString())
                         {
-                            row["kommentar"] = row2["kommentar"];
+                            dr["kommentar"] = drSingle["kommentar"];
                         }
-                        if (row2["kvittert_av"].ToString() != row["kvittert_av"].ToString())
+                        if (drSingle["kvittert_av"].ToString() != dr["kvittert_av"].ToString())
                         {
-                            row["kvittert_av"] = row2["kvittert_av"];
+                            dr["kvittert_av"] = drSingle["kvittert_av"];
                         }
-                        if (row2["kvittert_dato"].ToString() != row["kvittert_dato"].ToString())
+                        if (drSingle["kvittert_dato"].ToString() != dr["kvittert_dato"].ToString())
                         {
-                            row["kvittert_dato"] = row2["kvittert_dato"];
+                            dr["kvittert_dato"] = drSingle["kvittert_dato"];
                         }
-                        if (row2["godkjent"].ToString() != row["godkjent"].ToString())
+                        if (drSingle["godkjent"].ToString() != dr["godkjent"].ToString())
                         {
-                            row["godkjent"] = row2["godkjent"];
+                            dr["godkjent"] = drSingle["godkjent"];
                         }
-                        if (flag3 && (row["godkjent"].ToString() != str))
+                        if (b_godkjent && (dr["godkjent"].ToString() != s_godkjent))
                         {
-                            row["godkjent"] = str;
+                            dr["godkjent"] = s_godkjent;
                         }
-                        if (row2["ansvarlig"].ToString() != row["ansvarlig"].ToString())
+                        if (drSingle["ansvarlig"].ToString() != dr["ansvarlig"].ToString())
                         {
                             // A change of responsible person is prepended to the history, newest
                             // first, for example "01.02.2024 - 10:15 OLD -> NEW".
-                            row2["historikk"] = DateTime.Now.ToShortDateString() + " - " + DateTime.Now.ToShortTimeString() + " " + row["ansvarlig"].ToString() + " -> " + row2["ansvarlig"].ToString() + "\r\n" + row2["historikk"].ToString();
-                            row["ansvarlig"] = row2["ansvarlig"];
+                            drSingle["historikk"] = DateTime.Now.ToShortDateString() + " - " + DateTime.Now.ToShortTimeString() + " " + dr["ansvarlig"].ToString() + " -> " + drSingle["ansvarlig"].ToString() + "\r\n" + drSingle["historikk"].ToString();
+                            dr["ansvarlig"] = drSingle["ansvarlig"];
                         }
-                        if (row2["historikk"].ToString() != row["historikk"].ToString())
+                        if (drSingle["historikk"].ToString() != dr["historikk"].ToString())
                         {
-                            row["historikk"] = row2["historikk"];
+                            dr["historikk"] = drSingle["historikk"];
                         }
-                        row.EndEdit();
+                        dr.EndEdit();
                     }
                 }
                 // Approver and approval time are stamped when approval is set to "J" on a new row
                 // or changed to "J", and cleared when approval is changed to anything else.
-                if ((row != null) && ((row.RowState == DataRowState.Added) || ((row.RowState == DataRowState.Modified) && (row["godkjent", DataRowVersion.Original].ToString() != row["godkjent"].ToString()))))
+                if ((dr != null) && ((dr.RowState == DataRowState.Added) || ((dr.RowState == DataRowState.Modified) && (dr["godkjent", DataRowVersion.Original].ToString() != dr["godkjent"].ToString()))))
                 {
-                    if (row["godkjent"].ToString() == "J")
+                    if (dr["godkjent"].ToString() == "J")
                     {
-                        row["godkjent_av"] = cStartData.JTUser;
-                        row["godkjent_dato"] = DateTime.Now;
+                        dr["godkjent_av"] = cStartData.JTUser;
+                        dr["godkjent_dato"] = DateTime.Now;
                     }
                     else
                     {
-                        row["godkjent_av"] = DBNull.Value;
-                        row["godkjent_dato"] = DBNull.Value;
+                        dr["godkjent_av"] = DBNull.Value;
+                        dr["godkjent_dato"] = DBNull.Value;
                     }
                 }
                 if (this.ds_object.HasChanges(DataRowState.Modified))
                 {
                     // A defect is raised only when the form is not already tied to a job or
                     // defect. The new defect's objectid then replaces the header's.
-                    if (flag && (this.s_relobjcat == ""))
+                    if (b_opfeil && (this.s_relobjcat == ""))
                     {
-                        jTMessage = this.AddDefect(flag2);
-                        if (jTMessage != "OK")
+                        s_ret = this.AddDefect(b_feilrettet);
+                        if (s_ret != "OK")
                         {
-                            throw new cDBException(jTMessage);
+                            throw new cDBException(s_ret);
                         }
-                        if ((this.s_skjemaobjectid.Length > 0) && (row["objectid"].ToString() != this.s_skjemaobjectid))
+                        if ((this.s_skjemaobjectid.Length > 0) && (dr["objectid"].ToString() != this.s_skjemaobjectid))
                         {
-                            row["objectid"] = this.s_skjemaobjectid;
+                            dr["objectid"] = this.s_skjemaobjectid;
                         }
                     }
-                    if (row.RowState == DataRowState.Modified)
+                    if (dr.RowState == DataRowState.Modified)
                     {
-                        if ((this.s_skjemaobjid.Length > 0) && (row["objid"].ToString() != this.s_skjemaobjid))
+                        if ((this.s_skjemaobjid.Length > 0) && (dr["objid"].ToString() != this.s_skjemaobjid))
                         {
-                            row["objid"] = this.s_skjemaobjid;
+                            dr["objid"] = this.s_skjemaobjid;
                         }
-                        if ((this.s_skjemaobjectid.Length > 0) && (row["objectid"].ToString() != this.s_skjemaobjectid))
+                        if ((this.s_skjemaobjectid.Length > 0) && (dr["objectid"].ToString() != this.s_skjemaobjectid))
                         {
-                            row["objectid"] = this.s_skjemaobjectid;
+                            dr["objectid"] = this.s_skjemaobjectid;
                         }
-                        row["endret_av"] = cStartData.JTUser;
-                        row["endret_dato"] = DateTime.Now;
-                        row.EndEdit();
+                        dr["endret_av"] = cStartData.JTUser;
+                        dr["endret_dato"] = DateTime.Now;
+                        dr.EndEdit();
                     }
                     // The header is updated before the values.
                     this.oRelTables.Set_t264kvittskjema_UpdateCommand();
-                    jTMessage = this.activeconn.UpdateTable(ref table);
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.UpdateTable(ref dt);
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                     this.oRelTables.Set_t262kvittskjema_verdi_UpdateCommand();
-                    jTMessage = this.activeconn.UpdateTable(ref dt);
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.UpdateTable(ref dt_sign);
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                 }
                 // New form: a fresh skjemaid is assigned and the header inserted first. The id is
@@ -898,85 +898,85 @@ namespace WELDEBEX
                 // this order would leave value rows without their form id.
                 if (this.ds_object.HasChanges(DataRowState.Added))
                 {
-                    if (flag && (this.s_relobjcat == ""))
+                    if (b_opfeil && (this.s_relobjcat == ""))
                     {
-                        jTMessage = this.AddDefect(flag2);
-                        if (jTMessage != "OK")
+                        s_ret = this.AddDefect(b_feilrettet);
+                        if (s_ret != "OK")
                         {
-                            throw new cDBException(jTMessage);
+                            throw new cDBException(s_ret);
                         }
-                        if ((this.s_skjemaobjectid.Length > 0) && (row["objectid"].ToString() != this.s_skjemaobjectid))
+                        if ((this.s_skjemaobjectid.Length > 0) && (dr["objectid"].ToString() != this.s_skjemaobjectid))
                         {
-                            row["objectid"] = this.s_skjemaobjectid;
+                            dr["objectid"] = this.s_skjemaobjectid;
                         }
                     }
                     // For a header that already exists, its own skjemaid is used for the added
                     // value rows.
-                    str5 = row["skjemaid"].ToString();
-                    if (row.RowState == DataRowState.Added)
+                    str5 = dr["skjemaid"].ToString();
+                    if (dr.RowState == DataRowState.Added)
                     {
                         if (this.s_skjemaobjid.Length > 0)
                         {
-                            row["objid"] = this.s_skjemaobjid;
+                            dr["objid"] = this.s_skjemaobjid;
                         }
                         if (this.s_skjemaobjectid.Length > 0)
                         {
-                            row["objectid"] = this.s_skjemaobjectid;
+                            dr["objectid"] = this.s_skjemaobjectid;
                         }
                         str5 = this.GetNextSkjemaNumber().ToString();
-                        row["skjemaid"] = str5;
-                        row["opprettet_av"] = cStartData.JTUser;
-                        row["opprettet_dato"] = DateTime.Now;
-                        row.EndEdit();
+                        dr["skjemaid"] = str5;
+                        dr["opprettet_av"] = cStartData.JTUser;
+                        dr["opprettet_dato"] = DateTime.Now;
+                        dr.EndEdit();
                     }
-                    else if (row.RowState == DataRowState.Modified)
+                    else if (dr.RowState == DataRowState.Modified)
                     {
-                        if ((this.s_skjemaobjid.Length > 0) && (row["objid"].ToString() != this.s_skjemaobjid))
+                        if ((this.s_skjemaobjid.Length > 0) && (dr["objid"].ToString() != this.s_skjemaobjid))
                         {
-                            row["objid"] = this.s_skjemaobjid;
+                            dr["objid"] = this.s_skjemaobjid;
                         }
-                        if ((this.s_skjemaobjectid.Length > 0) && (row["objectid"].ToString() != this.s_skjemaobjectid))
+                        if ((this.s_skjemaobjectid.Length > 0) && (dr["objectid"].ToString() != this.s_skjemaobjectid))
                         {
-                            row["objectid"] = this.s_skjemaobjectid;
+                            dr["objectid"] = this.s_skjemaobjectid;
                         }
-                        row.EndEdit();
+                        dr.EndEdit();
                     }
                     this.oRelTables.Set_t264kvittskjema_InsertCommand();
-                    jTMessage = this.activeconn.InsertIntoTable(ref table);
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.InsertIntoTable(ref dt);
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
-                    for (int i = 0; i < dt.Rows.Count; i++)
+                    for (int i = 0; i < dt_sign.Rows.Count; i++)
                     {
-                        row = dt.Rows[i];
-                        if (row.RowState == DataRowState.Added)
+                        dr = dt_sign.Rows[i];
+                        if (dr.RowState == DataRowState.Added)
                         {
-                            row["skjemaid"] = str5;
-                            row.EndEdit();
+                            dr["skjemaid"] = str5;
+                            dr.EndEdit();
                         }
                     }
                     this.oRelTables.Set_t262kvittskjema_verdi_InsertCommand();
-                    jTMessage = this.activeconn.InsertIntoTable(ref dt);
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.InsertIntoTable(ref dt_sign);
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                 }
                 // Value rows are deleted before the header they belong to.
                 if (this.ds_object.HasChanges(DataRowState.Deleted))
                 {
                     this.oRelTables.Set_t262kvittskjema_verdi_DeleteCommand();
-                    jTMessage = this.activeconn.DeleteFromTable(ref dt);
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.DeleteFromTable(ref dt_sign);
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                     this.oRelTables.Set_t264kvittskjema_DeleteCommand();
-                    jTMessage = this.activeconn.DeleteFromTable(ref table);
-                    if (jTMessage != "OK")
+                    s_ret = this.activeconn.DeleteFromTable(ref dt);
+                    if (s_ret != "OK")
                     {
-                        throw new cDBException(jTMessage);
+                        throw new cDBException(s_ret);
                     }
                 }
                 // Re-reads the header into the edit row so ids, approval stamps and signature
@@ -985,13 +985,13 @@ namespace WELDEBEX
             }
             catch (cDBException exception)
             {
-                jTMessage = exception.JTMessage;
+                s_ret = exception.JTMessage;
             }
             catch (Exception exception2)
             {
-                jTMessage = exception2.Message;
+                s_ret = exception2.Message;
             }
-            return jTMessage;
+            return s_ret;
         }
 
         /// <summary>
@@ -1003,70 +1003,70 @@ namespace WELDEBEX
         {
             try
             {
-                DataTable table = this.ds_object.Tables["kvittskjema"];
-                if (table.Rows.Count == 0)
+                DataTable dtSingle = this.ds_object.Tables["kvittskjema"];
+                if (dtSingle.Rows.Count == 0)
                 {
-                    table.Rows.Add(table.NewRow());
+                    dtSingle.Rows.Add(dtSingle.NewRow());
                 }
-                DataRow row = this.ds_object.Tables["kvittskjema"].Rows[0];
-                DataRow row2 = this.ds_object.Tables["t264kvittskjema"].Rows[0];
-                this.s_skjemaobjid = row2["objid"].ToString();
-                this.s_skjemaobjectid = row2["objectid"].ToString();
-                row["objectid"] = row2["objectid"];
-                row["objid"] = row2["objid"];
-                row["skjemaid"] = row2["skjemaid"];
-                row["kategori"] = row2["kategori"];
-                row["kvittert_av"] = row2["kvittert_av"];
-                row["kvittert_dato"] = row2["kvittert_dato"];
-                row["opprettet_av"] = row2["opprettet_av"];
-                row["opprettet_dato"] = row2["opprettet_dato"];
-                row["endret_av"] = row2["endret_av"];
-                row["endret_dato"] = row2["endret_dato"];
-                row["kommentar"] = row2["kommentar"];
+                DataRow drSingle = this.ds_object.Tables["kvittskjema"].Rows[0];
+                DataRow dr = this.ds_object.Tables["t264kvittskjema"].Rows[0];
+                this.s_skjemaobjid = dr["objid"].ToString();
+                this.s_skjemaobjectid = dr["objectid"].ToString();
+                drSingle["objectid"] = dr["objectid"];
+                drSingle["objid"] = dr["objid"];
+                drSingle["skjemaid"] = dr["skjemaid"];
+                drSingle["kategori"] = dr["kategori"];
+                drSingle["kvittert_av"] = dr["kvittert_av"];
+                drSingle["kvittert_dato"] = dr["kvittert_dato"];
+                drSingle["opprettet_av"] = dr["opprettet_av"];
+                drSingle["opprettet_dato"] = dr["opprettet_dato"];
+                drSingle["endret_av"] = dr["endret_av"];
+                drSingle["endret_dato"] = dr["endret_dato"];
+                drSingle["kommentar"] = dr["kommentar"];
                 // opprett_feil and feil_rettet are not stored. They are derived from the linked
                 // object: a defect sets opprett_feil, and a closed defect also sets feil_rettet.
                 if (this.s_relobjcat == "F")
                 {
-                    row["opprett_feil"] = "J";
+                    drSingle["opprett_feil"] = "J";
                     if (this.b_relobjclosed)
                     {
-                        row["feil_rettet"] = "J";
+                        drSingle["feil_rettet"] = "J";
                     }
                     else
                     {
-                        row["feil_rettet"] = DBNull.Value;
+                        drSingle["feil_rettet"] = DBNull.Value;
                     }
                 }
                 else
                 {
-                    row["opprett_feil"] = DBNull.Value;
-                    row["feil_rettet"] = DBNull.Value;
+                    drSingle["opprett_feil"] = DBNull.Value;
+                    drSingle["feil_rettet"] = DBNull.Value;
                 }
-                row["godkjent"] = row2["godkjent"];
-                row["godkjent_av"] = row2["godkjent_av"];
-                row["godkjent_dato"] = row2["godkjent_dato"];
-                row["ansvarlig"] = row2["ansvarlig"];
-                row["historikk"] = row2["historikk"];
-                foreach (DataRow row3 in this.ds_object.Tables["t262kvittskjema_verdi"].Rows)
+                drSingle["godkjent"] = dr["godkjent"];
+                drSingle["godkjent_av"] = dr["godkjent_av"];
+                drSingle["godkjent_dato"] = dr["godkjent_dato"];
+                drSingle["ansvarlig"] = dr["ansvarlig"];
+                drSingle["historikk"] = dr["historikk"];
+                foreach (DataRow dr1 in this.ds_object.Tables["t262kvittskjema_verdi"].Rows)
                 {
                     // A plain answer column is checked before the sign column for the same index;
                     // an index gets one or the other, never both.
-                    if (table.Columns.Contains(this.s_cat + row3["indeks"].ToString()))
+                    if (dtSingle.Columns.Contains(this.s_cat + dr1["indeks"].ToString()))
                     {
-                        row[this.s_cat + row3["indeks"].ToString()] = row3["verdi"];
+                        drSingle[this.s_cat + dr1["indeks"].ToString()] = dr1["verdi"];
                     }
-                    else if (table.Columns.Contains(this.s_cat + "SIGN" + row3["indeks"].ToString()))
+                    else if (dtSingle.Columns.Contains(this.s_cat + "SIGN" + dr1["indeks"].ToString()))
                     {
-                        row[this.s_cat + "SIGN" + row3["indeks"].ToString()] = row3["verdi"];
-                        row[this.s_cat + "SIGNAV" + row3["indeks"].ToString()] = row3["reg_av"];
-                        row[this.s_cat + "SIGNDATO" + row3["indeks"].ToString()] = row3["reg_dato"];
+                        drSingle[this.s_cat + "SIGN" + dr1["indeks"].ToString()] = dr1["verdi"];
+                        drSingle[this.s_cat + "SIGNAV" + dr1["indeks"].ToString()] = dr1["reg_av"];
+                        drSingle[this.s_cat + "SIGNDATO" + dr1["indeks"].ToString()] = dr1["reg_dato"];
                     }
-                    if (table.Columns.Contains(this.s_cat + row3["indeks"].ToString() + "_rem"))
+                    if (dtSingle.Columns.Contains(this.s_cat + dr1["indeks"].ToString() + "_rem"))
                     {
-                        row[this.s_cat + row3["indeks"].ToString() + "_rem"] = row3["kommentar"];
+                        drSingle[this.s_cat + dr1["indeks"].ToString() + "_rem"] = dr1["kommentar"];
                     }
                 }
-                table.AcceptChanges();
+                dtSingle.AcceptChanges();
             }
             catch (cDBException exception)
             {

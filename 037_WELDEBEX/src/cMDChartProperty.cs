@@ -351,13 +351,13 @@ namespace WELDEBEX
             string retur = "OK";
             try
             {
-                DataTable table1 = ds_object.Tables["t256kurve_maler"];
+                DataTable dt_maler = ds_object.Tables["t256kurve_maler"];
                 // The link call sits inside the Added check, so it runs only for rows in the
                 // Added state, each with its own i_kurve_objectid.
-                for (int i = 0; i < table1.Rows.Count; i++)
+                for (int i = 0; i < dt_maler.Rows.Count; i++)
                 {
                     int i_kurve_objectid = 0;
-                    DataRow dr = table1.Rows[i];
+                    DataRow dr = dt_maler.Rows[i];
                     if (dr.RowState == DataRowState.Added)
                     {
                         // The id is drawn from the MDCHART sequence here, before the link is
@@ -584,10 +584,10 @@ namespace WELDEBEX
                 if (ds_object.HasChanges(DataRowState.Modified))
                 {
                     DataRow dr;
-                    DataTable table1 = ds_object.Tables["t256kurve_maler"];
-                    for (int i = 0; i < table1.Rows.Count; i++)
+                    DataTable dt_maler = ds_object.Tables["t256kurve_maler"];
+                    for (int i = 0; i < dt_maler.Rows.Count; i++)
                     {
-                        dr = table1.Rows[i];
+                        dr = dt_maler.Rows[i];
                         if (dr.RowState == DataRowState.Modified)
                         {
                             // Only rows in the Modified state get a new change stamp. Rows that
@@ -599,7 +599,7 @@ namespace WELDEBEX
                     Set_t256kurve_maler_UpdateCommand();
                     // A non-OK result is rethrown and comes back as the return value, so the link
                     // updates are skipped.
-                    retur = activeconn.UpdateTable(ref table1);
+                    retur = activeconn.UpdateTable(ref dt_maler);
                     if (retur != "OK")
                         throw new Exception(retur);
                     //save t257malepkt_i_kurve
@@ -611,10 +611,10 @@ namespace WELDEBEX
                 if (ds_object.HasChanges(DataRowState.Added))
                 {
                     DataRow dr;
-                    DataTable table1 = ds_object.Tables["t256kurve_maler"];
-                    for (int i = 0; i < table1.Rows.Count; i++)
+                    DataTable dt_maler = ds_object.Tables["t256kurve_maler"];
+                    for (int i = 0; i < dt_maler.Rows.Count; i++)
                     {
-                        dr = table1.Rows[i];
+                        dr = dt_maler.Rows[i];
                         if (dr.RowState == DataRowState.Added)
                         {
                             // Rows that already received an id in InsertOneNewDetail keep it. Only
@@ -644,7 +644,7 @@ namespace WELDEBEX
                         }
                     }
                     Set_t256kurve_maler_InsertCommand();
-                    retur = activeconn.InsertIntoTable(ref table1);
+                    retur = activeconn.InsertIntoTable(ref dt_maler);
                     if (retur != "OK")
                         throw new Exception(retur);
 
@@ -665,9 +665,9 @@ namespace WELDEBEX
                     if (retur != "OK")
                         throw new Exception(retur);
 
-                    DataTable table1 = ds_object.Tables["t256kurve_maler"];
+                    DataTable dt_maler = ds_object.Tables["t256kurve_maler"];
                     Set_t256kurve_maler_DeleteCommand();
-                    retur = activeconn.DeleteFromTable(ref table1);
+                    retur = activeconn.DeleteFromTable(ref dt_maler);
                     if (retur != "OK")
                         throw new Exception(retur);
 

@@ -733,11 +733,11 @@ namespace WELDEBEX
                 else
                 {
                     conn.NewInsertCommand("insert into chartdata (x_axe, x_timeaxe, y_axe, curvename, serieno) values (?, ?, ?, ?, ?)");
-                    conn.NewParameterValue("Insert", "x_axe", "double", 0, (object)dbl_newx);
-                    conn.NewParameterValue("Insert", "x_timeaxe", "date", 0, (object)dt_initDate);
-                    conn.NewParameterValue("Insert", "y_axe", "double", 0, (object)dbl_newy);
-                    conn.NewParameterValue("Insert", "curvename", "varchar2", 255, (object)cJTApplicationText.GetUserMessage("DAMPROFILE"));
-                    conn.NewParameterValue("Insert", "serieno", "int", 0, (object)"999");
+                    conn.NewParameterValue("Insert", "x_axe", "double", 0, dbl_newx);
+                    conn.NewParameterValue("Insert", "x_timeaxe", "date", 0, dt_initDate);
+                    conn.NewParameterValue("Insert", "y_axe", "double", 0, dbl_newy);
+                    conn.NewParameterValue("Insert", "curvename", "varchar2", 255, cJTApplicationText.GetUserMessage("DAMPROFILE"));
+                    conn.NewParameterValue("Insert", "serieno", "int", 0, "999");
                     int i_rows = -1;
                     message = conn.ExecuteInsertSQL(ref i_rows);
                     if (message != "OK")

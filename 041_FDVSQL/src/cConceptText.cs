@@ -27,22 +27,22 @@ namespace FDVSQL
             catch (Exception e)
             {
                 string s = e.ToString();
-                this.ds_object = (System.Data.DataSet)null;
+                this.ds_object = null;
             }
         }
 
         public string GetReading(string s_nodecode, string s_verdinr)
         {
-            string empty = "OK";
+            string s_err = "OK";
             try
             {
                 this.sobjectid = s_nodecode;
                 this.ObjectTableName = "t260vedlkonsepter";
                 // The key values are normalised by NumericLiteral, and non-numeric input throws
                 // before any query runs.
-                empty = this.activeconn.GetDataSet(this.ds_object, "t260vedlkonsepter", this.oRelTables.Select_t260vedlkonsepter + " where objectid = " + NumericLiteral(s_nodecode) + " and paramnr = " + NumericLiteral(s_verdinr));
-                if (empty != "OK")
-                    throw new DatabaseException(empty);
+                s_err = this.activeconn.GetDataSet(this.ds_object, "t260vedlkonsepter", this.oRelTables.Select_t260vedlkonsepter + " where objectid = " + NumericLiteral(s_nodecode) + " and paramnr = " + NumericLiteral(s_verdinr));
+                if (s_err != "OK")
+                    throw new DatabaseException(s_err);
             }
             catch (DatabaseException ex)
             {
@@ -50,10 +50,10 @@ namespace FDVSQL
             }
             catch (Exception e)
             {
-                empty = e.Message;
+                s_err = e.Message;
                 cUserMessage.ExceptionHandling(e);
             }
-            return empty;
+            return s_err;
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace FDVSQL
         /// </summary>
         public string GetReading(string s_nodecode, string s_verdinr)
         {
-            string empty = "OK";
+            string s_err = "OK";
             try
             {
                 this.sobjectid = s_nodecode;
@@ -61,9 +61,9 @@ namespace FDVSQL
                 // Both keys go through NumericLiteral, so only a plain number reaches the SQL
                 // text. For example " 12 " becomes "12", and "abc" throws FormatException, which
                 // is reported through ExceptionHandling.
-                empty = this.activeconn.GetDataSet(this.ds_object, "t161tilstander_verdi", this.oRelTables.Select_t161tilstander_verdi_equip + " where tv.tilst_objectid = " + NumericLiteral(s_nodecode) + " and tv.verdinr = " + NumericLiteral(s_verdinr));
-                if (empty != "OK")
-                    throw new DatabaseException(empty);
+                s_err = this.activeconn.GetDataSet(this.ds_object, "t161tilstander_verdi", this.oRelTables.Select_t161tilstander_verdi_equip + " where tv.tilst_objectid = " + NumericLiteral(s_nodecode) + " and tv.verdinr = " + NumericLiteral(s_verdinr));
+                if (s_err != "OK")
+                    throw new DatabaseException(s_err);
             }
             catch (DatabaseException ex)
             {
@@ -73,7 +73,7 @@ namespace FDVSQL
             {
                 cUserMessage.ExceptionHandling(e);
             }
-            return empty;
+            return s_err;
         }
 
         /// <summary>
@@ -91,44 +91,44 @@ namespace FDVSQL
         /// </summary>
         public override string Save()
         {
-            string empty = "OK";
-            string[] strArray = new string[5] { ".", ".", ".", ".", "." };
+            string s_err = "OK";
+            string[] arrParam = new string[5] { ".", ".", ".", ".", "." };
             try
             {
-                DataTable dataTable = this.ds_object.Tables["t161tilstander_verdi"];
+                DataTable dtObject = this.ds_object.Tables["t161tilstander_verdi"];
                 if (this.ds_object.HasChanges(DataRowState.Deleted))
                 {
-                    empty = this.oRelTables.Save_t161tilstander_verdi_delete(ref this.ds_object);
-                    if (empty != "OK")
-                        throw new DatabaseException(empty);
+                    s_err = this.oRelTables.Save_t161tilstander_verdi_delete(ref this.ds_object);
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
                 }
                 if (this.ds_object.HasChanges(DataRowState.Modified))
                 {
-                    empty = this.oRelTables.Save_t161tilstander_verdi_update(ref this.ds_object, DateTime.Now);
-                    if (empty != "OK")
-                        throw new DatabaseException(empty);
+                    s_err = this.oRelTables.Save_t161tilstander_verdi_update(ref this.ds_object, DateTime.Now);
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
                 }
                 if (this.ds_object.HasChanges(DataRowState.Added))
                 {
                     // The result of this call is overwritten by InsertIntoTable, so only the
                     // insert result is checked.
-                    empty = this.oRelTables.Save_t161tilstander_verdi_insert(ref this.ds_object, "", DateTime.Now);
+                    s_err = this.oRelTables.Save_t161tilstander_verdi_insert(ref this.ds_object, "", DateTime.Now);
                     this.oRelTables.Set_t161tilstander_verdi_InsertCommand();
-                    empty = this.activeconn.InsertIntoTable(dataTable);
-                    if (empty != "OK")
-                        throw new DatabaseException(empty);
+                    s_err = this.activeconn.InsertIntoTable(dtObject);
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
                 }
             }
             catch (DatabaseException ex)
             {
-                empty = ex.DatabaseMessage;
+                s_err = ex.DatabaseMessage;
             }
             catch (Exception e)
             {
                 cUserMessage.ExceptionHandling(e);
-                empty = e.Message;
+                s_err = e.Message;
             }
-            return empty;
+            return s_err;
         }
 
         public override void NewObject(string sParent, string scat, cNodeType call_node)
@@ -165,19 +165,19 @@ namespace FDVSQL
         /// </summary>
         public static bool CheckMobileId(DatabaseHandler conn, string s_mobile_id)
         {
-            string empty = "OK";
-            bool flag = false;
+            string s_err = "OK";
+            bool b_exists = false;
             try
             {
                 if (s_mobile_id.Length > 0)
                 {
-                    DataSet dataSet = new DataSet();
+                    DataSet ds = new DataSet();
                     // Single quotes are doubled so the id stays inside the SQL string literal.
-                    string sql = conn.GetDataSet(dataSet, "t161tilstander_verdi", "select 1 from t161tilstander_verdi where mobile_id = '" + s_mobile_id.Replace("'", "''") + "'");
-                    if (sql != "OK")
-                        throw new DatabaseException(sql);
-                    if (dataSet.Tables[0].Rows.Count > 0)
-                        flag = true;
+                    s_err = conn.GetDataSet(ds, "t161tilstander_verdi", "select 1 from t161tilstander_verdi where mobile_id = '" + s_mobile_id.Replace("'", "''") + "'");
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
+                    if (ds.Tables[0].Rows.Count > 0)
+                        b_exists = true;
                 }
             }
             catch (DatabaseException ex)
@@ -188,7 +188,7 @@ namespace FDVSQL
             {
                 string s = e.ToString();
             }
-            return flag;
+            return b_exists;
         }
     }
 }

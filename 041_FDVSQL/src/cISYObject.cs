@@ -1164,8 +1164,8 @@ namespace FDVSQL
                         drsaved["taskproc_code"].ToString().Replace("'", "''") + "')");
 
                     // Sjekker om det skal overstyres 
-                    string s_qualityprocess = ((object)FDVLib.HelpClasses.GetDBText("select def_value from std_taskproc_det where taskproc_code = '" +
-                        drsaved["taskproc_code"].ToString().Replace("'", "''") + "' and isyfieldmapping = 'kvalitet'")).ToString();
+                    string s_qualityprocess = FDVLib.HelpClasses.GetDBText("select def_value from std_taskproc_det where taskproc_code = '" +
+                        drsaved["taskproc_code"].ToString().Replace("'", "''") + "' and isyfieldmapping = 'kvalitet'").ToString();
                     if (s_qualityprocess.Length > 0)
                         FDVLib.HelpClasses.RunUpdateCommand("update t29jobb_spesifikasjon set mwoprocclass_code = '" + s_qualityprocess.Replace("'", "''") +
                             "' where objectid = " + SqlLiteral(drsaved["objectid"].ToString(), true));

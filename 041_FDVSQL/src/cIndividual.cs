@@ -1134,7 +1134,7 @@ namespace FDVSQL
     /// </summary>
     public static string GetToIndivid(DatabaseHandler conn, System.Data.DataRow dr, bool b_from)
     {
-      string str = "";
+      string s_ret = "";
       string s_prefix = "til";
       if (b_from)
       {
@@ -1149,7 +1149,7 @@ namespace FDVSQL
         // A store code of -1 is the code Move writes into history for a discarded item.
         if (s_lager == "-1")
         {
-          str = cJTApplicationText.GetUserMessage("MDiscarded");
+          s_ret = cJTApplicationText.GetUserMessage("MDiscarded");
         }
         else
         {
@@ -1157,25 +1157,25 @@ namespace FDVSQL
           string s_store = cCommonSQL.GetStoreName(conn, s_lager);
           if (s_store == "NOTVALID")
           {
-            str = cJTApplicationText.GetUserMessage("MStore");
+            s_ret = cJTApplicationText.GetUserMessage("MStore");
           }
           else
           {
-            str = cJTApplicationText.GetUserMessage("MStore") + ": " + s_store;
+            s_ret = cJTApplicationText.GetUserMessage("MStore") + ": " + s_store;
           }
         }
       }
       else
       {
-        str = cCommonSQL.EquipmentNameFull(conn, s_plant);
+        s_ret = cCommonSQL.EquipmentNameFull(conn, s_plant);
         // ". - " is the text EquipmentNameFull is compared with when the equipment cannot be
         // named.
-        if (str == ". - ")
+        if (s_ret == ". - ")
         {
-          str = cJTApplicationText.GetUserMessage("NOEQUIP");
+          s_ret = cJTApplicationText.GetUserMessage("NOEQUIP");
         }
       }
-      return str;
+      return s_ret;
     }
 
 

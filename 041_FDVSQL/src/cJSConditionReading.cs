@@ -34,14 +34,14 @@ namespace FDVSQL
         /// </summary>
         public string GetReading(string s_nodecode, string s_jscode)
         {
-            string empty = "OK";
+            string s_err = "OK";
             try
             {
                 this.sobjectid = s_nodecode;
                 this.ObjectTableName = "t246js_tilstander";
-                empty = this.activeconn.GetDataSet(this.ds_object, "t246js_tilstander", this.oRelTables.Select_t246js_tilstander_equip + " where tv.tilst_objectid = " + NumericLiteral(s_nodecode) + " and tv.js_objectid = " + NumericLiteral(s_jscode));
-                if (empty != "OK")
-                    throw new DatabaseException(empty);
+                s_err = this.activeconn.GetDataSet(this.ds_object, "t246js_tilstander", this.oRelTables.Select_t246js_tilstander_equip + " where tv.tilst_objectid = " + NumericLiteral(s_nodecode) + " and tv.js_objectid = " + NumericLiteral(s_jscode));
+                if (s_err != "OK")
+                    throw new DatabaseException(s_err);
             }
             catch (DatabaseException ex)
             {
@@ -51,7 +51,7 @@ namespace FDVSQL
             {
                 cUserMessage.ExceptionHandling(e);
             }
-            return empty;
+            return s_err;
         }
 
         /// <summary>
@@ -69,44 +69,44 @@ namespace FDVSQL
         /// </summary>
         public override string Save()
         {
-            string empty = "OK";
-            string[] strArray = new string[5] { ".", ".", ".", ".", "." };
+            string s_err = "OK";
+            string[] arrParam = new string[5] { ".", ".", ".", ".", "." };
             try
             {
-                DataTable dataTable = this.ds_object.Tables["t246js_tilstander"];
+                DataTable dtObject = this.ds_object.Tables["t246js_tilstander"];
                 if (this.ds_object.HasChanges(DataRowState.Deleted))
                 {
-                    empty = this.oRelTables.Save_t246js_tilstander_delete(ref this.ds_object);
-                    if (empty != "OK")
-                        throw new DatabaseException(empty);
+                    s_err = this.oRelTables.Save_t246js_tilstander_delete(ref this.ds_object);
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
                 }
                 if (this.ds_object.HasChanges(DataRowState.Modified))
                 {
-                    empty = this.oRelTables.Save_t246js_tilstander_update(ref this.ds_object);
-                    if (empty != "OK")
-                        throw new DatabaseException(empty);
+                    s_err = this.oRelTables.Save_t246js_tilstander_update(ref this.ds_object);
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
                 }
                 if (this.ds_object.HasChanges(DataRowState.Added))
                 {
                     // This return value is replaced by the InsertIntoTable result, which is the
                     // only one checked.
-                    empty = this.oRelTables.Save_t246js_tilstander_insert(ref this.ds_object, "");
+                    s_err = this.oRelTables.Save_t246js_tilstander_insert(ref this.ds_object, "");
                     this.oRelTables.Set_t246js_tilstander_InsertCommand();
-                    empty = this.activeconn.InsertIntoTable(dataTable);
-                    if (empty != "OK")
-                        throw new DatabaseException(empty);
+                    s_err = this.activeconn.InsertIntoTable(dtObject);
+                    if (s_err != "OK")
+                        throw new DatabaseException(s_err);
                 }
             }
             catch (DatabaseException ex)
             {
-                empty = ex.DatabaseMessage;
+                s_err = ex.DatabaseMessage;
             }
             catch (Exception e)
             {
-                empty = e.Message;
+                s_err = e.Message;
                 cUserMessage.ExceptionHandling(e);
             }
-            return empty;
+            return s_err;
         }
 
         public override void NewObject(string sParent, string scat, cNodeType call_node)

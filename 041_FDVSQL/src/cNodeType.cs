@@ -982,29 +982,29 @@ namespace FDVSQL
 			// example, with no=7, "Nr {no}: {x}" gives "Nr 7: ". The "?? \"\"" never applies,
 			// because string concatenation never yields null.
 			string s_res = "";
-            string str = s_cc;
+            string s_rest = s_cc;
 			bool b = true;
 			while (b)
 			{
-				int i_start = str.IndexOf("{");
-				int i_slutt = str.IndexOf("}");
+				int i_start = s_rest.IndexOf("{");
+				int i_slutt = s_rest.IndexOf("}");
 				if (i_start > -1 && i_slutt > -1 && i_slutt > i_start)
 				{
-					string s_fieldname = str.Substring(i_start + 1, i_slutt - i_start - 1);
+					string s_fieldname = s_rest.Substring(i_start + 1, i_slutt - i_start - 1);
 					if (dr.Table.Columns.Contains(s_fieldname))
 					{
-						s_res = s_res + str.Substring(0, i_start) + dr[s_fieldname].ToString();
+						s_res = s_res + s_rest.Substring(0, i_start) + dr[s_fieldname].ToString();
 					}
 					else
 					{
-						s_res = s_res + str.Substring(0, i_start) ?? "";
+						s_res = s_res + s_rest.Substring(0, i_start) ?? "";
 					}
-                    str = str.Substring(i_slutt + 1);
+                    s_rest = s_rest.Substring(i_slutt + 1);
 				}
 				else
 				{
 					b = false;
-					s_res = s_res + str;
+					s_res = s_res + s_rest;
 				}
 			}
 			return s_res;

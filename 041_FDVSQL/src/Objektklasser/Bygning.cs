@@ -414,10 +414,10 @@ namespace FDVSQL.Objektklasser
                             {
                                 dr["ribr_drawings_exist"] = "0";
                             }
-                            int num = 0;
-                            if (int.TryParse(dr["drawing_count"].ToString(), out num))
+                            int n_count = 0;
+                            if (int.TryParse(dr["drawing_count"].ToString(), out n_count))
                             {
-                                dr["drawing_count"] = num;
+                                dr["drawing_count"] = n_count;
                             }
                             else
                             {
@@ -491,10 +491,10 @@ namespace FDVSQL.Objektklasser
                             {
                                 dr["ribr_drawings_exist"] = "0";
                             }
-                            int num = 0;
-                            if (int.TryParse(dr["drawing_count"].ToString(), out num))
+                            int n_count = 0;
+                            if (int.TryParse(dr["drawing_count"].ToString(), out n_count))
                             {
-                                dr["drawing_count"] = num;
+                                dr["drawing_count"] = n_count;
                             }
                             else
                             {
@@ -552,10 +552,10 @@ namespace FDVSQL.Objektklasser
                             {
                                 dr["ribr_drawings_exist"] = "0";
                             }
-                            int num = 0;
-                            if (int.TryParse(dr["drawing_count"].ToString(), out num))
+                            int n_count = 0;
+                            if (int.TryParse(dr["drawing_count"].ToString(), out n_count))
                             {
-                                dr["drawing_count"] = num;
+                                dr["drawing_count"] = n_count;
                             }
                             else
                             {

@@ -46,7 +46,7 @@ namespace FDVSQL.Objektklasser
     /// </summary>
     public override string Save()
     {
-      string functionReturnValue;
+      string s_ret;
       if (cStartData.CheckUpdatePriv("kjopsalg"))
       {
         string logEntry = "";
@@ -107,12 +107,12 @@ namespace FDVSQL.Objektklasser
         // status change.
         if (logEntry.Length > 0)
         {
-          DataRow dataRow2 = ds_object.Tables["protranslog"].NewRow();
-          dataRow2["protrans_id"] = ds_object.Tables["protrans"].Rows[0]["protrans_id"];
-          dataRow2["reg_date"] = System.DateTime.Now;
-          dataRow2["reg_by"] = cStartData.JTUser;
-          dataRow2["note"] = logEntry;
-          ds_object.Tables["protranslog"].Rows.Add(dataRow2);
+          DataRow drLog = ds_object.Tables["protranslog"].NewRow();
+          drLog["protrans_id"] = ds_object.Tables["protrans"].Rows[0]["protrans_id"];
+          drLog["reg_date"] = System.DateTime.Now;
+          drLog["reg_by"] = cStartData.JTUser;
+          drLog["note"] = logEntry;
+          ds_object.Tables["protranslog"].Rows.Add(drLog);
         }
         // New checklist rows get a key from the sequence only when they have none, so keys already
         // set are kept, and every new row is linked to the current case.
@@ -141,12 +141,12 @@ namespace FDVSQL.Objektklasser
         }
       }
       // The result is always "OK" at this point, so base.Save always runs.
-      functionReturnValue = "OK";
-      if (functionReturnValue == "OK")
+      s_ret = "OK";
+      if (s_ret == "OK")
       {
-        functionReturnValue = base.Save();
+        s_ret = base.Save();
       }
-      return functionReturnValue;
+      return s_ret;
     }
     
     public override void GetData(string s_nodecode)
@@ -160,7 +160,7 @@ namespace FDVSQL.Objektklasser
     /// </summary>
     public static ArrayList RootNodes()
     {
-      ArrayList functionReturnValue = new ArrayList();
+      ArrayList al_nodes = new ArrayList();
       cNodeType jtnode = new cNodeType();
 
       jtnode.NodeName = "Salg av eiendommer";
@@ -191,7 +191,7 @@ namespace FDVSQL.Objektklasser
       jtnode.ObjTable = "ecoorgtranss";
       jtnode.IsRoot = true;
       jtnode.CanExpand = true;
-      functionReturnValue.Add(jtnode);
+      al_nodes.Add(jtnode);
       jtnode = null;
       jtnode = new cNodeType();
       jtnode.NodeName = "Kjøp av eiendommer";
@@ -210,9 +210,9 @@ namespace FDVSQL.Objektklasser
       jtnode.ObjTable = "ecoorgtransk";
       jtnode.IsRoot = true;
       jtnode.CanExpand = true;
-      functionReturnValue.Add(jtnode);
+      al_nodes.Add(jtnode);
 
-      return functionReturnValue;
+      return al_nodes;
     }
 
     /// <summary>
@@ -221,8 +221,8 @@ namespace FDVSQL.Objektklasser
     /// </summary>
     private static bool UsesPersonAsForvalter()
     {
-        var usesPerson = ((object)HelpClasses.GetDBText("select vis from objektledetekster where kategori = 'PROTRANSS' " + 
-                            "and feltnavn = 'PERSON_CODE' and variant = 'STD'")).ToString();
+        var usesPerson = HelpClasses.GetDBText("select vis from objektledetekster where kategori = 'PROTRANSS' " + 
+                            "and feltnavn = 'PERSON_CODE' and variant = 'STD'").ToString();
         return !string.IsNullOrWhiteSpace(usesPerson) && usesPerson == "J";
     }
 
@@ -411,7 +411,7 @@ namespace FDVSQL.Objektklasser
     public static string AdvancedSearch(DatabaseHandler conn, ref DataSet ds, ArrayList qry_list, string s_cat,
       out string s_foundcat)
     {
-      string functionReturnValue = "OK";
+      string s_ret = "OK";
       string s = "OK";
       s_foundcat = s_cat;
       try
@@ -491,9 +491,9 @@ namespace FDVSQL.Objektklasser
       catch (DatabaseException dbe)
       {
         cUserMessage.ShowMessage(dbe.DatabaseMessage);
-        return functionReturnValue;
+        return s_ret;
       }
-      return functionReturnValue;
+      return s_ret;
     }
 
     public static void SimpleSearch(DatabaseHandler databaseHandler, ref DataSet dataSet, string searchValue,

@@ -102,12 +102,12 @@ namespace FDVSQL.Objektklasser
 
     public static string SimpleSearch(DatabaseHandler databaseHandler, DataSet dataSet, string searchValue)
     {
-      string functionReturnValue = "OK";
+      string s_ret = "OK";
       try
       {
         if (string.IsNullOrEmpty(searchValue))
         {
-          return functionReturnValue;
+          return s_ret;
         }
 
         // The condition that is always true lets each search condition be added with " and ".
@@ -137,23 +137,23 @@ namespace FDVSQL.Objektklasser
 
         sql = cJTGetDataLists.ReplaceSQLText(databaseHandler, sql, null, null, null, null);
 
-        functionReturnValue = databaseHandler.GetDataSet(dataSet, "probldrom", sql);
-        if (functionReturnValue != "OK")
+        s_ret = databaseHandler.GetDataSet(dataSet, "probldrom", sql);
+        if (s_ret != "OK")
         {
-          throw new DatabaseException(functionReturnValue);
+          throw new DatabaseException(s_ret);
         }
       }
       catch (DatabaseException dbe)
       {
         cUserMessage.ShowMessage(dbe.DatabaseMessage);
       }
-      return functionReturnValue;
+      return s_ret;
     }
 
     public static string AdvancedSearch(DatabaseHandler databaseHandler, ref DataSet dataSet,
       ArrayList searchParameters, string category, out string foundCategory)
     {
-      string functionReturnValue = "OK";
+      string s_ret = "OK";
       foundCategory = category;
       try
       {
@@ -179,18 +179,18 @@ namespace FDVSQL.Objektklasser
 
         sql = cJTGetDataLists.ReplaceSQLText(databaseHandler, sql, null, null, null, null);
 
-        functionReturnValue = databaseHandler.GetDataSet(dataSet, "probldrom", sql);
-        if (functionReturnValue != "OK")
+        s_ret = databaseHandler.GetDataSet(dataSet, "probldrom", sql);
+        if (s_ret != "OK")
         {
-          throw new DatabaseException(functionReturnValue);
+          throw new DatabaseException(s_ret);
         }
       }
       catch (DatabaseException dbe)
       {
         // Errors here are returned to the caller, not shown, unlike SimpleSearch.
-        functionReturnValue = dbe.DatabaseMessage;
+        s_ret = dbe.DatabaseMessage;
       }
-      return functionReturnValue;
+      return s_ret;
     }
   }
 }

@@ -216,8 +216,7 @@ namespace FDVSQL.Renhold
             }
             catch (DatabaseException exp)
             {
-                string s = exp.DatabaseMessage;
-                return s;
+                return exp.DatabaseMessage;
             }
             // Returns "OK" on success, otherwise the database message; other exception types are
             // not caught.
