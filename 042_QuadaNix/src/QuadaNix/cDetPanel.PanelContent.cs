@@ -45,13 +45,13 @@ namespace QuadaNix
 
         private string GetFields(ref DataSet ds, string s_field, string s_us, string s_ca, string s_va)
         {
-            string s = "OK";
+            string s_result = "OK";
             try
             {
                 if (s_ca.StartsWith("ISYE"))
                 {
-                    s = cISYEReadConfig.GetFieldsISYE(activeconn, ref ds, s_field, s_ca, s_va, ds_object, b_isygroup, s_isyeconf);
-                    if (s != "OK")
+                    s_result = cISYEReadConfig.GetFieldsISYE(activeconn, ref ds, s_field, s_ca, s_va, ds_object, b_isygroup, s_isyeconf);
+                    if (s_result != "OK")
                         throw new DatabaseException();
 
                     // The ISYE group flag is consumed by the first read, so later reads on this
@@ -66,8 +66,8 @@ namespace QuadaNix
 
                     string s_ordersql = " order by sortering";
 
-                    s = activeconn.GetConfigDataSet(ds, "felter", s_selectsql, s_wheresql, s_ordersql);
-                    if (s != "OK")
+                    s_result = activeconn.GetConfigDataSet(ds, "felter", s_selectsql, s_wheresql, s_ordersql);
+                    if (s_result != "OK")
                         throw new DatabaseException();
 
                     // Fall back to the database owner's configuration when the user has no rows of
@@ -75,21 +75,21 @@ namespace QuadaNix
                     if (ds.Tables[0].Rows.Count == 0)
                     {
                         s_wheresql = GetWhereSQL(s_field, cStartData.DBOwner.ToUpper(), s_ca, s_va);
-                        s = activeconn.GetConfigDataSet(ds, "felter", s_selectsql, s_wheresql, s_ordersql);
-                        if (s != "OK")
+                        s_result = activeconn.GetConfigDataSet(ds, "felter", s_selectsql, s_wheresql, s_ordersql);
+                        if (s_result != "OK")
                             throw new DatabaseException();
                     }
                 }
             }
             catch (DatabaseException ex)
             {
-                s = ex.DatabaseMessage;
+                s_result = ex.DatabaseMessage;
             }
             catch (Exception dex)
             {
-                s = dex.Message;
+                s_result = dex.Message;
             }
-            return s;
+            return s_result;
         }
 
         private int CreateDetailFields(Control det_contr, bool grp_contr, string sfelttype, string s_userid, string scategory, string svariant, bool b_readonly)
@@ -807,7 +807,7 @@ namespace QuadaNix
             {
                 // Only the "ShowURL" button action is handled here; the field's current value is
                 // opened in the map browser dialog.
-                String s_action = ((object)e2.Button.Tag).ToString();
+                String s_action = e2.Button.Tag.ToString();
                 if (s_action != null && s_action.Length > 0)
                 {
                     if (s_action == "ShowURL")

@@ -22,13 +22,13 @@ namespace SeldaNex
         /// </summary>
         private string GetFields(ref DataSet ds, string s_field, string s_us, string s_ca, string s_va)
         {
-            string str = "OK";
+            string s_result = "OK";
             try
             {
                 if (s_ca.StartsWith("ISYE"))
                 {
-                    str = cISYEReadConfig.GetFieldsISYE(this.activeconn, ref ds, s_field, s_ca, s_va, this.ds_object, this.b_isygroup, this.s_isyeconf);
-                    if (str != "OK")
+                    s_result = cISYEReadConfig.GetFieldsISYE(this.activeconn, ref ds, s_field, s_ca, s_va, this.ds_object, this.b_isygroup, this.s_isyeconf);
+                    if (s_result != "OK")
                     {
                         throw new cDBException();
                     }
@@ -40,8 +40,8 @@ namespace SeldaNex
                 {
                     string s_selectsql = this.GetSelectSQL();
                     string s_wheresql = this.GetWhereSQL(s_field, s_us, s_ca, s_va);
-                    str = this.activeconn.GetConfigDataSet(ref ds, "felter", "objektledetekster", s_selectsql, s_wheresql, " order by sortering", cStartData.ConfigType);
-                    if (str != "OK")
+                    s_result = this.activeconn.GetConfigDataSet(ref ds, "felter", "objektledetekster", s_selectsql, s_wheresql, " order by sortering", cStartData.ConfigType);
+                    if (s_result != "OK")
                     {
                         throw new cDBException();
                     }
@@ -51,23 +51,23 @@ namespace SeldaNex
                     if (ds.Tables[0].Rows.Count == 0)
                     {
                         s_wheresql = this.GetWhereSQL(s_field, cStartData.DBOwner.ToUpper(), s_ca, s_va);
-                        str = this.activeconn.GetConfigDataSet(ref ds, "felter", "objektledetekster", s_selectsql, s_wheresql, " order by sortering", cStartData.ConfigType);
-                        if (str != "OK")
+                        s_result = this.activeconn.GetConfigDataSet(ref ds, "felter", "objektledetekster", s_selectsql, s_wheresql, " order by sortering", cStartData.ConfigType);
+                        if (s_result != "OK")
                         {
                             throw new cDBException();
                         }
                     }
                 }
             }
-            catch (cDBException exception1)
+            catch (cDBException ex)
             {
-                str = exception1.JTMessage;
+                s_result = ex.JTMessage;
             }
             catch (Exception exception)
             {
-                str = exception.Message;
+                s_result = exception.Message;
             }
-            return str;
+            return s_result;
         }
 
         private int CreateDetailFields(Control det_contr, bool grp_contr, string sfelttype, string s_userid, string scategory, string svariant, bool b_readonly)
@@ -82,12 +82,12 @@ namespace SeldaNex
         /// </summary>
         private int CreateDetailFields(Control det_contr, bool grp_contr, string sfelttype, string s_userid, string scategory, string svariant, bool b_readonly, string s_originalVariant)
         {
-            int num = 0;
+            int i_retheight = 0;
             int i_width = 0;
             try
             {
                 DataSet ds = new DataSet();
-                string str = "OK";
+                string s_result = "OK";
                 // Extra-tab and search forms build fields without data binding. All other forms
                 // bind the fields as they are created.
                 if (this.b_extratabs || this.b_searchform)
@@ -99,8 +99,8 @@ namespace SeldaNex
                     this.b_databind = true;
                 }
                 det_contr.SuspendLayout();
-                str = this.GetFields(ref ds, sfelttype, s_userid, scategory, svariant);
-                if (str != "OK")
+                s_result = this.GetFields(ref ds, sfelttype, s_userid, scategory, svariant);
+                if (s_result != "OK")
                 {
                     throw new cDBException();
                 }
@@ -122,7 +122,7 @@ namespace SeldaNex
                         }
                         else
                         {
-                            this.CreateOneField(cntr, det_contr, ref num, ref i_width, b_readonly, s_originalVariant);
+                            this.CreateOneField(cntr, det_contr, ref i_retheight, ref i_width, b_readonly, s_originalVariant);
                         }
                     }
                 }
@@ -135,19 +135,19 @@ namespace SeldaNex
                     this.iworkwidth = i_width;
                 }
             }
-            catch (cDBException exception1)
+            catch (cDBException ex)
             {
                 det_contr.Controls.Clear();
-                num = 0;
-                cUserMessage.ShowMessage(exception1.JTMessage);
+                i_retheight = 0;
+                cUserMessage.ShowMessage(ex.JTMessage);
             }
             catch (Exception exception)
             {
                 det_contr.Controls.Clear();
-                num = 0;
+                i_retheight = 0;
                 cUserMessage.ExceptionHandling(exception);
             }
-            return num;
+            return i_retheight;
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace SeldaNex
 
         private int CreateOneTabPageContent(TabPageInfo tab_info, cJTPanelControl pan_dettab, string delayparam)
         {
-            int num = -1;
+            int iheight = -1;
             // Returns -1 without building when the page is a "TEKST" page and delay mode is "rtf".
             // A returned 0 means the build ran but produced no rows, or failed.
             if (tab_info.feltnavn.EndsWith("TEKST") && (delayparam == "rtf"))
@@ -302,10 +302,10 @@ namespace SeldaNex
             }
             else
             {
-                num = 0;
-                num = this.CreateDetailFields(pan_dettab, false, tab_info.feltnavn, tab_info.brukerid, tab_info.kategori, tab_info.variant, tab_info.b_readonly);
+                iheight = 0;
+                iheight = this.CreateDetailFields(pan_dettab, false, tab_info.feltnavn, tab_info.brukerid, tab_info.kategori, tab_info.variant, tab_info.b_readonly);
             }
-            return num;
+            return iheight;
         }
 
         private void CreateDetPanelContent(string scategory, string s_invariant, string stabpage)
@@ -341,7 +341,7 @@ namespace SeldaNex
                     int i_detheight = 0;
                     this.iworkheight = 0;
                     int i_mainheight = 0;
-                    bool flag = true;
+                    bool b_first = true;
                     DataSet ds = new DataSet();
                     s_brukerid = cStartData.DBOwner.ToUpper();
                     string sql = cCommonSQL.GetMainSetup(this.activeconn, false, ref ds, cStartData.JTUser, ref this.s_screenresolution, scategory, s_invariant, out s_variant);
@@ -567,11 +567,11 @@ namespace SeldaNex
                                 {
                                     s_delay = "all";
                                 }
-                                // The first tab page (flag still true) is always built at once, so
+                                // The first tab page (b_first still true) is always built at once, so
                                 // the form has visible content and a height to size from. Later
                                 // pages are built now only when delayed fetching is not "all".
                                 // Otherwise they wait for PopulateTab when first selected.
-                                if (flag || (s_delay != "all"))
+                                if (b_first || (s_delay != "all"))
                                 {
                                     this.pan_dettab.SuspendLayout();
                                     int i_height = this.CreateOneTabPageContent(info, this.pan_dettab, s_delay);
@@ -632,10 +632,10 @@ namespace SeldaNex
                                 }
                                 // The first accepted page becomes the focus target and turns off
                                 // immediate building for the pages after it.
-                                if (flag)
+                                if (b_first)
                                 {
                                     this.ctl_main = page;
-                                    flag = false;
+                                    b_first = false;
                                 }
                             }
                         }
@@ -759,9 +759,9 @@ namespace SeldaNex
                 cUserMessage.ShowMessage(exception.JTMessage);
                 base.Controls.Clear();
             }
-            catch (Exception exception2)
+            catch (Exception ex)
             {
-                cUserMessage.ExceptionHandling(exception2);
+                cUserMessage.ExceptionHandling(ex);
                 base.Controls.Clear();
             }
         }
@@ -779,10 +779,10 @@ namespace SeldaNex
             ButtonPressedEventArgs args = (ButtonPressedEventArgs) e;
             if (args.Button.Tag != null)
             {
-                string str = args.Button.Tag.ToString();
-                if ((str != null) && (str.Length > 0))
+                string s_action = args.Button.Tag.ToString();
+                if ((s_action != null) && (s_action.Length > 0))
                 {
-                    if (str == "ShowURL")
+                    if (s_action == "ShowURL")
                     {
                         // The browser dialog opens only when the editor has a value, and that
                         // value is used as the address.
@@ -793,7 +793,7 @@ namespace SeldaNex
                             browser.ShowDialog();
                         }
                     }
-                    else if (str == "InsertURL")
+                    else if (s_action == "InsertURL")
                     {
                     }
                 }
@@ -802,8 +802,8 @@ namespace SeldaNex
 
         private void dtp_detfield_Validating(object sender, CancelEventArgs e)
         {
-            string s = ((cJTDateEdit) sender).Validate();
-            if (s != "OK")
+            string s_result = ((cJTDateEdit) sender).Validate();
+            if (s_result != "OK")
             {
                 e.Cancel = true;
             }
@@ -833,8 +833,8 @@ namespace SeldaNex
 
         private void txb_detfield_Validating(object sender, CancelEventArgs e)
         {
-            string s = ((cJTTextEdit) sender).Validate(this.activeconn, "New", this.s_panobjid);
-            if (s != "OK")
+            string s_result = ((cJTTextEdit) sender).Validate(this.activeconn, "New", this.s_panobjid);
+            if (s_result != "OK")
             {
                 e.Cancel = true;
             }
