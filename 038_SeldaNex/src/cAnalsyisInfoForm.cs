@@ -70,7 +70,7 @@ namespace SeldaNex
         protected override bool SetDetPanel()
         {
 
-            bool functionReturnValue = true;
+            bool b_ok = true;
 
             for (int i_ctrl = this.Controls.Count - 1; i_ctrl >= 0; i_ctrl--)
             {
@@ -92,16 +92,16 @@ namespace SeldaNex
 
                 iformheight = pan_detpanel.WorkHeight;
                 iformwidth = pan_detpanel.WorkWidth;
-                functionReturnValue = true;
+                b_ok = true;
                 pan_detpanel.UpdatePanelBinding (dbval_object.DSObject);
 
             }
             else
             {
                 pan_detpanel.Dispose();
-                functionReturnValue = false;
+                b_ok = false;
             }
-            if (functionReturnValue)
+            if (b_ok)
             {
                 this.Controls.Add(pan_detpanel);
             }
@@ -181,7 +181,7 @@ namespace SeldaNex
                
                 
             }
-            return functionReturnValue;
+            return b_ok;
 
         }
 

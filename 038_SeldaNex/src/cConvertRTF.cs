@@ -67,34 +67,34 @@ namespace SeldaNex
             };
             base.Controls.Add(label);
             label = null;
-            cJTButton button = new cJTButton {
+            cJTButton btn_fetch = new cJTButton {
                 Location = new Point(300, 80),
                 Width = 100,
                 Text = "Hent neste tekst"
             };
-            button.Click += new EventHandler(this.btn_fetch_Click);
-            base.Controls.Add(button);
-            cJTButton button2 = new cJTButton {
+            btn_fetch.Click += new EventHandler(this.btn_fetch_Click);
+            base.Controls.Add(btn_fetch);
+            cJTButton btn_fetch2 = new cJTButton {
                 Location = new Point(420, 80),
                 Width = 100,
                 Text = "Hent forrige tekst"
             };
-            button2.Click += new EventHandler(this.btn_fetch2_Click);
-            base.Controls.Add(button2);
-            cJTButton button3 = new cJTButton {
+            btn_fetch2.Click += new EventHandler(this.btn_fetch2_Click);
+            base.Controls.Add(btn_fetch2);
+            cJTButton btn_conv = new cJTButton {
                 Location = new Point(600, 80),
                 Width = 100,
                 Text = "Konverter tekst"
             };
-            button3.Click += new EventHandler(this.btn_conv_Click);
-            base.Controls.Add(button3);
-            cJTButton button4 = new cJTButton {
+            btn_conv.Click += new EventHandler(this.btn_conv_Click);
+            base.Controls.Add(btn_conv);
+            cJTButton btn_fetchds = new cJTButton {
                 Location = new Point(300, 20),
                 Width = 100,
                 Text = "Hent dataset"
             };
-            button4.Click += new EventHandler(this.btn_fetchds_Click);
-            base.Controls.Add(button4);
+            btn_fetchds.Click += new EventHandler(this.btn_fetchds_Click);
+            base.Controls.Add(btn_fetchds);
             this.rtf_text = new cJTRichEditControlRibbon(this.conn, "", "", false, false);
             this.rtf_text.Location = new Point(10, 150);
             this.rtf_text.Size = new Size(900, 400);
@@ -127,7 +127,7 @@ namespace SeldaNex
 
         private void btn_fetchds_Click(object sender, EventArgs e)
         {
-            string str = "OK";
+            string response = "OK";
             try
             {
                 if (((this.txb_table.EditValue != null) && (this.txb_table.EditValue.ToString().Length > 0)) && ((this.txb_field.EditValue != null) && (this.txb_field.EditValue.ToString().Length > 0)))
@@ -166,10 +166,10 @@ namespace SeldaNex
                     }
                     // GetDataSet reports success with the text "OK". Any other text is an error
                     // message and is raised as cDBException.
-                    str = this.conn.GetDataSet(ref this.ds, this.txb_table.EditValue.ToString(), sqlCmd);
-                    if (str != "OK")
+                    response = this.conn.GetDataSet(ref this.ds, this.txb_table.EditValue.ToString(), sqlCmd);
+                    if (response != "OK")
                     {
-                        throw new cDBException(str);
+                        throw new cDBException(response);
                     }
                     // Reads Tables[0]. This assumes the fetch produced at least one table.
                     cUserMessage.ShowMessage(this.ds.Tables[0].Rows.Count.ToString() + " rader funnet");
@@ -179,61 +179,61 @@ namespace SeldaNex
             {
                 cUserMessage.ExceptionHandling(ex);
             }
-            catch (Exception exception2)
+            catch (Exception ex)
             {
-                cUserMessage.ExceptionHandling(exception2);
+                cUserMessage.ExceptionHandling(ex);
             }
         }
 
         private void btn_conv_Click(object sender, EventArgs e)
         {
-            string str = "OK";
+            string response = "OK";
             try
             {
-                string str2 = this.txb_table.EditValue.ToString().ToLower();
+                string tablename = this.txb_table.EditValue.ToString().ToLower();
                 // The table is looked up by its lowercased name, the same key that fetching and
                 // stepping use.
-                if (((this.ds != null) && (this.ds.Tables[str2] != null)) && (this.ds.Tables[str2].Rows.Count > 0))
+                if (((this.ds != null) && (this.ds.Tables[tablename] != null)) && (this.ds.Tables[tablename].Rows.Count > 0))
                 {
-                    string text = "";
-                    foreach (DataRow row in this.ds.Tables[str2].Rows)
+                    string objectid = "";
+                    foreach (DataRow row in this.ds.Tables[tablename].Rows)
                     {
                         // Only these two tables have a single objectid key. For the other tables
                         // the key stays an empty string.
-                        if ((str2.ToLower() == "t24jobb_historikk") || (str2.ToLower() == "t29jobb_spesifikasjon"))
+                        if ((tablename.ToLower() == "t24jobb_historikk") || (tablename.ToLower() == "t29jobb_spesifikasjon"))
                         {
-                            text = row["objectid"].ToString();
+                            objectid = row["objectid"].ToString();
                         }
-                        string[] objToSave = new string[] { text };
+                        string[] objToSave = new string[] { objectid };
                         MemoryStream stream = new MemoryStream();
-                        cForm.GetRTFFromDataBase(this.conn, ref stream, ref objToSave, null, this.txb_table.EditValue.ToString().ToUpper(), this.txb_field.EditValue.ToString().ToUpper(), text);
+                        cForm.GetRTFFromDataBase(this.conn, ref stream, ref objToSave, null, this.txb_table.EditValue.ToString().ToUpper(), this.txb_field.EditValue.ToString().ToUpper(), objectid);
                         // This RTF header declares Courier New as font 0 and sets the size with
                         // \fs20. RTF sizes are in half-points, so 20 means 10 pt. The closer below
                         // ends the paragraph and both groups.
-                        string s = @"{\rtf1\deff0{\fonttbl{\f0 Courier New;}}{\pard{\f0\fs20 ";
-                        string str5 = @"}\par}}";
-                        byte[] buffer2 = Encoding.UTF8.GetBytes(s);
+                        string header = @"{\rtf1\deff0{\fonttbl{\f0 Courier New;}}{\pard{\f0\fs20 ";
+                        string footer = @"}\par}}";
+                        byte[] headerBytes = Encoding.UTF8.GetBytes(header);
                         // This array is replaced on the next line by ToArray, so its own contents
                         // are never used.
-                        byte[] source = new byte[stream.Length];
-                        source = stream.ToArray();
-                        byte[] buffer4 = cFunctions.InsertLineFeed(ref source);
-                        byte[] buffer5 = Encoding.UTF8.GetBytes(str5);
+                        byte[] bodyBytes = new byte[stream.Length];
+                        bodyBytes = stream.ToArray();
+                        byte[] bodyWithLineFeeds = cFunctions.InsertLineFeed(ref bodyBytes);
+                        byte[] footerBytes = Encoding.UTF8.GetBytes(footer);
                         // The capacity is the exact sum of the three parts. For example, header 50
                         // + body 300 + closer 7 gives 357 bytes, so no reallocation happens.
-                        MemoryStream stream2 = new MemoryStream(buffer2.Length + buffer4.Length + buffer5.Length);
-                        stream2.Write(buffer2, 0, buffer2.Length);
-                        stream2.Write(buffer4, 0, buffer4.Length);
-                        stream2.Write(buffer5, 0, buffer5.Length);
+                        MemoryStream rtfStream = new MemoryStream(headerBytes.Length + bodyWithLineFeeds.Length + footerBytes.Length);
+                        rtfStream.Write(headerBytes, 0, headerBytes.Length);
+                        rtfStream.Write(bodyWithLineFeeds, 0, bodyWithLineFeeds.Length);
+                        rtfStream.Write(footerBytes, 0, footerBytes.Length);
                         // Rewinds after writing so the save reads the whole document from the
                         // start rather than from the end.
-                        stream2.Position = 0L;
-                        str = cForm.SaveRTFToDatabase(this.conn, ref stream2, row, str2.ToUpper(), this.txb_field.EditValue.ToString().ToUpper(), text);
+                        rtfStream.Position = 0L;
+                        response = cForm.SaveRTFToDatabase(this.conn, ref rtfStream, row, tablename.ToUpper(), this.txb_field.EditValue.ToString().ToUpper(), objectid);
                         // The first failed save stops the loop. Rows already saved stay converted,
                         // and the rest are left unchanged.
-                        if (str != "OK")
+                        if (response != "OK")
                         {
-                            throw new cDBException(str);
+                            throw new cDBException(response);
                         }
                     }
                 }
@@ -250,10 +250,10 @@ namespace SeldaNex
             {
                 // The last valid index is Count - 1. If no dataset is loaded yet, the lookup
                 // throws and the click is silently ignored.
-                int num = this.ds.Tables[this.txb_table.EditValue.ToString().ToLower()].Rows.Count - 1;
+                int lastIndex = this.ds.Tables[this.txb_table.EditValue.ToString().ToLower()].Rows.Count - 1;
                 // Moves forward only while the index is below the last row, so it never passes the
                 // end.
-                if (this.i_dsind < num)
+                if (this.i_dsind < lastIndex)
                 {
                     this.i_dsind++;
                     this.FetchText();
@@ -271,7 +271,7 @@ namespace SeldaNex
             {
                 if (((this.txb_table.EditValue != null) && (this.txb_table.EditValue.ToString().Length > 0)) && ((this.txb_field.EditValue != null) && (this.txb_field.EditValue.ToString().Length > 0)))
                 {
-                    string text = "";
+                    string objectid = "";
                     // Guards against the index pointing past a result that has since been reloaded
                     // with fewer rows.
                     if (this.ds.Tables[this.txb_table.EditValue.ToString().ToLower()].Rows.Count > this.i_dsind)
@@ -279,11 +279,11 @@ namespace SeldaNex
                         DataRow row = this.ds.Tables[this.txb_table.EditValue.ToString().ToLower()].Rows[this.i_dsind];
                         if ((this.txb_table.EditValue.ToString().ToLower() == "t24jobb_historikk") || (this.txb_table.EditValue.ToString().ToLower() == "t29jobb_spesifikasjon"))
                         {
-                            text = row["objectid"].ToString();
+                            objectid = row["objectid"].ToString();
                         }
-                        string[] objToSave = new string[] { text };
+                        string[] objToSave = new string[] { objectid };
                         MemoryStream stream = new MemoryStream();
-                        cForm.GetRTFFromDataBase(this.conn, ref stream, ref objToSave, row, this.txb_table.EditValue.ToString().ToUpper(), this.txb_field.EditValue.ToString().ToUpper(), text);
+                        cForm.GetRTFFromDataBase(this.conn, ref stream, ref objToSave, row, this.txb_table.EditValue.ToString().ToUpper(), this.txb_field.EditValue.ToString().ToUpper(), objectid);
                         // The same stream feeds both editors: the upper one renders it as RTF, the
                         // lower one shows it as plain text.
                         if ((stream != null) && (this.rtf_text != null))

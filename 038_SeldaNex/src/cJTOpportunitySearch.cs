@@ -158,7 +158,7 @@ namespace SeldaNex
             if (((userquery != null) && (userquery.QryList != null)) && (userquery.QryList.Count > 0))
             {
 
-                ArrayList array = new ArrayList();
+                ArrayList al_fieldvalues = new ArrayList();
                 al_searchmodules = new ArrayList();
 
                 for (int i = 0; i < userquery.QryList.Count; i++)
@@ -166,13 +166,13 @@ namespace SeldaNex
                     WELDEBEX.cObject.PanQuery userqueryitem = (WELDEBEX.cObject.PanQuery)userquery.QryList[i];
                     // The query field values go to the search control, while the full items are
                     // kept for PerformSearch, which uses their field types.
-                    array.Add(userqueryitem.fieldvalue);
+                    al_fieldvalues.Add(userqueryitem.fieldvalue);
                     al_searchmodules.Add(userqueryitem);
                 }
 
                 string s_initParam = string.Empty;
 
-                ctl_search = new cSearch(activeconn, cStartData.JTAppType, "LOVSearch", null, array, s_initParam);
+                ctl_search = new cSearch(activeconn, cStartData.JTAppType, "LOVSearch", null, al_fieldvalues, s_initParam);
 
                 if (ctl_search != null)
                 {

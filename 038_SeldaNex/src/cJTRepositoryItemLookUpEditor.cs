@@ -171,17 +171,17 @@ namespace SeldaNex
                     else
                     {
                         string s_paramval = "";
-                        if (thiseditor.OwnerEdit != null && ((Control)thiseditor.OwnerEdit).Parent != null)
+                        if (thiseditor.OwnerEdit != null && thiseditor.OwnerEdit.Parent != null)
                         {
-                            foreach (Control ctl in ((Control)thiseditor.OwnerEdit).Parent.Controls)
+                            foreach (Control ctl in thiseditor.OwnerEdit.Parent.Controls)
                             {
                                 if (ctl.Name.ToLower() == this.al_param[i].ToString().ToLower())
                                 {
                                     try
                                     {
-                                        if ((((DevExpress.XtraEditors.BaseEdit)(object)ctl).EditValue != null))
+                                        if ((((DevExpress.XtraEditors.BaseEdit)ctl).EditValue != null))
                                         {
-                                            s_paramval = ((DevExpress.XtraEditors.BaseEdit)(object)ctl).EditValue.ToString();
+                                            s_paramval = ((DevExpress.XtraEditors.BaseEdit)ctl).EditValue.ToString();
                                         }
                                     }
                                     catch

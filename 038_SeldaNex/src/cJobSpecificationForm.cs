@@ -1671,15 +1671,15 @@ namespace SeldaNex
         private bool hasplannedWO(string sobjectid)
         {
             string s_txt = "";
-            bool flag = false;
+            bool b_planned = false;
             // GetText returns "NOTVALID" in s_txt when no row matches. Any other result, including
             // a value, means at least one work order with status 'R' or 'A' exists for this spec.
             string fin = this.formactiveconn.GetText("select status_k from t24jobb_historikk where status_k in('R','A') and js_objectid=" + sobjectid, ref s_txt);
             if (s_txt.ToUpper() == "NOTVALID")
-                flag = false;
+                b_planned = false;
             else
-                flag = true;
-            return flag;
+                b_planned = true;
+            return b_planned;
         }
 
         private void txb_forfdato_ButtonClick(object sender, ButtonPressedEventArgs e)

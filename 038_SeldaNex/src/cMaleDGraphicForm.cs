@@ -222,7 +222,7 @@ namespace SeldaNex
         /// </summary>
         protected override bool SaveFormGraphics(bool b_commit)
         {
-            bool functionReturnValue = true;
+            bool b_ok = true;
             Int32 i_top = 0;
             Int32 i_left = 0;
             Int32 i_width = 0;
@@ -296,15 +296,15 @@ namespace SeldaNex
             }
             catch (JTDBConn.cDBException e)
             {
-                functionReturnValue = false;
+                b_ok = false;
                 JTUserMessage.cUserMessage.ShowMessage(e.JTMessage);
             }
             catch (Exception e)
             {
-                functionReturnValue = false;
+                b_ok = false;
                 JTUserMessage.cUserMessage.ShowMessage(e.Message);
             }
-            return functionReturnValue;
+            return b_ok;
         }
 
         protected override bool SetDetPanel()
@@ -341,8 +341,7 @@ namespace SeldaNex
             // size changes.
             this.SizeChanged += cMaleDGraphicForm_SizeChanged;
 
-            bool functionReturnValue = true;
-            return functionReturnValue;
+            return true;
         }
 
         private void cMaleDGraphicForm_SizeChanged(System.Object sender, System.EventArgs e)

@@ -2661,7 +2661,7 @@ public class cReportDetPanel : DetailBand
                                             if (i_flen > 0)
                                             {
                                                 string s_sqlfield = s_lovsql.Substring(i_pos + 1, i_flen);
-                                                arrfield.Add((string)s_sqlfield);
+                                                arrfield.Add(s_sqlfield);
                                             }
                                             i_pos = s_lovsql.IndexOf("{", i_pos2 + 1);
                                             i_pos2 = i_pos > -1 ? s_lovsql.IndexOf("}", i_pos + 1) : -1;
@@ -3468,7 +3468,7 @@ public class cReportDetPanel : DetailBand
                                     if (i_flen > 0)
                                     {
                                         string s_sqlfield = s_lovsql.Substring(i_pos + 1, i_flen);
-                                        arrfield.Add((string)s_sqlfield);
+                                        arrfield.Add(s_sqlfield);
                                     }
                                     i_pos = s_lovsql.IndexOf("{", i_pos2 + 1);
                                     i_pos2 = i_pos > -1 ? s_lovsql.IndexOf("}", i_pos + 1) : -1;

@@ -138,9 +138,9 @@ namespace QuadaNix
             {
                 cUserMessage.ShowMessage(exception.DatabaseMessage);
             }
-            catch (Exception exception2)
+            catch (Exception ex)
             {
-                cUserMessage.ShowMessage(exception2.Message);
+                cUserMessage.ShowMessage(ex.Message);
             }
         }
 

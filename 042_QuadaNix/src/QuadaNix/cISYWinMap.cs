@@ -33,7 +33,7 @@ namespace QuadaNix
         {
             bool b_IsWinMapLinkEnabled;
             // Only "J" enables the link, in either case. Every other value disables it.
-            string s_WinMapLink = ((string)cStartData.GetJTParameter("WinMapLink")).ToUpper();
+            string s_WinMapLink = cStartData.GetJTParameter("WinMapLink").ToUpper();
 
             if (s_WinMapLink == "J")
             {

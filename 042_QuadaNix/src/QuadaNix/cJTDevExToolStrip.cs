@@ -76,7 +76,7 @@ namespace QuadaNix
             // first.
             foreach (BarItem jTBarMenuItem in barMan.Items)
             {
-                if (((object)jTBarMenuItem.Tag).ToString() == stag)
+                if (jTBarMenuItem.Tag.ToString() == stag)
                 {
                     jTBarMenuItem.Visibility = BarItemVisibility.Always;
                 }
@@ -90,7 +90,7 @@ namespace QuadaNix
         {
             foreach (BarItem jTBarMenuItem in barMan.Items)
             {
-                if (((object)jTBarMenuItem.Tag).ToString() == stag)
+                if (jTBarMenuItem.Tag.ToString() == stag)
                 {
                     jTBarMenuItem.Visibility = BarItemVisibility.Never;
                 }
@@ -114,7 +114,7 @@ namespace QuadaNix
             // Sets Enabled on every item whose tag matches, so duplicate tags change together.
             foreach (BarItem jTBarMenuItem in barMan.Items)
             {
-                if (((object)jTBarMenuItem.Tag).ToString() == tag)
+                if (jTBarMenuItem.Tag.ToString() == tag)
                 {
                     jTBarMenuItem.Enabled = shouldEnable;
                 }
@@ -127,7 +127,7 @@ namespace QuadaNix
             // After the retag, later lookups must use the new tag. The old one no longer matches.
             foreach (BarItem jTBarMenuItem in barMan.Items)
             {
-                if (((object)jTBarMenuItem.Tag).ToString() == soldtag)
+                if (jTBarMenuItem.Tag.ToString() == soldtag)
                 {
                     jTBarMenuItem.Tag = stag;
                     jTBarMenuItem.Caption = stext;

@@ -2984,12 +2984,12 @@ namespace QuadaNix
         private void reMemoexEdit_FormatEditValue(object sender, DevExpress.XtraEditors.Controls.ConvertEditValueEventArgs e)
         {
             // Byte values are shown as ASCII text; DBNull is left unchanged.
-            if (((object)e.Value) != DBNull.Value)
+            if (e.Value != DBNull.Value)
             {
                 byte[] bytev = (byte[])e.Value;
                 string converted = new System.Text.ASCIIEncoding().GetString(bytev);
                 e.Handled = true;
-                e.Value = (object)converted;
+                e.Value = converted;
             }
         }
 
@@ -3576,14 +3576,14 @@ namespace QuadaNix
         /// </summary>
         public void SaveLayout()
         {
-            if (this.MainView != null && ((object)this.MainView).GetType() == typeof(cJTGridView))
+            if (this.MainView != null && this.MainView.GetType() == typeof(cJTGridView))
             {
                 ((cJTGridView)this.MainView).SaveGridViewLayoutAuto(this.s_gridtype);                
             }
         }
         public void RestoreLayout()
         {
-            if (this.MainView != null && ((object)this.MainView).GetType() == typeof(cJTGridView))
+            if (this.MainView != null && this.MainView.GetType() == typeof(cJTGridView))
             {
                 // Takes the layout saved for this grid type for the current user or for all users
                 // ('%').

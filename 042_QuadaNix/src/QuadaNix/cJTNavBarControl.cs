@@ -408,7 +408,7 @@ namespace QuadaNix {
 			{
 				if (s_param == "JobPlanRefreshLastQuery") 
 				{
-					if((string)ActiveGroup.Name == "Jobbplan")
+					if(ActiveGroup.Name == "Jobbplan")
 					{
 						cSearch ctl = (cSearch)ActiveGroup.ControlContainer.Controls[0];
 						ctl.PerformSearch(s_param);
@@ -758,12 +758,12 @@ namespace QuadaNix {
 					{
 						// SelectNode with no current selection selects the first root and is
 						// turned into a Refresh, so the detail view gets filled.
-						if ((string)s_event == "SelectNode" && ctl_tree.SelectedNode == null && ctl_tree.Nodes.Count > 0)
+						if (s_event == "SelectNode" && ctl_tree.SelectedNode == null && ctl_tree.Nodes.Count > 0)
 						{
 							ctl_tree.SelectedNode = ctl_tree.Nodes[0];
 							s_event = "Refresh";
 						}
-						if ((string)s_event == "Refresh") 
+						if (s_event == "Refresh") 
 						{
 							if (ctl_tree.SelectedNode != null)
 							{
@@ -774,31 +774,31 @@ namespace QuadaNix {
 								b_status_ok = false;
 							}
 						}
-						else if ((string)s_event == "DetailViewSaved") 
+						else if (s_event == "DetailViewSaved") 
 						{
 							ctl_tree.UpdateCurrentNode(activeconn);
 						}
-						else if ((string)s_event == "Rename") 
+						else if (s_event == "Rename") 
 						{
 							ctl_tree.RenameNode();
 						}
-						else if ((string)s_event == "Cancel" && jtnode != null) 
+						else if (s_event == "Cancel" && jtnode != null) 
 						{
 							ctl_tree.GoToNode(ctl_tree.Nodes, jtnode.NodeCode); 
 						}
-						else if ((string)s_event == "GoToTreeNode" && jtnode != null) 
+						else if (s_event == "GoToTreeNode" && jtnode != null) 
 						{
 							ctl_tree.GoToNode(ctl_tree.Nodes, jtnode, "cListView"); 
 						}
-						else if ((string)s_event == "FindTreeNode" && jtnode != null) 
+						else if (s_event == "FindTreeNode" && jtnode != null) 
 						{
 							ctl_tree.FindTreeNode(jtnode.ParentNodeCode); 
 						}
-						else if (((string)s_event == "Delete" || (string)s_event == "ListNodeUpdated") && jtnode != null) 
+						else if ((s_event == "Delete" || s_event == "ListNodeUpdated") && jtnode != null) 
 						{
 							ctl_tree.UpdateTreeFromList(new System.Collections.ArrayList(), jtnode, s_event);
 						}
-						else if ((string)s_event != "SelectNode") 
+						else if (s_event != "SelectNode") 
 						{
 							ctl_tree.ViewJTItem(s_event);
 						}
@@ -830,12 +830,12 @@ namespace QuadaNix {
 						}
 						if (ctl_treelist != null)
 						{
-							if ((string)s_event == "SelectNode" && ctl_treelist.Selection.Count == 0 && ctl_treelist.Nodes.Count > 0) 
+							if (s_event == "SelectNode" && ctl_treelist.Selection.Count == 0 && ctl_treelist.Nodes.Count > 0) 
 							{
 								ctl_treelist.Nodes[0].Selected = true;
 								s_event = "Refresh";
 							}
-							if ((string)s_event == "Refresh") 
+							if (s_event == "Refresh") 
 							{
 								// Reached only when Selection is non-empty, because a SelectNode
 								// with an empty selection was given a first node above.
@@ -848,22 +848,22 @@ namespace QuadaNix {
 									b_status_ok = false;
 								}
 							}
-							else if ((string)s_event == "DetailViewSaved") 
+							else if (s_event == "DetailViewSaved") 
 							{
 							}
-							else if ((string)s_event == "Rename") 
+							else if (s_event == "Rename") 
 							{
 							}
-							else if ((string)s_event == "Cancel" && jtnode != null) 
+							else if (s_event == "Cancel" && jtnode != null) 
 							{
 							}
-							else if ((string)s_event == "GoToTreeNode" && jtnode != null) 
+							else if (s_event == "GoToTreeNode" && jtnode != null) 
 							{
 							}
-							else if (((string)s_event == "Delete" || (string)s_event == "ListNodeUpdated") && jtnode != null) 
+							else if ((s_event == "Delete" || s_event == "ListNodeUpdated") && jtnode != null) 
 							{
 							}
-							else if ((string)s_event != "SelectNode") 
+							else if (s_event != "SelectNode") 
 							{
 								ctl_treelist.ViewJTItem(s_event);
 							}
@@ -1005,7 +1005,7 @@ namespace QuadaNix {
 		/// </summary>
 		private void ctl_search_jtperformsearch(object sender, System.EventArgs e)
 		{
-			if ((string)this.ActiveGroup.Name == "RCM" || (string)this.ActiveGroup.Name == "Grovanalyse") 
+			if (this.ActiveGroup.Name == "RCM" || this.ActiveGroup.Name == "Grovanalyse") 
 			{
 				if (((cJTEventArgs)e).EventType == "ShowSearchResult") 
 				{

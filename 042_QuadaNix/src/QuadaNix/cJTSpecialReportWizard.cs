@@ -338,10 +338,10 @@ namespace QuadaNix
             dum.validatesql = "DUMMY";
             qry.Add(dum);
 
-            ArrayList array = ctl_sort.GetQuery();
-            for (int i = 0; i < array.Count; i++)
+            ArrayList al_sortqueries = ctl_sort.GetQuery();
+            for (int i = 0; i < al_sortqueries.Count; i++)
             {
-                qry.Add(array[i]);
+                qry.Add(al_sortqueries[i]);
             }
 
             string repid = null;

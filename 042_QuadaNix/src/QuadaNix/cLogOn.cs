@@ -136,7 +136,7 @@ namespace QuadaNix
             this.labUsername.Location = new System.Drawing.Point(35, 78);
             this.labUsername.Name = "labUsername";
             this.labUsername.Size = new System.Drawing.Size(69, 13);
-            this.labUsername.Text = (string)FDVLib.cJTApplicationText.GetApplicationText("LOGONUSERNAME");
+            this.labUsername.Text = FDVLib.cJTApplicationText.GetApplicationText("LOGONUSERNAME");
             // 
             // labPassword
             // 
@@ -144,7 +144,7 @@ namespace QuadaNix
             this.labPassword.Location = new System.Drawing.Point(35, 106);
             this.labPassword.Name = "labPassword";
             this.labPassword.Size = new System.Drawing.Size(69, 13);
-            this.labPassword.Text = (string)FDVLib.cJTApplicationText.GetApplicationText("LOGONPASSWORD");
+            this.labPassword.Text = FDVLib.cJTApplicationText.GetApplicationText("LOGONPASSWORD");
             // 
             // txbPassword
             // 
@@ -160,7 +160,7 @@ namespace QuadaNix
             this.labDatabase.Location = new System.Drawing.Point(35, 134);
             this.labDatabase.Name = "labDatabase";
             this.labDatabase.Size = new System.Drawing.Size(69, 13);
-            this.labDatabase.Text = (string)FDVLib.cJTApplicationText.GetApplicationText("LOGONDATABASE");
+            this.labDatabase.Text = FDVLib.cJTApplicationText.GetApplicationText("LOGONDATABASE");
             // 
             // txbDatabase
             // 
@@ -175,7 +175,7 @@ namespace QuadaNix
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(60, 29);
             this.btnOK.TabIndex = 4;
-            this.btnOK.Text = (string)FDVLib.cJTApplicationText.GetApplicationText("OK");
+            this.btnOK.Text = FDVLib.cJTApplicationText.GetApplicationText("OK");
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnCancel
@@ -184,7 +184,7 @@ namespace QuadaNix
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(60, 29);
             this.btnCancel.TabIndex = 5;
-            this.btnCancel.Text = (string)FDVLib.cJTApplicationText.GetApplicationText("CANCEL");
+            this.btnCancel.Text = FDVLib.cJTApplicationText.GetApplicationText("CANCEL");
             this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // link_configure

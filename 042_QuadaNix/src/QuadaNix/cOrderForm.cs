@@ -641,7 +641,7 @@ namespace QuadaNix
             if (jtcontrol.FieldName.ToUpper() == "STATUS")
             {
                 // NewValue is cast and dereferenced directly, so a null there throws here.
-                string s_newstatus = ((object)jtevents.NewValue).ToString();
+                string s_newstatus = jtevents.NewValue.ToString();
                 string s_message = "";
                 if (!CheckStatusValue(jtcontrol, ref s_newstatus, Convert.ToString(jtevents.OldValue), ref s_message))
                 {
@@ -658,7 +658,7 @@ namespace QuadaNix
             cControl jtcontrol = (cControl)((DevExpress.XtraGrid.Views.Grid.GridView)det_supp.MainView).FocusedColumn.Tag;
             if (jtcontrol.FieldName.ToUpper() == "STATUS")
             {
-                string s_newstatus = ((object)jtevents.Value).ToString();
+                string s_newstatus = jtevents.Value.ToString();
                 string s_message = "";
                 if (!CheckStatusValue(jtcontrol, ref s_newstatus, null, ref s_message))
                 {

@@ -98,8 +98,7 @@ namespace QuadaNix
 
         public override bool GetData(string s_nodecode)
         {
-            bool b = base.GetData(s_nodecode);
-            return b;
+            return base.GetData(s_nodecode);
         }
        
         public override bool Save()

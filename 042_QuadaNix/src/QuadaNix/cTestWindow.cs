@@ -22,21 +22,21 @@ namespace QuadaNix
 		public cConditionDefectWindow(DatabaseHandler conn, cObject dbval, string s_tablename, int i_dsindex)
 		{
 			InitializeRibbonForm("LOVSTD");
-			cConditionDefectForm cConditionDefectForm = new cConditionDefectForm(conn, dbval, s_tablename, i_dsindex);
-			cConditionDefectForm.jtconddefectfinished += new EventHandler(def_form_jtconddefectfinished);
-			cConditionDefectForm.Dock = DockStyle.Fill;
-			Controls.Add(cConditionDefectForm);
+			cConditionDefectForm def_form = new cConditionDefectForm(conn, dbval, s_tablename, i_dsindex);
+			def_form.jtconddefectfinished += new EventHandler(def_form_jtconddefectfinished);
+			def_form.Dock = DockStyle.Fill;
+			Controls.Add(def_form);
 			AddRibbon();
 			// The size comes from the form's own dimensions plus the ribbon height and fixed
 			// padding.
-			Size = new Size(cConditionDefectForm.FormWidth + 20, cConditionDefectForm.FormHeight + 25 + Ribbon.Height + 200);
+			Size = new Size(def_form.FormWidth + 20, def_form.FormHeight + 25 + Ribbon.Height + 200);
 		}
 
 		private void def_form_jtconddefectfinished(object sender, EventArgs e)
 		{
 			// Only events raised as cJTEventArgs reach this handler. Any other EventArgs would
 			// fail on this cast.
-			if (((cJTEventArgs)(object)e).EventType == "OK")
+			if (((cJTEventArgs)e).EventType == "OK")
 			{
 				DialogResult = DialogResult.OK;
 			}
@@ -65,21 +65,21 @@ namespace QuadaNix
 
 		protected override bool SetDetPanel()
 		{
-			bool num = base.SetDetPanel();
-			if (num)
+			bool ok = base.SetDetPanel();
+			if (ok)
 			{
 				base.Controls.Add(pan_detpanel);
 				for (int i = 0; i < pan_detpanel.CheckEdits.Count; i++)
 				{
-					if (((Control)(cJTCheckEdit)pan_detpanel.CheckEdits[i]).Name == "CREATEDEFECT")
+					if (((cJTCheckEdit)pan_detpanel.CheckEdits[i]).Name == "CREATEDEFECT")
 					{
 						chb_def = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
 					}
-					else if (((Control)(cJTCheckEdit)pan_detpanel.CheckEdits[i]).Name == "CREATEDEFECTJOB")
+					else if (((cJTCheckEdit)pan_detpanel.CheckEdits[i]).Name == "CREATEDEFECTJOB")
 					{
 						chb_defjob = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
 					}
-					else if (((Control)(cJTCheckEdit)pan_detpanel.CheckEdits[i]).Name == "DEFECTCORRECTED")
+					else if (((cJTCheckEdit)pan_detpanel.CheckEdits[i]).Name == "DEFECTCORRECTED")
 					{
 						chb_defcorr = (cJTCheckEdit)pan_detpanel.CheckEdits[i];
 						chb_defcorr.CheckedChanged += new EventHandler(chb_defcorr_CheckedChanged);
@@ -87,17 +87,17 @@ namespace QuadaNix
 				}
 				for (int j = 0; j < pan_detpanel.Buttons.Count; j++)
 				{
-					if (((Control)(cJTButton)pan_detpanel.Buttons[j]).Name == "SAVEBTN")
+					if (((cJTButton)pan_detpanel.Buttons[j]).Name == "SAVEBTN")
 					{
-						((Control)(cJTButton)pan_detpanel.Buttons[j]).Click += new EventHandler(savebtn_Click);
+						((cJTButton)pan_detpanel.Buttons[j]).Click += new EventHandler(savebtn_Click);
 					}
-					else if (((Control)(cJTButton)pan_detpanel.Buttons[j]).Name == "CANCELBTN")
+					else if (((cJTButton)pan_detpanel.Buttons[j]).Name == "CANCELBTN")
 					{
-						((Control)(cJTButton)pan_detpanel.Buttons[j]).Click += new EventHandler(cancelbtn_Click);
+						((cJTButton)pan_detpanel.Buttons[j]).Click += new EventHandler(cancelbtn_Click);
 					}
 				}
 			}
-			return num;
+			return ok;
 		}
 
 		/// <summary>
@@ -115,51 +115,51 @@ namespace QuadaNix
 						// For a "D" condition the choices come from the value list of the
 						// condition's measure type, sorted by the rank column.
 						com_newvalue = new cJTLookUpEdit(formactiveconn, "select " + isyDBC.isyNumberToString("v.rang") + ", v.beskrivelse_lang from t158maletype_verdi v, t159tilstandsparam p, t160tilstander t where v.maletype = p.maletype and p.paramnr = t.paramnr and t.objectid = " + FormObjectID + " order by 1");
-						((Control)com_newvalue).Top = ((Control)chb_defcorr).Top + 30;
-						((Control)com_newvalue).Left = 140;
-						((Control)com_newvalue).Width = 300;
+						com_newvalue.Top = chb_defcorr.Top + 30;
+						com_newvalue.Left = 140;
+						com_newvalue.Width = 300;
 						// If the checkbox has no parent yet, the editor is created but never added
 						// to a container.
-						if (((Control)chb_defcorr).Parent != null)
+						if (chb_defcorr.Parent != null)
 						{
-							((Control)chb_defcorr).Parent.Controls.Add(com_newvalue);
+							chb_defcorr.Parent.Controls.Add(com_newvalue);
 						}
 					}
 					else
 					{
-						((Control)(object)com_newvalue).Visible = true;
+						com_newvalue.Visible = true;
 					}
 				}
 				else if (txb_newvalue == null)
 				{
 					txb_newvalue = new cJTTextEdit();
-					((Control)txb_newvalue).Top = ((Control)chb_defcorr).Top + 30;
-					((Control)txb_newvalue).Left = 140;
-					((Control)txb_newvalue).Width = 300;
-					if (((Control)chb_defcorr).Parent != null)
+					txb_newvalue.Top = chb_defcorr.Top + 30;
+					txb_newvalue.Left = 140;
+					txb_newvalue.Width = 300;
+					if (chb_defcorr.Parent != null)
 					{
-						((Control)chb_defcorr).Parent.Controls.Add(txb_newvalue);
+						chb_defcorr.Parent.Controls.Add(txb_newvalue);
 					}
 				}
 				else
 				{
-					((Control)(object)txb_newvalue).Visible = true;
+					txb_newvalue.Visible = true;
 				}
 				if (newvalue_label == null)
 				{
 					newvalue_label = new cJTLabel();
-					((Control)newvalue_label).Text = cJTApplicationText.GetUserMessage("NEWVALUECOND") + ":";
-					((Control)newvalue_label).Top = ((Control)chb_defcorr).Top + 30;
-					((Control)newvalue_label).Left = 10;
-					((Control)newvalue_label).Width = 120;
-					if (((Control)chb_defcorr).Parent != null)
+					newvalue_label.Text = cJTApplicationText.GetUserMessage("NEWVALUECOND") + ":";
+					newvalue_label.Top = chb_defcorr.Top + 30;
+					newvalue_label.Left = 10;
+					newvalue_label.Width = 120;
+					if (chb_defcorr.Parent != null)
 					{
-						((Control)chb_defcorr).Parent.Controls.Add(newvalue_label);
+						chb_defcorr.Parent.Controls.Add(newvalue_label);
 					}
 				}
 				else
 				{
-					((Control)(object)newvalue_label).Visible = true;
+					newvalue_label.Visible = true;
 				}
 			}
 			else
@@ -168,30 +168,30 @@ namespace QuadaNix
 				{
 					if (com_newvalue != null)
 					{
-						((Control)(object)com_newvalue).Visible = false;
+						com_newvalue.Visible = false;
 					}
 				}
 				else if (txb_newvalue != null)
 				{
-					((Control)(object)txb_newvalue).Visible = false;
+					txb_newvalue.Visible = false;
 				}
 				if (newvalue_label != null)
 				{
-					((Control)(object)newvalue_label).Visible = false;
+					newvalue_label.Visible = false;
 				}
 			}
 		}
 
 		private string NewDefectName(string s_uts, DataRow d_row)
 		{
-			string text = "";
+			string s_name = "";
 			try
 			{
 				// An empty equipment id skips the equipment and path prefix, so the name then
 				// starts with " - " followed by the condition name.
 				if (s_uts.Length > 0)
 				{
-					text = cCommonSQL.EquipmentName(formactiveconn, s_uts, false);
+					s_name = cCommonSQL.EquipmentName(formactiveconn, s_uts, false);
 					if (d_row != null && d_row.Table.Columns.Contains("tilst_objectid") && cFunctions.ObjectIdToString(d_row["tilst_objectid"]).Length > 0)
 					{
 						DataTable dataTable = HelpClasses.GetDataTable("select * from t160tilstander where objectid = " + cFunctions.ObjectIdToString(d_row["tilst_objectid"]));
@@ -199,7 +199,7 @@ namespace QuadaNix
 						{
 							// If the condition row exists, its full path replaces the plain
 							// equipment name, not added after it.
-							text = new ISYParentObject(dataTable.Rows[0], false).FullPathName;
+							s_name = new ISYParentObject(dataTable.Rows[0], false).FullPathName;
 						}
 					}
 				}
@@ -208,17 +208,17 @@ namespace QuadaNix
 				// was built so far.
 				if (d_row["tilst_objectid"].ToString().Length > 0)
 				{
-					text = text + " - " + cCondition.GetCondName(formactiveconn, cFunctions.ObjectIdToString(d_row["tilst_objectid"]), false, null);
+					s_name = s_name + " - " + cCondition.GetCondName(formactiveconn, cFunctions.ObjectIdToString(d_row["tilst_objectid"]), false, null);
 				}
 				if (d_row["verdi"].ToString().Length > 0)
 				{
-					text = text + " - " + cCondition.GetValueText(formactiveconn, d_row);
+					s_name = s_name + " - " + cCondition.GetValueText(formactiveconn, d_row);
 				}
 				// The name is cut to its first 240 characters. For example, a 300-character path
 				// becomes its first 240 characters.
-				if (text.Length > 240)
+				if (s_name.Length > 240)
 				{
-					text = text.Substring(0, 240);
+					s_name = s_name.Substring(0, 240);
 				}
 			}
 			catch (DatabaseException)
@@ -227,154 +227,154 @@ namespace QuadaNix
 			catch (Exception)
 			{
 			}
-			return text;
+			return s_name;
 		}
 
 		private string AddAction()
 		{
-			string text = "OK";
+			string ok = "OK";
 			try
 			{
 				// Action code: "I" makes nothing, "A" makes a defect only, and "J" makes a defect
 				// plus a corrective job. "V" and "K" are never assigned here, so the branch for
 				// them below is not reached from this method.
-				string text2 = "I";
+				string s_chjbselect = "I";
 				if (chb_def.Checked)
 				{
 					if (chb_defjob.Checked)
 					{
-						text2 = "J";
+						s_chjbselect = "J";
 					}
 					else
 					{
-						text2 = "A";
+						s_chjbselect = "A";
 					}
 				}
-				// flag is passed twice to AddJob, so the checkbox for a corrected defect drives
+				// b_correct is passed twice to AddJob, so the checkbox for a corrected defect drives
 				// both of those job arguments at once.
-				bool flag = false;
+				bool b_correct = false;
 				if (chb_defcorr.Checked)
 				{
-					flag = true;
+					b_correct = true;
 				}
 				DataRow dataRow = dbval_object.DSObject.Tables[s_thisformtablename].Rows[i_conddsindex];
 				// If the reading already points to a defect or job, a second save must not create
 				// another one. This keeps repeated saves idempotent.
 				if (dataRow["nyfeil_objectid"].ToString().Length > 0 || dataRow["nyjobb_objectid"].ToString().Length > 0)
 				{
-					return text;
+					return ok;
 				}
-				string text3 = cCondition.GetEquipId(formactiveconn, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]));
+				string s_eqid = cCondition.GetEquipId(formactiveconn, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]));
 				DataTable dataTable = HelpClasses.GetDataTable("select * from t160tilstander where objectid = " + dataRow["tilst_objectid"].ToString());
 				// When the equipment lookup gives "0" and the condition row is missing, there is
 				// nothing to attach a defect to, so the method returns "OK" without doing
 				// anything.
-				if (text3 == "0" && dataTable.Rows.Count == 0)
+				if (s_eqid == "0" && dataTable.Rows.Count == 0)
 				{
-					return text;
+					return ok;
 				}
-				if (text2 == "I")
+				if (s_chjbselect == "I")
 				{
-					return text;
+					return ok;
 				}
-				if (text2 == "A" || text2 == "J")
+				if (s_chjbselect == "A" || s_chjbselect == "J")
 				{
-					cDefect cDefect = new cDefect(formactiveconn);
-					cDefect.NewObject(text3, "F", callingnode);
-					cDefect.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = dataRow["avvik_tekst"];
-					cDefect.DSObject.Tables["t119feil"].Rows[0]["navn"] = NewDefectName(text3, dataRow);
-					cDefect.DSObject.Tables["t119feil"].Rows[0]["dato"] = dataRow["avlest_dato"];
-					if (text2 == "J")
+					cDefect def = new cDefect(formactiveconn);
+					def.NewObject(s_eqid, "F", callingnode);
+					def.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = dataRow["avvik_tekst"];
+					def.DSObject.Tables["t119feil"].Rows[0]["navn"] = NewDefectName(s_eqid, dataRow);
+					def.DSObject.Tables["t119feil"].Rows[0]["dato"] = dataRow["avlest_dato"];
+					if (s_chjbselect == "J")
 					{
 						// A new value is taken only from the editor that matches the condition
 						// type. A "D" condition reads the lookup and any other type reads the text
 						// box. An editor that was never shown leaves an empty string.
-						string text4 = "";
+						string s_newvalue = "";
 						if (s_condtype == "D")
 						{
-							if (com_newvalue != null && ((BaseEdit)com_newvalue).EditValue != null)
+							if (com_newvalue != null && com_newvalue.EditValue != null)
 							{
-								text4 = ((BaseEdit)com_newvalue).EditValue.ToString();
+								s_newvalue = com_newvalue.EditValue.ToString();
 							}
 						}
-						else if (txb_newvalue != null && ((BaseEdit)txb_newvalue).EditValue != null)
+						else if (txb_newvalue != null && txb_newvalue.EditValue != null)
 						{
-							text4 = ((BaseEdit)txb_newvalue).EditValue.ToString();
+							s_newvalue = txb_newvalue.EditValue.ToString();
 						}
-						cDefect.AddJob("DefectJob", null, 0, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]), flag, flag, text4);
-						cDefect.DSObject.Tables["t119feil"].Rows[0]["feiljobb"] = "J";
+						def.AddJob("DefectJob", null, 0, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]), b_correct, b_correct, s_newvalue);
+						def.DSObject.Tables["t119feil"].Rows[0]["feiljobb"] = "J";
 					}
 					// Save returns a status string. Anything other than "OK" is raised and shown
 					// by the catch blocks below, so the method returns the failing text instead of
 					// "OK".
-					text = cDefect.Save();
-					if (text != "OK")
+					ok = def.Save();
+					if (ok != "OK")
 					{
-						throw new DatabaseException(text);
+						throw new DatabaseException(ok);
 					}
 					// The new ids are written back onto the reading row, so the guard above sees
 					// them next time. This only takes effect if Save in savebtn_Click persists the
 					// row.
-					dataRow["nyfeil_objectid"] = cDefect.DSObject.Tables["t119feil"].Rows[0]["objectid"];
-					if (cDefect.DSObject.Tables["t121feiljob"].Rows.Count > 0)
+					dataRow["nyfeil_objectid"] = def.DSObject.Tables["t119feil"].Rows[0]["objectid"];
+					if (def.DSObject.Tables["t121feiljob"].Rows.Count > 0)
 					{
-						dataRow["nyjobb_objectid"] = cDefect.DSObject.Tables["t121feiljob"].Rows[0]["j_objectid"];
+						dataRow["nyjobb_objectid"] = def.DSObject.Tables["t121feiljob"].Rows[0]["j_objectid"];
 					}
-					cDefect.Dispose();
-					cDefect = null;
+					def.Dispose();
+					def = null;
 				}
-				else if (text2 == "V" || text2 == "K")
+				else if (s_chjbselect == "V" || s_chjbselect == "K")
 				{
-					cDefect cDefect2 = new cDefect(formactiveconn);
-					cDefect2.NewObject(text3, "A", callingnode);
-					cDefect2.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = dataRow["avvik_tekst"];
-					cDefect2.DSObject.Tables["t119feil"].Rows[0]["navn"] = NewDefectName(text3, dataRow);
-					cDefect2.DSObject.Tables["t119feil"].Rows[0]["dato"] = dataRow["avlest_dato"];
-					if (text2 == "K")
+					cDefect def = new cDefect(formactiveconn);
+					def.NewObject(s_eqid, "A", callingnode);
+					def.DSObject.Tables["t119feil"].Rows[0]["feiltekst"] = dataRow["avvik_tekst"];
+					def.DSObject.Tables["t119feil"].Rows[0]["navn"] = NewDefectName(s_eqid, dataRow);
+					def.DSObject.Tables["t119feil"].Rows[0]["dato"] = dataRow["avlest_dato"];
+					if (s_chjbselect == "K")
 					{
-						string text5 = "";
+						string s_newvalue = "";
 						if (s_condtype == "D")
 						{
-							if (com_newvalue != null && ((BaseEdit)com_newvalue).EditValue != null)
+							if (com_newvalue != null && com_newvalue.EditValue != null)
 							{
-								text5 = ((BaseEdit)com_newvalue).EditValue.ToString();
+								s_newvalue = com_newvalue.EditValue.ToString();
 							}
 						}
-						else if (txb_newvalue != null && ((BaseEdit)txb_newvalue).EditValue != null)
+						else if (txb_newvalue != null && txb_newvalue.EditValue != null)
 						{
-							text5 = ((BaseEdit)txb_newvalue).EditValue.ToString();
+							s_newvalue = txb_newvalue.EditValue.ToString();
 						}
-						cDefect2.AddJob("NCCA", null, 0, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]), flag, flag, text5);
-						cDefect2.DSObject.Tables["t119feil"].Rows[0]["korrtilt"] = "J";
+						def.AddJob("NCCA", null, 0, cFunctions.ObjectIdToString(dataRow["tilst_objectid"]), b_correct, b_correct, s_newvalue);
+						def.DSObject.Tables["t119feil"].Rows[0]["korrtilt"] = "J";
 					}
-					text = cDefect2.Save();
-					if (text != "OK")
+					ok = def.Save();
+					if (ok != "OK")
 					{
-						throw new DatabaseException(text);
+						throw new DatabaseException(ok);
 					}
-					dataRow["nyfeil_objectid"] = cDefect2.DSObject.Tables["t119feil"].Rows[0]["objectid"];
-					if (cDefect2.DSObject.Tables["t121feiljob"].Rows.Count > 0)
+					dataRow["nyfeil_objectid"] = def.DSObject.Tables["t119feil"].Rows[0]["objectid"];
+					if (def.DSObject.Tables["t121feiljob"].Rows.Count > 0)
 					{
-						dataRow["nyjobb_objectid"] = cDefect2.DSObject.Tables["t121feiljob"].Rows[0]["j_objectid"];
+						dataRow["nyjobb_objectid"] = def.DSObject.Tables["t121feiljob"].Rows[0]["j_objectid"];
 					}
-					cDefect2.Dispose();
-					cDefect2 = null;
+					def.Dispose();
+					def = null;
 				}
 			}
 			catch (DatabaseException ex)
 			{
-				if (text == "OK")
+				if (ok == "OK")
 				{
-					text = ex.Message;
+					ok = ex.Message;
 				}
 				cUserMessage.ShowMessage(ex.DatabaseMessage);
 			}
 			catch (Exception ex2)
 			{
-				text = ex2.Message;
+				ok = ex2.Message;
 				cUserMessage.ExceptionHandling(ex2);
 			}
-			return text;
+			return ok;
 		}
 
 		private void savebtn_Click(object sender, EventArgs e)
@@ -502,8 +502,8 @@ namespace QuadaNix
 
 		protected override bool SetDetPanel()
 		{
-			bool num = base.SetDetPanel();
-			if (num)
+			bool ok = base.SetDetPanel();
+			if (ok)
 			{
 				base.Controls.Add(pan_detpanel);
 				for (int i = 0; i < pan_detpanel.SpecialComboBoxes.Count; i++)
@@ -512,16 +512,16 @@ namespace QuadaNix
 				}
 				for (int j = 0; j < pan_detpanel.HyperLinks.Count; j++)
 				{
-					if (((Control)(cJTLinkLabel)pan_detpanel.HyperLinks[j]).Name == "SHOWJOB")
+					if (((cJTLinkLabel)pan_detpanel.HyperLinks[j]).Name == "SHOWJOB")
 					{
 						joblink = (cJTLinkLabel)pan_detpanel.HyperLinks[j];
-						((Control)joblink).Visible = false;
+						joblink.Visible = false;
 						joblink.OpenLink += joblink_OpenLink;
 					}
-					else if (((Control)(cJTLinkLabel)pan_detpanel.HyperLinks[j]).Name == "SHOWDEFECT")
+					else if (((cJTLinkLabel)pan_detpanel.HyperLinks[j]).Name == "SHOWDEFECT")
 					{
 						defectlink = (cJTLinkLabel)pan_detpanel.HyperLinks[j];
-						((Control)defectlink).Visible = false;
+						defectlink.Visible = false;
 						// Both links share one handler, which tells them apart by control name.
 						defectlink.OpenLink += joblink_OpenLink;
 					}
@@ -530,7 +530,7 @@ namespace QuadaNix
 				// ids are filled in by GetReading for "TEXT" variants.
 				UpdateLinks();
 			}
-			return num;
+			return ok;
 		}
 
 		private void UpdateLinks()
@@ -539,63 +539,63 @@ namespace QuadaNix
 			{
 				if (s_jobobj.Length > 0)
 				{
-					((Control)joblink).Visible = true;
-					((Control)joblink).Text = cJTApplicationText.GetUserMessage("RELJOBCOND") + ": " + cCommonSQL.JobName(formactiveconn, s_jobobj);
+					joblink.Visible = true;
+					joblink.Text = cJTApplicationText.GetUserMessage("RELJOBCOND") + ": " + cCommonSQL.JobName(formactiveconn, s_jobobj);
 				}
 				else
 				{
-					((Control)joblink).Visible = false;
+					joblink.Visible = false;
 				}
 			}
 			if (defectlink != null)
 			{
 				if (s_defobj.Length > 0)
 				{
-					((Control)defectlink).Visible = true;
-					((Control)defectlink).Text = cJTApplicationText.GetUserMessage("RELDEFECT") + ": " + cCommonSQL.DefectName(formactiveconn, s_defobj);
+					defectlink.Visible = true;
+					defectlink.Text = cJTApplicationText.GetUserMessage("RELDEFECT") + ": " + cCommonSQL.DefectName(formactiveconn, s_defobj);
 				}
 				else
 				{
-					((Control)defectlink).Visible = false;
+					defectlink.Visible = false;
 				}
 			}
 		}
 
 		private void joblink_OpenLink(object sender, DevExpress.XtraEditors.Controls.OpenLinkEventArgs e)
 		{
-			if (((Control)(BaseEdit)sender).Name == "SHOWJOB")
+			if (((BaseEdit)sender).Name == "SHOWJOB")
 			{
-				cJTEvent cJTEvent = new cJTEvent(formactiveconn);
-				cNodeType value = new cNodeType
+				cJTEvent event1 = new cJTEvent(formactiveconn);
+				cNodeType node = new cNodeType
 				{
 					NodeCode = s_jobobj,
 					ObjectCategory = "J",
 					NodeType = "HISTORY",
 					ObjectCatType = "STDU"
 				};
-				ArrayList arrayList = new ArrayList();
-				arrayList.Add(value);
-				cJTEvent.PerformEvent("Get", arrayList);
+				ArrayList al = new ArrayList();
+				al.Add(node);
+				event1.PerformEvent("Get", al);
 			}
 			else
 			{
-				cJTEvent cJTEvent2 = new cJTEvent(formactiveconn);
-				cNodeType value2 = new cNodeType
+				cJTEvent event1 = new cJTEvent(formactiveconn);
+				cNodeType node = new cNodeType
 				{
 					NodeType = "DEFECT",
 					ObjectCategory = "F",
 					NodeCode = s_defobj
 				};
-				ArrayList arrayList2 = new ArrayList();
-				arrayList2.Add(value2);
-				cJTEvent2.PerformEvent("Get", arrayList2);
+				ArrayList al = new ArrayList();
+				al.Add(node);
+				event1.PerformEvent("Get", al);
 			}
 		}
 
 		public bool GetReading(string s_nodecode, string s_verdinr)
 		{
 			FormObjectID = s_nodecode;
-			bool flag = false;
+			bool ok = false;
 			try
 			{
 				if (pan_detpanel != null)
@@ -613,7 +613,7 @@ namespace QuadaNix
 				// every other case, zero or several rows count as not found.
 				if (FormDataSet.Tables[FormObjectTableName].Rows.Count == 1 || s_nodecode == "KODER")
 				{
-					flag = true;
+					ok = true;
 					if (FormObjectParentFieldName != null && FormObjectParentFieldName.Length > 0 && FormDataSet.Tables[FormObjectTableName].Rows[0][FormObjectParentFieldName].ToString().Length > 0)
 					{
 						FormParent = cFunctions.ObjectIdToInt(FormDataSet.Tables[FormObjectTableName].Rows[0][FormObjectParentFieldName]);
@@ -637,7 +637,7 @@ namespace QuadaNix
 				{
 					throw new DatabaseException("DBE_DATANOTFOUND");
 				}
-				if (flag)
+				if (ok)
 				{
 					UpdatePanelData();
 				}
@@ -650,14 +650,14 @@ namespace QuadaNix
 					cUserMessage.ShowMessage(ex.DatabaseMessage);
 				}
 			}
-			return flag;
+			return ok;
 		}
 
 		public override bool Save()
 		{
 			bool result = true;
 			bool intrans = false;
-			string text = "OK";
+			string ok = "OK";
 			try
 			{
 				// The last clause is already covered by the first two, so update rights on either
@@ -671,11 +671,11 @@ namespace QuadaNix
 					result = base.Save(false);
 					if (dbval_object.DSObject.Tables["t161tilstander_verdi"] != null)
 					{
-						text = cConditionForm.CheckLimits(formactiveconn, dbval_object, "t161tilstander_verdi");
+						ok = cConditionForm.CheckLimits(formactiveconn, dbval_object, "t161tilstander_verdi");
 						// "Refresh" from the limit check counts as success, the same as "OK".
-						if (text != "OK" && text != "Refresh")
+						if (ok != "OK" && ok != "Refresh")
 						{
-							throw new DatabaseException(text);
+							throw new DatabaseException(ok);
 						}
 					}
 					if (result)
@@ -781,8 +781,8 @@ namespace QuadaNix
 	{
 		protected override bool SetDetPanel()
 		{
-			bool num = base.SetDetPanel();
-			if (num)
+			bool ok = base.SetDetPanel();
+			if (ok)
 			{
 				base.Controls.Add(pan_detpanel);
 				for (int i = 0; i < pan_detpanel.SpecialComboBoxes.Count; i++)
@@ -790,13 +790,13 @@ namespace QuadaNix
 					((cJTPopupContainerEdit)pan_detpanel.SpecialComboBoxes[i]).SetObjId(FormObjectID);
 				}
 			}
-			return num;
+			return ok;
 		}
 
 		public bool GetReading(string s_nodecode, string s_verdinr)
 		{
 			FormObjectID = s_nodecode;
-			bool flag = false;
+			bool ok = false;
 			try
 			{
 				if (pan_detpanel != null)
@@ -812,7 +812,7 @@ namespace QuadaNix
 				FormDSIndex = 0;
 				if (FormDataSet.Tables[FormObjectTableName].Rows.Count == 1 || s_nodecode == "KODER")
 				{
-					flag = true;
+					ok = true;
 					if (FormObjectParentFieldName != null && FormObjectParentFieldName.Length > 0 && FormDataSet.Tables[FormObjectTableName].Rows[0][FormObjectParentFieldName].ToString().Length > 0)
 					{
 						FormParent = cFunctions.ObjectIdToInt(FormDataSet.Tables[FormObjectTableName].Rows[0][FormObjectParentFieldName]);
@@ -822,7 +822,7 @@ namespace QuadaNix
 				{
 					throw new DatabaseException("DBE_DATANOTFOUND");
 				}
-				if (flag)
+				if (ok)
 				{
 					UpdatePanelData();
 				}
@@ -835,7 +835,7 @@ namespace QuadaNix
 					cUserMessage.ShowMessage(ex.DatabaseMessage);
 				}
 			}
-			return flag;
+			return ok;
 		}
 
 		/// <summary>

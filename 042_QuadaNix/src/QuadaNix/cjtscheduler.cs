@@ -942,16 +942,16 @@ namespace QuadaNix
       string s_celltype = "";
       if (s_resplantype == "ShowJobs")
       {
-        string s_status = ((object)app.CustomFields["JTStatus"]).ToString();
+        string s_status = app.CustomFields["JTStatus"].ToString();
         if ((s_status == "B") || (s_status == "F"))
           s_celltype = "JS";
         else
           s_celltype = "J";
       }
       else
-        s_celltype = ((object)app.CustomFields["CostType"]).ToString();
+        s_celltype = app.CustomFields["CostType"].ToString();
 
-      string s_objid = ((object)app.CustomFields["ObjectID"]).ToString();
+      string s_objid = app.CustomFields["ObjectID"].ToString();
       if (s_objid != "0")
       {
         if (s_celltype == "J")
@@ -984,7 +984,7 @@ namespace QuadaNix
         {
           string s_teller = "";
           if (app.CustomFields["JSTeller"] != null)
-            s_teller = ((object)app.CustomFields["JSTeller"]).ToString();
+            s_teller = app.CustomFields["JSTeller"].ToString();
 
           string s_sql = cJobPlanRow.JobPlanSelect + " where js_objectid = " + s_objid + " and js_teller = " + s_teller;
           string s_stat = "OK";
@@ -1013,16 +1013,16 @@ namespace QuadaNix
         }
         else
         {
-          s_id = ((object)app.CustomFields["ObjectID"]).ToString();
-          s_cat = ((object)app.CustomFields["CostType"]).ToString();
+          s_id = app.CustomFields["ObjectID"].ToString();
+          s_cat = app.CustomFields["CostType"].ToString();
           node.NodeCode = s_id;
           node.ObjectCategory = s_cat;
         }
       }
       else
       {
-        s_id = ((object)app.CustomFields["ObjectID"]).ToString();
-        s_cat = ((object)app.CustomFields["CostType"]).ToString();
+        s_id = app.CustomFields["ObjectID"].ToString();
+        s_cat = app.CustomFields["CostType"].ToString();
         node.NodeCode = s_id;
         node.ObjectCategory = s_cat;
       }
@@ -1402,7 +1402,7 @@ namespace QuadaNix
 
       if (s_resplantype == "FindResources")
       {
-        string s_objectid = ((object)changedapp.CustomFields["ObjectID"]).ToString();
+        string s_objectid = changedapp.CustomFields["ObjectID"].ToString();
 
         cJob job = new cJob(this.activeconn, s_objectid);
         if (job.ObjectFound)
@@ -1416,10 +1416,10 @@ namespace QuadaNix
       string s_celltype = "";
 
       if (s_resplantype == "ShowResources")
-        s_celltype = ((object)changedapp.CustomFields["CostType"]).ToString();
+        s_celltype = changedapp.CustomFields["CostType"].ToString();
       else if (s_resplantype == "ShowJobs")
       {
-        string s_status = ((object)changedapp.CustomFields["JTStatus"]).ToString();        
+        string s_status = changedapp.CustomFields["JTStatus"].ToString();        
 
         if ((s_status == "B") || (s_status == "F"))
           s_celltype = "JS";
@@ -1435,10 +1435,10 @@ namespace QuadaNix
 
       if (s_event != "Drag")
       {
-        string s_id = ((object)changedapp.CustomFields["ObjectID"]).ToString();
+        string s_id = changedapp.CustomFields["ObjectID"].ToString();
         if (s_id == "0")
         {
-          if (Convert.ToInt32(((object)changedapp.ResourceId).ToString()) != i_myresourceid)
+          if (Convert.ToInt32(changedapp.ResourceId.ToString()) != i_myresourceid)
             return false;
           else
             return true;
@@ -3271,7 +3271,7 @@ namespace QuadaNix
         }
         if (this.schedulerControl1.SelectedAppointments.Count > 0)
         {
-          if (((object)this.schedulerControl1.SelectedAppointments[0].CustomFields["FraType"]).ToString() != "HOUR")
+          if (this.schedulerControl1.SelectedAppointments[0].CustomFields["FraType"].ToString() != "HOUR")
           {
             cNodeType node = GetAppNode(this.schedulerControl1.SelectedAppointments[0]);
             string s_ask = cJTApplicationText.GetUserMessage("ASKDELETE" + node.ObjectCategory);

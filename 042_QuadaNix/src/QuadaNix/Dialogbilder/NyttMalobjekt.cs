@@ -183,9 +183,9 @@ namespace QuadaNix.Dialogbilder
                 int inivaa = Convert.ToInt32(dt.Rows[0]["nivaa"]);
                 string sWhere = "k" + inivaa.ToString() + " = '" + rdr["k" + inivaa.ToString()].ToString().Replace("'", "''") + "'";
 
-                rdr["k" + inivaa.ToString()] = ((object)txtnewkode.EditValue).ToString(); ;
-                rdr["navn"] = ((object)txtnewnavn.EditValue).ToString();
-                rdr["k" + inivaa.ToString() + "_n"] = ((object)txtnewnavn.EditValue).ToString();
+                rdr["k" + inivaa.ToString()] = txtnewkode.EditValue.ToString(); ;
+                rdr["navn"] = txtnewnavn.EditValue.ToString();
+                rdr["k" + inivaa.ToString() + "_n"] = txtnewnavn.EditValue.ToString();
                 for (int i = 1; i < inivaa; i++)
                 {
                     sWhere = sWhere + " and k" + i.ToString() + " = '" + rdr["k" + i.ToString()].ToString().Replace("'", "''") + "'";

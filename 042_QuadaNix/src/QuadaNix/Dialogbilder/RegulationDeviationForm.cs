@@ -393,7 +393,7 @@ namespace QuadaNix.Dialogbilder
               }
               // The new id is written back so that after AcceptChanges the row counts as stored
               // and a later save updates it instead of inserting again.
-              dataRow["rent_update_deviation_id"] = (object)rent_update_deviation_id;
+              dataRow["rent_update_deviation_id"] = rent_update_deviation_id;
               insertedRows.Add(dataRow);
             }
             else
@@ -412,14 +412,14 @@ namespace QuadaNix.Dialogbilder
               if (dataRow["deviation_approved"].ToString() == "0")
               {
                 updatesql = updatesql + ",deviation_approved_by = null, deviation_approved_date = null ";
-                dataRow["deviation_approved_by"] = (object)DBNull.Value;
-                dataRow["deviation_approved_date"] = (object)DBNull.Value;
+                dataRow["deviation_approved_by"] = DBNull.Value;
+                dataRow["deviation_approved_date"] = DBNull.Value;
               }
               else if (dataRow["deviation_approved_by"] == DBNull.Value)
               {
                 updatesql = updatesql + ",deviation_approved_by = user, deviation_approved_date = sysdate ";
-                dataRow["deviation_approved_by"] = (object)FDVLib.cStartData.JTUser;
-                dataRow["deviation_approved_date"] = (object)DateTime.Now;
+                dataRow["deviation_approved_by"] = FDVLib.cStartData.JTUser;
+                dataRow["deviation_approved_date"] = DateTime.Now;
               }
                 
               updatesql = updatesql + ",modified_by = user, modified_date = sysdate ";

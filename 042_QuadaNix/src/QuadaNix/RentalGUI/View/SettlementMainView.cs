@@ -240,7 +240,7 @@ namespace QuadaNix.RentalGUI.View
                     if (item.CheckState == CheckState.Checked)
                     {
                         hasChecked = true;
-                        CostPlacesChosen.Add(((object)item.Value).ToString());
+                        CostPlacesChosen.Add(item.Value.ToString());
                     }
                     else
                     {
