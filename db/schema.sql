@@ -1,7 +1,7 @@
 -- What Oracle has built in and the database stand-in lacks: MariaDB in sql_mode ORACLE takes the
 -- code's Oracle SQL (||, NVL, DECODE, sysdate, seq.nextval, dual, rownum,
 -- VARCHAR2/NUMBER/DATE/BLOB) as it stands; the tables, sequences and views are the update job's
--- scripts (017_FDVDBScripts/src/Scripts). Loaded by db/start.sh into the program's database;
+-- scripts (FDVDBScripts/Scripts). Loaded by db/start.sh into the program's database;
 -- every statement can run again.
 SET sql_mode = 'ORACLE';
 

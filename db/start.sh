@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the database stand-in on this machine (MariaDB, the system's service), creates the
 # program's database and its user, sets sql_mode ORACLE and builds the schema from the database
-# scripts of the update job (017_FDVDBScripts/src/Scripts, the files that the DBScript resources
+# scripts of the update job (FDVDBScripts/Scripts, the files that the DBScript resources
 # link) and db/schema.sql (what Oracle has built in). Runs as root (the service and the
 # unix-socket login of root); running it again does no harm.
 #   Database dravoria (cStartData's default DatabaseAlias), user dravoria, password dravoria.
@@ -16,7 +16,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 DB=dravoria
 UPD=dravoria_upd
-SCRIPTS=../017_FDVDBScripts/src/Scripts
+SCRIPTS=../FDVDBScripts/Scripts
 # The scripts in the order the update job (cJTDBUpdate.UpdateISYDravoRiaDBFromRes) runs them: the
 # sequences, the tables, the packages, the views, the functions, the default data; the setup data
 # (an XML data set) comes last.
