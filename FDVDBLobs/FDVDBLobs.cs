@@ -1,5 +1,5 @@
-// The namespaces of the document and image store (FDVDBLobs) that files of 011_FDVLib and
-// 042_QuadaNix name in their using-lines. None of those files uses a type of them: the store's
+// The namespaces of the document and image store (FDVDBLobs) that files of FDVLib, QuadaNix and
+// RentalModule name in their using-lines. None of those files uses a type of them: the store's
 // functions stand in LanviVan.cLobEvents, which they call by that name. So they hold no type.
 namespace FDVDBLobs
 {

@@ -1,4 +1,4 @@
-// Namespaces of FDVLib that files of 041_FDVSQL and 042_QuadaNix name in their using-lines and
+// Namespaces of FDVLib that files of FDVSQL, QuadaNix and RentalModule name in their using-lines and
 // aliases, without using a type of them (what they call stands in FDVLib itself), so they hold
 // no type.
 namespace FDVLib.Objektklasser

@@ -14,7 +14,7 @@ namespace LanviVan
 {
     /// <summary>
     /// Summary description for cLobEvents. This piece works over CommonLibraries' DatabaseHandler;
-    /// the piece over JTDBConn's cDBConn is in 033_LanviVan and uses the static state below.
+    /// the piece over JTDBConn's cDBConn is in LanviVan/cLobEvents.cs and uses the static state below.
     /// </summary>
     public partial class cLobEvents
     {

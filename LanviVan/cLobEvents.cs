@@ -10,7 +10,7 @@ namespace LanviVan
 {
     /// <summary>
     /// Static helper for saving and reading large objects over the JTDBConn layer; the piece over
-    /// CommonLibraries' DatabaseHandler is in 018_LanviVan. Both pieces share the static fields
+    /// CommonLibraries' DatabaseHandler is in cLobEvents.DatabaseHandler.cs. Both pieces share the static fields
     /// declared in that piece, which carry the current item's bytes, name, format and image between
     /// the save steps, so calls must not overlap.
     /// </summary>

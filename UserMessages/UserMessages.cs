@@ -1,4 +1,4 @@
-// Named in the using-lines of ZenriVel's ReportController (028), which uses no type of it, so it
+// Named in the using-lines of ZenriVel's ReportController, which uses no type of it, so it
 // holds no type.
 namespace UserMessages
 {

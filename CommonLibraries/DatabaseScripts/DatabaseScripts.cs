@@ -1,5 +1,5 @@
 // The namespaces of the common database scripts, named in the using-lines of FDVSQL's InvoiceSearch
-// (041), which uses no type of them (its SQL stands in the file), so they hold no type.
+// which uses no type of them (its SQL stands in the file), so they hold no type.
 namespace CommonLibraries.DatabaseScripts.DataSetScripts
 {
 }

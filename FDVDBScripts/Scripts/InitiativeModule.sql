@@ -1,4 +1,4 @@
--- InitiativeModule: the tables of 023_InitiativeModule (initiatives, procurements, contracts, invoices) and measures (Oracle DDL).
+-- InitiativeModule: the tables of InitiativeModule (initiatives, procurements, contracts, invoices) and measures (Oracle DDL).
 CREATE TABLE initiative (
   name VARCHAR2(255),
   initiative_id NUMBER(10) NOT NULL,

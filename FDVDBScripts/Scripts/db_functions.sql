@@ -237,7 +237,7 @@ end;
 --   list counts it (calculated_cost_year: price per unit times area, else the month's rent times
 --   12, else the year's).
 -- get_settlement_account / get_admin_account(ecoact_code, 0): the accounts on which the property and
---   contract settlement (043 SettlementDatabaseHandler) settles a cost account and charges its
+--   contract settlement (RentalModule's SettlementDatabaseHandler) settles a cost account and charges its
 --   administration surcharge. Nothing in the code or the scripts maps one account to another, so a
 --   cost is settled and charged on its own account.
 create or replace function get_last_invoiced_period(p_lealease_id number) return varchar2 as

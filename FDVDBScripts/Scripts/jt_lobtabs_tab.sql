@@ -1,4 +1,4 @@
--- jt_lobtabs_tab: the tables that hold files as blobs (018/033 cLobEvents, FDVLib/JTLib
+-- jt_lobtabs_tab: the tables that hold files as blobs (LanviVan's cLobEvents, FDVLib/JTLib
 -- cDBDoc and cImages): documents (key document, from document_seq), original images and their
 -- thumbnails (key image, cStartData.ImageFieldName, from image_seq), and the default images
 -- of the lists (def_images: 1 equipment, 2 defect), and the text archive's texts (t52tekst_arkiv,

@@ -1,4 +1,4 @@
-// Stand-in for HyperDoc.Framework.DocSystem, an outside library: cCodes.GetData (041) name its namespace in a using and use
+// Stand-in for HyperDoc.Framework.DocSystem, an outside library: cCodes.GetData (FDVSQL) name its namespace in a using and use
 // nothing in it, so the stand-in holds only the namespace.
 namespace HyperDoc.Framework.DocSystem
 {

@@ -1,5 +1,5 @@
 // Stand-in for the Outlook COM interop (Microsoft.Office.Interop.Outlook), with the types that
-// 011_FDVLib's Outlook.cs embeds (Attachments, OlItemType, _MailItem) and the rest that the
+// Microsoft/Office/Interop/Outlook/Outlook.cs embeds (Attachments, OlItemType, _MailItem) and the rest that the
 // project's files use. A plain stand-in: no Outlook runs here; items keep what they are handed,
 // the explorer has no selection and the session no accounts. The session is the one profile of
 // this user, the same for every Application (as one Outlook runs per user): its Inbox holds the

@@ -61,7 +61,7 @@ namespace bkk.ida.client
 
 namespace bkk.ida.client.parameters
 {
-    // cISYEObject (037) names this namespace in a using and uses nothing in it; the marker makes the
+    // cISYEObject (WELDEBEX) names this namespace in a using and uses nothing in it; the marker makes the
     // namespace exist in this assembly.
     internal static class NamespaceMarker { }
 }

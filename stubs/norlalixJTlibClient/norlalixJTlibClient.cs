@@ -1,4 +1,4 @@
-// Stand-in for norlalixJTlibClient, an outside library: cRelTables.UserPrivilegesAndObjectRelations (037) name its namespace in a using and use
+// Stand-in for norlalixJTlibClient, an outside library: cRelTables.UserPrivilegesAndObjectRelations (WELDEBEX) name its namespace in a using and use
 // nothing in it, so the stand-in holds only the namespace.
 namespace norlalixJTlibClient
 {

@@ -13,7 +13,7 @@ namespace TordaBex.Tests
     /// <summary>
     /// The database-update job (cJTDBUpdate.UpdateISYDravoRiaDBFromRes), run by the database's owner
     /// on an existing database as the update window (cISYDravoRiaDBUpdateForm) runs it: WELDEBEX's
-    /// over 021's DBScripts, and FDVSQL's over 017's FDVDBScripts. It runs in a database of its own,
+    /// over DBscripts' DBScripts, and FDVSQL's over FDVDBScripts. It runs in a database of its own,
     /// dravoria_upd (db/start.sh makes it with db/schema.sql only), which each test first empties
     /// and gives what an older version's update left: the setup tables and a customer row of the
     /// version before the current one (without a licence: an existing database asks none).

@@ -7,7 +7,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 004_DocumentGenerator: the template dialog lists the controller's templates and hands
+    /// DocumentGenerator: the template dialog lists the controller's templates and hands
     /// back the one the user picks.
     /// </summary>
     public class DocumentGeneratorTests

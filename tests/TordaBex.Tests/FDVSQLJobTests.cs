@@ -7,8 +7,8 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 041_FDVSQL's work orders (cJob) and job specifications (cJobSpes) on the database stand-in,
-    /// written in 041 from their callers.
+    /// FDVSQL's work orders (cJob) and job specifications (cJobSpes) on the database stand-in,
+    /// written in FDVSQL from their callers.
     /// </summary>
     public class FDVSQLJobTests
     {

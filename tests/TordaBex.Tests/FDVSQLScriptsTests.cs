@@ -8,7 +8,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 017's database scripts as the install and update jobs (041's cJTDBUpdate) read them
+    /// FDVDBScripts' database scripts as the install and update jobs (FDVSQL's cJTDBUpdate) read them
     /// through FDVDBScripts.GetTextFile, and the product's own packages and functions that those
     /// scripts make (jt_pkhd/jt_pkbd's jobt_dbpk, ISYHelpFunctions' isy_util, ISYFakt's isy_fakt,
     /// db_functions), on rows that each test makes.

@@ -13,10 +13,10 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The members of 041_FDVSQL's cJob and cJobSpes written from their callers in 012, 014, 038
-    /// and 042 (work order events, previous executions, dates, related jobs, master job
+    /// The members of FDVSQL's cJob and cJobSpes written from their callers in ElneRel, FDVStartup,
+    /// SeldaNex and QuadaNix (work order events, previous executions, dates, related jobs, master job
     /// specifications, job lists, condition readings), and the equipment's map links and list
-    /// that 042 reaches in WELDEBEX's cEquipment, on the database stand-in.
+    /// that QuadaNix reaches in WELDEBEX's cEquipment, on the database stand-in.
     /// </summary>
     public class FdvsqlMembersTests : IDisposable
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The CAD part (025_GaldeVik) through the Teigha stand-in: a drawing is opened, objects are
+    /// The CAD part (GaldeVik) through the Teigha stand-in: a drawing is opened, objects are
     /// put into its model space (the stand-in reads no file), and the model finds, picks and
     /// measures them; mark styles are read from and written to their database columns and drawn.
     /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 008_GarnoVan's charts written for the navigation bar and the condition form: the view of
+    /// GarnoVan's charts written for the navigation bar and the condition form: the view of
     /// the key-figure chart, the sums of the invoice history and the limits of the trend chart.
     /// </summary>
     public class GarnoVanTests

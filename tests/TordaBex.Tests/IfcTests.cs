@@ -16,7 +16,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The IFC import (002_CommonLibraries' NorbeVo): the model file is read by the outside viewer
+    /// The IFC import (CommonLibraries' NorbeVo): the model file is read by the outside viewer
     /// (the DravaVo stand-in reads no file), so the tests fill the loaded model and its generated
     /// data as the viewer would and hand them to the project's code, which turns them into kontos
     /// and posts with quantities (IFCDocument), into the explorer's tree, and into buildings,

@@ -4,7 +4,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 023_InitiativeModule: the kind of a maintenance object read from its category, and the copy
+    /// InitiativeModule: the kind of a maintenance object read from its category, and the copy
     /// that the controllers use to take a saved object's values back.
     /// </summary>
     public class InitiativeTests

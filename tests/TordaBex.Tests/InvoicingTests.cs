@@ -11,7 +11,7 @@ namespace TordaBex.Tests
     public class InvoicingStartDataCollection { }
 
     /// <summary>
-    /// 024_Invoicing: the invoice generator's period names and its lease checks. Fakturering reads
+    /// Invoicing: the invoice generator's period names and its lease checks. Fakturering reads
     /// its switches from the start data's jtparameters, so the tests hand it start data and run alone.
     /// </summary>
     [Collection("Invoicing start data")]

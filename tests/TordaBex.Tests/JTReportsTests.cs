@@ -6,7 +6,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 036_JTReports: the report functions of cJTReports and their twin in 012_ElneRel (cElneRel),
+    /// JTReports: the report functions of cJTReports and their twin in ElneRel (cElneRel),
     /// which build the order by text of a report from its sort, group and include entries.
     /// </summary>
     public class JTReportsTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The measurement chart (008_GarnoVan's cJTMaledataChart) on the database stand-in: the
+    /// The measurement chart (GarnoVan's cJTMaledataChart) on the database stand-in: the
     /// condition's parameter (t160tilstander) names the Y axis of a pure time series.
     /// </summary>
     public class MeasurementChartTests

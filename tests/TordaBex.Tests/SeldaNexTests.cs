@@ -9,7 +9,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 038_SeldaNex (the JT family's window layer): the user's logon settings panel cJTIniConfig
+    /// SeldaNex (the JT family's window layer): the user's logon settings panel cJTIniConfig
     /// (reads and writes the user's encrypted DravoRia ini file) and the code/description pairs of the drop-down lists.
     /// </summary>
     [CollectionDefinition("SeldaNex start data", DisableParallelization = true)]
@@ -130,7 +130,7 @@ namespace TordaBex.Tests
     }
 
     /// <summary>
-    /// The menu that 038's cJTPopupMenu offers after a drag and drop, chosen by the dragged node
+    /// The menu that SeldaNex's cJTPopupMenu offers after a drag and drop, chosen by the dragged node
     /// and the node it is dropped on. Without a database the menu texts are empty.
     /// </summary>
     public class SeldaNexDragDropMenuTests
@@ -181,7 +181,7 @@ namespace TordaBex.Tests
         }
     }
 
-    /// <summary>038's wait screen for long jobs (saving documents, a search in the background).</summary>
+    /// <summary>SeldaNex's wait screen for long jobs (saving documents, a search in the background).</summary>
     public class SeldaNexWaitScreenTests
     {
         [Fact]

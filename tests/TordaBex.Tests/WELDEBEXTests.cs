@@ -7,7 +7,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 037_WELDEBEX's classes on the database stand-in through JTDBConn's cDBConn: work orders
+    /// WELDEBEX's classes on the database stand-in through JTDBConn's cDBConn: work orders
     /// (cJob), job specifications (cJobSpes), the lookups of cCommonSQL, the code registers of
     /// cCodes, and rules of cAnalysis and cJTGetDataLists.
     /// </summary>

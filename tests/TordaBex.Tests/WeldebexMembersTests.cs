@@ -12,7 +12,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// The members of 037_WELDEBEX and 035_JTLib that the older windows call (helper HJT): the
+    /// The members of WELDEBEX and JTLib that the older windows call (helper HJT): the
     /// conversions between the two versions of cNodeType and cControl, and the work order, job
     /// specification and document lookups, on the database stand-in.
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace TordaBex.Tests
 {
     /// <summary>
-    /// 028_ZenriVel's code-built reports: the change log lists and the invoice summary that
+    /// ZenriVel's code-built reports: the change log lists and the invoice summary that
     /// InvoiceSummaryReport shows at its foot.
     /// </summary>
     public class ZenriVelReportTests
