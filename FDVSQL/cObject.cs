@@ -3719,6 +3719,7 @@ namespace FDVSQL
                         svalue = s_searchparam;
                         s_oper = cFunctions.GetWhereOperator(ref s_searchparam);
                     }
+                    s_searchparam = s_searchparam.Replace("'", "''"); // Stands in quotes in the SQL text; svalue goes to BuildCondition, which doubles them itself
                     if (svalue.Length > 0 && svalue.Substring(0, 1) == ":") // Reuse where or sql es-pressions
                     {
                         locwhere = "(" + svalue.Substring(1) + ")";
@@ -3767,43 +3768,43 @@ namespace FDVSQL
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t29jobb_spesifikasjon" && pq.fieldname.ToLower() == "proland_code")
                             {
-                                sset = "objid in (select objid from utstyr where upper(proland_code) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(proland_code) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t29jobb_spesifikasjon" && pq.fieldname.ToLower() == "objgrp_code")
                             {
-                                sset = "objid in (select objid from utstyr where upper(objgrp_code) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(objgrp_code) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t29jobb_spesifikasjon" && pq.fieldname.ToLower() == "objgrp_type")
                             {
-                                sset = "objid in (select objid from utstyr where upper(objgrp_type) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(objgrp_type) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t29jobb_spesifikasjon" && pq.fieldname.ToLower() == "navn")
                             {
-                                sset = "objid in (select objid from utstyr where upper(navn) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(navn) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t100jobbplan" && pq.fieldname.ToLower() == "objgrp_code")
                             {
-                                sset = "objid in (select objid from utstyr where upper(objgrp_code) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(objgrp_code) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t100jobbplan" && pq.fieldname.ToLower() == "objgrp_type")
                             {
-                                sset = "objid in (select objid from utstyr where upper(objgrp_type) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(objgrp_type) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "t100jobbplan" && pq.fieldname.ToLower() == "navn")
                             {
-                                sset = "objid in (select objid from utstyr where upper(navn) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(navn) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "objekter" && pq.fieldname.ToLower() == "objgrp_code")
                             {
-                                sset = "objid in (select objid from utstyr where upper(objgrp_code) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(objgrp_code) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "objekter" && pq.fieldname.ToLower() == "objgrp_type")
                             {
-                                sset = "objid in (select objid from utstyr where upper(objgrp_type) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(objgrp_type) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (cStartData.JTAppType == "ISYPark" && pq.tablename.ToLower() == "objekter" && pq.fieldname.ToLower() == "navn")
                             {
-                                sset = "objid in (select objid from utstyr where upper(navn) like '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from utstyr where upper(navn) like '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "PROGROUND" && pq.fieldname.ToUpper() == "CREATED_DATE1")
                             {
@@ -3839,104 +3840,104 @@ namespace FDVSQL
                             }
                             else if (s_searchcat == "LEALEASE" && pq.fieldname.ToUpper() == "REP_IDENT")
                             {
-                                sset = "lealease_id in (select leaserep.lealease_id from leaserep inner join ecorep on ecorep.ecorep_id = leaserep.ecorep_id where upper(ecorep.rep_ident) LIKE '" + svalue.ToUpper() + "')";
+                                sset = "lealease_id in (select leaserep.lealease_id from leaserep inner join ecorep on ecorep.ecorep_id = leaserep.ecorep_id where upper(ecorep.rep_ident) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "INITIATIVE" && pq.fieldname.ToUpper() == "PROCODE")
                             {
                                 sset = "objid in (select objid from pro where "
-                                    + "(upper(pro_code) LIKE '" + svalue.ToUpper() + "'"
-                                    + " or '2797' || upper(pro_code) LIKE '" + svalue.ToUpper() + "')"
+                                    + "(upper(pro_code) LIKE '" + svalue.ToUpper().Replace("'", "''") + "'"
+                                    + " or '2797' || upper(pro_code) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')"
                                     + " union select objid from probld where "
-                                    + "upper(probld_code) LIKE '" + svalue.ToUpper() + "')";
+                                    + "upper(probld_code) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "INITIATIVE" && pq.fieldname.ToUpper() == "PRONAME")
                             {
-                                sset = "objid in (select objid from pro where upper(name) LIKE '" + svalue.ToUpper() + "'"
-                                    + " union select objid from probld where upper(name) LIKE '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from pro where upper(name) LIKE '" + svalue.ToUpper().Replace("'", "''") + "'"
+                                    + " union select objid from probld where upper(name) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "INITIATIVE" && pq.fieldname.ToUpper() == "PROADDRESS")
                             {
-                                sset = "objid in (select objid from pro where upper(address_1) LIKE '" + svalue.ToUpper() + "'"
-                                    + " union select objid from probld where upper(address_1) LIKE '" + svalue.ToUpper() + "')";
+                                sset = "objid in (select objid from pro where upper(address_1) LIKE '" + svalue.ToUpper().Replace("'", "''") + "'"
+                                    + " union select objid from probld where upper(address_1) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "LEALEASE" && pq.fieldname.ToUpper() == "PROADDRESS")
                             {
                                 sset = "lealease_id in (select lealease_id from leasepro where "
-                                    + "upper(address) LIKE '" + svalue.ToUpper() + "')";
+                                    + "upper(address) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "LEALEASE" && pq.fieldname.ToUpper() == "PRONOTE")
                             {
                                 sset = "lealease_id in (select lealease_id from leasepro where "
-                                  + "upper(note) LIKE '" + svalue.ToUpper() + "' "
+                                  + "upper(note) LIKE '" + svalue.ToUpper().Replace("'", "''") + "' "
                                   + "union all select lealease_id from leaseadd where "
-                                  + "upper(note) LIKE '" + svalue.ToUpper() + "' "
+                                  + "upper(note) LIKE '" + svalue.ToUpper().Replace("'", "''") + "' "
                                   + "union all select lealease_id from leasesub where "
-                                  + "upper(note) LIKE '" + svalue.ToUpper() + "')";
+                                  + "upper(note) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "LEALEASE" && pq.fieldname.ToUpper() == "REP_NAME")
                             {
                                 sset = "lealease_id in (select leaserep.lealease_id from leaserep inner join "
-                                    + "ecorep on ecorep.ecorep_id = leaserep.ecorep_id where upper(ecorep.name) LIKE '" + svalue.ToUpper() + "')";
+                                    + "ecorep on ecorep.ecorep_id = leaserep.ecorep_id where upper(ecorep.name) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DEVCASE" && pq.fieldname.ToUpper() == "PRO_NAME")
                             {
                                 sset = "t277utviklingssak_id in (select t277utviklingssak_id from "
                                     + "t278utvikling_eiendom inner join pro on pro.pro_code = t278utvikling_eiendom.pro_code "
-                                    + "where upper(pro.name) LIKE '" + svalue.ToUpper() + "')";
+                                    + "where upper(pro.name) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DEVCASE" && pq.fieldname.ToUpper() == "PROGROUND_NAME")
                             {
                                 sset = "t277utviklingssak_id in (select t277utviklingssak_id from "
                                     + "t278utvikling_eiendom inner join proground on proground.proground_code = t278utvikling_eiendom.proground_code "
-                                    + "where upper(proground.name) LIKE '" + svalue.ToUpper() + "')";
+                                    + "where upper(proground.name) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
 
                             }
                             else if (s_searchcat == "DEVCASE" && pq.fieldname.ToUpper() == "REGULATION")
                             {
                                 sset = "t277utviklingssak_id in (select t277utviklingssak_id from "
-                                    + "t278utvikling_eiendom where upper(regulation) LIKE '" + svalue.ToUpper() + "')";
+                                    + "t278utvikling_eiendom where upper(regulation) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DEVCASE" && pq.fieldname.ToUpper() == "REG_DATE")
                             {
                                 sset = "t277utviklingssak_id in (select t277utviklingssak_id from "
-                                    + "t279utvikling_logg where upper(reg_date) LIKE '" + svalue.ToUpper() + "')";
+                                    + "t279utvikling_logg where upper(reg_date) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
 
                             }
                             else if (s_searchcat == "DEVCASE" && pq.fieldname.ToUpper() == "REG_BY")
                             {
                                 sset = "t277utviklingssak_id in (select t277utviklingssak_id from "
-                                    + "t279utvikling_logg where upper(reg_by) LIKE '" + svalue.ToUpper() + "')";
+                                    + "t279utvikling_logg where upper(reg_by) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DEVCASE" && pq.fieldname.ToUpper() == "NOTE")
                             {
                                 sset = "t277utviklingssak_id in (select t277utviklingssak_id from "
-                                    + "t279utvikling_logg where upper(note) LIKE '" + svalue.ToUpper() + "')";
+                                    + "t279utvikling_logg where upper(note) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat.StartsWith("PROTRANS") && pq.fieldname.ToUpper() == "REG_DATE")
                             {
                                 sset = "protrans_id in (select protrans_id from "
-                                    + "protranslog where upper(reg_date) LIKE '" + svalue.ToUpper() + "')";
+                                    + "protranslog where upper(reg_date) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat.StartsWith("PROTRANS") && pq.fieldname.ToUpper() == "REG_BY")
                             {
                                 sset = "protrans_id in (select protrans_id from "
-                                    + "protranslog where upper(reg_by) LIKE '" + svalue.ToUpper() + "')";
+                                    + "protranslog where upper(reg_by) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat.StartsWith("PROTRANS") && pq.fieldname.ToUpper() == "NOTE")
                             {
                                 sset = "protrans_id in (select protrans_id from "
-                                    + "protranslog where upper(note) LIKE '" + svalue.ToUpper() + "')";
+                                    + "protranslog where upper(note) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if ((s_searchcat == "PROTRANS" || s_searchcat == "PROTRANSS" || s_searchcat == "PROTRANSK") && pq.fieldname.ToUpper() == "PRO_CODE")
                             {
                                 sset = "protrans_id in (select protrans_id from "
-                                    + "protransrel where upper(PRO_CODE) LIKE '" + svalue.ToUpper() + "')";
+                                    + "protransrel where upper(PRO_CODE) LIKE '" + svalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (pq.fieldname.ToLower() == "pers_kat")	//Bruk av person-kategori som selector
                             {
                                 if (pq.fieldvalue.Length > 0)
                                 {
-                                    string sKat = "'" + pq.fieldvalue.Replace(", ", "','") + "'";
+                                    string sKat = "'" + pq.fieldvalue.Replace("'", "''").Replace(", ", "','") + "'";
                                     if (s_searchcat == "JOBPLAN") // Jobbplan
                                     {
                                         sset = "(objectid in (select objectid from t186ant_js_ressurser where restype = 'P' and kode in (" + sKat
@@ -4105,12 +4106,12 @@ namespace FDVSQL
                             else if (s_searchcat == "DOC" && pq.fieldname.ToLower() == "tid")
                             {
                                 sset = "image_id in (select " + cStartData.ImageFieldName + " from image_org "
-                                    + " where " + isyDBC.isyDateToString("dato") + " " + s_oper + " '" + pq.fieldvalue.ToUpper() + "')";
+                                    + " where " + isyDBC.isyDateToString("dato") + " " + s_oper + " '" + pq.fieldvalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DOC" && pq.fieldname.ToLower() == "kamera")
                             {
                                 sset = "image_id in (select " + cStartData.ImageFieldName + " from image_org "
-                                    + " where upper(modell) " + s_oper + " '" + pq.fieldvalue.ToUpper() + "')";
+                                    + " where upper(modell) " + s_oper + " '" + pq.fieldvalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DOC" && pq.fieldname.ToLower() == "ikkeelek")
                             {
@@ -4292,19 +4293,19 @@ namespace FDVSQL
                             {
                                 if (pq.fieldname.ToUpper() == "UTL_TIL")
                                 {
-                                    sset = "upper(utl_pers) like '" + pq.fieldvalue.ToUpper() + "' and utldato is not null";
+                                    sset = "upper(utl_pers) like '" + pq.fieldvalue.ToUpper().Replace("'", "''") + "' and utldato is not null";
                                 }
                                 else if (pq.fieldname.ToUpper() == "UTL_TIL_FORRIGE")
                                 {
-                                    sset = "upper(utl_pers) like '" + pq.fieldvalue.ToUpper() + "' and utldato is null";
+                                    sset = "upper(utl_pers) like '" + pq.fieldvalue.ToUpper().Replace("'", "''") + "' and utldato is null";
                                 }
                                 else if (pq.fieldname.ToUpper() == "UTL_TIL_EXT")
                                 {
-                                    sset = "upper(ext_utlan) like '" + pq.fieldvalue.ToUpper() + "' and utldato is not null";
+                                    sset = "upper(ext_utlan) like '" + pq.fieldvalue.ToUpper().Replace("'", "''") + "' and utldato is not null";
                                 }
                                 else if (pq.fieldname.ToUpper() == "UTL_TIL_EXT_FORRIGE")
                                 {
-                                    sset = "upper(ext_utlan) like '" + pq.fieldvalue.ToUpper() + "' and utldato is null";
+                                    sset = "upper(ext_utlan) like '" + pq.fieldvalue.ToUpper().Replace("'", "''") + "' and utldato is null";
                                 }
                             }
                             else if (s_searchcat == "T" && pq.fieldname.ToLower() == "paramnr")
@@ -4320,7 +4321,7 @@ namespace FDVSQL
                             }
                             else if (s_searchcat == "LEAOUT" && pq.fieldtext == "Kundenummer")
                             {
-                                sset = "ecorep_id IN (select ecorep_id from ecorep where rep_ident LIKE '" + svalue + "')";
+                                sset = "ecorep_id IN (select ecorep_id from ecorep where rep_ident LIKE '" + svalue.Replace("'", "''") + "')";
                             }
                             else if (pq.fieldname.ToLower() == "jobspes_t" || pq.fieldname.ToLower() == "tekst" || pq.fieldname.ToLower() == "hms_tekst")
                             {
@@ -4511,16 +4512,16 @@ namespace FDVSQL
                 switch (strFieldName)
                 {
                     case "GRD_MUNIC_CODE":
-                        values[0] = local_pq.fieldvalue.ToUpper();
+                        values[0] = local_pq.fieldvalue.ToUpper().Replace("'", "''");
                         break;
                     case "KOMM":
-                        values[0] = local_pq.fieldvalue.ToUpper();
+                        values[0] = local_pq.fieldvalue.ToUpper().Replace("'", "''");
                         break;
                     case "GNR":
-                        values[1] = local_pq.fieldvalue.ToUpper();
+                        values[1] = local_pq.fieldvalue.ToUpper().Replace("'", "''");
                         break;
                     case "BNR":
-                        values[2] = local_pq.fieldvalue.ToUpper();
+                        values[2] = local_pq.fieldvalue.ToUpper().Replace("'", "''");
                         break;
                 }
             }

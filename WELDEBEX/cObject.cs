@@ -3066,6 +3066,7 @@ namespace WELDEBEX
                         psearchval = psearch; // Used to search Field_name like value
                         oper = cFunctions.GetWhereOperator(ref psearch);
                     }
+                    psearch = psearch.Replace("'", "''"); // Stands in quotes in the SQL text; psearchval goes to BuildCondition, which doubles them itself
 
                     if (psearchval.Length > 0 && psearchval.Substring(0, 1) == ":")
                     {
@@ -3111,7 +3112,7 @@ namespace WELDEBEX
                             {
                                 if (query.fieldvalue.Length > 0)
                                 {
-                                    string ressurskat = "'" + query.fieldvalue.Replace(", ", "','") + "'";
+                                    string ressurskat = "'" + query.fieldvalue.Replace("'", "''").Replace(", ", "','") + "'";
                                     if (s_searchcat == "JOBPLAN")
                                     {
                                         s = "(" + tabprefix + "objectid in (select objectid from t186ant_js_ressurser where restype = 'P' and kode in ("
@@ -3191,7 +3192,7 @@ namespace WELDEBEX
                             }
                             else if (query.fieldname.ToString() == "STATUS_K" && s_searchcat == "JOB")
                             {
-                                s = tabprefix + "status_k = '" + psearchval + "'";
+                                s = tabprefix + "status_k = '" + psearchval.Replace("'", "''") + "'";
                             }
                             else if (query.fieldname.ToString() == "UTSTYR_K" && query.tablename.ToLower() == "t160tilstander")
                             {
@@ -3273,12 +3274,12 @@ namespace WELDEBEX
                             else if (s_searchcat == "DOC" && query.fieldname.ToLower() == "tid")
                             {
                                 s = tabprefix + "image_id in (select " + JTLib.cStartData.ImageFieldName + " from image_org where " + "to_char(dato, 'dd.mm.yyyy') " + oper + " '"
-                                    + query.fieldvalue.ToUpper() + "')";
+                                    + query.fieldvalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DOC" && query.fieldname.ToLower() == "kamera")
                             {
                                 s = tabprefix + "image_id in (select " + JTLib.cStartData.ImageFieldName + " from image_org where " + "upper(modell) " + oper + " '"
-                                    + query.fieldvalue.ToUpper() + "')";
+                                    + query.fieldvalue.ToUpper().Replace("'", "''") + "')";
                             }
                             else if (s_searchcat == "DOC" && query.fieldname.ToLower() == "ikkeelek")
                             {
@@ -3357,19 +3358,19 @@ namespace WELDEBEX
                             {
                                 if (query.fieldname.ToUpper() == "UTL_TIL")
                                 {
-                                    s = "upper(" + tabprefix + "utl_pers) like '" + query.fieldvalue.ToUpper() + "' and " + tabprefix + "utldato is not null";
+                                    s = "upper(" + tabprefix + "utl_pers) like '" + query.fieldvalue.ToUpper().Replace("'", "''") + "' and " + tabprefix + "utldato is not null";
                                 }
                                 else if (query.fieldname.ToUpper() == "UTL_TIL_FORRIGE")
                                 {
-                                    s = "upper(" + tabprefix + "utl_pers) like '" + query.fieldvalue.ToUpper() + "' and " + tabprefix + "utldato is null";
+                                    s = "upper(" + tabprefix + "utl_pers) like '" + query.fieldvalue.ToUpper().Replace("'", "''") + "' and " + tabprefix + "utldato is null";
                                 }
                                 else if (query.fieldname.ToUpper() == "UTL_TIL_EXT")
                                 {
-                                    s = "upper(" + tabprefix + "ext_utlan) like '" + query.fieldvalue.ToUpper() + "' and " + tabprefix + "utldato is not null";
+                                    s = "upper(" + tabprefix + "ext_utlan) like '" + query.fieldvalue.ToUpper().Replace("'", "''") + "' and " + tabprefix + "utldato is not null";
                                 }
                                 else if (query.fieldname.ToUpper() == "UTL_TIL_EXT_FORRIGE")
                                 {
-                                    s = "upper(" + tabprefix + "ext_utlan) like '" + query.fieldvalue.ToUpper() + "' and " + tabprefix + "utldato is null";
+                                    s = "upper(" + tabprefix + "ext_utlan) like '" + query.fieldvalue.ToUpper().Replace("'", "''") + "' and " + tabprefix + "utldato is null";
                                 }
                             }
                             else if (s_searchcat == "T" && query.fieldname.ToLower() == "paramnr")
@@ -3385,7 +3386,7 @@ namespace WELDEBEX
                             }
                             else if (s_searchcat == "LEAOUT" && query.fieldtext == "Kundenummer")
                             {
-                                s = tabprefix + "ecorep_id IN (select ecorep_id from ecorep where rep_ident LIKE '" + psearchval + "')";
+                                s = tabprefix + "ecorep_id IN (select ecorep_id from ecorep where rep_ident LIKE '" + psearchval.Replace("'", "''") + "')";
                             }
                             else if (query.fieldname.ToLower() == "jobspes_t" || query.fieldname.ToLower() == "tekst")
                             {
