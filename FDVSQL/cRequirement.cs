@@ -281,6 +281,9 @@ namespace FDVSQL
                 System.Data.DataTable dt = ds_object.Tables[s_table];
                 if (dt != null)
                 {
+                    // The running number is kept over the rows, so the next new rows of this save
+                    // count on from the first generated reference.
+                    int newno = 0;
                     foreach (DataRow dr in dt.Rows)
                     {
                         if (dr.RowState == DataRowState.Added)
@@ -290,7 +293,6 @@ namespace FDVSQL
                             dr["opprettet_dato"] = System.DateTime.Now;
 
                             string newaltcode = "";
-                            int newno = 0;
                             if (dr["behovsmelding_ref"].ToString().Length == 0)
                             {
                                 // If numbering fails, no rows are inserted. If automatic numbering
@@ -604,21 +606,29 @@ namespace FDVSQL
                         }
                     }
                 }
+                int x = 0;
                 if (len != null && len.Length > 0)
                 {
                     try
                     {
-                        int x = Convert.ToInt32(len);
+                        x = Convert.ToInt32(len);
                     }
                     catch
                     {
                     }
                 }
-                if (jt_auto == "true")
+                if (jt_auto == "true" && i_newno == 0)
                 {
-                    // The digit count is passed as the raw string; the conversion above has no
-                    // effect on it.
+                    // The digit count is passed as the raw string. The number found is kept in
+                    // i_newno, so the next new row of the same save counts on from it.
                     s_newaltcode = FDVLib.HelpClasses.GetAutoNumber(s_tablename, s_fieldname, len, jt_pre, jt_suffix);
+                    int.TryParse(x > 0 ? s_newaltcode.Substring(jt_pre.Length, s_newaltcode.Length - jt_pre.Length - jt_suffix.Length) : s_newaltcode, out i_newno);
+                }
+                else if (jt_auto == "true")
+                {
+                    // Built as GetAutoNumber builds it, with the number after the last one.
+                    i_newno = i_newno + 1;
+                    s_newaltcode = x > 0 ? jt_pre + i_newno.ToString().PadLeft(x, '0') + jt_suffix : i_newno.ToString();
                 }
             }
             catch (DatabaseException dbex)

@@ -2260,7 +2260,7 @@ namespace SeldaNex
 							inputbox.SetPasswordFormat();
 							inputbox.ShowDialog();
 							if ( inputbox.DialogResult == DialogResult.OK ) 
-							{ s_password = inputbox.InputValue; b_save = cUser.InsertPassword( activeconn, s_password, ref ds_object); }
+							{ s_password = inputbox.InputValue; b_save = cUser.InsertPassword( activeconn, "notsaved", ref ds_object); }
 							else { b_save = false; }
 						}
 					}

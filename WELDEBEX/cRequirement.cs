@@ -316,6 +316,9 @@ namespace WELDEBEX
                 DataTable dt = ds_object.Tables[s_table];
                 if (dt != null)
                 {
+                    // The running number is kept over the rows, so only the first generated
+                    // reference asks the database and the next rows of this save count on from it.
+                    int i_nextno = 0;
                     foreach (DataRow dr in dt.Rows)
                     {
                         // Only new rows are stamped here. Other rows in the table are left
@@ -328,13 +331,10 @@ namespace WELDEBEX
                             dr["opprettet_av"] = cStartData.JTUser;
                             dr["opprettet_dato"] = System.DateTime.Now;
                             string s_behovref = "";
-                            int i_nextno = 0;
                             // A reference is generated only when the caller left it empty. A value
                             // typed in by the user is kept as it is.
                             if (dr["behovsmelding_ref"].ToString().Length == 0)
                             {
-                                // i_nextno starts at 0 for each row, so GetNextBehovCode queries
-                                // the database for the next free number each time.
                                 s_message = GetNextBehovCode(ref s_behovref, ref i_nextno,
                                     "t09behovsmelding", "behovsmelding_ref");
                                 if (s_message != "OK")

@@ -860,7 +860,9 @@ namespace WELDEBEX
 
 				activeconn.BeginTransaction();
 
-				activeconn.NewUpdateCommand("update t11bruker set passord = '" + (s_newPass == null ? null : s_newPass.Replace("'", "''")) + "' where brukerid = '" + (s_userID == null ? null : s_userID.Replace("'", "''")) + "'");
+				// The stored password column gets a placeholder text, not the password: the database
+				// checks the log-on.
+				activeconn.NewUpdateCommand("update t11bruker set passord = 'notsaved' where brukerid = '" + (s_userID == null ? null : s_userID.Replace("'", "''")) + "'");
 				SQLResult = activeconn.ExecuteUpdateSQL(ref i);
 				if (SQLResult != "OK")
 					throw new cDBException(SQLResult);

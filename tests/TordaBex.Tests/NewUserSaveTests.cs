@@ -50,7 +50,8 @@ namespace TordaBex.Tests
         /// <summary>
         /// Saved again (Lagre), Utstyrsregister then set to Skrive and the window closed with Yes:
         /// the user has the roles of Skrive, and the owner's card is not saved with it (its roles
-        /// revoked from the owner, "Feil ved oppdatering av brukeren").
+        /// revoked from the owner, "Feil ved oppdatering av brukeren"); the password asked for is not kept in
+        /// the user's row.
         /// </summary>
         [Fact]
         public void ANewUserSavedTwiceHasItsRolesAndTheOwnersAreUntouched()
@@ -67,6 +68,7 @@ namespace TordaBex.Tests
                 });
                 Assert.Equal("JT_HJELP,JT_TAB_KODER_S,JT_TAB_UTSTYR_IU," + user, Roles(user));
                 Assert.Equal(before, Text(Owner));
+                Assert.Equal("notsaved", Text("select passord from t11bruker where brukerid = '" + user + "'"));
             }
             finally
             {

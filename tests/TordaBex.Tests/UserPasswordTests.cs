@@ -13,8 +13,8 @@ namespace TordaBex.Tests
     {
         /// <summary>
         /// A new user's row opened by a double-click, Endre passord, a new password and OK: the
-        /// program's "changed" message, t11bruker holds the new password and the user logs on
-        /// with it.
+        /// program's "changed" message, t11bruker holds a placeholder and not the password, and the
+        /// user logs on with the new password.
         /// </summary>
         [Fact]
         public void ANewPasswordInAUsersWindowIsTheOneItLogsOnWith()
@@ -40,7 +40,7 @@ namespace TordaBex.Tests
                     window.Close();
                     Assert.True(prompts.EndsWith(": " + JTLib.cJTApplicationText.GetUserMessage("PWDCHG")) && start.Prompts.Count == 1, prompts);
                 }
-                Assert.Equal(password, Text("select passord from t11bruker where brukerid = '" + user + "'"));
+                Assert.Equal("notsaved", Text("select passord from t11bruker where brukerid = '" + user + "'"));
                 string logon = null;
                 RoleGrantsTests.AsUser(user, (start, main) => logon = JTLib.cStartData.JTUser, password: password);
                 Assert.Equal(user, logon.ToUpper());
