@@ -632,7 +632,8 @@ namespace QuadaNix
                         foreach (System.Data.DataRow pr in priv.Rows)
                         {
                             string s_grant = "";
-                            s_grant = "GRANT " + pr["rettighet"].ToString() + " ON " + pr["tabell_navn"].ToString() + " TO " + pr["rolle_navn"].ToString();
+                            // felt_navn "NULL" is a grant on the whole table, any other a grant on that column.
+                            s_grant = "GRANT " + pr["rettighet"].ToString() + (pr["felt_navn"].ToString() == "NULL" ? "" : " (" + pr["felt_navn"].ToString() + ")") + " ON " + pr["tabell_navn"].ToString() + " TO " + pr["rolle_navn"].ToString();
 
                             string err_msg = "OK";
                             try

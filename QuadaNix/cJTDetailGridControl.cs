@@ -1424,8 +1424,8 @@ namespace QuadaNix
 		/// <summary>
 		/// Replaces each p_col_p placeholder, or each {_col_} placeholder when the SQL holds any
 		/// "{_", with that column's value from currentDataRow. For example, "where k = p_kode_p"
-		/// with kode "A1" gives "where k = A1". Values go in unquoted, so the template must carry
-		/// its own quotes.
+		/// with kode "A1" gives "where k = A1". Values go in unquoted, with single quotes doubled,
+		/// so the template must carry its own quotes.
 		/// </summary>
 		public string ParseSQLForComboBox(DataRow currentDataRow, string sSQL)
 		{
@@ -1496,7 +1496,7 @@ namespace QuadaNix
 				// language substitution below is skipped.
 				if (valueOfParam.Length > 0)
 				{
-					sNewSQL = sNewSQL.Replace(s_start + columnNamesParams[i].ToString() + s_end, valueOfParam);
+					sNewSQL = sNewSQL.Replace(s_start + columnNamesParams[i].ToString() + s_end, EscapeSqlText(valueOfParam));
 				}
 				else
 				{

@@ -77,8 +77,8 @@ namespace QuadaNix
                 s_obj = "0";
 
             s_sql = this.s_listsql;
-            s_sql = s_sql.Replace("{objectid}", s_obj);
-            s_sql = s_sql.Replace("{code}", s_obj);
+            s_sql = s_sql.Replace("{objectid}", s_obj.Replace("'", "''"));
+            s_sql = s_sql.Replace("{code}", s_obj.Replace("'", "''"));
             if (s_objcat != null)
                 s_sql = s_sql.Replace("{kategori}", s_objcat);
 

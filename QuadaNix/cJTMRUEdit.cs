@@ -151,8 +151,8 @@ namespace QuadaNix
                 if (s_obj == null || s_obj.Length == 0)
                     s_obj = "0";
 
-                s_tmpsql = s_tmpsql.Replace("{objectid}", s_obj);
-                s_tmpsql = s_tmpsql.Replace("{code}", s_obj);
+                s_tmpsql = s_tmpsql.Replace("{objectid}", s_obj.Replace("'", "''"));
+                s_tmpsql = s_tmpsql.Replace("{code}", s_obj.Replace("'", "''"));
                 s_tmpsql = s_tmpsql.Replace("{omradefield}", cFunctions.GetAreaCodeName());
                 s_tmpsql = s_tmpsql.Replace("{omradelevel}", cFunctions.GetAreaCodeLevel().ToString());
 

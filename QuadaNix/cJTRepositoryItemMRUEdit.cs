@@ -86,8 +86,8 @@ namespace QuadaNix
                     if (s_obj == null || s_obj.Length == 0)
                         s_obj = "0";
 
-                    s_sql = s_sql.Replace("{objectid}", s_obj);
-                    s_sql = s_sql.Replace("{code}", s_obj); 
+                    s_sql = s_sql.Replace("{objectid}", s_obj.Replace("'", "''"));
+                    s_sql = s_sql.Replace("{code}", s_obj.Replace("'", "''")); 
                     s_sql = s_sql.Replace("{omradefield}", cFunctions.GetAreaCodeName());
                     s_sql = s_sql.Replace("{omradelevel}", cFunctions.GetAreaCodeLevel().ToString());
 

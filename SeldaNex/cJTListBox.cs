@@ -73,8 +73,8 @@ namespace SeldaNex
 				s_obj = "0";
 
 			string s_useSql = s_listsql;
-			s_useSql = s_useSql.Replace("{objectid}", s_obj);
-			s_useSql = s_useSql.Replace("{code}", s_obj);
+			s_useSql = s_useSql.Replace("{objectid}", s_obj.Replace("'", "''"));
+			s_useSql = s_useSql.Replace("{code}", s_obj.Replace("'", "''"));
 			if (s_objcat != null)
 			{
 				s_useSql = s_useSql.Replace("{kategori}", s_objcat);

@@ -114,8 +114,8 @@ namespace SeldaNex
 					s_useSql = s_useSql.Replace("beskrivelse_lang","beskrivelse_" + cStartData.LangSuffix.ToLower());
 					if ((s_obj == null)||(s_obj.Length==0))
 						s_obj = "0";
-					s_useSql = s_useSql.Replace("{objectid}", s_obj);
-					s_useSql = s_useSql.Replace("{code}", s_obj);
+					s_useSql = s_useSql.Replace("{objectid}", s_obj.Replace("'", "''"));
+					s_useSql = s_useSql.Replace("{code}", s_obj.Replace("'", "''"));
 					s_useSql = s_useSql.Replace("{omradefield}", cFunctions.GetAreaCodeName());
 					s_useSql = s_useSql.Replace("{omradelevel}", (cFunctions.GetAreaCodeLevel().ToString()));
 					s_useSql = cJTGetDataLists.ReplaceSQLText(activeconn, s_useSql, "", cStartData.JTUser, null, null);

@@ -274,6 +274,34 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// A table's setup row for one column (felt_navn NAVN, UPDATE for JT_HJELP), the table
+        /// updated in the database (dbupdate J, UpdateDB): the role may update that column, not
+        /// the whole table.
+        /// </summary>
+        [Fact]
+        public void TablePrivilegesGrantAColumnRowOnItsColumn()
+        {
+            string table = "T184DB_JOBBER", privs = "information_schema.{0}_privileges where table_schema = 'dravoria' and table_name = 't184db_jobber' and grantee like '%JT_HJELP%' and privilege_type = 'UPDATE'";
+            Insert("isy_roller_tabeller", "rolle_navn", "varchar2", "JT_HJELP", "tabell_navn", "varchar2", table, "felt_navn", "varchar2", "NAVN", "rettighet", "varchar2", "UPDATE", "standard", "varchar2", "J");
+            try
+            {
+                var form = Open<QuadaNix.TabPriv>(AdminNode("KONFIG", "TABPRIV", "KONFIG_TABPRIV", "KONFIG_TABPRIV"));
+                var grid = Field<QuadaNix.cJTDetailGridControl>(form, "gridinvres");
+                TypeInGrid(grid, "table_name", table, "dbupdate", "J");
+                Tool(grid, "UpdateDB");
+                NoPrompts();
+                Assert.Equal("0", ReportAdminClicksTests.Text("select count(*) from " + string.Format(privs, "table")));
+                Assert.Equal("navn", ReportAdminClicksTests.Text("select lower(column_name) from " + string.Format(privs, "column")));
+            }
+            finally
+            {
+                Execute("delete from isy_roller_tabeller where tabell_navn = '" + table + "'");
+                Root("revoke update on t184db_jobber from JT_HJELP;");
+                Root("revoke update (navn) on t184db_jobber from JT_HJELP;");
+            }
+        }
+
         // UpdateDBPriv on the user's node, as the user's popup menu hands it to SeldaNex.cJTEvent.
         static void UpdateDBPriv(int objectid, string user)
         {

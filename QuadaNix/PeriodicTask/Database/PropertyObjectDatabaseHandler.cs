@@ -328,7 +328,8 @@ namespace QuadaNix.PeriodicTask.Database
         /// <summary>
         /// With null search text, the first flag that is true picks the object type, in the order
         /// property, building, flat, floor, room, and the result is limited to the user's access.
-        /// With no flag set, every cached object is returned without access filtering.
+        /// With no flag set, every cached object is returned without access filtering. Search text
+        /// keeps those of the same list that SearchAreas matches.
         /// </summary>
         public static List<RentalObject> GetAreas(string userCode, string searchtext, bool pros, bool problds, bool probldflats, bool profloors, bool prorooms)
         {
@@ -359,9 +360,9 @@ namespace QuadaNix.PeriodicTask.Database
             }
             else
             {
-                // Any non-null search text, including "", ignores the type flags and the user's
-                // access and searches all cached objects.
-                return AllPropertyObjects.Where(area => SearchAreas(searchtext, area)).ToList();
+                // Any non-null search text, including "", searches the objects that null search
+                // text gives for the same flags and user.
+                return GetAreas(userCode, null, pros, problds, probldflats, profloors, prorooms).Where(area => SearchAreas(searchtext, area)).ToList();
             }
         }
 
