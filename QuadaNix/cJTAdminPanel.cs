@@ -669,7 +669,7 @@ namespace QuadaNix
                 {
                     mdskjsetupform.Save();
                 }
-                else if (nodeLast.ObjectCatType == "KONFIG_QUAL" && qualsetupform != null)
+                else if ((nodeLast.ObjectCategory == "QUAL" || nodeLast.ObjectCatType == "KONFIG_QUAL") && qualsetupform != null)
                 {
                     qualsetupform.Save();
                 }
@@ -680,6 +680,10 @@ namespace QuadaNix
                 else if (nodeLast.ObjectCategory == "JTMT" && jtmsetupform != null)
                 {
                     b_ok = jtmsetupform.Save();
+                }
+                else if (nodeLast.ObjectCategory == "DBSETUP")
+                {
+                    // The database page only shows the connection: there is nothing to save.
                 }
                 else
                 {

@@ -46,6 +46,7 @@ namespace QuadaNix
 			}
 			else if (s_dettype.IndexOf("TILS_S_JS")>-1) {
 				TBItem.Tag = "NewRel_CheckListItemJS";
+				bConnectAnotherEquipment = true;
 				bCheckBothVisible = true;
 			}
 			else if (s_dettype.IndexOf("TILS_M_JS")>-1) {
@@ -62,6 +63,7 @@ namespace QuadaNix
 			}
 			else if (s_dettype.IndexOf("TILS_S_J")>-1) {
 				TBItem.Tag = "NewRel_CheckListItemJ";
+				bConnectAnotherEquipment = true;
 				bCheckBothVisible = true;
 			}
 			else if (s_dettype.IndexOf("TILSTAND_U")>-1) {
@@ -119,8 +121,8 @@ namespace QuadaNix
 				TBItem.Hint = cJTApplicationText.GetUserMessage("PromptNewCheck");
 			}
 
-			// Set only by the two TILS_T_J branches, which also renamed the first button to "this
-			// equipment". This button is the counterpart for another equipment.
+			// Set by the TILS_T_J and TILS_S_J branches. This button is the counterpart of the
+			// first one for another equipment.
 			if (bConnectAnotherEquipment) {
 				//--- New ---------------
 				TBItem				= new BarButtonItem();

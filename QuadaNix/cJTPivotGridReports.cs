@@ -117,17 +117,6 @@ namespace QuadaNix
             estsrp.Controls.Add(this.det_tstr);
             estsrp.AddRibbon();
 
-            if (FDVLib.cStartData.ShowAllWindowsAsDialog == "J")
-            {
-                estsrp.ShowDialog();
-                estsrp.Dispose();
-            }
-            else
-            {
-                estsrp.Show();
-            }
-            estsrp = null;
-
             //---------------------------------------------------------------
             //Bind data to pivot table
             if (ds_data != null)
@@ -179,6 +168,17 @@ namespace QuadaNix
                 dataField.Name = "pivotGridField4";
                 this.piv_grid.Fields.Add(dataField);
             }
+
+            if (FDVLib.cStartData.ShowAllWindowsAsDialog == "J")
+            {
+                estsrp.ShowDialog();
+                estsrp.Dispose();
+            }
+            else
+            {
+                estsrp.Show();
+            }
+            estsrp = null;
         }
 
         /// <summary>

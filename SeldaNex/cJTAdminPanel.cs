@@ -589,8 +589,16 @@ namespace SeldaNex
                 }
                 else if (nodeLast.ObjectCategory == "MDSKJEMA" && mdskjsetupform != null)
                     mdskjsetupform.Save();
-                else if (nodeLast.ObjectCatType == "KONFIG_QUAL" && qualsetupform != null)
+                else if ((nodeLast.ObjectCategory == "QUAL" || nodeLast.ObjectCatType == "KONFIG_QUAL") && qualsetupform != null)
                     qualsetupform.Save();
+                else if (nodeLast.ObjectCategory == "DBJOBS" && dbjsetupform != null)
+                    dbjsetupform.Save();
+                else if (nodeLast.ObjectCategory == "JTMT" && jtmsetupform != null)
+                    jtmsetupform.Save();
+                else if (nodeLast.ObjectCategory == "DBSETUP")
+                {
+                    // The database page only shows the connection: there is nothing to save.
+                }
                 else if (codeForm != null)
                 {
                     b_ok = codeForm.Save();

@@ -44,9 +44,10 @@ namespace SeldaNex
             }
             else if ((s_dettype.IndexOf("TILS_S_JS") > -1))
             {
-                // Checklist items get Move up but no other-equipment button. This is because
-                // bNewOtherEquipment is set only in the condition branches.
+                // Checklist items get a second button for a checklist item of other equipment,
+                // and Move up.
                 oBtnNew.Tag = "NewRel_CheckListItemJS";
+                bNewOtherEquipment = true;
                 bMove = true;
             }
             else if ((s_dettype.IndexOf("TILS_M_JS") > -1))
@@ -68,6 +69,7 @@ namespace SeldaNex
             else if ((s_dettype.IndexOf("TILS_S_J") > -1))
             {
                 oBtnNew.Tag = "NewRel_CheckListItemJ";
+                bNewOtherEquipment = true;
                 bMove = true;
             }
             else if ((s_dettype.IndexOf("TILSTAND_U") > -1))

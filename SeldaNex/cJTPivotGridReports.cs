@@ -111,8 +111,8 @@ namespace SeldaNex
         }
         /// <summary>
         /// Builds the pivot of estimated hours by area, staff category and week. The window is
-        /// shown before the fields are added. In dialog mode ShowDialog blocks until the window
-        /// closes, so the fields are only added after that.
+        /// shown after the data and fields are bound, as ShowDialog blocks in dialog mode until
+        /// the window closes.
         /// </summary>
         public void GetDataOnlyJobCat()
         {
@@ -137,8 +137,6 @@ namespace SeldaNex
             det_tstr.Dock = DockStyle.Top;
             re_form.Controls.Add(det_tstr);
             re_form.AddRibbon();
-            if (cStartData.ShowAllWindowsAsDialog == "J") { re_form.ShowDialog(); re_form.Dispose(); } else { re_form.Show(); }
-            re_form = null;
             // If there is no data set, the window stays with an empty grid and no fields.
             if (ds_data != null)
             {
@@ -195,6 +193,8 @@ namespace SeldaNex
                 fieldTimer.Name = "pivotGridField4";
                 piv_grid.Fields.Add(fieldTimer);
             }
+            if (cStartData.ShowAllWindowsAsDialog == "J") { re_form.ShowDialog(); re_form.Dispose(); } else { re_form.Show(); }
+            re_form = null;
         }
         /// <summary>
         /// Pairs a column number with a running total.

@@ -261,7 +261,7 @@ namespace CommonLibraries.NorbeVo.View
             this.plotHideSelected.Size = new System.Drawing.Size(23, 22);
             this.plotHideSelected.Text = "toolStripButton1";
             this.plotHideSelected.ToolTipText = "Hide selected objects";
-            this.plotHideSelected.Click += new System.EventHandler(this.plotShowHidden_Click);
+            this.plotHideSelected.Click += new System.EventHandler(this.plotHideSelected_Click);
             // 
             // plotShowHidden
             // 

@@ -497,6 +497,11 @@ namespace CommonLibraries.NorbeVo.View
         {
         }
 
+        private void plotHideSelected_Click(object sender, EventArgs e)
+        {
+            axIsyIfc1.HideSelected();
+        }
+
         private void plotShowHidden_Click(object sender, EventArgs e)
         {
             axIsyIfc1.ShowAllHidden();
