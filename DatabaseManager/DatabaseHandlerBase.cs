@@ -15,7 +15,7 @@ namespace DatabaseManager
 			// The null check runs without a lock, so concurrent first constructions could each
 			// create a handler.
 			if (ActiveDatabase.DatabaseHandler == null)
-				ActiveDatabase.DatabaseHandler = new global::CommonLibraries.DatabaseManager.DatabaseHandler("appdata", "<db-password>", "appdata", null, null);
+				ActiveDatabase.DatabaseHandler = global::FDVLib.HelpClasses.CreateNewDatabaseHandler();
 		}
 
 		protected DataTable GetDataTableFromSQL(string sqlQuery)

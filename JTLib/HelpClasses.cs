@@ -636,7 +636,7 @@ namespace JTLib
             {
                 s_startprivillegies = "Les";
             }
-            if (!cStartData.CheckUpdatePriv(s_modul))
+            if (!cStartData.CheckSelectPriv(s_modul))
             {
                 s_startprivillegies = "Ingen";
             }

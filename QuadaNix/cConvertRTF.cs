@@ -49,7 +49,7 @@ namespace QuadaNix
 
             // A single connection is shared by the fetch, the conversion and both editor controls
             // for the life of the form.
-            conn = new CommonLibraries.DatabaseManager.DatabaseHandler("dravoria", "isyjobt", "dravoria", null, null);
+            conn = FDVLib.HelpClasses.CreateNewDatabaseHandler();
             ds = new DataSet();
 
             // InitializeComponent must run first so that components exists before the controls are

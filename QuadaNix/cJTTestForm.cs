@@ -33,7 +33,7 @@ namespace QuadaNix
             InitializeComponent();
             DataSet ds = new DataSet();
 
-            ActiveDatabase.DatabaseHandler = new DatabaseHandler("dravoria", "<db-password>", "dravoria", "OLEDB", "OraOLEDB.Oracle");
+            ActiveDatabase.DatabaseHandler = FDVLib.HelpClasses.CreateNewDatabaseHandler();
             String dbuser = "";
             // GetText returns "OK" on success. Any other value is treated as an error, and the
             // connection user is not set.

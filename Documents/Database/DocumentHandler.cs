@@ -12,12 +12,12 @@ namespace Documents.Database
 
         public static List<Document> GetDocuments()
         {
-            // Prefers the application's active database; the sample connection is used only when
+            // Prefers the application's active database; a connection as the log-on is made only when
             // none is active.
             if (connection == null)
                 connection = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
             if (connection == null)
-                connection = new DatabaseHandler("sampledb", "sampleinstance", "sampledb", null, null);
+                connection = FDVLib.HelpClasses.CreateNewDatabaseHandler();
 
             return (List<Document>)FDVLib.HelpClasses.GetDataTable(connection, "select objectid, dok_tittel, dok_filnavn, dok_kategori, doc_id, image_id from t110dok_dokument").ToList<Document>(DatabaseMappings.DocumentsMapping());
         }

@@ -17,7 +17,7 @@ namespace InitiativeModule.Database
 			// ones reuse it.
 			if (ActiveDatabase.DatabaseHandler == null)
 			{
-				ActiveDatabase.DatabaseHandler = new DatabaseHandler("dravoria", "isyfdvutv", "<password>", null, null);
+				ActiveDatabase.DatabaseHandler = FDVLib.HelpClasses.CreateNewDatabaseHandler();
 			}
 		}
 

@@ -447,6 +447,43 @@ namespace TordaBex.Tests
             Assert.Equal(new[] { "m2 [Net]=" + 20.0, "Navn=Vegg 1" }, values.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
         }
 
+        /// <summary>
+        /// A document file (both versions of IFCDocument) reads back what Save wrote, and a file
+        /// that holds anything else (here a list of texts) is refused instead of being made.
+        /// </summary>
+        [Fact]
+        public void ADocumentFileReadsBackAndAFileOfAnotherTypeIsRefused()
+        {
+            var part = new global::NorbeVo.IFCQuantityPart();
+            var quantities = new global::NorbeVo.IFCQuantitySet { ImportSet = new global::NorbeVo.IFCImportSet { Uid = "set-1" } };
+            var wall = new global::NorbeVo.IFCQuantityItem { Uid = "wall-1" };
+            wall.Units.Add(new global::NorbeVo.IFCUnitQuantity { Unit = "m2" });
+            wall.Units[0].Methods.Add(new global::NorbeVo.IFCMethodQuantity { Method = "Net", Quantity = 12.5 });
+            quantities.Items.Add(wall);
+            part.Sets.Add(quantities);
+            var old = new global::NorbeVo.IFCDocument();
+            var konto = new global::NorbeVo.IFCKonto { Name = "2 Bygning", Parent = old.RootKonto };
+            konto.Posts.Add(new global::NorbeVo.IFCPost { Konto = konto, PostID = 3, Data = new global::NorbeVo.IFCPostData { Name = "Yttervegg" }, Quantity = new global::NorbeVo.IFCQuantity { quantity = part } });
+            old.RootKonto.Children.Add(konto);
+            old.ImportSets.Add(quantities.ImportSet);
+
+            string path = Path.Combine(Path.GetTempPath(), "ifcdoc-" + Guid.NewGuid().ToString("N") + ".bin");
+            modelFiles.Add(path);
+            old.Save(path);
+            global::NorbeVo.IFCPost post = global::NorbeVo.IFCDocument.FromFile(path).RootKonto.Children[0].Posts[0];
+            Assert.Equal("Yttervegg", post.Data.Name);
+            Assert.Equal(12.5, post.Quantity.quantity.Sets[0].Items[0].Units[0].Methods[0].Quantity);
+            Assert.Equal("set-1", post.Quantity.quantity.Sets[0].ImportSet.Uid);
+
+            string other = Path.Combine(Path.GetTempPath(), "ifcdoc-" + Guid.NewGuid().ToString("N") + ".bin");
+            modelFiles.Add(other);
+            using (FileStream s = File.Create(other))
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(s, new List<string> { "Yttervegg" });
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => global::NorbeVo.IFCDocument.FromFile(other));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => IFCDocument.FromFile(other));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => IFCDocument.FromMemoryStream(new MemoryStream(File.ReadAllBytes(other))));
+        }
+
         [Fact]
         public void AnEmptyModelGivesNoBuildings()
         {

@@ -64,6 +64,7 @@ namespace CommonLibraries.NorbeVo.IFCModel
                 using (FileStream s = f.OpenRead())
                 {
                     BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new DocumentBinder();
                     IFCDocument doc = formatter.Deserialize(s) as IFCDocument;
                     if (doc != null)
                         doc.Path = path;
@@ -77,12 +78,35 @@ namespace CommonLibraries.NorbeVo.IFCModel
         public static IFCDocument FromMemoryStream(MemoryStream stream)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new DocumentBinder();
             stream.Position = 0;
             stream.Seek(0, SeekOrigin.Begin);
             IFCDocument doc = formatter.Deserialize(stream) as IFCDocument;
             stream.Close();
             doc.Path = "FromStream";
             return doc;
+        }
+
+        /// <summary>
+        /// Lets the formatter make only the document's own types (this namespace's) and lists of
+        /// them, as Save writes them; any other type in the stream stops the read.
+        /// </summary>
+        private sealed class DocumentBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !Expected(type))
+                    throw new SerializationException("Unexpected type in document: " + typeName);
+                return type;
+            }
+
+            private static bool Expected(Type type)
+            {
+                if (type.IsGenericType)
+                    return type.GetGenericTypeDefinition() == typeof(List<>) && Expected(type.GetGenericArguments()[0]);
+                return type.Assembly == typeof(IFCDocument).Assembly && type.Namespace == typeof(IFCDocument).Namespace;
+            }
         }
 
         public void Save(string path)

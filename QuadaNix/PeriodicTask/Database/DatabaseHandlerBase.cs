@@ -13,7 +13,7 @@ namespace QuadaNix.PeriodicTask.Database
         {
             if (ActiveDatabase.DatabaseHandler == null)
             {
-                ActiveDatabase.DatabaseHandler = new CommonLibraries.DatabaseManager.DatabaseHandler("YOUR_DB_USER", "YOUR_DB_SOURCE", "YOUR_DB_PASSWORD", null, null);
+                ActiveDatabase.DatabaseHandler = FDVLib.HelpClasses.CreateNewDatabaseHandler();
             }
         }
 

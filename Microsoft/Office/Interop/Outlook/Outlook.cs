@@ -7,11 +7,12 @@ namespace Microsoft.Office.Interop.Outlook
 {
     /// <summary>
     /// Embedded COM type for Outlook Attachments; the Guid and DispIds must match the Outlook type
-    /// library.
+    /// library. Being cut down, it is called through IDispatch by DispId, not by vtable slot.
     /// </summary>
     [ComImport()]
     [DefaultMember("Item")]
     [Guid("0006303C-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeIdentifier()]
     public interface Attachments : System.Collections.IEnumerable
     {
@@ -44,10 +45,12 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     /// <summary>
-    /// Cut-down mail item interface that only holds the members this library calls.
+    /// Cut-down mail item interface that only holds the members this library calls, so it is
+    /// called through IDispatch by DispId, not by vtable slot.
     /// </summary>
     [ComImport()]
     [Guid("00063034-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeIdentifier()]
     public interface _MailItem
     {
