@@ -204,12 +204,12 @@ namespace GaldeVik
                     else if (this.diagonalHatch1.Checked)
                     {
                         EditStyle.BrushStyle = FSBrushStyle.Hatched;
-                        EditStyle.BrushHatch = FSBrushHatch.ForwardDiagonal;
+                        EditStyle.BrushHatch = FSBrushHatch.BackwardDiagonal;
                     }
                     else if (this.diagonalHatch2.Checked)
                     {
                         EditStyle.BrushStyle = FSBrushStyle.Hatched;
-                        EditStyle.BrushHatch = FSBrushHatch.BackwardDiagonal;
+                        EditStyle.BrushHatch = FSBrushHatch.ForwardDiagonal;
                     }
                     else if (this.crossHatch.Checked)
                     {

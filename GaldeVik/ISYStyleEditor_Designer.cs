@@ -373,7 +373,7 @@ namespace GaldeVik
             // 
             // horizontalHatchImage
             // 
-            this.horizontalHatchImage.EditValue = ((object)(resources.GetObject("horizontalHatchImage.EditValue")));
+            this.horizontalHatchImage.EditValue = global::GaldeVik.Properties.Resources.horizontal;
             this.horizontalHatchImage.Location = new System.Drawing.Point(30, 115);
             this.horizontalHatchImage.Name = "horizontalHatchImage";
             this.horizontalHatchImage.Size = new System.Drawing.Size(16, 16);

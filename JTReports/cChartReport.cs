@@ -10,13 +10,13 @@ namespace JTReports {
 
         /// <summary>
         /// Any other status code becomes 'Utført' and any unmatched month becomes 'Desember'.
-        /// Grouping is by raw code and month number, so 'A' and 'R' give separate 'Planlagt' rows
-        /// and each month counts every year.
+        /// Grouping is by the shown status and by year and month, so 'A' and 'R' count together as
+        /// 'Planlagt' and each month, named with its year (e.g. 'Mars 2024'), counts its own year.
         /// </summary>
         private const string select_t24 = "SELECT DECODE(STATUS_K, 'A', 'Planlagt', 'R', 'Planlagt', 'C', 'Bestilt', 'I', 'Ikke utført', 'Utført') STATUS, " +
             "COUNT(STATUS_K) ANTALL, DECODE(TO_CHAR(PABEGYNT_DATO, 'MM'), '01', 'Januar', '02', 'Februar', '03', 'Mars', '04', 'April', '05', 'Mai', '06', 'Juni', '07', 'Juli', '08', " +
-            "'August', '09', 'September', '10', 'Oktober', '11', 'November', 'Desember') MONTH FROM T24JOBB_HISTORIKK GROUP BY " +
-            "STATUS_K, TO_CHAR(PABEGYNT_DATO, 'MM')";
+            "'August', '09', 'September', '10', 'Oktober', '11', 'November', 'Desember') || ' ' || TO_CHAR(PABEGYNT_DATO, 'YYYY') MONTH FROM T24JOBB_HISTORIKK GROUP BY " +
+            "DECODE(STATUS_K, 'A', 'Planlagt', 'R', 'Planlagt', 'C', 'Bestilt', 'I', 'Ikke utført', 'Utført'), TO_CHAR(PABEGYNT_DATO, 'YYYY'), TO_CHAR(PABEGYNT_DATO, 'MM')";
 
         private GroupHeaderBand GroupHeader1;
         private XRChart xrChart1;

@@ -45,6 +45,8 @@ namespace GaldeVik.Properties
 
         internal static Bitmap fitselected { get { return Blank(); } }
 
+        internal static Bitmap horizontal { get { return Blank(); } }
+
         internal static Bitmap layer { get { return Blank(); } }
 
         internal static Bitmap lightbulb { get { return Blank(); } }

@@ -106,12 +106,12 @@ namespace JobPlanGeneration.Model
 									sikkerhet_k, nedetid, ned_enh, ansvarlig, utf_avd, ansv_utforelse, ansv_utf, arbeidsgruppe, huskeliste, omstendig_k, 
 									jobbkat_k, altjobb_k, kategori, sja, tilstkontr, oppgliste, ordre_id, ordre_dato, aktivitetstype, konto, kontoansvarlig, 
 									firma_kontoansvarlig, kostnadssted, egenskap1, egenskap2, egenskap3, egenskap4, status_k, systemstatus, jobspes_t, hms_tekst, 
-									jobspes_t_format, hms_tekst_format,  " + DatabaseHelp.TimestampFieldname + @" ) (select " + nextObjectId.ToString() + @", js.jobbspes_k, " + nextJobbOrdre + @", 
+									jobspes_t_format, hms_tekst_format) (select " + nextObjectId.ToString() + @", js.jobbspes_k, " + nextJobbOrdre + @", 
  									js.objectid, js.objid, js.ovskrift, js.arsak_k, js.prosjekt_k, js.varighet, js.prioritet, js.sikkerhet_k, js.nedetid, js.ned_enh, 
 									js.ansvarlig_person, js.utf_avd, js.ansv_utforelse, js.ansv_utf, js.arbeidsgruppe, js.huskeliste, js.omstendig_k1, 
 									js.jobbkat_k, js.altjobb_k, js.kategori, js.sja, js.tilstkontr, js.oppgliste, user, sysdate, js.aktivitetstype, js.konto, js.kontoansvarlig, 
 									js.firma_kontoansvarlig, js.kostnadssted, js.egenskap1, js.egenskap2, js.egenskap3, js.egenskap4, 'A', 'P', js.tekst, js.hms_tekst, 
-									js.tekst_format, js.hms_tekst_format, '0' from t29jobb_spesifikasjon js where js.objectid = " + objectId + ")";
+									js.tekst_format, js.hms_tekst_format from t29jobb_spesifikasjon js where js.objectid = " + objectId + ")";
 
 				ret = DatabaseHelp.RunInsertCommand(conn, sql);
 				if (ret != "OK")
@@ -161,9 +161,9 @@ namespace JobPlanGeneration.Model
 				DataTable T = DatabaseHelp.GetDataTable(conn, "select tilst_objectid from t246js_tilstander where js_objectid = " + objectId);
 				foreach (DataRow R in T.Rows)
 				{
-					// verdinr is the current highest for this condition, not one above it. A
-					// condition with no values yet gets 0.
-					int verdinr = DatabaseHelp.GetDBInt(conn, "select " + DatabaseHelp.gardetoNvl("max(verdinr)", "0") + " from t161tilstander_verdi where tilst_objectid = " + R["tilst_objectid"].ToString());
+					// verdinr is one above the current highest for this condition. A condition
+					// with no values yet gets 1.
+					int verdinr = DatabaseHelp.GetDBInt(conn, "select " + DatabaseHelp.gardetoNvl("max(verdinr)", "0") + " from t161tilstander_verdi where tilst_objectid = " + R["tilst_objectid"].ToString()) + 1;
 					sql = @"insert into t161tilstander_verdi 
 									(tilst_objectid, verdinr, job_objectid, aksjon_tekst, aksjon_tekst_format, sortering, vis_arbordr) (select tilst_objectid, " + verdinr.ToString() + ", " + nextObjectId + @", 
  									aksjon_tekst, aksjon_tekst_format, sortering, vis_arbordr from t246js_tilstander where js_objectid = " + objectId + " and tilst_objectid = " + R["tilst_objectid"].ToString() + ")";

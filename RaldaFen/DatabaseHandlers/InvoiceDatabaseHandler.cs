@@ -423,8 +423,9 @@ namespace RaldaFen.DatabaseHandlers
 
         /// <summary>
         /// In cache mode, detail ids come from an in-memory counter per table, started at
-        /// max(leaoutdet_id) + 1 on first use. With max 57 the ids run 58, 59 and so on. A counter
-        /// of 0 means it has not been read yet.
+        /// max(leaoutdet_id) + 1 on first use; for leaoutdet the max also counts the log's
+        /// lealogdet, where the rows are moved later. With max 57 the ids run 58, 59 and so on. A
+        /// counter of 0 means it has not been read yet.
         /// </summary>
         private int GetNextDetailId(bool isforecast)
         {
@@ -439,7 +440,7 @@ namespace RaldaFen.DatabaseHandlers
             else
             {
                 if (next_leaoutdet_id == 0)
-                    next_leaoutdet_id = HelpClasses.GetDBInt("select max(leaoutdet_id) from leaoutdet") + 1;
+                    next_leaoutdet_id = HelpClasses.GetDBInt("select max(leaoutdet_id) from (select leaoutdet_id from leaoutdet union all select leaoutdet_id from lealogdet)") + 1;
                 id = next_leaoutdet_id;
                 next_leaoutdet_id++;
             }

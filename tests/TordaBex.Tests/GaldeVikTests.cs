@@ -180,6 +180,26 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void StyleEditorSavesTheDiagonalHatchItShows()
+        {
+            var style = FSMarkStyle.DefaultStyle;
+            style.BrushStyle = FSBrushStyle.Hatched;
+            style.BrushHatch = FSBrushHatch.BackwardDiagonal;
+            using (var editor = new ISYStyleEditor())
+            {
+                editor.LoadStyle(style);
+                var first = WindowParts.Field<DevExpress.XtraEditors.CheckEdit>(editor, "diagonalHatch1");
+                var second = WindowParts.Field<DevExpress.XtraEditors.CheckEdit>(editor, "diagonalHatch2");
+                Assert.True(first.Checked);
+                // The user picks the other diagonal and then the one shown at first (as a click does).
+                second.Checked = true;
+                Assert.Equal(FSBrushHatch.ForwardDiagonal, editor.EditStyle.BrushHatch);
+                first.Checked = true;
+                Assert.Equal(FSBrushHatch.BackwardDiagonal, editor.EditStyle.BrushHatch);
+            }
+        }
+
+        [Fact]
         public void CadServiceStartsTheEngineWithTheProgramsHostServices()
         {
             var service = new cCadService();

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using JTReports;
 using WELDEBEX;
 using Xunit;
@@ -117,6 +118,41 @@ namespace TordaBex.Tests
             finally
             {
                 field.SetValue(null, old);
+            }
+        }
+
+        [Fact]
+        public void JobChartCountsEachShownStatusOncePerMonthOfEachYear()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                var conn = new JTDBConn.cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+                // Jobs started in March of a year no other test uses: planned (A) and R in the first
+                // year, A in the next.
+                int year = 1700 + new System.Random().Next(200);
+                int first = DatabaseStandIn.NewNumber();
+                string[] statuses = { "A", "R", "A" };
+                for (int i = 0; i < 3; i++)
+                    DatabaseStandIn.Insert(conn, "t24jobb_historikk", "objectid", "int", first + i, "status_k", "varchar2", statuses[i],
+                        "pabegynt_dato", "date", new System.DateTime(year + i / 2, 3, 15));
+                try
+                {
+                    using (var report = new cChartReport())
+                    {
+                        var chart = WindowParts.Field<DevExpress.XtraReports.UI.XRChart>(report, "xrChart1");
+                        var rows = ((System.Data.DataSet)chart.DataSource).Tables["T24JOBB_HISTORIKK"].Rows.Cast<System.Data.DataRow>().ToList();
+                        Assert.Equal(rows.Count, rows.Select(r => r["STATUS"] + "|" + r["MONTH"]).Distinct().Count());
+                        Assert.Equal(2, System.Convert.ToInt32(rows.Single(r => (string)r["STATUS"] == "Planlagt" && (string)r["MONTH"] == "Mars " + year)["ANTALL"]));
+                        Assert.Equal(1, System.Convert.ToInt32(rows.Single(r => (string)r["STATUS"] == "Planlagt" && (string)r["MONTH"] == "Mars " + (year + 1))["ANTALL"]));
+                    }
+                }
+                finally
+                {
+                    int rows = 0;
+                    conn.NewDeleteCommand("delete from t24jobb_historikk where objectid between " + first + " and " + (first + 2));
+                    conn.ExecuteDeleteSQL(ref rows);
+                    conn.Dispose();
+                }
             }
         }
 

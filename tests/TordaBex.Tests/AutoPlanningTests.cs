@@ -1,0 +1,38 @@
+using System;
+using CommonLibraries.DatabaseManager;
+using JobPlanGeneration.Model;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// JobPlanGeneration's auto-planning: the work order it makes from a job specification, with
+    /// the specification's conditions, on rows the test makes in the database stand-in.
+    /// </summary>
+    public class AutoPlanningTests
+    {
+        [Fact]
+        public void WorkOrderGivesItsConditionTheNextReadingNumber()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+                var conn = new JTDBConn.cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+                int spec = DatabaseStandIn.NewNumber();
+                int condition = DatabaseStandIn.NewNumber();
+                DatabaseStandIn.Insert(conn, "t29jobb_spesifikasjon", "objectid", "int", spec, "ovskrift", "varchar2", "Kontroll", "frist_ferdig", "int", 14);
+                DatabaseStandIn.Insert(conn, "t246js_tilstander", "js_objectid", "int", spec, "tilst_objectid", "int", condition);
+                // The condition already has a recorded value, number 1.
+                DatabaseStandIn.Insert(conn, "t161tilstander_verdi", "tilst_objectid", "int", condition, "verdinr", "int", 1, "verdi", "double", 5.0);
+                conn.Dispose();
+
+                string ret = AutoPlanning.PlanWorkOrderFromSpecification(handler, spec.ToString(), new DateTime(2026, 6, 10));
+                Assert.True(ret == "OK", ret);
+
+                int order = handler.GetInteger("select objectid from t24jobb_historikk where js_objectid = " + spec);
+                Assert.Equal(order, handler.GetInteger("select job_objectid from t161tilstander_verdi where tilst_objectid = " + condition + " and verdinr = 2"));
+                Assert.Equal(1, handler.GetInteger("select count(*) from t161tilstander_verdi where tilst_objectid = " + condition + " and verdinr = 1 and job_objectid is null"));
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using CommonLibraries.DatabaseManager;
+using RaldaFen.DatabaseHandlers;
+using RaldaFen.LeaseInvoicing;
+using RaldaFen.LeasingContract;
+using Xunit;
+
+namespace TordaBex.Tests
+{
+    /// <summary>
+    /// RaldaFen's InvoiceDatabaseHandler in cache mode (as the contract handler runs a whole
+    /// invoicing): the ids it gives new invoice lines, on the database stand-in.
+    /// </summary>
+    public class LeaseInvoiceIdsTests
+    {
+        [Fact]
+        public void NewInvoiceLineTakesAnIdAboveTheLinesAlreadyMovedToTheLog()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+                // An earlier batch moved its lines to the log (lealogdet), above every line left in leaoutdet.
+                int logged = handler.GetInteger("select max(leaoutdet_id) from (select leaoutdet_id from leaoutdet union all select leaoutdet_id from lealogdet)") + 1000;
+                var conn = new JTDBConn.cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+                DatabaseStandIn.Insert(conn, "lealogdet", "leaout_id", "int", DatabaseStandIn.NewNumber(), "leaoutdet_id", "int", logged);
+                conn.Dispose();
+
+                var contract = new LeaseContract { Lealease_id = DatabaseStandIn.NewNumber(), LeaseIdent = "K1", Description = "Kontor" };
+                var invoice = new LeaseInvoice(contract, new LeaseContractCustomer { EcoRepID = DatabaseStandIn.NewNumber(), AddressID = 1 })
+                {
+                    InvoicingYear = 2026, InvoicingPeriod = 3, DueDate = new DateTime(2026, 3, 1)
+                };
+                invoice.InvoicePropertyCostItems.Add(new InvoicePropertyCostItem { IsInvoiceAble = true, LeaseProID = DatabaseStandIn.NewNumber() });
+                using (var invoices = new InvoiceDatabaseHandler(true))
+                {
+                    Assert.Equal("OK", invoices.SaveInvoiceSuggestions(invoice));
+                    Assert.Equal("OK", invoices.SaveToDatabase());
+                }
+                Assert.Equal(logged + 1, handler.GetInteger("select leaoutdet_id from leaoutdet where leaout_id = " + invoice.InvoiceID));
+            }
+        }
+    }
+}
