@@ -23,20 +23,37 @@ namespace TordaBex.Tests
                 int logged = handler.GetInteger("select max(leaoutdet_id) from (select leaoutdet_id from leaoutdet union all select leaoutdet_id from lealogdet)") + 1000;
                 var conn = new JTDBConn.cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password, DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
                 DatabaseStandIn.Insert(conn, "lealogdet", "leaout_id", "int", DatabaseStandIn.NewNumber(), "leaoutdet_id", "int", logged);
-                conn.Dispose();
-
-                var contract = new LeaseContract { Lealease_id = DatabaseStandIn.NewNumber(), LeaseIdent = "K1", Description = "Kontor" };
-                var invoice = new LeaseInvoice(contract, new LeaseContractCustomer { EcoRepID = DatabaseStandIn.NewNumber(), AddressID = 1 })
+                var invoice = (LeaseInvoice)null;
+                try
                 {
-                    InvoicingYear = 2026, InvoicingPeriod = 3, DueDate = new DateTime(2026, 3, 1)
-                };
-                invoice.InvoicePropertyCostItems.Add(new InvoicePropertyCostItem { IsInvoiceAble = true, LeaseProID = DatabaseStandIn.NewNumber() });
-                using (var invoices = new InvoiceDatabaseHandler(true))
-                {
-                    Assert.Equal("OK", invoices.SaveInvoiceSuggestions(invoice));
-                    Assert.Equal("OK", invoices.SaveToDatabase());
+                    var contract = new LeaseContract { Lealease_id = DatabaseStandIn.NewNumber(), LeaseIdent = "K1", Description = "Kontor" };
+                    invoice = new LeaseInvoice(contract, new LeaseContractCustomer { EcoRepID = DatabaseStandIn.NewNumber(), AddressID = 1 })
+                    {
+                        InvoicingYear = 2026, InvoicingPeriod = 3, DueDate = new DateTime(2026, 3, 1)
+                    };
+                    invoice.InvoicePropertyCostItems.Add(new InvoicePropertyCostItem { IsInvoiceAble = true, LeaseProID = DatabaseStandIn.NewNumber() });
+                    using (var invoices = new InvoiceDatabaseHandler(true))
+                    {
+                        Assert.Equal("OK", invoices.SaveInvoiceSuggestions(invoice));
+                        Assert.Equal("OK", invoices.SaveToDatabase());
+                    }
+                    Assert.Equal(logged + 1, handler.GetInteger("select leaoutdet_id from leaoutdet where leaout_id = " + invoice.InvoiceID));
                 }
-                Assert.Equal(logged + 1, handler.GetInteger("select leaoutdet_id from leaoutdet where leaout_id = " + invoice.InvoiceID));
+                finally
+                {
+                    // The rows made here would take the ids that the invoicing's own runs give next.
+                    int rows = 0;
+                    conn.NewDeleteCommand("delete from lealogdet where leaoutdet_id = " + logged);
+                    conn.ExecuteDeleteSQL(ref rows);
+                    if (invoice != null && invoice.InvoiceID > 0)
+                    {
+                        conn.NewDeleteCommand("delete from leaoutdet where leaout_id = " + invoice.InvoiceID);
+                        conn.ExecuteDeleteSQL(ref rows);
+                        conn.NewDeleteCommand("delete from leaout where leaout_id = " + invoice.InvoiceID);
+                        conn.ExecuteDeleteSQL(ref rows);
+                    }
+                    conn.Dispose();
+                }
             }
         }
     }
