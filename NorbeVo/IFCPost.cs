@@ -66,7 +66,7 @@ namespace NorbeVo
 			{
 				System.IO.FileStream fs = file.OpenRead();
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-				f.Binder = new DocumentBinder();
+				f.Binder = new CommonLibraries.NorbeVo.IFCModel.IFCDocument.DocumentBinder(typeof(IFCDocument));
 
 				IFCDocument obj = f.Deserialize(fs) as IFCDocument;
 				fs.Close();
@@ -82,7 +82,7 @@ namespace NorbeVo
 		public static IFCDocument FromMemoryStream(System.IO.MemoryStream stream)
 		{
 			System.Runtime.Serialization.Formatters.Binary.BinaryFormatter f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-			f.Binder = new DocumentBinder();
+			f.Binder = new CommonLibraries.NorbeVo.IFCModel.IFCDocument.DocumentBinder(typeof(IFCDocument));
 			stream.Position = 0;
 			stream.Seek(0, System.IO.SeekOrigin.Begin);
 			IFCDocument obj = f.Deserialize(stream) as IFCDocument;
@@ -91,28 +91,6 @@ namespace NorbeVo
 			return obj;
 		}
 
-
-		/// <summary>
-		/// Lets the formatter make only the document's own types (this namespace's) and lists of
-		/// them, as Save writes them; any other type in the stream stops the read.
-		/// </summary>
-		private sealed class DocumentBinder : System.Runtime.Serialization.SerializationBinder
-		{
-			public override Type BindToType(string assemblyName, string typeName)
-			{
-				Type type = Type.GetType(typeName + ", " + assemblyName);
-				if (type == null || !Expected(type))
-					throw new System.Runtime.Serialization.SerializationException("Unexpected type in document: " + typeName);
-				return type;
-			}
-
-			private static bool Expected(Type type)
-			{
-				if (type.IsGenericType)
-					return type.GetGenericTypeDefinition() == typeof(List<>) && Expected(type.GetGenericArguments()[0]);
-				return type.Assembly == typeof(IFCDocument).Assembly && type.Namespace == typeof(IFCDocument).Namespace;
-			}
-		}
 
 		public void Save(string path)
 		{

@@ -64,7 +64,7 @@ namespace CommonLibraries.NorbeVo.IFCModel
                 using (FileStream s = f.OpenRead())
                 {
                     BinaryFormatter formatter = new BinaryFormatter();
-                    formatter.Binder = new DocumentBinder();
+                    formatter.Binder = new DocumentBinder(typeof(IFCDocument));
                     IFCDocument doc = formatter.Deserialize(s) as IFCDocument;
                     if (doc != null)
                         doc.Path = path;
@@ -78,7 +78,7 @@ namespace CommonLibraries.NorbeVo.IFCModel
         public static IFCDocument FromMemoryStream(MemoryStream stream)
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            formatter.Binder = new DocumentBinder();
+            formatter.Binder = new DocumentBinder(typeof(IFCDocument));
             stream.Position = 0;
             stream.Seek(0, SeekOrigin.Begin);
             IFCDocument doc = formatter.Deserialize(stream) as IFCDocument;
@@ -88,11 +88,19 @@ namespace CommonLibraries.NorbeVo.IFCModel
         }
 
         /// <summary>
-        /// Lets the formatter make only the document's own types (this namespace's) and lists of
-        /// them, as Save writes them; any other type in the stream stops the read.
+        /// Lets the formatter make only the document's own types (its namespace's, in this version
+        /// or the older NorbeVo one) and lists of them, as Save writes them; any other type in the
+        /// stream stops the read.
         /// </summary>
-        private sealed class DocumentBinder : SerializationBinder
+        internal sealed class DocumentBinder : SerializationBinder
         {
+            readonly Type document;
+
+            internal DocumentBinder(Type document)
+            {
+                this.document = document;
+            }
+
             public override Type BindToType(string assemblyName, string typeName)
             {
                 Type type = Type.GetType(typeName + ", " + assemblyName);
@@ -101,11 +109,11 @@ namespace CommonLibraries.NorbeVo.IFCModel
                 return type;
             }
 
-            private static bool Expected(Type type)
+            private bool Expected(Type type)
             {
                 if (type.IsGenericType)
                     return type.GetGenericTypeDefinition() == typeof(List<>) && Expected(type.GetGenericArguments()[0]);
-                return type.Assembly == typeof(IFCDocument).Assembly && type.Namespace == typeof(IFCDocument).Namespace;
+                return type.Assembly == document.Assembly && type.Namespace == document.Namespace;
             }
         }
 
