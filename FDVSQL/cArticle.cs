@@ -756,7 +756,7 @@ namespace FDVSQL {
         /// </summary>
         public static string GetArticleStore(DatabaseHandler conn, string s_resdel) {
 
-            string res = "OK";
+            string res = "";
 
             try {
                 DataSet ds = new DataSet();

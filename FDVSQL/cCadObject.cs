@@ -403,14 +403,17 @@ namespace FDVSQL
                         throw new DatabaseException(s_db);
                     }
                 }
+                activeconn.Commit();
             }
             catch (DatabaseException de)
             {
+                activeconn.Rollback();
                 s_db = de.DatabaseMessage;
                 cUserMessage.ShowMessage(de.DatabaseMessage);
             }
             catch (Exception exc)
             {
+                activeconn.Rollback();
                 s_db = exc.Message;
                 cUserMessage.ExceptionHandling(exc);
             }

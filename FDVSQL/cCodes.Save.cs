@@ -1324,7 +1324,7 @@ namespace FDVSQL
                         if (name.Substring(0, 5).ToUpper() == "KODE_")
                         {
                             dt = ds_object.Tables[name.Substring(5).ToLower()];
-                            this.EndRowEdit(ref dt, DataRowState.Modified);
+                            this.EndRowEdit(ref dt, DataRowState.Added);
 
                             Set_codetable_InsertCommand(name.Substring(5).ToLower());
                             sStatus = activeconn.InsertIntoTable(dt);

@@ -740,9 +740,7 @@ namespace WELDEBEX
 							if (s_ccat.Substring(0,5).ToUpper() == "KODE_")
 							{
 								dttemp = ds_object.Tables[s_ccat.Substring(5).ToLower()];
-								// This ends edits for Modified rows, not Added rows as the named
-								// cases do, and then inserts.
-								EndRowEdit(ref dttemp, DataRowState.Modified);
+								EndRowEdit(ref dttemp, DataRowState.Added);
 								Set_codetable_InsertCommand(s_ccat.Substring(5).ToLower());
 								sMessage = activeconn.InsertIntoTable(ref dttemp);
 							};

@@ -13,8 +13,8 @@ namespace FDVSQL.Renhold
     public class Renholdsliste
     {
         /// <summary>
-        /// Set from the filter in the constructor but not used by the query, which always reads
-        /// every row of ccromservice.
+        /// Set from the filter in the constructor; each one given limits the rows read from
+        /// ccromservice to that building, room or floor.
         /// </summary>
         private string probld_code;
         private string probldrom_code;
@@ -74,6 +74,11 @@ namespace FDVSQL.Renhold
                 "(select description_no from mwoweekplan where mwoweekplan_code = cc.mwoweekplan_code) end as mwoweekplan_name, " +
                 "case when manual_edit_flag = -1 then 'Ja' else 'Nei' end overstyrt " +
                 "from ccromservice cc";
+            string s_where = "";
+            if (!string.IsNullOrEmpty(probld_code)) s_where += " and cc.probld_code = ?";
+            if (!string.IsNullOrEmpty(probldrom_code)) s_where += " and cc.probldrom_code = ?";
+            if (!string.IsNullOrEmpty(probldfloor_code)) s_where += " and cc.probldfloor_code = ?";
+            if (s_where.Length > 0) s_sql += " where" + s_where.Substring(4);
 
             ds = new DataSet();
 
@@ -148,7 +153,11 @@ namespace FDVSQL.Renhold
 
             // The table's columns are already defined, so the fill must return columns with these
             // names; a missing one stays null.
-            string s_ret = ActiveDatabase.DatabaseHandler.GetDataSet(ds, "renholdsoppgaver", s_sql);
+            ActiveDatabase.DatabaseHandler.NewSelectCommand(s_sql);
+            if (!string.IsNullOrEmpty(probld_code)) ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "probld_code", "varchar2", 40, probld_code);
+            if (!string.IsNullOrEmpty(probldrom_code)) ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "probldrom_code", "varchar2", 40, probldrom_code);
+            if (!string.IsNullOrEmpty(probldfloor_code)) ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "probldfloor_code", "varchar2", 40, probldfloor_code);
+            string s_ret = ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(ds, "renholdsoppgaver");
             if (s_ret != "OK")  //  SQL går ikke bra
             {
                 throw new DatabaseException(s_ret);

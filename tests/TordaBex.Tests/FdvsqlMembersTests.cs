@@ -564,6 +564,60 @@ namespace TordaBex.Tests
             Assert.Equal(DataRowState.Modified, table.Rows[1].RowState);
         }
 
+        /// <summary>
+        /// A code added to a code list without its own case in the save (the failure modes), whose
+        /// description is still being edited in the grid, is stored with the description typed.
+        /// </summary>
+        [Fact]
+        public void CodeStillBeingEditedIsInsertedWithItsValue()
+        {
+            DatabaseHandler handler = Logon();
+            string code = "F" + DatabaseStandIn.NewNumber() % 100000000;
+            var codes = new FDVSQL.cCodes(handler, "KODE_T116FEILMODE");
+            DataTable table = codes.DSObject.Tables["t116feilmode"];
+            DataRow row = table.NewRow();
+            row["kode"] = code;
+            row["beskrivelse_no"] = "Lekkasje";
+            table.Rows.Add(row);
+            row.BeginEdit();
+            row["beskrivelse_no"] = "Brudd";
+            try
+            {
+                Assert.Equal("OK", codes.Save());
+                Assert.Equal("Brudd", Text(handler, "select beskrivelse_no from t116feilmode where kode = '" + code + "'"));
+            }
+            finally
+            {
+                Execute(handler, "delete from t116feilmode where kode = ?", code);
+            }
+        }
+
+        [Fact]
+        public void ArticleWithoutStoreRowsHasNoStore()
+        {
+            Assert.Equal("", FDVSQL.cArticle.GetArticleStore(Logon(), DatabaseStandIn.NewKey("A")));
+        }
+
+        /// <summary>
+        /// Making a drawing rule's blocks from a scan (here of a rule without a block list) leaves no
+        /// transaction open on the connection: autocommit is back on afterwards.
+        /// </summary>
+        [Fact]
+        public void RuleMadeFromAScanLeavesNoTransactionOpen()
+        {
+            DatabaseHandler handler = Logon();
+            cObject rule = new cObject(handler) { DSObject = new DataSet() };
+            try
+            {
+                cCadObject.GenerateFromScan(handler, ref rule, DatabaseStandIn.NewNumber().ToString(), "", "GenerateFromScan_Blocks");
+                Assert.Equal("1", Text(handler, "select @@autocommit from dual"));
+            }
+            finally
+            {
+                handler.Rollback();
+            }
+        }
+
         [Fact]
         public void CodesWithoutEquipmentAreOnlyThoseWithoutLevels()
         {
