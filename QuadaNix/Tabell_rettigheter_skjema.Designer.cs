@@ -68,12 +68,13 @@ namespace QuadaNix
 
 
 
-            for (int i = 0; i < drows.Length; i++)
+            // One pass past the last row (no grant) ends the last grant group, so it is checked as the others.
+            for (int i = 0; i <= drows.Length; i++)
             {
-                System.Data.DataRow drow = drows[i];
+                System.Data.DataRow drow = drows[Math.Min(i, drows.Length - 1)];
 
                 string s_roleh = RoleName(drow[1].ToString());
-                string s_granth = drow[1].ToString();
+                string s_granth = i < drows.Length ? drow[1].ToString() : null;
                 string s_action = drow[2].ToString().Substring(0, 1);
 
                 if (s_grant != s_granth)

@@ -302,6 +302,29 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// A table whose only setup grant (JT_HJELP_IU) has INSERT and not UPDATE: the table
+        /// privileges form tells the missing UPDATE in the setup's status, not OK.
+        /// </summary>
+        [Fact]
+        public void TablePrivilegesTellTheLastGrantsMissingPrivilege()
+        {
+            string table = "T184DB_JOBBER";
+            Insert("isy_roller_tabeller", "rolle_navn", "varchar2", "JT_HJELP_IU", "tabell_navn", "varchar2", table, "felt_navn", "varchar2", "NULL", "rettighet", "varchar2", "INSERT", "standard", "varchar2", "J");
+            try
+            {
+                var form = Open<QuadaNix.TabPriv>(AdminNode("KONFIG", "TABPRIV", "KONFIG_TABPRIV", "KONFIG_TABPRIV"));
+                var view = (DevExpress.XtraGrid.Views.Base.ColumnView)Field<QuadaNix.cJTDetailGridControl>(form, "gridinvres").MainView;
+                DataRow row = Enumerable.Range(0, view.RowCount).Select(i => view.GetDataRow(i)).Single(r => r["table_name"].ToString() == table);
+                NoPrompts();
+                Assert.Equal("OK; Mangler JT_HJELP_IU - UPDATE", row["defstatus"].ToString());
+            }
+            finally
+            {
+                Execute("delete from isy_roller_tabeller where tabell_navn = '" + table + "'");
+            }
+        }
+
         // UpdateDBPriv on the user's node, as the user's popup menu hands it to SeldaNex.cJTEvent.
         static void UpdateDBPriv(int objectid, string user)
         {
