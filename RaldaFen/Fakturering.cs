@@ -3445,7 +3445,14 @@ namespace RaldaFen
 
         private String FakturerFromCode(Int32 v_batch_id, String v_batch_ident, Int32 i_leaout_id, String sMessage)
         {
-            sMessage = HelpClasses.GetDBText("select isy_fakt.CheckValidInvoice(" + v_lealease_id + ") from dual").ToString();
+            // The contract checked is the one of the invoice basis transferred, as the batch
+            // transfer calls this on a new object, whose contract is not set.
+            DataSet dslease = new DataSet();
+            ActiveDatabase.DatabaseHandler.NewSelectCommand("select lealease_id from leaout where leaout_id = ?");
+            ActiveDatabase.DatabaseHandler.NewParameterValue("Select", "leaout_id", "int", 0, i_leaout_id);
+            ActiveDatabase.DatabaseHandler.GetDataSetForSelectCommand(dslease, "leaout");
+            Int32 i_lealease_id = dslease.Tables["leaout"].Rows.Count > 0 ? cFunctions.ObjectIdToInt(dslease.Tables["leaout"].Rows[0][0]) : 0;
+            sMessage = HelpClasses.GetDBText("select isy_fakt.CheckValidInvoice(" + i_lealease_id + ") from dual").ToString();
             if (sMessage != "OK")
             {
                 throw new DatabaseException("Dette fakturagrunnlaget har manglende data - " + sMessage);

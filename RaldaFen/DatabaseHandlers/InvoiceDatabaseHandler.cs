@@ -335,10 +335,11 @@ namespace RaldaFen.DatabaseHandlers
                 result = HelpClasses.UpdateTable(this.changedData, "leaoutdet_prog");
                 if (result != "OK") throw new DatabaseException(result);
                 ActiveDatabase.DatabaseHandler.Commit();
-                // DataSet.Clear removes every row from every table in the set. In cache mode these
-                // are the cached tables themselves, so after a successful save the cache is empty
-                // until it is populated again.
-                this.changedData.Clear();
+                // Without the cache the change tables are emptied for the next save. In cache mode
+                // the set holds the cached tables themselves, whose rows the save has marked saved,
+                // so they are kept for later fetches and saves.
+                if (!UseCacheTables)
+                    this.changedData.Clear();
             }
             catch (DatabaseException ex)
             {

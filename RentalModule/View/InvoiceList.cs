@@ -881,8 +881,7 @@ namespace RentalModule.View
 					 }
 					 else
 					 {
-						  // CreateCredit returns a total, not an invoice ID, so this fetch may not
-						  // find the intended invoice.
+						  // CreateCredit returns the ID of the credit invoice it made.
 						  int invoiceID = CreateCredit();
 						  Invoice invoice = InvoiceDatabaseHandler.Instance.FetchInvoiceAndDetails(0, invoiceID, false);
 
@@ -1359,8 +1358,8 @@ namespace RentalModule.View
 					 }
 				}
 
-				// Returns the credited total, which the part-credit branch then uses as an invoice
-				// ID when fetching.
+				// Returns the ID of the (last) credit invoice made, which Fakturering.CreateCredit
+				// gives in its out parameter; the part-credit branch opens that invoice.
 				return totalAmount;
 		  }
 

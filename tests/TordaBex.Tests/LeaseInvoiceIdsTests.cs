@@ -9,7 +9,8 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// RaldaFen's InvoiceDatabaseHandler in cache mode (as the contract handler runs a whole
-    /// invoicing): the ids it gives new invoice lines, on the database stand-in.
+    /// invoicing): the ids it gives new invoice lines, and an invoice saved again after a save,
+    /// on the database stand-in.
     /// </summary>
     public class LeaseInvoiceIdsTests
     {
@@ -53,6 +54,39 @@ namespace TordaBex.Tests
                         conn.ExecuteDeleteSQL(ref rows);
                     }
                     conn.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The invoice of a contract, customer and period saved again after a save (the handler
+        /// keeps the saved rows in its cache) is updated, not inserted a second time.
+        /// </summary>
+        [Fact]
+        public void InvoiceSavedAgainAfterASaveIsUpdated()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+                var contract = new LeaseContract { Lealease_id = DatabaseStandIn.NewNumber(), LeaseIdent = "K1", Description = "Kontor" };
+                var customer = new LeaseContractCustomer { EcoRepID = DatabaseStandIn.NewNumber(), AddressID = 1 };
+                try
+                {
+                    using (var invoices = new InvoiceDatabaseHandler(true))
+                    {
+                        foreach (int day in new[] { 1, 15 })
+                        {
+                            var invoice = new LeaseInvoice(contract, customer) { InvoicingYear = 2026, InvoicingPeriod = 3, DueDate = new DateTime(2026, 3, day) };
+                            Assert.Equal("OK", invoices.SaveInvoiceSuggestions(invoice));
+                            Assert.Equal("OK", invoices.SaveToDatabase());
+                        }
+                    }
+                    Assert.Equal(1, handler.GetInteger("select count(*) from leaout where lealease_id = " + contract.Lealease_id));
+                    Assert.Equal(15, handler.GetInteger("select extract(day from date_due) from leaout where lealease_id = " + contract.Lealease_id));
+                }
+                finally
+                {
+                    ReportAdminClicksTests.Root("delete from leaoutdet where leaout_id in (select leaout_id from leaout where lealease_id = " + contract.Lealease_id + "); delete from leaout where lealease_id = " + contract.Lealease_id + ";");
                 }
             }
         }

@@ -11,7 +11,8 @@ namespace TordaBex.Tests
 {
     /// <summary>
     /// ZenriVel's code-built reports: the change log lists and the invoice summary that
-    /// InvoiceSummaryReport shows at its foot.
+    /// InvoiceSummaryReport shows at its foot; the list of leases not invoiced (LRAP_NOTINVOICED),
+    /// on the database stand-in.
     /// </summary>
     public class ZenriVelReportTests
     {
@@ -76,6 +77,33 @@ namespace TordaBex.Tests
             Assert.Contains("Drift Nord", text);
             Assert.Contains((1249.5).ToString("n2"), text);
             Assert.Contains(" 4 ", text);
+        }
+
+        /// <summary>
+        /// Of the periods 4 and 5 asked for, a quarterly lease with no invoice is listed only for
+        /// period 4: it has four periods a year.
+        /// </summary>
+        [Fact]
+        public void LeaseNotInvoicedListsOnlyThePeriodsOfTheLeasesTerm()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                string type = DatabaseStandIn.NewKey("T");
+                int lease = DatabaseStandIn.NewNumber();
+                ReportAdminClicksTests.Root("insert into leatype (lea_type, description) values ('" + type + "', 'Utleie');" +
+                    "insert into lealease (lealease_id, lease_ident, description, lea_type, leafreq_type) values (" + lease + ", 'K" + lease + "', 'Kontor', '" + type + "', 'M3');");
+                try
+                {
+                    var report = new LeaseNotInvoiced(new Dictionary<string, string> { { "lea_type", type }, { "aar_fra", "2026" }, { "aar_til", "2026" }, { "periode_fra", "4" }, { "periode_til", "5" } });
+
+                    var periods = System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Data.DataRow>(report.DSData.Tables[0].Rows), r => Convert.ToInt32(r["period"]));
+                    Assert.Equal(new[] { 4 }, periods);
+                }
+                finally
+                {
+                    ReportAdminClicksTests.Root("delete from lealease where lealease_id = " + lease + "; delete from leatype where lea_type = '" + type + "';");
+                }
+            }
         }
     }
 }
