@@ -426,9 +426,9 @@ namespace FDVLib
         cStartData.DBProvider == "SQLServer" ||
       cDBFunctions.debugdbtype == "SQLServer")
       {
-        // The date literal uses ToShortDateString, so its form follows the current culture and
-        // must be readable by the server's date settings.
-        return "cast(" + s_fieldname + " as date)" + s_operator + "'" + d_date.ToShortDateString() + "'";
+        // The date literal is written as yyyymmdd, which SQL Server reads the same whatever the
+        // client's culture or the server's date format.
+        return "cast(" + s_fieldname + " as date)" + s_operator + "'" + d_date.ToString("yyyyMMdd") + "'";
       }
       else
       {

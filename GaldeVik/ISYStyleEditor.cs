@@ -324,7 +324,17 @@ namespace GaldeVik
                         EditStyle.BackgroundMode = FSBackgroundMode.Transparent;
                         EditStyle.BackgroundColor = -1;
                     }
-                    this.backcolorPicker.Color = FromRgb(EditStyle.BackgroundColor);
+                    try
+                    {
+                        // Mutes handlers so BackColorChangedHandler does not turn the background
+                        // opaque again and re-tick the box.
+                        IsGuiEventHandlersEnabled = false;
+                        this.backcolorPicker.Color = FromRgb(EditStyle.BackgroundColor);
+                    }
+                    finally
+                    {
+                        IsGuiEventHandlersEnabled = true;
+                    }
                     _previewControl.LoadStyle(EditStyle);
                 }
             }

@@ -133,12 +133,12 @@ namespace InitiativeModule.Controllers {
         /// them, and snapshots move to the saved values only after Save succeeds.
         /// </summary>
         internal bool SaveProcurement() {
+            // Must run before the stamps are set and before Save, so a status forced back by an
+            // edited amount is persisted and stamped in the same save.
+            ChangeStatusForModifiedRequestAmount();
             SetTemporaryValues();
 
             try {
-                // Must run before Save so a status forced back by an edited amount is persisted
-                // and stamped on the next save.
-                ChangeStatusForModifiedRequestAmount();
                 CurrentProcurement.Save();
                 this.procurementView.UpdateAndSaveDocumentsAndImages();
                 // Taken after the save, so the next save compares against the stored status rather

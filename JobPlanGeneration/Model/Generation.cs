@@ -1177,6 +1177,7 @@ namespace JobPlanGeneration.Model
 				
 				SettKalenderFelter(conn, dr, "J");
 
+				varighet = dr["varighet"].ToString().Length > 0 ? Convert.ToInt32(dr["varighet"]) : 0;
 				if (forfdato != null && forfdato.ToString().Length > 0)
 				{
 					DateTime planlagtdato = Convert.ToDateTime(forfdato);

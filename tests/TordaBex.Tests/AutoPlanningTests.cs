@@ -34,5 +34,35 @@ namespace TordaBex.Tests
                 Assert.Equal(1, handler.GetInteger("select count(*) from t161tilstander_verdi where tilst_objectid = " + condition + " and verdinr = 1 and job_objectid is null"));
             }
         }
+
+        /// <summary>
+        /// A work order of three working days planned on a Friday: its row in the job plan spans
+        /// the weekend too, five days, and keeps the three working days.
+        /// </summary>
+        [Fact]
+        public void PlannedWorkOrderSpansTheWeekendInTheJobPlan()
+        {
+            int spec = DatabaseStandIn.NewNumber();
+            int equipment = WorkOrderClicksTests.NewEquipment(DatabaseStandIn.NewKey("Pumpe "));
+            try
+            {
+                using (BehindLicence.Open("FENRIVIO"))
+                {
+                    DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+                    DatabaseStandIn.Insert(WorkOrderClicksTests.Conn, "t29jobb_spesifikasjon", "objectid", "int", spec, "objid", "int", equipment, "ovskrift", "varchar2", "Service", "varighet", "int", 3);
+
+                    string ret = AutoPlanning.PlanWorkOrderFromSpecification(handler, spec.ToString(), new DateTime(2026, 6, 12));
+                    Assert.True(ret == "OK", ret);
+
+                    int order = handler.GetInteger("select objectid from t24jobb_historikk where js_objectid = " + spec);
+                    Assert.Equal(5, handler.GetInteger("select varighet from t100jobbplan where objectid = " + order));
+                    Assert.Equal(3, handler.GetInteger("select arb_dager from t100jobbplan where objectid = " + order));
+                }
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t100jobbplan where objid = " + equipment + "; delete from t24jobb_historikk where js_objectid = " + spec + "; delete from t29jobb_spesifikasjon where objectid = " + spec + "; delete from utstyr where objid = " + equipment + ";");
+            }
+        }
     }
 }

@@ -321,6 +321,27 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void SqlServerDateComparisonReadsTheSameInEveryCulture()
+        {
+            string savedDebug = FDVLib.cDBFunctions.debugdbtype;
+            var savedCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                FDVLib.cDBFunctions.debugdbtype = "SQLServer";
+                foreach (string culture in new[] { "en-US", "nb-NO" })
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+                    Assert.Equal("cast(d as date)>='20240305'", FDVLib.cDBFunctions.CompareDates("d", new DateTime(2024, 3, 5, 13, 30, 0), ">="));
+                }
+            }
+            finally
+            {
+                FDVLib.cDBFunctions.debugdbtype = savedDebug;
+                System.Threading.Thread.CurrentThread.CurrentCulture = savedCulture;
+            }
+        }
+
+        [Fact]
         public void JobPlanSqlFollowsItsProvider()
         {
             string savedProvider = JobPlanGeneration.Utilities.DatabaseHelp.DBProvider;

@@ -200,6 +200,26 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void StyleEditorKeepsTheBackgroundTransparentWhenItsBoxIsUnticked()
+        {
+            var style = FSMarkStyle.DefaultStyle;
+            style.BackgroundMode = FSBackgroundMode.Opaque;
+            style.BackgroundColor = 0xff0000;
+            using (var editor = new ISYStyleEditor())
+            {
+                editor.LoadStyle(style);
+                editor.Show();
+                var box = WindowParts.Field<DevExpress.XtraEditors.CheckEdit>(editor, "useBackColor");
+                box.Refresh();
+                System.Windows.Forms.Application.DoEvents();
+                // The user unticks the background box while the picker shows red.
+                box.Checked = false;
+                Assert.Equal(FSBackgroundMode.Transparent, editor.EditStyle.BackgroundMode);
+                Assert.False(box.Checked);
+            }
+        }
+
+        [Fact]
         public void CadServiceStartsTheEngineWithTheProgramsHostServices()
         {
             var service = new cCadService();

@@ -21,8 +21,10 @@ namespace TordaBex.Tests
         /// <summary>
         /// The Anskaffelse window shows its initiative's name and the names of who made, approved
         /// and last changed the status of the procurement; an amount typed and saved with Lagre,
-        /// the window closes without asking to save. The search list's Objekt shows the initiative's
-        /// property and building, the Tiltak window's Anskaffelser the initiative's name.
+        /// the window closes without asking to save, and the approved procurement is sent back for
+        /// renewed approval with the status change stamped by that save. The search list's Objekt
+        /// shows the initiative's property and building, the Tiltak window's Anskaffelser the
+        /// initiative's name.
         /// </summary>
         [Fact]
         public void ProcurementShowsItsInitiativeAndByNamesAndClosesUnaskedAfterSave()
@@ -36,7 +38,7 @@ namespace TordaBex.Tests
                 RentalClicksTests.S("insert into utstyr (objid, parent_objid, nivaa, utstyr_k, kategori, k1, k1_n, k2, k2_n, navn) values (" + building + ", " + property + ", 2, 'PROBLD', 'U', 'E" + key + "', 'Eiendom " + key + "', 'B" + key + "', 'Bygg " + key + "', 'Bygg " + key + "')");
                 RentalClicksTests.S("update initiative set objid = " + building + " where initiative_id = " + id);
                 RentalClicksTests.S("insert into procurement (procurement_id, name, initiative_id, status_code, request_amount, budget_this_year, vat_percent, created_by, created_date, approved_by, approved_date, status_modified_by, status_modified_date) values ("
-                    + DatabaseStandIn.NewNumber() + ", 'Anbud " + key + "', " + id + ", 'GODKJENT', 1000, 300, 25, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate)");
+                    + DatabaseStandIn.NewNumber() + ", 'Anbud " + key + "', " + id + ", 'GODKJENT', 1000, 300, 25, 'DRAVORIA', sysdate, 'DRAVORIA', sysdate, 'DRAVORIA', to_date('01.01.2020','dd.mm.yyyy'))");
                 var navigator = InitiativeSearchTests.Initiatives(start);
                 var grid = Field<DevExpress.XtraGrid.GridControl>(navigator.BelongingGridControl, "initiativegridControl");
                 User.Type(navigator, "searchtext", key);
@@ -61,6 +63,7 @@ namespace TordaBex.Tests
                 Assert.Equal("", string.Join(" | ", start.Prompts));
                 // The stored budget for this year is read with the procurement, so saving keeps it.
                 Assert.Equal("1", RentalClicksTests.Q("select count(*) from procurement where name = 'Anbud " + key + "' and budget_this_year = 300"));
+                Assert.Equal("1", RentalClicksTests.Q("select count(*) from procurement where name = 'Anbud " + key + "' and status_code = 'FORNGODKJ' and status_modified_date > to_date('01.01.2021','dd.mm.yyyy')"));
             }
             Assert.Equal("Tak " + key + "|Databasens eier|Databasens eier|Databasens eier", shown);
             Assert.Equal("", asked);
