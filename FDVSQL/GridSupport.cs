@@ -1281,7 +1281,15 @@ namespace FDVSQL
                         returnblock = currentDataRow["utfort_dato"].ToString();
                     }
                     else
-                        returnblock = cAnalysis.GetHighestRisk(activeconn, currentDataRow["analyse_id"].ToString(), null );
+                    {
+                        // A revised row shows the execution date of its revision.
+                        int i_revid = cFunctions.ObjectIdToInt(cAnalysis.GetRevisionID(activeconn, currentDataRow["analyse_id"].ToString(), currentDataRow["siste_revisjon"].ToString()));
+                        DataSet ds_rev = new DataSet();
+                        activeconn.NewSelectCommand("select utfort_dato from t163rcm_analyse where analyse_id = ?");
+                        activeconn.NewParameterValue("Select", "analyse_id", "int", 0, i_revid);
+                        if (activeconn.GetDataSetForSelectCommand(ds_rev, "t163rcm_analyse") == "OK" && ds_rev.Tables[0].Rows.Count > 0)
+                            returnblock = ds_rev.Tables[0].Rows[0]["utfort_dato"].ToString();
+                    }
                 }
                 else if (sSQL == "A_LIFETIME")
                 {

@@ -228,6 +228,21 @@ namespace QuadaNix
             return "null";
         }
 
+        /// <summary>
+        /// The part of the building (flat, floor, room or zone) that objectrow names, read from its
+        /// table as "code - name", e.g. "0101 - Kontor". Empty when the table has no such row.
+        /// </summary>
+        private static string LocationName(System.Data.DataRow objectrow, string table, string namecolumn)
+        {
+            DataSet ds = new DataSet();
+            CommonLibraries.DatabaseManager.DatabaseHandler db = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+            db.NewSelectCommand("select " + table + "_code || ' - ' || " + namecolumn + " from " + table + " where probld_code = ? and " + table + "_code = ?");
+            db.NewParameterValue("Select", "probld_code", "varchar2", 50, objectrow["probld_code"].ToString());
+            db.NewParameterValue("Select", table + "_code", "varchar2", 50, objectrow[table + "_code"].ToString());
+            db.GetDataSetForSelectCommand(ds, table);
+            return ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0][0].ToString() : "";
+        }
+
 		/// <summary>
 		/// Builds one read-only field per part of the location or equipment that objectrow actually
 		/// holds. A column that is missing or empty leaves its field out.
@@ -330,31 +345,37 @@ namespace QuadaNix
 
             if (b_group)
             {
+                s_group_name = cCommonSQL.EquipmentLevelNameFromCode(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, objectrow, null, (cStartData.NoOfEquipLevels - 4).ToString());
                 AddField("gruppe", cCommonSQL.EquipLevelPrompt(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "U", (cStartData.NoOfEquipLevels - 4).ToString()), s_group_name);
             }
 
             if (b_unit)
             {
+                s_unit_name = cCommonSQL.EquipmentLevelNameFromCode(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, objectrow, null, (cStartData.NoOfEquipLevels - 3).ToString());
                 AddField("utstyr", cJTApplicationText.GetUserMessage("GetUTSTYR") , s_unit_name);
             }
 
             if (b_probldflat)
             {
+                s_probldflat_name = LocationName(objectrow, "probldflat", "name");
                 AddField("probldflat", "Leilighet", s_probldflat_name);
             }
 
             if (b_probldfloor)
             {
+                s_probldfloor_name = LocationName(objectrow, "probldfloor", "description");
                 AddField("probldfloor", "Etasje", s_probldfloor_name);
             }
 
             if (b_probldrom)
             {
+                s_probldrom_name = LocationName(objectrow, "probldrom", "description");
                 AddField("probldrom", "Rom", s_probldrom_name);
             }
 
             if (b_probldzone)
             {
+                s_probldzone_name = LocationName(objectrow, "probldzone", "description");
                 AddField("probldzone", "Sone", s_probldzone_name);
             }
 

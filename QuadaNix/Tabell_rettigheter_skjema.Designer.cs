@@ -278,7 +278,8 @@ namespace QuadaNix
 
         void gridinvres_DoubleClick(object sender, EventArgs e)
         {
-            if (!ShowInvoice())
+            // The rows are tables (tabeller), with no invoice or contract to open.
+            if (_DataModel.Tables["tabeller"].Columns.Contains("leaout_id") && !ShowInvoice())
             {
                 ShowContract();
             }

@@ -2063,8 +2063,8 @@ namespace QuadaNix
 			string s_newrow = s_inparam;
 			int i_pos = -1;
 
-			// "AddNewRowN" inserts at position N: "AddNewRow3" gives i_pos 3. A bad suffix leaves
-			// i_pos at -1, which means append.
+			// "AddNewRow_N" (cJTGridControl's event) inserts at position N: "AddNewRow_3" gives
+			// i_pos 3. A bad suffix leaves i_pos at -1, which means append.
 			if (s_inparam.StartsWith("AddNewRow") && s_inparam.Length > 10)
 			{
 				s_newrow = "AddNewRow";

@@ -309,12 +309,11 @@ namespace QuadaNix
                             }
 
                         }
-                        // New id = max + 1; for example, with max 41 the new workflow gets 42.
-                        // With an empty table, max returns null, so the result depends on how
-                        // GetInteger treats null. Two users creating at once can get the same id.
-                        s_msg = this.formactiveconn.GetInteger("select max(workflow_id) from t272workflow_data", ref i_workflowid);
+                        // The new id comes from the object id sequence, so two users creating at
+                        // once get different ids.
+                        int i_newwf = 0;
+                        s_msg = this.formactiveconn.NextObjectId(ref i_newwf);
                         if (s_msg != "OK") { throw (new DatabaseException(s_msg)); }
-                        int i_newwf = i_workflowid + 1;
                         // Copies one data row per setup step of the chosen type. If the type has
                         // no setup steps, no rows are inserted.
                         string s_sqlstr = "insert into t272workflow_data (workflow_id, nr, kategori) (select " + i_newwf.ToString() + ", id, kategori from t271workflow_setup where kategori = '" + SqlText(s_wftype) + "')";

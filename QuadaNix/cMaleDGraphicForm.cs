@@ -265,6 +265,13 @@ namespace QuadaNix
                         {
                             throw new System.Exception(s_res);
                         }
+                        // The button's row takes the saved place too, so a rebuild on resize keeps it.
+                        foreach (DataRow dr in this.FormDataSet.Tables["t254skjemaknapper"].Select("objectid = " + i_objectid))
+                        {
+                            dr["X_POS"] = left;
+                            dr["Y_POS"] = Top;
+                            dr.AcceptChanges();
+                        }
                         // Removing "UPDATE" and everything after it clears the flag, so the next
                         // save skips this button unless it is moved again.
                         btn_temp.Tag = s_tooltip.Substring(0, s_tooltip.IndexOf("UPDATE"));
@@ -338,10 +345,23 @@ namespace QuadaNix
         /// <summary>
         /// Removes all buttons and rebuilds them from the data rows, scaled by the current
         /// window-to-form ratio. Example: a 1200 wide window over an 800 wide form gives a ratio of
-        /// 1.5, so X_POS 100 becomes Left 150.
+        /// 1.5, so X_POS 100 becomes Left 150. A moved, unsaved button first puts its place (at
+        /// form size) in its row, and is marked as moved again when rebuilt.
         /// </summary>
         private void SetButtons()
         {
+            foreach (string s_key in buttonArray.Keys)
+            {
+                Button btn_moved = (Button)buttonArray[s_key];
+                if (btn_moved.Tag.ToString().IndexOf("UPDATE") > -1)
+                {
+                    foreach (DataRow dr in this.FormDataSet.Tables["t254skjemaknapper"].Select("objectid = " + s_key.Substring(0, s_key.IndexOf("_"))))
+                    {
+                        dr["X_POS"] = Convert.ToInt32(btn_moved.Left / dbl_forholdW);
+                        dr["Y_POS"] = Convert.ToInt32(btn_moved.Top / dbl_forholdH);
+                    }
+                }
+            }
             buttonArray.RemoveAllButtons();
         string s_event = string.Empty;
             double dbl_left;
@@ -377,6 +397,8 @@ namespace QuadaNix
                     buttonArray.AddButton(i_myobjectid, i_left, i_top, s_catx, s_buttontype, i_height, i_width, FlatStyle.Flat, Color.Transparent, 0, s_tooltiponly);
                 else if (s_buttontype == "K")
                     buttonArray.AddButton(i_myobjectid, i_left, i_top, s_catx, s_buttontype, i_height, i_width, FlatStyle.Standard, Color.Transparent, 1, s_tooltiponly);
+                if (dr.RowState == DataRowState.Modified && buttonArray.ContainsKey(i_myobjectid + "_" + s_buttontype))
+                    ((Button)buttonArray[i_myobjectid + "_" + s_buttontype]).Tag += "UPDATE";
 
             }
         }

@@ -245,7 +245,7 @@ namespace SeldaNex
                 this.gridC_detail.PostDataChanges();
             }
             // Both the row and its source index come from the focused handle. If no row is
-            // focused, dr can be null, and the parameter branch below then fails on dr["paramnr"].
+            // focused, dr is null, and the parameter branch below leaves the form object id as it is.
             DataRow dr = ((ColumnView)this.gridC_master.MainView).GetDataRow(((ColumnView)this.gridC_master.MainView).FocusedRowHandle);
             FormDSIndex = ((ColumnView)this.gridC_master.MainView).GetDataSourceRowIndex(((ColumnView)this.gridC_master.MainView).FocusedRowHandle);
             if (cond_cat == "KODE_TELL" || cond_cat == "KODE_MAL")
@@ -259,7 +259,10 @@ namespace SeldaNex
             {
                 // For parameter categories, the focused row's paramnr becomes the form object id
                 // before the base save runs. For the other categories the id is left unchanged.
-                FormObjectID = dr["paramnr"].ToString();
+                if (dr != null)
+                {
+                    FormObjectID = dr["paramnr"].ToString();
+                }
             }
             return base.Save();
         }

@@ -1389,7 +1389,15 @@ namespace SeldaNex
                     }
                     else
                     {
-                        o_retur = cAnalysis.GetHighestRisk(activeconn, currentDataRow["analyse_id"].ToString(), null);
+                        // A revised row shows the execution date of its revision.
+                        int i_revid = cFunctions.ObjectIdToInt(cAnalysis.GetRevisionID(activeconn, currentDataRow["analyse_id"].ToString(), currentDataRow["siste_revisjon"].ToString()));
+                        DataSet ds_rev = new DataSet();
+                        activeconn.NewSelectCommand("select utfort_dato from t163rcm_analyse where analyse_id = ?");
+                        activeconn.NewParameterValue("Select", "analyse_id", "int", 0, i_revid);
+                        if (activeconn.GetDataSetForSelectCommand(ref ds_rev, "t163rcm_analyse") == "OK" && ds_rev.Tables[0].Rows.Count > 0)
+                        {
+                            o_retur = ds_rev.Tables[0].Rows[0]["utfort_dato"].ToString();
+                        }
                     }
                 }
                 else if (sSQL == "A_LIFETIME")

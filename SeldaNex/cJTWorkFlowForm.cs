@@ -328,16 +328,14 @@ namespace SeldaNex
                             }
                         }
 
-                        // Get max existing workflow_id 
-                        s_ret = formactiveconn.GetInteger("select max(workflow_id) from t272workflow_data", ref i_workflow_id);
+                        // The new workflow_id comes from the object id sequence, so two clients
+                        // creating at the same time get different ids.
+                        int i_new_wf_id = 0;
+                        s_ret = formactiveconn.NextObjectId(ref i_new_wf_id);
                         if (s_ret != "OK")
                         {
                             throw new JTDBConn.cDBException(s_ret);
                         }
-
-                        // The new id is the current maximum plus one. For example, a maximum of 41
-                        // gives 42. Two clients doing this at the same time can get the same id.
-                        int i_new_wf_id = i_workflow_id + 1;
 
 
                         string s_cmd;

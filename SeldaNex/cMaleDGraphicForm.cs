@@ -289,6 +289,14 @@ namespace SeldaNex
                             throw new Exception(s_rstat);
                         }
 
+                        // The button's row takes the saved place too, so a rebuild on resize keeps it.
+                        foreach (DataRow row in FormDataSet.Tables["t254skjemaknapper"].Select("objectid = " + i_ID))
+                        {
+                            row["X_POS"] = i_left;
+                            row["Y_POS"] = i_top;
+                            row.AcceptChanges();
+                        }
+
                         //Denne tag skal ikke være med i den aktive butts tag. Den skal funke etter hensikten også ved senere lagringer til scramet:
                         btn.Tag = s_tag.Substring (0, s_tag.IndexOf("UPDATE"));
                     }
@@ -356,7 +364,20 @@ namespace SeldaNex
         private void SetButtons()
         {
             // Buttons are rebuilt from the table on every call, so positions always derive from
-            // the stored rows.
+            // the rows. A moved, unsaved button first puts its place (at design scale) in its
+            // row, and is marked as moved again when rebuilt.
+            foreach (Object key in buttonArray.Keys)
+            {
+                Button btn = (Button)buttonArray[key];
+                if (btn.Tag.ToString().IndexOf("UPDATE") > -1)
+                {
+                    foreach (DataRow row in FormDataSet.Tables["t254skjemaknapper"].Select("objectid = " + key.ToString().Substring(0, key.ToString().IndexOf("_"))))
+                    {
+                        row["X_POS"] = Convert.ToInt32(btn.Left / dbl_forholdW);
+                        row["Y_POS"] = Convert.ToInt32(btn.Top / dbl_forholdH);
+                    }
+                }
+            }
             buttonArray.RemoveAllButtons();
 
             double dbl_x_Val, dbl_y_Val;
@@ -405,6 +426,10 @@ namespace SeldaNex
                 else if (btnstyle == "K")
                 {
                     buttonArray.AddButton(ButtonID, x, y, beskrivelse, btnstyle, height, width, FlatStyle.Standard, Color.Transparent, 1, s_tooltip);
+                }
+                if (row.RowState == DataRowState.Modified && buttonArray.ContainsKey(ButtonID + "_" + btnstyle))
+                {
+                    ((Button)buttonArray[ButtonID + "_" + btnstyle]).Tag += "UPDATE";
                 }
             }
         }

@@ -161,8 +161,8 @@ namespace QuadaNix.Dialogbilder
                 String restype = "'R'";
                 String kode = "'" + (this.ChosenArticle == null ? null : this.ChosenArticle.Replace("'", "''")) + "'";
                 String nullDato = "null";
-                String antall = "1";
-                String antall_est = "1";
+                String antall = this.ChosenAmount.ToString();
+                String antall_est = this.ChosenAmount.ToString();
                 String pris = cCommonSQL.GetArticlePrice(ActiveDatabase.DatabaseHandler, this.ChosenArticle.ToString()).ToString(System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));
                 String reg_dato = "to_date('" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "', 'YYYY-MM-DD HH24:MI:SS')";
                 String reg_av = "'" + (cStartData.JTUser == null ? null : cStartData.JTUser.Replace("'", "''")) + "'";

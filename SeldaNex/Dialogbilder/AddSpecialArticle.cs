@@ -203,8 +203,8 @@ namespace SeldaNex.Dialogbilder
                 string  restype = "'R'";
                 string  kode = "'" + (ChosenArticle == null ? null : ChosenArticle.Replace("'", "''")) + "'";
                 string dato = "null";
-                string antall = "1";
-                string antall_est = "1";
+                string antall = ChosenAmount.ToString();
+                string antall_est = ChosenAmount.ToString();
                 // Formatted with en-US so the decimal point is a dot, as the SQL literal needs
                 // regardless of the user's culture.
                 string pris = cCommonSQL.GetArticlePrice(cActiveConn.ActiveConn, ChosenArticle.ToString()).ToString(System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));

@@ -325,6 +325,15 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>A double-click on a table's row of the table privileges form opens nothing and fails nothing.</summary>
+        [Fact]
+        public void TablePrivilegesRowDoubleClickOpensNothing()
+        {
+            var form = Open<QuadaNix.TabPriv>(AdminNode("KONFIG", "TABPRIV", "KONFIG_TABPRIV", "KONFIG_TABPRIV"));
+            User.Row(Field<QuadaNix.cJTDetailGridControl>(form, "gridinvres"), "T184DB_JOBBER", true);
+            NoPrompts();
+        }
+
         // UpdateDBPriv on the user's node, as the user's popup menu hands it to SeldaNex.cJTEvent.
         static void UpdateDBPriv(int objectid, string user)
         {

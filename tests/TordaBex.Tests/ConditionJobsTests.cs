@@ -288,5 +288,39 @@ namespace TordaBex.Tests
             // VOGP draws both series on the primary axis and has no secondary axis.
             Assert.Equal(2, WindowParts.All<GarnoVan.cJTMaledataChart>(form).Single().Series.Count);
         }
+
+        [Fact]
+        public void GraphicFormKeepsAMovedButtonsPlaceWhenResized()
+        {
+            string picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mdgraphic.png");
+            using (var bitmap = new System.Drawing.Bitmap(8, 8))
+                bitmap.Save(picture);
+            int graphic = DatabaseStandIn.NewNumber();
+            Insert("t253skjema", "skjemaid", "int", graphic, "beskrivelse_no", "varchar2", "Pumpestasjon", "hoyde", "varchar2", "300", "bredde", "varchar2", "400", "bilde", "varchar2", picture);
+            Insert("t254skjemaknapper", "objectid", "int", DatabaseStandIn.NewNumber(), "skjemaid", "int", graphic, "type", "varchar2", "K", "x_pos", "int", 40, "y_pos", "int", 30,
+                "hoyde", "int", 20, "bredde", "int", 60, "beskrivelse_no", "varchar2", "Pumpe 1");
+            FDVSQL.cNodeType node = Node("MDGRAPHIC", graphic.ToString());
+            node.ObjectCatType2 = "MDGRAPHIC_DESIGN";
+            var form = Select<QuadaNix.cMaleDGraphicForm>(node);
+            User.Raise(form, "OnSizeChanged");
+            Func<Button> pump = () => WindowParts.All<Button>(form).Single(b => b.Text == "Pumpe 1");
+            int left = pump().Left;
+
+            // Dragged 10 to the right in design mode and saved, then dragged again unsaved; the form is resized after each.
+            Action drag = () =>
+            {
+                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pump(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+                typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pump(), new object[] { new MouseEventArgs(MouseButtons.Left, 0, 10, 0, 0) });
+            };
+            drag();
+            Assert.Equal("OK", form.SaveChanges(false));
+            User.Raise(form, "OnSizeChanged");
+            Assert.Equal(left + 10, pump().Left);
+            drag();
+            User.Raise(form, "OnSizeChanged");
+            Assert.Equal(left + 20, pump().Left);
+            Assert.Equal("OK", form.SaveChanges(false));
+            NoPrompts();
+        }
     }
 }

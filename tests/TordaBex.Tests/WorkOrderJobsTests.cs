@@ -692,6 +692,43 @@ namespace TordaBex.Tests
                 Assert.Equal("U/L", Row("select status_k || '/' || systemstatus from t24jobb_historikk where objectid = " + job.ObjectID)[0]);
         }
 
+        /// <summary>
+        /// The special article dialog (AddArticleSpecial on an order; its fields objektledetekster
+        /// SPARTICLE, which the setup data leaves out) gives the person's resource row the amount typed.
+        /// </summary>
+        [Fact]
+        public void AddSpecialArticleWritesTheAmountTyped()
+        {
+            string[,] fields = { { "resdel_k", "COMBOBOX" }, { "person", "CHECKEDCOMBOBOX" }, { "antall", "NUMBER_NODB" } };
+            for (int i = 0; i < fields.GetLength(0); i++)
+                Insert("objektledetekster", "kategori", "varchar2", "SPARTICLE", "nivaa", "int", 1, "variant", "varchar2", "STD", "feltnavn", "varchar2", fields[i, 0],
+                    "skjermopplosning", "varchar2", "DEFAULT", "brukerid", "varchar2", "DRAVORIA", "felttype", "varchar2", fields[i, 1], "tabellnavn", "varchar2", "t135ressurser",
+                    "tabpage", "varchar2", "GRP_MAIN", "ledetekst_no", "varchar2", fields[i, 0], "ledetekst_en", "varchar2", fields[i, 0], "xpos", "int", 120, "ypos", "int", 10 + 25 * i,
+                    "bredde", "int", 150, "hoyde", "int", 20, "xpos_l", "int", 10, "ypos_l", "int", 10 + 25 * i, "bredde_l", "int", 100, "hoyde_l", "int", 20,
+                    "vis", "varchar2", "J", "visformreport", "varchar2", "B", "obligatorisk", "varchar2", "N", "oppdaterbart", "varchar2", "J", "sortering", "int", i + 1, "isytype", "varchar2", "ISYJT");
+            string article = DatabaseStandIn.NewKey("A"), person = "Spesial " + DatabaseStandIn.NewKey("P");
+            Insert("t45reserve_del", "resdel_k", "varchar2", article, "navn", "varchar2", "Filter " + article, "enhet", "varchar2", "STK", "pris", "double", 10.0);
+            Insert("t146person", "firma_k", "varchar2", "INTERN", "person_k", "varchar2", DatabaseStandIn.NewKey("P").Substring(0, 10), "person_t", "varchar2", person, "objectid", "int", DatabaseStandIn.NewNumber());
+            WELDEBEX.cJob job = NewJob(NewEquipment("Pumpe 7"), DatabaseStandIn.NewKey("AO "));
+            try
+            {
+                Answer<SeldaNex.Dialogbilder.AddSpecialArticle>(dialog =>
+                {
+                    Field<SeldaNex.cJTLookUpEdit>(dialog, "com_art").EditValue = article;
+                    Field<SeldaNex.cJTCheckedComboBoxEdit>(dialog, "chb_pers").EditValue = person;
+                    Field<SeldaNex.cJTTextEdit>(dialog, "txb_ant").EditValue = 3;
+                    Descendants(dialog).OfType<DevExpress.XtraEditors.SimpleButton>().First().PerformClick();
+                }, () => Event("AddArticleSpecial", Node("J", job.ObjectID)));
+                Assert.Equal("3", Row("select antall from t135ressurser where objectid = " + job.ObjectID)[0].ToString());
+            }
+            finally
+            {
+                conn.NewNonQueryCommand("delete from objektledetekster where kategori = 'SPARTICLE'");
+                int rows = 0;
+                Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref rows));
+            }
+        }
+
         [Fact(Skip = "Mono can't load PresentationFramework (WPF), which ResourceManagementController.GetDTWorkOrders uses for its messages (System.Windows.MessageBox): the method fails to compile with FileNotFoundException before it runs. Mono ships only WindowsBase, and no Debian or NuGet package served here gives it a PresentationFramework.")]
         public void ResourceManagementControllerReadsThePlantRootNodes()
         {
