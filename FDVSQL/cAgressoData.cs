@@ -429,8 +429,8 @@ namespace FDVSQL
         }
         
         /// <summary>
-        /// Posts the XML and returns the raw reply. The body is sent as UTF-8 bytes, while the
-        /// reply is decoded as ISO-8859-1.
+        /// Posts the XML and returns the raw reply. The body is sent as ISO-8859-1 bytes, as its
+        /// prolog declares, and the reply is decoded as ISO-8859-1.
         /// </summary>
         static string SendXMLToServer(string s_xml, ref string s_resultxml)
         {
@@ -441,7 +441,7 @@ namespace FDVSQL
                 webReq.Method = "POST";
                 webReq.ContentType = "application/xml";
                 webReq.Accept = "application/xml";
-                byte[] dataToPost = Encoding.UTF8.GetBytes(s_xml);
+                byte[] dataToPost = Encoding.GetEncoding("ISO-8859-1").GetBytes(s_xml);
                 // ContentLength has to be set from the byte count, not the string length, and
                 // before GetRequestStream is called.
                 webReq.ContentLength = dataToPost.Length;

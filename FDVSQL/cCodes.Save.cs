@@ -846,6 +846,10 @@ namespace FDVSQL
 
                                 Set_t151artskode_InsertCommand();
                                 sStatus = activeconn.InsertIntoTable(dt);
+                                if (sStatus != "OK")
+                                {
+                                    throw new DatabaseException(sStatus);
+                                }
 
                                 // Based upon CR 2416
                                 DataTable dtAvgifter = ds_object.Tables["t186art_avg"];

@@ -1497,13 +1497,16 @@ namespace FDVSQL
           ind.Save();
           ind.Dispose();
         }
+        this.activeconn.Commit();
       }
       catch (DatabaseException dbx)
       {
+        this.activeconn.Rollback();
         FDVUserMessage.cUserMessage.ShowMessage(dbx.DatabaseMessage);
       }
       catch (Exception ex)
       {
+        this.activeconn.Rollback();
         FDVUserMessage.cUserMessage.ShowMessage(ex.Message);
       }
       // Returns the new id, or 0 when no id was taken; errors are shown to the user and not

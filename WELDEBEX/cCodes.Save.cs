@@ -458,6 +458,8 @@ namespace WELDEBEX
 							EndRowEdit(ref dttemp, DataRowState.Added);
 							Set_t151artskode_InsertCommand();
 							sMessage = activeconn.InsertIntoTable(ref dttemp);
+							if (sMessage != "OK")
+								throw new cDBException(sMessage);
 							DataTable dtt = ds_object.Tables["t186art_avg"];
 							EndRowEdit(ref dtt, DataRowState.Added);
 							Set_t186art_avg_InsertCommand();

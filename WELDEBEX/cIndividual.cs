@@ -1167,8 +1167,7 @@ namespace WELDEBEX
             int newindid = 0;
             try
             {
-                // A transaction is started, but no commit or rollback happens in this method, so
-                // the caller has to end it.
+                // The transaction is committed at the end and rolled back on an error.
                 activeconn.BeginTransaction();
                 if (ds_object.HasChanges(DataRowState.Added))
                 {
@@ -1271,13 +1270,16 @@ namespace WELDEBEX
                     childIndivid.Dispose();
                 }
 
+                activeconn.Commit();
             }
             catch (cDBException ex)
             {
+                activeconn.Rollback();
                 cUserMessage.ShowMessage( ex.JTMessage);
             }
             catch (Exception ex)
             {
+                activeconn.Rollback();
                 cUserMessage.ShowMessage( ex.Message);
             }
             return newindid;

@@ -473,7 +473,7 @@ namespace FDVSQL.Installasjon
             commandText = @"update objektklassedefinisjon set select_kommando = 'select * from t142mottak_merk where melding_id = {melding_id}' where objektklassedefinisjon.kategori = 'MOTTAK' and child_kategori = 'MOTTAK_MERK' and variant = 'NULL' and ds_tabellnavn = 'MOTTAK_MERK'";
             RunCommand(commandText);
 
-            commandText = @"update objektklassedefinisjon set select_kommando = 'SELECT * FROM mvndcon where mvndcon_type' where objektklassedefinisjon.kategori = 'MVNDCON' and child_kategori = 'MVNDCON' and variant = 'STD' and ds_tabellnavn = 'MVNDCON'";
+            commandText = @"update objektklassedefinisjon set select_kommando = 'SELECT * FROM mvndcon where mvndcon_type = ''p_objectid_p''' where objektklassedefinisjon.kategori = 'MVNDCON' and child_kategori = 'MVNDCON' and variant = 'STD' and ds_tabellnavn = 'MVNDCON'";
             RunCommand(commandText);
 
             commandText = @"update objektklassedefinisjon set select_kommando = 'select * from mvndcondet where mvndcon_code=''{mvndcon_code}'' and revision=''{revision}'' order by budget_year' where objektklassedefinisjon.kategori = 'MVNDCON' and child_kategori = 'MVNDCONDET' and variant = 'STD' and ds_tabellnavn = 'MVNDCONDET'";

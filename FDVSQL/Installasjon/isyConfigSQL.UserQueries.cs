@@ -449,7 +449,7 @@ namespace FDVSQL.Installasjon
             strSQL = "update brukersporringer set sql_tekst = 'Select p_feltliste_p from t24jobb_historikk where ((ansvarlig = ''p_username_p'') or (ansv_utf=''p_username_p'')) and status_k  in (''S'',''R'') order by forf_dato' where brukersporringer.brukerid = '%' and kategori = 'J' and indeks = 904";
             RunCommand(strSQL);
 
-            strSQL = "update brukersporringer set sql_tekst = 'Select p_feltliste_p from t24jobb_historikk where (leder_sikk = ''p_username_p'') and (status_k  in (''A'') and (systemstatus in ''O'' )) order by forf_dato' where brukersporringer.brukerid = '%' and kategori = 'J' and indeks = 905";
+            strSQL = "update brukersporringer set sql_tekst = 'Select p_feltliste_p from t24jobb_historikk where (leder_sikk = ''p_username_p'') and (status_k  in (''A'') and (systemstatus in (''O'') )) order by forf_dato' where brukersporringer.brukerid = '%' and kategori = 'J' and indeks = 905";
             RunCommand(strSQL);
 
             strSQL = "update brukersporringer set sql_tekst = 'Select p_feltliste_p from t24jobb_historikk where ((ansvarlig = ''p_username_p'') or (ansv_utf=''p_username_p'')) and (systemstatus  in (''P'')) and (status_k in (''A'')) order by forf_dato' where brukersporringer.brukerid = '%' and kategori = 'J' and indeks = 906";

@@ -732,5 +732,72 @@ namespace TordaBex.Tests
             Assert.Equal(cAnalysis.IntervalText(handler, null, null, "6", "M", null), cAnalysis.RelTabIntervalText(handler, "RELTAB_INTERV", analysis.ToString(), "1"));
             Assert.Equal(cAnalysis.IntervalText(handler, null, null, "3", "M", null), cAnalysis.RelTabIntervalText(handler, "RELTAB_INTERV", analysis.ToString(), null));
         }
+
+        /// <summary>
+        /// A type code added that another user has stored meanwhile is not written, and the save
+        /// says so (KODE_OART's insert pass).
+        /// </summary>
+        [Fact]
+        public void TypeCodeStoredMeanwhileIsReportedNotSaved()
+        {
+            DatabaseHandler handler = Logon();
+            string code = "T" + DatabaseStandIn.NewNumber() % 100000000;
+            var codes = new FDVSQL.cCodes(handler, "KODE_OART");
+            DataTable table = codes.DSObject.Tables["t151artskode"];
+            DataRow row = table.NewRow();
+            row["kode"] = code;
+            row["navn"] = "Vann";
+            table.Rows.Add(row);
+            Execute(handler, "insert into t151artskode (kode, navn) values (?, ?)", code, "Avløp");
+            try
+            {
+                Assert.NotEqual("OK", codes.Save());
+            }
+            finally
+            {
+                Execute(handler, "delete from t151artskode where kode = ?", code);
+            }
+        }
+
+        /// <summary>
+        /// A new component asked of the NIS service (NyKomp) is posted in the ISO-8859-1 that its
+        /// prolog declares, so the service reads its Norwegian letters as sent.
+        /// </summary>
+        [Fact]
+        public void NewComponentRequestKeepsItsNorwegianLetters()
+        {
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            var body = new MemoryStream();
+            var served = System.Threading.Tasks.Task.Run(() =>
+            {
+                var context = listener.GetContext();
+                context.Request.InputStream.CopyTo(body);
+                byte[] reply = System.Text.Encoding.ASCII.GetBytes("<bkkdata><transaksjon><navn>NyKomp</navn></transaksjon></bkkdata>");
+                context.Response.OutputStream.Write(reply, 0, reply.Length);
+                context.Response.Close();
+            });
+            string oldurl = cStartData.NISServerAdress, output = "";
+            cStartData.NISServerAdress = url;
+            try
+            {
+                Assert.Equal("OK", new cAgressoData(ActiveDatabase.DatabaseHandler).GetExternalData("NyKomp", "Pumpe Ærø", ref output));
+                served.Wait();
+                body.Position = 0;
+                var doc = new System.Xml.XmlDocument();
+                doc.Load(body);
+                Assert.Equal("Pumpe Ærø", doc.SelectSingleNode("//alt_k").InnerText);
+            }
+            finally
+            {
+                cStartData.NISServerAdress = oldurl;
+                listener.Close();
+            }
+        }
     }
 }
