@@ -3603,9 +3603,6 @@ namespace ElneRel
             {
                 DataSet ds_labels;
                 ds_labels = new DataSet();
-                // Every call turns binding back on, so the false value set in the constructor for
-                // extra or SEARCH panels lasts only until the first field set is built.
-                b_databind = true;
 
                 string sql_sgl = GetSelectSQL();
                 string sql_where = GetWhereSQL(sfelttype, s_userid, scategory, svariant);

@@ -2853,10 +2853,11 @@ namespace FDVSQL
 		#region Save one table
 
 		/// <summary>
-		/// Saves every table of ds into the database through conn and returns "OK" or the last
-		/// message produced. dt_status and dt_errors are passed through to SaveOneTable and may be
-		/// null; in that case no status or error rows are written. A DatabaseException escaping the
-		/// loop returns its DatabaseMessage, and any other exception returns its Message.
+		/// Saves every table of ds into the database through conn and returns "OK" or the message
+		/// of the last table that failed. dt_status and dt_errors are passed through to SaveOneTable
+		/// and may be null; in that case no status or error rows are written. A DatabaseException
+		/// escaping the loop returns its DatabaseMessage, and any other exception returns its
+		/// Message.
 		/// </summary>
 		public string SaveSetupData(DatabaseHandler conn, ref DataSet ds, ref DataTable dt_status, 
 								    ref DataTable dt_errors)
@@ -2865,23 +2866,26 @@ namespace FDVSQL
 
 			try
 			{
-				// Every table in the data set goes through SaveOneTable, one after another. The
-				// s_message left at the end is only the last table's result, because each pass
-				// overwrites it. If an earlier table failed and a later one succeeded, "OK" is
-				// returned, and the earlier failure shows up only as a row in dt_errors.
+				// Every table in the data set goes through SaveOneTable, one after another. A
+				// table that fails leaves its message in s_message, so a later table that saves
+				// does not turn the result back to "OK". The failure is also a row in dt_errors.
 				foreach (DataTable dt in ds.Tables)
 				{
 					// The table name is lowercased before dispatch, because SaveOneTable compares
 					// it against lowercase literals. A table called "Programtekster" in the data
 					// set still matches "programtekster" here. SaveOneTable then looks the table
 					// up in ds.Tables with the lowercased name.
-					s_message = SaveOneTable(conn, ref ds, ref dt_status, ref dt_errors, dt.TableName.ToLower());
+					string s_table = SaveOneTable(conn, ref ds, ref dt_status, ref dt_errors, dt.TableName.ToLower());
 
 					// When the save reports "OK", the row states are reset here, so the next pass
 					// over the data set no longer sees these rows as pending.
-					if (s_message == "OK")
+					if (s_table == "OK")
 					{
 						dt.AcceptChanges();
+					}
+					else
+					{
+						s_message = s_table;
 					}
 				}
 			}

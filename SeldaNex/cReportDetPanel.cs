@@ -3652,7 +3652,6 @@ public class cReportDetPanel : DetailBand
         {
             DataSet ds = new DataSet();
             string s_message = "OK";
-            b_databind = true;
 
             string s_select = GetSelectSQL();
             string s_where = GetWhereSQL(sfelttype, s_userid, scategory, svariant);

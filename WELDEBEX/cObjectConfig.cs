@@ -3258,14 +3258,17 @@ namespace WELDEBEX
       try {
         // Tables are saved in the order they appear in ds.
         foreach (DataTable dt in ds.Tables) {
-          // Each call overwrites s_status, so the returned text reflects only the last table
-          // processed or the exception caught. Errors for earlier tables appear only in dt_errors.
-          s_status = SaveOneTable(conn, ref ds, ref dt_status, ref dt_errors, dt.TableName.ToLower());
+          // A table that fails keeps its message in s_status, so a later table that saves does
+          // not turn the result back to "OK". The error is also written to dt_errors.
+          string s_table = SaveOneTable(conn, ref ds, ref dt_status, ref dt_errors, dt.TableName.ToLower());
 
-          if (s_status == "OK") {
+          if (s_table == "OK") {
             // Accepting changes clears this table's pending rows. Later tables then call
             // ds.HasChanges, which checks the whole data set, and no longer see them.
             dt.AcceptChanges();
+          }
+          else {
+            s_status = s_table;
           }
 
           dt.AcceptChanges();

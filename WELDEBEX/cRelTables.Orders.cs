@@ -318,7 +318,7 @@ namespace WELDEBEX
 
                 // Each category reads its own on-switch and its own prefix, digit and suffix
                 // parameters. An unknown category leaves everything empty, and the code falls
-                // through to the increment branch.
+                // through to the branch that counts on from the saved numbers.
                 if (s_cat == "ANMODN")
                 {
                     s_status_m = JTLib.cStartData.GetJTParameter("AUT_BEST");
@@ -500,11 +500,24 @@ namespace WELDEBEX
                     if (s_result != "OK")
                     { throw new cDBException(s_result); }
                 }
+                else if (i_newno == 0)
+                {
+                    // The category is off, unknown or has no digit count, so the number is not
+                    // padded. The first code of a save counts on from the highest number saved
+                    // between this prefix and suffix (both empty when the category is off), so
+                    // that each save does not start at 1 again.
+                    string s_nr = "substr(" + s_fieldname + ", " + (s_prefix.Length + 1).ToString() + ", length(" + s_fieldname + ") - " + (s_prefix.Length + s_suffix.Length).ToString() + ")";
+                    DataSet ds_nr = new DataSet();
+                    activeconn.NewSelectCommand("select nvl(max(to_number(" + s_nr + ")), 0)+ 1 from " + s_tablename + " where " + s_fieldname + " like ? and jobt_dbpk.is_number(" + s_nr + ") = 1");
+                    activeconn.NewParameterValue("Select", s_fieldname, "varchar2", 255, s_prefix + "%" + s_suffix);
+                    s_result = activeconn.GetDataSetForSelectCommand(ref ds_nr, "nr");
+                    if (s_result != "OK")
+                    { throw new cDBException(s_result); }
+                    i_newno = Convert.ToInt32(ds_nr.Tables["nr"].Rows[0][0]);
+                }
                 else
                 {
-                    // This branch also runs when the category is off or has no digit count. Then
-                    // the prefix and suffix are empty and the code is just the incremented number
-                    // with no padding.
+                    // Later codes of the same save count up in memory.
                     i_newno++;
                 }
                 // PadLeft only widens the number and never cuts it, so a number longer than i_num

@@ -722,8 +722,9 @@ namespace WELDEBEX
                     }
                     else
                     {
-                        // Without a prefix, the digits are read from position 1.
-                        s_sqlstmt = "select nvl(max(to_number(substr(" + s_fieldname + ", 1, " + i_siffer + "))), 0)+ 1 from " + s_tablename + " where ((substr(" + s_fieldname + ", 1, " 
+                        // Without a prefix, the digits are read from position 1 and the suffix
+                        // from the position after them.
+                        s_sqlstmt = "select nvl(max(to_number(substr(" + s_fieldname + ", 1, " + i_siffer + "))), 0)+ 1 from " + s_tablename + " where ((substr(" + s_fieldname + ", " 
                             + i_siffer_pos_end2.ToString() + ") = '" + s_suffix + "') or (length("
                             + s_fieldname + ") = " + i_siffer.ToString() + ")) and jobt_dbpk.is_number(substr("
                             + s_fieldname + ", 1, " + i_siffer.ToString() + ")) = 1";

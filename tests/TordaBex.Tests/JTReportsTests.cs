@@ -32,6 +32,20 @@ namespace TordaBex.Tests
             return pan;
         }
 
+        /// <summary>
+        /// A report panel of a SEARCH layout (the vouchers' one) builds its fields unbound.
+        /// </summary>
+        [Fact]
+        public void SearchReportPanelLeavesItsFieldsUnbound()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                var panel = new ElneRel.cReportDetPanel(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "Get", "BILAG", "1", "SEARCH",
+                    "t155konteringsbilag", null, false, "0", "", "", false, null);
+                Assert.Empty(panel.Controls.Single(c => c.Name == "bilagsnummer").DataBindings);
+            }
+        }
+
         [Fact]
         public void SortOrderFollowsThePriorities()
         {

@@ -41,5 +41,31 @@ namespace TordaBex.Tests
                 Root("delete from jtparameters where parametername in ('AUT_BEHOV', 'BEHOV_PREFIX', 'BEHOV_SIFFER', 'BEHOV_SUFFIX');");
             }
         }
+
+        /// <summary>
+        /// A suffix and no prefix: a new notice counts on from the saved references with that suffix.
+        /// </summary>
+        [Fact]
+        public void NewNoticeWithASuffixCountsOnFromTheSavedOnes()
+        {
+            string suffix = DatabaseStandIn.NewKey("-");
+            Root("insert into jtparameters (parametername, parametervalue) values ('AUT_BEHOV', 'true'), ('BEHOV_PREFIX', null), ('BEHOV_SIFFER', '3'), ('BEHOV_SUFFIX', '" + suffix + "');"
+                + "insert into t09behovsmelding (behovsmelding_ref) values ('900" + suffix + "');");
+            try
+            {
+                using (BehindLicence.Open("FENRIVIO"))
+                {
+                    var older = new WELDEBEX.cRequirement(JTDBConn.cActiveConn.ActiveConn);
+                    older.NewObject("0", "BEHOV", null);
+                    Assert.Equal("OK", older.Save());
+                    Assert.Equal("900" + suffix + " 901" + suffix, Text("select group_concat(behovsmelding_ref order by behovsmelding_ref separator ' ') from t09behovsmelding where behovsmelding_ref like '%" + suffix + "'"));
+                }
+            }
+            finally
+            {
+                Root("delete from jtparameters where parametername in ('AUT_BEHOV', 'BEHOV_PREFIX', 'BEHOV_SIFFER', 'BEHOV_SUFFIX');"
+                    + "delete from t09behovsmelding where behovsmelding_ref like '%" + suffix + "';");
+            }
+        }
     }
 }

@@ -291,6 +291,69 @@ namespace TordaBex.Tests
         }
 
         [Fact]
+        public void SetupSaveReportsAnEarlierTableThatFails()
+        {
+            cDBConn conn = Logon();
+            string category = "KATEGORI" + DatabaseStandIn.NewNumber() % 100000000;
+            string type = "T" + DatabaseStandIn.NewNumber();
+            WeldebexMembersTests.Insert(conn, "insert into objektkonfig (kategori, nivaa, type, navn) values (?, ?, ?, ?)", category, 1, "U", "Klasse");
+            try
+            {
+                var ds = new DataSet();
+                Assert.Equal("OK", conn.GetDataSet(ref ds, "objektkonfig", "select * from objektkonfig where kategori = '" + category + "'"));
+                Assert.Equal("OK", conn.GetDataSet(ref ds, "jt_felttyper", "select * from jt_felttyper where felttype = '" + type + "'"));
+                // The first table gets a row whose key is saved already, the last a new one.
+                ds.Tables["objektkonfig"].Rows.Add(ds.Tables["objektkonfig"].Rows[0].ItemArray);
+                DataRow row = ds.Tables["jt_felttyper"].NewRow();
+                row["felttype"] = type;
+                row["navn"] = "Felt";
+                ds.Tables["jt_felttyper"].Rows.Add(row);
+                DataTable status = null, errors = null;
+
+                Assert.NotEqual("OK", new cObjectConfig().SaveSetupData(conn, ref ds, ref status, ref errors));
+                Assert.Equal(1, Count(conn, "select count(*) from jt_felttyper where felttype = '" + type + "'"));
+            }
+            finally
+            {
+                int rows = 0;
+                conn.NewNonQueryCommand("delete from objektkonfig where kategori = '" + category + "'");
+                conn.ExecuteNonQuerySQL(ref rows);
+                conn.NewNonQueryCommand("delete from jt_felttyper where felttype = '" + type + "'");
+                conn.ExecuteNonQuerySQL(ref rows);
+            }
+        }
+
+        /// <summary>
+        /// Requests (ANMODN) saved one by one with numbering off (no AUT_BEST) and no number typed:
+        /// the second counts on from the first.
+        /// </summary>
+        [Fact]
+        public void RequestsSavedOneByOneGetTheirOwnNumbers()
+        {
+            string[] saved = new string[2];
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                try
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var request = new cOrder(cActiveConn.ActiveConn);
+                        request.NewObject("0", "ANMODN", null);
+                        Assert.Equal("OK", request.Save());
+                        saved[i] = request.ObjectID;
+                    }
+                    Assert.Equal(int.Parse(saved[0]) + 1, int.Parse(saved[1]));
+                }
+                finally
+                {
+                    int rows = 0;
+                    cActiveConn.ActiveConn.NewNonQueryCommand("delete from t09bestilling where bestref_k in ('" + saved[0] + "', '" + saved[1] + "')");
+                    cActiveConn.ActiveConn.ExecuteNonQuerySQL(ref rows);
+                }
+            }
+        }
+
+        [Fact]
         public void OrderWithADeletedLineIsRequested()
         {
             cDBConn conn = Logon();
