@@ -1596,15 +1596,13 @@ namespace JobPlanGeneration.Model
 					}
 
 					// Beregn sluttdato
-					sumfridager = BeregnFridager(d_forfdato, varighet); // bereg fridager for å gi sluttdato
+					sumfridager = BeregnFridager(d_forfdato, spes_varighet); // bereg fridager for å gi sluttdato
 					// End date = due date + spec duration + weekend days inside the span. Example:
 					// due Friday, duration 3, 2 weekend days, so ferdig_dato is Friday + 5 =
-					// Wednesday. BeregnFridager is given the current varighet, which on the first
-					// pass is still 0, not spes_varighet.
+					// Wednesday.
 					ferdig_dato = d_forfdato.AddDays(spes_varighet + sumfridager);
 				
-					// Unlike GenForJobSpes, varighet here keeps the weekend days. The next
-					// BeregnFridager call then uses this enlarged value.
+					// Unlike GenForJobSpes, varighet here keeps the weekend days.
 					varighet = spes_varighet + sumfridager;
 
 					InsertOneHelpRow(conn, drjs);
@@ -1903,7 +1901,7 @@ namespace JobPlanGeneration.Model
 						}
 
 						// Beregn sluttdato
-						sumfridager = BeregnFridager(d_forfdato, varighet); // bereg fridager for å gi sluttdato
+						sumfridager = BeregnFridager(d_forfdato, spes_varighet); // bereg fridager for å gi sluttdato
 
 						// varighet is reset to the spec duration for each date, so weekend days
 						// are not added on top of the previous date's total.

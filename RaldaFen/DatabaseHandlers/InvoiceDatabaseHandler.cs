@@ -1022,10 +1022,9 @@ namespace RaldaFen.DatabaseHandlers
                     var mapping = LeaseInvoiceMappings.InvoiceDeductionItemMapping();
                     return drdets.ToList<InvoiceDeductionItem>(mapping) as List<InvoiceDeductionItem>;
                 }
-                // From the cache, an invoice without such lines gives null rather than an empty
-                // list. The database path returns whatever ToList builds, even from an empty
-                // table.
-                return null;
+                // From the cache, an invoice without such lines gets an empty list, as from the
+                // database path.
+                return new List<InvoiceDeductionItem>();
             }
             DataTable dtdeductions = HelpClasses.CreateDataTable(ActiveDatabase.DatabaseHandler, table, table, true);
             HelpClasses.GetDataForTable(ActiveDatabase.DatabaseHandler, ref dtdeductions, string.Format("select * from " + table + " where leasedet_type = 'leasesub' and leaout_id = {0}", leaoutId));
@@ -1052,7 +1051,7 @@ namespace RaldaFen.DatabaseHandlers
                     var mapping = LeaseInvoiceMappings.InvoiceAdditionalCostItemMapping();
                     return drdets.ToList<InvoiceAdditionalCostItem>(mapping) as List<InvoiceAdditionalCostItem>;
                 }
-                return null;
+                return new List<InvoiceAdditionalCostItem>();
             }
             var dtaddcosts = HelpClasses.CreateDataTable(ActiveDatabase.DatabaseHandler, table, table, true);
             HelpClasses.GetDataForTable(ActiveDatabase.DatabaseHandler, ref dtaddcosts, string.Format("select * from " + table + " where leasedet_type = 'leaseadd' and leaout_id = {0}", leaoutId));
@@ -1079,7 +1078,7 @@ namespace RaldaFen.DatabaseHandlers
                     var mapping = LeaseInvoiceMappings.InvoicePropertyCostItemMapping();
                     return drdets.ToList<InvoicePropertyCostItem>(mapping) as List<InvoicePropertyCostItem>;
                 }
-                return null;
+                return new List<InvoicePropertyCostItem>();
             }
             var dtpropertycosts = HelpClasses.CreateDataTable(ActiveDatabase.DatabaseHandler, table, table, true);
             HelpClasses.GetDataForTable(ActiveDatabase.DatabaseHandler, ref dtpropertycosts, string.Format("select * from " + table + " where leasedet_type = 'leasepro' and leaout_id = {0}", leaoutId));

@@ -64,5 +64,33 @@ namespace TordaBex.Tests
                 ReportAdminClicksTests.Root("delete from t100jobbplan where objid = " + equipment + "; delete from t24jobb_historikk where js_objectid = " + spec + "; delete from t29jobb_spesifikasjon where objectid = " + spec + "; delete from utstyr where objid = " + equipment + ";");
             }
         }
+
+        /// <summary>
+        /// A weekly specification of one working day, due on a Saturday: its first row in the
+        /// generated job plan spans the weekend too, three days.
+        /// </summary>
+        [Fact]
+        public void CalendarSpecificationSpansTheWeekendInTheJobPlan()
+        {
+            int spec = DatabaseStandIn.NewNumber();
+            int equipment = WorkOrderClicksTests.NewEquipment(DatabaseStandIn.NewKey("Pumpe "));
+            DateTime saturday = DateTime.Today.AddDays(7 + ((int)DayOfWeek.Saturday - (int)DateTime.Today.DayOfWeek + 7) % 7);
+            try
+            {
+                using (BehindLicence.Open("FENRIVIO"))
+                {
+                    DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+                    DatabaseStandIn.Insert(WorkOrderClicksTests.Conn, "t29jobb_spesifikasjon", "objectid", "int", spec, "objid", "int", equipment, "ovskrift", "varchar2", "Service",
+                        "styringstype", "varchar2", "1", "tidant_forf", "int", 1, "hvatid_forf", "varchar2", "UKE", "forfdato", "date", saturday);
+
+                    Assert.Equal("OK", JobPlanGeneration.Controller.JobPlanGenerationController.GenerateJobPlanJS(handler, spec.ToString()));
+                    Assert.Equal(3, handler.GetInteger("select min(varighet) from t100jobbplan where js_objectid = " + spec));
+                }
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t100jobbplan where js_objectid = " + spec + "; delete from t29jobb_spesifikasjon where objectid = " + spec + "; delete from utstyr where objid = " + equipment + ";");
+            }
+        }
     }
 }

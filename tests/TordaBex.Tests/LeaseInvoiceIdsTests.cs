@@ -90,5 +90,27 @@ namespace TordaBex.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// An invoice read back from the cache, which has no lines of any kind, is saved again.
+        /// </summary>
+        [Fact]
+        public void InvoiceReadFromTheCacheWithoutLinesIsSavedAgain()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                var contract = new LeaseContract { Lealease_id = DatabaseStandIn.NewNumber(), LeaseIdent = "K1", Description = "Kontor" };
+                var customer = new LeaseContractCustomer { EcoRepID = DatabaseStandIn.NewNumber(), AddressID = 1 };
+                // In cache mode nothing is written before SaveToDatabase, so no rows are left.
+                using (var invoices = new InvoiceDatabaseHandler(true))
+                {
+                    Assert.Equal("OK", invoices.SaveInvoiceSuggestions(new LeaseInvoice(contract, customer) { InvoicingYear = 2026, InvoicingPeriod = 3, DueDate = new DateTime(2026, 3, 1) }));
+                    LeaseInvoice cached = invoices.FetchLeaseInvoices(contract.Lealease_id)[0];
+                    cached.LeaseContract = contract;
+                    cached.InvoiceCustomer = customer;
+                    Assert.Equal("OK", invoices.SaveInvoiceSuggestions(cached));
+                }
+            }
+        }
     }
 }

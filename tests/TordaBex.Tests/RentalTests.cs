@@ -27,5 +27,26 @@ namespace TordaBex.Tests
             Assert.Single(costs);
             Assert.Equal(42, costs[0].LeaseAddID);
         }
+
+        // A customer's Calletor invoice without its period text fails the fetch, not giving an
+        // empty list as if the customer had no invoices.
+        [Fact]
+        public void CalletorInvoiceWithoutPeriodFailsTheFetch()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                int customer = DatabaseStandIn.NewNumber();
+                ReportAdminClicksTests.Root("create table calletor_dbo_tblFaktura (ID int, FakturaBestillingID int, KundeID int, FraMMYYYY varchar(6), TilMMYYYY varchar(6)); create table calletor_dbo_tblFakturaLinje (FakturaID int, Belop decimal(12,2)); " +
+                    "insert into calletor_dbo_tblFaktura values (1, 1, " + customer + ", null, '122026'); insert into calletor_dbo_tblFakturaLinje values (1, 100);");
+                try
+                {
+                    Assert.Throws<NullReferenceException>(() => RaldaFen.CustomerSpecific.VALVIZA.CalletorInvoice.FetchCalletorInvoices(customer, 3, 2026));
+                }
+                finally
+                {
+                    ReportAdminClicksTests.Root("drop table calletor_dbo_tblFaktura; drop table calletor_dbo_tblFakturaLinje;");
+                }
+            }
+        }
     }
 }

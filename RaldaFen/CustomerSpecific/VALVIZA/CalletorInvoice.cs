@@ -180,7 +180,7 @@ namespace RaldaFen.CustomerSpecific.VALVIZA
                     }
                 }
             }
-            catch { }
+            catch { throw; }
     
             return invoices;
         }
