@@ -301,26 +301,33 @@ namespace TordaBex.Tests
                 "hoyde", "int", 20, "bredde", "int", 60, "beskrivelse_no", "varchar2", "Pumpe 1");
             FDVSQL.cNodeType node = Node("MDGRAPHIC", graphic.ToString());
             node.ObjectCatType2 = "MDGRAPHIC_DESIGN";
-            var form = Select<QuadaNix.cMaleDGraphicForm>(node);
-            User.Raise(form, "OnSizeChanged");
-            Func<Button> pump = () => WindowParts.All<Button>(form).Single(b => b.Text == "Pumpe 1");
-            int left = pump().Left;
-
-            // Dragged 10 to the right in design mode and saved, then dragged again unsaved; the form is resized after each.
-            Action drag = () =>
+            try
             {
-                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pump(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
-                typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pump(), new object[] { new MouseEventArgs(MouseButtons.Left, 0, 10, 0, 0) });
-            };
-            drag();
-            Assert.Equal("OK", form.SaveChanges(false));
-            User.Raise(form, "OnSizeChanged");
-            Assert.Equal(left + 10, pump().Left);
-            drag();
-            User.Raise(form, "OnSizeChanged");
-            Assert.Equal(left + 20, pump().Left);
-            Assert.Equal("OK", form.SaveChanges(false));
-            NoPrompts();
+                var form = Select<QuadaNix.cMaleDGraphicForm>(node);
+                User.Raise(form, "OnSizeChanged");
+                Func<Button> pump = () => WindowParts.All<Button>(form).Single(b => b.Text == "Pumpe 1");
+                int left = pump().Left;
+
+                // Dragged 10 to the right in design mode and saved, then dragged again unsaved; the form is resized after each.
+                Action drag = () =>
+                {
+                    typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pump(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+                    typeof(Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pump(), new object[] { new MouseEventArgs(MouseButtons.Left, 0, 10, 0, 0) });
+                };
+                drag();
+                Assert.Equal("OK", form.SaveChanges(false));
+                User.Raise(form, "OnSizeChanged");
+                Assert.Equal(left + 10, pump().Left);
+                drag();
+                User.Raise(form, "OnSizeChanged");
+                Assert.Equal(left + 20, pump().Left);
+                Assert.Equal("OK", form.SaveChanges(false));
+                NoPrompts();
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t254skjemaknapper where skjemaid = " + graphic + "; delete from t253skjema where skjemaid = " + graphic + ";");
+            }
         }
     }
 }
