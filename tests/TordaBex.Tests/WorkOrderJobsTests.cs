@@ -726,6 +726,7 @@ namespace TordaBex.Tests
                 conn.NewNonQueryCommand("delete from objektledetekster where kategori = 'SPARTICLE'");
                 int rows = 0;
                 Assert.Equal("OK", conn.ExecuteNonQuerySQL(ref rows));
+                ReportAdminClicksTests.Root("delete from t135ressurser where objectid = " + job.ObjectID + "; delete from t146person where person_t = '" + person + "'; delete from t45reserve_del where resdel_k = '" + article + "';");
             }
         }
 
