@@ -228,21 +228,6 @@ namespace QuadaNix
             return "null";
         }
 
-        /// <summary>
-        /// The part of the building (flat, floor, room or zone) that objectrow names, read from its
-        /// table as "code - name", e.g. "0101 - Kontor". Empty when the table has no such row.
-        /// </summary>
-        private static string LocationName(System.Data.DataRow objectrow, string table, string namecolumn)
-        {
-            DataSet ds = new DataSet();
-            CommonLibraries.DatabaseManager.DatabaseHandler db = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
-            db.NewSelectCommand("select " + table + "_code || ' - ' || " + namecolumn + " from " + table + " where probld_code = ? and " + table + "_code = ?");
-            db.NewParameterValue("Select", "probld_code", "varchar2", 50, objectrow["probld_code"].ToString());
-            db.NewParameterValue("Select", table + "_code", "varchar2", 50, objectrow[table + "_code"].ToString());
-            db.GetDataSetForSelectCommand(ds, table);
-            return ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0][0].ToString() : "";
-        }
-
 		/// <summary>
 		/// Builds one read-only field per part of the location or equipment that objectrow actually
 		/// holds. A column that is missing or empty leaves its field out.
@@ -355,27 +340,32 @@ namespace QuadaNix
                 AddField("utstyr", cJTApplicationText.GetUserMessage("GetUTSTYR") , s_unit_name);
             }
 
+            // The names of the flat, floor, room and zone are read as the location's parent codes.
+            ParentCodes parentcodes = null;
+            DataRow norow = null;
+            cCommonSQL.SetParentCodes(objectrow, ref norow, ref parentcodes);
+
             if (b_probldflat)
             {
-                s_probldflat_name = LocationName(objectrow, "probldflat", "name");
+                s_probldflat_name = objectrow["probldflat_code"] + " - " + parentcodes["probldflat_name"];
                 AddField("probldflat", "Leilighet", s_probldflat_name);
             }
 
             if (b_probldfloor)
             {
-                s_probldfloor_name = LocationName(objectrow, "probldfloor", "description");
+                s_probldfloor_name = objectrow["probldfloor_code"] + " - " + parentcodes["probldfloor_name"];
                 AddField("probldfloor", "Etasje", s_probldfloor_name);
             }
 
             if (b_probldrom)
             {
-                s_probldrom_name = LocationName(objectrow, "probldrom", "description");
+                s_probldrom_name = objectrow["probldrom_code"] + " - " + parentcodes["probldrom_name"];
                 AddField("probldrom", "Rom", s_probldrom_name);
             }
 
             if (b_probldzone)
             {
-                s_probldzone_name = LocationName(objectrow, "probldzone", "description");
+                s_probldzone_name = objectrow["probldzone_code"] + " - " + parentcodes["probldzone_name"];
                 AddField("probldzone", "Sone", s_probldzone_name);
             }
 
