@@ -64,7 +64,7 @@ namespace QuadaNix
     private DevExpress.XtraEditors.RadioGroup chg_grp;
     private Hashtable ht_labelfilter;
     private Hashtable ht_statusfilter;
-    private string s_omrfield = null;
+    private string s_omrfield = "k1";
     private string s_searchwhere = null;
     private string s_resselect = null;
     private string s_apptablename = null;
@@ -2760,7 +2760,7 @@ namespace QuadaNix
                     DataRow r = ds_job.Tables[0].Rows[0];
                     this.schedulerControl1.SelectedAppointments[0].CustomFields["ObjectID"] = r["js_objectid"];
                     string s_tellersql = "select js_teller from t100jobbplan where js_objectid = " + r["js_objectid"].ToString() +
-                      " and " + isyDBC.isyDateCompare("forfdato", Convert.ToDateTime(r["forf_dato"]), "=");
+                      " and " + (r["forf_dato"] == DBNull.Value ? "1 = 2" : isyDBC.isyDateCompare("forfdato", Convert.ToDateTime(r["forf_dato"]), "="));
                     int i_teller = 0;
                     try
                     {
@@ -2781,7 +2781,7 @@ namespace QuadaNix
                       this.schedulerControl1.SelectedAppointments[0].Start = Convert.ToDateTime(r["forf_dato"]);
                     if (r["frist_ferdig_dato"].ToString().Length > 0)
                       this.schedulerControl1.SelectedAppointments[0].End = Convert.ToDateTime(r["frist_ferdig_dato"]);
-                    else
+                    else if (r["forf_dato"].ToString().Length > 0)
                       this.schedulerControl1.SelectedAppointments[0].End = Convert.ToDateTime(r["forf_dato"]);
 
                     this.schedulerControl1.SelectedAppointments[0].CustomFields["JSTeller"] = i_teller;

@@ -2944,8 +2944,9 @@ namespace SeldaNex
 										this.schedulerControl1.SelectedAppointments[0].CustomFields["ObjectID"] = r["js_objectid"];
 						                
 										// The plan row is matched by the Julian day of the job's
-										// due date, so the time of day is ignored.
-										string sq = "select js_teller from t100jobbplan where js_objectid = " + r["js_objectid"].ToString() + " and to_char(forfdato,'J') =  to_char(to_date('" + System.Convert.ToDateTime(r["forf_dato"]).ToString("dd.MM.yyyy") + "','dd.mm.yyyy'),'J')";
+										// due date, so the time of day is ignored; an empty due
+										// date matches no row and js_teller stays 0.
+										string sq = "select js_teller from t100jobbplan where js_objectid = " + r["js_objectid"].ToString() + " and to_char(forfdato,'J') =  to_char(to_date('" + string.Format("{0:dd.MM.yyyy}", r["forf_dato"]) + "','dd.mm.yyyy'),'J')";
 										int js_teller = 0;
 										try
 										{
@@ -2969,7 +2970,7 @@ namespace SeldaNex
                                         {
                                             this.schedulerControl1.SelectedAppointments[0].End = System.Convert.ToDateTime(r["frist_ferdig_dato"]);
                                         }
-                                        else
+                                        else if (r["forf_dato"].ToString().Length > 0)
                                         {
                                             this.schedulerControl1.SelectedAppointments[0].End = System.Convert.ToDateTime(r["forf_dato"]);
                                         }

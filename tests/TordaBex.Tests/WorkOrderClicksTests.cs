@@ -490,6 +490,84 @@ namespace TordaBex.Tests
             }
         }
 
+        [Fact]
+        public void AJobOfAPlanWithoutADueDateDeletedInTheWorkOrderCalendarGoesBackToThePlan()
+        {
+            // A job made from a plan (js_objectid) with no due date of its own, on its job plan row tomorrow in an area of its own.
+            int job = DatabaseStandIn.NewNumber(), plan = DatabaseStandIn.NewNumber(), equipment = NewEquipment(DatabaseStandIn.NewKey("Vifte "));
+            string area = Rows("select k1 from utstyr where objid = " + equipment).Rows[0][0].ToString(), heading = DatabaseStandIn.NewKey("SERVICE ");
+            DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", job, "objid", "int", equipment, "navn", "varchar2", heading, "js_objectid", "int", plan,
+                "systemstatus", "varchar2", "P", "status_k", "varchar2", "P", "plan_dato", "date", DateTime.Today.AddDays(1));
+            DatabaseStandIn.Insert(Conn, "t100jobbplan", "jobb_unik_id", "int", -job, "objectid", "int", job, "js_objectid", "int", plan, "objid", "int", equipment, "k1", "varchar2", area,
+                "forfdato", "date", DateTime.Today.AddDays(1), "ferdig_dato", "date", DateTime.Today.AddDays(2), "jobbnavn", "varchar2", heading, "overskrift", "varchar2", heading, "status_k", "varchar2", "P", "resourceid", "int", 0);
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var main = (SeldaNex.ISYMain)start.Form;
+                    User.Module(main, T("Jobbplan", "Job plan"));
+                    User.Node(main, T("Arbeidsordre", "Work orders"));
+                    User.Click(main, "ShowResources_ShowJobs");
+                    var window = Application.OpenForms.OfType<SeldaNex.cJTSchedulerForm>().Single(w => !w.IsDisposed);
+                    var calendar = WindowParts.All<SeldaNex.cJTScheduler>(window).Single();
+                    WindowParts.Field<DevExpress.XtraEditors.CheckedListBoxControl>(calendar, "chl_omr").Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Single(i => area.Equals(i.Value)).CheckState = CheckState.Checked;
+                    User.Press(WindowParts.All<DevExpress.XtraEditors.SimpleButton>(calendar).Single(b => b.Text == JTLib.cJTApplicationText.GetUserMessage("UPDCal")));
+                    // The job's row right-clicked, and Delete chosen in its menu.
+                    var scheduler = WindowParts.All<DevExpress.XtraScheduler.SchedulerControl>(calendar).Single();
+                    var rows = WindowParts.All<ListBox>(scheduler).Single();
+                    var at = rows.GetItemRectangle(0);
+                    typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Right, 1, at.X + 5, at.Y + 5, 0) });
+                    var menu = (ToolStripDropDown)typeof(Application).GetField("keyboard_capture", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                    menu.Items.Cast<ToolStripItem>().Single(i => i.Tag is DevExpress.Utils.Menu.DXMenuItem && "Delete".Equals(((DevExpress.Utils.Menu.DXMenuItem)i.Tag).Tag)).PerformClick();
+                    Assert.Empty(start.Prompts);
+                    Assert.Equal("B", scheduler.SelectedAppointments.Single().CustomFields["JTStatus"]);
+                    window.Close();
+                }
+                Assert.Empty(Rows("select objectid from t24jobb_historikk where objectid = " + job).Rows);
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t100jobbplan where objectid = " + job + "; delete from t24jobb_historikk where objectid = " + job + ";");
+            }
+        }
+
+        [Fact]
+        public void TheOtherWorkOrderCalendarShowsAnAreasJobAndSendsItBackToThePlanWithoutADueDate()
+        {
+            // As above, in QuadaNix's calendar: the job of a plan with no due date, on its job plan row tomorrow in an area of its own.
+            int job = DatabaseStandIn.NewNumber(), plan = DatabaseStandIn.NewNumber(), equipment = NewEquipment(DatabaseStandIn.NewKey("Vifte "));
+            string area = Rows("select k1 from utstyr where objid = " + equipment).Rows[0][0].ToString(), heading = DatabaseStandIn.NewKey("SERVICE ");
+            DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", job, "objid", "int", equipment, "navn", "varchar2", heading, "js_objectid", "int", plan,
+                "systemstatus", "varchar2", "P", "status_k", "varchar2", "P", "plan_dato", "date", DateTime.Today.AddDays(1));
+            DatabaseStandIn.Insert(Conn, "t100jobbplan", "jobb_unik_id", "int", -job, "objectid", "int", job, "js_objectid", "int", plan, "objid", "int", equipment, "k1", "varchar2", area,
+                "forfdato", "date", DateTime.Today.AddDays(1), "ferdig_dato", "date", DateTime.Today.AddDays(2), "jobbnavn", "varchar2", heading, "overskrift", "varchar2", heading, "status_k", "varchar2", "P", "resourceid", "int", 0);
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                using (var window = new QuadaNix.cJTSchedulerForm(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, "ShowJobs", "ShowJobs"))
+                {
+                    window.Show();
+                    var calendar = WindowParts.All<QuadaNix.cJTScheduler>(window).Single();
+                    WindowParts.Field<DevExpress.XtraEditors.CheckedListBoxControl>(calendar, "chl_omr").Items.Cast<DevExpress.XtraEditors.Controls.CheckedListBoxItem>().Single(i => area.Equals(i.Value)).CheckState = CheckState.Checked;
+                    User.Press(WindowParts.All<DevExpress.XtraEditors.SimpleButton>(calendar).Single(b => b.Text == JTLib.cJTApplicationText.GetUserMessage("UPDCal")));
+                    var scheduler = WindowParts.All<DevExpress.XtraScheduler.SchedulerControl>(calendar).Single();
+                    var rows = WindowParts.All<ListBox>(scheduler).Single();
+                    Assert.Equal(new[] { DateTime.Today.AddDays(1).ToString("g") + " - " + DateTime.Today.AddDays(2).ToString("g") + "  " + heading }, rows.Items.Cast<object>().Select(Convert.ToString).ToArray());
+                    var at = rows.GetItemRectangle(0);
+                    typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Right, 1, at.X + 5, at.Y + 5, 0) });
+                    var menu = (ToolStripDropDown)typeof(Application).GetField("keyboard_capture", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                    menu.Items.Cast<ToolStripItem>().Single(i => i.Tag is DevExpress.Utils.Menu.DXMenuItem && "Delete".Equals(((DevExpress.Utils.Menu.DXMenuItem)i.Tag).Tag)).PerformClick();
+                    Assert.Empty(start.Prompts);
+                    Assert.Equal("B", scheduler.SelectedAppointments.Single().CustomFields["JTStatus"]);
+                }
+                Assert.Empty(Rows("select objectid from t24jobb_historikk where objectid = " + job).Rows);
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from t100jobbplan where objectid = " + job + "; delete from t24jobb_historikk where objectid = " + job + ";");
+            }
+        }
+
         /// <summary>
         /// The start mode PrintMyDay: the report of the work orders planned today whose executor
         /// (ansv_utf) is the user by the name that MyNameType gives (the person's name); one planned
