@@ -899,8 +899,11 @@ namespace FDVLib {
           else
             sResult = itmp.ToString();
         }
-      } catch (DatabaseException) {
-      } catch (Exception) {
+      } catch (DatabaseException ex) {
+        // The callers take an empty id as none generated; the user is told why.
+        cUserMessage.ShowMessage(ex.DatabaseMessage);
+      } catch (Exception ex) {
+        cUserMessage.ShowMessage(ex.Message);
       }
       return sResult;
     }

@@ -2725,10 +2725,12 @@ namespace FDVSQL
 			}
 			catch(DatabaseException dex)
 			{
+				conn.Rollback();
 				sResult = dex.DatabaseMessage;
 			}
 			catch(Exception ex)
 			{
+				conn.Rollback();
 				sResult = ex.Message;
 			}
 

@@ -2426,10 +2426,12 @@ namespace WELDEBEX
             }
             catch (cDBException exc)
             {
+                conn.Rollback();
                 s_retval = exc.JTMessage;
             }
             catch (Exception exc)
             {
+                conn.Rollback();
                 s_retval = exc.Message;
             }
             return s_retval;

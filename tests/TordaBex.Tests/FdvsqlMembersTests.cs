@@ -799,5 +799,71 @@ namespace TordaBex.Tests
                 listener.Close();
             }
         }
+
+        /// <summary>
+        /// Deleting a closed defect is refused (a message tells why), and the transaction that the
+        /// delete began is rolled back: what the connection writes next is committed as before.
+        /// </summary>
+        [Fact]
+        public void RefusedDefectDeleteEndsItsTransaction()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                DatabaseHandler handler = Logon();
+                int defect = DatabaseStandIn.NewNumber(), n = -1;
+                Execute(handler, "insert into t119feil (objectid, type, status, navn) values (?, ?, ?, ?)", defect, "F", "L", "Lekkasje");
+                try
+                {
+                    Assert.Equal("CANCEL", cDefect.DeleteDefect(handler, new cNodeType(handler) { NodeCode = defect.ToString() }));
+                    Execute(handler, "delete from t119feil where objectid = ?", defect);
+                    Assert.Equal("OK", Logon().GetInteger("select count(*) from t119feil where objectid = " + defect, ref n));
+                    Assert.Equal(0, n);
+                }
+                finally
+                {
+                    handler.Rollback();
+                    Execute(Logon(), "delete from t119feil where objectid = ?", defect);
+                }
+            }
+        }
+
+        /// <summary>The same refused delete of a closed defect in WELDEBEX.</summary>
+        [Fact]
+        public void RefusedDefectDeleteEndsItsTransactionInWeldebex()
+        {
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                var conn = new JTDBConn.cDBConn(DatabaseStandIn.User, DatabaseStandIn.Database, DatabaseStandIn.Password,
+                    DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+                int defect = DatabaseStandIn.NewNumber(), n = -1;
+                WeldebexMembersTests.Insert(conn, "insert into t119feil (objectid, type, status, navn) values (?, ?, ?, ?)", defect, "F", "L", "Lekkasje");
+                try
+                {
+                    Assert.Equal("CANCEL", WELDEBEX.cDefect.DeleteDefect(conn, new WELDEBEX.cNodeType(conn) { NodeCode = defect.ToString() }));
+                    WeldebexMembersTests.Insert(conn, "delete from t119feil where objectid = ?", defect);
+                    Assert.Equal("OK", Logon().GetInteger("select count(*) from t119feil where objectid = " + defect, ref n));
+                    Assert.Equal(0, n);
+                }
+                finally
+                {
+                    conn.Rollback();
+                    Execute(Logon(), "delete from t119feil where objectid = ?", defect);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A code number that cannot be counted (its table is missing) stays empty, and the user
+        /// is told why.
+        /// </summary>
+        [Fact]
+        public void AutoNumberThatFailsTellsWhy()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                Assert.Equal("", HelpClasses.GetAutoNumber("t999ingen_tabell", "kode", "3", "K", ""));
+                Assert.Contains(start.Prompts, p => p.Contains("t999ingen_tabell"));
+            }
+        }
     }
 }
