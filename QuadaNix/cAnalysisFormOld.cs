@@ -2310,7 +2310,13 @@ namespace QuadaNix
                     {
                         if (s_objevent == ObjectEvent.New_Analysis_RCMGeneric)
                         {
-                            ChooseGenericAnalysis(formactiveconn);
+                            // The chosen generic analysis gives the variant; Cancel leaves it as
+                            // it is.
+                            cNodeType generic = ChooseGenericAnalysis(formactiveconn);
+                            if (generic != null)
+                            {
+                                FormObjectVariant = generic.ObjectCatType;
+                            }
                         }
                         else if (s_objevent.Length > 13)
                         {
@@ -2462,7 +2468,7 @@ namespace QuadaNix
                     if (newjtobjects.Count > 0)
                     {
                         // Velg den første noden: 
-                        jtnode = (cNodeType)newjtobjects[0];
+                        jtnode = (cNodeType)(WELDEBEX.cNodeType)newjtobjects[0];
                         jtnode.ObjectCategory = "JS";
                         jtnode.NodeDate = DateTime.Now;
                     }

@@ -137,10 +137,9 @@ namespace QuadaNix
                     i_visningkol = dtlovsetup.Rows[0]["visningkol"].ToString().Length > 0 ? Convert.ToInt32(dtlovsetup.Rows[0]["visningkol"]) : 1;
                 }
 
-                // The user area placeholder is filled with the "U" area codes here, so the
-                // category-based replacement below only takes effect if this one found nothing to
-                // replace.
-                s_sql_2 = s_sql_2.Replace("{bruker_omrade}", cStartData.ValidAreaCodes("U"));
+                // The user area placeholder is filled with the category's area codes, or with the
+                // "U" area codes when no category is set.
+                s_sql_2 = s_sql_2.Replace("{bruker_omrade}", cStartData.ValidAreaCodes(s_objcat ?? "U"));
                 // Plain text replace, not a placeholder: "beskrivelse_lang" becomes for example
                 // "beskrivelse_en" when LangSuffix is "EN".
                 s_sql_2 = s_sql_2.Replace("beskrivelse_lang", "beskrivelse_" + cStartData.LangSuffix.ToLower());

@@ -1977,8 +1977,11 @@ namespace SeldaNex
                     {
                         if (s_objevent == "New_Analysis_RCMGeneric")
                         {
-                            // The chosen generic analysis is not used further in this constructor.
+                            // The chosen generic analysis gives the variant; Cancel leaves it as
+                            // it is.
                             cNodeType jtt = ChooseGenericAnalysis(formactiveconn);
+                            if (jtt != null)
+                                FormObjectVariant = jtt.ObjectCatType;
                         }
                         else
                         {

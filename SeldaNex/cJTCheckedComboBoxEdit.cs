@@ -173,10 +173,9 @@ namespace SeldaNex
                     kode = dtlovsetup.Rows[0]["kodekol"].ToString().Length > 0 ? Convert.ToInt32(dtlovsetup.Rows[0]["kodekol"]) : 0;
                     visning = dtlovsetup.Rows[0]["visningkol"].ToString().Length > 0 ? Convert.ToInt32(dtlovsetup.Rows[0]["visningkol"]) : 1;
                 }
-                // This replaces {bruker_omrade} with the "U" area codes before the category is
-                // looked at, so the category-specific replacement further down never finds that
-                // placeholder.
-                s_listsql = s_listsql.Replace("{bruker_omrade}", cStartData.ValidAreaCodes("U"));             
+                // This replaces {bruker_omrade} with the category's area codes, or with the "U"
+                // area codes when no category is set.
+                s_listsql = s_listsql.Replace("{bruker_omrade}", cStartData.ValidAreaCodes(s_objcat ?? "U"));             
                 // A column name such as beskrivelse_lang becomes beskrivelse_ followed by the
                 // lower-cased language suffix.
                 s_listsql = s_listsql.Replace("beskrivelse_lang", "beskrivelse_" + cStartData.LangSuffix.ToLower());
@@ -597,8 +596,8 @@ namespace SeldaNex
             if (s_objcat != null)
             {
                 s_sql = s_sql.Replace("{kategori}", s_objcat.Replace("'", "''"));
-                // The category replacement runs before the repository item's own "U" area
-                // replacement, so here {bruker_omrade} is filled with the category's area codes.
+                // The category replacement runs before the repository item's own area
+                // replacement, so here {bruker_omrade} is filled with this category's area codes.
                 s_sql = s_sql.Replace("{bruker_omrade}", cStartData.ValidAreaCodes(s_objcat));
             }
             thiseditor.PopulateCombo(this.Properties, s_sql, b_update);

@@ -81,7 +81,9 @@ namespace QuadaNix.Skjermbildekomponenter
                     WorkOrderRelationsDataSet.Tables["tilt_ao"].Clear();
                     System.Data.DataSet ds = WorkOrderRelationsDataSet;
                     string sSQL = FDVLib.HelpClasses.GetDBText("select select_kommando from objektklassedefinisjon where kategori = 'TILTAK' and child_kategori = 'TILT_AO'").ToString();
-                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ObjectID.ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
+                    string sreturn = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ObjectID.ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
+                    if (sreturn != "OK")
+                        FDVUserMessage.cUserMessage.ShowMessage(sreturn, FDVLib.cStartData.JTFormTitle);
                 }
             }
             ((DevExpress.XtraGrid.Views.Grid.GridView)gridao.MainView).ExpandAllGroups();
@@ -98,7 +100,9 @@ namespace QuadaNix.Skjermbildekomponenter
                     WorkOrderRelationsDataSet.Tables["tilt_ao"].Clear();
                     System.Data.DataSet ds = WorkOrderRelationsDataSet;
                     string sSQL = FDVLib.HelpClasses.GetDBText("select select_kommando from objektklassedefinisjon where kategori = 'TILTAK' and child_kategori = 'TILT_AO'").ToString();
-                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ObjectID.ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
+                    string sreturn = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler.GetDataSet(ds, "tilt_ao", sSQL.Replace("{objectid}", ObjectID.ToString()).Replace("_lang", "_" + FDVLib.cStartData.LangSuffix));
+                    if (sreturn != "OK")
+                        FDVUserMessage.cUserMessage.ShowMessage(sreturn, FDVLib.cStartData.JTFormTitle);
                 }
             }
             ((DevExpress.XtraGrid.Views.Grid.GridView)gridao.MainView).ExpandAllGroups();
@@ -133,7 +137,7 @@ namespace QuadaNix.Skjermbildekomponenter
             WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("kontr_dato", typeof(DateTime)));
             WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("ao_type", typeof(string)));
             WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("intervall", typeof(string)));
-            WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("interv_enh", typeof(decimal)));
+            WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("interv_enh", typeof(string)));
             WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("dato", typeof(DateTime)));
             WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("navn", typeof(string)));
             WorkOrderRelationsDataSet.Tables["tilt_ao"].Columns.Add(new System.Data.DataColumn("dsp_kostnad_est", typeof(decimal)));
@@ -187,11 +191,13 @@ namespace QuadaNix.Skjermbildekomponenter
                     throw new CommonLibraries.DatabaseManager.DatabaseException(sreturn);
                 }
             }
-            catch (CommonLibraries.DatabaseManager.DatabaseException)
+            catch (CommonLibraries.DatabaseManager.DatabaseException e)
             {
+                FDVUserMessage.cUserMessage.ShowMessage(e.DatabaseMessage, FDVLib.cStartData.JTFormTitle);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                FDVUserMessage.cUserMessage.ShowMessage(e.Message, FDVLib.cStartData.JTFormTitle);
             }
         }
         #endregion

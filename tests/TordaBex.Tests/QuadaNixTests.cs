@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using QuadaNix;
 using QuadaNix.PeriodicTask.ExtensionMethods;
@@ -148,6 +149,128 @@ namespace TordaBex.Tests
             }
         }
     }
+    /// <summary>
+    /// QuadaNix's screens behind the licence check: a new generic analysis, a checked combo of a
+    /// category and an initiative's work orders.
+    /// </summary>
+    public class QuadaNixBehindLicenceTests
+    {
+        static JTDBConn.cDBConn Conn { get { return JTDBConn.cActiveConn.ActiveConn; } }
+
+        static void Run(string sql, string key)
+        {
+            Conn.NewDeleteCommand(sql);
+            Conn.NewParameterValue("Delete", "key", "varchar2", 50, key);
+            int rows = 0;
+            Assert.Equal("OK", Conn.ExecuteDeleteSQL(ref rows));
+        }
+
+        [Fact]
+        public void NewGenericAnalysisTakesTheVariantOfTheAnalysisChosen()
+        {
+            string code = DatabaseStandIn.NewKey("G");
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                // A root of the generic analyses (jtrotnoder, module RCMGeneric) of variant RCM.
+                DatabaseStandIn.Insert(Conn, "jtrotnoder", "modul", "varchar2", "RCMGeneric", "rotnodekode", "varchar2", code, "rotnodekategori", "varchar2", "ANALYSE",
+                    "rotnodetype", "varchar2", "FOLDER", "rotnodevariant", "varchar2", "RCM", "rotnodenavn_no", "varchar2", "Generisk " + code,
+                    "rotnodenavn_en", "varchar2", "Generic " + code, "rotnodenivaa", "int", 1, "indeks", "int", 1);
+                try
+                {
+                    Action<SeldaNex.cLOV> choose = lov =>
+                    {
+                        var tree = WindowParts.Field<TreeView>(lov, "jttreeview");
+                        tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => ((WELDEBEX.cNodeType)n.Tag).NodeCode == code);
+                        User.Press(WindowParts.Field<Control>(lov, "btnOK"));
+                    };
+                    var node = new FDVSQL.cNodeType(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler) { ObjectCategory = "U", NodeType = "UTSTYR", NodeCode = "0" };
+                    using (var form = start.Answering<SeldaNex.cLOV, cAnalysisFormOld>(l => true, choose,
+                        () => new cAnalysisFormOld(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, node, "ANALYSE", "New_Analysis_RCMGeneric")))
+                        Assert.Equal("RCM", form.FormObjectVariant);
+                    var twin = new WELDEBEX.cNodeType(Conn) { ObjectCategory = "U", NodeType = "UTSTYR", NodeCode = "0" };
+                    using (var form = start.Answering<SeldaNex.cLOV, SeldaNex.cAnalysisForm>(l => true, choose,
+                        () => new SeldaNex.cAnalysisForm(Conn, twin, "ANALYSE", "New_Analysis_RCMGeneric")))
+                        Assert.Equal("RCM", form.FormObjectVariant);
+                    Assert.Empty(start.Prompts);
+                }
+                finally
+                {
+                    Run("delete from jtrotnoder where rotnodekode = ?", code);
+                }
+            }
+        }
+
+        [Fact]
+        public void CheckedComboOfACategoryListsTheAreasOfThatCategory()
+        {
+            // Two areas, of which the user may administer A (the valid ADM areas); the log-on
+            // (the database owner) sees all of the equipment areas.
+            const string sql = "select kode, navn from (select 'A' kode, 'Alfa' navn from dual union select 'B', 'Beta' from dual) t where {bruker_omrade} order by 1";
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                foreach (Type startData in new[] { typeof(FDVLib.cStartData), typeof(JTLib.cStartData) })
+                    startData.GetField("svalidareas_adm", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, "kode = 'A'");
+                using (var combo = new cJTCheckedComboBoxEdit(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler, null, "ADM", sql))
+                    Assert.Equal(new[] { "A" }, ((DataTable)combo.Properties.DataSource).Rows.Cast<DataRow>().Select(r => r["kode"].ToString()));
+                using (var combo = new SeldaNex.cJTCheckedComboBoxEdit(Conn, null, "ADM", sql))
+                    Assert.Equal(new[] { "A" }, ((DataTable)combo.Properties.DataSource).Rows.Cast<DataRow>().Select(r => r["kode"].ToString()));
+                Assert.Empty(start.Prompts);
+            }
+        }
+
+        [Fact]
+        public void InitiativeListsItsWorkOrderAndJobPlan()
+        {
+            int initiative = DatabaseStandIn.NewNumber(), order = DatabaseStandIn.NewNumber(), plan = DatabaseStandIn.NewNumber();
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                DatabaseStandIn.Insert(Conn, "t24jobb_historikk", "objectid", "int", order, "tiltak_id", "int", initiative, "navn", "varchar2", "Bytt filter", "status_k", "varchar2", "B", "systemstatus", "varchar2", "B");
+                try
+                {
+                    // A job plan every third month.
+                    DatabaseStandIn.Insert(Conn, "t100jobbplan", "objectid", "int", plan, "tiltak_id", "int", initiative, "overskrift", "varchar2", "Rens filter", "status_k", "varchar2", "B", "tidant_forf", "varchar2", "3", "hvatid_forf", "varchar2", "M");
+                    using (var relations = new QuadaNix.Skjermbildekomponenter.WorkOrderRelations { ObjectID = initiative })
+                    {
+                        relations.GetData();
+                        DataTable orders = WindowParts.Field<DataSet>(relations, "WorkOrderRelationsDataSet").Tables["tilt_ao"];
+                        Assert.Equal(new[] { "AO", "JS" }, orders.Rows.Cast<DataRow>().Select(r => r["ao_type"].ToString()).OrderBy(t => t));
+                        Assert.Equal("M", Assert.Single(orders.Select("ao_type = 'JS'"))["interv_enh"]);
+                    }
+                    Assert.Empty(start.Prompts);
+                }
+                finally
+                {
+                    Run("delete from t24jobb_historikk where objectid = ?", order.ToString());
+                    Run("delete from t100jobbplan where objectid = ?", plan.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void InitiativeWorkOrdersThatCannotBeReadAreReported()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            using (var relations = new QuadaNix.Skjermbildekomponenter.WorkOrderRelations { ObjectID = 1 })
+            {
+                // A connection that the database refuses.
+                var active = CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler;
+                var refused = new CommonLibraries.DatabaseManager.DatabaseHandler(DatabaseStandIn.User, DatabaseStandIn.Database, "not" + DatabaseStandIn.Password,
+                    DatabaseStandIn.ProviderType, DatabaseStandIn.Provider);
+                CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler = refused;
+                try
+                {
+                    relations.GetData();
+                }
+                finally
+                {
+                    CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler = active;
+                    refused.Dispose();
+                }
+                Assert.StartsWith("MessageBoxForm", Assert.Single(start.Prompts));
+            }
+        }
+    }
+
     /// <summary>
     /// QuadaNix's price dialog of a person in a firm, against the database stand-in.
     /// </summary>
