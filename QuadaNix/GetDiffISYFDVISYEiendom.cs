@@ -612,9 +612,11 @@ namespace QuadaNix
         /// <summary>
         /// Writes an ALTER TABLE ... FOREIGN KEY ... REFERENCES statement to confile for one
         /// constraint. The columns come from the key's own constraint and then from the referenced
-        /// constraint, both in position order. Any other constraint type produces no text.
+        /// constraint, both in position order, from the snapshot of the side that has the key
+        /// (snapshot is isye or fenrivio, as tocompare in the caller). Any other constraint type
+        /// produces no text.
         /// </summary>
-        private string LeggTilFremmedNokkel(DatabaseHandler conn, string s_table, string s_constraint)
+        private string LeggTilFremmedNokkel(DatabaseHandler conn, string s_table, string s_constraint, string snapshot)
         {
             string contextstr = "OK";
             try
@@ -622,7 +624,7 @@ namespace QuadaNix
                 returntext = "";
                 DataSet ds = new DataSet();
                 
-                contextstr = conn.GetDataSet(ds, "isye_constraints_temp", "select table_name, constraint_name, constraint_type, r_constraint_name from isye_constraints_temp where constraint_name = '" + SqlText(s_constraint) + "' and table_name = '" + SqlText(s_table) + "' order by 1, 2");
+                contextstr = conn.GetDataSet(ds, "isye_constraints_temp", "select table_name, constraint_name, constraint_type, r_constraint_name from " + snapshot + "_constraints_temp where constraint_name = '" + SqlText(s_constraint) + "' and table_name = '" + SqlText(s_table) + "' order by 1, 2");
                 if (contextstr != "OK")
                 {
                     throw new CommonLibraries.DatabaseManager.DatabaseException(contextstr);
@@ -639,7 +641,7 @@ namespace QuadaNix
                             WriteToFile(confile, "ADD (CONSTRAINT " + dr["constraint_name"].ToString() + " FOREIGN KEY");
                             WriteToFile(confile, "(");
 
-                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name, table_name from isye_cons_columns_temp where constraint_name = '" + SqlText(dr["constraint_name"].ToString()) + "' and constraint_name not like 'SYS%' order by position");
+                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name, table_name from " + snapshot + "_cons_columns_temp where constraint_name = '" + SqlText(dr["constraint_name"].ToString()) + "' and constraint_name not like 'SYS%' order by position");
                             if (contextstr != "OK")
                             {
                                 throw new CommonLibraries.DatabaseManager.DatabaseException(contextstr);
@@ -671,7 +673,7 @@ namespace QuadaNix
                             // Clearing it stops the key's own columns from appearing in the
                             // REFERENCES list.
                             ds.Tables["isye_cons_columns_temp"].Rows.Clear();
-                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name, table_name from isye_cons_columns_temp where constraint_name = '" + SqlText(dr["r_constraint_name"].ToString()) + "' order by position");
+                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name, table_name from " + snapshot + "_cons_columns_temp where constraint_name = '" + SqlText(dr["r_constraint_name"].ToString()) + "' order by position");
                             if (contextstr != "OK")
                             {
                                 throw new CommonLibraries.DatabaseManager.DatabaseException(contextstr);
@@ -727,12 +729,13 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// Writes primary key DDL for s_table from the isye constraint snapshot. Constraints named
+        /// Writes primary key DDL for s_table from the constraint snapshot of the side that has the
+        /// key (snapshot is isye or fenrivio, as tocompare in the caller). Constraints named
         /// SYS% are left out. With constraint set to null, all primary keys of the table go to
         /// tabfile. With a name, only that key goes to confile. Returns only the text written
         /// during this call, because returntext is reset at the start.
         /// </summary>
-        private string LeggTilPrimarNokkel(DatabaseHandler conn, string s_table, string constraint)
+        private string LeggTilPrimarNokkel(DatabaseHandler conn, string s_table, string constraint, string snapshot)
         {
             string contextstr = "OK";
             try
@@ -741,11 +744,11 @@ namespace QuadaNix
                 StreamWriter tempfile = tabfile;
                 DataSet ds = new DataSet();
 
-                string sqlcommand = "select table_name, constraint_name, constraint_type, r_constraint_name from isye_constraints_temp where table_name = '" + SqlText(s_table) + "' and constraint_type = 'P' and constraint_name not like 'SYS%' order by 1, 2";
+                string sqlcommand = "select table_name, constraint_name, constraint_type, r_constraint_name from " + snapshot + "_constraints_temp where table_name = '" + SqlText(s_table) + "' and constraint_type = 'P' and constraint_name not like 'SYS%' order by 1, 2";
 
                 if (constraint != null)
                 {
-                    sqlcommand = "select table_name, constraint_name, constraint_type, r_constraint_name from isye_constraints_temp where table_name = '" + SqlText(s_table) + "' and constraint_name = '" + SqlText(constraint) + "' and constraint_type = 'P' and constraint_name not like 'SYS%' order by 1, 2";
+                    sqlcommand = "select table_name, constraint_name, constraint_type, r_constraint_name from " + snapshot + "_constraints_temp where table_name = '" + SqlText(s_table) + "' and constraint_name = '" + SqlText(constraint) + "' and constraint_type = 'P' and constraint_name not like 'SYS%' order by 1, 2";
                     // A named constraint belongs to the missing-keys script, so output switches to
                     // the constraint file.
                     tempfile = confile;
@@ -768,7 +771,7 @@ namespace QuadaNix
                             WriteToFile(tempfile, "ADD (CONSTRAINT " + dr["constraint_name"].ToString() + " PRIMARY KEY");
                             WriteToFile(tempfile, "(");
 
-                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name from isye_cons_columns_temp where constraint_name = '" + SqlText(dr["constraint_name"].ToString()) + "' and constraint_name not like 'SYS%' order by position");
+                            contextstr = conn.GetDataSet(ds, "isye_cons_columns_temp", "select column_name from " + snapshot + "_cons_columns_temp where constraint_name = '" + SqlText(dr["constraint_name"].ToString()) + "' and constraint_name not like 'SYS%' order by position");
                             if (contextstr != "OK")
                             {
                                 throw new CommonLibraries.DatabaseManager.DatabaseException(contextstr);
@@ -843,12 +846,13 @@ namespace QuadaNix
         }
 
         /// <summary>
-        /// Builds CREATE TABLE from isye_columns_temp. Columns come in the order of the generated
+        /// Builds CREATE TABLE from the columns snapshot of the side that has the table (snapshot is
+        /// isye or fenrivio, as tocompare in the caller). Columns come in the order of the generated
         /// key, which is table name, column name and then type, not in column_id order. VARCHAR2
         /// gets its length. NUMBER gets precision, and scale when it is not 0. Defaults and NOT
         /// NULL are appended.
         /// </summary>
-        private string LeggTilTabell(DatabaseHandler conn, string s_table)
+        private string LeggTilTabell(DatabaseHandler conn, string s_table, string snapshot)
         {
             string contextstr = "OK";
             try
@@ -859,7 +863,7 @@ namespace QuadaNix
                 WriteToFile(tabfile, "CREATE TABLE " + s_table);
                 WriteToFile(tabfile, "(");
 
-                contextstr = conn.GetDataSet(ds, "dba_tab_columns", "select table_name || column_name || data_type || to_char(data_length) || to_char(nvl(data_precision,0)) || to_char(nvl(data_scale,0)) as nokkel, table_name, column_name, data_type, data_length, data_precision, data_scale, nullable, data_default from isye_columns_temp where table_name = '" + SqlText(s_table) + "' order by 1, 2");
+                contextstr = conn.GetDataSet(ds, "dba_tab_columns", "select table_name || column_name || data_type || to_char(data_length) || to_char(nvl(data_precision,0)) || to_char(nvl(data_scale,0)) as nokkel, table_name, column_name, data_type, data_length, data_precision, data_scale, nullable, data_default from " + snapshot + "_columns_temp where table_name = '" + SqlText(s_table) + "' order by 1, 2");
                 if (contextstr != "OK")
                 {
                     throw new CommonLibraries.DatabaseManager.DatabaseException(contextstr);
@@ -955,12 +959,12 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 DataTable dt = new DataTable("ManglendeTabeller" + ending);
@@ -971,7 +975,7 @@ namespace QuadaNix
                 dsresult.Tables.Add(dt);
                 
                 DataSet ds = new DataSet();
-                string sqlcommand = "select table_name from isy" + tocompare + "_tables_temp where (table_name not like 'BIN$%' and table_name not like 'MDRT_%') and not exists (select 1 from isy" + exist + "_tables_temp where isy" + exist + "_tables_temp.table_name = isy" + tocompare + "_tables_temp.table_name)";
+                string sqlcommand = "select table_name from " + tocompare + "_tables_temp where (table_name not like 'BIN$%' and table_name not like 'MDRT_%') and not exists (select 1 from " + exist + "_tables_temp where " + exist + "_tables_temp.table_name = " + tocompare + "_tables_temp.table_name)";
                 
                 // The create fails harmlessly once the table exists. The delete that follows
                 // empties it, so the table ends up empty whether or not it already existed.
@@ -998,10 +1002,10 @@ namespace QuadaNix
                             // This list is never cleared, so it builds up across both directions
                             // and across runs in the same form.
                             missingtablelist.Add(tocheck);
-                            string script_losning = LeggTilTabell(conn, tocheck);
+                            string script_losning = LeggTilTabell(conn, tocheck, tocompare);
                             // A null constraint name sends the primary key script to tabfile, next
                             // to its CREATE TABLE.
-                            string script_pknokkel = LeggTilPrimarNokkel(conn, tocheck, null);
+                            string script_pknokkel = LeggTilPrimarNokkel(conn, tocheck, null, tocompare);
                             LeggTilSynonym(conn, tocheck);
                             DataRow newdr = dt.NewRow();
                             newdr["table_name"] = tocheck;
@@ -1043,12 +1047,12 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 DataTable dt = new DataTable("ManglendeNokler" + ending);
@@ -1062,7 +1066,7 @@ namespace QuadaNix
                 HelpClasses.RunSQLCommand(conn, "delete from manglendenokler" + ending
                                     );
                 DataSet ds = new DataSet();
-                string sqlcommand = "select constraint_name, table_name, constraint_type from isy" + tocompare + "_constraints_temp where constraint_name not like 'SYS%' and (table_name not like 'BIN$%' and table_name not like 'MDRT_%') and not exists (select 1 from isy" + exist + "_constraints_temp where isy" + exist + "_constraints_temp.constraint_name = isy" + tocompare + "_constraints_temp.constraint_name and isy" + exist + "_constraints_temp.table_name = isy" + tocompare + "_constraints_temp.table_name)";
+                string sqlcommand = "select constraint_name, table_name, constraint_type from " + tocompare + "_constraints_temp where constraint_name not like 'SYS%' and (table_name not like 'BIN$%' and table_name not like 'MDRT_%') and not exists (select 1 from " + exist + "_constraints_temp where " + exist + "_constraints_temp.constraint_name = " + tocompare + "_constraints_temp.constraint_name and " + exist + "_constraints_temp.table_name = " + tocompare + "_constraints_temp.table_name)";
 
                 context = conn.GetDataSet(ds, "isye_constraints_temp", sqlcommand);
                 if (context != "OK")
@@ -1086,12 +1090,12 @@ namespace QuadaNix
                                 // duplicate ALTER.
                                 if (!missingtablelist.Contains(tocheck))
                                 {
-                                    script_losning = LeggTilPrimarNokkel(conn, tocheck, dr["constraint_name"].ToString());
+                                    script_losning = LeggTilPrimarNokkel(conn, tocheck, dr["constraint_name"].ToString(), tocompare);
                                 }
                             }
                             else
                             {
-                                script_losning = LeggTilFremmedNokkel(conn, tocheck, dr["constraint_name"].ToString());
+                                script_losning = LeggTilFremmedNokkel(conn, tocheck, dr["constraint_name"].ToString(), tocompare);
                             }
                             DataRow newdr = dt.NewRow();
                             newdr["table_name"] = dr["table_name"].ToString();
@@ -1182,12 +1186,12 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 DataTable dt = new DataTable("ManglendeKolonner" + ending);
@@ -1198,7 +1202,7 @@ namespace QuadaNix
                 dsresult.Tables.Add(dt);
 
                 DataSet ds = new DataSet();
-                string sqlcommand = "select isy" + tocompare + "_columns_temp.* from isy" + exist + "_missing_columns inner join isy" + tocompare + "_columns_temp on isy" + exist + "_missing_columns.table_name = isy" + tocompare + "_columns_temp.table_name and isy" + exist + "_missing_columns.column_name = isy" + tocompare + "_columns_temp.column_name";
+                string sqlcommand = "select " + tocompare + "_columns_temp.* from " + exist + "_missing_columns inner join " + tocompare + "_columns_temp on " + exist + "_missing_columns.table_name = " + tocompare + "_columns_temp.table_name and " + exist + "_missing_columns.column_name = " + tocompare + "_columns_temp.column_name";
                 HelpClasses.RunSQLCommand(conn, "create table manglendekolonner" + ending + " (table_name varchar2(255), column_name varchar2(255), script_command varchar2(4000))");
                 HelpClasses.RunSQLCommand(conn, "delete from manglendekolonner" + ending
                                                 );
@@ -1306,12 +1310,12 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 // Rows are added to the table created by FinnEndredeKolonner. Called on its own,
@@ -1319,7 +1323,7 @@ namespace QuadaNix
                 DataTable dt = dsresult.Tables["EndredeKolonner" + ending];
 
                 DataSet ds = new DataSet();
-                string sqlcommand = "select isy" + tocompare + "_columns_temp.*, isy" + exist + "_changed_data_types.isy" + exist + "_data_type, isy" + exist + "_changed_data_types.isy" + tocompare + "_data_type from isy" + exist + "_changed_data_types inner join isy" + tocompare + "_columns_temp on isy" + exist + "_changed_data_types.table_name = isy" + tocompare + "_columns_temp.table_name and isy" + exist + "_changed_data_types.column_name = isy" + tocompare + "_columns_temp.column_name";
+                string sqlcommand = "select " + tocompare + "_columns_temp.*, " + exist + "_changed_data_types." + exist + "_data_type, " + exist + "_changed_data_types." + tocompare + "_data_type from " + exist + "_changed_data_types inner join " + tocompare + "_columns_temp on " + exist + "_changed_data_types.table_name = " + tocompare + "_columns_temp.table_name and " + exist + "_changed_data_types.column_name = " + tocompare + "_columns_temp.column_name";
                 context = conn.GetDataSet(ds, "fenrivio_changed_data_types", sqlcommand);
                 if (context != "OK")
                 {
@@ -1370,18 +1374,18 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 DataTable dt = dsresult.Tables["EndredeKolonner" + ending];
 
                 DataSet ds = new DataSet();
-                string sqlcommand = "select isy" + tocompare + "_columns_temp.*, isy" + exist + "_changed_data_length.isy" + exist + "_data_length, isy" + exist + "_changed_data_length.isy" + tocompare + "_data_length from isy" + exist + "_changed_data_length inner join isy" + tocompare + "_columns_temp on isy" + exist + "_changed_data_length.table_name = isy" + tocompare + "_columns_temp.table_name and isy" + exist + "_changed_data_length.column_name = isy" + tocompare + "_columns_temp.column_name";
+                string sqlcommand = "select " + tocompare + "_columns_temp.*, " + exist + "_changed_data_length." + exist + "_data_length, " + exist + "_changed_data_length." + tocompare + "_data_length from " + exist + "_changed_data_length inner join " + tocompare + "_columns_temp on " + exist + "_changed_data_length.table_name = " + tocompare + "_columns_temp.table_name and " + exist + "_changed_data_length.column_name = " + tocompare + "_columns_temp.column_name";
                 context = conn.GetDataSet(ds, "fenrivio_changed_data_length", sqlcommand);
                 if (context != "OK")
                 {
@@ -1452,18 +1456,18 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 DataTable dt = dsresult.Tables["EndredeKolonner" + ending];
 
                 DataSet ds = new DataSet();
-                string sqlcommand = "select isy" + tocompare + "_columns_temp.*, isy" + exist + "_changed_nullable.isy" + exist + "_nullable, isy" + exist + "_changed_nullable.isy" + tocompare + "_nullable from isy" + exist + "_changed_nullable inner join isy" + tocompare + "_columns_temp on isy" + exist + "_changed_nullable.table_name = isy" + tocompare + "_columns_temp.table_name and isy" + exist + "_changed_nullable.column_name = isy" + tocompare + "_columns_temp.column_name";
+                string sqlcommand = "select " + tocompare + "_columns_temp.*, " + exist + "_changed_nullable." + exist + "_nullable, " + exist + "_changed_nullable." + tocompare + "_nullable from " + exist + "_changed_nullable inner join " + tocompare + "_columns_temp on " + exist + "_changed_nullable.table_name = " + tocompare + "_columns_temp.table_name and " + exist + "_changed_nullable.column_name = " + tocompare + "_columns_temp.column_name";
                 context = conn.GetDataSet(ds, "fenrivio_changed_nullable", sqlcommand);
                 if (context != "OK")
                 {
@@ -1515,18 +1519,18 @@ namespace QuadaNix
             try
             {
                 string ending = "";
-                string tocompare = "e";
-                string exist = "fdv";
+                string tocompare = "isye";
+                string exist = "fenrivio";
                 if (fromisyfdv)
                 {
-                    tocompare = "fdv";
-                    exist = "e";
+                    tocompare = "fenrivio";
+                    exist = "isye";
                     ending = "_isye";
                 }
                 DataTable dt = dsresult.Tables["EndredeKolonner" + ending];
 
                 DataSet ds = new DataSet();
-                string sqlcommand = "select isy" + tocompare + "_columns_temp.*, isy" + exist + "_changed_number.isy" + exist + "_data_precision, isy" + exist + "_changed_number.isy" + tocompare + "_data_precision, isy" + exist + "_changed_number.isy" + exist + "_data_scale, isy" + exist + "_changed_number.isy" + tocompare + "_data_scale from isy" + exist + "_changed_number inner join isy" + tocompare + "_columns_temp on isy" + exist + "_changed_number.table_name = isy" + tocompare + "_columns_temp.table_name and isy" + exist + "_changed_number.column_name = isy" + tocompare + "_columns_temp.column_name";
+                string sqlcommand = "select " + tocompare + "_columns_temp.*, " + exist + "_changed_number." + exist + "_data_precision, " + exist + "_changed_number." + tocompare + "_data_precision, " + exist + "_changed_number." + exist + "_data_scale, " + exist + "_changed_number." + tocompare + "_data_scale from " + exist + "_changed_number inner join " + tocompare + "_columns_temp on " + exist + "_changed_number.table_name = " + tocompare + "_columns_temp.table_name and " + exist + "_changed_number.column_name = " + tocompare + "_columns_temp.column_name";
                 context = conn.GetDataSet(ds, "fenrivio_changed_number", sqlcommand);
                 if (context != "OK")
                 {

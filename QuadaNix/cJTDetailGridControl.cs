@@ -1377,7 +1377,11 @@ namespace QuadaNix
 
 		public void RemoveToolbarClickEvent()
 		{
-			jttoolbarclicked -= new System.EventHandler(this.det_toolstrip_ItemClicked);
+			// Grids of the excluded types have no toolbar (det_toolstrip stays null).
+			if (det_toolstrip != null)
+			{
+				det_toolstrip.ItemClicked -= new System.EventHandler(this.det_toolstrip_ItemClicked);
+			}
 		}
 
 		private void cJTDetailGridControl_DoubleClick(object sender, EventArgs e)

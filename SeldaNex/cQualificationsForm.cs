@@ -178,6 +178,7 @@ namespace SeldaNex
 
                 if (s_msg != "OK")
                 {
+                    this.formactiveconn.Rollback();
                     bret = false;
                     cUserMessage.ShowMessage(s_msg);
                 }

@@ -116,5 +116,61 @@ namespace TordaBex.Tests
             Assert.Contains("Taket på skolen", texts);
             Assert.Contains(1500m.ToString("n2"), texts);
         }
+
+        /// <summary>A detail grid whose toolbar click handler is removed no longer handles the toolbar's clicks.</summary>
+        [Fact]
+        public void DetailGridToolbarClicksStopWhenTheirHandlerIsRemoved()
+        {
+            using (var start = BehindLicence.Open("FENRIVIO"))
+            {
+                var ds = new System.Data.DataSet();
+                ds.Tables.Add("tabeller").Columns.Add("navn");
+                var parent = new XtraUserControl();
+                var grid = new QuadaNix.cJTDetailGridControl(ref ds, "TABELLER", ref parent, null, false, true);
+                // (Not handled here: each click is only passed on through jttoolbarclicked.)
+                grid.HandleToolbarEvent = false;
+                int clicks = 0;
+                grid.jttoolbarclicked += (s, e) => clicks++;
+                var item = grid.DetToolStrip.JTBarManager.Items.Cast<DevExpress.XtraBars.BarItem>().First(i => i.Tag != null);
+                item.PerformClick();
+                grid.RemoveToolbarClickEvent();
+                item.PerformClick();
+                Assert.Equal(1, clicks);
+                parent.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The qualifications' window (SeldaNex): a course without its category, refused by Save,
+        /// leaves no transaction open, so a later write on the window's connection is committed.
+        /// </summary>
+        [Fact]
+        public void ARefusedQualificationSaveLeavesTheNextWriteCommitted()
+        {
+            string course = DatabaseStandIn.NewKey("K").Substring(0, 10), name = DatabaseStandIn.NewKey("P");
+            try
+            {
+                using (var start = BehindLicence.Open("FENRIVIO"))
+                {
+                    var node = new WELDEBEX.cNodeType(JTDBConn.cActiveConn.ActiveConn) { ObjectCategory = "QUAL", NodeCode = "KODER" };
+                    new SeldaNex.cJTEvent(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler).PerformEvent("Get", new ArrayList { node });
+                    var window = Application.OpenForms.OfType<SeldaNex.cObjectWindow>().Last(f => !f.IsDisposed);
+                    var form = (SeldaNex.cQualificationsForm)window.ObjectForm;
+                    var row = form.FormDataSet.Tables["t226kurs"].NewRow();
+                    row["kurs_k"] = course;
+                    row["beskrivelse_no"] = "Kurs " + course;
+                    form.FormDataSet.Tables["t226kurs"].Rows.Add(row);
+                    Assert.False(form.Save());
+                    Assert.Contains("kategori", string.Join(" | ", start.Prompts));
+                    DatabaseStandIn.Insert(WindowParts.Field<JTDBConn.cDBConn>(form, "formactiveconn"), "jtparameters", "parametername", "varchar2", name, "parametervalue", "varchar2", "1");
+                    window.Dispose();
+                }
+                Assert.Equal("1", ReportAdminClicksTests.Text("select count(*) from jtparameters where parametername = '" + name + "'"));
+            }
+            finally
+            {
+                ReportAdminClicksTests.Root("delete from jtparameters where parametername = '" + name + "'; delete from t226kurs where kurs_k = '" + course + "';");
+            }
+        }
     }
 }

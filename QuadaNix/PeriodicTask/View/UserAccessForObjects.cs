@@ -319,12 +319,13 @@ namespace QuadaNix.PeriodicTask.View
 
         private void updatePersons_Click(object sender, EventArgs e)
         {
+            // The handler catches its own failures and returns their message, which is shown
+            // below; finally restores the cursor in either case.
+            string result = "OK";
             try
             {
-                // Failures here are swallowed with no message; finally restores the cursor in
-                // either case.
                 Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                dbHandler.UpdatePersonsForPlannedWO();
+                result = dbHandler.UpdatePersonsForPlannedWO();
             }
             catch
             {
@@ -332,16 +333,21 @@ namespace QuadaNix.PeriodicTask.View
             finally
             {
                 Cursor = System.Windows.Forms.Cursors.Default;
+            }
+            if (result != "OK")
+            {
+                FDVUserMessage.cUserMessage.ShowMessage(result);
             }
 
         }
 
         private void updateAllTasks_Click(object sender, EventArgs e)
         {
+            string result = "OK";
             try
             {
                 Cursor = System.Windows.Forms.Cursors.WaitCursor;
-                dbHandler.UpdateAllTasks();
+                result = dbHandler.UpdateAllTasks();
             }
             catch
             {
@@ -349,6 +355,10 @@ namespace QuadaNix.PeriodicTask.View
             finally
             {
                 Cursor = System.Windows.Forms.Cursors.Default;
+            }
+            if (result != "OK")
+            {
+                FDVUserMessage.cUserMessage.ShowMessage(result);
             }
 
         }
