@@ -562,8 +562,8 @@ namespace FDVSQL
         /// <summary>
         /// Builds the next reference only when the parameter AUT_BEHOV is "true". "YEARTWO" is
         /// checked before "YEAR" because it contains "YEAR". For example, in 2024 a prefix of
-        /// "B-YEARTWO-" becomes "B-24-", while "YEAR" becomes "2024". Other exceptions are
-        /// swallowed and "OK" is still returned, so the reference can stay empty.
+        /// "B-YEARTWO-" becomes "B-24-", while "YEAR" becomes "2024". Other exceptions return
+        /// their message.
         /// </summary>
         public string GetNextBehovCode(ref string s_newaltcode, ref int i_newno, string s_tablename, string s_fieldname)
         {
@@ -637,6 +637,7 @@ namespace FDVSQL
             }
             catch (Exception ex)
             {
+                retval = ex.Message;
             }
             return retval;
         }

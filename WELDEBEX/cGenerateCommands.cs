@@ -171,8 +171,8 @@
         return "";
       }
       /// <summary>
-      /// Scale null, empty or "0" gives Double, any other scale gives Int32. Anything not number or
-      /// date maps to String.
+      /// A number gives Double whatever its scale: a scale above 0 keeps its decimals, and a
+      /// scale of 0 holds integers wider than Int32. Anything not number or date maps to String.
       /// </summary>
       public static Type GetNetDataType(string s_type, string s_scale)
       {
@@ -184,7 +184,7 @@
           }
           else
           {
-            return (typeof(System.Int32));
+            return (typeof(System.Double));
           }
         }
         else if (s_type.ToLower() == "date")

@@ -749,10 +749,9 @@ namespace WELDEBEX
             {
                 s_message = e.JTMessage;
             }
-            catch (Exception)
+            catch (Exception er)
             {
-                // Any other error returns "OK" and leaves s_newaltcode unchanged.
-                return s_message;
+                s_message = er.Message;
             }
             return s_message;
         }

@@ -1966,11 +1966,16 @@ namespace JobPlanGeneration.Model
 				s_omr = SqlText(s_omr);
 
 				// Deletes old plan rows for the area before regenerating. The literal "%" clears
-				// the whole table.
+				// the whole table, and "NOTPLANT" the rows of objects without an area, as the
+				// generation below selects them.
 				string s = "delete from t100jobbplan where k" + DatabaseHelp.GetAreaCodeLevel(conn).ToString() + " = '" + s_omr + "'";
 				if (s_omr == "%")
 				{
 					s = "delete from t100jobbplan";
+				}
+				else if (s_omr == "NOTPLANT")
+				{
+					s = "delete from t100jobbplan where not exists (select 1 from utstyr u where u.objid = t100jobbplan.objid and u.k" + DatabaseHelp.GetAreaCodeLevel(conn).ToString() + "<>'.' and u.kategori = 'U')";
 				}
 
 				// slett

@@ -92,5 +92,41 @@ namespace TordaBex.Tests
                 ReportAdminClicksTests.Root("delete from t100jobbplan where js_objectid = " + spec + "; delete from t29jobb_spesifikasjon where objectid = " + spec + "; delete from utstyr where objid = " + equipment + ";");
             }
         }
+
+        /// <summary>
+        /// The job plan of the objects without an area (NOTPLANT) generated twice: the second run
+        /// replaces the specification's rows instead of adding a second set.
+        /// </summary>
+        [Fact]
+        public void RegeneratedPlanOfObjectsWithoutAnAreaIsNotDoubled()
+        {
+            int spec = DatabaseStandIn.NewNumber();
+            int equipment = DatabaseStandIn.NewNumber();
+            DatabaseStandIn.Insert(WorkOrderClicksTests.Conn, "utstyr", "objid", "int", equipment, "nivaa", "int", 1, "kategori", "varchar2", "U", "utstyr_k", "varchar2", DatabaseStandIn.NewKey("E"),
+                "navn", "varchar2", DatabaseStandIn.NewKey("Pumpe "), "k1", "varchar2", ".", "k2", "varchar2", ".", "k3", "varchar2", ".", "timestamp", "int", 1);
+            try
+            {
+                using (BehindLicence.Open("FENRIVIO"))
+                {
+                    DatabaseHandler handler = ActiveDatabase.DatabaseHandler;
+                    DatabaseStandIn.Insert(WorkOrderClicksTests.Conn, "t29jobb_spesifikasjon", "objectid", "int", spec, "objid", "int", equipment, "ovskrift", "varchar2", "Service",
+                        "styringstype", "varchar2", "1", "tidant_forf", "int", 1, "hvatid_forf", "varchar2", "UKE", "forfdato", "date", DateTime.Today.AddDays(7));
+                    string ret;
+                    JobPlanGeneration.Controller.JobPlanGenerationController.GenerateJobPlan(null, handler, "NOTPLANT", out ret);
+                    Assert.True(ret == "OK", ret);
+                    int rows = handler.GetInteger("select count(*) from t100jobbplan where js_objectid = " + spec);
+                    Assert.True(rows > 0);
+
+                    JobPlanGeneration.Controller.JobPlanGenerationController.GenerateJobPlan(null, handler, "NOTPLANT", out ret);
+                    Assert.True(ret == "OK", ret);
+                    Assert.Equal(rows, handler.GetInteger("select count(*) from t100jobbplan where js_objectid = " + spec));
+                }
+            }
+            finally
+            {
+                // The generation also made the rows of the other objects without an area.
+                ReportAdminClicksTests.Root("delete from t100jobbplan where not exists (select 1 from utstyr u where u.objid = t100jobbplan.objid and u.k1 <> '.' and u.kategori = 'U'); delete from t29jobb_spesifikasjon where objectid = " + spec + "; delete from utstyr where objid = " + equipment + ";");
+            }
+        }
     }
 }

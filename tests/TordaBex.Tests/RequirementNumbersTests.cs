@@ -67,5 +67,37 @@ namespace TordaBex.Tests
                     + "delete from t09behovsmelding where behovsmelding_ref like '%" + suffix + "';");
             }
         }
+
+        /// <summary>
+        /// Numbering on with no BEHOV_SUFFIX row: the reference cannot be built, so the save says
+        /// so and no notice is stored without a reference.
+        /// </summary>
+        [Fact]
+        public void NoticeWhoseNumberCannotBeBuiltIsNotSaved()
+        {
+            string prefix = DatabaseStandIn.NewKey("Q");
+            const string Empty = "select count(*) from t09behovsmelding where behovsmelding_ref = '' or behovsmelding_ref is null";
+            Root("insert into jtparameters (parametername, parametervalue) values ('AUT_BEHOV', 'true'), ('BEHOV_PREFIX', '" + prefix + "'), ('BEHOV_SIFFER', '3');");
+            try
+            {
+                using (BehindLicence.Open("FENRIVIO"))
+                {
+                    var older = new WELDEBEX.cRequirement(JTDBConn.cActiveConn.ActiveConn);
+                    older.NewObject("0", "BEHOV", null);
+                    Assert.NotEqual("OK", older.Save());
+                    Assert.Equal("0", Text(Empty));
+
+                    var newer = new FDVSQL.cRequirement(CommonLibraries.DatabaseManager.ActiveDatabase.DatabaseHandler);
+                    newer.NewObject("0", "BEHOV", null);
+                    Assert.NotEqual("OK", newer.Save());
+                    Assert.Equal("0", Text(Empty));
+                }
+            }
+            finally
+            {
+                Root("delete from jtparameters where parametername in ('AUT_BEHOV', 'BEHOV_PREFIX', 'BEHOV_SIFFER');"
+                    + "delete from t09behovsmelding where behovsmelding_ref = '' or behovsmelding_ref is null;");
+            }
+        }
     }
 }

@@ -428,6 +428,33 @@ namespace TordaBex.Tests
             }
         }
 
+        /// <summary>
+        /// A lease read through its object class (LEALEASE): a percentage with two decimals
+        /// (lealease.sch_pct, number with scale 2) keeps its decimals.
+        /// </summary>
+        [Fact]
+        public void LeasePercentageWithDecimalsIsReadWhole()
+        {
+            int lease = DatabaseStandIn.NewNumber();
+            using (BehindLicence.Open("FENRIVIO"))
+            {
+                cDBConn conn = cActiveConn.ActiveConn;
+                WeldebexMembersTests.Insert(conn, "insert into lealease (lealease_id, sch_pct) values (?, ?)", lease, 12.5);
+                try
+                {
+                    var read = new cISYObject(conn, "LEALEASE");
+                    read.GetData(lease.ToString());
+                    Assert.Equal(12.5, Convert.ToDouble(read.DSObject.Tables["lealease"].Rows[0]["sch_pct"]));
+                }
+                finally
+                {
+                    int rows = 0;
+                    conn.NewNonQueryCommand("delete from lealease where lealease_id = " + lease);
+                    conn.ExecuteNonQuerySQL(ref rows);
+                }
+            }
+        }
+
         [Theory]
         [InlineData("P", 2, "T", 2)]
         [InlineData("P", 2, "D", 15)]
